@@ -1,0 +1,133 @@
+using ZENDARO.Common.MessageCenters;
+using ZENDARO.Core.Presenter;
+using ZENDARO.VIP.App;
+using ZENDARO.VIP.View;
+using ZENDARO.SysServices;
+
+namespace ZENDARO.Gui.Presenter.VIP
+{
+    internal class VIPApplication: PropertyContainer<IVIPPresenterView, IVIPApplication>
+    {
+        private readonly IVipManager _vipManager;
+        private readonly ISystemServices _systemServices;
+        internal VIPApplication(IVIPPresenterView view, IVIPApplication app, IVipManager vipManager, 
+            ISystemServices systemServices) 
+            : base(view, app)
+        {
+            _vipManager = vipManager;
+            _systemServices = systemServices;
+            view.PresetEvent += ViewPresetEvent;
+            view.StopSweepEvent += ViewStopSweepEvent;
+            view.ResumeSweepEvent += ViewResumeSweepEvent;
+        }
+
+        private void ViewResumeSweepEvent(object sender, System.EventArgs e)
+        {
+            App.ResumeSweep();
+        }
+
+        private void ViewStopSweepEvent(object sender, System.EventArgs e)
+        {
+            App.HoldSweep();
+        }
+
+        /// <summary>
+        /// Service logging is suspended for the preset and resumed only if it was running before,
+        /// so a suspension made elsewhere is left in place.
+        /// </summary>
+        private void ViewPresetEvent(object sender, System.EventArgs e)
+        {
+            var isServiceLogging = MessageCenter.Instance.SuspendLogging(SSEnum.EventLogNameEnum.Service);
+            MessageCenter.Instance.LogMessage(SourceEnum.GuiClient, MessageEnum.P_PRESET_EXECUTION);
+
+            // Services stay disabled while the sweep is held and the preset runs; if Preset
+            // throws, neither they nor logging are re-enabled.
+            _systemServices.DisableAllServices();
+            App.HoldSweep();
+            App.Preset();
+            _systemServices.EnableAllServices();
+
+            MessageCenter.Instance.LogMessage(SourceEnum.GuiClient, MessageEnum.P_PRESET_COMPLETE);
+            if (isServiceLogging)
+            {
+                MessageCenter.Instance.ResumeLogging(SSEnum.EventLogNameEnum.Service);
+            }
+        }
+
+        public Measurement Measurement { get; set; }
+
+        public Setup Setup { get; set; }
+
+        public override void Dispose()
+        {
+            View.PresetEvent -= ViewPresetEvent;
+            View.StopSweepEvent -= ViewStopSweepEvent;
+            View.ResumeSweepEvent -= ViewResumeSweepEvent;
+            base.Dispose();
+            // Measurement and Setup are disposed without a null check, so both properties must be
+            // set before Dispose, SubscribeAppEvents, UnSubscribeAppEvents or InitApp run.
+            Measurement.Dispose();
+            Setup.Dispose();
+        }
+
+        public override void SubscribeAppEvents()
+        {
+            _vipManager.ConnectionManager.VIPConnectedEvent += ConnectionManagerVIPConnectedEvent;
+            _vipManager.ConnectionManager.VIPDisconnectedEvent += ConnectionManagerVIPDisconnectedEvent;
+            base.SubscribeAppEvents();
+            Measurement.SubscribeAppEvents();
+            Setup.SubscribeAppEvents();
+        }
+
+        private void ConnectionManagerVIPDisconnectedEvent(object sender, System.EventArgs e)
+        {
+            // Only playing video is held on disconnect, so a stopped state is not overwritten.
+            if (View.VideoStatus == VIPEnum.VideoStatus.Play)
+            {
+                Measurement.Hold();
+                View.SetVideoStatus(VIPEnum.VideoStatus.Stop);
+            }
+        }
+
+        private void ConnectionManagerVIPConnectedEvent(object sender, System.EventArgs e)
+        {
+            // The probe is initialized on every reconnect before video is restarted or shut down.
+            _vipManager.InitVIP();
+            // Continuous measurement, or video that was stopped, restarts live video after
+            // reconnecting.
+            if (View.Measurement.MeasurementType == VIPEnum.MeasurementType.Continuous ||
+                View.VideoStatus == VIPEnum.VideoStatus.Stop)
+            {
+                Measurement.Run();
+                View.SetVideoStatus(VIPEnum.VideoStatus.Play);
+            }
+            // Execute _vipManager.Start() and _vipManager.Stop() sequence to turn off video streaming hardware. 
+            else
+            {
+                _vipManager.Start();
+                _vipManager.Stop();
+            }
+        }
+
+        public override void UnSubscribeAppEvents()
+        {
+            _vipManager.ConnectionManager.VIPConnectedEvent -= ConnectionManagerVIPConnectedEvent;
+            _vipManager.ConnectionManager.VIPDisconnectedEvent -= ConnectionManagerVIPDisconnectedEvent;
+            base.UnSubscribeAppEvents();
+            Measurement.UnSubscribeAppEvents();
+            Setup.UnSubscribeAppEvents();
+        }
+
+        public override void InitApp()
+        {
+            // A disconnected probe is still initialized here; a connected probe is initialized by
+            // the connect handler.
+            if (_vipManager.ConnectionManager.ConnectionStatus == SSEnum.ConnectionStatus.Disconnected)
+                _vipManager.InitVIP();
+            base.InitApp();
+            Measurement.InitApp();
+            Setup.InitApp();
+        }
+
+    }
+}

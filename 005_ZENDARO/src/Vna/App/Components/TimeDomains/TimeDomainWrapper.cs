@@ -1,0 +1,90 @@
+using System;
+using ZENDARO.Common.Utilities;
+using ZENDARO.Configurable;
+using ZENDARO.Core.Exceptions;
+using ZENDARO.Core.InterfaceDatas;
+using ZENDARO.Utilities;
+using ZENDARO.VnaApp.CMath;
+using ZENDARO.VnaApp.Datas;
+using ZENDARO.VnaApp.Exception;
+using ZENDARO.VnaApp.VnaEnum;
+using ZENDARO.VnaHam.AcqDsp;
+using ZENDARO.VnaHam.AcqDsp.CommandFactory;
+using ZENDARO.VnaHam.ManagedDspTypes.DspConst;
+using ZENDARO.VnaApp.Measurements;
+using ZENDARO.Vna.App.Components.RatioParam.Factory;
+
+namespace ZENDARO.Vna.App.Components.TimeDomains
+{
+    /// <summary>
+    /// Routes time-domain setup, processing, abort and one-port init to one of two native engines,
+    /// chosen by the instrument flag; the flag can be changed after construction.
+    /// </summary>
+    internal class TimeDomainWrapper
+    {
+
+        #region Sample Engine Activity
+
+        internal void InitializeForOnePort()
+        {
+            _doInitOnePort();
+        }
+
+        Func<TimeDomainParams, TDGateParams, TDLowpassParams, int> _doSetup;
+        Func<IntPtr, IntPtr, int> _doProcess;
+        Action _doAbort;
+        Action _doInitOnePort;
+
+        internal TimeDomainWrapper(bool isKittyHawk)
+        {
+            UpdateServerDll(isKittyHawk);
+        }
+
+        void UpdateServerDll(bool isKittyHawk)
+        {
+            if (isKittyHawk)
+            {
+                _doSetup = TimeDomainServerMethods.tdCalcSetup;
+                _doProcess = TimeDomainServerMethods.ProcessTDData;
+                _doAbort = TimeDomainServerMethods.AbortTDProcess;
+                _doInitOnePort = TimeDomainServerMethods.InitializeForOnePort;
+            }
+            else
+            {
+                // The other engine's setup takes only the time-domain params, so the gate and
+                // lowpass arguments are dropped for it.
+                _doSetup = (a, b, c) => DtfServerMethods.tdCalcSetup(a);
+                _doProcess = DtfServerMethods.ProcessTDData;
+                _doAbort = DtfServerMethods.AbortTDProcess;
+                _doInitOnePort = DtfServerMethods.InitializeForOnePort;
+            }
+        }
+
+        internal bool IsKittyHawk
+        {
+            // Setting the flag swaps all four delegates together, so calls never mix the two
+            // engines.
+            set { UpdateServerDll(value); }
+        }
+
+        internal int tdCalcSetup(TimeDomainParams tdSetup, TDGateParams gate, TDLowpassParams lowpass)
+        {
+            return _doSetup.Invoke(tdSetup, gate, lowpass);
+        }
+
+        /// <summary>
+        /// Both buffers are passed straight to the native engine; their sizes must match what the
+        /// last setup call configured.
+        /// </summary>
+        internal int ProcessTDData(IntPtr data_in, IntPtr data_out)
+        {
+            return _doProcess.Invoke(data_in, data_out);
+        }
+
+        internal void AbortTDProcess()
+        {
+            _doAbort.Invoke();
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using ZENDARO.VnaApp.VnaEnum;
+using ZENDARO.Core.MTEnum;
+
+namespace ZENDARO.VnaApp.PowerCalibration
+{
+    /// <summary>
+    /// Describes an existing power calibration; setters are internal, so only this assembly can
+    /// fill it.
+    /// </summary>
+    internal class ExistingPowerCalInfo : IExistingPowerCalInfo
+    {        
+        public ExistingPowerCalInfo()
+        {
+            // Marked not applicable until a calibration is recorded; the other properties keep
+            // their default values.
+            CalStatus = CalStatus.NotApplicable;
+        }
+
+        public DateTime Timestamp { get; internal set; }
+        
+        public CalStatus CalStatus { get; internal set; }
+        
+        public int Temperature { get; internal set; }
+        
+        public PortNumberEnum Port { get; internal set; }
+        
+        public double StartFrequency { get; internal set; }
+        
+        public double StopFrequency { get; internal set; }
+    }
+}

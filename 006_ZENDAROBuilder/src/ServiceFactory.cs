@@ -1,0 +1,127 @@
+using System.Collections.Generic;
+using System.Xml.XPath;
+
+using ZENDARO.Core;
+using ZENDARO.Core.Channels;
+using ZENDARO.Core.Ham;
+using ZENDARO.Core.View;
+using ZENDARO.ObjectContainer;
+using ZENDARO.Configurable;
+using ZENDARO.Common;
+using ZENDARO.Gui.View;
+using ZENDARO.VnaGui.View;
+using ZENDARO.System.View;
+
+
+namespace ZENDARO.Builder
+{
+	/// <summary>
+	/// Singleton that provides the system control and its screen and gathers save and recall
+	/// handlers from the enabled applications.
+	/// </summary>
+	public class ServiceFactory
+	{
+		private static ServiceFactory _instance = null;
+
+		#region Fields
+
+		readonly object _viewCreationLock = new object();
+		readonly object _appCreationLock = new object();
+
+		/// <summary>
+		/// Static, so one core system control is shared by every caller, whatever hardware module
+		/// later calls pass in.
+		/// </summary>
+		private static Core.ISystemControl _systemControl;
+
+		#endregion Fields
+
+
+        public VnaGui.View.ISystemControl GetView()
+        {
+			lock (_viewCreationLock)
+			{
+				// SystemView is dereferenced here before the null check below, so that check only
+				// guards the assignment.
+				var systemView = SystemFactory.GetInstance().SystemView.SystemControl as VnaGui.View.ISystemControl ?? SystemDefaultView.GetNewInstance() as VnaGui.View.ISystemControl;
+				if (SystemFactory.GetInstance().SystemView != null)
+				{
+					// The new screen is stored back so later calls return the same system screen.
+					SystemFactory.GetInstance().SystemView.SystemControl = systemView;
+				}
+
+				return systemView;
+			}
+        }
+
+		public static ServiceFactory GetInstance()
+		{
+			return _instance ?? (_instance = new ServiceFactory());
+		}
+
+        public Core.ISystemControl Build(IHardwareAbstrationModule ham)
+        {
+            lock (_appCreationLock)
+            {
+                // Only the first call's hardware module is used; later modules are ignored once
+                // the control exists.
+                return _systemControl ?? (_systemControl = CoreFactory.Instance().GetCoreControl(ham.SystemControl));
+            }
+        }
+
+
+        internal void AddAppSaveRecallHandlers(SysServices.SSEnum.FileType fileType)
+        {
+            // A new dictionary is built on every call, so the file type's handlers come only from
+            // applications enabled at that moment.
+            var appHandlers = new Dictionary<CoreGuiEnum.ApplicationEnum, SysServices.SaveRecall.IAppSaveRecall>();
+
+			// An application is included only when it is both listed and enabled; an unlisted key
+			// skips it without error.
+			if (SystemConfigurable.AvailableApplications.ContainsKey(ApplicationBitMask.ANALYSIS) 
+                && SystemConfigurable.AvailableApplications[ApplicationBitMask.ANALYSIS].IsEnabled)
+			{
+				// Both analyzer handler sets fill the same dictionary, so their application keys
+				// must not overlap or Add throws.
+				VnaFactory.GetInstance().AddCAAAppSaveRecallHandlers(fileType, appHandlers);
+                VnaFactory.GetInstance().AddClassicCAAAppSaveRecallHandlers(fileType, appHandlers);
+			}
+
+			if (SystemConfigurable.AvailableApplications.ContainsKey(ApplicationBitMask.TIME_DOMAIN) 
+                && SystemConfigurable.AvailableApplications[ApplicationBitMask.TIME_DOMAIN].IsEnabled)
+			{
+				VnaFactory.GetInstance().AddVnaAppSaveRecallHandlers(fileType, appHandlers);
+			}
+
+
+			if (SystemConfigurable.AvailableApplications.ContainsKey(ApplicationBitMask.POWER_METER) 
+                && SystemConfigurable.AvailableApplications[ApplicationBitMask.POWER_METER].IsEnabled)
+            {
+                PowerMeterFactory.GetInstance().AddAppSaveRecallHandlers(fileType, appHandlers);
+            }
+            if (SystemConfigurable.AvailableApplications.ContainsKey(ApplicationBitMask.HI_ACC_POWER_METER)
+                && SystemConfigurable.AvailableApplications[ApplicationBitMask.HI_ACC_POWER_METER].IsEnabled)
+            {
+                HiAccuracyPMFactory.GetInstance().AddAppSaveRecallHandlers(fileType, appHandlers);
+            }
+            if (SystemConfigurable.AvailableApplications.ContainsKey(ApplicationBitMask.VVM_APP)
+                && SystemConfigurable.AvailableApplications[ApplicationBitMask.VVM_APP].IsEnabled)
+            {
+                VVMFactory.GetInstance().AddAppSaveRecallHandlers(fileType, appHandlers);
+            }
+            if (SystemConfigurable.AvailableApplications.ContainsKey(ApplicationBitMask.VIP)
+                && SystemConfigurable.AvailableApplications[ApplicationBitMask.VIP].IsEnabled)
+            {
+                VIPFactory.GetInstance().AddAppSaveRecallHandlers(fileType, appHandlers);
+            }
+
+
+
+			// The handler set for this file type is handed over only after all enabled
+			// applications have added their handlers.
+			SysServices.Factory.SysServicesFactory.AddSaveRecallAppHandler(fileType, appHandlers);
+        }
+
+		
+	}
+}

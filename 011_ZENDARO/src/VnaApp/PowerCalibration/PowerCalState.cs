@@ -1,0 +1,8 @@
+namespace ZENDARO.VnaApp.PowerCalibration
+{
+    /// <summary>
+    /// Lifecycle of a power calibration run.
+    /// </summary>
+    public enum PowerCalState
+    { Idle, Run, Complete, Abort };
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using ZENDARO.Core.MTEnum;
+
+namespace ZENDARO.VnaApp.RFCalibration
+{
+    /// <summary>
+    /// Marks whether each port takes part in the calibration.
+    /// </summary>
+    public interface ICalPortUsed
+    {
+        int Count { get; }
+        bool this[PortNumberEnum key] { get; set; }
+        IEnumerator<bool> GetEnumerator();
+    }
+}

@@ -1,0 +1,17 @@
+using ZENDARO.Common.Events;
+using System;
+
+namespace ZENDARO.VnaApp.Traces
+{
+    /// <summary>
+    /// Group-delay settings of a trace.
+    /// </summary>
+    public interface IGroupDelay
+    {
+        double Aperture { get; set; }
+        Boolean GroupDelayOn { get; set; }
+
+        event EventHandler<OneParamEventArg<double>> ApertureChangedEvent;
+        event EventHandler<OneParamEventArg<Boolean>> GroupDelayIsOnEvent;
+    }
+}

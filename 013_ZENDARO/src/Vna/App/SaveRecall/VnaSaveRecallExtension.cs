@@ -1,0 +1,2447 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Xml.Linq;
+using ZENDARO.Common.Extensions;
+using ZENDARO.Common.MessageCenters;
+using ZENDARO.Common.Parameters;
+using ZENDARO.Common.Terminator;
+using ZENDARO.Common.Utilities;
+using ZENDARO.Configurable;
+using ZENDARO.Core.MTEnum;
+using ZENDARO.Core.View;
+using ZENDARO.SysServices.SSEnum;
+using ZENDARO.Vna.Extensions;
+using ZENDARO.Vna.View;
+using ZENDARO.VnaApp;
+using ZENDARO.VnaApp.CalKits;
+using ZENDARO.VnaApp.VnaEnum;
+using ZENDARO.VnaGui.View;
+using OptionManager;
+using static ZENDARO.Core.View.CoreGuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
+using FormatExtension = ZENDARO.Common.Utilities.FormatExtension;
+
+namespace ZENDARO.Vna.App.SaveRecall
+{
+    internal static class VnaSaveRecallExtension
+    {
+        /// <summary>
+        /// Builds the whole Application element. MeasurementType comes from the first trace, so an
+        /// empty trace list throws. RefPlane is added only when the view has one.
+        /// </summary>
+        public static XElement ToXElement(this IVnaView source, bool includeRFCalCoeff, bool includeData, bool includeMemoryBuffer, bool includeUserCalKit)
+        {
+            // force DTF pass by default.
+            // Reason: recall will take DTF default (TIGER/KOGA). 
+            // If set pass to useless value, recall will give random value such as -259 dB
+            source.Distance.GetDTFAidInfo();
+
+            var result = new XElement("Application",
+                new XElement("ApplicationType", source.ApplicationType.ToString()),
+                new XElement("MeasurementType", source.LiveTraces.Traces.ElementAt(0).TraceType.ToMeasurementType().ToString()),
+                source.Frequency.ToXElement(),
+                source.Distance.ToXElement(),
+                source.TimeDomain.ToXElement(),
+                source.Sweep.ToXElement(),
+                new XElement("FactorySweepOn", source.Diagnostics.FactoryFreqSweepEnabled.ToString()),
+                new XElement("DiscreteSweepOn", source.Diagnostics.DiscreteFreqSweepEnabled.ToString()),
+                new XElement("DTF",
+                    new XElement("Window", source.Distance.WindowType),
+                    new XElement("DUTLineType", source.Distance.DutLineType),
+                    new XElement("Cable", new XAttribute("Name", source.Distance.CableName), source.Distance.CableNameIndex),
+                    source.Distance.CableLoss.ToXElement("CableLoss"),
+                    source.Distance.PropVelocity.ToXElement("PropVelocity"),
+                    source.Distance.DMax.ToXElement("DMax"),
+                    source.Distance.Resolution.ToXElement("FaultResolution"),
+                    new XElement("SuggestedSpan"),
+                    new XElement("WaveguideName", source.Distance.WaveguideName),
+                    source.Distance.WaveguideLoss.ToXElement("WaveguideLoss"),
+                    source.Distance.CutoffFrequency.ToXElement("CutoffFrequency")
+                    ),
+                source.LiveTraces.ToXElement("LiveTraces", includeData, includeMemoryBuffer),
+                source.RFCal.ToXElement(includeRFCalCoeff, includeUserCalKit, source.ApplicationType),
+                new XElement("RefImpedance", source.RefImpedance)
+                );
+
+
+            if (source.ReferencePlane != null)
+                result.Add(source.ReferencePlane.ToXElement("RefPlane"));
+
+            return result;
+        }
+
+        public static XElement ToXElement(this IReferencePlane source, string refPlaneTag)
+        {
+            var result = new XElement(
+                refPlaneTag,
+                new XAttribute("LengthInTime", source.IsRefExtensionInTime.ToString())
+                );
+
+            for (int i = 0; i < source.ReferencePorts.Count; i++)
+            {
+                XElement refPort = source.ReferencePorts[i].ToXElement("SrcPort", i);
+                result.Add(refPort);
+            }
+            return result;
+        }
+
+        public static XElement ToXElement(this IReferencePort source, string refPortTag, int portIndex)
+        {
+            var result =  new XElement(
+                refPortTag,
+                new XAttribute("PortIndex", portIndex),
+                source.Distance.ToXElement("Distance"),
+                source.Loss.ToXElement("PortLoss"),
+                source.PhaseOffset.ToXElement("PhaseOffset"),
+                source.Time.ToXElement("Time")
+                );
+
+            return result;
+        }
+
+        public static XElement ToXElement(this ITraceCollection source, string collectionTag, bool includeData, bool includeMemoryBuffer)
+        {
+            XElement traces = new XElement(
+                        collectionTag,
+                        new XElement("ActiveTrace", source.ActiveTraceNumber.ToString()),
+                        new XElement("TraceLayout", source.TraceLayout.ToString()),
+                        new XElement("NumberOfDisplayTraces", source.NumOfDisplayTraces.ToString()),
+                        new XElement("DisplayFormat", source.DisplayFormat.ToString()),
+                        source.Traces.Where(t => (int) t.TraceNumber < source.NumOfDisplayTraces)
+                            .Select(t => t.ToXElement(false, includeData, includeMemoryBuffer))
+                        );
+            return traces;
+        }
+
+        /// <param name="defaultTraceNumber">set its value true for factory provisioning, so all channels default to TR-1</param>
+        public static XElement ToXElement(this ITrace source,
+            bool defaultTraceNumber, bool includeData, bool includeMemoryBuffer)
+        {
+            // Provisioning saves every trace as Trace1, so a recall writes it to the first
+            // channel.
+            TraceEnum tmp = defaultTraceNumber ? TraceEnum.Trace1 : source.TraceNumber;
+
+            var result = new XElement("Trace",
+                           new XAttribute("Color", source.TraceColor),
+                           new XAttribute("LineWidth", source.TraceLineWidth),
+                           new XAttribute("TracesShown", source.ViewTraceMode.ToString()),
+                           new XAttribute("TraceMathOperation", source.TraceMathOperation.ToString())
+                           );
+            // An equation text is written only for a non-None operation. Recall reads only the
+            // operation name.
+            if (source.TraceMathOperation != TraceMathOperation.None)
+                result.Add(new XAttribute("Equation", source.TraceMathOperation.ToEquation()));
+
+            result.Add(new XAttribute("DataMathOperation", source.DataMathOperation.ToString()));
+            if (source.DataMathOperation != DataMathOperation.None)
+                result.Add(new XAttribute("DataMathEquation", source.DataMathOperation.ToEquation()));
+
+            result.Add(new XAttribute("Title", source.GetTraceTitle()));
+            result.Add(new XElement("TraceNumber", tmp.ToString()));
+            result.Add(new XElement("TraceType", source.TraceType.ToString()));
+
+            var responseType = new XElement("ResponseType", source.ResponseType.ToString());
+            responseType.Add(new XAttribute("Denominator", source.Denominator.ToString()));
+            responseType.Add(new XAttribute("Numerator", source.Numerator.ToString()));
+            responseType.Add(new XAttribute("DrivingPort", source.DrivingPort.ToString()));
+            result.Add(responseType);
+
+            result.Add(new XElement("GraphType", source.GraphType.ToString()));
+
+            result.Add(new XElement("SweepDomain", source.SweepDomain.ToString()));
+            result.Add(source.SmoothingPercentage.ToXElement("Smoothing"));
+            result.Add(new XElement("TraceCalStatus", source.TraceCalStatus.ToString()));
+
+            if (source.AmplitudeCollection.GroupDelayAperture != null && source.GraphType == GraphTypeEnum.GroupDelay)
+            {
+                result.Add(source.AmplitudeCollection.GroupDelayAperture.ToXElement("Aperture"));
+            }
+
+            // Saving data writes only the active amplitude and one generic Markers element.
+            // Without data, every amplitude and both frequency and distance marker sets are
+            // written. Recall reads the matching form.
+            if (includeData)
+            {
+                result.Add(source.AmplitudeCollection.ActiveAmplitude.ToXElement(source.AmplitudeCollection.ActiveAmplitudeType));
+                // Time-domain traces count as distance here, so their markers are written in raw
+                // form.
+                result.Add(source.Markers.ToXElement(source.SweepDomain == SweepDomainEnum.Distance || source.SweepDomain == SweepDomainEnum.Time, false));
+                result.Add(source.LimitLineController.ToXElement());
+
+                source.GetRawData(); //It doesn't happen automatically in smode
+
+                result.Add(source.RawData.ToXElement());
+            }
+            else
+            {
+                result.Add(source.AmplitudeCollection.ToXElement());
+
+                result.Add(source.FreqMarkers.ToXElement(false, true));
+
+                result.Add(source.DTFMarkers.ToXElement(true, true));
+
+                result.Add(source.LimitLineController.ToXElement());
+            }
+
+            // A memory buffer without valid data is never written.
+            if (includeMemoryBuffer && source.MemoryBuffer.IsDataValid)
+            {
+                result.Add(source.MemoryBuffer.ToXElement());
+            }
+            result.Add(source.AverageCableLoss.ToXElement("CableLossAvg"));
+            result.Add(source.TimeDomainTraceSetup.ToXElement());
+            return result;
+        }
+
+        /// <summary>
+        /// Unlisted values give an empty string.
+        /// </summary>
+        private static string EmumToString(this TDResponseType responseType)
+        {
+            string result = "";
+            switch (responseType)
+            {
+                case TDResponseType.Bandpass:
+                    result = "Bandpass";
+                    break;
+
+                case TDResponseType.BpPhasor:
+                    result = "BPPhasor";
+                    break;
+
+                case TDResponseType.Lowpass:
+                    result = "Lowpass";
+                    break;
+
+                case TDResponseType.LpStep:
+                    result = "LPStep";
+                    break;
+            }
+            return result;
+        }
+        public static XElement ToXElement(this ITimeDomainTraceSetup source)
+        {
+            var result = new XElement("TimeDomainTraceSetup",
+                new XElement("TdResponseType", EmumToString(source.ResponseType)),
+                new XElement("LowPassResponseType", EmumToString(source.LPResponseType)),
+                new XElement("BandPassResponseType", EmumToString(source.BPResponseType)));
+            return result;
+        }
+
+        public static string ToEquation(this TraceMathOperation traceMath)
+        {
+            switch (traceMath)
+            {
+                case TraceMathOperation.Normal:
+                    return "Trace + Mem";
+                case TraceMathOperation.Minus:
+                    return "Trace - Mem";
+                case TraceMathOperation.Average:
+                    return "(Trace + Mem)/2";
+                default:
+                    return "";
+            }
+        }
+        public static string ToEquation(this DataMathOperation dataMath)
+        {
+            switch (dataMath)
+            {
+                case DataMathOperation.Normal:
+                    return "Trace + Mem";
+                case DataMathOperation.Minus:
+                    return "Trace - Mem";
+                case DataMathOperation.Multiply:
+                    return "Trace x Mem";
+                case DataMathOperation.Divide:
+                    return "Trace / Mem";
+                default:
+                    return "";
+            }
+        }
+
+
+        /// <summary>
+        /// Values are stored as base64 text inside CDATA, one element for imaginary and one for
+        /// real.
+        /// </summary>
+        public static XElement ToXElement(this IRawData source)
+        {
+            return new XElement("FinalData",
+                new XElement("ImaginaryValues", new XCData(source.ImagValues.ToBase64String())),
+                new XElement("RealValues", new XCData(source.RealValues.ToBase64String())));
+        }
+
+        public static XElement ToXElement(this IMemoryBuffer source)
+        {
+            var result = new XElement("MemoryBuffer",
+                source.Start.ToXElement("Start"),
+                source.Stop.ToXElement("Stop"),
+                new XElement("ResponseType", source.ResponseType.ToString()),
+                new XElement("DataPoints", source.DataPoints),
+                new XElement("RealValues", new XCData(source.RawReal.ToBase64String())),
+                new XElement("ImaginaryValues", new XCData(source.RawImag.ToBase64String())));
+            return result;
+        }
+
+        public static XElement ToXElement(this ILimitLineController source)
+        {
+            List<object> xList = new List<object>();
+            if (source.LimitLines != null)
+            {
+                if (source.LimitLines.Upper != null)
+                    xList.Add(source.ToXElement(LimitTestType.Upper));
+
+                if (source.LimitLines.Lower != null)
+                    xList.Add(source.ToXElement(LimitTestType.Lower));
+            }
+            else
+            {
+                // With no advanced limit lines, a classic placeholder with zero points is written
+                // so recall still finds a Limit.
+                var activeMode = source.LimitLineMode.ToString();
+                xList.Add(
+                    new XElement("Limit",
+                            new XAttribute("Style", "SegmentBased"),
+                            new XAttribute("SegmentLinked", true),
+                            new XElement("State", ((ILimitLineClassic)source).IsOn.ToString()),
+                            new XElement("Type", LimitTestType.Upper.ToString()),
+                            new XElement("Alarm", source.HasAlarm.ToString()),
+                            new XElement("Message", source.ShowMessage.ToString()),
+                            new XElement("NumberOfPoints", 0),
+                            new XElement("LimitPoints", new XAttribute("LineMode", activeMode)),
+                            new XElement("ActiveLineMode", activeMode)
+                          )
+                  );
+            }
+
+            var result = new XElement("Limits", xList.ToArray());
+            return result;
+        }
+
+        /// <summary>
+        /// Points are formatted with the given terminators. An empty line produces an element with
+        /// only the LineMode attribute.
+        /// </summary>
+        public static XElement ToXElement(this IViewLimitLine source, string limitTag, LimitLineMode mode, TerminatorType xType, TerminatorType yType)
+        {
+            var result = new XElement(limitTag, new XAttribute("LineMode", mode.ToString()));
+            if (source.Segments.Any())
+            {
+                foreach (var segment in source.Segments)
+                {
+                    string startX = TmUtilities.Format(segment.Start.X, xType);
+                    string startY = TmUtilities.Format(segment.Start.Y, yType);
+                    string stopX = TmUtilities.Format(segment.Stop.X, xType);
+                    string stopY = TmUtilities.Format(segment.Stop.Y, yType);
+
+                    result.Add(
+                        new XElement("LimitPoint", 
+                            startX.ToXElement("X"), 
+                            startY.ToXElement("Y")),
+                        new XElement("LimitPoint", 
+                            stopX.ToXElement("X"),
+                            stopY.ToXElement("Y")));
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Writes one line for the active mode together with the same line in the other mode.
+        /// Standard pairs with Delta, and Delta pairs with Standard.
+        /// </summary>
+        public static XElement ToXElement(this ILimitLineController source, LimitTestType limitType)
+        {
+            IViewLimitLine limitLine;
+            OnOffStatus state;
+
+            var activeMode = source.LimitLineMode;
+            var inactiveMode = source.LimitLineMode == LimitLineMode.Delta ? LimitLineMode.Standard : LimitLineMode.Delta;
+            int addThis = 0;
+            var clonedLines = ((ILimitLineAdvanced)source).CloneLimitLines();
+            var inActiveLimits = clonedLines[inactiveMode];
+
+            IViewLimitLine inActiveLine;
+            if (limitType == LimitTestType.Upper)
+            {
+                limitLine = source.LimitLines.Upper;
+                state = ((ILimitLineAdvanced)source).UpperIsOn;
+                inActiveLine = inActiveLimits.Upper;
+            }
+            else
+            {
+                limitLine = source.LimitLines.Lower;
+                state = ((ILimitLineAdvanced)source).LowerIsOn;
+                inActiveLine = inActiveLimits.Lower;
+            }
+
+            var limitPoints = limitLine.ToXElement(
+                "LimitPoints",
+                activeMode,
+                source.XTerminatorType,
+                source.YTerminatorType);
+
+
+            var limitPointsInactive = inActiveLine.ToXElement(
+                 "LimitPointsInactive",
+                 inactiveMode,
+                 source.XTerminatorType,
+                 source.YTerminatorType);
+
+            // Each segment is written as a start point and a stop point, so three segments give
+            // NumberOfPoints 6.
+            if (limitLine.Segments.Any()) addThis = limitLine.Segments.Count() * 2;
+
+            var result =
+                new XElement("Limit",
+                            new XAttribute("Style", "SegmentBased"),
+                            new XAttribute("SegmentLinked", true),
+                            new XElement("State", state.ToString()),
+                            new XElement("Type", limitType.ToString()),
+                            new XElement("Alarm", source.HasAlarm.ToString()),
+                            new XElement("Message", source.ShowMessage.ToString()),
+                            new XElement("NumberOfPoints", addThis),
+                            new XElement("ActiveLineMode", activeMode),
+                            limitPoints,
+                            limitPointsInactive
+                          );
+
+            return result;
+        }
+
+        public static XElement ToXElement(this IViewLimitLine source, LimitTestType limitType, OnOffStatus state, OnOffStatus hasAlarm, OnOffStatus showMessage, TerminatorType xType, TerminatorType yType)
+        {
+            var result = new XElement("LimitPoints");
+            int addThis = 0;
+            if (source.Segments.Any())
+            {
+                foreach (var segment in source.Segments)
+                {
+                    string startX = TmUtilities.Format(segment.Start.X, xType);
+                    string startY = TmUtilities.Format(segment.Start.Y, yType);
+                    string stopX = TmUtilities.Format(segment.Stop.X, xType);
+                    string stopY = TmUtilities.Format(segment.Stop.Y, yType);
+
+                    result.Add(
+                        new XElement("LimitPoint",
+                            startX.ToXElement("X"),
+                            startY.ToXElement("Y")),
+                        new XElement("LimitPoint",
+                            stopX.ToXElement("X"),
+                            stopY.ToXElement("Y")));
+                }
+                // Two points per segment, matching the two LimitPoint elements added for each one.
+                addThis = source.Segments.Count() * 2;
+            }
+
+            var retVal =
+                new XElement("Limit",
+                            new XAttribute("Style", "SegmentBased"),
+                            new XAttribute("SegmentLinked", true),
+                            new XElement("State", state.ToString()),
+                            new XElement("Type", limitType.ToString()),
+                            new XElement("Alarm", hasAlarm.ToString()),
+                            new XElement("Message", showMessage.ToString()),
+                            new XElement("NumberOfPoints", addThis),
+                            result
+                          );
+            return retVal;
+        }
+
+        public static XElement ToXElement(this IMarkerCollection source, bool isTimeDomain, bool isDomainSpecificMarker)
+        {
+            string markerTag;
+            if (isDomainSpecificMarker)
+            {
+                markerTag = isTimeDomain ? "DTFMarkers" : "FreqMarkers";
+            }
+            else
+            {
+                markerTag = "Markers";
+            } 
+
+            var result = new XElement(markerTag,
+                         new XAttribute("DeltaStyle", "Sonic"),
+                         new XElement("ActiveMarker", EnumExtension.ToString<MarkerEnum>(source.ActiveMarkerNumber, "Mkr")),
+                         new XElement("DisplayMode", source.MarkerDisplayMode.ToString())
+                         );
+            foreach (IMarker item in source.LazyMarkers)
+            {
+                result.Add(item.ToXElement(!isTimeDomain));
+            }
+            return result;
+        }
+
+        public static XElement ToXElement(this IMarker source, bool isFreqDomain)
+        {
+            // Frequency positions are written without a unit prefix. Distance and time positions
+            // are written as stored.
+            var posn = isFreqDomain ? FormatExtension.ToPresentationStringWOPrefix(source.MarkerPosition) : source.MarkerPosition;
+            var marker = new XElement("Marker",
+                                      new XElement("MarkerNumber", EnumExtension.ToString<MarkerEnum>(source.MarkerNum, "Mkr")),
+                                      new XElement("State", source.MarkerState),
+                                      new XElement("Type", source.MarkerType.ToString()),
+                                      posn.ToXElement("X"),
+                                      new XElement("Point", source.MarkerPointIndex),
+                                      new XElement("MarkerTrackingState", source.TrackingState.ToString()),
+                                      new XElement("MarkerTrackingMode", source.TrackingMode.ToString())
+                                      );
+            return marker;
+        }
+
+        public static XElement ToXElement(this IRFCal source, bool includeRFCalCoeff, bool includeUserCalKit, ApplicationEnum applicationType)
+        {
+            var result = new XElement("RFCalibration",
+                                      new XElement("CalMode", source.CalMode.ToString()),
+                                      new XElement("FlexCal", source.FlexCal.ToString()),
+                                      new XElement("CalValidStatus", source.CalValidStatus.ToString()),
+                                      new XElement("CalMethod", source.CalMethod.ToString()),
+                                      new XElement("LineType", source.LineType.ToString()),
+                                      new XElement("CalType", source.CalType.ToString()),
+                                      source.ThruOffset.ToXElement("ThruLineLength"),
+                                      source.LineDelay.ToXElement("ThruLineDelay"),
+                                      new XElement("CalStandard",
+                                          new XElement("OSL", source.OSLResponseType.ToString()),
+                                          new XElement("SSL", source.SSLResponseType.ToString())
+                                      )
+                );
+
+            // Each port's connector is written as a CalPort attribute pair.
+            foreach (var p in source.PortConnectors)
+            {
+                CalKitConst.ConnectorId connectorIndex = source.PortConnectors[p.Key];
+                result.Add(
+                           new XElement("CalPort",
+                                        new XAttribute("PortNum", p.Key.ToString()),
+                                        new XAttribute("Connector", connectorIndex.ToString())
+                                        ));
+            }
+
+            // Without coefficients, Status holds display text such as "OK (Flex)" or "On (...)".
+            // With coefficients it holds the OnOffStatus name.
+            var status = "OFF";
+            if (!includeRFCalCoeff)
+            {
+                if (source.UserCalExist && source.UserCalStatus == OnOffStatus.On)
+                {
+                    if (applicationType == ApplicationEnum.RsbApplication)
+                    {
+                        status = "--";
+
+                        string interpolated = "";
+                        if (source.ExistingCal.FlexCal == OnOffStatus.On)
+                        {
+                            interpolated = " (Flex)";
+                        }
+                        else if (source.Interpolation == OnOffStatus.On)
+                        {
+                            interpolated = " (Interpolated)";
+                        }
+
+                        // A cal in progress shows "??" ahead of any flex or interpolation suffix.
+                        if (source.InCalState)
+                        {
+                            status = "??" + interpolated;
+                        }
+                        else
+                        {
+                            switch (source.CalValidStatus)
+                            {
+                                case CalValidStatus.Valid: status = "OK" + interpolated; break;
+                                case CalValidStatus.Invalid: status = "X" + interpolated; break;
+                                case CalValidStatus.OFF: status = source.UserCalExist ? "OFF" : "--"; break;
+                            }
+                        }
+                    }
+                    else
+                    {
+                        string flexCal;
+                        string calStandard;
+                        if (SystemConfigurable.InstrumentName == InstrumentEnum.TomTail
+                            || SystemConfigurable.InstrumentName == InstrumentEnum.Koga)
+                        {
+                            flexCal = source.ExistingCal.FlexCal == OnOffStatus.On ? "Flex" : "Std";
+
+                            string calMethod =
+                                GuiEnum.SonicCalMethodToString[
+                                    GuiEnum.ToSonicCalMethod(source.CalType, source.ExistingCal.CalMode)];
+                            status = "On (" + calMethod + "-" + flexCal + ")";
+                        }
+                        else
+                        {
+                            calStandard = GuiEnum.CalTypeNamesShortForm[source.ExistingCal.CalType];
+                            status = "On (" + calStandard + ")";
+                        }
+                    }
+                }
+                else if (source.ReadyCalExist && source.ReadyCalStatus == OnOffStatus.On)
+                {
+                    status = "--";
+                }
+                else
+                {
+                    status = "OFF";
+                }
+            }
+            else
+            {
+                status = source.UserCalStatus.ToString();
+            }
+            result.Add(new XElement("CalExist", source.UserCalExist.ToString()));
+            result.Add(new XElement("Status", status));
+            result.Add(new XElement("Interpolation", source.Interpolation.ToString()));
+            // Calibration details and coefficients are written only when they are requested and a
+            // user cal exists.
+            if (includeRFCalCoeff && source.UserCalExist)
+            {
+                var existingCalInfo = source.ExistingCal;
+                var calInfo = new XElement("ExistingCalInfo",
+                                           existingCalInfo.Temperature.ToXElement("Temperature"),
+                                           new XElement("Frequency",
+                                                        existingCalInfo.StartFreq.ToXElement("Start"),
+                                                        existingCalInfo.StopFreq.ToXElement("Stop")),
+                                           existingCalInfo.NumOfPoints.ToXElement("NumberOfPoints"),
+                                           existingCalInfo.IFBW.ToXElement("IFBW"),
+                                           new XElement("SrcPower", existingCalInfo.SrcPower.ToString()),
+                                           new XElement("CalMode", existingCalInfo.CalMode.ToString()),
+                                           new XElement("FlexCal", existingCalInfo.FlexCal.ToString()),
+                                           new XElement("CalMethod", existingCalInfo.CalMethod.ToString()),
+                                           new XElement("LineType", existingCalInfo.LineType.ToString()),
+                                           new XElement("CalType", existingCalInfo.CalType.ToString()),
+                                           new XElement("CalStandard", existingCalInfo.ResponseType.ToString()),
+                                            existingCalInfo.CalibratedTerms.ToXElement("CalibratedTerms"),
+                                           new XElement("IsScalar", existingCalInfo.IsScalar),
+                                           new XElement("IncludeIsolation", existingCalInfo.IncludeIsolation),
+                                           new XElement("Model", existingCalInfo.Model),
+                                           new XElement("SerialNum", existingCalInfo.SerialNumber)
+                    );
+
+                foreach (var info in existingCalInfo.CalKitSetups)
+                {
+                    CalKitConst.ConnectorId connectorIndex = existingCalInfo.CalKitSetups[info.Key];
+                    calInfo.Add(
+                               new XElement("CalPort",
+                                            new XAttribute("PortNum", info.Key.ToString()),
+                                            new XAttribute("Connector", connectorIndex.ToString())
+                                            ));
+                }
+
+                result.Add(calInfo);
+
+                result.Add(source.ExistingCal.CalCoefficients.ToXElement());
+            }
+
+            // Support Oasis, save and recall user cal kit file
+            if (includeUserCalKit)
+            {
+                // The user cal kit file is copied into the saved setup only if it exists on disk.
+                string ucalKitFilename = "\\User\\Custom\\" + Constants.CustomFileNames[FileNameEnum.UserCalKits];
+                if (File.Exists(ucalKitFilename))
+                {
+                    XDocument document = XDocument.Load(ucalKitFilename);
+                    result.Add(document.Element("UserCalKits"));
+                }
+            }
+
+            return result;
+        }
+
+        public static XElement ToXElement(this IRFCalCoefficientCollection source)
+        {
+            var result = new XElement("Coefficients",
+                                      new XElement("TimeStamp", source.TimeStamp.ToTimeStamp()),
+                                      new XElement("Frequency", new XCData(source.Frequency.ToBase64String())));
+
+            // Each coefficient is looked up again by its error term.
+            foreach (IRFCalCoefficient item in source)
+            {
+                var coefXml = new XElement("Coefficient",
+                                           new XElement("ErrorTerm", source[item.ErrorTerm].ErrorTerm.ToString()),
+                                           new XElement("ImaginaryValues", new XCData(source[item.ErrorTerm].Imag.ToBase64String())),
+                                           new XElement("RealValues", new XCData(source[item.ErrorTerm].Real.ToBase64String())));
+                result.Add(coefXml);
+            }
+            return result;
+        }
+
+        public static XElement ToXElement(this IAmplitudeCollection source)
+        {
+            var result = new XElement("Amplitudes",
+                      new XElement("ActiveAmplitude", source.ActiveAmplitudeType.ToString()));
+
+            foreach (IAmplitude item in source.Amplitudes)
+            {
+                result.Add(item.ToXElement(item.AmplitudeType));
+            }
+
+            return result;
+        }
+
+        public static XElement ToXElement(this IAmplitude source, ScaleTypeEnum type)
+        {
+            XElement result;
+            // A Sonic-style scale saves only Top and Bottom. A VnaScale also saves Resolution,
+            // RefValue and RefLine. ToIAmplitude tells the two apart by those extra elements.
+            if (source.SiteMasterScale != null)
+            {
+                result = new XElement("Amplitude",
+                                 new XAttribute("AmplitudeType", type.ToString()),
+                                 source.SiteMasterScale.Top.ToXElement("Top"),
+                                 source.SiteMasterScale.Bottom.ToXElement("Bottom"));
+            }
+            else
+            {
+                result = new XElement("Amplitude",
+                    new XAttribute("AmplitudeType", type.ToString()),
+                    source.VnaScale.Top.ToXElement("Top"),
+                    source.VnaScale.Bottom.ToXElement("Bottom"),
+                    source.VnaScale.Resolution.ToXElement("Resolution"),
+                    source.VnaScale.RefValue.ToXElement("RefValue"),
+                    new XElement("RefLine", source.VnaScale.RefLine));
+            }
+            return result;
+        }
+
+        public static XElement ToXElement(this ISweep source)
+        {
+            var result = new XElement("Sweep",
+                  new XAttribute("State", source.SweepState.ToString()),
+                  new XAttribute("Type", source.SweepType.ToString()),
+                                      new XAttribute("RFImmunityState", source.RFImmunityState.ToString()),
+                                      new XElement("DataPoints", source.DataPoints),
+                                      new XElement("RFInHold", source.RFInHold.ToString()),
+                                      ((ISweepControl)source).IFBW.ToXElement("IFBW"),
+                                      new XElement("SrcPower", source.SourcePower.ToString()),
+                                      new XElement("Averaging",
+                                                   new XElement("State", source.AveragingStatus),
+                                                   new XElement("Factor", source.SweepAveraging),
+                                                   new XElement("Count", source.AveragingCount))
+                );
+
+            return result;
+        }
+        public static XElement ToXElement(this IDistance source)
+        {
+            var result = new XElement("Distance",
+                                      new XElement("Unit", source.DistanceUnit.ToString()),
+                                      source.StartDistance.ToXElement("Start"),
+                                      source.StopDistance.ToXElement("Stop")
+                );
+            return result;
+        }
+
+        public static XElement ToXElement(this ITimeDomain source)
+        {
+            var result = new XElement("TimeDomain",
+                                      new XElement("Time",
+                                                   source.StartTime.ToXElement("Start"),
+                                                   source.StopTime.ToXElement("Stop")),
+                                      new XElement("AutoOn", source.AutoOn.ToString()),
+                                      source.TMax.ToXElement("TMax"),
+                                      source.TResolution.ToXElement("TimeResolution")
+                );
+            return result;
+        }
+
+        public static XElement ToXElement(this IFrequency source)
+        {
+            var result = new XElement("Frequency",
+                                      source.StartFrequency.ToXElement("Start"),
+                                      source.StopFrequency.ToXElement("Stop"),
+                                      source.CenterFrequency.ToXElement("Center"),
+                                      source.SpanFrequency.ToXElement("Span"),
+                                      new XElement("SignalStandard",
+                                                   new XElement("Name"),
+                                                   new XElement("Link"))
+                );
+            return result;
+        }
+
+        #region Recall
+        public static IFrequency ToIFrequency(this XElement source, IFrequency obj)
+        {
+            // A missing element leaves obj unchanged; this holds for every recall helper that
+            // checks for null.
+            if (source == null) return obj;
+
+            obj.StartFrequency = source.ElementToValueStr("Start", obj.StartFrequency);
+            obj.StopFrequency = source.ElementToValueStr("Stop", obj.StopFrequency);
+            obj.CenterFrequency = source.ElementToValueStr("Center", obj.CenterFrequency);
+            obj.SpanFrequency = source.ElementToValueStr("Span", obj.SpanFrequency);
+
+            return obj;
+        }
+
+        public static IDistance ToIDistance(this XElement source, IDistance obj)
+        {
+            if (source == null) return obj;
+
+            obj.StartDistance = source.ElementToValueStr("Start", obj.StartDistance);
+            obj.StopDistance = source.ElementToValueStr("Stop", obj.StopDistance);
+            // Older files have no Unit element. The unit is then inferred from StartDistance's
+            // terminator, and anything but feet means meters.
+            if (source.Element("Unit") != null)
+            {
+                obj.DistanceUnit = source.ElementToEnum<DistanceUnit>("Unit", obj.DistanceUnit);
+            }
+            else
+            {
+                obj.DistanceUnit = TmUtilities.GetTerminatorType(obj.StartDistance) == TerminatorType.Feet
+                                       ? DistanceUnit.Feet
+                                       : DistanceUnit.Meter;
+            }
+            return obj;
+        }
+
+        public static ITimeDomain ToTimeDomain(this XElement source, ITimeDomain obj, out bool foundTimeDomainElement)
+        {
+            // Without the time-domain option, or without the element, AutoOn is forced off. The
+            // caller is then told to derive times from distance.
+            bool isTdOptInstalled = SystemConfigurable.IsOptionInstalled(SystemOptionBit.ExtendedTimeDomain);
+            if ((source == null) || (!isTdOptInstalled))
+            {
+                obj.AutoOn = false;
+                foundTimeDomainElement = false;
+                return obj;
+            }
+
+            XElement eltTime = source.Element("Time");
+            obj.StartTime = eltTime.ElementToValueStr("Start", obj.StartTime);
+            obj.StopTime = eltTime.ElementToValueStr("Stop", obj.StopTime);
+            obj.AutoOn = source.ElementToBoolean("AutoOn", obj.AutoOn);
+            obj.TMax = source.ElementToValueStr("TMax", obj.TMax);
+
+            obj.TResolution = source.ElementToValueStr("TimeResolution", obj.TResolution);
+
+            foundTimeDomainElement = true;
+
+            return obj;
+        }
+        public static ISweep ToISweep(this XElement source, ISweep obj)
+        {
+            if (source == null) return obj;
+
+            obj.SweepState = source.AttributeToEnum<SweepState>("State", obj.SweepState);
+            obj.SweepType = source.AttributeToEnum<SweepType>("Type", obj.SweepType);
+            obj.RFImmunityState = source.AttributeToEnum<RFImmunityState>("RFImmunityState", obj.RFImmunityState);
+            obj.DataPoints = source.ElementToInt("DataPoints", obj.DataPoints);
+            obj.RFInHold = source.ElementToEnum("RFInHold", obj.RFInHold);
+            ((ISweepControl)obj).IFBW = source.ElementToValueStr("IFBW", ((ISweepControl)obj).IFBW);
+            obj.SourcePower = source.ElementToEnum<PowerLevel>("SrcPower", obj.SourcePower);
+            // Of the averaging settings, only Factor is read back.
+            var averaging = source.Element("Averaging");
+            if (averaging != null)
+            {
+                obj.SweepAveraging = averaging.ElementToInt("Factor", obj.SweepAveraging);
+            }
+
+            return obj;
+        }
+
+        public static IAmplitudeCollection ToAmplitudeCollection(this XElement source, IAmplitudeCollection obj)
+        {
+            if (source == null) return obj;
+
+            obj.ActiveAmplitudeType = source.ElementToEnum<ScaleTypeEnum>("ActiveAmplitude", obj.ActiveAmplitudeType);
+            var elements = source.Elements("Amplitude");
+            foreach (var element in elements)
+            {
+                var attr = element.Attribute("AmplitudeType");
+                if (attr != null)
+                {
+                    var scaleType = attr.Value.ToEnum<ScaleTypeEnum>();
+                    // An amplitude type not present in obj is ignored.
+                    if (obj.Amplitudes.Any(amp => amp.AmplitudeType == scaleType))
+                    {
+                        element.ToIAmplitude(obj.Amplitudes.Single(amp => amp.AmplitudeType == scaleType));
+                    }
+                }
+            }
+
+            // When the active type has no match, ActiveAmplitude becomes null. Single throws on
+            // duplicates.
+            obj.ActiveAmplitude = obj.Amplitudes.SingleOrDefault(amp => amp.AmplitudeType == obj.ActiveAmplitudeType);
+            
+            return obj;
+        }
+
+        public static IAmplitude ToIAmplitude(this XElement source, IAmplitude obj)
+        {
+            if (source == null) return obj;
+
+            var resolution = source.Element("Resolution");
+            var refValue = source.Element("RefValue");
+            var refLine = source.Element("RefLine");
+            // All three VnaScale-only elements must be present to take this path. Top and Bottom
+            // go through the presenter setters.
+            if ((resolution != null) && (refValue != null) && (refLine != null))
+            {
+                obj.VnaScale.Resolution = source.ElementToValueStr("Resolution", obj.VnaScale.Resolution);
+                obj.VnaScale.RefValue = source.ElementToValueStr("RefValue", obj.VnaScale.RefValue);
+                obj.VnaScale.RefLine = source.ElementToInt("RefLine", obj.VnaScale.RefLine);
+                
+                ((IPresenterVnaScale)obj.VnaScale).SetTop(source.ElementToValueStr("Top", obj.VnaScale.Top));
+                ((IPresenterVnaScale)obj.VnaScale).SetBottom(source.ElementToValueStr("Bottom", obj.VnaScale.Bottom));
+
+                float floatTarget = (float)Convert.ToDouble(resolution.Value, CultureInfo.InvariantCulture.NumberFormat);
+                float appliedValue;
+                obj.ScaleValidator.ResolutionValidator.Validate(floatTarget, out appliedValue);
+                floatTarget = (float) Convert.ToDouble(refValue.Value, CultureInfo.InvariantCulture.NumberFormat);
+                obj.ScaleValidator.RefValValidator.Validate(floatTarget, out appliedValue);
+
+
+
+                int intTarget = (int)Convert.ToDouble(refLine.Value, CultureInfo.InvariantCulture.NumberFormat);
+                int intApplied;
+                obj.ScaleValidator.RefLineValidator.Validate(intTarget, out intApplied);
+            }
+            else
+            {
+                // is it a Sonic amplitude element? expected Top and Bottom
+                var top = source.Element("Top");
+                var bottom = source.Element("Bottom");
+                // The Sonic path needs both Top and Bottom, otherwise nothing is changed.
+                if ((top != null) && (bottom != null))
+                {
+                    obj.SiteMasterScale.Top = source.ElementToValueStr("Top", obj.SiteMasterScale.Top);
+                    obj.SiteMasterScale.Bottom = source.ElementToValueStr("Bottom", obj.SiteMasterScale.Bottom);
+                    float topTarget = (float)Convert.ToDouble(top.Value);
+                    float bottomTarget = (float)Convert.ToDouble(bottom.Value);
+                    float adjustedValue = 0;
+                    obj.ScaleValidator.ValidateTop(topTarget, ref bottomTarget, ref adjustedValue);
+                    obj.ScaleValidator.ValidateBottom(bottomTarget, ref topTarget, ref adjustedValue);
+                    return obj;
+                }
+            }
+            return obj;
+        }
+
+        public static IRFCal ToIRFCal(this XElement source, IRFCal obj, bool includeRFCalSetup, bool includeRFCalCoeff, bool includeUserCalKit)
+        {
+            if (source == null) return obj;
+
+            // A cal kit in the file replaces the existing user cal kit file on disk.
+            if (includeUserCalKit)
+            {
+                var userCalKitFilename = "\\User\\Custom\\" + Constants.CustomFileNames[FileNameEnum.UserCalKits];
+                var ucalKit = source.Element("UserCalKits");
+                if (ucalKit != null)
+                {
+                    if (File.Exists(userCalKitFilename))
+                        File.Delete(userCalKitFilename);
+
+                    var document = new XDocument(ucalKit);
+                    using (var stream = new StreamWriter(userCalKitFilename))
+                        document.Save(stream);
+                }
+            }
+
+            if (includeRFCalSetup)
+            {
+                obj.CalMode = source.ElementToEnum<CalMode>("CalMode", obj.CalMode);
+                obj.FlexCal = source.ElementToEnum<OnOffStatus>("FlexCal", obj.FlexCal);
+                obj.UserCalExist = source.ElementToBoolean("CalExist", obj.UserCalExist);
+
+                obj.CalMethod = source.ElementToEnum<CalMethod>("CalMethod", obj.CalMethod);
+
+                obj.LineType = source.ElementToEnum<LineType>("LineType", obj.LineType);
+
+                obj.CalType = source.ElementToEnum<CalType>("CalType", obj.CalType);
+
+                var calOptions = source.Element("CalStandard");
+                if (calOptions != null)
+                {
+                    obj.OSLResponseType = calOptions.ElementToEnum<CalMeasurementType>("OSL", obj.OSLResponseType);
+                    obj.SSLResponseType = calOptions.ElementToEnum<CalMeasurementType>("SSL", obj.SSLResponseType);
+                }
+
+                // Ports are rebuilt from scratch. A missing PortNum defaults to Port1 and a
+                // missing Connector to Model7, and the first entry for a port wins.
+                obj.PortConnectors = new Dictionary<PortNumberEnum, CalKitConst.ConnectorId>();
+                var ports = source.Elements("CalPort");
+                foreach (var port in ports)
+                {
+                    var key = port.AttributeToEnum("PortNum", PortNumberEnum.Port1);
+                    var value = port.AttributeToEnum<CalKitConst.ConnectorId>("Connector", CalKitConst.ConnectorId.Model7);
+                    if (!obj.PortConnectors.ContainsKey(key))
+                        obj.PortConnectors.Add(key, value);
+                }
+
+                // Status and calibration details are read only when CalExist is true.
+                if (obj.UserCalExist)
+                {
+
+                    obj.UserCalStatus = source.ElementToEnum<OnOffStatus>("Status", obj.UserCalStatus);
+                    obj.CalValidStatus = source.ElementToEnum<CalValidStatus>("CalValidStatus", obj.CalValidStatus);
+                    var existingCalInfo = source.Element("ExistingCalInfo");
+                    if (existingCalInfo != null)
+                    {
+                        obj.ExistingCal.Temperature = existingCalInfo.ElementToValueStr("Temperature", obj.ExistingCal.Temperature);
+
+                        var frequency = existingCalInfo.Element("Frequency");
+                        if (frequency != null)
+                        {
+                            obj.ExistingCal.StartFreq = frequency.ElementToValueStr("Start", obj.ExistingCal.StartFreq);
+                            obj.ExistingCal.StopFreq = frequency.ElementToValueStr("Stop", obj.ExistingCal.StopFreq);
+                        }
+
+                        obj.ExistingCal.NumOfPoints = existingCalInfo.ElementToValueStr("NumberOfPoints", obj.ExistingCal.NumOfPoints);
+                        obj.ExistingCal.IFBW = existingCalInfo.ElementToValueStr("IFBW", obj.ExistingCal.IFBW);
+                        obj.ExistingCal.SrcPower = existingCalInfo.ElementToEnum<PowerLevel>("SrcPower", obj.ExistingCal.SrcPower);
+                        obj.ExistingCal.CalMode = existingCalInfo.ElementToEnum<CalMode>("CalMode", obj.ExistingCal.CalMode);
+                        obj.ExistingCal.FlexCal = existingCalInfo.ElementToEnum<OnOffStatus>("FlexCal", obj.ExistingCal.FlexCal);
+                        obj.ExistingCal.CalMethod = existingCalInfo.ElementToEnum<CalMethod>("CalMethod", obj.ExistingCal.CalMethod);
+                        obj.ExistingCal.LineType = existingCalInfo.ElementToEnum<LineType>("LineType", obj.ExistingCal.LineType);
+                        obj.ExistingCal.CalType = existingCalInfo.ElementToEnum<CalType>("CalType", obj.ExistingCal.CalType);
+                        obj.ExistingCal.ResponseType = existingCalInfo.ElementToEnum<CalMeasurementType>("CalStandard", obj.ExistingCal.ResponseType);
+                        obj.ExistingCal.CalibratedTerms = existingCalInfo.ElementToList("CalibratedTerms", obj.ExistingCal.CalibratedTerms);
+                        obj.ExistingCal.IsScalar = existingCalInfo.ElementToBoolean("IsScalar", obj.ExistingCal.IsScalar);
+                        obj.ExistingCal.IncludeIsolation = existingCalInfo.ElementToBoolean("IncludeIsolation", obj.ExistingCal.IncludeIsolation);
+                        obj.ExistingCal.Model = existingCalInfo.ElementToString("Model", obj.ExistingCal.Model);
+                        obj.ExistingCal.SerialNumber = existingCalInfo.ElementToString("SerialNum", obj.ExistingCal.SerialNumber);
+                        // Setups are cleared before reading, so ports left out of the file end up
+                        // absent.
+                        obj.ExistingCal.CalKitSetups.Clear();
+                        var xports = existingCalInfo.Elements("CalPort");
+                        foreach (var port in xports)
+                        {
+                            var key = port.AttributeToEnum<PortNumberEnum>("PortNum", PortNumberEnum.Port1);
+                            var value = port.AttributeToEnum<CalKitConst.ConnectorId>("Connector", CalKitConst.ConnectorId.Model7);
+                            if (!obj.ExistingCal.CalKitSetups.ContainsKey(key))
+                                obj.ExistingCal.CalKitSetups.Add(key, value);
+                        }
+                    }
+                    // should not inclode Cal Coeff when recall, as those data are 
+                    // already in cal data file and read out while command 'CALSetup'
+                    if (includeRFCalCoeff)
+                        obj.ExistingCal.CalCoefficients = source.Element("Coefficients").ToIRFCalCoefficientCollection(obj);
+                }
+                obj.Interpolation = source.ElementToEnum("Interpolation", obj.Interpolation);
+            }
+
+            if (source.Element("ThruLineLength") != null)
+            {
+                obj.ThruOffset = source.ElementToValueStr("ThruLineLength", obj.ThruOffset);
+            }
+
+            if (source.Element("ThruLineDelay") != null)
+            {
+                obj.LineDelay = source.ElementToValueStr("ThruLineDelay", obj.LineDelay);
+            }
+            return obj;
+        }
+
+        public static IRFCalCoefficientCollection ToIRFCalCoefficientCollection(this XElement source, IRFCal obj)
+        {
+            var xFrequency = source.Element("Frequency");
+            var xCoefficients = source.Elements("Coefficient");
+            var xTimeStamp = source.Element("TimeStamp");
+            // Elements() never returns null, so only Frequency and TimeStamp can cause a null
+            // result.
+            if (xFrequency == null || xCoefficients == null || xTimeStamp == null) return null;
+
+            var errorTerms = new Dictionary<ErrorTerms, IRFCalCoefficient>();
+            foreach (var xCoeff in xCoefficients)
+            {
+                var xErrorTerm = xCoeff.Element("ErrorTerm");
+                var xImag = xCoeff.Element("ImaginaryValues");
+                var xReal = xCoeff.Element("RealValues");
+                if ((xErrorTerm != null) && (xReal != null) && (xImag != null))
+                {
+                    ErrorTerms errorTerm = xErrorTerm.Value.ToEnum<ErrorTerms>();
+                    IRFCalCoefficient coeff = obj.CreateRFCoeffErrorTerm(errorTerm, xReal.Value.ToFloatList(), xImag.Value.ToFloatList());
+                    // A repeated ErrorTerm throws, because Dictionary.Add rejects duplicate keys.
+                    errorTerms.Add(errorTerm, coeff);
+                }
+            }
+
+            IRFCalCoefficientCollection result = obj.CreateRFCoeffColl(xFrequency.Value.ToDoubleList(), errorTerms, xTimeStamp.Value.ToDateTime());
+            return result;
+        }
+
+        public static IMarkerCollection ToIMarkerCollection(this XElement source, IMarkerCollection obj)
+        {
+            if (source == null) return obj;
+            obj.ActiveMarkerNumber = source.ElementToEnum("ActiveMarker", "Mkr", obj.ActiveMarkerNumber);
+            obj.MarkerDisplayMode = source.ElementToEnum("DisplayMode", obj.MarkerDisplayMode);
+            var markerList = new List<IMarker>();
+
+            // Every marker is reset to its defaults first, so markers missing from the file end up
+            // in their default state.
+            foreach (var marker in obj.Markers)
+            {
+                marker.ToDefaultIMarker();
+            }
+
+            var xmarkers = source.Elements("Marker");
+            var terminatorType = obj.XTerminator;
+            foreach (var xmarker in xmarkers)
+            {
+                var xMarkerNumber = xmarker.Element("MarkerNumber");
+                if (xMarkerNumber == null) continue;
+                // MarkerNumber is parsed as an integer, so a value that is not a number throws.
+                var markerNumber = (Convert.ToInt32(xMarkerNumber.Value)).ToEnum<MarkerEnum>("Mkr");
+                var viewmarker = obj.Markers.Select(markerNumber);
+                if (viewmarker == null) continue;
+                // The X terminator of the last marker read is applied to the whole collection.
+                terminatorType = xmarker.ToIMarker(viewmarker, obj.XTerminator);
+                markerList.Add(viewmarker);
+            }
+
+            //assign the markers to the collection directly - which will NOT invoke the list changed event since
+            //the markers are already part of the collection
+            obj.LazyMarkers = markerList;
+
+            //assign the terminator type to the collection.
+            obj.XTerminator = terminatorType;
+
+            return obj;
+
+        }
+
+        public static IMarker ToDefaultIMarker(this IMarker obj)
+        {
+            var parMain = ParameterFactory.GetParameters();
+
+            obj.MarkerState = parMain.GetEnum<OnOffStatus>("MarkerState").DefaultVal;
+            obj.MarkerType = parMain.GetEnum<MarkerType>("MarkerType").DefaultVal;
+            obj.TrackingState = parMain.GetEnum<OnOffStatus>("TrackingState").DefaultVal;
+            obj.TrackingMode = parMain.GetEnum<TrackingMode>("TrackingMode").DefaultVal;
+            return obj;
+        }
+
+        public static TerminatorType ToIMarker(this XElement source, IMarker obj, TerminatorType defaultXTerminator)
+        {
+            if (source == null) return defaultXTerminator;
+
+            obj.MarkerState = source.ElementToEnum("State", obj.MarkerState);
+            obj.MarkerType = source.ElementToEnum("Type", obj.MarkerType);
+            obj.MarkerPosition = source.ElementToValueStr("X", obj.MarkerPosition);
+            obj.MarkerPointIndex = source.ElementToFloat("Point", obj.MarkerPointIndex);
+            obj.TrackingState = source.ElementToEnum("MarkerTrackingState", obj.TrackingState);
+            obj.TrackingMode = source.ElementToEnum("MarkerTrackingMode", obj.TrackingMode);
+
+            // will not track the X Terminator when bringing in old files,
+            // since the units are obsolete anyway.
+            return source.ElementToTerminator("X", defaultXTerminator);
+        }
+
+        public static ITraceCollection ToITraceCollection(this XElement source, ITraceCollection obj, DistanceUnit distanceUnit,
+                                                          bool includeData, bool includeMemoryBuffer, bool debugEnabled)
+        {
+            if (source == null) return obj;
+
+            var traces = source.Elements("Trace");
+            foreach (var trace in traces)
+            {
+                // A trace without a TraceNumber is skipped.
+                if (trace == null) continue;
+                var element = trace.Element("TraceNumber");
+                if (element == null) continue;
+                var traceNumber = element.Value.ToEnum<TraceEnum>();
+                var viewTraceChannel = obj.Traces.Select(traceNumber);
+                trace.ToITrace(viewTraceChannel, distanceUnit, includeData, includeMemoryBuffer, debugEnabled);
+            }
+
+            obj.ActiveTraceNumber = source.ElementToEnum("ActiveTrace", obj.ActiveTraceNumber);
+            obj.TraceLayout = source.ElementToEnum("TraceLayout", obj.TraceLayout);
+            obj.NumOfDisplayTraces = source.ElementToInt("NumberOfDisplayTraces", obj.NumOfDisplayTraces);
+            obj.DisplayFormat = source.ElementToEnum("DisplayFormat", obj.DisplayFormat);
+
+            return obj;
+        }
+
+        public static ITrace ToITrace(this XElement source, ITrace obj, DistanceUnit distanceUnit,
+                                      bool includeData, bool includeMemoryBuffer, bool debugEnabled)
+        {
+            if (source == null) return obj;
+
+            obj.TraceColor = source.AttributeToString("Color", obj.TraceColor);
+            obj.TraceLineWidth = source.AttributeToString("LineWidth", obj.TraceLineWidth);
+            obj.TraceMathOperation = source.AttributeToEnum<TraceMathOperation>("TraceMathOperation", obj.TraceMathOperation);
+
+            #region trace math
+
+            obj.DataMathOperation = source.AttributeToEnum<DataMathOperation>("DataMathOperation", obj.DataMathOperation);
+            #endregion
+
+
+            // this is backward-compatible, if 'TraceType' attribute exists, and it's lowercased, ignore the case,
+            // this also allows alpha-chars to be case-insensitive.
+            obj.TraceType = source.ElementToEnumIgnoreCase("TraceType", obj.TraceType);
+
+            // from legacy logic in SA & SONIC, i.e. 3.16-
+            // there is not 'SweepDomain' element in xml when save
+            // sweep domain depends on trace type and save is only by one trace.
+            // but newer version, there might be more traces and also should save the sweep domain within trace
+            
+            var sweepDomainElement = source.Element("SweepDomain");
+            // Older files lack SweepDomain and GraphType, so both are derived from the trace type.
+            obj.SweepDomain = sweepDomainElement != null
+                                  ? source.ElementToEnum("SweepDomain", obj.SweepDomain)
+                                  : obj.TraceType.ToSweepDomain();
+
+            var graphTypeElement = source.Element("GraphType");
+            obj.GraphType = graphTypeElement != null
+                                ? source.ElementToEnumIgnoreCase("GraphType", obj.GraphType)
+                                : obj.TraceType.ToGraphType();
+            // The graph is updated to the recalled type and axis unit, which uses the unit passed
+            // in from Distance.
+            if (obj.GraphObject != null)
+            {
+                obj.GraphObject.GraphType = obj.GraphType;
+                obj.GraphObject.XAxisUnit = obj.SweepDomain.ToXTerminator(distanceUnit);
+            }
+            
+            var responseTypeElement = source.Element("ResponseType");
+            if (responseTypeElement != null)
+            {
+                obj.ResponseType = source.ElementToEnum("ResponseType", obj.ResponseType);
+                // only when debug mode, response type (including user defined response types) are adjustable
+                // otherwise, all PerUnit type is normalized to Log
+                if (obj.ResponseType.IsUserDefined())
+                {
+                    if (debugEnabled)
+                    {
+                        obj.Denominator = responseTypeElement.AttributeToEnum("Denominator", obj.Denominator);
+                        obj.Numerator = responseTypeElement.AttributeToEnum("Numerator", obj.Numerator);
+                        obj.DrivingPort = responseTypeElement.AttributeToEnum("DrivingPort", obj.DrivingPort);
+                    }
+                    else
+                    {
+                        // nornalize here
+                        obj.ResponseType = ResponseEnum.Loss;
+                    }
+                }
+            }
+            else
+            {
+                // This is the legacy path with no ResponseType element: response and ports come
+                // from the trace type. A user-defined result still becomes Loss outside debug
+                // mode.
+                var drivingPort = obj.DrivingPort;
+                var numerator = obj.Numerator;
+                var denominator = obj.Denominator;
+                bool dirty = false;
+                obj.ResponseType = obj.TraceType.ToResponseType(ref dirty, ref drivingPort, ref numerator, ref denominator);
+                if (dirty)
+                {
+                    if (debugEnabled)
+                    {
+                        obj.DrivingPort = drivingPort;
+                        obj.Numerator = numerator;
+                        obj.Denominator = denominator;
+                    }
+                    else
+                    {
+                        // normalize here
+                        obj.ResponseType = ResponseEnum.Loss;
+                    }
+                }
+            }
+
+            obj.SmoothingPercentage = source.ElementToValueStr("Smoothing", obj.SmoothingPercentage);
+            if (obj.AmplitudeCollection.GroupDelayAperture != null)
+            {
+                var aperture = source.ElementToValueStr("Aperture", obj.AmplitudeCollection.GroupDelayAperture);
+                // The recalled aperture is kept only when there is a value.
+                if(aperture!=null)
+                    obj.AmplitudeCollection.GroupDelayAperture = aperture;
+            }
+
+            #region trace data
+
+            if (includeData)
+            {
+                // With data saved, there is a single Amplitude element, and its type becomes the
+                // active amplitude. Single throws if no amplitude of that type exists.
+                var ampElement = source.Element("Amplitude");
+                obj.AmplitudeCollection.ActiveAmplitudeType = ampElement.AttributeToEnum("AmplitudeType", obj.AmplitudeCollection.ActiveAmplitudeType);
+                obj.AmplitudeCollection.ActiveAmplitude =
+                    ampElement.ToIAmplitude(
+                        obj.AmplitudeCollection.Amplitudes.Single(amp => amp.AmplitudeType == obj.AmplitudeCollection.ActiveAmplitudeType));
+            }
+            else
+            {
+                obj.AmplitudeCollection = source.Element("Amplitudes").ToAmplitudeCollection(obj.AmplitudeCollection);
+            }
+
+            // Sonic may loses the marker domain information, so try domain-specific marker first
+            if (RecallMarkers("FreqMarkers", obj.FreqMarkers, source))
+            {
+                RecallMarkers("DTFMarkers", obj.DTFMarkers, source);
+            }
+            else
+            {
+                RecallMarkers("Markers", obj.SweepDomain == SweepDomainEnum.Freq ? obj.FreqMarkers : obj.DTFMarkers,
+                              source);
+            }
+
+            var limit = source.Element("Limits");
+            if (limit != null)
+            {
+                obj.LimitLineController = limit.ToILimitLineController(obj.LimitLineController);
+            }
+
+            #endregion
+
+            #region recall memory buffer
+
+            if (includeMemoryBuffer)
+            {
+                XElement memoryBuffer = source.Element("MemoryBuffer");
+                obj.MemoryBuffer = memoryBuffer.ToIMemoryBuffer(obj.MemoryBuffer);
+            }
+
+            #endregion
+
+            #region Restore final data without memory buffer
+            // Final data is loaded into the memory buffer after any saved memory buffer, so when
+            // both are present it overwrites it.
+            if (includeData)
+            {
+                MessageCenter.Instance.LogMessage(SourceEnum.VnaApp, MessageEnum.Recalling);
+                obj.MemoryBuffer = source.Element("FinalData").ToIRawData(obj.MemoryBuffer);
+            }
+            #endregion
+
+            obj.ViewTraceMode = source.AttributeToEnum<TracesShown>("TracesShown", obj.ViewTraceMode);
+            obj.AverageCableLoss = source.ElementToValueStr("CableLossAvg", obj.AverageCableLoss);
+
+            // A missing setup resets both the response type and the bandpass type to Bandpass.
+            if (obj.TimeDomainTraceSetup != null)
+                source.Element("TimeDomainTraceSetup").ToITimeDomainTrace(obj.TimeDomainTraceSetup);
+            return obj;
+        }
+
+        public static ITimeDomainTraceSetup ToITimeDomainTrace(this XElement source, ITimeDomainTraceSetup tdTrace)
+        {
+            if (source == null)
+            {
+                tdTrace.ResponseType = TDResponseType.Bandpass;
+                tdTrace.BPResponseType = TDResponseType.Bandpass;
+                return tdTrace;
+            }
+            tdTrace.ResponseType = source.ElementToEnum<TDResponseType>("TdResponseType", tdTrace.ResponseType);
+            tdTrace.BPResponseType = source.ElementToEnum<TDResponseType>("BandPassResponseType", tdTrace.BPResponseType);
+            tdTrace.LPResponseType = source.ElementToEnum<TDResponseType>("LowPassResponseType", tdTrace.LPResponseType);
+            return tdTrace;
+        }
+
+        private static bool RecallMarkers(string tag, IMarkerCollection viewMarkers, XElement source)
+        {
+            var markers = source.Element(tag);
+            if (markers != null)
+            {
+                // Marker sets are accepted when DeltaStyle is missing, "DSeries" or "Sonic". Any
+                // other style makes the caller fall back to the generic Markers element.
+                var xAttribute = markers.Attribute("DeltaStyle");
+                if (xAttribute == null || xAttribute.Value == "DSeries" || xAttribute.Value == "Sonic")
+                {
+                    viewMarkers = markers.ToIMarkerCollection(viewMarkers);
+                    return true;
+                }
+                return false;
+            }
+            return false;
+        }
+        public static IMemoryBuffer ToIRawData(this XElement source, IMemoryBuffer obj)
+        {
+            #region restore data
+
+            var imaginaryValues = source.Element("ImaginaryValues");
+            var realValues = source.Element("RealValues");
+            if (realValues == null || imaginaryValues == null) return obj;
+
+            obj.RawImag = imaginaryValues.Value.ToFloatList();
+            obj.RawReal = realValues.Value.ToFloatList();
+
+            // The real and imaginary lists must be the same length, otherwise an
+            // InvalidDataException is thrown.
+            int reals = obj.RawReal.ToList().Count;
+            int imags = obj.RawImag.ToList().Count;
+            if (reals != imags)
+                throw new InvalidDataException(@"the number of real numbers and imaginary numbers don't match.");
+
+            #endregion
+
+            obj.IsDataValid = true;
+            return obj;
+        }
+
+        public static IMemoryBuffer ToIMemoryBuffer(this XElement source, IMemoryBuffer obj)
+        {
+            if (source == null) return obj;
+
+            #region restore data
+
+            var realValues = source.Element("RealValues");
+            var imaginaryValues = source.Element("ImaginaryValues");
+            if ((realValues == null) || (imaginaryValues == null)) return obj;
+
+            obj.RawReal = realValues.Value.ToFloatList();
+            obj.RawImag = imaginaryValues.Value.ToFloatList();
+
+            if (obj.RawReal.Count != obj.RawImag.Count)
+                throw new InvalidDataException(@"the number of real numbers and imaginary numbers don't match.");
+
+            #endregion
+
+            obj.Start = source.ElementToValueStr("Start", obj.Start);
+            obj.Stop = source.ElementToValueStr("Stop", obj.Stop);
+            obj.ResponseType = source.ElementToEnum<ResponseEnum>("ResponseType", obj.ResponseType);
+            obj.DataPoints = source.ElementToInt("DataPoints", obj.DataPoints);
+            // The buffer is valid only after both value lists have been read.
+            obj.IsDataValid = true;
+
+            return obj;
+        }
+
+        /// <summary>
+        /// Reads Upper and Lower limits, each with its points and optional inactive points. It then
+        /// derives the classic on state and single value from the two states.
+        /// </summary>
+        public static ILimitLineController ToILimitLineController(this XElement source, ILimitLineController obj)
+        {
+            if (source == null) return obj;
+
+            OnOffStatus upperisOn = OnOffStatus.Off;
+            OnOffStatus lowerisOn = OnOffStatus.Off;
+            // If the file gives no Y point, the offset stays at "0,dB".
+            string offset = "0,dB";
+
+            var limitElements = source.Elements("Limit");
+            foreach (var limit in limitElements)
+            {
+                // A Limit without LimitPoints returns at once. In that case the classic IsOn and
+                // SingleLimitValue summary below is not updated.
+                if (limit == null) return obj;
+                var permission = limit.ElementToEnum("Type", LimitTestType.Upper);
+                //the only visible values for the checkbox are true and false...however the
+                //LimitLineCommand sets up a tristate to also make it the lesser of the two if the pass/fail are on different
+                //also part of this is the problem that a cancel doesn't remove the already executed limit line commands when
+                //they're cancelled
+                if (permission == LimitTestType.Lower)
+                {
+                    lowerisOn = limit.ElementToEnum("State", OnOffStatus.Off);
+                    ((ILimitLineAdvanced)obj).LowerIsOn = lowerisOn;
+                }
+                else
+                {
+                    upperisOn = limit.ElementToEnum("State", OnOffStatus.Off);
+                    ((ILimitLineAdvanced)obj).UpperIsOn = upperisOn;
+                }
+
+                obj.HasAlarm = limit.ElementToEnum("Alarm", obj.HasAlarm);
+                obj.ShowMessage = limit.ElementToEnum("Message", obj.ShowMessage);
+                var mode = limit.ElementToEnum("ActiveLineMode", LimitLineMode.Standard);
+
+                var xpoints = limit.Element("LimitPoints");
+                if (xpoints == null) return obj;
+
+                // The offset is taken from the first point that has a Y value, formatted in the
+                // controller's Y units.
+                foreach (var pt in xpoints.Elements("LimitPoint"))
+                {
+                    var xY = pt.Element("Y");
+                    if (xY == null) continue;
+                    offset = TmUtilities.Format(double.Parse(xY.Value, CultureInfo.InvariantCulture.NumberFormat), obj.YTerminatorType);
+                    break;
+                }
+
+                if (permission == LimitTestType.Lower)
+                {
+                    ((ILimitLineAdvanced)obj).LowerLimitOffset = offset;
+                }
+                else
+                {
+                    ((ILimitLineAdvanced)obj).UpperLimitOffset = offset;
+                }
+                xpoints.GatherLimitPoint(ref obj, permission);
+
+                // parse for the inactive limit line, might not always be there
+                XElement inactive = limit.Element("LimitPointsInactive");
+                if (inactive != null)
+                {
+                    inactive.GatherLimitPoint(ref obj, permission);
+                }
+
+                // Each Limit sets the line mode last, so the final element read wins.
+                obj.LimitLineMode = mode;
+            }
+
+            //event if BOTH are specified, the two commands combined can only form one of the
+            //two combinations, no true and false together
+            (obj as ILimitLineClassic).IsOn = (upperisOn == OnOffStatus.On || lowerisOn == OnOffStatus.On)
+                                                                                  ? OnOffStatus.On
+                                                                                  : OnOffStatus.Off;
+
+            (obj as ILimitLineClassic).SingleLimitValue = (lowerisOn == OnOffStatus.On)
+                                                                     ? ((ILimitLineAdvanced)obj).LowerLimitOffset
+                                                                     : ((ILimitLineAdvanced)obj).UpperLimitOffset;
+            return obj;
+        }
+
+        /// <summary>
+        /// Pairs consecutive points into segments: points 0 and 1 form one segment, points 2 and 3
+        /// the next. A trailing odd point is dropped.
+        /// </summary>
+        public static void GatherLimitPoint(this XElement source, ref ILimitLineController obj, LimitTestType limitType)
+        {
+            int count = 0;
+            var pts = new List<IViewLimitLinePoint>(2);
+            bool firstTime = true;
+            TerminatorType xTerm = TerminatorType.Meter;
+            var mode = source.AttributeToEnum("LineMode", LimitLineMode.Standard);
+            obj.LimitLineMode = mode;
+            
+            foreach (var ele in source.Elements("LimitPoint"))
+            {
+                var xX = ele.Element("X");
+                if (xX == null) continue;
+                double nX = Convert.ToDouble(xX.Value, CultureInfo.InvariantCulture.NumberFormat);
+                var xY = ele.Element("Y");
+                if (xY == null) continue;
+                float nY = (float)Convert.ToDouble(xY.Value, CultureInfo.InvariantCulture.NumberFormat);
+
+                // The first point must carry Unit attributes on both X and Y. Points without them
+                // are skipped and not counted until one with units appears, and its units set the
+                // controller's terminators.
+                if (firstTime)
+                {
+                    var xmlXAttribute = xX.Attribute("Unit");
+                    if (xmlXAttribute == null) continue;
+                    xTerm = xmlXAttribute.Value.ToTerminatorType();
+                    var xmlYAttribute = xY.Attribute("Unit");
+                    if (xmlYAttribute == null) continue;
+                    var yTerm = xmlYAttribute.Value.ToTerminatorType();
+                    ((ILimitLineControllerPresenter)obj).UpdateTerminatorType(xTerm, yTerm);
+                    firstTime = false;
+                }
+                // Feet X values are stored in meters: 100 ft becomes 30.48 m.
+                if (xTerm == TerminatorType.Feet)
+                {
+                    nX = UnitConversion.ConvertFtToMeter(nX);
+                }
+
+                pts.Add(obj.CreateLimitPoint(nX, nY));
+
+                count++;
+                if (count != 2) continue;
+                // The one SampleLimitSegment object is reinitialised for every segment before it
+                // is added.
+                obj.SampleLimitSegment.Initialize(pts[0], pts[1], limitType, false, false, obj);
+                obj.AddLimitSegment(obj.SampleLimitSegment);
+                pts.Clear();
+                count = 0;
+            }
+        }
+
+        public static IReferencePort ToIReferencePort(this XElement source, IReferencePort obj)
+        {
+            if (source == null) return obj;
+
+            obj.Distance = source.ElementToValueStr("Distance", obj.Distance);
+            obj.Loss = source.ElementToValueStr("PortLoss", obj.Loss);
+            obj.PhaseOffset = source.ElementToValueStr("PhaseOffset", obj.PhaseOffset);
+            obj.Time = source.ElementToValueStr("Time", obj.Time);
+
+            return obj;
+        }
+
+        public static IReferencePlane ToIReferencePlane(this XElement source, IReferencePlane obj)
+        {
+            if (source == null || obj == null) return obj;
+
+            obj.IsRefExtensionInTime = source.AttributeToBoolean("LengthInTime", false);
+            var srcPorts = source.Elements("SrcPort");
+            foreach (var srcPort in srcPorts)
+            {
+                // A missing PortIndex means port 0. An index outside ReferencePorts throws.
+                int portIndex = srcPort.AttributeToInt("PortIndex", 0);
+                srcPort.ToIReferencePort(obj.ReferencePorts[portIndex]);
+            }
+            return obj;
+        }
+
+        /// <summary>
+        /// Order matters here. Distance is read before traces because traces use its unit.
+        /// TimeDomain is read before DTF because DTF uses the found flag.
+        /// </summary>
+        public static IVnaView ToIApplication(this XElement source, IVnaView obj, bool includeRFCalCoeff, bool includeData,
+                                              bool includeMemoryBuffer, bool includeUserCalKit, bool debugEnabled)
+        {
+            if (source == null) return obj;
+
+            if (source.Element("MeasurementType") != null)
+            {
+                obj.MeasurementType = source.ElementToEnum<MeasurementType>("MeasurementType", obj.MeasurementType);
+            }
+
+            obj.Frequency = source.Element("Frequency").ToIFrequency(obj.Frequency);
+            obj.Distance = source.Element("Distance").ToIDistance(obj.Distance);
+            bool foundTimeDomainElement;
+            obj.TimeDomain = source.Element("TimeDomain").ToTimeDomain(obj.TimeDomain, out foundTimeDomainElement);
+            obj.Sweep = source.Element("Sweep").ToISweep(obj.Sweep);
+            obj.Diagnostics.FactoryFreqSweepEnabled = source.ElementToBoolean("FactorySweepOn", obj.Diagnostics.FactoryFreqSweepEnabled);
+            obj.Diagnostics.DiscreteFreqSweepEnabled = source.ElementToBoolean("DiscreteSweepOn", obj.Diagnostics.DiscreteFreqSweepEnabled);
+            obj.LiveTraces = source.Element("LiveTraces").ToITraceCollection(obj.LiveTraces, obj.Distance.DistanceUnit,
+                                                                              includeData, includeMemoryBuffer, debugEnabled);
+
+            var dtf = source.Element("DTF");
+            if (dtf != null)
+            {
+                obj.Distance.WindowType = dtf.ElementToEnum<TDWindowType>("Window", obj.Distance.WindowType);
+                obj.Distance.DutLineType = dtf.ElementToEnum<LineType>("DUTLineType", obj.Distance.DutLineType);
+                // A Cable element without Name uses the old numeric form, and the sentinel text
+                // marks that case.
+                obj.Distance.CableName = dtf.Element("Cable").AttributeToString("Name", "UsingLegacyIndexing");
+                if (obj.Distance.CableName == "UsingLegacyIndexing")
+                {
+                    obj.Distance.SetCableIndex(dtf.ElementToInt("Cable", 0));
+                    // Index 0 is Valid and any other old index is Legacy. Afterwards the index is
+                    // reset to 0 and the name is taken from entry 0.
+                    obj.Distance.CableNameState = obj.Distance.CableNameIndex == 0
+                                                      ? CableInfoEnum.Valid
+                                                      : CableInfoEnum.Legacy;
+                    obj.Distance.SetCableIndex(0);
+                    obj.Distance.CableName = CableList.Instance.GetNameFromIndex(obj.Distance.CableNameIndex);
+                }
+                else if (CableList.Instance.IsCableNameExists(obj.Distance.CableName))
+                {
+                    obj.Distance.CableNameState = CableInfoEnum.Valid;
+                    obj.Distance.SetCableIndex(CableList.Instance.GetIndexFromName(obj.Distance.CableName));
+                }
+                else
+                {
+                    obj.Distance.CableNameState = CableInfoEnum.NotFound;
+                }
+
+                obj.Distance.CableLoss = dtf.ElementToValueStr("CableLoss", obj.Distance.CableLoss);
+                obj.Distance.PropVelocity = dtf.ElementToValueStr("PropVelocity", obj.Distance.PropVelocity);
+                obj.Distance.DMax = dtf.ElementToValueStr("DMax", obj.Distance.DMax);
+                obj.Distance.Resolution = dtf.ElementToValueStr("FaultResolution", obj.Distance.Resolution);
+                obj.Distance.WaveguideName = dtf.ElementToString("WaveguideName", obj.Distance.WaveguideName);
+                obj.Distance.WaveguideIndex = WaveguideList.Instance.GetIndexFromName(obj.Distance.WaveguideName);
+                obj.Distance.WaveguideLoss = dtf.ElementToValueStr("WaveguideLoss", obj.Distance.WaveguideLoss);
+                obj.Distance.CutoffFrequency = dtf.ElementToValueStr("CutoffFrequency", obj.Distance.CutoffFrequency);
+
+                // A file without a TimeDomain element has its start and stop times computed from
+                // the DTF distances.
+                if (!foundTimeDomainElement)
+                {
+                    source.HandleLegacySetupWithoutTimeDomainElement(obj);
+                }
+            }
+
+            obj.RFCal = source.Element("RFCalibration").ToIRFCal(obj.RFCal, includeRFCalCoeff, includeRFCalCoeff, includeUserCalKit);
+            obj.RefImpedance = source.ElementToInt("RefImpedance", obj.RefImpedance);
+
+            if (obj.ReferencePlane != null)
+            {
+                obj.ReferencePlane = source.Element("RefPlane").ToIReferencePlane(obj.ReferencePlane);
+            }
+
+            // Memory buffers filled from final data take their range, point count and response
+            // type from the current sweep domain's settings.
+            if (includeData && !includeMemoryBuffer)
+            {
+                foreach (var trace in obj.LiveTraces.Traces.TakeWhile(trace => trace.MemoryBuffer.IsDataValid))
+                {
+                    switch (trace.SweepDomain)
+                    {
+                        case SweepDomainEnum.Distance:
+                            trace.MemoryBuffer.Start = obj.Distance.StartDistance;
+                            trace.MemoryBuffer.Stop = obj.Distance.StopDistance;
+                            trace.MemoryBuffer.DataPoints = obj.Sweep.DataPoints;
+                            trace.MemoryBuffer.ResponseType = trace.ResponseType;
+                            break;
+                        case SweepDomainEnum.Time:
+                            trace.MemoryBuffer.Start = obj.Distance.StartTime;
+                            trace.MemoryBuffer.Stop = obj.Distance.StopTime;
+                            trace.MemoryBuffer.DataPoints = obj.Sweep.DataPoints;
+                            trace.MemoryBuffer.ResponseType = trace.ResponseType;
+                            break;
+                        default:
+                            trace.MemoryBuffer.Start = obj.Frequency.StartFrequency;
+                            trace.MemoryBuffer.Stop = obj.Frequency.StopFrequency;
+                            trace.MemoryBuffer.DataPoints = obj.Sweep.DataPoints;
+                            trace.MemoryBuffer.ResponseType = trace.ResponseType;
+                            break;
+                    }
+                }
+            }
+
+            // Each trace's active marker set follows its recalled sweep domain.
+            foreach (var trace in obj.LiveTraces.Traces)
+            {
+                trace.Markers = trace.SweepDomain == SweepDomainEnum.Freq ? trace.FreqMarkers : trace.DTFMarkers;
+            }
+
+            return obj;
+        }
+
+        private static void HandleLegacySetupWithoutTimeDomainElement(this XElement source, IVnaView obj)
+        {
+            TerminatorType distanceTerminator = obj.Distance.DistanceUnit == DistanceUnit.Meter
+                                                    ? TerminatorType.Meter
+                                                    : TerminatorType.Feet;
+            double startDistance = obj.Distance.StartDistance.MSKParse(distanceTerminator);
+            double stopDistance = obj.Distance.StopDistance.MSKParse(distanceTerminator);
+            double propVelocity;
+            // Waveguide uses a velocity factor of 1 for the distance-to-time conversion.
+            if (obj.Distance.DutLineType == LineType.Waveguide)
+            {
+                propVelocity = 1d;
+            }
+            else
+            {
+                TerminatorType propVelocityTerminator = ParameterFactory.GetParameters().GetDouble("PropVelocity").Terminator;
+                propVelocity = obj.Distance.PropVelocity.MSKParse(propVelocityTerminator);
+            }
+
+            double startTime = UnitConversion.ConvertDistanceToTimeWPropVel(startDistance, propVelocity);
+            double stopTime = UnitConversion.ConvertDistanceToTimeWPropVel(stopDistance, propVelocity);
+            obj.Distance.StartTime = TmUtilities.Format(startTime, TerminatorType.Second);
+            obj.Distance.StopTime = TmUtilities.Format(stopTime, TerminatorType.Second);
+        }
+
+        #endregion
+        #region Write DAT Files
+        /// <summary>
+        /// Writing fails before any formatting when the active trace has no final data. Any later
+        /// exception is logged and then rethrown unchanged.
+        /// </summary>
+        public static byte[] CreateLegacyDat(this IVnaView source, string sFilename, IViewController viewController)
+        {
+            // refuse to create legacy dat files if there's no final data to write 
+            if (!source.LiveTraces.ActiveTrace.FinalData.RealValues.Any())
+            {
+                MessageCenter.Instance.LogMessage(SourceEnum.VnaApp, MessageEnum.LegacyDataSaveFailure);
+                throw new InvalidDataException(@"FinalData RealValues is null");
+            }
+
+            try
+            {
+                byte[] buffer = CreateLegacyDataByteArray(source, sFilename, viewController);
+                return buffer;
+            }
+            catch (Exception)
+            {
+                MessageCenter.Instance.LogMessage(SourceEnum.VnaApp, MessageEnum.LegacyDataSaveFailure);
+                throw;
+            }
+        }
+
+        /// <summary>
+        /// Builds the legacy data text line by line and then scrambles it. The line order and field
+        /// count are fixed by the file format, so a line added or dropped shifts every field after
+        /// it.
+        /// </summary>
+        private static byte[] CreateLegacyDataByteArray(IVnaView source, string sFilename, IViewController viewController)
+        {
+            string strdata = string.Empty;
+            string sTempString = string.Empty;
+            string sCustomCableName = string.Empty;
+            double dStopFreq;
+            double dStartFreq;
+            double dStartLength;
+            double dStopLength;
+
+            string[] delimitStrings = new string[2];
+            // 517 is the most data rows the legacy file holds. Both the output point count and the
+            // interpolation are capped to it.
+            HHST_Data_t[] HHST_Data = new HHST_Data_t[517];
+            int[] iMkrPoint = new int[8];
+
+            // Write the DAT file
+            // GRAPH section
+            strdata = "\"GRAPH 4.1\"\r\n1\r\n1,1\r\n";
+            switch (source.LiveTraces.ActiveTrace.TraceType)
+            {
+                case TraceTypeEnum.Cable_Loss:
+                    strdata += "\"CABLE LOSS\"\r\n";
+                    break;
+                case TraceTypeEnum.DTFRL:
+                    strdata += "\"Distance-To-Fault-RL\"\r\n";
+                    break;
+                case TraceTypeEnum.VSWR:
+                    strdata += "\"VSWR\"\r\n";
+                    break;
+                case TraceTypeEnum.DTFSWR:
+                    strdata += "\"Distance-To-Fault-SWR\"\r\n";
+                    break;
+                default:
+                    strdata += "\"Return Loss\"\r\n";
+                    break;
+            }
+            strdata += "\"" + sFilename + "\"\r\n";
+            strdata += "\"" + sFilename + "\"\r\n";
+            strdata = strdata + "1" + "," + "\"" + DateTime.Now.ToString("HH:mm:ss") + "\"";
+            strdata = strdata + "," + "\"";
+            sTempString = DateTime.Now.ToString("MM/dd/yyyy");
+            sTempString = sTempString.PadRight(15, ' ');
+            strdata = strdata + sTempString + "\"\r\n";
+            var systemLogger = ((ISystemControl)viewController.CurrentView.SystemControl).SystemLog;
+            sTempString = systemLogger.ModelNumberProperty;
+            strdata = strdata + "\"" + sTempString.PadRight(10, ' ') + "\"" + ",";
+            sTempString = systemLogger.PackageInfoProperty;
+            // Drops the first character of the package info. An empty string throws here.
+            sTempString = sTempString.Substring(1);
+            strdata = strdata + "\"" + sTempString.PadRight(10, ' ') + "\"" + ",";
+            sTempString = systemLogger.ExternalSerialNumberProperty.ToString();
+            strdata = strdata + sTempString + ",17,\"-\"\r\n";
+            switch (source.LiveTraces.ActiveTrace.TraceType)
+            {
+                case TraceTypeEnum.DTFRL:
+                case TraceTypeEnum.DTFSWR:
+                    strdata += "1,";
+                    break;
+                default:
+                    strdata += "0,";
+                    break;
+            }
+            switch (source.LiveTraces.ActiveTrace.TraceType)
+            {
+                case TraceTypeEnum.Cable_Loss:
+                    strdata += "6\r\n";
+                    break;
+                case TraceTypeEnum.VSWR:
+                case TraceTypeEnum.DTFSWR:
+                    strdata += "1\r\n";
+                    break;
+                default:
+                    strdata += "0\r\n";
+                    break;
+            }
+
+            int numChannels = source.Sweep.DataPoints;
+            // The header point count is capped to match HHST_Data. The row loop below prints
+            // exactly this many rows. For 1000 points only 500 slots are filled, so rows 500 to
+            // 516 print as zeros.
+            if (numChannels > 517) numChannels = 517;
+            strdata = strdata + "1," + numChannels + "\r\n";
+            dStartFreq = source.Frequency.StartFrequency.MSKParse(TerminatorType.Hertz);
+            // Frequencies are written in MHz: 2.5 GHz becomes 2500.
+            dStartFreq = dStartFreq / 1000000.0; //Convert to MHz
+            strdata = (strdata+ dStartFreq) + ",";
+            dStopFreq = source.Frequency.StopFrequency.MSKParse(TerminatorType.Hertz);
+            dStopFreq = dStopFreq / 1000000.0; //Convert to MHz
+            strdata = (strdata + dStopFreq) + "\r\n";
+            double dCenterFreq = (dStopFreq + dStartFreq) / 2;
+            double dSpanFreq = dStopFreq - dStartFreq;
+            strdata = strdata + dCenterFreq + "," + dSpanFreq + "\r\n";
+            // Splits StartDistance on the comma, so the text must hold a second part. That second
+            // part being "m" selects the metric flag written below.
+            delimitStrings = source.Distance.StartDistance.Split(',');
+            dStartLength = Convert.ToDouble(source.Distance.StartDistance.MKSParseWithAppropDecimalAndTerminator(), CultureInfo.InvariantCulture.NumberFormat);
+            strdata = (strdata + dStartLength) + ",";
+            dStopLength = Convert.ToDouble(source.Distance.StopDistance.MKSParseWithAppropDecimalAndTerminator(), CultureInfo.InvariantCulture.NumberFormat);
+            strdata = (strdata + dStopLength) + "\r\n";
+            strdata = strdata + ".1" + "\r\n";
+
+            strdata = strdata + "\"MHz\",";
+            if (delimitStrings[1].Equals("m"))
+            {
+                strdata = strdata + "1" + "\r\n";
+            }
+            else
+            {
+                strdata = strdata + "0" + "\r\n";
+            }
+            // VSWR-type traces keep their sign. Every other type is negated, for example -20 dB is
+            // written as 20, and the same sign applies to the scale, limits, markers and data.
+            int iSign = 1;
+            switch (source.LiveTraces.ActiveTrace.TraceType)
+            {
+                case TraceTypeEnum.VSWR:
+                case TraceTypeEnum.DTFSWR:
+                    iSign = 1;
+                    break;
+                default:
+                    iSign = -1; 
+                    break;
+            } 
+            strdata = strdata + "0" + ",";
+            var amp = source.LiveTraces.ActiveTrace.AmplitudeCollection.ActiveAmplitude;
+            if (amp.SiteMasterScale != null)
+            {
+                strdata = (strdata + amp.SiteMasterScale.Bottom.MSKParse(TerminatorType.NONE)*iSign) + ",";
+                strdata = (strdata + amp.SiteMasterScale.Top.MSKParse(TerminatorType.NONE)*iSign) + "\r\n";
+            }
+            else
+            {
+                strdata = (strdata + amp.VnaScale.Bottom.MSKParse(TerminatorType.NONE)*iSign) + ",";
+                strdata = (strdata + amp.VnaScale.Top.MSKParse(TerminatorType.NONE)*iSign) + "\r\n";
+            }
+            // Limit marker set start
+            string configLimitStatus = source.LiveTraces.ActiveTrace.LimitLineController.ConfigLimitStatusString(
+                 (int)source.ApplicationType == (int)ApplicationEnum.ClassicApplication, iSign,
+                 source.LiveTraces.ActiveTrace.AmplitudeCollection.ActiveAmplitudeType);
+            strdata += configLimitStatus;
+
+            // For distance traces, the x range used for interpolation and limit rows becomes the
+            // distance range rather than MHz.
+            if (source.LiveTraces.ActiveTrace.TraceType.Equals(TraceTypeEnum.DTFSWR) || source.LiveTraces.ActiveTrace.TraceType.Equals(TraceTypeEnum.DTFRL))
+            {
+                dStartFreq = dStartLength;
+                dStopFreq = dStopLength;
+            }
+
+            // Interpolate data to HHST.MM.XX file format
+            source.HHSTInterp(ref HHST_Data, iSign, ref iMkrPoint, dStartFreq, dStopFreq);
+
+            var markerList = source.LiveTraces.ActiveTrace.Markers.Markers;
+            var markerState = markerList.ElementAt(0).MarkerState;
+            // Marker on/off flags for markers 0 to 5. ElementAt throws if the collection holds
+            // fewer than six markers.
+            for (int i = 0; i < 6; i++)
+            {
+                markerState = markerList.ElementAt(i).MarkerState;
+                if (markerState == OnOffStatus.On) strdata += "1";
+                else strdata += "0";
+                if (i < 5) strdata += ",";
+                else strdata += "\r\n";
+            }
+            for (int i = 0; i < 6; i++)
+            {
+                markerState = markerList.ElementAt(i).MarkerState;
+                if (markerState == OnOffStatus.On) strdata = strdata + iMkrPoint[i];
+                else strdata += "-1";
+                if (i < 5) strdata += ",";
+                else strdata += "\r\n";
+            }
+            // Marker 0 always gets a 0 delta flag. Markers 1 to 5 get 1 only when they are on and
+            // of type D.
+            strdata += "0,";
+
+            var markerType = markerList.ElementAt(0).MarkerType;
+            for (int i = 1; i < 6; i++)
+            {
+                markerType = markerList.ElementAt(i).MarkerType;
+                markerState = markerList.ElementAt(i).MarkerState;
+                if (markerState == OnOffStatus.On)
+                {
+                    if (markerType == MarkerType.D) strdata += "1";
+                    else strdata += "0";
+                }
+                else strdata += "0";
+                if (i < 5) strdata += ",";
+                else strdata += "\r\n";
+            }
+
+            int data;
+            if (source.LiveTraces.ActiveTrace.TraceMathOperation == TraceMathOperation.None)
+            {
+                data = 0;
+                strdata += "0,0,0,0,0" + "\r\n";
+            }
+            else
+            {
+                data = 1;
+                strdata += "0,0,1,0,0" + "\r\n";
+            }
+            strdata += "0,0,\"\"" + "\r\n";
+            strdata += "\"---\",0\r\n";
+            strdata += "-1\r\n";
+            strdata = strdata + "0,"  + source.LiveTraces.ActiveTrace.AverageCableLoss + ",0,0,0,0\r\n";
+            var rfCal = source.RFCal.ExistingCal;
+            // Calibration code: 0 means user cal off. Otherwise the code is 1 or 2 for a standard
+            // cal and 3 or 4 for a flex cal, with the even number used for one-way mode. The third
+            // field repeats the trace-math flag.
+            if (source.RFCal.UserCalStatus == OnOffStatus.On)
+            {
+                if (rfCal.FlexCal == OnOffStatus.On)
+                {
+                    if (rfCal.CalMode == CalMode.OneWay)
+                    {
+                        strdata = strdata + "4,"  + "0,"  + data + ","  + "0\r\n";
+                    }
+                    else
+                    {
+                        strdata = strdata + "3,"  + "0,"  + data + ","  + "0\r\n";
+                    }
+                }
+                else
+                {
+                    if (rfCal.CalMode == CalMode.OneWay)
+                    {
+                        strdata = strdata + "2,"  + "0,"  + data + ","  + "0\r\n";
+                    }
+                    else
+                    {
+                        strdata = strdata + "1,"  + "0,"  + data + ","  + "0\r\n";
+                    }
+                }
+            }
+            else
+            {
+                strdata = strdata + "0,"  + "0,"  + data + ","  + "0\r\n";
+            }
+            strdata += "\"dB    \",0,0\r\n";
+            strdata += "0,\"\",0,0,0,0\r\n";
+            strdata += "0,0,0,0\r\n";
+            strdata += "0\r\n";
+            strdata += "0,0,0,0,0\r\n";
+            strdata += "0,0,0\r\n";
+            strdata += "0.0,0.0,0.0\r\n";
+            strdata += "0.0,0.0\r\n";
+            // The first field is the user-cal status enum as a number. The third field is 1 when
+            // RFImmunityState converts to false and 0 otherwise.
+            strdata = strdata + (int)source.RFCal.UserCalStatus + ",0," + Convert.ToInt32(!Convert.ToBoolean(source.Sweep.RFImmunityState)) + ",0\r\n";
+            delimitStrings = source.Distance.CableLoss.Split(',');
+            // Only the numeric part before the comma of CableLoss is written.
+            strdata = strdata + "0,0,"  + delimitStrings[0] + ","  + (int)source.Distance.WindowType + "\r\n";
+            int iCableIndex = Convert.ToInt32(source.Distance.CableNameIndex);
+            var info = CableList.Instance.GetCableInfo(iCableIndex);
+            sTempString = info.CableName;
+            sTempString = sTempString.PadRight(20, ' ');
+            sCustomCableName = String.Empty;
+            sCustomCableName = sCustomCableName.PadRight(20, ' ');
+            strdata = strdata + "0,0,\"" + sTempString + "\",\"" + sCustomCableName + "\"\r\n";
+            strdata += "0,0,0\r\n";
+            strdata += "0,-30" + "\r\n";
+            strdata += "0,0" + "\r\n";
+            strdata += "0\r\n";
+            strdata = strdata + "1,1,1,1," + source.Distance.PropVelocity + "\r\n";
+            string configLimitString = source.LiveTraces.ActiveTrace.LimitLineController.ConfigLimitString(
+                 (int)source.ApplicationType == (int)ApplicationEnum.ClassicApplication,
+                iSign, 
+                dStartFreq,
+                dStopFreq,
+                source.LiveTraces.ActiveTrace.AmplitudeCollection.ActiveAmplitudeType);
+            strdata += configLimitString;
+            strdata += "0\r\n";
+            strdata += "0,0,0\r\n";
+            sTempString = systemLogger.PackageInfoProperty;
+            sTempString = sTempString.Substring(1);
+            // These are text comparisons of the version string after its first character, not
+            // numeric ones: "4.10" sorts before "4.2". The two "4.2" checks must stay together
+            // because each adds one line.
+            if (string.Compare(sTempString.Trim(), "3.15") > 0)
+            {
+                strdata += "0,0,0,0\r\n";
+            }
+            if (string.Compare(sTempString, "4.2") > 0)
+            {
+                strdata += "1\r\n";
+            }
+            if (string.Compare(sTempString, "4.2") > 0)
+            {
+                strdata += "0\r\n";
+            }
+            for (int i = 0; i < 9; i++)
+            {
+                strdata += "\"\"\r\n";
+            }
+            strdata += "6.61\r\n";
+            // Rows beyond what HHSTInterp filled stay at their default of zeros.
+            for (int i = 0; i < numChannels; i++)
+            {
+                strdata = strdata + HHST_Data[i].dFreq + "," + HHST_Data[i].dMag + "," + HHST_Data[i].dPh + "\r\n";
+            }
+
+            strdata += "\"\"";
+            strdata += "\r\nEndOfFile\r\n";
+            // ASCII maps one char to one byte, so strdata.Length equals the byte count passed to
+            // HHSTEncrypt. Any non-ASCII char in a file name or cable name becomes '?' and still
+            // takes one byte.
+            byte[] returnVal = new byte[strdata.Length];
+            returnVal = Encoding.ASCII.GetBytes(strdata);
+            //This function will take in the byte array function and then
+            //will encrypt or decrypt that byte array passed.
+            HHSTEncrypt(ref returnVal, strdata.Length);
+
+            return returnVal;
+        }
+
+        /// <summary>
+        /// Returns the limit status line for the legacy header. An on state with value 1 is written
+        /// as 3, and the limit value is multiplied by iSign.
+        /// </summary>
+        private static string ConfigLimitStatusString(this ILimitLineController limController, bool isClassic, int iSign, ScaleTypeEnum scaleType)
+        {
+            string retString = string.Empty;
+
+            if (isClassic)
+            {
+                int iTempChkBoxVal = Convert.ToInt32(((ILimitLineClassic)limController).IsOn.ToString("d"));
+                if (iTempChkBoxVal == 1) iTempChkBoxVal = 3;
+
+                retString = retString + iTempChkBoxVal + "," + (((ILimitLineClassic)limController).SingleLimitValue.MSKParse(TerminatorType.NONE) * iSign) + "\r\n";
+            }
+            else
+            {
+                // In advanced mode the scale type selects whether the upper or the lower line is
+                // reported.
+                var isEntireScaleOn = scaleType.ToClassicModeActiveLimitType();
+                var tempState = isEntireScaleOn == LimitTestType.Upper
+                                                                ? ((ILimitLineAdvanced)limController).UpperIsOn
+                                                                : ((ILimitLineAdvanced)limController).LowerIsOn;
+                var tempLimit = isEntireScaleOn == LimitTestType.Upper
+                                                                ? ((ILimitLineAdvanced)limController).UpperLimitOffset
+                                                                : ((ILimitLineAdvanced)limController).LowerLimitOffset;
+
+                int iTempChkBoxVal = Convert.ToInt32(tempState.ToString("d"));
+
+                if (iTempChkBoxVal == 1) iTempChkBoxVal = 3;
+
+                retString = retString + iTempChkBoxVal + "," + (tempLimit.MSKParse(TerminatorType.NONE) * iSign) + "\r\n";
+            }
+            return retString;
+        }
+
+        /// <summary>
+        /// Always writes ten limit rows and then one closing line. Rows past the used lines are
+        /// "0,0,0,0,0". Classic mode uses one flat line from dStart to dStop at the single limit
+        /// value.
+        /// </summary>
+        private static string ConfigLimitString(this ILimitLineController limController, bool isClassic, int iSign, double dStart, double dStop, ScaleTypeEnum scaleType)
+        {
+            int limitUsed = 0;
+            var retString = string.Empty;
+            if (isClassic)
+            {
+                var currState = ((ILimitLineClassic)limController).IsOn;
+                if (currState == OnOffStatus.On)
+                {
+                    var singleLimitArray = ((ILimitLineClassic)limController).SingleLimitValue.Split(',');
+                    retString = (retString + "1" + "," + dStart + "," +
+                        (Convert.ToDouble(singleLimitArray[0], CultureInfo.InvariantCulture.NumberFormat) * iSign) + "," + dStop + "," +
+                        (Convert.ToDouble(singleLimitArray[0], CultureInfo.InvariantCulture.NumberFormat) * iSign) + "\r\n");
+                    limitUsed = 1;
+                }
+                for (int i = limitUsed; i < 10; i++)
+                {
+                    retString += "0,0,0,0,0\r\n";
+                }
+            }
+            else
+            {
+                var isEntireScaleOn = scaleType.ToClassicModeActiveLimitType();
+                var segments = isEntireScaleOn == LimitTestType.Upper
+                                    ? limController.LimitLines.Upper.Segments
+                                    : limController.LimitLines.Lower.Segments;
+
+                var thisState = isEntireScaleOn == LimitTestType.Upper
+                                    ? ((ILimitLineAdvanced)limController).UpperIsOn
+                                    : ((ILimitLineAdvanced)limController).LowerIsOn;
+
+                // An off line writes no segments. More than ten segments are cut to the first ten.
+                var numOfLines = thisState == OnOffStatus.Off ? 0 : segments.Count > 10 ? 10 : segments.Count;
+                var diff = 10 - numOfLines;
+                for (int i = 0; i < numOfLines; i++)
+                {
+                    retString = (retString + "1" + "," + segments[i].Start.X + "," +
+                        (segments[i].Start.Y * iSign) + "," + segments[i].Stop.X + "," +
+                        (segments[i].Stop.Y * iSign) + "\r\n");
+                }
+
+                for (int i = 0; i < diff; i++)
+                {
+                    retString += "0,0,0,0,0\r\n";
+                }
+            }
+
+            // The closing line depends only on the classic IsOn state, even in advanced mode.
+            retString += ((ILimitLineClassic)limController).IsOn == OnOffStatus.On ? ".1\r\n" : "0\r\n";
+
+            return retString;
+        }
+
+        /// <summary>
+        /// Scrambles the buffer in place with a repeating seven-byte XOR key. Bytes 0 to 13 are
+        /// left as they are, and the key starts over at byte 14. XOR is its own inverse, so running
+        /// the same routine again over the scrambled bytes restores the text. Any change to the
+        /// header length or to the key order breaks files that already exist.
+        /// </summary>
+        private static void HHSTEncrypt(ref byte[] datByteAry, int iByteCnt)
+        {
+            int i = 0;
+            int iLoops = 0;
+
+            // first 14 bytes are not encrypted
+            i = 14;
+
+            // Starting i at 14 already makes the inner check always true. iLoops picks the key
+            // byte: byte 14 takes key 0, byte 20 takes key 6, and byte 21 takes key 0 again.
+            for (; i < iByteCnt; i++)
+            {
+                if (i >= 14)
+                {
+                    byte bXOR;
+                    byte txt = datByteAry[i];
+
+                    switch (iLoops)
+                    {
+                        case 0:
+                            bXOR = 0x5C;
+                            datByteAry[i] = (byte)(bXOR ^ txt);
+                            break;
+                        case 1:
+                            bXOR = 0x27;
+                            datByteAry[i] = (byte)(bXOR ^ txt);
+                            break;
+                        case 2:
+                            bXOR = 0xBA;
+                            datByteAry[i] = (byte)(bXOR ^ txt);
+                            break;
+                        case 3:
+                            bXOR = 0x7B;
+                            datByteAry[i] = (byte)(bXOR ^ txt);
+                            break;
+                        case 4:
+                            bXOR = 0xF2;
+                            datByteAry[i] = (byte)(bXOR ^ txt);
+                            break;
+                        case 5:
+                            bXOR = 0x32;
+                            datByteAry[i] = (byte)(bXOR ^ txt);
+                            break;
+                        case 6:
+                            bXOR = 0xA5;
+                            datByteAry[i] = (byte)(bXOR ^ txt);
+                            break;
+                    }
+                    iLoops++;
+                    // The key index wraps after seven bytes, so byte i uses key (i - 14) mod 7.
+                    if (iLoops == 7) iLoops = 0;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Fills at most 517 HHST_Data slots from the active trace. Each slot holds magnitude with
+        /// iSign applied, phase in degrees and an x value. Marker positions are then forced onto
+        /// slots, and iMkrPoint records the slot index for each of the first six markers.
+        /// </summary>
+        private static void HHSTInterp(this IVnaView source, ref HHST_Data_t[] HHST_Data, int iSign, ref int[] iMkrPoint, double dStart, double dStop)
+        {
+            int numChannels = source.Sweep.DataPoints;
+            int scale = 1;
+            int factor;
+            double itempreal;
+            double itempimag;
+            double itemp;
+            double Stop_Start = dStop - dStart;
+            // This is the x step per original channel, not per output slot. With dStart 2, dStop 4
+            // and 517 points the step is 2/516. numChannels of 1 divides by zero and gives
+            // Infinity or NaN.
+            double dResolution = Stop_Start / (numChannels - 1);
+
+            ITrace selectTrace = source.LiveTraces.ActiveTrace;
+            selectTrace.GetRawData(); //It doesn't happen automatically in smode
+
+            factor = numChannels;
+            double temp = 0;
+            // The two standard large point counts reduce to exactly 517 slots. With 1033 points
+            // and step 2, channels 0..1032 give 517 samples. With 2065 points and step 4, channels
+            // 0..2064 also give 517.
+            if (numChannels == 1033)
+            {
+                scale = 2;
+                factor = 517;
+            }
+            else if (numChannels == 2065)
+            {
+                scale = 4;
+                factor = 517;
+            }
+            else if (factor > 517)
+            {
+                double temp1 = (double)numChannels;
+                temp = temp1 / 517d;
+                scale = (int)Math.Ceiling(temp);
+                factor = 517;
+            }
+            var tempchannel = 0;
+            int iLoops = 0;
+            // Each slot's x keeps the original channel index times dResolution. Decimated slots
+            // therefore still carry true positions, for example channel 4 with step 2 lands in
+            // slot 2.
+            while (tempchannel < numChannels)
+            {
+                HHST_Data[iLoops].dMag = iSign * selectTrace.FinalData.RealValues[tempchannel];
+
+                itempreal = selectTrace.RawData.RealValues.ElementAt(tempchannel);
+                itempimag = selectTrace.RawData.ImagValues.ElementAt(tempchannel);
+
+                // Atan2(0,0) would return 0 anyway. The explicit branch keeps an all-zero sample
+                // at a phase of 0 degrees.
+                if (itempreal == 0 && itempimag == 0) itemp = 0;
+                else
+                {
+                    double imag = (double)itempimag;
+                    double real = (double)itempreal;
+                    itemp = Math.Atan2(imag, real);
+                }
+
+                // Converts radians to degrees, so a sample at (0, 1) gives 90.
+                itemp = itemp * 180d / Math.PI;
+                HHST_Data[iLoops].dPh = itemp;
+
+                HHST_Data[iLoops].dFreq = dStart + tempchannel * dResolution;
+                HHST_Data[iLoops].iMkrPresent = 0;
+
+                tempchannel += scale;
+                iLoops++;
+            }
+
+            // Only the first six markers are placed. Their x position is compared with slot x
+            // values in the same units as dStart/dStop, so a frequency axis is converted from Hz
+            // to MHz.
+            var markerList = source.LiveTraces.ActiveTrace.Markers.Markers;
+
+            var markerState = markerList.Select(0).MarkerState;
+            for (int i = 0; i < 6; i++)
+            {
+                var marker = markerList.Select(i);
+                markerState = marker.MarkerState;
+                if (markerState == OnOffStatus.On)
+                {
+                    double xpos = marker.MarkerPosition.MSKParse(source.LiveTraces.ActiveTrace.GraphObject.XAxisUnit);
+
+                    if (source.LiveTraces.ActiveTrace.GraphObject.XAxisUnit == TerminatorType.Hertz) xpos /= 1000000;
+
+                    // A readout of "--" means there is no value; it is written as 0 instead of
+                    // being parsed.
+                    double ypos = marker.ValueReadout == "--" ? 0 : iSign * marker.ValueReadout.MSKParse(source.LiveTraces.ActiveTrace.GraphObject.YAxisUnit);
+                    for (int j = 0; j < factor; j++)
+                    {
+                        // An exact x match marks the existing slot without changing its data.
+                        if (xpos == HHST_Data[j].dFreq)
+                        {
+                            HHST_Data[j].iMkrPresent = 1;
+                            iMkrPoint[i] = j;
+                            break;
+                        }
+                        else if (j > 0 && HHST_Data[j].dFreq > xpos && xpos > HHST_Data[j - 1].dFreq)
+                        {
+                            // The marker is closer to slot j. If j already holds a marker, later
+                            // slots are shifted up by one to free slot j.
+                            if ((HHST_Data[j].dFreq - xpos) < (xpos - HHST_Data[j - 1].dFreq))
+                            {
+                                if (HHST_Data[j].iMkrPresent == 0)
+                                {     //if unused point
+                                    HHST_Data[j].dFreq = xpos;
+                                    HHST_Data[j].dMag = ypos;
+                                    HHST_Data[j].iMkrPresent = 1;
+                                    iMkrPoint[i] = j;
+                                    break;
+                                }
+                                else
+                                {
+                                    // Finds the first free slot after j. Everything from j up to
+                                    // that slot moves one place right, and the marker indexes that
+                                    // pointed at moved slots follow them.
+                                    int b = j + 1;
+                                    for (; b < factor; b++)
+                                    {
+                                        if (HHST_Data[b].iMkrPresent == 0)
+                                        { break; }
+                                    }
+                                    if (b != factor)
+                                    {
+                                        for (int a = b; a > j; a--)
+                                        {
+                                            HHST_Data[a].dMag = HHST_Data[a - 1].dMag;
+                                            HHST_Data[a].dPh = HHST_Data[a - 1].dPh;
+                                            HHST_Data[a].iMkrPresent = HHST_Data[a - 1].iMkrPresent;
+                                            if (HHST_Data[a - 1].iMkrPresent == 1)
+                                            {
+                                                for (int k = 0; k < 6; k++)
+                                                {
+                                                    if (iMkrPoint[k] == (a - 1)) { iMkrPoint[k] = a; }
+                                                }
+                                            }
+                                            HHST_Data[a].dFreq = HHST_Data[a - 1].dFreq;
+                                        }
+                                        HHST_Data[j].dFreq = xpos;
+                                        HHST_Data[j].dMag = ypos;
+                                        HHST_Data[j].iMkrPresent = 1;
+                                        iMkrPoint[i] = j;
+                                        break;
+                                    }
+                                    else
+                                    {
+                                        // There is no free slot to the right, so the marker is
+                                        // reported at the last slot without changing any data.
+                                        iMkrPoint[i] = factor - 1;
+                                        break;
+                                    }
+                                }
+                            }
+                            else if (HHST_Data[j - 1].iMkrPresent == 0)
+                            {
+                                HHST_Data[j - 1].dFreq = xpos;
+                                HHST_Data[j - 1].dMag = ypos;
+                                HHST_Data[j - 1].iMkrPresent = 1;
+                                iMkrPoint[i] = j - 1;
+                                break;
+                            }
+                            else
+                            {
+                                // This is the mirror case: the marker is closer to slot j-1, which
+                                // is taken. Slots are shifted left from the nearest free slot
+                                // below.
+                                int b = j - 2;
+                                for (; b >= 0; b--)
+                                {
+                                    if (HHST_Data[b].iMkrPresent == 0)
+                                    { break; }
+                                }
+                                if (b != -1)
+                                {
+                                    for (int a = b; a < (j - 1); a++)
+                                    {
+                                        HHST_Data[a].dMag = HHST_Data[a + 1].dMag;
+                                        HHST_Data[a].dPh = HHST_Data[a + 1].dPh;
+                                        HHST_Data[a].iMkrPresent = HHST_Data[a + 1].iMkrPresent;
+                                        HHST_Data[a].dFreq = HHST_Data[a + 1].dFreq;
+                                        if (HHST_Data[a + 1].iMkrPresent == 1)
+                                        {
+                                            for (int k = 0; k < 6; k++)
+                                            {
+                                                if (iMkrPoint[k] == (a + 1)) { iMkrPoint[k] = a; }
+                                            }
+                                        }
+                                    }
+                                    HHST_Data[j - 1].dFreq = xpos;
+                                    HHST_Data[j - 1].dMag = ypos;
+                                    HHST_Data[j - 1].iMkrPresent = 1;
+                                    iMkrPoint[i] = j - 1;
+                                    break;
+                                }
+                                else
+                                {
+                                    // There is no free slot to the left, so the marker is reported
+                                    // at slot 0.
+                                    iMkrPoint[i] = 0;
+                                    break;
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This is one output row of the legacy file. iMkrPresent is 1 when a marker has claimed
+        /// the row, and it stops a second marker from overwriting it.
+        /// </summary>
+        private struct HHST_Data_t
+        {
+            public int iMkrPresent;
+            public double dFreq;
+            public double dMag;
+            public double dPh;
+        }
+
+        #endregion
+    }
+}

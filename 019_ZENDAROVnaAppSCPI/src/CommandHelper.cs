@@ -1,0 +1,1838 @@
+using ZENDARO.CommonApp.SCPI.Parser;
+using System;
+using System.Diagnostics;
+using ZENDARO.VnaGui.View;
+using ZENDARO.Configurable;
+
+namespace ZENDARO.VnaApp.SCPI
+{
+    /// <summary>
+    /// These are extension methods that translate between remote-command words and instrument
+    /// enums. Each parser sets status only on failure and never resets it, so the caller must
+    /// initialise status to a success value before a chain of calls. On failure, each parser also
+    /// returns a fixed default member that stands in for the missing result.
+    /// </summary>
+    internal static class CommandHelper
+    {
+        #region Internal Methods - String conversion extensions
+
+        /// <summary>
+        /// Converts a calibration step string to the corresponding calibration
+        /// measurement type.
+        /// </summary>
+        /// <param name="calStep">The calibration step as a <see cref="String"/>.</param>
+        /// <param name="status">The status of the parsing operation.</param>
+        /// <returns>The corresponding <see cref="VnaEnum.CalMeasurementType"/> enum member.</returns>
+        internal static VnaEnum.CalMeasurementType ToCalStep(
+            this string calStep, 
+            ref cParser.eStatus status)
+        {
+            // ToUpper makes matching case-insensitive, so "open" and "Open" both match. A null
+            // calStep throws NullReferenceException here rather than setting status. The same
+            // applies to every string parser in this class.
+            switch (calStep.ToUpper())
+            {
+                // Both short and long spellings are listed where a command allows either. Each
+                // short form equals the text the matching ToQueryForm writes back, so a reply can
+                // be sent again as a command.
+                case "OPEN":
+                    return VnaEnum.CalMeasurementType.OPEN_CALIBRATION;
+                case "SHORT":
+                    return VnaEnum.CalMeasurementType.SHORT_CALIBRATION;
+                case "SHORT1":
+                    return VnaEnum.CalMeasurementType.SHORT1_CALIBRATION;
+                case "SHORT2":
+                    return VnaEnum.CalMeasurementType.SHORT2_CALIBRATION;
+                case "LOAD":
+                    return VnaEnum.CalMeasurementType.LOAD_CALIBRATION;
+                case "THR":
+                case "THRU":
+                    return VnaEnum.CalMeasurementType.THRU_CALIBRATION;
+                case "ISOL":
+                case "ISOLATION":
+                    return VnaEnum.CalMeasurementType.ISOLATION_CALIBRATION;
+                case "ZERO":
+                case "ZER":
+                    return VnaEnum.CalMeasurementType.ZERO_LENGTH_C_L_DEFAULT;
+                // TRIGGERED_UPDATED_C_L can be parsed here, but ToQueryForm(CalMeasurementType)
+                // has no case for it and answers "NONE".
+                case "TUPD":
+                case "TUPDATE":
+                    return VnaEnum.CalMeasurementType.TRIGGERED_UPDATED_C_L;
+                default:
+                    // OPEN is only a placeholder after a failed parse. The caller must read
+                    // status, because a genuine "OPEN" returns the same member.
+                    status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+                    return VnaEnum.CalMeasurementType.OPEN_CALIBRATION;
+            }
+        }
+
+        /// <summary>
+        /// The values are distinct powers of two, so several S-parameters can be OR-ed into one
+        /// mask. For example, S11 | S22 = 9 and S12 | S21 = 6.
+        /// </summary>
+        [Flags]
+        internal enum SParamFlag : ulong
+        {
+            S11 = 1,
+            S12 = 2,
+            S21 = 4,
+            S22 = 8
+        }
+
+        /// <summary>
+        /// Parses the response to SParamFlag enum member. 
+        /// </summary>
+        /// <param name="sparam"></param>
+        /// <returns></returns>
+        internal static SParamFlag ToSParamFlag(this VnaEnum.SparamSXPEnum sparam)
+        {
+            // Only the four listed members have a flag. Any other member falls through to S11, and
+            // no status is available to report it.
+            switch (sparam)
+            {
+                case VnaEnum.SparamSXPEnum.Sparam11:
+                    return SParamFlag.S11;
+                case VnaEnum.SparamSXPEnum.Sparam12:
+                    return SParamFlag.S12;
+                case VnaEnum.SparamSXPEnum.Sparam21:
+                    return SParamFlag.S21;
+                case VnaEnum.SparamSXPEnum.Sparam22:
+                    return SParamFlag.S22;
+            }
+            return SParamFlag.S11;
+        }
+
+        /// <summary>
+        /// Converts a calibration step measurement type back to a string.
+        /// </summary>
+        /// <param name="calStep"></param>
+        /// <returns></returns>
+        internal static string ToQueryForm(this VnaEnum.CalMeasurementType calStep)
+        {
+            // SHORT3-style and triggered-update steps have no case, so they reply "NONE". THRU and
+            // ISOL replies are the short forms that ToCalStep also accepts.
+            switch (calStep)
+            {
+                case VnaEnum.CalMeasurementType.OPEN_CALIBRATION:
+                    return "OPEN";
+                case VnaEnum.CalMeasurementType.SHORT_CALIBRATION:
+                    return "SHORT";
+                case VnaEnum.CalMeasurementType.SHORT1_CALIBRATION:
+                    return "SHORT1";
+                case VnaEnum.CalMeasurementType.SHORT2_CALIBRATION:
+                    return "SHORT2";
+                case VnaEnum.CalMeasurementType.LOAD_CALIBRATION:
+                    return "LOAD";
+                case VnaEnum.CalMeasurementType.THRU_CALIBRATION:
+                    return "THRU";
+                case VnaEnum.CalMeasurementType.ISOLATION_CALIBRATION:
+                    return "ISOL";
+                case VnaEnum.CalMeasurementType.ZERO_LENGTH_C_L_DEFAULT:
+                    return "ZER";
+            }
+            return "NONE";
+        }
+
+        /// <summary>
+        /// Converts an port number to integer
+        /// </summary>
+        /// <param name="portNum"></param>
+        /// <returns></returns>
+        public static int ToQueryForm(this Core.MTEnum.PortNumberEnum portNum)
+        {
+            // Ports map to 1, 2 and 3. Any other member returns 0, which is not a valid port
+            // number and can be used to detect it.
+            switch (portNum)
+            {
+                case Core.MTEnum.PortNumberEnum.Port1:
+                    return 1;
+                case Core.MTEnum.PortNumberEnum.Port2:
+                    return 2;
+                case Core.MTEnum.PortNumberEnum.Port3:
+                    return 3;
+            }
+
+            return 0;
+        }
+
+        internal static GuiEnum.ConnectorType ToConnectorType(
+            this CalKits.CalKitConst.ConnectorId connID, 
+            ref cParser.eStatus status)
+        {
+            // Several connector IDs collapse onto one GUI type. For example, N_MALE and KT40 both
+            // become N_MALE, and six IDs become MM_3_5_MALE. The mapping therefore cannot be
+            // reversed to recover the original ID.
+            switch (connID)
+            {
+                case CalKits.CalKitConst.ConnectorId.N_MALE:
+                case CalKits.CalKitConst.ConnectorId.KT40:
+                    return GuiEnum.ConnectorType.N_MALE;
+                case CalKits.CalKitConst.ConnectorId.APC_3_5_MALE:
+                case CalKits.CalKitConst.ConnectorId.APC_7_MALE:
+                case CalKits.CalKitConst.ConnectorId._3_5MM_MALE:
+                case CalKits.CalKitConst.ConnectorId.SMA_MALE:
+                case CalKits.CalKitConst.ConnectorId.NT8:
+                case CalKits.CalKitConst.ConnectorId.NT18:
+                    return GuiEnum.ConnectorType.MM_3_5_MALE;
+                case CalKits.CalKitConst.ConnectorId.N_FEM:
+                case CalKits.CalKitConst.ConnectorId.KT40_FEM:
+                    return GuiEnum.ConnectorType.N_FEMALE;
+                case CalKits.CalKitConst.ConnectorId.APC_3_5_FEM:
+                case CalKits.CalKitConst.ConnectorId.APC_7_FEM:
+                case CalKits.CalKitConst.ConnectorId._3_5MM_FEMALE:
+                case CalKits.CalKitConst.ConnectorId.SMA_FEM:
+                case CalKits.CalKitConst.ConnectorId.NT8_FEM:
+                case CalKits.CalKitConst.ConnectorId.NT18_FEM:
+                    return GuiEnum.ConnectorType.MM_3_5_FEMALE;
+                case CalKits.CalKitConst.ConnectorId.TUNED_MALE_7_16:
+                    return GuiEnum.ConnectorType.TUNED_MALE_7_16;
+                case CalKits.CalKitConst.ConnectorId.TUNED_FEM_7_16:
+                    return GuiEnum.ConnectorType.TUNED_FEM_7_16;
+                case CalKits.CalKitConst.ConnectorId._7_16_MALE:
+                    return GuiEnum.ConnectorType._7_16_MALE;
+                case CalKits.CalKitConst.ConnectorId._7_16_FEM:
+                    return GuiEnum.ConnectorType._7_16_FEMALE;
+                case CalKits.CalKitConst.ConnectorId._716:
+                    return GuiEnum.ConnectorType._716_MALE;
+                case CalKits.CalKitConst.ConnectorId._716_FEM:
+                    return GuiEnum.ConnectorType._716_FEMALE;
+                case CalKits.CalKitConst.ConnectorId.TUNED_MALE_TWO_2_8MM_MALE:
+                    return GuiEnum.ConnectorType.TUNED_TWO_2_8MM_MALE;
+                case CalKits.CalKitConst.ConnectorId.TUNED_MALE_TWO_2_8MM_FEM:
+                    return GuiEnum.ConnectorType.TUNED_TWO_2_8MM_FEMALE;
+                case CalKits.CalKitConst.ConnectorId.TUNED_MALE_TWO_4_8MM_MALE:
+                    return GuiEnum.ConnectorType.TUNED_TWO_4_8MM_MALE;
+                case CalKits.CalKitConst.ConnectorId.TUNED_MALE_TWO_4_8MM_FEM:
+                    return GuiEnum.ConnectorType.TUNED_TWO_4_8MM_FEMALE;
+                case CalKits.CalKitConst.ConnectorId.N_A_50_N_FEM_NO_CUTOFF_SPEC:
+                    return GuiEnum.ConnectorType.N_A_50;
+                case CalKits.CalKitConst.ConnectorId.N_C_24_N_MALE_TO_N_FEM_NO_CUTOFF_SPEC:
+                    return GuiEnum.ConnectorType.N_C_24;
+                case CalKits.CalKitConst.ConnectorId.N_C_40_N_FEM_NO_CUTOFF_SPEC:
+                    return GuiEnum.ConnectorType.N_C_40;
+                case CalKits.CalKitConst.ConnectorId.N_D_50_N_FEM_NO_CUTOFF_SPEC:
+                    return GuiEnum.ConnectorType.N_D_50;
+                case CalKits.CalKitConst.ConnectorId.N_F_40_N_FEM_NO_CUTOFF_SPEC:
+                    return GuiEnum.ConnectorType.N_F_40;
+                case CalKits.CalKitConst.ConnectorId.SPEC_85050_U85033_SERIES_3_5MM_FREQ_RANGE:
+                    return GuiEnum.ConnectorType._85050_U85033_SERIES;
+                case CalKits.CalKitConst.ConnectorId.USER1_MALE:
+                    return GuiEnum.ConnectorType.USER1_MALE;
+                case CalKits.CalKitConst.ConnectorId.USER2_MALE:
+                    return GuiEnum.ConnectorType.USER2_MALE;
+                case CalKits.CalKitConst.ConnectorId.USER3_MALE:
+                    return GuiEnum.ConnectorType.USER3_MALE;
+                case CalKits.CalKitConst.ConnectorId.USER4_MALE:
+                    return GuiEnum.ConnectorType.USER4_MALE;
+                case CalKits.CalKitConst.ConnectorId.USER5_MALE:
+                    return GuiEnum.ConnectorType.USER5_MALE;
+                case CalKits.CalKitConst.ConnectorId.USER6_MALE:
+                    return GuiEnum.ConnectorType.USER6_MALE;
+                case CalKits.CalKitConst.ConnectorId.USER7_MALE:
+                    return GuiEnum.ConnectorType.USER7_MALE;
+                case CalKits.CalKitConst.ConnectorId.USER8_MALE:
+                    return GuiEnum.ConnectorType.USER8_MALE;
+                case CalKits.CalKitConst.ConnectorId.USER9_MALE:
+                    return GuiEnum.ConnectorType.USER9_MALE;
+                case CalKits.CalKitConst.ConnectorId.USER10_MALE:
+                    return GuiEnum.ConnectorType.USER10_MALE;
+                case CalKits.CalKitConst.ConnectorId.USER11_FEM:
+                    return GuiEnum.ConnectorType.USER11_FEM;
+                case CalKits.CalKitConst.ConnectorId.USER12_FEM:
+                    return GuiEnum.ConnectorType.USER12_FEM;
+                case CalKits.CalKitConst.ConnectorId.USER13_FEM:
+                    return GuiEnum.ConnectorType.USER13_FEM;
+                case CalKits.CalKitConst.ConnectorId.USER14_FEM:
+                    return GuiEnum.ConnectorType.USER14_FEM;
+                case CalKits.CalKitConst.ConnectorId.USER15_FEM:
+                    return GuiEnum.ConnectorType.USER15_FEM;
+                case CalKits.CalKitConst.ConnectorId.USER16_FEM:
+                    return GuiEnum.ConnectorType.USER16_FEM;
+                case CalKits.CalKitConst.ConnectorId.USER17_FEM:
+                    return GuiEnum.ConnectorType.USER17_FEM;
+                case CalKits.CalKitConst.ConnectorId.USER18_FEM:
+                    return GuiEnum.ConnectorType.USER18_FEM;
+                case CalKits.CalKitConst.ConnectorId.USER19_FEM:
+                    return GuiEnum.ConnectorType.USER19_FEM;
+                case CalKits.CalKitConst.ConnectorId.USER20_FEM:
+                    return GuiEnum.ConnectorType.USER20_FEM;
+                case CalKits.CalKitConst.ConnectorId.USER1_FEM:
+                    return GuiEnum.ConnectorType.USER1_FEM;
+                case CalKits.CalKitConst.ConnectorId.USER2_FEM:
+                    return GuiEnum.ConnectorType.USER2_FEM;
+                case CalKits.CalKitConst.ConnectorId.USER3_FEM:
+                    return GuiEnum.ConnectorType.USER3_FEM;
+                case CalKits.CalKitConst.ConnectorId.USER4_FEM:
+                    return GuiEnum.ConnectorType.USER4_FEM;
+                case CalKits.CalKitConst.ConnectorId.USER5_FEM:
+                    return GuiEnum.ConnectorType.USER5_FEM;
+                case CalKits.CalKitConst.ConnectorId.USER6_FEM:
+                    return GuiEnum.ConnectorType.USER6_FEM;
+                case CalKits.CalKitConst.ConnectorId.USER7_FEM:
+                    return GuiEnum.ConnectorType.USER7_FEM;
+                case CalKits.CalKitConst.ConnectorId.USER8_FEM:
+                    return GuiEnum.ConnectorType.USER8_FEM;
+                case CalKits.CalKitConst.ConnectorId.USER9_FEM:
+                    return GuiEnum.ConnectorType.USER9_FEM;
+                case CalKits.CalKitConst.ConnectorId.USER10_FEM:
+                    return GuiEnum.ConnectorType.USER10_FEM;
+                case CalKits.CalKitConst.ConnectorId.USER11_MALE:
+                    return GuiEnum.ConnectorType.USER11_MALE;
+                case CalKits.CalKitConst.ConnectorId.USER12_MALE:
+                    return GuiEnum.ConnectorType.USER12_MALE;
+                case CalKits.CalKitConst.ConnectorId.USER13_MALE:
+                    return GuiEnum.ConnectorType.USER13_MALE;
+                case CalKits.CalKitConst.ConnectorId.USER14_MALE:
+                    return GuiEnum.ConnectorType.USER14_MALE;
+                case CalKits.CalKitConst.ConnectorId.USER15_MALE:
+                    return GuiEnum.ConnectorType.USER15_MALE;
+                case CalKits.CalKitConst.ConnectorId.USER16_MALE:
+                    return GuiEnum.ConnectorType.USER16_MALE;
+                case CalKits.CalKitConst.ConnectorId.USER17_MALE:
+                    return GuiEnum.ConnectorType.USER17_MALE;
+                case CalKits.CalKitConst.ConnectorId.USER18_MALE:
+                    return GuiEnum.ConnectorType.USER18_MALE;
+                case CalKits.CalKitConst.ConnectorId.USER19_MALE:
+                    return GuiEnum.ConnectorType.USER19_MALE;
+                case CalKits.CalKitConst.ConnectorId.USER20_MALE:
+                    return GuiEnum.ConnectorType.USER20_MALE;
+            }
+
+            // This is reached only for IDs not listed above. Status is flagged and MM_3_5_MALE is
+            // returned as a placeholder.
+            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            return GuiEnum.ConnectorType.MM_3_5_MALE;
+        }
+
+        internal static VnaEnum.ConnectorSex ToConnectorSex(
+            this string connectorSex, 
+            ref cParser.eStatus status)
+        {
+            // The three-letter forms MAL and FEM are the ones ToQueryForm(ConnectorSex) writes, so
+            // replies parse back.
+            switch (connectorSex.ToUpper())
+            {
+                case "MAL":
+                case "MALE":
+                    return VnaEnum.ConnectorSex.MALE;
+                case "FEM":
+                case "FEMALE":
+                    return VnaEnum.ConnectorSex.FEMALE;
+                case "NONE":
+                    return VnaEnum.ConnectorSex.NONE;
+            }
+
+            // Unknown text returns NONE, which is also a valid parse of "NONE", so only status
+            // tells the two apart.
+            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            return VnaEnum.ConnectorSex.NONE;
+        }
+
+        /// <summary>
+        /// Converts data string and terminator string to one string.
+        /// </summary>
+        /// <param name="dataStr">Input data string.</param>
+        /// <param name="terminatorStr">Input terminator string.</param>
+        /// <returns>Output view string.</returns>
+        internal static string ToViewString(this string dataStr, string terminatorStr)
+        {
+            // The data and terminator are joined with a single comma and no spaces. For example,
+            // "10" and "5" give "10,5". A null argument is treated as empty by string
+            // concatenation.
+            return dataStr + "," + terminatorStr;
+        }
+
+        /// <summary>
+        /// Converts <c>bool</c> to <see cref="Core.View.CoreGuiEnum.OnOffStatus"/>.
+        /// </summary>
+        /// <param name="isOn">Input bool.</param>
+        /// <returns>Output OnOffStatus.</returns>
+        internal static Core.View.CoreGuiEnum.OnOffStatus ToOnOffStatus(this bool isOn)
+        {
+            // false converts to 0 and true to 1. The result is whichever OnOffStatus member has
+            // that numeric value.
+            return (Core.View.CoreGuiEnum.OnOffStatus)Convert.ToInt16(isOn);
+        }
+
+        /// <summary>
+        /// Converts <see cref="Core.View.CoreGuiEnum.OnOffStatus"/> to characters.
+        /// </summary>
+        /// <param name="onOffStatus">Input onOffStatus.</param>
+        /// <returns>Output characters.</returns>
+        internal static char[] ToQueryForm(this Core.View.CoreGuiEnum.OnOffStatus onOffStatus)
+        {
+            // The reply is the decimal digits of the numeric value, such as "1" for a value of 1.
+            // The invariant culture keeps the digits independent of the system locale.
+            return Convert.ToString((int)onOffStatus,
+                System.Globalization.CultureInfo.InvariantCulture).ToCharArray();
+        }
+
+        /// <summary>
+        /// Converts a string to the corresponding <see cref="VnaGui.View.GuiEnum.RFImmunityState"/>
+        /// enum member. The ToUpper() method will ignore the casing of the input.
+        /// Any non-existent member is converted to HIGH.
+        /// </summary>
+        /// <param name="rfImmunityState">The RF state as a <see cref="String"/>.</param>
+        /// <param name="status">The status of the parsing operation.</param>
+        /// <returns>The corresponding <see cref="VnaGui.View.GuiEnum.RFImmunityState"/> enum member.</returns>
+        internal static GuiEnum.RFImmunityState ToRFImmunityState(
+            this string rfImmunityState,
+            ref cParser.eStatus status)
+        {
+            // Numeric forms are accepted as well as words: "0" means HIGH and "1" means LOW. Note
+            // the order, which is not alphabetical by word.
+            switch (rfImmunityState.ToUpper())
+            {
+                case "HIGH":
+                case "0":
+                    return GuiEnum.RFImmunityState.HIGH;
+                case "LOW":
+                case "1":
+                    return GuiEnum.RFImmunityState.LOW;
+            }
+
+            // An unknown value falls back to HIGH, the same member as a valid "HIGH" or "0", so
+            // status must be checked.
+            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            return GuiEnum.RFImmunityState.HIGH;
+        }
+
+        /// <summary>
+        /// Converts a string to the corresponding <see cref="VnaEnum.PowerLevel"/>
+        /// enum member. The ToUpper() method will ignore the casing of the input.
+        /// Any non-existent member is converted to HIGH.
+        /// </summary>
+        /// <param name="pwrLevel">The string containing the power level.</param>
+        /// <param name="status">The status of the parsing operation.</param>
+        /// <returns>The relevant <see cref="VnaEnum.PowerLevel"/> member.</returns>
+        internal static VnaEnum.PowerLevel ToPowerLevel(
+            this string pwrLevel, 
+            ref cParser.eStatus status)
+        {
+            // Only the full words HIGH and LOW are accepted here, with no short forms.
+            switch (pwrLevel.ToUpper())
+            {
+                case "HIGH":
+                    return VnaEnum.PowerLevel.HIGH;
+                case "LOW":
+                    return VnaEnum.PowerLevel.LOW;
+            }
+
+            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            return VnaEnum.PowerLevel.HIGH;
+        }
+
+        /// <summary>
+        /// Converts a string to the corresponding number of data points.
+        /// HIGH, MEDIUM and LOW correspond to 517, 259 and 130 respectively.
+        /// Any non-existent value is converted to 259.
+        /// </summary>
+        /// <param name="resolution">Parameter passed in by the user.</param>
+        /// <param name="status">Status of the parsing operation.</param>
+        /// <returns>Integer corresponding to the data points resolution.</returns>
+        internal static int ToDataPoints(this string resolution, ref cParser.eStatus status)
+        {
+            // Numeric forms must match exactly. "517" is accepted, but "0517" or "517.0" are not,
+            // and ToUpper has no effect on digits. HIGH, MEDIUM or MED, and LOW are aliases for
+            // 517, 259 and 130. The values 2065, 1033, 201 and 101 can be reached only by number.
+            switch (resolution.ToUpper())
+            {
+                case "2065":
+                    return 2065;
+                case "1033":
+                    return 1033;
+                case "HIGH":
+                case "517":
+                    return 517;
+                case "MEDIUM":
+                case "MED":
+                case "259":
+                    return 259;
+                case "201":
+                    return 201;
+                case "LOW":
+                case "130":
+                    return 130;
+                case "101":
+                    return 101;
+            }
+
+            // On failure 259 is returned, which equals a valid MEDIUM request, so only status
+            // reveals the error.
+            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            return 259;
+        }
+
+        /// <summary>
+        /// Converts a string to the corresponding <see cref="VnaEnum.SweepDomainEnum"/>
+        /// enum member. The ToUpper() method will ignore the casing of the input.
+        /// Any non-existent member is converted to FREQUENCY.
+        /// </summary>
+        /// <param name="parameter">Parameter passed in by the user.</param>
+        /// <param name="status">Status of the parsing operation.</param>
+        /// <returns>
+        /// Matching member of the <see cref="VnaEnum.SweepDomainEnum"/> enum.
+        /// </returns>
+        internal static VnaEnum.SweepDomainEnum ToSweepDomain(
+            this string parameter, 
+            ref cParser.eStatus status)
+        {
+            // FREQ and DIST are accepted in both short and long spelling. TIME is handled
+            // separately below.
+            switch (parameter.ToUpper())
+            {
+                case "FREQ":
+                case "FREQUENCY":
+                    return VnaEnum.SweepDomainEnum.FREQ;
+                case "TIME":
+                    // TIME is accepted only when the DDU option is installed, and it then selects
+                    // the CW domain rather than a member named after time. Without the option the
+                    // status is flagged and FREQ is returned. The reply side maps CW back to
+                    // "TIME", so the round trip holds only on units with the option.
+                    if (SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.DDU_OPTION))
+                    {
+                        return VnaEnum.SweepDomainEnum.CW;
+                    }
+                    else
+                    {
+                        status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+                        return VnaEnum.SweepDomainEnum.FREQ;
+                    }
+                case "DIST":
+                case "DISTANCE":
+                    return VnaEnum.SweepDomainEnum.DIST;
+            }
+
+            // Unknown text and TIME without the option both end on FREQ with the status flagged.
+            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            return VnaEnum.SweepDomainEnum.FREQ;
+        }
+
+        /// <summary>
+        /// Converts a string to the corresponding <see cref="VnaEnum.CalMethod"/>
+        /// enum member. The ToUpper() method will ignore the casing of the input.
+        /// Any non-existent member is converted to SOLT.
+        /// </summary>
+        /// <param name="calMethod">The string containing the desired calibration method.</param>
+        /// <param name="status">The status of the parsing operation.</param>
+        /// <returns>The relevant <see cref="VnaEnum.CalMethod"/> member.</returns>
+        internal static VnaEnum.CalMethod ToCalMethod(
+            this string calMethod, 
+            ref cParser.eStatus status)
+        {
+            // Only the two exact method names are accepted. Unknown text returns SOLT with the
+            // status flagged.
+            switch (calMethod.ToUpper())
+            {
+                case "SOLT":
+                    return VnaEnum.CalMethod.SOLT;
+                case "SSLT":
+                    return VnaEnum.CalMethod.SSLT;
+            }
+
+            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            return VnaEnum.CalMethod.SOLT;
+        }
+
+        /// <summary>
+        /// Converts a string to the corresponding port <see cref="VnaEnum.LineType"/>
+        /// enum member. The ToUpper() method will ignore the casing of the input.
+        /// Any non-existent member is converted to COAX.
+        /// </summary>
+        /// <param name="lineType">The string containing the desired line type.</param>
+        /// <param name="status">The status of the parsing operation.</param>
+        /// <returns>The relevant <see cref="VnaEnum.LineType"/> member.</returns>
+        internal static VnaEnum.LineType ToLineType(this string lineType, ref cParser.eStatus status)
+        {
+            // WGU is the short form that ToQueryForm(LineType) writes, so a reply parses back to
+            // WAVEGUIDE.
+            switch (lineType.ToUpper())
+            {
+                case "COAX":
+                    return VnaEnum.LineType.COAX;
+                case "WGU":
+                case "WGUIDE":
+                    return VnaEnum.LineType.WAVEGUIDE;
+            }
+
+            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            return VnaEnum.LineType.COAX;
+        }
+
+        /// <summary>
+        /// Converts a <see cref="VnaEnum.PowerLevel"/> enum member
+        /// to a character array, where each member of the character array
+        /// containing a character of the string.
+        /// </summary>
+        /// <param name="powerLevel"></param>
+        /// <returns></returns>
+        internal static char[] ToQueryForm(this VnaEnum.PowerLevel powerLevel)
+        {
+            // This starts empty so that a member with no case below gives an empty char array
+            // rather than throwing.
+            string tmpString = string.Empty;
+
+            switch (powerLevel)
+            {
+                case VnaEnum.PowerLevel.HIGH:
+                    tmpString = "HIGH";
+                    break;
+                case VnaEnum.PowerLevel.LOW:
+                    tmpString = "LOW";
+                    break;
+            }
+
+            return tmpString.ToCharArray();
+        }
+
+        /// <summary>
+        /// Converts a <see cref="CalKits.CalKitConst.ConnectorId"/> enum member
+        /// to a character array, where each member of the character array
+        /// containing a character of the string.
+        /// </summary>
+        /// <param name="connectorId"></param>
+        /// <returns></returns>
+        internal static char[] ToQueryForm(this CalKits.CalKitConst.ConnectorId connectorId)
+        {
+            // This is left unassigned on purpose, because every path either assigns it or throws.
+            // Adding a case without an assignment will not compile.
+            string tmpString;
+
+            switch (connectorId)
+            {
+                case CalKits.CalKitConst.ConnectorId.N_MALE:
+                case CalKits.CalKitConst.ConnectorId.APC_3_5_MALE:
+                case CalKits.CalKitConst.ConnectorId.TUNED_MALE_7_16:
+                case CalKits.CalKitConst.ConnectorId._7_16_MALE:
+                case CalKits.CalKitConst.ConnectorId.TUNED_MALE_TWO_2_8MM_MALE:
+                case CalKits.CalKitConst.ConnectorId.TUNED_MALE_TWO_2_8MM_FEM:
+                case CalKits.CalKitConst.ConnectorId.TUNED_MALE_TWO_4_8MM_MALE:
+                case CalKits.CalKitConst.ConnectorId.TUNED_MALE_TWO_4_8MM_FEM:
+                case CalKits.CalKitConst.ConnectorId.N_A_50_N_FEM_NO_CUTOFF_SPEC:
+                case CalKits.CalKitConst.ConnectorId.N_C_24_N_MALE_TO_N_FEM_NO_CUTOFF_SPEC:
+                case CalKits.CalKitConst.ConnectorId.N_C_40_N_FEM_NO_CUTOFF_SPEC:
+                case CalKits.CalKitConst.ConnectorId.N_D_50_N_FEM_NO_CUTOFF_SPEC:
+                case CalKits.CalKitConst.ConnectorId.N_F_40_N_FEM_NO_CUTOFF_SPEC:
+                case CalKits.CalKitConst.ConnectorId.SPEC_85050_U85033_SERIES_3_5MM_FREQ_RANGE:
+                    // These IDs reply with their enum member name exactly as declared, via
+                    // ToString. Renaming one of those members changes the reply text.
+                    tmpString = connectorId.ToString();
+                    break;
+                case CalKits.CalKitConst.ConnectorId.NT8:
+                    tmpString = "NT8";
+                    break;
+                case CalKits.CalKitConst.ConnectorId.NT18:
+                    tmpString = "NT18";
+                    break;
+                case CalKits.CalKitConst.ConnectorId.KT40:
+                    tmpString = "KT40";
+                    break;
+                // The leading underscore in the member name is dropped, so the reply is "716".
+                case CalKits.CalKitConst.ConnectorId._716:
+                    tmpString = "716";
+                    break;
+                // Male and female IDs, and the USER11 to USER20 range, fold onto USER1 to USER10
+                // in the reply. For example, USER13_FEM replies "USER3". The connector sex is
+                // reported separately through ToQueryForm(ConnectorSex).
+                case CalKits.CalKitConst.ConnectorId.USER1_MALE:
+                case CalKits.CalKitConst.ConnectorId.USER1_FEM:
+                case CalKits.CalKitConst.ConnectorId.USER11_MALE:
+                case CalKits.CalKitConst.ConnectorId.USER11_FEM:
+                    tmpString = "USER1";
+                    break;
+                case CalKits.CalKitConst.ConnectorId.USER2_MALE:
+                case CalKits.CalKitConst.ConnectorId.USER2_FEM:
+                case CalKits.CalKitConst.ConnectorId.USER12_MALE:
+                case CalKits.CalKitConst.ConnectorId.USER12_FEM:
+                    tmpString = "USER2";
+                    break;
+                case CalKits.CalKitConst.ConnectorId.USER3_MALE:
+                case CalKits.CalKitConst.ConnectorId.USER3_FEM:
+                case CalKits.CalKitConst.ConnectorId.USER13_MALE:
+                case CalKits.CalKitConst.ConnectorId.USER13_FEM:
+                    tmpString = "USER3";
+                    break;
+                case CalKits.CalKitConst.ConnectorId.USER4_MALE:
+                case CalKits.CalKitConst.ConnectorId.USER4_FEM:
+                case CalKits.CalKitConst.ConnectorId.USER14_MALE:
+                case CalKits.CalKitConst.ConnectorId.USER14_FEM:
+                    tmpString = "USER4";
+                    break;
+                case CalKits.CalKitConst.ConnectorId.USER5_MALE:
+                case CalKits.CalKitConst.ConnectorId.USER5_FEM:
+                case CalKits.CalKitConst.ConnectorId.USER15_MALE:
+                case CalKits.CalKitConst.ConnectorId.USER15_FEM:
+                    tmpString = "USER5";
+                    break;
+                case CalKits.CalKitConst.ConnectorId.USER6_MALE:
+                case CalKits.CalKitConst.ConnectorId.USER6_FEM:
+                case CalKits.CalKitConst.ConnectorId.USER16_MALE:
+                case CalKits.CalKitConst.ConnectorId.USER16_FEM:
+                    tmpString = "USER6";
+                    break;
+                case CalKits.CalKitConst.ConnectorId.USER7_MALE:
+                case CalKits.CalKitConst.ConnectorId.USER7_FEM:
+                case CalKits.CalKitConst.ConnectorId.USER17_MALE:
+                case CalKits.CalKitConst.ConnectorId.USER17_FEM:
+                    tmpString = "USER7";
+                    break;
+                case CalKits.CalKitConst.ConnectorId.USER8_MALE:
+                case CalKits.CalKitConst.ConnectorId.USER8_FEM:
+                case CalKits.CalKitConst.ConnectorId.USER18_MALE:
+                case CalKits.CalKitConst.ConnectorId.USER18_FEM:
+                    tmpString = "USER8";
+                    break;
+                case CalKits.CalKitConst.ConnectorId.USER9_MALE:
+                case CalKits.CalKitConst.ConnectorId.USER9_FEM:
+                case CalKits.CalKitConst.ConnectorId.USER19_MALE:
+                case CalKits.CalKitConst.ConnectorId.USER19_FEM:
+                    tmpString = "USER9";
+                    break;
+                case CalKits.CalKitConst.ConnectorId.USER10_MALE:
+                case CalKits.CalKitConst.ConnectorId.USER10_FEM:
+                case CalKits.CalKitConst.ConnectorId.USER20_MALE:
+                case CalKits.CalKitConst.ConnectorId.USER20_FEM:
+                    tmpString = "USER10";
+                    break;
+                // Any ID not listed throws instead of returning empty text. That includes IDs that
+                // ToConnectorType accepts, such as APC_7_MALE, SMA_MALE, _3_5MM_MALE, N_FEM,
+                // KT40_FEM and the NT8, NT18 and 7/16 female variants.
+                default:
+                    throw new ArgumentOutOfRangeException("connectorId");
+            }
+
+            return tmpString.ToCharArray();
+        }
+
+        /// <summary>
+        /// Converts a connector sex <see cref="VnaEnum.ConnectorSex"/> enum member
+        /// to a character array, where each member of the character array
+        /// containing a character of the string.
+        /// </summary>
+        /// <param name="connectorSex"></param>
+        /// <returns></returns>
+        internal static char[] ToQueryForm(this VnaEnum.ConnectorSex connectorSex)
+        {
+            // Every case assigns this value or throws, so no default string is needed.
+            string tmpString;
+
+            switch (connectorSex)
+            {
+                case VnaEnum.ConnectorSex.FEMALE:
+                    tmpString = "FEM";
+                    break;
+                case VnaEnum.ConnectorSex.MALE:
+                    tmpString = "MAL";
+                    break;
+                case VnaEnum.ConnectorSex.NONE:
+                    tmpString = "NONE";
+                    break;
+                // A value outside the three declared members, for example one cast from an
+                // integer, throws here.
+                default:
+                    throw new ArgumentOutOfRangeException("connectorSex");
+            }
+
+            return tmpString.ToCharArray();
+        }
+
+        /// <summary>
+        /// Converts a <see cref="VnaEnum.LineType"/> enum member
+        /// to a character array, where each member of the character array
+        /// containing a character of the string.
+        /// </summary>
+        /// <param name="lineType"></param>
+        /// <returns></returns>
+        internal static char[] ToQueryForm(this VnaEnum.LineType lineType)
+        {
+            string tmpString;
+
+            // The replies are "COAX" and "WGU", which match what ToLineType accepts.
+            switch (lineType)
+            {
+                case VnaEnum.LineType.COAX:
+                    tmpString = "COAX";
+                    break;
+                case VnaEnum.LineType.WAVEGUIDE:
+                    tmpString = "WGU";
+                    break;
+                // A value outside the declared members throws here rather than replying with empty
+                // text.
+                default:
+                    throw new ArgumentOutOfRangeException("lineType");
+            }
+
+            return tmpString.ToCharArray();
+        }
+
+        /// <summary>
+        /// Converts a string to the corresponding <see cref="GuiEnum.TraceTypeEnum"/>
+        /// enum member. The ToUpper() method will ignore the casing of the input.
+        /// Any non-existent member is converted to RFREQ.
+        /// </summary>
+        /// <param name="parameter"></param>
+        /// <param name="status"></param>
+        /// <returns></returns>
+        internal static GuiEnum.TraceTypeEnum ToTraceType(
+            this string parameter, 
+            ref cParser.eStatus status)
+        {
+            // Each trace type accepts a long word and a four-letter short form. TR2P and TRES have
+            // only one spelling.
+            switch (parameter.ToUpper())
+            {
+                // Return Loss Frequency Domain
+                case "RLFREQ":
+                case "RLFR":
+                    return GuiEnum.TraceTypeEnum.RFREQ;
+                // Return Loss DTF
+                case "RLDTF":
+                case "RLDT":
+                    return GuiEnum.TraceTypeEnum.RDTF;
+                // SWR Frequency Domain
+                case "SWRFREQ":
+                case "SWRF":
+                    return GuiEnum.TraceTypeEnum.SWRFREQ;
+                // SWR DTF
+                case "SWRDTF":
+                case "SWRD":
+                    return GuiEnum.TraceTypeEnum.DSWR;
+                // Cable Loss Frequency Frequency Domain
+                case "CLFREQ":
+                case "CLFR":
+                    return GuiEnum.TraceTypeEnum.CLFREQ;
+                // Two-Port Trace
+                case "TR2P":
+                    return GuiEnum.TraceTypeEnum.TR2P;
+                // Two-Port cable loss Trace
+                case "TRES":
+                    return GuiEnum.TraceTypeEnum.TRES;
+                // Smith Chart
+                case "SMITH":
+                case "SMIT":
+                    return GuiEnum.TraceTypeEnum.SMITH;
+                // Phase
+                case "PHASE":
+                case "PHAS":
+                    return GuiEnum.TraceTypeEnum.PHASE;
+            }
+
+            // Unknown text returns RFREQ with the status flagged, which is the same member as a
+            // valid "RLFR".
+            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            return GuiEnum.TraceTypeEnum.RFREQ;
+        }
+
+        /// <summary>
+        /// Converts a <see cref="GuiEnum.TraceTypeEnum"/> enum member
+        /// to a string in a character array.  For descriptive query,
+        /// we need to return trace types such as "Return Loss", "Cable Loss", etc.
+        /// </summary>
+        /// <param name="scaleType"></param>
+        /// <returns></returns>
+        internal static char[] ToDescriptiveQueryForm(this GuiEnum.TraceTypeEnum scaleType)
+        {
+            // A trace type without a case gives an empty char array.
+            string tmpString = string.Empty;
+
+            // This gives readable names for a descriptive reply, which are not accepted by
+            // ToTraceType. Only ToQueryForm output parses back.
+            switch (scaleType)
+            {
+                case GuiEnum.TraceTypeEnum.RFREQ:   // Return Loss Frequency Domain
+                    tmpString = "Return Loss";
+                    break;
+                case GuiEnum.TraceTypeEnum.CLFREQ:  // Cable Loss Frequency Frequency Domain
+                    tmpString = "Cable Loss";
+                    break;
+                case GuiEnum.TraceTypeEnum.SWRFREQ: // SWR Frequency Domain
+                    tmpString = "VSWR";
+                    break;
+                case GuiEnum.TraceTypeEnum.TRES:    // Two-Port cable loss Trace
+                    tmpString = "Two-Port Cable Loss";
+                    break;
+                case GuiEnum.TraceTypeEnum.RDTF:    // Return Loss DTF
+                    tmpString = "DTF Return Loss";
+                    break;
+                case GuiEnum.TraceTypeEnum.DSWR:    // SWR DTF
+                    tmpString = "DTF VSWR";
+                    break;
+                case GuiEnum.TraceTypeEnum.TR2P:    // Two-Port Trace
+                    tmpString = "Transmission 2-port";
+                    break;
+                case GuiEnum.TraceTypeEnum.SMITH:   // Smith Chart
+                    tmpString = "Smith Chart";
+                    break;
+                case GuiEnum.TraceTypeEnum.PHASE:   // Phase
+                    tmpString = "Phase 1-port";
+                    break;
+            }
+
+            return tmpString.ToCharArray();
+        }
+
+        /// <summary>
+        /// Converts a <see cref="GuiEnum.TraceTypeEnum"/> enum member
+        /// to a string in a character array.  For query, we will return
+        /// RLFR, RLDT, SWRF, etc.
+        /// </summary>
+        /// <param name="scaleType"></param>
+        /// <returns></returns>
+        internal static char[] ToQueryForm(this GuiEnum.TraceTypeEnum scaleType)
+        {
+            string tmpString = string.Empty;
+
+            // Each reply here is a short form that ToTraceType accepts, so the output can be sent
+            // back as a command.
+            switch (scaleType)
+            {
+                case GuiEnum.TraceTypeEnum.RFREQ:   // Return Loss Frequency Domain
+                    tmpString = "RLFR";
+                    break;
+                case GuiEnum.TraceTypeEnum.CLFREQ:  // Cable Loss Frequency Frequency Domain
+                    tmpString = "CLFR";
+                    break;
+                case GuiEnum.TraceTypeEnum.SWRFREQ: // SWR Frequency Domain
+                    tmpString = "SWRF";
+                    break;
+                case GuiEnum.TraceTypeEnum.TRES:    // Two-port cable loss Trace
+                    tmpString = "TRES";
+                    break;
+                case GuiEnum.TraceTypeEnum.RDTF:    // Return Loss DTF
+                    tmpString = "RLDT";
+                    break;
+                case GuiEnum.TraceTypeEnum.DSWR:    // SWR DTF
+                    tmpString = "SWRD";
+                    break;
+                case GuiEnum.TraceTypeEnum.TR2P:    // Two-Port Trace
+                    tmpString = "TR2P";
+                    break;
+                case GuiEnum.TraceTypeEnum.SMITH:   // Smith Chart
+                    tmpString = "SMIT";
+                    break;
+                case GuiEnum.TraceTypeEnum.PHASE:   // Phase
+                    tmpString = "PHAS";
+                    break;
+            }
+
+            return tmpString.ToCharArray();
+        }
+
+        /// <summary>
+        /// Converts a <see cref="VnaEnum.SweepDomainEnum"/> enum member
+        /// to a string in a character array.
+        /// </summary>
+        /// <param name="sweepDomain"></param>
+        /// <returns></returns>
+        internal static char[] ToQueryForm(this VnaEnum.SweepDomainEnum sweepDomain)
+        {
+            // A domain without a case gives an empty char array.
+            string tmpString = string.Empty;
+
+            switch (sweepDomain)
+            {
+                case VnaEnum.SweepDomainEnum.FREQ:
+                    tmpString = "FREQ";
+                    break;
+                // CW is reported as "TIME" to mirror ToSweepDomain, which maps TIME to CW.
+                case VnaEnum.SweepDomainEnum.CW:
+                    tmpString = "TIME";
+                    break;
+                case VnaEnum.SweepDomainEnum.DIST:
+                    tmpString = "DIST";
+                    break;
+            }
+
+            return tmpString.ToCharArray();
+        }
+
+        /// <summary>
+        /// Converts a string to the corresponding <see cref="VnaEnum.ResponseEnum"/>
+        /// enum member. The ToUpper() method will ignore the casing of the input.
+        /// Any non-existent member is converted to S11.
+        /// </summary>
+        /// <param name="parameter"></param>
+        /// <param name="status"></param>
+        /// <returns></returns>
+        internal static VnaEnum.ResponseEnum ToResponseType(
+            this string parameter, 
+            ref cParser.eStatus status)
+        {
+            // Only the exact text S11, S12, S21 or S22 is accepted, with no aliases.
+            switch (parameter.ToUpper())
+            {
+                case "S11":
+                    return VnaEnum.ResponseEnum.SPARAM11;
+                case "S12":
+                    return VnaEnum.ResponseEnum.SPARAM12;
+                case "S21":
+                    return VnaEnum.ResponseEnum.SPARAM21;
+                case "S22":
+                    return VnaEnum.ResponseEnum.SPARAM22;
+            }
+
+            // S11 doubles as the failure placeholder, so status must be checked.
+            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            return VnaEnum.ResponseEnum.SPARAM11;
+        }
+
+        /// <summary>
+        /// Converts a <see cref="VnaEnum.ResponseEnum"/> enum member
+        /// to a string in a character array.
+        /// </summary>
+        /// <param name="response"></param>
+        /// <returns></returns>
+        internal static char[] ToQueryForm(this VnaEnum.ResponseEnum response)
+        {
+            string tmpString = string.Empty;
+
+            switch (response)
+            {
+                case VnaEnum.ResponseEnum.SPARAM11:
+                    tmpString = "S11";
+                    break;
+                case VnaEnum.ResponseEnum.SPARAM12:
+                    tmpString = "S12";
+                    break;
+                case VnaEnum.ResponseEnum.SPARAM21:
+                    tmpString = "S21";
+                    break;
+                case VnaEnum.ResponseEnum.SPARAM22:
+                    tmpString = "S22";
+                    break;
+            }
+
+            return tmpString.ToCharArray();
+        }
+
+        /// <summary>
+        /// Converts a string to the corresponding <see cref="SysServices.SSEnum.DistanceUnit"/>
+        /// enum member. The ToUpper() method will ignore the casing of the input.
+        /// Any non-existent member is converted to METERS.
+        /// </summary>
+        /// <param name="distanceUnit"></param>
+        /// <param name="status"></param>
+        /// <returns></returns>
+        internal static SysServices.SSEnum.DistanceUnit ToDistanceUnit(
+            this string distanceUnit, 
+            ref cParser.eStatus status)
+        {
+            // METERS and MET are both accepted, but FEET has no short form.
+            switch (distanceUnit.ToUpper())
+            {
+                case "METERS":
+                case "MET":
+                    return SysServices.SSEnum.DistanceUnit.METERS;
+                case "FEET":
+                    return SysServices.SSEnum.DistanceUnit.FEET;
+            }
+
+            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            return SysServices.SSEnum.DistanceUnit.METERS;
+        }
+
+        /// <summary>
+        /// Converts a <see cref="SysServices.SSEnum.DistanceUnit"/> enum member
+        /// to a string in a character array.
+        /// </summary>
+        /// <param name="distanceUnit"></param>
+        /// <returns></returns>
+        internal static char[] ToQueryForm(this SysServices.SSEnum.DistanceUnit distanceUnit)
+        {
+            // A unit without a case gives an empty char array.
+            string tmpString = string.Empty;
+
+            switch (distanceUnit)
+            {
+                // The reply is the short form "MET", which ToDistanceUnit accepts.
+                case SysServices.SSEnum.DistanceUnit.METERS:
+                    tmpString = "MET";
+                    break;
+                case SysServices.SSEnum.DistanceUnit.FEET:
+                    tmpString = "FEET";
+                    break;
+            }
+
+            return tmpString.ToCharArray();
+        }
+
+        /// <summary>
+        /// Converts the input marker string to the corresponding number.
+        /// </summary>
+        /// <param name="markerNumString"></param>
+        /// <param name="status"></param>
+        /// <returns></returns>
+        internal static int ToMarkerNumber(
+            this string markerNumString, 
+            ref cParser.eStatus status)
+        {
+            // The value stays 0 when conversion throws, so a failed parse and an explicit "0"
+            // return the same number and differ only in status.
+            int retVal = 0;
+            try
+            {
+                // Convert.ToInt16 returns 0 for a null string without throwing. Non-numeric text
+                // throws FormatException, and values outside -32768..32767 throw
+                // OverflowException. The catch below turns both into a flagged status with a
+                // result of 0.
+                retVal = Convert.ToInt16(markerNumString);
+                // The accepted range is 0 to VnaConfigurable.MaxNumMarkers inclusive. A number
+                // outside it still comes back as the return value, so callers must check the
+                // status before using it.
+                if ((retVal > VnaConfigurable.MaxNumMarkers) || retVal < 0)
+                {
+                    status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+                }
+            }
+
+            catch
+            {
+                status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            }
+
+            return retVal;
+        }
+
+        /// <summary>
+        /// Converts the input marker string to the corresponding VnaEnum.MarkerEnum number.
+        /// </summary>
+        /// <param name="markerNumString"></param>
+        /// <param name="status"></param>
+        /// <returns></returns>
+        internal static VnaEnum.MarkerEnum ToMarkerEnum(
+            this string markerNumString,
+            ref cParser.eStatus status)
+        {
+            int tmp = 0;
+
+            try
+            {
+                tmp = Convert.ToInt16(markerNumString);
+                if ((tmp > VnaConfigurable.MaxNumMarkers) && tmp < 5)
+                {
+                    status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+                }
+            }
+
+            catch
+            {
+                status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            }
+
+            switch (tmp - 1)
+            {
+                case 4:
+                    return VnaEnum.MarkerEnum.MARKER4;
+                case 5:
+                    return VnaEnum.MarkerEnum.MARKER5;
+                case 6:
+                    return VnaEnum.MarkerEnum.MARKER6;
+                case 7:
+                    return VnaEnum.MarkerEnum.MARKER7;
+                default:
+                    status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+                    return VnaEnum.MarkerEnum.MARKER4;
+            }
+        }
+
+        /// <summary>
+        /// Converts a string to the corresponding <see cref="GuiEnum.MarkerType"/>
+        /// enum member. The ToUpper() method will ignore the casing of the input.
+        /// Any non-existent member is converted to REF.
+        /// </summary>
+        /// <param name="markerType"></param>
+        /// <param name="status"></param>
+        /// <returns></returns>
+        internal static GuiEnum.MarkerType ToMarkerType(
+            this string markerType, 
+            ref cParser.eStatus status)
+        {
+            // The REF and DELT short forms are what ToQueryForm(MarkerType) replies with.
+            switch (markerType.ToUpper())
+            {
+                case "REFERENCE":
+                case "REF":
+                    return GuiEnum.MarkerType.REF;
+                case "DELTA":
+                case "DELT":
+                    return GuiEnum.MarkerType.DELTA;
+            }
+
+            // Unknown text returns REF with the status flagged.
+            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            return GuiEnum.MarkerType.REF;
+        }
+
+        /// <summary>
+        /// Converts a <see cref="GuiEnum.MarkerType"/> enum member
+        /// to a string in a character array.
+        /// </summary>
+        /// <param name="markerType"></param>
+        /// <returns></returns>
+        internal static char[] ToQueryForm(this GuiEnum.MarkerType markerType)
+        {
+            string tmpString = string.Empty;
+
+            switch (markerType)
+            {
+                case GuiEnum.MarkerType.REF:
+                    tmpString = "REF";
+                    break;
+                case GuiEnum.MarkerType.DELTA:
+                    tmpString = "DELT";
+                    break;
+            }
+
+            return tmpString.ToCharArray();
+        }
+
+        /// <summary>
+        /// Converts a string to the corresponding <see cref="GuiEnum.TrackingMode"/>
+        /// enum member. The ToUpper() method will ignore the casing of the input.
+        /// Any non-existent member is converted to PEAK.
+        /// </summary>
+        /// <param name="trackingMode"></param>
+        /// <param name="status"></param>
+        /// <returns></returns>
+        internal static GuiEnum.TrackingMode ToTrackingMode(
+            this string trackingMode, 
+            ref cParser.eStatus status)
+        {
+            // BNDP and BNDV map to BANDPASS and BANDREJECT, whose names differ from the command
+            // words.
+            switch (trackingMode.ToUpper())
+            {
+                case "PEAK":
+                    return GuiEnum.TrackingMode.PEAK;
+                case "BNDP":
+                case "BNDPEAK":
+                    return GuiEnum.TrackingMode.BANDPASS;
+                case "VALL":
+                case "VALLEY":
+                    return GuiEnum.TrackingMode.VALLEY;
+                case "BNDV":
+                case "BNDVALLEY":
+                    return GuiEnum.TrackingMode.BANDREJECT;
+            }
+
+            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            return GuiEnum.TrackingMode.PEAK;
+        }
+
+        /// <summary>
+        /// Converts a <see cref="GuiEnum.TrackingMode"/> enum member
+        /// to a string in a character array.
+        /// </summary>
+        /// <param name="trackingMode"></param>
+        /// <returns></returns>
+        internal static char[] ToQueryForm(this GuiEnum.TrackingMode trackingMode)
+        {
+            // The replies are the short forms, which ToTrackingMode accepts.
+            switch (trackingMode)
+            {
+                case GuiEnum.TrackingMode.PEAK:
+                    return "PEAK".ToCharArray();
+                case GuiEnum.TrackingMode.BANDPASS:
+                    return "BNDP".ToCharArray();
+                case GuiEnum.TrackingMode.VALLEY:
+                    return "VALL".ToCharArray();
+                case GuiEnum.TrackingMode.BANDREJECT:
+                    return "BNDV".ToCharArray();
+            }
+
+            // A mode without a case gives an empty char array.
+            return string.Empty.ToCharArray();
+        }
+
+        /// <summary>
+        /// Converts a string to the corresponding <see cref="VnaEnum.GraphTypeEnum"/>
+        /// enum member. The ToUpper() method will ignore the casing of the input.
+        /// Any non-existent member is converted to LOGMAG.
+        /// </summary>        
+        /// <param name="parameter">Parameter string to be parsed.</param>
+        /// <param name="status">Status of the parsing process.</param>
+        /// <returns>VnaEnum.GraphTypeEnum.LOGMAG by default, or
+        /// the corresponding member of <see cref="VnaEnum.GraphTypeEnum"/>.</returns>
+        internal static VnaEnum.GraphTypeEnum ToGraphType(
+            this string parameter, 
+            ref cParser.eStatus status)
+        {
+            // Each graph type accepts a long word and a short form where two are listed. The short
+            // form is what ToQueryForm(GraphTypeEnum) writes back.
+            switch (parameter.ToUpper())
+            {
+                case "LMAG":
+                case "LMAGNITUDE":
+                    return VnaEnum.GraphTypeEnum.LOGMAG;
+                case "SWR":
+                    return VnaEnum.GraphTypeEnum.SWR;
+                case "PHASE":
+                case "PHAS":
+                    return VnaEnum.GraphTypeEnum.PHASE;
+                case "UWPHASE":
+                case "UWPH":
+                    return VnaEnum.GraphTypeEnum.UNWRAP_PHASE;
+                case "SMIT":
+                case "SMITH":
+                    return VnaEnum.GraphTypeEnum.SMITH;
+                case "GDEL":
+                case "GDELAY":
+                    return VnaEnum.GraphTypeEnum.GRP_DELAY;
+                case "REAL":
+                    return VnaEnum.GraphTypeEnum.REAL;
+                case "IMAGINARY":
+                case "IMAG":
+                    return VnaEnum.GraphTypeEnum.IMAG;
+                case "RIMPEDANCE":
+                case "RIMP":
+                    return VnaEnum.GraphTypeEnum.RESISTIVE;
+                case "IIMPEDANCE":
+                case "IIMP":
+                    return VnaEnum.GraphTypeEnum.REACTIVE;
+                // The slash is part of the command word and must be sent literally, with no long
+                // form.
+                case "LM/2":
+                    return VnaEnum.GraphTypeEnum.LOGMAG_AND_PHASE;
+                // "ISM" is also the reply text, so it parses back to INVERTED_SMITH_CHART.
+                case "ISMITH":
+                case "ISM":
+                    return VnaEnum.GraphTypeEnum.INVERTED_SMITH_CHART;
+            }
+
+            // Unknown text returns LOGMAG, the same member as a valid "LMAG".
+            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            return VnaEnum.GraphTypeEnum.LOGMAG;
+        }
+
+        /// <summary>
+        /// Converts a GUI graph type to a character array of SCPI commands.
+        /// </summary>
+        /// <param name="graphType">GUI graph type.</param>
+        /// <returns>Character array of SCPI commands corresponding to the GUI graph type.</returns>
+        internal static char[] ToQueryForm(this VnaEnum.GraphTypeEnum graphType)
+        {
+            string tmpString = string.Empty;
+
+            // A graph type without a case gives an empty char array.
+            switch (graphType)
+            {
+                case VnaEnum.GraphTypeEnum.LOGMAG:
+                    tmpString = "LMAG";
+                    break;
+                case VnaEnum.GraphTypeEnum.SWR:
+                    tmpString = "SWR";
+                    break;
+                case VnaEnum.GraphTypeEnum.PHASE:
+                    tmpString = "PHAS";
+                    break;
+                case VnaEnum.GraphTypeEnum.UNWRAP_PHASE:
+                    tmpString = "UWPH";
+                    break;
+                case VnaEnum.GraphTypeEnum.SMITH:
+                    tmpString = "SMIT";
+                    break;
+                case VnaEnum.GraphTypeEnum.GRP_DELAY:
+                    tmpString = "GDEL";
+                    break;
+                case VnaEnum.GraphTypeEnum.REAL:
+                    tmpString = "REAL";
+                    break;
+                case VnaEnum.GraphTypeEnum.IMAG:
+                    tmpString = "IMAG";
+                    break;
+                case VnaEnum.GraphTypeEnum.RESISTIVE:
+                    tmpString = "RIMP";
+                    break;
+                case VnaEnum.GraphTypeEnum.REACTIVE:
+                    tmpString = "IIMP";
+                    break;
+                case VnaEnum.GraphTypeEnum.LOGMAG_AND_PHASE:
+                    tmpString = "LM/2";
+                    break;
+                case VnaEnum.GraphTypeEnum.INVERTED_SMITH_CHART:
+                    tmpString = "ISM";
+                    break;
+            }
+
+            return tmpString.ToCharArray();
+        }
+
+        /// <summary>
+        /// Converts a string to the corresponding <see cref="Core.View.CoreGuiEnum.DisplayLayout"/>
+        /// enum member. The ToUpper() method will ignore the casing of the input.
+        /// Any non-existent member is converted to SINGLE.
+        /// </summary>
+        /// <param name="parameter">Parameter passed in by the user.</param>
+        /// <param name="status">Status of the parsing operation.</param>
+        /// <returns>A member of the <see cref="Core.View.CoreGuiEnum.DisplayLayout"/> enum.</returns>
+        internal static Core.View.CoreGuiEnum.DisplayLayout ToDisplayFormat(
+            this string parameter, 
+            ref cParser.eStatus status)
+        {
+            // TRI maps to TRIPLET, and only SINGLE has a long form.
+            switch (parameter.ToUpper())
+            {
+                case "SING":
+                case "SINGLE":
+                    return Core.View.CoreGuiEnum.DisplayLayout.SINGLE;
+                case "DUAL":
+                    return Core.View.CoreGuiEnum.DisplayLayout.DUAL;
+                case "TRI":
+                    return Core.View.CoreGuiEnum.DisplayLayout.TRIPLET;
+                case "QUAD":
+                    return Core.View.CoreGuiEnum.DisplayLayout.QUAD;
+            }
+
+            // Unknown text returns SINGLE with the status flagged.
+            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            return Core.View.CoreGuiEnum.DisplayLayout.SINGLE;
+        }
+
+        /// <summary>
+        /// Converts a <see cref="Core.View.CoreGuiEnum.DisplayLayout"/> enum member
+        /// to SCPI characters.
+        /// </summary>
+        /// <param name="displayFormat">The enum member to be converted..</param>
+        /// <returns>SCPI characters corresponding to the enum member.</returns>
+        internal static char[] ToQueryForm(this Core.View.CoreGuiEnum.DisplayLayout displayFormat)
+        {
+            string tmpString = string.Empty;
+
+            // The replies match the short forms that ToDisplayFormat accepts.
+            switch (displayFormat)
+            {
+                case Core.View.CoreGuiEnum.DisplayLayout.SINGLE:
+                    tmpString = "SING";
+                    break;
+                case Core.View.CoreGuiEnum.DisplayLayout.DUAL:
+                    tmpString = "DUAL";
+                    break;
+                case Core.View.CoreGuiEnum.DisplayLayout.TRIPLET:
+                    tmpString = "TRI";
+                    break;
+                case Core.View.CoreGuiEnum.DisplayLayout.QUAD:
+                    tmpString = "QUAD";
+                    break;
+            }
+
+            return tmpString.ToCharArray();
+        }
+
+        /// <summary>
+        /// Converts a string to the corresponding <see cref="VnaGui.View.GuiEnum.MarkerDisplayMode"/>
+        /// enum member. The ToUpper() method will ignore the casing of the input.
+        /// Any non-existent member is converted to ALLOFF.
+        /// </summary>
+        /// <param name="markerDisplayMode"></param>
+        /// <param name="status"></param>
+        /// <returns></returns>
+        internal static VnaGui.View.GuiEnum.MarkerDisplayMode ToMarkerDisplayMode(
+            this string markerDisplayMode, 
+            ref cParser.eStatus status)
+        {
+            // MKR is the short form of MKRONLY and AOFF of ALLOFF. Both are also the reply text.
+            switch (markerDisplayMode.ToUpper())
+            {
+                case "MKRTABLE":
+                case "MKRT":
+                    return VnaGui.View.GuiEnum.MarkerDisplayMode.MKRTABLE;
+                case "MKRONLY":
+                case "MKR":
+                    return VnaGui.View.GuiEnum.MarkerDisplayMode.MKRONLY;
+                case "AOFF":
+                    return VnaGui.View.GuiEnum.MarkerDisplayMode.ALLOFF;
+            }
+
+            // Unknown text returns ALLOFF, the same member as a valid "AOFF".
+            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            return VnaGui.View.GuiEnum.MarkerDisplayMode.ALLOFF;
+        }
+
+        /// <summary>
+        /// Converts a <see cref="VnaGui.View.GuiEnum.MarkerDisplayMode"/> enum member
+        /// to a string in a character array.
+        /// </summary>
+        /// <param name="markerType"></param>
+        /// <returns></returns>
+        internal static char[] ToQueryForm(this VnaGui.View.GuiEnum.MarkerDisplayMode markerType)
+        {
+            string tmpString = string.Empty;
+
+            switch (markerType)
+            {
+                case VnaGui.View.GuiEnum.MarkerDisplayMode.MKRTABLE:
+                    tmpString = "MKRT";
+                    break;
+                case VnaGui.View.GuiEnum.MarkerDisplayMode.MKRONLY:
+                    tmpString = "MKR";
+                    break;
+                case VnaGui.View.GuiEnum.MarkerDisplayMode.ALLOFF:
+                    tmpString = "AOFF";
+                    break;
+            }
+
+            return tmpString.ToCharArray();
+        }
+
+        /// <summary>
+        /// Converts a string to the corresponding <see cref="VnaGui.View.GuiEnum.TracesShown"/>
+        /// enum member. The ToUpper() method will ignore the casing of the input.
+        /// Any non-existent member is converted to TRACE.
+        /// </summary>
+        /// <param name="traceDisplay"></param>
+        /// <param name="status"></param>
+        /// <returns></returns>
+        internal static VnaGui.View.GuiEnum.TracesShown ToTraceDisplay(
+            this string traceDisplay, 
+            ref cParser.eStatus status)
+        {
+            // TRAC and MEM are the short forms and also the reply text.
+            switch (traceDisplay.ToUpper())
+            {
+                case "TRACE":
+                case "TRAC":
+                    return VnaGui.View.GuiEnum.TracesShown.TRACE;
+                case "MEMORY":
+                case "MEM":
+                    return VnaGui.View.GuiEnum.TracesShown.MEMORY;
+                case "BOTH":
+                    return VnaGui.View.GuiEnum.TracesShown.BOTH;
+            }
+
+            // Unknown text returns TRACE with the status flagged.
+            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            return VnaGui.View.GuiEnum.TracesShown.TRACE;
+        }
+
+        /// <summary>
+        /// Converts a <see cref="VnaGui.View.GuiEnum.TracesShown"/> enum member
+        /// to a character array.
+        /// </summary>
+        /// <param name="traceDisplay"></param>
+        /// <returns></returns>
+        internal static char[] ToQueryForm(this VnaGui.View.GuiEnum.TracesShown traceDisplay)
+        {
+            string tmpString = string.Empty;
+
+            switch (traceDisplay)
+            {
+                case VnaGui.View.GuiEnum.TracesShown.TRACE:
+                    tmpString = "TRAC";
+                    break;
+                case VnaGui.View.GuiEnum.TracesShown.MEMORY:
+                    tmpString = "MEM";
+                    break;
+                case VnaGui.View.GuiEnum.TracesShown.BOTH:
+                    tmpString = "BOTH";
+                    break;
+            }
+
+            return tmpString.ToCharArray();
+        }
+
+        /// <summary>
+        /// Converts a string to the corresponding trace math operation enum member.
+        /// </summary>
+        /// <param name="mathFunction">String to be parsed.</param>
+        /// <param name="status">Status of the parsing operation.</param>
+        /// <returns>A member of the <see cref="VnaGui.View.GuiEnum.TraceMathOperation"/> enum.</returns>
+        internal static VnaGui.View.GuiEnum.TraceMathOperation ToTraceMathFunction(
+            this string mathFunction, 
+            ref cParser.eStatus status)
+        {
+            // Trace math uses SUBT, ADD and AVER. Data math uses different words, so the two
+            // parsers are not interchangeable.
+            switch (mathFunction.ToUpper())
+            {
+                case "NONE":
+                    return VnaGui.View.GuiEnum.TraceMathOperation.None;
+                case "SUBTRACTION":
+                case "SUBT":
+                    return VnaGui.View.GuiEnum.TraceMathOperation.Subtraction;
+                case "ADDITION":
+                case "ADD":
+                    return VnaGui.View.GuiEnum.TraceMathOperation.Addition;
+                case "AVERAGE":
+                case "AVER":
+                    return VnaGui.View.GuiEnum.TraceMathOperation.Average;
+            }
+
+            // Unknown text returns None, the same member as a valid "NONE".
+            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            return VnaGui.View.GuiEnum.TraceMathOperation.None;
+        }
+
+        /// <summary>
+        /// Converts a string to the corresponding data math function.
+        /// </summary>
+        /// <param name="mathFunction">String to be parsed.</param>
+        /// <param name="status">Status of the parsing operation.</param>
+        /// <returns>A member of the <see cref="VnaGui.View.GuiEnum.DataMathOperation"/> enum.</returns>
+        internal static VnaGui.View.GuiEnum.DataMathOperation ToDataMathFunction(
+            this string mathFunction, 
+            ref cParser.eStatus status)
+        {
+            // Data math uses SUB for subtraction, while trace math uses SUBT. ADD is shared by
+            // both.
+            switch (mathFunction.ToUpper())
+            {
+                case "NORMAL":
+                case "NORM":
+                    return VnaGui.View.GuiEnum.DataMathOperation.Normal;
+                case "ADD":
+                    return VnaGui.View.GuiEnum.DataMathOperation.Add;
+                case "SUBTRACT":
+                case "SUB":
+                    return VnaGui.View.GuiEnum.DataMathOperation.Subtract;
+                case "MULTIPLY":
+                case "MULT":
+                    return VnaGui.View.GuiEnum.DataMathOperation.Multiply;
+                case "DIVIDE":
+                case "DIV":
+                    return VnaGui.View.GuiEnum.DataMathOperation.Divide;
+            }
+
+            // Unknown text returns Normal, the same member as a valid "NORM".
+            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            return VnaGui.View.GuiEnum.DataMathOperation.Normal;
+        }
+
+        /// <summary>
+        /// Converts a <see cref="VnaGui.View.GuiEnum.TraceMathOperation"/> enum member
+        /// to SCPI command syntax.
+        /// </summary>
+        /// <param name="mathFunction"></param>
+        /// <returns></returns>
+        internal static char[] ToQueryForm(this VnaGui.View.GuiEnum.TraceMathOperation mathFunction)
+        {
+            string tmpString = string.Empty;
+
+            // The replies match the short forms accepted by ToTraceMathFunction.
+            switch (mathFunction)
+            {
+                case VnaGui.View.GuiEnum.TraceMathOperation.None:
+                    tmpString = "NONE";
+                    break;
+                case VnaGui.View.GuiEnum.TraceMathOperation.Addition:
+                    tmpString = "ADD";
+                    break;
+                case VnaGui.View.GuiEnum.TraceMathOperation.Subtraction:
+                    tmpString = "SUBT";
+                    break;
+                case VnaGui.View.GuiEnum.TraceMathOperation.Average:
+                    tmpString = "AVER";
+                    break;
+            }
+
+            return tmpString.ToCharArray();
+        }
+
+        /// <summary>
+        /// Converts a <see cref="VnaGui.View.GuiEnum.DataMathOperation"/> enum member
+        /// to SCPI command syntax.
+        /// </summary>
+        /// <param name="mathFunction"></param>
+        /// <returns></returns>
+        internal static char[] ToQueryForm(this VnaGui.View.GuiEnum.DataMathOperation mathFunction)
+        {
+            string tmpString = string.Empty;
+
+            // The replies match the short forms accepted by ToDataMathFunction.
+            switch (mathFunction)
+            {
+                case VnaGui.View.GuiEnum.DataMathOperation.Normal:
+                    tmpString = "NORM";
+                    break;
+                case VnaGui.View.GuiEnum.DataMathOperation.Add:
+                    tmpString = "ADD";
+                    break;
+                case VnaGui.View.GuiEnum.DataMathOperation.Subtract:
+                    tmpString = "SUB";
+                    break;
+                case VnaGui.View.GuiEnum.DataMathOperation.Multiply:
+                    tmpString = "MULT";
+                    break;
+                case VnaGui.View.GuiEnum.DataMathOperation.Divide:
+                    tmpString = "DIV";
+                    break;
+            }
+
+            return tmpString.ToCharArray();
+        }
+
+        /// <summary>
+        /// Converts the sweep type to SCPI command syntax.
+        /// </summary>
+        /// <param name="sweepType"></param>
+        /// <returns></returns>
+        internal static char[] ToQueryForm(this VnaGui.View.GuiEnum.SweepType sweepType)
+        {
+            string tmpString = string.Empty;
+
+            // A sweep type without a case gives an empty char array.
+            switch (sweepType)
+            {
+                case VnaGui.View.GuiEnum.SweepType.CONTINUOUS:
+                    tmpString = "CONT";
+                    break;
+                case VnaGui.View.GuiEnum.SweepType.SINGLE:
+                    tmpString = "SING";
+                    break;
+                case VnaGui.View.GuiEnum.SweepType.EXTERNAL_TRIGGER:
+                    tmpString = "EXT";
+                    break;
+            }
+
+            return tmpString.ToCharArray();
+        }
+
+        /// <summary>
+        /// Converts the time domain response type to SCPI command syntax.
+        /// </summary>
+        /// <param name="response"></param>
+        /// <returns></returns>
+        internal static char[] ToQueryForm(this VnaEnum.TDResponseType response)
+        {
+            string tmpString = string.Empty;
+
+            // All four response types have reply text here, but the two parsers below each accept
+            // only two of them.
+            switch (response)
+            {
+                case VnaEnum.TDResponseType.PHASOR:
+                    tmpString = "PHAS";
+                    break;
+                case VnaEnum.TDResponseType.STANDARD:
+                    tmpString = "STAN";
+                    break;
+                case VnaEnum.TDResponseType.STEP:
+                    tmpString = "STEP";
+                    break;
+                case VnaEnum.TDResponseType.IMPULSE:
+                    tmpString = "IMP";
+                    break;
+            }
+
+            return tmpString.ToCharArray();
+        }
+
+        /// <summary>
+        /// Converts a string to the corresponding <see cref="VnaEnum.TDResponseType"/>
+        /// enum member. The ToUpper() method will ignore the casing of the input.
+        /// Any non-existent member is converted to IMPULSE.
+        /// </summary>
+        /// <param name="parameter"></param>
+        /// <param name="status"></param>
+        /// <returns></returns>
+        internal static VnaEnum.TDResponseType ToLowPassResponseType(
+            this string parameter, 
+            ref cParser.eStatus status)
+        {
+            // Only STEP and IMPULSE are accepted here, so PHAS or STAN text is rejected with the
+            // status flagged.
+            switch (parameter.ToUpper())
+            {
+                case "STEP":
+                    return VnaEnum.TDResponseType.STEP;
+                case "IMP":
+                case "IMPULSE":
+                    return VnaEnum.TDResponseType.IMPULSE;
+            }
+
+            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            return VnaEnum.TDResponseType.IMPULSE;
+        }
+
+        /// <summary>
+        /// Converts a string to the corresponding <see cref="VnaEnum.TDResponseType"/>
+        /// enum member. The ToUpper() method will ignore the casing of the input.
+        /// Any non-existent member is converted to STANDARD.
+        /// </summary>
+        /// <param name="parameter"></param>
+        /// <param name="status"></param>
+        /// <returns></returns>
+        internal static VnaEnum.TDResponseType ToBandPassResponseType(
+            this string parameter, 
+            ref cParser.eStatus status)
+        {
+            // Only PHASOR and STANDARD are accepted here, so STEP or IMP text is rejected with the
+            // status flagged.
+            switch (parameter.ToUpper())
+            {
+                case "PHAS":
+                case "PHASOR":
+                    return VnaEnum.TDResponseType.PHASOR;
+                case "STAN":
+                case "STANDARD":
+                    return VnaEnum.TDResponseType.STANDARD;
+            }
+
+            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            return VnaEnum.TDResponseType.STANDARD;
+        }
+
+        /// <summary>
+        /// Converts string to an integer.
+        /// </summary>
+        /// <param name="value"></param>
+        /// <param name="status"></param>
+        /// <returns></returns>
+        internal static int ToInt(this string value, ref cParser.eStatus status)
+        {
+            try
+            {
+                // Convert.ToInt32 returns 0 for a null string without throwing, so null leaves
+                // status unchanged. Text such as "12.5" or "abc" throws FormatException, and
+                // values beyond the Int32 range throw OverflowException.
+                return Convert.ToInt32(value);
+            }
+
+            catch (Exception)
+            {
+                status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+                // A value of 0 is returned on failure, which equals a valid "0", so status must be
+                // checked.
+                return 0;
+            }
+        }
+
+        #endregion
+
+        
+        #region SCPI extension - SCPI CAL COMMANDS
+        //----------------- SCPI CAL commands
+        public enum CalStatusFlag : int
+        {
+            /// <summary>
+            /// The members have explicit numeric values so that each step keeps its number if
+            /// members are reordered.
+            /// </summary>
+            None = 0,
+            InProcess = 1,            
+            Aborted = 2,
+            Calculating = 3,
+            Completed = 4,            
+        }  
+
+        public enum CalStep : int
+        {
+            /// <summary>
+            /// Short3 has no matching string in ToCalStep, and None has none either. Only the other
+            /// steps can be reached from command text through that parser.
+            /// </summary>
+            None = 0,
+            Open = 1,
+            Short = 2,
+            Short1 = 3,
+            Short2 = 4,
+            Short3 = 5,
+            Load = 6,
+            Thru = 7,
+            Isolation = 8,
+            Zero = 9,
+            
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,15 @@
+using ZENDARO.Common;
+using ZENDARO.Core.PartInterface;
+using ZENDARO.Core.PartInterface.HiPM;
+using ZENDARO.Core.PartInterface.USB;
+
+namespace ZENDARO.Ham.HiPM
+{
+    internal class MA24340A : MA24218A
+    {
+        /// <summary>
+        /// Raises the upper limit to 40 GHz; everything else is inherited.
+        /// </summary>
+        public override double MaxFrequency { get { return 40000000000; } }
+    }
+}

@@ -1,0 +1,15 @@
+using CoreGuiEnum = ZENDARO.Common.Core.Gui.CoreGuiEnum;
+
+namespace ZENDARO.Core.View
+{
+    /// <summary>
+    /// Redeclares the notification methods with new, so implementations can bind them separately
+    /// from the base interface.
+    /// </summary>
+    public interface IIApplicationViewCollection : IApplicationViewCollection
+    {
+        new void NotifyActiveApplicationTypeChanged(CoreGuiEnum.ApplicationEnum appType);
+        new void NotifyActiveApplicationChanged(CoreGuiEnum.ApplicationEnum appType);
+        event System.EventHandler ActiveApplicationTypeChangedEvent;
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using ZENDARO.Core.CrossCutting.UserToken;
+using ZENDARO.Core.MTEnum;
+
+namespace ZENDARO.Core.View
+{
+    public class View : IView, ICloneable
+    {
+        public object Clone()
+        {
+            // View has no state, so a new instance is a full copy.
+            return new View();
+        }
+     }
+}

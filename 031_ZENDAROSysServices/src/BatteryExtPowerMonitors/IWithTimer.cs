@@ -1,0 +1,12 @@
+using ZENDARO.Core.Timer;
+
+namespace ZENDARO.SysServices.BatteryExtPowerMonitors
+{
+    /// <summary>
+    /// Exposes the timer handler of a class.
+    /// </summary>
+    internal interface IWithTimer
+    {
+        ITimerHandler TimerHandler { get; }
+    }
+}

@@ -1,0 +1,14 @@
+namespace ZENDARO.PowerMeter
+{
+    /// <summary>
+    /// These values key the controller's state table, and every value used in a transition must
+    /// have been added to it.
+    /// </summary>
+    internal enum PowerStateEnum
+    {
+        MeasurementState,
+        CalibrationState,
+        IdleState,
+        ZeroingState
+    }
+}

@@ -1,0 +1,145 @@
+using System;
+using System.ComponentModel;
+using System.Windows.Forms;
+using ZENDARO.Common;
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
+
+namespace ZENDARO.Gui.Common
+{
+    /// <summary>
+    /// Lets a non-control object take part in Windows Forms data binding through the SelectedValue
+    /// property. Subclasses tie the value to touch buttons.
+    /// </summary>
+    public class BindingHandler : IBindableComponent, INotifyPropertyChanged
+    {
+        private Binding _data;
+        private BindingContext _bindingContext;
+        private ControlBindingsCollection _dataBindings;
+        private readonly WindowsFormsSynchronizationContext _syncContext;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+        public event EventHandler Disposed;
+
+        public BindingHandler(WindowsFormsSynchronizationContext context)
+        {
+            _syncContext = context;
+        }
+
+        public BindingHandler()
+        {
+        }
+
+        public WindowsFormsSynchronizationContext SyncContext
+        {
+            get { return _syncContext; }
+        }
+
+        public Binding DataBinding
+        {
+            get { return _data; }
+            set
+            {
+                // Any previous binding is detached first, so at most one binding is ever active.
+                RemoveBinding();
+                _data = value;
+                AddBinding();
+            }
+        }
+
+        public int SelectedValue { get; set; }
+
+        /// <summary>
+        /// Raises PropertyChanged only on a real change. Writing SelectedValue directly raises
+        /// nothing.
+        /// </summary>
+        public int CurrentValue
+        {
+            get { return SelectedValue; }
+            set
+            {
+                if (SelectedValue != value)
+                {
+                    SelectedValue = value;
+                    OnPropertyChanged();
+                }
+            }
+        }
+
+        public BindingContext BindingContext
+        {
+            get { return _bindingContext ?? (_bindingContext = new BindingContext()); }
+            set { _bindingContext = value; }
+        }
+
+        public ControlBindingsCollection DataBindings
+        {
+            get { return _dataBindings ?? (_dataBindings = new ControlBindingsCollection(this)); }
+        }
+
+        public ISite Site { get; set; }
+
+        public void Dispose()
+        {
+            RemoveBinding();
+            if (Disposed != null)
+            {
+                Disposed(this, new EventArgs());
+            }
+        }
+
+        private void OnPropertyChanged()
+        {
+            if (PropertyChanged != null)
+            {
+                // The reported name is "SelectedValue", so a binding must target that property to
+                // see the change.
+                PropertyChanged(this, new PropertyChangedEventArgs("SelectedValue"));
+            }
+        }
+
+        private void AddBinding()
+        {
+            if (_data != null)
+            {
+                _data.Format += DataFormat;
+                _data.Parse += DataParse;
+                // OnPropertyChanged pushes each value change to the data source immediately, not
+                // on validation.
+                _data.DataSourceUpdateMode = DataSourceUpdateMode.OnPropertyChanged;
+                DataBindings.Add(_data);
+                // Buttons are wired only after the binding is in DataBindings.
+                BindingButtons();
+            }
+        }
+
+        protected virtual void BindingButtons()
+        {
+        }
+
+        protected virtual void UnbindingButtons()
+        {
+        }
+
+        protected virtual void DataParse(object sender, ConvertEventArgs e)
+        {
+        }
+
+        protected virtual void DataFormat(object sender, ConvertEventArgs e)
+        {
+        }
+
+        private void RemoveBinding()
+        {
+            if (_data != null)
+            {
+                _data.Format -= DataFormat;
+                _data.Parse -= DataParse;
+                DataBindings.Remove(_data);
+                // _data is cleared before UnbindingButtons runs, so overrides see a null
+                // DataBinding there.
+                _data = null;
+                UnbindingButtons();
+            }
+        }
+    }
+}

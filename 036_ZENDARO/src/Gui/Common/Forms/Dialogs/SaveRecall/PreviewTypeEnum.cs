@@ -1,0 +1,11 @@
+namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
+{
+    /// <summary>
+    /// Measurement = 0 is the default preview.
+    /// </summary>
+    public enum PreviewTypeEnum
+    {
+        Measurement = 0,
+        Screen,
+    }
+}

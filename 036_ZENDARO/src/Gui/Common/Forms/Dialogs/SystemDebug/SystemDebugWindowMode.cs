@@ -1,0 +1,11 @@
+namespace ZENDARO.Gui.Common.Forms.Dialogs.SystemDebug
+{
+    /// <summary>
+    /// Default = 0 is the default window mode.
+    /// </summary>
+    public enum SystemDebugWindowMode
+    { 
+        Default = 0,
+        OptionSetting,
+    }
+}

@@ -1,0 +1,165 @@
+using System;
+using ZENDARO.Common.Events;
+using ZENDARO.Common.Terminator;
+using ZENDARO.Gui.Common.Interfaces;
+using ZENDARO.Gui.Common.Menus.MenuItems;
+using ZENDARO.PublicInterfaces;
+using ZENDARO.SysServices.Analysis.PhaseNoise.PN_Base;
+
+namespace ZENDARO.Gui.Common.Menus
+{
+    /// <summary>
+    /// Selection menu for absolute power unit.
+    /// </summary>
+    internal class AbsolutePowerUnitMenu : CollapsibleMenu, IUnits
+    {
+        #region Private Variables
+        /// <summary>
+        /// The units menu.
+        /// </summary>
+        private NSelectionButton _menuUnits;
+        /// <summary>
+        /// The terminator.
+        /// </summary>
+        public string[] Terminator = { "dBm" };
+
+        #endregion
+
+        #region Events
+        /// <summary>
+        /// Event handler method for the Units Selection Menus.
+        /// </summary>
+        public event EventHandler<OneParamEventArg<string>> UnitClickedEvent;
+
+        /// <summary>
+        /// Event handler method for the Units Values changed.
+        /// </summary>
+        public event EventHandler<OneParamEventArg<int>> ValueChangedEvent;
+        #endregion
+
+        #region Member Functions
+
+        /// <summary>
+        /// Initializes the menus.
+        /// </summary>
+        protected override void InitializeMenus()
+        {
+            KeyName = "AbsolutePowerUnitMenu";
+            // There is a single unit, so the only valid selection index is 0.
+            _menuUnits = new NSelectionButton
+            {
+                ImageResx = Enumerations.NSelectionButtonImageResx,
+                NItemsName = Terminator,
+                MenuKeyName = "Units",
+                MenuNames = Terminator,
+                ShortcutAllowed = false
+            };
+            _menuUnits.ValueChangedEvent += UnitMenuValueChangedEvent;
+            _menuUnits.ButtonClickedEvent += MenuUnitsButtonClickedEvent;
+            AddControl(_menuUnits);
+        }
+
+
+        /// <summary>
+        /// The menu units button clicked event.
+        /// </summary>
+        /// <param name="sender">
+        /// The sender.
+        /// </param>
+        /// <param name="e">
+        /// The e.
+        /// </param>
+        void MenuUnitsButtonClickedEvent(object sender, Menus.MenuItems.ButtonEventArg e)
+        {
+            if (UnitClickedEvent != null)
+            {
+                UnitClickedEvent(this, new OneParamEventArg<string>(e.StringValue));
+            }
+            // The previous menu is restored after every click, so MenuCtrl must already be set.
+            MenuCtrl.LoadPrevActiveMenu();
+        }
+
+        /// <summary>
+        /// Event handler method for the Unit Value changed button event.
+        /// </summary>
+        /// <param name="sender">Sender object that fired the event.</param>
+        /// <param name="e">The event arguments.</param>
+        private void UnitMenuValueChangedEvent(object sender, OneParamEventArg<int> e)
+        {
+            if (ValueChangedEvent != null)
+                ValueChangedEvent(this, e);
+        }
+
+        /// <summary>
+        /// Updates the languages.
+        /// </summary>
+        protected override void UpdateLanguages()
+        {
+            base.UpdateLanguages();
+            Header = ResourceManager.Instance.GetString("Units");
+        }
+
+        #endregion
+        #region Public Properties
+
+        /// <summary>
+        /// Gets the terminators.
+        /// </summary>
+        public string[] Terminators
+        {
+            get
+            {
+                return Terminator;
+            }
+        }
+        public string this[int index]
+        {
+            // Only index 0 is valid. Every other index, including -1, throws
+            // IndexOutOfRangeException.
+            get { return Terminator[index]; }
+        }
+
+        /// <summary>
+        /// Gets the index of a terminator.
+        /// </summary>
+        /// <param name="key">
+        /// The key.
+        /// </param>
+        public int this[string key]
+        {
+            // Matching is exact. For example, "dBm" gives 0, while "dB" or "DBM" gives -1.
+            get { return Array.IndexOf(Terminator, key); }
+        }
+
+        public TerminatorType TerminatorType
+        {
+            get
+            {
+                // AbsPower keeps this menu apart from the ratio menu, even though both carry a
+                // single dB-based unit.
+                return TerminatorType.AbsPower;
+            }
+        }
+        /// <summary>
+        /// Gets the unit prefix.
+        /// </summary>
+        /// <param name="index">Suffix index</param>
+        public TerminatorPrefix TerminatorPrefix(int index)
+        {
+            // dBm takes no prefix, so every index gives None.
+            return Common.Terminator.TerminatorPrefix.None;
+        }
+        /// <summary>
+        /// Gets or sets the Value.
+        /// </summary>
+        /// <value>
+        /// The Value.
+        /// </value>
+        public int IValue
+        {
+            get { return _menuUnits.IValue; }
+            set { _menuUnits.IValue = value; }
+        }
+        #endregion
+    }
+}

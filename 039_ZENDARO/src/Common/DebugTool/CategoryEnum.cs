@@ -1,0 +1,18 @@
+namespace ZENDARO.Common.DebugTool
+{
+    /// <summary>
+    /// Categories used to group debug output.
+    /// </summary>
+    public enum CategoryEnum
+    {
+        ActionQueue,
+        DisplayControl,
+        Execution,
+        PostProcessing,
+        RFCal,
+        System,
+        StateMachine,
+        View,
+        SCPI
+  }
+}

@@ -1,0 +1,77 @@
+using System;
+using System.Linq;
+using System.Runtime.InteropServices;
+
+namespace ZENDARO.Common.Utilities
+{
+    /// <summary>
+    /// This helper Class can marshall to and from Byte Arrays.
+    /// </summary>
+    public class Marshaller
+    {
+        /// <summary>
+        /// Marshall a Byte Array into a Structure.
+        /// </summary>
+        /// <param obj="object">Struture</param>
+        /// <param byteArray="object">Byte Array</param>
+        /// <remarks>
+        /// If this is for a Win Driver Object the Strucure is likely to have been provided by MS.
+        /// </remarks>
+        public static void ByteArrayToStructure(Byte[] byteArray, ref object obj)
+        {
+            // The size comes from the layout of obj's type, so obj must be a boxed instance of
+            // that struct, and byteArray must hold at least len bytes.
+            int len = Marshal.SizeOf(obj);
+            IntPtr ptr = Marshal.AllocHGlobal(len);
+            Marshal.Copy(byteArray, 0, ptr, len);
+            obj = Marshal.PtrToStructure(ptr, obj.GetType());
+            Marshal.FreeHGlobal(ptr);
+        }
+
+        /// <summary>
+        /// Marshall a Structure into a Byte Array.
+        /// </summary>
+        /// <param obj="object">Struture</param>
+        /// <param byteArray="object">Byte Array</param>
+        public static Byte[] StructureToByteArray(object obj)
+        {
+            int len = Marshal.SizeOf(obj);
+            Byte[] byteArray = new Byte[len];
+            IntPtr ptr = Marshal.AllocHGlobal(len);
+            // With true, StructureToPtr frees the old contents at ptr, but this memory was just
+            // allocated and holds nothing.
+            Marshal.StructureToPtr(obj, ptr, true);
+            Marshal.Copy(ptr, byteArray, 0, len);
+            Marshal.FreeHGlobal(ptr);
+            return byteArray;
+        }
+
+
+        /// <summary>
+        /// Marshall an unmanaged block of memory to a Byte Array.
+        /// </summary>
+        /// <param ptr="IntPtr">IntPtr pointing to unmanaged memory.</param>
+        /// <param len="int">Length of unmanaged memory to marshall.</param>
+        /// <returns>
+        /// Byte Array
+        /// </returns>
+        public static Byte[] PtrToByteArray(System.IntPtr ptr, int len)
+        {
+            Byte[] byteArray = new Byte[len];
+            Marshal.Copy(ptr, byteArray, 0, len);
+            return byteArray;
+        }
+
+
+        /// <summary>
+        /// The caller owns the returned memory and must free it with Marshal.FreeHGlobal.
+        /// </summary>
+        public static IntPtr ByteArrayToIntPtr(byte[] byteArray, int len)
+        {
+            IntPtr unmanagedPointer = Marshal.AllocHGlobal(len);
+            Marshal.Copy(byteArray, 0, unmanagedPointer, len);
+            return unmanagedPointer;
+
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using PostSharp.Aspects;
+
+namespace ZENDARO.Core.CrossCutting
+{
+    /// <summary>
+    /// Pairs with StackCheckAttribute: the constructor sets the shared StackMax, so the last
+    /// instance constructed sets the limit for every checked method.
+    /// </summary>
+    public sealed class StackDepthAttribute : MethodInterceptionAspect
+    {
+        public StackDepthAttribute(int maxCount)
+        {
+            StackCheckAttribute.StackMax = maxCount;
+        }
+
+        public override void OnInvoke(MethodInterceptionArgs args)
+        {
+            // The counter is zeroed before and after the call so each top-level call starts with a
+            // full budget, even if an earlier one was cut short.
+            StackCheckAttribute.StackCount = 0;
+            args.Proceed();
+            StackCheckAttribute.StackCount = 0;
+        }
+    }
+
+    [Serializable]
+    public sealed class StackCheckAttribute : OnMethodBoundaryAspect
+    {
+        public static long StackCount = 0;
+        public static long StackMax = 1000;
+
+        /// <summary>
+        /// Counts every entry and never decrements on exit, so StackCount is the total number of
+        /// checked calls since the last reset, not the current depth.
+        /// </summary>
+        public override void OnEntry(MethodExecutionArgs eventArgs)
+        {
+            long stackTemp = StackCount;
+            StackCount = stackTemp + 1;
+            // With StackMax 1000, calls 1 to 1000 run and call 1001 returns false without running
+            // its body.
+            if (stackTemp >= StackMax)  //To avoid stack over flow
+            {
+                // Setting ReturnValue to false assumes the intercepted method returns bool.
+                eventArgs.ReturnValue = false;
+                eventArgs.FlowBehavior = FlowBehavior.Return;
+            }
+        }
+    }
+    
+
+
+}

@@ -1,0 +1,11 @@
+namespace EvreRex.Common.Drawing
+{
+    /// <summary>
+    /// Axis along which the gradient colour changes between its ends.
+    /// </summary>
+    public enum GradientFillDirection
+    {
+        TopToBottom,
+        LeftToRight
+    }
+}

@@ -1,0 +1,187 @@
+using System.Collections.Generic;
+using ZENDARO.Common;
+using ZENDARO.Common.Extensions;
+using ZENDARO.Common.Parameters;
+using ZENDARO.Core.Interfaces.Common.Constants;
+using ZENDARO.Core.Interfaces.Common.Views.Selector;
+using ZENDARO.Core.View;
+using EnumExtension = ZENDARO.Common.Extensions.EnumExtension;
+
+namespace ZENDARO.PowerMeter.View
+{
+    /// <summary>
+    /// The static factory of hi-accuracy PowerMeterView
+    /// </summary>
+    internal static class HiAccuracyPowerMeterDefaultView
+    {
+        private static IPowerMeterView _view;
+
+        /// <summary>
+        /// Gets the default power meter view.
+        /// </summary>
+        /// <returns>
+        /// Instance of IPowerMeter
+        /// </returns>
+        public static IPowerMeterView GetView()
+        {
+            // The view is built once on first call and cached; later calls return the same
+            // instance, so changes made to it are seen by every caller. Use GetNewInstance for a
+            // separate copy.
+            return _view ?? (_view = CreatePowerMeterView(ParameterFactory.GetParameters()));
+        }
+
+        /// <summary>
+        /// Gets the new instance of view.
+        /// </summary>
+        /// <returns>
+        /// The instance of IPowerMeterView
+        /// </returns>
+        public static IPowerMeterView GetNewInstance()
+        {
+            // Builds a fresh view from the stored parameters on every call, not sharing the cached
+            // one.
+            return CreatePowerMeterView(ParameterFactory.GetParameters());
+        }
+
+        private static IPowerMeterView CreatePowerMeterView(IParameterCollection paramColl)
+        {
+            // Unlike the plain power meter, this view starts as never zeroed and has in-line
+            // sensor state with forward and reverse display modes.
+            var pmView = new PowerMeterView(Core.View.CoreGuiEnum.ApplicationEnum.HiAccuracyPowerMeter)
+            {
+                Unit = Common.PowerMeterTerminator.TerminatorType.DBM,
+                TargetFrequency = paramColl.GetDouble("PM_TargetFreq").ToDefaultString<double>(),
+                MaxAmplitude = paramColl.GetFloat("PM_AbsolutePowerTop").ToDefaultString<float>(),
+                MinAmplitude = paramColl.GetFloat("PM_AbsolutePowerBottom").ToDefaultString<float>(),
+                UpperLimit = paramColl.GetFloat("PM_AbsolutePowerUpperLimit").ToDefaultString<float>(),
+                LowerLimit = paramColl.GetFloat("PM_AbsolutePowerLowerLimit").ToDefaultString<float>(),
+                OffsetValue = paramColl.GetFloat("PM_AbsolutePowerOffset").ToDefaultString<float>(),
+                RunMode = paramColl.GetBoolean("PM_RunMode").DefaultVal,
+                RelativeValue = paramColl.GetFloat("PM_RelativeValue").DefaultVal.ToString(),
+                RelativeMode = paramColl.GetBoolean("PM_RelativeMode").DefaultVal,
+                RunningAverage = paramColl.GetInt("PM_RunningAverage").DefaultVal.ToString(),
+                PowerOffsetUnit = paramColl.GetEnum<OffsetUnitEnum>("PM_PowerOffsetUnit").DefaultVal,
+                CurrentSensorType = SensorType.DirectPower,
+                ZeroState = ZeroStateEnum.NeverZeroed,
+                SensorInfo = new SensorInfoView
+                {
+                    Model = "--",
+                    SerialNumber = "--",
+                    FirmwareVersion = "--"
+                },
+                InLineSensor = new InLineSensorView
+                {
+                    ModulationType = paramColl.GetEnum<ModulationEnum>("PM_Modulation").DefaultVal,
+                    VBW = paramColl.GetEnum<VBWEnum>("PM_VBW").DefaultVal,
+                    DutyCycle = paramColl.GetFloat("PM_DutyCycle").ToDefaultString<float>(),
+                    CCDFThreshold = paramColl.GetFloat("PM_CCDFThreshold").ToDefaultString<float>(),
+                    FowardRelativeMode = paramColl.GetBoolean("PM_RelativeMode").DefaultVal,
+                    ReverseRelativeMode = paramColl.GetBoolean("PM_RelativeMode").DefaultVal,
+                    DisplaySetups = new Dictionary<MeasurementModeEnum, IInlineSensorDisplayView>(),
+                    ForwardDisplayModes = new List<MeasurementModeEnum> 
+                    { 
+                        MeasurementModeEnum.FwdAvgPower,
+                        MeasurementModeEnum.FwdPeakPower,
+                        MeasurementModeEnum.FwdMaxPeakPower,
+                        MeasurementModeEnum.FwdMinPeakPower,
+                        MeasurementModeEnum.FwdWaveform,
+                        MeasurementModeEnum.FwdCCDF,
+                    },
+                    ReverseDisplayModes = new List<MeasurementModeEnum> 
+                    { 
+                        MeasurementModeEnum.RevAvgPower,
+                        MeasurementModeEnum.ReflectCoeff,
+                        MeasurementModeEnum.RevPeakPower,
+                        MeasurementModeEnum.VSWR,
+                    },
+                    ForwardReadings = new Dictionary<MeasurementModeEnum, string>(),
+                    ReverseReadings = new Dictionary<MeasurementModeEnum, string>(), 
+                    ForwardDisplayMode = MeasurementModeEnum.FwdAvgPower,
+                    ReverseDisplayMode = MeasurementModeEnum.RevAvgPower,
+                    ForwardRelativeValue = paramColl.GetFloat("PM_RelativeValue").ToDefaultString<float>(),
+                    ReverseRelativeValue = paramColl.GetFloat("PM_RelativeValue").ToDefaultString<float>(),
+                    Unit = Common.PowerMeterTerminator.TerminatorType.DBM
+                },
+            };
+            // The starting reading is the bottom of the absolute power scale, so the display
+            // begins at its lower edge.
+            pmView.SetFinalPowerValue(paramColl.GetFloat("PM_AbsolutePowerBottom").ToDefaultString<float>());
+
+            // A registry entry selects a direct power sensor and names its model; with none the
+            // sensor type becomes in-line. This overrides the type set in the initializer.
+            var info = RegistryHelper.GetComPortInfoFromRegistry(DeviceType.PowerMeter);
+
+            if (info.HasValue)
+            {
+                pmView.CurrentSensorType = SensorType.DirectPower;
+                pmView.SensorInfo.Model = info.Value.DeviceID;
+            }
+            else
+            {
+                pmView.CurrentSensorType = SensorType.Inline;
+                pmView.SensorInfo.Model = "--";
+            }
+            pmView.SensorInfo.SerialNumber = "--";
+            pmView.SensorInfo.FirmwareVersion = "--";
+
+            ((InLineSensorView)pmView.InLineSensor).SetUnitType(pmView.InLineSensor.ForwardDisplayMode);
+            ((InLineSensorView)pmView.InLineSensor).SetUnitType(pmView.InLineSensor.ReverseDisplayMode);
+
+            // Every forward and reverse mode starts with a "--" reading so the display has a key
+            // for each listed mode.
+            foreach (var mode in pmView.InLineSensor.ForwardDisplayModes)
+            {
+                pmView.InLineSensor.ForwardReadings.Add(mode, "--");
+            }
+
+            foreach (var mode in pmView.InLineSensor.ReverseDisplayModes)
+            {
+                pmView.InLineSensor.ReverseReadings.Add(mode, "--");
+            }
+
+            // A setup is built for every enum value, forward and reverse, not only for the listed
+            // display modes. Parameter names are a prefix plus a suffix; for example VSWR reads
+            // "PM_VSWRTop", "PM_VSWRBottom" and so on, and modes not named in the switch use the
+            // absolute power prefix.
+            foreach (var mode in EnumExtension.GetAllItems<MeasurementModeEnum>())
+            {
+                var pre = "PM_AbsolutePower";
+                switch (mode)
+                {
+                    case MeasurementModeEnum.FwdPeakPower:
+                    case MeasurementModeEnum.RevPeakPower:
+                        // Peak power in both directions shares one set of power parameters.
+                        pre = "PM_Power";
+                        break;
+                    case MeasurementModeEnum.VSWR:
+                        pre = "PM_VSWR";
+                        break;
+                    case MeasurementModeEnum.FwdCCDF:
+                        pre = "PM_CCDF";
+                        break;
+                    case MeasurementModeEnum.ReflectCoeff:
+                        pre = "PM_ReflectCoeff";
+                        break;
+                }
+
+                pmView.InLineSensor.DisplaySetups.Add(
+                    mode, 
+                    new InlineSensorDisplayView(mode)
+                    {
+                        MaxAmplitude = paramColl.GetFloat(pre + "Top").ToDefaultString<float>(),
+                        MinAmplitude = paramColl.GetFloat(pre + "Bottom").ToDefaultString<float>(),
+                        UpperLimit = paramColl.GetFloat(pre + "UpperLimit").ToDefaultString<float>(),
+                        LowerLimit = paramColl.GetFloat(pre + "LowerLimit").ToDefaultString<float>(),
+                        RelativeValue = paramColl.GetFloat(pre + "Offset").ToDefaultString<float>(),
+                    });
+            }
+
+            // The initializer's average power modes are replaced by the stored defaults after
+            // SetUnitType has already run on the earlier modes.
+            pmView.InLineSensor.ForwardDisplayMode = paramColl.GetEnum<MeasurementModeEnum>("PM_FwdDisplayMode").DefaultVal;
+            pmView.InLineSensor.ReverseDisplayMode = paramColl.GetEnum<MeasurementModeEnum>("PM_RevDisplayMode").DefaultVal;
+
+            return pmView;
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using ZENDARO.Common.Utilities;
+using ZENDARO.Core.View.CoreGuiEnum;
+using ZENDARO.VIP.App;
+using ZENDARO.VIP.App.VIPEnum;
+
+namespace ZENDARO.VIP.View
+{
+    /// <summary>
+    /// ZENDARO VIP App default values for each Session.
+    /// </summary>
+    internal static class VIPDefaultView
+    {
+        /// <summary>
+        /// Get a new instance of <see cref="IVIPView"/> with default values.
+        /// </summary>
+        public static IVIPView GetNewInstance(IVipManager vipManager)
+        {
+            // Builds a fresh view with default values for each session. Recall overwrites these
+            // defaults only where the saved file has the matching tag, so they also act as
+            // fallbacks for missing entries.
+            var applicationView = new VIPView(ApplicationEnum.VIPApplication, vipManager)
+            {
+                Measurement = new Measurement(vipManager)
+                {
+                    MeasurementType = MeasurementType.VideoMeasurement,
+                    DisplayTabularInspectionResult = false,
+                    OverlayStatus = OnOffStatus.On,
+                    AutoResultTable = OnOffStatus.On
+                },
+                Setup = new Setup
+                {
+                    ProbeModel = ProbeModel.HW,
+                    TipType = TipType.Pad_30um_DL,
+                    TestProfile = TestProfile.GaAs,
+                    AutoAnalyze = OnOffStatus.Off,
+                    AutoFileName = OnOffStatus.Off,
+                    AutoFileNameSetup = new AutoFileNameSetup()
+                    {
+                        IncludeDate = true,
+                        DirectoryPath = "\\User\\Internal\\",
+                        StartNumber = 1,
+                        FileNamePrefix = "VIP"
+                    }
+                },
+                Report = new Report(vipManager)
+                {
+                    Customer = "",
+                    Project = "",
+                    Operator = "",
+                    Notes = "",
+                    LogoPath = Constants.InternalDirectory + "rendalor_logo.png",
+                    IncludeLogo = true,
+                },
+            };
+            return applicationView;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using ZENDARO.Common.Extensions;
+
+namespace ZENDARO.CommonGui.SharedComponents
+{
+	public abstract class AttributeExtensions
+	{
+		public AttributeExtensions()
+		{
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace ZENDARO.CommonGui.SharedComponents
+{
+    public abstract class ColorSupport
+    {
+        public ColorSupport() { }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZENDARO.CommonGui.SharedComponents
+{
+	public abstract class EnumerableExtensions
+	{
+		public EnumerableExtensions()
+		{
+		}
+	}
+}

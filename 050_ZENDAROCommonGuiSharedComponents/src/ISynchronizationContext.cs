@@ -1,0 +1,10 @@
+using System;
+
+namespace ZENDARO.CommonGui.SharedComponents
+{
+    public interface ISynchronizationContext
+    {
+        void Post(Action action);
+        void Send(Action action);
+    }
+}

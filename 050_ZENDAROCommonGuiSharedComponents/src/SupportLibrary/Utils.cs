@@ -1,0 +1,10 @@
+using System.Windows.Forms;
+using ZENDARO.Core.LogManagement;
+
+namespace ZENDARO.CommonGui.SharedComponents.SupportLibrary
+{
+    public class Utils
+    {
+        public Utils() { }
+    }
+}

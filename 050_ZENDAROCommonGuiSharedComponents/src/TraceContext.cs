@@ -1,0 +1,14 @@
+using ZENDARO.Common.Log;
+using ZENDARO.Core.Validation;
+using ZENDARO.VnaApp.VnaEnum;
+using ZENDARO.VnaGui.View;
+
+namespace ZENDARO.CommonGui.SharedComponents
+{
+    public class TraceContext
+    { 
+        public TraceContext() { }
+        public IFinalData ViewFinalData { set { } }
+        public IScaling Scaling { set { } }
+    }
+}

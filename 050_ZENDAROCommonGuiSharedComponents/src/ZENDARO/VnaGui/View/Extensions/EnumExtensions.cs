@@ -1,0 +1,11 @@
+using ZENDARO.VnaApp.VnaEnum;
+
+namespace ZENDARO.VnaGui.View.Extensions
+{
+	public abstract class EnumExtensions
+	{
+		public EnumExtensions()
+		{
+		}
+	}
+}

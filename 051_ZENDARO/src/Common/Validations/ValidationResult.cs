@@ -1,0 +1,14 @@
+namespace ZENDARO.Common.Validations
+{
+    /// <summary>
+    /// Only Valid means the value was accepted.
+    /// </summary>
+    public enum ValidationResult
+    {
+        Valid,
+        OutOfAbsoluteRange,
+        BadPrecision,
+        OutOfRelativeRange,
+        RestrictedByCal
+    }
+}

@@ -1,0 +1,19 @@
+namespace ZENDARO.Core.Interfaces.Common.Constants
+{
+    public enum MeasurementModeEnum
+    {
+        /// <summary>
+        /// The explicit values are kept so that stored or exchanged codes stay stable.
+        /// </summary>
+        FwdAveragePower = 0,
+        CrestFactor = 1,
+        BurstAverageManual = 2,
+        BurstAverageAuto = 3,
+        PeakEnvelopePower = 4,
+        CCDF = 5,
+        RevAveragePower = 6,
+        ReflectionCoeff = 7,
+        ReturnLoss = 8,
+        VSWR = 9
+    }
+}

@@ -1,0 +1,12 @@
+using ZENDARO.SysServices.SSEnum;
+
+namespace ZENDARO.Core.Interfaces.SysServices.SaveRecall
+{
+    /// <summary>
+    /// Sets which kind of S2P file to write.
+    /// </summary>
+    public interface IS2PFile
+    {
+        S2PType S2PType { get; set; }
+   }
+}

@@ -1,0 +1,7 @@
+namespace ZENDARO.Core.View
+{
+        /// <summary>
+        /// Gives a rotation direction.
+        /// </summary>
+        public enum Direction { Clockwise, AntiClockwise };
+}
