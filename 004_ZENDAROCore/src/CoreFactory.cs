@@ -7,7 +7,7 @@ using ZENDARO.Core.Ham;
 using ZENDARO.Core.Interfaces.Channels;
 using ZENDARO.Core.Interfaces.Validations;
 using ZENDARO.Core.JobQueue;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.Validations;
 using Funq;
 using ZENDARO.ObjectContainer;

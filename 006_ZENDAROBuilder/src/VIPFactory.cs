@@ -11,7 +11,7 @@ using ZENDARO.Gui.Presenter;
 using ZENDARO.Core.Interfaces;
 using ZENDARO.SysServices;
 using ZENDARO.SysServices.SaveRecall;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.VIP.App;
 using ZENDARO.VIP.View;
 using ZENDARO.VIP.SaveRecall;

@@ -12,7 +12,7 @@ using ZENDARO.Gui.Presenter;
 using ZENDARO.Core.Interfaces;
 using ZENDARO.SysServices;
 using ZENDARO.SysServices.SaveRecall;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.Configurable;
 using ZENDARO.Ham;
 using ZENDARO.Ham.Vna;

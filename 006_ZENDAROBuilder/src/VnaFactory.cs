@@ -13,7 +13,7 @@ using ZENDARO.Core.Interfaces;
 using ZENDARO.Configurable;
 using ZENDARO.SysServices;
 using ZENDARO.SysServices.SaveRecall;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.ObjectContainer;
 using ZENDARO.Ham;
 using ZENDARO.Ham.Vna;

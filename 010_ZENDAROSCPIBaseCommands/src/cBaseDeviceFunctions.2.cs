@@ -14,7 +14,7 @@ using ZENDARO.Core.View;
 using ZENDARO.SCPI.Handler.Aspects;
 using ZENDARO.SysServices;
 using ZENDARO.VnaGui.View;
-using ZENDARO.Common.SCPI.Applicable;
+using static ZENDARO.Common.SCPI.Applicable;
 using ZENDARO.Common.Utilities;
 
 #endregion

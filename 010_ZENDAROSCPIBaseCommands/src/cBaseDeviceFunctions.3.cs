@@ -11,7 +11,7 @@ namespace ZENDARO.SCPI.BaseCommands
     using System.Text.RegularExpressions;
     using ZENDARO.Common;
     using ZENDARO.Common.SCPI;
-    using ZENDARO.Common.SCPI.Applicable;
+    using static ZENDARO.Common.SCPI.Applicable;
     using ZENDARO.Common.SegmentedSweep;
     using ZENDARO.Common.SystemData;
     using ZENDARO.Common.Utilities;

@@ -8,7 +8,7 @@ namespace ZENDARO.SCPI.BaseCommands
     using ZENDARO.Common.Icon.Extensibility;
     using ZENDARO.Common.Part;
     using ZENDARO.Common.Plugin;
-    using ZENDARO.Common.SCPI.Applicable;
+    using static ZENDARO.Common.SCPI.Applicable;
     using ZENDARO.Common.Utilities;
     using ZENDARO.CommonApp.SCPI.ExecutionControl;
     using ZENDARO.CommonApp.SCPI.ScpiEngine;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using ZENDARO.CommonApp.SCPI.Commands;
 using ZENDARO.CommonApp.SCPI.Parser;
-using ZENDARO.Common.SCPI.Applicable;
+using static ZENDARO.Common.SCPI.Applicable;
 using ZENDARO.SCPI.Handler;
 using ZENDARO.SCPI.Handler.Aspects;
 using ZENDARO.SCPI.Handler.RemoteHandler;

@@ -7,7 +7,7 @@ using System.Net;
 using System.Threading;
 using ZENDARO.Common;
 using ZENDARO.Common.DebugTool;
-using ZENDARO.Common.SCPI.Applicable;
+using static ZENDARO.Common.SCPI.Applicable;
 using ZENDARO.CommonApp.SCPI.Commands;
 using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.SCPI.Handler.Aspects;

@@ -1,4 +1,4 @@
-using ZENDARO.Common.SCPI.Applicable;
+using static ZENDARO.Common.SCPI.Applicable;
 using ZENDARO.CommonApp.SCPI.Commands;
 using ZENDARO.CommonApp.SCPI.Formatter;
 using ZENDARO.CommonApp.SCPI.Parser;

@@ -7,7 +7,7 @@ using ZENDARO.Configurable;
 using ZENDARO.SCPI.Handler.Aspects;
 using ZENDARO.Core.View;
 using ZENDARO.Common;
-using ZENDARO.Common.SCPI.Applicable;
+using static ZENDARO.Common.SCPI.Applicable;
 using ZENDARO.CommonApp.SCPI.Extensions;
 using ZENDARO.Configurable.Constants;
 using ZENDARO.CommonApp.SCPI.Commands;

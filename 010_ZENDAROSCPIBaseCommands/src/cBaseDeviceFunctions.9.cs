@@ -16,7 +16,7 @@ namespace ZENDARO.SCPI.BaseCommands
     using ZENDARO.Core.View;
     using ZENDARO.SCPI.Handler;
     using ZENDARO.SysServices;
-    using ZENDARO.SysServices.SSEnum;
+    using static ZENDARO.SysServices.SSEnum;
     using ZENDARO.VnaGui.View;
 
     using OptionManager;

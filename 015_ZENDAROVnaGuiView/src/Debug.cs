@@ -6,7 +6,7 @@ namespace ZENDARO.VnaGui.View
     using System;
     using ZENDARO.Core.CrossCutting;
     using ZENDARO.PublicInterfaces;
-    using ZENDARO.SysServices.SSEnum;
+    using static ZENDARO.SysServices.SSEnum;
     using ZENDARO.VnaApp.RFCalibration.Characterization;
     using ZENDARO.Ham.PowerSensor;
     using ZENDARO.Common.Events;

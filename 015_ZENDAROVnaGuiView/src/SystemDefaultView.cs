@@ -5,7 +5,7 @@ using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Parameters;
 using ZENDARO.Configurable;
 using ZENDARO.Core.View;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 
 namespace ZENDARO.VnaGui.View
 {

@@ -9,7 +9,7 @@ using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.Interfaces.Common;
 using ZENDARO.Core.Interfaces.Common.Events;
 using ZENDARO.SysServices;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using EasyTestTool = ZENDARO.VnaGui.API.EasyTestTool;
 
 namespace ZENDARO.VnaGui.View

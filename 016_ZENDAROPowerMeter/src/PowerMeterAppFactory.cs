@@ -15,7 +15,7 @@ using ZENDARO.Core.PostProcessings;
 using ZENDARO.Ham.PowerSensor;
 using ZENDARO.PowerMeter.App.SaveRecall;
 using ZENDARO.SysServices.SaveRecall;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 
 
 namespace ZENDARO.PowerMeter

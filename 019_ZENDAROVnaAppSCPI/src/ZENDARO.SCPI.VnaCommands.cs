@@ -1,9 +1,9 @@
 using ZENDARO.CommonApp.SCPI.Document;
 using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.CommonApp.SCPI.Resources;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.View;
 using ZENDARO.SCPI.Handler.Interfaces;
 using ZENDARO.VnaGui.Presenter;

@@ -4,7 +4,7 @@ using System.Linq;
 
 using ZENDARO.Core.MTDevice;
 using ZENDARO.Core.View;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.InterfaceContainer;
 using ZENDARO.Core.Command;
 using ZENDARO.Core.CommandInterfaces;

@@ -9,12 +9,12 @@ using ZENDARO.VnaGui.View;
 using ZENDARO.VnaApp.CalKits;
 using ZENDARO.Common;
 using ZENDARO.Common.Algorithms;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Trace;
 using ZENDARO.Common.Utilities;
 
 using ZENDARO.Core.View;
-using ZENDARO.Core.View.CoreGuiEnum;
+using static ZENDARO.Core.View.CoreGuiEnum;
 using ZENDARO.Vna.View.VVM;
 
 namespace ZENDARO.VnaApp.SCPI

@@ -1,10 +1,10 @@
 using ZENDARO.Common;
 using ZENDARO.Common.CDMA;
-using ZENDARO.Common.Extensions.ArrayExtension;
+using static ZENDARO.Common.Extensions.ArrayExtension;
 using ZENDARO.Common.Lte.Demod;
 using ZENDARO.Common.Lte.Demod.Scpi;
 using ZENDARO.Common.Scpi;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Trace;
 using ZENDARO.CommonApp.SCPI.Commands;
 using ZENDARO.CommonApp.SCPI.Parser;

@@ -1,6 +1,6 @@
 using System.Globalization;
 using ZENDARO.CommonApp.SCPI.Commands;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.VnaGui.View;
 using ZENDARO.VnaGui.WPF.UserControls.Graph;

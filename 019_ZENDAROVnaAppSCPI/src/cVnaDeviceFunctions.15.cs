@@ -16,7 +16,7 @@ using ZENDARO.VnaGui.View;
 using ZENDARO.Core.View;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Common;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.CommonApp.SCPI.Commands;
 

@@ -7,7 +7,7 @@ using ZENDARO.Common.XmlLib;
 using ZENDARO.Common.Utilities;
 using ZENDARO.VnaGui.View;
 using ZENDARO.SysServices;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using System.Globalization;
 using TerminatorType = ZENDARO.Common.Terminator.TerminatorType;
 using TerminatorPrefix = ZENDARO.Common.Terminator.TerminatorPrefix;

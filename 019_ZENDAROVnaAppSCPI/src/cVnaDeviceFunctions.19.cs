@@ -10,7 +10,7 @@ namespace ZENDARO.VnaApp.SCPI
     using ZENDARO.Common.Utilities;
     using ZENDARO.Configurable;
     using ZENDARO.VnaGui.View;
-    using ZENDARO.VnaGui.View.GuiEnum;
+    using static ZENDARO.VnaGui.View.GuiEnum;
 
 
     public partial class cVnaDeviceFunctions

@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using ZENDARO.CommonApp.SCPI;
 using ZENDARO.CommonApp.SCPI.Commands;
 using ZENDARO.CommonApp.SCPI.Parser;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.View;
 using ZENDARO.Common;
 using ZENDARO.Common.Utilities;

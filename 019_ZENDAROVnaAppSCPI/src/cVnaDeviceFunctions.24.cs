@@ -8,9 +8,9 @@ using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Configurable;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using ZENDARO.Vna.View.VVM;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 
 namespace ZENDARO.VnaApp.SCPI
 {

@@ -1,7 +1,7 @@
 namespace ZENDARO.VnaApp.SCPI
 {
     using ZENDARO.Common;
-    using ZENDARO.Common.Terminator;
+    using static ZENDARO.Common.Terminator;
     using ZENDARO.Common.Utilities;
     using ZENDARO.CommonApp;
     using ZENDARO.CommonApp.SCPI.Commands;

@@ -5,7 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Linq;
 using ZENDARO.CommonApp.SCPI.Parser;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Configurable;
 using ZENDARO.Core.Utilities;

@@ -6,7 +6,7 @@ using System.Globalization;
 using ZENDARO.Core.Interfaces;
 using ZENDARO.Core.Interfaces.CGBase;
 using ZENDARO.Core.Interfaces.CGBase.Definitions;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.Utilities;
 using ZENDARO.Common;
 using ZENDARO.Common.State;
@@ -19,7 +19,7 @@ using ZENDARO.VnaApp.SCPI;
 using ZENDARO.VnaGui.View;
 using ZENDARO.VnaGui;
 using ComplexMath;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using ZENDARO.VnaApp.ContentSharing;
 
 namespace ZENDARO.VnaApp.SCPI

@@ -8,7 +8,7 @@ using ZENDARO.PublicInterfaces;
 using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.CommonApp.SCPI.Commands;
 using System.Globalization;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.View;
 using ZENDARO.VnaData.Transformers;
 using ZENDARO.VnaGui.View;

@@ -4,7 +4,7 @@ using System.Linq;
 
 using ZENDARO.CommonApp.SCPI.Commands;
 using ZENDARO.CommonApp.SCPI.Parser;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaApp.CalKits;
 using ZENDARO.VnaGui.View;
 using ZENDARO.VnaGui.View.Modes;

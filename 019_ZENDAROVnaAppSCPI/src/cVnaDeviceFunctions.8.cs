@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Globalization; 
 
 
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 
 using ZENDARO.CommonApp.SCPI.Parser;

@@ -9,7 +9,7 @@ using ZENDARO.CommonApp.SCPI.Common;
 using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.CommonApp.SCPI.Views;
 using ZENDARO.Configurable;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaGui.View;
 
 using ZENDARO.VnaApp.SCPI.Common;

@@ -2,7 +2,7 @@ using ZENDARO.Common.Threading;
 using ZENDARO.Configurable;
 using ZENDARO.Core;
 using ZENDARO.Core.Ham;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Ham.HiPM;
 using ZENDARO.Ham.PowerSensor;
 using ZENDARO.Ham.Pwr;

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZENDARO.VnaApp.InstrumentConfiguration;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaApp.MeasDevice;
 using ZENDARO.Core.PhysEnum;
 using ZENDARO.Common.Comparison;
 using ZENDARO.Common.Extensions;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp {
 

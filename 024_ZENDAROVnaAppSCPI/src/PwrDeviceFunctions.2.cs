@@ -22,7 +22,7 @@ using ZENDARO.CommonApp.SCPI;
 using ZENDARO.PowerMeter.View.Diplexer;
 using ZENDARO.PowerMeter.View.Diplexer.Characterize;
 using ZENDARO.Common.Measurement;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.VnaApp.SCPI;
 using ZENDARO.Common.FixtureFileManager;
 namespace ZENDARO.VnaApp.SCPI

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.CommonApp.SCPI.Commands;
 using ZENDARO.Common.Utilities;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.PowerMeter.View;
 
 namespace ZENDARO.VnaApp.SCPI

@@ -1,5 +1,5 @@
 using ZENDARO.Core.CrossCutting;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 
 namespace ZENDARO.Core.View
 {

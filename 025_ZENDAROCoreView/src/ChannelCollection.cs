@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.CrossCutting.UserToken;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Common.Extensions;
 
 namespace ZENDARO.Core.View

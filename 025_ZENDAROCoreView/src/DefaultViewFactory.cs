@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Configurable;
 using ZENDARO.Common.ParameterSets;

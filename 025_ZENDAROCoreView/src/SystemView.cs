@@ -1,6 +1,6 @@
 using System;
 
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.CrossCutting.UserToken;
 
 

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 
 using ZENDARO.Common.Extensions;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 
 namespace ZENDARO.Core.View
 {

@@ -1,6 +1,6 @@
 using System;
 using ZENDARO.Core.CrossCutting.UserToken;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 
 namespace ZENDARO.Core.View
 {

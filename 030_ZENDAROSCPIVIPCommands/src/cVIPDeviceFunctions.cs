@@ -5,7 +5,7 @@ namespace ZENDARO.SCPI.VIPCommands
     using System.Linq;
     using System.Threading;
     using ZENDARO.Common.MessageCenters;
-    using ZENDARO.Common.SCPI.Applicable;
+    using static ZENDARO.Common.SCPI.Applicable;
     using ZENDARO.CommonApp.SCPI.Commands;
     using ZENDARO.CommonApp.SCPI.Parser;
     using ZENDARO.Core.CrossCutting;

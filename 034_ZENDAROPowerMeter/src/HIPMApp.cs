@@ -7,7 +7,7 @@ using ZENDARO.Common.MessageCenters;
 using ZENDARO.Core.Actions;
 using ZENDARO.Core.Channels;
 using ZENDARO.Core.Interfaces.Common.Constants;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.Core.StateMachine;
 using ZENDARO.Ham.PowerSensor;

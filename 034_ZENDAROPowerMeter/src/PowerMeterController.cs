@@ -5,7 +5,7 @@ using ZENDARO.Common.Events;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Core.Actions;
 using ZENDARO.Core.Channels;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.Core.StateMachine;
 using ZENDARO.Ham.PowerSensor;

@@ -5,7 +5,7 @@ namespace ZENDARO
     using System.Linq;
     using ZENDARO.PublicInterfaces.SettingsManagement;
     using ZENDARO.Core.Resources;
-    using ZENDARO.Configurable.Application;
+    using static ZENDARO.Configurable.Application;
     using OpenNETCF.Configuration;
     using OpenNETCF.ToolHelp;
     using OpenNETCF.Reflection;

@@ -7,7 +7,7 @@ using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.Interfaces.Common.Constants;
 using ZENDARO.Core.Interfaces.PowerMeter;
 using ZENDARO.Core.View;
-using ZENDARO.Common.PowerMeterTerminator;
+using static ZENDARO.Common.PowerMeterTerminator;
 
 namespace ZENDARO.PowerMeter.View
 {

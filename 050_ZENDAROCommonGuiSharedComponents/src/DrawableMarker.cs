@@ -4,10 +4,10 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using ZENDARO.CommonGui.SharedComponents.SupportLibrary;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 using StringFormat = System.Drawing.StringFormat;
-using ZENDARO.VnaGui.View.Enums;
+using static ZENDARO.VnaGui.View.Enums;
 
 #endregion
 

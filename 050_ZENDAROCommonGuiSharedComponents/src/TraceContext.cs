@@ -1,6 +1,6 @@
 using ZENDARO.Common.Log;
 using ZENDARO.Core.Validation;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 
 namespace ZENDARO.CommonGui.SharedComponents

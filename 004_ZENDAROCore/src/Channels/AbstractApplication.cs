@@ -1,7 +1,7 @@
 namespace ZENDARO.Core.Channels {
     using ZENDARO.Core.StateMachine;
     using System;
-    using ZENDARO.Core.MTEnum;
+    using static ZENDARO.Core.MTEnum;
     using ZENDARO.Core.Program;
     using ZENDARO.Common.Extensions;
     using ZENDARO.Common.Generic;

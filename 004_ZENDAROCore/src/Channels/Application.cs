@@ -1,6 +1,6 @@
 namespace ZENDARO.Core.Channels {
     using ZENDARO.Core.Actions;
-    using ZENDARO.Core.MTEnum;
+    using static ZENDARO.Core.MTEnum;
     using ZENDARO.Core.PostProcessings;
     using ZENDARO.Core.StateMachine;
 

@@ -2,7 +2,7 @@ namespace ZENDARO.Core.Channels {
     using System;
     using System.Collections.Generic;
     using ZENDARO.Common.Extensions;
-    using ZENDARO.Core.MTEnum;
+    using static ZENDARO.Core.MTEnum;
 
     /// <summary>
     /// A channel is a logical data container

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ZENDARO.Core.Interfaces.Channels;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Core.Validations;
 using ZENDARO.Common.Validations;

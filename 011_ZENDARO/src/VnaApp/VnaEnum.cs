@@ -1,7 +1,7 @@
 using System;
 
-using ZENDARO.SysServices.SSEnum;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.SysServices.SSEnum;
+using static ZENDARO.Common.Terminator;
 
 namespace ZENDARO.VnaApp
 {

@@ -1,5 +1,5 @@
 using System;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.Responses {
     /// <summary>

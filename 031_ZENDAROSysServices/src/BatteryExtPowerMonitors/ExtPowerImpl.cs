@@ -4,7 +4,7 @@ using ZENDARO.Common.Extensions;
 using ZENDARO.Core.MessageQueues;
 using ZENDARO.Vna.Events;
 using ZENDARO.SysServices.TimerManager;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 
 namespace ZENDARO.SysServices.BatteryExtPowerMonitors
 {

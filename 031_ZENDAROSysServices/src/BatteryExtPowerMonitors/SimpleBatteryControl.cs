@@ -4,7 +4,7 @@ using ZENDARO.Common.Extensions;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Core.MessageQueues;
 using ZENDARO.Ham;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.Vna.Events;
 
 namespace ZENDARO.SysServices.BatteryExtPowerMonitors

@@ -1,6 +1,6 @@
 using ZENDARO.Ham;
 using ZENDARO.SysServices.SystemLogs;
-using ZENDARO.Core.Ham.DspConst;
+using static ZENDARO.Core.Ham.DspConst;
 using ZENDARO.Core.CrossCutting;
 
 namespace ZENDARO.SysServices.Diagnostics

@@ -1,6 +1,6 @@
 using System;
 
-using ZENDARO.Core.Ham.DspConst;
+using static ZENDARO.Core.Ham.DspConst;
 using ZENDARO.Core.Ham;
 using ZENDARO.Core.MessageQueues;
 using ZENDARO.Core.Messages;

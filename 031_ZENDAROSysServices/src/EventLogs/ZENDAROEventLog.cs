@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.Common.Extensions;
 
 namespace ZENDARO.SysServices.EventLogs

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Extensions;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using OpenNETCF.Threading;
 using Semaphore = OpenNETCF.Threading.Semaphore;
 

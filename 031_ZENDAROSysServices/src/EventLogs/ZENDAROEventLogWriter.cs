@@ -2,7 +2,7 @@ using System.IO;
 using System.Xml;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Utilities;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 
 namespace ZENDARO.SysServices.EventLogs
 {

@@ -5,7 +5,7 @@ using ZENDARO.Common.MessageCenters;
 using ZENDARO.Ham;
 using ZENDARO.Common.Events;
 using ZENDARO.SysServices.TemperatureMonitors;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 
 namespace ZENDARO.SysServices.FanMonitor
 {

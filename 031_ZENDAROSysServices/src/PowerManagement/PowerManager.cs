@@ -13,7 +13,7 @@ using ZENDARO.SysServices.DataTypes;
 using ZENDARO.SysServices.EventLogs;
 using ZENDARO.SysServices.FanMonitor;
 using ZENDARO.SysServices.SaveRecall;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.SysServices.TemperatureMonitors;
 using ZENDARO.Vna.Events;
 using System.Drawing;

@@ -6,12 +6,12 @@ namespace ZENDARO.SysServices.SaveRecall
     using System.Xml.Linq;
     using ZENDARO.Common;
     using ZENDARO.Common.Extensions;
-    using ZENDARO.Core.MTEnum;
+    using static ZENDARO.Core.MTEnum;
     using ZENDARO.Core.View;
-    using ZENDARO.Core.View.CoreGuiEnum;
+    using static ZENDARO.Core.View.CoreGuiEnum;
     using ZENDARO.SysServices;
     using ZENDARO.VnaGui.View;
-    using ZENDARO.VnaGui.View.GuiEnum;
+    using static ZENDARO.VnaGui.View.GuiEnum;
 
     /// <summary>
     /// Used to save/recall the Analyzer Setup associated with the instrument firmware revision.

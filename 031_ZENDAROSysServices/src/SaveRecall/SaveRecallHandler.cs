@@ -4,7 +4,7 @@ using System.Drawing.Imaging;
 using ZENDARO.Core.Interfaces.SysServices;
 using ZENDARO.Core.Interfaces.SysServices.SaveRecall;
 using ZENDARO.Core.View;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 
 namespace ZENDARO.SysServices.SaveRecall
 {

@@ -6,7 +6,7 @@ namespace ZENDARO.SysServices.SaveRecall
     using ZENDARO.Common.Utilities;
     using ZENDARO.Core.Interfaces.Common.Events;
     using ZENDARO.VnaGui.View;
-    using ZENDARO.VnaGui.View.GuiEnum;
+    using static ZENDARO.VnaGui.View.GuiEnum;
 
     /// <summary>
     /// This class contains the Model Number and Options information to be

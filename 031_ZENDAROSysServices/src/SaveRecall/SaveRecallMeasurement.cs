@@ -9,7 +9,7 @@ using ZENDARO.Common.Extensions;
 using ZENDARO.Common.ImageHelper;
 using ZENDARO.Common.VnaCalData;
 using ZENDARO.Core.Interfaces.SysServices.SaveRecall;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.View;
 using ZENDARO.Core.View.ConfigDetectorPin;
 using ZENDARO.SysServices.SaveRecallInterfaces;

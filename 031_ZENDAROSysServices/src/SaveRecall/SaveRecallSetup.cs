@@ -4,7 +4,7 @@ namespace ZENDARO.SysServices.SaveRecall
     using System.Linq;
     using System.Xml.Linq;    
     using ZENDARO.Core.View;
-    using ZENDARO.Core.MTEnum;
+    using static ZENDARO.Core.MTEnum;
     using ZENDARO.VnaGui.View;
     using ZENDARO.Configurable;
     using ZENDARO.Common.Extensions;

@@ -6,7 +6,7 @@ using ZENDARO.Common.Extensions;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Core.Interfaces.SysServices.SaveRecall;
 using ZENDARO.Core.View;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.VnaGui.View;
 
 namespace ZENDARO.SysServices.SaveRecall

@@ -1,5 +1,5 @@
 using System;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using System.Collections.Generic;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Extensions;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ZENDARO.Core.Interfaces.Common.Generic;
 using ZENDARO.Gui.Common.Forms.MenuShortcuts;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.EasyTestToolManager;
 using ZENDARO.Gui.MenuShortcutFactory;
 using ZENDARO.Gui.VectorVoltMeter.VVMDisplay;

@@ -10,7 +10,7 @@ using ZENDARO.CommonGui.SharedComponents;
 
 using ZENDARO.Gui.Common.Menus;
 
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 
 using ZENDARO.Gui.Common.Menus.MenuItems;
 
@@ -30,7 +30,7 @@ using ZENDARO.Gui.Common.Components.TextViewer;
 using ZENDARO.Gui.Common.Forms.Dialogs.Debug;
 
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using ZENDARO.VnaGui.View.CalibrationView;
 using ZENDARO.Gui.VnaGui.Calibration;
 
@@ -38,7 +38,7 @@ using ZENDARO.Gui.EquipmentMenu;
 using ZENDARO.Gui.VnaGui.DisplaySettings;
 
 using ZENDARO.SysServices;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.Gui.Common.Forms.Dialogs.DisplayAudioSettings;
 
 namespace ZENDARO.Gui

@@ -15,10 +15,10 @@ using ZENDARO.Gui.Common.Interfaces;
 
 using ZENDARO.Gui.Common.Forms.Dialogs;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.CommonGui.SharedComponents;
 
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.VnaGui.View;
 

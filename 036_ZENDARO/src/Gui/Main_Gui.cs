@@ -31,7 +31,7 @@ using ZENDARO.Common.Events;
 
 using ZENDARO.Common.MessageCenters;
 
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 
 using ZENDARO.Common.Threading;
 
@@ -65,7 +65,7 @@ using ZENDARO.Gui.Common.Forms.Dialogs;
 
 using ZENDARO.Gui.Common.Menus;
 
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 
 using ZENDARO.Gui.EasyTestToolManager;
 

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Gui;
 using EvreRex.MessageBox;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 
 namespace ZENDARO.Gui
 {

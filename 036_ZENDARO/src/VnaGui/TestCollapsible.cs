@@ -7,7 +7,7 @@ using ZENDARO.Configurable;
 using ZENDARO.Gui.VnaGui.Components.Menus;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Xml.Linq;
 using ZENDARO.Common.Extensions;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 
 namespace ZENDARO.Common
 {

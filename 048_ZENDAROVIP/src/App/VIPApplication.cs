@@ -1,7 +1,7 @@
 using ZENDARO.Core.Channels;
-using ZENDARO.Core.MTEnum;
-using ZENDARO.SysServices.SSEnum;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.Core.MTEnum;
+using static ZENDARO.SysServices.SSEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VIP.App
 {

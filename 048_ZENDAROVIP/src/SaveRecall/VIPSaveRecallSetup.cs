@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Xml.Linq;
 using ZENDARO.SysServices.SaveRecall;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.VIP.View;
 
 namespace ZENDARO.VIP.SaveRecall

@@ -4,7 +4,7 @@ using ZENDARO.Common.Extensions;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.View;
 using ZENDARO.VIP.App;
-using ZENDARO.VIP.App.VIPEnum;
+using static ZENDARO.VIP.App.VIPEnum;
 using System.Drawing;
 
 namespace ZENDARO.VIP.View {

@@ -1,7 +1,7 @@
 using ZENDARO.Common.Utilities;
-using ZENDARO.Core.View.CoreGuiEnum;
+using static ZENDARO.Core.View.CoreGuiEnum;
 using ZENDARO.VIP.App;
-using ZENDARO.VIP.App.VIPEnum;
+using static ZENDARO.VIP.App.VIPEnum;
 
 namespace ZENDARO.VIP.View
 {

@@ -2,7 +2,7 @@ using System;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Core.View;
 using ZENDARO.VIP.App;
-using ZENDARO.VIP.App.VIPEnum;
+using static ZENDARO.VIP.App.VIPEnum;
 using ZENDARO.VnaApp.App;
 
 namespace ZENDARO.VIP.View

@@ -1,5 +1,5 @@
 using System;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 
 namespace ZENDARO.Common
 {

@@ -11,7 +11,7 @@ using ZENDARO.Common.Utilities;
 using ZENDARO.Configurable;
 using ZENDARO.Configurable.ConfigurableUtility;
 using ZENDARO.Core.Interfaces.SysServices.HidControl;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.VnaGui.View;
 
 namespace ZENDARO.Gui.Presenter

@@ -4,7 +4,7 @@ using ZENDARO.Core.Interfaces.SysServices.GPS;
 using ZENDARO.Core.Presenter;
 using ZENDARO.VnaGui.View;
 using System;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 
 namespace ZENDARO.Gui.Presenter
 {

@@ -1,5 +1,5 @@
 using System;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Vna.Extensions;
 using ZENDARO.Vna.View;
 using ZENDARO.Core.Presenter;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq.Expressions;
 using ZENDARO.Common.Extensions;
-using ZENDARO.Common.PowerMeterTerminator;
+using static ZENDARO.Common.PowerMeterTerminator;
 using ZENDARO.Common.Validations;
 using ZENDARO.Core.View.LinqExressionExtension;
 using ZENDARO.Common.MessageCenters;

@@ -10,7 +10,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
     using ZENDARO.Common.Events;
     using ZENDARO.Common.Extensions;
     using ZENDARO.Common.MessageCenters;
-    using ZENDARO.Common.PowerMeterTerminator;
+    using static ZENDARO.Common.PowerMeterTerminator;
     using ZENDARO.Common.Parameters;
     using ZENDARO.Core.Interfaces.Common.Constants;
     using ZENDARO.Core.Interfaces.Presenter;

@@ -1,9 +1,9 @@
 using System;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Core.Presenter;
 using ZENDARO.Core.View.LinqExressionExtension;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 using IScaling = ZENDARO.VnaApp.Scalings.IScaling;
 

@@ -1,5 +1,5 @@
 using ZENDARO.Core.Presenter;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 
 namespace ZENDARO.VnaGui.Presenter

@@ -3,12 +3,12 @@ using System.Linq;
 using System.Collections;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Validations;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.Presenter;
 using ZENDARO.Core.View;
 using ZENDARO.Core.View.LinqExressionExtension;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.Enums;
+using static ZENDARO.VnaGui.View.Enums;
 
 namespace ZENDARO.VnaGui.Presenter
 {

@@ -1,5 +1,5 @@
 using ZENDARO.Common.Utilities;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaApp.Base;
 using ZENDARO.VnaGui.View;
 using ZENDARO.Vna.App.LineMediaSetup;

@@ -10,7 +10,7 @@ using ZENDARO.Core.View.Base;
 using ZENDARO.PowerMeter.App;
 using ZENDARO.SysServices.BatteryExtPowerMonitors;
 using ZENDARO.SysServices.Diagnostics;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.VnaApp.RFCalibration.Characterization;
 using ZENDARO.VnaGui.View;
 using IDebug = ZENDARO.SysServices.Diagnostics.IDebug;

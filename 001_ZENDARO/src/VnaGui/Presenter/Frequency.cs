@@ -4,11 +4,11 @@ using ZENDARO.Core.View.LinqExressionExtension;
 using ZENDARO.VnaGui.View;
 using ZENDARO.VnaApp.Sweeps;
 using ZENDARO.Common.Utilities;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Events;
 using ZENDARO.VnaApp.Events;
 using ZENDARO.Common.Comparison;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaGui.Presenter
 {

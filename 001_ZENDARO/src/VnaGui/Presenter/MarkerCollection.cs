@@ -3,15 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Extensions;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Common.Validations;
 using ZENDARO.Core.Presenter;
 using ZENDARO.Core.View;
 using ZENDARO.VnaApp.Events;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 
 namespace ZENDARO.VnaGui.Presenter
 {

@@ -1,7 +1,7 @@
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Validations;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using IVnaMarkerCollection = ZENDARO.VnaApp.Markers.IMarkerCollection;
 
 namespace ZENDARO.VnaGui.Presenter

@@ -1,6 +1,6 @@
 using ZENDARO.Common.Events;
 using ZENDARO.Common.MessageCenters;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.Presenter;
 using ZENDARO.Core.View.LinqExressionExtension;
 using ZENDARO.VnaApp;

@@ -6,14 +6,14 @@ using ZENDARO.Vna.App.Modes;
 using ZENDARO.VnaApp.Traces;
 using ZENDARO.VnaApp;
 using ZENDARO.VnaApp.Sweep;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Vna.App.ReferencePlaneExtension;
 using ZENDARO.Common.Events;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Common.Comparison;
 using ZENDARO.Core.Presenter;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.Core.View.LinqExressionExtension;
 
 namespace ZENDARO.VnaGui.Presenter

@@ -1,14 +1,14 @@
 using System;
 using ZENDARO.VnaGui.Presenter;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Common.Comparison;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Vna.App.ReferencePlaneExtension;
 using ZENDARO.Core.Presenter;
 using ZENDARO.Core.View.LinqExressionExtension;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 
 namespace ZENDARO.VnaGui.Presenter
 {

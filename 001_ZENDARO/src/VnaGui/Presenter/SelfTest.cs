@@ -3,7 +3,7 @@ using ZENDARO.Common.Events;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Core;
 using ZENDARO.SysServices;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.VnaGui.View;
 
 namespace ZENDARO.VnaGui.Presenter

@@ -4,7 +4,7 @@ using ZENDARO.Core.Presenter;
 using ZENDARO.Core.View;
 using ZENDARO.Core.View.LinqExressionExtension;
 using ZENDARO.VnaApp.Sweeps;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 using SweepType = ZENDARO.VnaGui.View.GuiEnum.SweepType;
 using SweepState = ZENDARO.VnaGui.View.GuiEnum.SweepState;

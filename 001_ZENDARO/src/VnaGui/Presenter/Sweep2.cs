@@ -1,6 +1,6 @@
 using System;
 using System.Linq.Expressions;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Common.Events;
 using ZENDARO.Core.Presenter;

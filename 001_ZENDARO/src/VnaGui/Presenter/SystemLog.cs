@@ -1,5 +1,5 @@
 using System;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Core.Interfaces.SysServices.USBDevices;
 using ZENDARO.Core.Presenter;

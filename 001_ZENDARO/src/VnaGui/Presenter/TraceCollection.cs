@@ -5,14 +5,14 @@ namespace ZENDARO.VnaGui.Presenter
 	using ZENDARO.Common.Events;
 	using ZENDARO.Common.Validations;
 	using ZENDARO.Common.Extensions;
-	using ZENDARO.VnaApp.VnaEnum;
+	using static ZENDARO.VnaApp.VnaEnum;
 	using ZENDARO.VnaGui.View;
-    using ZENDARO.VnaGui.View.Enums;
+    using static ZENDARO.VnaGui.View.Enums;
     using ZENDARO.VnaApp.Traces;
     using ZENDARO.VnaApp.Events;
-    using ZENDARO.Core.MTEnum;
+    using static ZENDARO.Core.MTEnum;
     using ZENDARO.Core.View;
-    using ZENDARO.Core.View.CoreGuiEnum;
+    using static ZENDARO.Core.View.CoreGuiEnum;
     using ZENDARO.VnaGui.View.DialogBoxes;
     using ZENDARO.Common.MessageCenters;
     using System;

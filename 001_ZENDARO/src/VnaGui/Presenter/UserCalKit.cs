@@ -1,6 +1,6 @@
 using ZENDARO.Common;
 using ZENDARO.Common.MessageCenters;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Core.Presenter;
 using ZENDARO.Core.View.LinqExressionExtension;

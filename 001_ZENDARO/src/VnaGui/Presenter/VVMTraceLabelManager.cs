@@ -3,9 +3,9 @@ namespace ZENDARO.VnaGui.Presenter
     using System.Drawing;
     using System.Collections.Generic;
     using ZENDARO.Gui.Presenter.Vna33120a;
-    using ZENDARO.VnaApp.VnaEnum;
-    using ZENDARO.Core.View.CoreGuiEnum;
-    using ZENDARO.VnaGui.View.Enums;
+    using static ZENDARO.VnaApp.VnaEnum;
+    using static ZENDARO.Core.View.CoreGuiEnum;
+    using static ZENDARO.VnaGui.View.Enums;
     using ZENDARO.Gui.Presenter.VVM;
     using ZENDARO.Common.View.Enums;
     using ZENDARO.Gui.Presenter.Sonic;

@@ -1,4 +1,4 @@
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.CalKits {
     internal class CalModel : ICalModel {

@@ -1,5 +1,5 @@
 using ZENDARO.VnaApp.CMath;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.CalKits
 {

@@ -2,7 +2,7 @@ using ZENDARO.Common.Providers;
 using ZENDARO.Configurable;
 using ZENDARO.Core.ExtensionPoints;
 using ZENDARO.Core.Logging;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.CalKits
 {

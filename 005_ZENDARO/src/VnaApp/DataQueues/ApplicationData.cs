@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ZENDARO.Common.Extensions;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 
 namespace ZENDARO.VnaApp.DataQueues {
     internal class ApplicationData : IApplicationData {

@@ -6,9 +6,9 @@ using ZENDARO.Common.DebugTool;
 using ZENDARO.Core;
 using ZENDARO.Core.DataQueues;
 using ZENDARO.Core.Ham;
-using ZENDARO.Core.Ham.DspConst;
-using ZENDARO.Core.MTEnum;
-using ZENDARO.VnaHam.ManagedDspTypes.DspConst;
+using static ZENDARO.Core.Ham.DspConst;
+using static ZENDARO.Core.MTEnum;
+using static ZENDARO.VnaHam.ManagedDspTypes.DspConst;
 
 namespace ZENDARO.VnaApp.DataQueues
 {

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.GraphTypeConversions;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Common;
 using ZENDARO.Vna.Extensions;
 

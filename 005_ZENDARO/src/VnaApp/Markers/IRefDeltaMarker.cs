@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.GraphTypeConversions;
 

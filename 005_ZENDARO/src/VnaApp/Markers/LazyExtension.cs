@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ZENDARO.Core.Interfaces.Common.Generic;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.Markers
 {

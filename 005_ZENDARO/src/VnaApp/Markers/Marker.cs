@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZENDARO.Common.Comparison;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Configurable;
 using ZENDARO.Core.Interfaces.Common.Generic;
 using ZENDARO.VnaApp.CMath;
@@ -10,7 +10,7 @@ using ZENDARO.VnaApp.Datas;
 using ZENDARO.VnaApp.Events;
 using ZENDARO.VnaApp.FormatConversions;
 using ZENDARO.VnaApp.GraphTypeConversions;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.Markers
 {

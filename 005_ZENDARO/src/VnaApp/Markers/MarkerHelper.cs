@@ -7,7 +7,7 @@ namespace ZENDARO.VnaApp.Markers
     using Common.Extensions;
     using CMath;
     using Common.Utilities;
-    using Common.Terminator;
+    using static Common.Terminator;
 
     /// <summary>
     /// Help to get mrkr position and indicator values

@@ -7,7 +7,7 @@ namespace ZENDARO.VnaApp.Markers
 
     using Datas;
 
-    using VnaEnum;
+    using static VnaEnum;
 
     internal class MarkerPoint : IMarkerPoint
     {

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.GraphTypeConversions;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.Markers
 {
-    using ZENDARO.Common.Terminator;
+    using static ZENDARO.Common.Terminator;
 
     internal class ReferenceMarker : IRefDeltaMarker
     {

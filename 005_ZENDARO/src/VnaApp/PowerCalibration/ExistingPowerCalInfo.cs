@@ -1,6 +1,6 @@
 using System;
-using ZENDARO.VnaApp.VnaEnum;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.Core.MTEnum;
 
 namespace ZENDARO.VnaApp.PowerCalibration
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 
 namespace ZENDARO.VnaApp.RFCalibration
 {

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using ZENDARO.Configurable;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaApp.CalKits;
 using ZENDARO.Common.Validations;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.RFCalibration
 {

@@ -3,7 +3,7 @@ using ZENDARO.Common.DebugTool;
 using ZENDARO.Common.Extensions;
 using ZENDARO.VnaApp.Actions;
 using ZENDARO.VnaApp.Calibrations.Core;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.Sweeps;
 
 

@@ -1,6 +1,6 @@
 using ZENDARO.VnaApp.Calibrations.Core;
 using ZENDARO.Core;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.RFCalibration
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using ZENDARO.Common.Validations;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.RFCalibration;
 
 namespace ZENDARO.VnaApp.RFCalibration

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using ZENDARO.Common.Extensions;
 using ZENDARO.VnaApp.CMath;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.RFCalibration {
     /// <summary>

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using ZENDARO.Common.Validations;
 using ZENDARO.Ham.Vna;
 using ZENDARO.SysServices.SystemLogs;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 using System.Globalization;
 
 namespace ZENDARO.VnaApp.RFCalibration

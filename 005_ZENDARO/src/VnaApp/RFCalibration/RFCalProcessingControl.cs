@@ -6,7 +6,7 @@ using ZENDARO.Core.PostProcessings;
 using ZENDARO.Vna.Extensions;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.Diagnostics;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.RFCalibration
 {

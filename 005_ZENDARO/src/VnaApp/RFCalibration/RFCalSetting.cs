@@ -3,12 +3,12 @@ using ZENDARO.Common.Events;
 using ZENDARO.Common.Extensions;
 using ZENDARO.VnaApp.Exceptions;
 using ZENDARO.Common.MessageCenters;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.Settings;
 using ZENDARO.VnaApp.CalKits;
 using ZENDARO.VnaApp.RFCalibration.Factory;
 using ZENDARO.VnaApp.RFCalibration.StateController;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Common;
 
 namespace ZENDARO.VnaApp.RFCalibration

@@ -5,7 +5,7 @@ using ZENDARO.Common.Utilities.Debug;
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.Vna.Extensions;
 using ZENDARO.VnaApp.CMath;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.RFCalibration
 {

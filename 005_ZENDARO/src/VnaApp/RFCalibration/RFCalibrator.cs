@@ -7,14 +7,14 @@ using ZENDARO.Common.Utilities.Debug;
 using ZENDARO.VnaApp.Actions;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.MessageCenters;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.VnaApp.CalKits;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.Events;
 using ZENDARO.VnaApp.RFCalibration.Factory;
 using ZENDARO.VnaApp.RFCalibration.StateController;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.RFCalibration
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
-using ZENDARO.Core.MTEnum;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.Core.MTEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.RFCalibration
 {

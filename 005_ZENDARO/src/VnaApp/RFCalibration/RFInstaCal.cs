@@ -5,11 +5,11 @@ using ZENDARO.Common.MessageCenters;
 using ZENDARO.Ham.Vna;
 using ZENDARO.VnaApp.RFCalibration.Characterization;
 using ZENDARO.VnaApp.Sweeps;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaApp.Calibrations.Core;
 using ZENDARO.VnaApp.Events;
 using ZENDARO.Common.Extensions;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Common.Events;
 
 namespace ZENDARO.VnaApp.RFCalibration

@@ -4,11 +4,11 @@ namespace ZENDARO.VnaApp.RFCalibration
     using Calibrations.Recipes;
 
     using Core;
-    using Core.MTEnum;
+    using static Core.MTEnum;
 
     using CalKits;
 
-    using VnaEnum;
+    using static VnaEnum;
 
     /// <summary>
     ///     Developed specifically for SOLX Calibration

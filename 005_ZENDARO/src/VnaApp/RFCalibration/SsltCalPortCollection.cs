@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using ZENDARO.VnaApp.CalKits;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.RFCalibration
 {

@@ -2,7 +2,7 @@ using ZENDARO.Common.Generic;
 using ZENDARO.Configurable;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.Datas;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.RatioParamProcessing
 {

@@ -1,7 +1,7 @@
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Generic;
 using ZENDARO.Core.PostProcessings;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using System.Linq;
 using System.Collections.Generic;
 using ZENDARO.VnaApp.PostProcessings;

@@ -4,7 +4,7 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
 
     using Common.Generic;
 
-    using Core.MTEnum;
+    using static Core.MTEnum;
 
     using Datas;
 
@@ -16,7 +16,7 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
 
     using Responses;
 
-    using VnaEnum;
+    using static VnaEnum;
 
     /// <summary>
     /// Creates responses on demand: built-in types as S-parameter ratios with shared raw, corrected

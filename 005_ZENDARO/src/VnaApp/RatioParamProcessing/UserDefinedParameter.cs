@@ -1,9 +1,9 @@
 using System.Collections.Generic;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaApp;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.Responses;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaApp.DataQueues;
 
 namespace ZENDARO.VnaApp.RatioParamProcessing

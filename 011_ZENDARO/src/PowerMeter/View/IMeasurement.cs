@@ -1,5 +1,5 @@
 using ZENDARO.Common.Events;
-using ZENDARO.Common.PowerMeterTerminator;
+using static ZENDARO.Common.PowerMeterTerminator;
 using ZENDARO.Core.Interfaces.Common.Constants;
 using ZENDARO.Core.View;
 using System;

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using ZENDARO.Core.MTEnum;
-using ZENDARO.VnaApp.VnaEnum;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.Core.MTEnum;
+using static ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 
 namespace ZENDARO.Vna.Extensions
 {

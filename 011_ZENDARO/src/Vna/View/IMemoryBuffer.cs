@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using ZENDARO.Common.Terminator;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.Common.Terminator;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaGui.View;
 

@@ -1,6 +1,6 @@
 using ZENDARO.Common.Events;
 using ZENDARO.Vna.App.TimeDomains;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 
 namespace ZENDARO.Vna.View

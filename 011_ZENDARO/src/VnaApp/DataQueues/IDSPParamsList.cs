@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using ZENDARO.Common.Generic;
 using ZENDARO.Core.Datas.DSP;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaHam.ManagedDspTypes;
 
 namespace ZENDARO.VnaApp.DataQueues {

@@ -1,5 +1,5 @@
 using System;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 
 namespace ZENDARO.VnaApp.Events
 {

@@ -2,7 +2,7 @@
 
 using System;
 using ZENDARO.Common.Events;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.VnaApp.CMath;
 
 #endregion

@@ -1,5 +1,5 @@
 using ZENDARO.Common.Events;
-using ZENDARO.VnaApp.MTEnum;
+using static ZENDARO.VnaApp.MTEnum;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,4 +1,4 @@
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaApp.Datas;
 using ZENDARO.VnaApp.PostProcessings;
 using ZENDARO.VnaApp.Sweeps;

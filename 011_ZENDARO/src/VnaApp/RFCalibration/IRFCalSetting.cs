@@ -1,4 +1,4 @@
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaApp.CalKits;
 using ZENDARO.VnaApp.Responses;
 using System;

@@ -4,7 +4,7 @@ using ZENDARO.VnaApp.Events;
 using ZENDARO.Common.Events;
 using System;
 using System.Collections.Generic;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 
 namespace ZENDARO.VnaApp.RFCalibration
 {

@@ -4,7 +4,7 @@ using ZENDARO.VnaApp.Datas;
 using ZENDARO.VnaApp.DataQueues;
 using ZENDARO.VnaApp.Responses;
 using ZENDARO.VnaApp.Traces;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 
 namespace ZENDARO.VnaApp.RatioParamProcessing
 {

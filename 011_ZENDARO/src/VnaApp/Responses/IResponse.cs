@@ -1,7 +1,7 @@
 using ZENDARO.VnaApp.Datas;
 using System.Collections.Generic;
 using ZENDARO.VnaApp.CMath;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaApp.Sweeps;
 using System;
 

@@ -1,5 +1,5 @@
 using ZENDARO.VnaApp;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 
 namespace ZENDARO.VnaApp.Sweeps
 {

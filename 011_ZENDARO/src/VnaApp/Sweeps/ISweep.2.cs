@@ -1,7 +1,7 @@
 using ZENDARO.Common.Events;
 using System;
 using System.Collections.Generic;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 
 namespace ZENDARO.VnaApp.Sweeps
 {

@@ -1,6 +1,6 @@
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.Events;
-using ZENDARO.VnaApp.MTEnum;
+using static ZENDARO.VnaApp.MTEnum;
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,5 @@
 using ZENDARO.VnaApp.Events;
-using ZENDARO.VnaApp.MTEnum;
+using static ZENDARO.VnaApp.MTEnum;
 using System;
 
 namespace ZENDARO.VnaApp.TraceMaths

@@ -1,4 +1,4 @@
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Vna.App.Datas;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.Datas;

@@ -2,7 +2,7 @@ using ZENDARO.Common.Generic;
 using ZENDARO.Common.Events;
 using System;
 using System.Collections.Generic;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 
 namespace ZENDARO.VnaApp.Traces
 { 

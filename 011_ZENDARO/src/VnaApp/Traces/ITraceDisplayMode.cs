@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ZENDARO.Common.Events;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.Traces
 {

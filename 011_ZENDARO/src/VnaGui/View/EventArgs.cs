@@ -1,6 +1,6 @@
 using System;
-using ZENDARO.Core.MTEnum;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.Core.MTEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaGui.View
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaGui.View
 {

@@ -1,5 +1,5 @@
 using System.ComponentModel;
-using ZENDARO.VnaApp.MTEnum;
+using static ZENDARO.VnaApp.MTEnum;
 
 namespace ZENDARO.VnaGui.View
 {

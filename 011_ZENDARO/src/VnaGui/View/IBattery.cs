@@ -1,6 +1,6 @@
 using System;
 using ZENDARO.SysServices;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Common.Events;
 
 namespace ZENDARO.VnaGui.View

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
-using ZENDARO.VnaApp.MTEnum;
+using static ZENDARO.VnaApp.MTEnum;
 
 namespace ZENDARO.VnaGui.View
 {

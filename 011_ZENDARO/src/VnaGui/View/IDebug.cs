@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 
 using ZENDARO.Common.Events;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Ham.PowerSensor;
 using ZENDARO.SysServices;
 using ZENDARO.SysServices.SaveRecall;
 using ZENDARO.VnaApp.InstHw.Keypad;
 using ZENDARO.VnaApp.RFCalibration.Characterization;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaGui.View
 {

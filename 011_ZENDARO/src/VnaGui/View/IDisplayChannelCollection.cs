@@ -1,4 +1,4 @@
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using System.Collections.Generic;
 
 namespace ZENDARO.VnaGui.View

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using System;
 
 namespace ZENDARO.VnaGui.View

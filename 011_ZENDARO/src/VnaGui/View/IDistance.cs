@@ -1,7 +1,7 @@
 using System;
 
 using ZENDARO.Common.Events;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.SysServices;
 
 namespace ZENDARO.VnaGui.View

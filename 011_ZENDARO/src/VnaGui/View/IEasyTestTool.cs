@@ -1,7 +1,7 @@
 using System;
 
 using ZENDARO.Common;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Common.Events;
 
 namespace ZENDARO.VnaGui.View

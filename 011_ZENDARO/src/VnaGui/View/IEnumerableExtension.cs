@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using ZENDARO.Core.MTEnum;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.Core.MTEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Core.View;
 
 namespace ZENDARO.VnaGui.View

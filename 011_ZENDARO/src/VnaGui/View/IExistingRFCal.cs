@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using ZENDARO.Core.ParameterTypes;
 using ZENDARO.Core.View;
-using ZENDARO.VnaApp.VnaEnum;
-using ZENDARO.VnaApp.CalKits.CalKitConst;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.CalKits.CalKitConst;
+using static ZENDARO.Core.MTEnum;
 
 namespace ZENDARO.VnaGui.View
 {

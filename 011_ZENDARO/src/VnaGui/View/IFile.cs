@@ -1,7 +1,7 @@
 using System;
 using System.Drawing.Imaging;
 using ZENDARO.Common.Events;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaApp.SaveRecall;
 using ZENDARO.SysServices;
 using ZENDARO.SysServices.SaveRecall;

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Common.Events;
 
 namespace ZENDARO.VnaGui.View

@@ -1,6 +1,6 @@
 using System;
-using ZENDARO.VnaApp.VnaEnum;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.VnaApp.CMath;
 
 namespace ZENDARO.VnaGui.View

@@ -1,4 +1,4 @@
-using ZENDARO.VnaApp.MTEnum;
+using static ZENDARO.VnaApp.MTEnum;
 using System;
 using System.ComponentModel;
 

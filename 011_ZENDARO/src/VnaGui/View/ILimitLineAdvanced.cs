@@ -5,7 +5,7 @@ namespace ZENDARO.VnaGui.View
     using System.Collections.Generic;
 
     using ZENDARO.Core.View;
-    using ZENDARO.VnaApp.VnaEnum;
+    using static ZENDARO.VnaApp.VnaEnum;
 
     #endregion
 

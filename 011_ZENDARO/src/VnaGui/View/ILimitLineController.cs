@@ -5,8 +5,8 @@ namespace ZENDARO.VnaGui.View
     using System;
     using System.Diagnostics.CodeAnalysis;
 
-    using ZENDARO.Common.Terminator;
-    using ZENDARO.VnaApp.VnaEnum;
+    using static ZENDARO.Common.Terminator;
+    using static ZENDARO.VnaApp.VnaEnum;
     using ZENDARO.Common.Validations;
     using ZENDARO.Common.Events;
     using ZENDARO.Vna.App.LimitLines;

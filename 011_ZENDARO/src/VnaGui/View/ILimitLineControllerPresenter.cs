@@ -5,8 +5,8 @@ namespace ZENDARO.VnaGui.View
     using System;
 
     using ZENDARO.Common.Events;
-    using ZENDARO.Common.Terminator;
-    using ZENDARO.VnaApp.VnaEnum;
+    using static ZENDARO.Common.Terminator;
+    using static ZENDARO.VnaApp.VnaEnum;
     using ZENDARO.Vna.App.LimitLines;
 
     #endregion

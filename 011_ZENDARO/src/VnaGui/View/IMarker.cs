@@ -6,7 +6,7 @@ namespace ZENDARO.VnaGui.View
 
     using ZENDARO.Common.Events;
     using ZENDARO.Core.View;
-    using ZENDARO.VnaApp.VnaEnum;
+    using static ZENDARO.VnaApp.VnaEnum;
 
     #endregion
 

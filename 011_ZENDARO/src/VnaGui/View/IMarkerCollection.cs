@@ -6,8 +6,8 @@ namespace ZENDARO.VnaGui.View
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;
 
-    using ZENDARO.VnaApp.VnaEnum;
-    using ZENDARO.Common.Terminator;
+    using static ZENDARO.VnaApp.VnaEnum;
+    using static ZENDARO.Common.Terminator;
 
     #endregion
 

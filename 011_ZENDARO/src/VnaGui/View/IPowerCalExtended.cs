@@ -4,7 +4,7 @@ namespace ZENDARO.VnaGui.View
 
     using System;
     using ZENDARO.Common.Events;
-    using ZENDARO.VnaApp.VnaEnum;
+    using static ZENDARO.VnaApp.VnaEnum;
 
     #endregion
 

@@ -4,9 +4,9 @@ namespace ZENDARO.VnaGui.View
 
     using System;
 
-    using ZENDARO.Core.MTEnum;
+    using static ZENDARO.Core.MTEnum;
     using ZENDARO.Common.Events;
-    using ZENDARO.VnaApp.VnaEnum;
+    using static ZENDARO.VnaApp.VnaEnum;
 
     #endregion
 

@@ -2,7 +2,7 @@ namespace ZENDARO.VnaGui.View
 {
     #region Using Directives
 
-    using ZENDARO.Common.Terminator;
+    using static ZENDARO.Common.Terminator;
     using ZENDARO.Common.Validations;
 
     #endregion

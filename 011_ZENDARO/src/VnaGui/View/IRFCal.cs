@@ -8,11 +8,11 @@ namespace ZENDARO.VnaGui.View
 
     using ZENDARO.Common.Events;
     using ZENDARO.Common.Validations;
-    using ZENDARO.Core.MTEnum;
+    using static ZENDARO.Core.MTEnum;
     using ZENDARO.Core.View;
     using ZENDARO.VnaApp.CalKits;
     using ZENDARO.VnaApp.RFCalibration;
-    using ZENDARO.VnaApp.VnaEnum;
+    using static ZENDARO.VnaApp.VnaEnum;
 
     #endregion
 

@@ -1,7 +1,7 @@
 namespace ZENDARO.VnaGui.View
 {
     using System.Collections.Generic;
-    using ZENDARO.VnaApp.VnaEnum;
+    using static ZENDARO.VnaApp.VnaEnum;
 
     /// <summary>
     /// A simple interface to encapsulate a calibration term

@@ -5,7 +5,7 @@ namespace ZENDARO.VnaGui.View
     using System;
     using System.Collections.Generic;
 
-    using ZENDARO.VnaApp.VnaEnum;
+    using static ZENDARO.VnaApp.VnaEnum;
 
     #endregion
 

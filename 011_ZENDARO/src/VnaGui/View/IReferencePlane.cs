@@ -4,7 +4,7 @@ namespace ZENDARO.VnaGui.View
 
     using System.Collections.Generic;
 
-    using ZENDARO.Core.MTEnum;
+    using static ZENDARO.Core.MTEnum;
 
     #endregion
 

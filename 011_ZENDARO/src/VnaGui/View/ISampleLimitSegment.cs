@@ -2,8 +2,8 @@ namespace ZENDARO.VnaGui.View
 {
     #region Using Directives
 
-    using ZENDARO.Common.Terminator;
-    using ZENDARO.VnaApp.VnaEnum;
+    using static ZENDARO.Common.Terminator;
+    using static ZENDARO.VnaApp.VnaEnum;
     using ZENDARO.Core.View;
 
     #endregion

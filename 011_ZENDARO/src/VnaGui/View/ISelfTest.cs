@@ -4,7 +4,7 @@ namespace ZENDARO.VnaGui.View
 
     using System;
     using ZENDARO.Common.Events;
-    using ZENDARO.SysServices.SSEnum;
+    using static ZENDARO.SysServices.SSEnum;
 
     #endregion
 

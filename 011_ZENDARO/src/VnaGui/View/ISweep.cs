@@ -4,7 +4,7 @@ namespace ZENDARO.VnaGui.View
 
     using System;
 
-    using ZENDARO.VnaApp.VnaEnum;
+    using static ZENDARO.VnaApp.VnaEnum;
     using ZENDARO.Core.View;
     using ZENDARO.Common.Events;
 

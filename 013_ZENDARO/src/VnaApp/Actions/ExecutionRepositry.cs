@@ -11,7 +11,7 @@ using ZENDARO.Core.Interfaces.SysServices.USBDevices;
 using ZENDARO.Ham.Vna;
 using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaApp.Traces;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaApp.VnaLib.Cal.Services;
 using ZENDARO.VnaHam.ManagedDspTypes;
 

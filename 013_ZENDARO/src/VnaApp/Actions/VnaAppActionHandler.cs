@@ -6,10 +6,10 @@ using ZENDARO.Common.MessageCenters;
 using ZENDARO.Core.Channels;
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.VnaApp.Channels;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.Traces;
 using ZENDARO.Vna.App.LineMediaSetup;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaApp.Sweeps;
 
 namespace ZENDARO.VnaApp.Actions

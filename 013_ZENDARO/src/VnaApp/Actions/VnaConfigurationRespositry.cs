@@ -7,7 +7,7 @@ using ZENDARO.VnaApp.Channels.Generic;
 using ZENDARO.VnaApp.PostProcessings;
 using ZENDARO.VnaApp.RFCalibration;
 using ZENDARO.Vna.App.TimeDomains;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaApp.Datas;
 using ZENDARO.VnaApp.Sweeps;
 using ZENDARO.VnaApp.Traces;

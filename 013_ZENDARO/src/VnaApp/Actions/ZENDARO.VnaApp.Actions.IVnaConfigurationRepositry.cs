@@ -3,17 +3,17 @@
 using System;
 using System.Collections.Generic;
 using ZENDARO.Core.Actions;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Vna.App.TimeDomains;
 using ZENDARO.VnaApp.RFCalibration;
 using ZENDARO.VnaHam.ManagedDspTypes;
 using ZENDARO.Ham.Vna;
 using ZENDARO.VnaApp.Agilent;
 using ZENDARO.VnaApp.Datas;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.Sweeps;
 using ZENDARO.VnaApp.Traces;
-using ZENDARO.VnaApp.VnaEnum; 
+using static ZENDARO.VnaApp.VnaEnum; 
 
 #endregion
 

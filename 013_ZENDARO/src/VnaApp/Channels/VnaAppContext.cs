@@ -1,5 +1,5 @@
 using ZENDARO.Common.Events;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Vna.App.LineMediaSetup;
 using ZENDARO.Vna.App.TimeDomains;
 using ZENDARO.VnaApp.PostProcessings;
@@ -8,7 +8,7 @@ using ZENDARO.VnaApp.RFCalibration;
 using ZENDARO.VnaApp.Sweeps;
 using ZENDARO.VnaApp.Traces;
 using System;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Common.Generic;
 using ZENDARO.Core.Channels;
 using ZENDARO.VnaApp.Datas;

@@ -9,7 +9,7 @@ using ZENDARO.Configurable;
 using ZENDARO.Core.Actions;
 using ZENDARO.Core.Channels;
 using ZENDARO.Core.Interfaces.Common.Generic;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.Core.StateMachine;
 using ZENDARO.Vna.App.LimitLines;
@@ -19,14 +19,14 @@ using ZENDARO.Vna.App.TimeDomains;
 using ZENDARO.VnaApp.Datas;
 using ZENDARO.VnaApp.Diagnostics;
 using ZENDARO.VnaApp.GraphTypeConversions;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.Markers;
 using ZENDARO.VnaApp.PowerCalibration;
 using ZENDARO.VnaApp.Responses;
 using ZENDARO.VnaApp.RFCalibration;
 using ZENDARO.VnaApp.Sweeps;
 using ZENDARO.VnaApp.Traces;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.Channels
 {

@@ -2,7 +2,7 @@
 
 using System;
 using ZENDARO.Common.Generic;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Vna.App.LineMediaSetup;
 using ZENDARO.Vna.App.TimeDomains;
 using ZENDARO.VnaApp.Datas;
@@ -11,7 +11,7 @@ using ZENDARO.VnaApp.PostProcessings;
 using ZENDARO.VnaApp.Responses;
 using ZENDARO.VnaApp.Sweeps;
 using ZENDARO.VnaApp.Traces;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 #endregion
 

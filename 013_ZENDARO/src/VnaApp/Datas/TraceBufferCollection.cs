@@ -2,7 +2,7 @@ using System.Linq;
 using ZENDARO.Common;
 using ZENDARO.Common.Generic;
 using ZENDARO.VnaApp.CMath;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.Datas
 {

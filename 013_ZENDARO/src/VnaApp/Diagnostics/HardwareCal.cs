@@ -2,7 +2,7 @@ using System;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Core.MessageQueues;
 using ZENDARO.Vna.Events;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.Diagnostics
 {

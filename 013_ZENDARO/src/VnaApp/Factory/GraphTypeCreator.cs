@@ -3,7 +3,7 @@ using ZENDARO.Common.Parameters;
 using ZENDARO.Common.Parameters.Types;
 using ZENDARO.SysServices;
 using ZENDARO.VnaApp.GraphTypeConversions;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.Factory
 {

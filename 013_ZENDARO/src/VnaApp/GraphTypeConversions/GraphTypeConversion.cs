@@ -8,7 +8,7 @@ using ZENDARO.Core.PostProcessings;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.Datas;
 using ZENDARO.VnaApp.PostProcessings;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using Math = System.Math;
 
 namespace ZENDARO.VnaApp.GraphTypeConversions

@@ -4,7 +4,7 @@ using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.Datas;
 using ZENDARO.VnaApp.Factory;
 using ZENDARO.VnaApp.PostProcessings;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.GraphTypeConversions
 {

@@ -1,7 +1,7 @@
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.VnaApp.Datas;
 using ZENDARO.Vna.App.Datas;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.GraphTypeConversions
 {

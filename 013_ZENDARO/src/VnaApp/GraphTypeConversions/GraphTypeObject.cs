@@ -2,10 +2,10 @@ using System;
 using System.Runtime.CompilerServices;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Extensions;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.SysServices;
-using ZENDARO.SysServices.SSEnum;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.SysServices.SSEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.GraphTypeConversions
 {

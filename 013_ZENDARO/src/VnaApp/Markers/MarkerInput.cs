@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ZENDARO.Common.Generic;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.Sweeps;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.Markers
 {

@@ -2,7 +2,7 @@ using ZENDARO.VnaApp.Datas;
 using ZENDARO.VnaApp.GraphTypeConversions;
 using ZENDARO.VnaApp.Scalings;
 using ZENDARO.VnaApp.Traces;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.Markers
 {

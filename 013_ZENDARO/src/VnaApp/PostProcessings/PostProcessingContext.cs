@@ -1,4 +1,4 @@
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.VnaApp.DataQueues;
 using ZENDARO.VnaApp.Datas;

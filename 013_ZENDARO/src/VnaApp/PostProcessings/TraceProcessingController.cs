@@ -4,7 +4,7 @@ using ZENDARO.Common;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Generic;
 using ZENDARO.Core.PostProcessings;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 
 namespace ZENDARO.VnaApp.PostProcessings
 {

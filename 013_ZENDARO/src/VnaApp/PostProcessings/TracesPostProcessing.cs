@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.HardwareInterface;
 using ZENDARO.VnaApp.Traces;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.PostProcessings
 {

@@ -4,7 +4,7 @@ using ZENDARO.Common.Utilities;
 
 using ZENDARO.Configurable;
 
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.Common.Extensions;
 

@@ -4,17 +4,17 @@ using System;
 
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Generic;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.MTEnum.PostProcessings;
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.Core.TokenLibrary;
 using ZENDARO.VnaApp.DataQueues;
 using ZENDARO.VnaApp.Datas;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.RatioParamProcessing;
 using ZENDARO.VnaApp.Sweeps;
 using ZENDARO.VnaApp.Traces;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaHam.ManagedDspTypes; 
 
 #endregion

@@ -3,10 +3,10 @@
 using System;
 using ZENDARO.Common.Generic;
 using ZENDARO.Core.PostProcessings;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.Responses;
 using ZENDARO.VnaApp.Traces;
-using ZENDARO.VnaApp.VnaEnum; 
+using static ZENDARO.VnaApp.VnaEnum; 
 
 #endregion
 

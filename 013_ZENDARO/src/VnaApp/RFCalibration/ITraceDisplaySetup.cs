@@ -1,5 +1,5 @@
 using ZENDARO.VnaApp.Responses;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.RFCalibration
 {

@@ -6,7 +6,7 @@ using ZENDARO.VnaApp.Datas;
 using ZENDARO.VnaApp.PostProcessings;
 using ZENDARO.VnaApp.Sweeps;
 using ZENDARO.VnaApp.Traces;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.RFCalibration
 {

@@ -1,6 +1,6 @@
 using System;
 using ZENDARO.VnaApp.Responses;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.RFCalibration
 {

@@ -1,10 +1,10 @@
 #region Using Directives
 
 using System.Collections.Generic;
-using ZENDARO.Core.MTEnum;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.Core.MTEnum;
+using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.RFCalibration;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 #endregion
 

@@ -4,7 +4,7 @@ using ZENDARO.Common.Extensions;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Common.Validations;
 using ZENDARO.VnaApp.Datas;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.Scalings.AutoScale;
 using ZENDARO.Common.Comparison;
 

@@ -6,7 +6,7 @@ using ZENDARO.Common.Parameters;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Common.Validations;
 using ZENDARO.VnaApp.Datas;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.Scalings.AutoScale;
 
 namespace ZENDARO.VnaApp.Scalings

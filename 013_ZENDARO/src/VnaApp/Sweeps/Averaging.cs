@@ -8,9 +8,9 @@ using ZENDARO.Common.Validations;
 using ZENDARO.Core.Interfaces.Generic;
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.VnaApp.Actions;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.Responses;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.Sweeps
 {

@@ -5,9 +5,9 @@ using ZENDARO.Common.MessageCenters;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.VnaApp.Actions;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.PostProcessings;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.Sweeps
 {

@@ -1,6 +1,6 @@
 using ZENDARO.Common.Generic;
 using ZENDARO.Common.Validations;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.Sweeps
 {

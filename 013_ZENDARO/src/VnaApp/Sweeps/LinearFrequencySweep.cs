@@ -11,9 +11,9 @@ using ZENDARO.Core.Interfaces;
 using ZENDARO.Core.Interfaces.Common.Events;
 using ZENDARO.Core.MessageQueues;
 using ZENDARO.VnaApp.Events;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.RFCalibration.Validations;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using OptionManager;
 
 namespace ZENDARO.VnaApp.Sweeps

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Configurable;
-using ZENDARO.VnaApp.IntMTConstants;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.Sweeps
 {

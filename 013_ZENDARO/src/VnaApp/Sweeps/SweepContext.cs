@@ -4,7 +4,7 @@ using ZENDARO.Vna.App.Shared.Sweeps;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Validations;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.Sweeps
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ZENDARO.Vna.App.Shared.Traces;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.Traces
 {

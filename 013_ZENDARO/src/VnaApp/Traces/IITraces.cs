@@ -1,11 +1,11 @@
 using System.Collections.Generic;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.VnaApp.Datas;
 using ZENDARO.VnaApp.GraphTypeConversions;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.PostProcessings;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using System;
 
 namespace ZENDARO.VnaApp.Traces

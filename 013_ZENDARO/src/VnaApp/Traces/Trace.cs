@@ -8,7 +8,7 @@ using ZENDARO.Common.Events;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Generic;
 using ZENDARO.Common.MessageCenters;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Core;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.PostProcessings;
@@ -23,13 +23,13 @@ using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.Datas;
 using ZENDARO.VnaApp.Factories;
 using ZENDARO.VnaApp.GraphTypeConversions;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.Markers;
 using ZENDARO.VnaApp.PostProcessings;
 using ZENDARO.VnaApp.Responses;
 using ZENDARO.VnaApp.Scalings;
 using ZENDARO.VnaApp.Sweeps;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.Traces
 {

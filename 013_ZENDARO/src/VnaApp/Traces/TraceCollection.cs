@@ -14,12 +14,12 @@ using ZENDARO.VnaApp.Actions;
 using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaApp.Datas;
 using ZENDARO.VnaApp.Events;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.RatioParamProcessing;
 using ZENDARO.VnaApp.Shared;
 using ZENDARO.VnaApp.Sweeps;
 using ZENDARO.VnaApp.TimeDomains;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaPoint; 
 
 #endregion

@@ -7,7 +7,7 @@ using ZENDARO.Common.Extensions;
 using ZENDARO.Vna.App.Axis;
 using ZENDARO.Vna.App.TimeDomains;
 using ZENDARO.VnaApp.Sweeps;
-using ZENDARO.VnaApp.VnaEnum; 
+using static ZENDARO.VnaApp.VnaEnum; 
 
 #endregion
 

@@ -5,7 +5,7 @@ using ZENDARO.VnaGui;
 using ZENDARO.Core.DataModel;
 using ZENDARO.VnaApp;
 using ZENDARO.Core.Interface;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaGui.ViewModel;
 using ZENDARO.Core.Interfaces;
 using ZENDARO.Core.Logging;

@@ -7,9 +7,9 @@ using System.Runtime.CompilerServices;
 using ZENDARO.Common;
 using ZENDARO.Common.Events;
 using ZENDARO.VnaApp.Events;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 
 namespace ZENDARO.CommonGui.SharedComponents {
 	

@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using ZENDARO.Common.Terminator;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.Common.Terminator;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.Enums;
+using static ZENDARO.VnaGui.View.Enums;
 
 namespace ZENDARO.CommonGui.SharedComponents
 {

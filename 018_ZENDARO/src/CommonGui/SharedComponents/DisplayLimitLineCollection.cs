@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using ZENDARO.Core;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 using ZENDARO.Common.CalibrationAlgorithm;
 

@@ -5,7 +5,7 @@ namespace ZENDARO.CommonGui.SharedComponents
     using System.Drawing.Drawing2D;
     using ZENDARO.CommonGui.SharedComponents.SupportLibrary;
     using ZENDARO.PublicInterfaces;
-    using ZENDARO.VnaApp.VnaEnum;
+    using static ZENDARO.VnaApp.VnaEnum;
     using PointF = SupportLibrary.PointF;
     using RectangleF = System.Drawing.RectangleF;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
-using ZENDARO.VnaApp.VnaEnum;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaApp.RFCalibration;
 
 namespace ZENDARO.CommonGui.SharedComponents

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using ZENDARO.Common;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.VnaGui.View;
 using ZENDARO.VnaGui.View.Extensions;

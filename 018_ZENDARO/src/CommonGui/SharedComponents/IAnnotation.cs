@@ -3,7 +3,7 @@ using ZENDARO.Core.Common;
 using ZENDARO.Core.CrossCuttingConcern;
 using ZENDARO.Core.Interface;
 using ZENDARO.Core.Logging;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Gui.ViewModel;
 using ZENDARO.VnaApp;
 using ZENDARO.VnaApp.Interfaces;

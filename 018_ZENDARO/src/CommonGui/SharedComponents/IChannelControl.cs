@@ -5,7 +5,7 @@ using ZENDARO.VnaGui;
 using ZENDARO.Core.Logging;
 using ZENDARO.VnaApp.Interfaces;
 using Tordaria.Vna.Core.CrossCutting.CrossCuttingConcern;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaGui.Graticule;
 
 namespace ZENDARO.CommonGui.SharedComponents

@@ -1,5 +1,5 @@
 using ZENDARO.CommonGui.SharedComponents.SupportLibrary;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using System.Drawing;
 using PointF = ZENDARO.CommonGui.SharedComponents.SupportLibrary.PointF;
 

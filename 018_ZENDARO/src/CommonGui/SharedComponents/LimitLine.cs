@@ -4,10 +4,10 @@ namespace ZENDARO.CommonGui.SharedComponents
     using System.Collections.Generic;
     using System.Drawing;
 
-    using ZENDARO.Common.Terminator;
+    using static ZENDARO.Common.Terminator;
     using ZENDARO.Common.Utilities;
     using ZENDARO.CommonGui.SharedComponents.SupportLibrary;
-    using ZENDARO.VnaApp.VnaEnum;
+    using static ZENDARO.VnaApp.VnaEnum;
     using ZENDARO.VnaGui.View;
 
     using PointF = ZENDARO.CommonGui.SharedComponents.SupportLibrary.PointF;

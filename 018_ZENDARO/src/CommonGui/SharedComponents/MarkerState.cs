@@ -3,11 +3,11 @@ using System.Windows.Forms;
 using System.Linq;
 using System.Drawing;
 using System.Collections.Generic;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaApp.Events;
 using ZENDARO.VnaGui.View;
 using ZENDARO.ServiceHub;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using ZENDARO.Core.CrossCutting;
 
 namespace ZENDARO.CommonGui.SharedComponents

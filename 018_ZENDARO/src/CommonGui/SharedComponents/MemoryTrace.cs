@@ -6,7 +6,7 @@ using ZENDARO.CommonGui.GuiExtensions;
 using ZENDARO.Debugging;
 using ZENDARO.Framework.ExceptionHandling;
 using ZENDARO.IVnaDriver;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaDriver.VnaEnum;
 using ZENDARO.VnaGui.View; 
 using System.ComponentModel; 

@@ -8,9 +8,9 @@ using System.Windows.Forms;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.CommonGui.SharedComponents.Log;
 using ZENDARO.Common;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Gui.SharedComponents.Components.CicularTrace;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 
 using Color = System.Drawing.Color;

@@ -7,7 +7,7 @@ using System.Linq;
 using ZENDARO.CommonGui.SharedComponents.SupportLibrary;
 using ZENDARO.Core;
 using ZENDARO.VnaApp;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 using PointF = ZENDARO.CommonGui.SharedComponents.SupportLibrary.PointF;
 

@@ -12,7 +12,7 @@ namespace ZENDARO.CommonGui.SharedComponents
     using ZENDARO.Common.Events;
     using ZENDARO.Common.Utilities;
     using ZENDARO.VnaApp;
-    using ZENDARO.VnaApp.VnaEnum;
+    using static ZENDARO.VnaApp.VnaEnum;
     using ZENDARO.VnaGui.View;
 
     public class MokViewFinalData : IFinalData

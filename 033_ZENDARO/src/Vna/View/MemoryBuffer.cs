@@ -3,7 +3,7 @@
 using System;
 using System.Collections.Generic;
 using ZENDARO.Common.Extensions;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 
 #endregion

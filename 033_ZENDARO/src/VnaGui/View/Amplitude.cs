@@ -3,14 +3,14 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using ZENDARO.Common;
 using ZENDARO.Common.Extensions;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Configurable.Event;
 using ZENDARO.Configurable.Presenter.PresenterVNaScale.Events;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.View;
 using ZENDARO.VnaApp.Scalings;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaGui.View
 {

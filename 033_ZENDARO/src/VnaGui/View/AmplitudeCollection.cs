@@ -7,7 +7,7 @@ using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.View;
 using ZENDARO.VnaApp.DataBuffer.Model;
 using ZENDARO.VnaApp.Keywords;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaGui.View
 {

@@ -2,7 +2,7 @@ using System;
 using ZENDARO.Common.Extensions;
 using ZENDARO.VnaApp.Channel.View;
 using ZENDARO.VnaApp.Events;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using MarkerTuple = ZENDARO.VnaApp.Events.Tuple<ZENDARO.VnaApp.VnaEnum.MarkerEnum, ZENDARO.VnaApp.VnaEnum.MarkerEnum, ZENDARO.VnaApp.VnaEnum.MarkerEnum>;
 
 namespace ZENDARO.VnaGui.View

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using ZENDARO.Common.Parameters;
 using ZENDARO.Core.View;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Configurable;
 using ApplicationEnum = ZENDARO.Core.View.CoreGuiEnum.ApplicationEnum;
 using OnOffStatus = ZENDARO.Core.View.CoreGuiEnum.OnOffStatus;

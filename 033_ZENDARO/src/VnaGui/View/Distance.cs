@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Parameters;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.Core.View;
 using ZENDARO.PublicInterfaces;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Core.CrossCutting;
 namespace ZENDARO.VnaGui.View

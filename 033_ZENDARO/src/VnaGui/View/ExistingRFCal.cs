@@ -4,7 +4,7 @@ using ZENDARO.Common.Extensions;
 using ZENDARO.Core;
 using ZENDARO.Core.View;
 using ZENDARO.VnaApp.CalKits;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaGui.View
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using ZENDARO.Common.Events;
 using ZENDARO.Core.View;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaGui.View
 {

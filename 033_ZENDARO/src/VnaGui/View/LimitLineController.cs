@@ -4,14 +4,14 @@ using System.Linq;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.MessageCenters;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Common.Validations;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.View;
-using ZENDARO.Core.View.CoreGuiEnum;
+using static ZENDARO.Core.View.CoreGuiEnum;
 using ZENDARO.Vna.App.LimitLines;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaGui.View
 {

@@ -4,9 +4,9 @@ using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Util;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.View;
-using ZENDARO.Core.View.CoreGuiEnum;
-using ZENDARO.VnaApp.VnaEnum;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.Core.View.CoreGuiEnum;
+using static ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using ZENDARO.VnaGui.View.VnaGuiEnum;
 using ZENDARO.Common.Events;
 

@@ -5,7 +5,7 @@ namespace ZENDARO.VnaGui.View
     using Common.Events;
 
     using Core;
-    using Core.MTEnum;
+    using static Core.MTEnum;
     using Core.Extensions;
     using PublicInterfaces.VnaGui;
 

@@ -1,13 +1,13 @@
 using ZENDARO.Common.Extensions;
 using ZENDARO.CrossCutting;
 using ZENDARO.Vna.Interface;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Common.Events;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 
 namespace ZENDARO.VnaGui.View
 {

@@ -1,10 +1,10 @@
 using ZENDARO.Common.Comparison;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Common.Validations;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.View;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using System.Collections.Generic;
 
 namespace ZENDARO.VnaGui.View

@@ -3,7 +3,7 @@
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.View;

@@ -1,9 +1,9 @@
 using ZENDARO.Common.Parameters;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.View;
 using ZENDARO.VnaGui.View;
 using ZENDARO.VnaApp;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using System.Collections.Generic;
 using System.Linq;
 using OptionManager;

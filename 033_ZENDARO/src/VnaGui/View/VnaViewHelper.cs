@@ -7,15 +7,15 @@ namespace ZENDARO.VnaGui.View
     using ZENDARO.Common.Utilities;
     using ZENDARO.Common.Validations;
     using ZENDARO.Configurable;
-    using ZENDARO.Core.MTEnum;
+    using static ZENDARO.Core.MTEnum;
     using ZENDARO.Core.View;
-    using ZENDARO.Core.View.CoreGuiEnum;
-    using ZENDARO.SysServices.SSEnum;
+    using static ZENDARO.Core.View.CoreGuiEnum;
+    using static ZENDARO.SysServices.SSEnum;
     using ZENDARO.Vna.View;
     using ZENDARO.VnaApp;
     using ZENDARO.VnaApp.CalKits;
     using ZENDARO.VnaApp.Events;
-    using ZENDARO.VnaApp.VnaEnum;
+    using static ZENDARO.VnaApp.VnaEnum;
 
     /// <summary>
     /// Static factory for the default VNA view model. Most values are parameter defaults, often

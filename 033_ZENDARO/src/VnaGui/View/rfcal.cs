@@ -6,16 +6,16 @@ using ZENDARO.Common;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Common.Extensions;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Validations;
 using ZENDARO.Common.MessageCenters;
 
 using ZENDARO.Core.View;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.CrossCutting;
 
 using ZENDARO.VnaApp;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaApp.CalKits;
 using ZENDARO.VnaApp.RFCalibration;
 

@@ -11,7 +11,7 @@ using ZENDARO.Core.View;
 using ZENDARO.PowerMeter.View;
 using ZENDARO.SysServices.Factory;
 using ZENDARO.SysServices.SaveRecall;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 
 namespace ZENDARO.PowerMeter.App.SaveRecall {
     #region Extension

@@ -2,7 +2,7 @@
 
 using System.Xml.Linq;
 using ZENDARO.Common.Extensions;
-using ZENDARO.Common.PowerMeterTerminator;
+using static ZENDARO.Common.PowerMeterTerminator;
 using ZENDARO.PowerMeter.View;
 using PowerMeterTerminator = ZENDARO.Common.Terminator;
 

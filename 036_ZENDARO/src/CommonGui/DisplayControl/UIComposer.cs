@@ -9,7 +9,7 @@ using ZENDARO.Common.MessageCenters;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.View;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 using Timer = System.Windows.Forms.Timer;
 

@@ -3,7 +3,7 @@ using System;
 using ZENDARO.Common.Events;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.VnaGui.MenuEnum;
+using static ZENDARO.VnaGui.VnaGui.MenuEnum;
 
 using GPSState = ZENDARO.VnaGui.VnaGui.MenuEnum.GPSState;
 using GuiEnum = ZENDARO.VnaGui.View.GuiEnum;

@@ -1,4 +1,4 @@
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 
 namespace ZENDARO.Gui.MenuShortcutFactory
 {

@@ -8,7 +8,7 @@ using System.Xml.Serialization;
 using System.Linq;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Common.Utilities;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 
 #endregion
 

@@ -12,7 +12,7 @@ using ZENDARO.Gui.PowerMeter.Menus;
 using ZENDARO.PowerMeter.View;
 using ZENDARO.SysServices;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using ApplicationMenus = ZENDARO.Gui.Common.Menus.Enumerations.ApplicationMenus;
 using DialogType = ZENDARO.Gui.Common.Menus.Enumerations.DialogType;
 using FileType = ZENDARO.SysServices.SSEnum.FileType;

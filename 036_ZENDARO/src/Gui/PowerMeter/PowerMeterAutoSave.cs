@@ -1,4 +1,4 @@
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.PowerMeter.PresenterInterface;
 using ZENDARO.PowerMeter.View;
 

@@ -1,5 +1,5 @@
 using ZENDARO.Core.Interfaces.Common.Constants;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.PowerMeter.View;
 
 namespace ZENDARO.Gui.PowerMeter

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using ZENDARO.Common.Utilities;
 using System.IO;
-using ZENDARO.VnaGui.VnaGui.MenuEnum;
+using static ZENDARO.VnaGui.VnaGui.MenuEnum;
 using ZENDARO.Gui.Common;
 using System.Windows.Forms;
 using System.Threading;

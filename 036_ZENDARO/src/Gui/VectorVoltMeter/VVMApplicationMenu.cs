@@ -6,13 +6,13 @@ using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Forms.Dialogs;
 using ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.VectorVoltMeter.Menus;
 using ZENDARO.SysServices;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.Vna.View.VVM;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 
 namespace ZENDARO.Gui.VectorVoltMeter
 {

@@ -10,7 +10,7 @@ using ZENDARO.Gui.ApplicationControllers.Interfaces;
 using ZENDARO.Gui.Common.Components;
 using ZENDARO.Gui.Common.Forms;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Component.DialogControl;
 using ZENDARO.Gui.Component.Messages;
 using ZENDARO.Gui.DisplayControl;

@@ -6,7 +6,7 @@ using ZENDARO.Gui.Common.Menus;
 using ZENDARO.VnaGui.View;
 using System.ComponentModel;
 using ZENDARO.Gui.Common.Utilities;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 
 namespace ZENDARO.Gui.VnaGui
 {

@@ -7,7 +7,7 @@ using ZENDARO.Core.CrossCutting;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Components;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.VnaGui.Components;
 using ZENDARO.VnaGui.View;
 

@@ -12,7 +12,7 @@ using ZENDARO.Core.View;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Components.StatusInfoBar;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Utilities;
 using ZENDARO.Gui.VnaGui.Components;
 using ZENDARO.Builder;

@@ -8,14 +8,14 @@ using System.Collections.Generic;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.VnaApp.Events;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.Enums;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.Enums;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using ZENDARO.VnaGui.View.GuiEnum.EventArguments;
 using ZENDARO.VnaGui.View.DisplayControlEnum;
 using ZENDARO.Core.Common.Events;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 
 using ZENDARO.Common.CVnaConfig;
 using WindowLayoutEnum = ZENDARO.CommonGui.SharedComponents.WindowLayoutEnum;

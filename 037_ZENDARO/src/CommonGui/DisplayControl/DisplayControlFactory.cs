@@ -6,10 +6,10 @@ using System.Linq;
 using System.Windows.Forms;
 using ZENDARO.Common.Parameters;
 using ZENDARO.Configurable;
-using ZENDARO.Core.MTEnum;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.Core.MTEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using ZENDARO.CommonGui.SharedComponents;
 
 namespace ZENDARO.CommonGui.DisplayControl

@@ -1,4 +1,4 @@
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 
 namespace ZENDARO.CommonGui.DisplayControl
 {

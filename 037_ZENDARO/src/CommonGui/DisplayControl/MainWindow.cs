@@ -6,10 +6,10 @@ using System.Linq;
 using System.Windows.Forms;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Core.CrossCutting;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.PowerMeter.View;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using ExtensionMethods = ZENDARO.CommonGui.SharedComponents.ExtensionMethods;
 
 

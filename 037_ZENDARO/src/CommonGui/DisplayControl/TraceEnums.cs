@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View.Extensions;
 
 namespace ZENDARO.CommonGui.DisplayControl

@@ -1,6 +1,6 @@
 using System;
 using ZENDARO.SysServices.EventLogs;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 
 namespace ZENDARO.Common.EventLog
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ZENDARO.Common.Events;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 
 namespace ZENDARO.Common.MessageCenters
 {               

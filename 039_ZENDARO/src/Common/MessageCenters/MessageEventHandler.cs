@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Utilities;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.Common.Extensions;
 
 

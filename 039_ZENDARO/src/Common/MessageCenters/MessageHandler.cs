@@ -8,7 +8,7 @@ using ZENDARO.SysServices;
 using ZENDARO.SysServices.EventLogs;
 using ZENDARO.SysServices.TemperatureMonitors;
 using System.Runtime.CompilerServices;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 
 namespace ZENDARO.Common.MessageCenters
 {

@@ -1,5 +1,5 @@
 using System;
-using DspConst;
+using static ZENDARO.Core.Ham.DspConst;
 
 namespace ZENDARO.Core.Ham
 {

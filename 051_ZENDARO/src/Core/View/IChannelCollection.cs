@@ -4,7 +4,7 @@ namespace ZENDARO.Core.View
 {
     using System;
     using System.Collections.Generic;
-    using MTEnum;
+    using static MTEnum;
 
     /// <summary>
     /// This interface define the behavior of a channel collection

@@ -1,6 +1,6 @@
 namespace ZENDARO.SysServices.BatteryExtPowerMonitors
 {
-    using SSEnum;
+    using static SSEnum;
 
     /// <summary>
     /// This interface represents all battery operations that a client can trigger or query

@@ -2,7 +2,7 @@ namespace ZENDARO.SysServices.BatteryExtPowerMonitors
 {
     using System;
     using Common.Events;
-    using SSEnum;
+    using static SSEnum;
 
     /// <summary>
     /// This interface provides the access to the external power status

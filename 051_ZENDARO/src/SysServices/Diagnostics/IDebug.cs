@@ -1,6 +1,6 @@
 namespace ZENDARO.SysServices.Diagnostics
 {
-    using SSEnum;
+    using static SSEnum;
 
     /// <summary>
     /// Exposes the interface for additional functionality of the developmental board

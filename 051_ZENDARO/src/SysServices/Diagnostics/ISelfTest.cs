@@ -1,7 +1,7 @@
 namespace ZENDARO.SysServices.Diagnostics
 {
     using Common.Events;
-    using SSEnum;
+    using static SSEnum;
     using System;
 
     /// <summary>

@@ -1,7 +1,7 @@
 namespace ZENDARO.SysServices.EventLogs
 {
     using System;
-    using SSEnum;
+    using static SSEnum;
 
     /// <summary>
     /// This interface decscribes the abilities of an event log stub

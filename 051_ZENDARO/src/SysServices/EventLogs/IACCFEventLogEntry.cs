@@ -1,7 +1,7 @@
 namespace ZENDARO.SysServices.EventLogs
 {
     using System;
-    using SSEnum;
+    using static SSEnum;
 
     /// <summary>
     /// One event log record. Temperature and AdditionalMessage are meaningful only when their

@@ -2,7 +2,7 @@ namespace ZENDARO.SysServices.EventLogs
 {
     using System;
     using ZENDARO.Common.Events;
-    using SSEnum;
+    using static SSEnum;
 
     /// <summary>
     /// This interface provides the access to the driver that handles writing logs to 

@@ -2,7 +2,7 @@ namespace ZENDARO.SysServices.PowerManagement
 {
     using System;
     using Common.Events;
-    using SSEnum;
+    using static SSEnum;
 
     /// <summary>
     /// Controls shutdown, standby, restart and thermal limits. The saveSetting argument decides per

@@ -1,7 +1,7 @@
 namespace ZENDARO.SysServices.SaveRecall
 {
     using ZENDARO.Core.Interfaces.SysServices.SaveRecall;
-    using SSEnum;
+    using static SSEnum;
 
     /// <summary>
     /// Base for per-application save/recall handlers, each tied to one file type.

@@ -3,7 +3,7 @@ namespace ZENDARO.SysServices.SaveRecall
     using System.Collections.Generic;
     using System.Xml.Linq;
     using Core.Interfaces.SysServices.SaveRecall;
-    using SSEnum;
+    using static SSEnum;
 
     /// <summary>
     /// Saves and recalls one application's setup as XML, or as legacy bytes through SaveLegacyData.

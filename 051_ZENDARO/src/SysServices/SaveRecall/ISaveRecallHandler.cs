@@ -3,7 +3,7 @@ namespace ZENDARO.SysServices.SaveRecall
     using System.Drawing;
     using System.Drawing.Imaging;
     using ZENDARO.Core.Interfaces.SysServices.SaveRecall;
-    using SSEnum;
+    using static SSEnum;
 
     /// <summary>
     /// Entry point for saving and recalling files by path and FileType. Save and TryRecall report

@@ -2,8 +2,8 @@ namespace ZENDARO.SysServices.SystemUnits
 {
     using System;
     using ZENDARO.Common.Events;
-    using ZENDARO.Common.Terminator;
-    using SSEnum;
+    using static ZENDARO.Common.Terminator;
+    using static SSEnum;
 
     /// <summary>
     /// This interface provides the access to content of system units

@@ -2,7 +2,7 @@ namespace ZENDARO.SysServices.TemperatureMonitors
 {
     using System;
     using Common.Events;
-    using SSEnum;
+    using static SSEnum;
 
     /// <summary>
     /// This exposes the access to the absolute temperature.

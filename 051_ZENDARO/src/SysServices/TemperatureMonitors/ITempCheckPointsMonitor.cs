@@ -2,7 +2,7 @@ namespace ZENDARO.SysServices.TemperatureMonitors
 {
     using System;
     using Common.Events;
-    using SSEnum;
+    using static SSEnum;
 
     /// <summary>
     /// Describes a temperature monitor working with check points

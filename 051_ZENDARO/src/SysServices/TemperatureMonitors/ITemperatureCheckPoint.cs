@@ -1,6 +1,6 @@
 namespace ZENDARO.SysServices.TemperatureMonitors
 {
-    using SSEnum;
+    using static SSEnum;
 
     /// <summary>
     /// Describes the temperature check point

@@ -2,7 +2,7 @@ namespace ZENDARO.SysServices.TemperatureMonitors
 {
     using System;
     using ZENDARO.Common.Events;
-    using SSEnum;
+    using static SSEnum;
 
     /// <summary>
     /// This interface describes temperature monitor functionality

@@ -3,7 +3,7 @@ using ZENDARO.Common.Comparison;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.MessageCenters;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Common.Validations;
 using ZENDARO.Core.Presenter;

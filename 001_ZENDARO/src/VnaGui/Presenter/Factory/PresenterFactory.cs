@@ -7,7 +7,7 @@ using ZENDARO.Common.Validations;
 using ZENDARO.Configurable;
 using ZENDARO.Core.Channels;
 using ZENDARO.Core.Interfaces.Common.Constants;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.View;
 using ZENDARO.Gui.Presenter;
 using ZENDARO.Gui.Presenter.VIP;
@@ -21,7 +21,7 @@ using ZENDARO.VIP.View;
 using ZENDARO.Vna.View.VVM;
 using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaApp.Traces;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 
 namespace ZENDARO.VnaGui.Presenter.Factory

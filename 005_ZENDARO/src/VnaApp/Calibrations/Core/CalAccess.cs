@@ -1,5 +1,5 @@
 using Funq;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 
 namespace ZENDARO.VnaApp.Calibrations.Core
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using VnaEnum = ZENDARO.VnaApp.Core.VnaConstant;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.Plots;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaApp.Calibrations.CoreTransform;
 using ZENDARO.VnaApp.RFCalibration;
 using ZENDARO.VnaApp.PostProcessings;

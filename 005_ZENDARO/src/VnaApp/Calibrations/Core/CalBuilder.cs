@@ -1,7 +1,7 @@
 using ZENDARO.Configurable;
 using ZENDARO.Core.Implementations.DataStructure;
 using ZENDARO.Core.Implementations.IQData;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.DAssist.DataStructures;
 using ZENDARO.Exceptions;
 using ZENDARO.Math;
@@ -12,7 +12,7 @@ using ZENDARO.VnaApp.CalKits;
 using ZENDARO.VnaApp.Modules;
 using ZENDARO.VnaApp.RecipeInterface;
 using ZENDARO.VnaApp.RFCalibration;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using Funq;
 
 namespace ZENDARO.VnaApp.Calibrations.Core

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.RFCalibration;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.Calibrations.Core {
     /// <summary>

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using ZENDARO.VnaApp.RFCalibration;
 using VnaEnum = ZENDARO.VnaApp.Core.VnaConstant;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaApp.CMath;
 
 namespace ZENDARO.VnaApp.Calibrations.Core

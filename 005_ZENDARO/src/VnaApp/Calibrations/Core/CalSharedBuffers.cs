@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using ZENDARO.Core.Ham.DspConst;
+using static ZENDARO.Core.Ham.DspConst;
 using ZENDARO.VnaApp.CMath;
 
 namespace ZENDARO.VnaApp.Calibrations.Core

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.RFCalibration;
 

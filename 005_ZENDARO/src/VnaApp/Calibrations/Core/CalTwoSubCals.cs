@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ZENDARO.Core.Interfaces;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.RFCalibration;
 

@@ -1,9 +1,9 @@
 using System;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.Datas;
 using System.Collections.Generic;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Common.Extensions;
 
 namespace ZENDARO.VnaApp.Calibrations.Core

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using ZENDARO.Configurable;
 using ZENDARO.Core.Interfaces.Common.Generic;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaApp.Markers.Data;
 using ZENDARO.VnaApp.Markers.Data.Conversions;
 

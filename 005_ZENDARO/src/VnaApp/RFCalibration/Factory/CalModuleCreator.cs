@@ -2,7 +2,7 @@ using ZENDARO.Configurable;
 using ZENDARO.VnaApp.CalKits;
 using ZENDARO.VnaApp.Calibrations.Core;
 using ZENDARO.ObjectContainer;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using CalEnum = ZENDARO.VnaApp.VnaEnum;
 using Funq;
 

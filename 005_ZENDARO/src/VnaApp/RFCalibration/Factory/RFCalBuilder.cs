@@ -4,16 +4,16 @@ using System.Linq;
 using ZENDARO.Common.Parameters;
 using ZENDARO.Common.Validations;
 using ZENDARO.Configurable;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.Ham.Vna;
 using ZENDARO.VnaApp.Calibrations.Core;
 using ZENDARO.VnaApp.CalKits;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.RFCalibration.Characterization;
 using ZENDARO.VnaApp.RFCalibration.StateController;
 using ZENDARO.VnaApp.RFCalibration.Validations;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Vna.App.Components.RFCalibration.Validations;
 
 namespace ZENDARO.VnaApp.RFCalibration.Factory

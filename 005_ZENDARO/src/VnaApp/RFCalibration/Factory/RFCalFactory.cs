@@ -1,4 +1,4 @@
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Ham.Vna;
 
 namespace ZENDARO.VnaApp.RFCalibration.Factory

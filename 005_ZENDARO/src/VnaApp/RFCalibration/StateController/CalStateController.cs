@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 
 using ZENDARO.Common.Extensions;
-using ZENDARO.Core.MTEnum;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.Core.MTEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.RFCalibration.StateController
 {

@@ -6,10 +6,10 @@ using ZENDARO.VnaApp.Exceptions;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Core.Enums;
 using ZENDARO.Core.MessageQueues;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaApp.PostProcessings;
 using System;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Common;
 using ZENDARO.Common.DebugTool;
 

@@ -1,7 +1,7 @@
 using System;
 using ZENDARO.VnaApp;
-using ZENDARO.Core.MTEnum;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.Core.MTEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Common;
 using ZENDARO.Common.DebugTool;
 using ZENDARO.Common.Extensions;

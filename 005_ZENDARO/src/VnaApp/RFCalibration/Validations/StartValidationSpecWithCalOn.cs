@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using ZENDARO.Common.Validations;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 
 namespace ZENDARO.VnaApp.RFCalibration.Validations
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using ZENDARO.Common;
 using ZENDARO.Common.MessageCenters;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 
 namespace ZENDARO.VnaApp.RFCalibration.Validations
 {

@@ -1,5 +1,5 @@
 using ZENDARO.Common.Validations;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using System.Collections;
 
 namespace ZENDARO.Vna.App.LimitLines

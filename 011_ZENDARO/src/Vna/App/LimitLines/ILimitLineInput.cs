@@ -1,7 +1,7 @@
 using ZENDARO.VnaApp.Datas;
 using ZENDARO.VnaApp.Scalings;
 using ZENDARO.VnaApp.Sweeps;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Vna.App.Datas;
 using ZENDARO.Vna.App.TraceMath;
 

@@ -1,4 +1,4 @@
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Common.Validations;
 
 namespace ZENDARO.Vna.App.LimitLines

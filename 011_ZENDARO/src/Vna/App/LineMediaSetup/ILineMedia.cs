@@ -1,6 +1,6 @@
 using System;
 using ZENDARO.Common.Events;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.Vna.App.LineMediaSetup
 {

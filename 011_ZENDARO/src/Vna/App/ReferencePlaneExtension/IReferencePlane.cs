@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaApp.Traces;
 using ZENDARO.VnaApp.RFCalibration;
 using ZENDARO.Vna.App.LineMediaSetup;

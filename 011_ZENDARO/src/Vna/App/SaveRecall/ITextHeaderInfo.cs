@@ -1,5 +1,5 @@
 using ZENDARO.Core.View;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.Vna.App.SaveRecall
 {

@@ -1,4 +1,4 @@
-using ZENDARO.Core.View.CoreGuiEnum;
+using static ZENDARO.Core.View.CoreGuiEnum;
 
 namespace ZENDARO.Vna.App.SaveRecall
 {

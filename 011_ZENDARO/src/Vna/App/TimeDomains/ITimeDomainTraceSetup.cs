@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using ZENDARO.Common.Events;
 using ZENDARO.VnaHam.ManagedDspTypes;
-using ZENDARO.VnaHam.ManagedDspTypes.DspConst;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaHam.ManagedDspTypes.DspConst;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaApp.IPersistables;
 
 namespace ZENDARO.Vna.App.TimeDomains

@@ -4,7 +4,7 @@ using System.Drawing;
 using ZENDARO.Common.Events;
 using ZENDARO.Core.View;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 
 namespace ZENDARO.Vna.View.VVM
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using ZENDARO.Core.View;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 
 namespace ZENDARO.Vna.View.VVM
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ZENDARO.Vna.App.Datas;
 using ZENDARO.Common.Extensions;
 using ZENDARO.VnaApp.Datas;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.Vna.App.Datas
 {

@@ -3,7 +3,7 @@ using ZENDARO.Vna.App.TraceMath;
 using ZENDARO.VnaApp.Scalings;
 using ZENDARO.VnaApp.Sweeps;
 using ZENDARO.VnaApp.Traces;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.Vna.App.LimitLines
 {

@@ -6,8 +6,8 @@ using ZENDARO.Common.Extensions;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Common.Validations;
 using ZENDARO.VnaApp.Actions;
-using ZENDARO.VnaApp.IntMTConstants;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.Vna.App.LineMediaSetup
 {

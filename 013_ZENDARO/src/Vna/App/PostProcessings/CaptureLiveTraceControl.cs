@@ -1,7 +1,7 @@
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.VnaApp.Datas;
 using ZENDARO.VnaApp.PostProcessings;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.Vna.App.PostProcessings
 {

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.VnaApp.DataQueues;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.PostProcessings;
 
 namespace ZENDARO.Vna.App.PostProcessings

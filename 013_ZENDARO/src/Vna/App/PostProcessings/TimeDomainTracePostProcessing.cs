@@ -4,7 +4,7 @@ using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaApp.Datas;
 using ZENDARO.VnaApp.PostProcessings;
 using ZENDARO.VnaApp.Traces;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.Vna.App.PostProcessings
 {

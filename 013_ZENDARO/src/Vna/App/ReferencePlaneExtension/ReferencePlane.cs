@@ -4,7 +4,7 @@ using System.Linq;
 using ZENDARO.Common;
 using ZENDARO.Common.Comparison;
 using ZENDARO.Common.Extensions;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.Scripting;
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.Vna.App.Components.Calibrations.Core;
@@ -12,12 +12,12 @@ using ZENDARO.Vna.App.LineMediaSetup;
 using ZENDARO.Vna.Extensions;
 using ZENDARO.VnaApp.Actions;
 using ZENDARO.VnaApp.CMath;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.RatioParamProcessing;
 using ZENDARO.VnaApp.RFCalibration;
 using ZENDARO.VnaApp.Sweeps;
 using ZENDARO.VnaApp.Traces;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.Vna.App.ReferencePlaneExtension
 {

@@ -7,7 +7,7 @@ using ZENDARO.Common.Parameters;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Common.Validations;
 using ZENDARO.VnaApp.Channels;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using INSTR = ZENDARO.Ham.Vna;
 
 namespace ZENDARO.Vna.App.ReferencePlaneExtension

@@ -6,9 +6,9 @@ using ZENDARO.Common.Utilities;
 using ZENDARO.Core.View;
 using ZENDARO.PublicInterfaces;
 using ZENDARO.SysServices.SaveRecall;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.VnaApp;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 
 namespace ZENDARO.Vna.App.SaveRecall

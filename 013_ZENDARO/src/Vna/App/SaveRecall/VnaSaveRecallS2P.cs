@@ -5,9 +5,9 @@ using ZENDARO.Common.Utilities;
 using ZENDARO.Core.Interfaces.SysServices.SaveRecall;
 using ZENDARO.Core.View;
 using ZENDARO.SysServices.SaveRecall;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.VnaApp.CMath;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 using NMath = ZENDARO.VnaApp.CMath.NMathFunctions;
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Xml.Linq;
 using ZENDARO.SysServices.SaveRecall;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.SysServices.TemperatureMonitors;
 using ZENDARO.VnaGui.View;
 

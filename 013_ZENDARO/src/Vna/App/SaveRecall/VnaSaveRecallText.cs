@@ -5,13 +5,13 @@ using System.Linq;
 using System.Text;
 using ZENDARO.Configurable;
 using ZENDARO.SysServices.SaveRecall;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Core.View;
 using ZENDARO.Core.Interfaces.SysServices.SaveRecall;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaApp.VnaEnum;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.Common.Terminator;
 
 using ZENDARO.VnaApp.CMath;
 

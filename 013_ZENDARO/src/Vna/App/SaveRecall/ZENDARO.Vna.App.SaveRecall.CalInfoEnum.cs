@@ -9,7 +9,7 @@ using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaApp.RFCalibration;
 using ZENDARO.VnaApp.SaveRecall;
 using ZENDARO.VnaApp.Traces;
-using ZENDARO.VnaApp.VnaEnum; 
+using static ZENDARO.VnaApp.VnaEnum; 
 
 #endregion
 

@@ -7,7 +7,7 @@ using ZENDARO.Core.PostProcessings;
 using ZENDARO.Vna.App.Smoothing.Factory;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.Actions;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.PostProcessings;
 using ZENDARO.VnaApp.Traces;
 using ZENDARO.Common.Validations;

@@ -1,4 +1,4 @@
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 
 namespace ZENDARO.Vna.View.VVM
 {

@@ -6,8 +6,8 @@ using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Events;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.View;
-using ZENDARO.Core.View.CoreGuiEnum;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.Core.View.CoreGuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using OptionManager;
 
 namespace ZENDARO.Vna.View.VVM

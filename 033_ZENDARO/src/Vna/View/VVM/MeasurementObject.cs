@@ -1,4 +1,4 @@
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using ZENDARO.VnaGui.View.VVM;
 using System.Collections.Generic;
 

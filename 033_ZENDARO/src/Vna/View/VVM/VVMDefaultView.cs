@@ -1,10 +1,10 @@
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Parameters;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Core.View;
 using ZENDARO.Vna.View.VVM;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using ZENDARO.VnaGui.View.VVM;
 using System.Collections.Generic;
 

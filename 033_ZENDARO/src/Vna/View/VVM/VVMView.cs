@@ -1,7 +1,7 @@
 using ZENDARO.Common.Extensions;
 using ZENDARO.Core.View;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using ZENDARO.VnaGui.View.VVM;
 using System;
 

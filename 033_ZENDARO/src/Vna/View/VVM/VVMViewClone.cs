@@ -1,4 +1,4 @@
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using ZENDARO.VnaGui.View.VVM;
 
 namespace ZENDARO.Vna.View.VVM

@@ -1,4 +1,4 @@
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using EvreRex.TransparentControls;
 using System;
 using System.Drawing;

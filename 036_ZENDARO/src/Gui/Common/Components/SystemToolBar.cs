@@ -4,9 +4,9 @@ using System.Windows.Forms;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Common.Utilities;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Utilities;
-using ZENDARO.VnaGui.VnaGui.MenuEnum;
+using static ZENDARO.VnaGui.VnaGui.MenuEnum;
 using BatteryStatus = ZENDARO.VnaGui.VnaGui.MenuEnum.BatteryStatus;
 
 namespace ZENDARO.Gui.Common.Components

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using ZENDARO.Builder;
 using ZENDARO.Common.ImageHelper;
 using ZENDARO.Core.CrossCutting;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Gui.Common.Utilities;
 using EvreRex.TransparentControls;

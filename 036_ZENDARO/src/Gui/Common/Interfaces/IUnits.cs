@@ -1,7 +1,7 @@
 using System;
 using ZENDARO.Common;
 using ZENDARO.Common.Events;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 
 namespace ZENDARO.Gui.Common.Interfaces
 {

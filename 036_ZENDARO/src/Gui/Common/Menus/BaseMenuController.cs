@@ -9,7 +9,7 @@ using ZENDARO.Core.CrossCutting;
 using ZENDARO.Common;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.MessageCenters;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Builder;
 using ZENDARO.Configurable;
 using ZENDARO.CommonGui.SharedComponents;

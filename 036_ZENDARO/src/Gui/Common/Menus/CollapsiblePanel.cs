@@ -6,7 +6,7 @@ namespace ZENDARO.Gui.Common.Menus
 	using System.Linq;
 	using System.Windows.Forms;
 	using ZENDARO.Common.Events;
-	using ZENDARO.Gui.Common.Menus.Enumerations;
+	using static ZENDARO.Gui.Common.Menus.Enumerations;
 	using ZENDARO.Gui.Common.Menus.MenuItems;
 
 	public class CollapsiblePanel : Panel, System.ComponentModel.ISupportInitialize

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Globalization;
 using ZENDARO.Common.Events;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Gui.Common.Interfaces;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.PublicInterfaces;

@@ -3,7 +3,7 @@ using System.Text;
 using ZENDARO.Gui.Common.Interfaces;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Common;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Events;
 
 namespace ZENDARO.Gui.Common.Menus

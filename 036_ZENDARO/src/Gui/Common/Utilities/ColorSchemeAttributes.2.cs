@@ -1,4 +1,4 @@
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using System.Drawing;
 using ZENDARO.Core.CrossCutting;
 using System.Runtime.CompilerServices;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using ZENDARO.Common.Events;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 
 namespace ZENDARO.Gui.Component.Menus

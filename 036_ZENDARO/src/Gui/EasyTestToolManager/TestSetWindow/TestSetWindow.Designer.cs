@@ -9,7 +9,7 @@ using ZENDARO.Core.Interfaces.Utilities;
 using ZENDARO.Common.Twiddler;
 using ZENDARO.Gui.Common.Forms.Dialogs;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Component.Menus;
 
 namespace ZENDARO.Gui.EasyTestToolManager.TestSetWindow

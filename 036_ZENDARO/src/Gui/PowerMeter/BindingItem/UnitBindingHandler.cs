@@ -5,7 +5,7 @@ namespace ZENDARO.Gui.PowerMeter.BindingItem
     using ZENDARO.Gui.Common;
     using ZENDARO.Gui.Common.Menus.MenuItems;
     using ZENDARO.Common.Events;
-    using ZENDARO.Common.PowerMeterTerminator;
+    using static ZENDARO.Common.PowerMeterTerminator;
     using ZENDARO.CommonGui.SharedComponents;
 
     /// <summary>

@@ -5,10 +5,10 @@ namespace ZENDARO.Gui.PowerMeter.Menus
     using ZENDARO.CommonGui.SharedComponents;
     using ZENDARO.Gui.Common;
     using ZENDARO.Gui.Common.Menus;
-    using ZENDARO.Gui.Common.Menus.Enumerations;
+    using static ZENDARO.Gui.Common.Menus.Enumerations;
     using ZENDARO.Gui.Common.Menus.MenuItems;
     using ZENDARO.Gui.PowerMeter.BindingItem;
-    using ZENDARO.Common.Terminator;
+    using static ZENDARO.Common.Terminator;
     using ZENDARO.Common.Events;
     using ZENDARO.PowerMeter.View;
     using PowerMeterUnitTerminatorType = ZENDARO.Common.PowerMeterTerminator.TerminatorType;

@@ -3,11 +3,11 @@ namespace ZENDARO.Gui.PowerMeter.Menus
     using System.Windows.Forms;
     using ZENDARO.CommonGui.SharedComponents;
     using ZENDARO.Gui.Common.Menus;
-    using ZENDARO.Gui.Common.Menus.Enumerations;
+    using static ZENDARO.Gui.Common.Menus.Enumerations;
     using ZENDARO.Gui.Common.Menus.MenuItems;
     using ZENDARO.Gui.PowerMeter.BindingItem;
     using ZENDARO.Gui.Common;
-    using ZENDARO.Common.Terminator;
+    using static ZENDARO.Common.Terminator;
     using ZENDARO.PowerMeter.View;
     using ZENDARO.Common.Events;
 

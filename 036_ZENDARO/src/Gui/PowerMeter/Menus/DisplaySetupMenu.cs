@@ -2,7 +2,7 @@ using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Enumerations;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 
 namespace ZENDARO.Gui.PowerMeter.Menus {

@@ -1,11 +1,11 @@
 using System.Windows.Forms;
 
 using ZENDARO.Common.Events;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.ConnectionForm;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.PowerMeter.Public;
 using ZENDARO.PowerMeter.View;

@@ -1,7 +1,7 @@
 using System;
 using ZENDARO.Common;
 using ZENDARO.Common.Events;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.PowerMeter.BindingItem;

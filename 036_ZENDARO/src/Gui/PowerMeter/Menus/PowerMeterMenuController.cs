@@ -9,7 +9,7 @@ using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.Interfaces.Common.Constants;
 using ZENDARO.Core.View;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.PowerMeter.BindingItem;
 using ZENDARO.PowerMeter.View;

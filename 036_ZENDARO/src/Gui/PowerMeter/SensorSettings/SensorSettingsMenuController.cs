@@ -1,5 +1,5 @@
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.PowerMeter.Menus;
 using System.Collections.Generic;
 

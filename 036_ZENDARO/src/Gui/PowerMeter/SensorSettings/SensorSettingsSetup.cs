@@ -6,7 +6,7 @@ using ZENDARO.PowerMeter.View;
 using ZENDARO.Common.Events;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Components;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common;
 using System.Drawing;
 using ZENDARO.Gui.Common.Components.TouchList;

@@ -11,7 +11,7 @@ using ZENDARO.Gui.Common.Components.KeyboardControl;
 using ZENDARO.Gui.Common.Components.TextBoxControl;
 using ZENDARO.Gui.Common.Interfaces;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 
 namespace ZENDARO.Gui.VIP.AutoFilenameSettings
 {

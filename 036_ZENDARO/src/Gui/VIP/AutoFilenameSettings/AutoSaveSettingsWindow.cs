@@ -8,7 +8,7 @@ using ZENDARO.Core.Interfaces.View;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Forms.Dialogs;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 
 namespace ZENDARO.Gui.VIP.AutoFilenameSettings
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ZENDARO.Builder;
 using ZENDARO.Configurable;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Components.Menus;
 using ZENDARO.Gui.Interface;
 using ZENDARO.Gui.VIP.AutoFilenameSettings;

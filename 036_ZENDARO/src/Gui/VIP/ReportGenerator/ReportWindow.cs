@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Gui.Common.Forms.Dialogs;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.VIP.App;
 using ZENDARO.VIP.View;
 

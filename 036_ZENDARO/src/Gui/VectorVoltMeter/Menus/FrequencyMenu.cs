@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Configurable;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Core.View;

@@ -5,7 +5,7 @@ using ZENDARO.Common.Logging;
 using ZENDARO.Configurable;
 using ZENDARO.Core.Interfaces;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.Component.Menus;
 using ZENDARO.Gui.Components.Menus;
@@ -14,7 +14,7 @@ using ZENDARO.Gui.VnaGui.VnaCalibration;
 using ZENDARO.Vna.View.VNAView.Measurements;
 using ZENDARO.Vna.View.VVM;
 using ZENDARO.VnaGui.Components.Menus;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 
 
 namespace ZENDARO.Gui.VectorVoltMeter.Menus

@@ -11,7 +11,7 @@ using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.VnaGui.BindingItems;
 using ZENDARO.Gui.Component.Menus;
 using ZENDARO.Gui.VnaGui.Components;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 
 namespace ZENDARO.Gui.VectorVoltMeter.Menus

@@ -15,7 +15,7 @@ using ZENDARO.Gui.VectorVoltMeter.CWDisplay;
 using ZENDARO.Gui.VectorVoltMeter.Menus;
 using ZENDARO.Gui.VectorVoltMeter.TableDisplay;
 using ZENDARO.Vna.View.VVM;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 
 using EvreRex.TransparentControls;
 

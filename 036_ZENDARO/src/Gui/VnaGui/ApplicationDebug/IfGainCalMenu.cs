@@ -9,11 +9,11 @@ using ZENDARO.Core.CrossCutting;
 using ZENDARO.Gui.Common.ComponentCenter;
 using ZENDARO.Gui.Common.Components.TextViewer;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.VnaGui.View;
 using ZENDARO.Gui.Common;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.Gui.VnaGui.ApplicationDebug
 {

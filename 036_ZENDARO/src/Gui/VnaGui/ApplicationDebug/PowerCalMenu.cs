@@ -4,20 +4,20 @@ using System.IO;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Configurable;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Gui.BaseClass.Diagnostics;
 using ZENDARO.Gui.BaseClass.Diagnostics.SubMenu;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Components.TextViewer;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.VnaGui.ApplicationDebug.Controller;
 using ZENDARO.VnaGui.View;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Gui.Common.Forms;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using Microsoft.WindowsCE.Forms;
 
 namespace ZENDARO.Gui.VnaGui.ApplicationDebug

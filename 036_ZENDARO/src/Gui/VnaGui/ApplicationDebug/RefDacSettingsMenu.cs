@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 using ZENDARO.Common.Events;
-using ZENDARO.Common.Terminator;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Common.Terminator;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.VnaGui.View;

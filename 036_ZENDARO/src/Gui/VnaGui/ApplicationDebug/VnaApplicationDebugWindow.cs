@@ -6,7 +6,7 @@ using ZENDARO.Gui.Common.Forms.Dialogs;
 using ZENDARO.VnaGui.View;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Gui.Common.Components.TextViewer;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Component.Menus;
 using ZENDARO.Builder;
 using ZENDARO.CoreGui.Common.Forms.Dialogs;

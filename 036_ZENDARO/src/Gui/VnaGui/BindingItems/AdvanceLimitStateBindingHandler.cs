@@ -2,12 +2,12 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using ZENDARO.Core.CrossCutting;
-using ZENDARO.Core.View.CoreGuiEnum;
+using static ZENDARO.Core.View.CoreGuiEnum;
 using ZENDARO.Common.Events;
 using ZENDARO.CoreGui.Common;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus.MenuItems;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 using ZENDARO.Gui.Common.Menus.CompoundMenus;
 

@@ -2,7 +2,7 @@ using System.Windows.Forms;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Common.Comparison;
 using ZENDARO.Common.Events;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Core.View;
 using ZENDARO.Gui.Common;
@@ -10,9 +10,9 @@ using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.VnaApp;
 using ZENDARO.VnaGui.VnaGui;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using ZENDARO.VnaGui.View.Measurement;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 
 namespace ZENDARO.Gui.VnaGui.BindingItems
 {

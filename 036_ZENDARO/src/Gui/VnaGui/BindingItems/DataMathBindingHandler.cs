@@ -5,7 +5,7 @@ using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.VnaApp;
 using ZENDARO.VnaGui.VnaGui;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 
 namespace ZENDARO.Gui.VnaGui.BindingItems
 {

@@ -3,8 +3,8 @@ using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Common.Events;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus.MenuItems;
-using ZENDARO.VnaApp.VnaEnum;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 
 namespace ZENDARO.Gui.VnaGui.BindingItems
 {

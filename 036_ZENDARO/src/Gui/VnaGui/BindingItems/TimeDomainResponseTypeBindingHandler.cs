@@ -5,7 +5,7 @@ using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.Components.Menus;
 using ZENDARO.Vna.View;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 
 namespace ZENDARO.Gui.VnaGui.BindingItems

@@ -1,9 +1,9 @@
 using ZENDARO.Common.Events;
 using ZENDARO.CommonGui.SharedComponents;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus.MenuItems;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using System.Collections.Generic;
 using ZENDARO.VnaGui.View;
 

@@ -10,7 +10,7 @@ using ZENDARO.Gui.Common.Forms.Dialogs;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using OpenNETCF.Windows.Forms;
 using Enumerations = ZENDARO.Gui.Common.Menus.Enumerations;
 

@@ -7,7 +7,7 @@ namespace ZENDARO.Gui.VnaGui.Components
 
     using ZENDARO.Configurable;
     using ZENDARO.Gui.Common.Menus;
-    using ZENDARO.Gui.Common.Menus.Enumerations;
+    using static ZENDARO.Gui.Common.Menus.Enumerations;
 	using ZENDARO.Gui.Component.Menus;
     using ZENDARO.Gui.Components.Menus;
     using ZENDARO.Builder;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ZENDARO.Configurable;
 using ZENDARO.Builder;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 
 

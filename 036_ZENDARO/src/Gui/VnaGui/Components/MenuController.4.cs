@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
-using ZENDARO.VnaApp.VnaEnum;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 
 namespace ZENDARO.Gui.VnaGui.Components
 {

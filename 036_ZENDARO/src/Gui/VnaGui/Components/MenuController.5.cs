@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZENDARO.Core.Interfaces;
-using ZENDARO.Core.View.CoreGuiEnum;
+using static ZENDARO.Core.View.CoreGuiEnum;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Components.Menus;
 using ZENDARO.Gui.VnaGui.Components.Menus;
 using ZENDARO.Gui.VnaGui.VnaCalibration;
 using ZENDARO.VnaApp;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.VnaGui;
 using ZENDARO.VnaGui.View;
 using ZENDARO.Gui.VnaGui.ClassicModeSelection;
@@ -19,7 +19,7 @@ namespace ZENDARO.Gui.VnaGui.Components
     using System.Windows.Forms;
 
     using ZENDARO.Common.Events;
-    using ZENDARO.Common.Terminator;
+    using static ZENDARO.Common.Terminator;
     using ZENDARO.Common.Utilities;
     using ZENDARO.Configurable;
     using ZENDARO.Gui.VnaGui.Components.CableList;

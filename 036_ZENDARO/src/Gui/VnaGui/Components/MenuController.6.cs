@@ -12,7 +12,7 @@ using ZENDARO.Core.View;
 using ZENDARO.Dispatch;
 using ZENDARO.Dispatch.Presenter;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.Common.Menus.Panels;
 using ZENDARO.Gui.Component.Menus;
@@ -39,8 +39,8 @@ using ZENDARO.Gui.Properties;
 using MG = Menu_Gui.PublicControlClassPanels;
 using MC = ZENDARO.Gui.Common.Menus.MenuControllers;
 using ME = ZENDARO.Gui.Common.Menus.Enumerations;
-using ZENDARO.VnaGui.View.GuiEnum;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 
 //definition of the controller

@@ -27,7 +27,7 @@ using ZENDARO.Gui.WidgetFactory;
 using ZENDARO.Gui.Component.Menus;
 using ZENDARO.Gui.Components.Menus;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.VnaGuiDialog;
 
 using ZENDARO.Gui.VnaGui.ClassicModeSelection;

@@ -5,7 +5,7 @@ using ZENDARO.Configurable;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.SysServices;
 using ZENDARO.VnaApp;

@@ -2,7 +2,7 @@ using System;
 using ZENDARO.Common;
 using ZENDARO.Common.Events;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 
 namespace ZENDARO.Gui.VnaGui.VnaCalibration
 {

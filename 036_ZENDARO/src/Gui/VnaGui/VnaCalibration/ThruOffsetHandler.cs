@@ -4,9 +4,9 @@ using ZENDARO.Common.Utilities;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.View;
 using ZENDARO.Gui.VnaGui.VnaCalibration;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 
 namespace ZENDARO.Gui.VnaGui.VnaCalibration
 {

@@ -2,14 +2,14 @@
 
 using System.Collections.Generic;
 using System.Windows.Forms;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Configurable;
 using ZENDARO.Core.View;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Forms.Dialogs;
 using ZENDARO.Gui.Common.Interfaces;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.VnaGui.View;
 
 #endregion

@@ -3,7 +3,7 @@ using ZENDARO.Common.Events;
 using System.Windows.Forms;
 using ZENDARO.Common;
 using ZENDARO.Gui.Common.Menus.MenuItems;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
 namespace ZENDARO.Gui.VnaGui.VnaCalibration

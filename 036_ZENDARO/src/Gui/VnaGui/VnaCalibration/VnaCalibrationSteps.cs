@@ -1,7 +1,7 @@
 namespace ZENDARO.Gui.VnaGui.VnaCalibration
 {
-    using ZENDARO.Core.MTEnum;
-    using ZENDARO.VnaApp.VnaEnum;
+    using static ZENDARO.Core.MTEnum;
+    using static ZENDARO.VnaApp.VnaEnum;
 
     /// <summary>
     /// The vna calibration steps.

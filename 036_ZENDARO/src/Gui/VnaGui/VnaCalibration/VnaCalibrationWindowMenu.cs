@@ -5,7 +5,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
     using ZENDARO.Common.Events;
     using ZENDARO.Gui.Common;
     using ZENDARO.Gui.Common.Menus;
-    using ZENDARO.Gui.Common.Menus.Enumerations;
+    using static ZENDARO.Gui.Common.Menus.Enumerations;
     using ZENDARO.Gui.Common.Menus.MenuItems;
     using System.Collections.Generic;
 

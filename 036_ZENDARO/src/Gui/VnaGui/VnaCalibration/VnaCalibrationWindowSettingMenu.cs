@@ -9,7 +9,7 @@ using ZENDARO.VnaGui.VnaGui;
 using System.Collections.Generic;
 using ZENDARO.VnaGui.VnaGui.BindingItems;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using ApplicationMenus = ZENDARO.Gui.Common.Menus.Enumerations.ApplicationMenus;
 using ButtonType = ZENDARO.Gui.Common.Menus.Enumerations.ButtonType;
 using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;

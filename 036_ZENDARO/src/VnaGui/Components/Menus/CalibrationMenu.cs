@@ -2,7 +2,7 @@ using ZENDARO.Configurable;
 using ZENDARO.Core.View;
 using ZENDARO.Gui;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.VnaGui;
 using ZENDARO.Gui.VnaGui.BindingItems;

@@ -11,7 +11,7 @@ using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.VnaGui.BindingItems;
 using ZENDARO.ServiceHub;
 using ZENDARO.Vna.Extensions;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 using Terminator = ZENDARO.Common.Terminator;
 

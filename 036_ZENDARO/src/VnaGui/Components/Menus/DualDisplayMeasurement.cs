@@ -5,7 +5,7 @@ using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Gui.Common.Menus.Collections;
 using ZENDARO.Gui.Common.Menus.MenuItems;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 
 namespace ZENDARO.VnaGui.Components.Menus

@@ -7,7 +7,7 @@ using ZENDARO.Gui.VnaGui.Selections;
 using System.Windows.Forms;
 using ZENDARO.VnaGui.View;
 using ZENDARO.VnaGui.VnaGui;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 
 
 

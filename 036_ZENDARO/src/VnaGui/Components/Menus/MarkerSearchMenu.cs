@@ -8,7 +8,7 @@ using ZENDARO.Gui.Common.Menus;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.View;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Common.Events;
 using ZENDARO.Gui.Component.Menus;

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using ZENDARO.Common.Events;
 using ZENDARO.CommonGui.Interfaces;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.VnaGui.BindingItems;
 using ZENDARO.Vna.Extensions;

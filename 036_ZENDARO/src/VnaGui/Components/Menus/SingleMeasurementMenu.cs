@@ -4,7 +4,7 @@ using System.Drawing;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Gui.Common.Menus.MenuItems;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui;
 
 namespace ZENDARO.VnaGui.Components.Menus {

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using ZENDARO.Common;
 using ZENDARO.Common.Events;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Configurable;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Core.CrossCutting;
@@ -13,13 +13,13 @@ using ZENDARO.Core.View;
 using ZENDARO.Gui;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.Component.Menus;
 using ZENDARO.Gui.VnaGui.BindingItems;
 using ZENDARO.Gui.VnaGui.Components;
 using ZENDARO.Gui.VnaGui.VnaCalibration;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 
 #endregion

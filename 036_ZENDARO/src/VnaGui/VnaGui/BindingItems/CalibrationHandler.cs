@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Common.Events;
-using ZENDARO.Core.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaApp;
 using ZENDARO.VnaGui.View;
 using System.Drawing;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Vna.App.LimitLines;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Common.Events;
 
 namespace ZENDARO.Vna.App.Components.LimitLines

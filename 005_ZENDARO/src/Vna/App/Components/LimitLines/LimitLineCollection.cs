@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using ZENDARO.Common.Validations;
 using ZENDARO.Vna.App.LimitLines;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.Vna.App.Components.LimitLines
 {

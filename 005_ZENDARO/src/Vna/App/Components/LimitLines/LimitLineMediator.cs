@@ -11,7 +11,7 @@ namespace ZENDARO.Vna.App.Components.LimitLines
     using VnaApp.Datas;
     using VnaApp.Events;
     using VnaApp.Sweeps;
-    using VnaApp.VnaEnum;
+    using static VnaApp.VnaEnum;
     using App.LimitLines;
 
     public class LimitLineMediator : ILimitLineMediator

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using ZENDARO.Common.Comparison;
 
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaApp.Sweeps;
 using ZENDARO.VnaApp.Datas;
 using ZENDARO.Vna.App.LimitLines;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using ZENDARO.Vna.App.LimitLines;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.Vna.App.Components.LimitLines
 {

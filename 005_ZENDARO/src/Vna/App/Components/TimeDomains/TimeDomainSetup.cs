@@ -8,7 +8,7 @@ using ZENDARO.Common.Utilities;
 using ZENDARO.VnaApp;
 using ZENDARO.VnaApp.Actions;
 using ZENDARO.VnaApp.Sweeps;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 using ZENDARO.Vna.App.LineMediaSetup;
 using ZENDARO.Vna.App.TimeDomains;

@@ -7,10 +7,10 @@ using ZENDARO.Utilities;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.Datas;
 using ZENDARO.VnaApp.Exception;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaHam.AcqDsp;
 using ZENDARO.VnaHam.AcqDsp.CommandFactory;
-using ZENDARO.VnaHam.ManagedDspTypes.DspConst;
+using static ZENDARO.VnaHam.ManagedDspTypes.DspConst;
 using ZENDARO.VnaApp.Measurements;
 using ZENDARO.Vna.App.Components.RatioParam.Factory;
 

@@ -2,7 +2,7 @@ using ZENDARO.Common;
 using ZENDARO.Common.Events;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.VnaApp.CMath;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

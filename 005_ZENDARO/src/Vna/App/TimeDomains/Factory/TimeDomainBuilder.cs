@@ -5,7 +5,7 @@ using ZENDARO.Common.Parameters;
 using ZENDARO.Common.Validations;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.PostProcessings;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaApp.Sweeps;
 using ZENDARO.Vna.App.LineMediaSetup;
 using ZENDARO.Vna.App.Components.TimeDomains;

@@ -4,7 +4,7 @@ using ZENDARO.Vna.App.LineMediaSetup;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.PostProcessings;
 using ZENDARO.VnaApp.Sweeps;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.Vna.App.TimeDomains.Factory
 {

@@ -1,6 +1,6 @@
 using ZENDARO.VnaApp.Traces;
 using ZENDARO.VnaApp.CMath;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using System.Collections.Generic;
 using ZENDARO.Vna.App.Datas;
 

@@ -5,19 +5,19 @@ using System.Xml.Linq;
 using ZENDARO.Common;
 using ZENDARO.Common.Comparison;
 using ZENDARO.Common.Extensions;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Core.View;
-using ZENDARO.Core.View.CoreGuiEnum;
+using static ZENDARO.Core.View.CoreGuiEnum;
 using ZENDARO.SysServices.Logging;
 using ZENDARO.SysServices.SaveRecall;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.SysServices.TemperatureMonitors;
 using ZENDARO.Vna;
 using ZENDARO.Vna.View.VVM;
 using ZENDARO.VnaApp;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 
 namespace ZENDARO.Vna.App.SaveRecall.VVM
 {

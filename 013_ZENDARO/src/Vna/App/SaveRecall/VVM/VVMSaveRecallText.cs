@@ -3,7 +3,7 @@ namespace ZENDARO.Vna.App.SaveRecall.VVM
     using ZENDARO.Common;
     using ZENDARO.Core.Interfaces.SysServices.SaveRecall;
     using ZENDARO.SysServices.SaveRecall;
-    using ZENDARO.SysServices.SSEnum;
+    using static ZENDARO.SysServices.SSEnum;
     using ZENDARO.Vna.View;
     using ZENDARO.Vna.View.VVM;
     using ZENDARO.VnaGui.View;

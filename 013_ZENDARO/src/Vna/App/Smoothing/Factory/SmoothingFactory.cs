@@ -3,7 +3,7 @@ using ZENDARO.Common.Parameters;
 using ZENDARO.Common.Validations;
 using ZENDARO.Configurable;
 using ZENDARO.VnaApp.CMath;
-using ZENDARO.VnaApp.IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.PostProcessings;
 using ZENDARO.VnaApp.Sweeps;
 using ZENDARO.VnaApp.Traces;

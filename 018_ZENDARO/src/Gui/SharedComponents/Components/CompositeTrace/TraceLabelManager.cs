@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
 using System.Drawing.Text;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 
 namespace ZENDARO.Gui.SharedComponents.Components.CompositeTrace {

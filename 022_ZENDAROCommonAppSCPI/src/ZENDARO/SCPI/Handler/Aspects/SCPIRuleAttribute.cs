@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using ZENDARO.Common.SCPI.Applicable;
+using static ZENDARO.Common.SCPI.Applicable;
 using ZENDARO.Configurable;
 using ZENDARO.Core.View;
 using PostSharp.Aspects;

@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using ZENDARO.Common.Events;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Twiddler;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Core.View;

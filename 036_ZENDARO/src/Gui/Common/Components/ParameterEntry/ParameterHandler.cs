@@ -6,7 +6,7 @@ using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Common;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.MessageCenters;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Core.View;
 using ZENDARO.Gui.Common.Interfaces;
 

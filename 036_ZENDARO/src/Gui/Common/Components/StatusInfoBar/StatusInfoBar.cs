@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 
 namespace ZENDARO.Gui.Common.Components.StatusInfoBar
 {

@@ -6,7 +6,7 @@ using ZENDARO.Common.Events;
 using ZENDARO.Gui.Common.Components.KeyboardControl;
 using ZENDARO.Gui.Common.Forms.Dialogs;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Component.Menus;
 
 namespace ZENDARO.Gui.Common.Components.TextBoxControl

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Component.Menus;
 
 namespace ZENDARO.Gui.Common.Components.TextBoxControl

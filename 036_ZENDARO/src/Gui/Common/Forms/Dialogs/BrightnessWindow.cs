@@ -7,7 +7,7 @@ using OpenNETCF.WindowsCE.Forms;
 using System.Windows.Forms;
 using ZENDARO.Gui.Common.Components.Systems;
 using ZENDARO.Common.Events;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Core.Utilities;
 using ZENDARO.Common.Exceptions;
 using ZENDARO.Core.Constants;

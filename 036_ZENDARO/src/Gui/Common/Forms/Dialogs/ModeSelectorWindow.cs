@@ -1,7 +1,7 @@
 using System;
 using ZENDARO.Common.Events;
 using ZENDARO.Gui.Common.Forms.Dialogs.MenuPage;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs

@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using OpenNETCF.Windows.Forms;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using System.Windows.Forms;
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs

@@ -21,7 +21,7 @@ using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.View;
 using ZENDARO.Gui.Common.Forms.Dialogs.MenuPage;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.MenuShortcutFactory;
 

@@ -1,5 +1,5 @@
 using System;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 
 namespace ZENDARO.Gui.Common.Menus.MenuItems
 {

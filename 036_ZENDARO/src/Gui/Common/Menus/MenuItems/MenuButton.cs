@@ -7,7 +7,7 @@ using ZENDARO.Common.Events;
 using ZENDARO.Core.CrossCutting;
 using EvreRex.TransparentControls;
 using ZENDARO.Gui.Common.Forms;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 
 namespace ZENDARO.Gui.Common.Menus.MenuItems
 {

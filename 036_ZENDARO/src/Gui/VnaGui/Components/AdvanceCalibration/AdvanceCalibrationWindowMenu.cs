@@ -2,10 +2,10 @@ namespace ZENDARO.Gui.VnaGui.Components.AdvanceCalibration
 {
     using System;
     using ZENDARO.Gui.Common.Menus;
-    using ZENDARO.Gui.Common.Menus.Enumerations;
+    using static ZENDARO.Gui.Common.Menus.Enumerations;
     using ZENDARO.Gui.Common.Menus.MenuItems;
     using ZENDARO.Gui.VnaGui.VnaCalibration;
-    using ZENDARO.VnaApp.VnaEnum;
+    using static ZENDARO.VnaApp.VnaEnum;
     using System.Runtime.CompilerServices;
     using ZENDARO.Common.Events;
     using ZENDARO.Gui.Common;

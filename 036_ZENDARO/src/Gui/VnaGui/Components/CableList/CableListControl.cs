@@ -9,7 +9,7 @@ using ZENDARO.Gui.Common.Components.TouchList;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.Common.Utilities;
-using ZENDARO.VnaGui.VnaGui.MenuEnum;
+using static ZENDARO.VnaGui.VnaGui.MenuEnum;
 using ZENDARO.Common.Utilities;
 
 namespace ZENDARO.Gui.VnaGui.Components.CableList

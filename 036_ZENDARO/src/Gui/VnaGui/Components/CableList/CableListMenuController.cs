@@ -5,7 +5,7 @@ using ZENDARO.Common;
 using ZENDARO.Common.CustomWindow;
 using ZENDARO.Common.Events;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.VnaGui.Components;
 namespace ZENDARO.Gui.VnaGui.Components.CableList
 {

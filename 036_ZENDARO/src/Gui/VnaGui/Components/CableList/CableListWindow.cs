@@ -7,9 +7,9 @@ using ZENDARO.Gui.Common.Forms.Dialogs;
 using System.Windows.Forms;
 using ZENDARO.VnaGui.View;
 using ZENDARO.Common.Utilities;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using System;
-using ZENDARO.VnaGui.VnaGui.MenuEnum;
+using static ZENDARO.VnaGui.VnaGui.MenuEnum;
 namespace ZENDARO.Gui.VnaGui.Components.CableList
 {
     /// <summary>

@@ -9,7 +9,7 @@ using ZENDARO.CrossCutting.PostSharp.Aspects;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Dialogs;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.Components.Menus;
 using ZENDARO.Gui.VnaGui.BindingItems;

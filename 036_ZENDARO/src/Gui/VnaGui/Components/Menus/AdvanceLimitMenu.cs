@@ -10,7 +10,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
     using ZENDARO.Gui.Common;
     using ZENDARO.Gui.Common.Menus;
     using ZENDARO.Gui.Common.Menus.Configurable;
-    using ZENDARO.Gui.Common.Menus.Enumerations;
+    using static ZENDARO.Gui.Common.Menus.Enumerations;
     using ZENDARO.Gui.Common.Menus.MenuItems;
     using ZENDARO.CommonGui.SharedComponents;
     using ZENDARO.Gui.VnaGui.BindingItems;

@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Configurable;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.View;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Events;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Gui.Common;

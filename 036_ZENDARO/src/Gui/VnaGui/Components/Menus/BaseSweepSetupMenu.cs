@@ -7,13 +7,13 @@ using System.Text;
 using System.Windows.Forms;
 
 using ZENDARO.Common.Events;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Configurable;
 using ZENDARO.CommonGui.Components;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.Extensions;
 using ZENDARO.Gui.Common.Menus.Binding;
 using ZENDARO.Gui.Common.Menus.MenuItems;
@@ -28,7 +28,7 @@ using ZENDARO.Gui.VnaGui.VnaCalibration;
 using ZENDARO.SupportClasses;
 using ZENDARO.Gui.VnaGui.BindingItems;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using ZENDARO.PublicInterfaces.PathwaysExperts.Common;
 
 

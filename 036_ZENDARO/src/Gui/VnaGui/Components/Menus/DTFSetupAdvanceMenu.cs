@@ -5,15 +5,15 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
     using ZENDARO.Common.Events;
     using Common;
     using Common.Menus;
-    using Common.Menus.Enumerations;
+    using static Common.Menus.Enumerations;
     using Common.Menus.MenuItems;
     using Configurable;
-    using SysServices.SSEnum;
-    using VnaApp.VnaEnum;
+    using static SysServices.SSEnum;
+    using static VnaApp.VnaEnum;
     using Component.Menus;
     using Core.CrossCutting;
     using ZENDARO.VnaGui.View;
-    using ZENDARO.VnaGui.View.GuiEnum;
+    using static ZENDARO.VnaGui.View.GuiEnum;
 
     /// <summary>
     ///     DTF Setup Advance Menu class is derived from DTFSetupMenu.

@@ -1,10 +1,10 @@
 using System.Windows.Forms;
 using ZENDARO.Common;
 using ZENDARO.Common.Events;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.SysServices;
 using ZENDARO.VnaGui.View;

@@ -4,10 +4,10 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
     using Common.Menus;
     using Common.Menus.MenuItems;
     using Configurable;
-    using VnaApp.VnaEnum;
+    using static VnaApp.VnaEnum;
     using Component.Menus;
     using ZENDARO.VnaGui.View;
-    using ZENDARO.VnaGui.View.GuiEnum;
+    using static ZENDARO.VnaGui.View.GuiEnum;
     using DisplayFormat = ZENDARO.VnaGui.View.GuiEnum.DisplayFormat;
 
     /// <summary>

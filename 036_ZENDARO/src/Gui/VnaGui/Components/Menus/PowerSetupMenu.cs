@@ -1,15 +1,15 @@
 using System.Windows.Forms;
 using ZENDARO.CommonGui.SharedComponents;
-using ZENDARO.Core.View.CoreGuiEnum;
+using static ZENDARO.Core.View.CoreGuiEnum;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.Component.Menus;
 using ZENDARO.Gui.VnaGui.BindingItems;
 using ZENDARO.Gui.VnaGui.VnaCalibration;
 using ZENDARO.VnaApp;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 
 namespace ZENDARO.Gui.VnaGui.Components.Menus

@@ -3,7 +3,7 @@ using ZENDARO.Common.Events;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.Components.Menus;
 using ZENDARO.Gui.VnaGui.BindingItems;

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 
 using ZENDARO.SysServices.SaveRecall;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 
 namespace ZENDARO.Core.Interfaces.SysServices.SaveRecall
 {

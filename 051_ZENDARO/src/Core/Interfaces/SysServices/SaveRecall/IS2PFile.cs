@@ -1,4 +1,4 @@
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 
 namespace ZENDARO.Core.Interfaces.SysServices.SaveRecall
 {

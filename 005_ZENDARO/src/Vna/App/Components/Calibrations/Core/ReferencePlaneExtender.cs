@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.Responses;
 using ZENDARO.VnaApp.Sweeps;
-using ZENDARO.VnaApp.VnaEnum;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Vna.App.LineMediaSetup;
 using ZENDARO.Vna.App.ReferencePlaneExtension;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs.DisplayAudioSettings

@@ -5,7 +5,7 @@ using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.Component.Menus;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs.EthernetConfiguration
 {

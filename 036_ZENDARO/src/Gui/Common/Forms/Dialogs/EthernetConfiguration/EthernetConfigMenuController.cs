@@ -1,6 +1,6 @@
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 using ZENDARO.Common.Events;
 using System.Windows.Forms;
 

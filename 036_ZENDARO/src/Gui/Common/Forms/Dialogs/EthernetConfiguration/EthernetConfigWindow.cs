@@ -7,7 +7,7 @@ using ZENDARO.Gui.Common.Forms.Dialogs.MessageBox;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Gui.Common.Components;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs.EthernetConfiguration
 {

@@ -6,9 +6,9 @@ using ZENDARO.Common.Events;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Gui.Common.Components.TouchList;
 using ZENDARO.Gui.Common.Interfaces;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.VnaGui.View.GuiEnum;
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs.LanguageSelectorWindow
 {

@@ -1,6 +1,6 @@
 using ZENDARO.Common.Events;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs.LanguageSelectorWindow

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using ZENDARO.Common.Events;
 using ZENDARO.Configurable;
 using ZENDARO.Gui.Properties;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.Helpers;
 using EvreRex.iMenu;
 

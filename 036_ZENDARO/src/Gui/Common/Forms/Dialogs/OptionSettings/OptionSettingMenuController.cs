@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using ZENDARO.Gui.Component.Menus;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs.OptionSettings
 {

@@ -11,7 +11,7 @@ using ZENDARO.Core.CrossCutting;
 using ZENDARO.Gui.Common.Components.MessageBox;
 using ZENDARO.Gui.Common.Components.TextBoxControl;
 using ZENDARO.Gui.Common.Components.TextViewer;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.SharedComponents;
 using ZENDARO.VnaGui.View;
 using OptionManager;

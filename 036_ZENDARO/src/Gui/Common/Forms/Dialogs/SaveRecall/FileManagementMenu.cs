@@ -1,7 +1,7 @@
 using System;
 using ZENDARO.Common.Events;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall

@@ -1,5 +1,5 @@
 using ZENDARO.Common.Appl;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
 {

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Gui.Common.Components.TouchList;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs.SelectionListWindow
 {

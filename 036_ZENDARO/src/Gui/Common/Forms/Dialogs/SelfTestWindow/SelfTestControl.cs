@@ -4,7 +4,7 @@ using ZENDARO.VnaGui.View;
 using ZENDARO.Gui.Common.Components.TextViewer;
 using System.Collections.Generic;
 using ZENDARO.Gui.Common.Interfaces;
-using ZENDARO.SysServices.SSEnum;
+using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Gui.Common.Utilities;
 using ZENDARO.Common.Events;

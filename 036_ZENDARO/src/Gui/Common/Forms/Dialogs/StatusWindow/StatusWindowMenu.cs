@@ -1,6 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Common;
 using ZENDARO.Common.Events;

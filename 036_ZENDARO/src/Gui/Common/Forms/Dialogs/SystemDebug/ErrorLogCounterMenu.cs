@@ -2,7 +2,7 @@ using System;
 using EvreRex.MessageBox;
 using ZENDARO.Gui.Common.Forms.Help;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.VnaGui.View;
 using ZENDARO.Common.Extensions;

@@ -4,7 +4,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SystemService
     using Menus;
     using Menus.MenuItems;
     using ZENDARO.Common.Events;
-    using ZENDARO.Common.Terminator;
+    using static ZENDARO.Common.Terminator;
     using VnaGui.View;
     using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
     using ButtonType = ZENDARO.Gui.Common.Menus.Enumerations.ButtonType;

@@ -3,7 +3,7 @@ using System.Diagnostics;
 using ZENDARO.Common.Events;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Enumerations;
+using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.VnaGui.View;
 

@@ -5,7 +5,7 @@ using ZENDARO.Gui.Common.Interfaces;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Common;
-using ZENDARO.Common.Terminator;
+using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Events;
 
 namespace ZENDARO.Gui.Component.Menus.SharedMenus.Units
