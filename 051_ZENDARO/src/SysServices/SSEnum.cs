@@ -150,7 +150,8 @@ namespace ZENDARO.SysServices
             Image,
             AllSetup, 
             S2P,
-            Text
+            Text,
+            MeasAsCSV = Measurement
         }
 
         //LED Control
