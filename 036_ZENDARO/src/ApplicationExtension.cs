@@ -6,7 +6,6 @@ namespace ZENDARO
     using ZENDARO.PublicInterfaces.SettingsManagement;
     using ZENDARO.Core.Resources;
     using static ZENDARO.Configurable.Application;
-    using OpenNETCF.Configuration;
     using OpenNETCF.ToolHelp;
     using OpenNETCF.Reflection;
     using OpenNETCF.Windows.Forms;

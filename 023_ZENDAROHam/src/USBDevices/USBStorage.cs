@@ -5,7 +5,6 @@ using ZENDARO.Common;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Core.Interfaces.Common.Events;
 using ZENDARO.Core.Ham;
-using OpenNETCF.WindowsCE.Forms;
 using PInvoke;
 
 

@@ -8,6 +8,7 @@ using ZENDARO.Core.Interfaces.SysServices.HidControl;
 using Microsoft.WindowsCE.Forms;
 using OpenNETCF.Windows.Forms;
 using OpenNETCF.WindowsCE;
+using Message = System.Windows.Forms.Message;
 
 namespace ZENDARO.SysServices.HidControl
 {

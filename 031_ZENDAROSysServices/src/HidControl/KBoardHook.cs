@@ -1,5 +1,5 @@
 using ZENDARO.Common.Core.ErrorLogging;
-using OpenNETCF.Windows.Forms;
+using IMessageFilter = System.Windows.Forms.IMessageFilter;
 
 namespace ZENDARO.SysServices.HidControl
 {

@@ -1,4 +1,3 @@
-using OpenNETCF.ComponentModel;
 using ZENDARO.Interfaces;
 
 namespace ZENDARO.VIP.App

@@ -1,4 +1,4 @@
-using OpenNETCF.ComponentModel;
+using System.ComponentModel;
 
 namespace ZENDARO.Core.CrossCutting
 {

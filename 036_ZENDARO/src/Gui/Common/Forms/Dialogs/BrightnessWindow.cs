@@ -3,7 +3,6 @@ using ZENDARO.Common;
 using ZENDARO.Core.Exceptions;
 using ZENDARO.Gui.Common.Components;
 using ZENDARO.Gui.Common.Menus;
-using OpenNETCF.WindowsCE.Forms;
 using System.Windows.Forms;
 using ZENDARO.Gui.Common.Components.Systems;
 using ZENDARO.Common.Events;

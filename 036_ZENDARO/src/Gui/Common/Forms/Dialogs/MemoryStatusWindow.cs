@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ZENDARO.Gui.Common.Components.TextViewer;
 using OpenNETCF;
 using System.Windows.Forms;
-using OpenNETCF.WindowsCE.Forms;
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs
 {
