@@ -1,7 +1,7 @@
 using System;
 using ZENDARO.Common;
 using ZENDARO.Ham.Vna;
-using ZENDARO.VnaHam.ManagedDspTypes;
+using DspConst = ZENDARO.Core.Ham.DspConst;
 
 namespace ZENDARO.Ham
 {

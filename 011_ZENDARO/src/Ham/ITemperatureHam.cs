@@ -1,4 +1,3 @@
-using ZENDARO.Common.Util;
 using ZENDARO.VnaHam.ManagedDspTypes;
 
 namespace ZENDARO.Ham

@@ -1,5 +1,5 @@
 using ZENDARO.VnaHam;
-using ZENDARO.VnaHam.ManagedDspTypes;
+using DspConst = ZENDARO.Core.Ham.DspConst;
 
 namespace ZENDARO.Ham
 {

@@ -6,7 +6,7 @@ using ZENDARO.VnaApp.Limits;
 using ZENDARO.VnaApp.Markers;
 using ZENDARO.VnaApp.SaveRecall;
 using ZENDARO.VnaApp.Sweeps;
-using MTEnum = ZENDARO.VnaGui.ViewModel.MeasurementTypeEnumerations;
+using MTEnum = ZENDARO.VnaApp.MTEnum;
 
 namespace ZENDARO.VnaApp
 {

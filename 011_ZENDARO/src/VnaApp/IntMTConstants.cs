@@ -303,7 +303,7 @@ namespace ZENDARO.VnaApp
         /// <summary>引数(配列)なし、終了チェック用</summary>
         public const short TERMINATOR = -1;
         /// <summary>バッファに格納する場合は０，ファンクション毎にデータバッファを持つ場合は１</summary>
-        public const ChannelEnum TSChannel = ChannelEnum.Channel_0;
+        public const ChannelEnum TSChannel = ChannelEnum.Ch1;
 
         /// <summary>ONE</summary>
         public static FloatComplex OneComplex = new FloatComplex(1f, 0f);

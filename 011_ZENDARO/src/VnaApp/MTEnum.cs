@@ -1,11 +1,14 @@
 using System;
 using ZENDARO.SysServices;
-using ComplexMath;
 using System.Drawing;
 
 namespace ZENDARO.VnaApp
 {
-	public class MTEnum
+	/// <summary>
+	/// App-level MT enums. ApplicationEnum, PortNumberEnum, ChannelEnum and
+	/// ChannelSubChannelLayoutEnum are inherited from Core.MTEnum, so both names give one type.
+	/// </summary>
+	public class MTEnum : ZENDARO.Core.MTEnum
 	{
 		public MTEnum()
 		{
@@ -23,11 +26,6 @@ namespace ZENDARO.VnaApp
 		{
 			Standard,
 			None
-		}
-
-		public enum ApplicationEnum
-		{
-			TransmissionReflection
 		}
 
 		/// <summary>
@@ -129,25 +127,13 @@ namespace ZENDARO.VnaApp
 		{
 			/// <summary>
 			/// For Ch1 to Ch4 each bit is 1 &lt;&lt; (int)ChannelEnum value. System is 1 &lt;&lt; 4
-			/// = 16 here, while ChannelEnum.System is 5.
+			/// = 16 here, while ChannelEnum.System is 2.
 			/// </summary>
 			Ch1 = 1 << 0,
 			Ch2 = 1 << 1,
 			Ch3 = 1 << 2,
 			Ch4 = 1 << 3,
 			System = 1 << 4
-		}
-
-		public enum ChannelEnum
-		{
-			Ch1,
-			Ch2,
-			Ch3,
-			Ch4,
-			/// <summary>
-			/// Value 4 is skipped, so System is 5, not the next number after Ch4.
-			/// </summary>
-			System = 5
 		}
 
 		public enum ChannelStateEnum
@@ -157,34 +143,6 @@ namespace ZENDARO.VnaApp
 			MeasureState,
 			TroubleShootingState,
 			CalState
-		}
-
-		public enum ChannelSubChannelLayoutEnum
-		{
-			R1C1,
-
-			R1C2,
-			R2C1,
-
-			R1C3,
-			R3C1,
-
-			R2C2C1,
-			R2C1C2,
-			C2R2R1,
-			C2R1R2,
-
-			R1C4,
-			R4C1,
-			R2C2,
-
-			/// <summary>
-			/// Min is 0 and Max is R2C2 = 11, so a range check from Min to Max leaves out None,
-			/// which is 12.
-			/// </summary>
-			Min = R1C1,
-			Max = R2C2,
-			None
 		}
 
 		public enum ConnectorSex
@@ -318,14 +276,6 @@ namespace ZENDARO.VnaApp
 			/// MaxTwoPortErrorTerms is 12, one past EX12 at 11, so it gives the count of all terms.
 			/// </summary>
 			MaxTwoPortErrorTerms
-		}
-
-		// The different types of files
-		public enum FileType
-		{
-			Measurement,  // Save All, Save Data, Save Memory, Save Formatted, Save *.s1p, Save Bitmap.
-			Setup,   // "Save Stimulus State"  A typical instrument setup
-			JPEG,   // "Save JPEG"
 		}
 
 		public enum FinalDataEnum
@@ -604,17 +554,6 @@ namespace ZENDARO.VnaApp
 			None = One | A1
 		}
 
-		public enum PortNumberEnum
-		{
-			Port1,
-			Port2,
-			AllPort,
-			/// <summary>
-			/// Value 3 is skipped and None is 4.
-			/// </summary>
-			None = 4
-		}
-
 		public enum PowerMeterChannel
 		{
 			ChannelA,
@@ -875,13 +814,6 @@ namespace ZENDARO.VnaApp
 			DSPBoardTimer,
 
 			LAST_SELFTEST_NAME
-		}
-
-		public enum SelfTestType
-		{
-			Normal,			// Self Test
-			PowerOn,		// Power on Self Test
-			Extended    // Perform Extended Self Test
 		}
 
 		public enum SparamBufferEnum

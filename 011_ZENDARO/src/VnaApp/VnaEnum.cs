@@ -176,37 +176,6 @@ namespace ZENDARO.VnaApp
 		}
 
 		/// <summary>
-		/// ChannelSubChannelLayoutEnum
-		/// </summary>
-		public enum ChannelSubChannelLayoutEnum
-		{
-			R1C1         = 0x00,
-			/// <summary>
-			/// Enum.GetName and ToString on value 0 may return either R1C1 or Min, since both names
-			/// share the value.
-			/// </summary>
-			Min          = 0x00,
-			R1C2         = 0x01,
-			R2C1         = 0x02,
-			R1C3         = 0x03,
-			R3C1         = 0x04,
-			R2C2C1       = 0x05,
-			R2C1C2       = 0x06,
-			C2R2R1       = 0x07,
-			C2R1R2       = 0x08,
-			R1C4         = 0x09,
-			R4C1         = 0x0a,
-			R2C2         = 0x0b,
-			/// <summary>
-			/// Any layout added before None must move Max as well, or range checks against Min..Max
-			/// will reject it.
-			/// </summary>
-			Max          = 0x0b,
-			None         = 0x0c,
-			
-		}
-
-		/// <summary>
 		/// Connector Sex enum
 		/// </summary>
 		public enum ConnectorSex
@@ -292,6 +261,7 @@ namespace ZENDARO.VnaApp
 			RealImpedAndImagImped    = 0x0f,
 			LinMagAndPhase           = 0x10,
 			UnwrapPhase				 = 0x11,
+			Default                  = 0x12,
 		};
 
 		/// <summary>
@@ -1155,29 +1125,29 @@ namespace ZENDARO.VnaApp
 		{
 			switch(graphType)
 			{
-				case VnaEnum.GraphTypeEnum.SWR: return TerminatorType.L2Y;
-				case VnaEnum.GraphTypeEnum.Phase: return TerminatorType.Phase;
-				case VnaEnum.GraphTypeEnum.UnwrapPhase: return TerminatorType.Phase;
-				// LinMagAndPhase uses L2Y for its first Y axis; ToY2Terminator gives its second
-				// axis Phase.
-				case VnaEnum.GraphTypeEnum.LinMagAndPhase: return TerminatorType.L2Y;
-				case VnaEnum.GraphTypeEnum.GroupDelay: return TerminatorType.X0Y;
-				case VnaEnum.GraphTypeEnum.SmithChartImpedance: return TerminatorType.SC2Y;
-				case VnaEnum.GraphTypeEnum.Real: return TerminatorType.L2Y;
-				case VnaEnum.GraphTypeEnum.Imaginary: return TerminatorType.L2Y;
+				case VnaEnum.GraphTypeEnum.SWR: return TerminatorType.UnitLessUnit;
+				case VnaEnum.GraphTypeEnum.Phase: return TerminatorType.AngleUnit;
+				case VnaEnum.GraphTypeEnum.UnwrapPhase: return TerminatorType.AngleUnit;
+				// LinMagAndPhase uses UnitLessUnit for its first Y axis; ToY2Terminator gives its
+				// second axis AngleUnit.
+				case VnaEnum.GraphTypeEnum.LinMagAndPhase: return TerminatorType.UnitLessUnit;
+				case VnaEnum.GraphTypeEnum.GroupDelay: return TerminatorType.TimeUnit;
+				case VnaEnum.GraphTypeEnum.SmithChartImpedance: return TerminatorType.OhmUnit;
+				case VnaEnum.GraphTypeEnum.Real: return TerminatorType.UnitLessUnit;
+				case VnaEnum.GraphTypeEnum.Imaginary: return TerminatorType.UnitLessUnit;
 				case VnaEnum.GraphTypeEnum.RealImpedance:
 				case VnaEnum.GraphTypeEnum.ImaginaryImpedance: 
-				case VnaEnum.GraphTypeEnum.RealImpedAndImagImped: return TerminatorType.SC2Y;
-				case VnaEnum.GraphTypeEnum.SmithChartAdmitance: return TerminatorType.SCI2Y;
+				case VnaEnum.GraphTypeEnum.RealImpedAndImagImped: return TerminatorType.OhmUnit;
+				case VnaEnum.GraphTypeEnum.SmithChartAdmitance: return TerminatorType.SiemensUnit;
 				// LogMag, ReturnLoss, CableLoss, Polar, LogMagDivByTwo and LogMagAndPhase all fall
-				// here and use LM2Y.
-				default:	 return TerminatorType.LM2Y;
+				// here and use PowerUnit (dB).
+				default:	 return TerminatorType.PowerUnit;
 			}
 		}
 		
 		/// <summary>
 		/// Terminator for the second Y axis; for graph types drawn with two quantities it may
-		/// differ from ToYTerminator (for example, LogMagAndPhase gives LM2Y there and Phase here).
+		/// differ from ToYTerminator (for example, LogMagAndPhase gives PowerUnit there and AngleUnit here).
 		/// </summary>
 		public static TerminatorType ToY2Terminator(this VnaEnum.GraphTypeEnum graphType)
 		{
@@ -1191,21 +1161,21 @@ namespace ZENDARO.VnaApp
 				case VnaEnum.GraphTypeEnum.RealImpedance:
 				case VnaEnum.GraphTypeEnum.ImaginaryImpedance:
 				case VnaEnum.GraphTypeEnum.UnwrapPhase:
-					return TerminatorType.L2Y;
+					return TerminatorType.UnitLessUnit;
 					
 				case VnaEnum.GraphTypeEnum.SmithChartImpedance:
 				case VnaEnum.GraphTypeEnum.RealImpedAndImagImped:
-					return TerminatorType.SC2Y;
+					return TerminatorType.OhmUnit;
 					
 				case VnaEnum.GraphTypeEnum.SmithChartAdmitance:
-					return TerminatorType.SCI2Y;					
+					return TerminatorType.SiemensUnit;					
 					
 				case VnaEnum.GraphTypeEnum.LogMagAndPhase:
 				case VnaEnum.GraphTypeEnum.LinMagAndPhase:
-					return TerminatorType.Phase;
+					return TerminatorType.AngleUnit;
 					
 				default:
-					return TerminatorType.LM2Y;
+					return TerminatorType.PowerUnit;
 			}
 		}
 
@@ -1214,19 +1184,19 @@ namespace ZENDARO.VnaApp
 			switch (sweepDomain)
 			{
 				case VnaEnum.SweepDomainEnum.Distance:
-					// Only the distance domain depends on the unit: Metric selects the Metric
-					// terminator, and every other DistanceUnit selects Distance.
-					if (distanceUnit == DistanceUnit.Metric)
-						return TerminatorType.Metric;
+					// Only the distance domain depends on the unit: Meter selects the meter
+					// terminator, and every other DistanceUnit selects feet.
+					if (distanceUnit == DistanceUnit.Meter)
+						return TerminatorType.DistanceMeterUnit;
 					else
-						return TerminatorType.Distance;
+						return TerminatorType.DistanceFtUnit;
 
 				case VnaEnum.SweepDomainEnum.Time:
-					return TerminatorType.Time;
+					return TerminatorType.TimeUnit;
 				
 				// Frequency, along with any undefined value, uses the Frequency terminator.
 				default:
-					return TerminatorType.Frequency;
+					return TerminatorType.FreqUnit;
 			}
 		}
 

@@ -1,6 +1,6 @@
 using System;
 using ZENDARO.Common.Events;
-using SSEnum = ZENDARO.SysServices.SysServicesEnumerations;
+using MTEnum = ZENDARO.VnaApp.MTEnum;
 
 namespace ZENDARO.SysServices.Config
 {
@@ -49,7 +49,7 @@ namespace ZENDARO.SysServices.Config
 
         int MaxChannelAvailable { get; }
       
-        SSEnum.PortNumberEnum MaxInternalPort { get; }
+        MTEnum.PortNumberEnum MaxInternalPort { get; }
      
         /// <summary>
         /// Integer form of MaxInternalPort for callers that count ports.
@@ -66,7 +66,7 @@ namespace ZENDARO.SysServices.Config
         /// Setting the model raises ModelTypeChangeEvent; the frequency, power and port limits may
         /// differ by model.
         /// </summary>
-        SSEnum.Model ModelType { get; set; }
+        MTEnum.Model ModelType { get; set; }
        
         IAvailableOptions OptionsAvailable { get; }
 
@@ -75,7 +75,7 @@ namespace ZENDARO.SysServices.Config
         /// </summary>
         string OptionStr { get; set; }
      
-        SSEnum.SystemConnector PortsConnector { get; }
+        MTEnum.SystemConnector PortsConnector { get; }
      
         string Pswd { get;}
 

@@ -1,6 +1,6 @@
 using System;
 using ZENDARO.Common.Events;
-using SSEnum = ZENDARO.SysServices.SysServicesEnumerations;
+using MTEnum = ZENDARO.VnaApp.MTEnum;
 
 namespace ZENDARO.SysServices.ExtDevices
 {
@@ -9,9 +9,9 @@ namespace ZENDARO.SysServices.ExtDevices
     /// </summary>
     public interface IPowerMeter
     {
-        event EventHandler<TwoParamEventArgs<SSEnum.PowerMeterError,
-                         SSEnum.DisplayInfoType>> PowerMeterErrorEvent;
+        event EventHandler<TwoParamEventArgs<MTEnum.PowerMeterError,
+                         MTEnum.DisplayInfoType>> PowerMeterErrorEvent;
 
-        SSEnum.PowerMeterTypeEnum GetPowerMeterType();
+        MTEnum.PowerMeterTypeEnum GetPowerMeterType();
     }
 }

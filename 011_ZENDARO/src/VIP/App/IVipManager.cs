@@ -1,8 +1,6 @@
 using ZENDARO.Common.Events;
 using ZENDARO.SysServices;
-using ZENDARO.UiFramework.Core;
 using ZENDARO.VIP.App;
-using ZENDARO.VIP.Services;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,7 +1,4 @@
-using ZENDARO.VIP.Defect.View;
-using ZENDARO.VIP.Scratch.View;
 using System.Collections.Generic;
-using APVIP_APP;
 
 namespace ZENDARO.VIP.App
 {

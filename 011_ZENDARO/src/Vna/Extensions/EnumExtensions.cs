@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using static ZENDARO.Core.MTEnum;
 using static ZENDARO.VnaApp.VnaEnum;
 using static ZENDARO.VnaGui.View.GuiEnum;
+using GraphTypeEnum = ZENDARO.VnaApp.VnaEnum.GraphTypeEnum;
 
 namespace ZENDARO.Vna.Extensions
 {
@@ -184,14 +185,14 @@ namespace ZENDARO.Vna.Extensions
             {
                 case ZENDARO.VnaGui.View.GuiEnum.CalType.ResponsePort1:
                 case ZENDARO.VnaGui.View.GuiEnum.CalType.FullReflPort1:
-                    return PortNumberEnum.One;
+                    return PortNumberEnum.Port1;
                 case ZENDARO.VnaGui.View.GuiEnum.CalType.ResponsePort2:
                 case ZENDARO.VnaGui.View.GuiEnum.CalType.FullReflPort2:
-                    return PortNumberEnum.Two;
+                    return PortNumberEnum.Port2;
                 default:
                     // Only the single-port reflection and response types carry a port; every
-                    // two-port or both-ports type returns Invalid.
-                    return PortNumberEnum.Invalid;
+                    // two-port or both-ports type returns None.
+                    return PortNumberEnum.None;
             }
         }
 
@@ -222,9 +223,9 @@ namespace ZENDARO.Vna.Extensions
                     return isScaler ? ZENDARO.VnaGui.View.GuiEnum.CalType.TFRForwardSensor : ZENDARO.VnaGui.View.GuiEnum.CalType.TFRForwardPath;
                 case VnaApp.VnaEnum.CalType.FullOnePort:
                 // Any unlisted instrument type ends up here too, and every port number other than
-                // One, Invalid included, yields the port 2 GUI type.
+                // Port1, None included, yields the port 2 GUI type.
                 default:
-                    return portNumber == PortNumberEnum.One ? ZENDARO.VnaGui.View.GuiEnum.CalType.FullReflPort1 : ZENDARO.VnaGui.View.GuiEnum.CalType.FullReflPort2;
+                    return portNumber == PortNumberEnum.Port1 ? ZENDARO.VnaGui.View.GuiEnum.CalType.FullReflPort1 : ZENDARO.VnaGui.View.GuiEnum.CalType.FullReflPort2;
                 case VnaApp.VnaEnum.CalType.FullTwoPort:
                     return ZENDARO.VnaGui.View.GuiEnum.CalType.FullTwoPort;
                 case VnaApp.VnaEnum.CalType.OnePathTwoPortReverse:
@@ -232,8 +233,8 @@ namespace ZENDARO.Vna.Extensions
                 case VnaApp.VnaEnum.CalType.ReflectionBothPort:
                     return ZENDARO.VnaGui.View.GuiEnum.CalType.FullReflBothPorts;
                 case VnaApp.VnaEnum.CalType.ResponseOnePort:
-                    // As with FullOnePort, any port other than One gives ResponsePort2.
-                    return portNumber == PortNumberEnum.One
+                    // As with FullOnePort, any port other than Port1 gives ResponsePort2.
+                    return portNumber == PortNumberEnum.Port1
                                ? ZENDARO.VnaGui.View.GuiEnum.CalType.ResponsePort1
                                : ZENDARO.VnaGui.View.GuiEnum.CalType.ResponsePort2;
                 case VnaApp.VnaEnum.CalType.ResponseBothPort:
@@ -348,11 +349,11 @@ namespace ZENDARO.Vna.Extensions
         }
 
         /// <summary>
-        /// True for BPStep and BPPhasor only; a response type may be neither lowpass nor bandpass.
+        /// True for Bandpass and BPPhasor only.
         /// </summary>
         public static bool IsBandpassProcessing(this TDResponseType responseType)
         {
-            return responseType == TDResponseType.BPStep
+            return responseType == TDResponseType.Bandpass
                        ? true
                        : responseType == TDResponseType.BPPhasor;
         }

@@ -3,7 +3,7 @@ using ZENDARO.VnaApp.Events;
 using ZENDARO.VnaApp.Markers;
 using ZENDARO.VnaApp.Sweeps;
 using ZENDARO.VnaApp.Traces;
-using MTEnum = ZENDARO.VnaGui.ViewModel.MeasurementTypeEnumerations;
+using MTEnum = ZENDARO.VnaApp.MTEnum;
 
 namespace ZENDARO.VnaApp.Channels
 {

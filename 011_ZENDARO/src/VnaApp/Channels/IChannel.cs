@@ -5,7 +5,7 @@ using ZENDARO.Common.Events;
 using ZENDARO.Core.Channels;
 using ZENDARO.VnaApp.Events;
 using ZENDARO.VnaApp.Sweeps;
-using MTEnum = ZENDARO.VnaGui.ViewModel.MeasurementTypeEnumerations;
+using MTEnum = ZENDARO.VnaApp.MTEnum;
 
 namespace ZENDARO.VnaApp.Channels
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ZENDARO.Core.Channels;
-using MTEnum = ZENDARO.VnaGui.ViewModel.MeasurementTypeEnumerations;
+using MTEnum = ZENDARO.VnaApp.MTEnum;
 
 namespace ZENDARO.VnaApp.Channels
 {

@@ -1,5 +1,5 @@
 using ZENDARO.VnaApp.Traces;
-using MTEnum = ZENDARO.VnaGui.ViewModel.MeasurementTypeEnumerations;
+using MTEnum = ZENDARO.VnaApp.MTEnum;
 
 namespace ZENDARO.VnaApp.Channels
 {

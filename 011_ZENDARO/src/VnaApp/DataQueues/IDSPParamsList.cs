@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ZENDARO.Common.Generic;
-using ZENDARO.Core.Datas.DSP;
 using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaHam.ManagedDspTypes;
 

@@ -1,7 +1,7 @@
 using System;
 using ZENDARO.Common.Events;
 using ZENDARO.Vna.Events;
-using MTEnum = ZENDARO.VnaGui.ViewModel.MeasurementTypeEnumerations;
+using MTEnum = ZENDARO.VnaApp.MTEnum;
 
 namespace ZENDARO.VnaApp.Diagnostics
 {
@@ -10,7 +10,7 @@ namespace ZENDARO.VnaApp.Diagnostics
     /// </summary>
     public interface ISelfTest
     {
-        MTEnum.SelfTestType SelfTestType { get; set; }
+        ZENDARO.SysServices.SSEnum.SelfTestType SelfTestType { get; set; }
 
         /// <summary>
         ///  Starts executing a SelfTest and blocks on the 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using ZENDARO.VnaGui.ViewModel;
+using MeasurementTypeEnumerations = ZENDARO.VnaApp.MTEnum;
 
 namespace ZENDARO.VnaApp.Limits
 {

@@ -5,7 +5,7 @@ using ZENDARO.Common.Events;
 using ZENDARO.VnaApp.Datas;
 using ZENDARO.VnaApp.Events;
 using ZENDARO.VnaApp.Traces;
-using MTEnum = ZENDARO.VnaGui.ViewModel.MeasurementTypeEnumerations;
+using MTEnum = ZENDARO.VnaApp.MTEnum;
 
 namespace ZENDARO.VnaApp.Limits
 {

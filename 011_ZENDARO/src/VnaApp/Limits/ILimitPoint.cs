@@ -1,4 +1,4 @@
-using MTEnum = ZENDARO.VnaGui.ViewModel.MeasurementTypeEnumerations;
+using MTEnum = ZENDARO.VnaApp.MTEnum;
 
 namespace ZENDARO.VnaApp.Limits
 {

@@ -1,5 +1,6 @@
 using ZENDARO.Common.Events;
 using static ZENDARO.VnaApp.MTEnum;
+using static ZENDARO.Core.MTEnum;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

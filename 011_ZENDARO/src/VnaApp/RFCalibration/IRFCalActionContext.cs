@@ -1,4 +1,3 @@
-using ZENDARO.VnaApp.PreSets;
 using ZENDARO.Common.Generic;
 
 namespace ZENDARO.VnaApp.RFCalibration {

@@ -47,7 +47,7 @@ namespace ZENDARO.VnaApp.SaveRecall
         /// Saves the specified object to file with the specified file extension
         /// </summary>
         /// <param name="path">path to the object file</param>
-        void Save(string path, MTEnum.FileType fileType);
+        void Save(string path, ZENDARO.SysServices.SSEnum.FileType fileType);
         
         /// <summary>
         /// Recalls the object from file with the specified file extension
@@ -55,7 +55,7 @@ namespace ZENDARO.VnaApp.SaveRecall
         /// <param name="path">path to the object file</param>
         /// <param name="fileType">file type to the object file</param>
         /// <returns></returns>
-        object Recall(string path, MTEnum.FileType fileType);
+        object Recall(string path, ZENDARO.SysServices.SSEnum.FileType fileType);
 
         /// <summary>
         /// This event is raised when the handler completes a recall from file

@@ -1,4 +1,3 @@
-using ZENDARO.VnaApp.Statistics;
 using System.Collections.Generic;
 
 namespace ZENDARO.VnaApp.Scalings

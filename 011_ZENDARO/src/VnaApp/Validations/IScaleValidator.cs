@@ -1,4 +1,3 @@
-using ZENDARO.VnaApp.Statistics;
 using System;
 using System.Collections.Generic;
 

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaApp.CalKits;
-using ZENDARO.VnaGui.View.Constants;
 
 namespace ZENDARO.VnaGui.View
 {
@@ -1039,28 +1038,28 @@ namespace ZENDARO.VnaGui.View
             switch (traceType)
             {
                 // Receiver traces are reported as a user-defined ratio over One. The A1 and B1
-                // traces are driven from RF0, and the A2 and B2 traces from RF1.
+                // traces are driven from Port1, and the A2 and B2 traces from Port2.
                 case TraceTypeEnum.LogMagA1:
                     isUserDefined = true;
-                    drivingPort = Core.MTEnum.PortNumberEnum.RF0;
+                    drivingPort = Core.MTEnum.PortNumberEnum.Port1;
                     numerator = ParamDefEnum.A1;
                     denominator = ParamDefEnum.One;
                     return ResponseEnum.UserDefined;
                 case TraceTypeEnum.LogMagA2:
                     isUserDefined = true;
-                    drivingPort = Core.MTEnum.PortNumberEnum.RF1;
+                    drivingPort = Core.MTEnum.PortNumberEnum.Port2;
                     numerator = ParamDefEnum.A2;
                     denominator = ParamDefEnum.One;
                     return ResponseEnum.UserDefined;
                 case TraceTypeEnum.LogMagB1:
                     isUserDefined = true;
-                    drivingPort = Core.MTEnum.PortNumberEnum.RF0;
+                    drivingPort = Core.MTEnum.PortNumberEnum.Port1;
                     numerator = ParamDefEnum.B1;
                     denominator = ParamDefEnum.One;
                     return ResponseEnum.UserDefined;
                 case TraceTypeEnum.LogMagB2:
                     isUserDefined = true;
-                    drivingPort = Core.MTEnum.PortNumberEnum.RF1;
+                    drivingPort = Core.MTEnum.PortNumberEnum.Port2;
                     numerator = ParamDefEnum.B2;
                     denominator = ParamDefEnum.One;
                     return ResponseEnum.UserDefined;

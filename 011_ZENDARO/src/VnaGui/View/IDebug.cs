@@ -6,7 +6,6 @@ using static ZENDARO.Core.MTEnum;
 using ZENDARO.Ham.PowerSensor;
 using ZENDARO.SysServices;
 using ZENDARO.SysServices.SaveRecall;
-using ZENDARO.VnaApp.InstHw.Keypad;
 using ZENDARO.VnaApp.RFCalibration.Characterization;
 using static ZENDARO.VnaApp.VnaEnum;
 

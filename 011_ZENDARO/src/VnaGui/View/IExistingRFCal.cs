@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZENDARO.Core.ParameterTypes;
 using ZENDARO.Core.View;
 using static ZENDARO.VnaApp.VnaEnum;
 using static ZENDARO.VnaApp.CalKits.CalKitConst;

@@ -10,10 +10,10 @@ using ZENDARO.Vna;
 using ZENDARO.VnaApp;
 using ZENDARO.VnaApp.CalKits;
 using ZENDARO.VnaApp.Datas;
-using ComplexMath;
 using ZENDARO.Common.Events;
 using ZENDARO.Common;
 using CoreGuiEnum = ZENDARO.Core.View.CoreGuiEnum;
+using MTEnum = ZENDARO.Core.MTEnum;
 
 #endregion
 

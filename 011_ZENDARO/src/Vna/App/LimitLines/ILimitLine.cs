@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZENDARO.Common.Events;
 using static ZENDARO.VnaApp.VnaEnum;
-using ZENDARO.VnaApp.IPersistables;
 
 namespace ZENDARO.Vna.App.LimitLines
 {

@@ -1,7 +1,6 @@
 using System;
 using ZENDARO.Common.Events;
 using static ZENDARO.VnaApp.VnaEnum;
-using ZENDARO.VnaApp.IPersistables;
 
 namespace ZENDARO.Vna.App.LimitLines
 {

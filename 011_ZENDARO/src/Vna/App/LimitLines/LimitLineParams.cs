@@ -1,6 +1,5 @@
 using ZENDARO.Common.Validations;
 using ZENDARO.VnaApp;
-using ZENDARO.VnaApp.Common;
 
 namespace ZENDARO.Vna.App.LimitLines
 {

@@ -4,7 +4,6 @@ using ZENDARO.Common.Events;
 using ZENDARO.VnaHam.ManagedDspTypes;
 using static ZENDARO.VnaHam.ManagedDspTypes.DspConst;
 using static ZENDARO.VnaApp.VnaEnum;
-using ZENDARO.VnaApp.IPersistables;
 
 namespace ZENDARO.Vna.App.TimeDomains
 {
