@@ -72,7 +72,7 @@ namespace EvreRex.Common
 
             // Off-screen buffering is switched on only when running on Windows CE, so desktop
             // builds take the on-demand path in GetMyBackground.
-            DoubleBufferingEnabled = (Environment.OSVersion.Platform == PlatformID.WinCE);
+            DoubleBufferingEnabled = (System.Environment.OSVersion.Platform == PlatformID.WinCE);
 
             m_BmpBackground = null;
             m_BmpForeground = null;

@@ -23,7 +23,7 @@ namespace EvreRex.Common.HardwareParameters
         /// </summary>
         public static void DetectResolutionSize(SizeF aCurrentAutoScaleDimensions)
         {
-            if (Environment.OSVersion.Platform != PlatformID.WinCE)
+            if (System.Environment.OSVersion.Platform != PlatformID.WinCE)
             {
                 ScaleDimensions = new SizeF(1, 1);
             }

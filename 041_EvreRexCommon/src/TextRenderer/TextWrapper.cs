@@ -9,7 +9,7 @@ namespace EvreRex.Common.TextRenderer
     public partial class TextWrapper
     {
         /// <summary>
-        /// Environment.NewLine is in this list, so WrapText splits on line breaks only for breaking
+        /// System.Environment.NewLine is in this list, so WrapText splits on line breaks only for breaking
         /// sets that contain it. Every other entry is turned into a space before wrapping, so those
         /// characters do not appear in the wrapped output.
         /// </summary>
@@ -56,8 +56,8 @@ namespace EvreRex.Common.TextRenderer
             List<string> sList = new List<string>();
             string[] sTmpArr;
             // replace characters newline with \n string
-            string newlineSymbol = Environment.NewLine;
-            // When the text has no Environment.NewLine, the code tries a bare "\n". Splitting
+            string newlineSymbol = System.Environment.NewLine;
+            // When the text has no System.Environment.NewLine, the code tries a bare "\n". Splitting
             // still happens only if the chosen symbol is listed in breakingStrings.
             if (sText.IndexOf(newlineSymbol, StringComparison.Ordinal) < 0)
             {
@@ -116,7 +116,7 @@ namespace EvreRex.Common.TextRenderer
             List<string> strs = new List<string>();
             string[] strArray;
             // replace characters newline with \n string
-            string newlineSymbol = Environment.NewLine;
+            string newlineSymbol = System.Environment.NewLine;
             if (sText.IndexOf(newlineSymbol, StringComparison.Ordinal) < 0)
             {
                 newlineSymbol = "\n"; // if not found, maybe the text is defined with \n instead
@@ -288,6 +288,41 @@ namespace EvreRex.Common.TextRenderer
             aBounds.X = aBounds.X + aMargins.Left;
             aBounds.Y = aBounds.Y + aMargins.Top;
             DrawText(gr, aBounds, sText, aFont, aForeColor, anAlignment, aWrapMode);
+        }
+
+        /// <summary>
+        /// Draws text with the given wrapping mode: Auto wraps into lines, NoWrap draws the text's own
+        /// lines unwrapped, Shorten keeps the lines that fit aBounds and ends a cut text with "...".
+        /// </summary>
+        public static void DrawText(Graphics gr, Rectangle aBounds, string sText, Font aFont, Color aForeColor, Alignment anAlignment, TextWrappingModes aWrapMode)
+        {
+            if (sText == null || sText.Length <= 0 || aBounds.Width <= 0) return;
+            if (aWrapMode == TextWrappingModes.Auto)
+            {
+                DrawText(gr, aBounds, sText, aFont, aForeColor, anAlignment);
+                return;
+            }
+            string[] lines;
+            if (aWrapMode == TextWrappingModes.NoWrap)
+                lines = sText.Replace(System.Environment.NewLine, "\n").Split('\n');
+            else
+            {
+                bool bCut;
+                lines = WrapText(gr, aFont, sText, aBounds.Size, GeneralBreakingStrings, out bCut) ?? new string[0];
+                if (lines.Length == 0 && sText.Length > 0)
+                {
+                    lines = new string[] { WrapText(gr, aFont, sText, aBounds.Width, GeneralBreakingStrings)[0] };
+                    bCut = true;
+                }
+                if (bCut && lines.Length > 0)
+                {
+                    string last = lines[lines.Length - 1].TrimEnd();
+                    while (last.Length > 0 && gr.MeasureString(last + "...", aFont).Width > aBounds.Width)
+                        last = last.Substring(0, last.Length - 1);
+                    lines[lines.Length - 1] = last + "...";
+                }
+            }
+            DrawText(gr, aBounds, lines, aFont, aForeColor, anAlignment);
         }
 
         /// <summary>
@@ -606,7 +641,7 @@ namespace EvreRex.Common.TextRenderer
 
         private static string FetchNewLineCharacter()
         {
-            return Environment.NewLine;
+            return System.Environment.NewLine;
         }
 
         // This function splits string to items, by defined array of break characters

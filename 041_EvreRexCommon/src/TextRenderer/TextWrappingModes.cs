@@ -7,6 +7,7 @@ namespace EvreRex.Common.TextRenderer
     {
         Auto,
         NoWrap,
-        Shorten
+        Shorten,
+        ThreeDots = Shorten
     }
 }

@@ -406,7 +406,7 @@ namespace EvreRex.Common.TouchInput
                         _dragLastY = _timerLastY;
                         // Flooding the history with the current sample means velocity reflects
                         // only movement after the drag began.
-                        ResetHistories(_tmpX, _tmpY, Environment.TickCount);
+                        ResetHistories(_tmpX, _tmpY, System.Environment.TickCount);
                     }
                 }
             }
@@ -467,7 +467,7 @@ namespace EvreRex.Common.TouchInput
                     // The history stores raw, unfiltered coordinates with TickCount milliseconds.
                     PutIntoArray(_tmpX, _mouseMoveHistoryX, _mouseMoveHistoryX.Length);
                     PutIntoArray(_tmpY, _mouseMoveHistoryY, _mouseMoveHistoryY.Length);
-                    PutIntoArray<long>(Environment.TickCount, _mouseMoveHistoryTime, _mouseMoveHistoryTime.Length);
+                    PutIntoArray<long>(System.Environment.TickCount, _mouseMoveHistoryTime, _mouseMoveHistoryTime.Length);
                 }
             }
             _timerLastX = _tmpX;
