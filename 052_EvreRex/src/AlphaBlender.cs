@@ -2,6 +2,8 @@ using System;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 
+namespace EvreRex.Native052;
+
 /// <summary>
 /// Utility class for calling native functions defined in Coredll.dll
 /// </summary>
@@ -32,4 +34,15 @@ internal sealed class AlphaBlender
         d blendFunction); // alpha-blending function
 
     #endregion  Native
+}
+
+/// <summary>
+/// The blend function AlphaBlend takes (the native BLENDFUNCTION layout).
+/// </summary>
+internal struct d
+{
+    public byte BlendOp;
+    public byte BlendFlags;
+    public byte SourceConstantAlpha;
+    public byte AlphaFormat;
 }

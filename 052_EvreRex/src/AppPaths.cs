@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Reflection;
 
+namespace EvreRex.Native052;
+
 /// <summary>
 /// Utility class for acquiring the installation path
 /// of the executing assembly

@@ -2,6 +2,8 @@ using System;
 using System.Reflection;
 using System.Runtime.InteropServices;
 
+namespace EvreRex.Native052;
+
 [AttributeUsage(AttributeTargets.Assembly |
    AttributeTargets.Class |
    AttributeTargets.Struct |

@@ -1,4 +1,7 @@
 using System;
+using PixelFormat = System.Drawing.Imaging.PixelFormat;
+
+namespace EvreRex.Native052;
 
 /// <summary>
 /// Defines the characteristics of the IImage resources

@@ -2,6 +2,8 @@ using System;
 using System.Text;
 using Microsoft.Win32;
 
+namespace EvreRex.Native052;
+
 /// <summary>
 /// Utility class for encrypting and decrypting the date used by the trial check.
 /// </summary>

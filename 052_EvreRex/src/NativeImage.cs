@@ -4,12 +4,14 @@ using System.IO;
 using System.Drawing;
 using System.Reflection;
 
+namespace EvreRex.Native052;
+
 /// <summary>
-/// Wrapper around a native image created by the imaging factory
+/// Wrapper around an image loaded by System.Drawing
 /// </summary>
 internal sealed class NativeImage : IDisposable
 {
-    private EvreRex.IImage image;
+    private Image image;
     private Size size;
 
     public NativeImage()
@@ -20,7 +22,7 @@ internal sealed class NativeImage : IDisposable
     {
         if (image != null)
         {
-            Marshal.ReleaseComObject(image);
+            image.Dispose();
             image = null;
         }
     }
@@ -80,20 +82,18 @@ internal sealed class NativeImage : IDisposable
     /// <summary>
     /// Replaces the wrapped native image and reads its size
     /// </summary>
-    internal void SetImage(EvreRex.IImage newImage)
+    internal void SetImage(Image newImage)
     {
         if (image != null)
         {
-            Marshal.ReleaseComObject(image);
+            image.Dispose();
             image = null;
         }
 
         image = newImage;
         if (newImage != null)
         {
-            t imageInfo;
-            image.GetImageInfo(out imageInfo);
-            size = new Size((int)imageInfo.cq, (int)imageInfo.cr);
+            size = image.Size;
         }
         else
         {
@@ -101,69 +101,45 @@ internal sealed class NativeImage : IDisposable
         }
     }
 
-    private static EvreRex.IImagingFactory CreateFactory()
-    {
-        return (EvreRex.IImagingFactory)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("327ABDA7-072B-11D3-9D7B-0000F81EF32E")));
-    }
-
     /// <summary>
     /// Load png image from a file
     /// </summary>
-    private static EvreRex.IImage LoadFromFile(string aFilename)
+    private static Image LoadFromFile(string aFilename)
     {
-        EvreRex.IImagingFactory imagingFacotry = CreateFactory();
-        EvreRex.IImage image;
-        imagingFacotry.CreateImageFromFile(aFilename, out image);
-        return image;
+        return Image.FromFile(aFilename);
     }
 
     /// <summary>
     /// Load Resource png image from assembly
     /// </summary>
-    private static EvreRex.IImage LoadFromResource(Assembly assembly, string resourceName)
+    private static Image LoadFromResource(Assembly assembly, string resourceName)
     {
-        EvreRex.IImagingFactory imagingFacotry = CreateFactory();
-        EvreRex.IImage image;
-        MemoryStream stream = (MemoryStream)assembly.GetManifestResourceStream(resourceName);
-
-        byte[] buffer = stream.GetBuffer();
-        imagingFacotry.CreateImageFromBuffer(buffer, (uint)stream.Length, 0, out image);
-        return image;
+        Stream stream = assembly.GetManifestResourceStream(resourceName);
+        return Image.FromStream(stream);
     }
 
     /// <summary>
     /// Load Png image from a memory stream
     /// </summary>
-    private static EvreRex.IImage LoadFromMemory(MemoryStream aStream)
+    private static Image LoadFromMemory(MemoryStream aStream)
     {
-        EvreRex.IImagingFactory imagingFacotry = CreateFactory();
-        EvreRex.IImage image;
         MemoryStream stream = aStream;
-        byte[] buffer = stream.GetBuffer();
-        imagingFacotry.CreateImageFromBuffer(buffer, (uint)stream.Length, 0, out image);
-        return image;
+        return Image.FromStream(stream);
     }
 
     /// <summary>
     /// Load a Png image from a Byte Array
     /// </summary>
-    private static EvreRex.IImage LoadFromBuffer(byte[] aByteArray)
+    private static Image LoadFromBuffer(byte[] aByteArray)
     {
-        EvreRex.IImagingFactory imagingFacotry = CreateFactory();
-        EvreRex.IImage image;
-        imagingFacotry.CreateImageFromBuffer(aByteArray, (uint)aByteArray.Length, 0, out image);
-        return image;
+        return Image.FromStream(new MemoryStream(aByteArray));
     }
 
-    private static EvreRex.IImage LoadFromBitmap(Bitmap aBitmap)
+    private static Image LoadFromBitmap(Bitmap aBitmap)
     {
-        EvreRex.IImagingFactory imagingFacotry = CreateFactory();
-        EvreRex.IImage image;
         MemoryStream stream = new MemoryStream();
         aBitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Bmp);
-        byte[] buffer = stream.GetBuffer();
-        imagingFacotry.CreateImageFromBuffer(buffer, (uint)stream.Length, 0, out image);
-        return image;
+        return Image.FromStream(stream);
 
     }
 
@@ -172,9 +148,7 @@ internal sealed class NativeImage : IDisposable
     /// </summary>
     internal void Draw(Graphics aGr, Rectangle aDestRect)
     {
-        IntPtr hdc = aGr.GetHdc();
-        image.Draw(hdc, ref aDestRect, IntPtr.Zero);
-        aGr.ReleaseHdc(hdc);
+        aGr.DrawImage(image, aDestRect);
     }
 
     internal Size GetSize()

@@ -3,6 +3,8 @@ using System.Drawing;
 using System.IO;
 using System.Runtime.InteropServices;
 
+namespace EvreRex.Native052;
+
 /// <summary>
 /// Draws png files with the native PNGNative.dll library
 /// </summary>

@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;
 
+namespace EvreRex.Native052;
+
 [ComVisibleAttribute(true)]
 [AttributeUsage(AttributeTargets.Assembly, AllowMultiple=false, Inherited=false)]
 internal sealed class ToggleAttribute : System.Attribute

@@ -1,5 +1,7 @@
 using System;
 
+namespace EvreRex.Native052;
+
 /// <summary>
 /// Keeps the encrypted start date of a 30 days trial period in the registry.
 /// </summary>

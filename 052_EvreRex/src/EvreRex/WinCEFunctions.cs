@@ -2,6 +2,8 @@ using System;
 using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Windows.Forms;
+using EvreRex.Native052;
+using PixelFormat = System.Drawing.Imaging.PixelFormat;
 
 namespace EvreRex
 {
