@@ -16,6 +16,15 @@ namespace EvreRex.RoundTextBox
         Center = 1,
         Right = 2
     }
+    /// <summary>
+    /// The side to which a drag out of the text box scrolls the text.
+    /// </summary>
+    public enum ScrollDirection
+    {
+        None,
+        Right,
+        Left
+    }
 }
 
 /// <summary>

@@ -56,6 +56,7 @@ namespace EvreRex.RoundTextBox
 		private string shadowText;
 		private bool blink;
 		private bool readOnly;
+		private bool numericInputOnly = false;
 		private char passwordChar;
 		private InputType inputType;
 		private int selectionStart;
@@ -461,6 +462,25 @@ namespace EvreRex.RoundTextBox
 		protected virtual void ResetReadOnly()
 		{
 			this.ReadOnly = false;
+		}
+
+		public bool NumericInputOnly {
+			get {
+				return numericInputOnly;
+			}
+			set {
+				if (numericInputOnly != value) {
+					numericInputOnly = value;
+				}
+			}
+		}
+
+		/// <summary>
+		/// serialize the NumericInputOnly only if NumericInputOnly equal true
+		/// </summary>
+		protected virtual bool ShouldSerializeNumericInputOnly()
+		{
+			return this.numericInputOnly;
 		}
 
 		/// <summary>
@@ -1363,6 +1383,10 @@ namespace EvreRex.RoundTextBox
 			base.OnKeyPress(e);
 			// Control characters are rejected here because Backspace, Delete and Enter are handled
 			// in OnKeyDown.
+			// In numeric mode, anything that is not a decimal digit is dropped silently.
+			if (this.NumericInputOnly && !char.IsDigit(e.KeyChar)) {
+				return;
+			}
 			if (!e.Handled && this.IsCharOk(e.KeyChar) && !this.ReadOnly) {
 				this.OnKeyPress(this.SelectionStart, this.SelectionLength, e.KeyChar.ToString());
 			}

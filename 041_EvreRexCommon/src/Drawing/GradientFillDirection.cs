@@ -6,6 +6,9 @@ namespace EvreRex.Common.Drawing
     public enum GradientFillDirection
     {
         TopToBottom,
-        LeftToRight
+        LeftToRight,
+        Vertical = TopToBottom,
+        FillVertical = TopToBottom,
+        Horizontal = LeftToRight
     }
 }
