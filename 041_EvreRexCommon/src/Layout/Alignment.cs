@@ -54,6 +54,13 @@ namespace EvreRex.Common.Layout
         /// <summary>
         /// Aligns element to bottom-right
         /// </summary>
-        BottomRight
+        BottomRight,
+
+        /// <summary>
+        /// Other names of the middle alignments
+        /// </summary>
+        CenterLeft = MiddleLeft,
+        Center = MiddleCenter,
+        CenterRight = MiddleRight
     }
 }

@@ -50,7 +50,7 @@ namespace EvreRex.ToolBar
                                           {
                                               SelectedTabIndex = args.Index - 1;
                                           }
-                                          m_TabBar.Tools.Remove(args.TabPage.Tool);
+                                          m_TabBar.Tools.Remove(args.TabPage.GetTool());
                                           Controls.Remove(args.TabPage);  
                                       };
 
@@ -864,7 +864,7 @@ namespace EvreRex.ToolBar
             // The tool goes into the bar at the same index as the page in the collection, so a
             // tool index and a page index always point to the same tab. SelectedTabPage and
             // SetVisibility depend on this.
-            m_TabBar.Tools.Insert(args.Index, args.TabPage.Tool);
+            m_TabBar.Tools.Insert(args.Index, args.TabPage.GetTool());
             // The first page added to an empty control becomes selected. Later inserts leave the
             // selection alone unless they land on the selected index.
             if (SelectedTabIndex == -1 && TabPagesAvailable())

@@ -68,6 +68,18 @@ namespace EvreRex.ToolBar
          // at once.
          m_Tab = t;
       }
+
+      /// <summary> Starts a batch of layout changes that EndInit applies at once. </summary>
+      public void BeginInit()
+      {
+         SuspendLayout();
+      }
+
+      /// <summary> Applies the layout changes made since BeginInit. </summary>
+      public void EndInit()
+      {
+         ResumeLayout();
+      }
  
       /// <summary> Sets or gets whether Tool is enabled. </summary>
       public bool Enabled
