@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Drawing.Design;
 using EvreRex.Common;
 using EvreRex.Common.Drawing;
+using ScaleFactor = EvreRex.Common.HardwareParameters.ScaleFactor;
 
 namespace EvreRex.TransparentControls.Primitives
 {
@@ -203,17 +204,17 @@ namespace EvreRex.TransparentControls.Primitives
       // Multiplies the stored bounds by the scale factor as it stands at each read.
       get 
       {
-        HardwareScaleFactor oScale = HardwareParameters.ScaleFactor;
-        return new RectangleF(_myRelativeBounds.X * oScale.ScaleDimensions.Width, _myRelativeBounds.Y * oScale.ScaleDimensions.Height,
-         _myRelativeBounds.Width * oScale.ScaleDimensions.Width , 
-         _myRelativeBounds.Height * oScale.ScaleDimensions.Width); 
+        SizeF oScale = ScaleFactor.ScaleDimensions;
+        return new RectangleF(_myRelativeBounds.X * oScale.Width, _myRelativeBounds.Y * oScale.Height,
+         _myRelativeBounds.Width * oScale.Width , 
+         _myRelativeBounds.Height * oScale.Width); 
       }
       set
       {
         // The scale dimensions must be non-zero, because every stored value is divided by them.
-        HardwareScaleFactor _scaleFactor = HardwareParameters.ScaleFactor;
-        _myRelativeBounds = new RectangleF(value.X / _scaleFactor.ScaleDimensions.Width, value.Y / _scaleFactor.ScaleDimensions.Height,
-          value.Width / _scaleFactor.ScaleDimensions.Width, value.Height / _scaleFactor.ScaleDimensions.Height);
+        SizeF _scaleFactor = ScaleFactor.ScaleDimensions;
+        _myRelativeBounds = new RectangleF(value.X / _scaleFactor.Width, value.Y / _scaleFactor.Height,
+          value.Width / _scaleFactor.Width, value.Height / _scaleFactor.Height);
       }
     } 
 

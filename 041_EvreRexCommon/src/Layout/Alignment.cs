@@ -61,6 +61,10 @@ namespace EvreRex.Common.Layout
         /// </summary>
         CenterLeft = MiddleLeft,
         Center = MiddleCenter,
-        CenterRight = MiddleRight
+        CenterRight = MiddleRight,
+        Left = MiddleLeft,
+        Right = MiddleRight,
+        Top = TopCenter,
+        Bottom = BottomCenter
     }
 }
