@@ -584,7 +584,7 @@ namespace EvreRex.TransparentControls
                 // The rectangle is one pixel smaller than the control so its right and bottom
                 // edges fall inside the surface.
                 EvreRex.Common.Drawing.DrawingHelper.FillRoundedRect(gxBack, new Rectangle(0, 0, Width-1, Height-1),
-                    BackgroundRadius, new EvreRex.Common.Drawing.InkColor(BackColor, BackColor, BackColor, BackColor), BackgroundBorderColor, BackgroundBorderWidth);
+                    BackgroundRadius, new EvreRex.Common.Drawing.InkColor(BackColor, BackColor, BackColor, BackColor), BackgroundBorderColor, BackgroundBorderWidth, EvreRex.Common.Drawing.GradientFillDirection.TopToBottom);
             }
             else
                 gxBack.Clear(BackColor);
