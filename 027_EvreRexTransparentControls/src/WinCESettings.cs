@@ -13,7 +13,7 @@ namespace EvreRex.TransparentControls
 
       /// <summary>
       /// Static, so one value applies to every control in the process: whether to read the
-      /// device's LED information (for the vibration feedback of a tap).
+      /// device's LED information.
       /// </summary>
       public static bool CheckLEDInfo;
    }

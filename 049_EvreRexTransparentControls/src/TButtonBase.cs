@@ -8,6 +8,7 @@ using EvreRex.Common;
 using EvreRex.Common.TextRenderer;
 using EvreRex.Common.Drawing;
 using EvreRex.Common.Layout;
+using HardwareParameters = EvreRex.Common.HardwareParameters;
 
 
 namespace EvreRex.TransparentControls
@@ -1473,7 +1474,7 @@ namespace EvreRex.TransparentControls
         {
             // The default text is the class name. The constructor assigns it, so a new button
             // shows its type name until the text is changed.
-            get { return ClassName; }
+            get { return GetType().Name; }
         }
         #endregion Control Properties
         #region Draw methods

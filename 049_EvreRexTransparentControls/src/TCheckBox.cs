@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using EvreRex.Common;
 using System.Drawing.Design;
-using EvreRex.Common.Graphics;
+using EvreRex.Common.Drawing;
 using System.Threading;
 using System.Reflection;
 

@@ -61,6 +61,7 @@ namespace EvreRex.Common.Layout
         /// </summary>
         CenterLeft = MiddleLeft,
         Center = MiddleCenter,
+        CenterCenter = MiddleCenter,
         CenterRight = MiddleRight,
         Left = MiddleLeft,
         Right = MiddleRight,
