@@ -9,7 +9,7 @@ namespace EvreRex.Common.TextRenderer
     public partial class TextWrapper
     {
         /// <summary>
-        /// System.Environment.NewLine is in this list, so WrapText splits on line breaks only for breaking
+        /// Environment.NewLine is in this list, so WrapText splits on line breaks only for breaking
         /// sets that contain it. Every other entry is turned into a space before wrapping, so those
         /// characters do not appear in the wrapped output.
         /// </summary>
@@ -57,7 +57,7 @@ namespace EvreRex.Common.TextRenderer
             string[] sTmpArr;
             // replace characters newline with \n string
             string newlineSymbol = System.Environment.NewLine;
-            // When the text has no System.Environment.NewLine, the code tries a bare "\n". Splitting
+            // When the text has no Environment.NewLine, the code tries a bare "\n". Splitting
             // still happens only if the chosen symbol is listed in breakingStrings.
             if (sText.IndexOf(newlineSymbol, StringComparison.Ordinal) < 0)
             {
