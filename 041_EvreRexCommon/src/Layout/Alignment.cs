@@ -54,6 +54,18 @@ namespace EvreRex.Common.Layout
         /// <summary>
         /// Aligns element to bottom-right
         /// </summary>
-        BottomRight
+        BottomRight,
+
+        /// <summary>
+        /// Other names of the middle alignments
+        /// </summary>
+        CenterLeft = MiddleLeft,
+        Center = MiddleCenter,
+        CenterCenter = MiddleCenter,
+        CenterRight = MiddleRight,
+        Left = MiddleLeft,
+        Right = MiddleRight,
+        Top = TopCenter,
+        Bottom = BottomCenter
     }
 }
