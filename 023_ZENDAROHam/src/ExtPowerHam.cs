@@ -1,6 +1,7 @@
 using System;
 using ZENDARO.Common.MessageCenters;
 using SonicHWLib;
+using SonicVnaCommon = SonicHWLib.SonicVnaCommon;
 
 namespace ZENDARO.Ham
 {

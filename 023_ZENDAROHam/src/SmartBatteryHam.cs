@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using SonicHWLib;
+using SonicVnaCommon = SonicHWLib.SonicVnaCommon;
 
 namespace ZENDARO.Ham
 {

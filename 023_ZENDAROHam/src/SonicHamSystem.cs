@@ -15,6 +15,8 @@ using OpenNETCF.Win32;
 using vnaSelfTest;
 
 using SonicHWLib;
+using Sonic_ExternalReference = SonicHWLib.Sonic_ExternalReference;
+using Sonic_uWaveVnaNios = SonicHWLib.Sonic_uWaveVnaNios;
 
 
 namespace ZENDARO.Ham

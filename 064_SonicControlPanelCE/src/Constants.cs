@@ -1,4 +1,5 @@
 using SonicHWLib;
+using SonicVnaCommon = SonicHWLib.SonicVnaCommon;
 using System;
 using SonicHWLib.Sonic_RFVna;
 

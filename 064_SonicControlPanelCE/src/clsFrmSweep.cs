@@ -6,6 +6,7 @@ using System.Text;
 using System.Windows.Forms;
 
 using SonicHWLib;
+using SonicVnaCommon = SonicHWLib.SonicVnaCommon;
 using Vna_Self_Test;
 
 using System.Threading;

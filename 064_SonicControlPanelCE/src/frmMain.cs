@@ -1,6 +1,7 @@
 namespace SonicControlPanelCE
 {
     using SonicHWLib;
+    using SonicVnaCommon = SonicHWLib.SonicVnaCommon;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

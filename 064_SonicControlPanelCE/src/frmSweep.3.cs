@@ -8,6 +8,7 @@ using OpenNETCF.ComponentModel;
 using OpenNETCF.Threading;
 
 using SonicHWLib;
+using SonicVnaCommon = SonicHWLib.SonicVnaCommon;
 using SonicControlPanelCE.Settings;
 using Sonic.GuiFramework.UIComponents;
 using PostSharp.Extensibility;

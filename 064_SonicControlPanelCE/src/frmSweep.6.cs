@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using PublicInterfaces;
 using SonicHWLib;
+using SonicVnaCommon = SonicHWLib.SonicVnaCommon;
 using SonicControlPanelCE;
 using OptionManager;
 using OpenNETCF.Windows.Forms;

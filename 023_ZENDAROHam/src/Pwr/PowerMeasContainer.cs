@@ -8,6 +8,7 @@ using ZENDARO.Core;
 using ZENDARO.Core.Ham;
 using ZENDARO.Ham.PowerSensor;
 using SonicHWLib;
+using Sonic_RFVna = SonicHWLib.Sonic_RFVna;
 
 namespace ZENDARO.Ham.Pwr
 {

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SonicHWLib;
+using SonicVnaCommon = SonicHWLib.SonicVnaCommon;
+using Sonic_RFVna = SonicHWLib.Sonic_RFVna;
 
 using ZENDARO.VnaHam.ManagedDspTypes;
 

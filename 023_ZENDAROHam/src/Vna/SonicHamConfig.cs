@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using SonicHWLib;
+using SonicVnaCommon = SonicHWLib.SonicVnaCommon;
 using ZENDARO.VnaHam.ManagedDspTypes;
 
 namespace ZENDARO.Ham.Vna

@@ -2511,6 +2511,12 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             return bRet;
         }
 
+        // Sends a block to the NIOS over the bulk channel.
+        private bool WriteBulkData(ref byte[] Data, ref int NumberOfBytes)
+        {
+            return _buss.IoBulkWrite(ref Data, ref NumberOfBytes);
+        }
+
         // set the lcd pwm value
         public bool SetLcdPwm(ushort pwmValue)
         {
@@ -2747,7 +2753,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
 
             // Internal VNA and internal VVM both send the VNA flag. Only the external VVM mode
             // sends the VVM flag. Any other mode returns false with no write.
-            if (mode == VnaMeasurementMode.Vna_Measurement_Int || mode == VnaMeasurementMode.VVM_Measurement_Int)
+            if (mode == VnaMeasurementMode.VNA_Measurement || mode == VnaMeasurementMode.VVM_Measurement_Int)
             {
                 modeArray[0] = ISR_VNA_CONFIGURATION_FLAG;
             }

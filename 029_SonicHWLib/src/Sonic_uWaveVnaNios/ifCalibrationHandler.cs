@@ -78,7 +78,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
         private const byte CAL_MODE_SENSITIVE = 2;
         private const ushort FORWARD = 1;
         private const ushort REVERSE = 2;
-        private const uint CalModeNone = 0;
+        private const byte CalModeNone = 0;
 
         private const double MHZ = 1000000.0;
 

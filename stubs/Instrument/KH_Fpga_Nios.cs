@@ -1,0 +1,89 @@
+// Stand-in for the instrument hardware: KH_Fpga_Nios, the hardware interface the factory hands
+// out for the KittyHawk model. It answers as SonicHwStandIn does and adds the KittyHawk debug
+// access, whose detector thresholds and gain-ranging override read back what was written.
+using System;
+
+namespace SonicHWLib
+{
+    public class KH_Fpga_Nios : SonicHwStandIn, IKittyhawkHWDebug
+    {
+        /// <summary>The driver ID the sweep controller takes for the KittyHawk NIOS driver.</summary>
+        private const int KittyHawkNiosDriver = 3;
+
+        private static KH_Fpga_Nios _instance;
+        private static readonly object instanceLock = new object();
+
+        private UInt32 _sensitiveThreshold;
+        private UInt32 _normalThreshold;
+        private UInt32 _gainRangingOverride;
+
+        protected KH_Fpga_Nios()
+        {
+        }
+
+        public static KH_Fpga_Nios Instance
+        {
+            get
+            {
+                lock (instanceLock)
+                {
+                    return _instance ?? (_instance = new KH_Fpga_Nios());
+                }
+            }
+        }
+
+        public override string Identifier
+        {
+            get { return "KH_Fpga_Nios"; }
+        }
+
+        public override int GetDriverID()
+        {
+            return KittyHawkNiosDriver;
+        }
+
+        protected override double[] FactoryCalFrequencyList
+        {
+            get { return Sonic_uWaveVnaNios.VnaConfiguration_KH.Instance.FactoryCalFrequencyList; }
+        }
+
+        protected override double[] FactoryCalBandswitchFrequencyList
+        {
+            get { return Sonic_uWaveVnaNios.VnaConfiguration_KH.Instance.FactoryCalBandswitchFrequencyList; }
+        }
+
+        public bool GetSensitiveThreshold(ref UInt32 thresholdValue)
+        {
+            thresholdValue = _sensitiveThreshold;
+            return true;
+        }
+
+        public bool SetSensitiveThreshold(UInt32 thresholdValue)
+        {
+            _sensitiveThreshold = thresholdValue;
+            return true;
+        }
+
+        public bool GetNormalThreshold(ref UInt32 thresholdValue)
+        {
+            thresholdValue = _normalThreshold;
+            return true;
+        }
+
+        public bool SetNormalThreshold(UInt32 thresholdValue)
+        {
+            _normalThreshold = thresholdValue;
+            return true;
+        }
+
+        public void SetGainRangingOverride(UInt32 gainRangingMode)
+        {
+            _gainRangingOverride = gainRangingMode;
+        }
+
+        public UInt32 GetGainRangingOverride()
+        {
+            return _gainRangingOverride;
+        }
+    }
+}
