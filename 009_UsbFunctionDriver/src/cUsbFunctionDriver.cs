@@ -142,6 +142,24 @@ namespace UsbFunctionDriver
         #endregion
 
         #region Private utilitity functions
+        private bool IsUfnTmcDriverLoaded()
+        {
+            bool loaded = false;
+            IntPtr hufn = IntPtr.Zero;
+            if (GetUfnDriverHandle(ref hufn))
+            {
+                byte[] clientInfo = new byte[System.Runtime.InteropServices.Marshal.SizeOf(typeof(UFN_CLIENT_INFO))];
+                int btBytesReturned = 0;
+                if (cPInvoke.DeviceIoControl(hufn, IOCTL_UFN_GET_CURRENT_CLIENT, (byte[])null, 0, clientInfo, clientInfo.Length, ref btBytesReturned, (cPInvoke.OVERLAPPED)null))
+                {
+                    string clientName = System.Text.Encoding.Unicode.GetString(clientInfo, 0, 256);
+                    loaded = clientName.Substring(0, Math.Max(0, clientName.IndexOf('\0'))) == "Ufn_Tmc";
+                }
+                CloseUfnDriverHandle(ref hufn);
+            }
+            return loaded;
+        }
+
         private bool GetUfnDriverHandle(ref IntPtr hUFN)
         {
             // The handle is opened through the bus namespace with exclusive sharing (0), so a

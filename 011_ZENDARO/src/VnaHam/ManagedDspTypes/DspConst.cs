@@ -2037,7 +2037,11 @@ namespace ZENDARO.VnaHam.ManagedDspTypes
 			Ufn_Tmc = 0x01,
 			Serial_Class = 0x02,
 			USBSER_Class = 0x03,
-			NONE = 0x04
+			NONE = 0x04,
+			UFN_DRIVER_TYPE_UFN_TMC = Ufn_Tmc,
+			UFN_DRIVER_TYPE_SERIAL_EXPOSED = Serial_Class,
+			UFN_DRIVER_TYPE_USB_MODEM = USBSER_Class,
+			UFN_DRIVER_TYPE_NONE = NONE
 		};
 
 		public enum UNHOLD_FUNCTION
