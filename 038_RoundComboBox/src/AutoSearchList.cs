@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using EvreRex.TouchList;
+using EvreRex;
 using System.Windows.Forms;
 using System.ComponentModel;
 
@@ -8,7 +8,7 @@ using System.ComponentModel;
 /// <summary>
 /// Drop-down list for the combo box that never takes focus and searches items by leading text.
 /// </summary>
-internal sealed class AutoSearchList : EvreRex.TouchList.TouchList
+internal sealed class AutoSearchList : EvreRex.TouchList
 {
     public AutoSearchList()
     {

@@ -7,6 +7,7 @@ namespace EvreRex.Common.Drawing
     {
         TopToBottom,
         LeftToRight,
+        None,
         Vertical = TopToBottom,
         FillVertical = TopToBottom,
         Horizontal = LeftToRight

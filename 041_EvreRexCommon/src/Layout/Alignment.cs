@@ -57,6 +57,11 @@ namespace EvreRex.Common.Layout
         BottomRight,
 
         /// <summary>
+        /// No alignment given: the element stays at the top-left corner
+        /// </summary>
+        None,
+
+        /// <summary>
         /// Other names of the middle alignments
         /// </summary>
         CenterLeft = MiddleLeft,

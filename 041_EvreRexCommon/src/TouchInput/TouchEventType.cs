@@ -12,6 +12,16 @@ namespace EvreRex.Common.TouchInput
         Drag,
         DragComplete,
         KineticMove,
-        KineticComplete
+        KineticComplete,
+
+        // Names the 043 TouchList handles. The start of a move is not raised by this handler; the
+        // others are other names of its events: a drag step moves the content, the end of a
+        // release without a glide is a jump, and the end of the glide ends the move.
+        MoveAbsoluteStart,
+        Down = TouchDown,
+        Up = TouchUp,
+        Move = Drag,
+        QuantumLeap = DragComplete,
+        MoveAbsoluteEnd = KineticComplete
     }
 }

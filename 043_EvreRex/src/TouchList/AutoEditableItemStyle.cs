@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.Windows.Forms;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
     public abstract class AutoEditableItemStyle :ItemStyle
     {

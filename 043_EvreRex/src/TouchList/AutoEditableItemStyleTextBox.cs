@@ -8,7 +8,7 @@ using EvreRex.Common.Layout;
 using EvreRex.Common.TextRenderer;
 using EvreRex.RoundTextBox;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
 	/// <summary>
 	/// An item style for inline text editing purposes. When item is clicked in TouchList (when SelectedRowIndex is not -1), the editing textbox with text "Name" appears. After editing is finished, the text is stored in RowItem's Data member.

@@ -1,4 +1,4 @@
-namespace EvreRex.TouchList
+namespace EvreRex
 {
 	/// <summary>
 	/// Defines the event that is fired, when the auto editing begins.

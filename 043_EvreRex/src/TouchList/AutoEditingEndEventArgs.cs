@@ -1,4 +1,4 @@
-namespace EvreRex.TouchList
+namespace EvreRex
 {
 	/// <summary>
 	/// Contains the information about the AutoEditingEnd event.

@@ -1,6 +1,6 @@
 using System.Collections;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
 	/// <summary>
 	/// Caches solid brushes by their color.

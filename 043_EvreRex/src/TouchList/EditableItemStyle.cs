@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 using System.ComponentModel;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
 	/// <summary>
 	/// Represents the base class for editable TouchList's item style (TextBox, ComboBox, CheckBox, ...).

@@ -6,7 +6,7 @@ using System.Resources;
 using EvreRex.Common.Layout;
 using EvreRex.Common.TextRenderer;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
 	/// <summary>
 	/// An example of editable item style. Its design is like item style using the text.

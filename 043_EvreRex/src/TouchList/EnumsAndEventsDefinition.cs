@@ -1,6 +1,6 @@
 using System.Drawing;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
 	#region Interface
 	/// <summary>
@@ -23,7 +23,8 @@ namespace EvreRex.TouchList
 		/// <summary>
 		/// If you set that option, no visual separator will be visible around the selected row item.
 		/// </summary>
-		NotVisibleAroundSelectedRow
+		NotVisibleAroundSelectedRow,
+		AroundAllRows = VisibleAfterEveryRow
 	}
 
 
@@ -44,6 +45,7 @@ namespace EvreRex.TouchList
 		///The row when is selected will be drawn sliding from right to left.
 		/// </summary>
 		RightToLeft,
+		NoAnimate = None,
 	}
 	
 	/// <summary>
@@ -63,7 +65,8 @@ namespace EvreRex.TouchList
 		/// <summary>
 		///The scrollbar is never visible during the scrolling.
 		/// </summary>
-		Off
+		Off,
+		On = AlwaysVisible
 	}
 	/// <summary>
 	/// Define the interface between the control and it’s svolling bars
@@ -125,7 +128,8 @@ namespace EvreRex.TouchList
 	public enum EditingFinishedType
 	{
 		Save,
-		Discard
+		Discard,
+		SaveChanges = Save
 	}
 	
 	
@@ -176,7 +180,8 @@ namespace EvreRex.TouchList
 		ByKeyboard,
 		ByDeveloper,
 		ByDataBindingPositionChanged,
-		Unknown
+		Unknown,
+		Item
 	}
 	
 	public enum LongItemClickOptionType

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
 	/// <summary>
 	/// Defines the gathering item event.

@@ -3,7 +3,7 @@ using EvreRex.Common;
 using System.Windows.Forms;
 using System.Collections.Generic;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
     /// <summary>
     /// This class manages the gathering process of basic example of gathering items.

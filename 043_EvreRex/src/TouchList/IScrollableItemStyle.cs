@@ -1,6 +1,6 @@
 using System.Drawing;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
 	public interface IScrollableItemStyle
 	{

@@ -1,6 +1,6 @@
 using System;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
 	/// <summary>
 	/// Defines the IndexEventArgs class, that represents the event, when the value of SelectedRowIndex has been changed.

@@ -1,6 +1,6 @@
 using System;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
 	/// <summary>
 	/// Describes the kind of change applied to row item.

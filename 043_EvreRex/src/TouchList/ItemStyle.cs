@@ -1,4 +1,4 @@
-namespace EvreRex.TouchList {
+namespace EvreRex {
     using EvreRex.Common;
     using EvreRex.Common.Layout;
     using System;
@@ -7,6 +7,7 @@ namespace EvreRex.TouchList {
     using System.Drawing.Design;
     using System.Drawing.Drawing2D;
     using System.Windows.Forms;
+    using HardwareParameters = EvreRex.Common.HardwareParameters;
     
     
     /// <summary>
@@ -46,6 +47,12 @@ namespace EvreRex.TouchList {
         private Region itemClip;
         
         private string displayMember = string.Empty;
+        
+        /// <summary>
+        /// Null until a margin is set. While set, the item fills its row less these margins
+        /// (FitToRow) instead of keeping its own Bounds.
+        /// </summary>
+        private Margins margins;
         
         /// <summary>
         /// Given in scaled display pixels. ResetBounds stores it divided by the scale factor that
@@ -98,6 +105,7 @@ namespace EvreRex.TouchList {
             this.BorderWidth = original.BorderWidth;
             this.Bounds = original.Bounds;
             this.Anchor = original.Anchor;
+            if (original.margins != null) this.margins = new Margins(original.margins);
         }
         
         static ItemStyle() {
@@ -365,6 +373,54 @@ namespace EvreRex.TouchList {
         
         protected virtual void ResetAlignment() {
             this.Alignment = ItemStyle.defaultAlignment;
+        }
+        
+        [System.ComponentModel.Category("Layout")]
+        [System.ComponentModel.Description("Distance of the item from the left edge of its row.")]
+        public int MarginLeft {
+            get { return (this.margins == null) ? 0 : this.margins.Left; }
+            set { this.RowMargins.Left = value; }
+        }
+        
+        [System.ComponentModel.Category("Layout")]
+        [System.ComponentModel.Description("Distance of the item from the top edge of its row.")]
+        public int MarginTop {
+            get { return (this.margins == null) ? 0 : this.margins.Top; }
+            set { this.RowMargins.Top = value; }
+        }
+        
+        [System.ComponentModel.Category("Layout")]
+        [System.ComponentModel.Description("Distance of the item from the right edge of its row.")]
+        public int MarginRight {
+            get { return (this.margins == null) ? 0 : this.margins.Right; }
+            set { this.RowMargins.Right = value; }
+        }
+        
+        [System.ComponentModel.Category("Layout")]
+        [System.ComponentModel.Description("Distance of the item from the bottom edge of its row.")]
+        public int MarginBottom {
+            get { return (this.margins == null) ? 0 : this.margins.Bottom; }
+            set { this.RowMargins.Bottom = value; }
+        }
+        
+        private Margins RowMargins {
+            get {
+                if ((this.margins == null)) {
+                    this.margins = new Margins();
+                }
+                return this.margins;
+            }
+        }
+        
+        /// <summary>
+        /// Called by the TouchList before it draws the item in a row of the given size: an item
+        /// with margins takes the row's rectangle less its margins. Raises no PropertyChanged,
+        /// since it runs while the list paints.
+        /// </summary>
+        internal void FitToRow(int rowWidth, int rowHeight) {
+            if ((this.margins != null)) {
+                this.SetScaledBounds(new System.Drawing.RectangleF(this.margins.Left, this.margins.Top, (rowWidth - this.margins.Left - this.margins.Right), (rowHeight - this.margins.Top - this.margins.Bottom)));
+            }
         }
         
         [System.ComponentModel.Description("Specifies the name of the ItemStyle.")]

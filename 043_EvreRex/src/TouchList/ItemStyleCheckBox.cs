@@ -1,10 +1,10 @@
-namespace EvreRex.TouchList {
+namespace EvreRex {
     using EvreRex.Common;
     using EvreRex.Common.Layout;
     using System;
     using System.ComponentModel;
     using System.Drawing;
-    using TouchList.Properties;
+    using Properties;
     
     
     /// <summary>

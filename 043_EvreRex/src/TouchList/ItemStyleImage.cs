@@ -1,11 +1,11 @@
-namespace EvreRex.TouchList {
+namespace EvreRex {
     using EvreRex.Common;
     using EvreRex.Common.Layout;
     using System;
     using System.ComponentModel;
     using System.Drawing;
     using System.Reflection;
-    using TouchList.Properties;
+    using Properties;
     
     
     /// <summary>
@@ -205,16 +205,18 @@ namespace EvreRex.TouchList {
             if ((this.ImageIndex == -1)) {
                 return;
             }
+            // A RowItemImage with its own image list is drawn from that list.
+            PngImageList imageList = (rowItem is RowItemImage && ((RowItemImage)rowItem).TImageList != null) ? ((RowItemImage)rowItem).TImageList : this.ImageList;
             this.FillItemBackground(gr, anOffset);
             // A missing list, an index past the end or an empty slot leaves only the background,
             // with no border.
-            if (((this.ImageList == null) 
-                        || ((this.ImageIndex >= this.ImageList.Images.Count) 
-                        || (this.ImageList.Images[this.ImageIndex] == null)))) {
+            if (((imageList == null) 
+                        || ((this.ImageIndex >= imageList.Images.Count) 
+                        || (imageList.Images[this.ImageIndex] == null)))) {
                 return;
             }
-            System.Drawing.Rectangle destRect = this.GetImageDestRect(new System.Drawing.Rectangle((this.Bounds.X + anOffset.X), (this.Bounds.Y + anOffset.Y), this.Bounds.Width, this.Bounds.Height), this.ImageList.Images[this.ImageIndex].Size.Width, this.ImageList.Images[this.ImageIndex].Size.Height);
-            this.ImageList.Images[this.ImageIndex].Draw(gr, destRect);
+            System.Drawing.Rectangle destRect = this.GetImageDestRect(new System.Drawing.Rectangle((this.Bounds.X + anOffset.X), (this.Bounds.Y + anOffset.Y), this.Bounds.Width, this.Bounds.Height), imageList.Images[this.ImageIndex].Size.Width, imageList.Images[this.ImageIndex].Size.Height);
+            imageList.Images[this.ImageIndex].Draw(gr, destRect);
             // Drawn last so the border lies over the image.
             base.Draw(gr, rowItem, anOffset, pressed);
         }

@@ -1,4 +1,4 @@
-namespace EvreRex.TouchList
+namespace EvreRex
 {
 	using System;
 	using System.Drawing;

@@ -1,4 +1,4 @@
-namespace EvreRex.TouchList
+namespace EvreRex
 {
 #region REF
 	using System;

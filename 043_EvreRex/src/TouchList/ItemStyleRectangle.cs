@@ -1,4 +1,4 @@
-namespace EvreRex.TouchList
+namespace EvreRex
 {
 #region REF
 
@@ -8,6 +8,7 @@ using System.ComponentModel;
 using EvreRex.Common.Drawing;
 using EvreRex.Common.Layout;
 using EvreRex.Common;
+using HardwareParameters = EvreRex.Common.HardwareParameters;
 
 #endregion
 

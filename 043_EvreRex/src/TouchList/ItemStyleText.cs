@@ -6,7 +6,7 @@ using System.ComponentModel;
 using EvreRex.Common.Layout;
 using EvreRex.Common.TextRenderer;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
     /// <summary>
     /// Text item style: draws the row item's data as text in its own font, colour, alignment and

@@ -6,7 +6,7 @@ using System.ComponentModel;
 
 using EvreRex.Common.Layout;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
     /// <summary>
     /// ToString item style: draws rowItem.Data.ToString() with its own line wrapping instead of the

@@ -1,6 +1,6 @@
 using System;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
     /// <summary>
     /// A lightweight row record of two texts and two image indexes; -1 means no image and IsEmpty

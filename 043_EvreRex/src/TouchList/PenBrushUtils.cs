@@ -3,7 +3,7 @@ using System.Collections;
 using System.Drawing;
 using System.Drawing.Text;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
     /// <summary>
     /// Caches one brush and one pen per colour for the life of the process; they are shared by

@@ -4,7 +4,7 @@ using System.Xml.Serialization;
 using System.Drawing.Design;
 using System.ComponentModel;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
     /// <summary>
     /// A row of named items; the style fields are indexes, and new rows take the static defaults,

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Xml.Serialization;
 using System.Drawing;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
     /// <summary>
     /// Holds the data shown by one item and the drawing offset that ItemStyleText subtracts from

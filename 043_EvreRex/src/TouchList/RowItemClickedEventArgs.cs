@@ -1,6 +1,6 @@
 using System;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
     /// <summary>
     /// Names the clicked item and its row; the row index is -1 when none is given.

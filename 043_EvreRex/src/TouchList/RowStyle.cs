@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
 	#region RowStyle class
 

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
 	#region RowStyles class
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
     public class Rows : CollectionBase
     {

@@ -3,7 +3,7 @@ using System.Drawing;
 
 using EvreRex.Common.TextRenderer;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
 	/// <summary>
 	/// Summary description for ScrollableItemStyleText.

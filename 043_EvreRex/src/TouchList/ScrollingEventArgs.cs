@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
 	#region ScrollingEventArgs class
 

@@ -1,6 +1,6 @@
 using System;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {
 	#region SelectedIndexChangedEventArgs class
 

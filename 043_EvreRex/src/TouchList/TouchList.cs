@@ -14,8 +14,9 @@ using EvreRex.Common;
 using EvreRex.Common.Drawing;
 using EvreRex.Common.TouchInput;
 using EvreRex.Common.HardwareParameters;
+using HardwareParameters = EvreRex.Common.HardwareParameters;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {	
 	/// <summary>
 	/// The TouchList control with all functionality.
@@ -81,6 +82,7 @@ namespace EvreRex.TouchList
 		private GatheringItemEventHandler GatheringItemEventDelegate;
 		private EventHandler SelectedItemPressedDelegate;
 		private ItemClickedEventHandler ItemClickedEventDelegate;
+		private RowItemClickedEventHandler RowItemClickedEventDelegate;
 		private ScrollingEventHandler ScrollingEventDelegate;
 		private EditingBegunEventHandler EditingBegunEventDelegate;
 		private AutoEditingBeginEventHandler AutoEditingBeginEventDelegate;
@@ -511,7 +513,7 @@ namespace EvreRex.TouchList
 		/// </summary>
 		/// <param name="sender"></param>
 		/// <param name="ea"></param>
-		private void OnCurrencyManagerItemChanged(object sender, ItemChangedEventArgs ea)
+		private void OnCurrencyManagerItemChanged(object sender, System.Windows.Forms.ItemChangedEventArgs ea)
 		{
 
 		}
@@ -848,6 +850,41 @@ namespace EvreRex.TouchList
 		}
 		#endregion
 
+		#region RowItemClicked Event
+		/// <summary>
+		/// This event names the item and the row that were clicked, once the item style has handled
+		/// the click (a check box is already flipped).
+		/// </summary>
+		[Description("Raised after the user clicked on an RowItem in the list and its item style handled the click.")]
+		[Browsable(true)]
+		[Category("Action")]
+		public event RowItemClickedEventHandler RowItemClicked
+		{
+			[MethodImplAttribute(MethodImplOptions.Synchronized)]
+			add
+			{
+				this.RowItemClickedEventDelegate += value;
+			}
+			[MethodImplAttribute(MethodImplOptions.Synchronized)]
+			remove
+			{
+				this.RowItemClickedEventDelegate -= value;
+			}
+		}
+
+		/// <summary>
+		/// Raises the RowItemClicked event.
+		/// </summary>
+		/// <param name="args">Event arguments.</param>
+		protected virtual void OnRowItemClicked(RowItemClickedEventArgs args)
+		{
+			if (this.RowItemClickedEventDelegate != null)
+			{
+				this.RowItemClickedEventDelegate(this, args);
+			}
+		}
+		#endregion
+
 		#region Scrolling Event
 		/// <summary>
 		/// This event notifies the programmer that the view area is being scrolled.
@@ -1156,6 +1193,29 @@ namespace EvreRex.TouchList
 				touchToolConfig = value;
 			}
 		}
+
+		/// <summary>
+		/// Whether the content can be dragged past its ends, by TouchConfig.MaxOverdragDistance.
+		/// </summary>
+		[Browsable(true)]
+		[Category("Touch settings")]
+		[Description("Enables dragging the content beyond its ends.")]
+		public bool OverScrollingEnabled
+		{
+			get
+			{
+				return overScrollingEnabled;
+			}
+			set
+			{
+				overScrollingEnabled = value;
+				if (m_TouchTool != null)
+				{
+					m_TouchTool.MaxOverdragDistance = value ? TouchConfig.MaxOverdragDistance : 0;
+				}
+			}
+		}
+		private bool overScrollingEnabled = true;
 		#endregion
 
 		#region SelectedValue / SelectedItem
@@ -3484,7 +3544,7 @@ namespace EvreRex.TouchList
 			m_TouchTool.DragTreshold = TouchConfig.DragTreshold;
 			m_TouchTool.ElasticBoundReturnTime = TouchConfig.ElasticBoundReturnTime;
 			m_TouchTool.KineticDragEnabled = TouchConfig.KineticDragEnabled;
-			m_TouchTool.MaxOverdragDistance = TouchConfig.MaxOverdragDistance;
+			m_TouchTool.MaxOverdragDistance = OverScrollingEnabled ? TouchConfig.MaxOverdragDistance : 0;
 			m_TouchTool.MaxKineticVelocity = TouchConfig.MaxKineticVelocity;
 		}
         #region keyboard input
@@ -4431,6 +4491,7 @@ namespace EvreRex.TouchList
                         RowItem itemDraw = tmpItem;
 
                         ItemStyle obstacle = itemStyles[itemCount];
+                        obstacle.FitToRow(GetMyClientRectangle().Width, rowStyle.RowHeight);
                         System.Drawing.Point relPos = new System.Drawing.Point(GetMyClientRectangle().X, GetMyClientRectangle().Y + rowPosY);
                         Rectangle itemRelPos = obstacle.Bounds;
                         itemRelPos.Offset(relPos.X, relPos.Y);
@@ -5606,6 +5667,7 @@ namespace EvreRex.TouchList
                                     endRowItem,
                                     new Point(endRowPt.X, endRowPt.Y - OffsetY)));
                                 refreshIt = currentlyClickedItemStyle.OnClick(endRowItem);
+                                this.OnRowItemClicked(new RowItemClickedEventArgs(currentlyClickedItemStyle.Name, currentlyClickedRowIndex));
 
                                 // another item is being edited: stop its editing
                                 if (EditingItemStyle != currentlyClickedItemStyle && EditingItemStyle != null)

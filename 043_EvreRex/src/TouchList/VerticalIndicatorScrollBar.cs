@@ -8,8 +8,9 @@ using System.ComponentModel;
 
 using EvreRex.Common.Drawing;
 using EvreRex.Common;
+using HardwareParameters = EvreRex.Common.HardwareParameters;
 
-namespace EvreRex.TouchList
+namespace EvreRex
 {	
 	/// <summary>
 	/// Draws a rounded thumb whose size and position follow Parent's view and document sizes. A

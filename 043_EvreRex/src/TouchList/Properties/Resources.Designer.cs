@@ -1,4 +1,4 @@
-namespace EvreRex.TouchList.Properties {
+namespace EvreRex.Properties {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>
