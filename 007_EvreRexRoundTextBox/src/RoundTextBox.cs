@@ -52,7 +52,8 @@ namespace EvreRex.RoundTextBox
 		private Color borderColor;
 		private Color borderColorFocused;
 		private Color cursorColor;
-		private string text;
+		// Empty from the start: sizing in the constructor creates the window, whose caption is Text.
+		private string text = RoundTextBox.defaultText;
 		private string shadowText;
 		private bool blink;
 		private bool readOnly;
