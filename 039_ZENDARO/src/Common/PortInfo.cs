@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using ZENDARO.Common.EventProviders;
 using ZENDARO.Common.Parameters;
 
 namespace ZENDARO.Common

@@ -15,6 +15,7 @@ namespace ZENDARO.Common
         /// to read or write.
         /// </summary>
         none,
+        None = none,
         memory1,
         memory2,
         memory3,
@@ -41,6 +42,7 @@ namespace ZENDARO.Common
         /// This is the default value, meaning no operation is applied.
         /// </summary>
         none,
+        None = none,
         add,
         subtract,
         multiply,
@@ -66,7 +68,14 @@ namespace ZENDARO.Common
         /// This value is not covered by the summary above. Steps of this type carry SCPI commands,
         /// as set out in IEttSCPIStep.
         /// </summary>
-        SCPIStep
+        SCPIStep,
+
+        // The names the step files and the step classes use.
+        Image = ImageStep,
+        Prompt = PromptStep,
+        Setup = InstrumentSetupStep,
+        Save = SaveStep,
+        SCPI = SCPIStep
     }
 
     /// <summary>

@@ -16,7 +16,8 @@ namespace ZENDARO.Common
           0.01, 0.001, 0.001, 1, 0.001, 
           0.001, 0.01, 0.001, 0.1, 0.1, 
           0.001, 0.01, 0.001, 0.001, 0.01,
-          0.01, 0.01, 0.001, 0.001, 0.001
+          0.01, 0.01, 0.001, 0.001, 0.001,
+          0.001
     };
         /// <summary>
         /// Terminators for Sonic
@@ -25,7 +26,8 @@ namespace ZENDARO.Common
           0.01, 0.001, 0.001, 1, 0.001, 
           0.001, 0.01, 0.001, 0.1, 0.1, 
           0.001, 0.01, 0.001, 0.001, 0.01,
-          0.01, 1, 0.001, 0.001, 1.0E-6
+          0.01, 1, 0.001, 0.001, 1.0E-6,
+          0.001
     };
 
         /// <summary>
@@ -91,8 +93,8 @@ namespace ZENDARO.Common
         public enum TerminatorType
         {
             /// <summary>
-            /// TerminatorTypeString and both resolution tables are indexed by these values, 25
-            /// entries from 0 to 24. Insert or reorder only with all three arrays in step.
+            /// TerminatorTypeString and both resolution tables are indexed by these values, 26
+            /// entries from 0 to 25. Insert or reorder only with all three arrays in step.
             /// </summary>
             FreqUnit,
             AbsolutePowerUnit,
@@ -129,7 +131,26 @@ namespace ZENDARO.Common
             /// Shares "s" with TimeUnit. Its KH resolution is 0.001 against 1e-15 for TimeUnit, and
             /// its Sonic resolution is 1.0E-6.
             /// </summary>
-            HighResolutionTimeUnit
+            HighResolutionTimeUnit,
+            Radians,
+
+            // Other names the code uses for the units above.
+            Hz = FreqUnit,
+            Hertz = FreqUnit,
+            Second = TimeUnit,
+            PSeconds = HighResolutionTimeUnit,
+            Metre = DistanceMeterUnit,
+            Foot = DistanceFtUnit,
+            InverseMetre = LossPerMeter,
+            InverseFoot = LossPerFt,
+            Degree = AngleUnit,
+            DegreeCelsius = TemperatureCelcuis,
+            Ohm = OhmUnit,
+            Volt = VoltUnit,
+            Watt = WattUnit,
+            Sample = UnitLessUnit,
+            NoUnits = None,
+            String = None
         };
 
         /// <summary>
@@ -161,6 +182,7 @@ namespace ZENDARO.Common
                , "F"         //22 (Farad)
                 , "H" //23 Henry
                 , "s"  //24 high resolution s          
+                , "rad" //25 Radians
             };
 
         /// <summary>
@@ -203,8 +225,13 @@ namespace ZENDARO.Common
             /// <summary>
             /// none maps to a space string and Unity (1.0), so an unprefixed value keeps its scale.
             /// </summary>
-            none = 13
+            none = 13,
 
+            // Other names the code uses for no prefix.
+            None = none,
+            Base = none,
+            Default = none,
+            NoPreUnit = none
         };
 
         /// <summary>

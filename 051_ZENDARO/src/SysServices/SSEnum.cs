@@ -151,7 +151,9 @@ namespace ZENDARO.SysServices
             AllSetup, 
             S2P,
             Text,
-            MeasAsCSV = Measurement
+            MeasAsCSV = Measurement,
+            DefaultMeasurement = Measurement,
+            Screenshot = Image
         }
 
         //LED Control

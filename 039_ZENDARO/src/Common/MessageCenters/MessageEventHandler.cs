@@ -99,7 +99,7 @@ namespace ZENDARO.Common.MessageCenters
             if (MessageShowEvent != null && loc == DisplayLocationEnum.MessageBox)
                 MessageShowEvent(this, new MessageWindowEventArg(title, text, type));
             else if (SystemMessageEvent != null)
-                SystemMessageEvent(this, new MessageEventArg(default(MessageEnum), title + text, MessageTypeEnum.Info, DisplayModeEnum.Once, new List<DisplayLocationEnum>() { loc }, EventLogNameEnum.Information));
+                SystemMessageEvent(this, new MessageEventArg(default(MessageEnum), title + text, MessageTypeEnum.Info, DisplayModeEnum.Once, new List<DisplayLocationEnum>() { loc }, EventLogNameEnum.Operation, MessageEnum.None));
         }
 
         public void ShowWaitBar(string message)
@@ -240,7 +240,7 @@ namespace ZENDARO.Common.MessageCenters
 
         /// <summary>
         /// These defaults fill any element missing from a catalogue entry. With them, a message is
-        /// an Error logged to Warning, never displayed, and replaces nothing.
+        /// an Error logged to System, never displayed, and replaces nothing.
         /// </summary>
         private static MessageSpec ReadXMLElement(MessageEnum message)
         {
@@ -248,7 +248,7 @@ namespace ZENDARO.Common.MessageCenters
             var replaceID = MessageEnum.None.ToString();
             var typeStr = MessageTypeEnum.Error.ToString();
             var logAsEvent = true.ToString();
-            var eventLogID = EventLogNameEnum.Warning.ToString();
+            var eventLogID = EventLogNameEnum.System.ToString();
             var displayMode = DisplayModeEnum.Never.ToString();
             var displayLoc = DisplayLocationEnum.None.ToString();
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ZENDARO.Common.EventLog;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Extensions;
-using ZENDARO.Common.MessageCenters.EventArgs;
 using ZENDARO.SysServices;
 using ZENDARO.SysServices.EventLogs;
 using ZENDARO.SysServices.TemperatureMonitors;
@@ -248,7 +247,7 @@ namespace ZENDARO.Common.MessageCenters
                     param,
                     newValue,
                     MessageTypeEnum.Info,
-                    EventLogNameEnum.KeyStoke);
+                    EventLogNameEnum.KeyStrokes);
             } catch (Exception ex) {
                 LogDebugMessage(this, ex);
             }
@@ -263,7 +262,7 @@ namespace ZENDARO.Common.MessageCenters
                     param,
                     string.Empty,
                     MessageTypeEnum.Info,
-                    EventLogNameEnum.KeyStoke);
+                    EventLogNameEnum.KeyStrokes);
             } catch (Exception ex) {
                 LogDebugMessage(this, ex);
             }
@@ -301,7 +300,7 @@ namespace ZENDARO.Common.MessageCenters
                 myMessage,
                 string.Empty,
                 MessageTypeEnum.Info,
-                EventLogNameEnum.Scpi);
+                EventLogNameEnum.SCPI);
         }
 
         #endregion
@@ -321,7 +320,7 @@ namespace ZENDARO.Common.MessageCenters
                 title,
                 text,
                 MessageTypeEnum.Info,
-                EventLogNameEnum.Main);
+                EventLogNameEnum.System);
         }
 
         public void ShowMessageBox(string title, string text, int autoCloseDelay, List<string> buttonNames)
@@ -333,7 +332,7 @@ namespace ZENDARO.Common.MessageCenters
                 title,
                 text,
                 MessageTypeEnum.Info,
-                EventLogNameEnum.Main);
+                EventLogNameEnum.System);
         }
 
         //used when an alert needed and auto closing is ok.
@@ -346,7 +345,7 @@ namespace ZENDARO.Common.MessageCenters
                 title,
                 text,
                 type,
-                EventLogNameEnum.Main);
+                EventLogNameEnum.System);
         }
 
         public void ShowWaitBar(string message)
@@ -429,11 +428,11 @@ namespace ZENDARO.Common.MessageCenters
         {
             if (EventLogManager == null)
                 return;
-            // Temperature is read and attached only for the Info log; other logs get a null
+            // Temperature is read and attached only for the Operation log; other logs get a null
             // temperature.
-            var entry = new EventLogEntry(DateTime.Now, messageType, source, (eventLogName == EventLogNameEnum.Info) ? (float?)Temperature : null, message, message2);
+            var entry = new EventLogEntry(DateTime.Now, (EventLogEntryType)messageType, source, (eventLogName == EventLogNameEnum.Operation) ? (float?)Temperature : null, message, message2);
             //Debug and Scpi logs are written through, all other logs are written back.
-            if (eventLogName == EventLogNameEnum.Debug || eventLogName == EventLogNameEnum.Scpi)
+            if (eventLogName == EventLogNameEnum.Debug || eventLogName == EventLogNameEnum.SCPI)
                 EventLogManager.GetLog(eventLogName).WriteThrough(entry);
             else
                 EventLogManager.GetLog(eventLogName).WriteBack(entry);

@@ -167,6 +167,8 @@ namespace ZENDARO.Common.MessageCenters
         LiveToCapture,
         SaveFailedProbeNotConnected,
         SaveFailedImageNotCaptured,
+        CableListUpdated,
+        CableListReloaded,
     };
 
     /// <summary>
@@ -281,7 +283,8 @@ namespace ZENDARO.Common.MessageCenters
         SevenSecMessageBox,
         FiveSecMessageBox,
         ThreeSecMessageBox,
-        ZeroSecMessageBox
+        ZeroSecMessageBox,
+        Once = Transient
     }
 
     /// <summary>

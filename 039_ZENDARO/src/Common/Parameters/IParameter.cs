@@ -1,8 +1,5 @@
 using System;
-using ZENDARO.Common.ExceptionInjection;
-using ZENDARO.Common.Extensions.Parameters;
 using ZENDARO.SysService.Profiling;
-using TypeConverter;
 
 namespace ZENDARO.Common.Parameters
 {

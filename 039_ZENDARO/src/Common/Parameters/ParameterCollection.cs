@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZENDARO.Common.Factory;
 
 namespace ZENDARO.Common.Parameters
 {

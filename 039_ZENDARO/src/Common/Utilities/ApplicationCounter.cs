@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZENDARO.Core.Interfaces.Services;
 using ZENDARO.Core.Interfaces.Common.Generic;
 
 namespace ZENDARO.Common.Utilities
@@ -37,7 +36,7 @@ namespace ZENDARO.Common.Utilities
         };
 
         //Use the Lazy class
-        private static Lazy<IApplictionCounters> _instance = new Lazy<IApplictionCounters>(_createInstance);
+        private static ZENDARO.Core.Interfaces.Common.Generic.Lazy<IApplictionCounters> _instance = new ZENDARO.Core.Interfaces.Common.Generic.Lazy<IApplictionCounters>(_createInstance);
 
         public static IApplictionCounters Instance()
         {

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using ZENDARO.Common.MessageCenters;
-using ZENDARO.Common.Static;
-using ZENDARO.Common.Types;
-using ZENDARO.Common.Interface;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Comparison;
 
@@ -255,7 +252,7 @@ namespace ZENDARO.Common.Utilities
         {
             // Only stopFreqInHz is used in the calculation. The start frequency is checked here in
             // debug builds and nowhere else.
-            Debug.Assert((startFreqInHz > 0) && (stopFreqInHz > 0) && (startFreqInHz <= stopFreqInHz));
+            System.Diagnostics.Debug.Assert((startFreqInHz > 0) && (stopFreqInHz > 0) && (startFreqInHz <= stopFreqInHz));
 
 		    double loss;
             try

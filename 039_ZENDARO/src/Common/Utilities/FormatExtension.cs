@@ -40,7 +40,7 @@ namespace ZENDARO.Common.Utilities
                 // The enum value is the unit's position in TerminatorTypeString, so that array
                 // must follow the TerminatorType order. An unknown unit gives index -1, and the
                 // cast still succeeds.
-                var index = (TmUtilities.TerminatorTypeString).ToList().IndexOf(strs[1]);
+                var index = (Terminator.TerminatorTypeString).ToList().IndexOf(strs[1]);
                 var type = (Terminator.TerminatorType)index;
                 result = UnitConversion.GetDisplayValueAndUnitsWPredefinedDecimal(value, type);
             }
@@ -59,7 +59,7 @@ namespace ZENDARO.Common.Utilities
                 result = UnitConversion.GetDisplayValueAndUnitsWDecimalAndPrefix(value, Terminator.TerminatorType.None, 3, Terminator.TerminatorPrefix.Default);
             else
             {
-                var index = (TmUtilities.TerminatorTypeString).ToList().IndexOf(strs[1]);
+                var index = (Terminator.TerminatorTypeString).ToList().IndexOf(strs[1]);
                 var type = (Terminator.TerminatorType)index;
                 result = UnitConversion.GetDisplayValueAndUnitsWPredefinedDecimalAndPrefix(value, type, Terminator.TerminatorPrefix.Default);
             }
@@ -78,7 +78,7 @@ namespace ZENDARO.Common.Utilities
                 case Terminator.TerminatorType.Radians:
                     // These units skip UnitConversion and show the raw value followed by its unit
                     // name.
-                    result = value + " " + TmUtilities.TerminatorTypeString[(int)tmType];
+                    result = value + " " + Terminator.TerminatorTypeString[(int)tmType];
                     break;
                 case Terminator.TerminatorType.None:
                     result = UnitConversion.GetDisplayValueAndUnitsWDecimal(value, Terminator.TerminatorType.None, 3);
@@ -100,7 +100,7 @@ namespace ZENDARO.Common.Utilities
                 result = UnitConversion.GetDisplayValueAndUnitsWDecimal(value, Terminator.TerminatorType.None, 3);
             else
             {
-                var index = (TmUtilities.TerminatorTypeString).ToList().IndexOf(strs[1]);
+                var index = (Terminator.TerminatorTypeString).ToList().IndexOf(strs[1]);
                 var type = (Terminator.TerminatorType)index;
                 result = UnitConversion.GetDisplayValueAndUnitsWPredefinedDecimal(value, type);
             }

@@ -50,9 +50,9 @@ namespace ZENDARO.Core.CrossCutting
         [OnLocationSetValueAdvice]
         public void OnPropertySet(LocationInterceptionArgs args)
         {
-            // Setting an equal value neither stores it nor raises the event. A null new value
-            // throws.
-            if(args.Value.Equals(args.GetCurrentValue()) == true)
+            // Setting an equal value neither stores it nor raises the event, unless the property
+            // is marked [SkipPropertyEqualityCheck]. Where the check runs, a null new value throws.
+            if(!args.Location.PropertyInfo.IsDefined(typeof(SkipPropertyEqualityCheckAttribute), true) && args.Value.Equals(args.GetCurrentValue()) == true)
                 return;
 
             args.ProceedSetValue();

@@ -84,6 +84,13 @@ namespace ZENDARO.Common.Utilities
         public const String FpgaCompatibilityFileName = ImageDirectory + "FpgaCompatibility.xml";
         public const String InstallIdFileName = "InstallID.iid";
 
+        // Attributes of a command element of an Easy Test Tool SCPI step
+        public const String CMD = "cmd";
+        public const String PARAM1 = "param1";
+        public const String OPDATA1 = "opData1";
+        public const String OPERATION1 = "operation1";
+        public const String RESULT = "result";
+
 
         //Upgrade Directory
         public static string UsbUpdateDir;

@@ -9,6 +9,12 @@ namespace ZENDARO.Common.Validations
         OutOfAbsoluteRange,
         BadPrecision,
         OutOfRelativeRange,
-        RestrictedByCal
+        RestrictedByCal,
+        Adjusted,
+        AdjustedMaxAndMin,
+        Success = Valid,
+        Passed = Valid,
+        OutOfFixedRange = OutOfAbsoluteRange,
+        OutOfCalibrationRange = RestrictedByCal
     }
 }
