@@ -41,14 +41,14 @@ namespace ZENDARO.Common.Comparison
         /// <summary>
         /// Values within the relative tolerance count as equal, so neither is less than the other.
         /// </summary>
-        public static bool SignificantlyLessThan(float value1, float value2)
+        public static bool SignificantlyLessThan(this float value1, float value2)
         {
             if (EssentiallyEqual(value1, value2)) return false;
 
             return value1 < value2;
         }
 
-        public static bool SignificantlyLessThan(double value1, double value2)
+        public static bool SignificantlyLessThan(this double value1, double value2)
         {
             if (EssentiallyEqual(value1, value2)) return false;
 

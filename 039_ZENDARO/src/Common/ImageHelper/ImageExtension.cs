@@ -119,7 +119,7 @@ namespace ZENDARO.Common.ImageHelper
         /// <param name="image">System image</param>
         /// <param name="format">image format</param>
         /// <returns>A byte array</returns>
-        public static byte[] ImageToByteArray(Image image, System.Drawing.Imaging.ImageFormat format)
+        public static byte[] ImageToByteArray(this Image image, System.Drawing.Imaging.ImageFormat format)
         {
             byte[] bitmapBytes;
             using (var stream = new MemoryStream())

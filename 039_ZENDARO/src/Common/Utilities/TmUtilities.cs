@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace ZENDARO.Common.Utilities
 {
-    public class TmUtilities
+    public static class TmUtilities
     {
         private static List<string> _tmPrefixStringListUpper;
 
@@ -44,7 +44,7 @@ namespace ZENDARO.Common.Utilities
         /// Parses "value,unit" and converts it to the base unit using the prefix found in the unit
         /// text.
         /// </summary>
-        public static double MSKParse(string str, Terminator.TerminatorType tmType)
+        public static double MSKParse(this string str, Terminator.TerminatorType tmType)
         {
             var tmPrefix = Terminator.TerminatorPrefix.None;
             var val = Parse(str, tmType, ref tmPrefix);
@@ -67,13 +67,13 @@ namespace ZENDARO.Common.Utilities
 
         }
 
-        public static string MKSParseWithAppropDecimalAndTerminator(string viewStr)
+        public static string MKSParseWithAppropDecimalAndTerminator(this string viewStr)
         {
             // Keeps only the number before the first comma.
             return viewStr.ToPresentationStringWOPrefix().Split(',')[0];
         }
 
-        public static double ParseWOConversion(string str, Terminator.TerminatorType tmType, ref Terminator.TerminatorPrefix tmPrefix)
+        public static double ParseWOConversion(this string str, Terminator.TerminatorType tmType, ref Terminator.TerminatorPrefix tmPrefix)
         {
             double val;
             // Only the text after the first comma is read as the unit; a string with no comma is a
@@ -169,16 +169,16 @@ namespace ZENDARO.Common.Utilities
             return false;
         }
 
-        public static string Format(double val, Terminator.TerminatorType tmType)
+        public static string Format(this double val, Terminator.TerminatorType tmType)
         {
             return UnitConversion.GetAppropDisplayValue(val, tmType) + "," + Terminator.TerminatorTypeString[(int)tmType];
         }
 
-        public static string Format(decimal val, Terminator.TerminatorType tmType)
+        public static string Format(this decimal val, Terminator.TerminatorType tmType)
         {
             return UnitConversion.GetAppropDisplayValue(val, tmType) + "," + Terminator.TerminatorTypeString[(int)tmType];
         }
-        public static Terminator.TerminatorType GetTerminatorType(string viewStr)
+        public static Terminator.TerminatorType GetTerminatorType(this string viewStr)
         {
             var tmType = Terminator.TerminatorType.None;
             if (string.IsNullOrEmpty(viewStr.Trim()))

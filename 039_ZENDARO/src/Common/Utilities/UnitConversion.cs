@@ -580,7 +580,7 @@ namespace ZENDARO.Common.Utilities
         /// <param name="distance">distance in meter</param>
         /// <param name="propVel">propagation velocity relative to the velocity of light</param>
         /// <returns>time in mks unit</returns>
-        public static double ConvertDistanceToTimeWPropVel(double distance, double propVel)
+        public static double ConvertDistanceToTimeWPropVel(this double distance, double propVel)
         {
             // A propVel of zero makes this divide by zero and gives infinity.
             return distance / 2.99792458e8 / propVel;
