@@ -111,7 +111,7 @@ namespace ZENDARO.Common.Utilities
                 string path = ExecutablePath;
                 if (path.StartsWith("file:///"))
                 {
-                    path = ExecutablePath.Remove(0, 8);
+                    path = new Uri(ExecutablePath).LocalPath;
                 }
                 return Path.GetDirectoryName(path) + "\\";
             }
