@@ -1,5 +1,4 @@
 using ZENDARO.Common;
-using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Parameters;
 using ZENDARO.Common.Utilities;
 using OptionManager;

@@ -2,7 +2,6 @@ using ZENDARO.Common.Parameters;
 using ZENDARO.Common;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Utilities;
-using OptionManager;
 
 namespace ZENDARO.Configurable
 {
