@@ -56,7 +56,7 @@ namespace ZENDARO.Core.Ham
             {
                 MessageCenter.Instance.LogDebugMessage("HamSystem::vnaSelfTest_SelfTestResultsReady",
                     "Unable to get Self-Test Results",
-                    MessageTypeEnum.EXCEPTION);
+                    MessageTypeEnum.Error);
             }
 
             var eventArgs = new SelfTestEventArgs(result);

@@ -33,7 +33,7 @@ namespace ZENDARO.Core.Ham
                 list.Add(i);
             }
 
-            ICoreRawData package = new RawDataImp(list);
+            IRawMeasurementData package = new RawDataImp(list);
 
             // Created stopped (Infinite due time and period); StartSweep arms it.
             _timer = new Timer(o =>

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 
 namespace ZENDARO.Core.Ham
 {
-    /// <summary>Internal implementation of the ICoreRawData interface</summary>
+    /// <summary>Internal implementation of the IRawMeasurementData interface</summary>
     /// <remarks>Call constructor to set the value of this shell to the <i>rawData</i></remarks>
-    public class RawDataImp : ICoreRawData, IRawMeasurementData
+    public class RawDataImp : IRawMeasurementData
     {
         /// <summary>Constructor for a generic list of floats.</summary>
         /// <param name="rawData">The list of floats this shell is to represent</param>
@@ -23,8 +23,8 @@ namespace ZENDARO.Core.Ham
         /// <param name="rawData">The rawData this shell is to represent</param>
         public RawDataImp(object rawData) { this.Data = rawData; }
 
-        /// <summary>Gets this shells <see cref="ICoreRawData"/> member instance. "General Accessor"</summary>
-        /// <value>The shell's <see cref="ICoreRawData"/> member instance</value>
+        /// <summary>Gets this shells <see cref="IRawMeasurementData"/> member instance. "General Accessor"</summary>
+        /// <value>The shell's <see cref="IRawMeasurementData"/> member instance</value>
         public object Data { get; set; }
 
     }
