@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZENDARO.VnaApp.InstrumentConfiguration;
 using static ZENDARO.Core.MTEnum;
-using ZENDARO.VnaApp.MeasDevice;
-using ZENDARO.Core.PhysEnum;
 using ZENDARO.Common.Comparison;
 using ZENDARO.Common.Extensions;
 using static ZENDARO.VnaApp.VnaEnum;

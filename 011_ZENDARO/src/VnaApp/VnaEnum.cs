@@ -65,7 +65,8 @@ namespace ZENDARO.VnaApp
 			/// None is 0x81, the bits of One and pm together, so HasFlag(None) is true for any
 			/// value holding both of those bits.
 			/// </summary>
-			None  =  0x00000081
+			None  =  0x00000081,
+			All   =  A1 | A2 | B1 | B2 | One | pm
 		}
 
 		/// <summary>

@@ -44,7 +44,8 @@ namespace ZENDARO.Core
             /// <summary>
             /// None is set to 4 explicitly, leaving 3 unused after Port12 at 2.
             /// </summary>
-            None = 4
+            None = 4,
+            AuxInput = 5
         }
 
         /// <summary>
