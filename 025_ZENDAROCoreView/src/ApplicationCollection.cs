@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Core.CrossCutting;
-using ZENDARO.Core.Framework;
 
 namespace ZENDARO.Core.View
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZENDARO.Core.CrossCutting;
-using ZENDARO.Core.CrossCutting.UserToken;
 using static ZENDARO.Core.MTEnum;
 using ZENDARO.Common.Extensions;
 
@@ -97,7 +96,7 @@ namespace ZENDARO.Core.View
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
         protected virtual void OnPropertyChanged(string propertyName)
         {
-
+            PropertyChanged.Fire(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
         }
 
         event System.ComponentModel.PropertyChangedEventHandler System.ComponentModel.INotifyPropertyChanged.PropertyChanged

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using static ZENDARO.Core.MTEnum;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Configurable;
-using ZENDARO.Common.ParameterSets;
-using ZENDARO.Core.CrossCutting.UserToken;
 using ZENDARO.Common.Parameters;
 
 

@@ -1,4 +1,4 @@
-using CoreGuiEnum = ZENDARO.Common.Core.Gui.CoreGuiEnum;
+using CoreGuiEnum = ZENDARO.Core.View.CoreGuiEnum;
 
 namespace ZENDARO.Core.View
 {

@@ -1,5 +1,4 @@
 using System;
-using ZENDARO.Core.NLog;
 using ZENDARO.Common.MessageCenters;
 
 namespace ZENDARO.Core.View

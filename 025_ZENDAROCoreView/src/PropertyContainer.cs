@@ -36,7 +36,7 @@ namespace ZENDARO.Core.View
                     values[name] = value;                  
                     PropertyChanged.Fire(this, new PropertyChangedEventArgs(name));
                     // A null value is logged as an empty string.
-                    MessageCenter.Instance.LogKeyStroke(SourceEnum.UI , name.ToString(), value != null ? value.ToString() : string.Empty);                        
+                    MessageCenter.Instance.LogKeyStroke(SourceEnum.Gui , name.ToString(), value != null ? value.ToString() : string.Empty);                        
                 }
             }       
         }

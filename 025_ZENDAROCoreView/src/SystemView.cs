@@ -1,7 +1,6 @@
 using System;
 
 using static ZENDARO.Core.MTEnum;
-using ZENDARO.Core.CrossCutting.UserToken;
 
 
 namespace ZENDARO.Core.View

@@ -1,5 +1,4 @@
 using System;
-using ZENDARO.Core.CrossCutting.UserToken;
 using static ZENDARO.Core.MTEnum;
 
 namespace ZENDARO.Core.View

@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 
 using ZENDARO.Common.Extensions;
 using ZENDARO.Core.Interfaces;
-using CoreGuiEnum = ZENDARO.Common.Core.Gui.CoreGuiEnum;
+using CoreGuiEnum = ZENDARO.Core.View.CoreGuiEnum;
 
 namespace ZENDARO.Core.View
 {

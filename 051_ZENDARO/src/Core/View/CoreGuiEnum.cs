@@ -41,6 +41,7 @@ namespace ZENDARO.Core.View
         /// </summary>
         public enum ApplicationEnum
         {
+            Undefined = 0,
             TransmissionReflection = 2,
             /// <summary>
             /// Derived as 2 * 100 + 1 = 201.
