@@ -15,7 +15,11 @@ namespace SonicHWLib
 		VNA_Measurement = 0,
 		PM_Measurement = 1,
 		VVM_Measurement_Ext = 2,
-		VVM_Measurement_Int = 3
+		VVM_Measurement_Int = 3,
+		Normal = VNA_Measurement,
+		kReflectionHighFrequency = VNA_Measurement,
+		VVM_EXT = VVM_Measurement_Ext,
+		VVM_INT = VVM_Measurement_Int
 	}
 		
 	/// <summary>

@@ -2,7 +2,9 @@
 // GpmcIO and UsbIo. Both are a register RAM that keeps what is written so that it reads back;
 // status registers read 0, so the controller is never busy. The sweep commands among the ISR
 // writes (start, list sweep, synchronous sweep, stop, hold) run the simulated analyzer's sweep.
-// Bulk reads return zeros; FPGA programming and USB resets change nothing.
+// The self-test command makes the next bulk read return the controller's self-test records: the
+// supply rails at their nominal levels, the board ID and the EEPROM pattern, each passed. Other
+// bulk reads return zeros; FPGA programming and USB resets change nothing.
 using System;
 using System.Runtime.InteropServices;
 
@@ -17,10 +19,17 @@ namespace SonicHWLib.Sonic_uWaveVnaNios.DriverAccess
         private const byte IsrStartSweep = 37;
         private const byte IsrHoldSweep = 38;
         private const byte IsrStartSynchronousSweep = 45;
+        private const byte IsrRunSelfTest = 19;
+        private const int SelfTestBoardId = 0x75;
+        private const int SelfTestEepromPattern = 0xA5;
+
+        // Nominal levels in mV of the rails the controller checks, in the order of its records.
+        private static readonly int[] SelfTestRails = { 3300, 3300, 5000, 5800, 12000, 1800, -5000, 4000, 2500 };
 
         private readonly object _lock = new object();
         private readonly byte[] _registerRam = new byte[0x10000];
         private readonly byte[] _driverRegisters = new byte[0x10000];
+        private byte[] _selfTestRecords;
 
         public bool Connect()
         {
@@ -39,6 +48,10 @@ namespace SonicHWLib.Sonic_uWaveVnaNios.DriverAccess
         {
             if (myRequest == NiosIsr)
             {
+                if (Data[0] == IsrRunSelfTest)
+                {
+                    lock (_lock) { _selfTestRecords = SelfTestRecords(); }
+                }
                 RunIsr(Data[0]);
                 return true;
             }
@@ -72,7 +85,34 @@ namespace SonicHWLib.Sonic_uWaveVnaNios.DriverAccess
         public bool IoBulkRead(ref Byte[] Data, ref int NumBytesToRead)
         {
             Array.Clear(Data, 0, Math.Min(NumBytesToRead, Data.Length));
+            lock (_lock)
+            {
+                if (_selfTestRecords != null)
+                {
+                    Array.Copy(_selfTestRecords, Data, Math.Min(Math.Min(NumBytesToRead, Data.Length), _selfTestRecords.Length));
+                    _selfTestRecords = null;
+                }
+            }
             return true;
+        }
+
+        /// <summary>
+        /// Eight little-endian 32-bit fields per record: type, test, low and high bound, result
+        /// (1 is passed), reading and two spare words. Rails are bounded at +/- 5 %.
+        /// </summary>
+        private static byte[] SelfTestRecords()
+        {
+            var records = new System.Collections.Generic.List<int>();
+            for (int i = 0; i < SelfTestRails.Length; i++)
+            {
+                int tolerance = Math.Abs(SelfTestRails[i]) / 20;
+                records.AddRange(new[] { 1, i, SelfTestRails[i] - tolerance, SelfTestRails[i] + tolerance, 1, SelfTestRails[i], 0, 0 });
+            }
+            records.AddRange(new[] { 14, SelfTestRails.Length, SelfTestBoardId, SelfTestBoardId, 1, SelfTestBoardId, 0, 0 });
+            records.AddRange(new[] { 5, SelfTestRails.Length + 1, SelfTestEepromPattern, SelfTestEepromPattern, 1, SelfTestEepromPattern, 0, 0 });
+            var bytes = new byte[records.Count * sizeof(int)];
+            Buffer.BlockCopy(records.ToArray(), 0, bytes, 0, bytes.Length);
+            return bytes;
         }
 
         public bool IoBulkRead(ref IntPtr Data, ref int NumBytesToRead)

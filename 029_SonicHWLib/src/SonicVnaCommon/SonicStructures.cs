@@ -562,5 +562,6 @@ namespace SonicHWLib
             MainBoard,
             ModuleBoard,
             OMAP_SOM,
+            OMAP = OMAP_SOM
         };
 }

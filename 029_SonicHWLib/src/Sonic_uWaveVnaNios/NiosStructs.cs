@@ -435,6 +435,8 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
     public enum FifoOperation
     {
         ClearH2NFifo = 0,
-        ClearN2HFifo = 1
+        ClearN2HFifo = 1,
+        FifoRead = ClearN2HFifo,
+        FifoWrite = ClearH2NFifo
     }
 }
