@@ -1,5 +1,7 @@
 using System;
 
+namespace EvreRex.Native053;
+
 /// <summary>
 /// Same-size pointer wrapper. The conversions copy the raw IntPtr and nothing more.
 /// </summary>

@@ -1,3 +1,5 @@
+namespace EvreRex.Native053;
+
 /// <summary>
 /// Four bytes kept in the order given to the constructor.
 /// </summary>

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using EvreRex.MonthCalendar;
 
+namespace EvreRex.Native053;
+
 /// <summary>
 /// Plain holder for calendar data. All reference fields start null, so callers must handle null
 /// from every getter.

@@ -1,6 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
 
+namespace EvreRex.Native053;
+
 /// <summary>
 /// Field order and sequential layout must match the native point layout, two 32-bit ints, since it
 /// is marshalled by position.
@@ -77,7 +79,7 @@ StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)
 ]
 internal struct NativeHandle
 {
-    IntPtr handle;
+    internal IntPtr Value;
 }
 
 

@@ -1,4 +1,9 @@
 using System.Drawing;
+using EvreRex.TextViewer;
+using GdiplusStatus = EvreRex.TextViewer.NativeStatus;
+using ColorAdjustKind = System.Drawing.Imaging.ColorAdjustType;
+
+namespace EvreRex.Native053;
 
 /// <summary>
 /// Wrapper over native image attributes with the same read-and-reset status scheme as Region.

@@ -1,3 +1,5 @@
+namespace EvreRex.Native053;
+
 /// <summary>
 /// Mutable integer pair. Addition and subtraction work per component with unchecked int overflow.
 /// </summary>

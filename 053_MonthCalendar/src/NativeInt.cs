@@ -1,5 +1,7 @@
 using System;
 
+namespace EvreRex.Native053;
+
 /// <summary>
 /// Wrapper for a native pointer. Implicit conversions in both directions let it stand in for IntPtr
 /// wherever one is expected.

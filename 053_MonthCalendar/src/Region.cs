@@ -1,3 +1,18 @@
+using EvreRex.TextViewer;
+using GdiplusStatus = EvreRex.TextViewer.NativeStatus;
+using IntRectangle = System.Drawing.Rectangle;
+using FloatRectangle = System.Drawing.RectangleF;
+using IntPoint = System.Drawing.Point;
+using FloatPoint = System.Drawing.PointF;
+using NativeHrgn = System.IntPtr;
+using GraphicsPath = EvreRex.TextViewer.NativeObject;
+using ScanRequest = EvreRex.TextViewer.NativeObject;
+using GdiPlusGraphics = EvreRex.TextViewer.NativeGraphics;
+using GraphicsHandle2 = EvreRex.TextViewer.NativeObjectPointer;
+using CombineMode = System.Drawing.Drawing2D.CombineMode;
+
+namespace EvreRex.Native053;
+
 /// <summary>
 /// Thin wrapper over a native GDI+ region handle. Each call records its status, which GetLastStatus
 /// reads back once and then resets to Ok.
@@ -48,7 +63,7 @@ internal sealed class Region
 	private Region(GraphicsPath path)
 	{
 		NativePointer handle = default(NativePointer);
-		lastStatus = NativeMethods.GdipCreateRegionPath(path.ou, out handle);
+		lastStatus = NativeMethods.GdipCreateRegionPath(path.Pointer, out handle);
 		SetNativeHandle(handle);
 	}
 
@@ -84,7 +99,7 @@ internal sealed class Region
 
 	private GdiplusStatus Complement(GraphicsPath path)
 	{
-		return SetStatus(NativeMethods.GdipCombineRegionPath(NativeHandle, path.ou, CombineMode.Complement));
+		return SetStatus(NativeMethods.GdipCombineRegionPath(NativeHandle, path.Pointer, CombineMode.Complement));
 	}
 
 	private GdiplusStatus Complement(Region region)
@@ -96,7 +111,7 @@ internal sealed class Region
 	private bool IsEqual(Region region, GdiPlusGraphics graphics)
 	{
 		bool result = false;
-		SetStatus(NativeMethods.GdipIsEqualRegion(NativeHandle, region.NativeHandle, graphics.io, out result));
+		SetStatus(NativeMethods.GdipIsEqualRegion(NativeHandle, region.NativeHandle, graphics.Pointer, out result));
 		return result;
 	}
 
@@ -113,7 +128,7 @@ internal sealed class Region
 
 	private GdiplusStatus Exclude(GraphicsPath path)
 	{
-		return SetStatus(NativeMethods.GdipCombineRegionPath(NativeHandle, path.ou, CombineMode.Exclude));
+		return SetStatus(NativeMethods.GdipCombineRegionPath(NativeHandle, path.Pointer, CombineMode.Exclude));
 	}
 
 	private GdiplusStatus Exclude(Region region)
@@ -154,12 +169,12 @@ internal sealed class Region
 
 	private GdiplusStatus GetBounds(out IntRectangle bounds, GdiPlusGraphics graphics)
 	{
-		return SetStatus(NativeMethods.GdipGetRegionBoundsI(NativeHandle, graphics.io, out bounds));
+		return SetStatus(NativeMethods.GdipGetRegionBoundsI(NativeHandle, graphics.Pointer, out bounds));
 	}
 
 	private GdiplusStatus GetBounds(out FloatRectangle bounds, GdiPlusGraphics graphics)
 	{
-		return SetStatus(NativeMethods.GdipGetRegionBounds(NativeHandle, graphics.io, out bounds));
+		return SetStatus(NativeMethods.GdipGetRegionBounds(NativeHandle, graphics.Pointer, out bounds));
 	}
 
 	/// <summary>
@@ -180,7 +195,7 @@ internal sealed class Region
 	private NativeHrgn GetHrgn(GdiPlusGraphics graphics)
 	{
 		NativeHrgn result;
-		SetStatus(NativeMethods.GdipGetRegionHRgn(NativeHandle, graphics.io, out result));
+		SetStatus(NativeMethods.GdipGetRegionHRgn(NativeHandle, graphics.Pointer, out result));
 		return result;
 	}
 
@@ -203,19 +218,19 @@ internal sealed class Region
 	private GdiplusStatus GetScans(ScanRequest request, IntRectangle[] rects, out int count)
 	{
 		count = rects.Length;
-		return SetStatus(NativeMethods.GdipGetRegionScansI(NativeHandle, rects, ref count, request.acg));
+		return SetStatus(NativeMethods.GdipGetRegionScansI(NativeHandle, rects, ref count, request.Pointer));
 	}
 
 	private GdiplusStatus GetScans(ScanRequest request, FloatRectangle[] rects, out int count)
 	{
 		count = rects.Length;
-		return SetStatus(NativeMethods.GdipGetRegionScans(NativeHandle, rects, ref count, request.acg));
+		return SetStatus(NativeMethods.GdipGetRegionScans(NativeHandle, rects, ref count, request.Pointer));
 	}
 
 	private uint GetScansCount(ScanRequest request)
 	{
 		uint result = 0;
-		SetStatus(NativeMethods.GdipGetRegionScansCount(NativeHandle, out result, request.acg));
+		SetStatus(NativeMethods.GdipGetRegionScansCount(NativeHandle, out result, request.Pointer));
 		return result;
 	}
 
@@ -232,7 +247,7 @@ internal sealed class Region
 
 	private GdiplusStatus Intersect(GraphicsPath path)
 	{
-		return SetStatus(NativeMethods.GdipCombineRegionPath(NativeHandle, path.ou, CombineMode.Intersect));
+		return SetStatus(NativeMethods.GdipCombineRegionPath(NativeHandle, path.Pointer, CombineMode.Intersect));
 	}
 
 	private GdiplusStatus Intersect(Region region)
@@ -244,14 +259,14 @@ internal sealed class Region
 	private bool IsEmpty(GdiPlusGraphics graphics)
 	{
 		bool result = false;
-		SetStatus(NativeMethods.GdipIsEmptyRegion(NativeHandle, graphics.io, out result));
+		SetStatus(NativeMethods.GdipIsEmptyRegion(NativeHandle, graphics.Pointer, out result));
 		return result;
 	}
 
 	private bool IsInfinite(GdiPlusGraphics graphics)
 	{
 		bool result = false;
-		SetStatus(NativeMethods.GdipIsInfiniteRegion(NativeHandle, graphics.io, out result));
+		SetStatus(NativeMethods.GdipIsInfiniteRegion(NativeHandle, graphics.Pointer, out result));
 		return result;
 	}
 
@@ -260,28 +275,28 @@ internal sealed class Region
 		bool result = false;
 		// With a null graphics, a default graphics handle is passed and the point is tested in the
 		// region's own coordinates.
-		SetStatus(NativeMethods.GdipIsVisibleRegionPointI(NativeHandle, point.zr, point.zs, (graphics != null) ? graphics.io : default(GraphicsHandle2), out result));
+		SetStatus(NativeMethods.GdipIsVisibleRegionPointI(NativeHandle, point.X, point.Y, (graphics != null) ? graphics.Pointer : default(GraphicsHandle2), out result));
 		return result;
 	}
 
 	private bool IsVisible(FloatPoint point, GdiPlusGraphics graphics)
 	{
 		bool result = false;
-		SetStatus(NativeMethods.GdipIsVisibleRegionPoint(NativeHandle, point.aaj, point.aak, (graphics != null) ? graphics.io : default(GraphicsHandle2), out result));
+		SetStatus(NativeMethods.GdipIsVisibleRegionPoint(NativeHandle, point.X, point.Y, (graphics != null) ? graphics.Pointer : default(GraphicsHandle2), out result));
 		return result;
 	}
 
 	private bool IsVisible(IntRectangle rect, GdiPlusGraphics graphics)
 	{
 		bool result = false;
-		SetStatus(NativeMethods.GdipIsVisibleRegionRectI(NativeHandle, rect.yp, rect.yq, rect.yr, rect.ys, (graphics != null) ? graphics.io : default(GraphicsHandle2), out result));
+		SetStatus(NativeMethods.GdipIsVisibleRegionRectI(NativeHandle, rect.X, rect.Y, rect.Width, rect.Height, (graphics != null) ? graphics.Pointer : default(GraphicsHandle2), out result));
 		return result;
 	}
 
 	private bool IsVisible(FloatRectangle rect, GdiPlusGraphics graphics)
 	{
 		bool result = false;
-		SetStatus(NativeMethods.GdipIsVisibleRegionRect(NativeHandle, rect.aam, rect.aan, rect.aao, rect.aap, (graphics != null) ? graphics.io : default(GraphicsHandle2), out result));
+		SetStatus(NativeMethods.GdipIsVisibleRegionRect(NativeHandle, rect.X, rect.Y, rect.Width, rect.Height, (graphics != null) ? graphics.Pointer : default(GraphicsHandle2), out result));
 		return result;
 	}
 
@@ -334,7 +349,7 @@ internal sealed class Region
 
 	private GdiplusStatus Union(GraphicsPath path)
 	{
-		return SetStatus(NativeMethods.GdipCombineRegionPath(NativeHandle, path.ou, CombineMode.Union));
+		return SetStatus(NativeMethods.GdipCombineRegionPath(NativeHandle, path.Pointer, CombineMode.Union));
 	}
 
 	private GdiplusStatus Union(Region region)
@@ -355,7 +370,7 @@ internal sealed class Region
 
 	private GdiplusStatus Xor(GraphicsPath path)
 	{
-		return SetStatus(NativeMethods.GdipCombineRegionPath(NativeHandle, path.ou, CombineMode.Xor));
+		return SetStatus(NativeMethods.GdipCombineRegionPath(NativeHandle, path.Pointer, CombineMode.Xor));
 	}
 
 	private GdiplusStatus Xor(Region region)

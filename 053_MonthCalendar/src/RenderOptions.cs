@@ -1,6 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
 
+namespace EvreRex.Native053;
+
 /// <summary>
 /// Sequential layout keeps the fields in declaration order, so the native side can read them as a
 /// struct.

@@ -2,10 +2,24 @@ using System;
 using System.Drawing;
 
 using EvreRex.MonthCalendar;
+using EvreRex.TextViewer;
+using EvreRex.Common.Drawing;
+using InkColor = EvreRex.Common.Drawing.InkColor;
+using GradientFillDirection = EvreRex.Common.Drawing.GradientFillDirection;
+using GradientDefinition = EvreRex.Native057.GradientStopCollection;
+using GdiPlusGraphics = EvreRex.TextViewer.NativeGraphics;
+using GraphicsHandle = EvreRex.TextViewer.NativeHdc;
+using PenHandle = EvreRex.TextViewer.NativePen;
+using SolidBrushHandle = EvreRex.TextViewer.NativeBrush;
+using ShapeKind = EvreRex.TextViewer.RoundedCorners;
+using FloatPoint = System.Drawing.PointF;
+using IntPoint = System.Drawing.Point;
+
+namespace EvreRex.Native053;
 
 /// <summary>
 /// Switches between the standard drawing API and the native smoothing layer. Each public draw
-/// method takes the standard path when ForceManaged is set or NativeInterop.acs is true, and the
+/// method takes the standard path when ForceManaged is set or NativeInterop.ManagedOnly is true, and the
 /// native path otherwise.
 /// </summary>
 internal sealed class ShapeRenderer : IDisposable
@@ -40,7 +54,7 @@ internal sealed class ShapeRenderer : IDisposable
         }
         if (nativeToken == IntPtr.Zero)
         {
-            NativeInterop.acv(out nativeToken, new RenderOptions(), out startupOutput);
+            NativeInterop.Startup(out nativeToken, new RenderOptions(), out startupOutput);
         }
     }
 
@@ -56,7 +70,7 @@ internal sealed class ShapeRenderer : IDisposable
         }
         if (nativeToken != IntPtr.Zero)
         {
-            NativeInterop.acw(nativeToken);
+            NativeInterop.Shutdown(nativeToken);
             nativeToken = IntPtr.Zero;
         }
     }
@@ -73,7 +87,7 @@ internal sealed class ShapeRenderer : IDisposable
     /// </summary>
     public void DrawCircle(Graphics graph, Color color, Rectangle rect, float thickness)
     {
-        if (ForceManaged || NativeInterop.acs)
+        if (ForceManaged || NativeInterop.ManagedOnly)
         {
             SmoothEllipse(graph, color, rect, thickness);
         }
@@ -85,7 +99,7 @@ internal sealed class ShapeRenderer : IDisposable
 
     public void DrawEllipse(Graphics graph, Color color, Rectangle rect, float thickness)
     {
-        if (ForceManaged || NativeInterop.acs)
+        if (ForceManaged || NativeInterop.ManagedOnly)
         {
             using (Pen pen = new Pen(color, thickness))
             {
@@ -101,7 +115,7 @@ internal sealed class ShapeRenderer : IDisposable
     /// </summary>
     public void DrawLine(Graphics graph, Color color, float x1, float y1, float x2, float y2, float thk)
     {
-        if (ForceManaged || NativeInterop.acs)
+        if (ForceManaged || NativeInterop.ManagedOnly)
         {
             using (Pen pen = new Pen(color, thk))
             {
@@ -116,7 +130,7 @@ internal sealed class ShapeRenderer : IDisposable
 
     public void DrawPolyline(Graphics graph, Point[] points, Color color, float thickness)
     {
-        if (ForceManaged || NativeInterop.acs)
+        if (ForceManaged || NativeInterop.ManagedOnly)
         {
             SmoothLines(graph, points, color, thickness);
         }
@@ -128,7 +142,7 @@ internal sealed class ShapeRenderer : IDisposable
 
     public void DrawRoundedRectangle(Graphics graph, Rectangle rect, float radius, Color color, float thickness)
     {
-        if (ForceManaged || NativeInterop.acs)
+        if (ForceManaged || NativeInterop.ManagedOnly)
         {
             SmoothRectangle(graph, rect, radius, color, thickness);
         }
@@ -140,9 +154,9 @@ internal sealed class ShapeRenderer : IDisposable
 
     public void FillGradientSquare(Graphics graph, Rectangle rect, InkColor inkColor, Color borderColor, float borderWidth, GradientFillDirection fillDir)
     {
-        if (ForceManaged || NativeInterop.acs)
+        if (ForceManaged || NativeInterop.ManagedOnly)
         {
-            GradientShapes.adm(graph, rect, inkColor, borderColor, borderWidth, fillDir);
+            DrawingHelper.FillCircle(graph, rect, inkColor, borderColor, borderWidth, fillDir);
         }
         else
         {
@@ -152,7 +166,7 @@ internal sealed class ShapeRenderer : IDisposable
 
     public void FillEllipse(Graphics graph, Color color, Rectangle rect)
     {
-        if (ForceManaged || NativeInterop.acs)
+        if (ForceManaged || NativeInterop.ManagedOnly)
         {
             using (SolidBrush solidBrush = new SolidBrush(color))
             {
@@ -169,7 +183,7 @@ internal sealed class ShapeRenderer : IDisposable
     /// </summary>
     public void FillPolygon(Graphics graph, Color color, Point[] points)
     {
-        if (ForceManaged || NativeInterop.acs)
+        if (ForceManaged || NativeInterop.ManagedOnly)
         {
             using (SolidBrush solidBrush = new SolidBrush(color))
             {
@@ -180,7 +194,7 @@ internal sealed class ShapeRenderer : IDisposable
         // The device context stays locked until ReleaseHdc. The native object wrapping it is
         // disposed first, so drawing is finished before the context is given back.
         IntPtr hdc = graph.GetHdc();
-        using (GdiPlusGraphics gdi = GdiPlusGraphics.mt((GraphicsHandle)hdc))
+        using (GdiPlusGraphics gdi = GdiPlusGraphics.FromHdc((GraphicsHandle)hdc))
         {
             FloatPoint[] array = new FloatPoint[points.Length];
             for (int i = 0; i < points.Length; i++)
@@ -188,10 +202,10 @@ internal sealed class ShapeRenderer : IDisposable
                 ref FloatPoint reference = ref array[i];
                 reference = new FloatPoint(points[i].X, points[i].Y);
             }
-            gdi.nw(smoothingMode);
+            gdi.SetSmoothingMode(smoothingMode);
             using (SolidBrushHandle brush = new SolidBrushHandle(color))
             {
-                gdi.lt(brush, array);
+                gdi.FillPolygon(brush, array);
             }
         }
         graph.ReleaseHdc(hdc);
@@ -199,7 +213,7 @@ internal sealed class ShapeRenderer : IDisposable
 
     public void FillGradientCap(Graphics graph, Rectangle rect, float radius, InkColor inkColor, Color borderColor, float borderWidth, GradientFillDirection fillDir)
     {
-        if (ForceManaged || NativeInterop.acs)
+        if (ForceManaged || NativeInterop.ManagedOnly)
         {
             RawTopRoundRect(graph, rect, radius, inkColor, borderColor, borderWidth, fillDir);
         }
@@ -211,7 +225,7 @@ internal sealed class ShapeRenderer : IDisposable
 
     public void FillGradientBox(Graphics graph, Rectangle rect, float radius, InkColor inkColor, Color borderColor, float borderWidth, GradientFillDirection fillDir)
     {
-        if (ForceManaged || NativeInterop.acs)
+        if (ForceManaged || NativeInterop.ManagedOnly)
         {
             RawBottomRoundRect(graph, rect, radius, inkColor, borderColor, borderWidth, fillDir);
         }
@@ -223,7 +237,7 @@ internal sealed class ShapeRenderer : IDisposable
 
     public void FillGradientRound(Graphics graph, Rectangle rect, float radius, InkColor inkColor, Color borderColor, float borderWidth, GradientFillDirection fillDir)
     {
-        if (ForceManaged || NativeInterop.acs)
+        if (ForceManaged || NativeInterop.ManagedOnly)
         {
             RawLeftRoundRect(graph, rect, radius, inkColor, borderColor, borderWidth, fillDir);
         }
@@ -240,7 +254,7 @@ internal sealed class ShapeRenderer : IDisposable
 
     public void FillGradientBand(Graphics graph, Rectangle rect, float radius, InkColor inkColor, Color borderColor, float borderWidth, GradientFillDirection fillDir)
     {
-        if (ForceManaged || NativeInterop.acs)
+        if (ForceManaged || NativeInterop.ManagedOnly)
         {
             RawRightRoundRect(graph, rect, radius, inkColor, borderColor, borderWidth, fillDir);
         }
@@ -257,7 +271,7 @@ internal sealed class ShapeRenderer : IDisposable
 
     public void FillGradientRect(Graphics graph, Rectangle rect, float radius, InkColor inkColor, Color borderColor, float borderWidth, GradientFillDirection fillDir)
     {
-        if (ForceManaged || NativeInterop.acs)
+        if (ForceManaged || NativeInterop.ManagedOnly)
         {
             RawRectangle(graph, rect, radius, inkColor, borderColor, borderWidth, fillDir);
         }
@@ -268,12 +282,12 @@ internal sealed class ShapeRenderer : IDisposable
     }
 
     /// <summary>
-    /// When NativeInterop.acs is true the stored mode is left unchanged. The native draw calls keep
+    /// When NativeInterop.ManagedOnly is true the stored mode is left unchanged. The native draw calls keep
     /// using whatever mode was last stored, which is the enum's default until one is set.
     /// </summary>
     public void SetSmoothingMode(SmoothingMode mode)
     {
-        if (NativeInterop.acs)
+        if (NativeInterop.ManagedOnly)
         {
             return;
         }
@@ -287,31 +301,31 @@ internal sealed class ShapeRenderer : IDisposable
     private GradientDefinition BuildGradient(InkColor inkColor, GradientFillDirection fillDir)
     {
         GradientDefinition gradient = new GradientDefinition();
-        gradient.aab = fillDir;
-        gradient.aac(new GradientStop(0, inkColor.Color1));
+        gradient.Direction = fillDir;
+        gradient.AddStop(new GradientStop(0, inkColor.Color1));
         // Color2 and Color3 are optional and are skipped when Empty. When both are set, the stops
         // at 49 and 50 sit one step apart, which gives an almost hard split in the middle. When
         // both are Empty, the fill runs straight from Color1 to Color4.
         if (!inkColor.Color2.Equals(Color.Empty))
         {
-            gradient.aac(new GradientStop(49, inkColor.Color2));
+            gradient.AddStop(new GradientStop(49, inkColor.Color2));
         }
         if (!inkColor.Color3.Equals(Color.Empty))
         {
-            gradient.aac(new GradientStop(50, inkColor.Color3));
+            gradient.AddStop(new GradientStop(50, inkColor.Color3));
         }
-        gradient.aac(new GradientStop(100, inkColor.Color4));
+        gradient.AddStop(new GradientStop(100, inkColor.Color4));
         return gradient;
     }
 
     private void SmoothLine_rtf(Graphics graph, Color color, float x1, float y1, float x2, float y2, float thickness)
     {
         IntPtr hdc = graph.GetHdc();
-        GdiPlusGraphics gdi = GdiPlusGraphics.mt((GraphicsHandle)hdc);
-        gdi.nw(smoothingMode);
+        GdiPlusGraphics gdi = GdiPlusGraphics.FromHdc((GraphicsHandle)hdc);
+        gdi.SetSmoothingMode(smoothingMode);
         using (PenHandle pen = new PenHandle(color, thickness))
         {
-            gdi.kg(pen, new IntPoint((int)x1, (int)y1), new IntPoint((int)x2, (int)y2));
+            gdi.DrawLine(pen, new IntPoint((int)x1, (int)y1), new IntPoint((int)x2, (int)y2));
         }
         graph.ReleaseHdc(hdc);
     }
@@ -322,15 +336,15 @@ internal sealed class ShapeRenderer : IDisposable
         for (int i = 0; i < array.Length; i++)
         {
             ref FloatPoint reference = ref array2[i];
-            reference.aaj = array[i].X;
-            reference.aak = array[i].Y;
+            reference.X = array[i].X;
+            reference.Y = array[i].Y;
         }
         IntPtr hdc = graph.GetHdc();
-        using (GdiPlusGraphics gdi = GdiPlusGraphics.mt((GraphicsHandle)hdc))
+        using (GdiPlusGraphics gdi = GdiPlusGraphics.FromHdc((GraphicsHandle)hdc))
         {
             using (PenHandle pen = new PenHandle(color, thickness))
             {
-                gdi.kl(pen, array2);
+                gdi.DrawLines(pen, array2);
             }
         }
         graph.ReleaseHdc(hdc);
@@ -354,7 +368,7 @@ internal sealed class ShapeRenderer : IDisposable
         IntPtr hdc = graph.GetHdc();
         using (GdiPlusGraphics gdi = new GdiPlusGraphics((GraphicsHandle)hdc))
         {
-            gdi.nw(smoothingMode);
+            gdi.SetSmoothingMode(smoothingMode);
             GradientDefinition gradient = BuildGradient(inkColor, fillDir);
             float rad2 = radius;
             // The radius is capped at half the width, using integer division. For a width of 15
@@ -363,14 +377,14 @@ internal sealed class ShapeRenderer : IDisposable
             {
                 rad2 = rect.Width / 2;
             }
-            gdi.mi(gradient, rect.X, rect.Y, rect.Width, rect.Height, ShapeKind.Left, rad2);
+            gdi.FillGradientShape(gradient, rect.X, rect.Y, rect.Width, rect.Height, ShapeKind.Left, rad2);
             // Only Color.Transparent itself skips the border. Any other colour, including one with
             // zero alpha, is still stroked.
             if (!Color.Transparent.Equals(borderColor))
             {
                 using (PenHandle pen = new PenHandle(borderColor, borderWidth))
                 {
-                    gdi.ld(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, ShapeKind.Left, rad2);
+                    gdi.DrawShape(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, ShapeKind.Left, rad2);
                 }
             }
         }
@@ -382,8 +396,7 @@ internal sealed class ShapeRenderer : IDisposable
     /// </summary>
     private void RawLeftRoundRect(Graphics graph, Rectangle rect, float radius, InkColor inkColor, Color borderColor, float borderWidth, GradientFillDirection fillDir)
     {
-        ShapeMode corners = ShapeMode.Left;
-        GradientShapes.adb(graph, rect, (int)radius, corners, inkColor, borderColor, borderWidth, fillDir);
+        DrawingHelper.FillRoundedRectangleLeft(graph, rect, (int)radius, inkColor, borderColor, borderWidth, fillDir);
     }
 
     /// <summary>
@@ -395,7 +408,7 @@ internal sealed class ShapeRenderer : IDisposable
         IntPtr hdc = graph.GetHdc();
         using (GdiPlusGraphics gdi = new GdiPlusGraphics((GraphicsHandle)hdc))
         {
-            gdi.nw(smoothingMode);
+            gdi.SetSmoothingMode(smoothingMode);
             // The fillDir argument is not used here; the gradient always runs LeftToRight on this
             // path.
             GradientDefinition gradient = BuildGradient(inkColor, GradientFillDirection.LeftToRight);
@@ -404,12 +417,12 @@ internal sealed class ShapeRenderer : IDisposable
             {
                 rad = rect.Width / 2;
             }
-            gdi.mi(gradient, rect.X, rect.Y, rect.Width, rect.Height, ShapeKind.Right, rad);
+            gdi.FillGradientShape(gradient, rect.X, rect.Y, rect.Width, rect.Height, ShapeKind.Right, rad);
             if (!Color.Transparent.Equals(borderColor))
             {
                 using (PenHandle pen = new PenHandle(borderColor, borderWidth))
                 {
-                    gdi.ld(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, ShapeKind.Right, rad);
+                    gdi.DrawShape(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, ShapeKind.Right, rad);
                 }
             }
         }
@@ -418,8 +431,7 @@ internal sealed class ShapeRenderer : IDisposable
 
     private void RawRightRoundRect(Graphics graph, Rectangle rect, float radius, InkColor inkColor, Color borderColor, float borderWidth, GradientFillDirection fillDir)
     {
-        ShapeMode corners = ShapeMode.Right;
-        GradientShapes.adb(graph, rect, (int)radius, corners, inkColor, borderColor, borderWidth, fillDir);
+        DrawingHelper.FillRoundedRectangleRight(graph, rect, (int)radius, inkColor, borderColor, borderWidth, fillDir);
     }
 
     /// <summary>
@@ -431,14 +443,14 @@ internal sealed class ShapeRenderer : IDisposable
         IntPtr hdc = graph.GetHdc();
         using (GdiPlusGraphics gdi = new GdiPlusGraphics((GraphicsHandle)hdc))
         {
-            gdi.nw(smoothingMode);
+            gdi.SetSmoothingMode(smoothingMode);
             GradientDefinition gradient = BuildGradient(inkColor, fillDir);
-            gdi.mi(gradient, rect.X, rect.Y, rect.Width, rect.Height, ShapeKind.Bottom, radius);
+            gdi.FillGradientShape(gradient, rect.X, rect.Y, rect.Width, rect.Height, ShapeKind.Bottom, radius);
             if (!Color.Transparent.Equals(borderColor))
             {
                 using (PenHandle pen = new PenHandle(borderColor, borderWidth))
                 {
-                    gdi.ld(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, ShapeKind.Bottom, radius);
+                    gdi.DrawShape(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, ShapeKind.Bottom, radius);
                 }
             }
         }
@@ -447,8 +459,7 @@ internal sealed class ShapeRenderer : IDisposable
 
     private void RawBottomRoundRect(Graphics graph, Rectangle rect, float radius, InkColor inkColor, Color borderColor, float borderWidth, GradientFillDirection fillDir)
     {
-        ShapeMode corners = ShapeMode.Bottom;
-        GradientShapes.adb(graph, rect, (int)radius, corners, inkColor, borderColor, 1f, fillDir);
+        DrawingHelper.FillRoundedRectangleLower(graph, rect, (int)radius, inkColor, borderColor, 1f, fillDir);
     }
 
     /// <summary>
@@ -461,19 +472,19 @@ internal sealed class ShapeRenderer : IDisposable
         IntPtr hdc = graph.GetHdc();
         using (GdiPlusGraphics gdi = new GdiPlusGraphics((GraphicsHandle)hdc))
         {
-            gdi.nw(smoothingMode);
+            gdi.SetSmoothingMode(smoothingMode);
             GradientDefinition gradient = BuildGradient(inkColor, fillDir);
             float rad2 = radius;
             if (radius > (float)(rect.Height / 2))
             {
                 rad2 = rect.Height / 2;
             }
-            gdi.mi(gradient, rect.X, rect.Y, rect.Width, rect.Height, ShapeKind.Top, rad2);
+            gdi.FillGradientShape(gradient, rect.X, rect.Y, rect.Width, rect.Height, ShapeKind.Top, rad2);
             if (!Color.Transparent.Equals(borderColor))
             {
                 using (PenHandle pen = new PenHandle(borderColor, borderWidth))
                 {
-                    gdi.ld(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, ShapeKind.Top, rad2);
+                    gdi.DrawShape(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, ShapeKind.Top, rad2);
                 }
             }
         }
@@ -482,8 +493,7 @@ internal sealed class ShapeRenderer : IDisposable
 
     private void RawTopRoundRect(Graphics graph, Rectangle rect, float radius, InkColor inkColor, Color borderColor, float borderWidth, GradientFillDirection fillDir)
     {
-        ShapeMode corners = ShapeMode.Top;
-        GradientShapes.adb(graph, rect, (int)radius, corners, inkColor, borderColor, 1f, fillDir);
+        DrawingHelper.FillRoundedRectangleUpper(graph, rect, (int)radius, inkColor, borderColor, 1f, fillDir);
     }
 
     /// <summary>
@@ -496,14 +506,14 @@ internal sealed class ShapeRenderer : IDisposable
         IntPtr hdc = graph.GetHdc();
         using (GdiPlusGraphics gdi = new GdiPlusGraphics((GraphicsHandle)hdc))
         {
-            gdi.nw(smoothingMode);
+            gdi.SetSmoothingMode(smoothingMode);
             GradientDefinition gradient = BuildGradient(inkColor, fillDir);
-            gdi.mg(gradient, rectangleF, radius);
+            gdi.FillGradientRoundRect(gradient, rectangleF, radius);
             if (!Color.Transparent.Equals(borderColor))
             {
                 using (PenHandle pen = new PenHandle(borderColor, borderWidth))
                 {
-                    gdi.lc(pen, rectangleF.X, rectangleF.Y, rectangleF.Width, rectangleF.Height, radius);
+                    gdi.DrawRoundRect(pen, rectangleF.X, rectangleF.Y, rectangleF.Width, rectangleF.Height, radius);
                 }
             }
         }
@@ -512,7 +522,7 @@ internal sealed class ShapeRenderer : IDisposable
 
     private void RawRectangle(Graphics graph, Rectangle rect, float radius, InkColor inkColor, Color borderColor, float borderWidth, GradientFillDirection fillDir)
     {
-        GradientShapes.ada(graph, rect, (int)radius, inkColor, borderColor, borderWidth, fillDir);
+        DrawingHelper.FillRoundedRect(graph, rect, (int)radius, inkColor, borderColor, borderWidth, fillDir);
     }
 
     private void SmoothRectangle_rtf(Graphics graph, Rectangle rect, float rx, Color color, float thickness)
@@ -521,10 +531,10 @@ internal sealed class ShapeRenderer : IDisposable
         IntPtr hdc = graph.GetHdc();
         using (GdiPlusGraphics gdi = new GdiPlusGraphics((GraphicsHandle)hdc))
         {
-            gdi.nw(smoothingMode);
+            gdi.SetSmoothingMode(smoothingMode);
             using (PenHandle pen = new PenHandle(color, thickness))
             {
-                gdi.lc(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, rx);
+                gdi.DrawRoundRect(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, rx);
             }
         }
         graph.ReleaseHdc(hdc);
@@ -532,16 +542,16 @@ internal sealed class ShapeRenderer : IDisposable
 
     private void SmoothRectangle(Graphics graph, Rectangle rect, float rx, Color color, float thickness)
     {
-        GradientShapes.acx(graph, rect, (int)rx, color, thickness);
+        DrawingHelper.DrawRoundedRect(graph, rect, (int)rx, color, thickness);
     }
 
     private void RawEllipse(Graphics graph, Color color, Rectangle rect, float thickness)
     {
         IntPtr hdc = graph.GetHdc();
-        GdiPlusGraphics gdi = GdiPlusGraphics.mt((GraphicsHandle)hdc);
+        GdiPlusGraphics gdi = GdiPlusGraphics.FromHdc((GraphicsHandle)hdc);
         using (PenHandle pen = new PenHandle(color, thickness))
         {
-            gdi.jo(pen, rect.X, rect.Y, rect.Width, rect.Height);
+            gdi.DrawEllipse(pen, rect.X, rect.Y, rect.Width, rect.Height);
         }
         graph.ReleaseHdc(hdc);
     }
@@ -549,10 +559,10 @@ internal sealed class ShapeRenderer : IDisposable
     private void SmoothFilledEllipse_rtf(Graphics graph, Color color, Rectangle rect2)
     {
         IntPtr hdc = graph.GetHdc();
-        GdiPlusGraphics gdi = GdiPlusGraphics.mt((GraphicsHandle)hdc);
+        GdiPlusGraphics gdi = GdiPlusGraphics.FromHdc((GraphicsHandle)hdc);
         using (SolidBrushHandle brush = new SolidBrushHandle(color))
         {
-            gdi.ll(brush, rect2.X, rect2.Y, rect2.Width, rect2.Height);
+            gdi.FillEllipse(brush, rect2.X, rect2.Y, rect2.Width, rect2.Height);
         }
         graph.ReleaseHdc(hdc);
     }
@@ -564,17 +574,17 @@ internal sealed class ShapeRenderer : IDisposable
     private void SmoothEllipse_rtf(Graphics graph, Color color, Rectangle rect, float thickness)
     {
         IntPtr hdc = graph.GetHdc();
-        GdiPlusGraphics gdi = GdiPlusGraphics.mt((GraphicsHandle)hdc);
-        gdi.nw(SmoothingMode.SmoothingModeAntiAlias);
+        GdiPlusGraphics gdi = GdiPlusGraphics.FromHdc((GraphicsHandle)hdc);
+        gdi.SetSmoothingMode(SmoothingMode.SmoothingModeAntiAlias);
         using (PenHandle pen = new PenHandle(color, thickness))
         {
             if (rect.Height <= rect.Width)
             {
-                gdi.jq(pen, rect.X, rect.Y, rect.Height);
+                gdi.DrawCircle(pen, rect.X, rect.Y, rect.Height);
             }
             else
             {
-                gdi.jq(pen, rect.X, rect.Y, rect.Width);
+                gdi.DrawCircle(pen, rect.X, rect.Y, rect.Width);
             }
         }
         graph.ReleaseHdc(hdc);
@@ -626,7 +636,7 @@ internal sealed class ShapeRenderer : IDisposable
     {
         if (!disposed && !ForceManaged && nativeToken != IntPtr.Zero)
         {
-            NativeInterop.acw(nativeToken);
+            NativeInterop.Shutdown(nativeToken);
             nativeToken = IntPtr.Zero;
         }
         disposed = true;

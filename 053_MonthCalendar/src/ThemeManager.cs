@@ -2,6 +2,8 @@ using System;
 using EvreRex.MonthCalendar;
 using System.Drawing;
 
+namespace EvreRex.Native053;
+
 /// <summary>
 /// Keeps the selected theme and the palette built from it. The palette starts as Default even
 /// though the theme field starts at its enum default.

@@ -1,6 +1,8 @@
 using System;
 using System.Windows.Forms;
 
+namespace EvreRex.Native053;
+
 /// <summary>
 /// Measures elapsed milliseconds from Environment.TickCount.
 /// </summary>

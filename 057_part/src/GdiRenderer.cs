@@ -1,6 +1,14 @@
 using System;
 using System.Drawing;
 using EvreRex.TextViewer;
+using EvreRex.Common.Drawing;
+using SmoothingMode = EvreRex.MonthCalendar.SmoothingMode;
+using NativePoint = System.Drawing.PointF;
+using NativePointInt = System.Drawing.Point;
+using StartupInput = EvreRex.Native053.RenderOptions;
+using StartupOutput = EvreRex.Native053.NativePair;
+
+namespace EvreRex.Native057;
 
 /// <summary>
 /// Draws shapes through the native graphics layer, or through System.Drawing when managedMode or
@@ -340,8 +348,7 @@ internal sealed class GdiRenderer : IDisposable
 	}
 	private void FillRoundedGradientManaged(Graphics graphics, Rectangle bounds, float radius, InkColor ink, Color borderColor, float borderWidth, GradientFillDirection direction)
 	{
-		ManagedPainter.Corners corners = ManagedPainter.Corners.Left;
-		ManagedPainter.FillRoundedGradient(graphics, bounds, (int)radius, corners, ink, borderColor, borderWidth, direction);
+		DrawingHelper.FillRoundedRectangleLeft(graphics, bounds, (int)radius, ink, borderColor, borderWidth, direction);
 	}
 	private void FillPanelGradientNative(Graphics graphics, Rectangle bounds, float radius, InkColor ink, Color borderColor, float borderWidth, GradientFillDirection direction)
 	{
@@ -379,8 +386,7 @@ internal sealed class GdiRenderer : IDisposable
 	}
 	private void FillPanelGradientManaged(Graphics graphics, Rectangle bounds, float radius, InkColor ink, Color borderColor, float borderWidth, GradientFillDirection direction)
 	{
-		ManagedPainter.Corners corners = ManagedPainter.Corners.Right;
-		ManagedPainter.FillRoundedGradient(graphics, bounds, (int)radius, corners, ink, borderColor, borderWidth, direction);
+		DrawingHelper.FillRoundedRectangleRight(graphics, bounds, (int)radius, ink, borderColor, borderWidth, direction);
 	}
 	private void FillCornerGradientNative(Graphics graphics, Rectangle bounds, float radius, InkColor ink, Color borderColor, float borderWidth, GradientFillDirection direction)
 	{
@@ -411,8 +417,7 @@ internal sealed class GdiRenderer : IDisposable
 	}
 	private void FillCornerGradientManaged(Graphics graphics, Rectangle bounds, float radius, InkColor ink, Color borderColor, float borderWidth, GradientFillDirection direction)
 	{
-		ManagedPainter.Corners corners = ManagedPainter.Corners.Bottom;
-		ManagedPainter.FillRoundedGradient(graphics, bounds, (int)radius, corners, ink, borderColor, borderWidth, direction);
+		DrawingHelper.FillRoundedRectangleLower(graphics, bounds, (int)radius, ink, borderColor, borderWidth, direction);
 	}
 	private void FillBoxGradientNative(Graphics graphics, Rectangle bounds, float radius, InkColor ink, Color borderColor, float borderWidth, GradientFillDirection direction)
 	{
@@ -442,8 +447,7 @@ internal sealed class GdiRenderer : IDisposable
 	}
 	private void FillBoxGradientManaged(Graphics graphics, Rectangle bounds, float radius, InkColor ink, Color borderColor, float borderWidth, GradientFillDirection direction)
 	{
-		ManagedPainter.Corners corners = ManagedPainter.Corners.Top;
-		ManagedPainter.FillRoundedGradient(graphics, bounds, (int)radius, corners, ink, borderColor, borderWidth, direction);
+		DrawingHelper.FillRoundedRectangleUpper(graphics, bounds, (int)radius, ink, borderColor, borderWidth, direction);
 	}
 	private void FillRoundGradientNative(Graphics graphics, Rectangle bounds, float radius, InkColor ink, Color borderColor, float borderWidth, GradientFillDirection direction)
 	{
@@ -475,7 +479,7 @@ internal sealed class GdiRenderer : IDisposable
 	}
 	private void FillRoundGradientManaged(Graphics graphics, Rectangle bounds, float radius, InkColor ink, Color borderColor, float borderWidth, GradientFillDirection direction)
 	{
-		ManagedPainter.FillRoundGradient(graphics, bounds, (int)radius, ink, borderColor, borderWidth, direction);
+		DrawingHelper.FillRoundedRect(graphics, bounds, (int)radius, ink, borderColor, borderWidth, direction);
 	}
 	private void DrawRoundRectNative(Graphics graphics, Rectangle bounds, float radius, Color color, float width)
 	{
@@ -493,7 +497,7 @@ internal sealed class GdiRenderer : IDisposable
 	}
 	private void DrawRoundRectManaged(Graphics graphics, Rectangle bounds, float radius, Color color, float width)
 	{
-		ManagedPainter.DrawRoundRect(graphics, bounds, (int)radius, color, width);
+		DrawingHelper.DrawRoundedRect(graphics, bounds, (int)radius, color, width);
 	}
 	private void StrokeEllipseNative(Graphics graphics, Color color, Rectangle bounds, float width)
 	{

@@ -2,6 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using EvreRex.TextViewer;
+using EvreRex.Common.Drawing;
+
+namespace EvreRex.Native057;
 
 /// <summary>
 /// Typed wrapper over CollectionBase holding GradientStop items in insertion order; Direction is

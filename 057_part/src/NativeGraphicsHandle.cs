@@ -1,4 +1,7 @@
 using System;
+using NativeHandle = EvreRex.Native053.NativeHandle;
+
+namespace EvreRex.Native057;
 
 /// <summary>
 /// Typed wrapper around a raw graphics handle. It converts to NativeHandle implicitly and back only

@@ -1,5 +1,7 @@
 using System;
 
+namespace EvreRex.Native057;
+
 /// <summary>
 /// Opaque IntPtr wrapper that converts implicitly to IntPtr for native calls.
 /// </summary>

@@ -1,6 +1,9 @@
 using System.Diagnostics;
 using System.Globalization;
 using System.Resources;
+using EvreRex.TextViewer;
+
+namespace EvreRex.Native057;
 
 [DebuggerNonUserCode]
 internal sealed class ResourceText

@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using EvreRex.TextViewer;
 
+namespace EvreRex.Native057;
+
 internal sealed class TextWrapper
 {
 	/// <summary>

@@ -1,4 +1,7 @@
+using System;
 using System.Drawing;
+using System.Globalization;
+using System.Threading;
 using System.Windows.Forms;
 using EvreRex.Common;
 using EvreRex.iMenu;
@@ -9,7 +12,9 @@ namespace ZENDARO.Tests
     /// <summary>
     /// The EvreRex touch controls the GUI is built of: a tap on a track bar sets its value from the
     /// position, a tap on an iMenu picks the item under it on the page shown, and a png image named
-    /// by its short resource name is loaded from the assembly and drawn.
+    /// by its short resource name is loaded from the assembly and drawn. A tap on a month
+    /// calendar picks the day of the grid cell under it (the grid starts on the culture's first
+    /// weekday, a whole week early when the month does) and its header arrow turns the month.
     /// </summary>
     public class EvreRexControlsTests
     {
@@ -77,6 +82,82 @@ namespace ZENDARO.Tests
                 Assert.Equal(new Size(7, 5), png.Size);
                 Assert.Equal(Color.Red.ToArgb(), target.GetPixel(3, 2).ToArgb());
                 Assert.Equal(Color.White.ToArgb(), target.GetPixel(0, 0).ToArgb());
+            }
+        }
+
+        private class TappableCalendar : EvreRex.MonthCalendar.MonthCalendar
+        {
+            public void Tap(int x, int y)
+            {
+                OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+                OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            }
+
+            // Centre of the grid cell in the given row and column (six rows below the header).
+            public void TapCell(int row, int column)
+            {
+                float top = Height * 0.1964f;
+                float cellHeight = (Height - top) / 6f;
+                Tap((int)((column + 0.5f) * Width / 7f), (int)(top + (row + 0.5f) * cellHeight));
+            }
+        }
+
+        private static TappableCalendar NewCalendar(Form form)
+        {
+            var calendar = new TappableCalendar { Size = new Size(280, 280) };
+            form.Controls.Add(calendar);
+            form.Show();
+            return calendar;
+        }
+
+        [Fact]
+        public void TapOnCellSelectsItsDayAndFirstRowStartsAWeekEarlyForAMonthStartingOnTheFirstWeekday()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+            try
+            {
+                using (var form = new Form())
+                {
+                    TappableCalendar calendar = NewCalendar(form);
+                    DateTime clicked = DateTime.MinValue;
+                    calendar.DateClicked += (sender, e) => clicked = e.Date;
+
+                    // 1 March 2024 is a Friday: the grid starts on Sunday 25 February.
+                    calendar.CurrentMonth = new DateTime(2024, 3, 17, 14, 30, 0);
+                    Assert.Equal(new DateTime(2024, 3, 1), calendar.CurrentMonth);
+                    calendar.TapCell(1, 3);
+                    Assert.Equal(new DateTime(2024, 3, 6), calendar.SelectedDate);
+                    Assert.Equal(new DateTime(2024, 3, 6), clicked);
+
+                    // 1 September 2024 is a Sunday: the first row is the last week of August,
+                    // and picking a day of another month turns the calendar to that month.
+                    calendar.CurrentMonth = new DateTime(2024, 9, 1);
+                    calendar.TapCell(0, 0);
+                    Assert.Equal(new DateTime(2024, 8, 25), calendar.SelectedDate);
+                    Assert.Equal(new DateTime(2024, 8, 1), calendar.CurrentMonth);
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void TapOnRightHeaderArrowTurnsToNextMonth()
+        {
+            using (var form = new Form())
+            {
+                TappableCalendar calendar = NewCalendar(form);
+                calendar.CurrentMonth = new DateTime(2023, 12, 1);
+                int changes = 0;
+                calendar.CurrentMonthChanged += (sender, e) => changes++;
+
+                calendar.Tap(calendar.Width - 5, 10);
+
+                Assert.Equal(new DateTime(2024, 1, 1), calendar.CurrentMonth);
+                Assert.Equal(1, changes);
             }
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.ComponentModel;
+using ColorThemeManager = EvreRex.Native053.ThemeManager;
 
 namespace EvreRex.MonthCalendar
 {
@@ -88,7 +89,7 @@ namespace EvreRex.MonthCalendar
 		{
 			// Equals compares colour values, not references, so an equal copy also counts as
 			// unchanged.
-			return !this.HolidaysColors.Equals(Owner.GetPalette().Colors.HolidaysColors);
+			return !this.HolidaysColors.Equals(Owner.GetPalette().palette.HolidaysColors);
 		}
 
 		/// <summary>
@@ -100,7 +101,7 @@ namespace EvreRex.MonthCalendar
 		}
 		protected virtual bool ShouldSerializeAppointments()
 		{
-			return !this.Appointments.Equals(Owner.GetPalette().Colors.Appointments);
+			return !this.Appointments.Equals(Owner.GetPalette().palette.Appointments);
 		}
 
 		/// <summary>
@@ -112,7 +113,7 @@ namespace EvreRex.MonthCalendar
 		}
 		protected virtual bool ShouldSerializeCurrentMonthDay()
 		{
-			return !this.CurrentMonthDay.Equals(Owner.GetPalette().Colors.CurrentMonthDay);
+			return !this.CurrentMonthDay.Equals(Owner.GetPalette().palette.CurrentMonthDay);
 		}
 
 		/// <summary>
@@ -124,7 +125,7 @@ namespace EvreRex.MonthCalendar
 		}
 		protected virtual bool ShouldSerializeOtherMonthsDay()
 		{
-			return !this.OtherMonthsDay.Equals(Owner.GetPalette().Colors.OtherMonthsDay);
+			return !this.OtherMonthsDay.Equals(Owner.GetPalette().palette.OtherMonthsDay);
 		}
 
 		/// <summary>
@@ -136,7 +137,7 @@ namespace EvreRex.MonthCalendar
 		}
 		protected virtual bool ShouldSerializeOtherMonthsHolidays()
 		{
-			return !this.OtherMonthsHolidays.Equals(Owner.GetPalette().Colors.OtherMonthsHolidays);
+			return !this.OtherMonthsHolidays.Equals(Owner.GetPalette().palette.OtherMonthsHolidays);
 		}
 
 		/// <summary>
@@ -148,7 +149,7 @@ namespace EvreRex.MonthCalendar
 		}
 		protected virtual bool ShouldSerializeHeaderBackground()
 		{
-			  return !this.HeaderBackground.Equals(Owner.GetPalette().Colors.HeaderBackground);
+			  return !this.HeaderBackground.Equals(Owner.GetPalette().palette.HeaderBackground);
 		}
 
 		/// <summary>
@@ -160,7 +161,7 @@ namespace EvreRex.MonthCalendar
 		}
 		protected virtual bool ShouldSerializeDaysBackground()
 		{
-			  return !this.DaysBackground.Equals(Owner.GetPalette().Colors.DaysBackground);
+			  return !this.DaysBackground.Equals(Owner.GetPalette().palette.DaysBackground);
 		}
 
 		/// <summary>
@@ -179,7 +180,7 @@ namespace EvreRex.MonthCalendar
 		}
 		protected virtual bool ShouldSerializeGridColor()
 		{
-			return !this.GridColor.Equals(Owner.GetPalette().Colors.GridColor);
+			return !this.GridColor.Equals(Owner.GetPalette().palette.GridColor);
 		}
 
 		/// <summary>
@@ -191,7 +192,7 @@ namespace EvreRex.MonthCalendar
 		}
 		protected virtual bool ShouldSerializeSelectedDateColors()
 		{
-			return !this.SelectedDateColors.Equals(Owner.GetPalette().Colors.SelectedDateColors);
+			return !this.SelectedDateColors.Equals(Owner.GetPalette().palette.SelectedDateColors);
 		}
 
 		/// <summary>
@@ -203,7 +204,7 @@ namespace EvreRex.MonthCalendar
 		}
 		protected virtual bool ShouldSerializeTodayColors()
 		{
-			return !this.TodayColors.Equals(Owner.GetPalette().Colors.TodayColors);
+			return !this.TodayColors.Equals(Owner.GetPalette().palette.TodayColors);
 		}
 
 		#endregion
