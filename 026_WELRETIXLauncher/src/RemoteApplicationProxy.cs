@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
+using System.Windows.Forms;
 using OpenNETCF.ToolHelp;
 using OpenNETCF.Windows.Forms;
 
