@@ -51,7 +51,7 @@ namespace WELRETIX.Launcher
                 Trace.WriteLine("Loading up ZENDARO.Gui.exe");
                 // Example: after two increment messages the interface starts with the argument
                 // "2"; the invariant culture keeps the digits plain.
-                Program.Process = Process.Start(Application.StartupPath + "\\ZENDARO.Gui.exe", StartupFailCounter.ToString(CultureInfo.InvariantCulture));
+                Program.Process = Process.Start(System.IO.Path.Combine(Application.StartupPath, "ZENDARO.Gui.exe"), StartupFailCounter.ToString(CultureInfo.InvariantCulture));
                 // Without EnableRaisingEvents the Exited event never fires and no restart would
                 // follow the exit.
                 Program.Process.EnableRaisingEvents = true;
