@@ -730,6 +730,20 @@ namespace EvreRex.RoundTextBox
 
 
 		/// <summary>
+		/// The opacity in percent under its older name: OpacityPercent.
+		/// </summary>
+		[Browsable(false)]
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public new byte Opacity {
+			get {
+				return this.OpacityPercent;
+			}
+			set {
+				this.OpacityPercent = value;
+			}
+		}
+
+		/// <summary>
 		/// Specifies the background color for RoundTextBox when focused.
 		/// </summary>
 		[Browsable(true)]

@@ -460,6 +460,18 @@ namespace EvreRex.TransparentControls
             }
         }
 
+        /// <summary>
+        /// Size that text takes when this label draws it wrapped inside bounds less the label's
+        /// margins (the margins are not included in the result).
+        /// </summary>
+        public Size MeasureStringEx(string text, Rectangle bounds)
+        {
+            Rectangle textArea = new Rectangle(bounds.X + MarginLeftRight, bounds.Y + MarginTopBottom, bounds.Width - 2 * MarginLeftRight, bounds.Height - 2 * MarginTopBottom);
+            using (Bitmap bmp = new Bitmap(1, 1))
+            using (Graphics gr = Graphics.FromImage(bmp))
+                return TextWrapper.MeasureWrappedText(gr, textArea, text, Font);
+        }
+
         #region Background
 		
         [Category("Appearance")]

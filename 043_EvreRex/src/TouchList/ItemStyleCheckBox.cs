@@ -68,6 +68,19 @@ namespace EvreRex {
         }
         
         /// <summary>
+        /// The GUI designer files' name of ImageList, for a TImageList: the same list.
+        /// </summary>
+        [System.ComponentModel.Browsable(false)]
+        public TImageList TImageList {
+            get {
+                return this.ImageList as TImageList;
+            }
+            set {
+                this.ImageList = value;
+            }
+        }
+        
+        /// <summary>
         /// A list with no images is not serialized.
         /// </summary>
         protected virtual bool ShouldSerializeImageList() {
