@@ -1,5 +1,8 @@
 using System.Drawing.Imaging;
 using System.Windows.Forms;
+
+namespace EvreRex.Native055;
+
 using EvreRex.ComboBox;
 using EvreRex.TransparentControls;
 

@@ -3,7 +3,11 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Runtime.CompilerServices;
+
+namespace EvreRex.Native055;
+
 using EvreRex.ComboBox;
+using EvreRex.Common.Drawing;
 
 /// <summary>
 /// The ComboBoxHost Class.
@@ -184,17 +188,17 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
     /// <summary>
     /// Gets the Background Gradient Fill direction
     /// </summary>
-    public EvreRex.ComboBox.GradientFill.FillDirection GetBackgroundFillDirection() {
+    public EvreRex.GradientFill.FillDirection GetBackgroundFillDirection() {
         return innerControl.mg();
     }
 
-    public void SetBackgroundFillDirection(EvreRex.ComboBox.GradientFill.FillDirection value) {
+    public void SetBackgroundFillDirection(EvreRex.GradientFill.FillDirection value) {
         innerControl.mh(value);
     }
 
     protected bool ShouldSerializeBackgroundFillDirection() {
         // LeftToRight is treated as the default direction and is not serialized.
-        return GetBackgroundFillDirection() != EvreRex.ComboBox.GradientFill.FillDirection.LeftToRight;
+        return GetBackgroundFillDirection() != EvreRex.GradientFill.FillDirection.LeftToRight;
     }
 
 
@@ -839,7 +843,7 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
             bmp = e.bcx();
         } else {
             if (itemRequestOwner != null) {
-                itemRequestOwner.__ne0c8c7b6434027a6c853ab3e(out bmp, index, rip, selected);
+                itemRequestOwner.Dispatch(out bmp, index, rip, selected);
             } else {
                 bmp = null;
             }

@@ -1,6 +1,8 @@
 using System.Drawing;
 using System;
 
+namespace EvreRex.Native055;
+
 internal struct RgbaBytes
 {
     public byte Red;

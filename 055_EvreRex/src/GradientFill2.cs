@@ -1,6 +1,11 @@
 using System.Drawing;
 
 using System.Security;
+using ColorMode = System.Drawing.Drawing2D.HatchStyle;
+using NativeResult = EvreRex.TextViewer.NativeStatus;
+using NativeHandle = EvreRex.Native053.NativeHandle;
+
+namespace EvreRex.Native055;
 
 /// <summary>
 /// Wraps a native gradient fill; its colours and mode are read back from the native object, so they

@@ -2,6 +2,8 @@ using System;
 using System.Runtime.InteropServices;
 using System.Drawing;
 
+namespace EvreRex.Native055;
+
 internal sealed class GradientFillNative
 {
     [DllImport("coredll.dll", EntryPoint = "GradientFill", SetLastError = true)]

@@ -1,3 +1,7 @@
+using ei = System.Drawing.Point;
+
+namespace EvreRex.Native055;
+
 /// <summary>
 /// A simple structure that represents a 2-dimensional
 /// position together with helper functions and 
@@ -27,8 +31,8 @@ internal struct GridPoint
 
     public GridPoint(ei d)
     {
-        this.X = d.bbx;
-        this.Y = d.bby;
+        this.X = d.X;
+        this.Y = d.Y;
     }
 
     /// <summary>

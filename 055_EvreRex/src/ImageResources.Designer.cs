@@ -1,3 +1,5 @@
+namespace EvreRex.Native055;
+
 [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
 internal sealed class ImageResources {
     

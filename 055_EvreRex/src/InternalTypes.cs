@@ -1,5 +1,7 @@
 using System.Drawing;
 
+namespace EvreRex.Native055;
+
 internal interface IRegionBitmapSource
 {
 	Bitmap GetRegionBitmap(RectangleF bounds);

@@ -1,6 +1,9 @@
 using System;
 using System.Collections;
 using System.Runtime.CompilerServices;
+
+namespace EvreRex.Native055;
+
 using EvreRex.ComboBox;
 
 /// <summary>

@@ -1,6 +1,9 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Drawing;
+using PixelFormatID = System.Drawing.Imaging.PixelFormat;
+
+namespace EvreRex.Native055;
 
 #region Structs
 

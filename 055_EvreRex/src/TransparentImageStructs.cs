@@ -1,6 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
 
+namespace EvreRex.Native055;
+
 #region Structs
 
 /// <summary>

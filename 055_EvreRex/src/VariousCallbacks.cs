@@ -1,4 +1,7 @@
 using System.Drawing.Imaging;
+
+namespace EvreRex.Native055;
+
 using EvreRex.ComboBox;
 
 #region External Callbacks

@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
 using System.Globalization;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using EvreRex.Common;
@@ -14,7 +16,8 @@ namespace ZENDARO.Tests
     /// position, a tap on an iMenu picks the item under it on the page shown, and a png image named
     /// by its short resource name is loaded from the assembly and drawn. A tap on a month
     /// calendar picks the day of the grid cell under it (the grid starts on the culture's first
-    /// weekday, a whole week early when the month does) and its header arrow turns the month.
+    /// weekday, a whole week early when the month does) and its header arrow turns the month; a
+    /// tap on a row of a round combo box's open list picks that item and closes the list.
     /// </summary>
     public class EvreRexControlsTests
     {
@@ -158,6 +161,39 @@ namespace ZENDARO.Tests
 
                 Assert.Equal(new DateTime(2024, 1, 1), calendar.CurrentMonth);
                 Assert.Equal(1, changes);
+            }
+        }
+
+        private static void TapControl(Control control, int x, int y)
+        {
+            MethodInfo down = typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic);
+            MethodInfo up = typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic);
+            var e = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+            down.Invoke(control, new object[] { e });
+            up.Invoke(control, new object[] { e });
+        }
+
+        [Fact]
+        public void TapOnRowOfOpenListPicksItsItemAndClosesTheList()
+        {
+            using (var form = new Form { ClientSize = new Size(300, 300) })
+            {
+                var combo = new EvreRex.ComboBox.RoundComboBox { Location = new Point(10, 10), Size = new Size(187, 30) };
+                form.Controls.Add(combo);
+                form.Show();
+                combo.Items = new[] { "Red", "Green", "Blue" };
+                combo.RowHeight = 30;
+
+                combo.IsExpanded = true;
+                Control dropDown = form.Controls.Cast<Control>().Single(c => c != combo);
+                Control list = dropDown.Controls[0];
+                form.Refresh();
+                TapControl(list, 20, 75);
+
+                Assert.Equal(2, combo.SelectedItemIndex);
+                Assert.Equal("Blue", combo.SelectedValue);
+                Assert.False(combo.IsExpanded);
+                Assert.False(dropDown.Visible);
             }
         }
     }

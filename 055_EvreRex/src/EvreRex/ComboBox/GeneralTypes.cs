@@ -154,7 +154,9 @@ namespace EvreRex.ComboBox
 		/// <summary>
 		/// Unknown origin of the selection.
 		/// </summary>
-		Unknown
+		Unknown,
+
+		MouseNavigation = ByMouse
 	}
 }
 #endregion

@@ -9,9 +9,16 @@ using System.Runtime.CompilerServices;
 
 
 using EvreRex.Common;
+using EvreRex.Common.Drawing;
 
 namespace EvreRex.ComboBox
 {
+    using EvreRex.Native055;
+    using ItemChangedEventArgs = System.Windows.Forms.ItemChangedEventArgs;
+    using ItemChangedEventHandler = System.Windows.Forms.ItemChangedEventHandler;
+    using RoundPainter = EvreRex.Native053.ShapeRenderer;
+    using SmoothingMode = EvreRex.MonthCalendar.SmoothingMode;
+
 	/// <summary>
 	/// Represents Windows RoundComboBox  control.
 	/// </summary>
@@ -101,7 +108,7 @@ namespace EvreRex.ComboBox
                 UnsubscribeFromEvents();
                 if (RoundCornerFrame != null)
                 {
-                    RoundCornerFrame.bdf();
+                    RoundCornerFrame.ReleaseNativeHandle();
                 }
                 ClearBitmaps();
                 if (font_in_list_ != null)
@@ -1376,7 +1383,7 @@ namespace EvreRex.ComboBox
             // values.
             m_ListWindow.SetUseGradientCursor(true);
             m_ListWindow.SetCursorGradientBackground(new InkColor());
-            m_ListWindow.GetCursorGradientBackground().bqe(Color.FromArgb(74, 77, 74), Color.Empty, Color.Empty, Color.FromArgb(33, 33, 33));
+            m_ListWindow.GetCursorGradientBackground().SetDefaultValues(Color.FromArgb(74, 77, 74), Color.Empty, Color.Empty, Color.FromArgb(33, 33, 33));
             m_ListWindow.SetCursorRadius(Theme.gu);
             m_ListWindow.SetSeparatorColor(Theme.gw);
             m_ListWindow.SetUseGradientBackground(true);
@@ -1396,8 +1403,8 @@ namespace EvreRex.ComboBox
 
             // Style index 0 is the normal row and index 1 the selected row. The list-color
             // accessors below rely on this.
-            normal_row_structure_ = m_ListWindow.GetRowStyles().ayi(0);
-            selected_row_structure_ = m_ListWindow.GetRowStyles().ayi(1);
+            normal_row_structure_ = m_ListWindow.GetRowStyles().GetItem(0);
+            selected_row_structure_ = m_ListWindow.GetRowStyles().GetItem(1);
         }
 
         void ButtonPressed(object sender, EventArgs e)
@@ -1652,9 +1659,9 @@ namespace EvreRex.ComboBox
         {
             // A missing style or cell gives DimGray, the value that ShouldSerializeListForeColor
             // treats as the default.
-            if (m_ListWindow == null || m_ListWindow.GetRowStyles().Count == 0 || m_ListWindow.GetRowStyles().ayi(0).xs().Count == 0)
+            if (m_ListWindow == null || m_ListWindow.GetRowStyles().Count == 0 || m_ListWindow.GetRowStyles().GetItem(0).xs().Count == 0)
                 return Color.DimGray;
-            TextCell white = (m_ListWindow.GetRowStyles().ayi(0).xs().ig(0) as TextCell);
+            TextCell white = (m_ListWindow.GetRowStyles().GetItem(0).xs().ig(0) as TextCell);
             if (white != null)
                 return white.aag();
             return Color.DimGray;
@@ -1662,9 +1669,9 @@ namespace EvreRex.ComboBox
 
         internal void SetListForeColor(Color value)
         {
-            if (m_ListWindow == null || m_ListWindow.GetRowStyles().Count == 0 || m_ListWindow.GetRowStyles().ayi(0).xs().Count == 0)
+            if (m_ListWindow == null || m_ListWindow.GetRowStyles().Count == 0 || m_ListWindow.GetRowStyles().GetItem(0).xs().Count == 0)
                 return;
-            TextCell item = (m_ListWindow.GetRowStyles().ayi(0).xs().ig(0) as TextCell);
+            TextCell item = (m_ListWindow.GetRowStyles().GetItem(0).xs().ig(0) as TextCell);
             if (item != null)
             {
                 item.aah(value);
@@ -1674,9 +1681,9 @@ namespace EvreRex.ComboBox
 
         internal Color GetListForeColorSelected()
         {
-            if (m_ListWindow == null || m_ListWindow.GetRowStyles().Count == 0 || m_ListWindow.GetRowStyles().ayi(1).xs().Count == 0)
+            if (m_ListWindow == null || m_ListWindow.GetRowStyles().Count == 0 || m_ListWindow.GetRowStyles().GetItem(1).xs().Count == 0)
                 return Color.White;
-            TextCell selected = (m_ListWindow.GetRowStyles().ayi(1).xs().ig(0) as TextCell);
+            TextCell selected = (m_ListWindow.GetRowStyles().GetItem(1).xs().ig(0) as TextCell);
             if (selected != null)
                 return selected.aag();
             return Color.White;
@@ -1684,9 +1691,9 @@ namespace EvreRex.ComboBox
 
         internal void SetListForeColorSelected(Color value)
         {
-            if (m_ListWindow == null || m_ListWindow.GetRowStyles().Count == 0 || m_ListWindow.GetRowStyles().ayi(1).xs().Count == 0)
+            if (m_ListWindow == null || m_ListWindow.GetRowStyles().Count == 0 || m_ListWindow.GetRowStyles().GetItem(1).xs().Count == 0)
                 return;
-            TextCell selected = (m_ListWindow.GetRowStyles().ayi(1).xs().ig(0) as TextCell);
+            TextCell selected = (m_ListWindow.GetRowStyles().GetItem(1).xs().ig(0) as TextCell);
             if (selected != null)
             {
                 selected.aah(value);
@@ -1868,8 +1875,8 @@ namespace EvreRex.ComboBox
             inkColor.Color3 = Color.Empty;
             inkColor.Color4 = bottom_color;
 
-            RoundCornerFrame.bdv(GradientStyle.RoundRect);
-            RoundCornerFrame.bdq(e, inside, Radius, inkColor, Color.Transparent, 1, RenderOption.Center);
+            RoundCornerFrame.SetSmoothingMode(SmoothingMode.SmoothingModeAntiAlias);
+            RoundCornerFrame.FillGradientRound(e, inside, Radius, inkColor, Color.Transparent, 1, GradientFillDirection.TopToBottom);
             inside.Width = ArrowRegionWidth;
             inside.X = this.ClientRectangle.Width - inside.Width - (int)Theme.ht();
             InkColor ar = new InkColor();
@@ -1878,17 +1885,17 @@ namespace EvreRex.ComboBox
             ar.Color3 = Color.Empty;
             ar.Color4 = array_background_bottom_color;
 
-            RoundCornerFrame.bds(e, inside, Radius, ar, Color.Transparent, 1, RenderOption.Center);
+            RoundCornerFrame.FillGradientBand(e, inside, Radius, ar, Color.Transparent, 1, GradientFillDirection.TopToBottom);
             inside = this.ClientRectangle;
             inside.Width -= (int)Theme.ht();
             inside.Height -= (int)Theme.ht();
             // Off Windows CE the border uses the RoundRect style; on Windows CE it is drawn as a
             // polygon.
             if (System.Environment.OSVersion.Platform != System.PlatformID.WinCE)
-                RoundCornerFrame.bdv(GradientStyle.RoundRect);
+                RoundCornerFrame.SetSmoothingMode(SmoothingMode.SmoothingModeAntiAlias);
             else
-                RoundCornerFrame.bdv(GradientStyle.Polygon);
-            RoundCornerFrame.bdk(e, inside, Radius, borderColor, Theme.ht());
+                RoundCornerFrame.SetSmoothingMode(SmoothingMode.SmoothingModeNone);
+            RoundCornerFrame.DrawRoundedRectangle(e, inside, Radius, borderColor, Theme.ht());
         }
 
         #region PortedStuff
@@ -2082,8 +2089,8 @@ namespace EvreRex.ComboBox
             else
             {
                 Point[] pt = DefineArrowPoint(direction);
-                RoundCornerFrame.bdv(GradientStyle.Polygon);
-                RoundCornerFrame.bdn(e, array_color, pt);
+                RoundCornerFrame.SetSmoothingMode(SmoothingMode.SmoothingModeNone);
+                RoundCornerFrame.FillPolygon(e, array_color, pt);
             }
         }
 
@@ -2222,8 +2229,8 @@ namespace EvreRex.ComboBox
             m_ListWindow.Size = GetListSize();
             // Row styles may have been replaced through SetNormalRow or SetSelectedRow, so they
             // are pushed to the list window on every open.
-            m_ListWindow.GetRowStyles().ayj(0, normal_row_structure_);
-            m_ListWindow.GetRowStyles().ayj(1, selected_row_structure_);
+            m_ListWindow.GetRowStyles().SetItem(0, normal_row_structure_);
+            m_ListWindow.GetRowStyles().SetItem(1, selected_row_structure_);
 
             // The list is hosted on the top-level form so it can overlap sibling controls and
             // extend past this control's parent.

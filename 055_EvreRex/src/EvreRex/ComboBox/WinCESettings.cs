@@ -1,3 +1,5 @@
+using RoundPainter = EvreRex.Native053.ShapeRenderer;
+using PerfModel = EvreRex.Native053.ShapeRenderer;
 namespace EvreRex.ComboBox
 {
     /// <summary>
@@ -22,12 +24,12 @@ namespace EvreRex.ComboBox
 		/// </summary>
 		public static bool DisableGdiPlus
 		{
-			get { return RoundPainter.DisableGdiPlus; }
+			get { return RoundPainter.ForceManaged; }
 			set 
             { 
                 // Both types get the same flag, but the getter reads only RoundPainter.
-                RoundPainter.DisableGdiPlus = value;
-                PerfModel.DisableGdiPlus = value;
+                RoundPainter.ForceManaged = value;
+                PerfModel.ForceManaged = value;
             }
         }
     }

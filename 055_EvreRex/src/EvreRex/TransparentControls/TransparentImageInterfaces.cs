@@ -1,6 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Drawing;
+using PixelFormatID = System.Drawing.Imaging.PixelFormat;
+using EvreRex.Native055;
 
 namespace EvreRex.TransparentControls
 {

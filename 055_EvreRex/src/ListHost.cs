@@ -1,0 +1,520 @@
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Windows.Forms;
+
+namespace EvreRex.Native055;
+
+using EvreRex.ComboBox;
+using EvreRex.Common.Drawing;
+using FillDirection = EvreRex.GradientFill.FillDirection;
+
+/// <summary>
+/// The scrolling list inside the combo box's drop-down. It draws the rows its host (a
+/// ComboBoxHost) builds, one row style per row (the selected row in its own style over the
+/// cursor), scrolls by dragging, selects by tap or by the Up and Down keys.
+/// A tap on another row selects it and raises the selection event (by mouse), a tap on the
+/// selected row raises the pressed event (lm), Enter raises the entered event (lk).
+/// Members as the host calls them: jo display scale, jn row styles; ma/mb border width,
+/// mc/md cursor inset, me/mf gradient background, mg/mh its direction, mi/mj and mk/ml its start
+/// and end colours, mu/mv cursor colours, mm/mn gradient cursor, ng/nh cursor radius, ni/nj text
+/// shown without rows, oe/of scroll indicator, my/mz separators, na/nb their colour, mw/mx
+/// background image, oa rows built, ly/lz row count, lu/lv over-scrolling, no/np and ls/lt
+/// scroll indicator colour and width, nq/nr space between rows, ot/ou selected index, oh select
+/// a row, ol repaint now, nn scroll to the top; lo/lp, lk/ll, lm/ln, lq/lr add and remove the
+/// selection, entered, pressed and cell-clicked handlers.
+/// </summary>
+internal sealed class ListHost : Control
+{
+	internal static SizeF jo = new SizeF(1f, 1f);
+
+	internal RowItemCollection jn;
+
+	private int borderWidth;
+	private int cursorInset;
+	private bool useGradientBackground = true;
+	private FillDirection fillDirection = FillDirection.LeftToRight;
+	private Color gradientStart = Color.White;
+	private Color gradientEnd = Color.LightGray;
+	private InkColor cursorColors;
+	private bool useGradientCursor = true;
+	private float cursorRadius = 6f;
+	private string noDataText = "No data";
+	private IVScrollBar scrollBar = new IVScrollBar();
+	private bool separators;
+	private Color separatorColor = Color.LightGray;
+	private Bitmap backgroundImage;
+	private readonly RowList rows = new RowList();
+	private int rowCount;
+	private bool overScrolling = true;
+	private Color scrollBarColor = Color.DarkGray;
+	private int scrollBarWidth = 5;
+	private int itemSpacing;
+	private int selectedIndex = -1;
+
+	private int offsetY;
+	private int downY;
+	private int downOffset;
+	private bool dragging;
+
+	private SelectedIndexChangedEventHandler selectedIndexChanged;
+	private EventHandler entered;
+	private EventHandler pressed;
+	private RowItemClickedEventHandler rowItemClicked;
+
+	public ListHost()
+	{
+		SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.DoubleBuffer | ControlStyles.Selectable, true);
+	}
+
+	public int ma() { return borderWidth; }
+	public void mb(int value) { borderWidth = value; Invalidate(); }
+
+	public int mc() { return cursorInset; }
+	public void md(int value) { cursorInset = value; Invalidate(); }
+
+	public bool me() { return useGradientBackground; }
+	public void mf(bool value) { useGradientBackground = value; Invalidate(); }
+
+	public FillDirection mg() { return fillDirection; }
+	public void mh(FillDirection value) { fillDirection = value; Invalidate(); }
+
+	public Color mi() { return gradientStart; }
+	public void mj(Color value) { gradientStart = value; Invalidate(); }
+
+	public Color mk() { return gradientEnd; }
+	public void ml(Color value) { gradientEnd = value; Invalidate(); }
+
+	public InkColor mu() { return cursorColors; }
+	public void mv(InkColor value) { cursorColors = value; }
+
+	public bool mm() { return useGradientCursor; }
+	public void mn(bool value) { useGradientCursor = value; }
+
+	public float ng() { return cursorRadius; }
+	public void nh(int value) { cursorRadius = value; }
+
+	public string ni() { return noDataText; }
+	public void nj(string value) { noDataText = value; Invalidate(); }
+
+	public IVScrollBar oe() { return scrollBar; }
+	public void of(IVScrollBar value) { scrollBar = value; Invalidate(); }
+
+	public bool my() { return separators; }
+	public void mz(bool value) { separators = value; }
+
+	public Color na() { return separatorColor; }
+	public void nb(Color value) { separatorColor = value; Invalidate(); }
+
+	public Bitmap mw() { return backgroundImage; }
+	public void mx(Bitmap value) { backgroundImage = value; }
+
+	public RowList oa() { return rows; }
+
+	public int ly() { return rowCount; }
+	public void lz(int value)
+	{
+		rowCount = value;
+		offsetY = Math.Max(0, Math.Min(offsetY, MaxOffset()));
+		Invalidate();
+	}
+
+	public bool lu() { return overScrolling; }
+	public void lv(bool value) { overScrolling = value; }
+
+	public Color no() { return scrollBarColor; }
+	public void np(Color value) { scrollBarColor = value; Invalidate(); }
+
+	public int ls() { return scrollBarWidth; }
+	public void lt(int value) { scrollBarWidth = value; Invalidate(); }
+
+	public int nq() { return itemSpacing; }
+	public void nr(int value) { itemSpacing = value; Invalidate(); }
+
+	public int ot() { return selectedIndex; }
+	public void ou(int value)
+	{
+		selectedIndex = value;
+		Invalidate();
+	}
+
+	/// <summary>
+	/// Moves the cursor to the row and scrolls it into view; the selection event is raised only
+	/// when selected is set.
+	/// </summary>
+	public void oh(int rowIndex, bool selected, SelectionType selectionType)
+	{
+		selectedIndex = rowIndex;
+		EnsureVisible(rowIndex);
+		if (selected)
+		{
+			RaiseSelectedIndexChanged(selectionType);
+		}
+		Invalidate();
+	}
+
+	public void ol()
+	{
+		Refresh();
+	}
+
+	public void nn()
+	{
+		offsetY = 0;
+		Invalidate();
+	}
+
+	public void lo(SelectedIndexChangedEventHandler handler) { selectedIndexChanged += handler; }
+	public void lp(SelectedIndexChangedEventHandler handler) { selectedIndexChanged -= handler; }
+	public void lk(EventHandler handler) { entered += handler; }
+	public void ll(EventHandler handler) { entered -= handler; }
+	public void lm(EventHandler handler) { pressed += handler; }
+	public void ln(EventHandler handler) { pressed -= handler; }
+	public void lq(RowItemClickedEventHandler handler) { rowItemClicked += handler; }
+	public void lr(RowItemClickedEventHandler handler) { rowItemClicked -= handler; }
+
+	private void RaiseSelectedIndexChanged(SelectionType selectionType)
+	{
+		if (selectedIndexChanged != null)
+		{
+			selectedIndexChanged(this, new SelectedIndexChangedEventArgs(selectionType));
+		}
+	}
+
+	private ComboBoxHost Host
+	{
+		get { return Parent as ComboBoxHost; }
+	}
+
+	/// <summary>
+	/// The row style the row is drawn in: the selected one for the selected row.
+	/// </summary>
+	private Row StyleOf(int index)
+	{
+		if (jn == null)
+		{
+			return null;
+		}
+		ModeFlags row = index < rows.Count ? rows.fg(index) : null;
+		int style = index == selectedIndex ? (row != null ? row.th : ModeFlags.tb) : (row != null ? row.tg : ModeFlags.ta);
+		return jn.GetItem(style);
+	}
+
+	private int RowHeight(int index)
+	{
+		Row style = StyleOf(index);
+		return (style != null ? style.xo() : Theme.gv) + itemSpacing;
+	}
+
+	private int ContentHeight()
+	{
+		int height = 0;
+		for (int i = 0; i < rowCount; i++)
+		{
+			height += RowHeight(i);
+		}
+		return height;
+	}
+
+	private int MaxOffset()
+	{
+		return Math.Max(0, ContentHeight() - ClientSize.Height);
+	}
+
+	private int RowTop(int index)
+	{
+		int top = -offsetY;
+		for (int i = 0; i < index; i++)
+		{
+			top += RowHeight(i);
+		}
+		return top;
+	}
+
+	private int RowAt(int y)
+	{
+		int top = -offsetY;
+		for (int i = 0; i < rowCount; i++)
+		{
+			int height = RowHeight(i);
+			if (y >= top && y < top + height)
+			{
+				return i;
+			}
+			top += height;
+		}
+		return -1;
+	}
+
+	private void EnsureVisible(int index)
+	{
+		if (index < 0 || index >= rowCount)
+		{
+			return;
+		}
+		int top = RowTop(index);
+		if (top < 0)
+		{
+			offsetY += top;
+		}
+		else if (top + RowHeight(index) > ClientSize.Height)
+		{
+			offsetY += top + RowHeight(index) - ClientSize.Height;
+		}
+	}
+
+	/// <summary>
+	/// The row's contents, asked from the host again when the row's style has cells the cached
+	/// contents lack (after the selection moved to or from the row).
+	/// </summary>
+	private ModeFlags GetRow(int index, Row style)
+	{
+		ModeFlags row = index < rows.Count ? rows.fg(index) : null;
+		if (row != null)
+		{
+			bool complete = true;
+			for (int i = 0; i < style.xs().Count; i++)
+			{
+				complete &= row.tc.ContainsKey(style.xs().ig(i).GetText() ?? string.Empty);
+			}
+			if (complete)
+			{
+				return row;
+			}
+			row.tc.Clear();
+		}
+		return Host != null ? Host.BuildRowSlot(index) : null;
+	}
+
+	protected override void OnPaint(PaintEventArgs e)
+	{
+		Graphics g = e.Graphics;
+		PaintBackground(g);
+		if (rowCount <= 0)
+		{
+			using (SolidBrush brush = new SolidBrush(ForeColor))
+			using (StringFormat format = new StringFormat())
+			{
+				format.Alignment = StringAlignment.Center;
+				format.LineAlignment = StringAlignment.Center;
+				g.DrawString(noDataText, Font, brush, ClientRectangle, format);
+			}
+		}
+		scrollBar.Visible = ContentHeight() > ClientSize.Height;
+		int width = ClientSize.Width - (scrollBar.Visible ? (int)(scrollBarWidth * jo.Width) : 0);
+		int top = -offsetY;
+		for (int i = 0; i < rowCount && top < ClientSize.Height; i++)
+		{
+			Row style = StyleOf(i);
+			int height = RowHeight(i);
+			if (style != null && top + height > 0)
+			{
+				ModeFlags row = GetRow(i, style);
+				if (row != null)
+				{
+					PaintRow(g, i, style, row, new Rectangle(0, top, width, style.xo()));
+				}
+			}
+			top += height;
+		}
+		if (scrollBar.Visible)
+		{
+			PaintScrollBar(g);
+		}
+		if (borderWidth > 0)
+		{
+			using (Pen pen = new Pen(separatorColor, borderWidth))
+			{
+				g.DrawRectangle(pen, borderWidth / 2, borderWidth / 2, ClientSize.Width - borderWidth, ClientSize.Height - borderWidth);
+			}
+		}
+	}
+
+	private void PaintBackground(Graphics g)
+	{
+		Rectangle area = ClientRectangle;
+		if (backgroundImage != null)
+		{
+			g.DrawImage(backgroundImage, area);
+		}
+		else if (useGradientBackground && area.Width > 0 && area.Height > 0)
+		{
+			LinearGradientMode mode = fillDirection == FillDirection.TopToBottom ? LinearGradientMode.Vertical : LinearGradientMode.Horizontal;
+			using (LinearGradientBrush brush = new LinearGradientBrush(area, gradientStart, gradientEnd, mode))
+			{
+				g.FillRectangle(brush, area);
+			}
+		}
+		else
+		{
+			g.Clear(BackColor);
+		}
+	}
+
+	private void PaintRow(Graphics g, int index, Row style, ModeFlags row, Rectangle bounds)
+	{
+		style.xr(bounds.Width);
+		if (index == selectedIndex && cursorColors != null)
+		{
+			Rectangle cursor = Rectangle.Inflate(bounds, -cursorInset, 0);
+			if (useGradientCursor)
+			{
+				DrawingHelper.FillRoundedRect(g, cursor, cursorRadius, cursorColors, Color.Transparent, 0f, GradientFillDirection.TopToBottom);
+			}
+			else
+			{
+				using (SolidBrush brush = new SolidBrush(cursorColors.Color1))
+				{
+					g.FillRectangle(brush, cursor);
+				}
+			}
+		}
+		GraphicsState state = g.Save();
+		g.TranslateTransform(bounds.X, bounds.Y);
+		for (int i = 0; i < style.xs().Count; i++)
+		{
+			RowItem cell = style.xs().ig(i);
+			EmptyRowItem item;
+			row.tc.TryGetValue(cell.GetText() ?? string.Empty, out item);
+			TextCell textCell = cell as TextCell;
+			TextRowItem text = item as TextRowItem;
+			if (textCell != null && text != null)
+			{
+				textCell.DrawText(g, text.aem());
+			}
+			else
+			{
+				cell.OnPaintContent(g);
+			}
+		}
+		g.Restore(state);
+		if (separators)
+		{
+			using (Pen pen = new Pen(separatorColor))
+			{
+				g.DrawLine(pen, bounds.Left, bounds.Bottom - 1, bounds.Right, bounds.Bottom - 1);
+			}
+		}
+	}
+
+	private void PaintScrollBar(Graphics g)
+	{
+		int width = (int)(scrollBarWidth * jo.Width);
+		int content = ContentHeight();
+		int height = Math.Max(width, ClientSize.Height * ClientSize.Height / Math.Max(1, content));
+		int top = (ClientSize.Height - height) * offsetY / Math.Max(1, content - ClientSize.Height);
+		using (SolidBrush brush = new SolidBrush(scrollBarColor))
+		{
+			g.FillRectangle(brush, ClientSize.Width - width, top, width, height);
+		}
+	}
+
+	protected override void OnMouseDown(MouseEventArgs e)
+	{
+		base.OnMouseDown(e);
+		Focus();
+		downY = e.Y;
+		downOffset = offsetY;
+		dragging = false;
+	}
+
+	/// <summary>
+	/// A drag of more than a few pixels scrolls the rows with the finger; without over-scrolling
+	/// the rows stop at the ends, with it they may pass them by a quarter of the list and spring
+	/// back on release.
+	/// </summary>
+	protected override void OnMouseMove(MouseEventArgs e)
+	{
+		base.OnMouseMove(e);
+		if (e.Button != MouseButtons.Left)
+		{
+			return;
+		}
+		if (!dragging && Math.Abs(e.Y - downY) > 5 * jo.Height)
+		{
+			dragging = true;
+		}
+		if (dragging)
+		{
+			int slack = overScrolling ? ClientSize.Height / 4 : 0;
+			offsetY = Math.Max(-slack, Math.Min(downOffset - (e.Y - downY), MaxOffset() + slack));
+			Invalidate();
+		}
+	}
+
+	protected override void OnMouseUp(MouseEventArgs e)
+	{
+		base.OnMouseUp(e);
+		if (dragging)
+		{
+			dragging = false;
+			offsetY = Math.Max(0, Math.Min(offsetY, MaxOffset()));
+			Invalidate();
+			return;
+		}
+		int index = RowAt(e.Y);
+		if (index < 0)
+		{
+			return;
+		}
+		RaiseCellClicked(index, e.X, e.Y - RowTop(index));
+		if (index == selectedIndex)
+		{
+			if (pressed != null)
+			{
+				pressed(this, EventArgs.Empty);
+			}
+			return;
+		}
+		oh(index, true, SelectionType.ByMouse);
+	}
+
+	private void RaiseCellClicked(int index, int x, int y)
+	{
+		Row style = StyleOf(index);
+		if (rowItemClicked == null || style == null)
+		{
+			return;
+		}
+		for (int i = 0; i < style.xs().Count; i++)
+		{
+			RowItem cell = style.xs().ig(i);
+			if (cell.GetBounds().Contains(x, y))
+			{
+				rowItemClicked(this, new RowItemClickedEventArgs(cell.GetText(), index));
+				return;
+			}
+		}
+	}
+
+	protected override bool IsInputKey(Keys keyData)
+	{
+		return keyData == Keys.Up || keyData == Keys.Down || keyData == Keys.Enter || base.IsInputKey(keyData);
+	}
+
+	protected override void OnKeyDown(KeyEventArgs e)
+	{
+		base.OnKeyDown(e);
+		switch (e.KeyCode)
+		{
+			case Keys.Down:
+				if (selectedIndex + 1 < rowCount)
+				{
+					oh(selectedIndex + 1, true, SelectionType.ByKeyboard);
+				}
+				break;
+			case Keys.Up:
+				if (selectedIndex > 0)
+				{
+					oh(selectedIndex - 1, true, SelectionType.ByKeyboard);
+				}
+				break;
+			case Keys.Enter:
+				if (entered != null)
+				{
+					entered(this, EventArgs.Empty);
+				}
+				break;
+		}
+	}
+}

@@ -1,0 +1,320 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+
+namespace EvreRex.Native055;
+
+using EvreRex.ComboBox;
+
+/// <summary>
+/// A row style of the list: the cells drawn in a row of this style, its height and width.
+/// xs() gives the cells, xo()/xp() read and set the height, xq()/xr() the width, xn() sets the
+/// name; xf()/xg() add and remove a change listener, xj()/xk() attach it to a list host and
+/// detach it again.
+/// </summary>
+internal sealed class Row
+{
+	private readonly HostLayout items;
+	private string name;
+	private int height = Theme.gv;
+	private int width;
+	private ComboBoxHost host;
+	private ItemChangedEventHandler changed;
+
+	public Row()
+	{
+		items = new HostLayout(this);
+	}
+
+	public HostLayout xs()
+	{
+		return items;
+	}
+
+	public string GetName()
+	{
+		return name;
+	}
+
+	public void xn(string value)
+	{
+		name = value;
+	}
+
+	public int xo()
+	{
+		return height;
+	}
+
+	public void xp(int value)
+	{
+		if (height != value)
+		{
+			height = value;
+			RaiseChanged(ItemChangeType.DimensionsChanged);
+		}
+	}
+
+	public int xq()
+	{
+		return width;
+	}
+
+	public void xr(int value)
+	{
+		width = value;
+	}
+
+	internal void xf(ItemChangedEventHandler handler)
+	{
+		changed += handler;
+	}
+
+	internal void xg(ItemChangedEventHandler handler)
+	{
+		changed -= handler;
+	}
+
+	internal void xj(ComboBoxHost value)
+	{
+		host = value;
+	}
+
+	internal void xk()
+	{
+		host = null;
+	}
+
+	internal void RaiseChanged(ItemChangeType type)
+	{
+		if (changed != null)
+		{
+			changed(this, new ItemChangedEventArgs(type));
+		}
+	}
+}
+
+/// <summary>
+/// The cells of one row style, in drawing order. ic is the row style they belong to; ik() adds a
+/// cell, ig() reads one.
+/// </summary>
+internal sealed class HostLayout
+{
+	internal Row ic;
+	private readonly List<RowItem> cells = new List<RowItem>();
+
+	public HostLayout(Row owner)
+	{
+		ic = owner;
+	}
+
+	public int Count
+	{
+		get { return cells.Count; }
+	}
+
+	public int ik(RowItem item)
+	{
+		cells.Add(item);
+		item.SetHost(this);
+		item.AddItemChanged(new ItemChangedEventHandler(CellChanged));
+		ic.RaiseChanged(ItemChangeType.RowItemInserted);
+		return cells.Count - 1;
+	}
+
+	/// <summary>
+	/// An index out of range gives null.
+	/// </summary>
+	public RowItem ig(int index)
+	{
+		return index >= 0 && index < cells.Count ? cells[index] : null;
+	}
+
+	private void CellChanged(object sender, ItemChangedEventArgs e)
+	{
+		ic.RaiseChanged(e.ChangeType);
+	}
+}
+
+/// <summary>
+/// A cell that shows the text of the row's item in its font and colour: aaf() sets the font,
+/// aah()/aag() set and read the colour.
+/// </summary>
+internal sealed class TextCell : RowItem
+{
+	private Font font = new Font(FontFamily.GenericSansSerif, 8f, FontStyle.Regular);
+	private Color foreColor = Color.Black;
+
+	public TextCell()
+	{
+		SetRowItemType(RowItemType.RowItemText);
+	}
+
+	public void aaf(Font value)
+	{
+		font = value;
+		NotifyContentChanged();
+	}
+
+	public Color aag()
+	{
+		return foreColor;
+	}
+
+	public void aah(Color value)
+	{
+		foreColor = value;
+		NotifyContentChanged();
+	}
+
+	/// <summary>
+	/// The text sits at the left of the cell, centred vertically, on one line cut at the cell's
+	/// right edge.
+	/// </summary>
+	internal void DrawText(Graphics g, string text)
+	{
+		Rectangle bounds = GetBounds();
+		FillBackground(g, bounds);
+		using (SolidBrush brush = new SolidBrush(foreColor))
+		using (StringFormat format = new StringFormat(StringFormatFlags.NoWrap))
+		{
+			format.LineAlignment = StringAlignment.Center;
+			format.Trimming = StringTrimming.Character;
+			g.DrawString(text, font, brush, bounds, format);
+		}
+	}
+}
+
+/// <summary>
+/// A cell that shows its own text, the same in every row.
+/// </summary>
+internal sealed class LabelRowItem : RowItem
+{
+	internal override void OnPaintContent(Graphics g)
+	{
+		Rectangle bounds = GetBounds();
+		FillBackground(g, bounds);
+		using (SolidBrush brush = new SolidBrush(Color.Black))
+		using (StringFormat format = new StringFormat(StringFormatFlags.NoWrap))
+		{
+			format.LineAlignment = StringAlignment.Center;
+			g.DrawString(GetText(), SystemFonts.DefaultFont, brush, bounds, format);
+		}
+	}
+}
+
+/// <summary>
+/// The content a row gives to one cell; empty for cells that show nothing of the row.
+/// </summary>
+internal class EmptyRowItem
+{
+}
+
+/// <summary>
+/// The text a row gives to a text cell: aen() sets it, aem() reads it.
+/// </summary>
+internal sealed class TextRowItem : EmptyRowItem
+{
+	private string text = string.Empty;
+
+	public void aen(string value)
+	{
+		text = value;
+	}
+
+	public string aem()
+	{
+		return text;
+	}
+}
+
+/// <summary>
+/// One row of the list: td is its index, tg and th the row styles used when it is not selected
+/// and when it is (ta and tb are the defaults for new rows), tc the cell contents by cell name.
+/// </summary>
+internal sealed class ModeFlags
+{
+	internal static int ta;
+	internal static int tb = 1;
+
+	internal Dictionary<string, EmptyRowItem> tc = new Dictionary<string, EmptyRowItem>();
+	internal int td;
+	internal int tg = ta;
+	internal int th = tb;
+}
+
+/// <summary>
+/// The rows built so far, by index: fj() appends one, fg() reads one.
+/// </summary>
+internal sealed class RowList : CollectionBase
+{
+	public int fj(ModeFlags row)
+	{
+		return List.Add(row);
+	}
+
+	public ModeFlags fg(int index)
+	{
+		return (ModeFlags)List[index];
+	}
+}
+
+/// <summary>
+/// Gives the list the contents of a row from the combo box's items (bew): a text cell shows the
+/// item at the row's index, other cells nothing.
+/// </summary>
+internal sealed class ItemBinding : ItemRequestOwner
+{
+	internal string[] bew = new string[0];
+
+	public void Dispatch(out EmptyRowItem emptyItem, int index, RowItem item, bool force)
+	{
+		if (index < bew.Length && item.GetRowItemType() == RowItemType.RowItemText)
+		{
+			TextRowItem text = new TextRowItem();
+			text.aen(bew[index]);
+			emptyItem = text;
+			return;
+		}
+		emptyItem = new EmptyRowItem();
+	}
+}
+
+/// <summary>
+/// Asks the owner of the list for the content of one cell of a row; the handler sets Item,
+/// which bcx() hands back.
+/// </summary>
+internal sealed class ItemRequestEventArgs : EventArgs
+{
+	public readonly int Index;
+	public readonly RowItem Cell;
+	public readonly bool Selected;
+	public EmptyRowItem Item;
+
+	public ItemRequestEventArgs(int index, RowItem cell, bool selected)
+	{
+		Index = index;
+		Cell = cell;
+		Selected = selected;
+	}
+
+	public EmptyRowItem bcx()
+	{
+		return Item;
+	}
+}
+
+/// <summary>
+/// The list's vertical scroll indicator; it is visible while the rows are taller than the list.
+/// </summary>
+internal sealed class IVScrollBar
+{
+	public bool Visible;
+}
+
+internal enum ItemKind
+{
+	Text,
+	Cursor
+}

@@ -1,0 +1,14 @@
+// Stand-in: the encoded string table this lookup reads is not in the tree and is not decoded
+// here; the lookup answers the key's own text.
+// Its callers: 055 RoundComboBox (EvreRex.ComboBox), ComboBoxHost and ImageResources (global,
+// now EvreRex.Native055).
+namespace EvreRex.Native055
+{
+    internal static class ResourceKeyResolver
+    {
+        public static string GetString(int key)
+        {
+            return key.ToString();
+        }
+    }
+}
