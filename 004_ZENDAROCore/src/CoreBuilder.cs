@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using ZENDARO.Core.Channels;
 using ZENDARO.Core.DataQueues;
 using ZENDARO.Core.Ham;
-using ZENDARO.Core.Interfaces.DataQueue;
-using ZENDARO.Core.Interfaces.Ham;
 using ZENDARO.Core.Validations;
 using ZENDARO.Configurable;
 using ZENDARO.ObjectContainer;
@@ -12,13 +10,9 @@ using Funq;
 using ZENDARO.Common.Generic;
 using ZENDARO.Core.Actions;
 using ZENDARO.Core.PostProcessings;
-using ZENDARO.Core.Interfaces.PostProcessings;
 using System.Diagnostics.CodeAnalysis;
-using ZENDARO.Core.Interfaces.Actions;
 using ZENDARO.Core.StateMachine;
-using ZENDARO.Core.Interfaces.StateMachine;
 using ZENDARO.Core.MessageQueues;
-using ZENDARO.Core.Interfaces.MessageQueues;
 
 namespace ZENDARO.Core
 {   

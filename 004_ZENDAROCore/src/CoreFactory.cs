@@ -4,8 +4,6 @@ using ZENDARO.Configurable;
 using ZENDARO.Core.Channels;
 using ZENDARO.Core.DataQueues;
 using ZENDARO.Core.Ham;
-using ZENDARO.Core.Interfaces.Channels;
-using ZENDARO.Core.Interfaces.Validations;
 using ZENDARO.Core.JobQueue;
 using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.Validations;
@@ -69,7 +67,7 @@ namespace ZENDARO.Core
                         c.ResolveNamed<ZENDARO.Core.StateMachine.IStateController>(appName),
                         c.ResolveNamed<IActionController>(appName),
                         c.ResolveNamed<IApplicationProcessingController>(appName),
-                        MTEnum.ApplicationEnum.即時出力);
+                        MTEnum.ApplicationEnum.CoreTemplate);
                 }
             );
         }

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using ZENDARO.Common.DebugTool;
 using ZENDARO.Common.Events;
-using ZENDARO.Common.Extension;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Generic;
 using ZENDARO.Common.Utilities;
@@ -89,7 +88,7 @@ namespace ZENDARO.Core
         /// </summary>
         public void FactoryDefault()
         {
-            DebugOutput.WriteLine("--FactoryDefault--", CategoryEnum.ApplicationControl);
+            DebugOutput.WriteLine("--FactoryDefault--", CategoryEnum.System);
 
             HoldAllChannels();
             foreach (var channel in ChannelCollection)
@@ -125,19 +124,19 @@ namespace ZENDARO.Core
         #region ISystemControl Members
 
         /// <summary>
-        /// Conditions are applied in a fixed order. EraseDirectories triggers an OS restart request
-        /// but the remaining steps still run. EraseAllFiles takes precedence over the custom and
-        /// user erase flags.
+        /// Conditions are applied in a fixed order. AllAbove triggers an OS restart request
+        /// but the remaining steps still run. EraseAllUserPatition takes precedence over the custom
+        /// and user erase flags.
         /// </summary>
         public void Reset(IList<MTEnum.ResetCondition> conditions)
         {
-            if (conditions.Contains(MTEnum.ResetCondition.EraseDirectories))
+            if (conditions.Contains(MTEnum.ResetCondition.AllAbove))
             {
                 EraseUserPartition();
                 FactoryDefault();
                 HamSystem.TriggerOSRestart();
             }
-            if (conditions.Contains(MTEnum.ResetCondition.EraseAllFiles))
+            if (conditions.Contains(MTEnum.ResetCondition.EraseAllUserPatition))
             {
                 EraseUserPartition();
             }
@@ -152,18 +151,18 @@ namespace ZENDARO.Core
                     EraseUserFiles();
                 }
             }
-            if (conditions.Contains(MTEnum.ResetCondition.FactoryDefault))
+            if (conditions.Contains(MTEnum.ResetCondition.ResetSystemParams))
             {
                 FactoryDefault();
             }
             else
             {
-                // Without FactoryDefault, a plain reset runs and the factory files are still
+                // Without ResetSystemParams, a plain reset runs and the factory files are still
                 // erased, so factory files are erased on every path.
                 Reset();
                 EraseFactoryFiles();
             }
-            if (conditions.Contains(MTEnum.ResetCondition.RestartOS))
+            if (conditions.Contains(MTEnum.ResetCondition.ApplicationRestart))
             {
                 HamSystem.TriggerOSRestart();
             }
@@ -299,7 +298,7 @@ namespace ZENDARO.Core
             {
                 this.HamSystem.EraseUserPartition();
 
-                DebugOutput.WriteLine("--EraseUserFiles--", CategoryEnum.ApplicationControl);
+                DebugOutput.WriteLine("--EraseUserFiles--", CategoryEnum.System);
             }
             catch (Exception)
             {

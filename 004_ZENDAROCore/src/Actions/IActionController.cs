@@ -1,5 +1,4 @@
 using System;
-using ZENDARO.Common.Extension;
 using ZENDARO.Common.Generic;
 
 namespace ZENDARO.Core.Actions

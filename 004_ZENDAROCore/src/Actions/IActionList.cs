@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using IntMTConstants = ZENDARO.Common.MTConstants;
+using IntMTConstants = ZENDARO.Core.IntMTConstants;
 
 namespace ZENDARO.Core.Actions
 {

@@ -2,7 +2,6 @@ namespace ZENDARO.Core.Channels {
     using ZENDARO.Core.StateMachine;
     using System;
     using static ZENDARO.Core.MTEnum;
-    using ZENDARO.Core.Program;
     using ZENDARO.Common.Extensions;
     using ZENDARO.Common.Generic;
     using ZENDARO.Core.Actions;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZENDARO.Core.Interfaces.Channels;
 using static ZENDARO.Core.MTEnum;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Core.Validations;
@@ -97,7 +96,7 @@ namespace ZENDARO.Core.Channels
                 // event below.
                 if (message != MessageEnum.None)
                 {
-                    MessageCenter.Instance.LogMessage<String>(SourceEnum.CompletedApplicationChannel, ParamEnum.ActiveChannelNumber, message);
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.ChannelNumber, message);
                 }
 
                 isValueDifferent = true;
@@ -131,7 +130,7 @@ namespace ZENDARO.Core.Channels
                         var message = validationResult.ToMessage();
                         if (message != MessageEnum.None)
                         {
-                            MessageCenter.Instance.LogMessage<String>(SourceEnum.CompletedApplicationChannel, ParamEnum.ChannelLayoutNotAllowed, message);
+                            MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.ChannelLayout, message);
                         }
 
                         // When the validator adjusted the display count, listeners are told about
@@ -191,7 +190,7 @@ namespace ZENDARO.Core.Channels
                         var message = validationResult.ToMessage();
                         if (message != MessageEnum.None)
                         {
-                            MessageCenter.Instance.LogMessage<String>(SourceEnum.CompletedApplicationChannel, ParamEnum.NumOfDisplayChannels, message);
+                            MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.NumberOfChannel, message);
                         }
 
                         if (message == MessageEnum.Adjusted_AlertShown)

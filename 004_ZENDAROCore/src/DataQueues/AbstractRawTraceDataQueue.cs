@@ -121,7 +121,7 @@ namespace ZENDARO.Core.DataQueues
             }
             catch (System.IO.InvalidDataException)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.CompletedApplicationChannel, MessageEnum.TrigctlBdLose);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.TrigctlBdLose);
                 namedPipeNotResponding = true;
             }
 

@@ -1,5 +1,4 @@
 using ZENDARO.Common.MessageCenters;
-using ZENDARO.Interfaces;
 using OpenNETCF.Threading;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using System;
-using ZENDARO.Interfaces;
 using ZENDARO.Common;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.MessageCenters;

@@ -1,6 +1,5 @@
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Core;
-using ZENDARO.Interfaces;
 using System;
 using System.Collections.Generic;
 

@@ -1,7 +1,6 @@
 using ZENDARO.Common;
 using ZENDARO.Common.DebugTool;
 using ZENDARO.Common.Extensions;
-using ZENDARO.Interfaces;
 using System;
 namespace ZENDARO.Core.StateMachine
 {

@@ -1,4 +1,3 @@
-using ZENDARO.Common.Extension;
 using ZENDARO.ObjectContainer;
 using Funq;
 

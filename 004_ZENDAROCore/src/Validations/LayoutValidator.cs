@@ -27,7 +27,7 @@ namespace ZENDARO.Core.Validations
             var numDisplayValidator = new RangeValidator<int>(NumOfDisplaysValidationSpec);
             ValidationResult validationResult = numDisplayValidator.Validate(newVal, out validatedValue);
             // If the range validator changed the count, the layout is replaced to match it; for
-            // example, a validated count of 3 gives ThreeTiled. An unchanged count leaves the
+            // example, a validated count of 3 gives R2C2C1. An unchanged count leaves the
             // layout as passed in.
             if (validationResult == ValidationResult.Valid && validatedValue != newVal)
             {
@@ -62,17 +62,17 @@ namespace ZENDARO.Core.Validations
         {
             switch (numOfDisplays)
             {
-                // A count of 0, 1 or anything outside 2 to 4 maps to Plot.
+                // A count of 0, 1 or anything outside 2 to 4 maps to R1C1.
                 case 0:
                 case 1:
                 default:
-                    return MTEnum.ChannelSubChannelLayoutEnum.Plot;
+                    return MTEnum.ChannelSubChannelLayoutEnum.R1C1;
                 case 2:
-                    return MTEnum.ChannelSubChannelLayoutEnum.TopAndBottom;
+                    return MTEnum.ChannelSubChannelLayoutEnum.R2C1;
                 case 3:
-                    return MTEnum.ChannelSubChannelLayoutEnum.ThreeTiled;
+                    return MTEnum.ChannelSubChannelLayoutEnum.R2C2C1;
                 case 4:
-                    return MTEnum.ChannelSubChannelLayoutEnum.FourTiled;
+                    return MTEnum.ChannelSubChannelLayoutEnum.R2C2;
             }
         }
 
@@ -80,14 +80,14 @@ namespace ZENDARO.Core.Validations
         {
             switch (layout)
             {
-                case MTEnum.ChannelSubChannelLayoutEnum.TopAndBottom:
+                case MTEnum.ChannelSubChannelLayoutEnum.R2C1:
                     return 2;
-                case MTEnum.ChannelSubChannelLayoutEnum.ThreeTiled:
+                case MTEnum.ChannelSubChannelLayoutEnum.R2C2C1:
                     return 3;
-                case MTEnum.ChannelSubChannelLayoutEnum.FourTiled:
+                case MTEnum.ChannelSubChannelLayoutEnum.R2C2:
                     return 4;
-                // Plot and any unlisted layout both count as one display.
-                case MTEnum.ChannelSubChannelLayoutEnum.Plot:
+                // R1C1 and any unlisted layout both count as one display.
+                case MTEnum.ChannelSubChannelLayoutEnum.R1C1:
                 default:
                     return 1;
             }

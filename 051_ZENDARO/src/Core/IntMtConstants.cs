@@ -25,6 +25,7 @@ namespace ZENDARO.Core
             PostCalAction2,
             StartAction,
             PostLocal,
+            Render,
         }
     }
 }

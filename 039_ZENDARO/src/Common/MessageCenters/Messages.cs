@@ -169,6 +169,8 @@ namespace ZENDARO.Common.MessageCenters
         SaveFailedImageNotCaptured,
         CableListUpdated,
         CableListReloaded,
+        Adjusted_AlertShown,
+        TrigctlBdLose,
     };
 
     /// <summary>

@@ -14,7 +14,8 @@ namespace ZENDARO.Common.Utilities
         VnaRawDataQueue,
         PowerMeterDataRawDataQueue,
         ActionControl,
-        DisplayControl
+        DisplayControl,
+        MessageAction
     }
 
     /// <summary>

@@ -18,7 +18,7 @@ namespace ZENDARO.Common.Utilities
     public class ApplicationCounters
     {
         /// <summary>
-        /// Sets up all four counters at once, each stamped with the time it was created.
+        /// Sets up all five counters at once, each stamped with the time it was created.
         /// </summary>
         private static Func<IApplictionCounters> _createInstance = () =>
         {
@@ -29,7 +29,8 @@ namespace ZENDARO.Common.Utilities
                     {AppCounterEnums.VnaRawDataQueue, new ApplicationCounter {TimeStamp = DateTime.Now.ToLongTimeString()}},
                     {AppCounterEnums.PowerMeterDataRawDataQueue, new ApplicationCounter {TimeStamp = DateTime.Now.ToLongTimeString()}},
                     {AppCounterEnums.ActionControl, new ApplicationCounter {TimeStamp = DateTime.Now.ToLongTimeString()}},
-                    {AppCounterEnums.DataFilter, new ApplicationCounter {TimeStamp = DateTime.Now.ToLongTimeString()}}
+                    {AppCounterEnums.DataFilter, new ApplicationCounter {TimeStamp = DateTime.Now.ToLongTimeString()}},
+                    {AppCounterEnums.MessageAction, new ApplicationCounter {TimeStamp = DateTime.Now.ToLongTimeString()}}
                 }
             };
             return appCounters;

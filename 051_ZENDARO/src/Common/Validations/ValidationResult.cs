@@ -12,6 +12,7 @@ namespace ZENDARO.Common.Validations
         RestrictedByCal,
         Adjusted,
         AdjustedMaxAndMin,
+        Invalid,
         Success = Valid,
         Passed = Valid,
         OutOfFixedRange = OutOfAbsoluteRange,
