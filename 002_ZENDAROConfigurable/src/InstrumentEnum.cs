@@ -16,6 +16,12 @@ namespace ZENDARO.Configurable
         /// <summary>
         /// Portable Instrument USB version
         /// </summary>
-        SonicUSB
+        SonicUSB,
+        /// <summary>
+        /// Instruments that the SCPI command rules (SCPIRuleAttribute) tell apart
+        /// </summary>
+        Falcon,
+        Black,
+        Gold
     }
 }

@@ -10,8 +10,8 @@ namespace ZENDARO.CommonApp.SCPI.Commands
     public class CommandWithTwoStringParams : ICommand
     {
         public ICommand QueryHandler { get; set; }
-        public ParameterHandler<String> ParameterHandler1String { get; set; }
-        public ParameterHandler<String> ParameterHandler2String { get; set; }
+        public ParameterHandler ParameterHandler1String { get; set; }
+        public ParameterHandler ParameterHandler2String { get; set; }
 
         public cParser.eStatus Run(cProgramMessageUnit messageUnit)
         {

@@ -229,19 +229,19 @@ namespace ZENDARO.CommonApp.SCPI.Parser
             switch (status)
             {
                 case eStatus.CommandError:
-                    enumMsg = MessageEnum.InvalidCommandException;
+                    enumMsg = MessageEnum.CommandError;
                     break;
                 case eStatus.ExecutionError:
-                    enumMsg = MessageEnum.SCPIExecutionException;
+                    enumMsg = MessageEnum.ExecutionError;
                     break;
                 case eStatus.QueryError:
-                    enumMsg = MessageEnum.SCPIQueryException;
+                    enumMsg = MessageEnum.QueryError;
                     break;
                 case eStatus.DeviceSpecificError:
-                    enumMsg = MessageEnum.SCPIDeviceSpecificException;
+                    enumMsg = MessageEnum.DeviceSpecificError;
                     break;
             }
-            MessageCenter.Instance.LogMessage(SourceEnum.SCPICtrl, enumMsg);
+            MessageCenter.Instance.LogMessage(SourceEnum.SCPI, enumMsg);
 
             // Support for the "Output Error Queue"
             string str = status.ToString() + ":" + scpiStr;

@@ -64,7 +64,7 @@ namespace ZENDARO.CommonApp.SCPI.Parser
 
             string assemblyPath = Assembly.GetExecutingAssembly().GetName().CodeBase; // Get the location where this DLL is located.
             if (assemblyPath.StartsWith("file:///"))
-                assemblyPath = assemblyPath.Remove(0, 8);
+                assemblyPath = new Uri(assemblyPath).LocalPath;
 
             string dllDirectory = System.IO.Path.GetDirectoryName(assemblyPath);
             string dllPath = dllDirectory + "\\" + commandFunctionDllName;
@@ -73,9 +73,7 @@ namespace ZENDARO.CommonApp.SCPI.Parser
                 throw new ArgumentException(commandFunctionDllName + " doesn't exist.");
 
             Assembly dll = null;
-            // The existence check uses the path next to this assembly, but the load uses the bare
-            // name, so the two can resolve to different places.
-            dll = Assembly.LoadFrom(commandFunctionDllName);
+            dll = Assembly.LoadFrom(dllPath);
 
             var typeArray = dll.GetTypes();
             if (typeArray.Length <= 0)
@@ -99,7 +97,7 @@ namespace ZENDARO.CommonApp.SCPI.Parser
                 {
                     var attributeInstance = default(T);
 
-                    if (!commandFunction.HasAttribute(ref attributeInstance))
+                    if (!cCommandStringAttribute.HasAttribute(commandFunction, ref attributeInstance))
                         continue;
 
 	                // A keyed attribute is dropped entirely when no key was passed, and also when

@@ -12,8 +12,12 @@ namespace ZENDARO.Common.SCPI
             None = 0,
             S331L = 1,
             S820E = 2,
+            H4Plus = 4,
+            GXPlus = 8,
+            GXPlusS = 0x10,
+            GX = 0x20,
 
-            All = S331L | S820E, // Union of all the models
+            All = S331L | S820E | H4Plus | GXPlus | GXPlusS | GX, // Union of all the models
         }
 
         [Flags]
@@ -26,11 +30,16 @@ namespace ZENDARO.Common.SCPI
             PM = 4,
             HiPM = 8,
             VNA = 0x10,
+            HD = 0x20,
+            Optical = 0x40,
+            FibreD = 0x80,
+            OptDisk = 0x100,
+            Spectrum = 0x200,
 
             /// <summary>
             /// Every new mode needs its own bit and must be added to All.
             /// </summary>
-            All = CCAA | ACAA | PM | HiPM | VNA, // Union of all the modes
+            All = CCAA | ACAA | PM | HiPM | VNA | HD | Optical | FibreD | OptDisk | Spectrum, // Union of all the modes
         }
     }
 }

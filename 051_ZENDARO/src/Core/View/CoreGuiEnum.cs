@@ -53,7 +53,13 @@ namespace ZENDARO.Core.View
             HiAccuracyPM = 10, //Hi Accuracy Power Meter (old)
 
             VVM = 102,
-            VIP = 202
+            VIP = 202,
+
+            HardDisk,
+            FiberOpticModems,
+            FiberOpticInterface,
+            OpticalDisks,
+            Spectrum
         }
 
         public enum FileGroup
