@@ -5,7 +5,6 @@ namespace ZENDARO.VnaGui.View
     using System.Collections.Generic;
     using System;
     using ZENDARO.Core.CrossCutting;
-    using ZENDARO.PublicInterfaces;
     using static ZENDARO.SysServices.SSEnum;
     using ZENDARO.VnaApp.RFCalibration.Characterization;
     using ZENDARO.Ham.PowerSensor;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing.Imaging;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Events;
-using GuiEnum = ZENDARO.VnaGui.Common.Enums;  
+using GuiEnum = ZENDARO.VnaGui.View.GuiEnum;  
 using SSEnum = ZENDARO.SysServices.SSEnum;  
 
 namespace ZENDARO.VnaGui.View

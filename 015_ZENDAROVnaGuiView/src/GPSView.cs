@@ -2,7 +2,7 @@ using System;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Events;
 using ZENDARO.Core.Interfaces.Common.Events;
-using GuiEnum = ZENDARO.VnaGui.Common.Enums; 
+using GuiEnum = ZENDARO.VnaGui.View.GuiEnum; 
 
 namespace ZENDARO.VnaGui.View
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZENDARO.Common.Extensions;
-using ZENDARO.VnaGui.Common;
 using System.ComponentModel;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.View;

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 
-using ZENDARO.PublicInterfaces;
 using Microsoft.Win32;
 
 using ZENDARO.Common.Extensions;

@@ -2,7 +2,6 @@ namespace ZENDARO.VnaGui.View
 {
 	#region Using Directives
 
-	using Common.Utility;
 
 	#endregion
 

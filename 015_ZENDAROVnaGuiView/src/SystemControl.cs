@@ -2,13 +2,8 @@ using System;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Core.CrossCutting;
-using ZENDARO.Core.Interfaces.Network;
-using ZENDARO.Core.Interfaces.SystemFile;
-using ZENDARO.Core.Interfaces.SystemLog;
-using ZENDARO.Core.Services.Logging;
 using ZENDARO.Core.View;
 using ZENDARO.SysServices;
-using ZENDARO.VnaGui.Interface;
 
 namespace ZENDARO.VnaGui.View
 {

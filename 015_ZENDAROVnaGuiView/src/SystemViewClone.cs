@@ -10,7 +10,7 @@ using ZENDARO.Core.Interfaces.Common;
 using ZENDARO.Core.Interfaces.Common.Events;
 using ZENDARO.SysServices;
 using static ZENDARO.SysServices.SSEnum;
-using EasyTestTool = ZENDARO.VnaGui.API.EasyTestTool;
+using EasyTestTool = ZENDARO.VnaGui.View.EasyTestTool;
 
 namespace ZENDARO.VnaGui.View
 {

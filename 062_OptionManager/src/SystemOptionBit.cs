@@ -18,6 +18,7 @@ namespace OptionManager
         VVM_441 = 0x8A,
         ChineseOnly_101 = 0x8B,
         MaxFreq4GHz_704 = 0x8C,
-        MaxFreq6GHz_706 = 0x8D
+        MaxFreq6GHz_706 = 0x8D,
+        FactoryMode = 0x8E
     }
 }

@@ -66,7 +66,9 @@ namespace ZENDARO.VnaGui.View
         {
             NoData,
             CurrentData,
-            LastData
+            LastData,
+            Current = CurrentData,
+            Stale = LastData
         }
 
         public enum TraceMathOperation
@@ -403,7 +405,8 @@ namespace ZENDARO.VnaGui.View
         public enum IPAddressType
         {
             Static,
-            Dynamic
+            Dynamic,
+            DynamicallyAssigned = Dynamic
         }
 
         public enum RFImmunityState
@@ -424,7 +427,8 @@ namespace ZENDARO.VnaGui.View
 
             Temperature,
             FaultUnit,
-            None
+            None,
+            NoFault = None
         }
 
         public enum LanguageChoice

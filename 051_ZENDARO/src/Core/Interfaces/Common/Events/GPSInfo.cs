@@ -220,7 +220,8 @@ namespace ZENDARO.Core.Interfaces.Common.Events
             /// </summary>
             ThreeD = 0,
             TwoD,
-            None
+            None,
+            Full = ThreeD
         };
     }
 }
