@@ -35,7 +35,8 @@ namespace ZENDARO.Configurable
         /// <summary>
         /// VIP
         /// </summary>
-        VIP = 202
+        VIP = 202,
+        InstaCal = 203
     }
 
 

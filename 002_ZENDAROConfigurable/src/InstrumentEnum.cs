@@ -22,6 +22,9 @@ namespace ZENDARO.Configurable
         /// </summary>
         Falcon,
         Black,
-        Gold
+        Gold,
+        SideArm,
+        ZVA24,
+        GainCompression
     }
 }

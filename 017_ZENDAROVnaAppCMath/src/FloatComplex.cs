@@ -197,6 +197,11 @@ namespace ZENDARO.VnaApp.CMath
 			return (float)Math.Atan2(c.Imag, c.Real);
 		}
 
+		public float Arg()
+		{
+			return Arg(this);
+		}
+
 		public static FloatComplex Conj(FloatComplex c)
 		{
 			return new FloatComplex(c.Real, -c.Imag);

@@ -66,7 +66,18 @@ namespace ZENDARO.VnaApp
 			/// value holding both of those bits.
 			/// </summary>
 			None  =  0x00000081,
-			All   =  A1 | A2 | B1 | B2 | One | pm
+			All   =  A1 | A2 | B1 | B2 | One | pm,
+			AREF = A1,
+			BREF = A2,
+			AFWD = B1,
+			BREV = B2,
+			ATRAN = One,
+			OneComplex = One,
+			BTRAN = pm,
+			PowerMeter = pm,
+			A = B1,
+			R1 = A1,
+			R2 = B2
 		}
 
 		/// <summary>
@@ -80,6 +91,8 @@ namespace ZENDARO.VnaApp
 			Silver	= 0x03,
 			Orange  = 0x04,
 			NA      = 0x05,
+			Black = 0x6,
+			ColorNotAvailable = NA
 		};
 
 		/// <summary>
@@ -97,7 +110,40 @@ namespace ZENDARO.VnaApp
 			Isol				= 0x08,
 			Regular				= 0x19,
 			ZeroSensor			= 0x1a,
-			ThruUpdate			= 0x21
+			ThruUpdate			= 0x21,
+			UncorrectedWithLive	= 0x22,
+			Thru_LineSweep = 0x23,
+			FourTerm_Line = 0x24,
+			ECAL = 0x25,
+			SIGLE_SOURCE_ACQ = 0x26,
+			RECEIVER_LEVELING = 0x27,
+			Normal = 0x28,
+			OpenReflect = Open,
+			ForwardTransmission = Open,
+			OnePortScalarP1Open = Open,
+			ShortReflect = Short,
+			ForwardReflection = Short,
+			OnePortScalarP1Short = Short,
+			PortMatch = Load,
+			ReverseMatch = Load,
+			OnePortLoad = Load,
+			SolRefLoadP1 = Load,
+			OpenReflectDelay = Short1,
+			Reflection1 = Short1,
+			ShortReflectDelay = Short2,
+			Reflection2 = Short2,
+			THRUPhase = Thru,
+			TransThru = Thru,
+			DONTUSE_SOLT_THRU = Thru,
+			FwdTransPort1 = Thru,
+			ThroughDelay = ThruUpdate,
+			Isolation = Isol,
+			TransIso = Isol,
+			DONTUSE_SOLT_ISO = Isol,
+			ISOLATION = Isol,
+			FwdIsolationPort1 = Isol,
+			IsolOpen = Isol,
+			NoiseTemperature = Recip
 		};
 
 		/// <summary>
@@ -106,7 +152,13 @@ namespace ZENDARO.VnaApp
 		public enum CalMethod
 		{
 			SOLT				= 0x01,
-			SSLT				= 0x04
+			SSLT				= 0x04,
+			Transient = 0x5,
+			Continuous = 0x6,
+			OnePort = 0x7,
+			OpenShort = 0x8,
+			TMS = 0x9,
+			Full2Port = 0xa
 		}
 
 		/// <summary>
@@ -126,6 +178,12 @@ namespace ZENDARO.VnaApp
 			CalAbort		= 0x02,
 			CalNotExist		= 0x03,
 			CalGood			= 0x04,
+			SuccessOutOfRangePoints = 0x5,
+			Active = CalGood,
+			Valid = CalGood,
+			CalCompletedSuccessFully = CalPass,
+			Success = CalPass,
+			NotApplicable = CalNotExist
 		}
 		/// <summary>
 		/// Correction type
@@ -143,6 +201,17 @@ namespace ZENDARO.VnaApp
 			ReflectionBothPort		= 0x09,
             ResponseBothPort		= 0x0A,
             ThruUpdate				= 0x0B,
+			OnePortScalar = 0xc,
+			FullTerm = 0xd,
+			A_B_TRANSMISSION_ONLY = 0xe,
+			A_B_TRANSMISSION_ONLY_ON_SECOND_SOURCE = 0xf,
+			B_A_TRANSMISSION_ONLY = 0x10,
+			B_A_TRANSMISSION_ONLY_ON_SECOND_SOURCE = 0x11,
+			FULL_TWO_PORT_ON_BOTH_SOURCE = 0x12,
+			FULL_TWO_PORT_ISO_ON_SECOND_SOURCE = 0x13,
+			FULL_TWO_PORT_ON_BOTH_SOURCE_2KIT = 0x14,
+			FULL_TWO_PORT_ISO_ON_SECOND_SOURCE_2KIT = 0x15,
+			ECAL = 0x16
 		};
 		/// <summary>
 		/// Type of correction that is performed as part of another type of correction
@@ -173,7 +242,10 @@ namespace ZENDARO.VnaApp
 			AbortCalState = 0x01,
 			MeasureState = 0x02,
 			TroubleShootingState = 0x03,
-			CalState = 0x04
+			CalState = 0x04,
+			IN_RFCAL_STATE = RFCalState,
+			ACTIVE = RFCalState,
+			IN_SWEEP_STATE = MeasureState
 		}
 
 		/// <summary>
@@ -184,6 +256,11 @@ namespace ZENDARO.VnaApp
 			Female	= 0x01,
 			Male	= 0x02,
 			None	= 0x00,
+			FEMALE = Female,
+			MALE = Male,
+			NONE = None,
+			NotAvailable = None,
+			Standard = None
 		}
 
 		public enum ErrorModelType
@@ -219,7 +296,10 @@ namespace ZENDARO.VnaApp
 			Real = 0,
 			Imag = 1,
 			ConjugateSquare = 2,
-			LastItem = 3
+			LastItem = 3,
+			Asquareb = ConjugateSquare,
+			ImagB = Imag,
+			RealB = Real
 		}
 
 		/// <summary>
@@ -263,6 +343,38 @@ namespace ZENDARO.VnaApp
 			LinMagAndPhase           = 0x10,
 			UnwrapPhase				 = 0x11,
 			Default                  = 0x12,
+			DataofData = 0x13,
+			LOGARITHMIC_MAGNITUDE = LogMag,
+			NEGATIVE_LOGARITHMIC_MAGNITUDE = ReturnLoss,
+			RETURN_LOSS_MAGNITUDE = CableLoss,
+			EndOfSweepValue = CableLoss,
+			Amplitude = CableLoss,
+			VSWR = SWR,
+			PHASE = Phase,
+			phase = Phase,
+			deg = UnwrapPhase,
+			CPhaseValue = UnwrapPhase,
+			COMPLEX = SmithChartImpedance,
+			smithChart = SmithChartImpedance,
+			MAGNITUDE_PHASE = SmithChartAdmitance,
+			invSmithChart = SmithChartAdmitance,
+			RAW_REAL = Polar,
+			REAL = Real,
+			realValues = Real,
+			RAW_IMAG = Imaginary,
+			imagValues = Imaginary,
+			REAL_IMPEDANCE = RealImpedance,
+			realValuesOhm = RealImpedance,
+			IMAGINARY_IMPEDANCE = ImaginaryImpedance,
+			imagValuesOhm = ImaginaryImpedance,
+			RETURN_LOSS = LogMagDivByTwo,
+			LOGARITHMIC_MAGNITUDE_PHASE = LogMagAndPhase,
+			LINEAR_MAGNITUDE_PHASE = LinMagAndPhase,
+			Linear_Mag = LinMagAndPhase,
+			IMPEDANCE = RealImpedAndImagImped,
+			GROUPDELAY = GroupDelay,
+			Group_Delay = GroupDelay,
+			groupDelay = GroupDelay
 		};
 
 		/// <summary>
@@ -276,6 +388,15 @@ namespace ZENDARO.VnaApp
 			SmithChartImpedance             = 0x02,
 			SmithChartAdmitance             = 0x03,
 			Polar                           = 0x04,
+			Log = 0x5,
+			Linear = 0x6,
+			RealImg = 0x7,
+			RealImgOhm = 0x8,
+			SParam = 0x9,
+			RectangularGraph = RectilinearTopGreaterThanBottom,
+			PolarGraph = Polar,
+			Impedance = SmithChartImpedance,
+			Admittance = SmithChartAdmitance
 		};
 
 		/// <summary>
@@ -296,13 +417,23 @@ namespace ZENDARO.VnaApp
 		{
 			Continuous				=  0x00,
 			SingleSweepAndHold		=  0x01,
-			ExternalTrigger			=  0x02
+			ExternalTrigger			=  0x02,
+			Continue = Continuous,
+			SINGLE = SingleSweepAndHold,
+			SingleSweep = SingleSweepAndHold,
+			SingleSweepHold = SingleSweepAndHold,
+			EXTERNAL = ExternalTrigger,
+			TriggerSweep = ExternalTrigger
 		};
 
 		public enum HoldStateEnum
 		{
 			Run  = 0,
-			Hold = 1
+			Hold = 1,
+			Continue = Run,
+			RUN = Run,
+			HOLD = Hold,
+			OnHold = Hold
 		}
 
 		public enum InstrumentEnum
@@ -314,7 +445,10 @@ namespace ZENDARO.VnaApp
 		public enum LimitLineMode : int
 		{
 			Segmented		= 0,
-			Single			= 1
+			Single			= 1,
+			Delta = 2,
+			Standard = Single,
+			Multi = Segmented
 		}
 
 		/// <summary>The results summaries after a segmented limit line test</summary>
@@ -343,7 +477,12 @@ namespace ZENDARO.VnaApp
 		{
 			LossLess = 0x00,
 			Coaxial  = 0x01,
-			Waveguide= 0x02
+			Waveguide= 0x02,
+			StepLine = 0x3,
+			COAX = Coaxial,
+			Coax = Coaxial,
+			WAVEGUIDE = Waveguide,
+			WaveGuide = Waveguide
 		}
 
 		/// <summary>
@@ -365,7 +504,14 @@ namespace ZENDARO.VnaApp
 			MeastrlMeasA2B1 =  0x03,
 			MeastrlMeasA2B2 =  0x04,
 			MeastrlMaxCount =  0x05,
-			MeasureAllParams=  0x06
+			MeasureAllParams=  0x06,
+			AUTO_PARAM = MeasureAllParams,
+			Receiver_Bx_Power = MeasureAllParams,
+			Forward_Sx1 = MeastrlMeasNone,
+			Forward_Sxi1 = MeastrlMeasA1B1,
+			Forward_Sxr1 = MeastrlMeasA1B2,
+			Reverse_Sx2 = MeastrlMeasA2B1,
+			Reverse_Sxi2 = MeastrlMeasA2B2
 		};
 
 		/// <summary>
@@ -390,6 +536,15 @@ namespace ZENDARO.VnaApp
 			/// </summary>
 			Mkr12   = 0x0B,
 			Mkr0    = 0x0C,
+			Marker1 = Mkr1,
+			One = Mkr1,
+			Marker2 = Mkr2,
+			Marker3 = Mkr3,
+			Marker4 = Mkr4,
+			Marker5 = Mkr5,
+			Marker6 = Mkr6,
+			Marker7 = Mkr7,
+			Marker8 = Mkr8
 		}
 
 		/// <summary>
@@ -410,6 +565,11 @@ namespace ZENDARO.VnaApp
 			SameAsGraphType   = 0x00,
 			SmithImpedance    = 0x01,
 			SmithAdmitance    = 0x02,
+			LogMag = 0x3,
+			LinearMag = 0x4,
+			LogMagPhase = 0x5,
+			LinearMagPhase = 0x6,
+			PolarLinearMag = 0x7
 		}
 		/// <summary>
 		/// Marker search type
@@ -442,7 +602,15 @@ namespace ZENDARO.VnaApp
 		{
 			InBound          = 0x00,
 			OutOfLowBound    = 0x01,
-            OutOfHighBound   = 0x02
+            OutOfHighBound   = 0x02,
+			Normal = InBound,
+			Valid = InBound,
+			ValidState = InBound,
+			MarkState = InBound,
+			LowerBoundaryViolation = OutOfLowBound,
+			MinimumExceed = OutOfLowBound,
+			UpperBoundaryViolation = OutOfHighBound,
+			MaximumExceed = OutOfHighBound
 		}
 
 		/// <summary>
@@ -455,7 +623,13 @@ namespace ZENDARO.VnaApp
 			Multiply        = 0x03,
 			Divide          = 0x04,
 			AddDivByTwo     = 0x05,
-			MulDivByTwo     = 0x06
+			MulDivByTwo     = 0x06,
+			Inverted = 0x7,
+			Plus = Add,
+			Minus = Subtract,
+			Substract = Subtract,
+			Average = AddDivByTwo,
+			GeoMean = MulDivByTwo
 		}
 
 		/// <summary>
@@ -466,7 +640,12 @@ namespace ZENDARO.VnaApp
 			Vna     = 0x00,
 			PM      = 0x01,
 			ExtVVM  = 0x02,
-			IntVVM  = 0x03
+			IntVVM  = 0x03,
+			VectorMeasurementNonRatio = 0x4,
+			VectorMeasumrentRatio = Vna,
+			ScalarMeasurement = PM,
+			ADC = ExtVVM,
+			TwoRcvrNA = IntVVM
 		}
 
 		/// <summary>
@@ -475,7 +654,9 @@ namespace ZENDARO.VnaApp
 		public enum PowerLevel
 		{
 			High		 = 0x00,
-			Low			 = 0x01
+			Low			 = 0x01,
+			HiPower = High,
+			PwrPlus10 = High
 		}
 
 		/// <summary>
@@ -554,7 +735,48 @@ namespace ZENDARO.VnaApp
 			ExtSrcPort2             = 0x07,
 			UserDefined2            = 0x08,
 			UserDefined3            = 0x09,
-			UserDefined4            = 0x0a
+			UserDefined4            = 0x0a,
+			LOGMAG                  = 0x0b,
+			None = 0xc,
+			Ratio = 0xd,
+			ScalarRatio = 0xe,
+			EXTERN = 0xf,
+			FWDREFL = S11,
+			Log_Mag_S11 = S11,
+			FWDREFL2 = S12,
+			Log_Mag_S12 = S12,
+			REVREFL = S21,
+			Log_Mag_S21 = S21,
+			REVREFL2 = S22,
+			Cal_Kit_Fwd_DA = S22,
+			FWDTRANS = ScalarS21,
+			Cal_Kit_Rev_DA = ScalarS21,
+			REVTRANS = ExtSrcPort1,
+			REVTRANS2 = ExtSrcPort2,
+			USERD1 = UserDefined2,
+			USERD2 = UserDefined3,
+			USERD3 = UserDefined4,
+			UserDefined1 = UserDefined,
+			Raw = S11,
+			R = S22,
+			U = S21,
+			S = S12,
+			T = ScalarS21,
+			NonSParam = ScalarS21,
+			Scalar = ScalarS21,
+			Scaler = ScalarS21,
+			ScalarMagnitude = ScalarS21,
+			Transmission = ScalarS21,
+			CalibratedMagnitude = UserDefined,
+			AWGTime = ExtSrcPort1,
+			BWGTime = ExtSrcPort2,
+			LogMagAndPhase = S11,
+			VSWR = S22,
+			SmithImpedance = S21,
+			AdmittanceSmith = S12,
+			SmithImpedanceZ_SmithAdmittanceY = ScalarS21,
+			Loss = S11,
+			Reflection = S11
 		}
 		/// <summary>
 		/// S1P port enum
@@ -586,7 +808,8 @@ namespace ZENDARO.VnaApp
 			ImaginaryImpedance	= 0x0e,
 			LogMagDivByTwo		= 0x0f,
 			InvertedSmithChart  = 0x10,
-			UnwrapPhase			= 0x11
+			UnwrapPhase			= 0x11,
+			Linear = 0x12
 		}
 
 		/// <summary>
@@ -598,7 +821,17 @@ namespace ZENDARO.VnaApp
 			RawBuffer			= 0,
 			FirstItem			= 0,
 			CorrectedBuffer		= 1,
-			PostProcessingBuffer= 2
+			PostProcessingBuffer= 2,
+			Raw = RawBuffer,
+			Real = RawBuffer,
+			Measurement = RawBuffer,
+			Meas = RawBuffer,
+			Corrected = CorrectedBuffer,
+			Imaginary = CorrectedBuffer,
+			Cal = CorrectedBuffer,
+			Response = CorrectedBuffer,
+			PostProcess = PostProcessingBuffer,
+			ColdSource = PostProcessingBuffer
 		}
 
 		public enum SparamSXPEnum
@@ -633,7 +866,55 @@ namespace ZENDARO.VnaApp
 			ShortAngle			= 0x10,
 			IndZALRM			= 0x11,
 			SlidingLoadCutoff	= 0x12,
-			Loading				= 0x13
+			Loading				= 0x13,
+			LoadL0 = 0x14,
+			CType = 0x15,
+			C0C = 0x16,
+			LoadRs = 0x17,
+			OpenC3 = 0x18,
+			Delay = Length,
+			CoaxialOffsetLength = Length,
+			C0 = CapZ,
+			Capacitance0 = CapZ,
+			LoadCapacitance0 = CapZ,
+			C1 = Cap1,
+			Capacitance1 = Cap1,
+			LoadCapacitance = Cap1,
+			C2 = Cap2,
+			Capacitance2 = Cap2,
+			LoadCapacitance1 = Cap2,
+			C3 = Cap3,
+			Capacitance3 = Cap3,
+			LoadCapacitance2 = Cap3,
+			Inductance0 = IndZ,
+			ConstLoss = IndZ,
+			Offset3 = IndZ,
+			L0 = IndZ,
+			d0 = IndZ,
+			ThruLength = IndZ,
+			Inductance1 = Ind1,
+			FreqDependLoss = Ind1,
+			Offset2 = Ind1,
+			LoadL1 = Ind1,
+			Inductance2 = Ind2,
+			NonLinear = Ind2,
+			Offset = Ind2,
+			LoadL2 = Ind2,
+			Inductance3 = Ind3,
+			Loss4 = Ind3,
+			LoadL3 = Ind3,
+			Impedance = LineImped,
+			Z0 = LineImped,
+			LoadImped = LineImped,
+			LoadRo = Resistance,
+			LoadRes = Resistance,
+			RefFreq = RefFrequency,
+			F0 = RefFrequency,
+			Freq = RefFrequency,
+			L0spec = LineLoss,
+			LoadLength1 = Length1,
+			LoadLength2 = Length2,
+			LoadLength3 = Length3
 		}
 
 		/// <summary>
@@ -646,6 +927,9 @@ namespace ZENDARO.VnaApp
 			Load                = 0x02,
 			ThruRecip           = 0x03,
 			None                = 0x04,
+			CKO_Short = Short1,
+			Match = Load,
+			Undef = None
 		}
 		public enum SubCalType
 		{
@@ -676,6 +960,8 @@ namespace ZENDARO.VnaApp
 			Forward     = 0x00,
 			Reverse     = 0x01,
 			Both        = 0x02,
+			BOTH = Both,
+			BiDirectional = Both
 		}
 		/// <summary>
 		/// sweep domain
@@ -689,6 +975,15 @@ namespace ZENDARO.VnaApp
 			Frequency   =	0x00,
 			Time        =	0x02,
 			Distance	=	0x03,
+			TransmissiveLength = 0x4,
+			TimeDomainPlayBack = 0x5,
+			FREQ = Frequency,
+			Freq = Frequency,
+			FreqDomain = Frequency,
+			FrequencyDomain = Frequency,
+			FREQUENCY_DOMAIN = Frequency,
+			TimeDomain = Time,
+			ReflectiveLength = Distance
 		}
 
 		/// <summary>
@@ -697,6 +992,11 @@ namespace ZENDARO.VnaApp
 		public enum SweepTypeEnum
 		{
 			LinearFrequencySweep= 0x00,
+			FrequencySweep = LinearFrequencySweep,
+			LINEAR_FREQUENCY = LinearFrequencySweep,
+			LinFrequency = LinearFrequencySweep,
+			LinearFrequency = LinearFrequencySweep,
+			Sweep = LinearFrequencySweep
 		}
 
 		/// <summary>
@@ -790,7 +1090,14 @@ namespace ZENDARO.VnaApp
             BPPhasor    = 0x01,
             Lowpass     = 0x02,
             LPStep      = 0x03,
-            LPTDR       = 0x04
+            LPTDR       = 0x04,
+            BandpassStep = 0x5,
+            BandpassImpulse = Bandpass,
+            PhasorImpulse = BPPhasor,
+            BpPhasor = BPPhasor,
+            LowpassImpulse = Lowpass,
+            LowpassStep = LPStep,
+            LpStep = LPStep
             
         }
 		/// <summary>
@@ -808,7 +1115,11 @@ namespace ZENDARO.VnaApp
 		{
 			OneWay      = 0x01,
 			RoundTrip   = 0x02,
-			Auto        = 0x03
+			Auto        = 0x03,
+			Reflect = RoundTrip,
+			Reflection = RoundTrip,
+			TDRefl = RoundTrip,
+			Transmission = OneWay
 		}
 		/// <summary>
 		/// TD window shape
@@ -830,7 +1141,11 @@ namespace ZENDARO.VnaApp
 		{
 			UserThru        = 0x00,
 			FirstPortThru   = 0x01,
-			SecondPortThru  = 0x02
+			SecondPortThru  = 0x02,
+			None = 0x3,
+			UseUserThru = UserThru,
+			UsePort1AsThru = FirstPortThru,
+			UsePort2AsThru = SecondPortThru
 		}
 
 		/// <summary>
@@ -840,7 +1155,9 @@ namespace ZENDARO.VnaApp
 		{
 			Foreground = 0,
 			Background = 1,
-			LastItem   = 2
+			LastItem   = 2,
+			Trace = Foreground,
+			Memory = Background
 		}
 		/// <summary>
 		/// trace conversion type
@@ -862,7 +1179,11 @@ namespace ZENDARO.VnaApp
 			InOutData		            = 0x00,
 			DataBeforeMemMath           = 0x01,
 			DataAfterMemMath            = 0x02,
-			DataBeforeTracePostProcessing  = 0x03		
+			DataBeforeTracePostProcessing  = 0x03,
+			Memory = 0x4,
+			InOut = InOutData,
+			Normal = InOutData,
+			PreConversion = DataAfterMemMath		
 		};
 
 		/// <summary>
@@ -888,6 +1209,9 @@ namespace ZENDARO.VnaApp
 			/// TraceMax visits Tr1..Tr4.
 			/// </summary>
 			TraceMax = 4,
+			Trace1 = Tr1,
+			TR1 = Tr1,
+			Channel1Tr1 = Tr1
 			
 		}
 		/// <summary>
@@ -901,7 +1225,13 @@ namespace ZENDARO.VnaApp
 			Multiplication = 0x03,
 			Division       = 0x04,
 			Average        = 0x05,
-			MulDivByTwo    = 0x06
+			MulDivByTwo    = 0x06,
+			Normalization = 0x7,
+			Inverted = 0x8,
+			Off = None,
+			OFF = None,
+			Substract = Subtraction,
+			DivisionByMemory = Division
 		};
 
 		/// <summary>
@@ -920,7 +1250,12 @@ namespace ZENDARO.VnaApp
 		{
 			Active          = 0x00,
 			Memory          = 0x01,
-			ActiveAndMemory = 0x02
+			ActiveAndMemory = 0x02,
+			None = 0x3,
+			Data = Active,
+			DATA = Active,
+			TraceOnly = Active,
+			DataAndMemory = ActiveAndMemory
 		}
 	}
 

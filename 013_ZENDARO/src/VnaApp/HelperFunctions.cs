@@ -4,8 +4,6 @@ using System.Linq;
 using ZENDARO.Common.Utilities;
 using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaApp.DataQueues;
-using ZENDARO.VnaApp.HardwareInterface;
-using ZENDARO.VnaApp.MTChannel;
 using ZENDARO.VnaApp.RatioParamProcessing;
 using ZENDARO.VnaApp.Responses;
 using ZENDARO.Common.Extensions;
@@ -13,8 +11,6 @@ using ZENDARO.Common.Extensions;
 using ZENDARO.VnaApp.Traces;
 using ZENDARO.Configurable;
 
-using ZENDARO.Core.Scripting;
-using ZENDARO.Core.SharedResource;
 
 namespace ZENDARO.VnaApp
 {

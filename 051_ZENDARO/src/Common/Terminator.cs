@@ -150,7 +150,25 @@ namespace ZENDARO.Common
             Watt = WattUnit,
             Sample = UnitLessUnit,
             NoUnits = None,
-            String = None
+            String = None,
+            FrequencyMHz,
+            Amp_dBm = PowerUnit,
+            Celcius = TemperatureCelcuis,
+            DistanceInFt = DistanceFtUnit,
+            Feet = DistanceFtUnit,
+            DistanceMeters = DistanceMeterUnit,
+            Meter = DistanceMeterUnit,
+            FrequencyGHz = FreqUnit,
+            GHz = FreqUnit,
+            TimeInSecs = TimeUnit,
+            Seconds = TimeUnit,
+            PhaseDeg = AngleUnit,
+            SmithOhms = OhmUnit,
+            Simens = SiemensUnit,
+            Num = UnitLessUnit,
+            RoundUp = TemperatureFarenheit,
+            IsValid = None,
+            NONE = None
         };
 
         /// <summary>

@@ -41,11 +41,10 @@ namespace ZENDARO.Core
             Port1,          
             Port2,          
             Port12,
-            /// <summary>
-            /// None is set to 4 explicitly, leaving 3 unused after Port12 at 2.
-            /// </summary>
+            Port3,
             None = 4,
-            AuxInput = 5
+            AuxInput = 5,
+            Port5 = 6
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using ZENDARO.Common.Extensions;
-using ZENDARO.VnaApp.Calibration;
 using System.Collections.Generic;
 using System.Linq;
 using Funq;
@@ -26,23 +25,23 @@ namespace ZENDARO.VnaApp.CalKits
             if (CalKitConst.CoaxSolxUserDefineConnectorIds.Contains(connectorId))
             {
                 return CalKitContainer.ResolveNamed<T, CalKitConst.ConnectorId>(
-                    VnaEnum.CalMethod.Full1Port.ToString()
-                    + VnaEnum.LineType.Coax.ToString()
+                    VnaEnum.CalMethod.SOLT.ToString()
+                    + VnaEnum.LineType.Coaxial.ToString()
                     + connectorId,
                     connectorId);
             }
             if (CalKitConst.CoaxSsltUserDefineConnectorIds.Contains(connectorId))
             {
                 return CalKitContainer.ResolveNamed<T, CalKitConst.ConnectorId>(
-                    VnaEnum.CalMethod.Ssf.ToString()
-                    + VnaEnum.LineType.Coax.ToString()
+                    VnaEnum.CalMethod.SSLT.ToString()
+                    + VnaEnum.LineType.Coaxial.ToString()
                     + connectorId,
                     connectorId);
             }
             if (CalKitConst.WaveguideSsltUserDefineConnectorIds.Contains(connectorId))
             {
                 return CalKitContainer.ResolveNamed<T, CalKitConst.ConnectorId>(
-                    VnaEnum.CalMethod.Ssf.ToString()
+                    VnaEnum.CalMethod.SSLT.ToString()
                     + VnaEnum.LineType.Waveguide.ToString()
                     + connectorId,
                     connectorId);
@@ -50,7 +49,7 @@ namespace ZENDARO.VnaApp.CalKits
             if(CalKitConst.WaveguideSolxUserDefineConnectorIds.Contains(connectorId))
             {
                 return CalKitContainer.ResolveNamed<T, CalKitConst.ConnectorId>(
-                    VnaEnum.CalMethod.Full1Port.ToString() +
+                    VnaEnum.CalMethod.SOLT.ToString() +
                     VnaEnum.LineType.Waveguide.ToString() +
                     connectorId,
                     connectorId);
@@ -104,13 +103,13 @@ namespace ZENDARO.VnaApp.CalKits
             // Any method other than Ssf, including Full2Port, takes the Full1Port list.
             switch (calMethod)
             {
-                case VnaEnum.CalMethod.Full1Port:
+                case VnaEnum.CalMethod.SOLT:
                     // fall through
                 case VnaEnum.CalMethod.Full2Port:
                 default:
                     // Male and female ids alternate pairwise; the female list must be at least as
                     // long as the male list, or the loop throws.
-                    if (lineType == VnaEnum.LineType.Coax)
+                    if (lineType == VnaEnum.LineType.Coaxial)
                     {
                         // combine male and female preset cal kits
                         var count = CalKitBuilder.SolxCoaxMaleConnectorIds.Count +
@@ -131,7 +130,7 @@ namespace ZENDARO.VnaApp.CalKits
                         return userConnectors;
                     }
                     
-                case VnaEnum.CalMethod.Ssf:
+                case VnaEnum.CalMethod.SSLT:
                     // Every non-waveguide line type gets only the coax user kits under Ssf.
                     if (lineType != VnaEnum.LineType.Waveguide)
                     {

@@ -58,19 +58,19 @@ namespace ZENDARO.VnaApp.CalKits
         public static List<CalKitConst.ConnectorId> SolxCoaxMaleConnectorIds = new List<CalKitConst.ConnectorId>
         {
             
-            CalKitConst.ConnectorId.K_MALE,
-            CalKitConst.ConnectorId.V_MALE,
-            CalKitConst.ConnectorId.W_1_COMP_MALE,
-            CalKitConst.ConnectorId.W_1_MALE,
-            CalKitConst.ConnectorId.WD_800_1050_MALE,
-            CalKitConst.ConnectorId.WD_1496_1992_MALE,
-            CalKitConst.ConnectorId.WD_2600_3400_MALE,
-            CalKitConst.ConnectorId.WD_4700_6200_MALE,
-            CalKitConst.ConnectorId.WD_6600_8800_MALE,
-            CalKitConst.ConnectorId.N_NA_MALE,
-            CalKitConst.ConnectorId.N_MALE,
-            CalKitConst.ConnectorId.N_7_50_MALE,
-            CalKitConst.ConnectorId.N_7_16_MALE,
+            CalKitConst.ConnectorId.KConn_M,
+            CalKitConst.ConnectorId.NConn_M,
+            CalKitConst.ConnectorId.NConn_M_1,
+            CalKitConst.ConnectorId.NConn_M_8,
+            CalKitConst.ConnectorId.NConn_M_18,
+            CalKitConst.ConnectorId.NConn_M_T8,
+            CalKitConst.ConnectorId.NConn_M_T18,
+            CalKitConst.ConnectorId.KConn_M_T20,
+            CalKitConst.ConnectorId.KConn_M_T40,
+            CalKitConst.ConnectorId.SMA_M,
+            CalKitConst.ConnectorId.TNC_M,
+            CalKitConst.ConnectorId.SevenSixteen_M,
+            CalKitConst.ConnectorId.SevenSixteen_M_767,
 
         };
         /// <summary>
@@ -80,10 +80,10 @@ namespace ZENDARO.VnaApp.CalKits
         {
             
            
-            CalKitConst.ConnectorId.WD_1496_1992_MALE,
-            CalKitConst.ConnectorId.WD_2600_3400_MALE,
-            CalKitConst.ConnectorId.WD_4700_6200_MALE,
-            CalKitConst.ConnectorId.WD_6600_8800_MALE,
+            CalKitConst.ConnectorId.NConn_M_T8,
+            CalKitConst.ConnectorId.NConn_M_T18,
+            CalKitConst.ConnectorId.KConn_M_T20,
+            CalKitConst.ConnectorId.KConn_M_T40,
            
         };
 
@@ -93,19 +93,19 @@ namespace ZENDARO.VnaApp.CalKits
         public static List<CalKitConst.ConnectorId> SolxCoaxFemaleConnectorIds = new List<CalKitConst.ConnectorId>
         {
             
-            CalKitConst.ConnectorId.K_FEMALE,
-            CalKitConst.ConnectorId.V_FEMALE,
-            CalKitConst.ConnectorId.W_1_COMP_FEMALE,
-            CalKitConst.ConnectorId.W_1_FEMALE,
-            CalKitConst.ConnectorId.WD_800_1050_FEMALE,
-            CalKitConst.ConnectorId.WD_1496_1992_FEMALE,
-            CalKitConst.ConnectorId.WD_2600_3400_FEMALE,
-            CalKitConst.ConnectorId.WD_4700_6200_FEMALE,
-            CalKitConst.ConnectorId.WD_6600_8800_FEMALE,
-            CalKitConst.ConnectorId.N_NA_FEMALE,
-            CalKitConst.ConnectorId.N_FEMALE,
-            CalKitConst.ConnectorId.N_7_50_FEMALE,
-            CalKitConst.ConnectorId.N_7_16_FEMALE,
+            CalKitConst.ConnectorId.KConn_F,
+            CalKitConst.ConnectorId.NConn_F,
+            CalKitConst.ConnectorId.NConn_F_1,
+            CalKitConst.ConnectorId.NConn_F_8,
+            CalKitConst.ConnectorId.NConn_F_18,
+            CalKitConst.ConnectorId.NConn_F_T8,
+            CalKitConst.ConnectorId.NConn_F_T18,
+            CalKitConst.ConnectorId.KConn_F_T20,
+            CalKitConst.ConnectorId.KConn_F_T40,
+            CalKitConst.ConnectorId.SMA_F,
+            CalKitConst.ConnectorId.TNC_F,
+            CalKitConst.ConnectorId.SevenSixteen_F,
+            CalKitConst.ConnectorId.SevenSixteen_F_768,
      
         };
         /// <summary>
@@ -114,10 +114,10 @@ namespace ZENDARO.VnaApp.CalKits
         public static List<CalKitConst.ConnectorId> SoltCoaxFemaleConnectorIds = new List<CalKitConst.ConnectorId>
         {
           
-            CalKitConst.ConnectorId.WD_1496_1992_FEMALE,
-            CalKitConst.ConnectorId.WD_2600_3400_FEMALE,
-            CalKitConst.ConnectorId.WD_4700_6200_FEMALE,
-            CalKitConst.ConnectorId.WD_6600_8800_FEMALE,
+            CalKitConst.ConnectorId.NConn_F_T8,
+            CalKitConst.ConnectorId.NConn_F_T18,
+            CalKitConst.ConnectorId.KConn_F_T20,
+            CalKitConst.ConnectorId.KConn_F_T40,
         };
 
         /// <summary>
@@ -125,16 +125,16 @@ namespace ZENDARO.VnaApp.CalKits
         /// </summary>
         public static List<CalKitConst.ConnectorId> WaveguideIds = new List<CalKitConst.ConnectorId>
         {
-            CalKitConst.ConnectorId.WR_430,
-            CalKitConst.ConnectorId.WR_284,
-            CalKitConst.ConnectorId.WR_187,
-            CalKitConst.ConnectorId.WR_137,
-            CalKitConst.ConnectorId.WR_112,
-            CalKitConst.ConnectorId.WR_90,
-            CalKitConst.ConnectorId.WR_75,
-            CalKitConst.ConnectorId.WR_62,
-            CalKitConst.ConnectorId.WR_51,
-            CalKitConst.ConnectorId.WR_42
+            CalKitConst.ConnectorId.WG11,
+            CalKitConst.ConnectorId.WG12,
+            CalKitConst.ConnectorId.WG13,
+            CalKitConst.ConnectorId.WG14,
+            CalKitConst.ConnectorId.WG15,
+            CalKitConst.ConnectorId.WG16,
+            CalKitConst.ConnectorId.WG17,
+            CalKitConst.ConnectorId.WG18,
+            CalKitConst.ConnectorId.WG20,
+            CalKitConst.ConnectorId.WG22
         };
         #endregion
 
@@ -233,7 +233,7 @@ namespace ZENDARO.VnaApp.CalKits
             _container.Register<ILoadModel>(c => new LoadModel());
 
             // Register the female and male assembly dependencies.
-            var commentString = VnaEnum.CalMethod.SOLX.ToString()+VnaEnum.LineType.COAX.ToString();
+            var commentString = VnaEnum.CalMethod.SOLT.ToString()+VnaEnum.LineType.Coaxial.ToString();
             string tempString;
             foreach (var id in SolxCoaxMaleConnectorIds)
             {
@@ -279,8 +279,8 @@ namespace ZENDARO.VnaApp.CalKits
 
             ///register the ssltcoaxuser
             
-                var commentString1 = VnaEnum.CalMethod.SSLT.ToString() + VnaEnum.LineType.COAX.ToString();
-                // SSLT coax keys use the prefix "SSLTCOAX" followed by the connector id. Their
+                var commentString1 = VnaEnum.CalMethod.SSLT.ToString() + VnaEnum.LineType.Coaxial.ToString();
+                // SSLT coax keys use the prefix "SSLTCoaxial" followed by the connector id. Their
                 // kits hold two shorts and a load, with no open.
                 foreach (var id in CalKitConst.CoaxSsltUserDefineConnectorIds)
                 {
@@ -292,7 +292,7 @@ namespace ZENDARO.VnaApp.CalKits
                 // This prefix is shared by the built-in and the user-defined waveguide ids in the
                 // next two loops. An id present in both would be registered twice under the same
                 // key.
-                var comment = VnaEnum.CalMethod.SSLT.ToString() + VnaEnum.LineType.WAVEGUIDE.ToString();
+                var comment = VnaEnum.CalMethod.SSLT.ToString() + VnaEnum.LineType.Waveguide.ToString();
                 #region Ssltwaveguide
             foreach(var id in WaveguideIds)
             {
@@ -314,8 +314,8 @@ namespace ZENDARO.VnaApp.CalKits
                 #endregion
                 #region Solxwaveguidekit
             // Adding the enum to a string converts it to its name, so this prefix is
-            // "SOLXWAVEGUIDE", the same form as the other keys.
-            var method = VnaEnum.CalMethod.SOLX + VnaEnum.LineType.WAVEGUIDE.ToString();
+            // "SOLTWaveguide", the same form as the other keys.
+            var method = VnaEnum.CalMethod.SOLT + VnaEnum.LineType.Waveguide.ToString();
 
             foreach (var id in CalKitConst.WaveguideSolxUserDefineConnectorIds)
             {

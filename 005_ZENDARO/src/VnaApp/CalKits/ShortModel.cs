@@ -1,7 +1,4 @@
-using ZENDARO.Common.Providers;
 using ZENDARO.Configurable;
-using ZENDARO.Core.ExtensionPoints;
-using ZENDARO.Core.Logging;
 using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.CalKits

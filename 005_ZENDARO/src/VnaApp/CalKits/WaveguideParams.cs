@@ -1,4 +1,3 @@
-using ZENDARO.VnaApp.Calibration;
 
 namespace ZENDARO.VnaApp.CalKits
 {

@@ -66,11 +66,11 @@ namespace ZENDARO.VnaApp.DataQueues {
             // and buffer lists, so each slot must be replaced, not changed in place.
             var tracePoint = new TracePoint();
             // PNUM_1 stands for all ports; every port list is assumed to hold the same count.
-            var amountToAdd = (int)numPoints - _tracePoints[PortNumberEnum.PNUM_1].Count;
+            var amountToAdd = (int)numPoints - _tracePoints[PortNumberEnum.Port1].Count;
 
             // Ports run from PNUM_1 up to the value _numPorts, so PNUM_1 must equal 1 for exactly
             // numPorts lists to exist.
-            for (var i = PortNumberEnum.PNUM_1; (int)i <= (int)_numPorts; i++)
+            for (var i = PortNumberEnum.Port1; (int)i <= (int)_numPorts; i++)
             {
                 var tp = _tracePoints[i];
                 var tpb = TracePointBuffer[i];
@@ -95,7 +95,7 @@ namespace ZENDARO.VnaApp.DataQueues {
             _tracePoints = new Dictionary<PortNumberEnum, List<ITracePoint>>(length);
             TracePointBuffer = new Dictionary<PortNumberEnum, List<ITracePoint>>(length);
 
-            for (PortNumberEnum i = PortNumberEnum.PNUM_1; (int)i <= (int)_numPorts; i++)
+            for (PortNumberEnum i = PortNumberEnum.Port1; (int)i <= (int)_numPorts; i++)
             {
                 _tracePoints[i] = new List<ITracePoint>((int)numPoints);
                 TracePointBuffer[i] = new List<ITracePoint>((int)numPoints);
@@ -107,12 +107,12 @@ namespace ZENDARO.VnaApp.DataQueues {
             _numPoints = numPoints;
             CreateTracePoints(numPoints);
 
-            if (numPoints > _tracePoints[PortNumberEnum.PNUM_1].Count)
+            if (numPoints > _tracePoints[PortNumberEnum.Port1].Count)
             {
                 AddTracePoints(numPoints);
             }
 
-            if (numPoints < _tracePoints[PortNumberEnum.PNUM_1].Count)
+            if (numPoints < _tracePoints[PortNumberEnum.Port1].Count)
             {
                 ReduceTracePoints(numPoints);
             }
@@ -120,12 +120,12 @@ namespace ZENDARO.VnaApp.DataQueues {
 
         private void ReduceTracePoints(uint numPoints)
         {
-            var amountToRemove = _tracePoints[PortNumberEnum.PNUM_1].Count - (int)numPoints;
+            var amountToRemove = _tracePoints[PortNumberEnum.Port1].Count - (int)numPoints;
             // Removal starts one before numPoints, so shrinking from 10 to 4 removes 6 items from
             // index 3 and leaves 3; a numPoints of 0 gives index -1 and RemoveRange throws.
             var index = (int)numPoints - 1;
 
-            for (var i = PortNumberEnum.PNUM_1; (int)i <= (int)_numPorts; i++)
+            for (var i = PortNumberEnum.Port1; (int)i <= (int)_numPorts; i++)
             {
                 _tracePoints[i].RemoveRange(index, amountToRemove);
                 if (_tracePoints[i].CallTrimExcess())

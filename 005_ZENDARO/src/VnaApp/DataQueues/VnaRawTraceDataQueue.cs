@@ -74,7 +74,7 @@ namespace ZENDARO.VnaApp.DataQueues
                 var maxIndex = appTracePoints.Count - 1;
                 if (stopIndex > maxIndex)
                 {
-                    DebugOutput.WriteLine("Stop " + stopIndex + " > TracePointBuffer " + appTracePoints.Count + "(Start " + startIndex + ")", CategoryEnum.Error);
+                    DebugOutput.WriteLine("Stop " + stopIndex + " > TracePointBuffer " + appTracePoints.Count + "(Start " + startIndex + ")", CategoryEnum.System);
                     stopIndex = maxIndex;
                 }
                 var dataSyncObject = appData.DataSyncObject;
@@ -115,7 +115,7 @@ namespace ZENDARO.VnaApp.DataQueues
 
             if (pTraceHead->TraceStopIndex >= appData.NumPoints)
             {
-                DebugOutput.WriteLine("raw trace stop index > current num points", CategoryEnum.Error);
+                DebugOutput.WriteLine("raw trace stop index > current num points", CategoryEnum.System);
                 throw new InvalidOperationException("raw trace stop index > current num points");
             }
         }

@@ -8,7 +8,6 @@ using ZENDARO.Core.Interfaces.Common.Generic;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.Datas;
 using ZENDARO.VnaApp.Events;
-using ZENDARO.VnaApp.FormatConversions;
 using ZENDARO.VnaApp.GraphTypeConversions;
 using static ZENDARO.VnaApp.VnaEnum;
 

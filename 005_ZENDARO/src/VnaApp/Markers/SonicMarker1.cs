@@ -82,7 +82,7 @@ namespace ZENDARO.VnaApp.Markers
                 if (value)
                 {
                     MarkerIsDeltaMarkerEvent(this, new MarkerEventArgs<bool>(false));
-                    MessageCenter.Instance.LogMessage(SourceEnum.Measurement, ParamEnum.DisplayMarkerSettings, MessageEnum.MarkerNotAvailable);
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.DisplayMarkerSettings, MessageEnum.MarkerNotAvailable);
                 }
             }
         }

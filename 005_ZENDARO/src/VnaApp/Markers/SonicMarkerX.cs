@@ -11,7 +11,7 @@ namespace ZENDARO.VnaApp.Markers
 	/// Wraps one marker control, passing its values and settings straight through and re-raising
 	/// its on/off and delta events with this wrapper as the sender.
 	/// </summary>
-	internal class SonicMarkerX : IIMarker
+	internal class SonicMarkerX : IIMarker, ILazyMarkerOperations
 	{
 		#region Public Properties
 

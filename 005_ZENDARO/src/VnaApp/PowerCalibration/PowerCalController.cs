@@ -46,7 +46,7 @@ namespace ZENDARO.VnaApp.PowerCalibration
 
         public event EventHandler<OneParamEventArg<int>> ExportCompletedEvent;
 
-        public event EventHandler<OneParamEventArg<IntMTConstants.ActionFlag>> ActionNeededEvent;
+        public event EventHandler ActionNeededEvent;
 
         #endregion
 
@@ -307,7 +307,7 @@ namespace ZENDARO.VnaApp.PowerCalibration
             if (i != 0)
             {
                 Thread.Sleep(2000);
-                MessageCenter.Instance.LogMessage(SourceEnum.Vna, destinationFile, MessageEnum.FileExported);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, destinationFile, MessageEnum.FileExported);
             }
 
             // Raised even when nothing was copied, with a count of 0.

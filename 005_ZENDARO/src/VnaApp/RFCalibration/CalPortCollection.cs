@@ -8,6 +8,7 @@ namespace ZENDARO.VnaApp.RFCalibration
 
 	using System.Linq;
 	using CalKits;
+	using Calibrations.Core;
 
 	#endregion
 

@@ -5,13 +5,8 @@ using System.Threading;
 using ZENDARO.Configurable;
 using static ZENDARO.Core.MTEnum;
 using ZENDARO.Common.DebugTool;
-using ZENDARO.Common.Graph;
-using ZENDARO.SysServices.LeadingEdgeSvcs.Interface;
-using ZENDARO.SysServices.LeadingEdgeSvcs.API;
 using static ZENDARO.VnaApp.IntMTConstants;
-using ZENDARO.VnaApp.Validations;
 using ZENDARO.VnaApp.RFCalibration.Factory;
-using ZENDARO.VnaApp.RFCalibration.Factory.Core;
 using ZENDARO.VnaApp.RFCalibration.Validations;
 using ZENDARO.VnaApp.Sweeps;
 using static ZENDARO.VnaApp.VnaEnum;
@@ -325,11 +320,11 @@ namespace ZENDARO.VnaApp.RFCalibration
             if(CalSetting.IsScalar && !RFCalInput.ExtSensor.IsSensorConnected()) 
             {
                 var btnList = new List<String> { "Dismiss" };
-                MessageCenter.Instance.ShowMessageBox("Sensor Not Detected!", "USB sensor is required for this calibration.", DialogType.OKCancel, btnList);
+                MessageCenter.Instance.ShowMessageBox("Sensor Not Detected!", "USB sensor is required for this calibration.", 0, btnList);
                 return false;
             }
             HandleResponseCollectionWithCalOff();
-            DebugOutput.WriteLine("CalInitialized", CategoryEnum.Cal);
+            DebugOutput.WriteLine("CalInitialized", CategoryEnum.RFCal);
             return true;
         }
         /// <summary>
@@ -350,7 +345,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             ValidateSweepSetting();
             InformApplicationAction(ActionFlag.SweepSettingsChanged);
             HandleResponseCollectionWithCal(calType);
-            DebugOutput.WriteLine("CalOn", CategoryEnum.Cal);
+            DebugOutput.WriteLine("CalOn", CategoryEnum.RFCal);
         }
         /// <summary>
         /// Apply cal off state
@@ -364,7 +359,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             ValidateSweepSetting();
             InformApplicationAction(ActionFlag.SweepSettingsChanged);
             HandleResponseCollectionWithCalOff();
-            DebugOutput.WriteLine("CalOff", CategoryEnum.Cal);
+            DebugOutput.WriteLine("CalOff", CategoryEnum.RFCal);
         }
         /// <summary>
         /// Recover existing cal. Two activities: 1) Recover coefficients collection 2) assign it to active coefficients collections
@@ -389,19 +384,19 @@ namespace ZENDARO.VnaApp.RFCalibration
             CoefficientsCollection.Resize(0);//reset it so force the collection to be rebuilt.
             InterpolativeCoefficientCollection.Resize(0);
             UserCal = null;
-            DebugOutput.WriteLine("CalCleared", CategoryEnum.Cal);
+            DebugOutput.WriteLine("CalCleared", CategoryEnum.RFCal);
         }
         /// <summary>
         /// Build cal coefficients and notify MT that cal is being applied.
         /// </summary>
         public void SetCalComplete()
         {
-            MessageCenter.Instance.LogMessage(SourceEnum.RFCal, MessageEnum.RFCal_CalComplete);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.CalCompleted);
             ((RFCalCoefficientCollection)CoefficientsCollection).CreateCoefficientTable(BaseCal.GetErrorTerms(), RFCalInput.PostProcessingParam.ApplicationNumPoints);
             ActiveCoefficientsCollection = CoefficientsCollection;
             AssignExistingCal();
             InformApplicationAction(ActionFlag.CalCompleted);
-            DebugOutput.WriteLine("AssignExistingCal", CategoryEnum.Cal);
+            DebugOutput.WriteLine("AssignExistingCal", CategoryEnum.RFCal);
         }
         /// <summary>
         /// Restore everything back.
@@ -411,7 +406,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             HandleResponseCollectionWithCalOff();
             SetupForExitCal();
             CurrentCal.ClearMeasurementCompletedTable();
-            DebugOutput.WriteLine("CalAborted", CategoryEnum.Cal);
+            DebugOutput.WriteLine("CalAborted", CategoryEnum.RFCal);
         }
         /// <summary>
         /// Remove measurement if fail to measure for the first time. There is a loop in calibrator to repeatly measure the raw 
@@ -441,7 +436,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             if (Measurement != CalMeasurementType.Thru_LineSweep)
                 BaseCal.CalDataIn(Measurement, this.CalPort);
             CurrentCal.SetMeasurementCompleted(this.CalPort, Measurement);
-            DebugOutput.WriteLine("SendCalData", CategoryEnum.Cal);
+            DebugOutput.WriteLine("SendCalData", CategoryEnum.RFCal);
         }
         /// <summary>
         /// Verify if show be setup to a single freq setup or contonuous sweep.
@@ -502,7 +497,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             {
                 InformApplicationAction(ActionFlag.SweepSettingsChanged);
             }
-            DebugOutput.WriteLine("StartMeasurement", CategoryEnum.Cal);
+            DebugOutput.WriteLine("StartMeasurement", CategoryEnum.RFCal);
         }
         private void SetMiniIFBW(double miniIFBW)
         {
@@ -515,24 +510,24 @@ namespace ZENDARO.VnaApp.RFCalibration
             switch (CalSetting.CalType)
             {
                 case CalType.B_A_TRANSMISSION_ONLY:
-                    responses = ConfigTransResponse(PortNumberEnum.PortOne, false);
+                    responses = ConfigTransResponse(PortNumberEnum.Port1, false);
                     break;
                 case CalType.A_B_TRANSMISSION_ONLY:
-                    responses = ConfigTransResponse(PortNumberEnum.PortOne, true);
+                    responses = ConfigTransResponse(PortNumberEnum.Port1, true);
                     break;
                 case CalType.B_A_TRANSMISSION_ONLY_ON_SECOND_SOURCE:
-                    responses = ConfigTransResponse(PortNumberEnum.PortTwo, false);
+                    responses = ConfigTransResponse(PortNumberEnum.Port2, false);
                     break;
                 case CalType.A_B_TRANSMISSION_ONLY_ON_SECOND_SOURCE:
-                    responses = ConfigTransResponse(PortNumberEnum.PortTwo, true);
+                    responses = ConfigTransResponse(PortNumberEnum.Port2, true);
                     break;
                 case CalType.FULL_TWO_PORT_ON_BOTH_SOURCE:
-                    responses = ConfigTransResponse(PortNumberEnum.PortOne, false);
-                    responses.AddRange(ConfigTransResponse(PortNumberEnum.PortTwo, false));
+                    responses = ConfigTransResponse(PortNumberEnum.Port1, false);
+                    responses.AddRange(ConfigTransResponse(PortNumberEnum.Port2, false));
                     break;
                 default:
-                    responses = ConfigTransResponse(PortNumberEnum.PortOne, true);
-                    responses.AddRange(ConfigTransResponse(PortNumberEnum.PortTwo, true));
+                    responses = ConfigTransResponse(PortNumberEnum.Port1, true);
+                    responses.AddRange(ConfigTransResponse(PortNumberEnum.Port2, true));
                     break;
             }
             return responses;
@@ -543,13 +538,13 @@ namespace ZENDARO.VnaApp.RFCalibration
             {
                 case CalType.B_A_TRANSMISSION_ONLY:
                 case CalType.A_B_TRANSMISSION_ONLY:
-                    return ConfigTransResponse(PortNumberEnum.PortOne, false);
+                    return ConfigTransResponse(PortNumberEnum.Port1, false);
                 case CalType.B_A_TRANSMISSION_ONLY_ON_SECOND_SOURCE:
                 case CalType.A_B_TRANSMISSION_ONLY_ON_SECOND_SOURCE:
-                    return ConfigTransResponse(PortNumberEnum.PortTwo, false);
+                    return ConfigTransResponse(PortNumberEnum.Port2, false);
                 default:
-                    var responses = ConfigTransResponse(PortNumberEnum.PortOne, false);
-                    responses.AddRange(ConfigTransResponse(PortNumberEnum.PortTwo, false));
+                    var responses = ConfigTransResponse(PortNumberEnum.Port1, false);
+                    responses.AddRange(ConfigTransResponse(PortNumberEnum.Port2, false));
                     return responses;
             }
         }
@@ -567,7 +562,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             var transResponse = CalSetting.IsScalar ? ResponseEnum.Transmission : RFCalibratorHelper.FindProperTransmissionSparam(calPort);
             if (includeReflection)
             {
-                if (calPort == PortNumberEnum.PortOne)
+                if (calPort == PortNumberEnum.Port1)
                     responses = new List<ResponseEnum> { reflReponse, transResponse };
                 else
                     responses = new List<ResponseEnum> { transResponse, reflReponse };
@@ -584,14 +579,14 @@ namespace ZENDARO.VnaApp.RFCalibration
             switch (responses.Count)
             {
                   case 1:
-                      RFCalInput.TraceLayout = ChannelSubChannelLayoutEnum.OverlaidChlOneTrace; 
+                      RFCalInput.TraceLayout = ChannelSubChannelLayoutEnum.R1C1; 
                       break;
                   case 2:
-                      RFCalInput.TraceLayout = ChannelSubChannelLayoutEnum.OverlaidChlTwoTraces;
+                      RFCalInput.TraceLayout = ChannelSubChannelLayoutEnum.R1C1;
                       break;
                   case 4:
                   default:
-                      RFCalInput.TraceLayout = ChannelSubChannelLayoutEnum.VerticalChlTwoTraces;
+                      RFCalInput.TraceLayout = ChannelSubChannelLayoutEnum.R2C1;
                       break;
               }
             
@@ -678,11 +673,11 @@ namespace ZENDARO.VnaApp.RFCalibration
                               Model = RFCalInput.SystemLog.ModelNumberProperty,
                               SerialNumber = RFCalInput.SystemLog.ExternalSerialNumberProperty.ToString()
                           };
-            var portOne = PortNumberEnum.PortOne;
+            var portOne = PortNumberEnum.Port1;
             // A cal kit entry is stored only for ports the cal setting marks as used. A port that
             // is not used gets no CalKitSetups key.
             AddPortCalKitSettingIfNeeded(portOne);
-            var portTwo = PortNumberEnum.PortTwo;
+            var portTwo = PortNumberEnum.Port2;
             AddPortCalKitSettingIfNeeded(portTwo);
             AssignFreqListToCoeff(CoefficientsCollection);
             CoefficientsCollection.CalInfo.LogCalStatus(CalStatus.CalCompletedSuccessFully);
@@ -836,7 +831,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             UpdateCalOffSweepActions(CalOffSweepValidator, CalOffNumPointsValidator);
             SweepContext.SweepValidator = CalOffSweepValidator;
             SweepContext.NumPointsValidator = CalOffNumPointsValidator;
-            DebugOutput.WriteLine("UpdateCalOffSweepValidator", CategoryEnum.Cal);
+            DebugOutput.WriteLine("UpdateCalOffSweepValidator", CategoryEnum.RFCal);
         }
         public void AppFreqChange()
         {
@@ -846,7 +841,7 @@ namespace ZENDARO.VnaApp.RFCalibration
         }
         public Boolean RecallCal(IExistingRFCalInfo recalledCalInfo, IRFCalCoefficientCollection coefColl)
         {
-            DebugOutput.WriteLine("CalRecalled", CategoryEnum.Cal);
+            DebugOutput.WriteLine("CalRecalled", CategoryEnum.RFCal);
             _tempCoeff = coefColl;
             UserCal = recalledCalInfo;
             // UserCal is assigned before the recovery attempt. With a null coefColl, the call
@@ -889,7 +884,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             // returns false and nothing changes.
             if (!IsCalExist()) return false;
             RecallBaseCal(UserCal);
-            DebugOutput.WriteLine("RecallUserCal", CategoryEnum.Cal);
+            DebugOutput.WriteLine("RecallUserCal", CategoryEnum.RFCal);
             return true;
         }
         /// <summary>
@@ -903,7 +898,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             var baseCal = CalAccess.RecallCal(calInfo.CalMethod, calInfo.CalType, calInfo.PortSelection, calInfo.IsScalar, calInfo.IncludeIsolation);
             baseCal.RefImpedance = calInfo.RefImpedance;
             CurrentCal.BaseCal = baseCal;
-            DebugOutput.WriteLine("RecallBaseCal", CategoryEnum.Cal);
+            DebugOutput.WriteLine("RecallBaseCal", CategoryEnum.RFCal);
         }
         /// <summary>
         /// Initialize cal coeff
@@ -912,7 +907,7 @@ namespace ZENDARO.VnaApp.RFCalibration
         protected void InitBaseCalCoeff(IRfCalCore baseCal)
         {
             CalAccess.InitCalCoefBuffer(baseCal);
-            DebugOutput.WriteLine("InitBaseCalCoeff", CategoryEnum.Cal);
+            DebugOutput.WriteLine("InitBaseCalCoeff", CategoryEnum.RFCal);
         }
         public void StopSweep()
         {
@@ -928,7 +923,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             // rest collect per trace.
             switch (calType)
             {
-                case CalType.FULL_TWO_PORT:
+                case CalType.FullTwoPort:
                     RFCalInput.ProcessAllDisplayTraces();
                     RFCalInput.CollectAllResponses();
                     break;

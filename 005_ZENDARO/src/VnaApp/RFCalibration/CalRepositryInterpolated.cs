@@ -81,7 +81,7 @@ namespace ZENDARO.VnaApp.RFCalibration
 
             // Interpolation is performed here and resuls are saved in the InterpolativeCoefficientCollection
             BaseCal.PerformInterpCal(CoefficientsCollection, InterpolativeCoefficientCollection); 
-            Common.DebugTool.DebugOutput.WriteLine("--PerformInterpCal--", Common.DebugTool.CategoryEnum.Calibration);
+            Common.DebugTool.DebugOutput.WriteLine("--PerformInterpCal--", Common.DebugTool.CategoryEnum.RFCal);
 
             InitBaseCalCoeff(BaseCal);
         }

@@ -49,7 +49,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             SweepContext.SweepValidator = CalOnSweepValidator;
             SweepContext.NumPointsValidator = CalOnNumPointsValidator;
 
-            Common.DebugTool.DebugOutput.WriteLine("UpdateCalOnSweepValidatorForStandardCal", Common.DebugTool.CategoryEnum.Sweep);
+            Common.DebugTool.DebugOutput.WriteLine("UpdateCalOnSweepValidatorForStandardCal", Common.DebugTool.CategoryEnum.Execution);
 
         }
 

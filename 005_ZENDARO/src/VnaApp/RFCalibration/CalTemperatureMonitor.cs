@@ -1,7 +1,6 @@
 using System;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Extensions;
-using ZENDARO.Core.Logging;
 using ZENDARO.SysServices.TemperatureMonitors;
 
 namespace ZENDARO.VnaApp.RFCalibration

@@ -43,8 +43,8 @@ namespace ZENDARO.VnaApp.RFCalibration
             CalibratedTerms = new List<SparamSXPEnum>(4);
             switch(CalType)
             {
-                case CalType.Response:
-                case CalType.ResponseIsolation:
+                case CalType.ResponseOnePort:
+                case CalType.FullOnePort:
                     {
                         // Response types correct only the reflection term of the selected port;
                         // other ports add no term.
@@ -58,32 +58,32 @@ namespace ZENDARO.VnaApp.RFCalibration
                         }
                         break;
                     }
+                case CalType.ReflectionBothPort:
+                case CalType.ResponseBothPort:
+                    CalibratedTerms.Add(ZENDARO.VnaApp.VnaEnum.SparamSXPEnum.S11);
+                    CalibratedTerms.Add(ZENDARO.VnaApp.VnaEnum.SparamSXPEnum.S22);
+                    break;
                 case CalType.FullTwoPort:
-                case CalType.FullTwoPortTrlStepAttenuator:
-                    CalibratedTerms.Add(ZENDARO.VnaApp.VnaEnum.SparamSXPEnum.S11);
-                    CalibratedTerms.Add(ZENDARO.VnaApp.VnaEnum.SparamSXPEnum.S22);
-                    break;
-                case CalType.OneTwoPort:
                     CalibratedTerms.Add(ZENDARO.VnaApp.VnaEnum.SparamSXPEnum.S11);
                     CalibratedTerms.Add(ZENDARO.VnaApp.VnaEnum.SparamSXPEnum.S21);
                     CalibratedTerms.Add(ZENDARO.VnaApp.VnaEnum.SparamSXPEnum.S12);
                     CalibratedTerms.Add(ZENDARO.VnaApp.VnaEnum.SparamSXPEnum.S22);
                     break;
-                case CalType.SOLT1:
+                case CalType.TFRForwardPath:
                     CalibratedTerms.Add(ZENDARO.VnaApp.VnaEnum.SparamSXPEnum.S21);
                     break;
-                case CalType.SOLT2:
+                case CalType.TFRReversePath:
                     CalibratedTerms.Add(ZENDARO.VnaApp.VnaEnum.SparamSXPEnum.S12);
                     break;
-                case CalType.SOLT2ArbitraryPort:
+                case CalType.TFRBothPaths:
                     CalibratedTerms.Add(ZENDARO.VnaApp.VnaEnum.SparamSXPEnum.S21);
                     CalibratedTerms.Add(ZENDARO.VnaApp.VnaEnum.SparamSXPEnum.S12);
                     break;
-                case CalType.EcalResponse:
+                case CalType.OnePathTwoPortForward:
                     CalibratedTerms.Add(ZENDARO.VnaApp.VnaEnum.SparamSXPEnum.S11);
                     CalibratedTerms.Add(ZENDARO.VnaApp.VnaEnum.SparamSXPEnum.S21);
                     break;
-                case CalType.EcalSOLT:
+                case CalType.OnePathTwoPortReverse:
                     CalibratedTerms.Add(ZENDARO.VnaApp.VnaEnum.SparamSXPEnum.S12);
                     CalibratedTerms.Add(ZENDARO.VnaApp.VnaEnum.SparamSXPEnum.S22);
                     break;

@@ -61,7 +61,7 @@ namespace ZENDARO.VnaApp.RFCalibration
 
             //perform interpolation on the current channel
             BaseCal.PerformFactoryInterpCal(_calContext.FactoryCalCoefficients, _factoryInterpolatedCoefficients);
-            DebugOutput.WriteLine("--PerformFactoryInterpCal--", CategoryEnum.FuncEntryExit);
+            DebugOutput.WriteLine("--PerformFactoryInterpCal--", CategoryEnum.RFCal);
             // recall interpolated on the current channel //when load eg file
             ((IIRfCalCore)BaseCal).InitForRecall(_factoryInterpolatedCoefficients);
         }
@@ -84,7 +84,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             BaseCal = _calAccess.GetOnePortFactoryCal();
 
             ActionNeededEvent.Fire(this, ActionFlag.PortExtChanged);
-            DebugOutput.WriteLine("LoadFactoryCal", CategoryEnum.CurrMethod);
+            DebugOutput.WriteLine("LoadFactoryCal", CategoryEnum.RFCal);
             return true;
         }
 

@@ -2,7 +2,6 @@ namespace ZENDARO.VnaApp.RFCalibration
 {
     using ZENDARO.Configurable;
     using ZENDARO.Core.Interfaces;
-    using ZENDARO.PublicInterfaces;
     using ZENDARO.Common;
     using ZENDARO.Common.DebugTool;
     using ZENDARO.VnaApp.Sweeps;

@@ -120,7 +120,7 @@ namespace ZENDARO.VnaApp.RFCalibration
         public bool LoadFactoryCal()
         {
             int dataLength = 0;
-            byte[] coefficientBytes = _hamQuery.GetFactoryDefaultCalibration(out dataLength);
+            byte[] coefficientBytes = _hamQuery.GetFactoryDefaultCalibration(ref dataLength);
 
             // A null buffer or non-positive length counts as having no factory cal, so any earlier
             // factory state is dropped rather than kept stale.
@@ -150,7 +150,7 @@ namespace ZENDARO.VnaApp.RFCalibration
                                         : FactoryCalCoefficients.FrequencyList[0],
                     CalMethod = VnaEnum.CalMethod.OnePort,
                     LineType = VnaEnum.LineType.StepLine,
-                    CalType = VnaEnum.CalType.Factory,
+                    CalType = VnaEnum.CalType.FullOnePort,
                     PortSelection = ZENDARO.Core.MTEnum.PortNumberEnum.Port1,
                     IsFlexCal = true,
                     IsScalar = false,

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ZENDARO.Common.ExceptionLogging;
 using ZENDARO.Common.Generic;
 using ZENDARO.Common.Utilities.Debug;
 using ZENDARO.Core.PostProcessings;

@@ -4,7 +4,6 @@ using ZENDARO.Common.Extensions;
 using ZENDARO.VnaApp.Exceptions;
 using ZENDARO.Common.MessageCenters;
 using static ZENDARO.Core.MTEnum;
-using ZENDARO.Core.Settings;
 using ZENDARO.VnaApp.CalKits;
 using ZENDARO.VnaApp.RFCalibration.Factory;
 using ZENDARO.VnaApp.RFCalibration.StateController;
@@ -25,9 +24,9 @@ namespace ZENDARO.VnaApp.RFCalibration
         /// </summary>
         public bool InCalState;
         public bool InRecallState;
-        private CalMethod _calMethod = CalMethod.Unified;
-        private LineType _lineType = LineType.Insertable;
-        private CalType _calType = CalType.SINGLE_SOURCE_ACQ;
+        private CalMethod _calMethod = CalMethod.SOLT;
+        private LineType _lineType = LineType.Coaxial;
+        private CalType _calType = CalType.FullOnePort;
         private CalConst.CalTypeSubEnum _subCalType = CalConst.CalTypeSubEnum.Reflection;
         private PortNumberEnum _portSelection;
         private bool _flexCal;
@@ -98,7 +97,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             {
                 if (InCalState)
                 {
-                    MessageCenter.Instance.LogMessage(SourceEnum.Vna, ParamEnum.CalMethod, MessageEnum.PreventSettingChangeDuringCal);
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.CalMethod, MessageEnum.ChangeNotAllowed);
                     CalMethodEvent.Fire(this, _calMethod);
                     return;
                 }
@@ -118,7 +117,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             {
                 if (InCalState)
                 {
-                    MessageCenter.Instance.LogMessage(SourceEnum.Vna, ParamEnum.LineType, MessageEnum.PreventSettingChangeDuringCal);
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.LineType, MessageEnum.ChangeNotAllowed);
                     LineTypeEvent.Fire(this, _lineType);
                     return;
                 }
@@ -137,7 +136,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             {
                 if (InCalState)
                 {
-                    MessageCenter.Instance.LogMessage(SourceEnum.Vna, ParamEnum.CalType, MessageEnum.PreventSettingChangeDuringCal);
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.CalType, MessageEnum.ChangeNotAllowed);
                     CalTypeEvent.Fire(this, _calType);
                     return;
                 }
@@ -159,7 +158,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             {
                 if (InCalState)
                 {
-                    MessageCenter.Instance.LogMessage(SourceEnum.Vna, ParamEnum.ResponseType, MessageEnum.PreventSettingChangeDuringCal);
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.ReflectionType, MessageEnum.ChangeNotAllowed);
                     ResponseTypeEvent.Fire(this, _responseType);
                     return;
                 }
@@ -179,7 +178,7 @@ namespace ZENDARO.VnaApp.RFCalibration
                 {
                     // IsScalar logs the CalType parameter and fires with the response type value,
                     // not with the bool.
-                    MessageCenter.Instance.LogMessage(SourceEnum.Vna, ParamEnum.CalType, MessageEnum.PreventSettingChangeDuringCal);
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.CalType, MessageEnum.ChangeNotAllowed);
                     IsScalarChangedEvent.Fire(this, _responseType);
                     return;
                 }
@@ -216,7 +215,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             {
                 if (InCalState)
                 {
-                    MessageCenter.Instance.LogMessage(SourceEnum.Vna, ParamEnum.CalPort, MessageEnum.PreventSettingChangeDuringCal);
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.PortSelection, MessageEnum.ChangeNotAllowed);
                     CalPortSelectionEvent.Fire(this, _portSelection);
                     return;
                 }
@@ -257,12 +256,12 @@ namespace ZENDARO.VnaApp.RFCalibration
                     PortX = PortNumberEnum.Port2;
                     PortY = PortNumberEnum.Port5;     //1002
                     break;
-                case PortNumberEnum.BothPort1Port2:
+                case PortNumberEnum.Port12:
                     PortX = PortNumberEnum.Port1;
                     PortY = PortNumberEnum.Port2;
                     break;
                 default:
-                    throw new VNAArgumentException(ExceptionEnum.ZENDAROArgumentException, "Selected port not available", "Not Available");
+                    throw new VNAArgumentException(ExceptionEnum.NotAvailable, "Selected port not available", "Not Available");
             }
         }
 
@@ -280,7 +279,7 @@ namespace ZENDARO.VnaApp.RFCalibration
                     IsPortUsedInCal[value] = true;
                 }
                 else
-                    throw new VNAArgumentException(ExceptionEnum.ZENDAROArgumentException, "Selected port not available", "Not Available");
+                    throw new VNAArgumentException(ExceptionEnum.NotAvailable, "Selected port not available", "Not Available");
             }
         }
 
@@ -311,7 +310,7 @@ namespace ZENDARO.VnaApp.RFCalibration
                 // is already true.
                 if (InCalState || _stateController.CurrentStateName == CalStateEnum.CalOnState)
                 {
-                    MessageCenter.Instance.LogMessage(SourceEnum.Vna, ParamEnum.FlexCal, MessageEnum.PreventSettingChangeDuringCal);
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.IsFlexCal, MessageEnum.ChangeNotAllowed);
                     FlexCalEvent.Fire(this, _flexCal);
                     return;
                 }
@@ -344,24 +343,24 @@ namespace ZENDARO.VnaApp.RFCalibration
         {
             switch (calType)
             {
-                case CalType.SINGLE_SOURCE_ACQ:
-                case CalType.SINGLE_RECEIVER_ACQ:
-                case CalType.RECEIVER_LEVELING:
+                case CalType.FullOnePort:
+                case CalType.ReflectionBothPort:
+                case CalType.OnePortScalar:
                 case CalType.ECAL:
                     return CalConst.CalTypeSubEnum.Reflection;
 
-                case CalType.SINGLE_PORT2:
-                case CalType.THROUGH_BAND:
-                case CalType.ECAL_TRANS:
+                case CalType.TFRReversePath:
+                case CalType.TFRForwardPath:
+                case CalType.TFRBothPaths:
                     return CalConst.CalTypeSubEnum.Transmission;
 
-                case CalType.ISOLATION:
-                case CalType.FULL2PORTS:
-                case CalType.ECAL_FULL2PORTS:
+                case CalType.OnePathTwoPortForward:
+                case CalType.FullTwoPort:
+                case CalType.OnePathTwoPortReverse:
                     return CalConst.CalTypeSubEnum.FullMultiPorts;
 
-                case CalType.SCALAR_DELTA_MATCH:
-                case CalType.ELECTRICAL_DELAY:
+                case CalType.ResponseOnePort:
+                case CalType.ResponseBothPort:
                     return CalConst.CalTypeSubEnum.Response;
             }
             // Any cal type not listed above falls back to Reflection.
@@ -377,15 +376,15 @@ namespace ZENDARO.VnaApp.RFCalibration
         {
             switch (_calType)
             {
-                case CalType.ISOLATION:
-                case CalType.THROUGH_BAND:
+                case CalType.OnePathTwoPortForward:
+                case CalType.TFRForwardPath:
 
                     return PortNumberEnum.Port1;
-                case CalType.ECAL_FULL2PORTS:
-                case CalType.SINGLE_PORT2:
+                case CalType.OnePathTwoPortReverse:
+                case CalType.TFRReversePath:
                     return PortNumberEnum.Port2;
-                case CalType.FULL2PORTS:
-                    return PortNumberEnum.BothPort1Port2;
+                case CalType.FullTwoPort:
+                    return PortNumberEnum.Port12;
                 default:
                     return portSelection;
             }

@@ -120,11 +120,11 @@ namespace ZENDARO.VnaApp.RFCalibration
                 // On a successful save, the current temperature validity is copied onto the stored
                 // user cal info.
                 UserCal.CalValidStatus = CalValidStatus;
-                MessageCenter.Instance.LogMessage(SourceEnum.VNA, MessageEnum.CalSaveSuccess);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.SaveCompleted);
             }
             else
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.VNA, MessageEnum.CalSaveFailed);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.SaveFailed);
             }
             CalCompleteEvent.Fire(this, args.Arg1);
         }
@@ -527,7 +527,7 @@ namespace ZENDARO.VnaApp.RFCalibration
 
         public IExistingRFCalInfo CreateRFCalInfoInstance()
         {
-            IExistingRFCalInfo calInfo = new ExistingRFCalInfo();
+            var calInfo = new ExistingRFCalInfo();
             // A new info object starts with the validators used while cal is off.
             calInfo.SweepValidator = _rfCalContext.CalOffSweepValidator;
             calInfo.NumPointsValidator = _rfCalContext.CalOffNumPointsValidator;
@@ -600,7 +600,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             // decide whether to call SetCalOff.
             _calForcedOff = true;
             _stateController.SetUserCalStatus(false);
-            MessageCenter.Instance.LogMessage(SourceEnum.VNA, MessageEnum.CalOff);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.CalOff);
             CalForcedOffEvent.Fire(this);
         }
 
@@ -666,51 +666,51 @@ namespace ZENDARO.VnaApp.RFCalibration
            if (_rfCalContext.RFCalActiveCoefficients == null)
                 return;
 
-           List<FloatComplex> ed1 = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.EDF].DataValue;
+           List<FloatComplex> ed1 = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.ED1].DataValue;
            FileHelper.WriteStandard("ED1",
                ed1, _rfCalContext.RFCalActiveCoefficients.FrequencyList);
            
-           List<FloatComplex> ep1s = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.EPF].DataValue;
+           List<FloatComplex> ep1s = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.EP1S].DataValue;
             FileHelper.WriteStandard("EP1S",
                 ep1s, _rfCalContext.RFCalActiveCoefficients.FrequencyList);
 
-            List<FloatComplex> et11 = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.ETF].DataValue;
+            List<FloatComplex> et11 = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.ET21].DataValue;
             FileHelper.WriteStandard("ET11",
                 et11, _rfCalContext.RFCalActiveCoefficients.FrequencyList);
 
-            List<FloatComplex> ep2l = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.XEF].DataValue;
+            List<FloatComplex> ep2l = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.EP2L].DataValue;
            FileHelper.WriteStandard("EP2L",
                ep2l, _rfCalContext.RFCalActiveCoefficients.FrequencyList);
 
-           List<FloatComplex> et21 = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.XTF].DataValue;
+           List<FloatComplex> et21 = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.ET21].DataValue;
             FileHelper.WriteStandard("ET21",
                 et21, _rfCalContext.RFCalActiveCoefficients.FrequencyList);
 
-            List<FloatComplex> ex12 = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.ELF].DataValue;
+            List<FloatComplex> ex12 = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.EP2L].DataValue;
             FileHelper.WriteStandard("EX21",
                 ex12, _rfCalContext.RFCalActiveCoefficients.FrequencyList);
 
-            List<FloatComplex> ed2 = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.EDR].DataValue;
+            List<FloatComplex> ed2 = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.ED2].DataValue;
            FileHelper.WriteStandard("ED2",
                ed2, _rfCalContext.RFCalActiveCoefficients.FrequencyList);
 
-           List<FloatComplex> ep2s = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.EPR].DataValue;
+           List<FloatComplex> ep2s = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.EP2S].DataValue;
             FileHelper.WriteStandard("EP2S",
                 ep2s, _rfCalContext.RFCalActiveCoefficients.FrequencyList);
 
-            List<FloatComplex> et22 = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.ETR].DataValue;
+            List<FloatComplex> et22 = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.ET12].DataValue;
             FileHelper.WriteStandard("ET22",
                 et22, _rfCalContext.RFCalActiveCoefficients.FrequencyList);
 
-            List<FloatComplex> ep1l = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.XER].DataValue;
+            List<FloatComplex> ep1l = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.EP1L].DataValue;
             FileHelper.WriteStandard("EP1L",
                 ep1l, _rfCalContext.RFCalActiveCoefficients.FrequencyList);
 
-            List<FloatComplex> et12 = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.XTR].DataValue;
+            List<FloatComplex> et12 = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.ET12].DataValue;
             FileHelper.WriteStandard("ET12",
                 et12, _rfCalContext.RFCalActiveCoefficients.FrequencyList);
 
-            List<FloatComplex> ex21 = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.ELR].DataValue;
+            List<FloatComplex> ex21 = _rfCalContext.RFCalActiveCoefficients[ErrorTerms.EP1L].DataValue;
             FileHelper.WriteStandard("EX12",
                 ex21, _rfCalContext.RFCalActiveCoefficients.FrequencyList);
         }

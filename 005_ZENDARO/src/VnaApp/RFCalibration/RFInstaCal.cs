@@ -61,7 +61,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             _rfCalibrator.CalSetting.IsInstalCal = true;
             _rfCalibrator.CalSetting.CalType = CalType.OnePortScalar;
             _rfCalibrator.CalSetting.PortSelection = PortNumberEnum.Port1;
-            _rfCalibrator.CalSetting.CalMethod = CalMethod.SOLT1;
+            _rfCalibrator.CalSetting.CalMethod = CalMethod.SOLT;
 
             var statusMsg = string.Empty;
             _calAborted = false;
@@ -124,7 +124,7 @@ namespace ZENDARO.VnaApp.RFCalibration
                         _rfCalibrator.AbortCal();
                         ExitInstaCal();
                         _commitDelegate.Invoke();
-                        MessageCenter.Instance.LogMessage(SourceEnum.Rf, MessageEnum.InstaCalAbort);
+                        MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.CalAborted);
                     }
                 }
                 _rfCalibrator.CalSetting.IsInstalCal = false;
@@ -204,19 +204,19 @@ namespace ZENDARO.VnaApp.RFCalibration
         {
             if (!_instaCalHWCtrl.QueryHWPresent())
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.Rf, MessageEnum.InstaCalNoHW);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.HardwareNotPresent);
                 return false;
             }
             bool osl;
             if (!_instaCalCharac.QueryOSLCharacStatus(out osl) || !osl)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.Rf, MessageEnum.InstaCalNoOSLCharac);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.InstaCalNoOSLCharac);
                 return false;
             }
             DateTime timestamp;
             if (!_instaCalCharac.QueryEEPROMCharacTimeStamp(out timestamp))
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.Rf, MessageEnum.InstaCalNoEEPROM);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.InstaCalNoEEPROM);
                 return false;
             }
             if (!timestamp.Equals(_instaCalCharac.TimeStamp))
@@ -225,8 +225,8 @@ namespace ZENDARO.VnaApp.RFCalibration
                 MessageCenter.Instance.LogDebugMessage(this, "New Module Detected. Characterization file updated.");
             }
 
-            MessageCenter.Instance.LogMessage(SourceEnum.Rf, MessageEnum.InstaCalFoundOSLCharac);
-            MessageCenter.Instance.LogMessage(SourceEnum.Rf, MessageEnum.InstaCalCalStartedMsg);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.InstaCalFoundOSLCharac);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.InstaCalCalStartedMsg);
             return true;
         }
 

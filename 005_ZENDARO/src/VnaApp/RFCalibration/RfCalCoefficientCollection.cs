@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
-using ZENDARO.Common.Base;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.Diagnostics;
 
@@ -296,12 +295,12 @@ namespace ZENDARO.VnaApp.RFCalibration
                 RFCalCoefficient c;
                 switch (t)
                 {
-                    // Directivity and switch-correction terms start at one, all other terms at
-                    // zero.
-                    case ZENDARO.VnaApp.VnaEnum.ErrorTerms.DirectivityForward:
-                    case ZENDARO.VnaApp.VnaEnum.ErrorTerms.DirectivityReverse:
-                    case ZENDARO.VnaApp.VnaEnum.ErrorTerms.AxisswitchCorrectionForward:
-                    case ZENDARO.VnaApp.VnaEnum.ErrorTerms.AxisswitchCorrectionReverse:
+                    // The tracking terms start at one, all other terms at zero, so an empty table
+                    // leaves the data as it is.
+                    case ZENDARO.VnaApp.VnaEnum.ErrorTerms.ET11:
+                    case ZENDARO.VnaApp.VnaEnum.ErrorTerms.ET22:
+                    case ZENDARO.VnaApp.VnaEnum.ErrorTerms.ET21:
+                    case ZENDARO.VnaApp.VnaEnum.ErrorTerms.ET12:
 
                         c = new RFCalCoefficient(numOfPoints, ZENDARO.VnaApp.IntMTConstants.OneComplex, t);
                         break;

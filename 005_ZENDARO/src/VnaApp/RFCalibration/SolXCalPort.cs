@@ -1,7 +1,6 @@
 namespace ZENDARO.VnaApp.RFCalibration
 {
     using Calibrations.Core;
-    using Calibrations.Recipes;
 
     using Core;
     using static Core.MTEnum;
@@ -13,7 +12,7 @@ namespace ZENDARO.VnaApp.RFCalibration
     /// <summary>
     ///     Developed specifically for SOLX Calibration
     /// </summary>
-    internal class SolxCalPort : CalPort<ICalKit>
+    internal class SolxCalPort : CalPort<ICalKit>, IICalPort<ICalKit>
     {
         #region Constructors and Destructors
 
@@ -23,7 +22,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             PortNumberEnum calPort,
             CalKitConst.ConnectorId defaultId,
             ConnectorSex defaultSex)
-            : base(calKitAccess, CalMethod.Solt, lineType, calPort, defaultId, defaultSex)
+            : base(calKitAccess, CalMethod.SOLT, lineType, calPort, defaultId, defaultSex)
         {
         }
 
@@ -53,7 +52,7 @@ namespace ZENDARO.VnaApp.RFCalibration
 
             // open
             model = connectorInfo.Open;
-            cal.CalKitDataIn(CalMeasurementType.ForwardTransmission, StdParam.Length, this.CalPortNum, model.Length);
+            cal.CalKitDataIn(CalMeasurementType.ForwardTransmission, StdParam.L0, this.CalPortNum, model.Length);
             cal.CalKitDataIn(CalMeasurementType.ForwardTransmission, StdParam.Capacitance0, this.CalPortNum, ((IOpenModel)model).Capacitance0);
             cal.CalKitDataIn(CalMeasurementType.ForwardTransmission, StdParam.Capacitance1, this.CalPortNum, ((IOpenModel)model).Capacitance1);
             cal.CalKitDataIn(CalMeasurementType.ForwardTransmission, StdParam.Capacitance2, this.CalPortNum, ((IOpenModel)model).Capacitance2);
@@ -80,7 +79,7 @@ namespace ZENDARO.VnaApp.RFCalibration
         }
 
         /// <summary>
-        /// Sends thru parameters under the isolation measurement type for the given port, which may
+        /// Sends thru parameters under the thru measurement type for the given port, which may
         /// differ from this port's own number. A kit without a thru sends nothing.
         /// </summary>
         public void ThruDataIn(IRfCalCore cal, PortNumberEnum calPort)
@@ -93,22 +92,22 @@ namespace ZENDARO.VnaApp.RFCalibration
             }
 
             cal.CalKitDataIn(
-                CalMeasurementType.Isolation,
-                StdParam.Length,
+                CalMeasurementType.Thru,
+                StdParam.L0,
                 calPort,
                 thru.Length);
             cal.CalKitDataIn(
-                CalMeasurementType.Isolation,
+                CalMeasurementType.Thru,
                 StdParam.RefFreq,
                 calPort,
                 thru.RefFreq);
             cal.CalKitDataIn(
-                CalMeasurementType.Isolation,
+                CalMeasurementType.Thru,
                 StdParam.Impedance,
                 calPort,
                 thru.Impedance);
             cal.CalKitDataIn(
-                CalMeasurementType.Isolation,
+                CalMeasurementType.Thru,
                 StdParam.LineLoss,
                 calPort,
                 thru.LineLoss);

@@ -21,9 +21,9 @@ namespace ZENDARO.VnaApp.RFCalibration
             // portList is not changed afterwards.
             MeasurementsCompletedTable = new Dictionary<CalMeasurementType, ICalMeasurementCollection>()
                  {
-                     {CalMeasurementType.Response, new CalMeasurementCollection(portList.Count)},
+                     {CalMeasurementType.Open, new CalMeasurementCollection(portList.Count)},
                      {CalMeasurementType.Short, new CalMeasurementCollection(portList.Count)},
-                     {CalMeasurementType.ThruSoltx, new CalMeasurementCollection(portList.Count)}
+                     {CalMeasurementType.Load, new CalMeasurementCollection(portList.Count)}
                  };
         }
     }

@@ -28,7 +28,7 @@ namespace ZENDARO.VnaApp.RFCalibration
 			{ 
 				{ CalMeasurementType.Reflection1, new CalMeasurementCollection(portList.Count)},
 			  { CalMeasurementType.Reflection2, new CalMeasurementCollection(portList.Count)},
-			  { CalMeasurementType.Thru, new CalMeasurementCollection(portList.Count) } };
+			  { CalMeasurementType.Load, new CalMeasurementCollection(portList.Count) } };
 		}
 
 		#region Instance Variables

@@ -55,7 +55,7 @@ namespace ZENDARO.VnaApp.RFCalibration
 
             // RF immunity is off during the calibration sweep; the snapshot restores it.
             SweepContext.RFImmunityOn = false;
-            DebugOutput.WriteLine("SetupStandardCal", CategoryEnum.Calibration);
+            DebugOutput.WriteLine("SetupStandardCal", CategoryEnum.RFCal);
 
             return calSaveSetup;
         }
@@ -71,7 +71,7 @@ namespace ZENDARO.VnaApp.RFCalibration
         
         RFCalInput.RecoverDisplaySetup();
 		
-            DebugOutput.WriteLine("SetupForExitStandardCal", CategoryEnum.Calibration);
+            DebugOutput.WriteLine("SetupForExitStandardCal", CategoryEnum.RFCal);
         }
         #endregion
     }

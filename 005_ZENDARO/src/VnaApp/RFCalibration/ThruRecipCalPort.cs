@@ -26,7 +26,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             cal.CalKitDataIn(CalMeasurementType.NoiseTemperature, StdParam.CoaxialOffsetLength, CalPortNum, connectorInfo.Length);
             cal.CalKitDataIn(CalMeasurementType.NoiseTemperature, StdParam.Freq, CalPortNum, connectorInfo.RefFreq);
             cal.CalKitDataIn(CalMeasurementType.NoiseTemperature, StdParam.Impedance, CalPortNum, connectorInfo.Impedance);
-            cal.CalKitDataIn(CalMeasurementType.NoiseTemperature, StdParam.OpenLoad, CalPortNum, connectorInfo.LineLoss);
+            cal.CalKitDataIn(CalMeasurementType.NoiseTemperature, StdParam.LineLoss, CalPortNum, connectorInfo.LineLoss);
         }
 
         /// <summary>
@@ -43,6 +43,21 @@ namespace ZENDARO.VnaApp.RFCalibration
         }
 
         public PortNumberEnum CalPortNum { get; set; }
+
+        public ConnectorSex ConnectorSex { get; set; }
+
+        public CalKitConst.ConnectorId ConnectorType { get; set; }
+
+        public string SerialNum { get; set; }
+
+        public CalMeasurementType ResponseType { get; set; }
+
+        /// <summary>
+        /// ConnectorInfo resolves the line from the kit on every read, so there is no kit to swap.
+        /// </summary>
+        public void CommitChanges()
+        {
+        }
 
         /// <summary>
         /// Resolved from the cal kit on every access, so each read reflects the current kit.

@@ -77,12 +77,12 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
             // S-parameter buffer kind, each sized to the configured default point count. The
             // creator delegates let the collections build these when needed.
             Func<IRatioDataCollection> ratioDataCreatorFunc =
-                () => new RatioDataCollection()
+                () => (IRatioDataCollection)new RatioDataCollection()
                               .WithCreator(sParamBufferEnums,
                                   () => new RatioData(VnaConfigurable.DfltNumPoints));
 
             var sParamDataCollection
-                = new SParamDataCollection()
+                = (ISParamDataCollection)new SParamDataCollection()
                       .WithCreator(responseEnums, ratioDataCreatorFunc);
             return sParamDataCollection;
         }

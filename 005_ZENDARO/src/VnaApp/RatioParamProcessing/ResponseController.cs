@@ -133,7 +133,7 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
             foreach (var trace in DisplayedTraceCollection.Traces)
             {
                 var response = ResponseCollection[trace.ResponseType];
-                if (response.DrivingPort == PortNumberEnum.PORT_2)
+                if (response.DrivingPort == PortNumberEnum.Port2)
                 {
                     res |= 2;
                 }
@@ -156,7 +156,7 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
             foreach (var trace in DisplayedTraceCollection.Traces)
             {
                 var response = ResponseCollection[trace.ResponseType];
-                if (response.DrivingPort == PortNumberEnum.PORT_1)
+                if (response.DrivingPort == PortNumberEnum.Port1)
                 {
 					
 					if (!ForwardResponseCollection.Contains(response))
@@ -183,7 +183,7 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
             {
                 var response = ResponseCollection[trace.ResponseType];
 
-                if (response.DrivingPort == PortNumberEnum.PORT_1)
+                if (response.DrivingPort == PortNumberEnum.Port1)
                 {
                     AddResponse(ResponseEnum.S11, ForwardResponseCollection);
                     AddResponse(ResponseEnum.S21, ForwardResponseCollection);
@@ -225,7 +225,7 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
             {
                 var response = ResponseCollection[trace.ResponseType];
 
-                if (response.DrivingPort == PortNumberEnum.PORT_1)
+                if (response.DrivingPort == PortNumberEnum.Port1)
                 {
                     AddNonStandardForwardResponses(response.ResponseType);
                     if (!DisplayedTraceCollection.FwdTraces.Contains(trace))

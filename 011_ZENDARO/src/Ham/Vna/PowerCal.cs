@@ -70,6 +70,10 @@ namespace ZENDARO.Ham.Vna
         FAIL = 1,
         ABORTED = 2,
         SENSOR_NOT_CONNECTED = 3,
-        IN_PROGRESS = 4
+        IN_PROGRESS = 4,
+        CalSuccessOutOfRange = 5,
+        Abort = ABORTED,
+        Failed = FAIL,
+        CalSuccess = PASS
     }
 }

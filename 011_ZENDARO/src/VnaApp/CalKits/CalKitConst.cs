@@ -132,6 +132,12 @@ namespace ZENDARO.VnaApp.CalKits
             Short3,
             Load,
             Thru,
+            OPEN = Open,
+            SHORT = Short,
+            SHORT1 = Short1,
+            SHORT2 = Short2,
+            LOAD = Load,
+            THRU = Thru
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using ZENDARO.Core.Channels;
 using ZENDARO.VnaApp.Datas;
 using ZENDARO.VnaApp.RFCalibration;
 

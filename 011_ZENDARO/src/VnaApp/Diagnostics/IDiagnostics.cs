@@ -6,7 +6,7 @@ namespace ZENDARO.VnaApp.Diagnostics {
     // Refer to Repair
     // Diagnostics is extending the functionality and abilities to the user fiddle
     // with the internal 
-    public interface IDiagnostics {
+    public interface IDiagnostics : ZENDARO.VnaApp.Actions.INotifyAction {
         /// <summary>
         /// Factory IF calibration. Its completion and abort events come from IHardwareCal.
         /// </summary>

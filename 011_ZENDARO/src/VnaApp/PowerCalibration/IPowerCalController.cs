@@ -8,7 +8,7 @@ namespace ZENDARO.VnaApp.PowerCalibration
     // This would be named Calibrator, but that term conflicts with the RF calibrator
     // so that we use Controller
     // This class is the domain logics which noted as Business Logics
-    public interface IPowerCalController
+    public interface IPowerCalController : ZENDARO.VnaApp.Actions.INotifyAction
     {
         /// <summary>
         /// State moves through Idle, Run, Complete and Abort as described in PowerCalState.

@@ -4,5 +4,6 @@ namespace ZENDARO.VnaApp.PowerCalibration
     /// Lifecycle of a power calibration run.
     /// </summary>
     public enum PowerCalState
-    { Idle, Run, Complete, Abort };
+    { Idle, Run, Complete, Abort,
+      Initial = Idle, PreparedForPowerCal = Run, AfterPowerCal = Complete };
 }

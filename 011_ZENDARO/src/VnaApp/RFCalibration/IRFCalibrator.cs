@@ -11,7 +11,7 @@ namespace ZENDARO.VnaApp.RFCalibration
     /// <summary>
     /// Central calibration contract: settings, coefficients, measurement progress and cal state.
     /// </summary>
-    public interface IRFCalibrator
+    public interface IRFCalibrator : ZENDARO.VnaApp.Actions.INotifyAction
     {
         ICalKitAccess CalKitAccess { get; }
         IRFCalSetting CalSetting { get; }

@@ -3,7 +3,7 @@ using System;
 
 namespace ZENDARO.VnaApp.Sweeps
 {
-    public interface IFrequencySweep : ISweep<double>, ISweep
+    public interface IFrequencySweep : ISweep<double>, ISweep, ZENDARO.VnaApp.Actions.INotifyAction
     {
         double CenterFrequency { get; set; }
         double SpanFrequency { get; set; }

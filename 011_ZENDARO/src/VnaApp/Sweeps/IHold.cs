@@ -6,7 +6,7 @@ namespace ZENDARO.VnaApp.Sweeps
     /// <summary>
     /// Hold and trigger state of one channel.
     /// </summary>
-    public interface IHold
+    public interface IHold : ZENDARO.VnaApp.Actions.INotifyAction
     {
         VnaEnum.HoldFunctionEnum Function { get; }
         VnaEnum.HoldStateEnum SweepState { get; }

@@ -7,7 +7,7 @@ namespace ZENDARO.VnaApp.Sweeps
     /// <summary>
     /// Sweep hardware settings, each with a change event.
     /// </summary>
-    public interface ISweepConfiguration
+    public interface ISweepConfiguration : ZENDARO.VnaApp.Actions.INotifyAction
     {
         double IFBW { get; set; }
         bool IsHighResolutionMode { get; set; }

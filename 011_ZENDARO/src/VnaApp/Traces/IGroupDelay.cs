@@ -6,7 +6,7 @@ namespace ZENDARO.VnaApp.Traces
     /// <summary>
     /// Group-delay settings of a trace.
     /// </summary>
-    public interface IGroupDelay
+    public interface IGroupDelay : ZENDARO.VnaApp.Actions.INotifyAction
     {
         double Aperture { get; set; }
         Boolean GroupDelayOn { get; set; }

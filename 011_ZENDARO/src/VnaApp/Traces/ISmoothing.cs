@@ -7,7 +7,7 @@ namespace ZENDARO.VnaApp.Traces
     /// <summary>
     /// Smoothing settings, including calls to suspend and resume smoothing.
     /// </summary>
-    public interface ISmoothing
+    public interface ISmoothing : ZENDARO.VnaApp.Actions.INotifyAction
     {
         float SmoothingPercentage { get; set; }
         Boolean SmoothingOn { get; set; }

@@ -9,7 +9,7 @@ namespace ZENDARO.VnaApp.Traces
     /// <summary>
     /// All traces, with active and displayed selection.
     /// </summary>
-    public interface ITraceCollection 
+    public interface ITraceCollection : ZENDARO.VnaApp.Actions.INotifyAction 
     {
         ITrace ActiveTrace { get; }
         VnaEnum.TraceEnum ActiveTraceNum { get; set; }

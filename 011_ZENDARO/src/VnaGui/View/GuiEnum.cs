@@ -50,7 +50,9 @@ namespace ZENDARO.VnaGui.View
         public enum DataType
         {
             Absolute,
-            Relative
+            Relative,
+            Invalid,
+            UNCORRECTED
         }
 
         public enum DataMathOperation
@@ -140,7 +142,8 @@ namespace ZENDARO.VnaGui.View
         {
             MarkerAndTableOn,
             MakerOnOnly,
-            MarkerAndTableOff
+            MarkerAndTableOff,
+            MaxPeak
         }
 
         public enum DomainEnum
@@ -336,7 +339,8 @@ namespace ZENDARO.VnaGui.View
         public enum CalMode
         {
             Manual,
-            Automatic
+            Automatic,
+            OneWay
         }
 
         //Time Domain
@@ -371,7 +375,8 @@ namespace ZENDARO.VnaGui.View
         public enum SweepState
         {
             Run,
-            Hold
+            Hold,
+            Compromised
         }
 
         public enum SweepType
@@ -481,7 +486,8 @@ namespace ZENDARO.VnaGui.View
             AOverB,
             BOverA,
             AOverOne,
-            BOverOne
+            BOverOne,
+            S12
         }
 
         public enum SParamEnum

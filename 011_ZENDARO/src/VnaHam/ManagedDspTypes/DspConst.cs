@@ -918,6 +918,15 @@ namespace ZENDARO.VnaHam.ManagedDspTypes
 		}
 
 		/// <summary>
+		/// Source power mode written to MEAS_CONFIG.SourcePower.
+		/// </summary>
+		public enum PowerMode
+		{
+			HIPOWER = 0,
+			LOWPOWER = 1
+		}
+
+		/// <summary>
 		/// Pack = 0 means default packing. Three 4-byte fields give 12 bytes without padding.
 		/// </summary>
 		[StructLayout(LayoutKind.Sequential, Pack = 0)]

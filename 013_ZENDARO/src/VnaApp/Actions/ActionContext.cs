@@ -2,11 +2,7 @@
 
 using System;
 using System.Collections.Generic;
-using ZENDARO.Core.Interfaces.DSP;
-using ZENDARO.Core.Interfaces.Requests;
 using ZENDARO.Core.Interfaces.SysServices;
-using ZENDARO.Core.LoggerExceptions;
-using ZENDARO.VnaApp.Assembly;
 using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaApp.RFCalibration;
 using ZENDARO.Common.DebugTool;

@@ -5,15 +5,14 @@ using ZENDARO.Common.DebugTool;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Configurable;
 using ZENDARO.Core.Actions;
-using ZENDARO.Core.Interfaces.Requests;
 using ZENDARO.Core.Interfaces.SysServices;
 using ZENDARO.Core.Interfaces.SysServices.USBDevices;
 using ZENDARO.Ham.Vna;
 using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaApp.Traces;
 using static ZENDARO.VnaApp.VnaEnum;
-using ZENDARO.VnaApp.VnaLib.Cal.Services;
 using ZENDARO.VnaHam.ManagedDspTypes;
+using InstrumentEnum = ZENDARO.Configurable.InstrumentEnum;
 
 namespace ZENDARO.VnaApp.Actions
 {
@@ -53,7 +52,7 @@ namespace ZENDARO.VnaApp.Actions
 
             // Only this instrument supplies IF gain data; a null delegate makes
             // ConfigFlexCalSweepList use the factory lists unchanged.
-            if (SystemConfigurable.InstrumentName == InstrumentEnum.ZENDARO)
+            if (SystemConfigurable.InstrumentName == InstrumentEnum.KittyHawk)
             {
                 /// Setup our function pointer for a delegate to get the FWD Ifamp state from the instrument
                 _getFwdCoarseAmpDelegate = () =>
@@ -312,21 +311,21 @@ namespace ZENDARO.VnaApp.Actions
         {
             // Reset to In Sync State
             _config.ResetChannelInSyncWithHardware();
-            DebugOutput.WriteLine("--ResetChannelSync--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--ResetChannelSync--", CategoryEnum.ActionQueue);
         }
 
         public void ClearDataBuffer()
         {
             _config.ResetSweepCount();
             _actionContext.ClearDataQueue();
-            DebugOutput.WriteLine("--ClearDataBuffer--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--ClearDataBuffer--", CategoryEnum.ActionQueue);
         }
 
         public void ReconfigureDataBuffer()
         {
             // Setup queue, send config to dsp
             _config.ConfigDataBuffers(_hamChannel);
-            DebugOutput.WriteLine("--ReconfigDataBuffer--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--ReconfigDataBuffer--", CategoryEnum.ActionQueue);
         }
         #endregion
         #region Handle changing the frequency list
@@ -334,7 +333,7 @@ namespace ZENDARO.VnaApp.Actions
         public void RegeneratePCFromZero()
         {
             _config.HandleRegeneratePCFromZero();
-            DebugOutput.WriteLine("--RegeneratePCFromZero--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--RegeneratePCFromZero--", CategoryEnum.ActionQueue);
         }
         #endregion
 
@@ -351,7 +350,7 @@ namespace ZENDARO.VnaApp.Actions
             _hamChannel.NumPoints = (int)sweepConfig.NumberOfPoints;
             _config.UpdatePointsToProcess(_hamChannel);
 
-            DebugOutput.WriteLine("--SendSweepConfig--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--SendSweepConfig--", CategoryEnum.ActionQueue);
             var dict = new Dictionary<string,string>();
             dict.Add("Start", sweepConfig.StartFrequency.ToString());
             dict.Add("Stop", sweepConfig.StopFrequency.ToString());
@@ -360,7 +359,7 @@ namespace ZENDARO.VnaApp.Actions
             dict.Add("FactorySweepOn", sweepConfig.SweepFactoryFrequencies.ToString());
             dict.Add("SweepDir", sweepConfig.SweepDir.ToString());
             dict.Add("SweepType", sweepConfig.SweepType.ToString());
-            DebugOutput.WriteNameValues(dict, CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteNameValues(dict, CategoryEnum.ActionQueue);
         }
 
         public void SendNonFreqConfig()
@@ -370,32 +369,32 @@ namespace ZENDARO.VnaApp.Actions
             _hamChannel.NumPoints = (int)sweepConfig.NumberOfPoints; 
             _config.UpdatePointsToProcess(_hamChannel);
 
-            DebugOutput.WriteLine("--SendNonFreqConfig--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--SendNonFreqConfig--", CategoryEnum.ActionQueue);
             var dict = new Dictionary<string, string>();
             dict.Add("SamplePerPoint", sweepConfig.SamplesPerPoint.ToString());
             dict.Add("SweepType", sweepConfig.SweepType.ToString());
             dict.Add("FactorySweepOn", sweepConfig.SweepFactoryFrequencies.ToString());
             dict.Add("SweepDir", sweepConfig.SweepDir.ToString());
          
-            DebugOutput.WriteNameValues(dict, CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteNameValues(dict, CategoryEnum.ActionQueue);
         }
 
         public void StartFactoryIFCal()
         {
-            MessageCenter.Instance.LogMessage(SourceEnum.VnaApp,MessageEnum.S0003);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT,MessageEnum.S0003);
             _hamChannel.IHamExec.StartFactoryIFCal();
-            MessageCenter.Instance.LogMessage(SourceEnum.VnaApp,MessageEnum.S0004);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT,MessageEnum.S0004);
 
             // The IF cal changes the factory gain data, so the flex-cal lists are rebuilt from the
             // new values.
             UpdateFlexCalParameters();
-            DebugOutput.WriteLine("--StartIFCal--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--StartIFCal--", CategoryEnum.ActionQueue);
         }
 
         public void StartPowerLevelCal()
         {
             _hamChannel.VnaControl.PowerCal.RunPowerCal();
-            DebugOutput.WriteLine("--RanPowerLevelCal--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--RanPowerLevelCal--", CategoryEnum.ActionQueue);
         }
 
         public void SendHoldSweep()
@@ -404,7 +403,7 @@ namespace ZENDARO.VnaApp.Actions
             // not sweeping.
             _config.ActionContext.VnaAppContext.StopSweep();
             _hamChannel.IHamExec.Hold();
-            DebugOutput.WriteLine("--HoldSweep--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--HoldSweep--", CategoryEnum.ActionQueue);
         }
         #endregion
 
@@ -416,11 +415,11 @@ namespace ZENDARO.VnaApp.Actions
 
             _hamChannel.IHamConfig.MeasConfig(measConfig);
 
-            DebugOutput.WriteLine("--SendMeasConfig--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--SendMeasConfig--", CategoryEnum.ActionQueue);
             var dict = new Dictionary<string, string>();
             dict.Add("SrcPwr", measConfig.SourcePower.ToString());
 
-            DebugOutput.WriteNameValues(dict,CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteNameValues(dict,CategoryEnum.ActionQueue);
         }
         #endregion
         #region Execution actions
@@ -437,8 +436,8 @@ namespace ZENDARO.VnaApp.Actions
             // SendUnHoldSweep.
             if (!_config.ActionContext.VnaAppContext.InHoldState)
             {
-                _hamChannel.IHamExec.Start(DspConst.START_FUNCTION.SF_START);
-                DebugOutput.WriteLine("--SendStartSweep--", CategoryEnum.APP_ACTIONS);
+                _hamChannel.IHamExec.Start(DspConst.START_FUNCTION.START_MEASURE_STATE);
+                DebugOutput.WriteLine("--SendStartSweep--", CategoryEnum.ActionQueue);
             }
         }
 
@@ -448,8 +447,8 @@ namespace ZENDARO.VnaApp.Actions
         public void SendStopSweep()
         {
             _config.ActionContext.VnaAppContext.StopSweep();
-            _hamChannel.IHamExec.Stop(DspConst.STOP_FUNCTION.SF_STOP);
-            DebugOutput.WriteLine("--SendStopSweep--", CategoryEnum.APP_ACTIONS);
+            _hamChannel.IHamExec.Stop(DspConst.STOP_FUNCTION.DEFAULT_STOP);
+            DebugOutput.WriteLine("--SendStopSweep--", CategoryEnum.ActionQueue);
         }
 
         /// <summary>
@@ -461,7 +460,7 @@ namespace ZENDARO.VnaApp.Actions
             _config.ActionContext.VnaAppContext.StartSweep();
             _hamChannel.IHamExec.UnHold();
 
-            DebugOutput.WriteLine("--UnHoldSweep--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--UnHoldSweep--", CategoryEnum.ActionQueue);
         }
 
 
@@ -476,13 +475,13 @@ namespace ZENDARO.VnaApp.Actions
         {
             _config.HandleUpdateFreqList(_hamChannel.IHamQuery);
 
-            DebugOutput.WriteLine("--UpdateFreqList--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--UpdateFreqList--", CategoryEnum.ActionQueue);
         }
 
         public void UpdateFreqIndex()
         {
             _config.HandleUpdateFreqIndex();
-            DebugOutput.WriteLine("--UpdateFreqIndex--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--UpdateFreqIndex--", CategoryEnum.ActionQueue);
         }
 
         /// <summary>
@@ -491,7 +490,7 @@ namespace ZENDARO.VnaApp.Actions
         public void UpdateTimeList()
         {
             _config.UpdateTimeList();
-            DebugOutput.WriteLine("--UpdateTimeList--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--UpdateTimeList--", CategoryEnum.ActionQueue);
         }
 
         #endregion
@@ -504,7 +503,7 @@ namespace ZENDARO.VnaApp.Actions
             // The cast keeps only the low 16 bits; a value outside 0-65535 wraps.
             _hamChannel.IHamConfig.FreqRefDAC((ushort)freqRefDACValue);
 
-            DebugOutput.WriteLine("--SetFreqRefDacValue--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--SetFreqRefDacValue--", CategoryEnum.ActionQueue);
         }
 
         #endregion 
@@ -595,13 +594,13 @@ namespace ZENDARO.VnaApp.Actions
             // Only the first RF cal context does the base cal; an empty list throws here, and a
             // null RFCalContext throws as well.
             _config.RFCalContext[0].InitializeBaseCal();
-            DebugOutput.WriteLine("--InitializeBaseCal--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--InitializeBaseCal--", CategoryEnum.ActionQueue);
         }
 
         public void PerformCal()
         {
             _config.RFCalContext[0].PerformCal();
-            DebugOutput.WriteLine("--PerformCal--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--PerformCal--", CategoryEnum.ActionQueue);
         }
 
         public void PerformInterpCal()
@@ -616,13 +615,13 @@ namespace ZENDARO.VnaApp.Actions
         public void AppFreqChange()
         {
             _config.RFCalContext[0].AppFreqChange();
-            DebugOutput.WriteLine("--AppFreqChange--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--AppFreqChange--", CategoryEnum.ActionQueue);
         }
 
         public void RecallBaseCal()
         {
             _config.RFCalContext[0].RecallCal();
-            DebugOutput.WriteLine("--RecallBaseCal--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--RecallBaseCal--", CategoryEnum.ActionQueue);
         }
 
         #endregion
@@ -639,7 +638,7 @@ namespace ZENDARO.VnaApp.Actions
             {
                 context.RefreshTraceProcessingList();
             }
-            DebugOutput.WriteLine("--RefreshProcessList--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--RefreshProcessList--", CategoryEnum.ActionQueue);
         }
 
         /// <summary>
@@ -648,7 +647,7 @@ namespace ZENDARO.VnaApp.Actions
         public void UpdateSweepAveraging()
         {
             _config.UpdateSweepAveraging();
-            DebugOutput.WriteLine("--UpdateSweepAveraging--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--UpdateSweepAveraging--", CategoryEnum.ActionQueue);
         }
         #endregion
 
@@ -662,7 +661,7 @@ namespace ZENDARO.VnaApp.Actions
             {
                 _config.ActionContext.VnaAppContext.AbortCal();
             }
-            DebugOutput.WriteLine("--ZeroSensor--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--ZeroSensor--", CategoryEnum.ActionQueue);
         }
         #endregion
 
@@ -671,7 +670,7 @@ namespace ZENDARO.VnaApp.Actions
         public void UpdateResponses()
         {
             _config.UpdateResponses();
-            DebugOutput.WriteLine("--UpdateResponses--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--UpdateResponses--", CategoryEnum.ActionQueue);
         }
 
         #endregion
@@ -681,13 +680,13 @@ namespace ZENDARO.VnaApp.Actions
         public void CalculateRotation()
         {
             _config.ActionContext.VnaAppContext.CalculateRefPlaneRotation();
-            DebugOutput.WriteLine("--CalculateRotation--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--CalculateRotation--", CategoryEnum.ActionQueue);
         }
 
         public void ReferencePlaneDispose()
         {
             _config.ActionContext.VnaAppContext.RefPlaneDispose();
-            DebugOutput.WriteLine("--RefPlaneDispose--", CategoryEnum.APP_ACTIONS);
+            DebugOutput.WriteLine("--RefPlaneDispose--", CategoryEnum.ActionQueue);
         }
 
         #endregion

@@ -91,7 +91,7 @@ namespace ZENDARO.VnaApp.Actions
             _vnaApp.RFCalibrator.ActionNeededEvent += ApplicationActionNeededEvent;
 
             _vnaApp.Diagnostics.ActionNeededEvent += ApplicationActionNeededEvent;
-            _vnaApp.Diagnostics.FactoryIFCal.ActionNeededEvent += ApplicationActionNeededEvent;
+            ((INotifyAction)_vnaApp.Diagnostics.FactoryIFCal).ActionNeededEvent += ApplicationActionNeededEvent;
 
             _vnaApp.TimeDomainSetup.ActionNeededEvent += ApplicationActionNeededEvent;
 
@@ -104,7 +104,7 @@ namespace ZENDARO.VnaApp.Actions
 
             if (_vnaApp.Averaging != null)
             {
-                _vnaApp.Averaging.ActionNeededEvent += ApplicationActionNeededEvent;
+                ((INotifyAction)_vnaApp.Averaging).ActionNeededEvent += ApplicationActionNeededEvent;
             }
             
             if (_vnaApp.PowerLevelCalibrator != null)
@@ -217,7 +217,7 @@ namespace ZENDARO.VnaApp.Actions
             _vnaApp.RFCalibrator.ActionNeededEvent -= ApplicationActionNeededEvent;
 
             _vnaApp.Diagnostics.ActionNeededEvent -= ApplicationActionNeededEvent;
-            _vnaApp.Diagnostics.FactoryIFCal.ActionNeededEvent -= ApplicationActionNeededEvent;
+            ((INotifyAction)_vnaApp.Diagnostics.FactoryIFCal).ActionNeededEvent -= ApplicationActionNeededEvent;
 
             _vnaApp.TimeDomainSetup.ActionNeededEvent -= ApplicationActionNeededEvent;
 
@@ -228,7 +228,7 @@ namespace ZENDARO.VnaApp.Actions
 
             if (_vnaApp.Averaging != null)
             {
-                _vnaApp.Averaging.ActionNeededEvent -= ApplicationActionNeededEvent;
+                ((INotifyAction)_vnaApp.Averaging).ActionNeededEvent -= ApplicationActionNeededEvent;
             }
 
             if (_vnaApp.PowerLevelCalibrator != null)

@@ -3,17 +3,16 @@ using System.Linq;
 using System;
 using ZENDARO.Ham.Vna;
 using ZENDARO.Vna.App.LineMediaSetup;
-using ZENDARO.VnaApp.Channels.Generic;
 using ZENDARO.VnaApp.PostProcessings;
 using ZENDARO.VnaApp.RFCalibration;
 using ZENDARO.Vna.App.TimeDomains;
 using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaApp.Datas;
 using ZENDARO.VnaApp.Sweeps;
+using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaApp.Traces;
 using ZENDARO.VnaHam.ManagedDspTypes;
 using ZENDARO.VnaApp.Responses;
-using ZENDARO.VnaApp.Datas.Generics;
 using ZENDARO.Core.Actions;
 using ZENDARO.Common.Events;
 
@@ -151,7 +150,7 @@ namespace ZENDARO.VnaApp.Actions
             _postProcessingContext.ApplicationData.NumPoints = (UInt32) DataPoints;
             // The S-parameter buffer exists only for the NA application, so other applications
             // resize only the application and trace buffers.
-            if (AppName == ZENDARO.Core.MTEnum.ApplicationEnum.NA)
+            if (AppName == ZENDARO.Core.MTEnum.ApplicationEnum.CoreTemplate)
                 _postProcessingContext.SparamData.NumPoints = DataPoints;
 
             foreach (var eachTraceContext in _traceContextColl)
@@ -486,12 +485,12 @@ namespace ZENDARO.VnaApp.Actions
 
         private DspConst.SWEEP_TYPE GetDSPSweepType(SweepTypeEnum type)
         {
-            var dspSweepType = DspConst.SWEEP_TYPE.LIN;
+            var dspSweepType = DspConst.SWEEP_TYPE.LINEAR_FREQ_SWEEP;
             // Only LinFrequency is mapped, and every other sweep type falls back to LIN.
             switch (type)
             {
                 case SweepTypeEnum.LinFrequency:
-                    dspSweepType = DspConst.SWEEP_TYPE.LIN;
+                    dspSweepType = DspConst.SWEEP_TYPE.LINEAR_FREQ_SWEEP;
                     break;
             }
             return dspSweepType;

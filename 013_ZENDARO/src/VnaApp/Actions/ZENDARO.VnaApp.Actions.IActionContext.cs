@@ -4,8 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using ZENDARO.Common.ResourceManager;
-using ZENDARO.Framework;
 using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaApp.RFCalibration; 
 

@@ -8,7 +8,6 @@ using ZENDARO.Vna.App.TimeDomains;
 using ZENDARO.VnaApp.RFCalibration;
 using ZENDARO.VnaHam.ManagedDspTypes;
 using ZENDARO.Ham.Vna;
-using ZENDARO.VnaApp.Agilent;
 using ZENDARO.VnaApp.Datas;
 using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.Sweeps;

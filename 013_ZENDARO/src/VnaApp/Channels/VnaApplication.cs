@@ -38,7 +38,7 @@ namespace ZENDARO.VnaApp.Channels
 	{
 		public VnaApplication(IStateController stateController, IActionController actionController,
 		                      IApplicationProcessingController processingController)
-			: base(stateController, actionController, processingController, ApplicationEnum.VNA)
+			: base(stateController, actionController, processingController, ApplicationEnum.VnaTR)
 		{
 		}
 
@@ -146,7 +146,7 @@ namespace ZENDARO.VnaApp.Channels
 				// settings changed on entry are not restored here.
 				if (!_isVVMMode)
 				{
-					ApplicationType = ApplicationEnum.VNA;
+					ApplicationType = ApplicationEnum.VnaTR;
 					return;
 				}
 				ApplicationType = ApplicationEnum.VVM;
@@ -339,7 +339,7 @@ namespace ZENDARO.VnaApp.Channels
 					}
 					else
 					{
-						DebugOutput.WriteLine("stop > data count", CategoryEnum.Processing);
+						DebugOutput.WriteLine("stop > data count", CategoryEnum.PostProcessing);
 					}
 				}
 			}
@@ -373,10 +373,10 @@ namespace ZENDARO.VnaApp.Channels
 			if (Hold.SweepState != HoldStateEnum.HOLD)
 				return;
 
-			ChannelProcessingControls[ChannelProcessingEnum.CALIBRATION].IsOn = true;
-			ChannelProcessingControls[ChannelProcessingEnum.SHOW_CUSTOM].IsOn = e.Arg1;
-			AddProcessingToActionQueue.Fire(this, ChannelProcessingControls[ChannelProcessingEnum.CALIBRATION]);
-			ChannelProcessingControls[ChannelProcessingEnum.CALIBRATION].IsOn = false;
+			ChannelProcessingControls[ChannelProcessingEnum.ProcessChannelBuffer].IsOn = true;
+			ChannelProcessingControls[ChannelProcessingEnum.RFCal].IsOn = e.Arg1;
+			AddProcessingToActionQueue.Fire(this, ChannelProcessingControls[ChannelProcessingEnum.ProcessChannelBuffer]);
+			ChannelProcessingControls[ChannelProcessingEnum.ProcessChannelBuffer].IsOn = false;
 		}
 
 		/// <summary>

@@ -57,9 +57,9 @@ namespace ZENDARO.VnaApp.Diagnostics
                 {
                     var message = result.ToMessage();
 
-                    if (message != MessageEnum.NoMessage)
+                    if (message != MessageEnum.None)
                     {
-                        MessageCenter.Instance.LogMessage(SourceEnum.VnaApp, message);
+                        MessageCenter.Instance.LogMessage(SourceEnum.MT, message);
                     }
                     isRounded = true;
                 }
@@ -88,6 +88,15 @@ namespace ZENDARO.VnaApp.Diagnostics
         }
 
         public IHardwareCal FactoryIFCal { get; set; }
+
+        /// <summary>
+        /// No diagnostics password is stored on this instrument's side, so no password opens the
+        /// diagnostics.
+        /// </summary>
+        public bool ValidatePassword(string psswd)
+        {
+            return false;
+        }
 
         public IEnumerable<double> FrequencySweepList { get { return _sweepContext.FreqList; } }
 

@@ -1,6 +1,5 @@
 using ZENDARO.Common.Generic;
 using ZENDARO.Common.Parameters;
-using ZENDARO.Common.Parameters.Types;
 using ZENDARO.SysServices;
 using ZENDARO.VnaApp.GraphTypeConversions;
 using static ZENDARO.VnaApp.VnaEnum;

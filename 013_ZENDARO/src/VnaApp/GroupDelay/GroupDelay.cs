@@ -7,7 +7,7 @@ using ZENDARO.Common.Extensions;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Common.Validations;
 
-using static IntMTConstants;
+using static ZENDARO.VnaApp.IntMTConstants;
 
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.Vna.App.Components.Calibrations.Core;
@@ -81,11 +81,11 @@ namespace ZENDARO.VnaApp.GroupDelay
                 if ( validationResult != ValidationResult.OK )
                 {
                     var msgEnum = validationResult.ToMessage();
-                    if ( msgEnum != MessageEnum.NoError )
+                    if ( msgEnum != MessageEnum.None )
                     {
                         MessageCenter.Instance.LogMessage(
-                            SourceEnum.VNA,
-                            ParamEnum.GroupDelayAperture,
+                            SourceEnum.MT,
+                            ParamEnum.Aperture,
                             msgEnum );
                     }
 
@@ -267,9 +267,9 @@ namespace ZENDARO.VnaApp.GroupDelay
             // An index outside the application point range falls back to the processing range and
             // restarts the accumulation.
             if ( this._displayStart >=
-                 this.ProcessingParams.ApplicationNumPoints ||
+                 ((IVnaPostProcessingParam)this.ProcessingParams).ApplicationNumPoints ||
                 this._displayStop >=
-                 this.ProcessingParams.ApplicationNumPoints )
+                 ((IVnaPostProcessingParam)this.ProcessingParams).ApplicationNumPoints )
             {
                 this.DisplayStop = this.StopProcessIndex;
                 this.DisplayStart = this.StartProcessIndex;

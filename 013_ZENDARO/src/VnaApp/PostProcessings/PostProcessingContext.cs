@@ -41,7 +41,7 @@ namespace ZENDARO.VnaApp.PostProcessings
 
             // The driving port decides which traces are really processed and which are simulated;
             // port 1 uses the forward set and any other port the reverse set.
-            if (vnaParam.CurrentDrivingPort == PortNumberEnum.PORT1)
+            if (vnaParam.CurrentDrivingPort == PortNumberEnum.Port1)
             {
                 ResponseController.ProcessResponseCollection = ResponseController.ForwardResponseCollection;
 

@@ -4,7 +4,6 @@ using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaApp.CMath;
-using ZENDARO.VnaApp.HardwareInterface;
 using ZENDARO.VnaApp.Traces;
 using static ZENDARO.VnaApp.VnaEnum;
 

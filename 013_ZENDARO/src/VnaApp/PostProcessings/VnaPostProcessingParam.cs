@@ -39,7 +39,7 @@ namespace ZENDARO.VnaApp.PostProcessings
         {
             // Replaces the Stopwatch made above with the shared firmware sweep timer, so starting
             // and stopping it is seen by all users of that timer.
-            _sweepTimer = ApplicationTimers.Instance().Timers[AppTimerEnums.FWSweepTimer];
+            _sweepTimer = ApplicationTimers.Instance().Timers[AppTimerEnums.Sweep];
         }
 
         public int ApplicationNumPoints

@@ -118,13 +118,13 @@ namespace ZENDARO.VnaApp.Scalings
                 bool setDefault = false;
                 // The validator may also rewrite the bottom field through the ref, which is why
                 // the bottom event is raised when the pair was adjusted.
-                ValidationResult result = ScaleValidator.ValidateTop(value, ref _bottomValue, ref topValueOut);
+                ValidationResult result = ScaleValidator.ValidateTop(value, ref _bottomValue, out topValueOut);
 
                 if (result != ValidationResult.NoViolation)
                 {
                     MessageEnum message = result.ToMessage();
                     if (message != MessageEnum.None)
-                        MessageCenter.Instance.LogMessage(SourceEnum.Scale, ParamEnum.TopValue, message);
+                        MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.Top, message);
 
                     setDefault = true;
 
@@ -156,13 +156,13 @@ namespace ZENDARO.VnaApp.Scalings
 
                 float bottomValueOut = 0.0f;
                 bool setDefault = false;
-                ValidationResult result = ScaleValidator.ValidateBottom(value, ref _topValue, ref bottomValueOut);
+                ValidationResult result = ScaleValidator.ValidateBottom(value, ref _topValue, out bottomValueOut);
 
                 if (result != ValidationResult.NoViolation)
                 {
                     MessageEnum message = result.ToMessage();
                     if (message != MessageEnum.None)
-                        MessageCenter.Instance.LogMessage(SourceEnum.Scale, ParamEnum.BottomValue, message);
+                        MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.Bottom, message);
 
                     setDefault = true;
 
@@ -200,12 +200,12 @@ namespace ZENDARO.VnaApp.Scalings
 
         private void SetReferenceLine(int val)
         {
-            SetValue(ParamEnum.RefLine, val, ref _refLine, _refLineValidator, ReferenceLineEvent);
+            SetValue(ParamEnum.ReferenceLine, val, ref _refLine, _refLineValidator, ReferenceLineEvent);
             
         }
         private void SetNumOfDivision(int val)
         {
-            SetValue(ParamEnum.NumOfDivision, val, ref _numOfDivision, _numOfDivisionValidator, NumOfDivisionEvent);
+            SetValue(ParamEnum.NumberOfDivision, val, ref _numOfDivision, _numOfDivisionValidator, NumOfDivisionEvent);
         }
 
         /// <summary>
@@ -239,7 +239,7 @@ namespace ZENDARO.VnaApp.Scalings
             {
                 MessageEnum message = result.ToMessage();
                 if (message != MessageEnum.None)
-                    MessageCenter.Instance.LogMessage(SourceEnum.Scale, name, message);
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, name, message);
 
                 if (param.Equals(messageSetVal))
                     FireValEvent(valEvent, param);

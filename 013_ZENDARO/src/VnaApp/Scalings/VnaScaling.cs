@@ -168,11 +168,11 @@ namespace ZENDARO.VnaApp.Scalings
 
         private void SetReferenceLine(int val)
         {
-            SetValue(ParamEnum.RefLine, val, ref _refLine, _refLineValidator, ReferenceLineEvent);
+            SetValue(ParamEnum.ReferenceLine, val, ref _refLine, _refLineValidator, ReferenceLineEvent);
         }
         private void SetNumOfDivision(int val)
         {
-            SetValue(ParamEnum.NumOfDivision, val, ref _numOfDivision, _numOfDivisionValidator, NumOfDivisionEvent);
+            SetValue(ParamEnum.NumberOfDivision, val, ref _numOfDivision, _numOfDivisionValidator, NumOfDivisionEvent);
         }
 
         /// <summary>
@@ -187,7 +187,7 @@ namespace ZENDARO.VnaApp.Scalings
             {
                 MessageEnum message = result.ToMessage();
                 if (message != MessageEnum.None)
-                    MessageCenter.Instance.LogMessage(SourceEnum.Scale, name, message);
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, name, message);
 
                 // When the rejected input leaves the stored value unchanged, the event is still
                 // raised so listeners showing the rejected input can fall back to the kept value.
@@ -245,7 +245,7 @@ namespace ZENDARO.VnaApp.Scalings
 
         private void SetReferenceValue(float val)
         {
-            SetValue(ParamEnum.RefValue, val, ref _refValue, _refValueValidator, ReferenceValueEvent);
+            SetValue(ParamEnum.ReferenceValue, val, ref _refValue, _refValueValidator, ReferenceValueEvent);
         }
         private void SetResolution(float val)
         {

@@ -5,7 +5,6 @@ using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Generic;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Common.Validations;
-using ZENDARO.Core.Interfaces.Generic;
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.VnaApp.Actions;
 using static ZENDARO.VnaApp.IntMTConstants;
@@ -16,7 +15,7 @@ namespace ZENDARO.VnaApp.Sweeps
 {
     internal class Averaging : IAveraging, INotifyAction
     {
-        private IPostProcessingControl _ratioParamProcessing;
+        private IAveraging _ratioParamProcessing;
         private int _averagingFactor;
 
         /// <summary>
@@ -36,7 +35,7 @@ namespace ZENDARO.VnaApp.Sweeps
 
         internal IValidator<int> AveragingValidator { get; set; }
 
-        internal IPostProcessingControl RatioParamProcessing
+        internal IAveraging RatioParamProcessing
         {
             get => _ratioParamProcessing;
             set
@@ -78,9 +77,9 @@ namespace ZENDARO.VnaApp.Sweeps
                 if (result != ValidationResult.Perfect)
                 {
                     var msgEnum = result.ToMessage();
-                    if (msgEnum != MessageEnum.Noop)
+                    if (msgEnum != MessageEnum.None)
                     {
-                        MessageCenter.Instance.LogMessage(SourceEnum.Vna, ParamEnum.InvalidValue, msgEnum);
+                        MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.InvalidValue, msgEnum);
                     }
 
                     // The validator clamped the value back to the current factor, so fire the

@@ -15,6 +15,7 @@ using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.RFCalibration.Validations;
 using static ZENDARO.VnaApp.VnaEnum;
 using OptionManager;
+using InstrumentEnum = ZENDARO.Configurable.InstrumentEnum;
 
 namespace ZENDARO.VnaApp.Sweeps
 {
@@ -255,8 +256,8 @@ namespace ZENDARO.VnaApp.Sweeps
             if (result != ValidationResult.Nominal)
             {
                 var message = result.ToMessage();
-                if (message != MessageEnum.NoError)
-                    MessageCenter.Instance.LogMessage(SourceEnum.Vna, ParamEnum.NumPts, message);
+                if (message != MessageEnum.None)
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.DataPoints, message);
                 // When validation rejects the value and leaves the count unchanged, the event
                 // still fires so that listeners can revert their display to the kept value.
                 if (adjustedValue == _numPoints) NumPointsChangeEvent.Fire(this, _numPoints);
@@ -328,8 +329,8 @@ namespace ZENDARO.VnaApp.Sweeps
             if (valResult != ValidationResult.Nominal)
             {
                 var message = valResult.ToMessage();
-                if (message != MessageEnum.NoError)
-                    MessageCenter.Instance.LogMessage(SourceEnum.Vna, ParamEnum.Start, message);
+                if (message != MessageEnum.None)
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.Start, message);
                 // On a clamp or rejection, a range event with both limits replaces the single
                 // StartChangedEvent below.
                 FireSweepRangeChangeEvent(adjustedLimit, _stopFreq);
@@ -356,8 +357,8 @@ namespace ZENDARO.VnaApp.Sweeps
             if (valResult != ValidationResult.Nominal)
             {
                 var message = valResult.ToMessage();
-                if (message != MessageEnum.NoError)
-                    MessageCenter.Instance.LogMessage(SourceEnum.Vna, ParamEnum.Stop, message);
+                if (message != MessageEnum.None)
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.Stop, message);
 
                 FireSweepRangeChangeEvent(_startFreq, adjustedLimit);
                 needToRaiseErrorMessage = true;
@@ -546,7 +547,7 @@ namespace ZENDARO.VnaApp.Sweeps
             {
                 // The lock fail flag does not contain anything. It should be 0, 1, 2, 4, 8, 16 or 128. 
                 // If it not any one of above number , we will ignore this exception.
-                MessageCenter.Instance.LogMessage(SourceEnum.Vna, MessageEnum.ABUSINESS_EXCEPTION);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.ExecutionError);
             }
 
             return locksFailed;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZENDARO.Vna.App.Shared.Sweeps;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Validations;
@@ -244,7 +243,7 @@ namespace ZENDARO.VnaApp.Sweeps
         public void HandleFreqIndexUpdate()
         {
             this.FreqIndexes = Helper.GetIndexesList(this.NumPoints);
-            ZENDARO.Common.DebugTool.DebugOutput.WriteLine("UpdateFreqIndex", ZENDARO.Common.DebugTool.CategoryEnum.Trace);
+            ZENDARO.Common.DebugTool.DebugOutput.WriteLine("UpdateFreqIndex", ZENDARO.Common.DebugTool.CategoryEnum.PostProcessing);
         }
 
         public void ValidateAndUpdateSweepRange(double start, double stop, int datapoints)

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using ZENDARO.Vna.App.Shared.Traces;
 using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.Traces

@@ -47,7 +47,7 @@ namespace ZENDARO.VnaApp.Traces
     /// Internal trace view that adds data buffers, processing controls and action queue events to
     /// ITrace.
     /// </summary>
-    public interface IITrace : ITrace
+    public interface IITrace : ITrace, ZENDARO.VnaApp.Actions.INotifyAction
     {
         /// <summary>
         /// Final data buffer

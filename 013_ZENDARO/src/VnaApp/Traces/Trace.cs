@@ -12,7 +12,6 @@ using static ZENDARO.Common.Terminator;
 using ZENDARO.Core;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.PostProcessings;
-using ZENDARO.PublicInterface.MT.Components;
 using ZENDARO.SysServices.SystemUnits;
 using ZENDARO.Vna.App.Datas;
 using ZENDARO.Vna.App.LimitLines;
@@ -21,7 +20,6 @@ using ZENDARO.Vna.App.TraceMath;
 using ZENDARO.VnaApp.Actions;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.Datas;
-using ZENDARO.VnaApp.Factories;
 using ZENDARO.VnaApp.GraphTypeConversions;
 using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.Markers;
@@ -242,7 +240,7 @@ namespace ZENDARO.VnaApp.Traces
 
         public void BroadcastFinalDataEvent(int start, int stop)
         {
-            ((IGraphTypeConversion)(TraceProcessingControls[TraceProcessingEnum.GraphConversion])).BroadcastFinalDataEvent(
+            ((IGraphTypeConversion)(TraceProcessingControls[TraceProcessingEnum.GraphTypeConversion])).BroadcastFinalDataEvent(
                 start, stop);
         }
 
@@ -934,7 +932,7 @@ namespace ZENDARO.VnaApp.Traces
             TraceMath.IsTraceCopiedToMemory = true;
             if (captureData == false)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.UserInterface_6300, MessageEnum.Memory_Settings_Defaulted);
+                MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.Memory_Settings_Defaulted);
             }
 
             UpdateMemBuffDataWithGTCTrace();
@@ -973,7 +971,7 @@ namespace ZENDARO.VnaApp.Traces
                 MemoryBuffer.Clear();
             }
 
-            MessageCenter.Instance.LogMessage(SourceEnum.UserInterface_6300, MessageEnum.Memory_Only_Trace_Cleared);
+            MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.MemoryTraceCleared);
         }
 
         /// <summary>
@@ -1270,14 +1268,14 @@ namespace ZENDARO.VnaApp.Traces
         {
             if (CaptureRawTracePoints().IsOn)
             {
-                TraceProcessingControls[TraceProcessingEnum.Capture_InOut].IsOn = false;
+                TraceProcessingControls[TraceProcessingEnum.CaptureBeforeTraceProcessing].IsOn = false;
             }
             else
             {
-                TraceProcessingControls[TraceProcessingEnum.Capture_InOut].IsOn = inHold;
+                TraceProcessingControls[TraceProcessingEnum.CaptureBeforeTraceProcessing].IsOn = inHold;
             }
 
-            TraceProcessingControls[TraceProcessingEnum.Format_Filter_Dist_Conv].IsOn = inHold == false;
+            TraceProcessingControls[TraceProcessingEnum.TracePostProcessing].IsOn = inHold == false;
         }
 
         public void RefreshTraceProcessingList()

@@ -8,19 +8,17 @@ using ZENDARO.Common.Generic;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Common.Validations;
 using ZENDARO.Core.Actions;
+using static ZENDARO.Core.MTEnum;
 using ZENDARO.Vna.App;
-using ZENDARO.Vna.App.Axis;
 using ZENDARO.VnaApp.Actions;
 using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaApp.Datas;
 using ZENDARO.VnaApp.Events;
 using static ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.VnaApp.RatioParamProcessing;
-using ZENDARO.VnaApp.Shared;
 using ZENDARO.VnaApp.Sweeps;
 using ZENDARO.VnaApp.TimeDomains;
 using static ZENDARO.VnaApp.VnaEnum;
-using ZENDARO.VnaPoint; 
 
 #endregion
 
@@ -103,10 +101,10 @@ namespace ZENDARO.VnaApp.Traces
                 if (actionFlags != ValidationResult.NoError)
                 { // validation not passed
                     var message = actionFlags.ToMessage();
-                    if (message != MessageEnum.NoError)
+                    if (message != MessageEnum.None)
                     {
-                        MessageCenter.Instance.LogMessage(SourceEnum.WindowCollection,
-                            ParamEnum.ActiveTraceNum, message);
+                        MessageCenter.Instance.LogMessage(SourceEnum.MT,
+                            ParamEnum.TraceNumber, message);
                     }
 
                     // A rejected request that resolves back to the current trace still raises the
@@ -132,6 +130,32 @@ namespace ZENDARO.VnaApp.Traces
                 }
                 FireActiveTraceChangedEvent();
             }
+        }
+
+        /// <summary>
+        /// Moves the active trace to the next displayed trace, after the last back to the first.
+        /// </summary>
+        public void NextTraceActive()
+        {
+            ActiveTraceNum = (TraceEnum)(((Int32)ActiveTraceNum + 1) % NumberOfDisplayTrace);
+        }
+
+        /// <summary>
+        /// Moves the active trace to the previous displayed trace, before the first to the last.
+        /// </summary>
+        public void PrevTraceActive()
+        {
+            ActiveTraceNum = (TraceEnum)(((Int32)ActiveTraceNum + NumberOfDisplayTrace - 1) % NumberOfDisplayTrace);
+        }
+
+        private readonly Queue<ITrace> _pendingActionTraces = new Queue<ITrace>();
+
+        /// <summary>
+        /// Traces waiting for an action.
+        /// </summary>
+        public Queue<ITrace> PendingActionTraces
+        {
+            get { return _pendingActionTraces; }
         }
 
         private void FireActiveTraceChangedEvent()
@@ -179,10 +203,10 @@ namespace ZENDARO.VnaApp.Traces
                 if (validationResult != ValidationResult.NoError)
                 {// invalid or out of range
                     var message = validationResult.ToMessage();
-                    if (message != MessageEnum.NoError)
+                    if (message != MessageEnum.None)
                     {
-                        MessageCenter.Instance.LogMessage(SourceEnum.WindowCollection,
-                            ParamEnum.NumberOfDisplayTrace, message);
+                        MessageCenter.Instance.LogMessage(SourceEnum.MT,
+                            ParamEnum.NumberOfTrace, message);
                     }
                     // signal it anyway
                     FireNumOfTraceChangedEvent();

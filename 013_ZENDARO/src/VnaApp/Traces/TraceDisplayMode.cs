@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Extensions;
-using ZENDARO.Vna.App.Axis;
 using ZENDARO.Vna.App.TimeDomains;
 using ZENDARO.VnaApp.Sweeps;
 using static ZENDARO.VnaApp.VnaEnum; 

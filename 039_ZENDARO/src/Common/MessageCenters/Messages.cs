@@ -171,6 +171,28 @@ namespace ZENDARO.Common.MessageCenters
         CableListReloaded,
         Adjusted_AlertShown,
         TrigctlBdLose,
+        CharacIoFileNotfound,
+        DataInitialFromDefaultAcd,
+        FileExported,
+        Information,
+        InCharacInitialFromEeprom,
+        InCharacInitialFromEepromCompleted,
+        InstaCalCalStartedMsg,
+        InstaCalFoundOSLCharac,
+        InstaCalNoEEPROM,
+        InstaCalNoOSLCharac,
+        LegacyDataSaveFailure,
+        LimitToLogErr,
+        MarkerNotAvailable,
+        MemoryBufferIsUsed,
+        Memory_Settings_Defaulted,
+        RFCalibration_eCalLogCompleted,
+        RFCalibration_eCalLogFailed,
+        RFCalibration_eCalStatusLog,
+        S0003,
+        S0004,
+        TopBottomAdjusted,
+        Warning
     };
 
     /// <summary>
@@ -246,7 +268,9 @@ namespace ZENDARO.Common.MessageCenters
 
         Distance,
         Loss,
-        PhaseOffset
+        PhaseOffset,
+        DisplayMarkerSettings,
+        InvalidValue
     }
 
     /// <summary>

@@ -16,6 +16,15 @@ namespace ZENDARO.Common.Validations
         Success = Valid,
         Passed = Valid,
         OutOfFixedRange = OutOfAbsoluteRange,
-        OutOfCalibrationRange = RestrictedByCal
+        OutOfCalibrationRange = RestrictedByCal,
+        InfiniteLoopPecentage = 8,
+        NoError = Valid,
+        NoViolation = Valid,
+        Nominal = Valid,
+        OK = Valid,
+        Ok = Valid,
+        Perfect = Valid,
+        AutoCorrected = Adjusted,
+        RangeError = OutOfAbsoluteRange
     }
 }

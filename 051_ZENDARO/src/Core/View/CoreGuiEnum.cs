@@ -59,7 +59,14 @@ namespace ZENDARO.Core.View
             FiberOpticModems,
             FiberOpticInterface,
             OpticalDisks,
-            Spectrum
+            Spectrum,
+            RsbApplication,
+            psnVNA = 209,
+            psnOSA = 210,
+            psnCableAntenna = 211,
+            psnFOPA = 212,
+            Windows = 213,
+            VnaPhysicalCalibration = 214
         }
 
         public enum FileGroup

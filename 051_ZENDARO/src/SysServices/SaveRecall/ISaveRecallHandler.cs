@@ -133,7 +133,15 @@ namespace ZENDARO.SysServices.SaveRecall
         /// <summary>
         /// A compatible setup cal was present and has been recalled
         /// </summary>
-        RecalledSetupCal
+        RecalledSetupCal,
+        CalRecalledAndSortingRequired,
+        CalRecalledPriorValuesReturned,
+        FixedFrequency,
+        FrequencyChanged,
+        PresetUserCalWarning,
+        UserCalDeleted,
+        ValidCalActivationAndCompensationSuggestion,
+        ValidCalibration
     }
 
     /// <summary>

@@ -167,12 +167,12 @@ namespace ZENDARO.Vna.App.TimeDomains
                 {
                     var message = result.ToMessage();
                     if (message == MessageEnum.Information)
-                        MessageCenter.Instance.LogMessage(SourceEnum.BackEnd, ParamEnum.StartFrequency,
+                        MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.StartFreq,
                                                           start.EssentiallyEqual(
                                                               _sweepValidator.StartValidationSpec.Min)
                                                               ? MessageEnum.Information
                                                               : MessageEnum.Warning);
-                    else if (message != MessageEnum.Valid) MessageCenter.Instance.LogMessage(SourceEnum.BackEnd, ParamEnum.StartFrequency, message);
+                    else if (message != MessageEnum.None) MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.StartFreq, message);
                 }
                 isValidationChanged = true;
 
@@ -213,9 +213,9 @@ namespace ZENDARO.Vna.App.TimeDomains
                     var message = result.ToMessage();
                     // Unlike Start, Information is always logged as a Warning for Stop.
                     if (message == MessageEnum.Information)
-                        MessageCenter.Instance.LogMessage(SourceEnum.BackEnd, ParamEnum.StopFrequency,
+                        MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.StopFreq,
                                                           MessageEnum.Warning);
-                    else if (message != MessageEnum.Valid) MessageCenter.Instance.LogMessage(SourceEnum.BackEnd, ParamEnum.StopFrequency, message);
+                    else if (message != MessageEnum.None) MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.StopFreq, message);
                 }
                 isValidationChanged = true;
 

@@ -6,7 +6,6 @@ using ZENDARO.Common.Events;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Core.PostProcessings;
-using ZENDARO.Vna.App.Components.Parameters;
 using ZENDARO.Vna.App.Components.TimeDomains;
 using ZENDARO.Vna.Extensions;
 using ZENDARO.VnaApp;
@@ -19,6 +18,7 @@ using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaHam.ManagedDspTypes;
 using FloatComplex = ZENDARO.VnaApp.CMath.FloatComplex;
 using DspConst = ZENDARO.VnaHam.ManagedDspTypes.DspConst;
+using ZENDARO.Common.Validations;
 
 namespace ZENDARO.Vna.App.TimeDomains
 {
@@ -168,9 +168,9 @@ namespace ZENDARO.Vna.App.TimeDomains
 
         private void UpdateSweepValidator(bool isTimeDomainOn)
         {
-            var startList = SweepContext.SweepValidator.StartValidationSpec.ActionNeeded;
-            var stopList = SweepContext.SweepValidator.StopValidationSpec.ActionNeeded;
-            var numPointsList = SweepContext.NumPointsValidator.ValidationSpec.ActionNeeded;
+            var startList = ((IValidationActions<ActionFlag>)SweepContext.SweepValidator.StartValidationSpec).ActionNeeded;
+            var stopList = ((IValidationActions<ActionFlag>)SweepContext.SweepValidator.StopValidationSpec).ActionNeeded;
+            var numPointsList = ((IValidationActions<ActionFlag>)SweepContext.NumPointsValidator.ValidationSpec).ActionNeeded;
 
             // AddAction skips flags already present, so switching on repeatedly does not stack
             // duplicate entries. Switching off removes the single entry.
@@ -316,7 +316,7 @@ namespace ZENDARO.Vna.App.TimeDomains
             // processing starts.
             if (GetMessageShowStatus())
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.VnaTD, MessageEnum.MESSAGE_INFORMATION_TDCALCULATION_STARTED);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.CollectingTDData);
             }
 
             if (UpdateSetup)
@@ -378,7 +378,7 @@ namespace ZENDARO.Vna.App.TimeDomains
             }
             if (GetMessageShowStatus())
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.VnaTD, MessageEnum.MESSAGE_INFORMATION_TDCALCULATION_COMPLETED);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.ProcessingCompleted);
             }
         }
     }

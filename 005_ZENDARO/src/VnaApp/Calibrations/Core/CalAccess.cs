@@ -60,7 +60,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
         {
             var cal = CalContainer.ResolveNamed<IRfCalCore>("OnePortFactoryCal");
             cal.IncludeIsolation = false;
-            ((IIRfCalCore)cal).CalPort = PortNumberEnum.PortNumberOne;
+            ((IIRfCalCore)cal).CalPort = PortNumberEnum.Port1;
             ((IIRfCalCore)cal).CalMethod = VnaEnum.CalMethod.SOLT;
             return cal;
         }

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using VnaEnum = ZENDARO.VnaApp.Core.VnaConstant;
+using VnaEnum = ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaApp.CMath;
-using ZENDARO.VnaApp.Plots;
 using static ZENDARO.Core.MTEnum;
-using ZENDARO.VnaApp.Calibrations.CoreTransform;
 using ZENDARO.VnaApp.RFCalibration;
 using ZENDARO.VnaApp.PostProcessings;
 using ZENDARO.VnaApp.Datas;
@@ -239,7 +237,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
 
             // Only a waveguide line gets its frequencies rescaled using the cutoff and dielectric;
             // every other line type keeps the plain copy.
-            if (LineType == VnaEnum.LineType.WaveGuide)
+            if (LineType == VnaEnum.LineType.Waveguide)
             {
                 AdjustWGFreq(CalBuffers.m_FreqAdjusted);
             }

@@ -1,16 +1,7 @@
 using ZENDARO.Configurable;
-using ZENDARO.Core.Implementations.DataStructure;
-using ZENDARO.Core.Implementations.IQData;
 using static ZENDARO.Core.MTEnum;
-using ZENDARO.DAssist.DataStructures;
-using ZENDARO.Exceptions;
-using ZENDARO.Math;
-using ZENDARO.Measurements.Interfaces;
 using ZENDARO.ObjectContainer;
-using ZENDARO.VnaApp.BaseComponentApplication;
 using ZENDARO.VnaApp.CalKits;
-using ZENDARO.VnaApp.Modules;
-using ZENDARO.VnaApp.RecipeInterface;
 using ZENDARO.VnaApp.RFCalibration;
 using static ZENDARO.VnaApp.VnaEnum;
 using Funq;
@@ -179,7 +170,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                 {
                     Interpolator = c.Resolve<CalInterpolation>(),
                     CalMethod = CalMethod.Transient,
-                    CalPort = PortNumberEnum.TwoPort,
+                    CalPort = PortNumberEnum.Port12,
                     XCal = (IIRfCalCore)c.ResolveNamed<IRfCalCore>("SOLTFullOnePortPort1"), 
                     YCal = (IIRfCalCore)c.ResolveNamed<IRfCalCore>("SOLTFullOnePortPort2")
                     
@@ -203,7 +194,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                     CalPort = PortNumberEnum.Port1,
                     XCal = (IIRfCalCore)c.ResolveNamed<IRfCalCore>("SOLTFullOnePortPort1"),
                     YCal = (IIRfCalCore)c.ResolveNamed<IRfCalCore>("SOLTFullOnePortPort2"),
-                    ErrorModel = CalType.OneWayS11S21
+                    ErrorModel = CalType.OnePathTwoPortForward
                 };
 
             });
@@ -222,7 +213,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                     CalPort = PortNumberEnum.Port2,
                     XCal = (IIRfCalCore)c.ResolveNamed<IRfCalCore>("SOLTFullOnePortPort2"),
                     YCal = (IIRfCalCore)c.ResolveNamed<IRfCalCore>("SOLTFullOnePortPort1"),
-                    ErrorModel = CalType.OneWayS22S12
+                    ErrorModel = CalType.OnePathTwoPortReverse
                 };
             });
 
@@ -239,7 +230,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                 {
                     Interpolator = c.Resolve<CalInterpolation>(),
                     CalMethod = CalMethod.Transient,
-                    CalPort = PortNumberEnum.TwoPort,
+                    CalPort = PortNumberEnum.Port12,
                     XCal = (IIRfCalCore)c.ResolveNamed<IRfCalCore>("SOLTOnePathTwoPortForwardPort12"), 
                     YCal = (IIRfCalCore)c.ResolveNamed<IRfCalCore>("SOLTOnePathTwoPortReversePort12")
                 };
@@ -260,8 +251,8 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                     CalMethod = CalMethod.Transient,
                     PortNumCurrent = PortNumberEnum.Port1,
                     PartnerPortNum = PortNumberEnum.Port2,
-                    CalPort = PortNumberEnum.TwoPort,
-                    ErrorModel = CalType.TransmissionForward
+                    CalPort = PortNumberEnum.Port12,
+                    ErrorModel = CalType.TFRForwardPath
                 };
 
             });
@@ -279,8 +270,8 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                     CalMethod = CalMethod.Transient,
                     PortNumCurrent = PortNumberEnum.Port1,
                     PartnerPortNum = PortNumberEnum.Port2,
-                    CalPort = PortNumberEnum.TwoPort,
-                    ErrorModel = CalType.TransmissionForward
+                    CalPort = PortNumberEnum.Port12,
+                    ErrorModel = CalType.TFRForwardPath
                 };
 
             });
@@ -295,8 +286,8 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                     CalMethod = CalMethod.Continuous,
                     PortNumCurrent = PortNumberEnum.Port1,
                     PartnerPortNum = PortNumberEnum.Port2,
-                    CalPort = PortNumberEnum.TwoPort,
-                    ErrorModel = CalType.TransmissionForward
+                    CalPort = PortNumberEnum.Port12,
+                    ErrorModel = CalType.TFRForwardPath
                 };                
             });
 
@@ -308,8 +299,8 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                     CalMethod = CalMethod.Transient,
                     PortNumCurrent = PortNumberEnum.Port2,
                     PartnerPortNum = PortNumberEnum.Port1,
-                    CalPort = PortNumberEnum.TwoPort,
-                    ErrorModel = CalType.TransmissionReverse
+                    CalPort = PortNumberEnum.Port12,
+                    ErrorModel = CalType.TFRReversePath
                 };
 
             });
@@ -324,8 +315,8 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                     CalMethod = CalMethod.Continuous,
                     PortNumCurrent = PortNumberEnum.Port2,
                     PartnerPortNum = PortNumberEnum.Port1,
-                    CalPort = PortNumberEnum.TwoPort,
-                    ErrorModel = CalType.TransmissionReverse
+                    CalPort = PortNumberEnum.Port12,
+                    ErrorModel = CalType.TFRReversePath
                 };
             });
 
@@ -337,10 +328,10 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                 {
                     Interpolator = c.Resolve<CalInterpolation>(),
                     CalMethod = CalMethod.Transient,
-                    CalPort = PortNumberEnum.TwoPort,
+                    CalPort = PortNumberEnum.Port12,
                     XCal = (IIRfCalCore)c.ResolveNamed<IRfCalCore>("SOLTTFRForwardPathPort12"),
                     YCal = (IIRfCalCore)c.ResolveNamed<IRfCalCore>("SOLTTFRReversePathPort12"),
-                    ErrorModel = CalType.FRBothDirections
+                    ErrorModel = CalType.TFRBothPaths
                 };
 
             });
@@ -388,7 +379,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                 {
                     Interpolator = c.Resolve<CalInterpolation>(),
                     CalMethod = CalMethod.Transient,
-                    CalPort = PortNumberEnum.TwoPort,
+                    CalPort = PortNumberEnum.Port12,
                     XCal = (IIRfCalCore)c.ResolveNamed<IRfCalCore>("SOLTResponseOnePortPort1"),
                     YCal = (IIRfCalCore)c.ResolveNamed<IRfCalCore>("SOLTResponseOnePortPort2")
                 };
@@ -410,7 +401,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                     CalPort = PortNumberEnum.Port1,
                     XCal = (IIRfCalCore)c.ResolveNamed<IRfCalCore>("SOLTFullOnePortPort1"),
                     YCal = (IIRfCalCore)c.ResolveNamed<IRfCalCore>("SOLTFullOnePortPort2"),
-                    ErrorModel = CalType.OneWayS11S21
+                    ErrorModel = CalType.OnePathTwoPortForward
                 };
 
             });

@@ -31,7 +31,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
             : base(rfCalInput, calBuffers)
         {
             //update error term type
-            ErrorModel = CalType.FullTwoPorts;
+            ErrorModel = CalType.FullTwoPort;
         }
 
         /// <summary>

@@ -260,8 +260,8 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                         default:
                             // Only directivity and isolation may use the circular fit; every other
                             // term is interpolated linearly even in a circular band.
-                            var localInterplationType = (key == VnaEnum.ErrorTerms.DirectivityFwd ||
-                                                         key == VnaEnum.ErrorTerms.IsolationFwd)
+                            var localInterplationType = (key == VnaEnum.ErrorTerms.ED1 ||
+                                                         key == VnaEnum.ErrorTerms.EX21)
                                                             ? freqBand.InterpType
                                                             : CalEnum.InterpType.Linear;
                             // The first and last calibrated indexes of the band bound the range,

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using ZENDARO.VnaApp.RFCalibration;
-using VnaEnum = ZENDARO.VnaApp.Core.VnaConstant;
+using VnaEnum = ZENDARO.VnaApp.VnaEnum;
 using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaApp.CMath;
 
@@ -29,9 +29,9 @@ namespace ZENDARO.VnaApp.Calibrations.Core
             // Fields are set directly so the property setters don't rebuild buffers before the
             // object is fully constructed; buffers are then built once, explicitly.
             _calPort = calPort;
-            _calMethod = ZENDARO.VnaApp.Core.VnaConstant.CalMethod.OnePortSOL;
+            _calMethod = VnaEnum.CalMethod.SOLT;
             UpdatePortBuffers(_calPort, _calMethod);
-            ErrorModel = ZENDARO.VnaApp.Core.VnaConstant.CalType.OnePort;
+            ErrorModel = VnaEnum.CalType.FullOnePort;
         }
         #endregion class constructor
 
@@ -50,7 +50,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
             _calMethod = calMethod;
             switch (calMethod)
             {
-                case VnaEnum.CalMethod.OnePortSOL:
+                case VnaEnum.CalMethod.SOLT:
                     // Component buffers read CalPort, which has already been updated by the time
                     // the setters call this.
                     _componentBuffers = new SOLTBuffers(CalPort, SParamData);

@@ -29,7 +29,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
       _calPort = calPort;
       _calMethod = VnaEnum.CalMethod.OpenShort;
       UpdatePortBuffers(_calPort, _calMethod);
-      ErrorModel = VnaEnum.CalType.RefectRespOpenShort;
+      ErrorModel = VnaEnum.CalType.ResponseOnePort;
     }
 
     #endregion CONSTRUCTORS
@@ -53,7 +53,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
         case VnaEnum.CalMethod.OpenShort:
           _componentBuffers = new SOLTBuffers(CalPort, SParamData);
           break;
-        case VnaEnum.CalMethod.Sslt:
+        case VnaEnum.CalMethod.SSLT:
           _componentBuffers = new SSLTBuffers(CalPort, SParamData);
           break;
       }
@@ -184,8 +184,8 @@ namespace ZENDARO.VnaApp.Calibrations.Core
       {
         switch (e)
         {
-          case VnaEnum.ErrorTerms.CrossTalkPort1ToPort2:
-          case VnaEnum.ErrorTerms.CrossTalkPort2ToPort1:
+          case VnaEnum.ErrorTerms.EX21:
+          case VnaEnum.ErrorTerms.EX12:
             break;
           default:
             output.Add(e);

@@ -22,7 +22,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
     internal CalTransmission(ICalCoreInput rfCalInput, CalSharedBuffers calBuffers, bool isScalar)
       : base(rfCalInput, calBuffers)
     {
-      ErrorModel = VnaEnum.CalType.FwdTransmissionTracking;
+      ErrorModel = VnaEnum.CalType.TFRForwardPath;
       _isScalar = isScalar;
     }
 

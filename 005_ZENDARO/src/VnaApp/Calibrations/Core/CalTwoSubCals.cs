@@ -19,7 +19,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
         internal CalTwoSubCals(ICalCoreInput rfCalInput, CalSharedBuffers calBuffers)
             : base(rfCalInput, calBuffers)
         {
-            ErrorModel = VnaEnum.CalType.TRLCal;
+            ErrorModel = VnaEnum.CalType.ReflectionBothPort;
         }
 
         internal IIRfCalCore XCal

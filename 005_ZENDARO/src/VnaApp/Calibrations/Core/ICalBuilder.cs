@@ -1,4 +1,3 @@
-using ZENDARO.PublicInterfaces;
 using ZENDARO.Core;
 using ZENDARO.VnaApp.Calibrations.Core;
 

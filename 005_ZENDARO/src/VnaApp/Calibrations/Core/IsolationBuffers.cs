@@ -26,14 +26,14 @@ namespace ZENDARO.VnaApp.Calibrations.Core
         {
             _isolData = new List<FloatComplex>();
 
-            if (calPort == PortNumberEnum.PORT1 && partnerPort == PortNumberEnum.PORT2)
+            if (calPort == PortNumberEnum.Port1 && partnerPort == PortNumberEnum.Port2)
             {
                 PortCurrentNum = 1;
                 PartnerPortNum = 2;
                 // Port 1 driving port 2 reads the S21 measurement buffer as its leakage source.
                 Syxr = sParam[ResponseEnum.S21][SparamBufferEnum.Measurement].DataBuffer;
             }
-            else if (calPort == PortNumberEnum.PORT2 && partnerPort == PortNumberEnum.PORT1)
+            else if (calPort == PortNumberEnum.Port2 && partnerPort == PortNumberEnum.Port1)
             {
                 PortCurrentNum = 2;
                 PartnerPortNum = 1;

@@ -26,18 +26,18 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                 PortNum = 1;
                 Snnr = sParam[VnaEnum.ResponseEnum.Raw][VnaEnum.SparamBufferEnum.Real].DataBuffer;
                 Snnc = sParam[VnaEnum.ResponseEnum.Raw][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer;
-                EDxTerm = VnaEnum.ErrorTerms.EDF;
-                EPxSTerm = VnaEnum.ErrorTerms.ESF;
-                ETxxTerm = VnaEnum.ErrorTerms.ERF;
+                EDxTerm = VnaEnum.ErrorTerms.ED1;
+                EPxSTerm = VnaEnum.ErrorTerms.EP1S;
+                ETxxTerm = VnaEnum.ErrorTerms.ET11;
             }
             else if (calPort == PortNumberEnum.Port2)
             {
                 PortNum = 2;
                 Snnr = sParam[VnaEnum.ResponseEnum.R][VnaEnum.SparamBufferEnum.Real].DataBuffer;
                 Snnc = sParam[VnaEnum.ResponseEnum.R][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer;
-                EDxTerm = VnaEnum.ErrorTerms.EDR;
-                EPxSTerm = VnaEnum.ErrorTerms.ESR;
-                ETxxTerm = VnaEnum.ErrorTerms.ERR;
+                EDxTerm = VnaEnum.ErrorTerms.ED2;
+                EPxSTerm = VnaEnum.ErrorTerms.EP2S;
+                ETxxTerm = VnaEnum.ErrorTerms.ET22;
             }
             ErrorTerms.Add(EDxTerm);
             ErrorTerms.Add(EPxSTerm);
@@ -101,8 +101,8 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                     Syxr = sParam[VnaEnum.ResponseEnum.U][VnaEnum.SparamBufferEnum.Real].DataBuffer;
                     Syxc = sParam[VnaEnum.ResponseEnum.U][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer;
                 }
-                EPyLTerm = VnaEnum.ErrorTerms.ELF;
-                ETyxTerm = VnaEnum.ErrorTerms.ETF;
+                EPyLTerm = VnaEnum.ErrorTerms.EP2L;
+                ETyxTerm = VnaEnum.ErrorTerms.ET21;
             }
             else if (calPort == PortNumberEnum.Port2 && partnerPort == PortNumberEnum.Port1)
             {
@@ -112,8 +112,8 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                 Sxxc = sParam[VnaEnum.ResponseEnum.R][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer; 
                 Syxr = sParam[VnaEnum.ResponseEnum.S][VnaEnum.SparamBufferEnum.Real].DataBuffer;
                 Syxc = sParam[VnaEnum.ResponseEnum.S][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer;
-                EPyLTerm = VnaEnum.ErrorTerms.ELR;
-                ETyxTerm = VnaEnum.ErrorTerms.ETR;
+                EPyLTerm = VnaEnum.ErrorTerms.EP1L;
+                ETyxTerm = VnaEnum.ErrorTerms.ET12;
             }
             // Load match comes first, then transmission tracking.
             ErrorTerms.Add(EPyLTerm);
@@ -154,13 +154,13 @@ namespace ZENDARO.VnaApp.Calibrations.Core
             {
                 Syxr = sParam[VnaEnum.ResponseEnum.U][VnaEnum.SparamBufferEnum.Real].DataBuffer;
                 Syxc = sParam[VnaEnum.ResponseEnum.U][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer;
-                EXyxTerm = VnaEnum.ErrorTerms.EXF;
+                EXyxTerm = VnaEnum.ErrorTerms.EX21;
             }
             else if (calPort == PortNumberEnum.Port2 && partnerPort == PortNumberEnum.Port1)
             {
                 Syxr = sParam[VnaEnum.ResponseEnum.S][VnaEnum.SparamBufferEnum.Real].DataBuffer;
                 Syxc = sParam[VnaEnum.ResponseEnum.S][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer;
-                EXyxTerm = VnaEnum.ErrorTerms.EXR;
+                EXyxTerm = VnaEnum.ErrorTerms.EX12;
             }
             ErrorTerms.Add(EXyxTerm);
         }

@@ -2,8 +2,7 @@ using System.Collections.Generic;
 using ZENDARO.Configurable;
 using ZENDARO.Core.Interfaces.Common.Generic;
 using static ZENDARO.VnaApp.VnaEnum;
-using ZENDARO.VnaApp.Markers.Data;
-using ZENDARO.VnaApp.Markers.Data.Conversions;
+using InstrumentEnum = ZENDARO.Configurable.InstrumentEnum;
 
 namespace ZENDARO.VnaApp.Markers.Factory
 {
@@ -44,7 +43,7 @@ namespace ZENDARO.VnaApp.Markers.Factory
             // Both branches build the same marker set, so the application name does not change the
             // result here. _appName must be set through WithNameInfo before Build, or Contains is
             // called on null.
-            if (_appName.Contains(InstrumentEnum.SonicPro.ToString()) || _appName.Contains(InstrumentEnum.SonicCH.ToString()))
+            if (_appName.Contains(InstrumentEnum.Sonic.ToString()) || _appName.Contains(InstrumentEnum.KittyHawk.ToString()))
             {
                 mrkControls = CreateSonicChanMarkers();
             }

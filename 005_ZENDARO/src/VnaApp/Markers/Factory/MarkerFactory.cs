@@ -1,4 +1,3 @@
-using ZENDARO.VnaApp.Ui;
 
 namespace ZENDARO.VnaApp.Markers.Factory
 {

@@ -60,7 +60,7 @@ namespace ZENDARO.VnaApp.RFCalibration.Characterization
                 // below.
                 if (!ParseDateTime(header.TimeStamp, out eepromTimeStamp))
                 {
-                    MessageCenter.Instance.LogMessage(SourceEnum.VnaAppRFCal, MessageEnum.CharacTimeStampInvalid);
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.InstaCalDateTimeInvalid);
                 }
 
                 // Returns true when the selected file is missing, because nothing is read.
@@ -88,13 +88,13 @@ namespace ZENDARO.VnaApp.RFCalibration.Characterization
                 // check again for correctness
                 if (!this.VerifyCharacData(this))
                 {
-                    MessageCenter.Instance.LogMessage(SourceEnum.VnaAppRFCal, MessageEnum.DataInitialFromDefaultAcd);
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.DataInitialFromDefaultAcd);
                     return;
                 }
             }
             else
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.VnaAppRFCal, MessageEnum.DataInitialFromDefaultAcd);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.DataInitialFromDefaultAcd);
                 this.CurrentACD = defaultStoragePath;
                 this.ReadCharacterizationData();
                 this.CurrentACD = selectedStoragePath;
@@ -242,11 +242,11 @@ namespace ZENDARO.VnaApp.RFCalibration.Characterization
         {
             if (!File.Exists(filename))
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.VnaAppRFCal, MessageEnum.CharacIoFileNotfound);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.CharacIoFileNotfound);
                 return;
             }
 
-            MessageCenter.Instance.LogMessage(SourceEnum.VnaAppRFCal, MessageEnum.CharacProgress);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.LoadingChar);
             File.Copy(filename, this.CurrentACD,true);
             this.CallBack(new object());
         }
@@ -374,7 +374,7 @@ namespace ZENDARO.VnaApp.RFCalibration.Characterization
             // The header goes to the module first and the points after it.
             this._vnaHwCtrl.SaveCharacterizationHeader(charac);
             this._vnaHwCtrl.SaveCharacterizationToEEPROM(tmp);
-            MessageCenter.Instance.LogMessage(SourceEnum.VnaAppRFCal, MessageEnum.CharacCompleted);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.LoadCharCompleted);
         }
 
 
@@ -386,12 +386,12 @@ namespace ZENDARO.VnaApp.RFCalibration.Characterization
         /// </summary>
         public void InitializeFromEEPROM()
         {
-            MessageCenter.Instance.LogMessage(SourceEnum.VnaAppRFCal, MessageEnum.InCharacInitialFromEeprom);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.InCharacInitialFromEeprom);
             var charac = this._vnaHwCtrl.QueryCharacterizationHeader();
             var list = this._vnaHwCtrl.QueryCharacterizationFromEEPROM();
             if (!this.ParseDateTime(charac.TimeStamp, out this._timeStamp))
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.VnaAppRFCal, MessageEnum.DataInitialFromDefaultAcd);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.DataInitialFromDefaultAcd);
             }
 
             this.MainBoardTemperature = charac.MainBoardTemperature;
@@ -425,7 +425,7 @@ namespace ZENDARO.VnaApp.RFCalibration.Characterization
             }
 
             this.SaveToCharacterizationFile(this.CurrentACD);
-            MessageCenter.Instance.LogMessage(SourceEnum.VnaAppRFCal, MessageEnum.InCharacInitialFromEepromCompleted);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.InCharacInitialFromEepromCompleted);
         }
 
         private void SaveToCharacterizationFile(string filename)

@@ -15,8 +15,8 @@ namespace ZENDARO.VnaApp.RFCalibration.Factory
     /// </summary>
     internal class CalModuleCreator : ICalModuleCreator
     {
-        private const CalEnum.CalMethod DefaultCalMethod = CalEnum.CalMethod.SOLXIterative;
-        private const CalEnum.LineType DefaultLineType = CalEnum.LineType.Coax;
+        private const CalEnum.CalMethod DefaultCalMethod = CalEnum.CalMethod.SOLT;
+        private const CalEnum.LineType DefaultLineType = CalEnum.LineType.Coaxial;
         private const PortNumberEnum DefaultCalPort = PortNumberEnum.Port1;
         private const CalConst.CalTypeSubEnum DefaultSubCalType = CalConst.CalTypeSubEnum.Reflection;
         private const PortNumberEnum DefaultThruPort = PortNumberEnum.Port3;
@@ -55,8 +55,8 @@ namespace ZENDARO.VnaApp.RFCalibration.Factory
         #region Interface ICalModuleCreator Implementation
         public ICalPortCollection GetCalPortCollection(CalEnum.CalMethod calMethod, CalEnum.LineType lineType)
         {
-            // The key must match the one used at registration, e.g. SOLXIterative with Coax gives
-            // "SOLXIterativeCoax". Only SOLXIterative and SSLT with Coax or Waveguide are
+            // The key must match the one used at registration, e.g. SOLT with Coaxial gives
+            // "SOLTCoaxial". Only SOLT and SSLT with Coax or Waveguide are
             // registered.
             var obj = _container.ResolveNamed<IICalPortCollection, CalEnum.LineType>(calMethod + lineType.ToString(), lineType);
 
@@ -104,7 +104,7 @@ namespace ZENDARO.VnaApp.RFCalibration.Factory
 
         public IRFCalBase GetCurrentCal()
         {
-            // On first use with no prior SetCurrentCal, falls back to SOLX iterative coax, port 1
+            // On first use with no prior SetCurrentCal, falls back to SOLT coax, port 1
             // reflection, uncorrected with live, vector, no thru update.
             if (_currentObject != null) return _currentObject;
 
@@ -147,14 +147,14 @@ namespace ZENDARO.VnaApp.RFCalibration.Factory
             _container.Register<IICalPort<IThruRecipModel>>("UserThru", c => new ThruRecipCalPort(CalKitFactory.GetCalKits(_appName), DefaultThruPort));
 
             // Register SOLX Coax Calibration and Cal Port Collection
-            var solxCoaxString = CalEnum.CalMethod.SOLXIterative + CalEnum.LineType.Coax.ToString();
+            var solxCoaxString = CalEnum.CalMethod.SOLT + CalEnum.LineType.Coaxial.ToString();
             // The port collection for a key is registered before the calibration that resolves it
             // under the same key string.
-            RegisterSOLXCalPorts(CalEnum.LineType.Coax);
+            RegisterSOLXCalPorts(CalEnum.LineType.Coaxial);
             _container.Register<IRFCalBase, CalEnum.LineType>(solxCoaxString, (c, v) => { return new RFCal(RFCalCore, c.ResolveNamed<IICalPortCollection, CalEnum.LineType>(solxCoaxString, v)); });
 
             // Register SOLX Waveguide Calibration and Cal Port Collection
-            var solxWaveguideString = CalEnum.CalMethod.SOLXIterative + CalEnum.LineType.Waveguide.ToString();
+            var solxWaveguideString = CalEnum.CalMethod.SOLT + CalEnum.LineType.Waveguide.ToString();
             RegisterSOLXCalPorts(CalEnum.LineType.Waveguide);
             _container.Register<IRFCalBase, CalEnum.LineType>(solxWaveguideString, (c, v) => { return new RFCal(RFCalCore, c.ResolveNamed<IICalPortCollection, CalEnum.LineType>(solxWaveguideString, v)); });
 
@@ -164,8 +164,8 @@ namespace ZENDARO.VnaApp.RFCalibration.Factory
             _container.Register<IRFCalBase, CalEnum.LineType>(ssltWaveguideString, (c, v) => { return new RFCal(RFCalCore, c.ResolveNamed<IICalPortCollection, CalEnum.LineType>(ssltWaveguideString, v)); });
 
             // Register SSLT Coax Calibration and Cal Port Collection
-            var ssltCoaxString = CalEnum.CalMethod.SSLT + CalEnum.LineType.Coax.ToString();
-            RegisterSSLTCalPorts(CalEnum.LineType.Coax);
+            var ssltCoaxString = CalEnum.CalMethod.SSLT + CalEnum.LineType.Coaxial.ToString();
+            RegisterSSLTCalPorts(CalEnum.LineType.Coaxial);
             _container.Register<IRFCalBase, CalEnum.LineType>(ssltCoaxString, (c, v) => { return new RFCal(RFCalCore, c.ResolveNamed<IICalPortCollection, CalEnum.LineType>(ssltCoaxString, v)); });
         }
 
@@ -199,15 +199,15 @@ namespace ZENDARO.VnaApp.RFCalibration.Factory
 
         private void RegisterSOLXCalPorts(CalEnum.LineType lineType)
         {
-            var tempIdString = CalEnum.CalMethod.SOLXIterative + lineType.ToString();
+            var tempIdString = CalEnum.CalMethod.SOLT + lineType.ToString();
             _container.Register<IICalPort<ICalKit>, CalEnum.LineType, PortNumberEnum>(
                 tempIdString + PortNumberEnum.Port1,
                 (c, v, s) =>
-                    new SolxCalPort(CalKitFactory.GetCalKits(_appName), v, s, GetDefaultConnectorType(CalEnum.CalMethod.SOLXIterative, v), GetDefaultConnectorSex(v)));
+                    new SolxCalPort(CalKitFactory.GetCalKits(_appName), v, s, GetDefaultConnectorType(CalEnum.CalMethod.SOLT, v), GetDefaultConnectorSex(v)));
             _container.Register<IICalPort<ICalKit>, CalEnum.LineType, PortNumberEnum>(
                 tempIdString + PortNumberEnum.Port2,
                 (c, v, s) =>
-                    new SolxCalPort(CalKitFactory.GetCalKits(_appName), v, s, GetDefaultConnectorType(CalEnum.CalMethod.SOLXIterative, v), GetDefaultConnectorSex(v)));
+                    new SolxCalPort(CalKitFactory.GetCalKits(_appName), v, s, GetDefaultConnectorType(CalEnum.CalMethod.SOLT, v), GetDefaultConnectorSex(v)));
             _container.Register<System.Collections.Generic.IList<IICalPort<ICalKit>>, CalEnum.LineType>(
                 tempIdString, (c, v) => new System.Collections.Generic.List<IICalPort<ICalKit>>
                                                         { 
@@ -226,25 +226,25 @@ namespace ZENDARO.VnaApp.RFCalibration.Factory
         /// </summary>
         private CalKitConst.ConnectorId GetDefaultConnectorType(CalEnum.CalMethod calMethod, CalEnum.LineType lineType)
         {
-            if (lineType == CalEnum.LineType.Coax)
+            if (lineType == CalEnum.LineType.Coaxial)
             {
                 switch (calMethod)
                 {
                     case CalEnum.CalMethod.SSLT:
-                        return CalKitConst.ConnectorId.V;
+                        return CalKitConst.ConnectorId.CoaxSsltUserDefined1;
                     default:
                         return (SystemConfigurable.MaxSystemFreq >= 20.0E9)
-                                    ? CalKitConst.ConnectorId.VFC
-                                    : CalKitConst.ConnectorId.FC;
+                                    ? CalKitConst.ConnectorId.KConn_M
+                                    : CalKitConst.ConnectorId.NConn_F;
                 }
             }
 
             switch (calMethod)
             {
                 case CalEnum.CalMethod.SSLT:
-                    return CalKitConst.ConnectorId.WR15;
+                    return CalKitConst.ConnectorId.WG11;
                 default:
-                    return CalKitConst.ConnectorId.WR12;
+                    return CalKitConst.ConnectorId.WaveguideSolxUserDefined1;
             }
         }
 
@@ -253,7 +253,7 @@ namespace ZENDARO.VnaApp.RFCalibration.Factory
         /// </summary>
         private CalEnum.ConnectorSex GetDefaultConnectorSex(CalEnum.LineType lineType)
         {
-            if (lineType == CalEnum.LineType.Coax)
+            if (lineType == CalEnum.LineType.Coaxial)
                 return (SystemConfigurable.MaxSystemFreq >= 20.0e9) ? CalEnum.ConnectorSex.Male : CalEnum.ConnectorSex.Female;
             return CalEnum.ConnectorSex.NotAvailable;
         }

@@ -15,6 +15,7 @@ using ZENDARO.VnaApp.RFCalibration.StateController;
 using ZENDARO.VnaApp.RFCalibration.Validations;
 using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Vna.App.Components.RFCalibration.Validations;
+using InstrumentEnum = ZENDARO.Configurable.InstrumentEnum;
 
 namespace ZENDARO.VnaApp.RFCalibration.Factory
 {
@@ -122,8 +123,8 @@ namespace ZENDARO.VnaApp.RFCalibration.Factory
             };
 
             // Starts with a standard one-port reflection cal on port 1 as the current cal.
-            calAccess.OrderCal(CalMethod.Standard, CalType.OnePort, PortNumberEnum.Port1, false, false);
-            moduleCreator.SetCurrentCal(CalMethod.Standard, LineType.Coaxial, PortNumberEnum.Port1,
+            calAccess.OrderCal(CalMethod.SOLT, CalType.FullOnePort, PortNumberEnum.Port1, false, false);
+            moduleCreator.SetCurrentCal(CalMethod.SOLT, LineType.Coaxial, PortNumberEnum.Port1,
                 CalConst.CalTypeSubEnum.Reflection, CalMeasurementType.Normal, false, false);
 
             standardCalRepositry.CalAccess = calAccess;

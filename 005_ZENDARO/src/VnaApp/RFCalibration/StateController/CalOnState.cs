@@ -1,4 +1,5 @@
 using static ZENDARO.VnaApp.VnaEnum;
+using ZENDARO.Common.Extensions;
 
 namespace ZENDARO.VnaApp.RFCalibration.StateController
 {
@@ -144,7 +145,7 @@ namespace ZENDARO.VnaApp.RFCalibration.StateController
 		{
 			CalRepositry.SetCalStatusOn();
 			CalStatusChangedEvent.Fire(this, true);
-			DebugOutput.WriteLine("Entering - CalOnState", CategoryEnum.Calibration);
+			DebugOutput.WriteLine("Entering - CalOnState", CategoryEnum.RFCal);
 			
 			return true;
 		}
@@ -158,7 +159,7 @@ namespace ZENDARO.VnaApp.RFCalibration.StateController
 			CalRepositry.SetCalStatusOff();
 			CalStatusChangedEvent.Fire(this, false);
 
-			DebugOutput.WriteLine("Leaving - CalOffState", CategoryEnum.Calibration);
+			DebugOutput.WriteLine("Leaving - CalOffState", CategoryEnum.RFCal);
 		}
 
 

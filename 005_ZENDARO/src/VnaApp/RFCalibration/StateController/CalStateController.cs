@@ -182,8 +182,8 @@ namespace ZENDARO.VnaApp.RFCalibration.StateController
             CurrentState.RecallCal(this, recalledCalInfo, coefColl);
             // The final state follows calOn regardless of the state the recall ran in.
             SetNextState(calOn 
-                                  ? CalStateEnum.CalibrationOn 
-                                  : CalStateEnum.CalibrationOff);
+                                  ? CalStateEnum.CalOnState 
+                                  : CalStateEnum.CalOffState);
             RecallStateChangedEvent.Fire(this, false);
         }
 

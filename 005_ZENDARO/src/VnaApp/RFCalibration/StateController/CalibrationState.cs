@@ -4,7 +4,6 @@ using ZENDARO.Common.Extensions;
 using ZENDARO.Vna.Events;
 using ZENDARO.VnaApp.Exceptions;
 using ZENDARO.Common.MessageCenters;
-using ZENDARO.Core.Enums;
 using ZENDARO.Core.MessageQueues;
 using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaApp.PostProcessings;
@@ -62,7 +61,7 @@ namespace ZENDARO.VnaApp.RFCalibration.StateController
             if (measurement == CalMeasurementType.ECAL)
             {
                 SubscribeZeroingCompletedEvent();
-                MessageCenter.Instance.LogMessage(SourceEnum.Vna, MessageEnum.RFCalibration_eCalStatusLog);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.RFCalibration_eCalStatusLog);
             }
             else
             {
@@ -71,7 +70,7 @@ namespace ZENDARO.VnaApp.RFCalibration.StateController
                 // 2".
                 var eventString = (measurement == CalMeasurementType.ISOLATION|| measurement == CalMeasurementType.SIGLE_SOURCE_ACQ|| measurement == CalMeasurementType.RECEIVER_LEVELING) 
                     ? GetMeasurmentString(measurement): GetMeasurmentString(measurement) + ", " + GetPortString(calPort);      //<-- Acq need an exception to address this special case, should only output meas string (1331, 7-30-10)
-                MessageCenter.Instance.LogMessage(SourceEnum.Vna, eventString, MessageEnum.StartMeasurementCalibration);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, eventString, MessageEnum.CalInProgress);
                 SubscribeStartOfSweepEvent();
             }
             CalRepositry.SetupForMeasurement(calPort, measurement);
@@ -94,7 +93,7 @@ namespace ZENDARO.VnaApp.RFCalibration.StateController
                 case PortNumberEnum.Port2:
                     singlePort = "Port 2";
                     break;
-                case PortNumberEnum.BothPort1Port2:
+                case PortNumberEnum.Port12:
                     singlePort = "Port 1 & 2";
                     break;
             }
@@ -230,14 +229,14 @@ namespace ZENDARO.VnaApp.RFCalibration.StateController
             {
                 AbortCal(stateController);
             }
-            DebugOutput.WriteLine("Entering - CalibrationState", CategoryEnum.RFCalibration);   // Send no driver commands
+            DebugOutput.WriteLine("Entering - CalibrationState", CategoryEnum.RFCal);   // Send no driver commands
             return retVal;
         }
 
         public void ExitState(ICalStateController stateController)
         {
             // nothing done here
-            DebugOutput.WriteLine("Leaving - CalibrationState", CategoryEnum.RFCalibration);    // Send no driver commands
+            DebugOutput.WriteLine("Leaving - CalibrationState", CategoryEnum.RFCal);    // Send no driver commands
         }
 
 
@@ -259,7 +258,7 @@ namespace ZENDARO.VnaApp.RFCalibration.StateController
             ZeroingCompletedEventArgs eventArgs = e as ZeroingCompletedEventArgs;
             if (eventArgs == null) 
                 return;
-            MessageCenter.Instance.LogMessage(SourceEnum.Vna, eventArgs.ZeroingResult
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, eventArgs.ZeroingResult
                     ? MessageEnum.RFCalibration_eCalLogCompleted
                     : MessageEnum.RFCalibration_eCalLogFailed);
             CallBack(new Object(), eventArgs.ZeroingResult);

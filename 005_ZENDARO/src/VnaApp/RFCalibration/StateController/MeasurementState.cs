@@ -59,13 +59,13 @@ namespace ZENDARO.VnaApp.RFCalibration.StateController
             // Entering this state always clears the current calibration and always reports
             // success.
             CalRepositry.ClearCal();
-            DebugOutput.WriteLine("Entering - MeasurementState", CategoryEnum.VNA);
+            DebugOutput.WriteLine("Entering - MeasurementState", CategoryEnum.StateMachine);
             return true;
         }
 
         public void ExitState(ICalStateController stateController)
         {
-            DebugOutput.WriteLine("Leavinging - MeasurementState", CategoryEnum.VNA);    
+            DebugOutput.WriteLine("Leavinging - MeasurementState", CategoryEnum.StateMachine);    
         }
 
         public void RecallCal(ICalStateController stateController, IExistingRFCalInfo recalledCalInfo,

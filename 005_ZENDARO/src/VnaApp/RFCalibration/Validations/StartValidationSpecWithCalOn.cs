@@ -8,7 +8,7 @@ namespace ZENDARO.VnaApp.RFCalibration.Validations
     /// Limits a start value to calibrated frequencies, working by index into the list rather than
     /// by value. Step-related members are not supported.
     /// </summary>
-    internal class StartValidationSpecWithCalOn : IIValidationSpecWithCalOn
+    internal class StartValidationSpecWithCalOn : IIValidationSpecWithCalOn, IValidationSpec<double>
     {
         private List<double> _calibratedFreqs;
 

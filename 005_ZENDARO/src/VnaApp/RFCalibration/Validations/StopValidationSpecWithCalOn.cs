@@ -9,7 +9,7 @@ namespace ZENDARO.VnaApp.RFCalibration.Validations
     /// Validation spec of the stop frequency while calibration is on,
     /// limited to the calibrated frequencies.
     /// </summary>
-    internal class StopValidationSpecWithCalOn : IIValidationSpecWithCalOn
+    internal class StopValidationSpecWithCalOn : IIValidationSpecWithCalOn, ZENDARO.Common.Validations.IValidationSpec<double>
     {
         /// <summary>
         /// Minimum index starts at 0 and no frequency list is set, so Max and Min cannot be read

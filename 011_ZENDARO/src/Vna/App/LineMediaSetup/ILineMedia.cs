@@ -7,7 +7,7 @@ namespace ZENDARO.Vna.App.LineMediaSetup
     /// <summary>
     /// Loss and propagation parameters for one line type.
     /// </summary>
-    public interface ILineMedia
+    public interface ILineMedia : ZENDARO.VnaApp.Actions.INotifyAction
     {
         LineType LineType { get; }
 

@@ -10,7 +10,7 @@ namespace ZENDARO.Vna.App.ReferencePlaneExtension
     /// <summary>
     /// Reference plane extension over all ports, using the line medium and the RF calibration.
     /// </summary>
-    public interface IReferencePlane 
+    public interface IReferencePlane : ZENDARO.VnaApp.Actions.INotifyAction 
     {
         /// <summary>
         /// A list of reference ports that holds information for each reference

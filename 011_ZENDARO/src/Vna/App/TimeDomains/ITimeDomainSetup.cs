@@ -9,7 +9,7 @@ namespace ZENDARO.Vna.App.TimeDomains
     /// <summary>
     /// Time-domain setup in which distance and time ranges are kept side by side.
     /// </summary>
-    public interface ITimeDomainSetup : IValidationMessage
+    public interface ITimeDomainSetup : IValidationMessage, ZENDARO.VnaApp.Actions.INotifyAction
     {
         TDWindowShapeEnum Windowing { get; set; }
         ILineMediaSetup LineMediaSetup { get; } 

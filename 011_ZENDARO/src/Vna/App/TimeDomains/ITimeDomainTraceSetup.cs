@@ -10,7 +10,7 @@ namespace ZENDARO.Vna.App.TimeDomains
     /// <summary>
     /// Time-domain state kept for each trace.
     /// </summary>
-    public interface ITimeDomainTraceSetup
+    public interface ITimeDomainTraceSetup : ZENDARO.VnaApp.Actions.INotifyAction
     {
         bool IsTimeDomainOn { get; set; }
         TDDisplayUnitEnum DisplayType { get; set; }

@@ -1,3 +1,4 @@
+using ZENDARO.VnaApp.Datas;
 using ZENDARO.Vna.App.Datas;
 using ZENDARO.Vna.App.TraceMath;
 using ZENDARO.VnaApp.Scalings;

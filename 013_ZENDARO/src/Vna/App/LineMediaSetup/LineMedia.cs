@@ -72,7 +72,7 @@ namespace ZENDARO.Vna.App.LineMediaSetup
                 {
                     // Out-of-range input is logged here but still applied below, using the clamped
                     // value.
-                    MessageCenter.Instance.LogMessage(SourceEnum.Application, ParamEnum.LineLoss,
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.LineLoss,
                                                   MessageEnum.LimitToLogErr);
                     showMsg = true;
                 }
@@ -120,15 +120,15 @@ namespace ZENDARO.Vna.App.LineMediaSetup
                     // events below.
                     if (msg != MessageEnum.None)
                     {
-                        var param = ParamEnum.Prop_Vel_Perc;
+                        var param = ParamEnum.PropVelocity;
                         // The log names cutoff frequency for waveguide and propagation velocity
                         // otherwise, matching what this field means.
                         if (LineType == LineType.WaveGuide)
                         {
-                            param = ParamEnum.CutoffFrequency;
+                            param = ParamEnum.CutoffFreq;
                         }
 
-                        MessageCenter.Instance.LogMessage(SourceEnum.Application, param, MessageEnum.LimitToLogErr);
+                        MessageCenter.Instance.LogMessage(SourceEnum.MT, param, MessageEnum.LimitToLogErr);
                     }
 
                     showMsg = true;

@@ -5,7 +5,6 @@ using ZENDARO.Common;
 using ZENDARO.Common.Comparison;
 using ZENDARO.Common.Extensions;
 using static ZENDARO.Core.MTEnum;
-using ZENDARO.Core.Scripting;
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.Vna.App.Components.Calibrations.Core;
 using ZENDARO.Vna.App.LineMediaSetup;

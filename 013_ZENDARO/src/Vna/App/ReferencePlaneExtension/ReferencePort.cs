@@ -73,7 +73,7 @@ namespace ZENDARO.Vna.App.ReferencePlaneExtension
                 ValidationResult result = DistanceValidator.Validate(value, out dValue);
                 // A rejected or adjusted value is only logged; the setter still stores dValue and
                 // fires the event.
-                LogValidationResult(result, ParamEnum.RefPorts_RefPortDist);
+                LogValidationResult(result, ParamEnum.Distance);
                 
                 this._distance = dValue;
 
@@ -99,7 +99,7 @@ namespace ZENDARO.Vna.App.ReferencePlaneExtension
                 // Loss uses a range-and-precision validator, so a value off the step grid can come
                 // back changed as well as out-of-range ones.
                 ValidationResult result = LossValidator.Validate(value, out dValue);
-                LogValidationResult(result, ParamEnum.RefPorts_RefPortLoss);
+                LogValidationResult(result, ParamEnum.Loss);
 
                 this._loss = dValue;
 
@@ -125,7 +125,7 @@ namespace ZENDARO.Vna.App.ReferencePlaneExtension
 
                 float dValue;
                 ValidationResult result = PhaseOffsetValidator.Validate(value, out dValue);
-                LogValidationResult(result, ParamEnum.RefPorts_PhaseOffset);
+                LogValidationResult(result, ParamEnum.PhaseOffset);
                 
                 this._phaseOffset = dValue;
 
@@ -149,8 +149,8 @@ namespace ZENDARO.Vna.App.ReferencePlaneExtension
             }
 
             MessageEnum msg = vresult.ToMessage();
-            if (msg != MessageEnum.NoMessage)
-                MessageCenter.Instance.LogMessage(SourceEnum.Vna, param, msg);
+            if (msg != MessageEnum.None)
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, param, msg);
         }
 
         public IValidator<double> DistanceValidator

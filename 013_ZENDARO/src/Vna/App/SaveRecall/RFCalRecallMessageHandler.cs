@@ -105,7 +105,7 @@ namespace ZENDARO.Vna.App.SaveRecall
         {
             var message = SysServices.SaveRecall.SaveRecallMessage.FixedFrequency;
             if (recalledCalibration.UserCalExist &&
-                recalledCalibration.CalValidStatus == GuiEnum.CalValidStatus.ValidCalibration &&
+                recalledCalibration.CalValidStatus == GuiEnum.CalValidStatus.Ok &&
                 recalledCalibration.ExistingCal.FlexCal == Core.View.CoreGuiEnum.OnOffStatus.Off)
             {
                     message = SysServices.SaveRecall.SaveRecallMessage.
@@ -131,7 +131,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             {
                 message = SysServices.SaveRecall.SaveRecallMessage.FrequencyChanged;
 
-                if (recalledCalibration.UserCalExist && recalledCalibration.CalValidStatus == GuiEnum.CalValidStatus.ValidCalibration
+                if (recalledCalibration.UserCalExist && recalledCalibration.CalValidStatus == GuiEnum.CalValidStatus.Ok
                     && IsTemperatureValid(recalledCalibration) && DoesRecalledFileSerialNumberMatch)
                 {
                     message = SysServices.SaveRecall.SaveRecallMessage.ValidCalActivationAndCompensationSuggestion;

@@ -20,10 +20,17 @@ using ZENDARO.VnaApp;
 using ZENDARO.VnaApp.CalKits;
 using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
-using OptionManager;
+using SystemOptionBit = OptionManager.SystemOptionBit;
 using static ZENDARO.Core.View.CoreGuiEnum;
 using static ZENDARO.VnaGui.View.GuiEnum;
 using FormatExtension = ZENDARO.Common.Utilities.FormatExtension;
+using InstrumentEnum = ZENDARO.Configurable.InstrumentEnum;
+using GraphTypeEnum = ZENDARO.VnaApp.VnaEnum.GraphTypeEnum;
+using LineType = ZENDARO.VnaApp.VnaEnum.LineType;
+using CalMethod = ZENDARO.VnaApp.VnaEnum.CalMethod;
+using CalType = ZENDARO.VnaGui.View.GuiEnum.CalType;
+using File = System.IO.File;
+using ApplicationEnum = ZENDARO.Core.View.CoreGuiEnum.ApplicationEnum;
 
 namespace ZENDARO.Vna.App.SaveRecall
 {
@@ -137,7 +144,7 @@ namespace ZENDARO.Vna.App.SaveRecall
                 result.Add(new XAttribute("Equation", source.TraceMathOperation.ToEquation()));
 
             result.Add(new XAttribute("DataMathOperation", source.DataMathOperation.ToString()));
-            if (source.DataMathOperation != DataMathOperation.None)
+            if (source.DataMathOperation != DataMathOperation.Normal)
                 result.Add(new XAttribute("DataMathEquation", source.DataMathOperation.ToEquation()));
 
             result.Add(new XAttribute("Title", source.GetTraceTitle()));
@@ -236,9 +243,9 @@ namespace ZENDARO.Vna.App.SaveRecall
         {
             switch (traceMath)
             {
-                case TraceMathOperation.Normal:
+                case TraceMathOperation.None:
                     return "Trace + Mem";
-                case TraceMathOperation.Minus:
+                case TraceMathOperation.Subtraction:
                     return "Trace - Mem";
                 case TraceMathOperation.Average:
                     return "(Trace + Mem)/2";
@@ -252,11 +259,11 @@ namespace ZENDARO.Vna.App.SaveRecall
             {
                 case DataMathOperation.Normal:
                     return "Trace + Mem";
-                case DataMathOperation.Minus:
+                case DataMathOperation.Subtraction:
                     return "Trace - Mem";
-                case DataMathOperation.Multiply:
+                case DataMathOperation.Multiplication:
                     return "Trace x Mem";
-                case DataMathOperation.Divide:
+                case DataMathOperation.Division:
                     return "Trace / Mem";
                 default:
                     return "";
@@ -493,7 +500,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             return marker;
         }
 
-        public static XElement ToXElement(this IRFCal source, bool includeRFCalCoeff, bool includeUserCalKit, ApplicationEnum applicationType)
+        public static XElement ToXElement(this IRFCal source, bool includeRFCalCoeff, bool includeUserCalKit, CoreGuiEnum.ApplicationEnum applicationType)
         {
             var result = new XElement("RFCalibration",
                                       new XElement("CalMode", source.CalMode.ToString()),
@@ -528,7 +535,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             {
                 if (source.UserCalExist && source.UserCalStatus == OnOffStatus.On)
                 {
-                    if (applicationType == ApplicationEnum.RsbApplication)
+                    if (applicationType == CoreGuiEnum.ApplicationEnum.RsbApplication)
                     {
                         status = "--";
 
@@ -551,9 +558,9 @@ namespace ZENDARO.Vna.App.SaveRecall
                         {
                             switch (source.CalValidStatus)
                             {
-                                case CalValidStatus.Valid: status = "OK" + interpolated; break;
-                                case CalValidStatus.Invalid: status = "X" + interpolated; break;
-                                case CalValidStatus.OFF: status = source.UserCalExist ? "OFF" : "--"; break;
+                                case CalValidStatus.Ok: status = "OK" + interpolated; break;
+                                case CalValidStatus.NotOk: status = "X" + interpolated; break;
+                                case CalValidStatus.NA: status = source.UserCalExist ? "OFF" : "--"; break;
                             }
                         }
                     }
@@ -561,8 +568,8 @@ namespace ZENDARO.Vna.App.SaveRecall
                     {
                         string flexCal;
                         string calStandard;
-                        if (SystemConfigurable.InstrumentName == InstrumentEnum.TomTail
-                            || SystemConfigurable.InstrumentName == InstrumentEnum.Koga)
+                        if (SystemConfigurable.InstrumentName == InstrumentEnum.Sonic
+                            || SystemConfigurable.InstrumentName == InstrumentEnum.KittyHawk)
                         {
                             flexCal = source.ExistingCal.FlexCal == OnOffStatus.On ? "Flex" : "Std";
 
@@ -639,7 +646,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             if (includeUserCalKit)
             {
                 // The user cal kit file is copied into the saved setup only if it exists on disk.
-                string ucalKitFilename = "\\User\\Custom\\" + Constants.CustomFileNames[FileNameEnum.UserCalKits];
+                string ucalKitFilename = "\\User\\Custom\\" + ZENDARO.Common.Utilities.Constants.CustomFileNames[FileNameEnum.UserCalKits];
                 if (File.Exists(ucalKitFilename))
                 {
                     XDocument document = XDocument.Load(ucalKitFilename);
@@ -791,7 +798,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             else
             {
                 obj.DistanceUnit = TmUtilities.GetTerminatorType(obj.StartDistance) == TerminatorType.Feet
-                                       ? DistanceUnit.Feet
+                                       ? DistanceUnit.Ft
                                        : DistanceUnit.Meter;
             }
             return obj;
@@ -801,7 +808,7 @@ namespace ZENDARO.Vna.App.SaveRecall
         {
             // Without the time-domain option, or without the element, AutoOn is forced off. The
             // caller is then told to derive times from distance.
-            bool isTdOptInstalled = SystemConfigurable.IsOptionInstalled(SystemOptionBit.ExtendedTimeDomain);
+            bool isTdOptInstalled = SystemConfigurable.IsOptionInstalled(SystemOptionBit.TimeDomain_2);
             if ((source == null) || (!isTdOptInstalled))
             {
                 obj.AutoOn = false;
@@ -912,8 +919,8 @@ namespace ZENDARO.Vna.App.SaveRecall
                     float topTarget = (float)Convert.ToDouble(top.Value);
                     float bottomTarget = (float)Convert.ToDouble(bottom.Value);
                     float adjustedValue = 0;
-                    obj.ScaleValidator.ValidateTop(topTarget, ref bottomTarget, ref adjustedValue);
-                    obj.ScaleValidator.ValidateBottom(bottomTarget, ref topTarget, ref adjustedValue);
+                    obj.ScaleValidator.ValidateTop(topTarget, ref bottomTarget, out adjustedValue);
+                    obj.ScaleValidator.ValidateBottom(bottomTarget, ref topTarget, out adjustedValue);
                     return obj;
                 }
             }
@@ -927,7 +934,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             // A cal kit in the file replaces the existing user cal kit file on disk.
             if (includeUserCalKit)
             {
-                var userCalKitFilename = "\\User\\Custom\\" + Constants.CustomFileNames[FileNameEnum.UserCalKits];
+                var userCalKitFilename = "\\User\\Custom\\" + ZENDARO.Common.Utilities.Constants.CustomFileNames[FileNameEnum.UserCalKits];
                 var ucalKit = source.Element("UserCalKits");
                 if (ucalKit != null)
                 {
@@ -966,7 +973,7 @@ namespace ZENDARO.Vna.App.SaveRecall
                 foreach (var port in ports)
                 {
                     var key = port.AttributeToEnum("PortNum", PortNumberEnum.Port1);
-                    var value = port.AttributeToEnum<CalKitConst.ConnectorId>("Connector", CalKitConst.ConnectorId.Model7);
+                    var value = port.AttributeToEnum<CalKitConst.ConnectorId>("Connector", CalKitConst.ConnectorId.None);
                     if (!obj.PortConnectors.ContainsKey(key))
                         obj.PortConnectors.Add(key, value);
                 }
@@ -1010,7 +1017,7 @@ namespace ZENDARO.Vna.App.SaveRecall
                         foreach (var port in xports)
                         {
                             var key = port.AttributeToEnum<PortNumberEnum>("PortNum", PortNumberEnum.Port1);
-                            var value = port.AttributeToEnum<CalKitConst.ConnectorId>("Connector", CalKitConst.ConnectorId.Model7);
+                            var value = port.AttributeToEnum<CalKitConst.ConnectorId>("Connector", CalKitConst.ConnectorId.None);
                             if (!obj.ExistingCal.CalKitSetups.ContainsKey(key))
                                 obj.ExistingCal.CalKitSetups.Add(key, value);
                         }
@@ -1227,7 +1234,7 @@ namespace ZENDARO.Vna.App.SaveRecall
                 var numerator = obj.Numerator;
                 var denominator = obj.Denominator;
                 bool dirty = false;
-                obj.ResponseType = obj.TraceType.ToResponseType(ref dirty, ref drivingPort, ref numerator, ref denominator);
+                obj.ResponseType = obj.TraceType.ToResponseType(out dirty, ref drivingPort, ref numerator, ref denominator);
                 if (dirty)
                 {
                     if (debugEnabled)
@@ -1304,7 +1311,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             // both are present it overwrites it.
             if (includeData)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.VnaApp, MessageEnum.Recalling);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.Recalling);
                 obj.MemoryBuffer = source.Element("FinalData").ToIRawData(obj.MemoryBuffer);
             }
             #endregion
@@ -1562,7 +1569,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             foreach (var srcPort in srcPorts)
             {
                 // A missing PortIndex means port 0. An index outside ReferencePorts throws.
-                int portIndex = srcPort.AttributeToInt("PortIndex", 0);
+                int portIndex = SaveRecallExtension.AttributeToInt(srcPort, "PortIndex", 0);
                 srcPort.ToIReferencePort(obj.ReferencePorts[portIndex]);
             }
             return obj;
@@ -1606,19 +1613,19 @@ namespace ZENDARO.Vna.App.SaveRecall
                     // Index 0 is Valid and any other old index is Legacy. Afterwards the index is
                     // reset to 0 and the name is taken from entry 0.
                     obj.Distance.CableNameState = obj.Distance.CableNameIndex == 0
-                                                      ? CableInfoEnum.Valid
-                                                      : CableInfoEnum.Legacy;
+                                                      ? CableInfoEnum.CableNameGood
+                                                      : CableInfoEnum.CableNameNotVerified;
                     obj.Distance.SetCableIndex(0);
                     obj.Distance.CableName = CableList.Instance.GetNameFromIndex(obj.Distance.CableNameIndex);
                 }
                 else if (CableList.Instance.IsCableNameExists(obj.Distance.CableName))
                 {
-                    obj.Distance.CableNameState = CableInfoEnum.Valid;
+                    obj.Distance.CableNameState = CableInfoEnum.CableNameGood;
                     obj.Distance.SetCableIndex(CableList.Instance.GetIndexFromName(obj.Distance.CableName));
                 }
                 else
                 {
-                    obj.Distance.CableNameState = CableInfoEnum.NotFound;
+                    obj.Distance.CableNameState = CableInfoEnum.CableNameNotFound;
                 }
 
                 obj.Distance.CableLoss = dtf.ElementToValueStr("CableLoss", obj.Distance.CableLoss);
@@ -1721,7 +1728,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             // refuse to create legacy dat files if there's no final data to write 
             if (!source.LiveTraces.ActiveTrace.FinalData.RealValues.Any())
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.VnaApp, MessageEnum.LegacyDataSaveFailure);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.LegacyDataSaveFailure);
                 throw new InvalidDataException(@"FinalData RealValues is null");
             }
 
@@ -1732,7 +1739,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             }
             catch (Exception)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.VnaApp, MessageEnum.LegacyDataSaveFailure);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.LegacyDataSaveFailure);
                 throw;
             }
         }
@@ -1763,16 +1770,16 @@ namespace ZENDARO.Vna.App.SaveRecall
             strdata = "\"GRAPH 4.1\"\r\n1\r\n1,1\r\n";
             switch (source.LiveTraces.ActiveTrace.TraceType)
             {
-                case TraceTypeEnum.Cable_Loss:
+                case TraceTypeEnum.CableLoss:
                     strdata += "\"CABLE LOSS\"\r\n";
                     break;
-                case TraceTypeEnum.DTFRL:
+                case TraceTypeEnum.DTFReturnLoss:
                     strdata += "\"Distance-To-Fault-RL\"\r\n";
                     break;
-                case TraceTypeEnum.VSWR:
+                case TraceTypeEnum.SWR:
                     strdata += "\"VSWR\"\r\n";
                     break;
-                case TraceTypeEnum.DTFSWR:
+                case TraceTypeEnum.DTFSwr:
                     strdata += "\"Distance-To-Fault-SWR\"\r\n";
                     break;
                 default:
@@ -1797,8 +1804,8 @@ namespace ZENDARO.Vna.App.SaveRecall
             strdata = strdata + sTempString + ",17,\"-\"\r\n";
             switch (source.LiveTraces.ActiveTrace.TraceType)
             {
-                case TraceTypeEnum.DTFRL:
-                case TraceTypeEnum.DTFSWR:
+                case TraceTypeEnum.DTFReturnLoss:
+                case TraceTypeEnum.DTFSwr:
                     strdata += "1,";
                     break;
                 default:
@@ -1807,11 +1814,11 @@ namespace ZENDARO.Vna.App.SaveRecall
             }
             switch (source.LiveTraces.ActiveTrace.TraceType)
             {
-                case TraceTypeEnum.Cable_Loss:
+                case TraceTypeEnum.CableLoss:
                     strdata += "6\r\n";
                     break;
-                case TraceTypeEnum.VSWR:
-                case TraceTypeEnum.DTFSWR:
+                case TraceTypeEnum.SWR:
+                case TraceTypeEnum.DTFSwr:
                     strdata += "1\r\n";
                     break;
                 default:
@@ -1858,8 +1865,8 @@ namespace ZENDARO.Vna.App.SaveRecall
             int iSign = 1;
             switch (source.LiveTraces.ActiveTrace.TraceType)
             {
-                case TraceTypeEnum.VSWR:
-                case TraceTypeEnum.DTFSWR:
+                case TraceTypeEnum.SWR:
+                case TraceTypeEnum.DTFSwr:
                     iSign = 1;
                     break;
                 default:
@@ -1880,13 +1887,13 @@ namespace ZENDARO.Vna.App.SaveRecall
             }
             // Limit marker set start
             string configLimitStatus = source.LiveTraces.ActiveTrace.LimitLineController.ConfigLimitStatusString(
-                 (int)source.ApplicationType == (int)ApplicationEnum.ClassicApplication, iSign,
+                 (int)source.ApplicationType == (int)ApplicationEnum.TRClassic, iSign,
                  source.LiveTraces.ActiveTrace.AmplitudeCollection.ActiveAmplitudeType);
             strdata += configLimitStatus;
 
             // For distance traces, the x range used for interpolation and limit rows becomes the
             // distance range rather than MHz.
-            if (source.LiveTraces.ActiveTrace.TraceType.Equals(TraceTypeEnum.DTFSWR) || source.LiveTraces.ActiveTrace.TraceType.Equals(TraceTypeEnum.DTFRL))
+            if (source.LiveTraces.ActiveTrace.TraceType.Equals(TraceTypeEnum.DTFSwr) || source.LiveTraces.ActiveTrace.TraceType.Equals(TraceTypeEnum.DTFReturnLoss))
             {
                 dStartFreq = dStartLength;
                 dStopFreq = dStopLength;
@@ -1926,7 +1933,7 @@ namespace ZENDARO.Vna.App.SaveRecall
                 markerState = markerList.ElementAt(i).MarkerState;
                 if (markerState == OnOffStatus.On)
                 {
-                    if (markerType == MarkerType.D) strdata += "1";
+                    if (markerType == MarkerType.Delta) strdata += "1";
                     else strdata += "0";
                 }
                 else strdata += "0";
@@ -2009,7 +2016,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             strdata += "0\r\n";
             strdata = strdata + "1,1,1,1," + source.Distance.PropVelocity + "\r\n";
             string configLimitString = source.LiveTraces.ActiveTrace.LimitLineController.ConfigLimitString(
-                 (int)source.ApplicationType == (int)ApplicationEnum.ClassicApplication,
+                 (int)source.ApplicationType == (int)ApplicationEnum.TRClassic,
                 iSign, 
                 dStartFreq,
                 dStopFreq,

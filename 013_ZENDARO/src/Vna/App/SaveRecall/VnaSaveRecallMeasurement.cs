@@ -4,7 +4,6 @@ using System.Linq;
 using ZENDARO.Common.Comparison;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Core.View;
-using ZENDARO.PublicInterfaces;
 using ZENDARO.SysServices.SaveRecall;
 using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.VnaApp;
@@ -24,7 +23,7 @@ namespace ZENDARO.Vna.App.SaveRecall
         internal VnaSaveRecallMeasurement(IViewController viewController)
         {
             _viewController = viewController;
-            FileType = FileType.Legacy;            
+            FileType = FileType.Measurement;            
         }
 
         public FileType FileType { get; private set; }
@@ -88,8 +87,8 @@ namespace ZENDARO.Vna.App.SaveRecall
             if (vnaMeas.RFCal.UserCalStatus == CoreGuiEnum.OnOffStatus.Off) return;
             if (vnaMeas.RFCal.ExistingCal.FlexCal == CoreGuiEnum.OnOffStatus.On) return;
 
-            var startFreq = vnaMeas.Frequency.StartFrequency.MSKParse();
-            var stopFreq = vnaMeas.Frequency.StopFrequency.MSKParse();
+            var startFreq = vnaMeas.Frequency.StartFrequency.MSKParse(ZENDARO.Common.Terminator.TerminatorType.FreqUnit);
+            var stopFreq = vnaMeas.Frequency.StopFrequency.MSKParse(ZENDARO.Common.Terminator.TerminatorType.FreqUnit);
             var dataPts = vnaMeas.Sweep.DataPoints;
             var calFreqs = vnaMeas.RFCal.ExistingCal.CalCoefficients.Frequency.ToList();
             var lvl = vnaMeas.Sweep.SourcePower;

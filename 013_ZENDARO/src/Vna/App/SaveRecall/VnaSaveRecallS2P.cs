@@ -106,16 +106,16 @@ namespace ZENDARO.Vna.App.SaveRecall
             var header = "";
             switch (fileType)
             {
-                case S2PType.ri:
+                case S2PType.RealImaginary:
                     // The option line uses GHz, so every frequency is divided by 1e9 to match it.
                     format = "# GHZ S RI R " + refImp;
                     header = "! FREQ.GHZ         S11RE        S11IM         S21RE        S21IM         S12RE        S12IM         S22RE        S22IM";
                     break;
-                case S2PType.ma:
+                case S2PType.LinMagPhase:
                     format = "# GHZ S MA R " + refImp;
                     header = "! FREQ.GHZ     S11M            S11A       S21M            S21A       S12M            S12A       S22M            S22A";
                     break;
-                case S2PType.dB:
+                case S2PType.LogMagPhase:
                     format = "# GHZ S DB R " + refImp;
                     header = "! FREQ.GHZ         S11DB        S11A          S21DB        S21A          S12DB        S12A          S22DB        S22A";
                     break;
@@ -196,20 +196,20 @@ namespace ZENDARO.Vna.App.SaveRecall
             var sstring = "";
             switch (fileType)
             {
-                case S2PType.ma:
+                case S2PType.LinMagPhase:
                     var mag = string.Format("{0,0:E6}", NMath.Sqrt(real * real + imag * imag));
                     // 57.295776 converts radians to degrees; an atan2 of pi/2 becomes 90.
                     var ascii = string.Format("{0,0:F7}", 57.295776f * NMath.Atan2(imag, real));
                     sstring = mag + Padsize(13, ascii);
                     break;
-                case S2PType.dB:
+                case S2PType.LogMagPhase:
                     // 10·log10 of the squared magnitude equals 20·log10 of the magnitude; a
                     // magnitude of 0.1 gives -20 dB, and zero gives negative infinity.
                     var dB = string.Format("{0,0:F7}", 10f * NMath.Log10(real * real + imag * imag));
                     var dBang = string.Format("{0,0:F7}", 57.295776f * NMath.Atan2(imag, real));
                     sstring = Padsize(13, dB) + Padsize(13, dBang);
                     break;
-                case S2PType.ri:
+                case S2PType.RealImaginary:
                     var re = string.Format("{0,0:F7}", real);
                     var im = string.Format("{0,0:F7}", imag);
                     sstring = Padsize(13, re) + Padsize(13, im);

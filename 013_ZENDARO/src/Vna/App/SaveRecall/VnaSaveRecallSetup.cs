@@ -19,7 +19,7 @@ namespace ZENDARO.Vna.App.SaveRecall
         public VnaSaveRecallSetup(ITemperatureMonitor temperatureMonitor)
         {
             _calMessageHandler = new RFCalRecallMessageHandler(temperatureMonitor);
-            FileType = FileType.Setup;
+            FileType = FileType.ActiveAppSetup;
         }
 
         public FileType FileType { get; private set; }

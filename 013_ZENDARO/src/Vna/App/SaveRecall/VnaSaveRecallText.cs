@@ -14,6 +14,7 @@ using static ZENDARO.VnaApp.VnaEnum;
 using static ZENDARO.Common.Terminator;
 
 using ZENDARO.VnaApp.CMath;
+using InstrumentEnum = ZENDARO.Configurable.InstrumentEnum;
 
 
 namespace ZENDARO.Vna.App.SaveRecall
@@ -46,7 +47,7 @@ namespace ZENDARO.Vna.App.SaveRecall
         internal VnaSaveRecallText(IViewController viewController)
         {
             _viewController = viewController;
-            FileType = FileType.TEXT;
+            FileType = FileType.Text;
         }
 
         #endregion Constructors
@@ -163,13 +164,13 @@ namespace ZENDARO.Vna.App.SaveRecall
         /// </summary>
         private void UpdateTraceInfo(ITrace trace, IDistance distanceView)
         {
-            int traceNo = trace.TraceNumber + 1;
+            int traceNo = (int)trace.TraceNumber + 1;
             switch (trace.ViewTraceMode)
             {
-                case GuiEnum.TracesShown.MemOnly: 
+                case GuiEnum.TracesShown.MemoryOnly: 
                     {
                         var memTraceId = String.Format("M{0}", traceNo);
-                        var traceInfo = new TraceInfo(memTraceId, trace.TraceNumber)
+                        var traceInfo = new TraceInfo(memTraceId, (int)trace.TraceNumber)
                                             {
                                                 IsMemory = true,
                                                 IsVisible = true,
@@ -185,12 +186,12 @@ namespace ZENDARO.Vna.App.SaveRecall
                         _traceInfoList.Add(traceInfo);
                         break;
                     }
-                case GuiEnum.TracesShown.DataAndMem:
+                case GuiEnum.TracesShown.TraceAndMemory:
                     {
                         var traceDataTraceId = String.Format("TR{0}", traceNo);
                         var memTraceId = String.Format("M{0}", traceNo);
 
-                        var tracedataTraceInfo = new TraceInfo(traceDataTraceId, trace.TraceNumber)
+                        var tracedataTraceInfo = new TraceInfo(traceDataTraceId, (int)trace.TraceNumber)
                                                      {
                                                          IsVisible = true,
                                                          GraphTypeName = GetGraphTypeName(trace).ToUpper(),
@@ -204,7 +205,7 @@ namespace ZENDARO.Vna.App.SaveRecall
                                                      };
                         // The memory copy in data-and-memory mode gets no marker cells, so a
                         // marker is not listed twice for the same trace.
-                        var memTraceInfo = new TraceInfo(memTraceId, trace.TraceNumber)
+                        var memTraceInfo = new TraceInfo(memTraceId, (int)trace.TraceNumber)
                                                {
                                                    IsMemory = true,
                                                    IsVisible = true,
@@ -221,10 +222,10 @@ namespace ZENDARO.Vna.App.SaveRecall
                         _traceInfoList.Add(memTraceInfo);
                         break;
                     }
-                case GuiEnum.TracesShown.DataOnly: 
+                case GuiEnum.TracesShown.TraceOnly: 
                     {
                         var traceDataTraceId = String.Format("TR{0}", traceNo);
-                        var traceInfo = new TraceInfo(traceDataTraceId, trace.TraceNumber)
+                        var traceInfo = new TraceInfo(traceDataTraceId, (int)trace.TraceNumber)
                                             {
                                                 IsVisible = true,
                                                 GraphTypeName = GetGraphTypeName(trace).ToUpper(),
@@ -364,16 +365,16 @@ namespace ZENDARO.Vna.App.SaveRecall
             string winType = "NA";
             switch (distanceView.WindowType)
             {
-                case GuiEnum.TDWindowType.LowSidelobe:
+                case GuiEnum.TDWindowType.LowSideLobe:
                     winType = "LSL";
                     break;
-                case GuiEnum.TDWindowType.MediumSidelobe:
+                case GuiEnum.TDWindowType.MinSideLobe:
                     winType = "MSL";
                     break;
-                case GuiEnum.TDWindowType.NormalSidelobe:
+                case GuiEnum.TDWindowType.Nominal:
                     winType = "NSL";
                     break;
-                case GuiEnum.TDWindowType.Rectangular:
+                case GuiEnum.TDWindowType.Rectangluar:
                     winType = "RECT";
                     break;
             }

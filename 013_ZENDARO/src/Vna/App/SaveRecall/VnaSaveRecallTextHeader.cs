@@ -12,6 +12,8 @@ using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaApp.CalKits;
 using ZENDARO.VnaGui.View;
 using static ZENDARO.VnaGui.View.GuiEnum;
+using InstrumentEnum = ZENDARO.Configurable.InstrumentEnum;
+using LineType = ZENDARO.VnaApp.VnaEnum.LineType;
 
 namespace ZENDARO.Vna.App.SaveRecall
 {
@@ -92,7 +94,7 @@ namespace ZENDARO.Vna.App.SaveRecall
                     }
                     // The default InstrumentEnum value is handled like S331P here, so the port 1
                     // cal kit row is also dropped when no instrument has been set.
-                    if (SystemConfigurable.InstrumentName == InstrumentEnum.S331P || SystemConfigurable.InstrumentName == default(InstrumentEnum))
+                    if (SystemConfigurable.InstrumentName == InstrumentEnum.SonicUSB || SystemConfigurable.InstrumentName == default(InstrumentEnum))
                     {
                         calSettingHeaderDict.Remove(CalInfoEnum.CalKitPort1);
                     }
@@ -107,7 +109,7 @@ namespace ZENDARO.Vna.App.SaveRecall
                     {
                         calSettingHeaderDict.Remove(CalInfoEnum.CalMethod);
                     }
-                    if (SystemConfigurable.InstrumentName == InstrumentEnum.S331P || SystemConfigurable.InstrumentName == default(InstrumentEnum))
+                    if (SystemConfigurable.InstrumentName == InstrumentEnum.SonicUSB || SystemConfigurable.InstrumentName == default(InstrumentEnum))
                     {
                         calSettingHeaderDict.Remove(CalInfoEnum.CalKitPort1);
                     }
@@ -120,7 +122,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             
             // This runs after the mode switch, so in every mode S331P also loses the power, IFBW
             // and averaging rows and gets the user-cal status label.
-            if (SystemConfigurable.InstrumentName == InstrumentEnum.S331P)
+            if (SystemConfigurable.InstrumentName == InstrumentEnum.SonicUSB)
             {
                 RemoveHeaderItemsForS331P(ref calSettingHeaderDict);
                 calSettingHeaderDict[CalInfoEnum.CalStatus] = "! USER CAL STATUS:";
@@ -306,15 +308,15 @@ namespace ZENDARO.Vna.App.SaveRecall
                             string calMode;
                             switch (rfCalView.SonicCalMethod)
                             {
-                                case SonicCalMethod.InstaCal:
+                                case SonicCalMethod.Instacal:
                                     // The leading spaces are part of the printed text and set the
                                     // label's position in its column.
                                     calMode = "  InstaCal";
                                     break;
-                                case SonicCalMethod.Transmission:
+                                case SonicCalMethod.TransExternalSensor:
                                     calMode = " Transmission (Ext. Sensor)";
                                     break;
-                                case SonicCalMethod.OSLAndTransmission:
+                                case SonicCalMethod.OnePathTwoPortForwardSensor:
                                     calMode = " OSL + Transmission (Ext. Sensor)";
                                     break;
                                 default:
@@ -328,13 +330,13 @@ namespace ZENDARO.Vna.App.SaveRecall
                                 // rebuilt from the cal type and mode.
                                 switch (GuiEnum.ToSonicCalMethod(rfCalView.ExistingCal.CalType, rfCalView.ExistingCal.CalMode))
                                 {
-                                    case SonicCalMethod.InstaCal:
+                                    case SonicCalMethod.Instacal:
                                         calMode = "  InstaCal";
                                         break;
-                                    case SonicCalMethod.Transmission:
+                                    case SonicCalMethod.TransExternalSensor:
                                         calMode = " Transmission (Ext. Sensor)";
                                         break;
-                                    case SonicCalMethod.OSLAndTransmission:
+                                    case SonicCalMethod.OnePathTwoPortForwardSensor:
                                         calMode = " OSL + Transmission (Ext. Sensor)";
                                         break;
                                     default:
@@ -366,13 +368,13 @@ namespace ZENDARO.Vna.App.SaveRecall
                         break;
 
                     case CalInfoEnum.CalKitPort1:
-                        var calKitName = rfCalView.GetCalKitName(ZENDARO.Core.MTEnum.PortNumberEnum.One);
+                        var calKitName = rfCalView.GetCalKitName(ZENDARO.Core.MTEnum.PortNumberEnum.Port1);
                         currentCalSettingDict.Add(CalInfoEnum.CalKitPort1, calKitName);
                         // The kit column is filled only when the stored cal recorded a kit setup
                         // for this port.
-                        if (rfCalView.UserCalExist && rfCalView.ExistingCal.CalKitSetups.ContainsKey(PortNumberEnum.One))
+                        if (rfCalView.UserCalExist && rfCalView.ExistingCal.CalKitSetups.ContainsKey(PortNumberEnum.Port1))
                         {
-                            var calKitId = rfCalView.ExistingCal.CalKitSetups[PortNumberEnum.One];
+                            var calKitId = rfCalView.ExistingCal.CalKitSetups[PortNumberEnum.Port1];
                             calKitName = calKitId.ToCalKitName(rfCalView.GetCalKitInfo);
                             activeCalSettingDict.Add(CalInfoEnum.CalKitPort1, calKitName);
                         }
@@ -383,11 +385,11 @@ namespace ZENDARO.Vna.App.SaveRecall
                         break;
 
                     case CalInfoEnum.CalKitPort2:
-                        calKitName = rfCalView.GetCalKitName(ZENDARO.Core.MTEnum.PortNumberEnum.Two);
+                        calKitName = rfCalView.GetCalKitName(ZENDARO.Core.MTEnum.PortNumberEnum.Port2);
                         currentCalSettingDict.Add(CalInfoEnum.CalKitPort2, calKitName);
-                        if (rfCalView.UserCalExist && rfCalView.ExistingCal.CalKitSetups.ContainsKey(PortNumberEnum.Two))
+                        if (rfCalView.UserCalExist && rfCalView.ExistingCal.CalKitSetups.ContainsKey(PortNumberEnum.Port2))
                         {
-                            var calKitId = rfCalView.ExistingCal.CalKitSetups[PortNumberEnum.Two];
+                            var calKitId = rfCalView.ExistingCal.CalKitSetups[PortNumberEnum.Port2];
                             calKitName = calKitId.ToCalKitName(rfCalView.GetCalKitInfo);
                             activeCalSettingDict.Add(CalInfoEnum.CalKitPort2, calKitName);
                         }
@@ -402,7 +404,7 @@ namespace ZENDARO.Vna.App.SaveRecall
                         if (rfCalView.UserCalExist)
                         {
                             // A flex cal reports no fixed point count, so "--" is shown.
-                            activeCalSettingDict.Add(CalInfoEnum.Points, rfCalView.ExistingCal.FlexCal == CoreGuiEnum.OnOffStatus.ON ? "--" : rfCalView.ExistingCal.NumOfPoints.ToPresentationFormat());
+                            activeCalSettingDict.Add(CalInfoEnum.Points, rfCalView.ExistingCal.FlexCal == CoreGuiEnum.OnOffStatus.On ? "--" : rfCalView.ExistingCal.NumOfPoints.ToPresentationFormat());
                         }
                         else
                         {
@@ -485,9 +487,9 @@ namespace ZENDARO.Vna.App.SaveRecall
                     case CalInfoEnum.CalStatus:
                         // OK or X appears only while user cal is on. When it is off, OFF means a
                         // cal exists and "--" means none exists.
-                        if (rfCalView.UserCalStatus == CoreGuiEnum.OnOffStatus.ON)
+                        if (rfCalView.UserCalStatus == CoreGuiEnum.OnOffStatus.On)
                         {
-                            currentCalSettingDict.Add(CalInfoEnum.CalStatus, rfCalView.CalValidStatus == CalValidStatus.VALID ? "OK" : "X");
+                            currentCalSettingDict.Add(CalInfoEnum.CalStatus, rfCalView.CalValidStatus == CalValidStatus.Ok ? "OK" : "X");
                         }
                         else
                         {

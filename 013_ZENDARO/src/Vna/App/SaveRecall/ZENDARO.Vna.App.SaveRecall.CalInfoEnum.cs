@@ -3,8 +3,6 @@
 using System;
 using System.Resources;
 
-using ZENDARO.Common.Helpers.InvariantCultures;
-using ZENDARO.Vna.App.Resources;
 using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaApp.RFCalibration;
 using ZENDARO.VnaApp.SaveRecall;

@@ -87,17 +87,17 @@ namespace ZENDARO.VnaApp.Scalings.AutoScale
             // bottom, the computed lower edge is validated as the top.
             if (ScalingValidator.IsTopGreaterThanBottom)
             {
-                ScalingValidator.ValidateBottom(screenBottom, ref top, ref bottom);
+                ScalingValidator.ValidateBottom(screenBottom, ref top, out bottom);
                 var screenTop = _calculator.Add(centerOfFinalDataDelta, delta / 2);
                 screenTop = _calculator.RoundUp(screenTop, minStepSize);
-                ScalingValidator.ValidateTop(screenTop, ref bottom, ref top);
+                ScalingValidator.ValidateTop(screenTop, ref bottom, out top);
             }
             else
             {
-                ScalingValidator.ValidateTop(screenBottom, ref bottom, ref top);
+                ScalingValidator.ValidateTop(screenBottom, ref bottom, out top);
                 var screenTop = _calculator.Add(centerOfFinalDataDelta, delta / 2);
                 screenTop = _calculator.RoundUp(screenTop, minStepSize);
-                ScalingValidator.ValidateBottom(screenTop, ref top, ref bottom);
+                ScalingValidator.ValidateBottom(screenTop, ref top, out bottom);
             }
 
             Scaling.TopValue = top;

@@ -1,18 +1,10 @@
 using System;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Configurable;
-using ZENDARO.Core.Exceptions;
-using ZENDARO.Core.InterfaceDatas;
-using ZENDARO.Utilities;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaApp.Datas;
-using ZENDARO.VnaApp.Exception;
 using static ZENDARO.VnaApp.VnaEnum;
-using ZENDARO.VnaHam.AcqDsp;
-using ZENDARO.VnaHam.AcqDsp.CommandFactory;
 using static ZENDARO.VnaHam.ManagedDspTypes.DspConst;
-using ZENDARO.VnaApp.Measurements;
-using ZENDARO.Vna.App.Components.RatioParam.Factory;
 
 namespace ZENDARO.Vna.App.Components.TimeDomains
 {

@@ -117,7 +117,7 @@ namespace ZENDARO.Vna.App.Components.TraceMath
                         // DisableTraceMath re-enters this setter and sets Off. Afterwards the
                         // delegate is still selected, IsOn is set false and the event fires.
                         DisableTraceMath();
-                        MessageCenter.Instance.LogMessage(SourceEnum.VnaApplication, MessageEnum.MemoryBufferIsUsed);
+                        MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.MemoryBufferIsUsed);
                         isEnable = false;
                     }
                     else if (!IsMemoryBufferSettingsEqual())
@@ -163,7 +163,7 @@ namespace ZENDARO.Vna.App.Components.TraceMath
                 
                 if (_displayMode != ViewTraceEnum.Data && !IsTraceCopiedToMemory)
                 {
-                    MessageCenter.Instance.LogMessage(SourceEnum.VnaApplication, MessageEnum.MemoryBufferIsUsed);
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.MemoryBufferIsUsed);
                 }
 
                 ViewTraceModeEvent.Fire(this, _displayMode);
@@ -198,7 +198,7 @@ namespace ZENDARO.Vna.App.Components.TraceMath
             // don't display "MemoryBufferFormatMisMatch" message when all math operations turn off
             if (!res && ViewTraceMode != ViewTraceEnum.Data)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.VnaApplication, MessageEnum.MemoryBufferFormatMisMatch);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.MemoryTraceMismatch);
             }
 
             return res;
@@ -222,7 +222,7 @@ namespace ZENDARO.Vna.App.Components.TraceMath
 
             if (!DoesResponseTypeMatchMemoryBuffer())
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.VnaApplication, MessageEnum.MemoryBufferFormatMisMatch);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.MemoryTraceMismatch);
                 DisableTraceMath();
             }
         }

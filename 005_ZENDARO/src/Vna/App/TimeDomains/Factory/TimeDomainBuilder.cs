@@ -9,6 +9,7 @@ using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaApp.Sweeps;
 using ZENDARO.Vna.App.LineMediaSetup;
 using ZENDARO.Vna.App.Components.TimeDomains;
+using InstrumentEnum = ZENDARO.Configurable.InstrumentEnum;
 
 namespace ZENDARO.Vna.App.TimeDomains.Factory
 {
@@ -63,7 +64,7 @@ namespace ZENDARO.Vna.App.TimeDomains.Factory
         {                        
             // The wrapper is created here, so Build must run before any trace control is
             // requested; controls built earlier receive a null wrapper.
-            _tdWrapper = new TimeDomainWrapper(SystemConfigurable.InstrumentName == InstrumentEnum.SonicCH);
+            _tdWrapper = new TimeDomainWrapper(SystemConfigurable.InstrumentName == InstrumentEnum.KittyHawk);
             return this;
         }
 

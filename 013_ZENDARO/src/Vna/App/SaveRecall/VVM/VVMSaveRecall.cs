@@ -9,12 +9,12 @@ using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Core.View;
 using static ZENDARO.Core.View.CoreGuiEnum;
-using ZENDARO.SysServices.Logging;
 using ZENDARO.SysServices.SaveRecall;
 using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.SysServices.TemperatureMonitors;
 using ZENDARO.Vna;
 using ZENDARO.Vna.View.VVM;
+using IAmplitude = ZENDARO.Vna.View.VVM.IAmplitude;
 using ZENDARO.VnaApp;
 using ZENDARO.VnaGui.View;
 using static ZENDARO.VnaGui.View.GuiEnum;
@@ -249,7 +249,7 @@ namespace ZENDARO.Vna.App.SaveRecall.VVM
             {
                 // Without the attribute, the type defaults to S21. The type must be a key of
                 // MeasurementCollection, or the dictionary indexer throws.
-                var measType = refElement.AttributeToEnum("MeasurementType", VVMMeasurementType.S21);
+                var measType = refElement.AttributeToEnum("MeasurementType", VVMMeasurementType.Transmission);
                 var refData = obj.MeasurementCollection[measType].ReferenceData;
 
                 refElement.ToIMeasurementData(refData, true, false, false);
@@ -282,7 +282,7 @@ namespace ZENDARO.Vna.App.SaveRecall.VVM
 
             foreach (var item in memoryElements)
             {
-                var measurementType = item.AttributeToEnum("MeasurementType", VVMMeasurementType.S21);
+                var measurementType = item.AttributeToEnum("MeasurementType", VVMMeasurementType.Transmission);
                 var memBuffers = item.Elements("MemoryBuffer");
 
                 var storedMeasurementsCount = obj[measurementType].StoredMeasurements.Count;
@@ -477,8 +477,8 @@ namespace ZENDARO.Vna.App.SaveRecall.VVM
             }
 
             //Check for Uncal condition
-            var startFreq = obj.Frequency.StartFrequency.MSKParse();
-            var stopFreq = obj.Frequency.StopFrequency.MSKParse();
+            var startFreq = obj.Frequency.StartFrequency.MSKParse(TerminatorType.FreqUnit);
+            var stopFreq = obj.Frequency.StopFrequency.MSKParse(TerminatorType.FreqUnit);
             var dataPoints = obj.Sweep.DataPoints;
             var freqCoeff = obj.RFCal.ExistingCal.CalCoefficients.Frequency.ToList();
             var srcPower = obj.Sweep.SourcePower;
@@ -521,7 +521,7 @@ namespace ZENDARO.Vna.App.SaveRecall.VVM
 
         internal VVMSaveRecallSetup(ITemperatureMonitor temperatureMonitor)
         {
-            FileType = FileType.Setup;
+            FileType = FileType.ActiveAppSetup;
             _calMessageHandler = new RFCalRecallMessageHandler(temperatureMonitor);
         }
 

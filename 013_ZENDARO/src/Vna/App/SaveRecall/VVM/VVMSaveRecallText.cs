@@ -19,7 +19,7 @@ namespace ZENDARO.Vna.App.SaveRecall.VVM
         internal VVMSaveRecallText(ZENDARO.Core.View.IViewController viewController)
         {
             _viewController = viewController;
-            FileType = FileType.STRING;
+            FileType = FileType.Text;
         }
 
         public FileType FileType { get; private set; }
@@ -148,7 +148,7 @@ namespace ZENDARO.Vna.App.SaveRecall.VVM
             // throws.
             switch (format)
             {
-                case GuiEnum.VVMMeasurementType.S21:
+                case GuiEnum.VVMMeasurementType.Transmission:
                     str = GuiEnum.VVMMeasurementTypeViewToString[format] + " (Port 1/Port 2)";
                     break;
                 case GuiEnum.VVMMeasurementType.S12:
@@ -315,7 +315,7 @@ namespace ZENDARO.Vna.App.SaveRecall.VVM
             var format = VVMView.Measurement.MeasurementFormat;
             string str;
 
-            if (format == GuiEnum.MeasurementFormat.SWR)
+            if (format == GuiEnum.MeasurementFormat.VSWR)
             {
                 // SWR is labelled with the reference impedance and an ohm sign, for example "SWR
                 // (50Ω)".

@@ -18,7 +18,7 @@ namespace ZENDARO.Vna.App.Smoothing.Factory
         {
             // Smoothing is only built for the OSM instrument; every other instrument gets null, so
             // callers must handle that.
-            if (SystemConfigurable.InstrumentName == InstrumentEnum.OSM)
+            if (SystemConfigurable.InstrumentName == InstrumentEnum.Sonic)
             {
                 // The validator is built once from the "Smoothing" parameter and then shared by
                 // every smoothing created later.

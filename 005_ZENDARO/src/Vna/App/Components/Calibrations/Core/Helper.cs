@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using ZENDARO.Common;
 using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaApp.CMath;
-using ZENDARO.VnaApp.Sweeps.Core;
 namespace ZENDARO.Vna.App.Components.Calibrations.Core
 {
     /// <summary>

@@ -281,7 +281,7 @@ namespace ZENDARO.Vna.App.Components.Calibrations.Core
 			}
 			else
 			{
-				propVel = lineMediaSetup.LineMediaCollection[LineType.Coax].PropVelOrCutOffFreq;
+				propVel = lineMediaSetup.LineMediaCollection[LineType.Coaxial].PropVelOrCutOffFreq;
 			}
 		}
 

@@ -19,7 +19,7 @@ namespace ZENDARO.Vna.App.Components.PowerCalibration.Factory
         {
             // Only the BNA instrument gets a controller; every other model gets null and callers
             // must allow for it.
-            if ((SystemConfigurable.InstrumentName == InstrumentEnum.BNA))
+            if ((SystemConfigurable.InstrumentName == InstrumentEnum.KittyHawk))
             {
                 // One controller is shared; powerCalHam is used only on the first call and ignored
                 // afterwards. The check is not locked, so concurrent first calls can each build
