@@ -3,7 +3,6 @@ using ZENDARO.Common;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Parameters;
 using ZENDARO.Core.Interfaces.Common.Constants;
-using ZENDARO.Core.Interfaces.Common.Views.Selector;
 using ZENDARO.Core.View;
 using EnumExtension = ZENDARO.Common.Extensions.EnumExtension;
 
@@ -50,12 +49,12 @@ namespace ZENDARO.PowerMeter.View
             var pmView = new PowerMeterView(Core.View.CoreGuiEnum.ApplicationEnum.HiAccuracyPowerMeter)
             {
                 Unit = Common.PowerMeterTerminator.TerminatorType.DBM,
-                TargetFrequency = paramColl.GetDouble("PM_TargetFreq").ToDefaultString<double>(),
-                MaxAmplitude = paramColl.GetFloat("PM_AbsolutePowerTop").ToDefaultString<float>(),
-                MinAmplitude = paramColl.GetFloat("PM_AbsolutePowerBottom").ToDefaultString<float>(),
-                UpperLimit = paramColl.GetFloat("PM_AbsolutePowerUpperLimit").ToDefaultString<float>(),
-                LowerLimit = paramColl.GetFloat("PM_AbsolutePowerLowerLimit").ToDefaultString<float>(),
-                OffsetValue = paramColl.GetFloat("PM_AbsolutePowerOffset").ToDefaultString<float>(),
+                TargetFrequency = paramColl.GetDouble("PM_TargetFreq").ToDefaultString(),
+                MaxAmplitude = paramColl.GetFloat("PM_AbsolutePowerTop").ToDefaultString(),
+                MinAmplitude = paramColl.GetFloat("PM_AbsolutePowerBottom").ToDefaultString(),
+                UpperLimit = paramColl.GetFloat("PM_AbsolutePowerUpperLimit").ToDefaultString(),
+                LowerLimit = paramColl.GetFloat("PM_AbsolutePowerLowerLimit").ToDefaultString(),
+                OffsetValue = paramColl.GetFloat("PM_AbsolutePowerOffset").ToDefaultString(),
                 RunMode = paramColl.GetBoolean("PM_RunMode").DefaultVal,
                 RelativeValue = paramColl.GetFloat("PM_RelativeValue").DefaultVal.ToString(),
                 RelativeMode = paramColl.GetBoolean("PM_RelativeMode").DefaultVal,
@@ -73,39 +72,39 @@ namespace ZENDARO.PowerMeter.View
                 {
                     ModulationType = paramColl.GetEnum<ModulationEnum>("PM_Modulation").DefaultVal,
                     VBW = paramColl.GetEnum<VBWEnum>("PM_VBW").DefaultVal,
-                    DutyCycle = paramColl.GetFloat("PM_DutyCycle").ToDefaultString<float>(),
-                    CCDFThreshold = paramColl.GetFloat("PM_CCDFThreshold").ToDefaultString<float>(),
+                    DutyCycle = paramColl.GetFloat("PM_DutyCycle").ToDefaultString(),
+                    CCDFThreshold = paramColl.GetFloat("PM_CCDFThreshold").ToDefaultString(),
                     FowardRelativeMode = paramColl.GetBoolean("PM_RelativeMode").DefaultVal,
                     ReverseRelativeMode = paramColl.GetBoolean("PM_RelativeMode").DefaultVal,
                     DisplaySetups = new Dictionary<MeasurementModeEnum, IInlineSensorDisplayView>(),
                     ForwardDisplayModes = new List<MeasurementModeEnum> 
                     { 
-                        MeasurementModeEnum.FwdAvgPower,
-                        MeasurementModeEnum.FwdPeakPower,
+                        MeasurementModeEnum.FwdAveragePower,
+                        MeasurementModeEnum.PeakEnvelopePower,
                         MeasurementModeEnum.FwdMaxPeakPower,
                         MeasurementModeEnum.FwdMinPeakPower,
                         MeasurementModeEnum.FwdWaveform,
-                        MeasurementModeEnum.FwdCCDF,
+                        MeasurementModeEnum.CCDF,
                     },
                     ReverseDisplayModes = new List<MeasurementModeEnum> 
                     { 
-                        MeasurementModeEnum.RevAvgPower,
-                        MeasurementModeEnum.ReflectCoeff,
+                        MeasurementModeEnum.RevAveragePower,
+                        MeasurementModeEnum.ReflectionCoeff,
                         MeasurementModeEnum.RevPeakPower,
                         MeasurementModeEnum.VSWR,
                     },
                     ForwardReadings = new Dictionary<MeasurementModeEnum, string>(),
                     ReverseReadings = new Dictionary<MeasurementModeEnum, string>(), 
-                    ForwardDisplayMode = MeasurementModeEnum.FwdAvgPower,
-                    ReverseDisplayMode = MeasurementModeEnum.RevAvgPower,
-                    ForwardRelativeValue = paramColl.GetFloat("PM_RelativeValue").ToDefaultString<float>(),
-                    ReverseRelativeValue = paramColl.GetFloat("PM_RelativeValue").ToDefaultString<float>(),
+                    ForwardDisplayMode = MeasurementModeEnum.FwdAveragePower,
+                    ReverseDisplayMode = MeasurementModeEnum.RevAveragePower,
+                    ForwardRelativeValue = paramColl.GetFloat("PM_RelativeValue").ToDefaultString(),
+                    ReverseRelativeValue = paramColl.GetFloat("PM_RelativeValue").ToDefaultString(),
                     Unit = Common.PowerMeterTerminator.TerminatorType.DBM
                 },
             };
             // The starting reading is the bottom of the absolute power scale, so the display
             // begins at its lower edge.
-            pmView.SetFinalPowerValue(paramColl.GetFloat("PM_AbsolutePowerBottom").ToDefaultString<float>());
+            pmView.SetFinalPowerValue(paramColl.GetFloat("PM_AbsolutePowerBottom").ToDefaultString());
 
             // A registry entry selects a direct power sensor and names its model; with none the
             // sensor type becomes in-line. This overrides the type set in the initializer.
@@ -148,7 +147,7 @@ namespace ZENDARO.PowerMeter.View
                 var pre = "PM_AbsolutePower";
                 switch (mode)
                 {
-                    case MeasurementModeEnum.FwdPeakPower:
+                    case MeasurementModeEnum.PeakEnvelopePower:
                     case MeasurementModeEnum.RevPeakPower:
                         // Peak power in both directions shares one set of power parameters.
                         pre = "PM_Power";
@@ -156,10 +155,10 @@ namespace ZENDARO.PowerMeter.View
                     case MeasurementModeEnum.VSWR:
                         pre = "PM_VSWR";
                         break;
-                    case MeasurementModeEnum.FwdCCDF:
+                    case MeasurementModeEnum.CCDF:
                         pre = "PM_CCDF";
                         break;
-                    case MeasurementModeEnum.ReflectCoeff:
+                    case MeasurementModeEnum.ReflectionCoeff:
                         pre = "PM_ReflectCoeff";
                         break;
                 }
@@ -168,11 +167,11 @@ namespace ZENDARO.PowerMeter.View
                     mode, 
                     new InlineSensorDisplayView(mode)
                     {
-                        MaxAmplitude = paramColl.GetFloat(pre + "Top").ToDefaultString<float>(),
-                        MinAmplitude = paramColl.GetFloat(pre + "Bottom").ToDefaultString<float>(),
-                        UpperLimit = paramColl.GetFloat(pre + "UpperLimit").ToDefaultString<float>(),
-                        LowerLimit = paramColl.GetFloat(pre + "LowerLimit").ToDefaultString<float>(),
-                        RelativeValue = paramColl.GetFloat(pre + "Offset").ToDefaultString<float>(),
+                        MaxAmplitude = paramColl.GetFloat(pre + "Top").ToDefaultString(),
+                        MinAmplitude = paramColl.GetFloat(pre + "Bottom").ToDefaultString(),
+                        UpperLimit = paramColl.GetFloat(pre + "UpperLimit").ToDefaultString(),
+                        LowerLimit = paramColl.GetFloat(pre + "LowerLimit").ToDefaultString(),
+                        RelativeValue = paramColl.GetFloat(pre + "Offset").ToDefaultString(),
                     });
             }
 

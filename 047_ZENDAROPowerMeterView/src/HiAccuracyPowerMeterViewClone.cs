@@ -63,7 +63,7 @@ namespace ZENDARO.PowerMeter.View
                     ReverseRelativeMode = inLineSensor.ReverseRelativeMode,
                     ForwardDisplayModes = new List<MeasurementModeEnum>(inLineSensor.ForwardDisplayModes),
                     ReverseDisplayModes = new List<MeasurementModeEnum>(inLineSensor.ReverseDisplayModes),
-                    DisplaySetups = new Dictionary<MeasurementModeEnum, Core.Interfaces.Common.Views.Selector.IInlineSensorDisplayView>(inLineSensor.DisplaySetups.Count),
+                    DisplaySetups = new Dictionary<MeasurementModeEnum, IInlineSensorDisplayView>(inLineSensor.DisplaySetups.Count),
                     ForwardReadings = new Dictionary<MeasurementModeEnum, string>(inLineSensor.ForwardReadings.Count),
                     ReverseReadings = new Dictionary<MeasurementModeEnum, string>(inLineSensor.ReverseReadings.Count),
                     ForwardDisplayMode = inLineSensor.ForwardDisplayMode,

@@ -5,7 +5,6 @@ using ZENDARO.Common;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.Interfaces.Common.Constants;
-using ZENDARO.Core.Interfaces.PowerMeter;
 using ZENDARO.Core.View;
 using static ZENDARO.Common.PowerMeterTerminator;
 
@@ -343,10 +342,10 @@ namespace ZENDARO.PowerMeter.View
             switch (mode)      
             {
                 //check forward mode
-                case MeasurementModeEnum.Average:
-                case MeasurementModeEnum.PeakPower:
+                case MeasurementModeEnum.FwdAveragePower:
+                case MeasurementModeEnum.PeakEnvelopePower:
                 case MeasurementModeEnum.PeakDelta:
-                case MeasurementModeEnum.PeakRatio:
+                case MeasurementModeEnum.CrestFactor:
                     // None is not a unit of its own; it clears the override so FwdUnitType falls
                     // back to Unit.
                     FwdUnitType = TerminatorType.None;
@@ -358,15 +357,15 @@ namespace ZENDARO.PowerMeter.View
                     FwdUnitType = TerminatorType.Ratio;
                     break;
 //check reverse mode
-                case MeasurementModeEnum.ReverseAverage:
+                case MeasurementModeEnum.RevAveragePower:
                     // Clearing to None makes RevUnitType report the shared Unit again.
                     RevUnitType = TerminatorType.None;
                     break;
-                case MeasurementModeEnum.ReversePeakPower:
+                case MeasurementModeEnum.RevPeakPower:
                 case MeasurementModeEnum.ReversePeakRatio:                
                     RevUnitType = TerminatorType.Decibels;
                     break;
-                case MeasurementModeEnum.ReverseVSWR:
+                case MeasurementModeEnum.VSWR:
                     RevUnitType = TerminatorType.PercentageUnit;
                     break;
                 default:

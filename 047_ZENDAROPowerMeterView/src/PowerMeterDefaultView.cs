@@ -4,7 +4,6 @@ using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Parameters;
 
 using ZENDARO.Core.Interfaces.Common.Constants;
-using ZENDARO.Core.Interfaces.Common.Views.Selector;
 
 namespace ZENDARO.PowerMeter.View
 {
@@ -49,12 +48,12 @@ namespace ZENDARO.PowerMeter.View
             var pmView = new PowerMeterView(Core.View.CoreGuiEnum.ApplicationEnum.PowerMeter)
             {
                 Unit = Common.PowerMeterTerminator.TerminatorType.DBM,
-                TargetFrequency = paramColl.GetDouble("PM_TargetFreq").ToDefaultString<double>(),
-                MaxAmplitude = paramColl.GetFloat("PM_AbsolutePowerTop").ToDefaultString<float>(),
-                MinAmplitude = paramColl.GetFloat("PM_AbsolutePowerBottom").ToDefaultString<float>(),
-                UpperLimit = paramColl.GetFloat("PM_AbsolutePowerUpperLimit").ToDefaultString<float>(),
-                LowerLimit = paramColl.GetFloat("PM_AbsolutePowerLowerLimit").ToDefaultString<float>(),
-                OffsetValue = paramColl.GetFloat("PM_AbsolutePowerOffset").ToDefaultString<float>(),
+                TargetFrequency = paramColl.GetDouble("PM_TargetFreq").ToDefaultString(),
+                MaxAmplitude = paramColl.GetFloat("PM_AbsolutePowerTop").ToDefaultString(),
+                MinAmplitude = paramColl.GetFloat("PM_AbsolutePowerBottom").ToDefaultString(),
+                UpperLimit = paramColl.GetFloat("PM_AbsolutePowerUpperLimit").ToDefaultString(),
+                LowerLimit = paramColl.GetFloat("PM_AbsolutePowerLowerLimit").ToDefaultString(),
+                OffsetValue = paramColl.GetFloat("PM_AbsolutePowerOffset").ToDefaultString(),
                 RunMode = paramColl.GetBoolean("PM_RunMode").DefaultVal,
                 RelativeValue = paramColl.GetFloat("PM_RelativeValue").DefaultVal.ToString(),
                 RelativeMode = paramColl.GetBoolean("PM_RelativeMode").DefaultVal,
@@ -64,7 +63,7 @@ namespace ZENDARO.PowerMeter.View
             };
             // The starting reading is the bottom of the absolute power scale, so the display
             // begins at its lower edge.
-            pmView.SetFinalPowerValue(paramColl.GetFloat("PM_AbsolutePowerBottom").ToDefaultString<float>());
+            pmView.SetFinalPowerValue(paramColl.GetFloat("PM_AbsolutePowerBottom").ToDefaultString());
             
             return pmView;
         }

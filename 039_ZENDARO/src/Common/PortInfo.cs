@@ -7,7 +7,8 @@ namespace ZENDARO.Common
 	{
 		None,
 		GPS,
-		PowerSensor
+		PowerSensor,
+		PowerMeter = PowerSensor
 	}
     /// <summary>
     /// Links a port name to the device ID found on it.

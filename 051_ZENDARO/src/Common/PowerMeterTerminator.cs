@@ -35,7 +35,22 @@ namespace ZENDARO.Common
             /// <summary>
             /// unitless
             /// </summary>
-            Unitless
+            Unitless,
+
+            /// <summary>
+            /// no unit chosen (a view's unit override that is not set)
+            /// </summary>
+            None,
+
+            // Other names the code uses for the units above.
+            dBm = AbsolutePower,
+            DBM = AbsolutePower,
+            Watt = Watts,
+            dB = Power,
+            Decibels = Power,
+            PercentageUnit = Percent,
+            WithoutUnits = Unitless,
+            Ratio = Unitless
         }
 
         /// <summary>
@@ -46,6 +61,7 @@ namespace ZENDARO.Common
              "W",
              "dB",
              "%",
+             "",
              "",
         };
 

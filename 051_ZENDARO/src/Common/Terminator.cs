@@ -148,6 +148,10 @@ namespace ZENDARO.Common
             Ohm = OhmUnit,
             Volt = VoltUnit,
             Watt = WattUnit,
+            W = WattUnit,
+            dBm = AbsolutePowerUnit,
+            dB = PowerUnit,
+            SeparateByComma = None,
             Sample = UnitLessUnit,
             NoUnits = None,
             String = None
@@ -231,6 +235,7 @@ namespace ZENDARO.Common
             None = none,
             Base = none,
             Default = none,
+            E00 = none,
             NoPreUnit = none
         };
 

@@ -14,7 +14,9 @@ namespace ZENDARO.PowerMeter.View
         Unknown = 0,
         NoSensor = 1,
         HiAccuracySensor = 2,
-        InLineSensor = 3
+        InLineSensor = 3,
+        DirectPower = HiAccuracySensor,
+        Inline = InLineSensor
     }
 
     /// <summary>
@@ -22,7 +24,8 @@ namespace ZENDARO.PowerMeter.View
     /// </summary>
     public enum ZeroStateEnum
     {
-        Off, On, Unknown, Zeroed, Error
+        Off, On, Unknown, Zeroed, Error,
+        NeverZeroed = Off
     }
 
     public interface IPowerMeterViewController

@@ -51,6 +51,7 @@ namespace ZENDARO.Core.View
 
             PowerMeter = 6, //Power meter (old)
             HiAccuracyPM = 10, //Hi Accuracy Power Meter (old)
+            HiAccuracyPowerMeter = HiAccuracyPM,
 
             VVM = 102,
             VIP = 202

@@ -14,6 +14,13 @@ namespace ZENDARO.Core.Interfaces.Common.Constants
         RevAveragePower = 6,
         ReflectionCoeff = 7,
         ReturnLoss = 8,
-        VSWR = 9
+        VSWR = 9,
+        FwdMaxPeakPower = 10,
+        FwdMinPeakPower = 11,
+        FwdWaveform = 12,
+        RevPeakPower = 13,
+        PeakDelta = 14,
+        Duty = 15,
+        ReversePeakRatio = 16
     }
 }
