@@ -54,7 +54,13 @@ namespace ZENDARO.Core.View
             HiAccuracyPowerMeter = HiAccuracyPM,
 
             VVM = 102,
-            VIP = 202
+            VIP = 202,
+
+            HardDisk,
+            FiberOpticModems,
+            FiberOpticInterface,
+            OpticalDisks,
+            Spectrum
         }
 
         public enum FileGroup
