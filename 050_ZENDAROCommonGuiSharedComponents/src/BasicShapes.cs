@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using ZENDARO.VnaGui.View;
-using EnumerableExtensions = ZENDARO.Common.Extensions.EnumerableExtensions;
+using EnumerableExtensions = ZENDARO.CommonGui.SharedComponents.EnumerableExtensions;
 
 namespace ZENDARO.CommonGui.SharedComponents
 {

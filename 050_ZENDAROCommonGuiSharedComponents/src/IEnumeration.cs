@@ -1,4 +1,4 @@
-using EnumerableExtensions = ZENDARO.Common.Extensions.EnumerableExtensions;
+using EnumerableExtensions = ZENDARO.CommonGui.SharedComponents.EnumerableExtensions;
 namespace ZENDARO.CommonGui.SharedComponents
 {
     public class IEnumeration

@@ -1,14 +1,12 @@
-using ZENDARO.Common.Log;
-using ZENDARO.Core.Validation;
 using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 
 namespace ZENDARO.CommonGui.SharedComponents
 {
-    public class TraceContext
+    public class TraceContext : ITraceContext
     { 
         public TraceContext() { }
-        public IFinalData ViewFinalData { set { } }
-        public IScaling Scaling { set { } }
+        public IFinalData ViewFinalData { get; set; }
+        public IScaling Scaling { get; set; }
     }
 }

@@ -1,6 +1,6 @@
 using System;
 using ActionGeneric=System.Action;
-using EnumerableExtensions=ZENDARO.Common.Extensions.EnumerableExtensions;
+using EnumerableExtensions=ZENDARO.CommonGui.SharedComponents.EnumerableExtensions;
 
 namespace ZENDARO.CommonGui.SharedComponents
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Concurrent;
-using ZENDARO.Core.Logging;
 
 namespace ZENDARO.CommonGui.SharedComponents
 {

@@ -1,4 +1,3 @@
-using ZENDARO.Core.LogManagement;
 using System.Windows.Forms;
 
 namespace ZENDARO.CommonGui.SharedComponents

@@ -390,6 +390,7 @@ namespace ZENDARO.VnaApp
 			/// </summary>
 			Mkr12   = 0x0B,
 			Mkr0    = 0x0C,
+			AllOff  = 0xFF,
 		}
 
 		/// <summary>

@@ -19,6 +19,15 @@ namespace ZENDARO.CommonGui.SharedComponents.SupportLibrary
         /// </summary>
         public MatrixX()
         {
+            Reset();
+        }
+
+        /// <summary>
+        /// Elements in the order m11, m12, m21, m22, dx, dy.
+        /// </summary>
+        public MatrixX(float m11, float m12, float m21, float m22, float dx, float dy)
+        {
+            ResetAll(m11, m12, m21, m22, dx, dy);
         }
         #endregion
 
@@ -76,6 +85,25 @@ namespace ZENDARO.CommonGui.SharedComponents.SupportLibrary
         /// </summary>
         public void Reset()
         {
+            ResetAll(1, 0, 0, 1, 0, 0);
+        }
+
+        /// <summary>
+        /// Sets every element, so one instance can be reused for a new transform.
+        /// </summary>
+        public void ResetAll(float m11, float m12, float m21, float m22, float dx, float dy)
+        {
+            Elements = new[] { m11, m12, m21, m22, dx, dy };
+            Update();
+        }
+
+        private void Update()
+        {
+            var e = Elements;
+            OffsetX = e[4];
+            OffsetY = e[5];
+            IsIdentity = e[0] == 1 && e[1] == 0 && e[2] == 0 && e[3] == 1 && e[4] == 0 && e[5] == 0;
+            IsInvertible = e[0] * e[3] - e[1] * e[2] != 0;
         }
 
         /// <overloads>
@@ -176,6 +204,14 @@ namespace ZENDARO.CommonGui.SharedComponents.SupportLibrary
         /// </param>
         public void Scale(float scaleX, float scaleY)
         {
+            // Prepended, as System.Drawing's Matrix does by default: the scale applies before the
+            // transform already held.
+            var e = Elements;
+            e[0] *= scaleX;
+            e[1] *= scaleX;
+            e[2] *= scaleY;
+            e[3] *= scaleY;
+            Update();
         }
 
         /// <summary>
@@ -286,6 +322,11 @@ namespace ZENDARO.CommonGui.SharedComponents.SupportLibrary
         /// </param>
         public void Translate(float offsetX, float offsetY)
         {
+            // Prepended: the offset is taken through the linear part already held.
+            var e = Elements;
+            e[4] += offsetX * e[0] + offsetY * e[2];
+            e[5] += offsetX * e[1] + offsetY * e[3];
+            Update();
         }
 
         /// <summary>

@@ -21,20 +21,18 @@ namespace ZENDARO.CommonGui.SharedComponents.SupportLibrary
         /// </summary>
         public PointF(float x, float y)
         {
+            X = x;
+            Y = y;
         }
         #endregion
 
         #region Properties - 3 Items
         /// <summary>
-        /// The setter is private, so callers cannot set IsEmpty directly.
+        /// A point at the origin counts as empty; there is no setter.
         /// </summary>
-        public bool IsEmpty { get; private set; }
-        /// <summary>
-        /// X and Y have private getters, so code outside this class can set the coordinates but
-        /// cannot read them back.
-        /// </summary>
-        public float X { set; private get; }
-        public float Y { set; private get; }
+        public bool IsEmpty { get { return X == 0f && Y == 0f; } }
+        public float X { get; set; }
+        public float Y { get; set; }
         #endregion
     }
 }

@@ -1,10 +1,17 @@
 using System.Windows.Forms;
-using ZENDARO.Core.LogManagement;
 
 namespace ZENDARO.CommonGui.SharedComponents.SupportLibrary
 {
     public class Utils
     {
         public Utils() { }
+
+        /// <summary>
+        /// The float copy of a fixed-point point, for drawing.
+        /// </summary>
+        public static PointF ToPointF(PointFP p)
+        {
+            return new PointF(SingleFP.ToFloat(p.X), SingleFP.ToFloat(p.Y));
+        }
     }
 }

@@ -2,16 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using ZENDARO.VnaGui;
-using ZENDARO.Core.DataModel;
 using ZENDARO.VnaApp;
-using ZENDARO.Core.Interface;
 using static ZENDARO.Core.MTEnum;
-using ZENDARO.VnaGui.ViewModel;
 using ZENDARO.Core.Interfaces;
-using ZENDARO.Core.Logging;
 using ZENDARO.CommonGui.SharedComponents.SupportLibrary;
-using ZENDARO.Core.Enum;
-using ZENDARO.VnaApp.Interfaces;
 using PointF = ZENDARO.CommonGui.SharedComponents.SupportLibrary.PointF;
 
 namespace ZENDARO.CommonGui.SharedComponents

@@ -4,8 +4,6 @@ using System.Diagnostics;
 using System.Drawing;
 using ZENDARO.CommonGui.SharedComponents.SupportLibrary;
 using ZENDARO.Gui.SharedComponents.Components.CicularTrace;
-using ZENDARO.IbdVna.GuiExtension.TraceComponents;
-using ZENDARO.VnaGui.SharedComponents;
 using ZENDARO.VnaGui.View;
 using ZENDARO.CommonGui.SharedComponents;
 using PointF = ZENDARO.CommonGui.SharedComponents.SupportLibrary.PointF;

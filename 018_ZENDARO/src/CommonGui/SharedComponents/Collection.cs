@@ -39,7 +39,7 @@ namespace ZENDARO.CommonGui.SharedComponents {
 				// can change state.
 				var marker = _markers.FirstOrDefault(m => m.IsActive);
 				if (marker == null){
-					marker = SetActiveMarker(MarkerEnum.m1);
+					marker = SetActiveMarker(MarkerEnum.Mkr1);
 				}
 				return marker;
 			}
@@ -55,7 +55,7 @@ namespace ZENDARO.CommonGui.SharedComponents {
 			set {
 				// Choosing m1 always goes through, even when it is already active, so the event
 				// fires again. AllOff is ignored and leaves the active marker as it is.
-				if(ActiveMarkerNum != value || MarkerEnum.m1 == value) {
+				if(ActiveMarkerNum != value || MarkerEnum.Mkr1 == value) {
 					if(value == MarkerEnum.AllOff) {
 						return;
 					}

@@ -59,7 +59,7 @@ namespace ZENDARO.CommonGui.SharedComponents
 
             // The Rectilinear entry acts as the primary trace, and every getter and single-target
             // call reads from it.
-            _workerTrace = _workerTraces[GraphTypeGroup.Rectilinear];
+            _workerTrace = _workerTraces[GraphTypeGroup.RectilinearTopGreaterThanBottom];
 
             // This line comes after _workerTrace is assigned because the LimitLineController
             // getter casts it.
@@ -68,7 +68,7 @@ namespace ZENDARO.CommonGui.SharedComponents
 
         #region Members of IDisplayTrace
 
-        IAnnotation IDisplayTrace.Annotation
+        ZENDARO.VnaGui.View.IAnnotation IDisplayTrace.Annotation
         {
             get { return _workerTrace.Gradicule.Annotation; }
             set { throw new NotImplementedException(); }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.DataViewSet;
 
 namespace ZENDARO.CommonGui.SharedComponents
 {

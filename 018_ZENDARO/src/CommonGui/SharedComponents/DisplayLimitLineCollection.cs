@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using ZENDARO.Core;
 using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
-using ZENDARO.Common.CalibrationAlgorithm;
 
 namespace ZENDARO.CommonGui.SharedComponents
 {

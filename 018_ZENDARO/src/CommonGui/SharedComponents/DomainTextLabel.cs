@@ -68,7 +68,7 @@ namespace ZENDARO.CommonGui.SharedComponents {
 
 		public PlacementEnum Placement { get; set; }
 
-		public IScaling Scaling { get; set; }
+		public ZENDARO.VnaGui.View.IScaling Scaling { get; set; }
 
 		public bool Show { get; set; }
 

@@ -114,7 +114,7 @@ namespace ZENDARO.CommonGui.SharedComponents
 
             // Screen position and frame are computed only for a valid marker. Otherwise they keep
             // their default values until Update is called.
-            if (source.MarkerContext.ValidState == MarkerValidState.MarkerValid)
+            if (source.MarkerContext.ValidState == MarkerValidState.InBound)
             {
                 Update();
             }

@@ -10,7 +10,6 @@ using ZENDARO.VnaGui.View;
 using ZENDARO.VnaGui.View.Extensions;
 using ZENDARO.Gui.SharedComponents.Components;
 using ZENDARO.Gui.SharedComponents.Components.CompositeTrace;
-using ZENDARO.Gui.SharedComponents.Components.Model;
 namespace ZENDARO.CommonGui.SharedComponents {
 	/// <summary>
 	/// Static helpers that build traces, trace labels, scalings and marker collections with preset
@@ -31,17 +30,17 @@ namespace ZENDARO.CommonGui.SharedComponents {
 			// create composite trace
 			var traceName = name.ToString();
 			var rectilinearTrace = GetRectiLinerTrace(traceName, scaling);
-			rectilinearTrace.Foreground = Parameters.TraceAttribute.DataTraceColor[(int)name];
+			rectilinearTrace.Foreground = Common.Parameters.TraceAttribute.DataTraceColor[(int)name];
 			// Must run after Scaling is set, because the sample data length and the stop index
 			// come from Scaling.DataPoint.
 			rectilinearTrace.CreatDefaultResource();
-			traces.Add(GraphTypeGroup.RectiLinearGraph, rectilinearTrace);
+			traces.Add(GraphTypeGroup.RectilinearTopGreaterThanBottom, rectilinearTrace);
 
 			var cit = new CompositeTrace(traceName, traces);
 
 			// create memory trace
 			((IRectiLinearTrace)cit.MemoryTrace).Scaling = scaling;
-			((IRectiLinearTrace)cit.MemoryTrace).Foreground = Parameters.TraceAttribute.MemoryTraceColor[(int)name];
+			((IRectiLinearTrace)cit.MemoryTrace).Foreground = Common.Parameters.TraceAttribute.MemoryTraceColor[(int)name];
 			// Each trace gets its own label set, so changing one trace's text leaves the others
 			// alone.
 			cit.TraceLabelManager = new TraceLabelManager(name) {TraceLabels = CreateTraceLabels()};
@@ -109,7 +108,7 @@ namespace ZENDARO.CommonGui.SharedComponents {
 				if(!Enum.IsDefined(typeof(MarkerEnum), maxMarkerEnum)) {
 					throw new IndexOutOfRangeException("input value out of range of marker enum value");
 				}
-				var markers = MarkerEnum.m1.GetAllItems<MarkerEnum>().Where((m) => m <= maxMarkerEnum).Select(m => CreateDisplayMarker(m));
+				var markers = MarkerEnum.Mkr1.GetAllItems<MarkerEnum>().Where((m) => m <= maxMarkerEnum).Select(m => CreateDisplayMarker(m));
 				var collection = new Collection(markers);
 				return collection;
 			}else {

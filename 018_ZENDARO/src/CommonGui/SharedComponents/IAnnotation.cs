@@ -1,17 +1,7 @@
 using System.Drawing;
-using ZENDARO.Core.Common;
-using ZENDARO.Core.CrossCuttingConcern;
-using ZENDARO.Core.Interface;
-using ZENDARO.Core.Logging;
 using static ZENDARO.Core.MTEnum;
-using ZENDARO.Gui.ViewModel;
 using ZENDARO.VnaApp;
-using ZENDARO.VnaApp.Interfaces;
-using ZENDARO.VnaGui.Graticule;
-using ZENDARO.VnaGui.SupportLibrary;
 using ZENDARO.VnaGui.View;
-using Tordaria.Vna.Core.CrossCutting.CrossCuttingConcern;
-using ZENDARO.CommonGui.Graticule;
 
 namespace ZENDARO.CommonGui.SharedComponents
 { 

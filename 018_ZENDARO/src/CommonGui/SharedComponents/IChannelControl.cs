@@ -2,11 +2,7 @@ using System.IO.Ports;
 using ZENDARO.VnaGui.View;
 using ZENDARO.VnaApp;
 using ZENDARO.VnaGui;
-using ZENDARO.Core.Logging;
-using ZENDARO.VnaApp.Interfaces;
-using Tordaria.Vna.Core.CrossCutting.CrossCuttingConcern;
 using static ZENDARO.Core.MTEnum;
-using ZENDARO.VnaGui.Graticule;
 
 namespace ZENDARO.CommonGui.SharedComponents
 {

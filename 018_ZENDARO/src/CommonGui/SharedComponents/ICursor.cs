@@ -1,11 +1,7 @@
 using System.Drawing;
 using ZENDARO.VnaGui;
 using ZENDARO.VnaApp;
-using ZENDARO.VnaGui.Graticule;
-using ZENDARO.VnaApp.Interfaces;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.ViewModel;
-using ZENDARO.Core.Logging;
 
 namespace ZENDARO.CommonGui.SharedComponents
 {

@@ -373,8 +373,8 @@ namespace ZENDARO.CommonGui.SharedComponents
             if (_timeRemain > 0)
             {
                 _timeRemain--;
-                var strLimit = TermType == TerminatorType.DB
-                                   ? UnitConversion.GetDisplayValueAndUnitsWDecimal(_lastLimitValue, TerminatorType.DB, 2)
+                var strLimit = TermType == TerminatorType.PowerUnit
+                                   ? UnitConversion.GetDisplayValueAndUnitsWDecimal(_lastLimitValue, TerminatorType.PowerUnit, 2)
                                    : UnitConversion.GetDisplayValueAndUnitsWPredefinedDecimal(_lastLimitValue, this.TermType);
                 // Example in dB: "↑Upper: -3.00 dB"; without a notation only the value follows the
                 // arrow.

@@ -28,13 +28,13 @@ namespace ZENDARO.CommonGui.SharedComponents
       // differing only in the last DrawParkingMarker flag.
       switch (source.MarkerContext.ValidState)
       {
-        case VnaEnum.MarkerValidState.Valid:
+        case VnaEnum.MarkerValidState.InBound:
           source.MarkerPainter.Update();
           // The chained calls run in order: top/bottom and left/right adjustments come before
           // Compose, so the composed shape uses the adjusted placement.
           source.MarkerPainter.CheckTopBottom().CheckLeftRight().Compose(frameShape).Draw(graphics, drawFrame);
           break;
-        case VnaEnum.MarkerValidState.InvalidOutOfRange:
+        case VnaEnum.MarkerValidState.OutOfLowBound:
           source.MarkerPainter.UpdateFrame();
           // The parking update delegate is optional; when unset, the parked marker is drawn from
           // the frame just refreshed by UpdateFrame.
@@ -43,7 +43,7 @@ namespace ZENDARO.CommonGui.SharedComponents
 
           source.MarkerPainter.DrawParkingMarker(graphics, drawFrame, true);
           break;
-        case VnaEnum.MarkerValidState.InvalidLimitSegment:
+        case VnaEnum.MarkerValidState.OutOfHighBound:
           source.MarkerPainter.UpdateFrame();
           if (source.MarkerPainter.UpdateParkingMarkerDelegate != null)
             source.MarkerPainter.UpdateParkingMarkerDelegate();

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using ZENDARO.CommonGui.SharedComponents.SupportLibrary;
-using ZENDARO.PublicInterfaces.UiGesture.Trace;
 
 namespace ZENDARO.CommonGui.SharedComponents
 {

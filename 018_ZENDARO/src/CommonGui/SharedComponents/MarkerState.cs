@@ -26,7 +26,7 @@ namespace ZENDARO.CommonGui.SharedComponents
 
         protected IDisplayMarkerCollection _markerCollection;
         protected List<IMarker> _markerCollectionWrapper;
-        protected MarkerDisplayMode _markerDisplMode = MarkerDisplayMode.Normal;
+        protected MarkerDisplayMode _markerDisplMode = MarkerDisplayMode.MarkerAndTableOn;
         protected SupportLibrary.PointF _pf = new SupportLibrary.PointF(10, 0);
         protected IMarker _touchedMarker;
         private readonly int _previousClick = SystemInformation.DoubleClickTime;
@@ -140,7 +140,7 @@ namespace ZENDARO.CommonGui.SharedComponents
             if (_markerCollectionWrapper == null)
                 return;
 
-            if (_markerDisplMode == MarkerDisplayMode.Disable)
+            if (_markerDisplMode == MarkerDisplayMode.MarkerAndTableOff)
                 return;
 
             //draw marker and marker number frame and markerline
@@ -152,21 +152,21 @@ namespace ZENDARO.CommonGui.SharedComponents
             }
             else
             {
-                _markerCollectionWrapper.Where(marker => marker.MarkerContext.IsOn).Where(marker => marker.MarkerContext.ValidState != MarkerValidState.Invalid)
+                _markerCollectionWrapper.Where(marker => marker.MarkerContext.IsOn).Where(marker => marker.MarkerContext.ValidState != MarkerValidState.InBound)
                     .ForEach(marker => marker.DrawMarker(graphics, true, GetMarkerNumFrameShape(marker.MarkerContext.IsTrackingOn, marker.MarkerContext.TrackingMode)));
 
-                // Invalid markers are drawn after the valid ones so they end up on top, and they
+                // In-bound markers are drawn after the parked ones so they end up on top, and they
                 // get a line that is not emphasised.
-                _markerCollectionWrapper.Where(marker => marker.MarkerContext.IsOn).Where(marker => marker.MarkerContext.ValidState == MarkerValidState.Invalid)
+                _markerCollectionWrapper.Where(marker => marker.MarkerContext.IsOn).Where(marker => marker.MarkerContext.ValidState == MarkerValidState.InBound)
                         .ForEach(marker => marker.DrawMarker(graphics, true, GetMarkerNumFrameShape(marker.MarkerContext.IsTrackingOn, marker.MarkerContext.TrackingMode))
                         .DrawMarkerLine(false, graphics));
             }
 
-            // The touched marker is drawn last so it sits above the others. Only an Invalid-state
+            // The touched marker is drawn last so it sits above the others. Only an in-bound
             // marker gets the emphasised line, and only while touch is unlocked.
             if (_touchedMarker != null && _touchedMarker.MarkerContext.IsOn)
             {
-                if (_touchedMarker.MarkerContext.ValidState == MarkerValidState.Invalid)
+                if (_touchedMarker.MarkerContext.ValidState == MarkerValidState.InBound)
                 {
                     _touchedMarker.DrawMarker(graphics, true, GetMarkerNumFrameShape(_touchedMarker.MarkerContext.IsTrackingOn, _touchedMarker.MarkerContext.TrackingMode))
                     .DrawMarkerLine(!IsTouchLocked, graphics);
@@ -220,8 +220,8 @@ namespace ZENDARO.CommonGui.SharedComponents
                 // down triangle.
                 switch (trackingMode)
                 {
-                    case TrackingMode.Max:
-                    case TrackingMode.Target:
+                    case TrackingMode.Peak:
+                    case TrackingMode.PeakBetweenMarkers:
                         return DrawableMarker.FrameShape.UpPointingTriangle;
                     default:
                         return DrawableMarker.FrameShape.DownPointingTriangle;
@@ -245,13 +245,13 @@ namespace ZENDARO.CommonGui.SharedComponents
         [Async]
         private void CheckMarkerMove(MouseEventArgs e)
         {
-            if (_markerDisplMode == MarkerDisplayMode.Disable)
+            if (_markerDisplMode == MarkerDisplayMode.MarkerAndTableOff)
                 return;
 
-            // Only an Invalid-state marker that was made Draggable by an earlier touch and is
+            // Only an in-bound marker that was made Draggable by an earlier touch and is
             // still held down follows the finger.
             if (_touchedMarker != null && _touchedMarker.MarkerState == EnumMarkerState.Draggable && _mouseDown
-                && _touchedMarker.MarkerContext.IsOn && _touchedMarker.MarkerContext.ValidState == MarkerValidState.Invalid)
+                && _touchedMarker.MarkerContext.IsOn && _touchedMarker.MarkerContext.ValidState == MarkerValidState.InBound)
             {
                 UpdateMarkerInfo(e);
             }
@@ -275,10 +275,10 @@ namespace ZENDARO.CommonGui.SharedComponents
 
                 _touchedMarker = marker;
 
-                // A marker whose ValidState is not Invalid can be made active this way but never
+                // A marker whose ValidState is not InBound (a parked one) can be made active this way but never
                 // selected or dragged. It returns before the readout timer starts and before
                 // Touched is raised.
-                if (_touchedMarker.MarkerContext.ValidState != MarkerValidState.Invalid)
+                if (_touchedMarker.MarkerContext.ValidState != MarkerValidState.InBound)
                 {
                     _touchedMarker.MarkerState = EnumMarkerState.Idle;
                     return;
@@ -392,7 +392,7 @@ namespace ZENDARO.CommonGui.SharedComponents
 
             if (_touchedMarker != null && _touchedMarker.MarkerState == EnumMarkerState.Draggable)
             {
-                if (d == DirectObjectLink.Direction.Forward)
+                if (d == DirectObjectLink.Direction.clockwise)
                 {
                     _pf.X = (int)_pf.X + step;
                 }
@@ -451,9 +451,9 @@ namespace ZENDARO.CommonGui.SharedComponents
 
     public static class Tuple
     {
-        public static Tuple<T1, T2> New<T1, T2>(T1 fst, T2 snd)
+        public static System.Tuple<T1, T2> New<T1, T2>(T1 fst, T2 snd)
         {
-            return new Tuple<T1, T2>(fst, snd);
+            return new System.Tuple<T1, T2>(fst, snd);
         }
     }
 }

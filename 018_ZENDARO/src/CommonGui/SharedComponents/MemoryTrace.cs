@@ -1,25 +1,18 @@
 using System;
 using System.Linq; 
 using System.Windows.Forms; 
-using ZENDARO.CommonGui.DisplayAdapters;
-using ZENDARO.CommonGui.GuiExtensions;
-using ZENDARO.Debugging;
-using ZENDARO.Framework.ExceptionHandling;
-using ZENDARO.IVnaDriver;
 using static ZENDARO.VnaApp.VnaEnum;
-using ZENDARO.VnaDriver.VnaEnum;
 using ZENDARO.VnaGui.View; 
 using System.ComponentModel; 
 using System.Drawing; 
 using System.Timers; 
-using ZENDARO.VnaGui.TraceMath; 
 
 namespace ZENDARO.CommonGui.SharedComponents
 {
     /// <summary>
     ///     Memory/Data trace interface - A memory trace is derived from UIElement.
     /// </summary>  
-    public class MemoryTrace : UIElement, IRectiLinearTrace, IDisplayMemoryTrace, ICursor
+    public partial class MemoryTrace : UIElement, IRectiLinearTrace, IDisplayMemoryTrace, ICursor
     {
         #region Private Variables
  
@@ -159,7 +152,7 @@ namespace ZENDARO.CommonGui.SharedComponents
 
         public void OnDrawLimitLines(Graphics graphics)
         {
-            LimitLineController.OnDrawLimitLines(graphics);
+            ((IRectiLinearTrace)LimitLineController).OnDrawLimitLines(graphics);
         }
 
         #endregion
@@ -210,13 +203,19 @@ namespace ZENDARO.CommonGui.SharedComponents
         public GraphTypeGroup GraphGroup
         {
             get { return _graphGroup; }
+            set
+            {
+                _graphGroup = value;
+                UpdateDrawDelegate(_graphGroup, _showLimitLines);
+                IsTraceSyncWithScaling = false;
+            }
         }
 
         private void UpdateDrawDelegate(GraphTypeGroup graphGroup, bool showLimitLine)
         {
             // Smith and polar graphs always draw through the circular renderer, so the limit-line
             // setting has no effect on them.
-            if ((graphGroup == GraphTypeGroup.SmithGraph) || (graphGroup == GraphTypeGroup.PolarGraph))
+            if (graphGroup.IsCircular() || (graphGroup == GraphTypeGroup.Polar))
             {
                 _drawTraceDelegate = _circularGraph.DrawCircularTrace;
                 return;
@@ -350,10 +349,10 @@ namespace ZENDARO.CommonGui.SharedComponents
         {
             var scheme = (IColorScheme)sender;
             var entries = scheme.BasicColorSchemeEntries;
-            ForegroundPen.Color = entries[ColorSchemEnum.Trace]; 
+            ForegroundPen.Color = entries[ColorSchemEnum.MemoryTraceColor]; 
             // The high-contrast scheme draws the trace two pixels wide, and every other scheme
             // draws it one pixel wide.
-            ForegroundPen.Width = scheme.CurrenColorScheme == GuiEnum.ColorScheme.High ? 2 : 1;
+            ForegroundPen.Width = scheme.CurrenColorScheme == GuiEnum.ColorScheme.Daytime ? 2 : 1;
         }
 
         #endregion 

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using ZENDARO.CommonGui.SharedComponents;
-using ZENDARO.CommonGui.SharedComponents.Log;
 using ZENDARO.Common;
 using static ZENDARO.Common.Terminator;
 using ZENDARO.Gui.SharedComponents.Components.CicularTrace;
@@ -100,8 +99,8 @@ namespace ZENDARO.CommonGui.SharedComponents
 
 			// The X1, X2, Y1 and Y2 values of both limits must be non-null, because reading .Value
 			// on a null Nullable throws InvalidOperationException.
-			AddLimitLine((float)upperLimit.X1.Value, (float)upperLimit.X2.Value, (float)upperLimit.Y1.Value, (float)upperLimit.Y2.Value, LimitTestType.Maximum);
-			AddLimitLine((float)lowerLimit.X1.Value, (float)lowerLimit.X2.Value, (float)lowerLimit.Y1.Value, (float)lowerLimit.Y2.Value, LimitTestType.Minimum);
+			AddLimitLine((float)upperLimit.X1.Value, (float)upperLimit.X2.Value, (float)upperLimit.Y1.Value, (float)upperLimit.Y2.Value, LimitTestType.Upper);
+			AddLimitLine((float)lowerLimit.X1.Value, (float)lowerLimit.X2.Value, (float)lowerLimit.Y1.Value, (float)lowerLimit.Y2.Value, LimitTestType.Lower);
 
 			IsDownSamplingOn = false;
 		}
@@ -439,13 +438,13 @@ namespace ZENDARO.CommonGui.SharedComponents
 			var colorMap = colorScheme.BasicColorSchemeEntries;
 			// A Yellow ValueLine entry in the scheme keeps the trace's own colour, and any other
 			// colour replaces it.
-			ForegroundPen.Color = GetLiveTraceColor(base.Foreground, colorMap[ColorSchemEnum.ValueLine]);
+			ForegroundPen.Color = GetLiveTraceColor(base.Foreground, colorMap[ColorSchemEnum.LiveTraceColor]);
 			ForegroundPen.Width = 1;
 			Background = colorMap[ColorSchemEnum.BackgroundColor];
 			Gradicule.Background = colorMap[ColorSchemEnum.BackgroundColor];
-			Gradicule.GridLineColor = colorMap[ColorSchemEnum.GridLine];
-			Gradicule.OuterFrameColor = colorMap[ColorSchemEnum.OuterFrame];
-			Annotation.Foreground = colorMap[ColorSchemEnum.Annotation];
+			Gradicule.GridLineColor = colorMap[ColorSchemEnum.GradiculesColor];
+			Gradicule.OuterFrameColor = colorMap[ColorSchemEnum.ActiveFrameColor];
+			Annotation.Foreground = colorMap[ColorSchemEnum.AnnotationColor];
 
 			// The old pens and brushes are disposed before being replaced. The Black scheme then
 			// replaces them again with thicker pens and a black, bold marker reading.
@@ -464,8 +463,8 @@ namespace ZENDARO.CommonGui.SharedComponents
 				DrawableMarker.MarkerReadingBrush.Dispose();
 			}
 
-			DrawableMarker.MarkerPen = new Pen(colorMap[ColorSchemEnum.MarkerLine]);
-			DrawableMarker.MarkerBrush = new SolidBrush(colorMap[ColorSchemEnum.MarkerBox]);
+			DrawableMarker.MarkerPen = new Pen(colorMap[ColorSchemEnum.MarkerThinLineColor]);
+			DrawableMarker.MarkerBrush = new SolidBrush(colorMap[ColorSchemEnum.MarkerFrameColor]);
 			DrawableMarker.MarkerReadingBrush = new SolidBrush(Color.FromArgb(0,255, 0));
 			DrawableMarker.IsMarkerReadingBold = false;
 
@@ -473,29 +472,29 @@ namespace ZENDARO.CommonGui.SharedComponents
 			{
 				Cursor.CursorPen.Dispose();
 			}
-			Cursor.CursorPen = new Pen(colorMap[ColorSchemEnum.CursorLine]);
+			Cursor.CursorPen = new Pen(colorMap[ColorSchemEnum.CursorColor]);
 
 			if (Gradicule.OuterFramePen != null)
 			{
 				Gradicule.OuterFramePen.Dispose();
 			}
-			Gradicule.OuterFramePen = new Pen(colorMap[ColorSchemEnum.OuterFrame]);
-			if (colorScheme.CurrenColorScheme == GuiEnum.ColorScheme.Black)
+			Gradicule.OuterFramePen = new Pen(colorMap[ColorSchemEnum.ActiveFrameColor]);
+			if (colorScheme.CurrenColorScheme == GuiEnum.ColorScheme.Daytime)
 			{
-				ForegroundPen.Color = GetLiveTraceColor(base.Foreground, colorMap[ColorSchemEnum.ValueLine]);
+				ForegroundPen.Color = GetLiveTraceColor(base.Foreground, colorMap[ColorSchemEnum.LiveTraceColor]);
 				ForegroundPen.Width = 2;
 
 				if (Cursor.CursorPen != null)
 				{
 					Cursor.CursorPen.Dispose();
 				}
-				Cursor.CursorPen = new Pen(colorMap[ColorSchemEnum.CursorLine], 3);
+				Cursor.CursorPen = new Pen(colorMap[ColorSchemEnum.CursorColor], 3);
 
 				if (Gradicule.OuterFramePen != null)
 				{
 					Gradicule.OuterFramePen.Dispose();
 				}
-				Gradicule.OuterFramePen = new Pen(colorMap[ColorSchemEnum.OuterFrame], 2);
+				Gradicule.OuterFramePen = new Pen(colorMap[ColorSchemEnum.ActiveFrameColor], 2);
 
 				if (DrawableMarker.MarkerReadingBrush != null)
 				{
@@ -675,7 +674,7 @@ namespace ZENDARO.CommonGui.SharedComponents
 		{
 			// Polar and Smith charts always use the circular trace drawer, whatever showLimitLine
 			// says.
-			if ((graphGroup == GraphTypeGroup.PolarGraph) || (graphGroup == GraphTypeGroup.SmithChart))
+			if ((graphGroup == GraphTypeGroup.Polar) || graphGroup.IsCircular())
 			{
 				_drawTraceDelegate = _circularGraph.DrawCircularTrace;
 				return;
@@ -1056,11 +1055,11 @@ namespace ZENDARO.CommonGui.SharedComponents
 
 			UpdateDrawSpec(new Size(Width, Height));
 
-			// Polar and Smith charts return early. Only the Smith chart is drawn inverted, and
+			// Polar and Smith charts return early. Only the admittance Smith chart is drawn inverted, and
 			// these charts skip the rectangular grid, the annotations and the trace rescale.
-			if ((GraphGroup == GraphTypeGroup.PolarGraph) || (GraphGroup == GraphTypeGroup.SmithChart))
+			if ((GraphGroup == GraphTypeGroup.Polar) || GraphGroup.IsCircular())
 			{
-				IsInverted = GraphGroup == GraphTypeGroup.SmithChart;
+				IsInverted = GraphGroup == GraphTypeGroup.SmithChartAdmitance;
 				RescaleAllElements(backGraphics);
 				DrawOuterCircle(backGraphics);
 				DrawCircularGraicule(backGraphics);
@@ -1446,9 +1445,9 @@ namespace ZENDARO.CommonGui.SharedComponents
 							LimitType = limitType,
 							Result = new LimitLineResult()
 						};
-			var limitColl = limitType == LimitTestType.Maximum ? UpperLimits : LowerLimits;
+			var limitColl = limitType == LimitTestType.Upper ? UpperLimits : LowerLimits;
 			var limits = limitColl.Limits;
-			var segment = limitType == LimitTestType.Maximum ? _upperLinkSegments : _lowerLinkSegments;
+			var segment = limitType == LimitTestType.Upper ? _upperLinkSegments : _lowerLinkSegments;
 			limit.LimitAnnotation = limitColl.Name;
 			limits.Add(limit);
 			// A new segment may join an existing one, so the labels and links are rebuilt.
@@ -1536,9 +1535,9 @@ namespace ZENDARO.CommonGui.SharedComponents
 
 		public void RemoveLimitLine(LimitTestType limitType, int index)
 		{
-			var limitColl = limitType == LimitTestType.Maximum ? UpperLimits : LowerLimits;
+			var limitColl = limitType == LimitTestType.Upper ? UpperLimits : LowerLimits;
 			var limits = limitColl.Limits;
-			var linkSegment = limitType == LimitTestType.Maximum ? _upperLinkSegments : _lowerLinkSegments;
+			var linkSegment = limitType == LimitTestType.Upper ? _upperLinkSegments : _lowerLinkSegments;
 			// An index past the end is ignored.
 			if (index >= limits.Count)
 			{
@@ -1552,7 +1551,7 @@ namespace ZENDARO.CommonGui.SharedComponents
 		{
 			_upperLinkSegments = new Dictionary<IDisplayLimitLine, IDisplayLimitLine>();
 			_lowerLinkSegments = new Dictionary<IDisplayLimitLine, IDisplayLimitLine>();
-			if (limitType == LimitTestType.Maximum)
+			if (limitType == LimitTestType.Upper)
 			{
 				UpperLimits.Limits.Clear();
 			}
@@ -1564,9 +1563,9 @@ namespace ZENDARO.CommonGui.SharedComponents
 
 		public void EditLimitSegment(LimitTestType limitType, int index, float x1, float x2, float y1, float y2)
 		{
-			var limitColl = limitType == LimitTestType.Maximum ? UpperLimits : LowerLimits;
+			var limitColl = limitType == LimitTestType.Upper ? UpperLimits : LowerLimits;
 			var limits = limitColl.Limits;
-			var linkSegment = limitType == LimitTestType.Maximum ? _upperLinkSegments : _lowerLinkSegments;
+			var linkSegment = limitType == LimitTestType.Upper ? _upperLinkSegments : _lowerLinkSegments;
 			if (index >= limits.Count)
 			{
 				return;
@@ -1584,12 +1583,14 @@ namespace ZENDARO.CommonGui.SharedComponents
 			_limitLineTouchEnabled = true;
 			// Touch and the result box icons are switched on and off together.
 			LimitLineTestResult.DrawIcons = true;
+			_touchEnablingChangedEvent.Fire(true, EventArgs.Empty);
 		}
 
 		void ZENDARO.VnaGui.View.ITouchControl.DisableTouch()
 		{
 			_limitLineTouchEnabled = false;
 			LimitLineTestResult.DrawIcons = false;
+			_touchEnablingChangedEvent.Fire(false, EventArgs.Empty);
 		}
 		
 		public event EventHandler OnToggleFullSpanLimitLine;

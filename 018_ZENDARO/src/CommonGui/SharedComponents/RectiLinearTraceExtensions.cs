@@ -564,12 +564,12 @@ namespace ZENDARO.CommonGui.SharedComponents
 
         public static bool IsCircular(this GraphTypeGroup graphGroup)
         {
-            return (graphGroup == GraphTypeGroup.SmithChart || graphGroup == GraphTypeGroup.InverseSmithChart);
+            return (graphGroup == GraphTypeGroup.SmithChartImpedance || graphGroup == GraphTypeGroup.SmithChartAdmitance);
         }
 
         public static bool IsRectangular(this GraphTypeGroup graphGroup)
         {
-            return (graphGroup == GraphTypeGroup.CartesianFreq || graphGroup == GraphTypeGroup.CartesianTimeDomain);
+            return (graphGroup == GraphTypeGroup.RectilinearTopGreaterThanBottom || graphGroup == GraphTypeGroup.RectilinearBottomGreaterThanTop);
         }
 
         /// <summary>

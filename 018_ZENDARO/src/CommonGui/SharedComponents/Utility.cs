@@ -2,11 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using Tordaria.Vna.Core.CrossCutting.CrossCuttingConcern;
-using Tordaria.Vna.Core.Extensions.Numeric;
-using Tordaria.Vna.Core.Extensions.ValueTypes;
-using Tordaria.Vna.Core.Extensions;
-using ZENDARO.CommonGui.Graticule;
 
 namespace ZENDARO.CommonGui.SharedComponents
 {
@@ -281,6 +276,39 @@ namespace ZENDARO.CommonGui.SharedComponents
                 }
                 return true;
             }
+        }
+
+        /// <summary>
+        /// Keeps the point of the range farthest from the line through its end points when it
+        /// lies beyond the tolerance, then reduces the two halves on each side of it the same way.
+        /// Past the depth that TryDouglasPeuckerReduction allows, StackCheck returns false and the
+        /// reduction fails.
+        /// </summary>
+        [ZENDARO.Core.CrossCutting.StackCheck]
+        private static bool DouglasPeuckerReduction(List<PointD> points, int firstPoint, int lastPoint, double tolerance, ref List<int> pointIndexsToKeep)
+        {
+            double maxDistance = 0;
+            int indexFarthest = 0;
+
+            for (int index = firstPoint + 1; index < lastPoint; index++)
+            {
+                double distance = PerpendicularDistance(points[firstPoint], points[lastPoint], points[index]);
+                if (distance > maxDistance)
+                {
+                    maxDistance = distance;
+                    indexFarthest = index;
+                }
+            }
+
+            if (maxDistance > tolerance && indexFarthest != 0)
+            {
+                pointIndexsToKeep.Add(indexFarthest);
+
+                return DouglasPeuckerReduction(points, firstPoint, indexFarthest, tolerance, ref pointIndexsToKeep)
+                    && DouglasPeuckerReduction(points, indexFarthest, lastPoint, tolerance, ref pointIndexsToKeep);
+            }
+
+            return true;
         }
 
         /// <summary>

@@ -117,7 +117,7 @@ namespace ZENDARO.CommonGui.SharedComponents
             ImagValues = ImagValues.PopulateValues(this._numPoints, this._defaultValue);
         }
 
-        public void FireUpdateEvent(ITrace trace)
+        public void FireUpdateEvent(ZENDARO.VnaGui.View.ITrace trace)
         {
             throw new NotSupportedException();
         }
@@ -473,9 +473,9 @@ namespace ZENDARO.CommonGui.SharedComponents
         {
             if (e.DesiredType == typeof(bool))
             {
-                TerminatorPrefix prefix = TerminatorPrefix.NONE;
+                TerminatorPrefix prefix = TerminatorPrefix.none;
                 double result;
-                result = TmUtilities.Parse(e.Value.ToString(), this.TerminatorType, out prefix);
+                result = TmUtilities.Parse(e.Value.ToString(), this.TerminatorType, ref prefix);
                 this.numericEntry.Value = this.convertViewToDisplayValue(result, prefix);
                 e.Value = true;
             }
@@ -625,39 +625,39 @@ namespace ZENDARO.CommonGui.SharedComponents
 
             switch (source.Placement)
             {
-                case PlacementEnum.CORE_BOTTOM:
+                case PlacementEnum.BottomCenter:
                     x = (int)(middleCore - middleText);
                     y = frame.Bottom - (int)stringSize.Height - moveTextY;
                     break;
 
-                case PlacementEnum.BOTTOM_LEFT:
+                case PlacementEnum.BottomLeft:
                     x = frame.Left + moveTextX;
                     y = frame.Bottom - (int)stringSize.Height - moveTextY;
                     break;
 
-                case PlacementEnum.BOTTOM_RIGHT:
+                case PlacementEnum.BottomRight:
                     x = frame.Right - (int)stringSize.Width - moveTextX;
                     y = frame.Bottom - (int)stringSize.Height - moveTextY;
                     break;
 
-                case PlacementEnum.CORE_TOP:
+                case PlacementEnum.TopCenter:
                     x = (int)(middleCore - middleText);
                     y = frame.Top + moveTextY;
                     break;
 
-                case PlacementEnum.TOP_LEFT:
+                case PlacementEnum.TopLeft:
                     x = frame.Left + moveTextX;
                     y = frame.Top + moveTextY;
                     break;
 
-                case PlacementEnum.TOP_RIGHT:
+                case PlacementEnum.TopRight:
                     x = frame.Right - (int)stringSize.Width - moveTextX;
                     y = frame.Top + moveTextY;
                     break;
 
                 // Legend sits one text line plus 4 px below the top-right label. Placements not
                 // listed here draw at 0,0.
-                case PlacementEnum.LEGEND:
+                case PlacementEnum.TopRight2:
                     x = frame.Right - (int)stringSize.Width - moveTextX;
                     y = frame.Top + moveTextY + (int)(stringSize.Height + 4f);
                     break;
@@ -683,7 +683,7 @@ namespace ZENDARO.CommonGui.SharedComponents
 
             switch (source.Placement)
             {
-                case PlacementEnum.CORE_BOTTOM:
+                case PlacementEnum.BottomCenter:
                     if (source.TextWidth > maxWidth)
                     {
                         // Assumes characters of equal width, minus 3 for the ellipsis. With 40
@@ -701,27 +701,27 @@ namespace ZENDARO.CommonGui.SharedComponents
                     y = frame.Bottom;
                     break;
 
-                case PlacementEnum.BOTTOM_LEFT:
+                case PlacementEnum.BottomLeft:
                     x = frame.Left;
                     y = frame.Bottom;
                     break;
 
-                case PlacementEnum.BOTTOM_RIGHT:
+                case PlacementEnum.BottomRight:
                     x = frame.Right - (int)source.TextWidth;
                     y = frame.Bottom;
                     break;
 
-                case PlacementEnum.CORE_TOP:
+                case PlacementEnum.TopCenter:
                     x = (int)(middleCore - middleText);
                     y = frame.Top;
                     break;
 
-                case PlacementEnum.TOP_LEFT:
+                case PlacementEnum.TopLeft:
                     x = frame.Left;
                     y = frame.Top - (int)source.TextHeight;
                     break;
 
-                case PlacementEnum.TOP_RIGHT:
+                case PlacementEnum.TopRight:
                     x = frame.Right - (int)source.TextWidth;
                     y = frame.Top - (int)source.TextHeight;
                     break;
