@@ -5,15 +5,31 @@ using ZENDARO.Common.Events;
 
 namespace ZENDARO.CommonGui.SharedComponents
 {
-    public class GraphicTools
+    public static class GraphicTools
     {
-        public GraphicTools() {}
         /// <summary>
         /// Copies the source DC region onto the destination with the given byte opacity, from 0 to
         /// 255.
         /// </summary>
         public static void DrawTransparent(IntPtr hdcDest, Rectangle drDest, IntPtr hdcSource, Rectangle drSource, bool bLeftTop, byte opacity) { }
-        public static void DrawTransparentBitmap(Graphics g, Bitmap bmp, Rectangle rcDest, Rectangle rcSource){}
-        public static void TransparentClearBitmap(Bitmap b) { }
+        /// <summary>
+        /// Draws the source part of the bitmap into the destination; its transparent pixels leave
+        /// what is below them.
+        /// </summary>
+        public static void DrawTransparentBitmap(Graphics g, Bitmap bmp, Rectangle rcDest, Rectangle rcSource)
+        {
+            g.DrawImage(bmp, rcDest, rcSource, GraphicsUnit.Pixel);
+        }
+
+        /// <summary>
+        /// Makes every pixel of the bitmap transparent.
+        /// </summary>
+        public static void TransparentClearBitmap(this Bitmap b)
+        {
+            using (var g = Graphics.FromImage(b))
+            {
+                g.Clear(Color.Transparent);
+            }
+        }
     }
 }

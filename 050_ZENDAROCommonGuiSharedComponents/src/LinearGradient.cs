@@ -17,14 +17,32 @@ namespace ZENDARO.CommonGui.SharedComponents
 
     public class TextBlock : UIElement
     {
-        public TextBlock() { }
-        public TextBlock(string txt) { }
-        public string FontFamily { set { } }
-        public float FontSize { set { } }
-        public FontStyle FontStyle { set { } }
-        public string Text { set { } }
-        public TextAlignment TextAlignment { set { } }
-        protected override void OnRender(Graphics g) { }
+        public TextBlock() { FontFamily = "Arial"; FontSize = 10f; }
+        public TextBlock(string txt) : this() { Text = txt; }
+        public string FontFamily { get; set; }
+        public float FontSize { get; set; }
+        public FontStyle FontStyle { get; set; }
+        public string Text { get; set; }
+        public TextAlignment TextAlignment { get; set; }
+
+        /// <summary>
+        /// Draws the text in the Foreground colour, in a box of Width by Height at Top, centred
+        /// across Rectangle, aligned in the box by TextAlignment.
+        /// </summary>
+        protected override void OnRender(Graphics g)
+        {
+            var box = new Rectangle(Rectangle.X + (Rectangle.Width - Width) / 2, Top, Width, Height);
+            var format = new StringFormat
+            {
+                Alignment = TextAlignment == TextAlignment.Center ? StringAlignment.Center
+                          : TextAlignment == TextAlignment.Right ? StringAlignment.Far : StringAlignment.Near
+            };
+            using (var font = new Font(FontFamily, FontSize, FontStyle))
+            using (var brush = new SolidBrush(Foreground))
+            {
+                g.DrawString(Text, font, brush, box, format);
+            }
+        }
     }
 
     public class TitleBar : UIElement

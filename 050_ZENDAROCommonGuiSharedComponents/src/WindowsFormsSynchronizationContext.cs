@@ -7,8 +7,19 @@ namespace ZENDARO.CommonGui.SharedComponents
     /// </summary>
     public class WindowsFormsSynchronizationContext
     {
-        public WindowsFormsSynchronizationContext() { }
-        public void Post(System.Action action) { }
-        public void Send(System.Action action) { }
+        /// <summary>
+        /// A hidden control made on the thread that builds this context; its handle is made at
+        /// once, so calls can be marshalled to that thread.
+        /// </summary>
+        private readonly Control _control;
+
+        public WindowsFormsSynchronizationContext()
+        {
+            _control = new Control();
+            var handle = _control.Handle;
+        }
+
+        public void Post(System.Action action) { _control.BeginInvoke(action); }
+        public void Send(System.Action action) { _control.Invoke(action); }
     }
 }

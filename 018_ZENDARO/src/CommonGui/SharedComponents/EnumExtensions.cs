@@ -40,6 +40,13 @@ namespace ZENDARO.CommonGui.SharedComponents
     public enum GraticuleType
     {
         Rectilinear,
-        Circular
+        Circular,
+
+        /// <summary>
+        /// How the graticule of overlaid traces is drawn: one common graticule, or each trace's own
+        /// converted onto the window.
+        /// </summary>
+        Single,
+        OverlayUpConverted
     }
 }

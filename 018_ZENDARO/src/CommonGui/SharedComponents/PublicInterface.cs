@@ -572,7 +572,45 @@ namespace ZENDARO.CommonGui.SharedComponents {
         /// <summary>
         /// None lies above Max, so range checks of the form value &lt; Max already exclude it.
         /// </summary>
-        None = 23
+        None = 23,
+
+        /// <summary>
+        /// The layouts by their step names: StepGO1 to StepGO22 are R1C1 to R4C4, in this order.
+        /// </summary>
+        StepGO1 = R1C1,
+        StepGO2 = R1C2,
+        StepGO3 = R2C1,
+        StepGO4 = R1C3,
+        StepGO5 = R3C1,
+        StepGO6 = R2C2C1,
+        StepGO7 = R2C1C2,
+        StepGO8 = C2R2R1,
+        StepGO9 = C2R1R2,
+        StepGO10 = R1C4,
+        StepGO11 = R4C1,
+        StepGO12 = R2C2,
+        StepGO13 = R2C3,
+        StepGO14 = R3C2,
+        StepGO15 = R2C4,
+        StepGO16 = R4C2,
+        StepGO17 = R3C3,
+        StepGO18 = R5C2,
+        StepGO19 = R2C5,
+        StepGO20 = R4C3,
+        StepGO21 = R3C4,
+        StepGO22 = R4C4,
+
+        /// <summary>
+        /// The zoomed layout: one window fills the whole client area.
+        /// </summary>
+        StepGO23 = 24,
+
+        /// <summary>
+        /// Layouts of the window count list that have no RXCY counterpart: a big window on top, and
+        /// four windows with the big one at the bottom left.
+        /// </summary>
+        BigTop = 25,
+        QuadBotLeft = 26
     }
 
 
@@ -669,7 +707,10 @@ namespace ZENDARO.CommonGui.SharedComponents {
     public enum MinMaxIocnState {
         Hide,
         Max,
-        Min
+        Min,
+        None = Hide,
+        Maximized = Max,
+        Minimized = Min
     }
 }
 

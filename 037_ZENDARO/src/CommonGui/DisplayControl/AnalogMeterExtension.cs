@@ -7,7 +7,6 @@ using ZENDARO.Core;
 
 namespace ZENDARO.CommonGui.DisplayControl
 {
-    using ZENDARO.Tool;
 
     public static class AnalogMeterExtension
     {

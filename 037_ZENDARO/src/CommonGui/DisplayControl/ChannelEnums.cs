@@ -13,9 +13,9 @@ namespace ZENDARO.CommonGui.DisplayControl
     {
         public static IEnumerable<ChannelEnum> GetAllEnums()
         {
-            // Invalid is filtered out, so callers only ever see real channel values.
+            // System is filtered out, so callers only ever see the display channels.
             var ch = 
-                ChannelEnum.Channel1.GetAllItems().Where(i => i != ChannelEnum.Invalid);
+                ChannelEnum.Ch1.GetAllItems<ChannelEnum>().Where(i => i != ChannelEnum.System);
             return ch;
         }
     }

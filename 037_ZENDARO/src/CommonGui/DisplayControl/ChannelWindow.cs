@@ -12,14 +12,13 @@ using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 using static ZENDARO.VnaGui.View.Enums;
 using static ZENDARO.VnaGui.View.GuiEnum;
-using ZENDARO.VnaGui.View.GuiEnum.EventArguments;
-using ZENDARO.VnaGui.View.DisplayControlEnum;
-using ZENDARO.Core.Common.Events;
 using static ZENDARO.Core.MTEnum;
 
-using ZENDARO.Common.CVnaConfig;
 using WindowLayoutEnum = ZENDARO.CommonGui.SharedComponents.WindowLayoutEnum;
 using TraceLayoutEnum = ZENDARO.VnaGui.View.Enums.WindowLayoutEnum;
+using ChannelEnum = ZENDARO.Core.MTEnum.ChannelEnum;
+using ITrace = ZENDARO.CommonGui.SharedComponents.ITrace;
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
 
 
@@ -48,7 +47,7 @@ namespace ZENDARO.CommonGui.DisplayControl
         public ChannelWindow()
         {
             this.InitializeComponent();
-            Layout = WindowLayoutEnum.SingleWindow;
+            Layout = WindowLayoutEnum.R1C1;
             TextRectangle = ClientRectangle;
         }
         
@@ -268,7 +267,7 @@ namespace ZENDARO.CommonGui.DisplayControl
 
             // Zoom always shows one window, whatever layout was active; the previous layout and
             // trace count are kept so the deferred restore can return to them.
-            Layout = WindowLayoutEnum.Quad__Zoom_Tr1;
+            Layout = WindowLayoutEnum.StepGO23;
             _zoomWindow = e.ActiveWindow as TraceDisplayWindow;
             NotifyShowActiveTraceOnly(e.ActiveWindow as TraceDisplayWindow);
             e.SetIconToMin();
@@ -304,11 +303,11 @@ namespace ZENDARO.CommonGui.DisplayControl
             DisplayWindow displayWindow = null;
             // Only Quad, Dual and Tri are mapped; after any other layout no window is found and
             // the active window stays as it is.
-            if (_lastLayout == WindowLayoutEnum.Quad)
+            if (_lastLayout == WindowLayoutEnum.R2C2)
                 displayWindow = FindWindowForQuadMode(targetTrace);
-            else if (_lastLayout == WindowLayoutEnum.Dual)
+            else if (_lastLayout == WindowLayoutEnum.R2C1)
                 displayWindow = FindWindowFoDualMode(targetTrace);
-            else if (_lastLayout == WindowLayoutEnum.Tri)
+            else if (_lastLayout == WindowLayoutEnum.R3C1)
                 displayWindow = FindWindowForTriMode(targetTrace);
             targetWindow = displayWindow as TraceDisplayWindow;
 
@@ -385,10 +384,10 @@ namespace ZENDARO.CommonGui.DisplayControl
         {
             switch (e.ActionPending)
             {
-                case ActionEnum.Touched:
+                case ActionEnum.SetActiveTrace:
                     SetTaceWindowActive(e.ActiveWindow as TraceDisplayWindow);
                     break;
-                case ActionEnum.ZoomPending:
+                case ActionEnum.ZoomWindow:
                     ZoomWindow(e);
                     break;
             }
@@ -499,23 +498,23 @@ namespace ZENDARO.CommonGui.DisplayControl
                     traceLayout = value;
                     switch (traceLayout)
                     {
-                        case TraceLayoutEnum.SingleWindow:
-                            Layout = WindowLayoutEnum.SingleWindow;
+                        case TraceLayoutEnum.R1C1:
+                            Layout = WindowLayoutEnum.R1C1;
                             break;
-                        case TraceLayoutEnum.Dual:
-                            Layout = WindowLayoutEnum.Dual;
+                        case TraceLayoutEnum.R2C1:
+                            Layout = WindowLayoutEnum.R2C1;
                             break;
-                        case TraceLayoutEnum.DualHorizontal:
-                            Layout = WindowLayoutEnum.DualHorizontal;
+                        case TraceLayoutEnum.R1C2:
+                            Layout = WindowLayoutEnum.R1C2;
                             break;
-                        case TraceLayoutEnum.Tri:
-                            Layout = WindowLayoutEnum.Tri;
+                        case TraceLayoutEnum.R3C1:
+                            Layout = WindowLayoutEnum.R3C1;
                             break;
-                        case TraceLayoutEnum.Quad:
-                            Layout = WindowLayoutEnum.Quad;
+                        case TraceLayoutEnum.R2C2:
+                            Layout = WindowLayoutEnum.R2C2;
                             break;
                         default:
-                            Layout = WindowLayoutEnum.SingleWindow;
+                            Layout = WindowLayoutEnum.R1C1;
                             break;
                     }
                     UpdateActiveWindow();
@@ -527,17 +526,17 @@ namespace ZENDARO.CommonGui.DisplayControl
         {
             switch (value)
             {
-                case TraceLayoutEnum.SingleWindow: return WindowLayoutEnum.SingleWindow;
+                case TraceLayoutEnum.R1C1: return WindowLayoutEnum.R1C1;
 
-                case TraceLayoutEnum.Dual: return WindowLayoutEnum.Dual;
+                case TraceLayoutEnum.R2C1: return WindowLayoutEnum.R2C1;
 
-                case TraceLayoutEnum.DualHorizontal: return WindowLayoutEnum.DualHorizontal;
+                case TraceLayoutEnum.R1C2: return WindowLayoutEnum.R1C2;
 
-                case TraceLayoutEnum.Tri: return WindowLayoutEnum.Tri;
-                case TraceLayoutEnum.Quad: return WindowLayoutEnum.Quad;
+                case TraceLayoutEnum.R3C1: return WindowLayoutEnum.R3C1;
+                case TraceLayoutEnum.R2C2: return WindowLayoutEnum.R2C2;
 
 
-                default: return WindowLayoutEnum.SingleWindow;
+                default: return WindowLayoutEnum.R1C1;
 
             }
         }
@@ -547,13 +546,13 @@ namespace ZENDARO.CommonGui.DisplayControl
             int numOfWindow = 1;
             // The number of windows the active trace can be in for each layout; the zoom layout
             // and any layout not listed count as one window, so only the first window is searched.
-            if (Layout == WindowLayoutEnum.Quad__Zoom_Tr1)
+            if (Layout == WindowLayoutEnum.StepGO23)
                 numOfWindow = 1;
-            else if (Layout == WindowLayoutEnum.Quad)
+            else if (Layout == WindowLayoutEnum.R2C2)
                 numOfWindow = 4;
-            else if (Layout == WindowLayoutEnum.Dual)
+            else if (Layout == WindowLayoutEnum.R2C1)
                 numOfWindow = 2;
-            else if (Layout == WindowLayoutEnum.Tri)
+            else if (Layout == WindowLayoutEnum.R3C1)
                 numOfWindow = 3;
             int count = 0;
             foreach (DisplayWindow displayWindow in DisplayWindows)
@@ -669,11 +668,11 @@ namespace ZENDARO.CommonGui.DisplayControl
             set
             {
                 _lastNumberOfDisplayLineValue = value;
-                // The resize is always stored, but in TableOverlap and BalloonSeparated modes it
+                // The resize is always stored, but in MarkerAndTableOff and MakerOnOnly modes it
                 // is not run, so the table size is not applied to the layout in those modes.
                 _lastAction = () => ResizeWindowForMarkerTable(value);
-                if (_displayMode == MarkerDisplayMode.TableOverlap
-                    | _displayMode == MarkerDisplayMode.BalloonSeparated)
+                if (_displayMode == MarkerDisplayMode.MarkerAndTableOff
+                    | _displayMode == MarkerDisplayMode.MakerOnOnly)
                 {
                     return;
                 }
@@ -744,13 +743,13 @@ namespace ZENDARO.CommonGui.DisplayControl
 
             switch (displayMode)
             {
-                case MarkerDisplayMode.BalloonOverlap:
+                case MarkerDisplayMode.MarkerAndTableOn:
                     ShowMarkerTable();
                     break;
-                case MarkerDisplayMode.BalloonSeparated:
+                case MarkerDisplayMode.MakerOnOnly:
                     HideMarkerTable();
                     break;
-                case MarkerDisplayMode.TableOverlap:
+                case MarkerDisplayMode.MarkerAndTableOff:
                     HideMarkerTable();
                     break;
                 default:

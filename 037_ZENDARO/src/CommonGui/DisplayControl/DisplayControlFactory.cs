@@ -11,6 +11,9 @@ using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 using static ZENDARO.VnaGui.View.GuiEnum;
 using ZENDARO.CommonGui.SharedComponents;
+using ITrace = ZENDARO.CommonGui.SharedComponents.CompositeTrace;
+using ChannelEnum = ZENDARO.Core.MTEnum.ChannelEnum;
+using IScaling = ZENDARO.VnaGui.View.IScaling;
 
 namespace ZENDARO.CommonGui.DisplayControl
 {
@@ -51,7 +54,7 @@ namespace ZENDARO.CommonGui.DisplayControl
 
             // The main window and every channel window share the Trace0 scheme. Each trace window
             // and its trace get their own scheme, picked by trace index.
-            var colorScheme = GetColorScheme(TraceEnum.Trace0);
+            var colorScheme = GetColorScheme(TraceEnum.Tr1);
             _mainWindow.ColorScheme = colorScheme;
             // The loop index is cast to ChannelEnum, so the enum must have a member for every
             // value from 0 to MaxNumChannels - 1.
@@ -168,7 +171,7 @@ namespace ZENDARO.CommonGui.DisplayControl
         /// </summary>
         private ITrace GetTrace(TraceEnum traceNum)
         {
-            var trace = Factory.GetDefaultTrace(traceNum);
+            var trace = (ITrace)Factory.GetDefaultTrace(traceNum);
             trace.IsActive = false;
             trace.Visible = false;
             return trace;
@@ -250,13 +253,16 @@ namespace ZENDARO.CommonGui.DisplayControl
                                                     },
                                  BasicColorSchemeEntries = new Dictionary<ColorSchemEnum, Color>()
                                                     {
-                                                        {ColorSchemEnum.Background,Color.Black},
-                                                        {ColorSchemEnum.DataTrace, TraceAttribute.DataTraceColor[(int)traceNum]},
-                                                        {ColorSchemEnum.MemoryTrace, TraceAttribute.MemoryTraceColor[(int)traceNum]},
-                                                        {ColorSchemEnum.Status, Color.FromArgb(254, 100,100)},
-                                                        {ColorSchemEnum.Caption,Color.FromArgb(254, 100,100)},
-                                                        {ColorSchemEnum.Highlight, Color.FromArgb(248,0,0)},
-                                                        {ColorSchemEnum.Grid,Color.White}
+                                                        {ColorSchemEnum.BackgroundColor,Color.Black},
+                                                        {ColorSchemEnum.LiveTraceColor, TraceAttribute.DataTraceColor[(int)traceNum]},
+                                                        {ColorSchemEnum.MemoryTraceColor, TraceAttribute.MemoryTraceColor[(int)traceNum]},
+                                                        {ColorSchemEnum.MarkerTextColor, Color.FromArgb(254, 100,100)},
+                                                        {ColorSchemEnum.AnnotationColor,Color.FromArgb(254, 100,100)},
+                                                        {ColorSchemEnum.ActiveFrameColor, Color.FromArgb(248,0,0)},
+                                                        {ColorSchemEnum.GradiculesColor,Color.White},
+                                                        {ColorSchemEnum.MarkerThinLineColor,Color.White},
+                                                        {ColorSchemEnum.MarkerFrameColor,Color.White},
+                                                        {ColorSchemEnum.CursorColor,Color.Lime}
                                                     }
                              };
             return scheme;
@@ -323,7 +329,7 @@ namespace ZENDARO.CommonGui.DisplayControl
             {
                 _pm.Hide();
             }
-            LayoutWindow(layoutArgs);
+            LayoutWindow(layoutArgs, layoutArgs.WindowIndex);
         }
     }
 
@@ -410,7 +416,7 @@ namespace ZENDARO.CommonGui.DisplayControl
             {
                 visibleWindows[i].Clear();
                 visibleWindows[i].Add(visibleTraces[i]);
-                visibleTraces[i].TraceLabelManager.DisplayWindow = visibleWindows[i];
+                visibleTraces[i].TraceLabelManager.DisplayWindow = (IDisplayTraceWindow)visibleWindows[i];
             }
         }
 
@@ -424,14 +430,14 @@ namespace ZENDARO.CommonGui.DisplayControl
             for (var i = 0; i < visibleWindows.Count; i++)
             {
                 visibleWindows[i].Add(visibleTraces[i]);
-                visibleTraces[i].TraceLabelManager.DisplayWindow = visibleWindows[i];
+                visibleTraces[i].TraceLabelManager.DisplayWindow = (IDisplayTraceWindow)visibleWindows[i];
             }
             // The traces beyond the window count all go to the last window. For example, with 3
             // windows and 4 traces, windows hold 1, 1 and 2 traces.
             for (var i = visibleWindows.Count; i < visibleTraces.Count; i++)
             {
                 visibleWindows[visibleWindows.Count-1].Add(visibleTraces[i]);
-                visibleTraces[i].TraceLabelManager.DisplayWindow = visibleWindows[visibleWindows.Count-1];
+                visibleTraces[i].TraceLabelManager.DisplayWindow = (IDisplayTraceWindow)visibleWindows[visibleWindows.Count-1];
             }
         }
 
@@ -459,7 +465,7 @@ namespace ZENDARO.CommonGui.DisplayControl
                     if (j + tracesArrayIndex >= visibleTraces.Count)
                         break;
                     visibleWindows[j].Add(visibleTraces[j + tracesArrayIndex]);
-                    visibleTraces[j + tracesArrayIndex].TraceLabelManager.DisplayWindow = visibleWindows[j];
+                    visibleTraces[j + tracesArrayIndex].TraceLabelManager.DisplayWindow = (IDisplayTraceWindow)visibleWindows[j];
                 }
                 tracesArrayIndex += visibleWindows.Count;
                 
@@ -477,7 +483,7 @@ namespace ZENDARO.CommonGui.DisplayControl
             for (var i = 0; i < visibleTraces.Count; i++)
             {
                 visibleWindows[i].Add(visibleTraces[i]);
-                visibleTraces[i].TraceLabelManager.DisplayWindow = visibleWindows[i];
+                visibleTraces[i].TraceLabelManager.DisplayWindow = (IDisplayTraceWindow)visibleWindows[i];
             }
         }
     }
@@ -539,6 +545,15 @@ namespace ZENDARO.CommonGui.DisplayControl
         }
 
         public bool IsAnnotationAtLeft { get; set; }
+
+        /// <summary>
+        /// The size of the label's font; setting it makes a font of that size.
+        /// </summary>
+        public float FontSize
+        {
+            get { return _font.Size; }
+            set { _font = new Font(_font.FontFamily, value, _font.Style); }
+        }
 
         public PlacementEnum Placement { get; set; }
 

@@ -8,10 +8,9 @@ using System.Windows.Forms;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Gui.DisplayControl;
-using ZENDARO.Configurable.MainWindow.View.Graph;
 using ZENDARO.VnaGui.View;
 using PostSharp.Aspects.Internals;
-using TextStrip = ZENDARO.CommonGui.SharedComponents.TextStrip;
+using TextStrip = ZENDARO.CommonGui.DisplayControl.TextStrip;
 
 
 namespace ZENDARO.CommonGui.DisplayControl
@@ -185,7 +184,7 @@ namespace ZENDARO.CommonGui.DisplayControl
 
             //set display window background color
 
-            this.BackColor = colorScheme.BasicColorSchemeEntries[ColorSchemEnum.BackgroundColor1];
+            this.BackColor = colorScheme.BasicColorSchemeEntries[ColorSchemEnum.BackgroundColor];
             //set domain text anchors colors
             if(DomainTextLabels == null) return;
 
@@ -198,7 +197,7 @@ namespace ZENDARO.CommonGui.DisplayControl
                     var label = GetDomainTextLabel(this,kp.Key);
 
                     var fs = FontStyle.Regular;
-                    if(colorScheme.CurrenColorScheme == GuiEnum.ColorScheme.BlackMax)
+                    if(colorScheme.CurrenColorScheme == GuiEnum.ColorScheme.Daytime)
                         fs = FontStyle.Bold;
 
                     if (label.Font != null)
@@ -306,7 +305,7 @@ namespace ZENDARO.CommonGui.DisplayControl
       }
       private bool IsTop(IDomainTextLabel label)
         {
-          return label.Placement == PlacementEnum.Top || label.Placement == PlacementEnum.TopLeft ||
+          return label.Placement == PlacementEnum.TopRight2 || label.Placement == PlacementEnum.TopLeft ||
                  label.Placement == PlacementEnum.TopCenter || label.Placement == PlacementEnum.TopRight;
         }
 
@@ -387,6 +386,7 @@ namespace ZENDARO.CommonGui.DisplayControl
         public IEnumerable<IDomainTextLabel> DomainTexts
         {
             get { return DomainTextLabels; }
+            set { DomainTextLabels = value == null ? null : value.ToList(); }
         }
 
         public float TopTextMargin { get; private set; }

@@ -46,13 +46,13 @@ namespace ZENDARO.CommonGui.DisplayControl
 
                 foreach (var win in DisplayWindowCollection)
                 {
-                    // Every window gets its max sign restored first. In ZoomOn, visible trace
+                    // Every window gets its max sign restored first. In zoom (StepGO23), visible trace
                     // windows switch to min layout and hide the sign unless their traces are
                     // overlaid. All other trace windows leave min layout.
                     win.DrawMaxSign = true;
                     win.OnLayoutUpdate();
                     var channelWindow = win as IDisplayTraceWindow;
-                    if (value == WindowLayoutEnum.ZoomOn && win.Visible)
+                    if (value == WindowLayoutEnum.StepGO23 && win.Visible)
                     {
                         if (channelWindow != null)
                         {
@@ -111,27 +111,27 @@ namespace ZENDARO.CommonGui.DisplayControl
         }
      
         /// <summary>
-        /// Window count each layout needs. Any layout not listed, ZoomOn included, throws
+        /// Window count each layout needs. Any layout not listed, the zoom included, throws
         /// NotSupportedException.
         /// </summary>
         private int GetNumberOfDisplayWindows(WindowLayoutEnum layout)
         {
             switch (layout)
             {
-                case WindowLayoutEnum.Zero:
+                case WindowLayoutEnum.R1C1:
                 case WindowLayoutEnum.BigTop:
                     return 1;
-                case WindowLayoutEnum.DualVert:
-                case WindowLayoutEnum.DualHoriz:
+                case WindowLayoutEnum.R2C1:
+                case WindowLayoutEnum.R1C2:
                     return 2;
-                case WindowLayoutEnum.TripleSideSplit:
-                case WindowLayoutEnum.TripleTopBottomSplit:
-                case WindowLayoutEnum.TripleVert:
-                case WindowLayoutEnum.TripleHoriz:
-                case WindowLayoutEnum.CornerSplit:
-                case WindowLayoutEnum.VertHoriz:
+                case WindowLayoutEnum.C2R2R1:
+                case WindowLayoutEnum.R2C2C1:
+                case WindowLayoutEnum.R3C1:
+                case WindowLayoutEnum.R1C3:
+                case WindowLayoutEnum.C2R1R2:
+                case WindowLayoutEnum.R2C1C2:
                     return 3;
-                case WindowLayoutEnum.QuadTiled:
+                case WindowLayoutEnum.R2C2:
                 case WindowLayoutEnum.QuadBotLeft:
                     return 4;
                 default:

@@ -11,6 +11,7 @@ using ZENDARO.PowerMeter.View;
 using ZENDARO.VnaGui.View;
 using static ZENDARO.VnaGui.View.GuiEnum;
 using ExtensionMethods = ZENDARO.CommonGui.SharedComponents.ExtensionMethods;
+using ChannelEnum = ZENDARO.Core.MTEnum.ChannelEnum;
 
 
 namespace ZENDARO.CommonGui.DisplayControl
@@ -42,7 +43,7 @@ namespace ZENDARO.CommonGui.DisplayControl
                         "Click here to turn back on.")
             {
                 Rectangle = ClientRectangle,
-                TextAlignment = TextAlignment.Middle,
+                TextAlignment = TextAlignment.Center,
                 FontSize = 18,
                 Foreground = Color.GreenYellow,
                 Height = ClientRectangle.Height / 2,
@@ -74,7 +75,7 @@ namespace ZENDARO.CommonGui.DisplayControl
     {
         private Panel _panel;
         private IContainer components;
-        private ColorScheme _colorSchemeMode;
+        private GuiEnum.ColorScheme _colorSchemeMode;
         private readonly List<ChannelWindow> _channelWindowCollection  = new List<ChannelWindow>();
 
         #region fields
@@ -116,8 +117,8 @@ namespace ZENDARO.CommonGui.DisplayControl
                 windows.Touched += ChannelWindowTouched;
             }
 
-            // First() throws if no window carries Channel1.
-            SetActiveChannel(ChannelEnum.Channel1);
+            // First() throws if no window carries Ch1.
+            SetActiveChannel(ChannelEnum.Ch1);
 
             foreach (var channelWindow in ChannelWindows)
             {
@@ -211,8 +212,8 @@ namespace ZENDARO.CommonGui.DisplayControl
 
         Enums.WindowLayoutEnum IDisplayChannelCollection.ChannelLayout
         {
-            get { return Layout; }
-            set { Layout = value; }
+            get { return (Enums.WindowLayoutEnum)Layout; }
+            set { Layout = (WindowLayoutEnum)value; }
         }
    
         int IDisplayChannelCollection.Count
@@ -249,7 +250,7 @@ namespace ZENDARO.CommonGui.DisplayControl
             set { throw new NotImplementedException(); }
         }
 
-        public ColorScheme ColorSchemeMode
+        public GuiEnum.ColorScheme ColorSchemeMode
         {
             get { return _colorSchemeMode; }
             set

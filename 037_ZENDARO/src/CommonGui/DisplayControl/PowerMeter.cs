@@ -142,14 +142,14 @@ namespace ZENDARO.CommonGui.DisplayControl
                     new DomainTextLabel2 {Placement = PlacementEnum.BottomRight, Show = true, Text = "Power Meter"},
                     new DomainTextLabel2 {Placement = PlacementEnum.BottomCenter, Show = false, Text = "TopCenter"},
                     new DomainTextLabel2 {Placement = PlacementEnum.TopCenter, Show = false, Text = "BottomCenter"},
-                    new DomainTextLabel2 {Placement = PlacementEnum.Upper, Show = true, Text = ""},
+                    new DomainTextLabel2 {Placement = PlacementEnum.TopRight2, Show = true, Text = ""},
                 };
             // SelectedLayout indexes this dictionary by Display, so a Display value without an
             // entry here makes painting throw KeyNotFoundException.
             _layoutDictionary = new Dictionary<TextDisplayEnum, ITextLayout>
                 {
                     {
-                        TextDisplayEnum.PowerSensorConnectionState, new TextLayout(new List<ILabel>
+                        TextDisplayEnum.NoSensor, new TextLayout(new List<ILabel>
                             {
                                 new DisplayLabel("No USB sensor detected", false, new Font("Ariel", 28, FontStyle.Regular))
                                     {
@@ -161,7 +161,7 @@ namespace ZENDARO.CommonGui.DisplayControl
                             })
                     },
                     {
-                        TextDisplayEnum.TriggerMissed, new TextLayout(new List<ILabel>
+                        TextDisplayEnum.NoSignal, new TextLayout(new List<ILabel>
                             {
                                 new DisplayLabel("No Signal Detected", false, new Font("Ariel", 28, FontStyle.Regular))
                                     {
@@ -171,7 +171,7 @@ namespace ZENDARO.CommonGui.DisplayControl
                             })
                     },
                     {
-                        TextDisplayEnum.UnSupportedState, new TextLayout(new List<ILabel>
+                        TextDisplayEnum.Unsupported, new TextLayout(new List<ILabel>
                             {
                                 new DisplayLabel("Unsupported USB sensor", false, new Font("Ariel", 28, FontStyle.Regular))
                                     {
@@ -181,7 +181,7 @@ namespace ZENDARO.CommonGui.DisplayControl
                             })
                     },
                     {
-                        TextDisplayEnum.Normal, new TextLayout(new List<ILabel>
+                        TextDisplayEnum.HiAccuracySensor, new TextLayout(new List<ILabel>
                             {
                                 new DisplayLabel( true, new Font("Ariel", 42, FontStyle.Regular))
                                 {
@@ -201,7 +201,7 @@ namespace ZENDARO.CommonGui.DisplayControl
                             })
                     },
                     {
-                        TextDisplayEnum.NormalNoSensorName, new TextLayout(new List<ILabel>
+                        TextDisplayEnum.InlineSensor, new TextLayout(new List<ILabel>
                             {
                                 new DisplayLabel(true, new Font("Ariel", 18, FontStyle.Regular), StringAlignment.Far)
                                 {
@@ -548,7 +548,7 @@ namespace ZENDARO.CommonGui.DisplayControl
 
             // The Upper label shows the sensor name only in the two reading layouts. In the
             // status-message layouts it is blanked.
-            _domainTextList.First(t => t.Placement == PlacementEnum.Upper).Text = ((Display == TextDisplayEnum.Normal) || (Display == TextDisplayEnum.NormalNoSensorName)) ? SensorName : string.Empty;
+            _domainTextList.First(t => t.Placement == PlacementEnum.TopRight2).Text = ((Display == TextDisplayEnum.HiAccuracySensor) || (Display == TextDisplayEnum.InlineSensor)) ? SensorName : string.Empty;
             var grxClosure = grx;
 
             // The right edge is pulled in by 1/64 of the width so right-placed texts do not touch
@@ -855,7 +855,7 @@ namespace ZENDARO.CommonGui.DisplayControl
             {
                 // The formatter is cached on first use. UpdateFormatter replaces it each time
                 // division words are generated.
-                return _formatter ?? (_formatter = (Unit == AnalogMeterUnitEnum.Watt)
+                return _formatter ?? (_formatter = (Unit == AnalogMeterUnitEnum.Watts)
                                                        ? ((float)MaxValue).GetFormatter(1)
                                                        : ((float)MaxValue).GetFormatterWithNoPrefix(1));
             }
@@ -881,11 +881,11 @@ namespace ZENDARO.CommonGui.DisplayControl
 
             switch (Unit)
             {
-                case AnalogMeterUnitEnum.dBm:
+                case AnalogMeterUnitEnum.DecibelsPerMilliWatt:
                     AutoScaleInDbm(amp);
                     break;
 
-                case AnalogMeterUnitEnum.Watt:
+                case AnalogMeterUnitEnum.Watts:
                     AutoScaleInWatt(amp);
                     break;
             }
@@ -989,8 +989,8 @@ namespace ZENDARO.CommonGui.DisplayControl
 
             float currVal = (float) linearValueMin;
 
-            double scaleMin = Unit == AnalogMeterUnitEnum.Watt ? Convert.ToSingle(LowerLimit).ToWatt() : LowerLimit;
-            double scaleMax = Unit == AnalogMeterUnitEnum.Watt ? Convert.ToSingle(UpperLimit).ToWatt() : UpperLimit;
+            double scaleMin = Unit == AnalogMeterUnitEnum.Watts ? Convert.ToSingle(LowerLimit).ToWatt() : LowerLimit;
+            double scaleMax = Unit == AnalogMeterUnitEnum.Watts ? Convert.ToSingle(UpperLimit).ToWatt() : UpperLimit;
 
             float limitLowerRadian = GetAngle((float) scaleMin);
             float limitUpperRadian = GetAngle((float) scaleMax);
@@ -1137,17 +1137,17 @@ namespace ZENDARO.CommonGui.DisplayControl
         public virtual bool DrawNeedle(Graphics gr, RectangleF rc)
         {
             // In status-message layouts there is no reading, so the needle is skipped.
-            if ((Display != TextDisplayEnum.Normal) && (Display != TextDisplayEnum.NormalNoSensorName)) return false;
+            if ((Display != TextDisplayEnum.HiAccuracySensor) && (Display != TextDisplayEnum.InlineSensor)) return false;
             var heigh = rc.Width;
             // Clipped to the top 3/5 so the needle never overlaps the reading text below the arc.
             gr.Clip = new Region(new Rectangle(0, 0, Width, Height * 3/5));
             float linearValueMin = (float) MinValue;
             float linearValueMax = (float) MaxValue;
-            linearValueMin = Unit == AnalogMeterUnitEnum.Watt ? linearValueMin.ToWatt() : linearValueMin;
-            linearValueMax = Unit == AnalogMeterUnitEnum.Watt ? linearValueMax.ToWatt() : linearValueMax;
+            linearValueMin = Unit == AnalogMeterUnitEnum.Watts ? linearValueMin.ToWatt() : linearValueMin;
+            linearValueMax = Unit == AnalogMeterUnitEnum.Watts ? linearValueMax.ToWatt() : linearValueMax;
 
             float currVal = (float) ValueInDBM;
-            currVal = Unit == AnalogMeterUnitEnum.Watt ? currVal.ToWatt() : currVal;
+            currVal = Unit == AnalogMeterUnitEnum.Watts ? currVal.ToWatt() : currVal;
             float angleStart = StartAngle;
             float angleEnd = EndAngle;
             PointF center = NeedleCenter;
@@ -1218,11 +1218,11 @@ namespace ZENDARO.CommonGui.DisplayControl
             gr.Clip = new Region(new Rectangle(0, 0, Width, Height * 3 / 5));
             float linearValueMin = (float)MinValue;
             float linearValueMax = (float)MaxValue;
-            linearValueMin = Unit == AnalogMeterUnitEnum.Watt ? linearValueMin.ToWatt() : linearValueMin;
-            linearValueMax = Unit == AnalogMeterUnitEnum.Watt ? linearValueMax.ToWatt() : linearValueMax;
+            linearValueMin = Unit == AnalogMeterUnitEnum.Watts ? linearValueMin.ToWatt() : linearValueMin;
+            linearValueMax = Unit == AnalogMeterUnitEnum.Watts ? linearValueMax.ToWatt() : linearValueMax;
 
             float currVal = (float)bound.InputValue;
-            currVal = Unit == AnalogMeterUnitEnum.Watt ? currVal.ToWatt() : currVal;
+            currVal = Unit == AnalogMeterUnitEnum.Watts ? currVal.ToWatt() : currVal;
             float angleStart = StartAngle;
             float angleEnd = EndAngle;
             var center = NeedleCenter;
@@ -1429,7 +1429,7 @@ namespace ZENDARO.CommonGui.DisplayControl
         /// </summary>
         private void DrawLed(Graphics gr)
         {
-            if ((Display != TextDisplayEnum.Normal) && (Display != TextDisplayEnum.NormalNoSensorName))
+            if ((Display != TextDisplayEnum.HiAccuracySensor) && (Display != TextDisplayEnum.InlineSensor))
                 return;
 
             if (BlinkLED | _blinkCount > 0)
@@ -1464,8 +1464,8 @@ namespace ZENDARO.CommonGui.DisplayControl
         {
             float linearValueMin = (float) MinValue;
             float linearValueMax = (float) MaxValue;
-            linearValueMin = Unit == AnalogMeterUnitEnum.Watt ? linearValueMin.ToWatt() : linearValueMin;
-            linearValueMax = Unit == AnalogMeterUnitEnum.Watt ? linearValueMax.ToWatt() : linearValueMax;
+            linearValueMin = Unit == AnalogMeterUnitEnum.Watts ? linearValueMin.ToWatt() : linearValueMin;
+            linearValueMax = Unit == AnalogMeterUnitEnum.Watts ? linearValueMax.ToWatt() : linearValueMax;
 
             var currVal = (inputValue);
             var angleStart = StartAngle;
@@ -1493,8 +1493,8 @@ namespace ZENDARO.CommonGui.DisplayControl
             var formatter = Formatter;
             float linearValueMin = (float) MinValue;
             float linearValueMax = (float) MaxValue;
-            linearValueMin = Unit == AnalogMeterUnitEnum.Watt ? linearValueMin.ToWatt() : linearValueMin;
-            linearValueMax = Unit == AnalogMeterUnitEnum.Watt ? linearValueMax.ToWatt() : linearValueMax;
+            linearValueMin = Unit == AnalogMeterUnitEnum.Watts ? linearValueMin.ToWatt() : linearValueMin;
+            linearValueMax = Unit == AnalogMeterUnitEnum.Watts ? linearValueMax.ToWatt() : linearValueMax;
 
             // For 0..1 with 10 divisions, deltaV = 0.111, giving labels for 0, 0.111, … up to 1.
             // Accumulating in float can leave the last label slightly off the exact max.
@@ -1531,26 +1531,26 @@ namespace ZENDARO.CommonGui.DisplayControl
 
             switch (Unit)
             {
-                case AnalogMeterUnitEnum.dBm:
+                case AnalogMeterUnitEnum.DecibelsPerMilliWatt:
                     unit = "dBm";
                     break;
 
-                case AnalogMeterUnitEnum.Watt:
+                case AnalogMeterUnitEnum.Watts:
                     unit = "W";
                     minVal = minVal.ToWatt();
                     maxVal = maxVal.ToWatt();
                     formatter = maxVal.GetFormatterwithUnitOnly();
                     break;
 
-                case AnalogMeterUnitEnum.dB:
+                case AnalogMeterUnitEnum.Decibels:
                     unit = "dB";
                     break;
 
-                case AnalogMeterUnitEnum.Percentage:
+                case AnalogMeterUnitEnum.Percent:
                     unit = "%";
                     break;
 
-                case AnalogMeterUnitEnum.Normal:
+                case AnalogMeterUnitEnum.Unitless:
                     unit = string.Empty;
                     break;
 
@@ -1571,13 +1571,13 @@ namespace ZENDARO.CommonGui.DisplayControl
             var upperValue = (float) MaxValue;
             var lowerValue = (float) MinValue;
 
-            var maxVal = Unit == AnalogMeterUnitEnum.Watt ? upperValue.ToWatt() : upperValue;
-            var minVal = Unit == AnalogMeterUnitEnum.Watt ? lowerValue.ToWatt() : lowerValue;
+            var maxVal = Unit == AnalogMeterUnitEnum.Watts ? upperValue.ToWatt() : upperValue;
+            var minVal = Unit == AnalogMeterUnitEnum.Watts ? lowerValue.ToWatt() : lowerValue;
 
             var approximateValue = Math.Abs(maxVal) > Math.Abs(minVal) ? maxVal : minVal;
             // Spans narrower than 0.5 get 2 digits instead of 1, so close ticks do not show
             // identical labels.
-            Formatter = (Unit == AnalogMeterUnitEnum.Watt)
+            Formatter = (Unit == AnalogMeterUnitEnum.Watts)
                             ? approximateValue.GetFormatter(Math.Abs(maxVal - minVal) < 0.5 ? 2 : 1)
                             : approximateValue.GetFormatterWithNoPrefix(Math.Abs(maxVal - minVal) < 0.5 ? 2 : 1);
         }
@@ -1593,8 +1593,8 @@ namespace ZENDARO.CommonGui.DisplayControl
         {
             float linearValueMin = (float)MinValue;
             float linearValueMax = (float)MaxValue;
-            linearValueMin = Unit == AnalogMeterUnitEnum.Watt ? linearValueMin.ToWatt() : linearValueMin;
-            linearValueMax = Unit == AnalogMeterUnitEnum.Watt ? linearValueMax.ToWatt() : linearValueMax;
+            linearValueMin = Unit == AnalogMeterUnitEnum.Watts ? linearValueMin.ToWatt() : linearValueMin;
+            linearValueMax = Unit == AnalogMeterUnitEnum.Watts ? linearValueMax.ToWatt() : linearValueMax;
 
             var currVal = (inputValue);
             var angleStart = StartAngle;
@@ -1646,8 +1646,8 @@ namespace ZENDARO.CommonGui.DisplayControl
 
             // Bounds are stored in dBm, so they are converted only when the scale is shown in
             // watts, matching GetAngle2's own conversion of min/max.
-            var scaleMin = Unit == AnalogMeterUnitEnum.Watt ? PowerSensorLimit.LowerBound.ToWatt() : PowerSensorLimit.LowerBound;
-            var scaleMax = Unit == AnalogMeterUnitEnum.Watt ? PowerSensorLimit.UpperBound.ToWatt() : PowerSensorLimit.UpperBound;
+            var scaleMin = Unit == AnalogMeterUnitEnum.Watts ? PowerSensorLimit.LowerBound.ToWatt() : PowerSensorLimit.LowerBound;
+            var scaleMax = Unit == AnalogMeterUnitEnum.Watts ? PowerSensorLimit.UpperBound.ToWatt() : PowerSensorLimit.UpperBound;
 
             var limitLowerRadian = GetAngle2(scaleMin);
             var limitUpperRadian = GetAngle2(scaleMax);

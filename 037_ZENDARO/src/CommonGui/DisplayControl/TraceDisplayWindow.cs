@@ -27,7 +27,7 @@ using Point = System.Drawing.Point;
 using Rectangle = System.Drawing.Rectangle;
 using SolidBrush = System.Drawing.SolidBrush;
 using GraphicTools = ZENDARO.CommonGui.SharedComponents.GraphicTools;
-using DataStructureContainers = ZENDARO.CommonGui.SharedComponents.DataStructureContainers;
+using ITrace = ZENDARO.CommonGui.SharedComponents.ITrace;
 using IScaling = ZENDARO.CommonGui.SharedComponents.IScaling;
 
 namespace ZENDARO.CommonGui.DisplayControl
@@ -191,7 +191,7 @@ namespace ZENDARO.CommonGui.DisplayControl
 		/// <summary>
 		/// Internal storage field for imaging factory
 		/// </summary>
-        private readonly Lazy<ImageFactoryClass> _imageFactory = new Lazy<ImageFactoryClass>(new ImageFactoryClass());
+        private readonly ZENDARO.Core.Interfaces.Common.Generic.Lazy<ImageFactoryClass> _imageFactory = new ZENDARO.Core.Interfaces.Common.Generic.Lazy<ImageFactoryClass>(new ImageFactoryClass());
 		/// <summary>
 		/// Internal handler for rendering action. Subclass should assign this field.
 		/// </summary>
@@ -272,7 +272,7 @@ namespace ZENDARO.CommonGui.DisplayControl
             // tap, so the log entry matches what is on screen.
             if (_zoomPending)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.Keyboard, MessageEnum.ApplicationZoomApplied);
+                MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.ApplicationZoomApplied);
                 _zoomPending = false;
             }
         }
@@ -627,17 +627,17 @@ namespace ZENDARO.CommonGui.DisplayControl
         {
             // Marks the zoom so RenderAllUiElments logs its application after the next paint.
             _zoomPending = true;
-            MessageCenter.Instance.LogMessage(SourceEnum.Keyboard, MessageEnum.KeyInputZoomResults);
+            MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.KeyInputZoomResults);
             // The window's trace is made active before the zoom request, so the zoom applies to
             // this window.
             SignalTouched(new ChannelCallBackInfo
             {
-                ActionPending = ActionEnum.MakeTraceActive,
+                ActionPending = ActionEnum.SetActiveTrace,
                 ActiveWindow = this
             });
             SignalTouched(new ChannelCallBackInfo
             {
-                ActionPending = ActionEnum.MinimizeMaximizeTrace,
+                ActionPending = ActionEnum.ZoomWindow,
                 ActiveWindow = this,
                 SetIconToMax = () => { MinMaxIcon = MinMaxIocnState.Maximized; _iconUpdated = true; },
                 SetIconToMin = () => { MinMaxIcon = MinMaxIocnState.Minimized; _iconUpdated = true; }
@@ -702,7 +702,7 @@ namespace ZENDARO.CommonGui.DisplayControl
             {
                 SignalTouched(new ChannelCallBackInfo
                 {
-                    ActionPending = ActionEnum.MakeTraceActive,
+                    ActionPending = ActionEnum.SetActiveTrace,
                     ActiveWindow = this
                 });
             }
@@ -874,7 +874,7 @@ namespace ZENDARO.CommonGui.DisplayControl
 		/// </summary>
 		/// <param name="sender">The sender.</param>
 		/// <param name="e">The <see cref="System.EventArgs" /> instance containing the event data.</param>
-		[CrossThreadMethod(requiresInvoke: true)]
+		[CrossThreadMethod]
         protected override void ColorSchemeColorSchemeChanged(object sender, EventArgs e)
         {
             base.ColorSchemeColorSchemeChanged(sender, e);
@@ -887,7 +887,7 @@ namespace ZENDARO.CommonGui.DisplayControl
 		/// <summary>
 		///     Called when [text update].
 		/// </summary>
-		[CrossThreadMethod(requiresInvoke: true)]
+		[CrossThreadMethod]
         protected override void OnTextUpdate()
         {
             base.OnTextUpdate();
@@ -908,7 +908,7 @@ namespace ZENDARO.CommonGui.DisplayControl
 		/// <summary>
 		///     Called when [text update].
 		/// </summary>
-		[CrossThreadMethod(requiresInvoke:true)]
+		[CrossThreadMethod]
         protected override void OnTextOnOff()
         {
             base.OnTextOnOff();

@@ -14,10 +14,10 @@ namespace ZENDARO.CommonGui.DisplayControl
     {
         public static IEnumerable<TraceEnum> GetAllEnums()
         {
-            // Keeps only values that compare less than or equal to Trace1, so the enum's numeric
+            // Keeps only values that compare less than or equal to Tr2, so the enum's numeric
             // order decides the result.
             var enums = 
-                TraceEnum.Trace1.GetAllItems().Where(i => i <= TraceEnum.Trace1);
+                TraceEnum.Tr2.GetAllItems<TraceEnum>().Where(i => i <= TraceEnum.Tr2);
             return enums;
         }
     }

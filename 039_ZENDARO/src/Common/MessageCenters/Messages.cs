@@ -171,6 +171,8 @@ namespace ZENDARO.Common.MessageCenters
         CableListReloaded,
         Adjusted_AlertShown,
         TrigctlBdLose,
+        KeyInputZoomResults,
+        ApplicationZoomApplied,
     };
 
     /// <summary>

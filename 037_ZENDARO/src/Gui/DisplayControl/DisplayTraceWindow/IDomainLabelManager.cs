@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.VnaGui.View;
+using IScaling = ZENDARO.CommonGui.SharedComponents.IScaling;
 
 namespace ZENDARO.Gui.DisplayControl.DisplayTraceWindow
 {
