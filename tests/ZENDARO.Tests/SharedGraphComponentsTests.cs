@@ -1,0 +1,74 @@
+using System.Drawing;
+using System.Linq;
+using ZENDARO.CommonGui.SharedComponents;
+using ZENDARO.VnaGui.View;
+using Xunit;
+using static ZENDARO.VnaApp.VnaEnum;
+
+namespace ZENDARO.Tests
+{
+    /// <summary>
+    /// The shared graph components (018) as the display builds a trace: the factory's composite
+    /// trace, sized by its window and updated with a trace context, turns the final data into the
+    /// screen points it draws.
+    /// </summary>
+    public class SharedGraphComponentsTests
+    {
+        private static CompositeTrace Trace(float[] values, bool downSampling)
+        {
+            var trace = (CompositeTrace)Factory.GetDefaultTrace(TraceEnum.Tr1);
+            ((IDisplayTrace)trace).IsDownSamplingOn = downSampling;
+            trace.ViewFinalData = new MokViewFinalData(values) { PointsToProcess = values.Length };
+            trace.Resize(new Size(640, 400));
+            trace.Update(new TraceContext { Scaling = trace.Scaling });
+            return trace;
+        }
+
+        private static Point[] Points(CompositeTrace trace) => ((IRectiLinearTrace)trace.Gradicule).TracePoints;
+
+        [Fact]
+        public void DataRangeSpansTheGraticuleFrameAndIsDrawnThere()
+        {
+            // The default trace shows a loss: 0 dB at the top of the frame, 60 dB at the bottom; a
+            // ramp over the range runs corner to corner.
+            const int n = 201;
+            var trace = Trace(Enumerable.Range(0, n).Select(i => 60f * i / (n - 1)).ToArray(), false);
+            var frame = trace.Scaling.GradiculeFrame;
+            var points = Points(trace);
+
+            Assert.Equal(n, points.Length);
+            for (int i = 0; i < n; i++)
+            {
+                Assert.InRange(points[i].X, frame.Left + frame.Width * i / (n - 1) - 1, frame.Left + frame.Width * i / (n - 1) + 1);
+                Assert.InRange(points[i].Y, frame.Top + frame.Height * i / (n - 1) - 1, frame.Top + frame.Height * i / (n - 1) + 1);
+            }
+
+            using (var bitmap = new Bitmap(640, 400))
+            using (var graphics = Graphics.FromImage(bitmap))
+            {
+                graphics.Clear(Color.Black);
+                trace.Render(graphics);
+                var middle = points[n / 2];
+                Assert.Equal(Color.Yellow.ToArgb(), bitmap.GetPixel(middle.X, middle.Y).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void ManyPointsAreDecimatedToThePixelWidthKeepingAPeak()
+        {
+            // 10001 points on a frame some 600 pixels wide: each pixel column keeps the minimum and
+            // the maximum of its points, so a one-point peak still reaches the top of the frame.
+            const int n = 10001, peak = 7000;
+            var values = Enumerable.Repeat(60f, n).ToArray();
+            values[peak] = 0f;
+            var trace = Trace(values, true);
+            var frame = trace.Scaling.GradiculeFrame;
+            var points = Points(trace);
+
+            Assert.InRange(points.Length, frame.Width, 3 * frame.Width);
+            Assert.All(points, p => Assert.InRange(p.X, frame.Left, frame.Right));
+            var top = Assert.Single(points, p => p.Y == frame.Top);
+            Assert.InRange(top.X, frame.Left + frame.Width * peak / n - 2, frame.Left + frame.Width * peak / n + 2);
+        }
+    }
+}
