@@ -52,7 +52,7 @@ namespace ZENDARO.Core.Actions {
             for (var i = 0; i < this.NumOfChannels; i++) {
                 // The field changes each iteration and the lambdas run later, so the current key
                 // is copied to a local for ResolveNamed to capture.
-                this.chanName += MTConstants.ChannelString[i];
+                this.chanName = MTConstants.CoreAppName + MTConstants.ChannelString[i];
                 var name = this.chanName;
                 // Each channel gets its own repository and controller under the same key. The
                 // controller resolves the IStateController registered under that key, which must

@@ -33,9 +33,9 @@ namespace ZENDARO.Core.DataQueues
             var container = ObjectRepository.GetAppObjectStoreContainer();
             for (Int32 i = 0; i < this.NumOfChannels; i++)
             {
-                // The name accumulates with each pass instead of being rebuilt. The lambdas
-                // capture the field chanName, so every resolve reads its final value.
-                chanName = chanName + MTConstants.ChannelString[i];
+                // One name per channel, as the channels are registered. The lambdas read the
+                // field chanName, so the queue is resolved below while it names this channel.
+                chanName = MTConstants.CoreAppName + MTConstants.ChannelString[i];
 
                 container.Register<IApplicationContext>(
                     chanName,

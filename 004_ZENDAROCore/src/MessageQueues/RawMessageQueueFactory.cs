@@ -35,10 +35,9 @@ namespace ZENDARO.Core.MessageQueues
 
             for (int i=0;i<NumOfChannels;i++)
             {
-                // Names accumulate rather than reset, so with channel strings "A" and "B" the
-                // names are "CORE_APPA" then "CORE_APPAB"; resolvers must build names the same
-                // way.
-                chanName += MTConstants.ChannelString[i];
+                // One name per channel, "CORE_APP" plus the channel string, as the channels are
+                // registered; resolvers build names the same way.
+                chanName = appName + MTConstants.ChannelString[i];
                 // Copied into a local so each factory lambda resolves its own channel's handler
                 // rather than the last name.
                 var channelName = chanName;

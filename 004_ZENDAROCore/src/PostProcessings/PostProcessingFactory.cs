@@ -28,9 +28,9 @@ namespace ZENDARO.Core.PostProcessings
             var appContainer = ObjectRepository.GetAppObjectStoreContainer();
             for (int i = 0; i < NumOfChannels; i++)
             {
-                // Names accumulate across iterations, matching RawMessageQueueFactory, so the same
-                // name maps to the same channel in both.
-                chanName += MTConstants.ChannelString[i];
+                // One name per channel, matching RawMessageQueueFactory, so the same name maps to
+                // the same channel in both.
+                chanName = MTConstants.CoreAppName + MTConstants.ChannelString[i];
                 // Local copy so each lambda captures this iteration's name, not the final one.
                 var channelName = chanName;
                 appContainer.Register<IPostProcessingParam>(chanName, // not comfortable with this name convention

@@ -34,7 +34,7 @@ namespace ZENDARO.Core.StateMachine
             container = ObjectRepository.GetAppObjectStoreContainer();
             for (int i = 0; i < NumOfChannels; i++)
             {
-                this.chanName += MTConstants.ChannelString[i];
+                var chanName = MTConstants.CoreAppName + MTConstants.ChannelString[i];
 
                 // Each state is registered under the channel name plus a fixed suffix; the
                 // controller below resolves them by the same composed names.
