@@ -16,6 +16,13 @@ namespace ZENDARO.Configurable
         /// <summary>
         /// Portable Instrument USB version
         /// </summary>
-        SonicUSB
+        SonicUSB,
+        // Other instruments and families the hams tell apart.
+        NA,
+        SPA,
+        SCU,
+        TTR,
+        ME7808A,
+        E5061B
     }
 }

@@ -73,7 +73,7 @@ namespace ZENDARO.Ham.Factory
         {
             // The InstaCal module is registered only for VNA; for SPA, TryResolveNamed below
             // yields null rather than throwing.
-            if (SystemConfigurable.InstrumentName == InstrumentEnum.VNA)
+            if (SystemConfigurable.InstrumentName == InstrumentEnum.Sonic)
             {
                 _container.Register<IInstaCalModule>(
                     ChannelName, c => new InstaCalModule(c.ResolveNamed<ISweepController>(ChannelName)));
@@ -88,7 +88,7 @@ namespace ZENDARO.Ham.Factory
             _container.Register<IHamQuery>(
                     ChannelName, c => new SonicHamQuery());
 
-            if (SystemConfigurable.InstrumentName == InstrumentEnum.VNA ||
+            if (SystemConfigurable.InstrumentName == InstrumentEnum.Sonic ||
                 SystemConfigurable.InstrumentName == InstrumentEnum.SPA)
             {
                 _container.Register<IVnaControl>(

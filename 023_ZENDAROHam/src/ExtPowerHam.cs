@@ -5,12 +5,6 @@ using SonicVnaCommon = SonicHWLib.SonicVnaCommon;
 
 namespace ZENDARO.Ham
 {
-    public interface IExtPowerHam
-    {
-        bool IsExtPowerPresent();
-        bool IsExtPowerFault();
-    }
-
     internal class ExtPowerHam : IExtPowerHam
     {
         private IHwPowerMonitor _hwPowerMonitor;
@@ -31,7 +25,7 @@ namespace ZENDARO.Ham
             if (!_hwPowerMonitor.IsExtSupplyPresent(ref extSupply))
             {
                 MessageCenter.Instance.LogDebugMessage(this, "Fail to read external supply status",
-                                                       MessageTypeEnum.FatalError);
+                                                       MessageTypeEnum.Error);
             }
             return extSupply;
         }
@@ -45,7 +39,7 @@ namespace ZENDARO.Ham
             if (!_hwPowerMonitor.GetPowerMonitorStatus(ref monitorStatus))
             {
                 MessageCenter.Instance.LogDebugMessage(this, "Fail to read power monitor status",
-                                                       MessageTypeEnum.FatalError);
+                                                       MessageTypeEnum.Error);
             }
             return Convert.ToBoolean(monitorStatus.ExtSupplyFault);
         }

@@ -58,7 +58,7 @@ namespace ZENDARO.Ham
                 //Not Connected and Invalid
                 IsConnected = false,
                 IsValid = false,
-                FixAvailable = GPSEnums.FixType.Type_2d,
+                FixAvailable = GPSEnums.FixType.TwoD,
                 TrackedSatellite = 0,
                 SatelliteIDs = new List<int>(1),
                 Latitude = new GeoCoordinate { RefDirection = 'Z', Degrees = -1, Minutes = -1, Seconds = -1 },
@@ -73,7 +73,7 @@ namespace ZENDARO.Ham
                 //Connected but not valid
                 IsConnected = true,
                 IsValid = false,
-                FixAvailable = GPSEnums.FixType.Type_2d,
+                FixAvailable = GPSEnums.FixType.TwoD,
                 TrackedSatellite = 0,
                 SatelliteIDs = new List<int>(),
                 Latitude = new GeoCoordinate { RefDirection = 'Z', Degrees = -1, Minutes = -1, Seconds = -1 },
@@ -90,7 +90,7 @@ namespace ZENDARO.Ham
                 //Connected and Valid
                 IsConnected = true,
                 IsValid = true,
-                FixAvailable = GPSEnums.FixType.Type_3d,
+                FixAvailable = GPSEnums.FixType.ThreeD,
                 TrackedSatellite = 11,
                 SatelliteIDs = new List<int> { 12, 29, 9 },
                 Latitude = new GeoCoordinate { RefDirection = 'W', Degrees = 121, Minutes = 39, Seconds = 23.0f },
@@ -107,7 +107,7 @@ namespace ZENDARO.Ham
                 //Connected but signal lost
                 IsConnected = true,
                 IsValid = false,
-                FixAvailable = GPSEnums.FixType.Type_2d,
+                FixAvailable = GPSEnums.FixType.TwoD,
                 TrackedSatellite = 0,
                 SatelliteIDs = new List<int>(),
                 Latitude = new GeoCoordinate { RefDirection = 'Z', Degrees = -1, Minutes = -1, Seconds = -1 },
@@ -345,6 +345,13 @@ namespace ZENDARO.Ham
         }
 
         /// <summary>
+        /// The simulated source has no stored power level calibration to apply.
+        /// </summary>
+        public void ApplyDefaultPowerLevelCal()
+        {
+        }
+
+        /// <summary>
         /// Sets the state of the power LED in the Vna front panel
         /// </summary>
         /// <param name="state">LED state (LEDState::On and LEDState:Off)</param>
@@ -576,6 +583,16 @@ namespace ZENDARO.Ham
         public int NumOfBattery
         {
             get { return 2; }
+        }
+
+        public int BatteryCount
+        {
+            get { return 2; }
+        }
+
+        public ISingleBatteryHam this[int key]
+        {
+            get { return new SingleBatteryHam { IsInstalled = true, RelativeCharge = 100, AbsoluteCharge = 100 }; }
         }
     }
 }

@@ -5,16 +5,18 @@ using ZENDARO.Core.Ham;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Common;
 using ZENDARO.Common.DebugTool;
-using ZENDARO.VnaHam.ManagedDspTypes;
+using SystemConfigFields = ZENDARO.VnaHam.ManagedDspTypes.DspConst.SystemConfigFields;
+using SYSCONFIG_UPDATE_EXTENT = ZENDARO.VnaHam.ManagedDspTypes.DspConst.SYSCONFIG_UPDATE_EXTENT;
 using ZENDARO.Vna.Events;
 using ZENDARO.Ham.USBDevices;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Configurable;
 using OpenNETCF.Win32;
-using vnaSelfTest;
 
 using SonicHWLib;
+using SonicHWLib.SonicVnaCommon;
+using PowerMonitorStatusChangeEventArgs = ZENDARO.Vna.Events.PowerMonitorStatusChangeEventArgs;
 using Sonic_ExternalReference = SonicHWLib.Sonic_ExternalReference;
 using Sonic_uWaveVnaNios = SonicHWLib.Sonic_uWaveVnaNios;
 
@@ -64,11 +66,11 @@ namespace ZENDARO.Ham
             switch (SystemConfigurable.InstrumentName)
             {
                 case InstrumentEnum.SCU:
-                case InstrumentEnum.SB:
+                case InstrumentEnum.Sonic:
                     _hasSmartBattery = false;
                     _sonicHWInterface.Port1IsOnLeft = false;
                     break;
-                case InstrumentEnum.S820E:
+                case InstrumentEnum.KittyHawk:
                     _hasSmartBattery = true;
                     _sonicHWInterface.Port1IsOnLeft = true;
                     break;
@@ -142,7 +144,7 @@ namespace ZENDARO.Ham
         ///---------------------------------------------------------------------
         private void HWPowerMonitorPowerMonitorStatusChanged(object sender, EventArgs e)
         {
-            PowerMonitorStruct pwrMonStatusStruct = ((PowerMonitorStatusChangeEventArgs)e).PwrMonStatusStruct;
+            PowerMonitorStruct pwrMonStatusStruct = ((SonicHWLib.PowerMonitorStatusChangeEventArgs)e).PwrMonStatusStruct;
 
             SimpleBatteryHam sb = new SimpleBatteryHam(pwrMonStatusStruct);
             // Convert.ToBoolean treats any nonzero value as true.
@@ -286,7 +288,7 @@ namespace ZENDARO.Ham
                 OptionBoardSerialNumber = fields.OptionBoardSerialNumber,
             };
 
-            _sonicHW.SaveConfigToEEPROM(tempConfig, extent);
+            _sonicHW.SaveConfigToEEPROM(tempConfig, (SonicHWLib.SYSCONFIG_UPDATE_EXTENT)extent);
         }
 
         public void SaveHoursOfOperation(uint hoursOfOper)
@@ -421,7 +423,7 @@ namespace ZENDARO.Ham
         public override void TriggerApplicationExit()
         {
             DebugOutput.WriteLine("--About to call Switch UFN Driver--", CategoryEnum.Test);
-            UsbFunctionDriver.cUsbFunctionDriver.Instance.SwitchUfnDriver(UFNDriverEnum.VNAMANAGEDDRIVEROFF);
+            UsbFunctionDriver.cUsbFunctionDriver.Instance.SwitchUfnDriver(VnaHam.ManagedDspTypes.DspConst.UFNDriverEnum.VNAMANAGEDDRIVEROFF);
             DebugOutput.WriteLine("--Finish Switch UFN Driver--", CategoryEnum.Test);
         }
         
@@ -436,13 +438,13 @@ namespace ZENDARO.Ham
 
             switch (state)
             {
-                case DspConst.LEDState.ON:
+                case DspConst.LEDState.On:
                     return _peripheralControl.SetKeypadLedValue(KeypadLEDBacklightValues.PWR_LED_AMBER);
                 // Any state other than ON or PULSING turns all keypad LEDs off.
                 default:
-                case DspConst.LEDState.OFF:
+                case DspConst.LEDState.Off:
                     return _peripheralControl.SetKeypadLedValue(KeypadLEDBacklightValues.ALL_OFF);
-                case DspConst.LEDState.PULSING:
+                case DspConst.LEDState.Blinking:
                     return _peripheralControl.SetKeypadLedValue(KeypadLEDBacklightValues.PWR_LED_PULSING);
             }
         }
@@ -456,9 +458,9 @@ namespace ZENDARO.Ham
 
             switch (color)
             {
-                case DspConst.LEDColor.Amber:
+                case DspConst.LEDColor.Yellow:
                     return _peripheralControl.SetKeypadLedValue(KeypadLEDBacklightValues.CHGNG_LED_AMBER);
-                case DspConst.LEDColor.Blue:
+                case DspConst.LEDColor.Green:
                     return _peripheralControl.SetKeypadLedValue(KeypadLEDBacklightValues.CHGNG_LED_BLUE);
                 // Colours other than Amber and Blue turn all keypad LEDs off.
                 default:
@@ -475,7 +477,7 @@ namespace ZENDARO.Ham
 
             // In both branches all keypad LEDs are cleared first. Only the result of the backlight
             // call is returned.
-            if (state == DspConst.LEDState.ON)
+            if (state == DspConst.LEDState.On)
             {
                 _peripheralControl.SetKeypadLedValue(KeypadLEDBacklightValues.ALL_OFF);
                 return _peripheralControl.SetKeypadBacklight_ON();
@@ -548,7 +550,7 @@ namespace ZENDARO.Ham
             var build = Convert.ToByte(versions[2]).ToString();
 
             var versionString = "";
-            if (SystemConfigurable.InstrumentName == InstrumentEnum.S820E) // S820E-3
+            if (SystemConfigurable.InstrumentName == InstrumentEnum.KittyHawk) // S820E-3
             {
                 versionString = majNm + "." + minNm + "." + build;
             }
@@ -565,13 +567,13 @@ namespace ZENDARO.Ham
         private SystemConfigFields CreateDefaultSystemConfig()
         {
             MessageCenter.Instance.LogDebugMessage("ZENDARO.Ham.SonicHamSystem", "Creating Default System Config settings (SN, etc. defaulted to zero)",
-                MessageTypeEnum.Standard);
+                MessageTypeEnum.Info);
 
             // S820E maps to "S820E", SB maps to "S331L", and every other instrument maps to
             // "S331P".
-            var model = SystemConfigurable.InstrumentName == Configurable.InstrumentEnum.S820E
+            var model = SystemConfigurable.InstrumentName == Configurable.InstrumentEnum.KittyHawk
                             ? "S820E"
-                            : (SystemConfigurable.InstrumentName == Configurable.InstrumentEnum.SB ? "S331L" : "S331P");
+                            : (SystemConfigurable.InstrumentName == Configurable.InstrumentEnum.Sonic ? "S331L" : "S331P");
 
             var defaultConfig = new SystemConfigFields
             {
@@ -639,7 +641,7 @@ namespace ZENDARO.Ham
             _hwPowerMonitor.TriggerOSShutdown(OS_ShutdownExtent.ResetPowerButton);
         }
 
-        public bool SendHardwareConfig(DspConst.HardwareConfig hwConfig)
+        public bool SendHardwareConfig(VnaHam.ManagedDspTypes.DspConst.HardwareConfig hwConfig)
         {
             var hwInfo = new HardwareConfig()
             {

@@ -17,7 +17,7 @@ namespace SonicHWLib
     /// <summary>
     /// The numeric values are explicit and may be stored or sent, so do not reorder them.
     /// </summary>
-    public enum CalComponent {Open=0, Load=1, Short=2 };
+    public enum CalComponent {Open=0, Load=1, Short=2, OPEN = Open, LOAD = Load, SHORT = Short };
 
     /// <summary>
     /// Gains are given at 280 kHz and 3.5 MHz IF, in forward and reverse direction, with separate

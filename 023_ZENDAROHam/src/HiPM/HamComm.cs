@@ -93,7 +93,7 @@ namespace ZENDARO.Ham.HiPM
             // message.
             if (status == HIPMCmdStatusEnum.CMD_FAILED || status == HIPMCmdStatusEnum.CMD_RETURNED_ERR || status == HIPMCmdStatusEnum.CMD_INVALID_DATA)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.Hardware, MessageEnum.SendCommandFailure);
+                MessageCenter.Instance.LogMessage(SourceEnum.HAM, MessageEnum.SendCommandFailure);
             }
             return status;
         }
@@ -123,7 +123,7 @@ namespace ZENDARO.Ham.HiPM
             WriteAndRead(commandString, readDelayInMilliseconds, out status);
             if (status == HIPMCmdStatusEnum.CMD_FAILED || status == HIPMCmdStatusEnum.CMD_RETURNED_ERR || status == HIPMCmdStatusEnum.CMD_INVALID_DATA)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.Hardware, MessageEnum.SendCommandFailure);
+                MessageCenter.Instance.LogMessage(SourceEnum.HAM, MessageEnum.SendCommandFailure);
             }
             return status;
         }

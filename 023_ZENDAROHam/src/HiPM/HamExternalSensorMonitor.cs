@@ -90,7 +90,7 @@ namespace ZENDARO.Ham.HiPM
                     case 1: //Sensor Detached
                         // After a detach, the registry is read again to see whether any sensor
                         // remains.
-                        PortInfo? info = RegistryHelper.GetComPortInfoFromRegistry(DeviceType.Ham);
+                        PortInfo? info = RegistryHelper.GetComPortInfoFromRegistry(DeviceType.PowerSensor);
                         if (info == null)
                         {
                             DeviceID = String.Empty;
@@ -121,7 +121,7 @@ namespace ZENDARO.Ham.HiPM
         {
             // A null registry result leaves the current port and device unchanged and fires no
             // event.
-            PortInfo? info = RegistryHelper.GetComPortInfoFromRegistry(DeviceType.Ham);
+            PortInfo? info = RegistryHelper.GetComPortInfoFromRegistry(DeviceType.PowerSensor);
             FireSensorConnected(info);  
         }
 

@@ -214,7 +214,7 @@ namespace ZENDARO.Ham.HiPM
             _forwardMode = MeasurementModeEnum.Burst;
             _reverseMode = MeasurementModeEnum.CCDF;
 
-            _sensorDevice = USBSensor.Instance;
+            _sensorDevice = (USBSensor)USBSensor.Instance;
             _sensorDevice.DeviceAttachedEvent += SensorAttachedEvent;
             _sensorDevice.DeviceDetachedEvent += SensorDetachedEvent;
 
@@ -302,7 +302,7 @@ namespace ZENDARO.Ham.HiPM
             object dataObject;
             if (!_currentSensor.UpdatePowerReading(out dataObject)) return;
 
-            ICoreRawData rawData;
+            IRawMeasurementData rawData;
             switch (_sensorModel)
             {
                 case SensorModelEnum.PSN50:
@@ -364,7 +364,7 @@ namespace ZENDARO.Ham.HiPM
             USBComm.Disconnect();
             if (_currentSensor != null) _currentSensor.Dispose();
             _currentSensor = null;
-            MessageCenter.Instance.LogDebugMessage("HiPMHam", "Power Sensor Disconnected", MessageTypeEnum.Normal);
+            MessageCenter.Instance.LogDebugMessage("HiPMHam", "Power Sensor Disconnected", MessageTypeEnum.Info);
             DeviceDetachedEvent.Fire(this);
         }
 
@@ -416,7 +416,7 @@ namespace ZENDARO.Ham.HiPM
 
             if (DeviceAttachedEvent != null)
             {
-                MessageCenter.Instance.LogDebugMessage("HiPMHam", "Power Sensor Connected", MessageTypeEnum.Normal);
+                MessageCenter.Instance.LogDebugMessage("HiPMHam", "Power Sensor Connected", MessageTypeEnum.Info);
             }
 
             DeviceAttachedEvent.Fire(this);
@@ -484,7 +484,7 @@ namespace ZENDARO.Ham.HiPM
 
             // Accuracy is not read back from the sensor; it is assumed to be Accurate after
             // attach.
-            _accuracy = SensorAccuracy.Accurate;
+            _accuracy = SensorAccuracy.High;
 
             var MA24105 = newSensor as MA24105A;
             if (MA24105 != null)
@@ -574,12 +574,12 @@ namespace ZENDARO.Ham.HiPM
                 if (targetFrequency < _currentSensor.MinFrequency)
                 {
                     targetFrequency = _currentSensor.MinFrequency;
-                    MessageCenter.Instance.LogMessage(SourceEnum.HiPM, ParamEnum.TARGET_FREQUENCY, MessageEnum.OUT_OF_RANGE);
+                    MessageCenter.Instance.LogMessage(SourceEnum.HAM, ParamEnum.TARGET_FREQUENCY, MessageEnum.OutOfAbsoluteRange);
                 }
                 else if (targetFrequency > _currentSensor.MaxFrequency)
                 {
                     targetFrequency = _currentSensor.MaxFrequency;
-                    MessageCenter.Instance.LogMessage(SourceEnum.HiPM, ParamEnum.TARGET_FREQUENCY, MessageEnum.OUT_OF_RANGE);
+                    MessageCenter.Instance.LogMessage(SourceEnum.HAM, ParamEnum.TARGET_FREQUENCY, MessageEnum.OutOfAbsoluteRange);
                 }
 
                 // Convert Receiver Center Frequency
@@ -701,7 +701,7 @@ namespace ZENDARO.Ham.HiPM
         {
             if (!IsSensorReady()) return;
 
-            if (accuracy == SensorAccuracy.Fast)
+            if (accuracy == SensorAccuracy.Low)
             {
                 _currentSensor.SetToFastReading();
             }

@@ -2,11 +2,7 @@ using System;
 using System.Threading;
 using System.Globalization;
 using ZENDARO.Common;
-using ZENDARO.Core.PartInterface;
-using ZENDARO.Core.PartInterface.HiPM;
-using ZENDARO.Core.PartInterface.USB;
 using ZENDARO.Core.Ham;
-using ZENDARO.Core.Ham.IO;
 
 
 namespace ZENDARO.Ham.HiPM

@@ -1,6 +1,3 @@
-using ZENDARO.Core.PartInterface;
-using ZENDARO.Core.PartInterface.HiPM;
-using ZENDARO.Core.PartInterface.USB;
 
 namespace ZENDARO.Ham.HiPM
 {

@@ -1,7 +1,4 @@
 using ZENDARO.Common;
-using ZENDARO.Core.PartInterface;
-using ZENDARO.Core.PartInterface.HiPM;
-using ZENDARO.Core.PartInterface.USB;
 
 namespace ZENDARO.Ham.HiPM
 {

@@ -42,9 +42,9 @@ namespace ZENDARO.Ham.Pwr
         public object GetCalState()
         {
             if (!Fpga.VerifyDetectorCalState())
-                return DetectorCalValid.CalDataInvalid;
+                return DetectorCalValid.INVALID;
             else
-                return DetectorCalValid.CalDataValid;
+                return DetectorCalValid.VALID;
         }
 
         /// <summary>
@@ -287,7 +287,7 @@ namespace ZENDARO.Ham.Pwr
                 }
                 if (freqLimited)
                 {
-                    MessageCenter.Instance.LogMessage(SourceEnum.Core, ParamEnum.FrequencyRangeLimited, MessageEnum.OnSet);
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.FrequencyRangeLimited, MessageEnum.OnSet);
                 }
                 _frequency = freqConstrained;
             }
@@ -448,7 +448,7 @@ namespace ZENDARO.Ham.Pwr
         {          
             double value = Fpga.CalibratedPowerMonitorReading(TargetFrequency / 1.0e6);
             RawPowerValue = (float)value;
-            ICoreRawData power = new RawDataImp(value);
+            IRawMeasurementData power = new RawDataImp(value);
             String Frequency_string = (TargetFrequency / 1e6).ToString("F1", CultureInfo.InvariantCulture);
             String PowerValue_string = value.ToString("F1", CultureInfo.InvariantCulture);
             DebugStr.Clear();

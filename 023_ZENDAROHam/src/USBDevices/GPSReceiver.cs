@@ -6,8 +6,6 @@ using ZENDARO.Common;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Core.Interfaces.Common.Events;
 using ZENDARO.Core.Ham;
-using ZENDARO.Core.PartInterface.HiPM;
-using ZENDARO.Core.PartInterface.USB;
 
 
 namespace ZENDARO.Ham.USBDevices
@@ -262,13 +260,13 @@ namespace ZENDARO.Ham.USBDevices
                                     switch (a)
                                     {
                                         case 1:
-                                            res.FixAvailable = GPSEnums.FixType.Unavailable;
+                                            res.FixAvailable = GPSEnums.FixType.None;
                                             break;
                                         case 2:
-                                            res.FixAvailable = GPSEnums.FixType.NoFixAvailable;
+                                            res.FixAvailable = GPSEnums.FixType.TwoD;
                                             break;
                                         case 3:
-                                            res.FixAvailable = GPSEnums.FixType.Available;
+                                            res.FixAvailable = GPSEnums.FixType.ThreeD;
                                             break;
                                     }
 

@@ -6,7 +6,7 @@ namespace ZENDARO.Ham.USBDevices
     /// <summary>
     /// The handler dictionary is keyed by handle.
     /// </summary>
-    internal interface IUSBSetup : IDisposable
+    internal interface IUSBSetup : IDisposable, Core.Ham.IHamUSBDevice
     {
         Dictionary<IntPtr, Action> GetEventHandlers();
         void LoadDevice();

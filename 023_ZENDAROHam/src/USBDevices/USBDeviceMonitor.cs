@@ -82,9 +82,9 @@ namespace ZENDARO.Ham.USBDevices
         // private helper methods
         private void InitUSBDeviceObjects()
         {
-            devices.Add( USBDeviceType.GpsReceiver, GPSReceiver.Instance );
+            devices.Add( USBDeviceType.GPSReceiver, GPSReceiver.Instance );
             devices.Add( USBDeviceType.PowerSensor, USBSensor.Instance );
-            devices.Add( USBDeviceType.StorageDevice, USBStorage.Instance );
+            devices.Add( USBDeviceType.FlashDrive, USBStorage.Instance );
         }
 
         private void LoadDevices()
@@ -118,7 +118,7 @@ namespace ZENDARO.Ham.USBDevices
         public void StopBackgroundServices()
         {
             // Only the storage device has background services stopped here.
-            devices[USBDeviceType.StorageDevice].StopBackgroundServices();
+            devices[USBDeviceType.FlashDrive].StopBackgroundServices();
         }
     }
 }

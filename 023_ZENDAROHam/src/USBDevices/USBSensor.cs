@@ -178,7 +178,7 @@ namespace ZENDARO.Ham.USBDevices
         {
             // A null result means no power sensor port is registered. Both outputs are then set to
             // empty so callers never see null.
-            PortInfo? sensorPortInfo = RegistryHelper.GetComPortInfoFromRegistry(DeviceType.POWER_SENSOR);
+            PortInfo? sensorPortInfo = RegistryHelper.GetComPortInfoFromRegistry(DeviceType.PowerSensor);
             if (!sensorPortInfo.HasValue)
             {
                 modelNumber = string.Empty;

@@ -145,7 +145,7 @@ namespace ZENDARO.Ham.USBDevices
 
         private void OnFlashDriveAttached()
         {
-            MessageCenter.Instance.ShowMessage("USB Flash Drive ", "Attached", MessageTypeEnum.Alert);
+            MessageCenter.Instance.ShowMessage("USB Flash Drive ", "Attached", MessageTypeEnum.Warning);
 
             // The event data carries the port number; duplicates are ignored so each port is
             // counted once.
@@ -166,7 +166,7 @@ namespace ZENDARO.Ham.USBDevices
 
         private void OnFlashDriveDetached()
         {
-            MessageCenter.Instance.ShowMessage("USB Flash Drive ", "Detached", MessageTypeEnum.Alert);
+            MessageCenter.Instance.ShowMessage("USB Flash Drive ", "Detached", MessageTypeEnum.Warning);
 
             int portNumber = cPInvoke.GetEventData(hEventFlashDriveDetached);
             // Removing a port that was never recorded has no effect.

@@ -184,8 +184,7 @@ namespace ZENDARO.Ham.Vna
                         (*pDSP).b2.real = (*ptrStart).b2.real;
                         (*pDSP).b2.imag = (*ptrStart).b2.imag;
 
-                        (*pDSP).pm.real = (*ptrStart).pm.real;
-                        (*pDSP).pm.imag = (*ptrStart).pm.imag;
+                        (*pDSP).pm = (*ptrStart).pm;
 
                         ++pDSP;
                         ++ptrStart;

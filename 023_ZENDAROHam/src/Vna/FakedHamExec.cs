@@ -96,5 +96,13 @@ namespace ZENDARO.Ham.Vna
             // No-OP
         }
 
+        /// <summary>
+        /// No power sensor is linked in simulation, so no zeroing starts.
+        /// </summary>
+        public bool ZeroSensor()
+        {
+            return false;
+        }
+
     }
 }

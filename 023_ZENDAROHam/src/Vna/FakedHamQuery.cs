@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using ZENDARO.VnaHam.ManagedDspTypes;
 
 namespace ZENDARO.Ham.Vna
@@ -51,6 +52,51 @@ namespace ZENDARO.Ham.Vna
         public void GetFactoryNumPoints(ref UInt32 numPoints)
         {
             numPoints = 530;
+        }
+
+        /// <summary>
+        /// The factory points run evenly over the band-switch table's range.
+        /// </summary>
+        public void GetFactoryFrequencyList(ref DspConst.FREQ_LIST rtnList)
+        {
+            var bands = new DspConst.BND_SW_FREQ_LIST();
+            GetBandswitchFrequencyList(ref bands);
+            uint numPoints = 0;
+            GetFactoryNumPoints(ref numPoints);
+            rtnList.Freq = new double[numPoints];
+            for (int i = 0; i < numPoints; i++)
+            {
+                rtnList.Freq[i] = bands.Freq[0] + (bands.Freq[bands.NumBands - 1] - bands.Freq[0]) * i / (numPoints - 1);
+            }
+        }
+
+        /// <summary>
+        /// No IF gain correction: a zero byte per point for each of the ports A and B.
+        /// </summary>
+        public void GetFactoryIFGainCalibrationData(ref List<byte>[] ifGainData)
+        {
+            uint numPoints = 0;
+            GetFactoryNumPoints(ref numPoints);
+            GetIFGainCalibrationData(ref ifGainData, (int)numPoints);
+        }
+
+        public void GetIFGainCalibrationData(ref List<byte>[] ifGainData, int numOfPts)
+        {
+            ifGainData = new[] { new List<byte>(new byte[numOfPts]), new List<byte>(new byte[numOfPts]) };
+        }
+
+        public double GetIFFrequency()
+        {
+            return 300000.0;
+        }
+
+        /// <summary>
+        /// There is no stored factory calibration.
+        /// </summary>
+        public byte[] GetFactoryDefaultCalibration(ref int numBytesRead)
+        {
+            numBytesRead = 0;
+            return new byte[0];
         }
 
         #endregion

@@ -1,6 +1,4 @@
 using System;
-using ZENDARO.Common.DspGateway;
-using ZENDARO.ExceptionHandling;
 using ZENDARO.VnaHam.ManagedDspTypes;
 namespace ZENDARO.Ham.Vna
 {

@@ -148,9 +148,9 @@ namespace ZENDARO.Ham.Vna
 
             if (PowerSensor.SensorModelNumber == PowerSensorModels.SC8268)
             {
-                FreqListComputation.Instance.PowerCalSensorID = SensorID_SC8268;
+                FreqListComputation.Instance.PowerCalSensorID = (byte)SensorID_SC8268;
             }
-            this.PowerSensor.ReadingAccuracy = SensorAccuracy.AVERAGE;
+            this.PowerSensor.ReadingAccuracy = SensorAccuracy.High;
         }
 
         /// <summary>
@@ -443,7 +443,7 @@ namespace ZENDARO.Ham.Vna
                 }
                 catch (Exception e)
                 {
-                    MessageCenter.Instance.LogDebugMessage(SourceEnum.PowerCal, e.Message,
+                    MessageCenter.Instance.LogDebugMessage(SourceEnum.HAM, e.Message,
                                                                       MessageTypeEnum.Info);
 
                 }
@@ -599,7 +599,7 @@ namespace ZENDARO.Ham.Vna
             CalProgressIndex = (int)(percentageComplete * 100.0);
 
             string msg = CalProgressIndex + "%   Output: " + output + freqGhz.ToString("0.000") + " GHz   " + reading.ToString("0.00") + " dBm";
-            MessageCenter.Instance.LogMessage(SourceEnum.PowerCal, msg, MessageEnum.MeasurementPower);
+            MessageCenter.Instance.LogMessage(SourceEnum.HAM, msg, MessageEnum.MeasurementPower);
         }
 
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZENDARO.Core.Ham;
 using ZENDARO.VnaApp;
-using ZENDARO.VnaApp.GlobalObjects;
 using ZENDARO.VnaHam;
 using ZENDARO.Configurable;
 using ZENDARO.VnaHam.ManagedDspTypes;
@@ -104,7 +103,7 @@ namespace ZENDARO.Ham.Vna
          new SonicHWLib.SonicVnaCommon.SweepConfigStruct();
       private double[] _discreteFrequencyList;
 
-      public clsSweepConfigStruct(DspConst.SWEEP_CONFIG config)
+      public clsSweepConfigStruct(VnaHam.ManagedDspTypes.DspConst.SWEEP_CONFIG config)
       {
          _swpConfigStruct.baseConfig.StartFrequency = config.StartFrequency;
          _swpConfigStruct.baseConfig.StopFrequency = config.StopFrequency;

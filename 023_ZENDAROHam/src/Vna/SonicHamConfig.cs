@@ -108,7 +108,7 @@ namespace ZENDARO.Ham.Vna
             // sweep config.
             if (_measConfig.SourcePower != config.SourcePower)
             {
-                ushort outputPower = config.SourcePower;
+                ushort outputPower = (ushort)config.SourcePower;
                 SonicHW.WriteOutputLevel(outputPower);
                 SweepController.ResendSweepConfig();
             }

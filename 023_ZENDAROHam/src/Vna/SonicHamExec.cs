@@ -63,11 +63,11 @@ namespace ZENDARO.Ham.Vna
          EventArgs args;
          if (SonicHW.RunFactoryIFCal())
          {
-            args = new EndCalEventArgs(VnaEnum.CalStatus.CalCompleted);
+            args = new EndCalEventArgs(VnaEnum.CalStatus.CalPass);
          }
          else
          {
-            args = new EndCalEventArgs(VnaEnum.CalStatus.CalFailed);
+            args = new EndCalEventArgs(VnaEnum.CalStatus.CalFail);
          }
          // The IF gain table is saved whether the calibration passed or failed.
          SonicHW.SaveIFGainCal();

@@ -141,7 +141,7 @@ namespace ZENDARO.Ham.Vna
             this._freqList = new DspConst.FREQ_LIST();
             this._freqList.Freq = new double[] { 50e6 };
 
-            _sweepTimer = ApplicationTimers.Instance().Timers[AppTimerEnums.SweepTimer];
+            _sweepTimer = ApplicationTimers.Instance().Timers[AppTimerEnums.Sweep];
             this.SamplesPerPoint = 6;
             this.SynchronizeSweep = false;
             this.Init();
@@ -344,7 +344,7 @@ namespace ZENDARO.Ham.Vna
 
             this.drivingPort = DspConst.PORT_NUM_TYPE.fPORT_1;
 
-            SonicHWLibFactory.InstrumentName = SystemConfigurable.InstrumentName;
+            SonicHWLibFactory.InstrumentName = Common.Extensions.EnumExtension.ToEnum<SonicHWLibFactory.InstrumentEnum>(SystemConfigurable.InstrumentName.ToString());
             this.SonicHW = SonicHWLibFactory.GetSonicHwInterface();
             this.SonicHW.ConnectToSonic();
 
@@ -495,8 +495,8 @@ namespace ZENDARO.Ham.Vna
 
             // SweepConfig here is a member that is not part of this class. The matching channel is
             // given the same chunk size so both stay in step.
-            SweepConfig.PointToCollect = pointsToCollect;
-            SweepConfig.NumberOfDataPoint = numOfPts;
+            Core.Ham.SweepConfig.PointToCollect = pointsToCollect;
+            Core.Ham.SweepConfig.NumberOfDataPoint = numOfPts;
 
             // The chunk buffer holds exactly one chunk of points, because each message is built
             // from its start.
@@ -665,7 +665,7 @@ namespace ZENDARO.Ham.Vna
                 this.CurrentSensor = this.PowerSensor;
                 if (!this.CurrentSensor.TryConnectingToSensor())
                 {
-                    MessageCenter.Instance.LogMessage(SourceEnum.StandardVna, MessageEnum.SensorTimeout_NoUsb);
+                    MessageCenter.Instance.LogMessage(SourceEnum.HAM, MessageEnum.SensorTimeout_NoUsb);
                 }
                 else
                 {
@@ -892,7 +892,7 @@ namespace ZENDARO.Ham.Vna
                     // away, without waiting for a new Start call.
                     if (this.VNAMeasurement.DataAppearsCorrupt)
                     {
-                        MessageCenter.Instance.LogMessage(SourceEnum.StandardVna, "Measurement data appears to be corrupted", MessageEnum.CommunicationContentError);
+                        MessageCenter.Instance.LogMessage(SourceEnum.HAM, "Measurement data appears to be corrupted", MessageEnum.CommunicationContentError);
                         this.sweepStartEvent.Set();
                         this.IsPendingStop();
                         break;
@@ -915,7 +915,7 @@ namespace ZENDARO.Ham.Vna
                         throw;
                     }
                     
-                    ApplicationCounters.Instance().Counters[AppCounterEnums.VNATraceCounter].Value++;
+                    ApplicationCounters.Instance().Counters[AppCounterEnums.VnaRawDataQueue].Value++;
 
                     if (this.NotifyNewData) { this.OnTraceData(rtn); }
 
@@ -1106,7 +1106,7 @@ namespace ZENDARO.Ham.Vna
 
             // If no measurement is available, this is only logged. The point is still processed
             // from the freshly created, empty measurement.
-            if (!this.VNAMeasurement.GetNextMeasurement(ref lraw)) { MessageCenter.Instance.LogDebugMessage("SonicHamSweepController", "Unable to get Measurement Data", MessageTypeEnum.Timing); }
+            if (!this.VNAMeasurement.GetNextMeasurement(ref lraw)) { MessageCenter.Instance.LogDebugMessage("SonicHamSweepController", "Unable to get Measurement Data", MessageTypeEnum.Info); }
 
             CopyRawVnaData(ref lraw, ref this.myData);
 
@@ -1119,7 +1119,7 @@ namespace ZENDARO.Ham.Vna
             }
 
             //Normalize the data based on gain settings
-            if (SystemConfigurable.InstrumentName == ZENDARO.Configurable.InstrumentEnum.S820E)
+            if (SystemConfigurable.InstrumentName == ZENDARO.Configurable.InstrumentEnum.KittyHawk)
             {
                 this.NormalizeVnaData(ref pDest, this._normalizationFactor);
                 //Sensitive gain setting, apply gain correction
@@ -1277,7 +1277,7 @@ namespace ZENDARO.Ham.Vna
             if (float.IsNaN(this._sensorReading))
             {
                 pDest.pm = 0.00001f; //Low power to catch problems
-                MessageCenter.Instance.LogMessage(SourceEnum.StandardVna, MessageEnum.SensorTimeout_NoUsb);
+                MessageCenter.Instance.LogMessage(SourceEnum.HAM, MessageEnum.SensorTimeout_NoUsb);
             }
             else
             {
@@ -1468,10 +1468,10 @@ namespace ZENDARO.Ham.Vna
             return this._sweepConfig.StartFrequency < this.CurrentSensor.MinFreq || this._sweepConfig.StopFrequency > this.CurrentSensor.MaxFreq;
         }
 
-        private bool IsS331L() { return SystemConfigurable.InstrumentName == InstrumentEnum.S331L; }
-        private bool IsS820E_Rev2HW() { return this.SonicHW.IsRev2HW && SystemConfigurable.InstrumentName == InstrumentEnum.S820E; }
-        private bool IsS820E_Rev1HW() { return !this.SonicHW.IsRev2HW && SystemConfigurable.InstrumentName == InstrumentEnum.S820E; }
-        private bool IsS331P() { return SystemConfigurable.InstrumentName == InstrumentEnum.S331P; }
+        private bool IsS331L() { return SystemConfigurable.InstrumentName == InstrumentEnum.Sonic; }
+        private bool IsS820E_Rev2HW() { return this.SonicHW.IsRev2HW && SystemConfigurable.InstrumentName == InstrumentEnum.KittyHawk; }
+        private bool IsS820E_Rev1HW() { return !this.SonicHW.IsRev2HW && SystemConfigurable.InstrumentName == InstrumentEnum.KittyHawk; }
+        private bool IsS331P() { return SystemConfigurable.InstrumentName == InstrumentEnum.SonicUSB; }
 
         /// <summary>
         /// Any model number not in the list counts as a 100-series sensor, including unknown ones.

@@ -1,4 +1,3 @@
-using ZENDARO.VnaHam.Interfaces;
 
 namespace ZENDARO.Ham.Vna
 {

@@ -449,7 +449,15 @@ namespace SonicHWLib.SonicVnaCommon
             FactoryFrequencyList, 
             InstrumentConfiguration,
             FactoryIFCalData,     
-            FactoryIFGainRatioData
+            FactoryIFGainRatioData,
+            // The names the hams give these lists and tables.
+            Frequency_List = FrequencyList,
+            HWSweepFrequencyList = FrequencyList,
+            FactoryCalFrequencyList = FactoryFrequencyList,
+            BandSwitchFrequencyList = FactoryCalBandswitchPoints,
+            IFGainCalData = IFCalData,
+            FactoryIFGainCalData = FactoryIFCalData,
+            IFGainRatioVals = FactoryIFGainRatioData
         }
 
         public enum CalibrationDataTypes
@@ -541,13 +549,19 @@ namespace SonicHWLib
             FullShutdown,
             Suspend,
             Restart,
-            CancelOperation
+            CancelOperation,
+            Shutdown_OS = FullShutdown,
+            Standby = Suspend,
+            Restart_OS = Restart,
+            ResetPowerButton = CancelOperation
         }
 
         public enum PowerMonPauseResume
         {
             Pause,
-            Resume
+            Resume,
+            Pause_PM = Pause,
+            Resume_PM = Resume
         }
 
         public enum RfPowerLevelEnum
@@ -562,6 +576,9 @@ namespace SonicHWLib
             MainBoard,
             ModuleBoard,
             OMAP_SOM,
-            OMAP = OMAP_SOM
+            OMAP = OMAP_SOM,
+            OptionBoard = ModuleBoard,
+            HW_DIODE_ADC,
+            Chamber
         };
 }

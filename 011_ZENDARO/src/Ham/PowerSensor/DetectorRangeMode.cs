@@ -8,6 +8,11 @@ namespace ZENDARO.Ham.PowerSensor
         Auto = 0,
         Low = 1,
         High = 2,
-        Mid = 3
+        Mid = 3,
+        // The names the power calibration and the sensors use.
+        AUTO = Auto,
+        LOWER = Low,
+        LowPower = Low,
+        HighPower = High
     }
 }

@@ -46,6 +46,7 @@ namespace ZENDARO.Ham.PowerSensor
         double MaxFreq { get; }
         double MinFreq { get; }
         SensorAccuracy ReadingAccuracy { get; set; }
+        double TargetFrequency { get; set; }
 
         /// <summary>
         /// Call this after attach to refresh the model, serial number, firmware and range values.

@@ -70,6 +70,12 @@ namespace ZENDARO.Ham.Vna
         FAIL = 1,
         ABORTED = 2,
         SENSOR_NOT_CONNECTED = 3,
-        IN_PROGRESS = 4
+        IN_PROGRESS = 4,
+        // Names the power cal ham uses; ProcessNotCompleted: finished with some points missing.
+        Starting = IN_PROGRESS,
+        Completed = PASS,
+        Aborted = ABORTED,
+        Disconnected = SENSOR_NOT_CONNECTED,
+        ProcessNotCompleted = 5
     }
 }

@@ -930,6 +930,25 @@ namespace ZENDARO.VnaHam.ManagedDspTypes
 			public UInt32 SourcePower;      //  XA Projects only. Force Model into low power mode below -10 dBm.
 		}
 
+		/// <summary>
+		/// Values of MEAS_CONFIG.MeasurementMode: the application's MeasurementMode (Vna, PM,
+		/// ExtVVM, IntVVM), which the hardware takes as its VnaMeasurementMode.
+		/// </summary>
+		public static class MEAS_MODE_TYPE
+		{
+			public const UInt32 VNA_MODE = 0, VSWR_MODE = 1, EXT_VVM_MODE = 2, INT_VVM_MODE = 3;
+		}
+
+		/// <summary>
+		/// Output power levels of MEAS_CONFIG.SourcePower, as the source takes them (the power
+		/// calibration's high and low levels).
+		/// </summary>
+		public enum PowerMode
+		{
+			HIPOWER = 2,
+			LOWPOWER = 3
+		}
+
 		public enum MEAS_PARAM
 		{
 			MEASTRL_MEAS_NONE = 0,
@@ -1037,6 +1056,13 @@ namespace ZENDARO.VnaHam.ManagedDspTypes
 			PORT_1 = 1,
 			PORT_2 = 2,
 			MAX_PORTS = 3,
+			// The names the sweep controller and the port rotation use.
+			PORT_3 = 3,
+			fPORT_1 = PORT_1,
+			fPORT_2 = PORT_2,
+			PORT_NUM_1 = PORT_1,
+			PORT_NUM_2 = PORT_2,
+			PORT_NUM_3 = PORT_3,
 		}
 
 		[StructLayout(LayoutKind.Sequential, Pack = 1)]
@@ -1580,6 +1606,14 @@ namespace ZENDARO.VnaHam.ManagedDspTypes
 			MISC_SSTAT = 6, //arbitrary other things
 		}
 
+		/// <summary>
+		/// Values of SWEEP_CONFIG.SweepDir (VnaEnum.SweepDirEnum).
+		/// </summary>
+		public enum SWEEP_DIR
+		{
+			DUAL_DIR_SWEEP = VnaApp.VnaEnum.SweepDirEnum.Both
+		}
+
 		[StructLayout(LayoutKind.Sequential, Pack = 1)]
 		public struct SWEEP_CONFIG
 		{
@@ -2041,7 +2075,8 @@ namespace ZENDARO.VnaHam.ManagedDspTypes
 			UFN_DRIVER_TYPE_UFN_TMC = Ufn_Tmc,
 			UFN_DRIVER_TYPE_SERIAL_EXPOSED = Serial_Class,
 			UFN_DRIVER_TYPE_USB_MODEM = USBSER_Class,
-			UFN_DRIVER_TYPE_NONE = NONE
+			UFN_DRIVER_TYPE_NONE = NONE,
+			VNAMANAGEDDRIVEROFF = NONE
 		};
 
 		public enum UNHOLD_FUNCTION

@@ -13,6 +13,9 @@ namespace ZENDARO.Common.DebugTool
         System,
         StateMachine,
         View,
-        SCPI
+        SCPI,
+        Test,
+        SELF_TEST,
+        SMU
   }
 }

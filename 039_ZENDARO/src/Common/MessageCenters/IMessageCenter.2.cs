@@ -35,7 +35,7 @@ namespace ZENDARO.Common.MessageCenters
 		/// <param name="source"></param>
 		/// <param name="myMessage"></param>
 		/// <param name="type"></param>
-		void LogDebugMessage(object source, string myMessage, MessageTypeEnum type);
+		void LogDebugMessage(object source, string myMessage, MessageTypeEnum type = MessageTypeEnum.Info);
 
         void LogMessage(object source, SourceEnum sourceEnum, MessageEnum messageEnum);
 
@@ -65,7 +65,7 @@ namespace ZENDARO.Common.MessageCenters
 
         void ShowMessageBox(string title, string text, int autoCloseDelay, List<string> buttonNames);
 
-        void ShowMessage(string title, string text, MessageTypeEnum type, DisplayLocationEnum loc);
+        void ShowMessage(string title, string text, MessageTypeEnum type, DisplayLocationEnum loc = DisplayLocationEnum.StatusBar);
 
         void ResumeLogging(EventLogNameEnum eventLogName);
 

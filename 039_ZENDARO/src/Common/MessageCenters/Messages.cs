@@ -169,6 +169,12 @@ namespace ZENDARO.Common.MessageCenters
         SaveFailedImageNotCaptured,
         CableListUpdated,
         CableListReloaded,
+        // Messages of the hardware layer (sensors, power calibration, sweep).
+        SendCommandFailure,
+        CommunicationContentError,
+        SensorTimeout_NoUsb,
+        MeasurementPower,
+        OnSet,
     };
 
     /// <summary>
@@ -244,7 +250,9 @@ namespace ZENDARO.Common.MessageCenters
 
         Distance,
         Loss,
-        PhaseOffset
+        PhaseOffset,
+        TARGET_FREQUENCY,
+        FrequencyRangeLimited
     }
 
     /// <summary>

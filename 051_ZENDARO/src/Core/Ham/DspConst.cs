@@ -86,6 +86,14 @@ namespace ZENDARO.Core.Ham
             System = CHANNEL_TYPE.MAX_CHANNEL
         }
 
+        /// <summary>
+        /// Message types of PCMSG_HEADER.m_Type.
+        /// </summary>
+        public enum DSP_CMDs
+        {
+            TYPE_DSP_DATA = 4
+        }
+
         public enum DSP_DATA_TYPE
         {
             NO_TYPE,

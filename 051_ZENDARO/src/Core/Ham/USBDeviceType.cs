@@ -12,6 +12,11 @@ namespace ZENDARO.Core.Ham
         GPSReceiver,
         PowerSensor,
         FlashDrive,
-        VnaDevice
+        VnaDevice,
+        // The USB ports the system ham listens on.
+        FrontPanelHost,
+        RearPanelHost,
+        RearPanelDevice,
+        SmartBattery
     }
 }

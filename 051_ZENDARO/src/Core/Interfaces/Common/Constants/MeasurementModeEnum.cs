@@ -14,6 +14,21 @@ namespace ZENDARO.Core.Interfaces.Common.Constants
         RevAveragePower = 6,
         ReflectionCoeff = 7,
         ReturnLoss = 8,
-        VSWR = 9
+        VSWR = 9,
+        // The names the sensor hams use.
+        AverageMode = FwdAveragePower,
+        CrestFactorMode = CrestFactor,
+        BurstAvgManualMode = BurstAverageManual,
+        BurstAvgAutoMode = BurstAverageAuto,
+        PeakEnvelopeMode = PeakEnvelopePower,
+        CCDFMode = CCDF,
+        ReverseAverageMode = RevAveragePower,
+        ReflectionCoefficientMode = ReflectionCoeff,
+        ReturnLossMode = ReturnLoss,
+        StandingWaveRatioMode = VSWR,
+        /// <summary>
+        /// Burst measurement before the sensor is given a mode.
+        /// </summary>
+        Burst = 10
     }
 }

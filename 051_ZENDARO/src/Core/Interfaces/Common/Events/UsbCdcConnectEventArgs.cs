@@ -35,7 +35,12 @@ namespace ZENDARO.Core.Interfaces.Common.Events
             /// <summary>
             /// VNA USB CDC Connection
             /// </summary>
-            VnaDevice
+            VnaDevice,
+
+            // The names the USB device hams use.
+            GPS = GpsDevice,
+            VSWR_SENSOR = PowerSensorDevice,
+            Flash = FlashDrive
         }
 
         /// <summary>
