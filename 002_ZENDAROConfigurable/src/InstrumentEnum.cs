@@ -17,11 +17,21 @@ namespace ZENDARO.Configurable
         /// Portable Instrument USB version
         /// </summary>
         SonicUSB,
+<<<<<<< HEAD
         /// <summary>
         /// Instruments that the SCPI command rules (SCPIRuleAttribute) tell apart
         /// </summary>
         Falcon,
         Black,
         Gold
+=======
+        // Other instruments and families the hams tell apart.
+        NA,
+        SPA,
+        SCU,
+        TTR,
+        ME7808A,
+        E5061B
+>>>>>>> ham
     }
 }

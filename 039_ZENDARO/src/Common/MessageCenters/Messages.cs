@@ -169,8 +169,17 @@ namespace ZENDARO.Common.MessageCenters
         SaveFailedImageNotCaptured,
         CableListUpdated,
         CableListReloaded,
+<<<<<<< HEAD
         Adjusted_AlertShown,
         TrigctlBdLose,
+=======
+        // Messages of the hardware layer (sensors, power calibration, sweep).
+        SendCommandFailure,
+        CommunicationContentError,
+        SensorTimeout_NoUsb,
+        MeasurementPower,
+        OnSet,
+>>>>>>> ham
     };
 
     /// <summary>
@@ -246,7 +255,9 @@ namespace ZENDARO.Common.MessageCenters
 
         Distance,
         Loss,
-        PhaseOffset
+        PhaseOffset,
+        TARGET_FREQUENCY,
+        FrequencyRangeLimited
     }
 
     /// <summary>
