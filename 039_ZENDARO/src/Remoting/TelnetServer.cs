@@ -14,7 +14,7 @@ namespace ZENDARO.Remoting
         internal static Hashtable ServiceNames;
         public static readonly TelnetServer Instance = new TelnetServer();
 
-        private TcpListener _server;
+        [ThreadStatic] private static TcpListener _server;
         private Thread _listenThread;
 
         private Func<string, string> _callBack;
