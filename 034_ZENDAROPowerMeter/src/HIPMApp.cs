@@ -12,6 +12,7 @@ using ZENDARO.Core.PostProcessings;
 using ZENDARO.Core.StateMachine;
 using ZENDARO.Ham.PowerSensor;
 using ZENDARO.PowerMeter.App;
+using IPowerMeasurement = ZENDARO.Ham.PowerSensor.IPowerMeasurement;
 
 namespace ZENDARO.PowerMeter
 {
@@ -23,8 +24,9 @@ namespace ZENDARO.PowerMeter
     {
         #region Members
 
-        protected readonly IPowerMeterConfig PostProcessingModule;
+        protected readonly HIPMPostProcessing PostProcessingModule;
         protected readonly IPowerMeasurement HiPMHam;
+        protected readonly IPowerSensorMeasurement HiPMSensor;
 
         #endregion
 
@@ -74,12 +76,13 @@ namespace ZENDARO.PowerMeter
             IPowerMeasurement ham)
             : base(stateController, actionController, processingController, ApplicationEnum.HIPM)
         {
-            PostProcessingModule = postProcessingModule;
+            PostProcessingModule = (HIPMPostProcessing)postProcessingModule;
             HiPMHam = ham;
+            HiPMSensor = (IPowerSensorMeasurement)ham;
 
-            HiPMHam.DeviceAttachedEvent += FireDeviceAttachedEvent;
-            HiPMHam.DeviceDetachedEvent += FireDeviceDetachedEvent;
-            HiPMHam.DeviceLoadingEvent += HiPMHam_DeviceLoadingEvent;
+            HiPMSensor.DeviceAttachedEvent += FireDeviceAttachedEvent;
+            HiPMSensor.DeviceDetachedEvent += FireDeviceDetachedEvent;
+            HiPMSensor.DeviceLoadingEvent += HiPMHam_DeviceLoadingEvent;
 
             // Post-processing starts in relative, continuous mode, with forward and reverse modes
             // copied from the sensor so both sides agree from the start.
@@ -95,9 +98,9 @@ namespace ZENDARO.PowerMeter
     
         #region Properties
 
-        public string SensorModelNumber { get { return HiPMHam.SensorModelNumber; } }
-        public string SensorSerialNumber { get { return HiPMHam.SensorSerialNumber; } }
-        public string SensorFWVersion { get { return HiPMHam.SensorFWVersion; } }
+        public string SensorModelNumber { get { return HiPMSensor.SensorModelNumber; } }
+        public string SensorSerialNumber { get { return HiPMSensor.SensorSerialNumber; } }
+        public string SensorFWVersion { get { return HiPMSensor.SensorFWVersion; } }
 
         
         public IPowerFinalData FinalData { get { return PostProcessingModule as IPowerFinalData; } }
@@ -130,8 +133,8 @@ namespace ZENDARO.PowerMeter
             }
         }
 
-        public float DynamicRangeUpper { get { return HiPMHam.DynamicRangeUpper; } }
-        public float DynamicRangeLower { get { return HiPMHam.DynamicRangeLower; } }
+        public float DynamicRangeUpper { get { return HiPMSensor.DynamicRangeUpper; } }
+        public float DynamicRangeLower { get { return HiPMSensor.DynamicRangeLower; } }
 
         public bool RunMode
         {
@@ -244,12 +247,12 @@ namespace ZENDARO.PowerMeter
         {
             add
             {
-                HiPMHam.ZeroCompleteEvent += value;
+                HiPMSensor.ZeroCompleteEvent += value;
             }
 
             remove
             {
-                HiPMHam.ZeroCompleteEvent -= value;
+                HiPMSensor.ZeroCompleteEvent -= value;
             }
         }
 
@@ -402,6 +405,16 @@ namespace ZENDARO.PowerMeter
             HiPMHam.StopSweep();
         }
 
+        public List<OptionBoardDetectorCalStruct> QueryDectorCalData(out bool isValid)
+        {
+            return HiPMHam.QueryDetectorCalData(out isValid);
+        }
+
+        public bool ValidateDectorCalData(List<OptionBoardDetectorCalStruct> calData)
+        {
+            return HiPMHam.QueryCalValidStatus(calData);
+        }
+
         #endregion
 
 
@@ -434,13 +447,13 @@ namespace ZENDARO.PowerMeter
         /// </summary>
         public bool IsExternalSensorConnected()
         {
-            return HiPMHam.TryConnectingToSensor ();
+            return HiPMSensor.TryConnectingToSensor ();
         }
 
    
         public void UpdateSensorInfo()
         {
-            HiPMHam.UpdateSensorInfo ();
+            HiPMSensor.UpdateSensorInfo ();
         }
 
    
@@ -452,7 +465,7 @@ namespace ZENDARO.PowerMeter
    
         public bool ZeroSensor()
         {
-            return HiPMHam.ZeroSensor (true);
+            return HiPMSensor.ZeroSensor (true);
         }
 
    

@@ -381,16 +381,16 @@ namespace ZENDARO.PowerMeter
             float powerPNew;
             switch (ForwardMode)
             {
-                case MeasurementModeEnum.AveragePower:
+                case MeasurementModeEnum.FwdAveragePower:
                     powerPNew = preProcessedData.ForwardAveragePower;
                     break;
                 case MeasurementModeEnum.CrestFactor:
                     powerPNew = preProcessedData.CrestFactor;
                     break;
-                case MeasurementModeEnum.BurstAvgManual:
+                case MeasurementModeEnum.BurstAverageManual:
                     powerPNew = preProcessedData.BurstAverageManual;
                     break;
-                case MeasurementModeEnum.BurstAvgAuto:
+                case MeasurementModeEnum.BurstAverageAuto:
                     powerPNew = preProcessedData.BurstAverageAuto;
                     break;
                 case MeasurementModeEnum.PeakEnvelopePower:
@@ -406,16 +406,16 @@ namespace ZENDARO.PowerMeter
             float reflectionCoefficientNew;
             switch (ReverseMode)
             {
-                case MeasurementModeEnum.ReverseAveragePower:
+                case MeasurementModeEnum.RevAveragePower:
                     reflectionCoefficientNew = preProcessedData.ReverseAveragePower;
                     break;
-                case MeasurementModeEnum.ReflectionCoefficient:
+                case MeasurementModeEnum.ReflectionCoeff:
                     reflectionCoefficientNew = preProcessedData.ReflectionCoefficient;
                     break;
                 case MeasurementModeEnum.ReturnLoss:
                     reflectionCoefficientNew = preProcessedData.ReturnLoss;
                     break;
-                case MeasurementModeEnum.StandingWaveRatio:
+                case MeasurementModeEnum.VSWR:
                     reflectionCoefficientNew = preProcessedData.StandingWaveRatio;
                     break;
                 default:
@@ -465,13 +465,13 @@ namespace ZENDARO.PowerMeter
 
             switch (ForwardMode)
             {
-                case MeasurementModeEnum.AveragePower:
+                case MeasurementModeEnum.FwdAveragePower:
                     data.ForwardAveragePower = powerPNew - ForwardRelativeValue - OffsetValue;
                     break;
-                case MeasurementModeEnum.BurstAvgManual:
+                case MeasurementModeEnum.BurstAverageManual:
                     data.BurstAverageManual = powerPNew - ForwardRelativeValue - OffsetValue;
                     break;
-                case MeasurementModeEnum.BurstAvgAuto:
+                case MeasurementModeEnum.BurstAverageAuto:
                     data.BurstAverageAuto = powerPNew - ForwardRelativeValue - OffsetValue;
                     break;
                 case MeasurementModeEnum.PeakEnvelopePower:
@@ -488,14 +488,14 @@ namespace ZENDARO.PowerMeter
 
             switch (ReverseMode)
             {
-                case MeasurementModeEnum.ReverseAveragePower:
+                case MeasurementModeEnum.RevAveragePower:
                     // Only reverse average power gets the reverse relative value, and no offset is
                     // applied to it. The other reverse modes are passed through unchanged.
                     data.ReverseAveragePower = reflectionCoefficientNew - ReverseRelativeValue;
                     break;
-                case MeasurementModeEnum.ReflectionCoefficient:
+                case MeasurementModeEnum.ReflectionCoeff:
                 case MeasurementModeEnum.ReturnLoss:
-                case MeasurementModeEnum.StandingWaveRatio:
+                case MeasurementModeEnum.VSWR:
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using ZENDARO.Core.DataQueues;
 using ZENDARO.Core.Ham;
-using ZENDARO.Core.Trace;
 
 namespace ZENDARO.PowerMeter
 {

@@ -30,6 +30,9 @@ namespace ZENDARO.Core
 
             PowerMeter = 6,
             HiAccuracyPM = 10,
+            PowerMeter_A = PowerMeter,
+            POWER_METER_APP = PowerMeter,
+            HIPM = HiAccuracyPM,
 
             VVM = 102,
 

@@ -153,7 +153,10 @@ namespace ZENDARO.SysServices
             Text,
             MeasAsCSV = Measurement,
             DefaultMeasurement = Measurement,
-            Screenshot = Image
+            Screenshot = Image,
+            State = Measurement,
+            Setup = ActiveAppSetup,
+            DeviceSettingsFile = ActiveAppSetup
         }
 
         //LED Control

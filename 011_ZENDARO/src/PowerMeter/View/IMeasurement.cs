@@ -14,7 +14,10 @@ namespace ZENDARO.PowerMeter.View
         Unknown = 0,
         NoSensor = 1,
         HiAccuracySensor = 2,
-        InLineSensor = 3
+        InLineSensor = 3,
+        NrpIn1 = 4,
+        NrpdxIn1 = 5,
+        HighAccuracySensor = HiAccuracySensor
     }
 
     /// <summary>
@@ -22,7 +25,8 @@ namespace ZENDARO.PowerMeter.View
     /// </summary>
     public enum ZeroStateEnum
     {
-        Off, On, Unknown, Zeroed, Error
+        Off, On, Unknown, Zeroed, Error,
+        Enable = On
     }
 
     public interface IPowerMeterViewController

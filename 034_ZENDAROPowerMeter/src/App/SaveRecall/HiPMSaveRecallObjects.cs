@@ -6,10 +6,8 @@ using ZENDARO.Common.Extensions;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Core.Interfaces.Common.Constants;
 using ZENDARO.Core.MeasurementService;
-using ZENDARO.Core.Presenter;
 using ZENDARO.Core.View;
 using ZENDARO.PowerMeter.View;
-using ZENDARO.SysServices.Factory;
 using ZENDARO.SysServices.SaveRecall;
 using static ZENDARO.SysServices.SSEnum;
 
@@ -135,16 +133,16 @@ namespace ZENDARO.PowerMeter.App.SaveRecall {
         public static XElement ToXElement(this IDictionary<MeasurementModeEnum, string> source, bool isForward) {
             if (isForward) {
                 return new XElement("FinalData",
-                                           source[MeasurementModeEnum.AvgPower].ToXElement("AvgPower"),
+                                           source[MeasurementModeEnum.FwdAveragePower].ToXElement("AvgPower"),
                                            source[MeasurementModeEnum.CrestFactor].ToXElement("CrestFactor"),
-                                           source[MeasurementModeEnum.BurstAvgManual].ToXElement("BurstAvgManual"),
-                                           source[MeasurementModeEnum.BurstAvgAuto].ToXElement("BurstAvgAuto"),
-                                           source[MeasurementModeEnum.PeekEnvelopePower].ToXElement("PeakEnvelopPowr"),
+                                           source[MeasurementModeEnum.BurstAverageManual].ToXElement("BurstAvgManual"),
+                                           source[MeasurementModeEnum.BurstAverageAuto].ToXElement("BurstAvgAuto"),
+                                           source[MeasurementModeEnum.PeakEnvelopePower].ToXElement("PeakEnvelopPowr"),
                                            source[MeasurementModeEnum.CCDF].ToXElement("CCDF"));
             }
             else {
                 return new XElement("FinalData",
-                                           source[MeasurementModeEnum.ReverseAvgPwr].ToXElement("AvgPower"),
+                                           source[MeasurementModeEnum.RevAveragePower].ToXElement("AvgPower"),
                                            source[MeasurementModeEnum.ReflectionCoeff].ToXElement("ReflectionCoeff"),
                                            source[MeasurementModeEnum.ReturnLoss].ToXElement("ReturnLoss"),
                                            source[MeasurementModeEnum.VSWR].ToXElement("VSWR"));
@@ -296,7 +294,7 @@ namespace ZENDARO.PowerMeter.App.SaveRecall {
             if (displayModes != null) {
                 var displayModeElems = displayModes.Elements("DisplayMode");
                 foreach (var displayModeElem in displayModeElems) {
-                    var measureModeEnum = displayModeElem.AttributeToEnum("Type", MeasurementModeEnum.AvgPower);
+                    var measureModeEnum = displayModeElem.AttributeToEnum("Type", MeasurementModeEnum.FwdAveragePower);
                     displayModeElem.ToSensorDisplayView(obj.DisplaySetups[measureModeEnum]);
                     if (measureModeEnum == obj.ForwardDisplayMode) {
                         obj.FowardRelativeMode = displayModeElem.Element("Relative").ElementToBoolean("State",

@@ -12,7 +12,8 @@ namespace ZENDARO.Common.MessageCenters
         MT,
         HAM,
         SysService,
-        SCPI
+        SCPI,
+        Application = MT
     }
 
     /// <summary>
@@ -171,6 +172,8 @@ namespace ZENDARO.Common.MessageCenters
         CableListReloaded,
         Adjusted_AlertShown,
         TrigctlBdLose,
+        PowerMeasurement,
+        ParamValueAdjustedToClosestAllowableValue,
     };
 
     /// <summary>
@@ -246,7 +249,8 @@ namespace ZENDARO.Common.MessageCenters
 
         Distance,
         Loss,
-        PhaseOffset
+        PhaseOffset,
+        TargetFrequency
     }
 
     /// <summary>
