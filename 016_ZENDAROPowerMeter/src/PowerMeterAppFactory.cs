@@ -1,15 +1,12 @@
 using System.Collections.Generic;
 using Funq;
 using ZENDARO.Core.Channels;
-using ZENDARO.PowerMeter.SystemSession;
 using ZENDARO.Core.Actions;
 using ZENDARO.Core;
 using ZENDARO.ObjectContainer;
 using ZENDARO.Core.StateMachine;
 using ZENDARO.PowerMeter.App;
 using ZENDARO.Core.Ham;
-using ZENDARO.Core.SystemSession;
-using ZENDARO.PowerMeter.Ham;
 using ZENDARO.Core.DataQueues;
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.Ham.PowerSensor;

@@ -11,7 +11,7 @@ namespace ZENDARO.PowerMeter
     /// Refines each raw reading in dBm through zero reference, averaging or max hold, relative
     /// reference and offset, then publishes it.
     /// </summary>
-    internal sealed class PowerMeasurementPostProcessing : PostProcessingControl, IPowerFinalData
+    internal sealed class PowerMeasurementPostProcessing : PostProcessingControl, IPowerFinalData, IPowerMeterConfig
     {
         /// <summary>
         /// Readings at or below -100 count as no signal and skip all refinement.

@@ -9,6 +9,10 @@ namespace ZENDARO.PowerMeter
         MeasurementState,
         CalibrationState,
         IdleState,
-        ZeroingState
+        ZeroingState,
+        POWERMEAS_STATE = MeasurementState,
+        POWERCAL_STATE = CalibrationState,
+        IDLE_STATE = IdleState,
+        ZEROING_STATE = ZeroingState
     }
 }
