@@ -15,8 +15,14 @@ namespace ZENDARO.PowerMeter.View
         NoSensor = 1,
         HiAccuracySensor = 2,
         InLineSensor = 3,
+<<<<<<< HEAD
         DirectPower = HiAccuracySensor,
         Inline = InLineSensor
+=======
+        NrpIn1 = 4,
+        NrpdxIn1 = 5,
+        HighAccuracySensor = HiAccuracySensor
+>>>>>>> pm
     }
 
     /// <summary>
@@ -25,7 +31,11 @@ namespace ZENDARO.PowerMeter.View
     public enum ZeroStateEnum
     {
         Off, On, Unknown, Zeroed, Error,
+<<<<<<< HEAD
         NeverZeroed = Off
+=======
+        Enable = On
+>>>>>>> pm
     }
 
     public interface IPowerMeterViewController

@@ -12,7 +12,8 @@ namespace ZENDARO.Common.MessageCenters
         MT,
         HAM,
         SysService,
-        SCPI
+        SCPI,
+        Application = MT
     }
 
     /// <summary>
@@ -172,6 +173,7 @@ namespace ZENDARO.Common.MessageCenters
 <<<<<<< HEAD
         Adjusted_AlertShown,
         TrigctlBdLose,
+<<<<<<< HEAD
 =======
         // Messages of the hardware layer (sensors, power calibration, sweep).
         SendCommandFailure,
@@ -180,6 +182,10 @@ namespace ZENDARO.Common.MessageCenters
         MeasurementPower,
         OnSet,
 >>>>>>> ham
+=======
+        PowerMeasurement,
+        ParamValueAdjustedToClosestAllowableValue,
+>>>>>>> pm
     };
 
     /// <summary>
@@ -256,8 +262,12 @@ namespace ZENDARO.Common.MessageCenters
         Distance,
         Loss,
         PhaseOffset,
+<<<<<<< HEAD
         TARGET_FREQUENCY,
         FrequencyRangeLimited
+=======
+        TargetFrequency
+>>>>>>> pm
     }
 
     /// <summary>
