@@ -17,14 +17,12 @@ namespace ZENDARO.Configurable
         /// Portable Instrument USB version
         /// </summary>
         SonicUSB,
-<<<<<<< HEAD
         /// <summary>
         /// Instruments that the SCPI command rules (SCPIRuleAttribute) tell apart
         /// </summary>
         Falcon,
         Black,
-        Gold
-=======
+        Gold,
         // Other instruments and families the hams tell apart.
         NA,
         SPA,
@@ -32,6 +30,5 @@ namespace ZENDARO.Configurable
         TTR,
         ME7808A,
         E5061B
->>>>>>> ham
     }
 }

@@ -268,7 +268,7 @@ namespace ZENDARO.PowerMeter
 
         private void HiPMHam_DeviceLoadingEvent(object sender, EventArgs e)
         {
-            MessageCenter.Instance.LogMessage(SourceEnum.Application, MessageEnum.PowerMeasurement);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.PowerMeasurement);
         }
         /// <summary>
         /// Averaging buffers are cleared before subscribers are told, so readings taken before the
@@ -482,12 +482,12 @@ namespace ZENDARO.PowerMeter
             if (testFreq < HiPMHam.MinSensorFrequency)
             {
                 testFreq = HiPMHam.MinSensorFrequency;
-                MessageCenter.Instance.LogMessage(SourceEnum.Application, ParamEnum.TargetFrequency, MessageEnum.ParamValueAdjustedToClosestAllowableValue);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.TargetFrequency, MessageEnum.ParamValueAdjustedToClosestAllowableValue);
             }
             else if (testFreq > HiPMHam.MaxSensorFrequency)
             {
                 testFreq = HiPMHam.MaxSensorFrequency;
-                MessageCenter.Instance.LogMessage(SourceEnum.Application, ParamEnum.TargetFrequency, MessageEnum.ParamValueAdjustedToClosestAllowableValue);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.TargetFrequency, MessageEnum.ParamValueAdjustedToClosestAllowableValue);
             }
             return  testFreq;
         }

@@ -410,7 +410,7 @@ namespace ZENDARO.SysServices.PowerManagement
 
         protected void SaveLastImage()
         {
-            MessageCenter.Instance.LogMessage(SourceEnum.Application, MessageEnum.CalibrationCompleted);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.CalibrationCompleted);
             Bitmap rightNow = CaptureScreen.Snapshot(new Rectangle(0, 0, Screen.PrimaryScreen.Bounds.Width,
                                                               Screen.PrimaryScreen.Bounds.Height));
             var format = ImageFormat.Png;

@@ -223,7 +223,7 @@ namespace ZENDARO.SysServices.SaveRecall
                 }
                 if (!ValidateModelNumber(rootElement))
                 {
-                    MessageCenter.Instance.LogMessage(SourceEnum.Application, ParamEnum.SaveRecall, MessageEnum.SaveRecallModelMismatch);
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.SaveRecall, MessageEnum.SaveRecallModelMismatch);
                     message = SaveRecallMessage.InvalidModelNumber;
                     return null;
                 }

@@ -15,14 +15,11 @@ namespace ZENDARO.PowerMeter.View
         NoSensor = 1,
         HiAccuracySensor = 2,
         InLineSensor = 3,
-<<<<<<< HEAD
-        DirectPower = HiAccuracySensor,
-        Inline = InLineSensor
-=======
         NrpIn1 = 4,
         NrpdxIn1 = 5,
-        HighAccuracySensor = HiAccuracySensor
->>>>>>> pm
+        HighAccuracySensor = HiAccuracySensor,
+        DirectPower = HiAccuracySensor,
+        Inline = InLineSensor
     }
 
     /// <summary>
@@ -31,11 +28,8 @@ namespace ZENDARO.PowerMeter.View
     public enum ZeroStateEnum
     {
         Off, On, Unknown, Zeroed, Error,
-<<<<<<< HEAD
-        NeverZeroed = Off
-=======
+        NeverZeroed = Off,
         Enable = On
->>>>>>> pm
     }
 
     public interface IPowerMeterViewController

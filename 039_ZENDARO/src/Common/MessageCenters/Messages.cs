@@ -12,8 +12,7 @@ namespace ZENDARO.Common.MessageCenters
         MT,
         HAM,
         SysService,
-        SCPI,
-        Application = MT
+        SCPI
     }
 
     /// <summary>
@@ -170,22 +169,16 @@ namespace ZENDARO.Common.MessageCenters
         SaveFailedImageNotCaptured,
         CableListUpdated,
         CableListReloaded,
-<<<<<<< HEAD
         Adjusted_AlertShown,
         TrigctlBdLose,
-<<<<<<< HEAD
-=======
         // Messages of the hardware layer (sensors, power calibration, sweep).
         SendCommandFailure,
         CommunicationContentError,
         SensorTimeout_NoUsb,
         MeasurementPower,
         OnSet,
->>>>>>> ham
-=======
         PowerMeasurement,
         ParamValueAdjustedToClosestAllowableValue,
->>>>>>> pm
     };
 
     /// <summary>
@@ -262,12 +255,9 @@ namespace ZENDARO.Common.MessageCenters
         Distance,
         Loss,
         PhaseOffset,
-<<<<<<< HEAD
         TARGET_FREQUENCY,
-        FrequencyRangeLimited
-=======
-        TargetFrequency
->>>>>>> pm
+        FrequencyRangeLimited,
+        TargetFrequency = TARGET_FREQUENCY
     }
 
     /// <summary>

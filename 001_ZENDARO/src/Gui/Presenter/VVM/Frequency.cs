@@ -51,7 +51,7 @@ namespace ZENDARO.Gui.Presenter.VVM
                                   // On a validation problem the view shows the value returned by
                                   // the validator and the problem is logged.
                                   AppStartChangedEvent(this, new OneParamEventArg<double>(retValue));
-                                  MessageCenter.Instance.LogMessage(SourceEnum.Application, ParamEnum.CWFreqTXT, result.ToMessage());
+                                  MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.CWFreqTXT, result.ToMessage());
                               }
 
                               App.StartChangedEvent -= AppStartChangedEvent;

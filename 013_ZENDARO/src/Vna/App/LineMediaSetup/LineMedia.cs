@@ -72,7 +72,7 @@ namespace ZENDARO.Vna.App.LineMediaSetup
                 {
                     // Out-of-range input is logged here but still applied below, using the clamped
                     // value.
-                    MessageCenter.Instance.LogMessage(SourceEnum.Application, ParamEnum.LineLoss,
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.LineLoss,
                                                   MessageEnum.LimitToLogErr);
                     showMsg = true;
                 }
@@ -128,7 +128,7 @@ namespace ZENDARO.Vna.App.LineMediaSetup
                             param = ParamEnum.CutoffFrequency;
                         }
 
-                        MessageCenter.Instance.LogMessage(SourceEnum.Application, param, MessageEnum.LimitToLogErr);
+                        MessageCenter.Instance.LogMessage(SourceEnum.MT, param, MessageEnum.LimitToLogErr);
                     }
 
                     showMsg = true;

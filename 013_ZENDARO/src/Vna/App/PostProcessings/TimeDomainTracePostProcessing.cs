@@ -105,7 +105,7 @@ namespace ZENDARO.Vna.App.PostProcessings
             // already sees it.
             _processAborted = true;
             base.AbortProcessing();
-            MessageCenter.Instance.LogMessage(SourceEnum.Application, MessageEnum.HoldOnPostProcessing);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.HoldOnPostProcessing);
         }
         #endregion
     }

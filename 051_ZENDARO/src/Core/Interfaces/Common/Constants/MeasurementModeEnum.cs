@@ -15,7 +15,13 @@ namespace ZENDARO.Core.Interfaces.Common.Constants
         ReflectionCoeff = 7,
         ReturnLoss = 8,
         VSWR = 9,
-<<<<<<< HEAD
+        FwdMaxPeakPower = 10,
+        FwdMinPeakPower = 11,
+        FwdWaveform = 12,
+        RevPeakPower = 13,
+        PeakDelta = 14,
+        Duty = 15,
+        ReversePeakRatio = 16,
         // The names the sensor hams use.
         AverageMode = FwdAveragePower,
         CrestFactorMode = CrestFactor,
@@ -30,15 +36,6 @@ namespace ZENDARO.Core.Interfaces.Common.Constants
         /// <summary>
         /// Burst measurement before the sensor is given a mode.
         /// </summary>
-        Burst = 10
-=======
-        FwdMaxPeakPower = 10,
-        FwdMinPeakPower = 11,
-        FwdWaveform = 12,
-        RevPeakPower = 13,
-        PeakDelta = 14,
-        Duty = 15,
-        ReversePeakRatio = 16
->>>>>>> views
+        Burst = 17
     }
 }
