@@ -22,6 +22,13 @@ namespace ZENDARO.Configurable
         /// </summary>
         Falcon,
         Black,
-        Gold
+        Gold,
+        // Other instruments and families the hams tell apart.
+        NA,
+        SPA,
+        SCU,
+        TTR,
+        ME7808A,
+        E5061B
     }
 }

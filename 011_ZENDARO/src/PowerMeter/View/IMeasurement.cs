@@ -15,6 +15,9 @@ namespace ZENDARO.PowerMeter.View
         NoSensor = 1,
         HiAccuracySensor = 2,
         InLineSensor = 3,
+        NrpIn1 = 4,
+        NrpdxIn1 = 5,
+        HighAccuracySensor = HiAccuracySensor,
         DirectPower = HiAccuracySensor,
         Inline = InLineSensor
     }
@@ -25,7 +28,8 @@ namespace ZENDARO.PowerMeter.View
     public enum ZeroStateEnum
     {
         Off, On, Unknown, Zeroed, Error,
-        NeverZeroed = Off
+        NeverZeroed = Off,
+        Enable = On
     }
 
     public interface IPowerMeterViewController

@@ -171,6 +171,14 @@ namespace ZENDARO.Common.MessageCenters
         CableListReloaded,
         Adjusted_AlertShown,
         TrigctlBdLose,
+        // Messages of the hardware layer (sensors, power calibration, sweep).
+        SendCommandFailure,
+        CommunicationContentError,
+        SensorTimeout_NoUsb,
+        MeasurementPower,
+        OnSet,
+        PowerMeasurement,
+        ParamValueAdjustedToClosestAllowableValue,
         KeyInputZoomResults,
         ApplicationZoomApplied,
     };
@@ -248,7 +256,10 @@ namespace ZENDARO.Common.MessageCenters
 
         Distance,
         Loss,
-        PhaseOffset
+        PhaseOffset,
+        TARGET_FREQUENCY,
+        FrequencyRangeLimited,
+        TargetFrequency = TARGET_FREQUENCY
     }
 
     /// <summary>
