@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using ZENDARO.Common;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Parameters;
@@ -138,11 +139,11 @@ namespace ZENDARO.PowerMeter.View
                 pmView.InLineSensor.ReverseReadings.Add(mode, "--");
             }
 
-            // A setup is built for every enum value, forward and reverse, not only for the listed
-            // display modes. Parameter names are a prefix plus a suffix; for example VSWR reads
-            // "PM_VSWRTop", "PM_VSWRBottom" and so on, and modes not named in the switch use the
-            // absolute power prefix.
-            foreach (var mode in EnumExtension.GetAllItems<MeasurementModeEnum>())
+            // A setup is built once for every enum value (alias names share a value), forward and
+            // reverse, not only for the listed display modes. Parameter names are a prefix plus a
+            // suffix; for example VSWR reads "PM_VSWRTop", "PM_VSWRBottom" and so on, and modes not
+            // named in the switch use the absolute power prefix.
+            foreach (var mode in EnumExtension.GetAllItems<MeasurementModeEnum>().Distinct())
             {
                 var pre = "PM_AbsolutePower";
                 switch (mode)
