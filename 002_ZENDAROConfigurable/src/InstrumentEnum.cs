@@ -29,6 +29,9 @@ namespace ZENDARO.Configurable
         SCU,
         TTR,
         ME7808A,
-        E5061B
+        E5061B,
+        // Instruments whose cable-and-antenna calibration the views restrict.
+        HP8720,
+        AV3629A
     }
 }

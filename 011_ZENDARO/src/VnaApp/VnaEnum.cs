@@ -66,7 +66,12 @@ namespace ZENDARO.VnaApp
 			/// value holding both of those bits.
 			/// </summary>
 			None  =  0x00000081,
-			All   =  A1 | A2 | B1 | B2 | One | pm
+			All   =  A1 | A2 | B1 | B2 | One | pm,
+			// S-parameter ratios the views use as numerator and denominator.
+			ParamS11 = 0x00000100,
+			ParamS21 = 0x00000200,
+			SmallS11 = 0x00000400,
+			SmallS21 = 0x00000800
 		}
 
 		/// <summary>
@@ -97,7 +102,11 @@ namespace ZENDARO.VnaApp
 			Isol				= 0x08,
 			Regular				= 0x19,
 			ZeroSensor			= 0x1a,
-			ThruUpdate			= 0x21
+			ThruUpdate			= 0x21,
+			cmIsolationPhase = Isol,
+			// Responses of the reflection and reference plane cal steps.
+			Reflection = 0x30,
+			RefPlane = 0x31
 		};
 
 		/// <summary>
@@ -106,7 +115,12 @@ namespace ZENDARO.VnaApp
 		public enum CalMethod
 		{
 			SOLT				= 0x01,
-			SSLT				= 0x04
+			SSLT				= 0x04,
+			// Cal methods of the views with no counterpart above.
+			FlashCal = 0x10,
+			LowStab = 0x11,
+			FullRefl_80_WidenOpen = 0x12,
+			Refl_FixedShort_WidenOpen = 0x13
 		}
 
 		/// <summary>
@@ -263,6 +277,7 @@ namespace ZENDARO.VnaApp
 			LinMagAndPhase           = 0x10,
 			UnwrapPhase				 = 0x11,
 			Default                  = 0x12,
+			Magnitude = LogMag
 		};
 
 		/// <summary>
@@ -314,7 +329,16 @@ namespace ZENDARO.VnaApp
 		public enum LimitLineMode : int
 		{
 			Segmented		= 0,
-			Single			= 1
+			Single			= 1,
+			// The views' names of the two modes: a single limit, and limits of segments.
+			Classic = Single,
+			Combine = Single,
+			Amplitude = Single,
+			Advanced = Segmented,
+			Segment = Segmented,
+			Time = Segmented,
+			// No limit line mode chosen.
+			None = 0x10
 		}
 
 		/// <summary>The results summaries after a segmented limit line test</summary>
@@ -334,6 +358,10 @@ namespace ZENDARO.VnaApp
 		{
 			Upper = 0x01,
 			Lower = 0x02,
+			UpperLimit = Upper,
+			// The limit test that checks one single limit, and the limit shown without a test.
+			Single = 0x10,
+			LimitOnly = 0x11
 		}
 
 		/// <summary>
@@ -343,7 +371,13 @@ namespace ZENDARO.VnaApp
 		{
 			LossLess = 0x00,
 			Coaxial  = 0x01,
-			Waveguide= 0x02
+			Waveguide= 0x02,
+			Coax = Coaxial,
+			// Line types of the views with no counterpart above.
+			Arbitrary = 0x10,
+			Pipe = 0x11,
+			Psr = 0x12,
+			Through = 0x13
 		}
 
 		/// <summary>
@@ -555,7 +589,13 @@ namespace ZENDARO.VnaApp
 			ExtSrcPort2             = 0x07,
 			UserDefined2            = 0x08,
 			UserDefined3            = 0x09,
-			UserDefined4            = 0x0a
+			UserDefined4            = 0x0a,
+			// Other names the views use for the responses above.
+			Transmission = S21,
+			ReverseTransmission = S12,
+			OneStepImpedance = S11,
+			ReverseImpedance = S22,
+			Sparameter = 0x10
 		}
 		/// <summary>
 		/// S1P port enum
@@ -587,7 +627,22 @@ namespace ZENDARO.VnaApp
 			ImaginaryImpedance	= 0x0e,
 			LogMagDivByTwo		= 0x0f,
 			InvertedSmithChart  = 0x10,
-			UnwrapPhase			= 0x11
+			UnwrapPhase			= 0x11,
+			// Other names the views use for the scales above.
+			Custom = LogMag,
+			Mag = LogMag,
+			RL = ReturnLoss,
+			CL = CableLoss,
+			SWR = Swr,
+			DTFRL = DTFReturnLoss,
+			DTFSWR = DTFSwr,
+			NonRatio = ScalarCableLoss,
+			CATRatio = Transmission,
+			UnwrappedPhase = UnwrapPhase,
+			// Scales of the views with no counterpart above.
+			Linear = 0x20,
+			Log = 0x21,
+			BC = 0x22
 		}
 
 		/// <summary>
@@ -607,7 +662,9 @@ namespace ZENDARO.VnaApp
 			S11 = 0x00, 
 			S12 = 0x01,
 			S21 = 0x02,
-			S22 = 0x03
+			S22 = 0x03,
+			ctForwardReflection = S11,
+			ctForwardTransmittation = S21
 		}
 
 		/// <summary>
@@ -791,7 +848,12 @@ namespace ZENDARO.VnaApp
             BPPhasor    = 0x01,
             Lowpass     = 0x02,
             LPStep      = 0x03,
-            LPTDR       = 0x04
+            LPTDR       = 0x04,
+            BP = Bandpass,
+            LP = Lowpass,
+            TimeDomainStep = LPStep,
+            TimeDomainImpulse = Lowpass,
+            None = 0x10
             
         }
 		/// <summary>

@@ -154,7 +154,11 @@ namespace ZENDARO.Common
             SeparateByComma = None,
             Sample = UnitLessUnit,
             NoUnits = None,
-            String = None
+            String = None,
+            H = Henry,
+            F = Farad,
+            PICO = HighResolutionTimeUnit,
+            NONE = None
         };
 
         /// <summary>

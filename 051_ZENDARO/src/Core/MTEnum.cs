@@ -48,7 +48,11 @@ namespace ZENDARO.Core
             /// None is set to 4 explicitly, leaving 3 unused after Port12 at 2.
             /// </summary>
             None = 4,
-            AuxInput = 5
+            AuxInput = 5,
+            PortNumberEnum1 = Port1,
+            PortNumberEnum2 = Port2,
+            PortNumberEnum12 = Port12,
+            Empty = None
         }
 
         /// <summary>

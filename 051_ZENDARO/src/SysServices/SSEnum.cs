@@ -121,7 +121,8 @@ namespace ZENDARO.SysServices
             CableNameNotVerified, 
             CableNameGood, 
             CableNameIncompatible,
-            CableNameNotFound
+            CableNameNotFound,
+            OffCal = CableNameNotVerified
         };
         public enum S2PType
         {

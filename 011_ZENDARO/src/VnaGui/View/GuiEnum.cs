@@ -21,7 +21,12 @@ namespace ZENDARO.VnaGui.View
             AutoReferenceCompleted,
             NoTraceAvailableOnPortSelected,
             MultipleTracesOnPortSelected,
-            ErrorEncountered 
+            ErrorEncountered,
+            // Other names the views use for the results above.
+            RequestSuccessfull = AutoReferenceCompleted,
+            IgnoreThisPort = NoTraceAvailableOnPortSelected,
+            MoreThatOneMatch = MultipleTracesOnPortSelected,
+            InternalError = ErrorEncountered 
         }
 
         public enum ColorScheme
@@ -50,7 +55,9 @@ namespace ZENDARO.VnaGui.View
         public enum DataType
         {
             Absolute,
-            Relative
+            Relative,
+            Raw = Absolute,
+            HasReference = Relative
         }
 
         public enum DataMathOperation
@@ -59,7 +66,8 @@ namespace ZENDARO.VnaGui.View
             Addition,
             Subtraction,
             Multiplication,
-            Division
+            Division,
+            None = Normal
         }
 
         public enum DataState
@@ -88,7 +96,8 @@ namespace ZENDARO.VnaGui.View
         public enum DisplayFormat
         { 
             Single,
-            Dual
+            Dual,
+            Default = Single
         }
 
         public enum TracesShown
@@ -140,7 +149,8 @@ namespace ZENDARO.VnaGui.View
         {
             MarkerAndTableOn,
             MakerOnOnly,
-            MarkerAndTableOff
+            MarkerAndTableOff,
+            Cascade = MarkerAndTableOn
         }
 
         public enum DomainEnum
@@ -179,7 +189,8 @@ namespace ZENDARO.VnaGui.View
         {
             NotOk,
             Ok,
-            NA
+            NA,
+            Valid = Ok
         }
 
         public enum CalType
@@ -198,7 +209,33 @@ namespace ZENDARO.VnaGui.View
             FullReflBothPorts,
             OnePathTwoPortForwardSensor,
             TFRForwardSensor,
-            ThruUpdate
+            ThruUpdate,
+            // Other names the views use for the cal types above.
+            FullTwoPortCal = FullTwoPort,
+            OnePortRefl = FullReflPort1,
+            OnePort = FullReflPort1,
+            TwoPortTrans = TFRForwardPath,
+            FreqRespTransOnly = TFRForwardPath,
+            // Cal types of the VNA and cable-and-antenna views with no counterpart above.
+            None = 100,
+            FullSOLT_1_2,
+            FullSOLT_2_2,
+            OnePortSOLT1,
+            OnePortSOLT1_2,
+            OnePortSOLT2_2,
+            S1Port,
+            S1Port1_2,
+            S1Port2_2,
+            ScalarLow,
+            ScalarHigh,
+            LowStabVectorial,
+            LowStabVectorial1Port,
+            LowStabVectorial2Port,
+            LowStabVectorial4Port,
+            NPort_Cascade_1_Port,
+            NPort_Cascade_2_Ports,
+            NPort_Cascade_1_Port_and_Line,
+            NPort_Cascade_2_Ports_and_Lines
         }
 
         public enum CalModeType
@@ -323,7 +360,8 @@ namespace ZENDARO.VnaGui.View
             LogMagAndPhase,
             LinMagAndPhase,
             VSWR,
-            Impedance
+            Impedance,
+            Lin = LinMagAndPhase
         }
 
         public enum CalPort
@@ -481,7 +519,12 @@ namespace ZENDARO.VnaGui.View
             AOverB,
             BOverA,
             AOverOne,
-            BOverOne
+            BOverOne,
+            // The display formats of a VVM measurement.
+            Amplitude = 100,
+            Phase,
+            Real,
+            Imaginary
         }
 
         public enum SParamEnum

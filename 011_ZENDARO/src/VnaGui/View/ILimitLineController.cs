@@ -19,6 +19,8 @@ namespace ZENDARO.VnaGui.View
     /// </summary>
     public interface ILimitLineController : IPropertyChangedInStep
     {
+        void UpdateTerminatorType(TerminatorType xType, TerminatorType yType);
+
         /// <summary>
         /// Gets or sets the LimitLine status.
         /// </summary>

@@ -50,6 +50,10 @@ namespace ZENDARO.VnaGui.View
         /// </value>
         int DataPoints { get; set; }
 
+        string IFBW { get; set; }
+
+        bool IsHighResolutionMode { get; set; }
+
         /// <summary>
         /// Gets or sets the state of the RF in hold.
         /// </summary>

@@ -612,7 +612,10 @@ namespace ZENDARO.VnaGui.View
     {
         Valid,
         StartGreaterStop,
-        OverlapAnotherSegment
+        OverlapAnotherSegment,
+        NoError = Valid,
+        StopLessThanStart = StartGreaterStop,
+        RangeOverlap = OverlapAnotherSegment
     }
 
     public interface ITimeDomain : IDistance

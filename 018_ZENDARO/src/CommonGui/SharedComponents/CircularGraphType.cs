@@ -7,6 +7,7 @@ using ZENDARO.Gui.SharedComponents.Components.CicularTrace;
 using ZENDARO.VnaGui.View;
 using ZENDARO.CommonGui.SharedComponents;
 using PointF = ZENDARO.CommonGui.SharedComponents.SupportLibrary.PointF;
+using Trace = System.Diagnostics.Trace;
 
 namespace ZENDARO.CommonGui.SharedComponents
 {

@@ -10,6 +10,7 @@ using ZENDARO.VnaApp;
 using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 using PointF = ZENDARO.CommonGui.SharedComponents.SupportLibrary.PointF;
+using Trace = System.Diagnostics.Trace;
 
 namespace ZENDARO.CommonGui.SharedComponents
 {

@@ -7,6 +7,7 @@ using ZENDARO.Common.Comparison;
 using ZENDARO.VnaGui.View;
 using System.Diagnostics;
 using PointF = ZENDARO.CommonGui.SharedComponents.SupportLibrary.PointF;
+using Trace = System.Diagnostics.Trace;
 
 namespace ZENDARO.CommonGui.SharedComponents
 {

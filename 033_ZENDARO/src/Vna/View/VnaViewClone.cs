@@ -221,9 +221,9 @@ namespace ZENDARO.Vna.View
 
       // Only the CalKit reference is carried over, into a new UserCalKit, so both views share the
       // same kit object.
-      if (rfCal.UserCalKit != null && rfCal.UserCalKit.CalKit != null)
+      if (((IIRFCal)rfCal).UserCalKit != null && ((IIRFCal)rfCal).UserCalKit.CalKit != null)
       {
-        cloneRFCal.UserCalKit.CalKit = rfCal.UserCalKit.CalKit;
+        ((IIRFCal)cloneRFCal).UserCalKit.CalKit = ((IIRFCal)rfCal).UserCalKit.CalKit;
       }
 
       // Entries are copied one at a time into a new dictionary. The keys are unique already
@@ -321,7 +321,7 @@ namespace ZENDARO.Vna.View
           .AddLimitLineController(trace.LimitLineController);
 
         // Initialize the active marker collection
-        cloneTrace.Markers = trace.SweepDomain == SweepDomainEnum.SweepDomainFreq ? cloneTrace.FreqMarkers : cloneTrace.DTFMarkers;
+        cloneTrace.Markers = trace.SweepDomain == SweepDomainEnum.Frequency ? cloneTrace.FreqMarkers : cloneTrace.DTFMarkers;
 
         traces.Add(cloneTrace);
 
@@ -448,7 +448,7 @@ namespace ZENDARO.Vna.View
       };
 
       // Invalid means no marker is active, so no change is announced in that case.
-      if (markerCol.ActiveMarkerNumber != MarkerEnum.Invalid)
+      if (markerCol.ActiveMarkerNumber != MarkerEnum.AllOff)
       {
         markerCol.NotifyActiveMarkerChanged(markerCol.ActiveMarkerNumber);
       }
@@ -503,7 +503,7 @@ namespace ZENDARO.Vna.View
         ActiveMarkerNumber = mkrColl.ActiveMarkerNumber,
       };
 
-      if (markerCol.ActiveMarkerNumber != MarkerEnum.Invalid)
+      if (markerCol.ActiveMarkerNumber != MarkerEnum.AllOff)
       {
         markerCol.NotifyActiveMarkerChanged(markerCol.ActiveMarkerNumber);
       }
@@ -533,10 +533,10 @@ namespace ZENDARO.Vna.View
     /// <returns></returns>
     private static IEnumerable<IBoundedMarkerSearch> CreateSearchSpec()
     {
-      var topRipleMarkers = new Tuple<MarkerEnum, MarkerEnum, MarkerEnum>(MarkerEnum.Marker1, MarkerEnum.Marker5, MarkerEnum.Marker2);
-      var bottomRipleMarkers = new Tuple<MarkerEnum, MarkerEnum, MarkerEnum>(MarkerEnum.Marker1, MarkerEnum.Marker7, MarkerEnum.Marker2);
-      var topPeakMarkers = new Tuple<MarkerEnum, MarkerEnum, MarkerEnum>(MarkerEnum.Marker3, MarkerEnum.Marker6, MarkerEnum.Marker4);
-      var bottomPeakMarkers = new Tuple<MarkerEnum, MarkerEnum, MarkerEnum>(MarkerEnum.Marker3, MarkerEnum.Marker8, MarkerEnum.Marker4);
+      var topRipleMarkers = new Tuple<MarkerEnum, MarkerEnum, MarkerEnum>(MarkerEnum.Mkr1, MarkerEnum.Mkr5, MarkerEnum.Mkr2);
+      var bottomRipleMarkers = new Tuple<MarkerEnum, MarkerEnum, MarkerEnum>(MarkerEnum.Mkr1, MarkerEnum.Mkr7, MarkerEnum.Mkr2);
+      var topPeakMarkers = new Tuple<MarkerEnum, MarkerEnum, MarkerEnum>(MarkerEnum.Mkr3, MarkerEnum.Mkr6, MarkerEnum.Mkr4);
+      var bottomPeakMarkers = new Tuple<MarkerEnum, MarkerEnum, MarkerEnum>(MarkerEnum.Mkr3, MarkerEnum.Mkr8, MarkerEnum.Mkr4);
 
       return new List<IBoundedMarkerSearch>()
              {
@@ -591,7 +591,7 @@ namespace ZENDARO.Vna.View
       {
         cloneController = new LimitLineController(collection)
         {
-          SingleLimitValue = TmUtilities.Format(0.0, Common.Terminator.TerminatorType.X10E6)
+          SingleLimitValue = TmUtilities.Format(0.0, Common.Terminator.TerminatorType.dB)
         };
       }     
       

@@ -5,8 +5,6 @@ using ZENDARO.Common;
 using ZENDARO.Common.Extensions;
 using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
-using ZENDARO.Configurable.Event;
-using ZENDARO.Configurable.Presenter.PresenterVNaScale.Events;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.View;
 using ZENDARO.VnaApp.Scalings;

@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZENDARO.Common.Extensions;
-using ZENDARO.Configurable.View;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.View;
-using ZENDARO.VnaApp.DataBuffer.Model;
-using ZENDARO.VnaApp.Keywords;
 using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaGui.View

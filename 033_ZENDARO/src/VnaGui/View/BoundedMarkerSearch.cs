@@ -1,6 +1,5 @@
 using System;
 using ZENDARO.Common.Extensions;
-using ZENDARO.VnaApp.Channel.View;
 using ZENDARO.VnaApp.Events;
 using static ZENDARO.VnaApp.VnaEnum;
 using MarkerTuple = ZENDARO.VnaApp.Events.Tuple<ZENDARO.VnaApp.VnaEnum.MarkerEnum, ZENDARO.VnaApp.VnaEnum.MarkerEnum, ZENDARO.VnaApp.VnaEnum.MarkerEnum>;

@@ -5,6 +5,7 @@ using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Configurable;
 using ApplicationEnum = ZENDARO.Core.View.CoreGuiEnum.ApplicationEnum;
 using OnOffStatus = ZENDARO.Core.View.CoreGuiEnum.OnOffStatus;
+using InstrumentEnum = ZENDARO.Configurable.InstrumentEnum;
 
 namespace ZENDARO.VnaGui.View
 {

@@ -12,6 +12,7 @@ using ZENDARO.PublicInterfaces;
 using static ZENDARO.VnaGui.View.GuiEnum;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Core.CrossCutting;
+using LineType = ZENDARO.VnaApp.VnaEnum.LineType;
 namespace ZENDARO.VnaGui.View
 {
     /// <summary>

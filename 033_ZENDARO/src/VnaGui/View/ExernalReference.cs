@@ -2,7 +2,6 @@ using System;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Core.CrossCutting;
-using ZENDARO.Core.Presenter;
 
 namespace ZENDARO.VnaGui.View
 {

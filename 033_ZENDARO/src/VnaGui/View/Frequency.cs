@@ -24,10 +24,9 @@ namespace ZENDARO.VnaGui.View
 
         private string _startFrequency;
         /// <summary>
-        /// Logged as a setting change without treating it as a user request; the priority fixes its
-        /// order among the other aspects.
+        /// Logged as a setting change; the priority fixes its order among the other aspects.
         /// </summary>
-        [LogUserSetProperty(logUserRequest: false, AspectPriority = 3)]
+        [LogUserSetProperty(AspectPriority = 3)]
         public string StartFrequency
         {
             get { return _startFrequency; }
@@ -35,7 +34,7 @@ namespace ZENDARO.VnaGui.View
         }
 
         private string _stopFrequency;
-        [LogUserSetProperty(logUserRequest: false, AspectPriority = 3)]
+        [LogUserSetProperty(AspectPriority = 3)]
         public string StopFrequency
         {
             get
@@ -75,7 +74,7 @@ namespace ZENDARO.VnaGui.View
         }
 
         private string _cwFreq;
-        [LogUserSetProperty(logUserRequest: false, AspectPriority = 3)]
+        [LogUserSetProperty(AspectPriority = 3)]
         public string CWFreq
         {
             get

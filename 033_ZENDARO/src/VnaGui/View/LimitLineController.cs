@@ -186,7 +186,7 @@ namespace ZENDARO.VnaGui.View
             // MaxSegmentLimitReached message is logged and false is returned.
             if (liveSegments.Count == 42)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.View, MessageEnum.MaxSegmentLimitReached);
+                MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.MaxSegmentLimitReached);
                 return false;
             }
 

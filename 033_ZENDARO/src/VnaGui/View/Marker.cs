@@ -1,13 +1,11 @@
 using System;
 using System.Windows;
 using ZENDARO.Common.Extensions;
-using ZENDARO.Common.Util;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.View;
 using static ZENDARO.Core.View.CoreGuiEnum;
 using static ZENDARO.VnaApp.VnaEnum;
 using static ZENDARO.VnaGui.View.GuiEnum;
-using ZENDARO.VnaGui.View.VnaGuiEnum;
 using ZENDARO.Common.Events;
 
 namespace ZENDARO.VnaGui.View

@@ -6,13 +6,10 @@ using ZENDARO.Common;
 using ZENDARO.Common.Extensions;
 using ZENDARO.VnaApp;
 using static ZENDARO.VnaApp.VnaEnum;
-using ZENDARO.VnaGui.View.View.Color;
-using ZENDARO.VnaGui.ViewModel.Color;
 using ZENDARO.Ham;
 using static ZENDARO.Common.Terminator;
 using ZENDARO.Core.Interfaces;
 using ZENDARO.Core.CrossCutting;
-using ZENDARO.Unity;
 
 namespace ZENDARO.VnaGui.View
 {

@@ -6,8 +6,6 @@ namespace ZENDARO.VnaGui.View
 
     using Core;
     using static Core.MTEnum;
-    using Core.Extensions;
-    using PublicInterfaces.VnaGui;
 
     /// <summary>
     /// Relays power calibration requests from the screen to the instrument side as events, and

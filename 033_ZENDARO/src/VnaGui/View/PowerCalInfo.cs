@@ -1,6 +1,5 @@
 namespace ZENDARO.VnaGui.View
 {
-    using PublicInterfaces.VnaGui;
 
     /// <summary>
     /// Per-port calibration status and timestamp, held as display strings.

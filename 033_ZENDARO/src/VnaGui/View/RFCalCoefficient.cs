@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ZENDARO.VnaApp;
-using ZENDARO.VnaApp.VnaContract;
 
 namespace ZENDARO.VnaGui.View {
   /// <summary>

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using ZENDARO.VnaApp;
-using ZENDARO.VnaApp.VnaContract;
 
 namespace ZENDARO.VnaGui.View {
   public class RFCalCoefficientCollection : IRFCalCoefficientCollection, IEnumerable<IRFCalCoefficient>, ICloneable {

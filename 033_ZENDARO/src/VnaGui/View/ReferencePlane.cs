@@ -1,6 +1,4 @@
 using ZENDARO.Common.Extensions;
-using ZENDARO.CrossCutting;
-using ZENDARO.Vna.Interface;
 using static ZENDARO.VnaApp.VnaEnum;
 using System;
 using System.Collections.Generic;
@@ -89,7 +87,7 @@ namespace ZENDARO.VnaGui.View
         /// The result is always reported through message, including when an exception occurs, so
         /// callers need no try block.
         /// </summary>
-        public void AutoRefPlaneExtension(PortNumberEnum port, out ZENDARO.VnaGui.GuiEnum.AutoReferenceMesssageEnum message)
+        public void AutoRefPlaneExtension(PortNumberEnum port, out GuiEnum.AutoReferenceMesssageEnum message)
         {
             try
             {
@@ -98,24 +96,24 @@ namespace ZENDARO.VnaGui.View
                 {
                     // A port with no displayed trace is skipped rather than treated as an error.
                     case 0:
-                        message = ZENDARO.VnaGui.GuiEnum.AutoReferenceMesssageEnum.IgnoreThisPort;
+                        message = GuiEnum.AutoReferenceMesssageEnum.IgnoreThisPort;
                         break;
                     // Only a single unambiguous trace triggers the extension request.
                     case 1:
                         AutoRefPlaneExtensionEvent.Fire(this, availableTraces[0].TraceNumber);
-                        message = ZENDARO.VnaGui.GuiEnum.AutoReferenceMesssageEnum.RequestSuccessfull;
+                        message = GuiEnum.AutoReferenceMesssageEnum.RequestSuccessfull;
                         break;
                     case 2:
-                        message = ZENDARO.VnaGui.GuiEnum.AutoReferenceMesssageEnum.MoreThatOneMatch;
+                        message = GuiEnum.AutoReferenceMesssageEnum.MoreThatOneMatch;
                         break;
                     default:
-                        message = ZENDARO.VnaGui.GuiEnum.AutoReferenceMesssageEnum.InternalError;
+                        message = GuiEnum.AutoReferenceMesssageEnum.InternalError;
                         break;
                 }
             }
             catch (Exception)
             {
-                message = ZENDARO.VnaGui.GuiEnum.AutoReferenceMesssageEnum.InternalError;
+                message = GuiEnum.AutoReferenceMesssageEnum.InternalError;
             }
         }
 
@@ -123,23 +121,23 @@ namespace ZENDARO.VnaGui.View
         /// Runs extension for one trace only if it is displayed; the same zero-based index rule
         /// applies as in GetAvailableTraces.
         /// </summary>
-        public ZENDARO.VnaGui.GuiEnum.AutoReferenceMesssageEnum AutoRefPlaneExtension(ITrace trace)
+        public GuiEnum.AutoReferenceMesssageEnum AutoRefPlaneExtension(ITrace trace)
         {
             try
             {
                 if ((int)trace.TraceNumber <= Traces.NumOfDisplayTraces - 1)            // only change extensions for the traces currently showing
                 {
                     AutoRefPlaneExtensionEvent.Fire(this, trace.TraceNumber);
-                    return ZENDARO.VnaGui.GuiEnum.AutoReferenceMesssageEnum.RequestSuccessfull;
+                    return GuiEnum.AutoReferenceMesssageEnum.RequestSuccessfull;
                 }
                 else
                 {
-                    return ZENDARO.VnaGui.GuiEnum.AutoReferenceMesssageEnum.IgnoreThisPort;
+                    return GuiEnum.AutoReferenceMesssageEnum.IgnoreThisPort;
                 }
             }
             catch (Exception)
             {
-                return ZENDARO.VnaGui.GuiEnum.AutoReferenceMesssageEnum.InternalError;
+                return GuiEnum.AutoReferenceMesssageEnum.InternalError;
             }
         }
     }

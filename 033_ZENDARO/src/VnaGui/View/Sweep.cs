@@ -2,11 +2,7 @@ using System;
 using System.ComponentModel;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.View;
-using ZENDARO.RCI.Interface;
 using ZENDARO.VnaApp;
-using ZENDARO.VnaGui.CloningApp;
-using ZENDARO.VnaGui.CrossCutting;
-using ZENDARO.VnaGui.HelperApp;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Events;
 

@@ -11,9 +11,7 @@ using ZENDARO.PublicInterfaces;
 using ZENDARO.Core.View;
 using ZENDARO.Configurable;
 using ZENDARO.Ham;
-using ZENDARO.Core.MTObject;
 using ZENDARO.Core.CrossCutting;
-using ZENDARO.Config;
 using ZENDARO.Vna.View;
 
 namespace ZENDARO.VnaGui.View
@@ -81,7 +79,7 @@ namespace ZENDARO.VnaGui.View
             set
             {
                 if (SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomainOption)
-                    || value != SweepDomainEnum.TimeDomain)
+                    || value != SweepDomainEnum.Time)
                 {
                     _sweepDomain = value;
                 }
@@ -185,13 +183,14 @@ namespace ZENDARO.VnaGui.View
 
         #region PropertyChanged Event out to View            
         /// <summary>
-        /// Change notification for the view is raised by the NotifyPropertyChanged attributes.
-        /// OnPropertyChanged does nothing, so overriding it does not observe those changes.
+        /// Change notification for the view is raised by the NotifyPropertyChanged attributes,
+        /// through OnPropertyChanged.
         /// </summary>
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
 
         protected virtual void OnPropertyChanged(string propertyName)
         {
+            PropertyChanged.Fire(this, new PropertyChangedEventArgs(propertyName));
         }
         #endregion
 
@@ -255,7 +254,7 @@ namespace ZENDARO.VnaGui.View
             // The active marker set follows SweepDomain: FrequencyDomain selects FreqMarkers, and
             // every other domain selects DTFMarkers. Markers is set before the event fires, so
             // handlers see the collection for the current domain.
-            Markers = (SweepDomain == SweepDomainEnum.FrequencyDomain) ? FreqMarkers : DTFMarkers;
+            Markers = (SweepDomain == SweepDomainEnum.Frequency) ? FreqMarkers : DTFMarkers;
             MarkerCollectionChangedEvent.Fire(this);
         }
         #endregion

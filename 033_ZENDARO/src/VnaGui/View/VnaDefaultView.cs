@@ -78,7 +78,7 @@ namespace ZENDARO.VnaGui.View
             traces[3].Denominator = ParamDefEnum.A2;
             traces[3].DrivingPort = PortNumberEnum.PortNumberEnum2;
 
-            view.RFCal.UpdateRFCalDefaults(paramColl);
+            UpdateRFCalDefaults(view.RFCal, paramColl);
 
             view.Sweep.DataPoints = 201;
             view.LiveTraces.SCPIDataMultiplier = 1;

@@ -16,6 +16,7 @@ namespace ZENDARO.VnaGui.View
     using ZENDARO.VnaApp.CalKits;
     using ZENDARO.VnaApp.Events;
     using static ZENDARO.VnaApp.VnaEnum;
+    using ApplicationEnum = ZENDARO.Core.View.CoreGuiEnum.ApplicationEnum;
 
     /// <summary>
     /// Static factory for the default VNA view model. Most values are parameter defaults, often
@@ -79,12 +80,12 @@ namespace ZENDARO.VnaGui.View
                         },
                     Frequency =  new Frequency()
                         {
-                            StartFrequency = TmUtilities.Format(startFrequency, UnitConversion.Frequency.Hz),
-                            StopFrequency = TmUtilities.Format(stopFrequency, UnitConversion.Frequency.Hz),
-                            CenterFrequency = TmUtilities.Format((startFrequency + stopFrequency) / 2.0, UnitConversion.Frequency.Hz),
-                            SpanFrequency = TmUtilities.Format(stopFrequency - startFrequency, UnitConversion.Frequency.Hz),
+                            StartFrequency = TmUtilities.Format(startFrequency, Terminator.TerminatorType.Hz),
+                            StopFrequency = TmUtilities.Format(stopFrequency, Terminator.TerminatorType.Hz),
+                            CenterFrequency = TmUtilities.Format((startFrequency + stopFrequency) / 2.0, Terminator.TerminatorType.Hz),
+                            SpanFrequency = TmUtilities.Format(stopFrequency - startFrequency, Terminator.TerminatorType.Hz),
                             IsCWFreq = false,
-                            CWFreq = TmUtilities.Format(startFrequency, UnitConversion.Frequency.Hz),
+                            CWFreq = TmUtilities.Format(startFrequency, Terminator.TerminatorType.Hz),
                         },
                     Sweep = CreateSweep(paramColl),
                     RFCal = CreateCalibration(paramColl),
@@ -532,7 +533,7 @@ namespace ZENDARO.VnaGui.View
             MarkerCollection markersCollection = new MarkerCollection(markers, searchSpec) { ActiveMarkerNumber = paramColl.GetInt("ActiveMarkerNumber").DefaultVal.ToEnum<MarkerEnum>("Mkr") };
 
             // When the default is NoActive, no change notification is raised.
-            if (markersCollection.ActiveMarkerNumber != MarkerEnum.NoActive)
+            if (markersCollection.ActiveMarkerNumber != MarkerEnum.AllOff)
             {
                 markersCollection.NotifyActiveMarkerChanged(markersCollection.ActiveMarkerNumber);
             }
@@ -541,7 +542,7 @@ namespace ZENDARO.VnaGui.View
             trace.FreqMarkers.LazyMarkers = new List<IMarker>();    // Empty collection
             trace.FreqMarkers.MarkerDisplayMode = GuiEnum.MarkerDisplayMode.Cascade;
             // Frequency markers read in Hz, while the DTF markers below use picoseconds.
-            trace.FreqMarkers.XTerminator = UnitConversion.Frequency.Hz;
+            trace.FreqMarkers.XTerminator = Terminator.TerminatorType.Hz;
 
             return trace;
         }
@@ -562,7 +563,7 @@ namespace ZENDARO.VnaGui.View
             var searchSpec = CreateSearchSpec();
             MarkerCollection markersCollection = new MarkerCollection(markers, searchSpec) { ActiveMarkerNumber = paramColl.GetInt("ActiveMarkerNumber").DefaultVal.ToEnum<MarkerEnum>("Mkr") };
 
-            if (markersCollection.ActiveMarkerNumber != MarkerEnum.NoActive)
+            if (markersCollection.ActiveMarkerNumber != MarkerEnum.AllOff)
             {
                 markersCollection.NotifyActiveMarkerChanged(markersCollection.ActiveMarkerNumber);
             }
@@ -570,7 +571,7 @@ namespace ZENDARO.VnaGui.View
             trace.DTFMarkers = markersCollection;
             trace.DTFMarkers.LazyMarkers = new List<IMarker>();    // Empty collection
             trace.DTFMarkers.MarkerDisplayMode = GuiEnum.MarkerDisplayMode.Cascade;
-            trace.DTFMarkers.XTerminator = UnitConversion.Time.Ps;
+            trace.DTFMarkers.XTerminator = Terminator.TerminatorType.PSeconds;
 
             return trace;
         }
@@ -610,14 +611,14 @@ namespace ZENDARO.VnaGui.View
             limitLinecontroller.IsOn = paramColl.GetEnum<OnOffStatus>("LimitOnOff").DefaultVal;
             limitLinecontroller.HasAlarm = paramColl.GetEnum<OnOffStatus>("LimitHasAlarm").DefaultVal;
             limitLinecontroller.ShowMessage = paramColl.GetEnum<OnOffStatus>("LimitShowMessage").DefaultVal;
-            limitLinecontroller.SingleLimitValue = TmUtilities.Format(paramColl.GetFloat("SingleLimitLineValue").DefaultVal, UnitConversion.Amplitude.Decibel);
+            limitLinecontroller.SingleLimitValue = TmUtilities.Format(paramColl.GetFloat("SingleLimitLineValue").DefaultVal, Terminator.TerminatorType.dB);
             // The single limit test is active, and the upper and lower limits share its default
             // value and the LimitOnOff state.
             limitLinecontroller.ActiveLimit = LimitTestType.Single;
             limitLinecontroller.UpperIsOn = paramColl.GetEnum<OnOffStatus>("LimitOnOff").DefaultVal;
-            limitLinecontroller.UpperLimitOffset = TmUtilities.Format(paramColl.GetFloat("SingleLimitLineValue").DefaultVal, UnitConversion.Amplitude.Decibel);
+            limitLinecontroller.UpperLimitOffset = TmUtilities.Format(paramColl.GetFloat("SingleLimitLineValue").DefaultVal, Terminator.TerminatorType.dB);
             limitLinecontroller.LowerIsOn = paramColl.GetEnum<OnOffStatus>("LimitOnOff").DefaultVal;
-            limitLinecontroller.LowerLimitOffset = TmUtilities.Format(paramColl.GetFloat("SingleLimitLineValue").DefaultVal, UnitConversion.Amplitude.Decibel);
+            limitLinecontroller.LowerLimitOffset = TmUtilities.Format(paramColl.GetFloat("SingleLimitLineValue").DefaultVal, Terminator.TerminatorType.dB);
             
             trace.LimitLineController = limitLinecontroller;
             return trace;
@@ -634,22 +635,22 @@ namespace ZENDARO.VnaGui.View
                 switch (calMethod)
                 {
                     case CalMethod.FlashCal:
-                        return CalKitConst.ConnectorId.APC_17_PORT;
+                        return CalKitConst.ConnectorId.KConn_M;
                 }
                 // The threshold is inclusive, so a system whose maximum frequency is exactly 20
                 // GHz gets the K connector.
                 if (SystemConfigurable.MaxSystemFreq >= 20000000000D)
                 {
-                    return CalKitConst.ConnectorId.OPTION_K_PORT1;
+                    return CalKitConst.ConnectorId.KConn_M;
                 }
-                return CalKitConst.ConnectorId.APC_35_PORT1; 
+                return CalKitConst.ConnectorId.SMA_M; 
             }
             switch (calMethod)
             {
                 case CalMethod.FlashCal:
-                    return CalKitConst.ConnectorId.WR_28_PORT_FULL_BAND;
+                    return CalKitConst.ConnectorId.WG22;
             }
-            return CalKitConst.ConnectorId.WR_28_PORT;     
+            return CalKitConst.ConnectorId.WG22;     
         }
     }
 }

@@ -9,6 +9,7 @@ using ZENDARO.Common.Extensions;
 using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Validations;
 using ZENDARO.Common.MessageCenters;
+using ZENDARO.Core.CrossCutting;
 
 using ZENDARO.Core.View;
 using static ZENDARO.Core.MTEnum;
@@ -48,9 +49,8 @@ namespace ZENDARO.VnaGui.View
         [NotifyPropertyChangedInvocator]
         protected virtual void OnPropertyChanged(string propertyName)
         {
-            // This forwards to the base notifier, so changes raised by derived types go through
-            // the same path as the woven notifications.
-            NotifyPropertyChanged(propertyName);
+            // Changes raised by derived types go the same path as the woven notifications.
+            PropertyChanged.Fire(this, new PropertyChangedEventArgs(propertyName));
         }
         #endregion
 
@@ -83,7 +83,7 @@ namespace ZENDARO.VnaGui.View
         public string TemperatureToleranceInCelcuis
         {
             // The float is widened to decimal for the Format extension.
-            get { return ((decimal)TemperatureTolerance).Format(TerminatorType.Celcuis); }
+            get { return ((decimal)TemperatureTolerance).Format(TerminatorType.TemperatureCelcuis); }
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace ZENDARO.VnaGui.View
         {
             // The stored tolerance is in Celsius. The Fahrenheit text converts it first, then
             // formats the result with the degree terminator.
-            get { return ((decimal)(double)UnitConversion.ConvertCelcuisToFarenheit(TemperatureTolerance)).Format(TerminatorType.Deg); }
+            get { return ((decimal)(double)UnitConversion.ConvertCelcuisToFarenheit(TemperatureTolerance)).Format(TerminatorType.TemperatureFarenheit); }
         }
 
         /// <summary>
@@ -825,7 +825,7 @@ namespace ZENDARO.VnaGui.View
         {
             // Selecting cc_cc_USER_1 returns at once and leaves the port parameters and
             // PortConnectors unchanged.
-            if (kitId == CalKitConst.ConnectorId.cc_cc_USER_1)
+            if (kitId == CalKitConst.ConnectorId.CoaxSolxUserDefined1)
                 return;
 
             // The original connector kit and sex are read before the try block so the catch block

@@ -181,6 +181,7 @@ namespace ZENDARO.Common.MessageCenters
         ParamValueAdjustedToClosestAllowableValue,
         KeyInputZoomResults,
         ApplicationZoomApplied,
+        MaxSegmentLimitReached,
     };
 
     /// <summary>

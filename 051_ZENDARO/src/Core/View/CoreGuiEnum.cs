@@ -13,7 +13,8 @@ namespace ZENDARO.Core.View
             R1C1,
             R2C1,
             R2C2C1,
-            R2C2
+            R2C2,
+            Layout2X2 = R2C2
         }
 
         public enum PassFail
@@ -25,7 +26,9 @@ namespace ZENDARO.Core.View
         public enum OnOffStatus
         {
             Off=0,
-            On=1
+            On=1,
+            OFF = Off,
+            ON = On
         }
 
         public enum UserCalStatus
@@ -60,7 +63,10 @@ namespace ZENDARO.Core.View
             FiberOpticModems,
             FiberOpticInterface,
             OpticalDisks,
-            Spectrum
+            Spectrum,
+            VNA = Vna,
+            RFEquipmentCal = TransmissionReflection,
+            CA_CLASSIC = TRClassic
         }
 
         public enum FileGroup

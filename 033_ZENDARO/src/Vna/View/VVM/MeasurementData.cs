@@ -1,5 +1,4 @@
 using ZENDARO.Vna.View.VVM;
-using ZENDARO.VnaGui.View.VVM;
 
 namespace ZENDARO.Vna.View.VVM
 {

@@ -1,5 +1,4 @@
 using static ZENDARO.VnaGui.View.GuiEnum;
-using ZENDARO.VnaGui.View.VVM;
 using System.Collections.Generic;
 
 namespace ZENDARO.Vna.View.VVM

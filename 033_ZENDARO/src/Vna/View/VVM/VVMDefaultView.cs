@@ -5,7 +5,6 @@ using ZENDARO.Core.View;
 using ZENDARO.Vna.View.VVM;
 using ZENDARO.VnaGui.View;
 using static ZENDARO.VnaGui.View.GuiEnum;
-using ZENDARO.VnaGui.View.VVM;
 using System.Collections.Generic;
 
 namespace ZENDARO.Vna.View.VVM
@@ -63,7 +62,7 @@ namespace ZENDARO.Vna.View.VVM
             // This runs after RFCal is created and before the cal types are narrowed, so the
             // VVM-specific choices below override the shared defaults.
             CADefaultView.UpdateRFCalDefaults(view.RFCal, parameters);
-            ((ISweepControl)view.Sweep).IFBW = "100".ToViewString(Terminator.TerminatorTypeString[0]);
+            ((ISweepControl)view.Sweep).IFBW = "100".ToViewString(TerminatorTypeString[0]);
             // Only these four calibration types are offered, and the default is full two-port.
             view.RFCal.AvailableCalTypes = new List<CalType>
                 {

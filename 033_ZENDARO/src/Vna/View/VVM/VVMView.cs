@@ -2,7 +2,6 @@ using ZENDARO.Common.Extensions;
 using ZENDARO.Core.View;
 using ZENDARO.VnaGui.View;
 using static ZENDARO.VnaGui.View.GuiEnum;
-using ZENDARO.VnaGui.View.VVM;
 using System;
 
 namespace ZENDARO.Vna.View.VVM

@@ -1,5 +1,4 @@
 using static ZENDARO.VnaGui.View.GuiEnum;
-using ZENDARO.VnaGui.View.VVM;
 
 namespace ZENDARO.Vna.View.VVM
 {
