@@ -21,7 +21,7 @@ namespace ZENDARO.VnaGui.View
     /// events for data, memory copies and marker refresh. Other code listening to those events does
     /// the actual work.
     /// </summary>
-    internal class Trace : PropertyChangedInStep, IPresenterTrace
+    internal class Trace : PropertyChangedInStep, IPresenterTrace, INotifyPropertyChanged
     {
         public event EventHandler CopyTraceEvent;
         public event EventHandler ClearMemoryTraceEvent;
