@@ -93,9 +93,9 @@ namespace ZENDARO.Ham.Factory
             container.Register<IHamChannelCollection>(_deviceName + "HI_PM_APP",
                 c => new HamChannelCollection(PowerMeterHamFactory.Instance.HiPowerMeterHamChannels));
 
-            appChannels.Add(ApplicationEnum.VNA, container.ResolveNamed<IHamChannelCollection>(_deviceName + "VNA_APP"));
+            appChannels.Add(ApplicationEnum.VnaTR, container.ResolveNamed<IHamChannelCollection>(_deviceName + "VNA_APP"));
             appChannels.Add(ApplicationEnum.PowerMeter, container.ResolveNamed<IHamChannelCollection>(_deviceName + "PMR_APP"));
-            appChannels.Add(ApplicationEnum.HiPowerMeter, container.ResolveNamed<IHamChannelCollection>(_deviceName + "HI_PM_APP"));
+            appChannels.Add(ApplicationEnum.HiAccuracyPM, container.ResolveNamed<IHamChannelCollection>(_deviceName + "HI_PM_APP"));
             // SNP shares the VNA channel collection rather than having its own channels.
             appChannels.Add(ApplicationEnum.SNP, container.ResolveNamed<IHamChannelCollection>(_deviceName + "VNA_APP"));
 
@@ -416,7 +416,7 @@ namespace ZENDARO.Ham.Factory
 
             // The simulated module has no high-power meter or SNP entry. HI_PM_APP requests fall
             // through to a mock channel in GetApplicationChannel.
-            appChannels.Add(ApplicationEnum.VNA, new HamChannelCollection(FakeVnaHamFactory.Instance.VnaHamChannels));
+            appChannels.Add(ApplicationEnum.VnaTR, new HamChannelCollection(FakeVnaHamFactory.Instance.VnaHamChannels));
             appChannels.Add(ApplicationEnum.PowerMeter, new HamChannelCollection(PowerMeterHamFactory.Instance.PowerMeterHamChannels));
 
             _container.Register<IHardwareAbstrationModule>(c =>

@@ -9,7 +9,6 @@ namespace ZENDARO.Ham.Factory
     using ZENDARO.Core.Ham;
     using ZENDARO.Ham.Vna;
     using ZENDARO.ObjectContainer;
-    using ZENDARO.PublicInterfaces;
 
     internal class VnaHamFactory : AbstractFactory
     {

@@ -55,6 +55,11 @@ namespace Funq
             return Add<TService>(name, factory);
         }
 
+        public IRegistration<TService> Register<TService, TArg1, TArg2, TArg3>(string name, Func<Container, TArg1, TArg2, TArg3, TService> factory)
+        {
+            return Add<TService>(name, factory);
+        }
+
         /// <summary>
         /// Registers an instance made by the caller; every resolve of the name returns it.
         /// </summary>

@@ -12,7 +12,7 @@ using ZENDARO.Ham.USBDevices;
 
 namespace ZENDARO.Ham.HiPM
 {
-    public class HiPMHam : IPowerSensorInline
+    public class HiPMHam : IPowerSensorInline, IPowerSensorMeasurement, IHamChannel
     {
         #region Sensor Spdecific Setting
         private const double GHz = 1e9;

@@ -34,6 +34,11 @@ namespace ZENDARO.Core
             VVM = 102,
 
             VIP = 202,            
+
+            /// <summary>
+            /// S-parameter files, measured on the VNA channels.
+            /// </summary>
+            SNP = 302,
         }
         //Identifies the data source for acquiring measurement results in terms of port number
         public enum PortNumberEnum
