@@ -17,6 +17,12 @@ namespace ZENDARO.Configurable
         /// Portable Instrument USB version
         /// </summary>
         SonicUSB,
+        /// <summary>
+        /// Instruments that the SCPI command rules (SCPIRuleAttribute) tell apart
+        /// </summary>
+        Falcon,
+        Black,
+        Gold,
         // Other instruments and families the hams tell apart.
         NA,
         SPA,

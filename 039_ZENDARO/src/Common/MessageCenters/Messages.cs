@@ -169,12 +169,16 @@ namespace ZENDARO.Common.MessageCenters
         SaveFailedImageNotCaptured,
         CableListUpdated,
         CableListReloaded,
+        Adjusted_AlertShown,
+        TrigctlBdLose,
         // Messages of the hardware layer (sensors, power calibration, sweep).
         SendCommandFailure,
         CommunicationContentError,
         SensorTimeout_NoUsb,
         MeasurementPower,
         OnSet,
+        PowerMeasurement,
+        ParamValueAdjustedToClosestAllowableValue,
     };
 
     /// <summary>
@@ -252,7 +256,8 @@ namespace ZENDARO.Common.MessageCenters
         Loss,
         PhaseOffset,
         TARGET_FREQUENCY,
-        FrequencyRangeLimited
+        FrequencyRangeLimited,
+        TargetFrequency = TARGET_FREQUENCY
     }
 
     /// <summary>

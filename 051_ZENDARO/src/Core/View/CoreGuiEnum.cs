@@ -51,9 +51,16 @@ namespace ZENDARO.Core.View
 
             PowerMeter = 6, //Power meter (old)
             HiAccuracyPM = 10, //Hi Accuracy Power Meter (old)
+            HiAccuracyPowerMeter = HiAccuracyPM,
 
             VVM = 102,
-            VIP = 202
+            VIP = 202,
+
+            HardDisk,
+            FiberOpticModems,
+            FiberOpticInterface,
+            OpticalDisks,
+            Spectrum
         }
 
         public enum FileGroup
