@@ -8,8 +8,9 @@
 // e = exp(-(alpha + j*beta) * length):
 //   S11 = g * e^2,   S21 = S12 = sqrt(1 - g^2) * e,   S22 = -g.
 // The reference receiver sees the source wave after a 0.25 ns internal path; a source level of
-// +13 dBm fills the ADC. Each receiver value is the sum over the samples per point, as the
-// hardware delivers it. With the InstaCal module enabled, port 1 sees the selected open, short or
+// +13 dBm fills the ADC. The source takes a level code: 0 off, 1 or 3 low (-25 dBm), 2 high
+// (0 dBm, the level it starts on), 4 maximum (+5 dBm). Each receiver value is the sum over the
+// samples per point, as the hardware delivers it. With the InstaCal module enabled, port 1 sees the selected open, short or
 // load standard behind a 50 ps line instead of the cable.
 using System;
 using System.Collections.Generic;
@@ -33,6 +34,8 @@ namespace SonicHWLib
         private const double ReferenceDelay = 0.25e-9;
         private const double StandardDelay = 50e-12;
         private const double FullScaleDbm = 13.0;
+        private const uint HighLevel = 2;
+        private static readonly double[] LevelDbm = { double.NegativeInfinity, -25.0, 0.0, -25.0, 5.0 };
         private const double DefaultStartFrequency = 2e6;
         private const double DefaultStopFrequency = 4e9;
         private const uint DefaultPoints = 201;
@@ -55,14 +58,20 @@ namespace SonicHWLib
             config.baseConfig.SamplesPerPoint = 1;
             config.SweepType = 1;
             ApplyConfiguration(config);
-            OutputLevel = 0;
+            OutputLevel = HighLevel;
             SingleFrequency = DefaultStartFrequency;
             HardwareConfig = new HardwareConfig { MinFreq = DefaultStartFrequency, MaxFreq = 6e9 };
         }
 
         #region Settings kept for read-back
-        /// <summary>RF output level in dBm * 100, as written.</summary>
+        /// <summary>RF output level code, as written.</summary>
         public uint OutputLevel { get; set; }
+
+        /// <summary>The source level the output level code sets, in dBm (an unknown code is high).</summary>
+        public double OutputDbm
+        {
+            get { return LevelDbm[OutputLevel < LevelDbm.Length ? OutputLevel : HighLevel]; }
+        }
         public bool RfMuted { get; set; }
         public double SingleFrequency { get; set; }
         public HardwareConfig HardwareConfig { get; set; }
@@ -213,8 +222,7 @@ namespace SonicHWLib
         public VNAMeasurementData Measure(int point, double frequency, ushort direction)
         {
             uint samples = Math.Max(1u, _config.baseConfig.SamplesPerPoint);
-            double levelDbm = (int)OutputLevel / 100.0;
-            double amplitude = RfMuted ? 0.0 : Math.Pow(10.0, (levelDbm - FullScaleDbm) / 20.0) * AdcMax * samples;
+            double amplitude = RfMuted ? 0.0 : Math.Pow(10.0, (OutputDbm - FullScaleDbm) / 20.0) * AdcMax * samples;
             NComplex incident = NComplex.FromPolarCoordinates(amplitude, -2.0 * Math.PI * frequency * ReferenceDelay);
 
             NComplex reflection;

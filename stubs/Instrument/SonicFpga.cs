@@ -172,7 +172,7 @@ namespace SonicHWLib
         /// </summary>
         public float GetPowerMonitorReading()
         {
-            return (int)Model.OutputLevel / 100.0f;
+            return (float)Model.OutputDbm;
         }
 
         public bool VerifyDetectorCalState()

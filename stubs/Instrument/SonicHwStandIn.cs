@@ -903,7 +903,7 @@ namespace SonicHWLib
         }
 
         /// <summary>
-        /// Level is in dBm * 100; the source follows it from the next point on.
+        /// Level is the output level code; the source follows it from the next point on.
         /// </summary>
         public bool WriteOutputLevel(UInt32 Level)
         {

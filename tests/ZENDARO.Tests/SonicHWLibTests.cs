@@ -15,6 +15,8 @@ namespace ZENDARO.Tests
     public class SonicHWLibTests
     {
         private const double CableRoundTrip = 2 * 3.0 / (0.66 * 299792458.0);
+        // The source's level codes (as the power calibration names them): high 0 dBm, low -25 dBm.
+        private const uint HighLevel = 2, LowLevel = 3;
 
         private static ISonicHW Hardware()
         {
@@ -26,7 +28,7 @@ namespace ZENDARO.Tests
         }
 
         /// <summary>Runs a sweep and reads one point more than it has.</summary>
-        private static VNAMeasurementData[] Sweep(ISonicHW hw, double start, double stop, uint points, int levelDbmX100)
+        private static VNAMeasurementData[] Sweep(ISonicHW hw, double start, double stop, uint points, uint level)
         {
             var config = new SweepConfigStruct { SweepType = 1 };
             config.baseConfig.StartFrequency = start;
@@ -34,7 +36,7 @@ namespace ZENDARO.Tests
             config.baseConfig.NumberOfPoints = points;
             config.baseConfig.SamplesPerPoint = 100;
             Assert.True(hw.PrepareForStartSweep(config));
-            Assert.True(hw.WriteOutputLevel(unchecked((uint)levelDbmX100)));
+            Assert.True(hw.WriteOutputLevel(level));
             Assert.True(hw.StartListSweep());
             IVNAMeasurement measurement = VNAMeasurementFPGA.Instance;
             measurement.ResetVNAMeasurements();
@@ -54,7 +56,7 @@ namespace ZENDARO.Tests
             ISonicHW hw = Hardware();
             foreach (uint points in new uint[] { 51, 101 })
             {
-                VNAMeasurementData[] data = Sweep(hw, 100e6, 1100e6, points, 0);
+                VNAMeasurementData[] data = Sweep(hw, 100e6, 1100e6, points, HighLevel);
                 Assert.Equal(0, data[points].MeasBase.PointNumber);
                 for (int i = 0; i < points; i++)
                 {
@@ -63,17 +65,17 @@ namespace ZENDARO.Tests
                 }
             }
 
-            VNAMeasurementData[] sweep = Sweep(hw, 100e6, 1100e6, 101, 0).Take(101).ToArray();
+            VNAMeasurementData[] sweep = Sweep(hw, 100e6, 1100e6, 101, HighLevel).Take(101).ToArray();
             double[] magnitude = sweep.Select(d => Reflection(d).Magnitude).ToArray();
             Assert.True(magnitude[0] < 0.2);
             Assert.All(Enumerable.Range(1, 100), i => Assert.True(magnitude[i] < magnitude[i - 1]));
             double turn = Enumerable.Range(1, 100).Sum(i => (Reflection(sweep[i - 1]) / Reflection(sweep[i])).Phase);
             Assert.Equal(CableRoundTrip, turn / (2 * Math.PI * 1000e6), 10);
 
-            VNAMeasurementData lower = Sweep(hw, 100e6, 1100e6, 101, -1000)[0];
+            VNAMeasurementData lower = Sweep(hw, 100e6, 1100e6, 101, LowLevel)[0];
             double drop = 20 * Math.Log10(new Complex(lower.MeasBase.IncdReal, lower.MeasBase.IncdImag).Magnitude
                                         / new Complex(sweep[0].MeasBase.IncdReal, sweep[0].MeasBase.IncdImag).Magnitude);
-            Assert.Equal(-10.0, drop, 2);
+            Assert.Equal(-25.0, drop, 2);
         }
 
         [Fact]

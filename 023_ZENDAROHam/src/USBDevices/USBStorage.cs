@@ -130,10 +130,10 @@ namespace ZENDARO.Ham.USBDevices
             foreach (var drive in t_driveList)
             {
                 // Substring match, so both \USB and \USB2 pass the filter.
-                if (drive == null || drive.RootDirectory == null || !drive.RootDirectory.FullName.Contains(@"\USB"))
+                if (drive == null || drive.RootDirectory == null || !drive.RootDirectory.FullName.Replace('/', '\\').Contains(@"\USB"))
                     continue;
 
-                usbFolders.Add(drive.RootDirectory.FullName);
+                usbFolders.Add(drive.RootDirectory.FullName.Replace('/', '\\'));
             }
 
             return usbFolders;
