@@ -10,8 +10,10 @@
 // The reference receiver sees the source wave after a 0.25 ns internal path; a source level of
 // +13 dBm fills the ADC. The source takes a level code: 0 off, 1 or 3 low (-25 dBm), 2 high
 // (0 dBm, the level it starts on), 4 maximum (+5 dBm). Each receiver value is the sum over the
-// samples per point, as the hardware delivers it. With the InstaCal module enabled, port 1 sees the selected open, short or
-// load standard behind a 50 ps line instead of the cable.
+// samples per point, as the hardware delivers it. The program powers the InstaCal module at
+// start-up; port 1 sees the module's open, short or load standard (behind a 50 ps line) instead
+// of the cable once a standard has been selected on the powered module, and keeps seeing it (an
+// InstaCal leaves the module on its load) until the module is powered off.
 using System;
 using System.Collections.Generic;
 using SonicHWLib.SonicVnaCommon;
@@ -78,7 +80,7 @@ namespace SonicHWLib
         public MEAS_CONFIG MeasConfig { get; set; }
         public VnaMeasurementMode MeasurementMode { get; set; }
         public bool OptionBoardEnabled { get; set; }
-        public CalComponent CalStandard { get; set; }
+        public CalComponent? CalStandard { get; set; }
         #endregion Settings kept for read-back
 
         #region Sweep engine
@@ -231,7 +233,7 @@ namespace SonicHWLib
             {
                 reflection = new NComplex(-LoadReflection, 0.0);
             }
-            else if (OptionBoardEnabled)
+            else if (OptionBoardEnabled && CalStandard.HasValue)
             {
                 reflection = StandardReflection(frequency);
                 transmission = NComplex.Zero;

@@ -1,7 +1,7 @@
 // Stand-in for the instrument hardware: SonicFpga, the hardware interface the factory hands out
 // for every model but KittyHawk. Besides what SonicHwStandIn answers it carries the InstaCal
 // module (option board) and the debug access. The module's EEPROM keeps what is written to it;
-// with the module enabled, port 1 measures the selected open, short or load standard. Its power
+// once a standard is selected on the powered module, port 1 measures it (see InstrumentModel). Its power
 // detector reads the source level that was set, and the debug memory, registers, EEPROM and PLL
 // overrides read back what was written.
 using System;
@@ -79,6 +79,10 @@ namespace SonicHWLib
         public bool EnableOptionBoard(bool bEnable)
         {
             Model.OptionBoardEnabled = bEnable;
+            if (!bEnable)
+            {
+                Model.CalStandard = null;
+            }
             return true;
         }
 

@@ -73,7 +73,7 @@ namespace SonicHWLib
         }
 
         #region Connection and status
-        public bool ConnectToSonic()
+        public virtual bool ConnectToSonic()
         {
             _connected = true;
             return true;
@@ -576,7 +576,7 @@ namespace SonicHWLib
             return true;
         }
 
-        public void EstablishInterpolationDelegate(bool useDefault)
+        public virtual void EstablishInterpolationDelegate(bool useDefault)
         {
         }
 

@@ -310,7 +310,7 @@ namespace ZENDARO.Ham.Vna
                     // Reading starts TracePointOffset points into PortBuffer. The sweep thread
                     // always passes 0, so each message starts at the first point of the chunk
                     // buffer.
-                    DspConst.TRACE_PER_POINT* dataPtr = (DspConst.TRACE_PER_POINT*)((int)FixedPortBuffer + (int)(TracePointOffset * sizeof(DspConst.TRACE_PER_POINT)));
+                    DspConst.TRACE_PER_POINT* dataPtr = (DspConst.TRACE_PER_POINT*)((long)FixedPortBuffer + (int)(TracePointOffset * sizeof(DspConst.TRACE_PER_POINT)));
                     //Copy the chunk size
                     for (int i = 0; i < NumberOfPoints; ++i)
                     {
@@ -322,7 +322,7 @@ namespace ZENDARO.Ham.Vna
                         ++TraceBufPtr;
                         ++dataPtr;
                         //If over the max file number points, start back at zero index
-                        if (dataPtr >= ((DspConst.TRACE_PER_POINT*)((int)FixedPortBuffer + (int)(fileNumPoints * sizeof(DspConst.TRACE_PER_POINT)))))
+                        if (dataPtr >= ((DspConst.TRACE_PER_POINT*)((long)FixedPortBuffer + (int)(fileNumPoints * sizeof(DspConst.TRACE_PER_POINT)))))
                         {
                             dataPtr = (DspConst.TRACE_PER_POINT*)FixedPortBuffer;
                         }
