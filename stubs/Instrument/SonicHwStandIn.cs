@@ -73,7 +73,7 @@ namespace SonicHWLib
         }
 
         #region Connection and status
-        public bool ConnectToSonic()
+        public virtual bool ConnectToSonic()
         {
             _connected = true;
             return true;
@@ -576,7 +576,7 @@ namespace SonicHWLib
             return true;
         }
 
-        public void EstablishInterpolationDelegate(bool useDefault)
+        public virtual void EstablishInterpolationDelegate(bool useDefault)
         {
         }
 
@@ -903,7 +903,7 @@ namespace SonicHWLib
         }
 
         /// <summary>
-        /// Level is in dBm * 100; the source follows it from the next point on.
+        /// Level is the output level code; the source follows it from the next point on.
         /// </summary>
         public bool WriteOutputLevel(UInt32 Level)
         {
