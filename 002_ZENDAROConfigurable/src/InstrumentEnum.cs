@@ -23,6 +23,17 @@ namespace ZENDARO.Configurable
         Falcon,
         Black,
         Gold,
+        // Other instruments and families the hams tell apart.
+        NA,
+        SPA,
+        SCU,
+        TTR,
+        ME7808A,
+        E5061B,
+        // Instruments whose cable-and-antenna calibration the views restrict.
+        HP8720,
+        AV3629A,
+        // Instruments the VNA application tells apart.
         SideArm,
         ZVA24,
         GainCompression

@@ -9,7 +9,6 @@ namespace ZENDARO.Ham.Factory
     using ZENDARO.Core.Ham;
     using ZENDARO.Ham.Vna;
     using ZENDARO.ObjectContainer;
-    using ZENDARO.PublicInterfaces;
 
     internal class VnaHamFactory : AbstractFactory
     {
@@ -73,7 +72,7 @@ namespace ZENDARO.Ham.Factory
         {
             // The InstaCal module is registered only for VNA; for SPA, TryResolveNamed below
             // yields null rather than throwing.
-            if (SystemConfigurable.InstrumentName == InstrumentEnum.VNA)
+            if (SystemConfigurable.InstrumentName == InstrumentEnum.Sonic)
             {
                 _container.Register<IInstaCalModule>(
                     ChannelName, c => new InstaCalModule(c.ResolveNamed<ISweepController>(ChannelName)));
@@ -88,7 +87,7 @@ namespace ZENDARO.Ham.Factory
             _container.Register<IHamQuery>(
                     ChannelName, c => new SonicHamQuery());
 
-            if (SystemConfigurable.InstrumentName == InstrumentEnum.VNA ||
+            if (SystemConfigurable.InstrumentName == InstrumentEnum.Sonic ||
                 SystemConfigurable.InstrumentName == InstrumentEnum.SPA)
             {
                 _container.Register<IVnaControl>(

@@ -77,7 +77,12 @@ namespace ZENDARO.VnaApp
 			PowerMeter = pm,
 			A = B1,
 			R1 = A1,
-			R2 = B2
+			R2 = B2,
+			// S-parameter ratios the views use as numerator and denominator.
+			ParamS11 = 0x00000100,
+			ParamS21 = 0x00000200,
+			SmallS11 = 0x00000400,
+			SmallS21 = 0x00000800
 		}
 
 		/// <summary>
@@ -143,7 +148,11 @@ namespace ZENDARO.VnaApp
 			ISOLATION = Isol,
 			FwdIsolationPort1 = Isol,
 			IsolOpen = Isol,
-			NoiseTemperature = Recip
+			NoiseTemperature = Recip,
+			cmIsolationPhase = Isol,
+			// Responses of the reflection and reference plane cal steps.
+			Reflection = 0x30,
+			RefPlane = 0x31
 		};
 
 		/// <summary>
@@ -158,7 +167,12 @@ namespace ZENDARO.VnaApp
 			OnePort = 0x7,
 			OpenShort = 0x8,
 			TMS = 0x9,
-			Full2Port = 0xa
+			Full2Port = 0xa,
+			// Cal methods of the views with no counterpart above.
+			FlashCal = 0x10,
+			LowStab = 0x11,
+			FullRefl_80_WidenOpen = 0x12,
+			Refl_FixedShort_WidenOpen = 0x13
 		}
 
 		/// <summary>
@@ -374,7 +388,8 @@ namespace ZENDARO.VnaApp
 			IMPEDANCE = RealImpedAndImagImped,
 			GROUPDELAY = GroupDelay,
 			Group_Delay = GroupDelay,
-			groupDelay = GroupDelay
+			groupDelay = GroupDelay,
+			Magnitude = LogMag
 		};
 
 		/// <summary>
@@ -448,7 +463,16 @@ namespace ZENDARO.VnaApp
 			Single			= 1,
 			Delta = 2,
 			Standard = Single,
-			Multi = Segmented
+			Multi = Segmented,
+			// The views' names of the two modes: a single limit, and limits of segments.
+			Classic = Single,
+			Combine = Single,
+			Amplitude = Single,
+			Advanced = Segmented,
+			Segment = Segmented,
+			Time = Segmented,
+			// No limit line mode chosen.
+			None = 0x10
 		}
 
 		/// <summary>The results summaries after a segmented limit line test</summary>
@@ -468,6 +492,10 @@ namespace ZENDARO.VnaApp
 		{
 			Upper = 0x01,
 			Lower = 0x02,
+			UpperLimit = Upper,
+			// The limit test that checks one single limit, and the limit shown without a test.
+			Single = 0x10,
+			LimitOnly = 0x11
 		}
 
 		/// <summary>
@@ -480,9 +508,14 @@ namespace ZENDARO.VnaApp
 			Waveguide= 0x02,
 			StepLine = 0x3,
 			COAX = Coaxial,
-			Coax = Coaxial,
 			WAVEGUIDE = Waveguide,
-			WaveGuide = Waveguide
+			WaveGuide = Waveguide,
+			Coax = Coaxial,
+			// Line types of the views with no counterpart above.
+			Arbitrary = 0x10,
+			Pipe = 0x11,
+			Psr = 0x12,
+			Through = 0x13
 		}
 
 		/// <summary>
@@ -544,7 +577,8 @@ namespace ZENDARO.VnaApp
 			Marker5 = Mkr5,
 			Marker6 = Mkr6,
 			Marker7 = Mkr7,
-			Marker8 = Mkr8
+			Marker8 = Mkr8,
+			AllOff  = 0xFF,
 		}
 
 		/// <summary>
@@ -766,7 +800,6 @@ namespace ZENDARO.VnaApp
 			Scalar = ScalarS21,
 			Scaler = ScalarS21,
 			ScalarMagnitude = ScalarS21,
-			Transmission = ScalarS21,
 			CalibratedMagnitude = UserDefined,
 			AWGTime = ExtSrcPort1,
 			BWGTime = ExtSrcPort2,
@@ -776,7 +809,13 @@ namespace ZENDARO.VnaApp
 			AdmittanceSmith = S12,
 			SmithImpedanceZ_SmithAdmittanceY = ScalarS21,
 			Loss = S11,
-			Reflection = S11
+			Reflection = S11,
+			// Other names the views use for the responses above.
+			Transmission = S21,
+			ReverseTransmission = S12,
+			OneStepImpedance = S11,
+			ReverseImpedance = S22,
+			Sparameter = 0x10
 		}
 		/// <summary>
 		/// S1P port enum
@@ -809,7 +848,21 @@ namespace ZENDARO.VnaApp
 			LogMagDivByTwo		= 0x0f,
 			InvertedSmithChart  = 0x10,
 			UnwrapPhase			= 0x11,
-			Linear = 0x12
+			// Other names the views use for the scales above.
+			Custom = LogMag,
+			Mag = LogMag,
+			RL = ReturnLoss,
+			CL = CableLoss,
+			SWR = Swr,
+			DTFRL = DTFReturnLoss,
+			DTFSWR = DTFSwr,
+			NonRatio = ScalarCableLoss,
+			CATRatio = Transmission,
+			UnwrappedPhase = UnwrapPhase,
+			// Scales of the views with no counterpart above.
+			Linear = 0x20,
+			Log = 0x21,
+			BC = 0x22
 		}
 
 		/// <summary>
@@ -839,7 +892,9 @@ namespace ZENDARO.VnaApp
 			S11 = 0x00, 
 			S12 = 0x01,
 			S21 = 0x02,
-			S22 = 0x03
+			S22 = 0x03,
+			ctForwardReflection = S11,
+			ctForwardTransmittation = S21
 		}
 
 		/// <summary>
@@ -1097,7 +1152,12 @@ namespace ZENDARO.VnaApp
             BpPhasor = BPPhasor,
             LowpassImpulse = Lowpass,
             LowpassStep = LPStep,
-            LpStep = LPStep
+            LpStep = LPStep,
+            BP = Bandpass,
+            LP = Lowpass,
+            TimeDomainStep = LPStep,
+            TimeDomainImpulse = Lowpass,
+            None = 0x10
             
         }
 		/// <summary>

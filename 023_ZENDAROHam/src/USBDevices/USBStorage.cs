@@ -130,10 +130,10 @@ namespace ZENDARO.Ham.USBDevices
             foreach (var drive in t_driveList)
             {
                 // Substring match, so both \USB and \USB2 pass the filter.
-                if (drive == null || drive.RootDirectory == null || !drive.RootDirectory.FullName.Contains(@"\USB"))
+                if (drive == null || drive.RootDirectory == null || !drive.RootDirectory.FullName.Replace('/', '\\').Contains(@"\USB"))
                     continue;
 
-                usbFolders.Add(drive.RootDirectory.FullName);
+                usbFolders.Add(drive.RootDirectory.FullName.Replace('/', '\\'));
             }
 
             return usbFolders;
@@ -145,7 +145,7 @@ namespace ZENDARO.Ham.USBDevices
 
         private void OnFlashDriveAttached()
         {
-            MessageCenter.Instance.ShowMessage("USB Flash Drive ", "Attached", MessageTypeEnum.Alert);
+            MessageCenter.Instance.ShowMessage("USB Flash Drive ", "Attached", MessageTypeEnum.Warning);
 
             // The event data carries the port number; duplicates are ignored so each port is
             // counted once.
@@ -166,7 +166,7 @@ namespace ZENDARO.Ham.USBDevices
 
         private void OnFlashDriveDetached()
         {
-            MessageCenter.Instance.ShowMessage("USB Flash Drive ", "Detached", MessageTypeEnum.Alert);
+            MessageCenter.Instance.ShowMessage("USB Flash Drive ", "Detached", MessageTypeEnum.Warning);
 
             int portNumber = cPInvoke.GetEventData(hEventFlashDriveDetached);
             // Removing a port that was never recorded has no effect.

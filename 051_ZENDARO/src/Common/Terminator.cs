@@ -133,6 +133,7 @@ namespace ZENDARO.Common
             /// </summary>
             HighResolutionTimeUnit,
             Radians,
+            FrequencyMHz,
 
             // Other names the code uses for the units above.
             Hz = FreqUnit,
@@ -148,10 +149,13 @@ namespace ZENDARO.Common
             Ohm = OhmUnit,
             Volt = VoltUnit,
             Watt = WattUnit,
+            W = WattUnit,
+            dBm = AbsolutePowerUnit,
+            dB = PowerUnit,
+            SeparateByComma = None,
             Sample = UnitLessUnit,
             NoUnits = None,
             String = None,
-            FrequencyMHz,
             Amp_dBm = PowerUnit,
             Celcius = TemperatureCelcuis,
             DistanceInFt = DistanceFtUnit,
@@ -168,6 +172,9 @@ namespace ZENDARO.Common
             Num = UnitLessUnit,
             RoundUp = TemperatureFarenheit,
             IsValid = None,
+            H = Henry,
+            F = Farad,
+            PICO = HighResolutionTimeUnit,
             NONE = None
         };
 
@@ -201,6 +208,7 @@ namespace ZENDARO.Common
                 , "H" //23 Henry
                 , "s"  //24 high resolution s          
                 , "rad" //25 Radians
+                , "Hz" //26 frequency shown in MHz
             };
 
         /// <summary>
@@ -249,6 +257,7 @@ namespace ZENDARO.Common
             None = none,
             Base = none,
             Default = none,
+            E00 = none,
             NoPreUnit = none
         };
 

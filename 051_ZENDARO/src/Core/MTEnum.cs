@@ -30,10 +30,18 @@ namespace ZENDARO.Core
 
             PowerMeter = 6,
             HiAccuracyPM = 10,
+            PowerMeter_A = PowerMeter,
+            POWER_METER_APP = PowerMeter,
+            HIPM = HiAccuracyPM,
 
             VVM = 102,
 
             VIP = 202,            
+
+            /// <summary>
+            /// S-parameter files, measured on the VNA channels.
+            /// </summary>
+            SNP = 302,
         }
         //Identifies the data source for acquiring measurement results in terms of port number
         public enum PortNumberEnum
@@ -44,7 +52,11 @@ namespace ZENDARO.Core
             Port3,
             None = 4,
             AuxInput = 5,
-            Port5 = 6
+            Port5 = 6,
+            PortNumberEnum1 = Port1,
+            PortNumberEnum2 = Port2,
+            PortNumberEnum12 = Port12,
+            Empty = None
         }
 
         /// <summary>

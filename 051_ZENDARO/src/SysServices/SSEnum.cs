@@ -121,7 +121,8 @@ namespace ZENDARO.SysServices
             CableNameNotVerified, 
             CableNameGood, 
             CableNameIncompatible,
-            CableNameNotFound
+            CableNameNotFound,
+            OffCal = CableNameNotVerified
         };
         public enum S2PType
         {
@@ -153,7 +154,10 @@ namespace ZENDARO.SysServices
             Text,
             MeasAsCSV = Measurement,
             DefaultMeasurement = Measurement,
-            Screenshot = Image
+            Screenshot = Image,
+            State = Measurement,
+            Setup = ActiveAppSetup,
+            DeviceSettingsFile = ActiveAppSetup
         }
 
         //LED Control

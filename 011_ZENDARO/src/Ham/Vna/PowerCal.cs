@@ -71,7 +71,14 @@ namespace ZENDARO.Ham.Vna
         ABORTED = 2,
         SENSOR_NOT_CONNECTED = 3,
         IN_PROGRESS = 4,
-        CalSuccessOutOfRange = 5,
+        // Names the power cal ham uses; ProcessNotCompleted: finished with some points missing.
+        Starting = IN_PROGRESS,
+        Completed = PASS,
+        Aborted = ABORTED,
+        Disconnected = SENSOR_NOT_CONNECTED,
+        ProcessNotCompleted = 5,
+        // Names the power cal controller uses.
+        CalSuccessOutOfRange = ProcessNotCompleted,
         Abort = ABORTED,
         Failed = FAIL,
         CalSuccess = PASS

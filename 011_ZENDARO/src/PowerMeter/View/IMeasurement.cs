@@ -14,7 +14,12 @@ namespace ZENDARO.PowerMeter.View
         Unknown = 0,
         NoSensor = 1,
         HiAccuracySensor = 2,
-        InLineSensor = 3
+        InLineSensor = 3,
+        NrpIn1 = 4,
+        NrpdxIn1 = 5,
+        HighAccuracySensor = HiAccuracySensor,
+        DirectPower = HiAccuracySensor,
+        Inline = InLineSensor
     }
 
     /// <summary>
@@ -22,7 +27,9 @@ namespace ZENDARO.PowerMeter.View
     /// </summary>
     public enum ZeroStateEnum
     {
-        Off, On, Unknown, Zeroed, Error
+        Off, On, Unknown, Zeroed, Error,
+        NeverZeroed = Off,
+        Enable = On
     }
 
     public interface IPowerMeterViewController

@@ -21,7 +21,12 @@ namespace ZENDARO.VnaGui.View
             AutoReferenceCompleted,
             NoTraceAvailableOnPortSelected,
             MultipleTracesOnPortSelected,
-            ErrorEncountered 
+            ErrorEncountered,
+            // Other names the views use for the results above.
+            RequestSuccessfull = AutoReferenceCompleted,
+            IgnoreThisPort = NoTraceAvailableOnPortSelected,
+            MoreThatOneMatch = MultipleTracesOnPortSelected,
+            InternalError = ErrorEncountered 
         }
 
         public enum ColorScheme
@@ -52,7 +57,9 @@ namespace ZENDARO.VnaGui.View
             Absolute,
             Relative,
             Invalid,
-            UNCORRECTED
+            Raw = Absolute,
+            HasReference = Relative,
+            UNCORRECTED = Absolute
         }
 
         public enum DataMathOperation
@@ -61,7 +68,8 @@ namespace ZENDARO.VnaGui.View
             Addition,
             Subtraction,
             Multiplication,
-            Division
+            Division,
+            None = Normal
         }
 
         public enum DataState
@@ -90,7 +98,8 @@ namespace ZENDARO.VnaGui.View
         public enum DisplayFormat
         { 
             Single,
-            Dual
+            Dual,
+            Default = Single
         }
 
         public enum TracesShown
@@ -143,7 +152,8 @@ namespace ZENDARO.VnaGui.View
             MarkerAndTableOn,
             MakerOnOnly,
             MarkerAndTableOff,
-            MaxPeak
+            MaxPeak,
+            Cascade = MarkerAndTableOn
         }
 
         public enum DomainEnum
@@ -182,7 +192,8 @@ namespace ZENDARO.VnaGui.View
         {
             NotOk,
             Ok,
-            NA
+            NA,
+            Valid = Ok
         }
 
         public enum CalType
@@ -201,7 +212,33 @@ namespace ZENDARO.VnaGui.View
             FullReflBothPorts,
             OnePathTwoPortForwardSensor,
             TFRForwardSensor,
-            ThruUpdate
+            ThruUpdate,
+            // Other names the views use for the cal types above.
+            FullTwoPortCal = FullTwoPort,
+            OnePortRefl = FullReflPort1,
+            OnePort = FullReflPort1,
+            TwoPortTrans = TFRForwardPath,
+            FreqRespTransOnly = TFRForwardPath,
+            // Cal types of the VNA and cable-and-antenna views with no counterpart above.
+            None = 100,
+            FullSOLT_1_2,
+            FullSOLT_2_2,
+            OnePortSOLT1,
+            OnePortSOLT1_2,
+            OnePortSOLT2_2,
+            S1Port,
+            S1Port1_2,
+            S1Port2_2,
+            ScalarLow,
+            ScalarHigh,
+            LowStabVectorial,
+            LowStabVectorial1Port,
+            LowStabVectorial2Port,
+            LowStabVectorial4Port,
+            NPort_Cascade_1_Port,
+            NPort_Cascade_2_Ports,
+            NPort_Cascade_1_Port_and_Line,
+            NPort_Cascade_2_Ports_and_Lines
         }
 
         public enum CalModeType
@@ -326,7 +363,8 @@ namespace ZENDARO.VnaGui.View
             LogMagAndPhase,
             LinMagAndPhase,
             VSWR,
-            Impedance
+            Impedance,
+            Lin = LinMagAndPhase
         }
 
         public enum CalPort
@@ -487,7 +525,12 @@ namespace ZENDARO.VnaGui.View
             BOverA,
             AOverOne,
             BOverOne,
-            S12
+            S12,
+            // The display formats of a VVM measurement.
+            Amplitude = 100,
+            Phase,
+            Real,
+            Imaginary
         }
 
         public enum SParamEnum

@@ -4,11 +4,10 @@ using System.Diagnostics;
 using System.Drawing;
 using ZENDARO.CommonGui.SharedComponents.SupportLibrary;
 using ZENDARO.Gui.SharedComponents.Components.CicularTrace;
-using ZENDARO.IbdVna.GuiExtension.TraceComponents;
-using ZENDARO.VnaGui.SharedComponents;
 using ZENDARO.VnaGui.View;
 using ZENDARO.CommonGui.SharedComponents;
 using PointF = ZENDARO.CommonGui.SharedComponents.SupportLibrary.PointF;
+using Trace = System.Diagnostics.Trace;
 
 namespace ZENDARO.CommonGui.SharedComponents
 {

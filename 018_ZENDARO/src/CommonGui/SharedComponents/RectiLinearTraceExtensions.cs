@@ -10,6 +10,7 @@ using ZENDARO.VnaApp;
 using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 using PointF = ZENDARO.CommonGui.SharedComponents.SupportLibrary.PointF;
+using Trace = System.Diagnostics.Trace;
 
 namespace ZENDARO.CommonGui.SharedComponents
 {
@@ -564,12 +565,12 @@ namespace ZENDARO.CommonGui.SharedComponents
 
         public static bool IsCircular(this GraphTypeGroup graphGroup)
         {
-            return (graphGroup == GraphTypeGroup.SmithChart || graphGroup == GraphTypeGroup.InverseSmithChart);
+            return (graphGroup == GraphTypeGroup.SmithChartImpedance || graphGroup == GraphTypeGroup.SmithChartAdmitance);
         }
 
         public static bool IsRectangular(this GraphTypeGroup graphGroup)
         {
-            return (graphGroup == GraphTypeGroup.CartesianFreq || graphGroup == GraphTypeGroup.CartesianTimeDomain);
+            return (graphGroup == GraphTypeGroup.RectilinearTopGreaterThanBottom || graphGroup == GraphTypeGroup.RectilinearBottomGreaterThanTop);
         }
 
         /// <summary>

@@ -171,6 +171,17 @@ namespace ZENDARO.Common.MessageCenters
         CableListReloaded,
         Adjusted_AlertShown,
         TrigctlBdLose,
+        // Messages of the hardware layer (sensors, power calibration, sweep).
+        SendCommandFailure,
+        CommunicationContentError,
+        SensorTimeout_NoUsb,
+        MeasurementPower,
+        OnSet,
+        PowerMeasurement,
+        ParamValueAdjustedToClosestAllowableValue,
+        KeyInputZoomResults,
+        ApplicationZoomApplied,
+        MaxSegmentLimitReached,
         CharacIoFileNotfound,
         DataInitialFromDefaultAcd,
         FileExported,
@@ -269,8 +280,11 @@ namespace ZENDARO.Common.MessageCenters
         Distance,
         Loss,
         PhaseOffset,
+        TARGET_FREQUENCY,
+        FrequencyRangeLimited,
         DisplayMarkerSettings,
-        InvalidValue
+        InvalidValue,
+        TargetFrequency = TARGET_FREQUENCY
     }
 
     /// <summary>

@@ -13,7 +13,8 @@ namespace ZENDARO.Core.View
             R1C1,
             R2C1,
             R2C2C1,
-            R2C2
+            R2C2,
+            Layout2X2 = R2C2
         }
 
         public enum PassFail
@@ -25,7 +26,9 @@ namespace ZENDARO.Core.View
         public enum OnOffStatus
         {
             Off=0,
-            On=1
+            On=1,
+            OFF = Off,
+            ON = On
         }
 
         public enum UserCalStatus
@@ -51,6 +54,7 @@ namespace ZENDARO.Core.View
 
             PowerMeter = 6, //Power meter (old)
             HiAccuracyPM = 10, //Hi Accuracy Power Meter (old)
+            HiAccuracyPowerMeter = HiAccuracyPM,
 
             VVM = 102,
             VIP = 202,
@@ -66,7 +70,10 @@ namespace ZENDARO.Core.View
             psnCableAntenna = 211,
             psnFOPA = 212,
             Windows = 213,
-            VnaPhysicalCalibration = 214
+            VnaPhysicalCalibration = 214,
+            VNA = Vna,
+            RFEquipmentCal = TransmissionReflection,
+            CA_CLASSIC = TRClassic
         }
 
         public enum FileGroup
