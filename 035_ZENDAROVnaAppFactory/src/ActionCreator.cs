@@ -1,15 +1,12 @@
 using System;
 using System.Collections.Generic;
-using ZENDARO.VnaApp.TraceComputationLib;
-using ZENDARO.VnaApp.TraceComputationLib.Classes;
-using ZENDARO.VnaApp.TraceComputationLib.Enums;
 using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaApp.Actions;
-using ZENDARO.VnaApp.Calibrations.Interface;
 using ZENDARO.Common.Generic;
 using ZENDARO.Core;
 using ZENDARO.Core.Actions;
-using IntMTConstants = ZENDARO.Core.IntMTConstants;
+using IntMTConstants = ZENDARO.VnaApp.IntMTConstants;
+using ActionType = ZENDARO.Core.IntMTConstants.ActionType;
 using ZENDARO.Common;
 
 namespace ZENDARO.VnaApp.Factory
@@ -46,49 +43,73 @@ namespace ZENDARO.VnaApp.Factory
         }       
 
         /// <summary>
-        /// Maps each action value to the action type stored on its item; any value not listed gets
-        /// DefaultAction.
+        /// Maps each action to the phase it runs in. The action controller runs the phases in the
+        /// order of ActionType (PreLocal, StopAction, PreAction, Action, PostAction, CalAction,
+        /// PostCalAction1, PostCalAction2, StartAction, PostLocal, Render), whatever order the
+        /// lists name them in: the sweep is stopped first, the frequency list and buffers are
+        /// brought up to date, the hardware is configured, the post-processing and calibration are
+        /// refreshed, and the sweep is started last. Any value not listed gets Action.
         /// </summary>
-        private IntMTConstants.ActionType GetActionType(IntMTConstants.ActionExeEnum value)
+        private ActionType GetActionType(IntMTConstants.ActionExeEnum value)
         {
-            IntMTConstants.ActionType type;
+            ActionType type;
             switch (value)
             {
-                case IntMTConstants.ActionExeEnum.AcquireCalRes:
-                case IntMTConstants.ActionExeEnum.WaitForMinTime:
-                    type = ZENDARO.Core.IntMTConstants.ActionType.UnPend;
+                case IntMTConstants.ActionExeEnum.SendStopSweep:
+                case IntMTConstants.ActionExeEnum.SendHoldSweep:
+                case IntMTConstants.ActionExeEnum.SendStopFunction:
+                    type = ActionType.StopAction;
                     break;
-                case IntMTConstants.ActionExeEnum.ClearSweepResultBuffer:
-                case IntMTConstants.ActionExeEnum.IndicateMixedModeSweepChange:
-                    type = ZENDARO.Core.IntMTConstants.ActionType.AcquireSweep;
+                case IntMTConstants.ActionExeEnum.ResetChannelSync:
+                case IntMTConstants.ActionExeEnum.ClearDataBuffer:
+                case IntMTConstants.ActionExeEnum.RegeneratePCFromZero:
+                case IntMTConstants.ActionExeEnum.UpdateFreqList:
+                case IntMTConstants.ActionExeEnum.UpdateFreqIndex:
+                    type = ActionType.PreAction;
                     break;
-                case IntMTConstants.ActionExeEnum.TraceComputations:
-                case IntMTConstants.ActionExeEnum.RestoreData:
-                case IntMTConstants.ActionExeEnum.TraceComputationDoMathDetectorLogMagRelativeReal:
-                    type = ZENDARO.Core.IntMTConstants.ActionType.TraceComputationLogMag;
+                case IntMTConstants.ActionExeEnum.SendSweepConfig:
+                case IntMTConstants.ActionExeEnum.SendNonFreqConfig:
+                case IntMTConstants.ActionExeEnum.ChanMeasConfig:
+                case IntMTConstants.ActionExeEnum.SendFreqRefDAC:
+                    type = ActionType.Action;
                     break;
-                case IntMTConstants.ActionExeEnum.HWConfig:
-                    type = ZENDARO.Core.IntMTConstants.ActionType.HWConfig;
+                case IntMTConstants.ActionExeEnum.ReconfigureDataBuffer:
+                case IntMTConstants.ActionExeEnum.UpdateTimeList:
+                case IntMTConstants.ActionExeEnum.SendTimeDomainConfig:
+                case IntMTConstants.ActionExeEnum.RefreshTraceProcessingList:
+                case IntMTConstants.ActionExeEnum.UpdateSweepAveraging:
+                case IntMTConstants.ActionExeEnum.UpdateResponses:
+                case IntMTConstants.ActionExeEnum.CalculateRotation:
+                case IntMTConstants.ActionExeEnum.RotateClear:
+                    type = ActionType.PostAction;
                     break;
-                case IntMTConstants.ActionExeEnum.HWMarkSweepEnd:
-                case IntMTConstants.ActionExeEnum.HWMarkSweepBeg:
-                    type = ZENDARO.Core.IntMTConstants.ActionType.AcquireSingleSweep;
+                case IntMTConstants.ActionExeEnum.InitializeCal:
+                case IntMTConstants.ActionExeEnum.PerformCal:
+                case IntMTConstants.ActionExeEnum.RecallBaseCal:
+                case IntMTConstants.ActionExeEnum.ZeroSensor:
+                case IntMTConstants.ActionExeEnum.StartFactoryIFCal:
+                case IntMTConstants.ActionExeEnum.StartPowerLevelCal:
+                case IntMTConstants.ActionExeEnum.StartSelfTest:
+                case IntMTConstants.ActionExeEnum.StartPowerOnSelfTest:
+                case IntMTConstants.ActionExeEnum.StartExtendedSelfTest:
+                    type = ActionType.CalAction;
                     break;
-                case IntMTConstants.ActionExeEnum.OnHoldTriggerType:
-                    type = ZENDARO.Core.IntMTConstants.ActionType.TriggerControl;
+                case IntMTConstants.ActionExeEnum.PerformInterpCal:
+                    type = ActionType.PostCalAction1;
                     break;
-                case IntMTConstants.ActionExeEnum.TraceComputationDoMathDetectorLogMag:
-                case IntMTConstants.ActionExeEnum.TraceComputationDoMathDetectorLogMagRelative:
-                    type = ZENDARO.Core.IntMTConstants.ActionType.TraceComputationLogMagDetector;
+                case IntMTConstants.ActionExeEnum.AppFreqChange:
+                    type = ActionType.PostCalAction2;
                     break;
-                case IntMTConstants.ActionExeEnum.TraceComputationDoMathDetectorImgPart:
-                    type = ZENDARO.Core.IntMTConstants.ActionType.TraceComputationLogMagImagDetector;
+                case IntMTConstants.ActionExeEnum.SendStartSweep:
+                case IntMTConstants.ActionExeEnum.SendUnHoldSweep:
+                case IntMTConstants.ActionExeEnum.SendStartFunction:
+                    type = ActionType.StartAction;
                     break;
-                case IntMTConstants.ActionExeEnum.TraceComputationDoMathDetectorRealPart:
-                    type = ZENDARO.Core.IntMTConstants.ActionType.TraceComputationLogMagRealDetector;
+                case IntMTConstants.ActionExeEnum.None:
+                    type = ActionType.PostLocal;
                     break;
                 default:
-                    type = ZENDARO.Core.IntMTConstants.ActionType.DefaultAction;
+                    type = ActionType.Action;
                     break;
             }
 
@@ -103,18 +124,18 @@ namespace ZENDARO.VnaApp.Factory
         {
             switch (value)
             {
-                case IntMTConstants.ActionExeEnum.HWConfig:
+                case IntMTConstants.ActionExeEnum.StartFactoryIFCal:
                     return 600000;
-                case IntMTConstants.ActionExeEnum.AcquireCalResB:
+                case IntMTConstants.ActionExeEnum.StartPowerLevelCal:
                     return 216000;
-                case IntMTConstants.ActionExeEnum.AcquireCalResChB:
+                case IntMTConstants.ActionExeEnum.ZeroSensor:
                     return 216000;
-                case IntMTConstants.ActionExeEnum.RefreshCorrectionInputs:
+                case IntMTConstants.ActionExeEnum.PerformCal:
                     return 60000;
-                case IntMTConstants.ActionExeEnum.TraceComputationDoMathDetectorLogMagRelative:
-                case IntMTConstants.ActionExeEnum.TraceComputationDoMathDetectorImgPart:
+                case IntMTConstants.ActionExeEnum.StartSelfTest:
+                case IntMTConstants.ActionExeEnum.StartExtendedSelfTest:
                     return 600000;
-                case IntMTConstants.ActionExeEnum.MeasureTDConditioning:
+                case IntMTConstants.ActionExeEnum.SendTimeDomainConfig:
                     return 150000;
                 default:
                     return 30;
@@ -122,18 +143,61 @@ namespace ZENDARO.VnaApp.Factory
         }
 
         /// <summary>
-        /// Only MeasureTD gets an abort delegate, taken from the execution repository; every other
+        /// Only the time domain set-up gets an abort delegate, taken from the execution
+        /// repository: a new time-domain set-up aborts a transform still running. Every other
         /// action gets null and so cannot be aborted through its item.
         /// </summary>
         private Action GetAbortDelegate(IntMTConstants.ActionExeEnum value)
         {
             switch (value)
             {
-                case IntMTConstants.ActionExeEnum.MeasureTD:
+                case IntMTConstants.ActionExeEnum.SendTimeDomainConfig:
                     return ExeRepositry.GetAbortTDDelegate();                
                 default:
                     return null;
             }
+        }
+
+        /// <summary>
+        /// Each action runs the execution repository's step of the same meaning. Actions with no
+        /// step here (the self tests and start/stop function commands, which this VNA sends
+        /// through its own paths) run doNothing.
+        /// </summary>
+        private void CreateExecutionTable()
+        {
+            var rep = ExeRepositry;
+            _executionDelegates = new Dictionary<IntMTConstants.ActionExeEnum, Action>
+            {
+                { IntMTConstants.ActionExeEnum.UpdateFreqList, rep.UpdateFreqList },
+                { IntMTConstants.ActionExeEnum.SendHoldSweep, rep.SendHoldSweep },
+                { IntMTConstants.ActionExeEnum.SendStopSweep, rep.SendStopSweep },
+                { IntMTConstants.ActionExeEnum.ClearDataBuffer, rep.ClearDataBuffer },
+                { IntMTConstants.ActionExeEnum.ResetChannelSync, rep.ResetChannelSync },
+                { IntMTConstants.ActionExeEnum.ReconfigureDataBuffer, rep.ReconfigureDataBuffer },
+                { IntMTConstants.ActionExeEnum.UpdateTimeList, rep.UpdateTimeList },
+                { IntMTConstants.ActionExeEnum.SendStartSweep, rep.SendStartSweep },
+                { IntMTConstants.ActionExeEnum.SendUnHoldSweep, rep.SendUnHoldSweep },
+                { IntMTConstants.ActionExeEnum.RegeneratePCFromZero, rep.RegeneratePCFromZero },
+                { IntMTConstants.ActionExeEnum.SendSweepConfig, rep.SendSweepConfig },
+                { IntMTConstants.ActionExeEnum.StartFactoryIFCal, rep.StartFactoryIFCal },
+                { IntMTConstants.ActionExeEnum.StartPowerLevelCal, rep.StartPowerLevelCal },
+                { IntMTConstants.ActionExeEnum.UpdateFreqIndex, rep.UpdateFreqIndex },
+                { IntMTConstants.ActionExeEnum.SendFreqRefDAC, rep.SetFreqRefDACValue },
+                { IntMTConstants.ActionExeEnum.SendNonFreqConfig, rep.SendNonFreqConfig },
+                { IntMTConstants.ActionExeEnum.SendTimeDomainConfig, rep.SendTimeDomainConfig },
+                { IntMTConstants.ActionExeEnum.InitializeCal, rep.InitializeBaseCal },
+                { IntMTConstants.ActionExeEnum.PerformCal, rep.PerformCal },
+                { IntMTConstants.ActionExeEnum.ChanMeasConfig, rep.SendMeasConfig },
+                { IntMTConstants.ActionExeEnum.AppFreqChange, rep.AppFreqChange },
+                { IntMTConstants.ActionExeEnum.PerformInterpCal, rep.PerformInterpCal },
+                { IntMTConstants.ActionExeEnum.RecallBaseCal, rep.RecallBaseCal },
+                { IntMTConstants.ActionExeEnum.RefreshTraceProcessingList, rep.RefreshTraceProcessingList },
+                { IntMTConstants.ActionExeEnum.UpdateSweepAveraging, rep.UpdateSweepAveraging },
+                { IntMTConstants.ActionExeEnum.ZeroSensor, rep.ZeroSensor },
+                { IntMTConstants.ActionExeEnum.UpdateResponses, rep.UpdateResponses },
+                { IntMTConstants.ActionExeEnum.CalculateRotation, rep.CalculateRotation },
+                { IntMTConstants.ActionExeEnum.RotateClear, rep.ReferencePlaneDispose },
+            };
         }
 
         public override IActionItem BuildObjects(IntMTConstants.ActionExeEnum value)
@@ -154,7 +218,7 @@ namespace ZENDARO.VnaApp.Factory
         /// </summary>
         public override IActionItem CreateDefaultObject()
         {
-            CurrentType = IntMTConstants.ActionExeEnum.Reserved51;
+            CurrentType = IntMTConstants.ActionExeEnum.None;
             return BuildObjects(CurrentType);
         }
     }

@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
-using ZENDARO.VnaApp.TraceComputationLib;
-using ZENDARO.VnaApp.TraceComputationLib.Classes;
-using ZENDARO.VnaApp.TraceComputationLib.Enums;
 using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaApp.Actions;
-using ZENDARO.VnaApp.Calibrations.Interface;
 using ZENDARO.Common.Generic;
 using ZENDARO.Core.Actions;
-using IntMTConstants = ZENDARO.Core.IntMTConstants;
+using IntMTConstants = ZENDARO.VnaApp.IntMTConstants;
+using Exe = ZENDARO.VnaApp.IntMTConstants.ActionExeEnum;
+using Flag = ZENDARO.VnaApp.IntMTConstants.ActionFlag;
 using ZENDARO.Common;
 
 namespace ZENDARO.VnaApp.Factory
@@ -55,223 +53,271 @@ namespace ZENDARO.VnaApp.Factory
 
         private void PendClearDataBuffer(ref List<IActionItem> actions)
         {
-            CreateSubAction(IntMTConstants.ActionExeEnum.ClearSweepResultBuffer, ref actions);
+            CreateSubAction(Exe.ClearDataBuffer, ref actions);
         }
 
         private void PendReconfigDataBuffer(ref List<IActionItem> actions)
         {
-            CreateSubAction(IntMTConstants.ActionExeEnum.HWConfig, ref actions);
+            CreateSubAction(Exe.ReconfigureDataBuffer, ref actions);
         }
 
         /// <summary>
-        /// Adds HWMarkSweepEnd, not HWMarkSweepBeg; the StartSwp flag is the one that uses
-        /// HWMarkSweepBeg.
+        /// Adds SendStartSweep; the action controller runs it after every other phase, so it may
+        /// be named anywhere in a list.
         /// </summary>
         private void PendStartSweep(ref List<IActionItem> actions)
         {
-            CreateSubAction(IntMTConstants.ActionExeEnum.HWMarkSweepEnd, ref actions);
+            CreateSubAction(Exe.SendStartSweep, ref actions);
         }
 
         /// <summary>
-        /// Adds WaitForMinTime; most lists open with it so the current sweep has had its minimum
-        /// time before the work runs.
+        /// Adds SendStopSweep; the action controller runs it before every other phase, so the
+        /// hardware is quiet while the work runs.
         /// </summary>
         private void PendStopSweep(ref List<IActionItem> actions)
         {
-            CreateSubAction(IntMTConstants.ActionExeEnum.WaitForMinTime, ref actions);
+            CreateSubAction(Exe.SendStopSweep, ref actions);
         }
 
         /// <summary>
-        /// Each flag maps to an ordered item list; the order within a case is the execution order,
-        /// so moving a step changes what runs before the sweep restarts.
+        /// The new frequency list reaches the hardware: the list and its indexes are rebuilt, the
+        /// sweep configuration (start, stop, points) is sent, the channel's data buffers are
+        /// resized to the new point count, the time axis follows, and the calibration is
+        /// interpolated onto the new frequencies.
+        /// </summary>
+        private void PendFrequencyChange(ref List<IActionItem> actions)
+        {
+            PendStopSweep(ref actions);
+            PendClearDataBuffer(ref actions);
+            CreateSubAction(Exe.UpdateFreqList, ref actions);
+            CreateSubAction(Exe.SendSweepConfig, ref actions);
+            PendReconfigDataBuffer(ref actions);
+            CreateSubAction(Exe.UpdateTimeList, ref actions);
+            CreateSubAction(Exe.SendTimeDomainConfig, ref actions);
+            CreateSubAction(Exe.AppFreqChange, ref actions);
+            CreateSubAction(Exe.PerformInterpCal, ref actions);
+            PendStartSweep(ref actions);
+        }
+
+        /// <summary>
+        /// Everything the channel sends to the hardware and sets up for processing, as at start-up.
+        /// </summary>
+        private void PendChannelInitialization(ref List<IActionItem> actions)
+        {
+            CreateSubAction(Exe.ResetChannelSync, ref actions);
+            PendFrequencyChange(ref actions);
+            CreateSubAction(Exe.ChanMeasConfig, ref actions);
+            CreateSubAction(Exe.UpdateResponses, ref actions);
+            CreateSubAction(Exe.RefreshTraceProcessingList, ref actions);
+            CreateSubAction(Exe.UpdateSweepAveraging, ref actions);
+        }
+
+        /// <summary>
+        /// Each flag maps to its item list; the action controller runs the items by phase (see
+        /// ActionCreator.GetActionType), and within a phase in the order named here.
         /// </summary>
         public override IActionList BuildObjects(IntMTConstants.ActionFlag value)
         {
             List<IActionItem> actions = new List<IActionItem>();
             Action handleAbort = null;
-            // Set only for the few flags whose list starts post work; it is passed to the list
-            // only when there is no abort delegate.
+            // Set for the flags whose list restarts the post work (the data already queued for
+            // processing is dropped); it is passed to the list only when there is no abort
+            // delegate.
             bool haveInitiatedPostWork = false;
             
-            // A flag with no case here yields an empty list rather than an error.
+            // A flag with no case here yields an empty list rather than an error (NoAction,
+            // NeedToDequeueProcessing: the state machine then only dequeues the processing).
             switch (value)
             {
-                case IntMTConstants.ActionFlag.UpdateTraceComputation:
-                    CreateSubAction(IntMTConstants.ActionExeEnum.HWMarkSweepEnd, ref actions);
+                // The single steps: a flag named as an action runs that action.
+                case Flag.UpdateFreqList:
+                case Flag.SendHoldSweep:
+                case Flag.SendStopSweep:
+                case Flag.ClearDataBuffer:
+                case Flag.ResetChannelSync:
+                case Flag.SendSweepConfig:
+                case Flag.ReconfigureDataBuffer:
+                case Flag.UpdateTimeList:
+                case Flag.SendStopFunction:
+                case Flag.SendStartFunction:
+                case Flag.SendStartSweep:
+                case Flag.SendUnHoldSweep:
+                case Flag.RegeneratePCFromZero:
+                case Flag.StartFactoryIFCal:
+                case Flag.StartPowerLevelCal:
+                case Flag.UpdateFreqIndex:
+                case Flag.StartSelfTest:
+                case Flag.StartPowerOnSelfTest:
+                case Flag.StartExtendedSelfTest:
+                case Flag.SendFreqRefDAC:
+                case Flag.SendNonFreqConfig:
+                case Flag.InitializeCal:
+                case Flag.PerformCal:
+                case Flag.AppFreqChange:
+                case Flag.PerformInterpCal:
+                case Flag.RecallBaseCal:
+                case Flag.RefreshTraceProcessingList:
+                case Flag.UpdateSweepAveraging:
+                case Flag.ZeroSensor:
+                case Flag.UpdateResponses:
+                case Flag.CalculateRotation:
+                    // The two enums number these differently; they are matched by name.
+                    CreateSubAction((Exe)Enum.Parse(typeof(Exe), value.ToString()), ref actions);
                     break;
-                case IntMTConstants.ActionFlag.ConfigureHW:
-                    CreateSubAction(IntMTConstants.ActionExeEnum.HWConfig, ref actions);
+                case Flag.SendTimeDomainConfig:
+                    IActionItem tdItem = CreateSubAction(Exe.SendTimeDomainConfig, ref actions);
+                    handleAbort = tdItem.AbortDelegate;
                     break;
-                case IntMTConstants.ActionFlag.SwitchToManualTrigger:
-                    CreateSubAction(IntMTConstants.ActionExeEnum.OnHoldTriggerType, ref actions);
+                case Flag.SendChanMeasConfig:
+                case Flag.UpdHardwarePower:
+                    CreateSubAction(Exe.ChanMeasConfig, ref actions);
                     break;
-                case IntMTConstants.ActionFlag.AcquireCalData:
-                    CreateSubAction(IntMTConstants.ActionExeEnum.AcquireCalRes, ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.ApplySingleSweepAndRefreshGUI:
-                    PendStopSweep(ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.RefreshGUI, ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.ApplySingleSweep:
-                    CreateSubAction(IntMTConstants.ActionExeEnum.MarkIsPostReady, ref actions);
-                    PendStartSweep(ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.ApplySingleSweepAndWaitforPostWork:
-                    PendStopSweep(ref actions);
-                    PendStartSweep(ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.ApplyNextSweepRespectingResponseProcessing:
+                case Flag.SendStopStartSweep:
+                case Flag.RESTART_SWEEP:
                     PendStopSweep(ref actions);
                     PendClearDataBuffer(ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.TraceComputations, ref actions);
-                    PendStartSweep(ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.SweepForStatus:
-                    CreateSubAction(IntMTConstants.ActionExeEnum.WaitForMinTime, ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.StartSwp:
-                    CreateSubAction(IntMTConstants.ActionExeEnum.HWMarkSweepBeg, ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.AcquireDataFromCalResChA:
-                    CreateSubAction(IntMTConstants.ActionExeEnum.AcquireCalResChA, ref actions);
-                    break;
-                // The buffer is cleared and data restored before the hardware is reconfigured, and
-                // raw data is acquired only after that reconfiguration.
-                case IntMTConstants.ActionFlag.ReConfigApplyNextSweepAndRefreshGUI:
-                    PendStopSweep(ref actions);
-                    PendClearDataBuffer(ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.RestoreData, ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.RefreshCorrectionInputs, ref actions);
-                    PendReconfigDataBuffer(ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.AcquireRawData, ref actions);
+                    CreateSubAction(Exe.UpdateSweepAveraging, ref actions);
                     PendStartSweep(ref actions);
                     haveInitiatedPostWork = true;
                     break;
-                case IntMTConstants.ActionFlag.ApplyNextSweep:
-                    CreateSubAction(IntMTConstants.ActionExeEnum.TraceComputations, ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.AcquireLogMagAndPhaseFigures:
-                    PendStopSweep(ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.AcquireCalResB, ref actions);
-                    PendStartSweep(ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.RetrieveSweepyCalFromChA:
-                    PendStopSweep(ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.AcquireCalResChB, ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.RefreshCorrectionInputs, ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.HWMarkSweepBeg, ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.RestoreData:
-                    CreateSubAction(IntMTConstants.ActionExeEnum.RestoreData, ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.InvokeProgramRestart:
-                    PendStopSweep(ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.InvokeAppRstart, ref actions);
-                    PendStartSweep(ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.ApplySingleSweepAndStopProcedure:
-                    PendStopSweep(ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.StopProcedure, ref actions);
-                    PendStartSweep(ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.AcquireComputeAndStoreChanges:
-                    PendStopSweep(ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.ComputeAndStoreChanges, ref actions);
-                    PendStartSweep(ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.AcquireAlternateDataAndSweep:
-                    CreateSubAction(IntMTConstants.ActionExeEnum.AcquireAlternateData, ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.SaveInternalDataAndSweep:
+                case Flag.SendRestartSweep:
+                case Flag.SendSingleSweepAndHold:
                     PendStopSweep(ref actions);
                     PendClearDataBuffer(ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.RefreshCorrectionInputs, ref actions);
                     PendStartSweep(ref actions);
                     haveInitiatedPostWork = true;
                     break;
-                case IntMTConstants.ActionFlag.MeasureTD:
+                case Flag.SendContinueSweep:
+                case Flag.Resume:
+                case Flag.Continue:
+                    CreateSubAction(Exe.SendUnHoldSweep, ref actions);
+                    break;
+                case Flag.Pause:
+                    CreateSubAction(Exe.SendHoldSweep, ref actions);
+                    break;
+                case Flag.StopSweep:
                     PendStopSweep(ref actions);
-                    // The returned item is kept so its abort delegate can be handed to the list.
-                    IActionItem actionAbort = CreateSubAction(IntMTConstants.ActionExeEnum.MeasureTD, ref actions);
-                    PendStartSweep(ref actions);
-                    // When an abort delegate exists the list is built with it, and the post-work
-                    // flag is then not passed at all.
-                    if (actionAbort.AbortDelegate != null)
-                        handleAbort = actionAbort.AbortDelegate;
                     break;
-                case IntMTConstants.ActionFlag.DoMathDetectorLogMag:
-                    CreateSubAction(IntMTConstants.ActionExeEnum.TraceComputationDoMathDetectorLogMag, ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.DoMathDetectorRealPart:
-                    // The imaginary part is computed before the real part within the same paused
-                    // sweep.
-                    PendStopSweep(ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.TraceComputationDoMathDetectorImgPart, ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.TraceComputationDoMathDetectorRealPart, ref actions);
-                    PendStartSweep(ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.DoMathDetectorLogMagRelative:
-                    PendStopSweep(ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.TraceComputationDoMathDetectorLogMagRelative, ref actions);
-                    PendStartSweep(ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.DoMathDetectorImgPart:
-                    PendStopSweep(ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.TraceComputationDoMathDetectorImgPart, ref actions);
-                    PendStartSweep(ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.DoMathDetectorLogMagRelativeReal:
-                    PendStopSweep(ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.TraceComputationDoMathDetectorLogMagRelativeReal, ref actions);
-                    PendStartSweep(ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.DoMathDetectorLogMagRelativeImg:
-                    PendStopSweep(ref actions);
-                    PendClearDataBuffer(ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.TraceComputationDoMathDetectorLogMagRelativeImg, ref actions);
-                    PendStartSweep(ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.ApplyNextSweepAndSaveData:
-                    PendStopSweep(ref actions);
-                    PendClearDataBuffer(ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.RefreshCorrectionInputs, ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.TraceComputations, ref actions);
-                    PendStartSweep(ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.ApplySingleSweepAndChangeStatus:
-                    PendStopSweep(ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.RefreshCorrectionInputs, ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.HWMarkSweepBeg, ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.UpdateStatusBit:
-                    CreateSubAction(IntMTConstants.ActionExeEnum.UpdateStatusBit, ref actions);
+                case Flag.ChannelInitialized:
+                case Flag.UpdAll:
+                case Flag.SweepSettingsChanged:
+                    PendChannelInitialization(ref actions);
                     haveInitiatedPostWork = true;
                     break;
-                case IntMTConstants.ActionFlag.AcquireComputeAndStore:
+                case Flag.FrequcneyListChanged:
+                case Flag.UpdSweep:
+                    PendFrequencyChange(ref actions);
+                    haveInitiatedPostWork = true;
+                    break;
+                case Flag.ContinuousSweepSettingChanged:
+                case Flag.UpdateHardwareRange:
                     PendStopSweep(ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.RefreshCorrectionInputs, ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.ComputeAndStore, ref actions);
+                    CreateSubAction(Exe.SendNonFreqConfig, ref actions);
+                    CreateSubAction(Exe.ChanMeasConfig, ref actions);
+                    PendStartSweep(ref actions);
+                    haveInitiatedPostWork = true;
+                    break;
+                // RF in hold is part of the measurement configuration. Single-sweep hold arms
+                // the hold for the end of the next sweep (HoldNext) and holding in that mode
+                // keeps the RF setting (UnHoldNext); both also send the RF-in-hold setting.
+                case Flag.RFInHold:
+                    CreateSubAction(Exe.ChanMeasConfig, ref actions);
+                    break;
+                case Flag.HoldNext:
+                    PendStopSweep(ref actions);
+                    CreateSubAction(Exe.ChanMeasConfig, ref actions);
+                    PendClearDataBuffer(ref actions);
+                    PendStartSweep(ref actions);
+                    haveInitiatedPostWork = true;
+                    break;
+                case Flag.UnHoldNext:
+                    CreateSubAction(Exe.SendHoldSweep, ref actions);
+                    CreateSubAction(Exe.ChanMeasConfig, ref actions);
+                    break;
+                case Flag.Commit:
+                    PendStopSweep(ref actions);
+                    CreateSubAction(Exe.ChanMeasConfig, ref actions);
                     PendStartSweep(ref actions);
                     break;
-                case IntMTConstants.ActionFlag.MeasureTDConditioning:
+                // The time-domain set-up changed: its new parameters go to every trace, and a
+                // transform still running is aborted.
+                case Flag.SweepChanged:
+                case Flag.ACTION_PERFORM_CONTROL_MEASUREMENT_AND_ACTIVE_FORMAT:
+                    CreateSubAction(Exe.UpdateTimeList, ref actions);
+                    IActionItem tdSetup = CreateSubAction(Exe.SendTimeDomainConfig, ref actions);
+                    CreateSubAction(Exe.RefreshTraceProcessingList, ref actions);
+                    handleAbort = tdSetup.AbortDelegate;
+                    break;
+                case Flag.TraceDisplayChanged:
+                    CreateSubAction(Exe.UpdateResponses, ref actions);
+                    CreateSubAction(Exe.SendTimeDomainConfig, ref actions);
+                    CreateSubAction(Exe.RefreshTraceProcessingList, ref actions);
+                    haveInitiatedPostWork = true;
+                    break;
+                case Flag.ConfigureTracePostProcessingList:
+                case Flag.RefreshTracePostProcessingList:
+                case Flag.Smoothing:
+                case Flag.PortExtChanged:
+                case Flag.GroupDelayWGChanged:
+                case Flag.CKModeChanged:
+                    CreateSubAction(Exe.RefreshTraceProcessingList, ref actions);
+                    break;
+                case Flag.UpdateResponseAndAttenuatorDisplay:
+                    CreateSubAction(Exe.UpdateResponses, ref actions);
+                    CreateSubAction(Exe.RefreshTraceProcessingList, ref actions);
+                    break;
+                case Flag.ResetAveragingCount:
+                case Flag.UpdateUI:
+                    CreateSubAction(Exe.UpdateSweepAveraging, ref actions);
+                    break;
+                case Flag.Rotation:
+                    CreateSubAction(Exe.CalculateRotation, ref actions);
+                    break;
+                // RotateClear shares its value with LastComplexAction, so its name is not
+                // looked up.
+                case Flag.RotateClear:
+                case Flag.RotationEnd:
+                    CreateSubAction(Exe.RotateClear, ref actions);
+                    break;
+                // Calibration: a started cal stops the sweep for the standards to be measured; a
+                // finished, recovered or changed cal is computed and interpolated onto the sweep,
+                // and the traces are processed again with it.
+                case Flag.CalStarted:
                     PendStopSweep(ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.MeasureTDConditioning, ref actions);
+                    CreateSubAction(Exe.InitializeCal, ref actions);
+                    PendClearDataBuffer(ref actions);
+                    PendStartSweep(ref actions);
+                    haveInitiatedPostWork = true;
+                    break;
+                case Flag.CalCompleted:
+                case Flag.CalRecovered:
+                case Flag.InfoCalParamUpdated:
+                case Flag.RefreshDot1PortCal:
+                    PendStopSweep(ref actions);
+                    CreateSubAction(Exe.PerformCal, ref actions);
+                    CreateSubAction(Exe.PerformInterpCal, ref actions);
+                    CreateSubAction(Exe.RefreshTraceProcessingList, ref actions);
+                    PendClearDataBuffer(ref actions);
+                    PendStartSweep(ref actions);
+                    haveInitiatedPostWork = true;
+                    break;
+                case Flag.CalInvalidated:
+                case Flag.CalOffRequired:
+                    CreateSubAction(Exe.RecallBaseCal, ref actions);
+                    CreateSubAction(Exe.RefreshTraceProcessingList, ref actions);
+                    break;
+                case Flag.SetStartPowerCal:
+                    PendStopSweep(ref actions);
+                    CreateSubAction(Exe.StartPowerLevelCal, ref actions);
                     PendStartSweep(ref actions);
                     break;
-                case IntMTConstants.ActionFlag.IndicateMixedModeSweepChange:
+                case Flag.StartSweepView:
                     PendStopSweep(ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.IndicateMixedModeSweepChange, ref actions);
+                    CreateSubAction(Exe.StartFactoryIFCal, ref actions);
                     PendStartSweep(ref actions);
                     break;
-                case IntMTConstants.ActionFlag.ApplyMixedModeChanges:
-                    PendStopSweep(ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.ApplyMixedModeChanges, ref actions);
-                    PendStartSweep(ref actions);
-                    break;
-                case IntMTConstants.ActionFlag.AcquireLogMagFiguresAndSwitchToNormalTrig:
-                    PendStopSweep(ref actions);
-                    CreateSubAction(IntMTConstants.ActionExeEnum.AcquireCalResChBSetNormalTrigger, ref actions);
-                    PendStartSweep(ref actions);
+                case Flag.SaveLockValueInFactoryCal:
+                    CreateSubAction(Exe.SendFreqRefDAC, ref actions);
                     break;
             }
             
@@ -286,7 +332,7 @@ namespace ZENDARO.VnaApp.Factory
         {
             // Setting CurrentType first keeps the creator's current key in step with the returned
             // list.
-            CurrentType = IntMTConstants.ActionFlag.Reserved53;            
+            CurrentType = IntMTConstants.ActionFlag.NoAction;            
             return BuildObjects(CurrentType);
         }
     }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using ZENDARO.VnaApp.Actions;
 using ZENDARO.SysServices;
-using IntMTConstants = ZENDARO.Core.IntMTConstants;
+using IntMTConstants = ZENDARO.VnaApp.IntMTConstants;
 using ZENDARO.Common;
 using ZENDARO.Core.MessageQueues;
 using ZENDARO.VnaApp.Channels;
@@ -15,8 +15,6 @@ using ZENDARO.VnaApp.RFCalibration;
 using ZENDARO.Ham.Vna;
 using ZENDARO.VnaApp.Sweeps;
 using ZENDARO.VnaApp.Traces;
-using ZENDARO.Core.Diagnostics;
-using ZENDARO.VnaApp.RFCalibration.RFCalLogic;
 using ZENDARO.Configurable;
 using ZENDARO.Vna.App.PostProcessings;
 using ZENDARO.Vna.App.ReferencePlaneExtension;
@@ -106,12 +104,12 @@ namespace ZENDARO.VnaApp.Factory
                         
             switch (value)
             {
-                case IntMTConstants.ChannelProcessingEnum.CopyFigureToCalData:
+                case IntMTConstants.ChannelProcessingEnum.CaptureBeforeChannelProcessing:
                     // The final flag separates this copy direction from the reverse copy below,
                     // which swaps source and destination buffers.
                     postProcessingControl = new CopyChannelDataControl(PostProcessingContext.PostProcessingParam, PostProcessingContext.ApplicationData.TracePoints, PostProcessingContext.ApplicationData.TracePointBuffer, false) { ID = value };                    
                     break;
-                case IntMTConstants.ChannelProcessingEnum.CopyCalDataToFigure:
+                case IntMTConstants.ChannelProcessingEnum.ProcessChannelBuffer:
                     postProcessingControl = new CopyChannelDataControl(PostProcessingContext.PostProcessingParam, PostProcessingContext.ApplicationData.TracePointBuffer, PostProcessingContext.ApplicationData.TracePoints, true) { ID = value };
                     foreach (ITrace trace in TraceCollection)
                     {
@@ -121,7 +119,7 @@ namespace ZENDARO.VnaApp.Factory
                         traceObject.CaptureRawTracePoints = new Func<IPostProcessingControl>( () => { return postProcessingControl; });
                     }
                     break;
-                case IntMTConstants.ChannelProcessingEnum.DivideBy:
+                case IntMTConstants.ChannelProcessingEnum.RatioParam:
                     // The ratio processing output is bound to the application here so the
                     // application sees the same output the control uses.
                     IRatioParamProcessingInput ratioInput = new RatioParamProcessingInput(_vnaAppContext);
@@ -129,7 +127,7 @@ namespace ZENDARO.VnaApp.Factory
                     postProcessingControl = ratioOutput.GetRatioParamProcessingControl();
                     BindingRatioParamProcessingOutputToApplication(ratioOutput);
                     break;                
-                case IntMTConstants.ChannelProcessingEnum.Calibrate:                    
+                case IntMTConstants.ChannelProcessingEnum.RFCal:                    
                     List<IRFCalTraceInput> rFCalTraces = new List<IRFCalTraceInput>();
                     foreach (ITrace trace in TraceCollection)
                     {
@@ -143,7 +141,7 @@ namespace ZENDARO.VnaApp.Factory
                     postProcessingControl = rfCalOutput.RFCalProcessingControl;
                     BindingRFCalOutputToApplication(rfCalOutput);
                     break;
-                case IntMTConstants.ChannelProcessingEnum.MathReferencePlane:
+                case IntMTConstants.ChannelProcessingEnum.ReferencePlaneExtension:
                     IResponseController responseController = ((Traces.TraceCollection)TraceCollection).ResponseController;
                     // Casts require the concrete TraceCollection and VnaApplication types; other
                     // implementations would throw an invalid cast here.
@@ -157,9 +155,9 @@ namespace ZENDARO.VnaApp.Factory
                     ((ReferencePlane)postProcessingControl).TraceCollection = Application.TraceCollection;
                     break;
                 
-                // Base and any unlisted value both produce trace post-processing, and every trace
-                // is pointed at that control.
-                case IntMTConstants.ChannelProcessingEnum.Base:
+                // TracePostProcessing and any unlisted value both produce trace post-processing,
+                // and every trace is pointed at that control.
+                case IntMTConstants.ChannelProcessingEnum.TracePostProcessing:
                 default:
                     postProcessingControl = new TracesPostProcessing(PostProcessingContext.PostProcessingParam, TraceCollection);
                     foreach (ITrace trace in TraceCollection)
@@ -177,7 +175,7 @@ namespace ZENDARO.VnaApp.Factory
 
         public override IPostProcessingControl CreateDefaultObject()
         {
-            CurrentType = IntMTConstants.ChannelProcessingEnum.Base;
+            CurrentType = IntMTConstants.ChannelProcessingEnum.TracePostProcessing;
             return BuildObjects(CurrentType);
         }
     }

@@ -5,6 +5,7 @@ using ZENDARO.Core.MessageQueues;
 using ZENDARO.Ham.Vna;
 using ZENDARO.SysServices.SystemUnits;
 using ZENDARO.VnaApp.Channels;
+using IChannel = ZENDARO.Core.Channels.IChannel;
 #endregion Using
 namespace ZENDARO.VnaApp.Factory
 {

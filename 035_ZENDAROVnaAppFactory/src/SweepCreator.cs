@@ -2,7 +2,7 @@ using ZENDARO.Common.Generic;
 using ZENDARO.Common.Parameters;
 using ZENDARO.Common.Validations;
 using ZENDARO.VnaApp.Sweeps;
-using VnaEnum = ZENDARO.VnaApp.VnaEnum.VnaEnum;
+using VnaEnum = ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.Factory
 {
@@ -97,7 +97,7 @@ namespace ZENDARO.VnaApp.Factory
 
 		public override ISweep CreateDefaultObject()
 		{
-			CurrentType = VnaEnum.SweepTypeEnum.LinearFrequency;
+			CurrentType = VnaEnum.SweepTypeEnum.LinearFrequencySweep;
 			return BuildObjects(CurrentType);
 		}
 
@@ -110,11 +110,9 @@ namespace ZENDARO.VnaApp.Factory
 			// Build the range validator.
 			var rangeActionFlagList = new System.Collections.Generic.List<IntMTConstants.ActionFlag>
 				{
-					IntMTConstants.ActionFlag.TimeDomainBandPass,
-					IntMTConstants.ActionFlag.CalibrationManualUncouple
+					IntMTConstants.ActionFlag.FrequcneyListChanged,
+					IntMTConstants.ActionFlag.SweepChanged
 				};
-			// The factory calibration window actions are added only on the M3003A.
-			AppendFactoryCalActionsIfNeeded(rangeActionFlagList);
 
 			IValidationSpec<double> rangeStartValidationSpec = new SweepValidationSpecWithActions<IntMTConstants.ActionFlag, double>(Configurable.SystemConfigurable.MinSystemFreq, Configurable.SystemConfigurable.MaxSystemFreq, _freqSpanParam.MinStep, rangeActionFlagList);
 			rangeStartValidationSpec.DefaultVal = Configurable.SystemConfigurable.MinSystemFreq;
@@ -130,10 +128,9 @@ namespace ZENDARO.VnaApp.Factory
 			// Build the points validator.
 			var numPtsActionFlagList = new System.Collections.Generic.List<IntMTConstants.ActionFlag>
 				{
-					IntMTConstants.ActionFlag.CalibrationManualUncouple,
-					IntMTConstants.ActionFlag.CalibrationManualCouple
+					IntMTConstants.ActionFlag.FrequcneyListChanged,
+					IntMTConstants.ActionFlag.SweepChanged
 				};
-			AppendFactoryCalActionsIfNeeded(numPtsActionFlagList);
 
 			// The normal point count is held to the parameter's own minimum and maximum.
 			IValidationSpec<int> numPtsValidationSpec = new ValidationSpecWithActions<IntMTConstants.ActionFlag, int>(_numPtsParam.Min, _numPtsParam.Max, numPtsActionFlagList);
@@ -147,17 +144,6 @@ namespace ZENDARO.VnaApp.Factory
 			_cwPointsValidator = new RangeValidator<int>(cwNumPtsValidationSpec);
 
 			_numPointsValidatorBypass = new ValidatorBypass<int>(numPtsValidationSpec);
-		}
-
-		private void AppendFactoryCalActionsIfNeeded(System.Collections.Generic.IList<IntMTConstants.ActionFlag> actions)
-		{
-			if (Configurable.SystemConfigurable.InstrumentName != Configurable.InstrumentEnum.M3003A)
-			{
-				return;
-			}
-
-			actions.Add(ZENDARO.VnaApp.IntMTConstants.ActionFlag.FactoryCalS11Window);
-			actions.Add(ZENDARO.VnaApp.IntMTConstants.ActionFlag.FactoryCalS21Window);
 		}
 	}
 }

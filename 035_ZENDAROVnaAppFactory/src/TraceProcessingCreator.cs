@@ -17,7 +17,7 @@ using ZENDARO.VnaApp.GroupDelay;
 using ZENDARO.VnaApp.PostProcessings;
 using ZENDARO.VnaApp.Sweeps;
 using ZENDARO.VnaApp.Traces;
-using VnaEnum = ZENDARO.VnaApp.VnaEnum.VnaEnum;
+using VnaEnum = ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.VnaApp.Factory
 {
@@ -66,37 +66,41 @@ namespace ZENDARO.VnaApp.Factory
 
 			switch (value)
 			{
-				case IntMTConstants.TraceProcessingEnum.EnableProcessing:
+				case IntMTConstants.TraceProcessingEnum.TracePostProcessing:
 					postProcessingControl = new TracePostProcessing(PostProcessingParam, Trace as IITrace);
 					break;
-				case IntMTConstants.TraceProcessingEnum.EnableTimeDomainProcessing:
+				case IntMTConstants.TraceProcessingEnum.TDTracePostProcessing:
 					postProcessingControl = new TimeDomainTracePostProcessing(PostProcessingParam, Trace as IITrace);
 					(postProcessingControl as TimeDomainTracePostProcessing).AppContext = VnaAppContext;
 					break;
-				case IntMTConstants.TraceProcessingEnum.Memory:
-					postProcessingControl = new CaptureLiveTraceControl(PostProcessingParam, (Trace as IITrace).TraceBuffers, VnaEnum.TraceDataBuffEnum.Memory);
+				// The data before the trace math is what data-to-memory stores; the data after it
+				// is the trace's raw (pre-conversion) data.
+				case IntMTConstants.TraceProcessingEnum.CaptureBeforeTraceMath:
+					postProcessingControl = new CaptureLiveTraceControl(PostProcessingParam, (Trace as IITrace).TraceBuffers, VnaEnum.TraceDataBuffEnum.DataBeforeMemMath);
 					break;
-				case IntMTConstants.TraceProcessingEnum.Data:
-					postProcessingControl = new CaptureLiveTraceControl(PostProcessingParam, (Trace as IITrace).TraceBuffers, VnaEnum.TraceDataBuffEnum.Data);
+				case IntMTConstants.TraceProcessingEnum.CaptureAfterTraceMath:
+					postProcessingControl = new CaptureLiveTraceControl(PostProcessingParam, (Trace as IITrace).TraceBuffers, VnaEnum.TraceDataBuffEnum.DataAfterMemMath);
 					break;
-				case IntMTConstants.TraceProcessingEnum.DataMinusMem:
-					postProcessingControl = new CaptureLiveTraceControl(PostProcessingParam, (Trace as IITrace).TraceBuffers, VnaEnum.TraceDataBuffEnum.Mem_complex);
+				// The frequency-domain data is captured before the trace processing, and can be
+				// put back from that capture to process it again (time domain set-up changes).
+				case IntMTConstants.TraceProcessingEnum.CaptureBeforeTraceProcessing:
+					postProcessingControl = new CaptureLiveTraceControl(PostProcessingParam, (Trace as IITrace).TraceBuffers, VnaEnum.TraceDataBuffEnum.DataBeforeTracePostProcessing);
 					break;
-				case IntMTConstants.TraceProcessingEnum.DataInDataMinusMem:
-					postProcessingControl = new ProcessCapturedTraceControl(PostProcessingParam, (Trace as IITrace).TraceBuffers, VnaEnum.TraceDataBuffEnum.Mem_complex);
+				case IntMTConstants.TraceProcessingEnum.ProcessTraceBeforeProcessingBuffer:
+					postProcessingControl = new ProcessCapturedTraceControl(PostProcessingParam, (Trace as IITrace).TraceBuffers, VnaEnum.TraceDataBuffEnum.DataBeforeTracePostProcessing);
 					break;
 				case IntMTConstants.TraceProcessingEnum.TimeDomain:
 					// The time domain control comes from the shared builder, keyed by this trace's
 					// index, rather than being created here.
-					ITimeDomainTraceSetup timeDomainTrace = TimeDomainBuilder.GetTimeDomainControl((ZENDARO.VnaApp.VnaEnum.VnaEnum.TraceEnum)traceIndex);
-					postProcessingControl = timeDomainTrace;
+					ITimeDomainTraceSetup timeDomainTrace = TimeDomainBuilder.GetTimeDomainControl((VnaEnum.TraceEnum)traceIndex);
+					postProcessingControl = (IPostProcessingControl)timeDomainTrace;
 					(Trace as Trace).TimeDomainTrace = timeDomainTrace;
 					break;
 				case IntMTConstants.TraceProcessingEnum.TraceMath:
 					var traceMathInput = new TraceMathInput(Trace);
 					var traceMathProcessingControl = TraceMathFactory.GetProcessingControl(traceMathInput, PostProcessingParam);
 					(Trace as Trace).TraceMath = traceMathProcessingControl;
-					postProcessingControl = traceMathProcessingControl;
+					postProcessingControl = (IPostProcessingControl)traceMathProcessingControl;
 					break;
 				case IntMTConstants.TraceProcessingEnum.GroupDelay:
 					var apertureParam = ParameterFactory.GetParameters().GetDouble("GroupDelayAperture");
@@ -105,7 +109,7 @@ namespace ZENDARO.VnaApp.Factory
 					double minStep = apertureParam.MinStep;
 					var actionFlagList = new System.Collections.Generic.List<IntMTConstants.ActionFlag>(1)
 				{
-					IntMTConstants.ActionFlag.GroupDelayAperture
+					IntMTConstants.ActionFlag.RefreshTracePostProcessingList
 				};
 					IValidationSpec<double> validationSpec = new ValidationSpecWithActions<IntMTConstants.ActionFlag, double>(min, max, minStep, actionFlagList);
 					var apertureValidator = new RangeAndPrecisionValidator<double>(validationSpec);
@@ -124,8 +128,8 @@ namespace ZENDARO.VnaApp.Factory
 					(Trace as Trace).Smoothing = smoothing;
 					postProcessingControl = smoothing;
 					break;
-				// Every value not named above is a display format, including the default LogMag.
-				// Those values share one conversion factory, which yields both the live processing
+				// GraphTypeConversion (and any value not named above) is the display format
+				// conversion. It comes from one conversion factory, which yields both the live processing
 				// and the memory processing.
 				default:
 					IGraphTypeConversionInput graphTypeConversionInput = new GraphTypeConversionInput(Trace as ITrace);
@@ -155,11 +159,11 @@ namespace ZENDARO.VnaApp.Factory
 		}
 
 		/// <summary>
-		/// The default stage is the LogMag display format.
+		/// The default stage is the display format conversion.
 		/// </summary>
 		public override IPostProcessingControl CreateDefaultObject()
 		{
-			CurrentType = IntMTConstants.TraceProcessingEnum.GraphTypeLogMag;
+			CurrentType = IntMTConstants.TraceProcessingEnum.GraphTypeConversion;
 			return BuildObjects(CurrentType);
 		}
 
@@ -169,10 +173,10 @@ namespace ZENDARO.VnaApp.Factory
 		/// </summary>
 		internal void SetTraceProcessingBlock(bool isTimeDomainOn)
 		{
-			if (PeekObject(IntMTConstants.TraceProcessingEnum.EnableTimeDomainProcessing) && PeekObject(IntMTConstants.TraceProcessingEnum.EnableProcessing))
+			if (PeekObject(IntMTConstants.TraceProcessingEnum.TDTracePostProcessing) && PeekObject(IntMTConstants.TraceProcessingEnum.TracePostProcessing))
 			{
 				(Trace as Trace).TracePostProcessing = true == isTimeDomainOn ?
-					this.ObjectCollection[IntMTConstants.TraceProcessingEnum.EnableTimeDomainProcessing] : this.ObjectCollection[IntMTConstants.TraceProcessingEnum.EnableProcessing];
+					this.ObjectCollection[IntMTConstants.TraceProcessingEnum.TDTracePostProcessing] : this.ObjectCollection[IntMTConstants.TraceProcessingEnum.TracePostProcessing];
 			}
 		}
 	}

@@ -15,7 +15,6 @@ using ZENDARO.SysServices.SystemUnits;
 using ZENDARO.Core.Actions;
 using ZENDARO.VnaApp.Actions;
 using ZENDARO.Common;
-using ZENDARO.Core.PostProcessings.FrequencyDomains;
 using ZENDARO.Vna.App.Components.LimitLines.Factory;
 using ZENDARO.Vna.App.LineMediaSetup;
 using ZENDARO.Vna.App.Components.LimitLines;
@@ -33,12 +32,15 @@ using ZENDARO.VnaApp.GraphTypeConversions;
 using ZENDARO.VnaApp.Markers.Factory;
 using ZENDARO.VnaApp.Markers;
 using Funq;
+using IChannel = ZENDARO.Core.Channels.IChannel;
+using ISweepController = ZENDARO.VnaApp.Sweeps.ISweepController;
+using InstrumentEnum = ZENDARO.Configurable.InstrumentEnum;
 
 namespace ZENDARO.VnaApp.Factory
 {
     internal class VnaAppBuilder : IVnaAppBuilder
     {
-        private const VnaEnum.SweepTypeEnum DefaultSweepType = VnaEnum.SweepTypeEnum.FreqSweep;
+        private const VnaEnum.SweepTypeEnum DefaultSweepType = VnaEnum.SweepTypeEnum.LinearFrequencySweep;
         private IChannel _channel;
         private IVnaHamChannel _hamChannel;
         private IRawMessageQueue _messageQueue;
@@ -105,11 +107,11 @@ namespace ZENDARO.VnaApp.Factory
             var complexConvertDelSpecial = new Dictionary<VnaEnum.MarkerReadoutStyle, Func<float, float, FloatComplex>>(2)
                 {
                    {
-                       VnaEnum.MarkerReadoutStyle.Impedance,
+                       VnaEnum.MarkerReadoutStyle.SmithImpedance,
                        (r,i)=>ConversionHelper.ConvertToImpedance(r, i, VnaApp.ReferenceImpedance) 
                    },
                    {
-                       VnaEnum.MarkerReadoutStyle.Admittance,
+                       VnaEnum.MarkerReadoutStyle.SmithAdmitance,
                        (r,i)=>ConversionHelper.ConvertToAdmitance(r, i, VnaApp.ReferenceImpedance)
                    }
                 };
@@ -195,12 +197,12 @@ namespace ZENDARO.VnaApp.Factory
             // Forces the sweep creator to the frequency sweep so the trace processing creator
             // receives the frequency sweep object; with another current type the cast below yields
             // null.
-            _container.ResolveNamed<ISweepController>(this._chanName).Creator.CurrentType = VnaEnum.SweepTypeEnum.FreqSweep;
+            _container.ResolveNamed<ISweepController>(this._chanName).Creator.CurrentType = VnaEnum.SweepTypeEnum.LinearFrequencySweep;
             ((TraceProcessingCreator)traceProcessingCreator).FreqSweep = _container.ResolveNamed<ISweepController>(this._chanName).Creator.CurrentObject as ISweep<double>;
 
-            // SiteMaster channels get both SiteMaster and VNA scaling; all other channels get only
+            // KittyHawk channels get both SiteMaster and VNA scaling; all other channels get only
             // SiteMaster scaling.
-            if (_chanName.Contains(InstrumentEnum.SiteMaster.ToString()))
+            if (_chanName.Contains(InstrumentEnum.KittyHawk.ToString()))
             {
                 _container.Register<IScaling>(traceName, c => new Scaling(new SiteMasterScaling(), new VnaScaling()));
             }
@@ -232,9 +234,9 @@ namespace ZENDARO.VnaApp.Factory
 
             int minNum = VnaConfigurable.MinNumTraces;
             int maxNum = VnaConfigurable.MaxNumTraces;
-            var actionsForVaryingValues = new List<IntMTConstants.ActionFlag>(3) { IntMTConstants.ActionFlag.NumTracesUpdateExe, IntMTConstants.ActionFlag.ActiveTraceNumUpdateExe, IntMTConstants.ActionFlag.TraceUpdateExe };
-            // A change in the number of traces raises the trace count, active trace and trace
-            // update actions.
+            var actionsForVaryingValues = new List<IntMTConstants.ActionFlag>(2) { IntMTConstants.ActionFlag.TraceDisplayChanged, IntMTConstants.ActionFlag.RefreshTracePostProcessingList };
+            // A change in the number of traces raises the trace display change (responses to
+            // measure, time-domain set-up) and the refresh of the trace processing.
             RangeValidator<int> numberOfTraceValidator = new RangeValidator<int>(new ValidationSpecWithActions<IntMTConstants.ActionFlag, int>(minNum, maxNum, actionsForVaryingValues));
             // Active trace may range from Tr1 up to the enum value MaxNumTraces - 1.
             RangeValidator<VnaEnum.TraceEnum> activeTraceNumValidator = new RangeValidator<VnaEnum.TraceEnum>(new ValidationSpec<VnaEnum.TraceEnum>(VnaEnum.TraceEnum.Tr1, (VnaEnum.TraceEnum)(VnaConfigurable.MaxNumTraces - 1)));
@@ -265,9 +267,9 @@ namespace ZENDARO.VnaApp.Factory
             ((Hold)VnaApp.Hold).CommitDelegate = this.VnaApp.Commit;
         
        
-            // Averaging is only registered for SiteMaster channels; on other channels
+            // Averaging is only registered for KittyHawk channels; on other channels
             // VnaApp.Averaging and Hold.Averaging are left unset.
-            if (_chanName.Contains(InstrumentEnum.SiteMaster.ToString()))
+            if (_chanName.Contains(InstrumentEnum.KittyHawk.ToString()))
             {
                 RegistrateAveragingDependencies();
             }
@@ -328,27 +330,29 @@ namespace ZENDARO.VnaApp.Factory
             VnaApp.TimeDomainSetup = _container.ResolveNamed<Vna.App.TimeDomains.Factory.ITimeDomainBuilder>(this._chanName).GetTimeDomainChanControl();
 
             // Each trace's processing blocks are created and switched to a fixed startup state:
-            // frequency domain, input impedance, one-port and thru cal on; smoothing, safe mode,
-            // time domain, time-domain window and open cal off. Selecting CurrentType creates the
-            // object on first use, so this loop also instantiates them.
+            // the captures before the trace processing, before and after the trace math, and the
+            // graph type conversion on; the head blocks, the re-processing of the captured data,
+            // time domain, group delay, smoothing and trace math off. Selecting CurrentType
+            // creates the object on first use, and the blocks run in the order they are created
+            // here, so this loop also fixes the processing order.
             foreach (var trace in (traceCollection))
             {
                 var traceProcessingCreatorFactory = (((IITrace)trace).TraceProcessingController).Creator as TraceProcessingCreator;
 
-                traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.SmoothingOn;
+                traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.TracePostProcessing;
                 traceProcessingCreatorFactory.CurrentObject.IsOn = false;
-                traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.SafeModeOn;
+                traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.TDTracePostProcessing;
                 traceProcessingCreatorFactory.CurrentObject.IsOn = false;
-                traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.FreqDomainOn;
+                traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.CaptureBeforeTraceProcessing;
                 traceProcessingCreatorFactory.CurrentObject.IsOn = true;
-                traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.TimeDomainOn;
+                traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.ProcessTraceBeforeProcessingBuffer;
                 traceProcessingCreatorFactory.CurrentObject.IsOn = false;
 
                 // The time-domain builder must be set before TimeDomainWindow is selected, since
                 // that block is created from it and is then handed to the display mode as its
                 // time-domain trace setup.
                 traceProcessingCreatorFactory.TimeDomainBuilder = _container.ResolveNamed<Vna.App.TimeDomains.Factory.ITimeDomainBuilder>(this._chanName);
-                traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.TimeDomainWindow;
+                traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.TimeDomain;
                 traceProcessingCreatorFactory.CurrentObject.IsOn = false;
 
                 var trace1 = trace as Trace;
@@ -358,27 +362,27 @@ namespace ZENDARO.VnaApp.Factory
                 traceDisplayModeFactory.TimeDomainTraceSetup = traceProcessingCreatorFactory.CurrentObject as Vna.App.TimeDomains.ITimeDomainTraceSetup;
                 traceDisplayModeFactory.TimeDomainSetup = VnaApp.TimeDomainSetup;
 
-                // Derived and memory-and-derived blocks are only switched for SiteMaster channels,
-                // matched by the channel name containing the instrument name.
-                if (_chanName.Contains(InstrumentEnum.SiteMaster.ToString()))
+                // Group delay and smoothing are only built for KittyHawk channels, matched by the
+                // channel name containing the instrument name.
+                if (_chanName.Contains(InstrumentEnum.KittyHawk.ToString()))
                 {
-                    traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.Derived;
+                    traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.GroupDelay;
                     traceProcessingCreatorFactory.CurrentObject.IsOn = false;
-                    traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.MemoryAndDerived;
+                    traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.Smoothing;
                     traceProcessingCreatorFactory.CurrentObject.IsOn = false;
                 }
 
-                traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.InputImpedance;
+                traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.CaptureBeforeTraceMath;
                 traceProcessingCreatorFactory.CurrentObject.IsOn = true;
-                traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.OpenCal;
+                traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.TraceMath;
                 traceProcessingCreatorFactory.CurrentObject.IsOn = false;
-                traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.S11OneportCal;
+                traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.CaptureAfterTraceMath;
                 traceProcessingCreatorFactory.CurrentObject.IsOn = true;
-                traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.S21ThruCal;
+                traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.GraphTypeConversion;
                 traceProcessingCreatorFactory.CurrentObject.IsOn = true;
 
                 ((IITrace)trace).TraceProcessingController.SetProcessingList();
-                ((IITrace)trace).TracePostProcessing = traceProcessingCreatorFactory.ObjectCollection[IntMTConstants.TraceProcessingEnum.SmoothingOn];
+                ((IITrace)trace).TracePostProcessing = traceProcessingCreatorFactory.ObjectCollection[IntMTConstants.TraceProcessingEnum.TracePostProcessing];
             }
         }
 
@@ -407,22 +411,23 @@ namespace ZENDARO.VnaApp.Factory
 
             var dict = new Dictionary<VnaEnum.LineType, ILineMedia>
                           {
-                              {VnaEnum.LineType.CoaxialAir,
-                                  new Vna.App.LineMediaSetup.LineMedia(VnaEnum.LineType.CoaxialAir, cableLossVal, propVelVal)
+                              {VnaEnum.LineType.LossLess,
+                                  new Vna.App.LineMediaSetup.LineMedia(VnaEnum.LineType.LossLess, cableLossVal, propVelVal)
                                    { LineLoss = 0, PropVelOrCutOffFreq = 1 }},
-                              {VnaEnum.LineType.CoaxialPTFE,
-                                  new Vna.App.LineMediaSetup.LineMedia(VnaEnum.LineType.CoaxialPTFE, cableLossVal, propVelVal)
+                              {VnaEnum.LineType.Coaxial,
+                                  new Vna.App.LineMediaSetup.LineMedia(VnaEnum.LineType.Coaxial, cableLossVal, propVelVal)
                                    { LineLoss = 0, PropVelOrCutOffFreq = 1 }},
-                              {VnaEnum.LineType.WaveguideAir,
-                                  new Vna.App.LineMediaSetup.LineMedia(VnaEnum.LineType.WaveguideAir, waveguideLossVal, cutoffFreqVal)
+                              {VnaEnum.LineType.Waveguide,
+                                  new Vna.App.LineMediaSetup.LineMedia(VnaEnum.LineType.Waveguide, waveguideLossVal, cutoffFreqVal)
                                    { LineLoss = 0, PropVelOrCutOffFreq = 1 }}
                           };
-            // New channels start on PTFE coaxial line with zero loss and a factor of 1.
+            // The media are a lossless (air) line, a coaxial line and a waveguide. New channels
+            // start on the coaxial line with zero loss and a factor of 1.
             var vnaMedia = new Vna.App.LineMediaSetup.LineMediaSetup()
             {
                 LineMediaCollection = dict,
-                LineType = VnaEnum.LineType.CoaxialPTFE,
-                LineMedia = dict[VnaEnum.LineType.CoaxialPTFE]
+                LineType = VnaEnum.LineType.Coaxial,
+                LineMedia = dict[VnaEnum.LineType.Coaxial]
             };
             return vnaMedia;
         }
@@ -461,7 +466,7 @@ namespace ZENDARO.VnaApp.Factory
         /// </summary>
         public void StartApplication()
         {   
-            this.VnaApp.SetActionFlag(IntMTConstants.ActionFlag.StartUp);
+            this.VnaApp.SetActionFlag(IntMTConstants.ActionFlag.ChannelInitialized);
             this.VnaApp.SettingChanges();
             this.VnaApp.ResumeSweep();
         }

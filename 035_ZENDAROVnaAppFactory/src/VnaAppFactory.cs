@@ -6,10 +6,11 @@ using ZENDARO.Vna.App.SaveRecall;
 using ZENDARO.VnaApp.Actions;
 using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaApp.PostProcessings;
-using ZENDARO.VnaApp.PostProcessings.Processings;
 using ZENDARO.VnaApp.Traces;
 using ZENDARO.VnaApp.Sweeps;
 using Funq;
+using IChannel = ZENDARO.Core.Channels.IChannel;
+using InstrumentEnum = ZENDARO.Configurable.InstrumentEnum;
 using ZENDARO.Common.Generic;
 using ZENDARO.Core.Actions;
 using ZENDARO.Core.DataQueues;
@@ -18,26 +19,18 @@ using ZENDARO.Core.Interfaces.SysServices.SaveRecall;
 using ZENDARO.Core.MessageQueues;
 using ZENDARO.Core.PostProcessings;
 using ZENDARO.Core.StateMachine;
-using ZENDARO.Core.Sweeps;
 using ZENDARO.Core.View;
 using ZENDARO.SysServices;
-using ZENDARO.SysServices.ErrorManager;
 using ZENDARO.SysServices.SaveRecall;
 using ZENDARO.SysServices.TemperatureMonitors;
 using ZENDARO.Ham.Vna;
 using ZENDARO.Core;
 using ZENDARO.Configurable;
-using ZENDARO.CalibrationKit.Configurable;
-using ZENDARO.Core.Ucal.Actions;
-using ZENDARO.Ham.Vna.Calibration;
-using ZENDARO.VnaApp.Actions.VfdProcessings;
-using ZENDARO.PostProcessingLibrary.TouchStone;
 using ZENDARO.Core.Channels;
 using ZENDARO.Core.Interfaces.SysServices.USBDevices;
 using ZENDARO.VnaApp.DataQueues;
 using ZENDARO.VnaApp.MessageQueues;
 using System.Collections.Generic;
-using ZENDARO.VnaApp.Actions.Channel;
 using ZENDARO.Vna.App.SaveRecall.VVM;
 #endregion Using
 namespace ZENDARO.VnaApp.Factory
@@ -67,7 +60,7 @@ namespace ZENDARO.VnaApp.Factory
             // The core name is "CORE_APP" plus the channel's string from ChannelString, indexed by
             // ChannelNum. The state, action and processing controllers, the raw message queue and
             // the application context are resolved under this core name.
-            var chanNum = MTConstants.ChannelString[(int)channel.ChannelNum];
+            var chanNum = ZENDARO.Core.MTConstants.ChannelString[(int)channel.ChannelNum];
             _coreChanName = "CORE_APP" + chanNum;
             _chanName = chanName;
             _hamChannel = hamChannel;
@@ -157,36 +150,38 @@ namespace ZENDARO.VnaApp.Factory
             var activeProcessingList = new List<IPostProcessingControl>();
             var factory = _container.ResolveNamed<ILazyObjectCreator<IntMTConstants.ChannelProcessingEnum, IPostProcessingControl>>(_chanName);
 
-            // S-parameter, cal kit and production test export start on. De-embedding, frequency
-            // multiplier and AuxIO start off. The list is handed over in the order it is built.
-            var sParameter = factory.GetObject(IntMTConstants.ChannelProcessingEnum.SParameter);
+            // The capture of the channel data, the ratio (S-parameter) processing and the trace
+            // post-processing start on. The re-processing of the captured data, the user
+            // calibration and the reference plane extension start off. The list is handed over
+            // in the order it is built, which is the processing order.
+            var sParameter = factory.GetObject(IntMTConstants.ChannelProcessingEnum.CaptureBeforeChannelProcessing);
             sParameter.IsOn = true;
             activeProcessingList.Add(sParameter);
 
-            var deEmbedding = factory.GetObject(IntMTConstants.ChannelProcessingEnum.DeEmbedding);
+            var deEmbedding = factory.GetObject(IntMTConstants.ChannelProcessingEnum.ProcessChannelBuffer);
             deEmbedding.IsOn = false;
             activeProcessingList.Add(deEmbedding);
 
-            var calkit = factory.GetObject(IntMTConstants.ChannelProcessingEnum.CalKit);
+            var calkit = factory.GetObject(IntMTConstants.ChannelProcessingEnum.RatioParam);
             calkit.IsOn = true;
             activeProcessingList.Add( calkit);
 
             postProcessingContext.ResponseController = ((TraceCollection)vnaApp.TraceCollection).ResponseController;
 
-            var frequency = factory.GetObject(IntMTConstants.ChannelProcessingEnum.FrequencyMultiplier);
+            var frequency = factory.GetObject(IntMTConstants.ChannelProcessingEnum.RFCal);
             frequency.IsOn = false;
             activeProcessingList.Add(frequency);
 
-            // This is a substring test, so any channel name containing the VNAS instrument text
-            // gets the AuxIO stage.
-            if (_chanName.Contains(InstrumentEnum.VNAS.ToString()))
+            // This is a substring test, so any channel name containing the KittyHawk instrument
+            // text gets the reference plane extension stage.
+            if (_chanName.Contains(InstrumentEnum.KittyHawk.ToString()))
             {
-                var auxIO = factory.GetObject(IntMTConstants.ChannelProcessingEnum.AuxIOProcessing);
+                var auxIO = factory.GetObject(IntMTConstants.ChannelProcessingEnum.ReferencePlaneExtension);
                 auxIO.IsOn = false;
                  activeProcessingList.Add(auxIO);
             }
 
-            var productionTest = factory.GetObject(IntMTConstants.ChannelProcessingEnum.ProductionTestExport);
+            var productionTest = factory.GetObject(IntMTConstants.ChannelProcessingEnum.TracePostProcessing);
              productionTest.IsOn = true;
              activeProcessingList.Add(productionTest);
             
@@ -202,7 +197,7 @@ namespace ZENDARO.VnaApp.Factory
                 return;
             }
 
-            (vnaApp.Averaging as Averaging).RatioParamProcessing = factory.GetObject(IntMTConstants.ChannelProcessingEnum.CalKit);
+            (vnaApp.Averaging as Averaging).RatioParamProcessing = factory.GetObject(IntMTConstants.ChannelProcessingEnum.RatioParam) as IAveraging;
             (vnaApp.Averaging as Averaging).ResponseCollection = vnaApp.TraceCollection[0].ResponseCollection;
 
              

@@ -1240,7 +1240,6 @@ namespace ZENDARO.VnaApp
 			DataBeforeMemMath           = 0x01,
 			DataAfterMemMath            = 0x02,
 			DataBeforeTracePostProcessing  = 0x03,
-			Memory = 0x4,
 			InOut = InOutData,
 			Normal = InOutData,
 			PreConversion = DataAfterMemMath		

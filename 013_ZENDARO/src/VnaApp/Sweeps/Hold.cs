@@ -110,7 +110,9 @@ namespace ZENDARO.VnaApp.Sweeps
         public void SingleSweepHoldChannel()
         {
             // Sweep start is watched; the end-of-sweep watch is added only once a sweep restarts.
-            _actionFlag = ActionFlag.RFInHold | ActionFlag.HoldNext;
+            // The action flags are not bit flags: HoldNext's action list also sends the RF-in-hold
+            // setting.
+            _actionFlag = ActionFlag.HoldNext;
             UnSubscribStartOfSweepEvent();
             UnSubscribEndOfSweepEvent();
 
@@ -144,7 +146,7 @@ namespace ZENDARO.VnaApp.Sweeps
             // In single-sweep hold, holding keeps RF state and arms unhold for next; otherwise it
             // simply pauses.
             _actionFlag = _holdFunction == HoldFunctionEnum.SingleSweepHold
-                ? ActionFlag.RFInHold | ActionFlag.UnHoldNext
+                ? ActionFlag.UnHoldNext
                 : ActionFlag.Pause;
 
             SweepMode = HoldStateEnum.Hold;

@@ -904,7 +904,7 @@ namespace ZENDARO.VnaApp.Traces
                     MemoryRawBuf.Clear();
                     MemoryRawBuf.InsertRange(0,
                                              (((ITraceBufferCollection<TraceDataBuffEnum>) TraceBuffers)[
-                                                 TraceDataBuffEnum.Memory].Data).ToArray());
+                                                 TraceDataBuffEnum.DataBeforeMemMath].Data).ToArray());
                 }
 
                 MemoryBuffer.RawReal = realRawMemory;
@@ -947,7 +947,7 @@ namespace ZENDARO.VnaApp.Traces
         /// </summary>
         public void CaptureRawDataAsReference(out FloatComplex data)
         {
-            var rawData = ((ITraceBufferCollection<TraceDataBuffEnum>)TraceBuffers)[TraceDataBuffEnum.Memory].Data[0];
+            var rawData = ((ITraceBufferCollection<TraceDataBuffEnum>)TraceBuffers)[TraceDataBuffEnum.DataBeforeMemMath].Data[0];
             data = new FloatComplex(rawData.Real, rawData.Imag);
         }
 

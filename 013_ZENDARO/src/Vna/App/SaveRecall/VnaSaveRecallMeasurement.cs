@@ -16,7 +16,7 @@ namespace ZENDARO.Vna.App.SaveRecall
     /// Saves and recalls a measurement as a legacy-format file holding trace data, without
     /// calibration, memory or user cal kit.
     /// </summary>
-    internal class VnaSaveRecallMeasurement : IVnaSaveRecallConfig
+    internal class VnaSaveRecallMeasurement : IAppSettingsSaveRecall, IVnaSaveRecallConfig
     {
         private readonly IViewController _viewController;
 

@@ -11,7 +11,7 @@ namespace ZENDARO.Vna.App.SaveRecall
     /// Saves and recalls a full setup including calibration and memory, and reports through the
     /// message how a recalled calibration was handled.
     /// </summary>
-    internal class VnaSaveRecallSetup : IVnaSaveRecallConfig
+    internal class VnaSaveRecallSetup : IAppSettingsSaveRecall, IVnaSaveRecallConfig
     {
 
         private readonly RFCalRecallMessageHandler _calMessageHandler;
