@@ -200,9 +200,9 @@ namespace ZENDARO.VnaApp.Factory
             _container.ResolveNamed<ISweepController>(this._chanName).Creator.CurrentType = VnaEnum.SweepTypeEnum.LinearFrequencySweep;
             ((TraceProcessingCreator)traceProcessingCreator).FreqSweep = _container.ResolveNamed<ISweepController>(this._chanName).Creator.CurrentObject as ISweep<double>;
 
-            // KittyHawk channels get both SiteMaster and VNA scaling; all other channels get only
-            // SiteMaster scaling.
-            if (_chanName.Contains(InstrumentEnum.KittyHawk.ToString()))
+            // Sonic (cable and antenna analyzer) channels get both SiteMaster and VNA scaling; all
+            // other channels get only SiteMaster scaling.
+            if (_chanName.Contains(InstrumentEnum.Sonic.ToString()))
             {
                 _container.Register<IScaling>(traceName, c => new Scaling(new SiteMasterScaling(), new VnaScaling()));
             }
@@ -267,9 +267,9 @@ namespace ZENDARO.VnaApp.Factory
             ((Hold)VnaApp.Hold).CommitDelegate = this.VnaApp.Commit;
         
        
-            // Averaging is only registered for KittyHawk channels; on other channels
+            // Averaging is only registered for Sonic channels; on other channels
             // VnaApp.Averaging and Hold.Averaging are left unset.
-            if (_chanName.Contains(InstrumentEnum.KittyHawk.ToString()))
+            if (_chanName.Contains(InstrumentEnum.Sonic.ToString()))
             {
                 RegistrateAveragingDependencies();
             }
@@ -362,9 +362,9 @@ namespace ZENDARO.VnaApp.Factory
                 traceDisplayModeFactory.TimeDomainTraceSetup = traceProcessingCreatorFactory.CurrentObject as Vna.App.TimeDomains.ITimeDomainTraceSetup;
                 traceDisplayModeFactory.TimeDomainSetup = VnaApp.TimeDomainSetup;
 
-                // Group delay and smoothing are only built for KittyHawk channels, matched by the
+                // Group delay and smoothing are only built for Sonic channels, matched by the
                 // channel name containing the instrument name.
-                if (_chanName.Contains(InstrumentEnum.KittyHawk.ToString()))
+                if (_chanName.Contains(InstrumentEnum.Sonic.ToString()))
                 {
                     traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.GroupDelay;
                     traceProcessingCreatorFactory.CurrentObject.IsOn = false;

@@ -67,17 +67,6 @@ namespace ZENDARO.VnaApp
 			/// </summary>
 			None  =  0x00000081,
 			All   =  A1 | A2 | B1 | B2 | One | pm,
-			AREF = A1,
-			BREF = A2,
-			AFWD = B1,
-			BREV = B2,
-			ATRAN = One,
-			OneComplex = One,
-			BTRAN = pm,
-			PowerMeter = pm,
-			A = B1,
-			R1 = A1,
-			R2 = B2,
 			// S-parameter ratios the views use as numerator and denominator.
 			ParamS11 = 0x00000100,
 			ParamS21 = 0x00000200,
@@ -123,33 +112,7 @@ namespace ZENDARO.VnaApp
 			SIGLE_SOURCE_ACQ = 0x26,
 			RECEIVER_LEVELING = 0x27,
 			Normal = 0x28,
-			OpenReflect = Open,
-			ForwardTransmission = Open,
-			OnePortScalarP1Open = Open,
-			ShortReflect = Short,
-			ForwardReflection = Short,
-			OnePortScalarP1Short = Short,
-			PortMatch = Load,
-			ReverseMatch = Load,
-			OnePortLoad = Load,
-			SolRefLoadP1 = Load,
-			OpenReflectDelay = Short1,
-			Reflection1 = Short1,
-			ShortReflectDelay = Short2,
-			Reflection2 = Short2,
-			THRUPhase = Thru,
-			TransThru = Thru,
-			DONTUSE_SOLT_THRU = Thru,
-			FwdTransPort1 = Thru,
-			ThroughDelay = ThruUpdate,
-			Isolation = Isol,
-			TransIso = Isol,
-			DONTUSE_SOLT_ISO = Isol,
-			ISOLATION = Isol,
-			FwdIsolationPort1 = Isol,
-			IsolOpen = Isol,
 			NoiseTemperature = Recip,
-			cmIsolationPhase = Isol,
 			// Responses of the reflection and reference plane cal steps.
 			Reflection = 0x30,
 			RefPlane = 0x31
@@ -193,11 +156,6 @@ namespace ZENDARO.VnaApp
 			CalNotExist		= 0x03,
 			CalGood			= 0x04,
 			SuccessOutOfRangePoints = 0x5,
-			Active = CalGood,
-			Valid = CalGood,
-			CalCompletedSuccessFully = CalPass,
-			Success = CalPass,
-			NotApplicable = CalNotExist
 		}
 		/// <summary>
 		/// Correction type
@@ -270,11 +228,6 @@ namespace ZENDARO.VnaApp
 			Female	= 0x01,
 			Male	= 0x02,
 			None	= 0x00,
-			FEMALE = Female,
-			MALE = Male,
-			NONE = None,
-			NotAvailable = None,
-			Standard = None
 		}
 
 		public enum ErrorModelType
@@ -358,38 +311,6 @@ namespace ZENDARO.VnaApp
 			UnwrapPhase				 = 0x11,
 			Default                  = 0x12,
 			DataofData = 0x13,
-			LOGARITHMIC_MAGNITUDE = LogMag,
-			NEGATIVE_LOGARITHMIC_MAGNITUDE = ReturnLoss,
-			RETURN_LOSS_MAGNITUDE = CableLoss,
-			EndOfSweepValue = CableLoss,
-			Amplitude = CableLoss,
-			VSWR = SWR,
-			PHASE = Phase,
-			phase = Phase,
-			deg = UnwrapPhase,
-			CPhaseValue = UnwrapPhase,
-			COMPLEX = SmithChartImpedance,
-			smithChart = SmithChartImpedance,
-			MAGNITUDE_PHASE = SmithChartAdmitance,
-			invSmithChart = SmithChartAdmitance,
-			RAW_REAL = Polar,
-			REAL = Real,
-			realValues = Real,
-			RAW_IMAG = Imaginary,
-			imagValues = Imaginary,
-			REAL_IMPEDANCE = RealImpedance,
-			realValuesOhm = RealImpedance,
-			IMAGINARY_IMPEDANCE = ImaginaryImpedance,
-			imagValuesOhm = ImaginaryImpedance,
-			RETURN_LOSS = LogMagDivByTwo,
-			LOGARITHMIC_MAGNITUDE_PHASE = LogMagAndPhase,
-			LINEAR_MAGNITUDE_PHASE = LinMagAndPhase,
-			Linear_Mag = LinMagAndPhase,
-			IMPEDANCE = RealImpedAndImagImped,
-			GROUPDELAY = GroupDelay,
-			Group_Delay = GroupDelay,
-			groupDelay = GroupDelay,
-			Magnitude = LogMag
 		};
 
 		/// <summary>
@@ -433,22 +354,12 @@ namespace ZENDARO.VnaApp
 			Continuous				=  0x00,
 			SingleSweepAndHold		=  0x01,
 			ExternalTrigger			=  0x02,
-			Continue = Continuous,
-			SINGLE = SingleSweepAndHold,
-			SingleSweep = SingleSweepAndHold,
-			SingleSweepHold = SingleSweepAndHold,
-			EXTERNAL = ExternalTrigger,
-			TriggerSweep = ExternalTrigger
 		};
 
 		public enum HoldStateEnum
 		{
 			Run  = 0,
 			Hold = 1,
-			Continue = Run,
-			RUN = Run,
-			HOLD = Hold,
-			OnHold = Hold
 		}
 
 		public enum InstrumentEnum
@@ -462,15 +373,7 @@ namespace ZENDARO.VnaApp
 			Segmented		= 0,
 			Single			= 1,
 			Delta = 2,
-			Standard = Single,
-			Multi = Segmented,
 			// The views' names of the two modes: a single limit, and limits of segments.
-			Classic = Single,
-			Combine = Single,
-			Amplitude = Single,
-			Advanced = Segmented,
-			Segment = Segmented,
-			Time = Segmented,
 			// No limit line mode chosen.
 			None = 0x10
 		}
@@ -507,10 +410,6 @@ namespace ZENDARO.VnaApp
 			Coaxial  = 0x01,
 			Waveguide= 0x02,
 			StepLine = 0x3,
-			COAX = Coaxial,
-			WAVEGUIDE = Waveguide,
-			WaveGuide = Waveguide,
-			Coax = Coaxial,
 			// Line types of the views with no counterpart above.
 			Arbitrary = 0x10,
 			Pipe = 0x11,
@@ -569,15 +468,6 @@ namespace ZENDARO.VnaApp
 			/// </summary>
 			Mkr12   = 0x0B,
 			Mkr0    = 0x0C,
-			Marker1 = Mkr1,
-			One = Mkr1,
-			Marker2 = Mkr2,
-			Marker3 = Mkr3,
-			Marker4 = Mkr4,
-			Marker5 = Mkr5,
-			Marker6 = Mkr6,
-			Marker7 = Mkr7,
-			Marker8 = Mkr8,
 			AllOff  = 0xFF,
 		}
 
@@ -689,8 +579,6 @@ namespace ZENDARO.VnaApp
 		{
 			High		 = 0x00,
 			Low			 = 0x01,
-			HiPower = High,
-			PwrPlus10 = High
 		}
 
 		/// <summary>
@@ -775,46 +663,6 @@ namespace ZENDARO.VnaApp
 			Ratio = 0xd,
 			ScalarRatio = 0xe,
 			EXTERN = 0xf,
-			FWDREFL = S11,
-			Log_Mag_S11 = S11,
-			FWDREFL2 = S12,
-			Log_Mag_S12 = S12,
-			REVREFL = S21,
-			Log_Mag_S21 = S21,
-			REVREFL2 = S22,
-			Cal_Kit_Fwd_DA = S22,
-			FWDTRANS = ScalarS21,
-			Cal_Kit_Rev_DA = ScalarS21,
-			REVTRANS = ExtSrcPort1,
-			REVTRANS2 = ExtSrcPort2,
-			USERD1 = UserDefined2,
-			USERD2 = UserDefined3,
-			USERD3 = UserDefined4,
-			UserDefined1 = UserDefined,
-			Raw = S11,
-			R = S22,
-			U = S21,
-			S = S12,
-			T = ScalarS21,
-			NonSParam = ScalarS21,
-			Scalar = ScalarS21,
-			Scaler = ScalarS21,
-			ScalarMagnitude = ScalarS21,
-			CalibratedMagnitude = UserDefined,
-			AWGTime = ExtSrcPort1,
-			BWGTime = ExtSrcPort2,
-			LogMagAndPhase = S11,
-			VSWR = S22,
-			SmithImpedance = S21,
-			AdmittanceSmith = S12,
-			SmithImpedanceZ_SmithAdmittanceY = ScalarS21,
-			Loss = S11,
-			Reflection = S11,
-			// Other names the views use for the responses above.
-			Transmission = S21,
-			ReverseTransmission = S12,
-			OneStepImpedance = S11,
-			ReverseImpedance = S22,
 			Sparameter = 0x10
 		}
 		/// <summary>
@@ -1032,13 +880,6 @@ namespace ZENDARO.VnaApp
 			Distance	=	0x03,
 			TransmissiveLength = 0x4,
 			TimeDomainPlayBack = 0x5,
-			FREQ = Frequency,
-			Freq = Frequency,
-			FreqDomain = Frequency,
-			FrequencyDomain = Frequency,
-			FREQUENCY_DOMAIN = Frequency,
-			TimeDomain = Time,
-			ReflectiveLength = Distance
 		}
 
 		/// <summary>
@@ -1147,16 +988,6 @@ namespace ZENDARO.VnaApp
             LPStep      = 0x03,
             LPTDR       = 0x04,
             BandpassStep = 0x5,
-            BandpassImpulse = Bandpass,
-            PhasorImpulse = BPPhasor,
-            BpPhasor = BPPhasor,
-            LowpassImpulse = Lowpass,
-            LowpassStep = LPStep,
-            LpStep = LPStep,
-            BP = Bandpass,
-            LP = Lowpass,
-            TimeDomainStep = LPStep,
-            TimeDomainImpulse = Lowpass,
             None = 0x10
             
         }
@@ -1176,10 +1007,6 @@ namespace ZENDARO.VnaApp
 			OneWay      = 0x01,
 			RoundTrip   = 0x02,
 			Auto        = 0x03,
-			Reflect = RoundTrip,
-			Reflection = RoundTrip,
-			TDRefl = RoundTrip,
-			Transmission = OneWay
 		}
 		/// <summary>
 		/// TD window shape
@@ -1268,9 +1095,6 @@ namespace ZENDARO.VnaApp
 			/// TraceMax visits Tr1..Tr4.
 			/// </summary>
 			TraceMax = 4,
-			Trace1 = Tr1,
-			TR1 = Tr1,
-			Channel1Tr1 = Tr1
 			
 		}
 		/// <summary>
@@ -1287,10 +1111,6 @@ namespace ZENDARO.VnaApp
 			MulDivByTwo    = 0x06,
 			Normalization = 0x7,
 			Inverted = 0x8,
-			Off = None,
-			OFF = None,
-			Substract = Subtraction,
-			DivisionByMemory = Division
 		};
 
 		/// <summary>
@@ -1311,10 +1131,6 @@ namespace ZENDARO.VnaApp
 			Memory          = 0x01,
 			ActiveAndMemory = 0x02,
 			None = 0x3,
-			Data = Active,
-			DATA = Active,
-			TraceOnly = Active,
-			DataAndMemory = ActiveAndMemory
 		}
 	}
 

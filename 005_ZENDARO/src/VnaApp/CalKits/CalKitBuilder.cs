@@ -242,14 +242,14 @@ namespace ZENDARO.VnaApp.CalKits
                 // under the SOLX key prefix. All other ids get only open, short and load.
                 if (SoltCoaxMaleConnectorIds.Contains(id))
                 {
-                    ResigtrateSoltCoaxKit(tempString, VnaEnum.ConnectorSex.FEMALE, OpenMaleModels, ShortMaleModels,
+                    ResigtrateSoltCoaxKit(tempString, VnaEnum.ConnectorSex.Female, OpenMaleModels, ShortMaleModels,
                                ThruModels);
                 }
                 else
                 {
                     // Male SOLX kits read their open and short models from the male dictionaries,
                     // keyed by the same connector id.
-                    ResigtrateSolxCoaxKit(tempString, VnaEnum.ConnectorSex.MALE, OpenMaleModels, ShortMaleModels);
+                    ResigtrateSolxCoaxKit(tempString, VnaEnum.ConnectorSex.Male, OpenMaleModels, ShortMaleModels);
                 }
             }
             foreach (var id in SolxCoaxFemaleConnectorIds)
@@ -257,13 +257,13 @@ namespace ZENDARO.VnaApp.CalKits
                 tempString = commentString + id;
                 if (SoltCoaxFemaleConnectorIds.Contains(id))
                 {
-                    ResigtrateSoltCoaxKit(tempString, VnaEnum.ConnectorSex.MALE, OpenFemaleModels, ShortFemaleModels,
+                    ResigtrateSoltCoaxKit(tempString, VnaEnum.ConnectorSex.Male, OpenFemaleModels, ShortFemaleModels,
                                    ThruModels);
                 }
                 else
                 {
                     // Female SOLX kits read from the female dictionaries.
-                    ResigtrateSolxCoaxKit(tempString, VnaEnum.ConnectorSex.FEMALE, OpenFemaleModels, ShortFemaleModels);
+                    ResigtrateSolxCoaxKit(tempString, VnaEnum.ConnectorSex.Female, OpenFemaleModels, ShortFemaleModels);
                 }
             }
             ///registar the user define connector 8-26-2009
@@ -272,7 +272,7 @@ namespace ZENDARO.VnaApp.CalKits
                 tempString = commentString + id;
                 // User-defined coax connectors always use the female open and short dictionaries
                 // and carry sex NONE.
-                ResigtrateSoltCoaxKit(tempString, VnaEnum.ConnectorSex.NONE, OpenFemaleModels, ShortFemaleModels,
+                ResigtrateSoltCoaxKit(tempString, VnaEnum.ConnectorSex.None, OpenFemaleModels, ShortFemaleModels,
                                       ThruModels);
 
             }
@@ -322,7 +322,7 @@ namespace ZENDARO.VnaApp.CalKits
                 tempString = method + id;
                 // Only user-defined waveguide ids get a SOLX kit. The built-in WaveguideIds are
                 // registered for SSLT only.
-                ResigtrateSolxWaveguideKit(tempString, VnaEnum.ConnectorSex.NONE, OpenFemaleModels, ShortFemaleModels,
+                ResigtrateSolxWaveguideKit(tempString, VnaEnum.ConnectorSex.None, OpenFemaleModels, ShortFemaleModels,
                                        WaveGuideModels);
             }
             #endregion
@@ -475,7 +475,7 @@ namespace ZENDARO.VnaApp.CalKits
                                            {
                                                // SSLT kits are always created with sex NONE,
                                                // whatever connector id they are resolved with.
-                                               return new CalKit(v, VnaEnum.ConnectorSex.NONE,CalKitConst.CalKitNames[v], c.ResolveNamed
+                                               return new CalKit(v, VnaEnum.ConnectorSex.None,CalKitConst.CalKitNames[v], c.ResolveNamed
                                                                                                     <IDictionary
                                                                      <CalKitConst.ModelType,
                                                                      ICalModel>, CalKitConst.ConnectorId>(
@@ -497,7 +497,7 @@ namespace ZENDARO.VnaApp.CalKits
                                                // The waveguide SSLT kit also needs
                                                // waveGuideModels[v], in addition to both short
                                                // dictionaries.
-                                               return new CalKit(v, VnaEnum.ConnectorSex.NONE,CalKitConst.CalKitNames[v], c.ResolveNamed
+                                               return new CalKit(v, VnaEnum.ConnectorSex.None,CalKitConst.CalKitNames[v], c.ResolveNamed
                                                                                                     <IDictionary
                                                                                                     <CalKitConst.ModelType,
                                                                                                     ICalModel>, CalKitConst.ConnectorId>(

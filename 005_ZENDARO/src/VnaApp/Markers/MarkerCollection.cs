@@ -21,7 +21,7 @@ namespace ZENDARO.VnaApp.Markers
     {
         private IList<LazyMarker> _lazyMarkers = new List<LazyMarker>();
         private IMarkerTraceInput _markerTraceInput;
-        private MarkerEnum _activeMarkerNum = MarkerEnum.Marker1;
+        private MarkerEnum _activeMarkerNum = MarkerEnum.Mkr1;
         private bool _isAnyMarkerOn;
 
         public ISweepContext SweepContext { get; set; }
@@ -111,7 +111,7 @@ namespace ZENDARO.VnaApp.Markers
                 marker.IsTrackingOn = false;
                 ((ILazyMarkerOperations)marker).SetMarkerDataPoint(marker, this);
             }
-            SetActiveMarker(MarkerEnum.Marker1);
+            SetActiveMarker(MarkerEnum.Mkr1);
             SetAllMarkerToDefaultEvent.Fire(this);
         }
 

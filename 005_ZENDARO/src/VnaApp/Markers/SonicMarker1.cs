@@ -25,7 +25,7 @@ namespace ZENDARO.VnaApp.Markers
         /// </summary>
         internal SonicMarker1(IMarkerControl marker)
         {
-            MarkerNum = MarkerEnum.Marker1;
+            MarkerNum = MarkerEnum.Mkr1;
             MarkerControl = marker;
             marker.MarkerIsOnEvent += MarkerMarkerIsOnEvent;
             marker.IsDeltaMarkerEvent += MarkerIsDeltaMarkerEvent;

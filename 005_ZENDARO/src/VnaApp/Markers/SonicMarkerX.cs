@@ -38,8 +38,8 @@ namespace ZENDARO.VnaApp.Markers
 				// has a marker to measure against.
 				if (value && Parent != null)
 				{
-					MarkerControl.RefMarker = Parent[MarkerEnum.One];
-					Parent[MarkerEnum.One].IsOn = true;
+					MarkerControl.RefMarker = Parent[MarkerEnum.Mkr1];
+					Parent[MarkerEnum.Mkr1].IsOn = true;
 				}
 
 				// Without a parent collection, only the control changes; nothing is activated or

@@ -17,13 +17,13 @@ namespace ZENDARO.VnaApp.Markers
             int count = markerCollections.Count;
             _mrkList = new Dictionary<TraceEnum, IMarkerCollection>(count);
 
-            for (var i = TraceEnum.Trace1; i < (TraceEnum)count; i++)
+            for (var i = TraceEnum.Tr1; i < (TraceEnum)count; i++)
             {
                 _mrkList.Add(i, markerCollections[(int) i]);
             }
 
             DisplayControls = new Dictionary<TraceEnum, IMarkerDisplayControl>(count);
-            for (var i = TraceEnum.Trace1; i < (TraceEnum)count; i++) {
+            for (var i = TraceEnum.Tr1; i < (TraceEnum)count; i++) {
                 DisplayControls.Add(i, displayControls[(int) i]);
             }
         }
@@ -59,7 +59,7 @@ namespace ZENDARO.VnaApp.Markers
         {
             // Trace1 stands for all traces because the setter writes the same format to every
             // display; throws if no collection was given.
-            get { return DisplayControls[TraceEnum.Trace1].ReadoutFormat; }
+            get { return DisplayControls[TraceEnum.Tr1].ReadoutFormat; }
             set
             {
                 // The finally block raises MarkerFormatEvent even when a display rejects the
@@ -75,7 +75,7 @@ namespace ZENDARO.VnaApp.Markers
                 {
                     if (MarkerFormatEvent != null)
                     {
-						MarkerFormatEvent (this, new MarkerEventArgs<MarkerReadoutFormat> (DisplayControls [TraceEnum.Trace1].ReadoutFormat));
+						MarkerFormatEvent (this, new MarkerEventArgs<MarkerReadoutFormat> (DisplayControls [TraceEnum.Tr1].ReadoutFormat));
                     }
                 }
             }

@@ -14,7 +14,7 @@ namespace ZENDARO.VnaApp.PowerCalibration
         {
             // Marked not applicable until a calibration is recorded; the other properties keep
             // their default values.
-            CalStatus = CalStatus.NotApplicable;
+            CalStatus = CalStatus.CalNotExist;
         }
 
         public DateTime Timestamp { get; internal set; }

@@ -167,7 +167,7 @@ namespace ZENDARO.VnaApp.PowerCalibration
                 LoadPowerCalFromEEPROM();
                 // Status is written after the reload because UpdateCalInfo sets a valid port's
                 // status to Valid and would overwrite it.
-                calInfo.CalStatus = (e.Arg1 == eStatus.CalSuccess) ? CalStatus.Success : CalStatus.SuccessOutOfRangePoints;
+                calInfo.CalStatus = (e.Arg1 == eStatus.CalSuccess) ? CalStatus.CalPass : CalStatus.SuccessOutOfRangePoints;
                 SavePowerCalDataToFile();
                 PowerCalCompleted.Fire(this, CalibratingPort);
             }
@@ -212,7 +212,7 @@ namespace ZENDARO.VnaApp.PowerCalibration
                 if (calStamp.CalValidFlag)
                 {
                     powerCalValue.Port = PortNumberEnum.Port1;
-                    powerCalValue.CalStatus = CalStatus.Valid;
+                    powerCalValue.CalStatus = CalStatus.CalGood;
                     powerCalValue.StartFrequency = calStamp.FreqRange.StartFrequency;
                     powerCalValue.StopFrequency = calStamp.FreqRange.StopFrequency;
                     powerCalValue.Temperature = calStamp.Temperature;
@@ -228,7 +228,7 @@ namespace ZENDARO.VnaApp.PowerCalibration
                 if (calStamp.CalValidFlag)
                 {
                     powerCalValue.Port = PortNumberEnum.Port2;
-                    powerCalValue.CalStatus = CalStatus.Valid;
+                    powerCalValue.CalStatus = CalStatus.CalGood;
                     powerCalValue.StartFrequency = calStamp.FreqRange.StartFrequency;
                     powerCalValue.StopFrequency = calStamp.FreqRange.StopFrequency;
                     powerCalValue.Temperature = calStamp.Temperature;

@@ -10,7 +10,7 @@ namespace ZENDARO.VnaApp.RFCalibration
     internal class CalPort<T> : ICalPort<T>
     {
         private CalKitConst.ConnectorId _connectorType;
-        private VnaEnum.ConnectorSex _connectorSex = VnaEnum.ConnectorSex.Standard;
+        private VnaEnum.ConnectorSex _connectorSex = VnaEnum.ConnectorSex.None;
         protected VnaEnum.LineType LineType = VnaEnum.LineType.Coaxial;           // default to Coax
         protected VnaEnum.CalMethod CalMethod;
 

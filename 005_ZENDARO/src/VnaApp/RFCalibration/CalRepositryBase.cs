@@ -455,7 +455,7 @@ namespace ZENDARO.VnaApp.RFCalibration
                 List<ResponseEnum> responses;
                 switch (measurement)
                 {
-                    case CalMeasurementType.DONTUSE_SOLT_THRU:
+                    case CalMeasurementType.Thru:
                     case CalMeasurementType.Thru_LineSweep:
                         responses = ConfigThruResponse();
                         // _savedSetup is set only by SetupForCal, which InitializeCal runs. That
@@ -463,7 +463,7 @@ namespace ZENDARO.VnaApp.RFCalibration
                         // nothing to read.
                         RFCalInput.SweepContext.IFBW = _savedSetup.IFBW;
                         break;
-                    case CalMeasurementType.DONTUSE_SOLT_ISO:
+                    case CalMeasurementType.Isol:
                         responses = ConfigIsloationResponse();
                         // Isolation only narrows IFBW to at most 100 and never widens it. For
                         // example, 1000 becomes 100, while 30 stays at 30.
@@ -559,7 +559,7 @@ namespace ZENDARO.VnaApp.RFCalibration
         {
             List<ResponseEnum> responses;
             var reflReponse = RFCalibratorHelper.FindProperReflectionSparam(calPort);
-            var transResponse = CalSetting.IsScalar ? ResponseEnum.Transmission : RFCalibratorHelper.FindProperTransmissionSparam(calPort);
+            var transResponse = CalSetting.IsScalar ? ResponseEnum.S21 : RFCalibratorHelper.FindProperTransmissionSparam(calPort);
             if (includeReflection)
             {
                 if (calPort == PortNumberEnum.Port1)
@@ -599,7 +599,7 @@ namespace ZENDARO.VnaApp.RFCalibration
                 // In DataofData mode, the scalar Transmission and Reflection responses are forced
                 // to LogMag. Every other response keeps the user's graph type.
                 if (MeasurementGraphType == GraphTypeEnum.DataofData && 
-                    (responses[i] == ResponseEnum.Transmission || responses[i] == ResponseEnum.Reflection))
+                    (responses[i] == ResponseEnum.S21 || responses[i] == ResponseEnum.S11))
                 {
                     graphType = GraphTypeEnum.LogMag;//transmission response is always Log
                 }
@@ -680,7 +680,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             var portTwo = PortNumberEnum.Port2;
             AddPortCalKitSettingIfNeeded(portTwo);
             AssignFreqListToCoeff(CoefficientsCollection);
-            CoefficientsCollection.CalInfo.LogCalStatus(CalStatus.CalCompletedSuccessFully);
+            CoefficientsCollection.CalInfo.LogCalStatus(CalStatus.CalPass);
             UpdateSweepValidationSpec(CoefficientsCollection);
         }
 

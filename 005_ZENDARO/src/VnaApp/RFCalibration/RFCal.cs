@@ -159,7 +159,7 @@ namespace ZENDARO.VnaApp.RFCalibration
                         {
                             calMeasurement.IsOptional = true;
                         }
-                        table.Add(CalMeasurementType.SolRefLoadP1,cmc);
+                        table.Add(CalMeasurementType.Load,cmc);
                     }
                     break;
             }
@@ -209,13 +209,13 @@ namespace ZENDARO.VnaApp.RFCalibration
         }
         private void AddThruToMeasurementTable(ref IDictionary<CalMeasurementType, ICalMeasurementCollection> table)
         {
-            table.Add(CalMeasurementType.FwdTransPort1, new CalMeasurementCollection(CalPort));
+            table.Add(CalMeasurementType.Thru, new CalMeasurementCollection(CalPort));
             // Scalar mode skips isolation, and isolation is optional otherwise.
             if (IsScalar) 
                 return;
             var cmc = new CalMeasurementCollection(CalPort);
             cmc[CalPort].IsOptional = true;                            
-            table.Add(CalMeasurementType.FwdIsolationPort1, cmc);
+            table.Add(CalMeasurementType.Isol, cmc);
         }
         private void AddThruUpdateToMeasurementTable(ref IDictionary<CalMeasurementType, ICalMeasurementCollection> table)
         {

@@ -158,7 +158,7 @@ namespace ZENDARO.VnaApp.RFCalibration
                     CalValidStatus = true,
                     CalSweepType = VnaEnum.SweepTypeEnum.LinearFrequency,
                     IFBW = -999d,
-                    SrcPower = VnaEnum.PowerLevel.PwrPlus10,
+                    SrcPower = VnaEnum.PowerLevel.High,
                     CalibratedTemperature = -999f,
                     CalibratedTerms = new List<VnaEnum.SparamSXPEnum>(1),
                     Model =  _systemLog.ModelNumberProperty,

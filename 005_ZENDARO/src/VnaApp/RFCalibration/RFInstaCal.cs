@@ -253,7 +253,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             }
 
             _rfCalibrator.Measure(PortNumberEnum.Port1,
-                CalMeasurementType.OnePortScalarP1Open);
+                CalMeasurementType.Open);
             _commitDelegate.Invoke();
         }
 
@@ -265,7 +265,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             }
 
             _rfCalibrator.Measure(PortNumberEnum.Port1,
-                CalMeasurementType.OnePortScalarP1Short);
+                CalMeasurementType.Short);
             _commitDelegate.Invoke();
         }
 
@@ -277,7 +277,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             }
 
             _rfCalibrator.Measure(PortNumberEnum.Port1,
-                CalMeasurementType.SolRefLoadP1);
+                CalMeasurementType.Load);
             _commitDelegate.Invoke();
         }
 
@@ -321,11 +321,11 @@ namespace ZENDARO.VnaApp.RFCalibration
         private void SendCharacData()
         {
             BaseCal.SetCharFreq(_instaCalCharac.Frequencies);
-            BaseCal.SetCharData(CalMeasurementType.OnePortScalarP1Open,
+            BaseCal.SetCharData(CalMeasurementType.Open,
                 PortNumberEnum.Port1, _instaCalCharac.Open);
-            BaseCal.SetCharData(CalMeasurementType.OnePortScalarP1Short,
+            BaseCal.SetCharData(CalMeasurementType.Short,
                 PortNumberEnum.Port1, _instaCalCharac.Short);
-            BaseCal.SetCharData(CalMeasurementType.SolRefLoadP1,
+            BaseCal.SetCharData(CalMeasurementType.Load,
                 PortNumberEnum.Port1, _instaCalCharac.Load);
         }
 

@@ -223,7 +223,7 @@ namespace ZENDARO.VnaApp.RFCalibration
                 // time.
                 if (pass)
                 {
-                    _calInfo = new ExistingCalInfo(timeStamp, VnaEnum.CalStatus.Active);
+                    _calInfo = new ExistingCalInfo(timeStamp, VnaEnum.CalStatus.CalGood);
                 }
             }
             catch (Exception)

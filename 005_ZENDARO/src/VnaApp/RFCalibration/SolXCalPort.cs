@@ -44,38 +44,38 @@ namespace ZENDARO.VnaApp.RFCalibration
 
             // short
             model = connectorInfo.Short;
-            cal.CalKitDataIn(CalMeasurementType.ForwardReflection, StdParam.Length, this.CalPortNum, model.Length);
-            cal.CalKitDataIn(CalMeasurementType.ForwardReflection, StdParam.Inductance0, this.CalPortNum, ((IShortModel)model).Inductance0);
-            cal.CalKitDataIn(CalMeasurementType.ForwardReflection, StdParam.Inductance1, this.CalPortNum, ((IShortModel)model).Inductance1);
-            cal.CalKitDataIn(CalMeasurementType.ForwardReflection, StdParam.Inductance2, this.CalPortNum, ((IShortModel)model).Inductance2);
-            cal.CalKitDataIn(CalMeasurementType.ForwardReflection, StdParam.Inductance3, this.CalPortNum, ((IShortModel)model).Inductance3);
+            cal.CalKitDataIn(CalMeasurementType.Short, StdParam.Length, this.CalPortNum, model.Length);
+            cal.CalKitDataIn(CalMeasurementType.Short, StdParam.Inductance0, this.CalPortNum, ((IShortModel)model).Inductance0);
+            cal.CalKitDataIn(CalMeasurementType.Short, StdParam.Inductance1, this.CalPortNum, ((IShortModel)model).Inductance1);
+            cal.CalKitDataIn(CalMeasurementType.Short, StdParam.Inductance2, this.CalPortNum, ((IShortModel)model).Inductance2);
+            cal.CalKitDataIn(CalMeasurementType.Short, StdParam.Inductance3, this.CalPortNum, ((IShortModel)model).Inductance3);
 
             // open
             model = connectorInfo.Open;
-            cal.CalKitDataIn(CalMeasurementType.ForwardTransmission, StdParam.L0, this.CalPortNum, model.Length);
-            cal.CalKitDataIn(CalMeasurementType.ForwardTransmission, StdParam.Capacitance0, this.CalPortNum, ((IOpenModel)model).Capacitance0);
-            cal.CalKitDataIn(CalMeasurementType.ForwardTransmission, StdParam.Capacitance1, this.CalPortNum, ((IOpenModel)model).Capacitance1);
-            cal.CalKitDataIn(CalMeasurementType.ForwardTransmission, StdParam.Capacitance2, this.CalPortNum, ((IOpenModel)model).Capacitance2);
-            cal.CalKitDataIn(CalMeasurementType.ForwardTransmission, StdParam.Capacitance3, this.CalPortNum, ((IOpenModel)model).Capacitance3);
+            cal.CalKitDataIn(CalMeasurementType.Open, StdParam.L0, this.CalPortNum, model.Length);
+            cal.CalKitDataIn(CalMeasurementType.Open, StdParam.Capacitance0, this.CalPortNum, ((IOpenModel)model).Capacitance0);
+            cal.CalKitDataIn(CalMeasurementType.Open, StdParam.Capacitance1, this.CalPortNum, ((IOpenModel)model).Capacitance1);
+            cal.CalKitDataIn(CalMeasurementType.Open, StdParam.Capacitance2, this.CalPortNum, ((IOpenModel)model).Capacitance2);
+            cal.CalKitDataIn(CalMeasurementType.Open, StdParam.Capacitance3, this.CalPortNum, ((IOpenModel)model).Capacitance3);
 
             // load
             model = connectorInfo.Load;
-            cal.CalKitDataIn(CalMeasurementType.ReverseMatch, StdParam.Length, this.CalPortNum, model.Length);
-            cal.CalKitDataIn(CalMeasurementType.ReverseMatch, StdParam.Length1, this.CalPortNum, ((ILoadModel)model).Length1);
-            cal.CalKitDataIn(CalMeasurementType.ReverseMatch, StdParam.Length2, this.CalPortNum, ((ILoadModel)model).Length2);
-            cal.CalKitDataIn(CalMeasurementType.ReverseMatch, StdParam.Length3, this.CalPortNum, ((ILoadModel)model).Length3);
+            cal.CalKitDataIn(CalMeasurementType.Load, StdParam.Length, this.CalPortNum, model.Length);
+            cal.CalKitDataIn(CalMeasurementType.Load, StdParam.Length1, this.CalPortNum, ((ILoadModel)model).Length1);
+            cal.CalKitDataIn(CalMeasurementType.Load, StdParam.Length2, this.CalPortNum, ((ILoadModel)model).Length2);
+            cal.CalKitDataIn(CalMeasurementType.Load, StdParam.Length3, this.CalPortNum, ((ILoadModel)model).Length3);
             // The load's base capacitance property is sent as the zero-order capacitance term.
-            cal.CalKitDataIn(CalMeasurementType.ReverseMatch, StdParam.Capacitance0, this.CalPortNum, ((ILoadModel)model).Capacitance);
-            cal.CalKitDataIn(CalMeasurementType.ReverseMatch, StdParam.Capacitance1, this.CalPortNum, ((ILoadModel)model).Capacitance1);
-            cal.CalKitDataIn(CalMeasurementType.ReverseMatch, StdParam.Capacitance2, this.CalPortNum, ((ILoadModel)model).Capacitance2);
-            cal.CalKitDataIn(CalMeasurementType.ReverseMatch, StdParam.Capacitance3, this.CalPortNum, ((ILoadModel)model).Capacitance3);
-            cal.CalKitDataIn(CalMeasurementType.ReverseMatch, StdParam.Inductance0, this.CalPortNum, ((ILoadModel)model).Inductance0);
-            cal.CalKitDataIn(CalMeasurementType.ReverseMatch, StdParam.Inductance1, this.CalPortNum, ((ILoadModel)model).Inductance1);
-            cal.CalKitDataIn(CalMeasurementType.ReverseMatch, StdParam.Inductance2, this.CalPortNum, ((ILoadModel)model).Inductance2);
-            cal.CalKitDataIn(CalMeasurementType.ReverseMatch, StdParam.Inductance3, this.CalPortNum, ((ILoadModel)model).Inductance3);
+            cal.CalKitDataIn(CalMeasurementType.Load, StdParam.Capacitance0, this.CalPortNum, ((ILoadModel)model).Capacitance);
+            cal.CalKitDataIn(CalMeasurementType.Load, StdParam.Capacitance1, this.CalPortNum, ((ILoadModel)model).Capacitance1);
+            cal.CalKitDataIn(CalMeasurementType.Load, StdParam.Capacitance2, this.CalPortNum, ((ILoadModel)model).Capacitance2);
+            cal.CalKitDataIn(CalMeasurementType.Load, StdParam.Capacitance3, this.CalPortNum, ((ILoadModel)model).Capacitance3);
+            cal.CalKitDataIn(CalMeasurementType.Load, StdParam.Inductance0, this.CalPortNum, ((ILoadModel)model).Inductance0);
+            cal.CalKitDataIn(CalMeasurementType.Load, StdParam.Inductance1, this.CalPortNum, ((ILoadModel)model).Inductance1);
+            cal.CalKitDataIn(CalMeasurementType.Load, StdParam.Inductance2, this.CalPortNum, ((ILoadModel)model).Inductance2);
+            cal.CalKitDataIn(CalMeasurementType.Load, StdParam.Inductance3, this.CalPortNum, ((ILoadModel)model).Inductance3);
             // The load's line impedance is sent as the impedance parameter.
-            cal.CalKitDataIn(CalMeasurementType.ReverseMatch, StdParam.Impedance, this.CalPortNum, ((ILoadModel)model).LineImped);
-            cal.CalKitDataIn(CalMeasurementType.ReverseMatch, StdParam.Resistance, this.CalPortNum, ((ILoadModel)model).Resistance);
+            cal.CalKitDataIn(CalMeasurementType.Load, StdParam.Impedance, this.CalPortNum, ((ILoadModel)model).LineImped);
+            cal.CalKitDataIn(CalMeasurementType.Load, StdParam.Resistance, this.CalPortNum, ((ILoadModel)model).Resistance);
         }
 
         /// <summary>

@@ -26,8 +26,8 @@ namespace ZENDARO.VnaApp.RFCalibration
 			// Each completed-measurement table is sized to the number of ports.
 			MeasurementsCompletedTable = new Dictionary<CalMeasurementType, ICalMeasurementCollection>
 			{ 
-				{ CalMeasurementType.Reflection1, new CalMeasurementCollection(portList.Count)},
-			  { CalMeasurementType.Reflection2, new CalMeasurementCollection(portList.Count)},
+				{ CalMeasurementType.Short1, new CalMeasurementCollection(portList.Count)},
+			  { CalMeasurementType.Short2, new CalMeasurementCollection(portList.Count)},
 			  { CalMeasurementType.Load, new CalMeasurementCollection(portList.Count) } };
 		}
 

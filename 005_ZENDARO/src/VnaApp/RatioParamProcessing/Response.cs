@@ -261,7 +261,7 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
                 case ParamDefEnum.B2:
                     dataCollection = new NonRatioDataCollection<FloatComplex>(TracePoints[drivingPort], tp => tp.b2);
                     break;
-                case ParamDefEnum.PowerMeter:
+                case ParamDefEnum.pm:
                     // The power meter reading is real valued, so it is stored with a zero
                     // imaginary part.
                     dataCollection = new NonRatioDataCollection<FloatComplex>(TracePoints[drivingPort], tp => new FloatComplex(tp.pm, 0f));

@@ -206,7 +206,7 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
             }
 
             if (isScalarInDisplay && DisplayedTraceCollection.AnyScalarTrace)
-                AddResponse(ResponseEnum.ScalarMagnitude, ForwardResponseCollection);
+                AddResponse(ResponseEnum.ScalarS21, ForwardResponseCollection);
             UpdateDisplaySweepDirection();
             SetResponseVisible();
         }
@@ -241,7 +241,7 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
             }
 
             if (isScallarInDisplay && DisplayedTraceCollection.AnyScalarTrace)
-                AddResponse(ResponseEnum.ScalarMagnitude, ForwardResponseCollection);
+                AddResponse(ResponseEnum.ScalarS21, ForwardResponseCollection);
             DisplayedTraceCollection.SweepDir = SweepDirEnum.BOTH;
             SetResponseVisible();
         }
@@ -252,12 +252,12 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
 		              
             switch (responseType)
             {
-                case ResponseEnum.CalibratedMagnitude:
-                         AddResponse(ResponseEnum.CalibratedMagnitude, ForwardResponseCollection);
+                case ResponseEnum.UserDefined:
+                         AddResponse(ResponseEnum.UserDefined, ForwardResponseCollection);
                     
                     break;
-                case ResponseEnum.AWGTime:
-                    AddResponse(ResponseEnum.AWGTime, ForwardResponseCollection);
+                case ResponseEnum.ExtSrcPort1:
+                    AddResponse(ResponseEnum.ExtSrcPort1, ForwardResponseCollection);
                     break;
             }
 
@@ -267,11 +267,11 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
         {
             switch (responseType)
             {
-                case ResponseEnum.CalibratedMagnitude:
-                    AddResponse(ResponseEnum.CalibratedMagnitude, ReverseResponseCollection);
+                case ResponseEnum.UserDefined:
+                    AddResponse(ResponseEnum.UserDefined, ReverseResponseCollection);
                     break;
-                case ResponseEnum.BWGTime:
-                    AddResponse(ResponseEnum.BWGTime, ReverseResponseCollection);
+                case ResponseEnum.ExtSrcPort2:
+                    AddResponse(ResponseEnum.ExtSrcPort2, ReverseResponseCollection);
                     break;
             }
 

@@ -76,54 +76,54 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
                 response = new SParameter(value, tableBitfield, this.TracePoints);
                 switch(value)
                 {
-                    case ResponseEnum.FWDREFL:
-                        response.ResponseType = ResponseEnum.FWDREFL;
-                        response.Numerator = ParamDefEnum.AFWD;
-                        response.Denominator = ParamDefEnum.AREF;
+                    case ResponseEnum.S11:
+                        response.ResponseType = ResponseEnum.S11;
+                        response.Numerator = ParamDefEnum.B1;
+                        response.Denominator = ParamDefEnum.A1;
                         response.DrivingPort = PortNumberEnum.Port1;
                         break;
 
-                    case ResponseEnum.FWDREFL2:
-                        response.ResponseType = ResponseEnum.FWDREFL2;
-                        response.Numerator = ParamDefEnum.AFWD;
-                        response.Denominator = ParamDefEnum.BREF;
+                    case ResponseEnum.S12:
+                        response.ResponseType = ResponseEnum.S12;
+                        response.Numerator = ParamDefEnum.B1;
+                        response.Denominator = ParamDefEnum.A2;
                         response.DrivingPort = PortNumberEnum.Port2;
                         break;
 
-                    case ResponseEnum.REVREFL:
-                        response.ResponseType = ResponseEnum.REVREFL;
-                        response.Numerator = ParamDefEnum.BREV;
-                        response.Denominator = ParamDefEnum.AREF;
+                    case ResponseEnum.S21:
+                        response.ResponseType = ResponseEnum.S21;
+                        response.Numerator = ParamDefEnum.B2;
+                        response.Denominator = ParamDefEnum.A1;
                         response.DrivingPort = PortNumberEnum.Port1;
                         break;
 
-                    case ResponseEnum.REVREFL2:
-                        response.ResponseType = ResponseEnum.REVREFL2;
-                        response.Numerator = ParamDefEnum.BREV;
-                        response.Denominator = ParamDefEnum.BREF;
+                    case ResponseEnum.S22:
+                        response.ResponseType = ResponseEnum.S22;
+                        response.Numerator = ParamDefEnum.B2;
+                        response.Denominator = ParamDefEnum.A2;
                         response.DrivingPort = PortNumberEnum.Port2;
                         break;
 
-                    case ResponseEnum.FWDTRANS:
-                        response.ResponseType = ResponseEnum.FWDTRANS;
-                        response.Numerator = ParamDefEnum.BTRAN;
-                        response.Denominator = ParamDefEnum.ATRAN;
+                    case ResponseEnum.ScalarS21:
+                        response.ResponseType = ResponseEnum.ScalarS21;
+                        response.Numerator = ParamDefEnum.pm;
+                        response.Denominator = ParamDefEnum.One;
                         response.DrivingPort = PortNumberEnum.Port1;
                         break;
 
-                    case ResponseEnum.REVTRANS:
-                        response.ResponseType = ResponseEnum.REVTRANS;
-                        response.Numerator = ParamDefEnum.BREV;
-                        response.Denominator = ParamDefEnum.AFWD;
+                    case ResponseEnum.ExtSrcPort1:
+                        response.ResponseType = ResponseEnum.ExtSrcPort1;
+                        response.Numerator = ParamDefEnum.B2;
+                        response.Denominator = ParamDefEnum.B1;
                         response.DrivingPort = PortNumberEnum.Port1;
                         // Reverse transmission is driven from port 1 while its second variant is
                         // driven from port 2 with the ratio inverted.
                         break;
 
-                    case ResponseEnum.REVTRANS2:
-                        response.ResponseType = ResponseEnum.REVTRANS2;
-                        response.Numerator = ParamDefEnum.AFWD;
-                        response.Denominator = ParamDefEnum.BREV;
+                    case ResponseEnum.ExtSrcPort2:
+                        response.ResponseType = ResponseEnum.ExtSrcPort2;
+                        response.Numerator = ParamDefEnum.B1;
+                        response.Denominator = ParamDefEnum.B2;
                         response.DrivingPort = PortNumberEnum.Port2;
                         break;
                 }
@@ -137,23 +137,23 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
             else
             {
                 // Defaults used for user-defined types not listed in the switch.
-                ParamDefEnum numerator = ParamDefEnum.AREF;
+                ParamDefEnum numerator = ParamDefEnum.A1;
                 PortNumberEnum drivingPort = PortNumberEnum.Port1;
 
                 switch(value)
                 {
-                    case ResponseEnum.USERD1:
-                        numerator = ParamDefEnum.BREF;
+                    case ResponseEnum.UserDefined2:
+                        numerator = ParamDefEnum.A2;
                         drivingPort = PortNumberEnum.Port2;
                         break;
 
-                    case ResponseEnum.USERD2:
-                        numerator = ParamDefEnum.AFWD;
+                    case ResponseEnum.UserDefined3:
+                        numerator = ParamDefEnum.B1;
                         drivingPort = PortNumberEnum.Port1;
                         break;
 
-                    case ResponseEnum.USERD3:
-                        numerator = ParamDefEnum.BREV;
+                    case ResponseEnum.UserDefined4:
+                        numerator = ParamDefEnum.B2;
                         drivingPort = PortNumberEnum.Port2;
                         break;
                 }
@@ -161,7 +161,7 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
                 response = new UserDefinedParameter(value, tableBitfield, this.TracePoints)
                 {
                     Numerator = numerator,
-                    Denominator = ParamDefEnum.ATRAN,
+                    Denominator = ParamDefEnum.One,
                     DrivingPort = drivingPort,
                     ResponseType = value,
                     DataInterface = new RatioData(this.ProcessingParams.ApplicationNumPoints)
@@ -176,7 +176,7 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
                 // New responses copy averaging state from the forward reflection response so they
                 // join an average in progress; this lookup requires that response to be present
                 // whenever the collection is non-empty.
-                var firstResponse = this.ObjectCollection.Objects[ResponseEnum.FWDREFL];
+                var firstResponse = this.ObjectCollection.Objects[ResponseEnum.S11];
                 response.IsAveragingOn = firstResponse.IsAveragingOn;
                 response.AveragingFactor = firstResponse.AveragingFactor;
                 response.AveragingCount = firstResponse.AveragingCount;
@@ -188,7 +188,7 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
         {
             // Forward reflection is the default, which also makes it the averaging source for
             // later responses.
-            this.CurrentType = ResponseEnum.FWDREFL;
+            this.CurrentType = ResponseEnum.S11;
             return this.BuildObjects(this.CurrentType);
         }
 

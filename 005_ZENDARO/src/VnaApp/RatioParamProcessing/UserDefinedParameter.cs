@@ -72,8 +72,8 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
             base.UpdateLabel();
 
             // Complex one is shown as "1", so a numerator of one gives a label such as 1/B2.
-            var numParam = Numerator == ParamDefEnum.OneComplex ? "1" : Numerator.ToString();
-            var denParam = Denominator == ParamDefEnum.OneComplex ? "1" : Denominator.ToString();
+            var numParam = Numerator == ParamDefEnum.One ? "1" : Numerator.ToString();
+            var denParam = Denominator == ParamDefEnum.One ? "1" : Denominator.ToString();
             // Set label to numerator/denominator. For example, S21/S12.
             label = numParam + "/" + denParam;
         }

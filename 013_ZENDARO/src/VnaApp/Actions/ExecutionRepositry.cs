@@ -565,8 +565,8 @@ namespace ZENDARO.VnaApp.Actions
                     {
                         // When all setups match, only the first non-frequency-domain trace is
                         // marked to apply the shared setup.
-                        if (traces.Traces.Any(t => t.SweepDomain != SweepDomainEnum.FREQ))
-                            traces.Traces.First(t => t.SweepDomain != SweepDomainEnum.FREQ).TimeDomainTrace.UpdateSetup = true;
+                        if (traces.Traces.Any(t => t.SweepDomain != SweepDomainEnum.Frequency))
+                            traces.Traces.First(t => t.SweepDomain != SweepDomainEnum.Frequency).TimeDomainTrace.UpdateSetup = true;
                     }
                 }
                 else

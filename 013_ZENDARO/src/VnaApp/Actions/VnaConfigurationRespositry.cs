@@ -221,7 +221,7 @@ namespace ZENDARO.VnaApp.Actions
                            MeasurementMode = (uint) measMode,
                            SourcePower =
                                (uint)
-                               (SourcePower == PowerLevel.HiPower
+                               (SourcePower == PowerLevel.High
                                     ? DspConst.PowerMode.HIPOWER
                                     : DspConst.PowerMode.LOWPOWER)
                        };

@@ -118,17 +118,17 @@ namespace ZENDARO.VnaApp.Channels
         {
             // Single sweep and external trigger are read from the same Hold.Function value, so at
             // most one of them is true.
-            get { return VnaApp.Hold.Function == ZENDARO.VnaApp.VnaEnum.HoldFunctionEnum.SingleSweep; }
+            get { return VnaApp.Hold.Function == ZENDARO.VnaApp.VnaEnum.HoldFunctionEnum.SingleSweepAndHold; }
         }
 
         public Boolean IsExternalTrigger
         {
-            get { return VnaApp.Hold.Function == ZENDARO.VnaApp.VnaEnum.HoldFunctionEnum.TriggerSweep; }
+            get { return VnaApp.Hold.Function == ZENDARO.VnaApp.VnaEnum.HoldFunctionEnum.ExternalTrigger; }
         }
 
         public Boolean InHoldState
         {
-            get { return VnaApp.Hold.SweepState == ZENDARO.VnaApp.VnaEnum.HoldStateEnum.OnHold; }
+            get { return VnaApp.Hold.SweepState == ZENDARO.VnaApp.VnaEnum.HoldStateEnum.Hold; }
 
         }
 

@@ -167,11 +167,11 @@ namespace ZENDARO.VnaApp.Channels
 
 				foreach (var trace in TraceCollection)
 				{
-					trace.SweepDomain = SweepDomainEnum.FREQUENCY_DOMAIN;
+					trace.SweepDomain = SweepDomainEnum.Frequency;
 					trace.SmoothingPercentage = smoothing;
 					trace.GroupDelay.Aperture = groupdelaysmoothingpercentage;
-					trace.TraceMath.ViewTraceMode = ViewTraceEnum.DATA;
-					trace.TraceMath.DataMemOperationType = TraceMathEnum.OFF;
+					trace.TraceMath.ViewTraceMode = ViewTraceEnum.Active;
+					trace.TraceMath.DataMemOperationType = TraceMathEnum.None;
 
 					foreach (var markerLazyObject in trace.MarkerCollection)
 					{
@@ -302,14 +302,14 @@ namespace ZENDARO.VnaApp.Channels
 			// sweep ends up held.
 			switch (DisplaySetup.SweepFunction)
 			{
-				case HoldFunctionEnum.SINGLE:
+				case HoldFunctionEnum.SingleSweepAndHold:
 					Hold.SingleSweepHoldChannel();
 					break;
-				case HoldFunctionEnum.EXTERNAL:
+				case HoldFunctionEnum.ExternalTrigger:
 					Hold.ExternalTrigger();
 					break;
 			}
-			if (DisplaySetup.SweepState == HoldStateEnum.HOLD)
+			if (DisplaySetup.SweepState == HoldStateEnum.Hold)
 				Hold.HoldChannel();
 
 			//clear DisplaySetup
@@ -370,7 +370,7 @@ namespace ZENDARO.VnaApp.Channels
 		/// </summary>
 		private void RfCalibratorUserCalStatusEvent(object sender, OneParamEventArg<bool> e)
 		{
-			if (Hold.SweepState != HoldStateEnum.HOLD)
+			if (Hold.SweepState != HoldStateEnum.Hold)
 				return;
 
 			ChannelProcessingControls[ChannelProcessingEnum.ProcessChannelBuffer].IsOn = true;
@@ -427,7 +427,7 @@ namespace ZENDARO.VnaApp.Channels
 		public override void ResumeSweep()
 		{
 			// A running sweep re-disables and re-enables traces; a held one is continued.
-			SetActionFlag(Hold.SweepState == HoldStateEnum.RUN
+			SetActionFlag(Hold.SweepState == HoldStateEnum.Run
 			              	? ActionFlag.DISABLE_TRACES | ActionFlag.ENABLE_TRACES
 			              	: ActionFlag.CONTINUE_SWEEP);
 

@@ -54,14 +54,14 @@ namespace ZENDARO.VnaApp.Factory
 
             switch (value)
             {
-                case GraphTypeEnum.EndOfSweepValue:
+                case GraphTypeEnum.CableLoss:
                     {
                         // Only the end-of-sweep graph reduces a whole sweep to one value, the
                         // average cable loss.
                         composite.EndOfSweepConversionDelegate = GraphHelper.GetAverageCableLoss;
                     }
                     break;
-                case GraphTypeEnum.CPhaseValue:
+                case GraphTypeEnum.UnwrapPhase:
                     {
                         // Only the C-phase graph unwraps phase; every other type leaves this
                         // delegate null.

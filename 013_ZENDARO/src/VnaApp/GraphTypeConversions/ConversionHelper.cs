@@ -17,23 +17,23 @@ namespace ZENDARO.VnaApp.GraphTypeConversions
 				// each call, so later changes apply without rebuilding.
 				return _conversionDelegates ?? (_conversionDelegates = new Dictionary<GraphTypeEnum, Func<float, float, FloatComplex>>
 				                                                       	{
-				                                                       		{GraphTypeEnum.LOGARITHMIC_MAGNITUDE, (re, im) => new FloatComplex(ConvertToLogMag(re, im), 0)},
-				                                                       		{GraphTypeEnum.NEGATIVE_LOGARITHMIC_MAGNITUDE, (re, im) => new FloatComplex(-ConvertToLogMag(re, im), 0)},
-				                                                       		{GraphTypeEnum.RETURN_LOSS_MAGNITUDE, (re, im) => new FloatComplex(-ConvertToLogMag(re, im) / 2, 0)},
+				                                                       		{GraphTypeEnum.LogMag, (re, im) => new FloatComplex(ConvertToLogMag(re, im), 0)},
+				                                                       		{GraphTypeEnum.ReturnLoss, (re, im) => new FloatComplex(-ConvertToLogMag(re, im), 0)},
+				                                                       		{GraphTypeEnum.CableLoss, (re, im) => new FloatComplex(-ConvertToLogMag(re, im) / 2, 0)},
 				                                                       		{GraphTypeEnum.SWR, (re, im) => new FloatComplex(ConvertToSWR(re, im), 0)},
-				                                                       		{GraphTypeEnum.PHASE, (re, im) => new FloatComplex(ConvertToPhase(re, im), 0)},
-				                                                       		{GraphTypeEnum.COMPLEX, (re, im) => new FloatComplex(re, im)},
-				                                                       		{GraphTypeEnum.MAGNITUDE_PHASE, (re, im) => new FloatComplex(re, im)},
-				                                                       		{GraphTypeEnum.REAL, (re, im) => new FloatComplex(re, 0)},
-				                                                       		{GraphTypeEnum.RAW_REAL, (re, im) => new FloatComplex(re, 0)},
-				                                                       		{GraphTypeEnum.RAW_IMAG, (re, im) => new FloatComplex(im, 0)},
-				                                                       		{GraphTypeEnum.RETURN_LOSS, (re, im) => new FloatComplex(ConvertToLogMag(re, im) / 2, 0)},
-				                                                       		{GraphTypeEnum.REAL_IMPEDANCE, (re, im) => new FloatComplex(ConvertToRealImpedance(re, im, RefImpedance), 0)},
-				                                                       		{GraphTypeEnum.IMAGINARY_IMPEDANCE, (re, im) => new FloatComplex(ConvertToImagImpedance(re, im, RefImpedance), 0)},
-				                                                       		{GraphTypeEnum.LOGARITHMIC_MAGNITUDE_PHASE, (re, im) => new FloatComplex(ConvertToLogMag(re, im), ConvertToPhase(re, im))},
-				                                                       		{GraphTypeEnum.LINEAR_MAGNITUDE_PHASE, (re, im) => new FloatComplex(ConvertToLinMag(re, im), ConvertToPhase(re, im))},
-				                                                       		{GraphTypeEnum.IMPEDANCE, (re, im) => ConvertToImpedance(re, im, RefImpedance)},
-				                                                       		{GraphTypeEnum.GROUPDELAY, (re, im) => new FloatComplex(ConvertToPhase(re, im), 0)}
+				                                                       		{GraphTypeEnum.Phase, (re, im) => new FloatComplex(ConvertToPhase(re, im), 0)},
+				                                                       		{GraphTypeEnum.SmithChartImpedance, (re, im) => new FloatComplex(re, im)},
+				                                                       		{GraphTypeEnum.SmithChartAdmitance, (re, im) => new FloatComplex(re, im)},
+				                                                       		{GraphTypeEnum.Real, (re, im) => new FloatComplex(re, 0)},
+				                                                       		{GraphTypeEnum.Polar, (re, im) => new FloatComplex(re, 0)},
+				                                                       		{GraphTypeEnum.Imaginary, (re, im) => new FloatComplex(im, 0)},
+				                                                       		{GraphTypeEnum.LogMagDivByTwo, (re, im) => new FloatComplex(ConvertToLogMag(re, im) / 2, 0)},
+				                                                       		{GraphTypeEnum.RealImpedance, (re, im) => new FloatComplex(ConvertToRealImpedance(re, im, RefImpedance), 0)},
+				                                                       		{GraphTypeEnum.ImaginaryImpedance, (re, im) => new FloatComplex(ConvertToImagImpedance(re, im, RefImpedance), 0)},
+				                                                       		{GraphTypeEnum.LogMagAndPhase, (re, im) => new FloatComplex(ConvertToLogMag(re, im), ConvertToPhase(re, im))},
+				                                                       		{GraphTypeEnum.LinMagAndPhase, (re, im) => new FloatComplex(ConvertToLinMag(re, im), ConvertToPhase(re, im))},
+				                                                       		{GraphTypeEnum.RealImpedAndImagImped, (re, im) => ConvertToImpedance(re, im, RefImpedance)},
+				                                                       		{GraphTypeEnum.GroupDelay, (re, im) => new FloatComplex(ConvertToPhase(re, im), 0)}
 				                                                       	});
 			}
 		}

@@ -37,7 +37,7 @@ namespace ZENDARO.VnaApp.GraphTypeConversions
                 _y2Tm = _graphType.ToY2Terminator();
                 // The X unit always starts at frequency domain in meters here, whatever the graph
                 // type; it changes only later through XAxisUnit.
-                _xTm = SweepDomainEnum.FreqDomain.ToXTerminator(DistanceUnit.Meter);
+                _xTm = SweepDomainEnum.Frequency.ToXTerminator(DistanceUnit.Meter);
                 GraphTypeGroup = _graphType.ToGraphTypeGroup();
 
                 // The indexer throws if ConversionDelegates has no entry for this type, so every

@@ -14,7 +14,7 @@ namespace ZENDARO.VnaApp.RFCalibration
 			// The capacity is one short of the list's final size; the loop includes maxTrace, so
 			// it adds maxTrace + 1 entries starting from TR1.
 			Traces = new List<ITraceDisplaySetup>((int) maxTrace);
-			for (TraceEnum i = TraceEnum.TR1; i <= maxTrace; i++)
+			for (TraceEnum i = TraceEnum.Tr1; i <= maxTrace; i++)
 			{
 				ITraceDisplaySetup traceDisplaySetup = new TraceDisplaySetup(i);
 				Traces.Add(traceDisplaySetup);

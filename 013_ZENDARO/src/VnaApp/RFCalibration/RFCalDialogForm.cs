@@ -283,7 +283,7 @@ namespace ZENDARO.VnaApp.RFCalibration
         /// </summary>
         public bool IsInScalerMode()
         {
-            return trace.ResponseType == ResponseEnum.Scaler;
+            return trace.ResponseType == ResponseEnum.ScalarS21;
         }
 
         #endregion
@@ -293,7 +293,7 @@ namespace ZENDARO.VnaApp.RFCalibration
         {
             // The boolean selects between time-domain and frequency-domain sweeps only; no other
             // sweep domain can be set here.
-            SweepDomainEnum domain = isTimeDomain ? SweepDomainEnum.TimeDomain : SweepDomainEnum.FrequencyDomain;
+            SweepDomainEnum domain = isTimeDomain ? SweepDomainEnum.Time : SweepDomainEnum.Frequency;
             trace.SetTraceType(graphType, domain, responseType);
         }
 

@@ -75,7 +75,7 @@ namespace ZENDARO.VnaApp.Sweeps
         /// </summary>
         public HoldStateEnum SweepState =>
             Function == HoldFunctionEnum.ExternalTrigger
-                ? HoldStateEnum.Continue
+                ? HoldStateEnum.Run
                 : _sweepMode;
 
         public HoldStateEnum SweepMode
@@ -101,7 +101,7 @@ namespace ZENDARO.VnaApp.Sweeps
             UnSubscribStartOfSweepEvent();
             UnSubscribEndOfSweepEvent();
 
-            Function = HoldFunctionEnum.Continue;
+            Function = HoldFunctionEnum.Continuous;
         }
 
         private bool _isRFOnInHold;
@@ -118,7 +118,7 @@ namespace ZENDARO.VnaApp.Sweeps
 
             SubscribeStartOfSweepEvent();
 
-            Function = HoldFunctionEnum.SingleSweepHold;
+            Function = HoldFunctionEnum.SingleSweepAndHold;
         }
 
         public void ExternalTrigger()
@@ -145,7 +145,7 @@ namespace ZENDARO.VnaApp.Sweeps
 
             // In single-sweep hold, holding keeps RF state and arms unhold for next; otherwise it
             // simply pauses.
-            _actionFlag = _holdFunction == HoldFunctionEnum.SingleSweepHold
+            _actionFlag = _holdFunction == HoldFunctionEnum.SingleSweepAndHold
                 ? ActionFlag.UnHoldNext
                 : ActionFlag.Pause;
 
@@ -157,7 +157,7 @@ namespace ZENDARO.VnaApp.Sweeps
         {
             // Re-subscribe fresh so the next restart again arms the end-of-sweep watch; Continue
             // mode needs neither.
-            if (Function == HoldFunctionEnum.SingleSweepHold
+            if (Function == HoldFunctionEnum.SingleSweepAndHold
                 || Function == HoldFunctionEnum.ExternalTrigger)
             {
                 UnSubscribStartOfSweepEvent();
@@ -168,7 +168,7 @@ namespace ZENDARO.VnaApp.Sweeps
 
             _actionFlag = ActionFlag.Resume;
 
-            SweepMode = HoldStateEnum.Continue;
+            SweepMode = HoldStateEnum.Run;
             SweepStateEvent.Fire(this, SweepMode);
         }
 
@@ -243,7 +243,7 @@ namespace ZENDARO.VnaApp.Sweeps
         /// </summary>
         private void SweepRestartEvent(object sender, EventArgs e)
         {
-            if (Function == HoldFunctionEnum.SingleSweepHold)
+            if (Function == HoldFunctionEnum.SingleSweepAndHold)
             {
                 UnSubscribStartOfSweepEvent();
             }
@@ -262,7 +262,7 @@ namespace ZENDARO.VnaApp.Sweeps
             // Hold.
             if (Function == HoldFunctionEnum.ExternalTrigger)
             {
-                FireAsyncSweepStateEvent(HoldStateEnum.Continue);
+                FireAsyncSweepStateEvent(HoldStateEnum.Run);
             }
         }
 

@@ -67,7 +67,7 @@ namespace ZENDARO.VnaApp.Traces
                 bool flag;
                 lock (this.SyncLock)
                 {
-                    flag = this._traces.Any(t => t.ResponseType == ResponseEnum.Scalar);
+                    flag = this._traces.Any(t => t.ResponseType == ResponseEnum.ScalarS21);
                 }
                 return flag;
             }
@@ -122,7 +122,7 @@ namespace ZENDARO.VnaApp.Traces
         /// </summary>
         private MeasurementMode GetMeasurementMode()
         {
-            if (this._traces.Any(trace => trace.ResponseType == ResponseEnum.Scalar))
+            if (this._traces.Any(trace => trace.ResponseType == ResponseEnum.ScalarS21))
             {
                 return MeasurementMode.ScalarMeasurement;
             }

@@ -96,7 +96,7 @@ namespace ZENDARO.VnaApp.Traces
 
         private readonly object _memoryBufferLock = new object();
 
-        private ResponseEnum _responseType = ResponseEnum.Log_Mag_S11;
+        private ResponseEnum _responseType = ResponseEnum.S11;
 
         private int _numPoints;
 
@@ -220,7 +220,7 @@ namespace ZENDARO.VnaApp.Traces
                     // every other type.
                     if (GroupDelay != null)
                     {
-                        GroupDelay.GroupDelayOn = (value == GraphTypeEnum.Group_Delay);
+                        GroupDelay.GroupDelayOn = (value == GraphTypeEnum.GroupDelay);
                     }
                     UpdateGraphObjectXAxis(SweepDomain);
 
@@ -313,7 +313,7 @@ namespace ZENDARO.VnaApp.Traces
                     }
                     break;
 
-                case SweepDomainEnum.ReflectiveLength:
+                case SweepDomainEnum.Distance:
                     TimeDomainTrace.DisplayType = TDDisplayUnitEnum.Distance;
                     TimeDomainTrace.IsTimeDomainOn = true;
                     if (Smoothing != null)
@@ -476,17 +476,17 @@ namespace ZENDARO.VnaApp.Traces
         {
             switch (ResponseType)
             {
-                case ResponseEnum.Log_Mag_S11:
-                case ResponseEnum.Cal_Kit_Fwd_DA:
-                    TimeDomainTrace.TripPath = TDTripDefinitionEnum.Reflection;
+                case ResponseEnum.S11:
+                case ResponseEnum.S22:
+                    TimeDomainTrace.TripPath = TDTripDefinitionEnum.RoundTrip;
                     break;
-                case ResponseEnum.Log_Mag_S21:
-                case ResponseEnum.Log_Mag_S12:
-                case ResponseEnum.Cal_Kit_Rev_DA:
-                    TimeDomainTrace.TripPath = TDTripDefinitionEnum.Transmission;
+                case ResponseEnum.S21:
+                case ResponseEnum.S12:
+                case ResponseEnum.ScalarS21:
+                    TimeDomainTrace.TripPath = TDTripDefinitionEnum.OneWay;
                     break;
                 default:
-                    TimeDomainTrace.TripPath = TDTripDefinitionEnum.Reflection;
+                    TimeDomainTrace.TripPath = TDTripDefinitionEnum.RoundTrip;
                     break;
             }
         }
@@ -511,7 +511,7 @@ namespace ZENDARO.VnaApp.Traces
             {
                 // The two calibration kit responses turn off hold-mode reprocessing. Every other
                 // response turns it back on, so this flag follows the response type.
-                if(_responseType == ResponseEnum.Cal_Kit_Fwd_DA || _responseType == ResponseEnum.Cal_Kit_Rev_DA)
+                if(_responseType == ResponseEnum.S22 || _responseType == ResponseEnum.ScalarS21)
                 {
                     SkipDataReprocessInHoldMode = true;
                 }
@@ -771,8 +771,8 @@ namespace ZENDARO.VnaApp.Traces
                     case GraphTypeEnum.Phase:
                         return 20f;
 
-                    case GraphTypeEnum.VSWR:
-                    case GraphTypeEnum.Linear_Mag:
+                    case GraphTypeEnum.SWR:
+                    case GraphTypeEnum.LinMagAndPhase:
                         return 0.001f;
 
                     default:
@@ -785,8 +785,8 @@ namespace ZENDARO.VnaApp.Traces
                 case GraphTypeEnum.Phase:
                     return 0f;
 
-                case GraphTypeEnum.VSWR:
-                case GraphTypeEnum.Linear_Mag:
+                case GraphTypeEnum.SWR:
+                case GraphTypeEnum.LinMagAndPhase:
                     return 0.001f;
 
                 default:
@@ -809,8 +809,8 @@ namespace ZENDARO.VnaApp.Traces
             {
                 switch (GraphType)
                 {
-                    case GraphTypeEnum.VSWR:
-                    case GraphTypeEnum.Linear_Mag:
+                    case GraphTypeEnum.SWR:
+                    case GraphTypeEnum.LinMagAndPhase:
                         return 0.001f;
 
                     default:
@@ -820,8 +820,8 @@ namespace ZENDARO.VnaApp.Traces
 
             switch (GraphType)
             {
-                case GraphTypeEnum.VSWR:
-                case GraphTypeEnum.Linear_Mag:
+                case GraphTypeEnum.SWR:
+                case GraphTypeEnum.LinMagAndPhase:
                     return 0.001f;
 
                 default:
@@ -863,7 +863,7 @@ namespace ZENDARO.VnaApp.Traces
                 case SweepDomainEnum.TransmissiveLength:
                     GraphObject.XAxisUnit = TerminatorType.Seconds;
                     break;
-                case SweepDomainEnum.ReflectiveLength:
+                case SweepDomainEnum.Distance:
                     GraphObject.XAxisUnit = DistanceTerminator;
                     break;
             }
@@ -1120,7 +1120,7 @@ namespace ZENDARO.VnaApp.Traces
                     _smoothingPercentage = Smoothing.SmoothingPercentage;
 
                     if (SweepDomain == SweepDomainEnum.TransmissiveLength ||
-                        SweepDomain == SweepDomainEnum.ReflectiveLength)
+                        SweepDomain == SweepDomainEnum.Distance)
                     {
                         Smoothing.SmoothingOn = false;
                     }
@@ -1171,14 +1171,14 @@ namespace ZENDARO.VnaApp.Traces
             //GTC is not the Graph Type Processing being bypassed as a result a of view memory trace only, hence the explicit call
             //Signal Averaging Only
             if (e.Arg1 == ViewTraceEnum.Memory &&
-                MemoryBuffer.GraphType == GraphTypeEnum.Amplitude && GraphObject.EndOfSweepConversionDelegate != null)
+                MemoryBuffer.GraphType == GraphTypeEnum.CableLoss && GraphObject.EndOfSweepConversionDelegate != null)
             {
                 FireAverageCableLossUpdateEvent(GraphObject.EndOfSweepConversionDelegate(MemoryBuffer.Data.RealValues));
             }
 
             // The view is refreshed over the full memory range. For example, 401 points gives
             // indexes 0 to 400.
-            if (e.Arg1 != ViewTraceEnum.TraceOnly)
+            if (e.Arg1 != ViewTraceEnum.Active)
             {
                 ((IIFinalData)MemoryBuffer.Data).FireDataReadyForViewEvent(MemoryBuffer.Data.RealValues, 0,
                                                                            MemoryBuffer.Data.NumPoints - 1);

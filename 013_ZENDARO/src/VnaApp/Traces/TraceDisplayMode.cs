@@ -181,7 +181,7 @@ namespace ZENDARO.VnaApp.Traces
                 switch (TimeDomainTraceSetup.DisplayType)
                 {
                     case TDDisplayUnitEnum.Time:
-                        SweepDomain = SweepDomainEnum.TimeDomain;
+                        SweepDomain = SweepDomainEnum.Time;
                         break;
                     case TDDisplayUnitEnum.Distance:
                         SweepDomain = SweepDomainEnum.TimeDomainPlayBack;

@@ -562,8 +562,8 @@ namespace ZENDARO.Vna.View
       // carried over, not the lines themselves.
       var collection = new Dictionary<LimitLineMode, IViewLimitLineCollection>()
       {
-        {LimitLineMode.Combine, new LimitLineCollection()},
-        {LimitLineMode.Segment, new LimitLineCollection()}
+        {LimitLineMode.Single, new LimitLineCollection()},
+        {LimitLineMode.Segmented, new LimitLineCollection()}
       };
 
       ILimitLineController cloneController;

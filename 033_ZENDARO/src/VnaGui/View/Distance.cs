@@ -334,8 +334,8 @@ namespace ZENDARO.VnaGui.View
         /// </summary>
         private IList<TDResponseType> _availableResponseTypeList = new List<TDResponseType>
                                                                       {
-                                                                          TDResponseType.TimeDomainImpulse,
-                                                                          TDResponseType.TimeDomainStep
+                                                                          TDResponseType.Lowpass,
+                                                                          TDResponseType.LPStep
                                                                       };
 
         private IList<double> _distanceList = new List<double>();

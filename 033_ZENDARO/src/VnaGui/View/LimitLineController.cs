@@ -35,8 +35,8 @@ namespace ZENDARO.VnaGui.View
                 // change the other.
                 _repo = new Dictionary<ZENDARO.VnaApp.VnaEnum.LimitLineMode, IViewLimitLineCollection>
                                                                     {
-                                                                        { ZENDARO.VnaApp.VnaEnum.LimitLineMode.Classic, new LimitLineCollection() },
-                                                                        { ZENDARO.VnaApp.VnaEnum.LimitLineMode.Advanced, new LimitLineCollection() }
+                                                                        { ZENDARO.VnaApp.VnaEnum.LimitLineMode.Single, new LimitLineCollection() },
+                                                                        { ZENDARO.VnaApp.VnaEnum.LimitLineMode.Segmented, new LimitLineCollection() }
                                                                     };
             }
             else

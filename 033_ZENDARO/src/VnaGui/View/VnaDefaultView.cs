@@ -47,25 +47,25 @@ namespace ZENDARO.VnaGui.View
             // of its fields on its own.
             traces[0].SweepDomain = paramColl.GetEnum<SweepDomainEnum>("SweepDomain").DefaultVal;
             traces[0].AmplitudeCollection.ActiveAmplitudeType = ScaleTypeEnum.SWR;
-            traces[0].ResponseType = ResponseEnum.OneStepImpedance;
+            traces[0].ResponseType = ResponseEnum.S11;
             traces[0].Numerator = ParamDefEnum.SmallS11;
             traces[0].Denominator = ParamDefEnum.A1;
             traces[0].DrivingPort = PortNumberEnum.PortNumberEnum1;
 
 
-            traces[1].GraphType = GraphTypeEnum.Magnitude;
+            traces[1].GraphType = GraphTypeEnum.LogMag;
             traces[1].SweepDomain = paramColl.GetEnum<SweepDomainEnum>("SweepDomain").DefaultVal;
             traces[1].AmplitudeCollection.ActiveAmplitudeType = ScaleTypeEnum.Mag;
-            traces[1].ResponseType = ResponseEnum.Transmission;
+            traces[1].ResponseType = ResponseEnum.S21;
             traces[1].Numerator = ParamDefEnum.SmallS21;
             traces[1].Denominator = ParamDefEnum.A1;
             traces[1].DrivingPort = PortNumberEnum.PortNumberEnum1;
 
 
-            traces[2].GraphType = GraphTypeEnum.Magnitude;
+            traces[2].GraphType = GraphTypeEnum.LogMag;
             traces[2].SweepDomain = paramColl.GetEnum<SweepDomainEnum>("SweepDomain").DefaultVal;
             traces[2].AmplitudeCollection.ActiveAmplitudeType = ScaleTypeEnum.Mag;
-            traces[2].ResponseType = ResponseEnum.ReverseTransmission;
+            traces[2].ResponseType = ResponseEnum.S12;
             traces[2].Numerator = ParamDefEnum.SmallS11;
             traces[2].Denominator = ParamDefEnum.A2;
             traces[2].DrivingPort = PortNumberEnum.PortNumberEnum2;
@@ -73,7 +73,7 @@ namespace ZENDARO.VnaGui.View
             traces[3].GraphType = GraphTypeEnum.SWR;
             traces[3].SweepDomain = paramColl.GetEnum<SweepDomainEnum>("SweepDomain").DefaultVal;
             traces[3].AmplitudeCollection.ActiveAmplitudeType = ScaleTypeEnum.SWR;
-            traces[3].ResponseType = ResponseEnum.ReverseImpedance;
+            traces[3].ResponseType = ResponseEnum.S22;
             traces[3].Numerator = ParamDefEnum.SmallS21;
             traces[3].Denominator = ParamDefEnum.A2;
             traces[3].DrivingPort = PortNumberEnum.PortNumberEnum2;

@@ -131,12 +131,12 @@ namespace ZENDARO.VnaGui.View
             if (includeTimeDomain)
             {
                 vnaView.TimeDomain.AutoOn = true;
-                defResponseType = TDResponseType.LP;
+                defResponseType = TDResponseType.Lowpass;
             }
             else
             {
                 vnaView.TimeDomain.AutoOn = false;
-                defResponseType = TDResponseType.BP;
+                defResponseType = TDResponseType.Bandpass;
             }
             
             foreach (var trace in vnaView.LiveTraces.Traces)
@@ -328,9 +328,9 @@ namespace ZENDARO.VnaGui.View
                                        SmoothingPercentage = paramColl.GetFloat("Smoothing").ToDefaultString(),
                                        TimeDomainTraceSetup = new TimeDomainTraceSetup
                                                                   {
-                                                                      ResponseType = TDResponseType.BP, 
-                                                                      LPResponseType = TDResponseType.LP, 
-                                                                      BPResponseType = TDResponseType.BP
+                                                                      ResponseType = TDResponseType.Bandpass, 
+                                                                      LPResponseType = TDResponseType.Lowpass, 
+                                                                      BPResponseType = TDResponseType.Bandpass
                                                                   }
                                    };
                 // Extensions run in this order: amplitudes, frequency markers, DTF markers, then
@@ -603,8 +603,8 @@ namespace ZENDARO.VnaGui.View
            // Amplitude and time limit lines each start with an empty collection.
            var viewLimitLineCollections = new Dictionary<LimitLineMode, IViewLimitLineCollection>
                                               {
-                                                  {LimitLineMode.Amplitude, new LimitLineCollection()},    
-                                                  {LimitLineMode.Time, new LimitLineCollection()}    
+                                                  {LimitLineMode.Single, new LimitLineCollection()},    
+                                                  {LimitLineMode.Segmented, new LimitLineCollection()}    
                                               };
             
             var limitLinecontroller = new LimitLineController(viewLimitLineCollections) {SampleLimitSegment = sampleLimitSegment};
@@ -630,7 +630,7 @@ namespace ZENDARO.VnaGui.View
         /// </summary>
         public static CalKitConst.ConnectorId GetDefaultConnectorType(CalMethod calMethod, LineType lineType)
         {
-            if (lineType == LineType.Coax)
+            if (lineType == LineType.Coaxial)
             {
                 switch (calMethod)
                 {

@@ -322,7 +322,7 @@ namespace ZENDARO.VnaGui.View
             // An isolation phase measurement cannot be aborted. Any other measurement can. The
             // flag is set back to true by OnCalStepCompleted, OnCalCompleted and
             // ClearMeasurementCompletedTable.
-            CalAbortAllowed = measurement != CalMeasurementType.cmIsolationPhase;
+            CalAbortAllowed = measurement != CalMeasurementType.Isol;
             MeasureEvent.Fire(this, port, measurement);
         }
 

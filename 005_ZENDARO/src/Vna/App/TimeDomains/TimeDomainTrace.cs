@@ -46,7 +46,7 @@ namespace ZENDARO.Vna.App.TimeDomains
 
         private bool _isTimeDomainOn;
         private TDDisplayUnitEnum _displayType;
-        private TDTripDefinitionEnum _tripPath = TDTripDefinitionEnum.TDRefl;
+        private TDTripDefinitionEnum _tripPath = TDTripDefinitionEnum.RoundTrip;
         private TDResponseType _responseType;
 
         public bool IsTimeDomainOn
@@ -134,8 +134,8 @@ namespace ZENDARO.Vna.App.TimeDomains
             // carries the unchanged type.
             if (AutoOn)
             {
-                if (AutoResponseType == TDResponseType.LowpassStep && value.IsLowpassProcessing()
-                    || AutoResponseType == TDResponseType.BandpassImpulse && value.IsBandpassProcessing())
+                if (AutoResponseType == TDResponseType.LPStep && value.IsLowpassProcessing()
+                    || AutoResponseType == TDResponseType.Bandpass && value.IsBandpassProcessing())
                 {
                     _responseType = value;
                 }
@@ -268,7 +268,7 @@ namespace ZENDARO.Vna.App.TimeDomains
             _setup.TDReflParamTimePathCalculation = (uint)traceSetup.TripPath;
             _setup.WindowType = tdSetup.WindowType;
             // Becomes 1 only for PhasorImpulse and 0 for every other response type.
-            _setup.PhasorImpulse = Convert.ToUInt32(traceSetup.ResponseType == TDResponseType.PhasorImpulse);
+            _setup.PhasorImpulse = Convert.ToUInt32(traceSetup.ResponseType == TDResponseType.BPPhasor);
 
             // This returns a copy of the struct. The stored _setup is what PerformTDProcessing
             // passes to the native setup.
@@ -298,10 +298,10 @@ namespace ZENDARO.Vna.App.TimeDomains
             // Response types not listed here keep whatever LowpassRespType was set before.
             switch (traceSetup.ResponseType)
             {
-                case TDResponseType.LowpassStep:
+                case TDResponseType.LPStep:
                     _lowpassSetup.LowpassRespType = 0;
                     break;
-                case TDResponseType.LowpassImpulse:
+                case TDResponseType.Lowpass:
                 case TDResponseType.BandpassStep:
                     _lowpassSetup.LowpassRespType = 2;
                     break;

@@ -312,7 +312,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
         public override void ClearDataIn(CalMeasurementType myStandard, PortNumberEnum myPort)
         {
             //if clear isolation, clear one port isol as well
-            if (myStandard == CalMeasurementType.Isolation)
+            if (myStandard == CalMeasurementType.Isol)
             {
                 // Clearing isolation data switches isolation correction off for the combined cal
                 // and, through the property, for both sub cals.
@@ -342,7 +342,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
         /// <param name="myPort">Port</param>
         public override void CalDataIn(CalMeasurementType myStandard, PortNumberEnum myPort)
         {
-            if (myStandard == CalMeasurementType.Isolation)
+            if (myStandard == CalMeasurementType.Isol)
             {
                 // Supplying isolation data switches isolation correction on everywhere.
                 IncludeIsolation = true;

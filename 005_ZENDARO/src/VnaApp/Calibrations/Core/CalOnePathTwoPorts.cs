@@ -39,7 +39,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core {
         public override void ClearDataIn(CalMeasurementType myStandard, PortNumberEnum myPort) {
             XCal.CalDataIn(myStandard, myPort);
             _thruBuffers.ClearDataIn(myStandard);
-            if (myStandard == CalMeasurementType.IsolOpen) {
+            if (myStandard == CalMeasurementType.Isol) {
                 IncludeIsolation = false;
                 _isolBuffers.ClearDataIn(myStandard);
             }
@@ -52,7 +52,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core {
         public override void CalDataIn(CalMeasurementType myStandard, PortNumberEnum myPort) {
             XCal.CalDataIn(myStandard, myPort);
             _thruBuffers.CalDataIn(myStandard);
-            if (myStandard == CalMeasurementType.IsolOpen) {
+            if (myStandard == CalMeasurementType.Isol) {
                 IncludeIsolation = true;
                 _isolBuffers.CalDataIn(myStandard);
             }

@@ -67,7 +67,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
             // then drill down to these buffers
             _thruBuffers.ClearDataIn(myStandard);
 
-            if (myStandard == CalMeasurementType.Isolation)
+            if (myStandard == CalMeasurementType.Isol)
             {
                 IncludeIsolation = false;
                 _isolBuffers.ClearDataIn(myStandard);
@@ -82,7 +82,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
             // then drill down to these buffers
             _thruBuffers.CalDataIn(myStandard);
 
-            if (myStandard == CalMeasurementType.Isolation)
+            if (myStandard == CalMeasurementType.Isol)
             {
                 IncludeIsolation = true;
                 _isolBuffers.CalDataIn(myStandard);

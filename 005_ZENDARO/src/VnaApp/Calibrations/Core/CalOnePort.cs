@@ -104,8 +104,8 @@ namespace ZENDARO.VnaApp.Calibrations.Core
         }
         protected void Perform1PCal()
         {
-            double loadLoss = _componentBuffers.DataOut(VnaEnum.CalMeasurementType.OnePortLoad, VnaEnum.StdParam.d0);
-            bool bModelIsCharacterized = _componentBuffers.IsModelCharaterized(VnaEnum.CalMeasurementType.OnePortLoad);
+            double loadLoss = _componentBuffers.DataOut(VnaEnum.CalMeasurementType.Load, VnaEnum.StdParam.d0);
+            bool bModelIsCharacterized = _componentBuffers.IsModelCharaterized(VnaEnum.CalMeasurementType.Load);
 
             //if we do not need the 3-term equation.
             if (loadLoss != 0.0 || bModelIsCharacterized)

@@ -85,7 +85,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
     /// </summary>
     private void PerformCalWithComplexThru()
     {
-      FloatComplex[] SxyThru = _thruBuffers.ModelOut(VnaEnum.CalMeasurementType.TransThru, CalBuffers.m_FreqAdjusted);
+      FloatComplex[] SxyThru = _thruBuffers.ModelOut(VnaEnum.CalMeasurementType.Thru, CalBuffers.m_FreqAdjusted);
       List<FloatComplex> TyxThru = _thruBuffers.Tyx;
       List<FloatComplex> ETyx = _thruTerms.ETyx;
       {
@@ -150,7 +150,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
     public override void PerformCal()
     {
       UpdateCoeffBuffers();
-      bool isThruComplex = _thruBuffers.IsComplexModel(VnaEnum.CalMeasurementType.TransThru);
+      bool isThruComplex = _thruBuffers.IsComplexModel(VnaEnum.CalMeasurementType.Thru);
       if (isThruComplex)
       {
         // Applying Thru Model
@@ -173,7 +173,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
       _thruBuffers.ClearDataIn(myStandard);
       // Only the isolation standard also affects the isolation buffers and flag; every standard is
       // still passed to the thru buffers.
-      if (myStandard != VnaEnum.CalMeasurementType.TransIso) return;
+      if (myStandard != VnaEnum.CalMeasurementType.Isol) return;
       IncludeIsolation = false;
       _isolBuffers.ClearDataIn(myStandard);
     }
@@ -181,7 +181,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
     public override void CalDataIn(VnaEnum.CalMeasurementType myStandard, PortNumberEnum myPort)
     {
       _thruBuffers.CalDataIn(myStandard);
-      if (myStandard != VnaEnum.CalMeasurementType.TransIso) return;
+      if (myStandard != VnaEnum.CalMeasurementType.Isol) return;
       IncludeIsolation = true;
       _isolBuffers.CalDataIn(myStandard);
     }

@@ -113,7 +113,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
         public override void ClearDataIn(VnaEnum.CalMeasurementType myStandard, PortNumberEnum myPort)
         {
             // Clearing isolation data removes isolation from the error model.
-            if (myStandard == VnaEnum.CalMeasurementType.Isolation)
+            if (myStandard == VnaEnum.CalMeasurementType.Isol)
                 IncludeIsolation = false;
 
             if (myPort == CalPort)
@@ -137,7 +137,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
 
         public override void CalDataIn(VnaEnum.CalMeasurementType myStandard, PortNumberEnum myPort)
         {
-            if (myStandard == VnaEnum.CalMeasurementType.Isolation)
+            if (myStandard == VnaEnum.CalMeasurementType.Isol)
                 IncludeIsolation = true;
 
             if (myPort == CalPort)

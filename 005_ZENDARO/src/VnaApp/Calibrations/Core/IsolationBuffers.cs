@@ -66,7 +66,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
         /// </summary>
         public void ClearDataIn(CalMeasurementType calStandard)
         {
-            if (calStandard != CalMeasurementType.Isolation) return;
+            if (calStandard != CalMeasurementType.Isol) return;
             for (int i = 0; i < _isolData.Count; i++)
             {
                 _isolData[i] = default(FloatComplex);
@@ -79,7 +79,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
         /// </summary>
         public void CalDataIn(CalMeasurementType calStandard)
         {
-            if (calStandard != CalMeasurementType.Isolation) return;
+            if (calStandard != CalMeasurementType.Isol) return;
 
             Syxr.CopyTo(_isolData);
 

@@ -20,17 +20,17 @@ namespace ZENDARO.VnaApp.Calibrations.Core
 		public int PortNum { get; set; }
 		public List<FloatComplex> Lx
 		{
-			get { return _soltData[CalMeasurementType.PortMatch]; }
+			get { return _soltData[CalMeasurementType.Load]; }
 		}
 
 		public List<FloatComplex> Ox
 		{
-			get { return _soltData[CalMeasurementType.OpenReflect]; }
+			get { return _soltData[CalMeasurementType.Open]; }
 		}
 
 		public List<FloatComplex> Sx
 		{
-			get { return _soltData[CalMeasurementType.ShortReflect]; }
+			get { return _soltData[CalMeasurementType.Short]; }
 		}
 
 		private List<FloatComplex> Sxxr;
@@ -39,16 +39,16 @@ namespace ZENDARO.VnaApp.Calibrations.Core
 		{
 			_soltData = new Dictionary<CalMeasurementType, List<FloatComplex>>(3)
 			{
-				{CalMeasurementType.OpenReflect,  new List<FloatComplex>()},
-				{CalMeasurementType.ShortReflect, new List<FloatComplex>()},
-				{CalMeasurementType.PortMatch,    new List<FloatComplex>()}
+				{CalMeasurementType.Open,  new List<FloatComplex>()},
+				{CalMeasurementType.Short, new List<FloatComplex>()},
+				{CalMeasurementType.Load,    new List<FloatComplex>()}
 			};
 
 			_soltModel = new Dictionary<CalMeasurementType, ICalStandardModel>(3)
 			{
-				{CalMeasurementType.OpenReflect,  new OpenModel()},
-				{CalMeasurementType.ShortReflect, new ShortModel()},
-				{CalMeasurementType.PortMatch,    new LoadModel()}
+				{CalMeasurementType.Open,  new OpenModel()},
+				{CalMeasurementType.Short, new ShortModel()},
+				{CalMeasurementType.Load,    new LoadModel()}
 			};
 
 			// Any port other than 1 or 2 leaves Sxxr null, and CalDataIn would then fail.
@@ -116,17 +116,17 @@ namespace ZENDARO.VnaApp.Calibrations.Core
 
 		public FloatComplex[] ModelOpenOut(List<double> freqs)
 		{
-			return _soltModel[CalMeasurementType.OpenReflect].ModelOut(freqs);
+			return _soltModel[CalMeasurementType.Open].ModelOut(freqs);
 		}
 
 		public FloatComplex[] ModelShortOut(List<double> freqs)
 		{
-			return _soltModel[CalMeasurementType.ShortReflect].ModelOut(freqs);
+			return _soltModel[CalMeasurementType.Short].ModelOut(freqs);
 		}
 
 		public FloatComplex[] ModelLoadOut(List<double> freqs)
 		{
-			return _soltModel[CalMeasurementType.PortMatch].ModelOut(freqs);
+			return _soltModel[CalMeasurementType.Load].ModelOut(freqs);
 		}
 
 		/// <summary>

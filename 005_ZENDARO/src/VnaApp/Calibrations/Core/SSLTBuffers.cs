@@ -20,17 +20,17 @@ namespace ZENDARO.VnaApp.Calibrations.Core
 
 		public List<FloatComplex> Lx
 		{
-			get { return _ssltData[CalMeasurementType.PortMatch]; }
+			get { return _ssltData[CalMeasurementType.Load]; }
 		}
 
 		public List<FloatComplex> Ox
 		{
-			get { return _ssltData[CalMeasurementType.OpenReflectDelay]; }
+			get { return _ssltData[CalMeasurementType.Short1]; }
 		}
 
 		public List<FloatComplex> Sx
 		{
-			get { return _ssltData[CalMeasurementType.ShortReflectDelay]; }
+			get { return _ssltData[CalMeasurementType.Short2]; }
 		}
 
 		private List<FloatComplex> Sxxr;
@@ -40,17 +40,17 @@ namespace ZENDARO.VnaApp.Calibrations.Core
 		{
 			_ssltData = new Dictionary<CalMeasurementType, List<FloatComplex>>(3)
 			{
-				{CalMeasurementType.OpenReflectDelay,  new List<FloatComplex>()},
-				{CalMeasurementType.ShortReflectDelay, new List<FloatComplex>()},
-				{CalMeasurementType.PortMatch,    new List<FloatComplex>()}
+				{CalMeasurementType.Short1,  new List<FloatComplex>()},
+				{CalMeasurementType.Short2, new List<FloatComplex>()},
+				{CalMeasurementType.Load,    new List<FloatComplex>()}
 			};
 
 			// Both delayed reflects use the short model.
 			_ssltModel = new Dictionary<CalMeasurementType, ICalStandardModel>(3)
 			{
-				{CalMeasurementType.OpenReflectDelay,  new ShortModel()},
-				{CalMeasurementType.ShortReflectDelay, new ShortModel()},
-				{CalMeasurementType.PortMatch,    new LoadModel()}
+				{CalMeasurementType.Short1,  new ShortModel()},
+				{CalMeasurementType.Short2, new ShortModel()},
+				{CalMeasurementType.Load,    new LoadModel()}
 			};
 
 			// Any port other than 1 or 2 leaves Sxxr null, and CalDataIn would then fail.
@@ -116,17 +116,17 @@ namespace ZENDARO.VnaApp.Calibrations.Core
 
 		public FloatComplex[] ModelOpenOut(List<double> freqs)
 		{
-			return _ssltModel[CalMeasurementType.OpenReflectDelay].ModelOut(freqs);
+			return _ssltModel[CalMeasurementType.Short1].ModelOut(freqs);
 		}
 
 		public FloatComplex[] ModelShortOut(List<double> freqs)
 		{
-			return _ssltModel[CalMeasurementType.ShortReflectDelay].ModelOut(freqs);
+			return _ssltModel[CalMeasurementType.Short2].ModelOut(freqs);
 		}
 
 		public FloatComplex[] ModelLoadOut(List<double> freqs)
 		{
-			return _ssltModel[CalMeasurementType.PortMatch].ModelOut(freqs);
+			return _ssltModel[CalMeasurementType.Load].ModelOut(freqs);
 		}
 
 		/// <summary>

@@ -24,8 +24,8 @@ namespace ZENDARO.VnaApp.Calibrations.Core
             if (calPort == PortNumberEnum.Port1)
             {
                 PortNum = 1;
-                Snnr = sParam[VnaEnum.ResponseEnum.Raw][VnaEnum.SparamBufferEnum.Real].DataBuffer;
-                Snnc = sParam[VnaEnum.ResponseEnum.Raw][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer;
+                Snnr = sParam[VnaEnum.ResponseEnum.S11][VnaEnum.SparamBufferEnum.Real].DataBuffer;
+                Snnc = sParam[VnaEnum.ResponseEnum.S11][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer;
                 EDxTerm = VnaEnum.ErrorTerms.ED1;
                 EPxSTerm = VnaEnum.ErrorTerms.EP1S;
                 ETxxTerm = VnaEnum.ErrorTerms.ET11;
@@ -33,8 +33,8 @@ namespace ZENDARO.VnaApp.Calibrations.Core
             else if (calPort == PortNumberEnum.Port2)
             {
                 PortNum = 2;
-                Snnr = sParam[VnaEnum.ResponseEnum.R][VnaEnum.SparamBufferEnum.Real].DataBuffer;
-                Snnc = sParam[VnaEnum.ResponseEnum.R][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer;
+                Snnr = sParam[VnaEnum.ResponseEnum.S22][VnaEnum.SparamBufferEnum.Real].DataBuffer;
+                Snnc = sParam[VnaEnum.ResponseEnum.S22][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer;
                 EDxTerm = VnaEnum.ErrorTerms.ED2;
                 EPxSTerm = VnaEnum.ErrorTerms.EP2S;
                 ETxxTerm = VnaEnum.ErrorTerms.ET22;
@@ -87,19 +87,19 @@ namespace ZENDARO.VnaApp.Calibrations.Core
             {
                 PortCurrentNum = 1;
                 PartnerPortNum = 2;
-                Sxxr = sParam[VnaEnum.ResponseEnum.Raw][VnaEnum.SparamBufferEnum.Real].DataBuffer;
-                Sxxc = sParam[VnaEnum.ResponseEnum.Raw][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer; 
+                Sxxr = sParam[VnaEnum.ResponseEnum.S11][VnaEnum.SparamBufferEnum.Real].DataBuffer;
+                Sxxc = sParam[VnaEnum.ResponseEnum.S11][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer; 
                 // Scalar thru reads T instead of U for the forward transmission. The reverse pair
                 // always reads S whatever isScalar is.
                 if (isScalar)
                 {
-                    Syxr = sParam[VnaEnum.ResponseEnum.T][VnaEnum.SparamBufferEnum.Real].DataBuffer;
-                    Syxc = sParam[VnaEnum.ResponseEnum.T][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer;
+                    Syxr = sParam[VnaEnum.ResponseEnum.ScalarS21][VnaEnum.SparamBufferEnum.Real].DataBuffer;
+                    Syxc = sParam[VnaEnum.ResponseEnum.ScalarS21][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer;
                 }
                 else
                 {
-                    Syxr = sParam[VnaEnum.ResponseEnum.U][VnaEnum.SparamBufferEnum.Real].DataBuffer;
-                    Syxc = sParam[VnaEnum.ResponseEnum.U][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer;
+                    Syxr = sParam[VnaEnum.ResponseEnum.S21][VnaEnum.SparamBufferEnum.Real].DataBuffer;
+                    Syxc = sParam[VnaEnum.ResponseEnum.S21][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer;
                 }
                 EPyLTerm = VnaEnum.ErrorTerms.EP2L;
                 ETyxTerm = VnaEnum.ErrorTerms.ET21;
@@ -108,10 +108,10 @@ namespace ZENDARO.VnaApp.Calibrations.Core
             {
                 PortCurrentNum = 2;
                 PartnerPortNum = 1;
-                Sxxr = sParam[VnaEnum.ResponseEnum.R][VnaEnum.SparamBufferEnum.Real].DataBuffer;
-                Sxxc = sParam[VnaEnum.ResponseEnum.R][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer; 
-                Syxr = sParam[VnaEnum.ResponseEnum.S][VnaEnum.SparamBufferEnum.Real].DataBuffer;
-                Syxc = sParam[VnaEnum.ResponseEnum.S][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer;
+                Sxxr = sParam[VnaEnum.ResponseEnum.S22][VnaEnum.SparamBufferEnum.Real].DataBuffer;
+                Sxxc = sParam[VnaEnum.ResponseEnum.S22][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer; 
+                Syxr = sParam[VnaEnum.ResponseEnum.S12][VnaEnum.SparamBufferEnum.Real].DataBuffer;
+                Syxc = sParam[VnaEnum.ResponseEnum.S12][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer;
                 EPyLTerm = VnaEnum.ErrorTerms.EP1L;
                 ETyxTerm = VnaEnum.ErrorTerms.ET12;
             }
@@ -152,14 +152,14 @@ namespace ZENDARO.VnaApp.Calibrations.Core
             ErrorTerms = new List<VnaEnum.ErrorTerms>(1);
             if (calPort == PortNumberEnum.Port1 && partnerPort == PortNumberEnum.Port2)
             {
-                Syxr = sParam[VnaEnum.ResponseEnum.U][VnaEnum.SparamBufferEnum.Real].DataBuffer;
-                Syxc = sParam[VnaEnum.ResponseEnum.U][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer;
+                Syxr = sParam[VnaEnum.ResponseEnum.S21][VnaEnum.SparamBufferEnum.Real].DataBuffer;
+                Syxc = sParam[VnaEnum.ResponseEnum.S21][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer;
                 EXyxTerm = VnaEnum.ErrorTerms.EX21;
             }
             else if (calPort == PortNumberEnum.Port2 && partnerPort == PortNumberEnum.Port1)
             {
-                Syxr = sParam[VnaEnum.ResponseEnum.S][VnaEnum.SparamBufferEnum.Real].DataBuffer;
-                Syxc = sParam[VnaEnum.ResponseEnum.S][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer;
+                Syxr = sParam[VnaEnum.ResponseEnum.S12][VnaEnum.SparamBufferEnum.Real].DataBuffer;
+                Syxc = sParam[VnaEnum.ResponseEnum.S12][VnaEnum.SparamBufferEnum.Imaginary].DataBuffer;
                 EXyxTerm = VnaEnum.ErrorTerms.EX12;
             }
             ErrorTerms.Add(EXyxTerm);

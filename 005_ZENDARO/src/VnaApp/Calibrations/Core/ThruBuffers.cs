@@ -51,7 +51,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
 				Sxxr = sParam[ResponseEnum.S11][SparamBufferEnum.Raw].DataBuffer;
 				if (isScalar)
 				{
-					Syxr = sParam[ResponseEnum.NonSParam][SparamBufferEnum.Raw].DataBuffer;
+					Syxr = sParam[ResponseEnum.ScalarS21][SparamBufferEnum.Raw].DataBuffer;
 				}
 				else
 				{
@@ -85,8 +85,8 @@ namespace ZENDARO.VnaApp.Calibrations.Core
 		{
 			switch (calStandard)
 			{
-				case CalMeasurementType.THRUPhase:
-				case CalMeasurementType.ThroughDelay:
+				case CalMeasurementType.Thru:
+				case CalMeasurementType.ThruUpdate:
 					// Iterates by the reflection count; it equals the transmission count as long
 					// as Size sets both.
 					for (var i = 0; i < _thruReflectData.Count; i++)
@@ -102,8 +102,8 @@ namespace ZENDARO.VnaApp.Calibrations.Core
 		{
 			switch (calStandard)
 			{
-				case CalMeasurementType.THRUPhase:
-				case CalMeasurementType.ThroughDelay:
+				case CalMeasurementType.Thru:
+				case CalMeasurementType.ThruUpdate:
 					// Reflection and transmission are copied together so both come from the same
 					// through connection.
 					Sxxr.CopyTo(_thruReflectData);
@@ -116,8 +116,8 @@ namespace ZENDARO.VnaApp.Calibrations.Core
 		{
 			switch (calStandard)
 			{
-				case CalMeasurementType.THRUPhase:
-				case CalMeasurementType.ThroughDelay:
+				case CalMeasurementType.Thru:
+				case CalMeasurementType.ThruUpdate:
 					_thruModel.DataIn(calParam, val);
 					break;
 			}
@@ -127,8 +127,8 @@ namespace ZENDARO.VnaApp.Calibrations.Core
 		{
 			switch (calStandard)
 			{
-				case CalMeasurementType.THRUPhase:
-				case CalMeasurementType.ThroughDelay:
+				case CalMeasurementType.Thru:
+				case CalMeasurementType.ThruUpdate:
 					_thruModel.CharIn(val);
 					break;
 			}
@@ -139,7 +139,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
 		/// </summary>
 		public FloatComplex[] ModelOut(CalMeasurementType calStandard, List<double> freqs)
 		{
-			if (calStandard == CalMeasurementType.THRUPhase)
+			if (calStandard == CalMeasurementType.Thru)
 				return _thruModel.ModelOut(freqs);
 			throw new ArgumentException("Cal Model Not Valid for Thru -" + calStandard);
 		}
@@ -153,7 +153,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
 
 		public double DataOut(CalMeasurementType calStandard, StdParam calParam)
 		{
-			if (calStandard == CalMeasurementType.THRUPhase)
+			if (calStandard == CalMeasurementType.Thru)
 				return _thruModel.DataOut(calParam);
 			throw new ArgumentException("Cal Model Not Valid for Thru -" + calStandard);
 		}

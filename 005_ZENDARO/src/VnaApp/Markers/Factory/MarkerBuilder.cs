@@ -94,7 +94,7 @@ namespace ZENDARO.VnaApp.Markers.Factory
                         FinalData = trace.TraceData,
                         MarkerSweepList = trace.DisplayMode.ActiveSweepList
                     };
-                    var eIndex = MarkerEnum.Marker1;
+                    var eIndex = MarkerEnum.Mkr1;
 
                     var mrkDelta1 = new DeltaMarker(mrkPoint1)
                     {
@@ -156,7 +156,7 @@ namespace ZENDARO.VnaApp.Markers.Factory
                 // Marker2 up to, but not including, the value of _maxNumMarkers. This assumes the
                 // marker enum values run in order, so the total count of slots depends on where
                 // Marker1 falls in that enum.
-                for (var i = MarkerEnum.Marker2; i < (MarkerEnum) _maxNumMarkers; i++)
+                for (var i = MarkerEnum.Mkr2; i < (MarkerEnum) _maxNumMarkers; i++)
                 {
                     // The loop variable is copied so that each lazy factory keeps its own index
                     // rather than the final value of the loop.
@@ -214,31 +214,31 @@ namespace ZENDARO.VnaApp.Markers.Factory
                         // than 9 points puts all of them on index 0.
                         switch (iIndex)
                         {
-                            case MarkerEnum.Marker2:
+                            case MarkerEnum.Mkr2:
                                 operations.SetMarkerDataPoint =
                                     (m, n) => m.MarkerDataPointValue = trace.TraceData.NumPoints / 9;
                                 break;
-                            case MarkerEnum.Marker3:
+                            case MarkerEnum.Mkr3:
                                 operations.SetMarkerDataPoint =
                                     (m, n) => m.MarkerDataPointValue = trace.TraceData.NumPoints / 9 * 5;
                                 break;
-                            case MarkerEnum.Marker4:
+                            case MarkerEnum.Mkr4:
                                 operations.SetMarkerDataPoint =
                                     (m, n) => m.MarkerDataPointValue = trace.TraceData.NumPoints / 9 * 8;
                                 break;
-                            case MarkerEnum.Marker5:
+                            case MarkerEnum.Mkr5:
                                 operations.SetMarkerDataPoint =
                                     (m, n) => m.MarkerDataPointValue = trace.TraceData.NumPoints / 9 * 2;
                                 break;
-                            case MarkerEnum.Marker6:
+                            case MarkerEnum.Mkr6:
                                 operations.SetMarkerDataPoint =
                                     (m, n) => m.MarkerDataPointValue = trace.TraceData.NumPoints / 9 * 6;
                                 break;
-                            case MarkerEnum.Marker7:
+                            case MarkerEnum.Mkr7:
                                 operations.SetMarkerDataPoint =
                                     (m, n) => m.MarkerDataPointValue = trace.TraceData.NumPoints / 9 * 3;
                                 break;
-                            case MarkerEnum.Marker8:
+                            case MarkerEnum.Mkr8:
                                 operations.SetMarkerDataPoint =
                                     (m, n) => m.MarkerDataPointValue = trace.TraceData.NumPoints / 9 * 7;
                                 break;

@@ -255,7 +255,7 @@ namespace ZENDARO.VnaApp.RFCalibration.Factory
         {
             if (lineType == CalEnum.LineType.Coaxial)
                 return (SystemConfigurable.MaxSystemFreq >= 20.0e9) ? CalEnum.ConnectorSex.Male : CalEnum.ConnectorSex.Female;
-            return CalEnum.ConnectorSex.NotAvailable;
+            return CalEnum.ConnectorSex.None;
         }
 
         /// <summary>

@@ -68,7 +68,7 @@ namespace ZENDARO.VnaApp.RFCalibration.StateController
                 // Isolation, single source acquisition and receiver leveling log only the
                 // measurement name. All other measurements append the port, for example "Port 1 &
                 // 2".
-                var eventString = (measurement == CalMeasurementType.ISOLATION|| measurement == CalMeasurementType.SIGLE_SOURCE_ACQ|| measurement == CalMeasurementType.RECEIVER_LEVELING) 
+                var eventString = (measurement == CalMeasurementType.Isol|| measurement == CalMeasurementType.SIGLE_SOURCE_ACQ|| measurement == CalMeasurementType.RECEIVER_LEVELING) 
                     ? GetMeasurmentString(measurement): GetMeasurmentString(measurement) + ", " + GetPortString(calPort);      //<-- Acq need an exception to address this special case, should only output meas string (1331, 7-30-10)
                 MessageCenter.Instance.LogMessage(SourceEnum.MT, eventString, MessageEnum.CalInProgress);
                 SubscribeStartOfSweepEvent();
@@ -104,7 +104,7 @@ namespace ZENDARO.VnaApp.RFCalibration.StateController
         {
             switch (measurement)
             {
-                case CalMeasurementType.ISOLATION:
+                case CalMeasurementType.Isol:
                     return "Isolation";                    
             }
            return measurement.ToString();

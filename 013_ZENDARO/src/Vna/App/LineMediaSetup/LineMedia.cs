@@ -123,7 +123,7 @@ namespace ZENDARO.Vna.App.LineMediaSetup
                         var param = ParamEnum.PropVelocity;
                         // The log names cutoff frequency for waveguide and propagation velocity
                         // otherwise, matching what this field means.
-                        if (LineType == LineType.WaveGuide)
+                        if (LineType == LineType.Waveguide)
                         {
                             param = ParamEnum.CutoffFreq;
                         }

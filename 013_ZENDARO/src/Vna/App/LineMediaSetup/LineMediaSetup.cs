@@ -27,7 +27,7 @@ namespace ZENDARO.Vna.App.LineMediaSetup
 
         #region Public Properties
 
-        private LineType _lineType = LineType.Coax;
+        private LineType _lineType = LineType.Coaxial;
         public LineType LineType
         {
             get

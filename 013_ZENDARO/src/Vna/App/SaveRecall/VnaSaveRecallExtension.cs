@@ -130,7 +130,7 @@ namespace ZENDARO.Vna.App.SaveRecall
         {
             // Provisioning saves every trace as Trace1, so a recall writes it to the first
             // channel.
-            TraceEnum tmp = defaultTraceNumber ? TraceEnum.Trace1 : source.TraceNumber;
+            TraceEnum tmp = defaultTraceNumber ? TraceEnum.Tr1 : source.TraceNumber;
 
             var result = new XElement("Trace",
                            new XAttribute("Color", source.TraceColor),
@@ -216,7 +216,7 @@ namespace ZENDARO.Vna.App.SaveRecall
                     result = "Bandpass";
                     break;
 
-                case TDResponseType.BpPhasor:
+                case TDResponseType.BPPhasor:
                     result = "BPPhasor";
                     break;
 
@@ -224,7 +224,7 @@ namespace ZENDARO.Vna.App.SaveRecall
                     result = "Lowpass";
                     break;
 
-                case TDResponseType.LpStep:
+                case TDResponseType.LPStep:
                     result = "LPStep";
                     break;
             }
@@ -367,7 +367,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             OnOffStatus state;
 
             var activeMode = source.LimitLineMode;
-            var inactiveMode = source.LimitLineMode == LimitLineMode.Delta ? LimitLineMode.Standard : LimitLineMode.Delta;
+            var inactiveMode = source.LimitLineMode == LimitLineMode.Delta ? LimitLineMode.Single : LimitLineMode.Delta;
             int addThis = 0;
             var clonedLines = ((ILimitLineAdvanced)source).CloneLimitLines();
             var inActiveLimits = clonedLines[inactiveMode];
@@ -1221,7 +1221,7 @@ namespace ZENDARO.Vna.App.SaveRecall
                     else
                     {
                         // nornalize here
-                        obj.ResponseType = ResponseEnum.Loss;
+                        obj.ResponseType = ResponseEnum.S11;
                     }
                 }
             }
@@ -1246,7 +1246,7 @@ namespace ZENDARO.Vna.App.SaveRecall
                     else
                     {
                         // normalize here
-                        obj.ResponseType = ResponseEnum.Loss;
+                        obj.ResponseType = ResponseEnum.S11;
                     }
                 }
             }
@@ -1284,7 +1284,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             }
             else
             {
-                RecallMarkers("Markers", obj.SweepDomain == SweepDomainEnum.Freq ? obj.FreqMarkers : obj.DTFMarkers,
+                RecallMarkers("Markers", obj.SweepDomain == SweepDomainEnum.Frequency ? obj.FreqMarkers : obj.DTFMarkers,
                               source);
             }
 
@@ -1445,7 +1445,7 @@ namespace ZENDARO.Vna.App.SaveRecall
 
                 obj.HasAlarm = limit.ElementToEnum("Alarm", obj.HasAlarm);
                 obj.ShowMessage = limit.ElementToEnum("Message", obj.ShowMessage);
-                var mode = limit.ElementToEnum("ActiveLineMode", LimitLineMode.Standard);
+                var mode = limit.ElementToEnum("ActiveLineMode", LimitLineMode.Single);
 
                 var xpoints = limit.Element("LimitPoints");
                 if (xpoints == null) return obj;
@@ -1503,7 +1503,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             var pts = new List<IViewLimitLinePoint>(2);
             bool firstTime = true;
             TerminatorType xTerm = TerminatorType.Meter;
-            var mode = source.AttributeToEnum("LineMode", LimitLineMode.Standard);
+            var mode = source.AttributeToEnum("LineMode", LimitLineMode.Single);
             obj.LimitLineMode = mode;
             
             foreach (var ele in source.Elements("LimitPoint"))
@@ -1686,7 +1686,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             // Each trace's active marker set follows its recalled sweep domain.
             foreach (var trace in obj.LiveTraces.Traces)
             {
-                trace.Markers = trace.SweepDomain == SweepDomainEnum.Freq ? trace.FreqMarkers : trace.DTFMarkers;
+                trace.Markers = trace.SweepDomain == SweepDomainEnum.Frequency ? trace.FreqMarkers : trace.DTFMarkers;
             }
 
             return obj;

@@ -352,7 +352,7 @@ namespace ZENDARO.Vna.App.SaveRecall
         {
             // Group delay reports its aperture and other graphs report smoothing. Each ",%" in the
             // text becomes a space.
-            var smoothAperVal = (trace.GraphType == GraphTypeEnum.groupDelay) ?
+            var smoothAperVal = (trace.GraphType == GraphTypeEnum.GroupDelay) ?
                         trace.AmplitudeCollection.GroupDelayAperture.Replace(",%", " "):
                         trace.SmoothingPercentage.Replace(",%", " ");
 
@@ -390,29 +390,29 @@ namespace ZENDARO.Vna.App.SaveRecall
                 case GraphTypeEnum.SWR:
                     graphTypeAmplitude = "SWR";
                     break;
-                case GraphTypeEnum.phase:
-                case GraphTypeEnum.deg:
+                case GraphTypeEnum.Phase:
+                case GraphTypeEnum.UnwrapPhase:
                     graphTypeAmplitude = "PHASE.DEG";
                     break;
-                case GraphTypeEnum.groupDelay:
+                case GraphTypeEnum.GroupDelay:
                     graphTypeAmplitude = "GROUP DELAY.SEC";
                     break;
-                case GraphTypeEnum.smithChart:
+                case GraphTypeEnum.SmithChartImpedance:
                     graphTypeAmplitude = "SMITH CHART.OHM";
                     break;
-                case GraphTypeEnum.realValues:
+                case GraphTypeEnum.Real:
                     graphTypeAmplitude = "REAL";
                     break;
-                case GraphTypeEnum.imagValues:
+                case GraphTypeEnum.Imaginary:
                     graphTypeAmplitude = "IMAGINARY";
                     break;
-                case GraphTypeEnum.realValuesOhm:
+                case GraphTypeEnum.RealImpedance:
                     graphTypeAmplitude = "REAL IMPEDANCE.OHM";
                     break;
-                case GraphTypeEnum.imagValuesOhm:
+                case GraphTypeEnum.ImaginaryImpedance:
                     graphTypeAmplitude = "IMAGINARY IMPEDANCE.OHM";
                     break;
-                case GraphTypeEnum.invSmithChart:
+                case GraphTypeEnum.SmithChartAdmitance:
                     graphTypeAmplitude = "INVERTED SMITH CHART.S";
                     break;
             }

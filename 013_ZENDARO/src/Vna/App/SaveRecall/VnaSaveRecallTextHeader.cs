@@ -354,11 +354,11 @@ namespace ZENDARO.Vna.App.SaveRecall
 
                     case CalInfoEnum.CalLineType:
                         // Any line type other than Coax prints as Waveguide.
-                        var lineType = rfCalView.LineType == LineType.Coax ? "Coax" : "Waveguide";
+                        var lineType = rfCalView.LineType == LineType.Coaxial ? "Coax" : "Waveguide";
                         currentCalSettingDict.Add(CalInfoEnum.CalLineType, lineType);
                         if (rfCalView.UserCalExist)
                         {
-                            lineType = rfCalView.ExistingCal.LineType == LineType.Coax ? "Coax" : "Waveguide";
+                            lineType = rfCalView.ExistingCal.LineType == LineType.Coaxial ? "Coax" : "Waveguide";
                             activeCalSettingDict.Add(CalInfoEnum.CalLineType, lineType);
                         }
                         else

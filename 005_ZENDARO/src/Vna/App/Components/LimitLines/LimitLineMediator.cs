@@ -44,9 +44,9 @@ namespace ZENDARO.Vna.App.Components.LimitLines
 
         private void InitializeLimitLinesRepository()
         {
-            if (!_repo.ContainsKey(LimitLineMode.Multi))
+            if (!_repo.ContainsKey(LimitLineMode.Segmented))
             {
-                _repo.Add(LimitLineMode.Multi, new Dictionary<ScaleTypeEnum, ILimitLineCollection>());
+                _repo.Add(LimitLineMode.Segmented, new Dictionary<ScaleTypeEnum, ILimitLineCollection>());
             }
 
             if (!_repo.ContainsKey(LimitLineMode.Single))
@@ -212,7 +212,7 @@ namespace ZENDARO.Vna.App.Components.LimitLines
                 UpdateLimitLineCollection(limitLineCollectionKeyValuePair.Value);
             }
 
-            foreach (KeyValuePair<ScaleTypeEnum, ILimitLineCollection> limitLineCollectionKeyValuePair in _repo[LimitLineMode.Multi])
+            foreach (KeyValuePair<ScaleTypeEnum, ILimitLineCollection> limitLineCollectionKeyValuePair in _repo[LimitLineMode.Segmented])
             {
                 UpdateLimitLineCollection(limitLineCollectionKeyValuePair.Value);
             }
@@ -291,7 +291,7 @@ namespace ZENDARO.Vna.App.Components.LimitLines
             set
             {
                 _isSingleMode = value;
-                _currentLineMode = value ? LimitLineMode.Single : LimitLineMode.Multi;
+                _currentLineMode = value ? LimitLineMode.Single : LimitLineMode.Segmented;
                 // Nothing is validated or broadcast until the newly selected mode has a collection
                 // for the current scale.
                 if(LimitLines == null)
@@ -726,13 +726,13 @@ namespace ZENDARO.Vna.App.Components.LimitLines
 
             var limitLines = new List<ILimitLine>();
 
-            if (_repo.ContainsKey(LimitLineMode.Multi) && _repo[LimitLineMode.Multi].ContainsKey(_currScaleType))
+            if (_repo.ContainsKey(LimitLineMode.Segmented) && _repo[LimitLineMode.Segmented].ContainsKey(_currScaleType))
             {
-                if(_repo[LimitLineMode.Multi][_currScaleType].Upper !=null)
-                    limitLines.Add(_repo[LimitLineMode.Multi][_currScaleType].Upper);
+                if(_repo[LimitLineMode.Segmented][_currScaleType].Upper !=null)
+                    limitLines.Add(_repo[LimitLineMode.Segmented][_currScaleType].Upper);
 
-                if(_repo[LimitLineMode.Multi][_currScaleType].Lower !=null)
-                    limitLines.Add(_repo[LimitLineMode.Multi][_currScaleType].Lower);
+                if(_repo[LimitLineMode.Segmented][_currScaleType].Lower !=null)
+                    limitLines.Add(_repo[LimitLineMode.Segmented][_currScaleType].Lower);
             }
 
             if (_repo.ContainsKey(LimitLineMode.Single) && _repo[LimitLineMode.Single].ContainsKey(_currScaleType))
@@ -800,7 +800,7 @@ namespace ZENDARO.Vna.App.Components.LimitLines
 
         private void AssignCollection(ScaleTypeEnum scaleType)
         {
-            AssignCollection(LimitLineMode.Multi, scaleType);
+            AssignCollection(LimitLineMode.Segmented, scaleType);
             AssignCollection(LimitLineMode.Single, scaleType);
         }
 

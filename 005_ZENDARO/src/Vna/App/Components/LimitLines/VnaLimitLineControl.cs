@@ -16,7 +16,7 @@ namespace ZENDARO.Vna.App.Components.LimitLines
 
             // Assumes the mediators list is ordered by trace, starting at Channel1Tr1 with value
             // 0, so enum value and list index match; an empty list leaves the dictionary empty.
-            for (var index = TraceEnum.Channel1Tr1; index < (TraceEnum)length; index++)
+            for (var index = TraceEnum.Tr1; index < (TraceEnum)length; index++)
             {
                 _controlDictionary.Add(index, mediators[(int)index]);
             }

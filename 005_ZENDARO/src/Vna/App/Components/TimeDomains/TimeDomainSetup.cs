@@ -23,7 +23,7 @@ namespace ZENDARO.Vna.App.Components.TimeDomains
   public class TimeDomainSetup : ITimeDomainSetup, IValidationMessage, INotifyAction
     {
     private TDWindowShapeEnum _windowing;
-    private TDTripDefinitionEnum _tripPath = TDTripDefinitionEnum.Reflect;
+    private TDTripDefinitionEnum _tripPath = TDTripDefinitionEnum.RoundTrip;
     private Dictionary<TDDisplayUnitEnum, IRangeSetup> _rangeSetups;
 
     internal Dictionary<TDDisplayUnitEnum, IRangeSetup> RangeSetups

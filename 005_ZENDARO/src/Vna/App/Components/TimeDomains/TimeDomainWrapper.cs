@@ -32,23 +32,30 @@ namespace ZENDARO.Vna.App.Components.TimeDomains
             UpdateServerDll(isKittyHawk);
         }
 
+        /// <summary>
+        /// The native engines (TdmServer32.dll, DtfServer32.dll) are not available; their managed
+        /// stand-ins (stubs/TimeDomain) compute the transform. TdmServer is the KittyHawk's engine,
+        /// DtfServer the other instruments'.
+        /// </summary>
         void UpdateServerDll(bool isKittyHawk)
         {
             if (isKittyHawk)
             {
-                _doSetup = TimeDomainServerMethods.tdCalcSetup;
-                _doProcess = TimeDomainServerMethods.ProcessTDData;
-                _doAbort = TimeDomainServerMethods.AbortTDProcess;
-                _doInitOnePort = TimeDomainServerMethods.InitializeForOnePort;
+                var server = TimeDomainServer.Tdm;
+                _doSetup = server.tdCalcSetup;
+                _doProcess = server.ProcessTDData;
+                _doAbort = server.AbortTDProcess;
+                _doInitOnePort = server.InitializeForOnePort;
             }
             else
             {
                 // The other engine's setup takes only the time-domain params, so the gate and
                 // lowpass arguments are dropped for it.
-                _doSetup = (a, b, c) => DtfServerMethods.tdCalcSetup(a);
-                _doProcess = DtfServerMethods.ProcessTDData;
-                _doAbort = DtfServerMethods.AbortTDProcess;
-                _doInitOnePort = DtfServerMethods.InitializeForOnePort;
+                var server = TimeDomainServer.Dtf;
+                _doSetup = (a, b, c) => server.tdCalcSetup(a);
+                _doProcess = server.ProcessTDData;
+                _doAbort = server.AbortTDProcess;
+                _doInitOnePort = server.InitializeForOnePort;
             }
         }
 

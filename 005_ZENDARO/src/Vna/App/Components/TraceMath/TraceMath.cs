@@ -109,8 +109,8 @@ namespace ZENDARO.Vna.App.Components.TraceMath
 
                 _operationType = value;
 
-                var isEnable = !(_operationType == TraceMathEnum.Off) ? true : false;
-                if (_operationType != TraceMathEnum.Off)
+                var isEnable = !(_operationType == TraceMathEnum.None) ? true : false;
+                if (_operationType != TraceMathEnum.None)
                 {
                     if (!IsTraceCopiedToMemory)
                     {
@@ -146,7 +146,7 @@ namespace ZENDARO.Vna.App.Components.TraceMath
                 _displayMode = value;
 
                 // show mem data, need to check Memory buffer
-                if (_displayMode == ViewTraceEnum.Memory || _displayMode == ViewTraceEnum.DataAndMemory)
+                if (_displayMode == ViewTraceEnum.Memory || _displayMode == ViewTraceEnum.ActiveAndMemory)
                 {
                     // On a mismatch, DisableTraceMath resets the mode to Data through a re-entrant
                     // set. Returning here keeps the later event from firing with a stale mode.
@@ -161,7 +161,7 @@ namespace ZENDARO.Vna.App.Components.TraceMath
                     ConvertMemData();
                 }
                 
-                if (_displayMode != ViewTraceEnum.Data && !IsTraceCopiedToMemory)
+                if (_displayMode != ViewTraceEnum.Active && !IsTraceCopiedToMemory)
                 {
                     MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.MemoryBufferIsUsed);
                 }
@@ -196,7 +196,7 @@ namespace ZENDARO.Vna.App.Components.TraceMath
 
             // only display MemoryBufferFormatMisMatch message when overlay or memory display is enable.
             // don't display "MemoryBufferFormatMisMatch" message when all math operations turn off
-            if (!res && ViewTraceMode != ViewTraceEnum.Data)
+            if (!res && ViewTraceMode != ViewTraceEnum.Active)
             {
                 MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.MemoryTraceMismatch);
             }
@@ -208,8 +208,8 @@ namespace ZENDARO.Vna.App.Components.TraceMath
         {
             // The view is reset before the math. Both setters return early when the value is
             // unchanged, so calling this repeatedly is harmless.
-            ViewTraceMode = ViewTraceEnum.Data;
-            DataMemOperationType = TraceMathEnum.Off; // turn off math
+            ViewTraceMode = ViewTraceEnum.Active;
+            DataMemOperationType = TraceMathEnum.None; // turn off math
         }
 
         public void NotifyScaleTypeChange(ScaleTypeEnum scaleType)
@@ -217,7 +217,7 @@ namespace ZENDARO.Vna.App.Components.TraceMath
             _currScaleType = scaleType;
 
             // In Data-only view no memory is shown, so a scale change needs no check.
-            if (ViewTraceMode == ViewTraceEnum.Data)
+            if (ViewTraceMode == ViewTraceEnum.Active)
                 return;
 
             if (!DoesResponseTypeMatchMemoryBuffer())
@@ -237,7 +237,7 @@ namespace ZENDARO.Vna.App.Components.TraceMath
         private void DisplayModeActiveSweepListChangedEvent(object sender, EventArgs e)
         {
             // With no math and no memory display, nothing depends on the memory buffer.
-            if (DataMemOperationType == TraceMathEnum.Off && ViewTraceMode == ViewTraceEnum.Data)
+            if (DataMemOperationType == TraceMathEnum.None && ViewTraceMode == ViewTraceEnum.Active)
             {
                 return;
             }
@@ -260,15 +260,15 @@ namespace ZENDARO.Vna.App.Components.TraceMath
             {
                 case ResponseEnum.None:
                     return false;
-                case ResponseEnum.LogMagAndPhase:
-                case ResponseEnum.VSWR:
-                    return _input.ResponseType == ResponseEnum.LogMagAndPhase || _input.ResponseType == ResponseEnum.VSWR;
-                case ResponseEnum.SmithImpedance:
-                case ResponseEnum.AdmittanceSmith:
-                case ResponseEnum.SmithImpedanceZ_SmithAdmittanceY:
-                    return _input.ResponseType == ResponseEnum.SmithImpedance || 
-                           _input.ResponseType == ResponseEnum.AdmittanceSmith || 
-                           _input.ResponseType == ResponseEnum.SmithImpedanceZ_SmithAdmittanceY;
+                case ResponseEnum.S11:
+                case ResponseEnum.S22:
+                    return _input.ResponseType == ResponseEnum.S11 || _input.ResponseType == ResponseEnum.S22;
+                case ResponseEnum.S21:
+                case ResponseEnum.S12:
+                case ResponseEnum.ScalarS21:
+                    return _input.ResponseType == ResponseEnum.S21 || 
+                           _input.ResponseType == ResponseEnum.S12 || 
+                           _input.ResponseType == ResponseEnum.ScalarS21;
                 default:
                     throw new ArgumentOutOfRangeException();
             }
@@ -293,7 +293,7 @@ namespace ZENDARO.Vna.App.Components.TraceMath
                 case TraceMathEnum.Normalization:
                     mo = MathOperationEnum.Subtract;
                     break;
-                case TraceMathEnum.DivisionByMemory:
+                case TraceMathEnum.Division:
                     mo = MathOperationEnum.Divide;
                     break;
                 case TraceMathEnum.Multiplication:
@@ -302,7 +302,7 @@ namespace ZENDARO.Vna.App.Components.TraceMath
                 case TraceMathEnum.Addition:
                     mo = MathOperationEnum.Add;
                     break;
-                case TraceMathEnum.Substract:
+                case TraceMathEnum.Subtraction:
                     mo = MathOperationEnum.Substract;
                     break;
                 case TraceMathEnum.Inverted:

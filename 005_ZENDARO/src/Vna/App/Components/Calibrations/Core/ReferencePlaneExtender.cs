@@ -197,18 +197,18 @@ namespace ZENDARO.Vna.App.Components.Calibrations.Core
 					return _rot2;
 				case ResponseEnum.S12:
 				case ResponseEnum.S21:
-				case ResponseEnum.NonSParam:
+				case ResponseEnum.ScalarS21:
 					return _rot12;
-				case ResponseEnum.UserDefined1:
+				case ResponseEnum.UserDefined:
 				{
-					if (numerator == ParamDefEnum.A && denominator == ParamDefEnum.R1)
+					if (numerator == ParamDefEnum.B1 && denominator == ParamDefEnum.A1)
 						return _rot1;
-					if (numerator == ParamDefEnum.R1 && denominator == ParamDefEnum.A)
+					if (numerator == ParamDefEnum.A1 && denominator == ParamDefEnum.B1)
 						return _rot1;
 
-					if (numerator == ParamDefEnum.A2 && denominator == ParamDefEnum.R2)
+					if (numerator == ParamDefEnum.A2 && denominator == ParamDefEnum.B2)
 						return _rot2;
-					if (numerator == ParamDefEnum.R2 && denominator == ParamDefEnum.A2)
+					if (numerator == ParamDefEnum.B2 && denominator == ParamDefEnum.A2)
 						return _rot2;
 
 					return _rot12;
@@ -311,16 +311,16 @@ namespace ZENDARO.Vna.App.Components.Calibrations.Core
 				case ResponseEnum.S12:
 				case ResponseEnum.S21:
 					return 1.0;
-				case ResponseEnum.UserDefined1:
+				case ResponseEnum.UserDefined:
 				{
-					if (numerator == ParamDefEnum.A && denominator == ParamDefEnum.R1)
+					if (numerator == ParamDefEnum.B1 && denominator == ParamDefEnum.A1)
 						return 0.5;
-					if (numerator == ParamDefEnum.R1 && denominator == ParamDefEnum.A)
+					if (numerator == ParamDefEnum.A1 && denominator == ParamDefEnum.B1)
 						return 0.5;
 
-					if (numerator == ParamDefEnum.A2 && denominator == ParamDefEnum.R2)
+					if (numerator == ParamDefEnum.A2 && denominator == ParamDefEnum.B2)
 						return 0.5;
-					if (numerator == ParamDefEnum.R2 && denominator == ParamDefEnum.A2)
+					if (numerator == ParamDefEnum.B2 && denominator == ParamDefEnum.A2)
 						return 0.5;
 
 					return 1.0;
