@@ -46,9 +46,10 @@ namespace ZENDARO.VnaApp.Factory
         /// Maps each action to the phase it runs in. The action controller runs the phases in the
         /// order of ActionType (PreLocal, StopAction, PreAction, Action, PostAction, CalAction,
         /// PostCalAction1, PostCalAction2, StartAction, PostLocal, Render), whatever order the
-        /// lists name them in: the sweep is stopped first, the frequency list and buffers are
-        /// brought up to date, the hardware is configured, the post-processing and calibration are
-        /// refreshed, and the sweep is started last. Any value not listed gets Action.
+        /// lists name them in: the sweep is stopped first, the data buffers are cleared, the
+        /// hardware is configured, the frequency list is read back and the buffers sized to it,
+        /// the post-processing and calibration are refreshed, and the sweep is started last. Any
+        /// value not listed gets Action.
         /// </summary>
         private ActionType GetActionType(IntMTConstants.ActionExeEnum value)
         {
@@ -63,8 +64,6 @@ namespace ZENDARO.VnaApp.Factory
                 case IntMTConstants.ActionExeEnum.ResetChannelSync:
                 case IntMTConstants.ActionExeEnum.ClearDataBuffer:
                 case IntMTConstants.ActionExeEnum.RegeneratePCFromZero:
-                case IntMTConstants.ActionExeEnum.UpdateFreqList:
-                case IntMTConstants.ActionExeEnum.UpdateFreqIndex:
                     type = ActionType.PreAction;
                     break;
                 case IntMTConstants.ActionExeEnum.SendSweepConfig:
@@ -73,6 +72,10 @@ namespace ZENDARO.VnaApp.Factory
                 case IntMTConstants.ActionExeEnum.SendFreqRefDAC:
                     type = ActionType.Action;
                     break;
+                // The frequency list is read back from the hardware once the sweep configuration
+                // has been sent, and the buffers are sized to it.
+                case IntMTConstants.ActionExeEnum.UpdateFreqList:
+                case IntMTConstants.ActionExeEnum.UpdateFreqIndex:
                 case IntMTConstants.ActionExeEnum.ReconfigureDataBuffer:
                 case IntMTConstants.ActionExeEnum.UpdateTimeList:
                 case IntMTConstants.ActionExeEnum.SendTimeDomainConfig:

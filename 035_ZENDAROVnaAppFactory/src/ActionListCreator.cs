@@ -80,17 +80,17 @@ namespace ZENDARO.VnaApp.Factory
         }
 
         /// <summary>
-        /// The new frequency list reaches the hardware: the list and its indexes are rebuilt, the
-        /// sweep configuration (start, stop, points) is sent, the channel's data buffers are
-        /// resized to the new point count, the time axis follows, and the calibration is
-        /// interpolated onto the new frequencies.
+        /// The new frequency list reaches the hardware: the sweep configuration (start, stop,
+        /// points) is sent, the frequency list the hardware made of it is read back, the
+        /// channel's data buffers are resized to the new point count, the time axis follows, and
+        /// the calibration is interpolated onto the new frequencies.
         /// </summary>
         private void PendFrequencyChange(ref List<IActionItem> actions)
         {
             PendStopSweep(ref actions);
             PendClearDataBuffer(ref actions);
-            CreateSubAction(Exe.UpdateFreqList, ref actions);
             CreateSubAction(Exe.SendSweepConfig, ref actions);
+            CreateSubAction(Exe.UpdateFreqList, ref actions);
             PendReconfigDataBuffer(ref actions);
             CreateSubAction(Exe.UpdateTimeList, ref actions);
             CreateSubAction(Exe.SendTimeDomainConfig, ref actions);

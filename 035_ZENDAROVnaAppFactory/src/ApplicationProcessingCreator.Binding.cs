@@ -20,6 +20,17 @@ namespace ZENDARO.VnaApp.Factory
             PostProcessingContext.SparamData = ratioOutput.SParamDataCollection;
             PostProcessingContext.ResponseController = ratioOutput.ResponseController;
             ((Traces.TraceCollection)TraceCollection).ResponseController = ratioOutput.ResponseController;
+
+            // Each trace selects its response through the controller (which creates it on first
+            // use) and finds it in the controller's collection.
+            var controller = ratioOutput.ResponseController;
+            foreach (var trace in TraceCollection)
+            {
+                var traceObject = (Traces.Trace)trace;
+                traceObject.ResponseCollection = controller.ResponseCollection;
+                traceObject.SetResponseDelegate = controller.SetResponse;
+                traceObject.Response = controller.ResponseCollection[traceObject.ResponseType];
+            }
         }
 
         /// <summary>

@@ -565,9 +565,6 @@ namespace ZENDARO.VnaApp
 			PM      = 0x01,
 			ExtVVM  = 0x02,
 			IntVVM  = 0x03,
-			VectorMeasurementNonRatio = 0x4,
-			VectorMeasumrentRatio = Vna,
-			ScalarMeasurement = PM,
 			ADC = ExtVVM,
 			TwoRcvrNA = IntVVM
 		}
@@ -660,8 +657,6 @@ namespace ZENDARO.VnaApp
 			UserDefined4            = 0x0a,
 			LOGMAG                  = 0x0b,
 			None = 0xc,
-			Ratio = 0xd,
-			ScalarRatio = 0xe,
 			EXTERN = 0xf,
 			Sparameter = 0x10
 		}
@@ -878,8 +873,6 @@ namespace ZENDARO.VnaApp
 			Frequency   =	0x00,
 			Time        =	0x02,
 			Distance	=	0x03,
-			TransmissiveLength = 0x4,
-			TimeDomainPlayBack = 0x5,
 		}
 
 		/// <summary>

@@ -129,10 +129,11 @@ namespace ZENDARO.VnaApp.DataQueues
             // lists.
             switch (pTraceHead->Refchannel)
             {
-                case (PORT_NUM_TYPE)(int) PortNumberEnum.Port1:
-                    return (PortNumberEnum) (0); // VNA chanel 1
-                case (PORT_NUM_TYPE)(int) PortNumberEnum.Port2:
-                    return (PortNumberEnum) (1); // VNA chanel 2
+                // The hardware numbers the reference channels from 1 (PORT_1 = 1, PORT_2 = 2).
+                case PORT_NUM_TYPE.PORT_1:
+                    return PortNumberEnum.Port1; // VNA chanel 1
+                case PORT_NUM_TYPE.PORT_2:
+                    return PortNumberEnum.Port2; // VNA chanel 2
                 default:
                     throw new InvalidDataException("Port number out of range error");
             }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using ZENDARO.VnaApp.Datas;
 using ZENDARO.VnaApp.GraphTypeConversions;
@@ -16,6 +17,12 @@ namespace ZENDARO.VnaApp.Markers
         public IFinalData FinalData { get; set; }
 
         public IGraphType GraphObject { get; set; }
+
+        /// <summary>
+        /// The trace's present graph object; the search reads its orientation from it when set,
+        /// since the graph type can change between the marker's creation and the search.
+        /// </summary>
+        internal Func<IGraphType> GraphObjectSource { get; set; }
 
         /// <summary>
         /// The marker that is moved to the search result.
@@ -94,7 +101,11 @@ namespace ZENDARO.VnaApp.Markers
 
         private bool IsTopGreaterThanBottom
         {
-            get { return GraphObject == null || GraphObject.GraphTypeGroup != GraphTypeGroup.RectilinearBottomGreaterThanTop; }
+            get
+            {
+                var graphObject = (GraphObjectSource != null ? GraphObjectSource() : null) ?? GraphObject;
+                return graphObject == null || graphObject.GraphTypeGroup != GraphTypeGroup.RectilinearBottomGreaterThanTop;
+            }
         }
 
         private void SetBounds(IMarker start, IMarker stop)
@@ -139,6 +150,13 @@ namespace ZENDARO.VnaApp.Markers
         private void MoveTo(int index)
         {
             Parent.MarkerDataPointValue = index;
+            // The point found is on the present sweep. A marker that was already on it (and was
+            // left out of range by an earlier sweep list) is not moved by the setter, so its state
+            // is put right here.
+            if (Parent.ValidState != MarkerValidState.Valid)
+            {
+                Parent.ValidState = MarkerValidState.Valid;
+            }
         }
     }
 }

@@ -19,7 +19,9 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
     /// </summary>
     public class RatioParamProcessingFactory
     {
-        const ResponseEnum DefaultResponseType = ResponseEnum.LOGMAG;
+        // The forward reflection is made first: the response creator copies the averaging state of
+        // later responses from it, and the traces start on it.
+        const ResponseEnum DefaultResponseType = ResponseEnum.S11;
         public RatioParamProcessingFactory(IRatioParamProcessingInput ratioParamProcessingInput)
         {
             // Any failure during construction is rethrown as a plain Exception with the inner
@@ -41,7 +43,7 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
             }
             catch (Exception e)
             {
-                throw new Exception("Error in RationDataProcesingFactory: Constructor; " + e.Message);
+                throw new Exception("Error in RationDataProcesingFactory: Constructor; " + e.Message + e.StackTrace);
             }
         }
 
@@ -56,7 +58,7 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
                 (RatioParamProcessingInput.TracePoints, RatioParamProcessingInput.PostProcessingParam,
                 sParamDataCollection);
 
-            // The response shown first is LOGMAG until a caller picks another type.
+            // The response shown first is S11 until a caller picks another type.
             responseCreator.CurrentType = DefaultResponseType;
             return new ResponseController(responseCreator,
                 RatioParamProcessingInput.DisplayedTraceCollection);

@@ -122,13 +122,14 @@ namespace ZENDARO.VnaApp.Traces
         /// </summary>
         private MeasurementMode GetMeasurementMode()
         {
+            // A scalar (power sensor) trace needs the scalar measurement; every other response
+            // is a ratio of the VNA receivers. The hardware knows the VNA, scalar (VSWR) and the
+            // two VVM modes only.
             if (this._traces.Any(trace => trace.ResponseType == ResponseEnum.ScalarS21))
             {
-                return MeasurementMode.ScalarMeasurement;
+                return MeasurementMode.PM;
             }
-            return (this._traces[0].ResponseType == ResponseEnum.Ratio 
-                || this._traces[0].ResponseType == ResponseEnum.ScalarRatio) ?
-                MeasurementMode.VectorMeasumrentRatio : MeasurementMode.VectorMeasurementNonRatio;
+            return MeasurementMode.Vna;
         }
     }
 }

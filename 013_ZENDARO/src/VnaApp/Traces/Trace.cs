@@ -322,7 +322,7 @@ namespace ZENDARO.VnaApp.Traces
                     }
                     break;
 
-                case SweepDomainEnum.TransmissiveLength:
+                case SweepDomainEnum.Time:
                     TimeDomainTrace.DisplayType = TDDisplayUnitEnum.Time;
                     TimeDomainTrace.IsTimeDomainOn = true;
                     if (Smoothing != null)
@@ -651,6 +651,12 @@ namespace ZENDARO.VnaApp.Traces
                 _traceMath.ViewTraceModeEvent += TraceMathViewTraceModeEvent;
                 _traceMath.DataMemOperationTypeEvent += TraceMathDataMemOperationTypeEvent;
                 ActiveFinalData = _traceMath.ViewTraceMode == ViewTraceEnum.Memory ? MemoryBuffer.Data : FinalData;
+                // The markers are built before the trace's processing; they read the active data
+                // from here on.
+                if (MarkerCollection != null)
+                {
+                    ((IIMarkerCollection)MarkerCollection).NotifyFinalDataChanged();
+                }
             }
         }
 
@@ -860,7 +866,7 @@ namespace ZENDARO.VnaApp.Traces
                 default:
                     GraphObject.XAxisUnit = TerminatorType.Hertz;
                     break;
-                case SweepDomainEnum.TransmissiveLength:
+                case SweepDomainEnum.Time:
                     GraphObject.XAxisUnit = TerminatorType.Seconds;
                     break;
                 case SweepDomainEnum.Distance:
@@ -1119,7 +1125,7 @@ namespace ZENDARO.VnaApp.Traces
                     Smoothing.SmoothingPercentage = value;
                     _smoothingPercentage = Smoothing.SmoothingPercentage;
 
-                    if (SweepDomain == SweepDomainEnum.TransmissiveLength ||
+                    if (SweepDomain == SweepDomainEnum.Time ||
                         SweepDomain == SweepDomainEnum.Distance)
                     {
                         Smoothing.SmoothingOn = false;
@@ -1260,22 +1266,22 @@ namespace ZENDARO.VnaApp.Traces
         #region Methods
 
         /// <summary>
-        /// Raw point capture and the InOut capture are mutually exclusive. If raw capture is on,
-        /// InOut capture is forced off. Otherwise InOut capture follows the hold state. The format,
-        /// filter and distance conversion step runs only when not on hold.
+        /// Raw point capture and the reprocessing of the captured data are mutually exclusive. If
+        /// raw capture is on, the captured data is not put back. Otherwise it is put back (and
+        /// processed again) only while on hold; outside hold the live data is captured instead.
         /// </summary>
         private void SetTraceCaptureState(bool inHold)
         {
             if (CaptureRawTracePoints().IsOn)
             {
-                TraceProcessingControls[TraceProcessingEnum.CaptureBeforeTraceProcessing].IsOn = false;
+                TraceProcessingControls[TraceProcessingEnum.ProcessTraceBeforeProcessingBuffer].IsOn = false;
             }
             else
             {
-                TraceProcessingControls[TraceProcessingEnum.CaptureBeforeTraceProcessing].IsOn = inHold;
+                TraceProcessingControls[TraceProcessingEnum.ProcessTraceBeforeProcessingBuffer].IsOn = inHold;
             }
 
-            TraceProcessingControls[TraceProcessingEnum.TracePostProcessing].IsOn = inHold == false;
+            TraceProcessingControls[TraceProcessingEnum.CaptureBeforeTraceProcessing].IsOn = inHold == false;
         }
 
         public void RefreshTraceProcessingList()

@@ -124,7 +124,7 @@ namespace ZENDARO.VnaApp.Traces
         private void TimeDomainSweepListChangedEvent(object sender, EventArgs e)
         {
             _activeSweepList = SweepLists[SweepDomain];
-            if (SweepDomain == SweepDomainEnum.TimeDomainPlayBack)
+            if (SweepDomain == SweepDomainEnum.Distance)
             {
                 ActiveDistanceListChangedEvent.Fire(this);
             }
@@ -184,7 +184,7 @@ namespace ZENDARO.VnaApp.Traces
                         SweepDomain = SweepDomainEnum.Time;
                         break;
                     case TDDisplayUnitEnum.Distance:
-                        SweepDomain = SweepDomainEnum.TimeDomainPlayBack;
+                        SweepDomain = SweepDomainEnum.Distance;
                         break;
                 }
             }

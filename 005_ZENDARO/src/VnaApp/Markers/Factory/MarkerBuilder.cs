@@ -112,7 +112,8 @@ namespace ZENDARO.VnaApp.Markers.Factory
                     var mrkSearch1 = new MarkerSearch
                     {
                         FinalData = trace.TraceData,
-                        GraphObject = trace.GraphObject
+                        GraphObject = trace.GraphObject,
+                        GraphObjectSource = () => trace.GraphObject
                     };
                     var sonicMarker1 = new SonicMarker1(marker)
                     {
@@ -182,7 +183,8 @@ namespace ZENDARO.VnaApp.Markers.Factory
                         var mrkSearch = new MarkerSearch
                         {
                             FinalData = trace.TraceData,
-                            GraphObject = trace.GraphObject
+                            GraphObject = trace.GraphObject,
+                            GraphObjectSource = () => trace.GraphObject
                         };
                         var sonicMarkerX = new SonicMarkerX(marker)
                         {

@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Numerics;
+using System.Threading;
+using Xunit;
+using ZENDARO.VnaApp;
+using ZENDARO.VnaApp.Channels;
+using ZENDARO.VnaApp.Markers;
+using ZENDARO.VnaApp.Traces;
+using static ZENDARO.VnaApp.VnaEnum;
+
+namespace ZENDARO.Tests
+{
+    /// <summary>
+    /// The VNA application as VnaAppFactory builds it over the hardware module and the instrument
+    /// stand-in, started as the program starts it (bound, StartApplication, out of idle): its
+    /// device under test is a 3 m cable (velocity factor 0.66) ending in a 75-ohm load.
+    /// </summary>
+    public class VnaApplicationTests : IClassFixture<RunningVna>
+    {
+        private const double SpeedOfLight = 299792458.0;
+        private const double CableLength = 3.0;
+        private const double VelocityFactor = 0.66;
+        private static readonly double LoadReturnLoss = -20 * Math.Log10((75.0 - 50.0) / (75.0 + 50.0));
+
+        private readonly RunningVna _vna;
+
+        public VnaApplicationTests(RunningVna vna)
+        {
+            _vna = vna;
+        }
+
+        private IVnaApplication App
+        {
+            get { return _vna.App; }
+        }
+
+        /// <summary>
+        /// Waits for the next complete sweep of the trace's final data (after any change made
+        /// before the call has gone through) and returns its values.
+        /// </summary>
+        internal static float[] NextSweep(IITrace trace, int skip = 1)
+        {
+            var done = new ManualResetEvent(false);
+            float[] values = null;
+            int sweeps = 0;
+            EventHandler<ZENDARO.VnaApp.Events.TraceDataEventArgs> handler = (s, e) =>
+            {
+                var data = trace.FinalData;
+                if (data.StopIndex == data.NumPoints - 1 && ++sweeps > skip && values == null)
+                {
+                    values = data.RealValues.Take(data.NumPoints).ToArray();
+                    done.Set();
+                }
+            };
+            trace.FinalData.DataReady += handler;
+            try
+            {
+                Assert.True(done.WaitOne(20000), "the application delivers a sweep");
+                return values;
+            }
+            finally
+            {
+                trace.FinalData.DataReady -= handler;
+            }
+        }
+
+        [Fact]
+        public void TheApplicationTurnsASweepIntoTheTracesReturnLoss()
+        {
+            var trace = _vna.Trace;
+            float[] returnLoss = NextSweep(trace);
+
+            Assert.Equal(GraphTypeEnum.ReturnLoss, trace.GraphType);
+            Assert.Equal(ResponseEnum.S11, trace.ResponseType);
+            // The sweep is the instrument's default, 2 MHz to 4 GHz in 517 points.
+            int n = App.NumOfPoints;
+            Assert.Equal(517, n);
+            Assert.Equal(n, returnLoss.Length);
+            // The 75-ohm load seen through the lossy cable: a little more than the load's own
+            // 13.98 dB at the start, rising with frequency as the cable loses more.
+            Assert.InRange(returnLoss[0], LoadReturnLoss, LoadReturnLoss + 0.5);
+            Assert.All(Enumerable.Range(1, n - 1), i => Assert.True(returnLoss[i] > returnLoss[i - 1]));
+
+            // The formatted values are -20 log10 |S11| of the measured reflection, whose phase
+            // turns by the cable's round trip from one frequency to the next.
+            var s11 = trace.RawData.Take(n).Select(c => new Complex(c.Real, c.Imag)).ToArray();
+            Assert.All(Enumerable.Range(0, n), i => Assert.Equal(-20 * Math.Log10(s11[i].Magnitude), returnLoss[i], 2));
+            double step = (4e9 - 2e6) / (n - 1);
+            double turn = Math.IEEERemainder(2 * Math.PI * step * 2 * CableLength / (VelocityFactor * SpeedOfLight), 2 * Math.PI);
+            Assert.All(Enumerable.Range(1, n - 1), i => Assert.Equal(turn, (s11[i - 1] / s11[i]).Phase, 2));
+        }
+
+        [Fact]
+        public void MarkersFindThePeakAndTheValleyAndReadTheirDifference()
+        {
+            var trace = _vna.Trace;
+            var markers = trace.MarkerCollection;
+            var peak = markers[MarkerEnum.Mkr1];
+            var valley = markers[MarkerEnum.Mkr2];
+            peak.IsOn = true;
+            valley.IsOn = true;
+            float[] values = NextSweep(trace);
+
+            peak.MarkerSearch.SearchType = MarkerSearchType.Peak;
+            peak.MarkerSearch.Search();
+            valley.MarkerSearch.SearchType = MarkerSearchType.Valley;
+            valley.MarkerSearch.Search();
+            // The markers read their values from the next sweep.
+            values = NextSweep(trace);
+
+            // Return loss is drawn with 0 dB at the top: the peak is the strongest reflection,
+            // the smallest return loss (here the first point), the valley the largest (the last).
+            Assert.Equal(0, peak.MarkerDataPointValue);
+            Assert.Equal(App.NumOfPoints - 1, valley.MarkerDataPointValue);
+            Assert.Equal(2e6, peak.MarkerPosition, 0);
+            Assert.Equal(4e9, valley.MarkerPosition, 0);
+            Assert.Equal(values.Min(), peak.MarkerRealValue, 1);
+            Assert.Equal(values.Max(), valley.MarkerRealValue, 1);
+
+            // As a delta marker the valley reads its distance from the peak.
+            valley.RefMarker = peak;
+            valley.IsDeltaMarker = true;
+            Assert.True(valley.IsDeltaMarker);
+            values = NextSweep(trace);
+            Assert.Equal("\u0394 to  M1 3998.000 MHz", valley.PositionReadout);
+            Assert.Equal((values.Max() - values.Min()).ToString("0.00") + " dB", valley.ValueReadout);
+            valley.IsDeltaMarker = false;
+        }
+    
+        [Fact]
+        public void InDistanceTheReflectionOfTheCableEndShowsAtTheCablesLength()
+        {
+            var trace = _vna.Trace;
+            var setup = App.TimeDomainSetup;
+            Assert.Equal(LineType.Coaxial, setup.LineMediaSetup.LineType);
+            setup.LineMediaSetup.LineMedia.PropVelOrCutOffFreq = VelocityFactor;
+            setup.DistStart = 0;
+            setup.DistStop = 6;
+            trace.SweepDomain = SweepDomainEnum.Distance;
+            // As the presenters do after a change of the view's settings.
+            App.Commit();
+            try
+            {
+                float[] returnLoss = NextSweep(trace, 2);
+                var distances = trace.DisplayMode.ActiveSweepList;
+                Assert.Equal(App.NumOfPoints, distances.Count);
+                Assert.Equal(0.0, distances[0], 6);
+                Assert.Equal(6.0, distances[distances.Count - 1], 6);
+
+                // The 75-ohm load at the cable's end is the one reflection: the return loss is
+                // smallest there, 3 m out (within one point, 12 mm), and well above it elsewhere.
+                int at = Array.IndexOf(returnLoss, returnLoss.Min());
+                Assert.InRange(distances[at], 2.985, 3.015);
+                Assert.InRange(returnLoss[at], LoadReturnLoss - 1, LoadReturnLoss + 6);
+                Assert.True(returnLoss.Take(50).Min() > returnLoss[at] + 20);
+            }
+            finally
+            {
+                trace.SweepDomain = SweepDomainEnum.Frequency;
+                App.Commit();
+                NextSweep(trace);
+            }
+        }
+    }
+}
