@@ -29,7 +29,7 @@
 // 3 minimum side-lobe (4-term Blackman-Harris), 4 Dolph-Chebyshev (60 dB), 5 Kaiser-Bessel
 // (beta 6). Bandpass: the window spans the band, centred on its middle. Lowpass (TdmServer,
 // LowpassMode 1, coaxial line): the window's centre is at DC; the DC term is extrapolated
-// linearly from the two lowest points and its real part taken, and the response is the real
+// from the two lowest points (magnitude and phase along straight lines) and its real part taken, and the response is the real
 // (Hermitian) one: impulse (LowpassRespType 2) peaks at G, step (0) rises to G after the
 // reflection. Gating is not implemented (the program always sends it off).
 // The exact scaling and window shapes of the instrument's engines are not known here.
@@ -242,8 +242,15 @@ namespace ZENDARO.Vna.App.Components.TimeDomains
                 float* dst = (float*)dataOut;
                 if (_lowpass)
                 {
-                    // The DC term, extrapolated from the two lowest points; the response is real.
-                    double dc = re[0] - _freqs[0] * (re[1] - re[0]) / (_freqs[1] - _freqs[0]);
+                    // The DC term, extrapolated from the two lowest points (magnitude and phase
+                    // each along a straight line, so a delayed reflection comes out right); its
+                    // real part is taken, and the response is real.
+                    double m0 = Math.Sqrt(re[0] * re[0] + im[0] * im[0]);
+                    double m1 = Math.Sqrt(re[1] * re[1] + im[1] * im[1]);
+                    double p0 = Math.Atan2(im[0], re[0]);
+                    double p1 = p0 + Math.IEEERemainder(Math.Atan2(im[1], re[1]) - p0, 2 * Math.PI);
+                    double r = _freqs[0] / (_freqs[1] - _freqs[0]);
+                    double dc = (m0 - r * (m1 - m0)) * Math.Cos(p0 - r * (p1 - p0));
                     double w0 = _dcWeight;
                     double norm = _lowpassStep ? 0 : w0 + 2 * weightSum;
                     double period = _lowpassStep ? 2 * Math.PI / StepBeta() : 0;

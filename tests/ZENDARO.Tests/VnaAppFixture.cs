@@ -47,6 +47,9 @@ namespace ZENDARO.Tests
     {
         internal const string InstrumentName = "Sonic";
 
+        /// <summary>The application's name, as VnaFactory.GetApp makes it: instrument, VnaTR, Ch1.</summary>
+        internal static readonly string ChannelName = InstrumentName + MTEnum.ApplicationEnum.VnaTR + MTConstants.ChannelString[0];
+
         private static readonly Lazy<Built> Instance = new Lazy<Built>(Build, LazyThreadSafetyMode.ExecutionAndPublication);
 
         internal sealed class Built
@@ -101,8 +104,7 @@ namespace ZENDARO.Tests
             var vnaHam = (IVnaHamChannel)ham.ApplicationChannels[MTEnum.ApplicationEnum.VnaTR].HamChannels.First();
             var channel = core.ChannelCollection[MTEnum.ChannelEnum.Ch1];
             var factory = new VnaAppFactory();
-            var name = InstrumentName + MTEnum.ApplicationEnum.VnaTR + MTConstants.ChannelString[0];
-            var app = (IVnaApplication)factory.GetVnaApp(name, channel, vnaHam, new SystemServices(), null);
+            var app = (IVnaApplication)factory.GetVnaApp(ChannelName, channel, vnaHam, new SystemServices(), null);
             return new Built { App = app, Ham = vnaHam, Factory = factory };
         }
 

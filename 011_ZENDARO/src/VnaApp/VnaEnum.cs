@@ -86,7 +86,6 @@ namespace ZENDARO.VnaApp
 			Orange  = 0x04,
 			NA      = 0x05,
 			Black = 0x6,
-			ColorNotAvailable = NA
 		};
 
 		/// <summary>
@@ -112,7 +111,6 @@ namespace ZENDARO.VnaApp
 			SIGLE_SOURCE_ACQ = 0x26,
 			RECEIVER_LEVELING = 0x27,
 			Normal = 0x28,
-			NoiseTemperature = Recip,
 			// Responses of the reflection and reference plane cal steps.
 			Reflection = 0x30,
 			RefPlane = 0x31
@@ -215,9 +213,6 @@ namespace ZENDARO.VnaApp
 			MeasureState = 0x02,
 			TroubleShootingState = 0x03,
 			CalState = 0x04,
-			IN_RFCAL_STATE = RFCalState,
-			ACTIVE = RFCalState,
-			IN_SWEEP_STATE = MeasureState
 		}
 
 		/// <summary>
@@ -549,11 +544,6 @@ namespace ZENDARO.VnaApp
 			AddDivByTwo     = 0x05,
 			MulDivByTwo     = 0x06,
 			Inverted = 0x7,
-			Plus = Add,
-			Minus = Subtract,
-			Substract = Subtract,
-			Average = AddDivByTwo,
-			GeoMean = MulDivByTwo
 		}
 
 		/// <summary>
@@ -825,9 +815,6 @@ namespace ZENDARO.VnaApp
 			Load                = 0x02,
 			ThruRecip           = 0x03,
 			None                = 0x04,
-			CKO_Short = Short1,
-			Match = Load,
-			Undef = None
 		}
 		public enum SubCalType
 		{
@@ -858,8 +845,6 @@ namespace ZENDARO.VnaApp
 			Forward     = 0x00,
 			Reverse     = 0x01,
 			Both        = 0x02,
-			BOTH = Both,
-			BiDirectional = Both
 		}
 		/// <summary>
 		/// sweep domain
@@ -881,11 +866,6 @@ namespace ZENDARO.VnaApp
 		public enum SweepTypeEnum
 		{
 			LinearFrequencySweep= 0x00,
-			FrequencySweep = LinearFrequencySweep,
-			LINEAR_FREQUENCY = LinearFrequencySweep,
-			LinFrequency = LinearFrequencySweep,
-			LinearFrequency = LinearFrequencySweep,
-			Sweep = LinearFrequencySweep
 		}
 
 		/// <summary>
@@ -1023,9 +1003,6 @@ namespace ZENDARO.VnaApp
 			FirstPortThru   = 0x01,
 			SecondPortThru  = 0x02,
 			None = 0x3,
-			UseUserThru = UserThru,
-			UsePort1AsThru = FirstPortThru,
-			UsePort2AsThru = SecondPortThru
 		}
 
 		/// <summary>

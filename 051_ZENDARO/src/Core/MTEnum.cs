@@ -53,10 +53,6 @@ namespace ZENDARO.Core
             None = 4,
             AuxInput = 5,
             Port5 = 6,
-            PortNumberEnum1 = Port1,
-            PortNumberEnum2 = Port2,
-            PortNumberEnum12 = Port12,
-            Empty = None
         }
 
         /// <summary>

@@ -6,7 +6,7 @@ namespace ZENDARO.VnaApp.CalKits {
         /// Protected so derived standard models can assign their type directly; starts as Undef
         /// until set.
         /// </summary>
-        protected StdType type = StdType.Undef;
+        protected StdType type = StdType.None;
         private string _label = "";
         /// <summary>
         /// New models start with this fixed serial number and an empty label rather than null, so
@@ -45,7 +45,7 @@ namespace ZENDARO.VnaApp.CalKits {
                 // on an old model is kept but not visible until IsOldModel is cleared.
                 if (_isOldModel)
                 {
-                    return CalKitColor.ColorNotAvailable;
+                    return CalKitColor.NA;
                 }
 
                 return _stdColor;

@@ -34,7 +34,7 @@ namespace ZENDARO.VnaApp.CalKits
         /// </summary>
         public LoadModel()
         {
-            type = StdType.Match;
+            type = StdType.Load;
             Resistance = 50;
             LineImped = 50;
             ind0 = 0;
@@ -50,7 +50,7 @@ namespace ZENDARO.VnaApp.CalKits
         /// </summary>
         public LoadModel(double resistance, double Z, double C0, double L0, double L1, double L2, double L3)
         {
-            type = StdType.Match;
+            type = StdType.Load;
             this.resistance = resistance;
             lineImped = Z;
             capacitance = C0;
@@ -66,7 +66,7 @@ namespace ZENDARO.VnaApp.CalKits
         /// </summary>
         public LoadModel(double resistance, double Z, double C0, double L0, double L1, double L2, double L3, CalKitColor col)
         {
-            type = StdType.Match;
+            type = StdType.Load;
             this.resistance = resistance;
             lineImped = Z;
             capacitance = C0;
@@ -82,7 +82,7 @@ namespace ZENDARO.VnaApp.CalKits
         /// </summary>
         public LoadModel(double resistance, double Z, double C0, double L0, double L1, double L2, double L3, string label)
         {
-            type = StdType.Match;
+            type = StdType.Load;
             this.resistance = resistance;
             lineImped = Z;
             capacitance = C0;
@@ -99,7 +99,7 @@ namespace ZENDARO.VnaApp.CalKits
         /// </summary>
         public LoadModel(double resistance, double Z, double C0, double L0, double L1, double L2, double L3, string label, CalKitColor color)
         {
-            type = StdType.Match;
+            type = StdType.Load;
             this.resistance = resistance;
             lineImped = Z;
             capacitance = C0;

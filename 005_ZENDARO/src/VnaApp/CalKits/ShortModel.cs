@@ -19,7 +19,7 @@ namespace ZENDARO.VnaApp.CalKits
         /// </summary>
         public ShortModel()
         {
-            type = StdType.CKO_Short;
+            type = StdType.Short1;
             Color = CalKitColor.Black;
             ind0 = 0;
             ind1 = 0;
@@ -36,7 +36,7 @@ namespace ZENDARO.VnaApp.CalKits
         {
             if (num == 0)
             {
-                type = StdType.CKO_Short;
+                type = StdType.Short1;
             }
             Color = CalKitColor.Black;
             ind0 = 0;
@@ -47,7 +47,7 @@ namespace ZENDARO.VnaApp.CalKits
         }
         public ShortModel(double length)
         {
-            type = StdType.CKO_Short;
+            type = StdType.Short1;
             Color = CalKitColor.Black;
             ind0 = 0;
             ind1 = 0;
@@ -58,7 +58,7 @@ namespace ZENDARO.VnaApp.CalKits
 
         public ShortModel(double L0, double L1, double L2, double L3, double length)
         {
-            type = StdType.CKO_Short;
+            type = StdType.Short1;
             ind0 = L0;
             ind1 = L1;
             ind2 = L2;
@@ -68,7 +68,7 @@ namespace ZENDARO.VnaApp.CalKits
         }
         public ShortModel(double L0, double L1, double L2, double L3, double length, CalKitColor col)
         {
-            type = StdType.CKO_Short;
+            type = StdType.Short1;
             ind0 = L0;
             ind1 = L1;
             ind2 = L2;
@@ -78,7 +78,7 @@ namespace ZENDARO.VnaApp.CalKits
         }
         public ShortModel(double L0, double L1, double L2, double L3, double length, string label)
         {
-            type = StdType.CKO_Short;
+            type = StdType.Short1;
             ind0 = L0;
             ind1 = L1;
             ind2 = L2;
@@ -89,7 +89,7 @@ namespace ZENDARO.VnaApp.CalKits
         }
         public ShortModel(double L0, double L1, double L2, double L3, double length, string label, CalKitColor color)
         {
-            type = StdType.CKO_Short;
+            type = StdType.Short1;
             ind0 = L0;
             ind1 = L1;
             ind2 = L2;

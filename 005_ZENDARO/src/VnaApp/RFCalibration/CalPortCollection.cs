@@ -25,7 +25,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             CalPorts = portList;
             _userThruPort = userThruPort;
             // The user thru is the default thru source.
-            ThruDevice = ThruSelection.UseUserThru;
+            ThruDevice = ThruSelection.UserThru;
         }
 
         #region IImodelCollection members
@@ -107,15 +107,15 @@ namespace ZENDARO.VnaApp.RFCalibration
 			{
 				case ThruSelection.None:
 					break;
-				case ThruSelection.UseUserThru:
+				case ThruSelection.UserThru:
 					_userThruPort.CalKitDataIn(cal);
 					
 					break;
-				case ThruSelection.UsePort1AsThru:
+				case ThruSelection.FirstPortThru:
 					// Port 1 and port 2 as thru are taken by list position, not by port number.
 					CalPorts[0].ThruDataIn(cal, _userThruPort.CalPortNum);
 					break;
-				case ThruSelection.UsePort2AsThru:
+				case ThruSelection.SecondPortThru:
 					CalPorts[1].ThruDataIn(cal, _userThruPort.CalPortNum);
 					break;
 			}

@@ -156,7 +156,7 @@ namespace ZENDARO.VnaApp.RFCalibration
                     IsScalar = false,
                     IncludeIsolation = false,
                     CalValidStatus = true,
-                    CalSweepType = VnaEnum.SweepTypeEnum.LinearFrequency,
+                    CalSweepType = VnaEnum.SweepTypeEnum.LinearFrequencySweep,
                     IFBW = -999d,
                     SrcPower = VnaEnum.PowerLevel.High,
                     CalibratedTemperature = -999f,

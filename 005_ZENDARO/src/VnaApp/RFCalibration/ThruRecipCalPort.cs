@@ -23,10 +23,10 @@ namespace ZENDARO.VnaApp.RFCalibration
             var connectorInfo = ConnectorInfo;
             // Sends the line's length, reference frequency, impedance and loss for this port under
             // the NoiseTemperature measurement type.
-            cal.CalKitDataIn(CalMeasurementType.NoiseTemperature, StdParam.CoaxialOffsetLength, CalPortNum, connectorInfo.Length);
-            cal.CalKitDataIn(CalMeasurementType.NoiseTemperature, StdParam.Freq, CalPortNum, connectorInfo.RefFreq);
-            cal.CalKitDataIn(CalMeasurementType.NoiseTemperature, StdParam.Impedance, CalPortNum, connectorInfo.Impedance);
-            cal.CalKitDataIn(CalMeasurementType.NoiseTemperature, StdParam.LineLoss, CalPortNum, connectorInfo.LineLoss);
+            cal.CalKitDataIn(CalMeasurementType.Recip, StdParam.CoaxialOffsetLength, CalPortNum, connectorInfo.Length);
+            cal.CalKitDataIn(CalMeasurementType.Recip, StdParam.Freq, CalPortNum, connectorInfo.RefFreq);
+            cal.CalKitDataIn(CalMeasurementType.Recip, StdParam.Impedance, CalPortNum, connectorInfo.Impedance);
+            cal.CalKitDataIn(CalMeasurementType.Recip, StdParam.LineLoss, CalPortNum, connectorInfo.LineLoss);
         }
 
         /// <summary>

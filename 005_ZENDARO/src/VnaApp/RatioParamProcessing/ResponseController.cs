@@ -242,7 +242,7 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
 
             if (isScallarInDisplay && DisplayedTraceCollection.AnyScalarTrace)
                 AddResponse(ResponseEnum.ScalarS21, ForwardResponseCollection);
-            DisplayedTraceCollection.SweepDir = SweepDirEnum.BOTH;
+            DisplayedTraceCollection.SweepDir = SweepDirEnum.Both;
             SetResponseVisible();
         }
 

@@ -374,7 +374,7 @@ namespace ZENDARO.VnaApp.Actions
             SweepDir = _channelContext.DisplayedTraceCollection.SweepDir;
             // A bidirectional display needs two channel sweeps per result. This value is written
             // to ChSweepCountNeeded when a sweep config is built.
-            ChSweepFactor = (_channelContext.DisplayedTraceCollection.DisplaySweepDir == SweepDirEnum.BiDirectional) ? 2 : 1;
+            ChSweepFactor = (_channelContext.DisplayedTraceCollection.DisplaySweepDir == SweepDirEnum.Both) ? 2 : 1;
         }
 
         private bool AnyDisplayTracesInTimeDomain()
@@ -489,7 +489,7 @@ namespace ZENDARO.VnaApp.Actions
             // Only LinFrequency is mapped, and every other sweep type falls back to LIN.
             switch (type)
             {
-                case SweepTypeEnum.LinFrequency:
+                case SweepTypeEnum.LinearFrequencySweep:
                     dspSweepType = DspConst.SWEEP_TYPE.LINEAR_FREQ_SWEEP;
                     break;
             }

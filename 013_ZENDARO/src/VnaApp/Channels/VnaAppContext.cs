@@ -196,7 +196,7 @@ namespace ZENDARO.VnaApp.Channels
         public void SetRFCalStateBit(Boolean inCalState)
         {
             // Any value other than in-calibration returns the channel to the sweep state.
-            VnaApp.ApplicationState = inCalState ? ChannelStateEnum.IN_RFCAL_STATE : ChannelStateEnum.IN_SWEEP_STATE;
+            VnaApp.ApplicationState = inCalState ? ChannelStateEnum.RFCalState : ChannelStateEnum.MeasureState;
         }
 
         public void Commit()

@@ -81,7 +81,7 @@ namespace ZENDARO.VnaApp.Channels
 
 		public IFrequencySweep LinearFrequencySweep
 		{
-			get { return (IFrequencySweep) SweepController.Creator.GetObject(SweepTypeEnum.LINEAR_FREQUENCY); }
+			get { return (IFrequencySweep) SweepController.Creator.GetObject(SweepTypeEnum.LinearFrequencySweep); }
 		}
 
 		public IVnaMarkerControl Markers { get; internal set; }
@@ -385,7 +385,7 @@ namespace ZENDARO.VnaApp.Channels
 		/// </summary>
 		public void ExitCal()
 		{
-			if (ApplicationState != ChannelStateEnum.ACTIVE) return;
+			if (ApplicationState != ChannelStateEnum.RFCalState) return;
 
 			if (RFCalibrator.CalSetting.IsInstalCal)
 			{

@@ -57,7 +57,7 @@ namespace ZENDARO.VnaApp.Sweeps
             // always the normal ones after construction.
             SetValidator(ValidateEnabled);
 
-            SweepType = SweepTypeEnum.Sweep;
+            SweepType = SweepTypeEnum.LinearFrequencySweep;
 
             _sweepContext = sweepContext;
 

@@ -48,7 +48,7 @@ namespace ZENDARO.VnaApp.Sweeps
             {
                 return
                     (IIFrequencySweep)
-                    this.sweepController.Creator.GetObject(SweepTypeEnum.FrequencySweep);
+                    this.sweepController.Creator.GetObject(SweepTypeEnum.LinearFrequencySweep);
             }
         }
 

@@ -44,12 +44,12 @@ namespace ZENDARO.VnaGui.View
 			};
 
 			cs2Default.RFCal.AvailableCalMethods = new List<CalMethod>() { CalMethod.FullRefl_80_WidenOpen, CalMethod.Refl_FixedShort_WidenOpen };
-			cs2Default.RFCal.AvailableCalPorts = new List<PortNumberEnum>() { PortNumberEnum.Empty };
+			cs2Default.RFCal.AvailableCalPorts = new List<PortNumberEnum>() { PortNumberEnum.None };
 			
 			cs2Default.RFCal.ReadyCalStatus = SystemConfigurable.InstrumentName == InstrumentEnum.HP8720 ? OnOffStatus.Off : OnOffStatus.On;
 			// Needs CalMethod and LineType set first, because the default connector depends on
 			// both.
-			cs2Default.RFCal.PortConnectors.Add(PortNumberEnum.Empty, VnaViewHelper.GetDefaultConnectorType(cs2Default.RFCal.CalMethod, cs2Default.RFCal.LineType));
+			cs2Default.RFCal.PortConnectors.Add(PortNumberEnum.None, VnaViewHelper.GetDefaultConnectorType(cs2Default.RFCal.CalMethod, cs2Default.RFCal.LineType));
 
 			cs2Default.RFCal.ExistingCal.CalType = pc.GetEnum<CalType>("CAACalType").DefaultVal;
 			cs2Default.RFCal.ExistingCal.CalMethod = pc.GetEnum<CalMethod>("CalMethod").DefaultVal;

@@ -83,10 +83,10 @@ namespace ZENDARO.VnaGui.View
             };
 
             calView.AvailableCalMethods = new System.Collections.Generic.List<CalMethod>() { CalMethod.FullRefl_80_WidenOpen, CalMethod.Refl_FixedShort_WidenOpen };
-            calView.AvailableCalPorts = new System.Collections.Generic.List<PortNumberEnum>() { PortNumberEnum.Empty };
+            calView.AvailableCalPorts = new System.Collections.Generic.List<PortNumberEnum>() { PortNumberEnum.None };
             // Add throws if the Empty port key already exists, so this method can run only once
             // per cal view unless the entry is removed first.
-            calView.PortConnectors.Add(PortNumberEnum.Empty, VnaViewHelper.GetDefaultConnectorType(calView.CalMethod, calView.LineType));
+            calView.PortConnectors.Add(PortNumberEnum.None, VnaViewHelper.GetDefaultConnectorType(calView.CalMethod, calView.LineType));
 
             // The existing cal starts out matching the defaults chosen above.
             calView.ExistingCal.CalType = paramColl.GetEnum<CalType>("CAACalType").DefaultVal;

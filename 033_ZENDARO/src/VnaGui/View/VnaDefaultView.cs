@@ -50,7 +50,7 @@ namespace ZENDARO.VnaGui.View
             traces[0].ResponseType = ResponseEnum.S11;
             traces[0].Numerator = ParamDefEnum.SmallS11;
             traces[0].Denominator = ParamDefEnum.A1;
-            traces[0].DrivingPort = PortNumberEnum.PortNumberEnum1;
+            traces[0].DrivingPort = PortNumberEnum.Port1;
 
 
             traces[1].GraphType = GraphTypeEnum.LogMag;
@@ -59,7 +59,7 @@ namespace ZENDARO.VnaGui.View
             traces[1].ResponseType = ResponseEnum.S21;
             traces[1].Numerator = ParamDefEnum.SmallS21;
             traces[1].Denominator = ParamDefEnum.A1;
-            traces[1].DrivingPort = PortNumberEnum.PortNumberEnum1;
+            traces[1].DrivingPort = PortNumberEnum.Port1;
 
 
             traces[2].GraphType = GraphTypeEnum.LogMag;
@@ -68,7 +68,7 @@ namespace ZENDARO.VnaGui.View
             traces[2].ResponseType = ResponseEnum.S12;
             traces[2].Numerator = ParamDefEnum.SmallS11;
             traces[2].Denominator = ParamDefEnum.A2;
-            traces[2].DrivingPort = PortNumberEnum.PortNumberEnum2;
+            traces[2].DrivingPort = PortNumberEnum.Port2;
 
             traces[3].GraphType = GraphTypeEnum.SWR;
             traces[3].SweepDomain = paramColl.GetEnum<SweepDomainEnum>("SweepDomain").DefaultVal;
@@ -76,7 +76,7 @@ namespace ZENDARO.VnaGui.View
             traces[3].ResponseType = ResponseEnum.S22;
             traces[3].Numerator = ParamDefEnum.SmallS21;
             traces[3].Denominator = ParamDefEnum.A2;
-            traces[3].DrivingPort = PortNumberEnum.PortNumberEnum2;
+            traces[3].DrivingPort = PortNumberEnum.Port2;
 
             UpdateRFCalDefaults(view.RFCal, paramColl);
 
@@ -134,15 +134,15 @@ namespace ZENDARO.VnaGui.View
             // PortNumberEnum12 is offered as a choice alongside the two single ports.
             calView.AvailableCalPorts = new List<PortNumberEnum>
             {
-                PortNumberEnum.PortNumberEnum1,
-                PortNumberEnum.PortNumberEnum2, 
-                PortNumberEnum.PortNumberEnum12,
+                PortNumberEnum.Port1,
+                PortNumberEnum.Port2, 
+                PortNumberEnum.Port12,
             };
 
             // The connector default depends on CalMethod and LineType, so those two must be set
             // above before these calls.
-            calView.PortConnectors.Add(PortNumberEnum.PortNumberEnum1, VnaViewHelper.GetDefaultConnectorType(calView.CalMethod, calView.LineType));
-            calView.PortConnectors.Add(PortNumberEnum.PortNumberEnum2, VnaViewHelper.GetDefaultConnectorType(calView.CalMethod, calView.LineType));
+            calView.PortConnectors.Add(PortNumberEnum.Port1, VnaViewHelper.GetDefaultConnectorType(calView.CalMethod, calView.LineType));
+            calView.PortConnectors.Add(PortNumberEnum.Port2, VnaViewHelper.GetDefaultConnectorType(calView.CalMethod, calView.LineType));
 
             // The existing calibration is seeded with the same defaults as the current selection.
             calView.ExistingCal.CalType = paramColl.GetEnum<GuiEnum.CalType>("VnaCalType").DefaultVal;

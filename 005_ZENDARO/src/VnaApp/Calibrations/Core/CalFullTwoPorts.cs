@@ -249,6 +249,17 @@ namespace ZENDARO.VnaApp.Calibrations.Core
         /// </summary>
         /// <param name="calPort">Calibration port</param>
         /// <param name="calMethod">Calibration algorithm</param>
+        /// <summary>
+        /// The port a one-path sub cal drives, that of its reflection cal. The sub cal's own
+        /// CalPort is the port selection it was last ordered with on its own (Port12 for a
+        /// one-path two-port), so the standards are routed by this one.
+        /// </summary>
+        private static PortNumberEnum DrivenPort(IIRfCalCore oneWay)
+        {
+            var onePath = oneWay as CalOnePathTwoPorts;
+            return onePath != null && onePath.XCal != null ? onePath.XCal.CalPort : oneWay.CalPort;
+        }
+
         public override void UpdatePortBuffers(PortNumberEnum calPort, CalMethod calMethod)
         {
             //sub cals are not calibrated, then return
@@ -325,11 +336,11 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                 XCal.ClearDataIn(myStandard, myPort);
                 YCal.ClearDataIn(myStandard, myPort);
             }
-            else if(myPort == XCal.CalPort)
+            else if(myPort == DrivenPort(XCal))
             {
                 XCal.ClearDataIn(myStandard, myPort);
             }
-            else if(myPort == YCal.CalPort)
+            else if(myPort == DrivenPort(YCal))
             {
                 YCal.ClearDataIn(myStandard, myPort);
             }
@@ -353,11 +364,11 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                 XCal.CalDataIn(myStandard, myPort);
                 YCal.CalDataIn(myStandard, myPort);
             }
-            else if(myPort == XCal.CalPort)
+            else if(myPort == DrivenPort(XCal))
             {
                 XCal.CalDataIn(myStandard, myPort);
             }
-            else if(myPort == YCal.CalPort)
+            else if(myPort == DrivenPort(YCal))
             {
                 YCal.CalDataIn(myStandard, myPort);
             }
@@ -377,11 +388,11 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                 XCal.CalKitDataIn(myStandard, myParam, myPort, myVal);
                 YCal.CalKitDataIn(myStandard, myParam, myPort, myVal);
             }
-            else if(myPort == XCal.CalPort)
+            else if(myPort == DrivenPort(XCal))
             {
                 XCal.CalKitDataIn(myStandard, myParam, myPort, myVal);
             }
-            else if(myPort == YCal.CalPort)
+            else if(myPort == DrivenPort(YCal))
             {
                 YCal.CalKitDataIn(myStandard, myParam, myPort, myVal);
             }
@@ -406,12 +417,12 @@ namespace ZENDARO.VnaApp.Calibrations.Core
 
             // These are separate ifs, not else-ifs, so a port matching both the combined and a sub
             // cal port is set on that sub cal twice.
-            if(myPort == XCal.CalPort)
+            if(myPort == DrivenPort(XCal))
             {
                 XCal.SetCharData(myStandard, myPort, interpolatedData);
             }
 
-            if(myPort == YCal.CalPort)
+            if(myPort == DrivenPort(YCal))
             {
                 YCal.SetCharData(myStandard, myPort, interpolatedData);
             }

@@ -15,12 +15,12 @@ namespace ZENDARO.Vna.App.Components.TraceMath {
 				{
                     _operationDelegates = new Dictionary<MathOperationEnum, Func<FloatComplex, FloatComplex, FloatComplex>>
 					() {
-						{ MathOperationEnum.Plus, (c, v) => FloatComplex.Add(c, v) },
-						{ MathOperationEnum.Minus, (c, v) => FloatComplex.Subtract(c, v) },
+						{ MathOperationEnum.Add, (c, v) => FloatComplex.Add(c, v) },
+						{ MathOperationEnum.Subtract, (c, v) => FloatComplex.Subtract(c, v) },
 						{ MathOperationEnum.Multiply, (c, v) => FloatComplex.Multiply(c, v) },
 						{ MathOperationEnum.Divide, (c, v) => FloatComplex.Divide(c, v) },
-						{ MathOperationEnum.Average, (c, v) => FloatComplex.Add(c, v) / 2.0f },
-						{ MathOperationEnum.GeoMean, (c, v) => NMathFunctions.Sqrt(FloatComplex.Multiply(c, v)) },
+						{ MathOperationEnum.AddDivByTwo, (c, v) => FloatComplex.Add(c, v) / 2.0f },
+						{ MathOperationEnum.MulDivByTwo, (c, v) => NMathFunctions.Sqrt(FloatComplex.Multiply(c, v)) },
 					};
 				}
 

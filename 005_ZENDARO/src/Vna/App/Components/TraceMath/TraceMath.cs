@@ -303,7 +303,7 @@ namespace ZENDARO.Vna.App.Components.TraceMath
                     mo = MathOperationEnum.Add;
                     break;
                 case TraceMathEnum.Subtraction:
-                    mo = MathOperationEnum.Substract;
+                    mo = MathOperationEnum.Subtract;
                     break;
                 case TraceMathEnum.Inverted:
                     mo = MathOperationEnum.Inverted;

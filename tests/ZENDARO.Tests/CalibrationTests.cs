@@ -1,0 +1,267 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Numerics;
+using Xunit;
+using ZENDARO.Core;
+using ZENDARO.ObjectContainer;
+using ZENDARO.VnaApp;
+using ZENDARO.VnaApp.Calibrations.Core;
+using ZENDARO.VnaApp.Channels;
+using ZENDARO.VnaApp.CMath;
+using ZENDARO.VnaApp.Datas;
+using ZENDARO.VnaApp.PostProcessings;
+using ZENDARO.VnaApp.RFCalibration;
+using ZENDARO.VnaApp.Sweeps;
+using static ZENDARO.VnaApp.VnaEnum;
+using Port = ZENDARO.Core.MTEnum.PortNumberEnum;
+
+namespace ZENDARO.Tests
+{
+    /// <summary>
+    /// The calibration engines (005) as CalFactory builds them over the VNA application's own
+    /// S-parameter buffers and sweep (the application is built and not sweeping). Each test
+    /// measures the standards through a known error box, as the hardware would, computes the
+    /// calibration, and corrects a known device seen through the same box.
+    /// </summary>
+    public class CalibrationTests : IDisposable
+    {
+        private sealed class CalInput : ICalCoreInput
+        {
+            public IVnaPostProcessingParam PostProcessingParam { get; set; }
+            public ISParamDataCollection SParamData { get; set; }
+            public ISweepContext SweepContext { get; set; }
+            public IRFCalCoefficientCollection RFCalCoefficients { get; set; }
+            public IRFCalSetting CalSetting { get; set; }
+        }
+
+        private readonly ICalAccess _access;
+        private readonly ISParamDataCollection _sParams;
+        private readonly double[] _freqs;
+        private readonly RFCalCoefficientCollection _coefficients = new RFCalCoefficientCollection();
+        private readonly IRFCalContext _rfCalContext;
+        private readonly IRFCalCoefficientCollection _activeBefore;
+
+        public CalibrationTests()
+        {
+            VnaAppFixture.Get();
+            var context = ObjectRepository.GetAppObjectStoreContainer().ResolveNamed<IVnaAppContext>(VnaAppFixture.ChannelName);
+            var sweep = context.SweepContext;
+            _sParams = context.PostProcessingContext.SparamData;
+            _sParams.NumPoints = sweep.NumPoints;
+            _freqs = Enumerable.Range(0, sweep.NumPoints).Select(i => sweep.FreqList[sweep.FreqIndexes[i]]).ToArray();
+            // The engines are shared by the application's calibrator (it orders its first one-port
+            // engine when it is built); they all keep their terms in the calibrator's active
+            // coefficients, as after a completed calibration.
+            var calibrator = VnaAppFixture.Get().App.RFCalibrator;
+            _rfCalContext = (IRFCalContext)calibrator.GetType()
+                .GetField("_rfCalContext", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .GetValue(calibrator);
+            _activeBefore = _rfCalContext.RFCalActiveCoefficients;
+            _rfCalContext.RFCalActiveCoefficients = _coefficients;
+            var input = new CalInput
+            {
+                PostProcessingParam = context.PostProcessingContext.PostProcessingParam,
+                SParamData = _sParams,
+                SweepContext = sweep,
+                RFCalCoefficients = _coefficients,
+                CalSetting = new RFCalSetting(2, null)
+            };
+            _access = CalFactory.GetBaseCal("VNA_APP", ZENDARO.Core.MTEnum.ChannelEnum.Ch1, input);
+        }
+
+        public void Dispose()
+        {
+            _rfCalContext.RFCalActiveCoefficients = _activeBefore;
+        }
+
+        /// <summary>
+        /// Orders a calibration as the calibrator's repository does: the engine for the method,
+        /// type and port, at 50 ohms, on the sweep's frequencies, with its coefficient table.
+        /// </summary>
+        private IRfCalCore Order(CalType type, Port port)
+        {
+            var cal = _access.OrderCal(CalMethod.SOLT, type, port, false, false);
+            cal.RefImpedance = 50;
+            cal.AdjustFreqNow();
+            _coefficients.CreateCoefficientTable(Enum.GetValues(typeof(ErrorTerms)).Cast<ErrorTerms>().Distinct().ToList(), N);
+            _coefficients.CreateFreqList(N, _freqs.ToList());
+            return cal;
+        }
+
+        private int N
+        {
+            get { return _freqs.Length; }
+        }
+
+        /// <summary>A term of the error box that varies smoothly over the sweep.</summary>
+        private Complex Term(int i, double magnitude, double phase, double delay)
+        {
+            return Complex.FromPolarCoordinates(magnitude, phase - 2 * Math.PI * _freqs[i] * delay);
+        }
+
+        /// <summary>The 12-term error box (without leakage), forward and reverse.</summary>
+        private struct ErrorBox
+        {
+            public Complex E00, E11, E10E01, E22, E10E32;       // forward: directivity, source match, reflection tracking, load match, transmission tracking
+            public Complex R33, R22, R23E32, R11, R23E01;        // reverse
+        }
+
+        private ErrorBox Box(int i)
+        {
+            return new ErrorBox
+            {
+                E00 = Term(i, 0.05, 0.3, 0.2e-9), E11 = Term(i, 0.1, -0.5, 0.3e-9), E10E01 = Term(i, 0.9, 0.1, 1e-9),
+                E22 = Term(i, 0.08, 1.0, 0.4e-9), E10E32 = Term(i, 0.85, -0.2, 1.5e-9),
+                R33 = Term(i, 0.04, -0.7, 0.2e-9), R22 = Term(i, 0.12, 0.4, 0.3e-9), R23E32 = Term(i, 0.88, 0.2, 1.1e-9),
+                R11 = Term(i, 0.07, -1.2, 0.4e-9), R23E01 = Term(i, 0.8, 0.5, 1.6e-9),
+            };
+        }
+
+        /// <summary>What the receivers give for a two-port s (s11, s21, s12, s22) behind the box.</summary>
+        private static Complex[] Measure(ErrorBox e, Complex s11, Complex s21, Complex s12, Complex s22)
+        {
+            var det = s11 * s22 - s21 * s12;
+            var d = 1 - e.E11 * s11 - e.E22 * s22 + e.E11 * e.E22 * det;
+            var dr = 1 - e.R11 * s11 - e.R22 * s22 + e.R11 * e.R22 * det;
+            return new[]
+            {
+                e.E00 + e.E10E01 * (s11 - e.E22 * det) / d,
+                e.E10E32 * s21 / d,
+                e.R23E01 * s12 / dr,
+                e.R33 + e.R23E32 * (s22 - e.R11 * det) / dr,
+            };
+        }
+
+        private static readonly ResponseEnum[] Parameters = { ResponseEnum.S11, ResponseEnum.S21, ResponseEnum.S12, ResponseEnum.S22 };
+
+        /// <summary>Puts what the receivers give for the device into the raw S-parameter buffers.</summary>
+        private void Connect(Func<int, Complex[]> device, Func<int, ErrorBox> box)
+        {
+            for (int i = 0; i < N; i++)
+            {
+                var s = device(i);
+                var m = Measure(box(i), s[0], s[1], s[2], s[3]);
+                for (int p = 0; p < 4; p++)
+                {
+                    _sParams[Parameters[p]][SparamBufferEnum.Raw].DataBuffer[i] = new FloatComplex((float)m[p].Real, (float)m[p].Imaginary);
+                }
+            }
+        }
+
+        private Complex Corrected(ResponseEnum parameter, int i)
+        {
+            var c = _sParams[parameter][SparamBufferEnum.Corrected].DataBuffer[i];
+            return new Complex(c.Real, c.Imag);
+        }
+
+        private static Complex[] Reflect(Complex g)
+        {
+            return new[] { g, Complex.Zero, Complex.Zero, g };
+        }
+
+        private Complex[] Dut(int i)
+        {
+            return new[]
+            {
+                Term(i, 0.3, 0.7, 2e-9), Term(i, 0.5, -0.4, 3e-9), Term(i, 0.45, -0.4, 3e-9), Term(i, 0.2, 1.3, 1e-9),
+            };
+        }
+
+        private void MeasureReflectStandards(IRfCalCore cal, Func<int, ErrorBox> box, params Port[] ports)
+        {
+            foreach (var standard in new[] { Tuple.Create(CalMeasurementType.Open, 1.0), Tuple.Create(CalMeasurementType.Short, -1.0), Tuple.Create(CalMeasurementType.Load, 0.0) })
+            {
+                Connect(i => Reflect(standard.Item2), box);
+                foreach (var port in ports)
+                {
+                    cal.CalDataIn(standard.Item1, port);
+                }
+            }
+        }
+
+        private static void Near(Complex expected, Complex actual, double tolerance = 2e-4)
+        {
+            Assert.True((expected - actual).Magnitude < tolerance, "expected " + expected + ", corrected " + actual);
+        }
+
+        [Fact]
+        public void AOnePortCalibrationWithOpenShortAndLoadGivesBackTheReflection()
+        {
+            var cal = Order(CalType.FullOnePort, Port.Port1);
+            MeasureReflectStandards(cal, Box, Port.Port1);
+            cal.PerformCal();
+            // A one-port device (the reflection of the two-port, with nothing beyond it).
+            Connect(i => Reflect(Dut(i)[0]), Box);
+            cal.PerformCorrection(0, N - 1);
+            for (int i = 0; i < N; i += 16)
+            {
+                Near(Dut(i)[0], Corrected(ResponseEnum.S11, i));
+            }
+        }
+
+        [Fact]
+        public void AResponseCalibrationTakesOutTheTrackingAndTheDirectivity()
+        {
+            // A response calibration knows the tracking (from the short) and the directivity
+            // (from the load) and assumes a matched source.
+            Func<int, ErrorBox> box = i => { var e = Box(i); e.E11 = Complex.Zero; return e; };
+            var cal = Order(CalType.ResponseOnePort, Port.Port1);
+            Connect(i => Reflect(-1), box);
+            cal.CalDataIn(CalMeasurementType.Short, Port.Port1);
+            Connect(i => Reflect(0), box);
+            cal.CalDataIn(CalMeasurementType.Load, Port.Port1);
+            cal.PerformCal();
+
+            Connect(i => Reflect(Dut(i)[0]), box);
+            cal.PerformCorrection(0, N - 1);
+            for (int i = 0; i < N; i += 16)
+            {
+                Near(Dut(i)[0], Corrected(ResponseEnum.S11, i));
+            }
+        }
+
+        [Fact]
+        public void AOnePathTwoPortCalibrationCorrectsReflectionAndTransmissionOfAOneWayDevice()
+        {
+            var cal = Order(CalType.OnePathTwoPortForward, Port.Port12);
+            MeasureReflectStandards(cal, Box, Port.Port1);
+            // A zero-length thru.
+            Connect(i => new[] { Complex.Zero, Complex.One, Complex.One, Complex.Zero }, Box);
+            cal.CalDataIn(CalMeasurementType.Thru, Port.Port12);
+            cal.PerformCal();
+
+            // One path: exact for a device that sends nothing back and is matched at port 2 (an
+            // isolator, an amplifier).
+            Func<int, Complex[]> oneWay = i => { var s = Dut(i); return new[] { s[0], s[1], Complex.Zero, Complex.Zero }; };
+            Connect(oneWay, Box);
+            cal.PerformCorrection(0, N - 1);
+            for (int i = 0; i < N; i += 16)
+            {
+                Near(oneWay(i)[0], Corrected(ResponseEnum.S11, i));
+                Near(oneWay(i)[1], Corrected(ResponseEnum.S21, i));
+            }
+        }
+
+        [Fact]
+        public void AFullTwoPortCalibrationGivesBackAllFourSParameters()
+        {
+            var cal = Order(CalType.FullTwoPort, Port.Port12);
+            MeasureReflectStandards(cal, Box, Port.Port1, Port.Port2);
+            Connect(i => new[] { Complex.Zero, Complex.One, Complex.One, Complex.Zero }, Box);
+            cal.CalDataIn(CalMeasurementType.Thru, Port.Port12);
+            cal.PerformCal();
+
+            Connect(Dut, Box);
+            cal.PerformCorrection(0, N - 1);
+            for (int i = 0; i < N; i += 16)
+            {
+                var s = Dut(i);
+                Near(s[0], Corrected(ResponseEnum.S11, i));
+                Near(s[1], Corrected(ResponseEnum.S21, i));
+                Near(s[2], Corrected(ResponseEnum.S12, i));
+                Near(s[3], Corrected(ResponseEnum.S22, i));
+            }
+        }
+    }
+}
