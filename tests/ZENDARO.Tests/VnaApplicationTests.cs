@@ -163,5 +163,111 @@ namespace ZENDARO.Tests
                 NextSweep(trace);
             }
         }
+
+        [Fact]
+        public void TheLimitLineFailsTheSweepWhereTheReturnLossCrossesIt()
+        {
+            var trace = _vna.Trace;
+            var limits = trace.LimitLineMediator;
+            // As the limit line presenter does: the defaults of the trace's scale (return loss is
+            // drawn 0 dB at the top, 60 dB at the bottom).
+            limits.SetDefaultInfoDelegate(scale => new ZENDARO.Vna.App.LimitLines.LimitLineParams
+            {
+                Top = 0, Bottom = 60, IsTopGreaterThanBottom = false, Start = 2e6, Stop = 4e9,
+                TestType = LimitTestType.Upper, ActiveLimitType = LimitTestType.Upper,
+            });
+            var results = new List<Tuple<bool, bool>>();
+            EventHandler<ZENDARO.Common.Events.TwoParamEventArgs<ZENDARO.Vna.App.LimitLines.ILimitLineCollection, bool>> onResult = (s, e) =>
+            {
+                if (e.Arg2)
+                {
+                    lock (results) results.Add(Tuple.Create(e.Arg1.Current.Result.IsFullSweepFailed, e.Arg1.Current.Result.FailedPoints.Count > 0));
+                }
+            };
+            limits.ResultReady += onResult;
+            try
+            {
+                limits.State = true;
+                float[] values = NextSweep(trace);
+                // An upper line at 16 dB across the sweep: the points above 16 dB fail (drawn below
+                // the line, on the scale that has 0 dB at the top).
+                var line = limits.LimitLines.Current;
+                Assert.Equal(LimitTestType.Upper, line.LimitType);
+                limits.EditSegment(0, line.LimitType, 2e6, 16f, 4e9, 16f);
+                lock (results) results.Clear();
+                values = NextSweep(trace, 2);
+                Assert.True(line.Result.IsFullSweepFailed);
+                Assert.NotEmpty(line.Result.FailedPoints);
+                Assert.All(line.Result.FailedPoints, i => Assert.True(values[i] > 16f));
+                lock (results) Assert.Contains(Tuple.Create(true, true), results);
+
+                // At 25 dB the whole sweep passes.
+                limits.EditSegment(0, line.LimitType, 2e6, 25f, 4e9, 25f);
+                lock (results) results.Clear();
+                NextSweep(trace, 2);
+                Assert.False(line.Result.IsFullSweepFailed);
+                Assert.Empty(line.Result.FailedPoints);
+            }
+            finally
+            {
+                limits.ResultReady -= onResult;
+                limits.State = false;
+            }
+        }
+
+        [Fact]
+        public void DataDividedByTheMemoryOfTheSameDeviceIsUnity()
+        {
+            var trace = _vna.Trace;
+            NextSweep(trace);
+            ((Trace)trace).StoreTraceToMemory(new List<float>(), new List<float>(), true);
+            trace.TraceMath.DataMemOperationType = TraceMathEnum.Division;
+            App.Commit();
+            try
+            {
+                Assert.Equal(TraceMathEnum.Division, trace.TraceMath.DataMemOperationType);
+                // The same cable and load: data / memory is 1, a return loss of 0 dB.
+                float[] returnLoss = NextSweep(trace, 2);
+                Assert.All(returnLoss, v => Assert.InRange(v, -0.01f, 0.01f));
+            }
+            finally
+            {
+                trace.TraceMath.DataMemOperationType = TraceMathEnum.None;
+                App.Commit();
+                NextSweep(trace);
+            }
+        }
+
+        [Fact]
+        public void SmoothingAveragesTheReturnLossOverItsWindow()
+        {
+            var trace = _vna.Trace;
+            float[] raw = NextSweep(trace, 1);
+            int n = raw.Length;
+            trace.SmoothingPercentage = 10;
+            App.Commit();
+            try
+            {
+                Assert.True(trace.SmoothingOn);
+                float[] smoothed = NextSweep(trace, 2);
+                // A tenth of 517 points: a window of 51, 25 points each side.
+                int h = 25;
+                Assert.True(Enumerable.Range(0, n).Max(i => Math.Abs(smoothed[i] - raw[i])) > 0.01);
+                // Each smoothed point is an average over its window: within the window's range.
+                Assert.All(Enumerable.Range(0, n), i =>
+                {
+                    var window = raw.Skip(Math.Max(0, i - h)).Take(Math.Min(n, i + h + 1) - Math.Max(0, i - h)).ToArray();
+                    Assert.InRange(smoothed[i], window.Min() - 0.001f, window.Max() + 0.001f);
+                });
+                // The ends, averaged from one side, are drawn in.
+                Assert.True(smoothed[0] > raw[0] + 0.1 && smoothed[n - 1] < raw[n - 1]);
+            }
+            finally
+            {
+                trace.SmoothingPercentage = 0;
+                App.Commit();
+                NextSweep(trace);
+            }
+        }
     }
 }
