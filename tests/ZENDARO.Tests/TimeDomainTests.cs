@@ -3,7 +3,6 @@ using System.Linq;
 using System.Numerics;
 using System.Runtime.InteropServices;
 using System.Threading;
-using System.Threading.Tasks;
 using Xunit;
 using ZENDARO.Vna.App.Components.TimeDomains;
 using DspConst = ZENDARO.VnaHam.ManagedDspTypes.DspConst;
@@ -184,16 +183,18 @@ namespace ZENDARO.Tests
             GCHandle hIn = GCHandle.Alloc(input, GCHandleType.Pinned), hOut = GCHandle.Alloc(output, GCHandleType.Pinned);
             try
             {
-                var run = Task.Run(() => wrapper.ProcessTDData(hIn.AddrOfPinnedObject(), hOut.AddrOfPinnedObject()));
-                // From another thread, as the action controller calls it; until the transform is
+                int status = -1;
+                var run = new Thread(() => status = wrapper.ProcessTDData(hIn.AddrOfPinnedObject(), hOut.AddrOfPinnedObject()));
+                run.Start();
+                // From another thread, as the action controller calls it, until the transform is
                 // seen to end.
-                while (!run.IsCompleted)
+                while (run.IsAlive)
                 {
                     wrapper.AbortTDProcess();
                     Thread.Sleep(1);
                 }
                 // 1: failed or aborted; the trace then keeps its frequency data.
-                Assert.Equal(1, run.Result);
+                Assert.Equal(1, status);
                 Assert.All(output, x => Assert.Equal(0f, x));
                 // The next transform runs again.
                 Assert.Equal(0, wrapper.ProcessTDData(hIn.AddrOfPinnedObject(), hOut.AddrOfPinnedObject()));

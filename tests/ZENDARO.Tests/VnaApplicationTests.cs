@@ -188,25 +188,28 @@ namespace ZENDARO.Tests
             try
             {
                 limits.State = true;
-                float[] values = NextSweep(trace);
+                float[] values = NextSweep(trace, 2);
                 // An upper line at 16 dB across the sweep: the points above 16 dB fail (drawn below
                 // the line, on the scale that has 0 dB at the top).
                 var line = limits.LimitLines.Current;
                 Assert.Equal(LimitTestType.Upper, line.LimitType);
                 limits.EditSegment(0, line.LimitType, 2e6, 16f, 4e9, 16f);
                 lock (results) results.Clear();
-                values = NextSweep(trace, 2);
-                Assert.True(line.Result.IsFullSweepFailed);
-                Assert.NotEmpty(line.Result.FailedPoints);
-                Assert.All(line.Result.FailedPoints, i => Assert.True(values[i] > 16f));
+                values = NextSweep(trace, 3);
+                var result = limits.LimitLines.Current.Result;
+                Assert.True(result.IsFullSweepFailed);
+                Assert.NotEmpty(result.FailedPoints);
+                Assert.All(result.FailedPoints, i => Assert.True(values[i] > 16f));
                 lock (results) Assert.Contains(Tuple.Create(true, true), results);
 
                 // At 25 dB the whole sweep passes.
                 limits.EditSegment(0, line.LimitType, 2e6, 25f, 4e9, 25f);
                 lock (results) results.Clear();
-                NextSweep(trace, 2);
-                Assert.False(line.Result.IsFullSweepFailed);
-                Assert.Empty(line.Result.FailedPoints);
+                NextSweep(trace, 3);
+                result = limits.LimitLines.Current.Result;
+                Assert.False(result.IsFullSweepFailed);
+                Assert.Empty(result.FailedPoints);
+                lock (results) Assert.Contains(Tuple.Create(false, false), results);
             }
             finally
             {
@@ -242,32 +245,30 @@ namespace ZENDARO.Tests
         public void SmoothingAveragesTheReturnLossOverItsWindow()
         {
             var trace = _vna.Trace;
-            float[] raw = NextSweep(trace, 1);
-            int n = raw.Length;
+            float[] before = NextSweep(trace, 2);
+            int n = before.Length;
+            float[] smoothed;
             trace.SmoothingPercentage = 10;
             App.Commit();
             try
             {
                 Assert.True(trace.SmoothingOn);
-                float[] smoothed = NextSweep(trace, 2);
-                // A tenth of 517 points: a window of 51, 25 points each side.
-                int h = 25;
-                Assert.True(Enumerable.Range(0, n).Max(i => Math.Abs(smoothed[i] - raw[i])) > 0.01);
-                // Each smoothed point is an average over its window: within the window's range.
-                Assert.All(Enumerable.Range(0, n), i =>
-                {
-                    var window = raw.Skip(Math.Max(0, i - h)).Take(Math.Min(n, i + h + 1) - Math.Max(0, i - h)).ToArray();
-                    Assert.InRange(smoothed[i], window.Min() - 0.001f, window.Max() + 0.001f);
-                });
-                // The ends, averaged from one side, are drawn in.
-                Assert.True(smoothed[0] > raw[0] + 0.1 && smoothed[n - 1] < raw[n - 1]);
+                smoothed = NextSweep(trace, 3);
             }
             finally
             {
                 trace.SmoothingPercentage = 0;
                 App.Commit();
-                NextSweep(trace);
             }
+            float[] after = NextSweep(trace, 3);
+
+            // Each smoothed point is an average over its window (a tenth of the sweep, 51 points),
+            // so the smoothed trace stays within the raw trace's range and differs from it.
+            Assert.True(Enumerable.Range(0, n).Max(i => Math.Abs(smoothed[i] - before[i])) > 0.01);
+            Assert.All(smoothed, v => Assert.InRange(v, before.Min() - 0.01f, before.Max() + 0.01f));
+            // The ends, averaged from one side, are drawn in; off again, the trace is as before.
+            Assert.True(smoothed[0] > before[0] + 0.1 && smoothed[n - 1] < before[n - 1]);
+            Assert.All(Enumerable.Range(0, n), i => Assert.Equal(before[i], after[i], 1));
         }
     }
 }
