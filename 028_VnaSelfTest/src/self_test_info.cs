@@ -77,7 +77,12 @@ namespace Vna_Self_Test
             PowerLevels,
             KeypadController,
             BoardId,
-            None
+            None,
+            RFOutputIncidentTest,
+            IFOutputRefTest,
+            IFOutputMeasTest,
+            MeasurementADCTest,
+            PowerMeterTest
         }
 
         public enum ToleranceBoundsEnum : byte

@@ -16,7 +16,8 @@ namespace SonicHWLib
     {
         Main_Board_and_Module_Board,
         Main_Board_Only,
-        Module_Board_Only
+        Module_Board_Only,
+        BOTH_BOARDS_NO_CHASSIS_SN
     }
 
     /// <summary>

@@ -24,7 +24,15 @@ namespace SonicHWLib
         PWR_LED_AMBER = Power_On__Charge_Off,
         PWR_LED_PULSING = Power_Blink__Charge_Off,
         CHGNG_LED_AMBER = Power_On__Charge_Yellow,
-        CHGNG_LED_BLUE = Power_On__Charge_Green
+        CHGNG_LED_BLUE = Power_On__Charge_Green,
+        // The two-colour settings the control panel's LED test steps through.
+        GREEN_RED = 21,
+        YELLOW_BLUE = 22,
+        YELLOW_YELLOW = 23,
+        WHITE_WHITE = 24,
+        WHITE_YELLOW = 25,
+        YELLOW_WHITE = 26,
+        WHITE_BLUE = 27
     }
 
     /// <summary>

@@ -19,7 +19,11 @@ namespace SonicHWLib
 		Normal = VNA_Measurement,
 		kReflectionHighFrequency = VNA_Measurement,
 		VVM_EXT = VVM_Measurement_Ext,
-		VVM_INT = VVM_Measurement_Int
+		VVM_INT = VVM_Measurement_Int,
+		NETWORK_ANALYZER = VNA_Measurement,
+		Vna = VNA_Measurement,
+		VVM = VVM_Measurement_Int,
+		Vvm = VVM_Measurement_Int
 	}
 		
 	/// <summary>

@@ -209,7 +209,7 @@ namespace SonicControlPanelCE
     }
     // Display Response Type for Magnitude and Phase display
     public enum DisplayResponseType
-    { None = 0, Response_S11 = 1, Response_APhase, Response_S22, Response_S11S21, Response_S22S12, Response_RawFwd, Response_RawRev, Response_FwdRev, Response_A1_Raw, Response_B1_Raw };
+    { None = 0, Response_S11 = 1, Response_APhase, Response_S22, Response_S11S21, Response_S22S12, Response_RawFwd, Response_RawRev, Response_FwdRev, Response_A1_Raw, Response_B1_Raw, Response_B1_B2, Response_B2_B1 };
     /// <summary>
     /// Log Phase Data structure
     /// </summary>

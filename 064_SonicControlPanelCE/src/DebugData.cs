@@ -103,6 +103,81 @@ namespace SonicControlPanelCE
 
             return true;
         }
+        /// <summary>
+        /// Reads the debug values of the hardware's current frequency: the synthesizer settings
+        /// (the FrequencyStruct image, SIZEOF_DebugFrequencyStruct bytes) and, from the debug
+        /// memory at the offsets above, the FREF, SRC and LO PLL programming words, the presteer
+        /// and IF level DACs and the VNA1 control register; the option control register is the
+        /// hardware's option register. The VR words and the VNA2 register have no debug offset and
+        /// keep their values. False if the hardware has no debug access or a read fails.
+        /// </summary>
+        public static unsafe bool GetDebugData(ref ISonicHW SonicHW)
+        {
+            ISonicHWDebug debug = SonicHW as ISonicHWDebug;
+            if (debug == null)
+            {
+                return false;
+            }
+            byte[] pReadBuffer = new byte[SIZEOF_DebugFrequencyStruct];
+            int numBytes = pReadBuffer.Length;
+            bool result = SonicHW.ReadRegisterData(SonicHWLib.SonicVnaCommon.QueriableDataEnum.FrequencyStruct, ref pReadBuffer, ref numBytes);
+            fixed (DebugFrequencyStruct* pReadBufferStruct = &(DebugFrequencyValues))
+            {
+                byte* pStructDataTarget = (byte*)pReadBufferStruct;
+                for (int c = 0; c < Math.Min(numBytes, sizeof(DebugFrequencyStruct)); c++)
+                {
+                    *pStructDataTarget = pReadBuffer[c];
+                    pStructDataTarget++;
+                }
+            }
+            for (int i = 0; i < 6; i++)
+            {
+                DebugParameterValuesSonic.FREFProgrammingData[i] = ReadMemory(debug, FREFPROGDATA_ADDR + (4 * i), 4, ref result);
+                DebugParameterValuesSonic.SRCProgrammingData[i] = ReadMemory(debug, SRCPROGDATA_ADDR + (4 * i), 4, ref result);
+                DebugParameterValuesSonic.LOProgrammingData[i] = ReadMemory(debug, LOPROGDATA_ADDR + (4 * i), 4, ref result);
+            }
+            DebugParameterValuesSonic.FOSPresteerDAC = (UInt16)ReadMemory(debug, FOS_PRESTEERDAC_ADDR, 2, ref result);
+            DebugParameterValuesSonic.FREFPresteerDAC = (UInt16)ReadMemory(debug, FREF_PRESTEERDAC_ADDR, 2, ref result);
+            DebugParameterValuesSonic.IncdIFLevelDAC = (UInt16)ReadMemory(debug, IncdIFLevelDAC_ADDR, 2, ref result);
+            DebugParameterValuesSonic.ReflectIFLevelDAC = (UInt16)ReadMemory(debug, ReflIFLevelDAC_ADDR, 2, ref result);
+            DebugParameterValuesSonic.VNA1ControlRegister = ReadMemory(debug, VNA1ControlRegister_ADDR, 4, ref result);
+            UInt32 optionRegister = 0;
+            result &= SonicHW.GetOptionRegValue(ref optionRegister);
+            DebugParameterValuesSonic.OptionControlRegister = optionRegister;
+            return result;
+        }
+
+        /// <summary>
+        /// Sends the programming data to the hardware: the VNA1 control register with the sets
+        /// and clears of DebugProgrammingInfo applied and the option control register (low 16
+        /// bits), then has the debug values programmed. The system
+        /// control register (VNA2) has no debug offset, so its sets and clears are not sent.
+        /// False if the hardware has no debug access or a write fails.
+        /// </summary>
+        public static bool SendDebugParameters(ref ISonicHW SonicHW)
+        {
+            ISonicHWDebug debug = SonicHW as ISonicHWDebug;
+            if (debug == null)
+            {
+                return false;
+            }
+            bool result = true;
+            UInt32 vna1 = ReadMemory(debug, VNA1ControlRegister_ADDR, 4, ref result);
+            vna1 = (vna1 | DebugProgrammingInfo.VNA1ControlRegisterSets) & ~DebugProgrammingInfo.VNA1ControlRegisterClears;
+            result &= debug.WriteMemoryLocation(VNA1ControlRegister_ADDR, vna1, 4);
+            UInt32 option = DebugParameterValuesSonic.OptionControlRegister;
+            result &= SonicHW.SetOptionRegValue(new byte[] { (byte)option, (byte)(option >> 8) }, 2);
+            result &= SonicHW.ProgramDebugValues();
+            return result;
+        }
+
+        private static UInt32 ReadMemory(ISonicHWDebug debug, int address, UInt32 numBytes, ref bool result)
+        {
+            UInt32 value = 0;
+            result &= debug.ReadMemoryLocation((UInt32)address, numBytes, ref value);
+            return value;
+        }
+
         // FOS Presteer DAC desired setting
         // It is a member of DebugParameterStructSonic
         public static UInt16 FOS_PresteerDAC_Setting

@@ -66,7 +66,7 @@ namespace SonicControlPanelCE
         private byte[] SweepDataBytes;
         private ISonicHW SonicHW;
         private IHwPowerMonitor PowerMon;
-        private IVnaSelfTest Vna_SelfTest;
+        private VnaSelfTest Vna_SelfTest;
 
         private UInt32 OptRegVal;
 
@@ -960,7 +960,7 @@ namespace SonicControlPanelCE
         /// <summary>
         /// Runs the SonicVNA internal self-test and prepares the self test results as a string.
         /// </summary>
-        public string RunSelfTest(SonicSelfTest.SELF_TEST_LEVEL SelfTestLevel)
+        public string RunSelfTest(SelfTestConst.SELF_TEST_LEVEL SelfTestLevel)
         {
             string szText = "";
             int index = 0;
@@ -968,9 +968,9 @@ namespace SonicControlPanelCE
             byte RetVal = 0;
             string CurrentTestName = "";
 
-            SonicSelfTest.SelfTestResultStruct_Raw[] RawResults = null;
+            SelfTestConst.SelfTestResultStruct_Raw[] RawResults = null;
             this.Vna_SelfTest.RunSelfTest(SelfTestLevel, out RetVal);               // Does not return until all tests have been completed.
-            this.Vna_SelfTest.GetSelfTestResults_Raw(out RawResults);                                      // Now that the test is complete, get the resultsf
+            this.Vna_SelfTest.GetSelfTestResults_Raw(ref RawResults);                                      // Now that the test is complete, get the resultsf
             NumberOfResults = RawResults.GetLength(0);
 
             {
@@ -982,7 +982,7 @@ namespace SonicControlPanelCE
                 //      - Failed tests are broken out to make it easier to identify them..
 
                 // Overall Result
-                szText += "Overall Status: " + ((Vna_Self_Test.SonicSelfTest.TestResultEnum)(~RetVal)).ToString() + "\r\n\r\n"; //~ is there to get the QT and Windopws application to behave the same
+                szText += "Overall Status: " + ((Vna_Self_Test.SelfTestConst.TestResultEnum)(~RetVal)).ToString() + "\r\n\r\n"; //~ is there to get the QT and Windopws application to behave the same
 
                 for (index = 0; index < NumberOfResults; index++)
                 {
@@ -995,7 +995,7 @@ namespace SonicControlPanelCE
 
                     switch (RawResults[index].TestType)
                     {
-                        case Vna_Self_Test.SonicSelfTest.TestTypeEnum.PowerSupplyTest:
+                        case Vna_Self_Test.SelfTestConst.TestTypeEnum.PowerSupply:
                             szText += "   " + RawResults[index].TestID.ToString() + "\t\t\t\t\t" + RawResults[index].Result.ToString() + "\r\n";
                             szText += "      MeasuredValue: " + RawResults[index].MeasuredValue.ToString() + " " + RawResults[index].ValueUnits.ToString() + "\r\n";
                             szText += "      NominalValue:  " + RawResults[index].NominalValue.ToString() + " " + RawResults[index].ValueUnits.ToString() + "\r\n";
@@ -1003,33 +1003,33 @@ namespace SonicControlPanelCE
                             szText += "\r\n";
                             break;
 
-                        case Vna_Self_Test.SonicSelfTest.TestTypeEnum.RandomFrequencySweep:
-                        case Vna_Self_Test.SonicSelfTest.TestTypeEnum.FactoryFrequencySweep:
+                        case Vna_Self_Test.SelfTestConst.TestTypeEnum.RandomFrequencySweep:
+                        case Vna_Self_Test.SelfTestConst.TestTypeEnum.FactoryFrequencySweep:
                             szText += "   " + RawResults[index].TestID.ToString() + " - " + (RawResults[index].SwpStartFreq / 1000000f).ToString("F6") + " MHz" +
                                 "  To  " + (RawResults[index].SwpStopFreq / 1000000f).ToString("F6") + " MHz\r\n";
                             szText += "      MeasuredValue: " + RawResults[index].MeasuredValue.ToString();
                             szText += "\t\t\t(" + RawResults[index].Result.ToString() + ")\r\n";
 
                             // For Frequency Sweep Tests, Output Lock Fail info if Test Failed
-                            if (RawResults[index].Result == Vna_Self_Test.SonicSelfTest.TestResultEnum.Failed)
+                            if (RawResults[index].Result == Vna_Self_Test.SelfTestConst.TestResultEnum.Failed)
                             {
                                 szText += "      LOCKFAIL:   ";
                                 // The measured value of a failed sweep test is a bit mask of lock
                                 // failures. Each PLL flag is tested separately, so several can be
                                 // listed together, followed by the frequency that failed.
-                                if ((RawResults[index].MeasuredValue & (uint)StatusFail_PLL1.RF_FAIL) == (uint)StatusFail_PLL1.RF_FAIL)
+                                if (((uint)RawResults[index].MeasuredValue & (uint)StatusFail_PLL1.RF_FAIL) == (uint)StatusFail_PLL1.RF_FAIL)
                                     szText += "PLL1 (RF) Unlocked  &  ";
 
-                                if ((RawResults[index].MeasuredValue & ((uint)StatusFail_PLL1.LO_FAIL)) == (uint)StatusFail_PLL1.LO_FAIL)
+                                if (((uint)RawResults[index].MeasuredValue & ((uint)StatusFail_PLL1.LO_FAIL)) == (uint)StatusFail_PLL1.LO_FAIL)
                                     szText += "PLL2 (LO) Unlocked  &  ";
 
-                                if ((RawResults[index].MeasuredValue & ((uint)StatusFail_PLL1.OS_FAIL)) == (uint)StatusFail_PLL1.OS_FAIL)
+                                if (((uint)RawResults[index].MeasuredValue & ((uint)StatusFail_PLL1.OS_FAIL)) == (uint)StatusFail_PLL1.OS_FAIL)
                                     szText += "PLL3 (OS) Unlocked  &  ";
 
-                                if ((RawResults[index].MeasuredValue & ((uint)StatusFail_PLL1.VR_FAIL)) == (uint)StatusFail_PLL1.VR_FAIL)
+                                if (((uint)RawResults[index].MeasuredValue & ((uint)StatusFail_PLL1.VR_FAIL)) == (uint)StatusFail_PLL1.VR_FAIL)
                                     szText += "PLL VR Unlocked  &  ";
 
-                                if ((RawResults[index].MeasuredValue & ((uint)StatusFail_PLL1.IF_FAIL)) == (uint)StatusFail_PLL1.IF_FAIL)
+                                if (((uint)RawResults[index].MeasuredValue & ((uint)StatusFail_PLL1.IF_FAIL)) == (uint)StatusFail_PLL1.IF_FAIL)
                                     szText += "IF Unlocked  ";
 
                                 szText += (RawResults[index].FailedFreq / 1000000f).ToString("F6") + " MHz";
@@ -1039,7 +1039,7 @@ namespace SonicControlPanelCE
                             break;
 
 
-                        case Vna_Self_Test.SonicSelfTest.TestTypeEnum.RFOutputIncidentTest:
+                        case Vna_Self_Test.SelfTestConst.TestTypeEnum.RFOutputIncidentTest:
                             unsafe
                             {
                                 // The 32-bit measured value is printed as four bytes, most
@@ -1051,7 +1051,7 @@ namespace SonicControlPanelCE
                             }
                             break;
 
-                        case Vna_Self_Test.SonicSelfTest.TestTypeEnum.TemperatureTest:
+                        case Vna_Self_Test.SelfTestConst.TestTypeEnum.Temperature:
                             // Temperature is reported in thousandths of a degree, so 25500 is
                             // shown as 25.5.
                             szText += "   " + RawResults[index].TestType.ToString() + "  " + (RawResults[index].MeasuredValue / 1000f).ToString();
@@ -1072,7 +1072,7 @@ namespace SonicControlPanelCE
             return (szText);
         }
 
-        public string RunSelfTest2(SonicSelfTest.SELF_TEST_LEVEL SelfTestLevel)
+        public string RunSelfTest2(SelfTestConst.SELF_TEST_LEVEL SelfTestLevel)
         {
             string szText = "";
             int TestNumber = 0;
@@ -1080,21 +1080,21 @@ namespace SonicControlPanelCE
             byte RetVal = 0;
 
             // populate the test result structure with test results from the DLL/DSP Calls
-            SonicSelfTest.SelfTestResultStruct SelfTestResult;
+            SelfTestConst.SelfTestResultStruct SelfTestResult;
             SelfTestResult.OverallResult = "";
             SelfTestResult.SelfTestResults = null;
 
             // OverallResult is for use by any test automation
 
             this.Vna_SelfTest.RunSelfTest(SelfTestLevel, out RetVal);                 // Run the self test (takes time)
-            SelfTestResult.OverallResult = ((SonicSelfTest.TestResultEnum)RetVal).ToString();
+            SelfTestResult.OverallResult = ((SelfTestConst.TestResultEnum)RetVal).ToString();
             szText = "Overall Status: " + SelfTestResult.OverallResult + "\r\n\r\n";    // Capture the results
-            this.Vna_SelfTest.GetSelfTestResults(out SelfTestResult);
+            this.Vna_SelfTest.GetSelfTestResults(ref SelfTestResult);
 
 
             string CurrentTestName = "";
 
-            foreach (SonicSelfTest.SelfTestItem myResult in SelfTestResult.SelfTestResults)
+            foreach (SelfTestConst.SelfTestItem myResult in SelfTestResult.SelfTestResults)
             {
                 if (myResult.TestType != CurrentTestName)
                 {
@@ -1109,7 +1109,7 @@ namespace SonicControlPanelCE
                 szText += "TOLERANCE:" + myResult.Tolerance + "  ";
                 szText += "MEASURED:" + myResult.MeasuredValue + "  ";
                 szText += "(" + myResult.Result + ")";
-                if (myResult.Result == SonicSelfTest.TestResultEnum.Failed.ToString())
+                if (myResult.Result == SelfTestConst.TestResultEnum.Failed.ToString())
                     szText += "Error: " + myResult.ErrorCode + "\r\n";
                 else
                     szText += "\r\n";
@@ -1121,37 +1121,37 @@ namespace SonicControlPanelCE
             return (szText);
         }
 
-        public string RunSelfTest3(SonicSelfTest.SELF_TEST_LEVEL SelfTestLevel, bool Verbose)
+        public string RunSelfTest3(SelfTestConst.SELF_TEST_LEVEL SelfTestLevel, bool Verbose)
         {
             string szText = "";
             byte RetVal = 0;
 
             Vna_SelfTest.RunSelfTest(SelfTestLevel, out RetVal);			                    // Run the self test (takes time)
-            Vna_SelfTest.GetSelfTestResults(out szText, SonicSelfTest.SELF_TEST_RESULT_FORMAT.FORMAT_TEMPLATE, Verbose);    // Capture the results
+            Vna_SelfTest.GetSelfTestResults(ref szText, SelfTestConst.SELF_TEST_RESULT_FORMAT.STD_FORMAT, Verbose);    // Capture the results
 
             m_strSelfTestResults = szText;
             return (szText);
         }
 
-        public string RunSelfTest4(SonicSelfTest.SELF_TEST_LEVEL SelfTestLevel, bool Verbose, string CtrlPanelFormat)
+        public string RunSelfTest4(SelfTestConst.SELF_TEST_LEVEL SelfTestLevel, bool Verbose, string CtrlPanelFormat)
         {
             string szText = "";
             byte RetVal = 0;
 
             Vna_SelfTest.RunSelfTest(SelfTestLevel, out RetVal);			                    // Run the self test (takes time)
             if (CtrlPanelFormat == "Std")
-                Vna_SelfTest.GetSelfTestResults(out szText, SonicSelfTest.SELF_TEST_RESULT_FORMAT.FORMAT_CTRL_PANEL, Verbose);    // Capture the results
+                Vna_SelfTest.GetSelfTestResults(ref szText, SelfTestConst.SELF_TEST_RESULT_FORMAT.CTRL_PNL_FORMAT, Verbose);    // Capture the results
             else if (CtrlPanelFormat == "SCPI")
-                Vna_SelfTest.GetSelfTestResults(out szText, SonicSelfTest.SELF_TEST_RESULT_FORMAT.FORMAT_VERBOSE_SCPI, Verbose);    // Capture the results
+                Vna_SelfTest.GetSelfTestResults(ref szText, SelfTestConst.SELF_TEST_RESULT_FORMAT.SCPI_FORMAT, Verbose);    // Capture the results
             else
-                Vna_SelfTest.GetSelfTestResults(out szText, SonicSelfTest.SELF_TEST_RESULT_FORMAT.FORMAT_TEMPLATE, Verbose);    // Capture the results
+                Vna_SelfTest.GetSelfTestResults(ref szText, SelfTestConst.SELF_TEST_RESULT_FORMAT.STD_FORMAT, Verbose);    // Capture the results
             
             m_strSelfTestResults = szText;
             return (szText);
         }
 
-        private void ParseSelfTestResults(SonicSelfTest.SelfTestResultStruct_Raw[] ST_Results_raw,
-                                          ref SonicSelfTest.SelfTestItem[] ST_FinalResults)
+        private void ParseSelfTestResults(SelfTestConst.SelfTestResultStruct_Raw[] ST_Results_raw,
+                                          ref SelfTestConst.SelfTestItem[] ST_FinalResults)
         {
             int Index = 0;
 
@@ -1162,7 +1162,7 @@ namespace SonicControlPanelCE
 
             if (ST_FinalResults.GetLength(0) != ST_Results_raw.GetLength(0))
             {
-                ST_FinalResults = new SonicSelfTest.SelfTestItem[ST_Results_raw.GetLength(0)];
+                ST_FinalResults = new SelfTestConst.SelfTestItem[ST_Results_raw.GetLength(0)];
             }
 
             int NumberOfTests = ST_FinalResults.GetLength(0);
@@ -1170,7 +1170,7 @@ namespace SonicControlPanelCE
             {
                 switch (ST_Results_raw[Index].TestType)
                 {
-                    case Vna_Self_Test.SonicSelfTest.TestTypeEnum.PowerSupplyTest:
+                    case Vna_Self_Test.SelfTestConst.TestTypeEnum.PowerSupply:
                         ST_FinalResults[Index].TestType = ST_Results_raw[Index].TestType.ToString();
                         ST_FinalResults[Index].TestName = ST_Results_raw[Index].TestID.ToString();
                         ST_FinalResults[Index].MeasuredValue = ST_Results_raw[Index].MeasuredValue.ToString();
@@ -1180,27 +1180,27 @@ namespace SonicControlPanelCE
                         ST_FinalResults[Index].ErrorCode = ST_Results_raw[Index].ErrorCode.ToString();
                         break;
 
-                    case Vna_Self_Test.SonicSelfTest.TestTypeEnum.RandomFrequencySweep:
-                    case Vna_Self_Test.SonicSelfTest.TestTypeEnum.FactoryFrequencySweep:
+                    case Vna_Self_Test.SelfTestConst.TestTypeEnum.RandomFrequencySweep:
+                    case Vna_Self_Test.SelfTestConst.TestTypeEnum.FactoryFrequencySweep:
                         ST_FinalResults[Index].TestType = ST_Results_raw[Index].TestType.ToString();
                         ST_FinalResults[Index].TestName = ST_Results_raw[Index].TestID.ToString() + " - " + (ST_Results_raw[Index].SwpStartFreq / 1000000f).ToString("F6") + " MHz" +
                                                  "  To  " + (ST_Results_raw[Index].SwpStopFreq / 1000000f).ToString("F6") + " MHz";
-                        if (ST_Results_raw[Index].Result == Vna_Self_Test.SonicSelfTest.TestResultEnum.Failed)
+                        if (ST_Results_raw[Index].Result == Vna_Self_Test.SelfTestConst.TestResultEnum.Failed)
                         {
                             ST_FinalResults[Index].MeasuredValue = "LOCKFAIL:   ";
-                            if ((ST_Results_raw[Index].MeasuredValue & (uint)StatusFail_PLL1.RF_FAIL) == (uint)StatusFail_PLL1.RF_FAIL)
+                            if (((uint)ST_Results_raw[Index].MeasuredValue & (uint)StatusFail_PLL1.RF_FAIL) == (uint)StatusFail_PLL1.RF_FAIL)
                                 ST_FinalResults[Index].MeasuredValue += "PLL1 (RF) Unlocked  &  ";
 
-                            if ((ST_Results_raw[Index].MeasuredValue & ((uint)StatusFail_PLL1.LO_FAIL)) == (uint)StatusFail_PLL1.LO_FAIL)
+                            if (((uint)ST_Results_raw[Index].MeasuredValue & ((uint)StatusFail_PLL1.LO_FAIL)) == (uint)StatusFail_PLL1.LO_FAIL)
                                 ST_FinalResults[Index].MeasuredValue += "PLL2 (LO) Unlocked  &  ";
 
-                            if ((ST_Results_raw[Index].MeasuredValue & ((uint)StatusFail_PLL1.OS_FAIL)) == (uint)StatusFail_PLL1.OS_FAIL)
+                            if (((uint)ST_Results_raw[Index].MeasuredValue & ((uint)StatusFail_PLL1.OS_FAIL)) == (uint)StatusFail_PLL1.OS_FAIL)
                                 ST_FinalResults[Index].MeasuredValue += "PLL3 (OS) Unlocked  &  ";
 
-                            if ((ST_Results_raw[Index].MeasuredValue & ((uint)StatusFail_PLL1.VR_FAIL)) == (uint)StatusFail_PLL1.VR_FAIL)
+                            if (((uint)ST_Results_raw[Index].MeasuredValue & ((uint)StatusFail_PLL1.VR_FAIL)) == (uint)StatusFail_PLL1.VR_FAIL)
                                 ST_FinalResults[Index].MeasuredValue += "PLL VR Unlocked  &  ";
 
-                            if ((ST_Results_raw[Index].MeasuredValue & ((uint)StatusFail_PLL1.IF_FAIL)) == (uint)StatusFail_PLL1.IF_FAIL)
+                            if (((uint)ST_Results_raw[Index].MeasuredValue & ((uint)StatusFail_PLL1.IF_FAIL)) == (uint)StatusFail_PLL1.IF_FAIL)
                                 ST_FinalResults[Index].MeasuredValue += "IF Unlocked  ";
 
                             ST_FinalResults[Index].MeasuredValue += (ST_Results_raw[Index].FailedFreq / 1000000f).ToString("F6") + " MHz";
@@ -1216,11 +1216,11 @@ namespace SonicControlPanelCE
                         ST_FinalResults[Index].ErrorCode = ST_Results_raw[Index].ErrorCode.ToString();
                         break;
 
-                    case Vna_Self_Test.SonicSelfTest.TestTypeEnum.RFOutputIncidentTest:
-                    case Vna_Self_Test.SonicSelfTest.TestTypeEnum.IFOutputRefTest:
-                    case Vna_Self_Test.SonicSelfTest.TestTypeEnum.IFOutputMeasTest:
-                    case Vna_Self_Test.SonicSelfTest.TestTypeEnum.MeasurementADCTest:
-                    case Vna_Self_Test.SonicSelfTest.TestTypeEnum.PowerMeterTest:
+                    case Vna_Self_Test.SelfTestConst.TestTypeEnum.RFOutputIncidentTest:
+                    case Vna_Self_Test.SelfTestConst.TestTypeEnum.IFOutputRefTest:
+                    case Vna_Self_Test.SelfTestConst.TestTypeEnum.IFOutputMeasTest:
+                    case Vna_Self_Test.SelfTestConst.TestTypeEnum.MeasurementADCTest:
+                    case Vna_Self_Test.SelfTestConst.TestTypeEnum.PowerMeterTest:
                         ST_FinalResults[Index].TestType = ST_Results_raw[Index].TestType.ToString();
                         ST_FinalResults[Index].TestName = ST_Results_raw[Index].TestID.ToString();
                         ST_FinalResults[Index].MeasuredValue = ST_Results_raw[Index].MeasuredValue.ToString();
@@ -1230,7 +1230,7 @@ namespace SonicControlPanelCE
                         ST_FinalResults[Index].ErrorCode = ST_Results_raw[Index].ErrorCode.ToString();
                         break;
 
-                    case Vna_Self_Test.SonicSelfTest.TestTypeEnum.TemperatureTest:
+                    case Vna_Self_Test.SelfTestConst.TestTypeEnum.Temperature:
                         ST_FinalResults[Index].TestType = ST_Results_raw[Index].TestType.ToString();
                         ST_FinalResults[Index].TestName = ST_Results_raw[Index].TestID.ToString();
                         ST_FinalResults[Index].MeasuredValue = ST_Results_raw[Index].MeasuredValue.ToString();
@@ -1241,7 +1241,7 @@ namespace SonicControlPanelCE
 
                         // Only readings in milli-degrees C are rescaled, with a degree sign
                         // appended. For example, 41000 becomes "41 °".
-                        if (ST_Results_raw[Index].ValueUnits == Vna_Self_Test.SonicSelfTest.ValueUnitsEnum.Unit_MilliDegreeC)
+                        if (ST_Results_raw[Index].ValueUnits == Vna_Self_Test.SelfTestConst.ValueUnitsEnum.mDegrees)
                         {
                             ST_FinalResults[Index].MeasuredValue = (ST_Results_raw[Index].MeasuredValue / 1000d).ToString() + " " + Convert.ToChar(0xB0);
                         }
@@ -1259,9 +1259,9 @@ namespace SonicControlPanelCE
             }
         }
 
-        public string RunSelfTestLoop(SonicSelfTest.SELF_TEST_LEVEL SelfTestLevel, ref System.Windows.Forms.TextBox txtOut, ref bool bExitLoop)
+        public string RunSelfTestLoop(SelfTestConst.SELF_TEST_LEVEL SelfTestLevel, ref System.Windows.Forms.TextBox txtOut, ref bool bExitLoop)
         {
-            SonicSelfTest.SelfTestResultStruct SelfTestResult = new SonicSelfTest.SelfTestResultStruct();
+            SelfTestConst.SelfTestResultStruct SelfTestResult = new SelfTestConst.SelfTestResultStruct();
             string szText = "";
             string szFinal = "";
             int index = 1;
@@ -1269,7 +1269,7 @@ namespace SonicControlPanelCE
             byte RetVal = 0xff;
             string CurrentTestName = "";
 
-            SonicSelfTest.SelfTestResultStruct_Raw[] SelfTestResult_raw = null;
+            SelfTestConst.SelfTestResultStruct_Raw[] SelfTestResult_raw = null;
 
             // This loop runs until the caller sets bExitLoop through the ref parameter. Setting it
             // from a UI event works because the loop pumps messages.
@@ -1278,15 +1278,15 @@ namespace SonicControlPanelCE
                 index++;
                 CurrentTestName = "";
                 Vna_SelfTest.RunSelfTest(SelfTestLevel, out RetVal);                // Run the self test (takes time)
-                Vna_SelfTest.GetSelfTestResults_Raw(out SelfTestResult_raw);                                                          // Capture the results
+                Vna_SelfTest.GetSelfTestResults_Raw(ref SelfTestResult_raw);                                                          // Capture the results
                 int NumberOfTests = SelfTestResult_raw.GetLength(0);
-                SelfTestResult.SelfTestResults = new SonicSelfTest.SelfTestItem[NumberOfTests];
+                SelfTestResult.SelfTestResults = new SelfTestConst.SelfTestItem[NumberOfTests];
 
                 ParseSelfTestResults(SelfTestResult_raw, ref SelfTestResult.SelfTestResults);
 
                 i = 0;
 
-                foreach (SonicSelfTest.SelfTestItem myResult in SelfTestResult.SelfTestResults)                // Create the text with the result of the test
+                foreach (SelfTestConst.SelfTestItem myResult in SelfTestResult.SelfTestResults)                // Create the text with the result of the test
                 {
                     if (myResult.Result == "Failed")
                     {
@@ -1303,7 +1303,7 @@ namespace SonicControlPanelCE
 
                         switch (myResult.TestType)
                         {
-                            case "PowerSupplyTest":
+                            case "PowerSupply":
                                 szText += "\t" + myResult.TestName + " = " + myResult.MeasuredValue + "\r\n";
                                 szText += "\t\tTolerance: " + myResult.Tolerance + "\r\n";
                                 break;
@@ -1328,7 +1328,7 @@ namespace SonicControlPanelCE
                 }
 
                 szFinal = "Self-Test Iterations: " + (index).ToString() + "\r\n";  // Add the start-up data that gets persisted on the screen even when the test fails
-                szFinal += "Overall Result:       " + ((Vna_Self_Test.SonicSelfTest.TestResultEnum)(~RetVal)).ToString() + "\r\n";
+                szFinal += "Overall Result:       " + ((Vna_Self_Test.SelfTestConst.TestResultEnum)(~RetVal)).ToString() + "\r\n";
 
                 // General Persistant Data goes onto the screen only when the UI is updated
                 txtOut.Text = szFinal + szText;
@@ -1993,23 +1993,23 @@ namespace SonicControlPanelCE
 
         #region PowerMon
 
-        public void GetRemainingBatteryCharge(out int ChargeRemaining)
+        public void GetRemainingBatteryCharge(ref int ChargeRemaining)
         {
-            PowerMon.GetBatteryCharge(out ChargeRemaining);
+            PowerMon.GetBatteryCharge(ref ChargeRemaining);
         }
 
         public bool IsExtSupplyPresent()
         {
             bool RetVal = false;
 
-            PowerMon.IsExtSupplyPresent(out RetVal);
+            PowerMon.IsExtSupplyPresent(ref RetVal);
             return RetVal;
         }
 
-        public void GetPowerMonitorStatus(ref SonicVnaCommon.PowerMonitorStruct pmStruct, out bool bCharging)
+        public void GetPowerMonitorStatus(ref SonicVnaCommon.PowerMonitorStruct pmStruct, ref bool bCharging)
         {
             PowerMon.GetPowerMonitorStatus(ref pmStruct);
-            PowerMon.IsBatteryCharging(out bCharging);
+            PowerMon.IsBatteryCharging(ref bCharging);
         }
 
         /// <summary>
@@ -2018,10 +2018,10 @@ namespace SonicControlPanelCE
         /// </summary>
         /// <param name="pmStruct"></param>
         /// <param name="bCharging"></param>
-        public void GetPowerMonitorStatus_Manufacturing(ref SonicVnaCommon.PowerMonitorStruct pmStruct, out bool bCharging)
+        public void GetPowerMonitorStatus_Manufacturing(ref SonicVnaCommon.PowerMonitorStruct pmStruct, ref bool bCharging)
         {
             PowerMon.GetPowerMonitorStatus_Manufacturing(ref pmStruct);
-            PowerMon.IsBatteryCharging(out bCharging);
+            PowerMon.IsBatteryCharging(ref bCharging);
         }
         #endregion // PowerMon
 

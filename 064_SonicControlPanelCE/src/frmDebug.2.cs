@@ -408,7 +408,7 @@ namespace SonicControlPanelCE
 		private delegate void LedButtonCallback();
 		private void LedTestHandler()
 		{
-			KeypadLEDBacklightValues[] ledVals = {KeypadLEDBacklightValues.OFF,
+			KeypadLEDBacklightValues[] ledVals = {KeypadLEDBacklightValues.AllOff,
 				KeypadLEDBacklightValues.GREEN_RED,
 				KeypadLEDBacklightValues.YELLOW_BLUE,
 				KeypadLEDBacklightValues.YELLOW_YELLOW,

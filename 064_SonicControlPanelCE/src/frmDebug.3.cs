@@ -4,7 +4,6 @@ namespace SonicControlPanelCE
     {
         #region Methods
 
-        private delegate void LedButtonCallback();
         #endregion Methods
 
         /// <summary>

@@ -181,7 +181,7 @@ namespace SonicControlPanelCE
                 }
                 else
                 {
-                    SonicHWLibFactory.InstrumentName = SonicHWLibFactory.InstrumentEnum.SuperCorvette;
+                    SonicHWLibFactory.InstrumentName = SonicHWLibFactory.InstrumentEnum.Sonic;
                 }
 
                 this.SonicHW = SonicHWLibFactory.GetSonicHwInterface();

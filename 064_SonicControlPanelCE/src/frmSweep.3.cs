@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 
-using OpenNETCF.ComponentModel;
+using System.ComponentModel;
 using OpenNETCF.Threading;
 
 using SonicHWLib;
@@ -45,10 +45,10 @@ namespace SonicControlPanelCE
         private String notSweepingTag = "NotSweeping";
 
         /// <summary>
-        /// Scale factor for readings below 10 MHz: 3000 times the ADC maximum taken from the shared
-        /// VNA constants.
+        /// Scale factor for readings below 10 MHz: 3000 times the KittyHawk ADC maximum
+        /// (ADCMax_KH).
         /// </summary>
-        float _below10MHzNormalizationFactor = (float) (3000 * SonicHWLib.Constants.VnaConstants.ADCMax_KH);
+        float _below10MHzNormalizationFactor = (float) (3000 * ADCMax_KH);
 
         /*******************************************************/
         public frmSweep()
@@ -577,7 +577,7 @@ namespace SonicControlPanelCE
                         UpdateNumPointsLabel(clsSweep.NumberOfPoints.ToString());
                     }
 
-                    this.bRecreateGraphs = true;
+                    bRecreateGraphs = true;
                 }
                 catch (Exception ex)
                 {
@@ -685,7 +685,7 @@ namespace SonicControlPanelCE
                 // min -42.3 and max -17.9 give span 24.4 and middle floor(-30.1 + 0.5) = -30.
                 middle = Math.Floor(minYAxisData + span/2 + 0.5);
                 clsSweep.ReferenceLevel = (float)(middle);
-                this.bRecreateGraphs = true;
+                bRecreateGraphs = true;
                 this.RestartSweep();
                 return;
             }

@@ -1,9 +1,10 @@
 namespace SonicControlPanelCE
 {
-    using OpenNETCF.ComponentModel;
+    using System.ComponentModel;
     using PInvoke;
     using Sonic.GuiFramework.UIComponents;
     using SonicHWLib;
+    using SonicHWLib.Sonic_uWaveVnaNios;
     using System;
     using System.Drawing;
     using System.Threading;
@@ -600,11 +601,11 @@ namespace SonicControlPanelCE
             this._vvmMeasDelay = Convert.ToInt32(this.txtVvmMeasDelay.Text);
             if (this.rbPort1Reference.Checked)
             {
-                this._b1b2Ratio = TracePoint.RatioEnums.b2BYb1;
+                this._b1b2Ratio = TracePoint.TracePoint.RatioEnums.b2BYb1;
             }
             if (this.rbPort2Reference.Checked)
             {
-                this._b1b2Ratio = TracePoint.RatioEnums.b1BYb2;
+                this._b1b2Ratio = TracePoint.TracePoint.RatioEnums.b1BYb2;
             }
             this.VNAMeasurement.MeasurementMode = VnaMeasurementMode.VVM;
             this.clsSweep.SetMeasurementModeTo_VVM();

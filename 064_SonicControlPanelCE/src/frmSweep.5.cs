@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Threading;
 using SonicHWLib;
+using SonicHWLib.Sonic_uWaveVnaNios;
 
 
 
@@ -412,17 +413,17 @@ namespace SonicControlPanelCE
 
             // Removing a handler with a new delegate works because delegates to the same method
             // and target compare equal.
-            bkgdGetData.DoWork -= new OpenNETCF.ComponentModel.DoWorkEventHandler(bkgdGetVnaMeasData_DoWork);
-            bkgdGetData.RunWorkerCompleted -= new OpenNETCF.ComponentModel.RunWorkerCompletedEventHandler(bkgdGetVnaMeasData_RunWorkerCompleted);
-            bkgdGetData.ProgressChanged -= new OpenNETCF.ComponentModel.ProgressChangedEventHandler(bkgdGetVnaMeasData_ProgressChanged);
+            bkgdGetData.DoWork -= new System.ComponentModel.DoWorkEventHandler(bkgdGetVnaMeasData_DoWork);
+            bkgdGetData.RunWorkerCompleted -= new System.ComponentModel.RunWorkerCompletedEventHandler(bkgdGetVnaMeasData_RunWorkerCompleted);
+            bkgdGetData.ProgressChanged -= new System.ComponentModel.ProgressChangedEventHandler(bkgdGetVnaMeasData_ProgressChanged);
             bkgdGetData.Dispose();
 
-            bkgdProcessData.DoWork -= new OpenNETCF.ComponentModel.DoWorkEventHandler(bkgdProcessVnaData_DoWork);
-            bkgdProcessData.RunWorkerCompleted -= new OpenNETCF.ComponentModel.RunWorkerCompletedEventHandler(bkgdProcessVnaData_RunWorkerCompleted);
-            bkgdProcessData.ProgressChanged -= new OpenNETCF.ComponentModel.ProgressChangedEventHandler(bkgdProcessVnaData_ProgressChanged);
+            bkgdProcessData.DoWork -= new System.ComponentModel.DoWorkEventHandler(bkgdProcessVnaData_DoWork);
+            bkgdProcessData.RunWorkerCompleted -= new System.ComponentModel.RunWorkerCompletedEventHandler(bkgdProcessVnaData_RunWorkerCompleted);
+            bkgdProcessData.ProgressChanged -= new System.ComponentModel.ProgressChangedEventHandler(bkgdProcessVnaData_ProgressChanged);
             bkgdProcessData.Dispose();
 
-            bkgdDoVvmMeasurement.DoWork -= new OpenNETCF.ComponentModel.DoWorkEventHandler(bkgdDoVvmMeasurement_DoWork);
+            bkgdDoVvmMeasurement.DoWork -= new System.ComponentModel.DoWorkEventHandler(bkgdDoVvmMeasurement_DoWork);
             bkgdDoVvmMeasurement.Dispose();
 
             // The display thread is aborted, not joined, so any cleanup it performs on abort is
@@ -643,7 +644,7 @@ namespace SonicControlPanelCE
                 DoStopSweep();
             }
 
-            Vna_Self_Test.SonicSelfTest.SELF_TEST_LEVEL STLevel;
+            Vna_Self_Test.SelfTestConst.SELF_TEST_LEVEL STLevel;
             String STFormat = "Std";
             // "Std" is used when no format is chosen in the combo box.
             if (cboSelfTestFormat.SelectedIndex >= 0)
@@ -665,19 +666,19 @@ namespace SonicControlPanelCE
             Application.DoEvents();
             if (rbStdSelfTest.Checked == true)
             {
-                STLevel = Vna_Self_Test.SonicSelfTest.SELF_TEST_LEVEL.StandardSelfTest;
+                STLevel = Vna_Self_Test.SelfTestConst.SELF_TEST_LEVEL.SELFTEST_LEVEL_NORMAL;
             }
             else if (rbExtendedSelfTest.Checked == true)
             {
-                STLevel = Vna_Self_Test.SonicSelfTest.SELF_TEST_LEVEL.ExtendedSelfTest;
+                STLevel = Vna_Self_Test.SelfTestConst.SELF_TEST_LEVEL.SELFTEST_LEVEL_EXTENDED;
             }
             else if (rbPostSelfTest.Checked == true)
             {
-                STLevel = Vna_Self_Test.SonicSelfTest.SELF_TEST_LEVEL.PostSelfTest;
+                STLevel = Vna_Self_Test.SelfTestConst.SELF_TEST_LEVEL.SELFTEST_LEVEL_POST;
             }
             else
             {
-                STLevel = Vna_Self_Test.SonicSelfTest.SELF_TEST_LEVEL.ExtendedSelfTest;
+                STLevel = Vna_Self_Test.SelfTestConst.SELF_TEST_LEVEL.SELFTEST_LEVEL_EXTENDED;
             }
 
             Cursor ct = Cursor.Current;
@@ -687,7 +688,7 @@ namespace SonicControlPanelCE
             {
                 // The looping approach depends on the instrument type, per the comments below.
                 // Note that the looped path here always runs Extended, whatever level is selected.
-                if (SonicHWLibFactory.InstrumentName == SonicHWLibFactory.InstrumentEnum.SonicVnaCE)
+                if (SonicHWLibFactory.InstrumentName == SonicHWLibFactory.InstrumentEnum.Sonic)
                 {
                     // start Self-test thread directly in the UI for Sharks 
                     // (crashes at the end of Self-test if not done this way)
@@ -729,7 +730,7 @@ namespace SonicControlPanelCE
             {
                 // The counter is shown before it is incremented, so the first pass displays 0.
                 SetText("Running extended self-test in a loop..." + loopCount++);
-                ResultString = clsSweep.RunSelfTest4(Vna_Self_Test.SonicSelfTest.SELF_TEST_LEVEL.ExtendedSelfTest,
+                ResultString = clsSweep.RunSelfTest4(Vna_Self_Test.SelfTestConst.SELF_TEST_LEVEL.SELFTEST_LEVEL_EXTENDED,
                                                     true,                   // IsDetailedTestReport
                                                     "CtlPanel");
             }

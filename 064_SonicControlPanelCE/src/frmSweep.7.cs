@@ -7,11 +7,8 @@ using System.Threading;
 using System.Runtime.InteropServices;
 
 using SonicHWLib;
-using OpenNETCF.ComponentModel;
 using PInvoke;
-using SelfTest;
-using SonicHWRawData;
-using DisplayControl;
+using SonicHWLib.SonicVnaCommon;
 using TracePoint;
 
 
@@ -44,8 +41,8 @@ namespace SonicControlPanelCE
     };
     private delegate void DoS11Calibration(Object sender, EventArgs e);
     private delegate void DoAmplitudeAutoScale(Object sender, EventArgs e);
-    private delegate void DisplayUpdateCallback();
 
+    [StructLayout(LayoutKind.Sequential, Pack=2)]
     internal struct SystemTime
     {
       public ushort Year;
@@ -59,10 +56,6 @@ namespace SonicControlPanelCE
     };
 
     private delegate void UpdateSensorReadingCallback();
-    private delegate void UpdateBatteryProgressIndicator(int charge);
-    private delegate void UpdateBattChrgIndicator(int OnOff);
-    private delegate void UpdateLockIndicator(ref VNAMeasurementData myData);
-    private delegate void UpdateMemoryUsageLableCallback();
 
     private delegate void UpdateSweepDirectionLED(ushort MeasurementDirection);
     private delegate void UpdateSweepDirectionLED2(ushort Port1, ushort Port2);
@@ -83,7 +76,6 @@ namespace SonicControlPanelCE
       ShortEnable,
     };
 
-    private delegate void SetTextCallback(string text);
     private delegate void SweepButtonCallback();
     private delegate void UpdateCallback(int Point, double Graph1, double Graph2, double Graph3, double Graph4, int LockWarning, ushort Direction);
 

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using OpenNETCF;
-using OpenNETCF.ComponentModel;
+using System.ComponentModel;
 using OpenNETCF.WindowsCE;
 using PInvoke;
 using SonicHWLib;
@@ -16,28 +16,6 @@ namespace SonicControlPanelCE
 	{
         #region Private Struct
         //	run-time platform invoke to the Win CE API to get and set the system time
-        [System.Runtime.InteropServices.StructLayout(LayoutKind.Sequential, Pack=2)]
-        internal struct SystemTime 
-        {
-            /// <summary>
-            /// The field order and types must match the native SYSTEMTIME layout exactly: eight
-            /// consecutive 16-bit words, year first, milliseconds last. Reordering, adding or
-            /// widening a field shifts every later value the native call reads or writes, because
-            /// the marshaller copies by position, not by name.
-            /// </summary>
-            internal ushort year;
-            internal ushort month;
-            /// <summary>
-            /// dayOfWeek sits between month and day in the native layout. It has to stay here even
-            /// if the code never sets it, or day and every later field would be off by one word.
-            /// </summary>
-            internal ushort dayOfWeek;
-            internal ushort day;
-            internal ushort hour;
-            internal ushort minute;
-            internal ushort second;
-            internal ushort milliseconds;
-        }
 
         /// <summary>
         /// SetSystemTime and GetSystemTime work in UTC, not local time. A value taken from
@@ -351,7 +329,7 @@ namespace SonicControlPanelCE
         private bool _sensorInitialized;
         private bool _loopSpiMeasurement;
         private int _vvmMeasDelay;
-        private TracePoint.RatioEnums _b1b2Ratio;
+        private TracePoint.TracePoint.RatioEnums _b1b2Ratio;
         /// <summary>
         /// Stored as a float, so it carries fewer significant digits than the double normalization
         /// arrays it works alongside.

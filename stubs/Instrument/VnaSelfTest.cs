@@ -14,7 +14,7 @@ using SonicHWLib.SonicVnaCommon;
 
 namespace Vna_Self_Test
 {
-    public class VnaSelfTest : IVnaSelfTest
+    public class VnaSelfTest : IVnaSelfTest, IDisposable
     {
         private static VnaSelfTest _instance;
         private static readonly object instanceLock = new object();
@@ -35,6 +35,14 @@ namespace Vna_Self_Test
         }
 
         public event EventHandler SelfTestResultsReady;
+
+        /// <summary>
+        /// The control panel disposes the self test when it closes; the stand-in holds nothing
+        /// to release, and the instance stays usable.
+        /// </summary>
+        public void Dispose()
+        {
+        }
 
         public int RunSelfTest(SelfTestConst.SELF_TEST_LEVEL Level, out byte OverallResult)
         {

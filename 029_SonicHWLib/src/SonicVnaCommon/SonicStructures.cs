@@ -450,6 +450,9 @@ namespace SonicHWLib.SonicVnaCommon
             InstrumentConfiguration,
             FactoryIFCalData,     
             FactoryIFGainRatioData,
+            ProductData,
+            TestPadData,
+            TestPadLockDetectData,
             // The names the hams give these lists and tables.
             Frequency_List = FrequencyList,
             HWSweepFrequencyList = FrequencyList,
@@ -457,7 +460,19 @@ namespace SonicHWLib.SonicVnaCommon
             BandSwitchFrequencyList = FactoryCalBandswitchPoints,
             IFGainCalData = IFCalData,
             FactoryIFGainCalData = FactoryIFCalData,
-            IFGainRatioVals = FactoryIFGainRatioData
+            IFGainRatioVals = FactoryIFGainRatioData,
+            // The names the control panel gives them.
+            eFreqList = FrequencyList,
+            FREQ_LIST = FrequencyList,
+            eFactoryFreqList = FactoryFrequencyList,
+            QUERY_ID_FACTORY_FREQUENCY_LIST = FactoryFrequencyList,
+            eBandswitch = FactoryCalBandswitchPoints,
+            eInstrumentConfig = InstrumentConfiguration,
+            eFactoryCalTable = IFCalData,
+            IF_CAL_DATA = IFCalData,
+            eFactoryCalTableTwoByte = FactoryIFCalData,
+            FACTORY_IF_CAL_DATA = FactoryIFCalData,
+            eLockTable = LockDetectData
         }
 
         public enum CalibrationDataTypes
@@ -494,7 +509,8 @@ namespace SonicHWLib
         public enum IoConfiguration
         {
             UsbConfigured,
-            GpmcConfigured
+            GpmcConfigured,
+            DataTransferOff
         }
 
 
@@ -540,8 +556,8 @@ namespace SonicHWLib
             REF_Pll = 1,
             RF_Pll, //2
             LO_Pll, //3
-            OS_Pll  //4
-
+            OS_Pll,  //4
+            PLL_2 = LO_Pll
         }
 
         public enum OS_ShutdownExtent
@@ -550,10 +566,15 @@ namespace SonicHWLib
             Suspend,
             Restart,
             CancelOperation,
+            AllVnaDetectorsOff,
             Shutdown_OS = FullShutdown,
             Standby = Suspend,
             Restart_OS = Restart,
-            ResetPowerButton = CancelOperation
+            ResetPowerButton = CancelOperation,
+            SoftShutdown = FullShutdown,
+            PreserveContextAndSuspend = Suspend,
+            Reset = Restart,
+            msdFullReboot = Restart
         }
 
         public enum PowerMonPauseResume
@@ -561,14 +582,23 @@ namespace SonicHWLib
             Pause,
             Resume,
             Pause_PM = Pause,
-            Resume_PM = Resume
+            Resume_PM = Resume,
+            PauseMode = Pause,
+            ResumeMode = Resume,
+            PauseMonitor = Pause,
+            ResumeMonitor = Resume,
+            ePause = Pause,
+            eResume = Resume
         }
 
         public enum RfPowerLevelEnum
         {
             RfOff,
             LowPower,
-            HighPower
+            HighPower,
+            RF_PWR_OFF = RfOff,
+            RF_PWR_LOW = LowPower,
+            RF_PWR_HIGH = HighPower
         }
 
         public enum TemperatureMonitorLocation
@@ -579,6 +609,7 @@ namespace SonicHWLib
             OMAP = OMAP_SOM,
             OptionBoard = ModuleBoard,
             HW_DIODE_ADC,
-            Chamber
+            Chamber,
+            PowerAmp
         };
 }

@@ -19,7 +19,7 @@ namespace SonicControlPanelCE.Utility
             InstrumentName = instrumentName;
 
             // Set device specific folder name
-            if (InstrumentName == SonicHWLibFactory.InstrumentEnum.MG3692C)
+            if (InstrumentName == SonicHWLibFactory.InstrumentEnum.Sonic)
             {
                 _fwUpdateFolderPath = Utility.UsbUpdateDir;
             }
@@ -142,7 +142,7 @@ namespace SonicControlPanelCE.Utility
 
             folderName = srcDrive + "\\App\\";
 
-            if (InstrumentName == SonicHWLibFactory.InstrumentEnum.MT8820C)
+            if (InstrumentName == SonicHWLibFactory.InstrumentEnum.KittyHawk)
             {
                 if (UserImage)
                     folderName = srcDrive + "\\App\\User";
@@ -163,11 +163,11 @@ namespace SonicControlPanelCE.Utility
 
             // Get a list of update files
             string[] fileNames;
-            if (InstrumentName == SonicHWLibFactory.InstrumentEnum.MG3692C)
+            if (InstrumentName == SonicHWLibFactory.InstrumentEnum.Sonic)
             {
                 fileNames = Directory.GetFiles(folderName, "*.dat");
             }
-            else if (InstrumentName == SonicHWLibFactory.InstrumentEnum.MT8820C)
+            else if (InstrumentName == SonicHWLibFactory.InstrumentEnum.KittyHawk)
             {
                 fileNames = Directory.GetFiles(folderName, "*.bin");
             }
@@ -410,7 +410,7 @@ namespace SonicControlPanelCE.Utility
 
                 string folderName = driveName;
 
-                if (InstrumentName == SonicHWLibFactory.InstrumentEnum.MG3692C)
+                if (InstrumentName == SonicHWLibFactory.InstrumentEnum.Sonic)
                 {
                     folderName += @"\Anritsu\S331L\FW_Update\"; //for target
                 }
@@ -493,7 +493,7 @@ namespace SonicControlPanelCE.Utility
 				throw new ArgumentException("destFolder does not exist", "destFolder");
 			}
 
-            if (InstrumentName == SonicHWLibFactory.InstrumentEnum.MG3692C)
+            if (InstrumentName == SonicHWLibFactory.InstrumentEnum.Sonic)
             {
                 srcDrive += @"\Anritsu\S331L\FW_Update\"; //for target
             }
@@ -816,7 +816,7 @@ namespace SonicControlPanelCE.Utility
             string folderName = "";
             
             // Get device specific folder name
-            if (InstrumentName == SonicHWLibFactory.InstrumentEnum.MG3692C)
+            if (InstrumentName == SonicHWLibFactory.InstrumentEnum.Sonic)
             {
                 folderName += @"\Anritsu\S331L\FW_Update\"; 
             }
