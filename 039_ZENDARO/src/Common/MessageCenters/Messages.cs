@@ -179,6 +179,9 @@ namespace ZENDARO.Common.MessageCenters
         OnSet,
         PowerMeasurement,
         ParamValueAdjustedToClosestAllowableValue,
+        KeyInputZoomResults,
+        ApplicationZoomApplied,
+        MaxSegmentLimitReached,
     };
 
     /// <summary>
