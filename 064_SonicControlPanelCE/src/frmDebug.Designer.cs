@@ -179,7 +179,7 @@ namespace SonicControlPanelCE
             // Monitors: voltages, temperatures, power monitor.
             TabPage monitors = this.AddPage("Monitors");
             this.chkEnableVMON = this.AddCheckBox(monitors, "chkEnableVMON", "Voltage monitor, every (ms):", 5, 5, 200);
-            this.chkEnableVMON.CheckStateChanged += new EventHandler(this.chkEnableVMON_CheckStateChanged);
+            this.chkEnableVMON.CheckedChanged += new EventHandler(this.chkEnableVMON_CheckStateChanged);
             this.txtVMONUpdateRate = this.AddTextBox(monitors, "txtVMONUpdateRate", 210, 5, 70);
             this.txtVMONUpdateRate.Text = "1000";
             this.txtVMONUpdateRate.Validating += new System.ComponentModel.CancelEventHandler(this.txtVMONUpdateRate_Validating);
@@ -199,7 +199,7 @@ namespace SonicControlPanelCE
             this.AddButton(monitors, "PM Loop", 5, 294, 120, this.btnPowerMonitorLoop_Click);
             this.chkLoopPMmeasurement = this.AddCheckBox(monitors, "chkLoopPMmeasurement", "Loop", 135, 299, 80);
             this.chkPausePowerMonitorService = this.AddCheckBox(monitors, "chkPausePowerMonitorService", "Pause power monitor service", 5, 336, 250);
-            this.chkPausePowerMonitorService.CheckStateChanged += new EventHandler(this.chkPausePowerMonitorService_CheckStateChanged);
+            this.chkPausePowerMonitorService.CheckedChanged += new EventHandler(this.chkPausePowerMonitorService_CheckStateChanged);
 
             // Detector: option board power detector and its calibration.
             TabPage detector = this.AddPage("Detector");
@@ -252,7 +252,7 @@ namespace SonicControlPanelCE
             keypad.Controls.Add(this.listBox1);
             this.chkLedBacklightEnable = this.AddCheckBox(keypad, "chkLedBacklightEnable", "Backlight", 5, 165, 120);
             this.chkLedBacklightEnable.Checked = true;
-            this.chkLedBacklightEnable.CheckStateChanged += new EventHandler(this.chkLedBacklightEnable_CheckStateChanged);
+            this.chkLedBacklightEnable.CheckedChanged += new EventHandler(this.chkLedBacklightEnable_CheckStateChanged);
             this.AddButton(keypad, "Set PWM", 5, 193, 120, this.btnSetKeypadPWMValue_Click);
             this.txtLedBacklightPWMValue = this.AddTextBox(keypad, "txtLedBacklightPWMValue", 135, 198, 80);
             this.txtLedBacklightPWMValue.Text = "128";

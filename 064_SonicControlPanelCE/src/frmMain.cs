@@ -238,7 +238,7 @@ namespace SonicControlPanelCE
             // 
             this.labelRainbowVersion.Location = new System.Drawing.Point(142, 64);
             this.labelRainbowVersion.Name = "labelRainbowVersion";
-            this.labelRainbowVersion.Size = new System.Drawing.Size(57, 13);
+            this.labelRainbowVersion.Size = new System.Drawing.Size(57, 14);
             this.labelRainbowVersion.Text = "0";
             this.labelRainbowVersion.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 
@@ -246,7 +246,7 @@ namespace SonicControlPanelCE
             // 
             this.labelUSBVersion.Location = new System.Drawing.Point(142, 51);
             this.labelUSBVersion.Name = "labelUSBVersion";
-            this.labelUSBVersion.Size = new System.Drawing.Size(57, 13);
+            this.labelUSBVersion.Size = new System.Drawing.Size(57, 14);
             this.labelUSBVersion.Text = "0";
             this.labelUSBVersion.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 
@@ -254,7 +254,7 @@ namespace SonicControlPanelCE
             // 
             this.label2.Location = new System.Drawing.Point(13, 64);
             this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(124, 13);
+            this.label2.Size = new System.Drawing.Size(124, 14);
             this.label2.Text = "FPGA Core Version:";
             this.label2.TextAlign = System.Drawing.ContentAlignment.TopRight;
             // 
@@ -262,7 +262,7 @@ namespace SonicControlPanelCE
             // 
             this.label1.Location = new System.Drawing.Point(13, 51);
             this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(124, 13);
+            this.label1.Size = new System.Drawing.Size(124, 14);
             this.label1.Text = "NIOS SW Version:";
             this.label1.TextAlign = System.Drawing.ContentAlignment.TopRight;
             // 
@@ -300,7 +300,7 @@ namespace SonicControlPanelCE
             // 
             this.label3.Location = new System.Drawing.Point(26, 77);
             this.label3.Name = "label3";
-            this.label3.Size = new System.Drawing.Size(111, 13);
+            this.label3.Size = new System.Drawing.Size(111, 14);
             this.label3.Text = "Board ID:";
             this.label3.TextAlign = System.Drawing.ContentAlignment.TopRight;
             // 
@@ -308,7 +308,7 @@ namespace SonicControlPanelCE
             // 
             this.lblBoardID.Location = new System.Drawing.Point(142, 77);
             this.lblBoardID.Name = "lblBoardID";
-            this.lblBoardID.Size = new System.Drawing.Size(57, 13);
+            this.lblBoardID.Size = new System.Drawing.Size(57, 14);
             this.lblBoardID.Text = "0";
             this.lblBoardID.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 

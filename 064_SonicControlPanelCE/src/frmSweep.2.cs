@@ -298,7 +298,7 @@ namespace SonicControlPanelCE
             this.chkSingleSweep.Size = new System.Drawing.Size(92, 41);
             this.chkSingleSweep.TabIndex = 30;
             this.chkSingleSweep.Text = "Sngl Swp";
-            this.chkSingleSweep.CheckStateChanged += new System.EventHandler(this.chkSingleSweep_CheckStateChanged);
+            this.chkSingleSweep.CheckedChanged += new System.EventHandler(this.chkSingleSweep_CheckStateChanged);
             // 
             // pnlCalBtns
             // 
@@ -358,7 +358,7 @@ namespace SonicControlPanelCE
             this.chkApplyCal.Size = new System.Drawing.Size(87, 41);
             this.chkApplyCal.TabIndex = 31;
             this.chkApplyCal.Text = "Apply Cal";
-            this.chkApplyCal.CheckStateChanged += new System.EventHandler(this.chkApplyCal_CheckStateChanged);
+            this.chkApplyCal.CheckedChanged += new System.EventHandler(this.chkApplyCal_CheckStateChanged);
             // 
             // btnS11Cal
             // 
@@ -392,7 +392,7 @@ namespace SonicControlPanelCE
             this.checkNormalize.Size = new System.Drawing.Size(92, 41);
             this.checkNormalize.TabIndex = 35;
             this.checkNormalize.Text = "Normalize";
-            this.checkNormalize.CheckStateChanged += new System.EventHandler(this.checkNormalize_CheckStateChanged);
+            this.checkNormalize.CheckedChanged += new System.EventHandler(this.checkNormalize_CheckStateChanged);
             // 
             // label3
             // 

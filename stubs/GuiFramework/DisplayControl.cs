@@ -1,8 +1,9 @@
 // Stand-in for Sonic.GuiFramework.UIComponents.DisplayControl, the trace display of the vendor's
 // GUI framework library, which is not in the tree: the members the control panel's sweep window
 // calls. It draws a graticule and the trace of its FinalData (the points StartIndx to StopIndex
-// of dataBuffer, one column per measurement point) with System.Drawing: the reference level at
-// the top line, the scale per division downwards. The trace "TR1" carries the trace colour.
+// of dataBuffer, one column per measurement point) with System.Drawing: the reference level on
+// the middle line (the sweep window's auto scale centres it on the data), the scale per division
+// up and down from it. The trace "TR1" carries the trace colour.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -96,7 +97,7 @@ namespace Sonic.GuiFramework.UIComponents
                         continue;
                     }
                     float x = plot.Left + (_measurementPoints > 1 ? (float)plot.Width * i / (_measurementPoints - 1) : 0f);
-                    float y = plot.Top + (_referenceLevel - value) / _scalePerDivision * pixelsPerDivision;
+                    float y = plot.Top + (plot.Height / 2f) + ((_referenceLevel - value) / _scalePerDivision * pixelsPerDivision);
                     line.Add(new PointF(x, Math.Max(plot.Top, Math.Min(plot.Bottom, y))));
                 }
                 DrawLine(g, pen, line);

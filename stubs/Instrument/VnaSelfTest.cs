@@ -3,8 +3,9 @@
 // The other models ran their self test in the FPGA driver, which is not here: for them it reads
 // the supply rails, the main board temperature and the battery from the stand-in hardware and
 // reports each as passed. A run is synchronous: RunSelfTest returns when the results are ready,
-// after SelfTestResultsReady is raised. The overall byte is 0 when every test passed (the
-// complement of the driver's TestResultEnum byte), as the self-test ham and its callers read it.
+// after SelfTestResultsReady is raised with the overall result (SelfTestEventArgs). The overall
+// byte is 0 when every test passed (the complement of the driver's TestResultEnum byte), as the
+// self-test ham and its callers read it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -62,7 +63,7 @@ namespace Vna_Self_Test
             EventHandler handler = SelfTestResultsReady;
             if (handler != null)
             {
-                handler(this, EventArgs.Empty);
+                handler(this, new SelfTestEventArgs(OverallResult == 0 ? "Pass" : "Fail", OverallResult));
             }
             return 0;
         }

@@ -1,0 +1,70 @@
+using System;
+using System.Linq;
+using System.Numerics;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using SonicControlPanelCE;
+using SonicHWLib;
+using Xunit;
+
+namespace ZENDARO.Tests
+{
+    /// <summary>
+    /// The engineering control panel (064) on the instrument stand-in, whose device under test is a
+    /// 3 m cable ending in a mismatched load.
+    /// </summary>
+    public class ControlPanelTests
+    {
+        private static T Private<T>(object form, string name) =>
+            (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+
+        [Fact]
+        public void TheSweepWindowsSingleSweepFillsItsDataForTheFrequenciesSet()
+        {
+            SonicHWLibFactory.InstrumentName = SonicHWLibFactory.InstrumentEnum.Sonic;
+            SonicHWLibFactory.ReleaseSonicHwInterface();
+            var form = new frmSweep(SONIC_BUS_TYPES.TYPE_FPGA_BUS);
+            try
+            {
+                var sweep = Private<clsFrmSweep>(form, "clsSweep");
+                sweep.StartFrequency = 100;
+                sweep.StopFrequency = 1100;
+                sweep.NumberOfPoints = 11;
+                sweep.SingleSweep = true;
+                sweep.ResponseType = DisplayResponseType.Response_S11;
+
+                // The Sweep button starts the sweep and its two background workers.
+                form.GetType().GetMethod("btnSweep_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { form, EventArgs.Empty });
+                var workers = new[] { Private<System.ComponentModel.BackgroundWorker>(form, "bkgdGetData"), Private<System.ComponentModel.BackgroundWorker>(form, "bkgdProcessData") };
+                DateTime end = DateTime.Now.AddSeconds(30);
+                while ((sweep.IsSweeping || workers.Any(w => w.IsBusy)) && DateTime.Now < end)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
+                Assert.False(sweep.IsSweeping);
+
+                for (int i = 0; i < 11; i++)
+                {
+                    var raw = sweep.mySweepData.RawData[i];
+                    Assert.Equal(i, raw.MeasBase.PointNumber);
+                    Assert.Equal(100e6 + i * 100e6, (double)raw.Frequency);
+                    Assert.Equal(100e6 + i * 100e6, sweep.mySweepData.LogMagNPhase[i].Frequency);
+                    // S11 in dB, from the point's reflected and incident receivers.
+                    double s11 = 20 * Math.Log10((new Complex(raw.MeasBase.ReflReal, raw.MeasBase.ReflImag) / new Complex(raw.MeasBase.IncdReal, raw.MeasBase.IncdImag)).Magnitude);
+                    Assert.Equal(s11, sweep.MeasurementData[i], 3);
+                    Assert.Equal(s11, sweep.currentData.dataBuffer[i], 3);
+                }
+                // The cable's loss lowers the load's -14 dB reflection as the frequency rises.
+                Assert.InRange(sweep.MeasurementData[0], -15.0, -14.0);
+                Assert.All(Enumerable.Range(1, 10), i => Assert.True(sweep.MeasurementData[i] < sweep.MeasurementData[i - 1]));
+            }
+            finally
+            {
+                form.Shutdown();
+                form.Dispose();
+            }
+        }
+    }
+}
