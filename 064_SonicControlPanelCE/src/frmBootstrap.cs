@@ -135,6 +135,8 @@ namespace SonicControlPanelCE
             {
                 this.statusBar1.Text = "Please connect the External Supply";
             }
+            // Windows CE creates a form's window with the form; the cursor thread invokes on it at once.
+            this.CreateHandle();
             this.cursorPositionThread = new Thread(new ThreadStart(this.CursorMonitorThread));
             monitorCursor = 1;
             this.cursorPositionThread.Start();

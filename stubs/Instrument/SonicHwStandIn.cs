@@ -18,6 +18,11 @@ namespace SonicHWLib
     public abstract class SonicHwStandIn : ISonicHW, ISonicHWSystem, IHwPowerMonitor, ISonicPeripheralControl, ISonicBspInfo, IHidControl
     {
         private const int ConfigModelNumberLength = 18;
+        /// <summary>
+        /// The option bytes: 256 option bits, as the system ham (4 x 64 bits) and the control
+        /// panel (byte 17) read them; all clear.
+        /// </summary>
+        private const int ConfigOptionsLength = 32;
 
         private readonly object _lock = new object();
         private readonly AutoResetEvent _externalTriggerEvent = new AutoResetEvent(false);
@@ -369,7 +374,7 @@ namespace SonicHWLib
             {
                 ModelNumber = new char[ConfigModelNumberLength],
                 BoardID = new char[4],
-                OptionsInstalled = new byte[4],
+                OptionsInstalled = new byte[ConfigOptionsLength],
                 OptionBoardID = new char[4],
                 KeypadMControllerVersion = new char[3],
                 KeypadBoardIDStr = string.Empty,
@@ -382,7 +387,7 @@ namespace SonicHWLib
             ConfigInfo copy = fields;
             copy.ModelNumber = Clone(fields.ModelNumber);
             copy.BoardID = Clone(fields.BoardID);
-            copy.OptionsInstalled = new byte[4];
+            copy.OptionsInstalled = new byte[ConfigOptionsLength];
             copy.OptionBoardID = Clone(fields.OptionBoardID);
             copy.KeypadMControllerVersion = Clone(fields.KeypadMControllerVersion);
             copy.CPLVersion = Clone(fields.CPLVersion);
@@ -436,6 +441,13 @@ namespace SonicHWLib
             return false;
         }
 
+        /// <summary>
+        /// What was written to the register; a register never written holds, for the sweep and
+        /// factory frequency lists, their frequencies (8-byte little-endian Hz each), for the
+        /// bandswitch points their frequencies as doubles, for the instrument configuration its
+        /// structure, and else nothing. NumberOfBytes asks for that many bytes; 0 asks for the
+        /// whole register (as far as Data holds it) and answers its size.
+        /// </summary>
         public bool ReadRegisterData(QueriableDataEnum regLocation, ref byte[] Data, ref int NumberOfBytes)
         {
             lock (_lock)
@@ -443,14 +455,46 @@ namespace SonicHWLib
                 byte[] stored;
                 if (!_registers.TryGetValue(regLocation, out stored))
                 {
-                    stored = new byte[0];
+                    stored = RegisterOfModel(regLocation);
                 }
-                int count = Math.Min(NumberOfBytes, Data.Length);
+                int count = Math.Min(NumberOfBytes > 0 ? NumberOfBytes : stored.Length, Data.Length);
                 Array.Clear(Data, 0, count);
                 Array.Copy(stored, Data, Math.Min(count, stored.Length));
                 NumberOfBytes = count;
                 return true;
             }
+        }
+
+        private unsafe byte[] RegisterOfModel(QueriableDataEnum regLocation)
+        {
+            var bytes = new List<byte>();
+            switch (regLocation)
+            {
+                case QueriableDataEnum.FrequencyList:
+                case QueriableDataEnum.FactoryFrequencyList:
+                    double[] frequencies = regLocation == QueriableDataEnum.FrequencyList ? Model.FrequencyList : FactoryCalFrequencyList;
+                    foreach (double frequency in frequencies)
+                    {
+                        bytes.AddRange(BitConverter.GetBytes((UInt64)Math.Round(frequency)));
+                    }
+                    break;
+                case QueriableDataEnum.FactoryCalBandswitchPoints:
+                    foreach (double frequency in FactoryCalBandswitchFrequencyList)
+                    {
+                        bytes.AddRange(BitConverter.GetBytes(frequency));
+                    }
+                    break;
+                case QueriableDataEnum.InstrumentConfiguration:
+                    var configuration = new InstrumentConfiguration();
+                    GetInstrumentConfiguration(ref configuration);
+                    byte* p = (byte*)&configuration;
+                    for (int i = 0; i < sizeof(InstrumentConfiguration); i++)
+                    {
+                        bytes.Add(p[i]);
+                    }
+                    break;
+            }
+            return bytes.ToArray();
         }
 
         protected void StoreRegister(QueriableDataEnum regLocation, byte[] Data, int NumberOfBytes)

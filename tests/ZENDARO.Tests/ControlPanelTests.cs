@@ -3,7 +3,6 @@ using System.Linq;
 using System.Numerics;
 using System.Reflection;
 using System.Threading;
-using System.Windows.Forms;
 using SonicControlPanelCE;
 using SonicHWLib;
 using Xunit;
@@ -24,7 +23,11 @@ namespace ZENDARO.Tests
         {
             SonicHWLibFactory.InstrumentName = SonicHWLibFactory.InstrumentEnum.Sonic;
             SonicHWLibFactory.ReleaseSonicHwInterface();
+            SynchronizationContext previous = SynchronizationContext.Current;
             var form = new frmSweep(SONIC_BUS_TYPES.TYPE_FPGA_BUS);
+            // The workers report their completion on the thread pool: Mono's WinForms context
+            // posts it to the thread of the first control of the test run, which does not pump.
+            SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
             try
             {
                 var sweep = Private<clsFrmSweep>(form, "clsSweep");
@@ -40,7 +43,6 @@ namespace ZENDARO.Tests
                 DateTime end = DateTime.Now.AddSeconds(30);
                 while ((sweep.IsSweeping || workers.Any(w => w.IsBusy)) && DateTime.Now < end)
                 {
-                    Application.DoEvents();
                     Thread.Sleep(10);
                 }
                 Assert.False(sweep.IsSweeping);
@@ -64,6 +66,7 @@ namespace ZENDARO.Tests
             {
                 form.Shutdown();
                 form.Dispose();
+                SynchronizationContext.SetSynchronizationContext(previous);
             }
         }
     }

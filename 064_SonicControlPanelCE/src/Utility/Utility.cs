@@ -622,8 +622,8 @@ namespace SonicControlPanelCE.Utility
                     {
                         string destPath = path.Replace(srcDir, destinationFolder);
 
-                        // Make sure path exists
-                        string dirPath = destPath.Substring(0, destPath.LastIndexOf(@"\"));
+                        // Make sure path exists (a listed path may end in '/' and the file name)
+                        string dirPath = destPath.Substring(0, destPath.LastIndexOfAny(new char[] { '\\', '/' }));
 
                         if (!Directory.Exists(dirPath))
                         {
