@@ -1,6 +1,5 @@
 // Stand-in for the instrument hardware: KH_Fpga_Nios, the hardware interface the factory hands
-// out for the KittyHawk model. It answers as SonicHwStandIn does and adds the KittyHawk debug
-// access, whose detector thresholds and gain-ranging override read back what was written.
+// out for the KittyHawk model. It answers as SonicHwStandIn does.
 // Connecting also connects the NIOS controller library (KH_HWLib) to its bus, which the
 // KittyHawk self test and IF calibration drive directly, and sets the frequency list computation
 // to the board's revision. The source flatness attenuation of its frequency lists comes from the
@@ -9,7 +8,7 @@ using System;
 
 namespace SonicHWLib
 {
-    public class KH_Fpga_Nios : SonicHwStandIn, IKittyhawkHWDebug
+    public class KH_Fpga_Nios : SonicHwStandIn
     {
         /// <summary>The driver ID the sweep controller takes for the KittyHawk NIOS driver.</summary>
         private const int KittyHawkNiosDriver = 3;
@@ -17,9 +16,6 @@ namespace SonicHWLib
         private static KH_Fpga_Nios _instance;
         private static readonly object instanceLock = new object();
 
-        private UInt32 _sensitiveThreshold;
-        private UInt32 _normalThreshold;
-        private UInt32 _gainRangingOverride;
 
         protected KH_Fpga_Nios()
         {
@@ -76,38 +72,5 @@ namespace SonicHWLib
             Sonic_uWaveVnaNios.FreqListComputation.Instance.EstablishAttenInterpolationDelegate(useDefault || !stored);
         }
 
-        public bool GetSensitiveThreshold(ref UInt32 thresholdValue)
-        {
-            thresholdValue = _sensitiveThreshold;
-            return true;
-        }
-
-        public bool SetSensitiveThreshold(UInt32 thresholdValue)
-        {
-            _sensitiveThreshold = thresholdValue;
-            return true;
-        }
-
-        public bool GetNormalThreshold(ref UInt32 thresholdValue)
-        {
-            thresholdValue = _normalThreshold;
-            return true;
-        }
-
-        public bool SetNormalThreshold(UInt32 thresholdValue)
-        {
-            _normalThreshold = thresholdValue;
-            return true;
-        }
-
-        public void SetGainRangingOverride(UInt32 gainRangingMode)
-        {
-            _gainRangingOverride = gainRangingMode;
-        }
-
-        public UInt32 GetGainRangingOverride()
-        {
-            return _gainRangingOverride;
-        }
     }
 }

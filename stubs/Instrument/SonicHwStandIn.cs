@@ -4,6 +4,8 @@
 // sweep settings to the simulated analyzer (InstrumentModel), which computes the receiver data.
 // The main board EEPROM starts blank, which the system ham reads as "use defaults". It reports no
 // installed options: the option fields written to it are not kept and the option register reads 0.
+// The detector debug access (IKittyhawkHWDebug, which the diagnostics module asks every model for)
+// reads back the thresholds and gain-ranging override that were written.
 // Power-down, shutdown and FPGA programming calls change nothing on this machine.
 using System;
 using System.Collections.Generic;
@@ -15,9 +17,47 @@ using SonicHWLib.SonicVnaCommon;
 
 namespace SonicHWLib
 {
-    public abstract class SonicHwStandIn : ISonicHW, ISonicHWSystem, IHwPowerMonitor, ISonicPeripheralControl, ISonicBspInfo, IHidControl
+    public abstract class SonicHwStandIn : ISonicHW, ISonicHWSystem, IHwPowerMonitor, ISonicPeripheralControl, ISonicBspInfo, IHidControl, IKittyhawkHWDebug
     {
         private const int ConfigModelNumberLength = 18;
+
+        private UInt32 _sensitiveThreshold;
+        private UInt32 _normalThreshold;
+        private UInt32 _gainRangingOverride;
+
+        public bool GetSensitiveThreshold(ref UInt32 thresholdValue)
+        {
+            thresholdValue = _sensitiveThreshold;
+            return true;
+        }
+
+        public bool SetSensitiveThreshold(UInt32 thresholdValue)
+        {
+            _sensitiveThreshold = thresholdValue;
+            return true;
+        }
+
+        public bool GetNormalThreshold(ref UInt32 thresholdValue)
+        {
+            thresholdValue = _normalThreshold;
+            return true;
+        }
+
+        public bool SetNormalThreshold(UInt32 thresholdValue)
+        {
+            _normalThreshold = thresholdValue;
+            return true;
+        }
+
+        public void SetGainRangingOverride(UInt32 gainRangingMode)
+        {
+            _gainRangingOverride = gainRangingMode;
+        }
+
+        public UInt32 GetGainRangingOverride()
+        {
+            return _gainRangingOverride;
+        }
 
         private readonly object _lock = new object();
         private readonly AutoResetEvent _externalTriggerEvent = new AutoResetEvent(false);
