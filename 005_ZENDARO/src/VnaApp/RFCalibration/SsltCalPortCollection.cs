@@ -26,9 +26,9 @@ namespace ZENDARO.VnaApp.RFCalibration
 			// Each completed-measurement table is sized to the number of ports.
 			MeasurementsCompletedTable = new Dictionary<CalMeasurementType, ICalMeasurementCollection>
 			{ 
-				{ CalMeasurementType.Reflection1, new CalMeasurementCollection(portList.Count)},
-			  { CalMeasurementType.Reflection2, new CalMeasurementCollection(portList.Count)},
-			  { CalMeasurementType.Thru, new CalMeasurementCollection(portList.Count) } };
+				{ CalMeasurementType.Short1, new CalMeasurementCollection(portList.Count)},
+			  { CalMeasurementType.Short2, new CalMeasurementCollection(portList.Count)},
+			  { CalMeasurementType.Load, new CalMeasurementCollection(portList.Count) } };
 		}
 
 		#region Instance Variables

@@ -182,6 +182,28 @@ namespace ZENDARO.Common.MessageCenters
         KeyInputZoomResults,
         ApplicationZoomApplied,
         MaxSegmentLimitReached,
+        CharacIoFileNotfound,
+        DataInitialFromDefaultAcd,
+        FileExported,
+        Information,
+        InCharacInitialFromEeprom,
+        InCharacInitialFromEepromCompleted,
+        InstaCalCalStartedMsg,
+        InstaCalFoundOSLCharac,
+        InstaCalNoEEPROM,
+        InstaCalNoOSLCharac,
+        LegacyDataSaveFailure,
+        LimitToLogErr,
+        MarkerNotAvailable,
+        MemoryBufferIsUsed,
+        Memory_Settings_Defaulted,
+        RFCalibration_eCalLogCompleted,
+        RFCalibration_eCalLogFailed,
+        RFCalibration_eCalStatusLog,
+        S0003,
+        S0004,
+        TopBottomAdjusted,
+        Warning
     };
 
     /// <summary>
@@ -260,6 +282,8 @@ namespace ZENDARO.Common.MessageCenters
         PhaseOffset,
         TARGET_FREQUENCY,
         FrequencyRangeLimited,
+        DisplayMarkerSettings,
+        InvalidValue,
         TargetFrequency = TARGET_FREQUENCY
     }
 

@@ -120,12 +120,12 @@ namespace ZENDARO.Vna.App.LineMediaSetup
                     // events below.
                     if (msg != MessageEnum.None)
                     {
-                        var param = ParamEnum.Prop_Vel_Perc;
+                        var param = ParamEnum.PropVelocity;
                         // The log names cutoff frequency for waveguide and propagation velocity
                         // otherwise, matching what this field means.
-                        if (LineType == LineType.WaveGuide)
+                        if (LineType == LineType.Waveguide)
                         {
-                            param = ParamEnum.CutoffFrequency;
+                            param = ParamEnum.CutoffFreq;
                         }
 
                         MessageCenter.Instance.LogMessage(SourceEnum.MT, param, MessageEnum.LimitToLogErr);
