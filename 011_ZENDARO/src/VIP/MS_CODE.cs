@@ -36,6 +36,22 @@ namespace ZENDARO.VIP
         /// <summary>
         /// Set explicitly to 21 so its value stays fixed.
         /// </summary>
-        CD_PROCESSING = 21   // 0x15
+        CD_PROCESSING = 21,  // 0x15
+
+        // The result names VipManager, its states and the presenter use: each is the message
+        // code whose text (VipMessage) tells of it; success is None, the code with no message.
+        MSVIP_SUCCESS = None,
+        OK = MSVIP_SUCCESS,
+        MSVIP_FILE_OPEN = CD_0001,
+        MSVIP_COUNT_ZONES_FAIL = CD_0004,
+        MSVIP_ERROR_NOT_IMPLEMENTED = CD_0005,
+        MSVIP_NODATA = CD_0011,
+        MSVIP_UNKNTOWN_MODULE = CD_0012,
+        MS_ERROR = CD_0018,
+        ERROR = MS_ERROR,
+        MSPDF_PATH_ERROR = CD_0002,
+        MSPDF_TOO_MANY_FILES = CD_0009,
+        MSPDF_LOGO_NO_PATH = CD_0016,
+        MSPDF_LOGO_DOES_NOT_EXIST = CD_0016
     }
 }

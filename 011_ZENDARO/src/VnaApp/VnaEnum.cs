@@ -302,7 +302,9 @@ namespace ZENDARO.VnaApp
 		public enum HoldStateEnum
 		{
 			Run  = 0,
-			Hold = 1
+			Hold = 1,
+			RUN = Run,
+			HOLD = Hold
 		}
 
 		public enum InstrumentEnum

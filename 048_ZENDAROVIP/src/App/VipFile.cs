@@ -1,4 +1,3 @@
-using ZENDARO.Interfaces;
 
 namespace ZENDARO.VIP.App
 {

@@ -14,12 +14,6 @@ namespace ZENDARO.VIP.App
     using Common.Events;
     using Common.Extensions;
     using Common.Utilities;
-    using Core.Interfaces.ApplicationServices;
-    using Core.Interfaces.Config.FactorySettings;
-    using Core.Interfaces.Events;
-    using Core.Interfaces.SubServices;
-    using Core.Prop;
-    using Core.Prop.ManagerEvents;
     using OpenNETCF.WindowsCE;
     using SysServices;
     using Wrappers;
@@ -66,9 +60,9 @@ namespace ZENDARO.VIP.App
         private VipManager()
         {
             this._activeVipiPath = Constants.FactoryDirectory + "ActiveImage.vipi";
-            this.Setup.ProbeModel = VIPEnum.ProbeModel.CYA15QTT;
-            this.Setup.TipType = VIPEnum.TipType.Model25;
-            this.Setup.TestProfile = VIPEnum.TestProfile.BullseyeNormal;
+            this.Setup.ProbeModel = VIPEnum.ProbeModel.G0306A;
+            this.Setup.TipType = VIPEnum.TipType.SC_APC_F;
+            this.Setup.TestProfile = VIPEnum.TestProfile.SM_PC_GreaterThan45;
             this.StillImageSize = new Size(PNGWidth, PNGHeight);
 
             #region initial all states
@@ -606,7 +600,7 @@ namespace ZENDARO.VIP.App
         {
             // A null buffer or an empty frame is ignored, so CapturedImage keeps its previous
             // frame.
-            if (pBuffer.ToInt32() == 0 || size == 0)
+            if (pBuffer == IntPtr.Zero || size == 0)
             {
                 return;
             }
@@ -622,13 +616,13 @@ namespace ZENDARO.VIP.App
                 int srcStride = bitmapData.Stride; // guess what, the buffer is lined up with the DIB now!
 
                 {
-                    int bmpData;
-                    int pBuff;
+                    long bmpData;
+                    long pBuff;
                     IntPtr fromPtr, toPtr;
 
                     // We need to flip the image around to comply with DIB shennenigans.
-                    bmpData = bitmapData.Scan0.ToInt32() + (dstStride * (this._height - 2));
-                    pBuff = pBuffer.ToInt32();
+                    bmpData = bitmapData.Scan0.ToInt64() + (dstStride * (this._height - 2));
+                    pBuff = pBuffer.ToInt64();
 
                     fromPtr = new IntPtr(bmpData);
                     toPtr = new IntPtr(pBuff);
@@ -636,8 +630,8 @@ namespace ZENDARO.VIP.App
                     // Copy all but the very first line we are reading
                     // will grab the last line separateLy
                     CameraCaptureNative.CopyBitmap(fromPtr, toPtr, srcStride, dstStride, this._height - 1);
-                    bmpData = bitmapData.Scan0.ToInt32() + (dstStride * (this._height - 1));
-                    pBuff = pBuffer.ToInt32();
+                    bmpData = bitmapData.Scan0.ToInt64() + (dstStride * (this._height - 1));
+                    pBuff = pBuffer.ToInt64();
                     fromPtr = new IntPtr(bmpData);
                     toPtr = new IntPtr(pBuff);
 

@@ -66,7 +66,7 @@ namespace ZENDARO.VIP.SaveRecall
             {
                 // With no captured image nothing is written. The error is logged and false is
                 // returned, whereas a bad directory throws instead.
-                MessageCenter.Instance.LogMessage(SourceEnum.VIP, MessageEnum.ErrorSaveVIPImage);
+                MessageCenter.Instance.LogMessage(SourceEnum.VIP, MessageEnum.SaveFailedImageNotCaptured);
                 return false;
             }
 
@@ -83,7 +83,7 @@ namespace ZENDARO.VIP.SaveRecall
             var avalibleSpace = path.GetAvaliableSpace();
             if (avalibleSpace == -1)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.VIP, MessageEnum.ErrorVipRemovedFromDisk);
+                MessageCenter.Instance.LogMessage(SourceEnum.VIP, MessageEnum.DeviceNotReady);
 
                 return false;
             }

@@ -47,7 +47,7 @@ namespace ZENDARO.VIP.SaveRecall
             {
                 // Unlike the measurement save, this reads the captured flag from the manager
                 // rather than from the view.
-                MessageCenter.Instance.LogMessage(SourceEnum.VIP, MessageEnum.ErrorSaveVIPImage);
+                MessageCenter.Instance.LogMessage(SourceEnum.VIP, MessageEnum.SaveFailedImageNotCaptured);
                 return false;
             }
 
@@ -64,7 +64,7 @@ namespace ZENDARO.VIP.SaveRecall
             {
                 // A result of -1 is taken as the storage having been removed, and the save is
                 // skipped.
-                MessageCenter.Instance.LogMessage(SourceEnum.VIP, MessageEnum.ErrorVipRemovedFromDisk);
+                MessageCenter.Instance.LogMessage(SourceEnum.VIP, MessageEnum.DeviceNotReady);
 
                 return false;
             }

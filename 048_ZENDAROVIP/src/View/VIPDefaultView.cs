@@ -29,9 +29,9 @@ namespace ZENDARO.VIP.View
                 },
                 Setup = new Setup
                 {
-                    ProbeModel = ProbeModel.HW,
-                    TipType = TipType.Pad_30um_DL,
-                    TestProfile = TestProfile.GaAs,
+                    ProbeModel = ProbeModel.G0306A,
+                    TipType = TipType.SC_APC_F,
+                    TestProfile = TestProfile.SM_PC_GreaterThan45,
                     AutoAnalyze = OnOffStatus.Off,
                     AutoFileName = OnOffStatus.Off,
                     AutoFileNameSetup = new AutoFileNameSetup()

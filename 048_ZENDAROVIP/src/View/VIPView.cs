@@ -3,7 +3,6 @@ using ZENDARO.Common.Extensions;
 using ZENDARO.Core.View;
 using ZENDARO.VIP.App;
 using static ZENDARO.VIP.App.VIPEnum;
-using ZENDARO.VnaApp.App;
 
 namespace ZENDARO.VIP.View
 {

@@ -37,6 +37,7 @@ namespace ZENDARO.Core
             VVM = 102,
 
             VIP = 202,            
+            VIPApplication = VIP,
         }
         //Identifies the data source for acquiring measurement results in terms of port number
         public enum PortNumberEnum

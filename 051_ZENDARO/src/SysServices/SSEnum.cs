@@ -156,7 +156,8 @@ namespace ZENDARO.SysServices
             Screenshot = Image,
             State = Measurement,
             Setup = ActiveAppSetup,
-            DeviceSettingsFile = ActiveAppSetup
+            DeviceSettingsFile = ActiveAppSetup,
+            ZENDAROStates = AllSetup
         }
 
         //LED Control
@@ -215,7 +216,8 @@ namespace ZENDARO.SysServices
         public enum ConnectionStatus  
         {     
             Connected, 
-            Disconnected
+            Disconnected,
+            CONNECTED = Connected
         }        
         
         public enum InterfaceOperationalStatus  

@@ -24,7 +24,9 @@ namespace ZENDARO.VIP.App
             /// <summary>
             /// インポート映像
             /// </summary>
-            Loaded = 2
+            Loaded = 2,
+            VideoMeasurement = Live,
+            Result = Loaded
         }
 
 
@@ -43,7 +45,12 @@ namespace ZENDARO.VIP.App
             /// <summary>
             /// G0306B
             /// </summary>
-            G0306B = 5
+            G0306B = 5,
+
+            /// <summary>
+            /// a probe with its own tip (BVIPEN5RHD022VF112R); not analyzed here
+            /// </summary>
+            ENB5L2RHD022VF112B = 6
         }
 
         /// <summary>
@@ -131,7 +138,14 @@ namespace ZENDARO.VIP.App
             /// <summary>
             /// FC PC F(60)
             /// </summary>
-            FC_PC_F60 = 29
+            FC_PC_F60 = 29,
+
+            /// <summary>
+            /// tips offered only with their own probe, or not at all (Setup.GetAvailableTipTypes)
+            /// </summary>
+            BVIPEN5RHD022VF112R = 32,
+            BVIPEN5RHD022VF112R1500mm = 33,
+            BVIPCF3B050VF112 = 34
         }
 
         /// <summary>
@@ -183,7 +197,10 @@ namespace ZENDARO.VIP.App
             /// <summary>
             /// 読み込まれた
             /// </summary>
-            Loaded
+            Loaded,
+            NewImage = NotSaved,
+            LoadAndSaveImage = Saved,
+            LoadImage = Loaded
         }
 
         /// <summary>

@@ -13,7 +13,8 @@ namespace ZENDARO.Common.MessageCenters
         HAM,
         SysService,
         SCPI,
-        Application = MT
+        Application = MT,
+        VIP
     }
 
     /// <summary>

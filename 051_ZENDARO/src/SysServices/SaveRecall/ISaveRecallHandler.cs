@@ -133,7 +133,19 @@ namespace ZENDARO.SysServices.SaveRecall
         /// <summary>
         /// A compatible setup cal was present and has been recalled
         /// </summary>
-        RecalledSetupCal
+        RecalledSetupCal,
+
+        /// <summary>
+        /// A VIP image could not be loaded
+        /// </summary>
+        LoadVipImageFailed,
+
+        /// <summary>
+        /// A VIP setup (vipi) file could not be loaded
+        /// </summary>
+        LoadVipSetupFailed,
+
+        Pass = None
     }
 
     /// <summary>
