@@ -17,7 +17,9 @@ namespace ZENDARO.PowerMeter.View
         InLineSensor = 3,
         NrpIn1 = 4,
         NrpdxIn1 = 5,
-        HighAccuracySensor = HiAccuracySensor
+        HighAccuracySensor = HiAccuracySensor,
+        DirectPower = HiAccuracySensor,
+        Inline = InLineSensor
     }
 
     /// <summary>
@@ -26,6 +28,7 @@ namespace ZENDARO.PowerMeter.View
     public enum ZeroStateEnum
     {
         Off, On, Unknown, Zeroed, Error,
+        NeverZeroed = Off,
         Enable = On
     }
 

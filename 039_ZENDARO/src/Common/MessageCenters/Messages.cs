@@ -13,7 +13,6 @@ namespace ZENDARO.Common.MessageCenters
         HAM,
         SysService,
         SCPI,
-        Application = MT,
         VIP
     }
 
@@ -173,6 +172,12 @@ namespace ZENDARO.Common.MessageCenters
         CableListReloaded,
         Adjusted_AlertShown,
         TrigctlBdLose,
+        // Messages of the hardware layer (sensors, power calibration, sweep).
+        SendCommandFailure,
+        CommunicationContentError,
+        SensorTimeout_NoUsb,
+        MeasurementPower,
+        OnSet,
         PowerMeasurement,
         ParamValueAdjustedToClosestAllowableValue,
     };
@@ -251,7 +256,9 @@ namespace ZENDARO.Common.MessageCenters
         Distance,
         Loss,
         PhaseOffset,
-        TargetFrequency
+        TARGET_FREQUENCY,
+        FrequencyRangeLimited,
+        TargetFrequency = TARGET_FREQUENCY
     }
 
     /// <summary>
