@@ -12,7 +12,7 @@ using ZENDARO.Ham.USBDevices;
 
 namespace ZENDARO.Ham.HiPM
 {
-    public class HiPMHam : IPowerSensorInline
+    public class HiPMHam : IPowerSensorInline, IPowerSensorMeasurement, IHamChannel, IPowerMeasurement
     {
         #region Sensor Spdecific Setting
         private const double GHz = 1e9;
@@ -838,6 +838,20 @@ namespace ZENDARO.Ham.HiPM
         }
 
         public bool VerifyCalData()
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// A USB sensor has no option board detector table: the table is empty and valid.
+        /// </summary>
+        public List<OptionBoardDetectorCalStruct> QueryDetectorCalData(out bool isValid)
+        {
+            isValid = true;
+            return new List<OptionBoardDetectorCalStruct>();
+        }
+
+        public bool QueryCalValidStatus(List<OptionBoardDetectorCalStruct> calData)
         {
             return true;
         }

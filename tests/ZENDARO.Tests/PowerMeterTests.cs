@@ -1,0 +1,90 @@
+using ZENDARO.Common.Threading;
+using ZENDARO.Core.Channels;
+using ZENDARO.Core.DataQueues;
+using ZENDARO.Ham.HiPM;
+using ZENDARO.Ham.Pwr;
+using ZENDARO.PowerMeter;
+using ZENDARO.PowerMeter.App;
+using Xunit;
+
+namespace ZENDARO.Tests
+{
+    /// <summary>
+    /// The power meter applications as PowerMeterAppFactory builds them on their hams (the
+    /// internal detector's PowerMeasContainer, the USB sensor's HiPMHam, made as the ham factory
+    /// makes them): readings run through each application's processing controller, and the
+    /// settings are made on the application.
+    /// </summary>
+    public class PowerMeterTests
+    {
+        private static float Read(IApplication app, float dBm)
+        {
+            app.ProcessingController.Run(new ApplicationContext { Context = dBm });
+            return ((IPowerMeasurement)app).FinalData.PowerValue;
+        }
+
+        [Fact]
+        public void InternalPowerMeterAppliesOffsetRelativeAverageAndMaxHold()
+        {
+            var ham = new PowerMeasContainer(work => new SuspendableThread { WorkerAction = work });
+            var app = PowerMeterAppFactory.GetInstance().GetPowerMeterApp("SonicPMR_APP1", null, ham);
+            var pm = (IPowerMeasurement)app;
+
+            Assert.Equal(-30f, Read(app, -30f));
+            pm.OffsetValue = 3f;
+            Assert.Equal(-33f, Read(app, -30f), 3);
+
+            // Relative takes the last reading (less the offset) as its reference.
+            pm.RelativeMode = true;
+            Assert.Equal(-33f, pm.RelativeValue, 3);
+            Assert.Equal(5f, Read(app, -25f), 3);
+            pm.RelativeMode = false;
+            pm.OffsetValue = 0f;
+
+            // The running average (in dB) counts the readings it has so far.
+            pm.RunningAverage = 4;
+            Read(app, -10f);
+            Assert.Equal(-15f, Read(app, -20f), 3);
+            Assert.Equal(2, pm.FinalData.AveragingCount);
+
+            // Max hold keeps the highest reading, also over a reading with no signal.
+            pm.RunningAverage = 1;
+            pm.MaxHold = true;
+            Assert.Equal(-12f, Read(app, -12f), 3);
+            Assert.Equal(-12f, Read(app, -20f), 3);
+            Assert.Equal(-12f, Read(app, -120f), 3);
+            Assert.False(pm.FinalData.IsNoSignalDetected);
+            pm.MaxHold = false;
+            Read(app, -120f);
+            Assert.True(pm.FinalData.IsNoSignalDetected);
+        }
+
+        [Fact]
+        public void HighAccuracyPowerMeterPostProcessesSensorReadings()
+        {
+            var app = PowerMeterAppFactory.GetInstance().GetPowerMeterApp("SonicHI_PM_APP1", null, new HiPMHam());
+            var pm = (IPowerMeasurementInline)app;
+
+            // The application starts relative to a zero reference.
+            Assert.True(pm.RelativeMode);
+            Assert.Equal(-10f, Read(app, -10f), 3);
+            pm.RelativeMode = true;
+            Assert.Equal(6f, Read(app, -4f), 3);
+            pm.RelativeMode = false;
+
+            // Offset, and a sliding average over the last RunningAverage readings.
+            pm.OffsetValue = 2f;
+            pm.RunningAverage = 2;
+            Read(app, -10f);
+            Read(app, -20f);
+            Assert.Equal(-27f, Read(app, -30f), 3);
+            Assert.Equal(2, pm.FinalData.AveragingCount);
+
+            pm.RunningAverage = 1;
+            pm.OffsetValue = 0f;
+            pm.MaxHold = true;
+            Assert.Equal(-5f, Read(app, -5f), 3);
+            Assert.Equal(-5f, Read(app, -8f), 3);
+        }
+    }
+}
