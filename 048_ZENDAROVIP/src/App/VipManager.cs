@@ -508,7 +508,10 @@ namespace ZENDARO.VIP.App
                         new Rectangle(0, 0, snapshotImage.Width, snapshotImage.Height),
                         new Rectangle(0, 0, this.CapturedImage.Width, this.CapturedImage.Height),
                         GraphicsUnit.Pixel);
-                    snapshotImage.Save(fileName, ImageFormat.Png);
+                    using (FileStream file = File.Create(fileName))
+                    {
+                        snapshotImage.Save(file, ImageFormat.Png);
+                    }
                 }
                 return true;
             }
@@ -664,7 +667,11 @@ namespace ZENDARO.VIP.App
                 return MS_CODE.MSVIP_NODATA;
             }
 
-            this.StillImage.Save(capturedImageTmpPath, ImageFormat.Png);
+            // Saved through a file stream: GDI+ would take the Windows path as a file name.
+            using (FileStream file = File.Create(capturedImageTmpPath))
+            {
+                this.StillImage.Save(file, ImageFormat.Png);
+            }
             return this.CreateActiveVipImageWraper(capturedImageTmpPath, this._activeVipiPath);
         }
         private MS_CODE CreateActiveVipImageWraper(string imagePath, string activeVipiPath)
