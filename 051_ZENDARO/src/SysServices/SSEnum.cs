@@ -157,7 +157,7 @@ namespace ZENDARO.SysServices
             State = Measurement,
             Setup = ActiveAppSetup,
             DeviceSettingsFile = ActiveAppSetup,
-            ZENDAROStates = AllSetup
+            ZENDAROStates = ActiveAppSetup
         }
 
         //LED Control
