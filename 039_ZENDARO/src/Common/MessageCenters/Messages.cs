@@ -180,6 +180,9 @@ namespace ZENDARO.Common.MessageCenters
         OnSet,
         PowerMeasurement,
         ParamValueAdjustedToClosestAllowableValue,
+        KeyInputZoomResults,
+        ApplicationZoomApplied,
+        MaxSegmentLimitReached,
     };
 
     /// <summary>
