@@ -360,6 +360,8 @@ namespace ZENDARO.VnaApp
 		{
 			Run  = 0,
 			Hold = 1,
+			RUN = Run,
+			HOLD = Hold
 		}
 
 		public enum InstrumentEnum

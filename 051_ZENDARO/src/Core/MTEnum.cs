@@ -37,6 +37,7 @@ namespace ZENDARO.Core
             VVM = 102,
 
             VIP = 202,            
+            VIPApplication = VIP,
 
             /// <summary>
             /// S-parameter files, measured on the VNA channels.

@@ -157,7 +157,8 @@ namespace ZENDARO.SysServices
             Screenshot = Image,
             State = Measurement,
             Setup = ActiveAppSetup,
-            DeviceSettingsFile = ActiveAppSetup
+            DeviceSettingsFile = ActiveAppSetup,
+            ZENDAROStates = ActiveAppSetup
         }
 
         //LED Control
@@ -216,7 +217,8 @@ namespace ZENDARO.SysServices
         public enum ConnectionStatus  
         {     
             Connected, 
-            Disconnected
+            Disconnected,
+            CONNECTED = Connected
         }        
         
         public enum InterfaceOperationalStatus  

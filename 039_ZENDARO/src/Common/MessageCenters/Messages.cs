@@ -12,7 +12,8 @@ namespace ZENDARO.Common.MessageCenters
         MT,
         HAM,
         SysService,
-        SCPI
+        SCPI,
+        VIP
     }
 
     /// <summary>

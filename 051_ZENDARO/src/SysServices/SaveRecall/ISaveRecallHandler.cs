@@ -141,7 +141,19 @@ namespace ZENDARO.SysServices.SaveRecall
         PresetUserCalWarning,
         UserCalDeleted,
         ValidCalActivationAndCompensationSuggestion,
-        ValidCalibration
+        ValidCalibration,
+
+        /// <summary>
+        /// A VIP image could not be loaded
+        /// </summary>
+        LoadVipImageFailed,
+
+        /// <summary>
+        /// A VIP setup (vipi) file could not be loaded
+        /// </summary>
+        LoadVipSetupFailed,
+
+        Pass = None
     }
 
     /// <summary>
