@@ -19,6 +19,7 @@ namespace OptionManager
         ChineseOnly_101 = 0x8B,
         MaxFreq4GHz_704 = 0x8C,
         MaxFreq6GHz_706 = 0x8D,
-        FactoryMode = 0x8E
+        FactoryMode = 0x8E,
+        F4Language = 0x8F
     }
 }

@@ -3,7 +3,6 @@ using ZENDARO.Ham;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Core.MessageQueues;
 using ZENDARO.Vna.Events;
-using ZENDARO.SysServices.TimerManager;
 using static ZENDARO.SysServices.SSEnum;
 
 namespace ZENDARO.SysServices.BatteryExtPowerMonitors
@@ -97,7 +96,7 @@ namespace ZENDARO.SysServices.BatteryExtPowerMonitors
         private void UpdateConnectionStatus(bool isExtpowerPresent)
         {
             var extPwrState = isExtpowerPresent
-                                  ? ConnectionEnum.External
+                                  ? ConnectionEnum.Connected
                                   : ConnectionEnum.Disconnected;
 
             // Only a real change is reported, so repeated polls with an unchanged status fire

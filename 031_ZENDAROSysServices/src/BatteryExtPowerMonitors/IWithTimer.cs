@@ -1,4 +1,3 @@
-using ZENDARO.Core.Timer;
 
 namespace ZENDARO.SysServices.BatteryExtPowerMonitors
 {

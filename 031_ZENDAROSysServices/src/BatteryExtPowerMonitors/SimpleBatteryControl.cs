@@ -5,6 +5,7 @@ using ZENDARO.Common.MessageCenters;
 using ZENDARO.Core.MessageQueues;
 using ZENDARO.Ham;
 using static ZENDARO.SysServices.SSEnum;
+using BattChargeRateEnum = ZENDARO.SysServices.SSEnum.BattChargeRateEnum;
 using ZENDARO.Vna.Events;
 
 namespace ZENDARO.SysServices.BatteryExtPowerMonitors
@@ -242,18 +243,18 @@ namespace ZENDARO.SysServices.BatteryExtPowerMonitors
                 //hit low
                 if (notifyClient)
                 {
-                    chargeLevelLimitEvent.Fire(this, BattWarningEnum.Low);
+                    chargeLevelLimitEvent.Fire(this, BattWarningEnum.LowLimit);
                 }
-                return BattWarningEnum.Low;
+                return BattWarningEnum.LowLimit;
             }
             if (_chargeLevel <= _lowChargeLevelWarningLimit)
             {
                 //hit warning
                 if (notifyClient)
                 {
-                    chargeLevelLimitEvent.Fire(this, BattWarningEnum.Warning);
+                    chargeLevelLimitEvent.Fire(this, BattWarningEnum.LowWarningLimit);
                 }
-                return BattWarningEnum.Warning;
+                return BattWarningEnum.LowWarningLimit;
             }
             return BattWarningEnum.Normal;
         }
@@ -398,7 +399,7 @@ namespace ZENDARO.SysServices.BatteryExtPowerMonitors
                 // The fault is logged only on the transition into fault, not on every poll.
                 if (isBattFault && !_batteryFault)
                 {
-                    MessageCenter.Instance.LogMessage(SourceEnum.System, MessageEnum.Battery_Fault);
+                    MessageCenter.Instance.LogMessage(SourceEnum.SysService, MessageEnum.BatteryFault);
                 }
                 _batteryFault = isBattFault;
             }
@@ -418,11 +419,11 @@ namespace ZENDARO.SysServices.BatteryExtPowerMonitors
             {
                 if (newVal <= _lowChargeLevelLimit)
                 {
-                    chargeLevelLimitEvent.Fire(this, BattWarningEnum.Low);
+                    chargeLevelLimitEvent.Fire(this, BattWarningEnum.LowLimit);
                 }
                 else if (newVal <= _lowChargeLevelWarningLimit)
                 {
-                    chargeLevelLimitEvent.Fire(this, BattWarningEnum.Warning);
+                    chargeLevelLimitEvent.Fire(this, BattWarningEnum.LowWarningLimit);
                 }
 
                 return;
@@ -439,7 +440,7 @@ namespace ZENDARO.SysServices.BatteryExtPowerMonitors
                         break;
                     case SlopeEnum.Negative:
                         //hit low limit line on low limit
-                        chargeLevelLimitEvent.Fire(this, BattWarningEnum.Low);
+                        chargeLevelLimitEvent.Fire(this, BattWarningEnum.LowLimit);
                         break;
                 }
                 return;
@@ -456,7 +457,7 @@ namespace ZENDARO.SysServices.BatteryExtPowerMonitors
                         break;
                     case SlopeEnum.Negative:
                         //hit warning limit line on warning limit
-                        chargeLevelLimitEvent.Fire(this, BattWarningEnum.Warning);
+                        chargeLevelLimitEvent.Fire(this, BattWarningEnum.LowWarningLimit);
                         break;
                 }
             }

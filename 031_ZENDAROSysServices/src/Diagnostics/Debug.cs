@@ -22,7 +22,7 @@ namespace ZENDARO.SysServices.Diagnostics
         /// <param name="state"></param>
         public void SetPowerLED( ZENDARO.SysServices.SSEnum.LEDStateEnum state )
         {
-            _sysHam.SetPowerLED(state);
+            _sysHam.SetPowerLED((LEDState)state);
         }
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace ZENDARO.SysServices.Diagnostics
         /// <param name="color"></param>
         public void SetChargingLED( ZENDARO.SysServices.SSEnum.LEDColorEnum color )
         {
-            _sysHam.SetChargingLED(color);
+            _sysHam.SetChargingLED((LEDColor)color);
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using System;
 using static ZENDARO.Core.Ham.DspConst;
 using ZENDARO.Core.Ham;
 using ZENDARO.Core.MessageQueues;
-using ZENDARO.Core.Messages;
 using ZENDARO.Common.Events;
 
 namespace ZENDARO.SysServices.Diagnostics
@@ -15,7 +14,7 @@ namespace ZENDARO.SysServices.Diagnostics
     internal class SelfTest : ISelfTest
     {
         private SSEnum.SelfTestType selfTestType = SSEnum.SelfTestType.Normal;
-        private SELF_TEST_LEVEL selfTestlevel = SELF_TEST_LEVEL.NORMAL_SELF_TEST;
+        private SELF_TEST_LEVEL selfTestlevel = SELF_TEST_LEVEL.SELFTEST_LEVEL_NORMAL;
 
         internal SelfTest(IRawMessageQueue rawMessageQueue, IHamSelfTest selfTestHam)
         {
@@ -66,13 +65,13 @@ namespace ZENDARO.SysServices.Diagnostics
                     switch (selfTestType)
                     {
                         case SSEnum.SelfTestType.Normal:
-                            selfTestlevel = SELF_TEST_LEVEL.NORMAL_SELF_TEST;
+                            selfTestlevel = SELF_TEST_LEVEL.SELFTEST_LEVEL_NORMAL;
                             break;
                         case SSEnum.SelfTestType.NoTSC2007:
                             selfTestlevel = SELF_TEST_LEVEL.N_TSC2007_SELF_TEST;
                             break;
-                        case SSEnum.SelfTestType.Full:
-                            selfTestlevel = SELF_TEST_LEVEL.FULL_SELF_TEST;
+                        case SSEnum.SelfTestType.Extended:
+                            selfTestlevel = SELF_TEST_LEVEL.SELFTEST_LEVEL_EXTENDED;
                             break;
                     }    
                     

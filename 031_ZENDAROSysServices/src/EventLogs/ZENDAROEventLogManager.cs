@@ -31,11 +31,11 @@ namespace ZENDARO.SysServices.EventLogs {
             // indexes this list with the cast enum value; the second number is passed to each
             // log's constructor.
             _eventLogs = new List<IACCFEventLog> {
-                                                     new ZENDAROEventLog(new ZENDAROEventLogWriter(EventLogNameEnum.FatalErrorLog), 1000),
-                                                     new ZENDAROEventLog(new ZENDAROEventLogWriter(EventLogNameEnum.ErrorLog), 100),
-                                                     new ZENDAROEventLog(new ZENDAROEventLogWriter(EventLogNameEnum.MessageLog), 2500),
-                                                     new ZENDAROEventLog(new ZENDAROEventLogWriter(EventLogNameEnum.WarningLog), 100),
-                                                     new ZENDAROEventLog(new ZENDAROEventLogWriter(EventLogNameEnum.TimingLog), 1000)
+                                                     new ZENDAROEventLog(new ZENDAROEventLogWriter(EventLogNameEnum.System), 1000),
+                                                     new ZENDAROEventLog(new ZENDAROEventLogWriter(EventLogNameEnum.Operation), 100),
+                                                     new ZENDAROEventLog(new ZENDAROEventLogWriter(EventLogNameEnum.Debug), 2500),
+                                                     new ZENDAROEventLog(new ZENDAROEventLogWriter(EventLogNameEnum.KeyStrokes), 100),
+                                                     new ZENDAROEventLog(new ZENDAROEventLogWriter(EventLogNameEnum.SCPI), 1000)
                                                  };
             foreach (var log in _eventLogs) {
                 log.RequestSavingLogEvent += OnRequestSavingLog;

@@ -118,16 +118,16 @@ namespace ZENDARO.SysServices.FanMonitor
                 if (_fanMonitor != null)
                 {
                     _fanMonitor.CheckPointCrossEvent -= FanMonitorCheckPointCrossEvent;
-                    _fanMonitor.RemoveCheckPoint(CheckPointID.FanLower);
-                    _fanMonitor.RemoveCheckPoint(CheckPointID.FanHigher);
+                    _fanMonitor.RemoveCheckPoint(CheckPointID.FanLowTrigger);
+                    _fanMonitor.RemoveCheckPoint(CheckPointID.FanHighTrigger);
                 }
                 _fanMonitor = value;
                 // A null value throws here, after the old monitor has already been detached.
                 _fanMonitor.CheckPointCrossEvent += FanMonitorCheckPointCrossEvent;
-                // Registered as CrossingUp, yet the handler below acts on Up and Down; any other
+                // Registered as RiseAbove, yet the handler below acts on RiseAbove and FallBelow; any other
                 // result is ignored.
-                _fanMonitor.AddCheckPoint(CheckPointID.FanLower, 40f, CheckPointResult.CrossingUp);
-                _fanMonitor.AddCheckPoint(CheckPointID.FanHigher, 60f, CheckPointResult.CrossingUp);
+                _fanMonitor.AddCheckPoint(CheckPointID.FanLowTrigger, 40f, CheckPointResult.RiseAbove);
+                _fanMonitor.AddCheckPoint(CheckPointID.FanHighTrigger, 60f, CheckPointResult.RiseAbove);
             }
         }
 
@@ -137,31 +137,31 @@ namespace ZENDARO.SysServices.FanMonitor
         /// </summary>
         private void FanMonitorCheckPointCrossEvent(object sender, TwoParamEventArgs<CheckPointID, CheckPointResult> e)
         {
-            if (e.Arg1 == CheckPointID.FanLower)
+            if (e.Arg1 == CheckPointID.FanLowTrigger)
             {
                 switch (e.Arg2)
                 {
-                            case CheckPointResult.Up:
-                            MessageCenter.Instance.LogDebugMessage(SourceEnum.FanMonitor_01, "Temperature crossed above 40C. Increasing fan speed\n", MessageTypeEnum.Debugging);
+                            case CheckPointResult.RiseAbove:
+                            MessageCenter.Instance.LogDebugMessage(SourceEnum.SysService, "Temperature crossed above 40C. Increasing fan speed\n", MessageTypeEnum.Debug);
                             SetFanSpeed(MediumSpeed);
                             break;
-                            case CheckPointResult.Down:
-                            MessageCenter.Instance.LogDebugMessage(SourceEnum.FanMonitor_01, "Temperature crossed below 40C. Decreasing fan speed\n", MessageTypeEnum.Debugging);
+                            case CheckPointResult.FallBelow:
+                            MessageCenter.Instance.LogDebugMessage(SourceEnum.SysService, "Temperature crossed below 40C. Decreasing fan speed\n", MessageTypeEnum.Debug);
                             SetFanSpeed(ShutoffSpeed);
                             break;
 
                 }
             }
-            else if (e.Arg1 == CheckPointID.FanHigher)
+            else if (e.Arg1 == CheckPointID.FanHighTrigger)
             {
                 switch (e.Arg2)
                 {
-                        case CheckPointResult.Up:
-                            MessageCenter.Instance.LogDebugMessage(SourceEnum.FanMonitor_01, "Temperature crossed above 60C. Increasing fan speed\n", MessageTypeEnum.Debugging);
+                        case CheckPointResult.RiseAbove:
+                            MessageCenter.Instance.LogDebugMessage(SourceEnum.SysService, "Temperature crossed above 60C. Increasing fan speed\n", MessageTypeEnum.Debug);
                             SetFanSpeed(MaxSpeed);
                             break;
-                        case CheckPointResult.Down:
-                            MessageCenter.Instance.LogDebugMessage(SourceEnum.FanMonitor_01, "Temperature crossed below 60C. Decreasing fan speed\n", MessageTypeEnum.Debugging);
+                        case CheckPointResult.FallBelow:
+                            MessageCenter.Instance.LogDebugMessage(SourceEnum.SysService, "Temperature crossed below 60C. Decreasing fan speed\n", MessageTypeEnum.Debug);
                             SetFanSpeed(MediumSpeed);
                             break;
     

@@ -1,6 +1,5 @@
 using System.IO.Ports;
 using System.Threading;
-using ZENDARO.Common.Core.ErrorLogging;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Core.CrossCutting;
@@ -36,7 +35,7 @@ namespace ZENDARO.SysServices.GPS {
         internal GPSMonitor(IRawMessageQueue rawMessageQueue, IHamSystem hamSystem, int pollingIntervalInMs) {
             _pollingIntervalInMs = pollingIntervalInMs;
             DefaultPollingRateInMs = pollingIntervalInMs;
-            _gpsRetriever = hamSystem.GetUSBDevice(USBDeviceType.GPSModule) as IGPSDataRetriever;
+            _gpsRetriever = hamSystem.GetUSBDevice(USBDeviceType.GPSReceiver) as IGPSDataRetriever;
             // Created stopped (Infinite due time), and only MonitoringEnabled starts it.
             _timer = new Timer(TimerElapsed, this, System.Threading.Timeout.Infinite, _pollingIntervalInMs);
             ResetGPSInfo();

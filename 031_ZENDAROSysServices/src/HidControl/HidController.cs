@@ -223,7 +223,7 @@ namespace ZENDARO.SysServices.HidControl
         #endregion
 
         #region Private Fields
-        private readonly Lazy<HidControl> _hidControl;
+        private readonly Core.Interfaces.Common.Generic.Lazy<HidControl> _hidControl;
         #endregion
 
         #region Singleton Implementation
@@ -232,13 +232,13 @@ namespace ZENDARO.SysServices.HidControl
         /// The argument is built when this static field initializes, so the first use of the class
         /// centres the cursor and starts the device monitor.
         /// </summary>
-        private static readonly Lazy<HidController> _instance = new Lazy<HidController>(new HidController());
+        private static readonly Core.Interfaces.Common.Generic.Lazy<HidController> _instance = new Core.Interfaces.Common.Generic.Lazy<HidController>(new HidController());
 
         protected HidController()
         {
             // Created lazily, so no driver escape is sent until a cursor or touch setting is first
             // touched.
-            _hidControl = new Lazy<HidControl>(() => new HidControl());
+            _hidControl = new Core.Interfaces.Common.Generic.Lazy<HidControl>(() => new HidControl());
             // Centre of the primary screen, e.g. 320x240 gives (160, 120).
             _x = Screen.PrimaryScreen.Bounds.Width / 2;
             _y = Screen.PrimaryScreen.Bounds.Height / 2;

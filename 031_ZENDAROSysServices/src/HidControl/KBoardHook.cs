@@ -1,4 +1,3 @@
-using ZENDARO.Common.Core.ErrorLogging;
 using IMessageFilter = System.Windows.Forms.IMessageFilter;
 
 namespace ZENDARO.SysServices.HidControl

@@ -46,14 +46,14 @@ namespace ZENDARO.SysServices.LCDBrightness
                 {
                     var newValue = _lcdBrightness;
                     var bResetValue = false;
-                    var result = BrightnessValidator.Validate(value, ref newValue);
-                    if (result != ValidationResult.None)
+                    var result = BrightnessValidator.Validate(value, out newValue);
+                    if (result != ValidationResult.Valid)
                     {
                         var mt = result.ToMessage();
-                        if (mt != MessageEnum.NoMessage)
+                        if (mt != MessageEnum.None)
                         {
-                            MessageCenter.Instance.LogMessage(SourceEnum.UserProcess,
-                                                              ParamEnum.LcdBrightness,
+                            MessageCenter.Instance.LogMessage(SourceEnum.SysService,
+                                                              ParamEnum.LCDBrightness,
                                                               mt);
                         }
                         bResetValue = true;

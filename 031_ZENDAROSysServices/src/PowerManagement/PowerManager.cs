@@ -9,7 +9,6 @@ using ZENDARO.Common.Utilities;
 using ZENDARO.Core.Ham;
 using ZENDARO.Core.MessageQueues;
 using ZENDARO.SysServices.BatteryExtPowerMonitors;
-using ZENDARO.SysServices.DataTypes;
 using ZENDARO.SysServices.EventLogs;
 using ZENDARO.SysServices.FanMonitor;
 using ZENDARO.SysServices.SaveRecall;
@@ -72,54 +71,54 @@ namespace ZENDARO.SysServices.PowerManagement
                 if (_temperatureMonitor != null)
                 {
                     _temperatureMonitor.CheckPointCrossEvent -= TemperatureMonitorCheckPointCrossEvent;
-                    _temperatureMonitor.RemoveCheckPoint(CheckPointID.CheckPoint1);
-                    _temperatureMonitor.RemoveCheckPoint(CheckPointID.CheckPoint2);
+                    _temperatureMonitor.RemoveCheckPoint(CheckPointID.TempWarning);
+                    _temperatureMonitor.RemoveCheckPoint(CheckPointID.ShutDown);
                 }
                 _temperatureMonitor = value;
                 // A null value is not guarded and would throw here.
                 _temperatureMonitor.CheckPointCrossEvent += TemperatureMonitorCheckPointCrossEvent;
-                // Both checkpoints start at -20 with SHUT_DOWN; the real thresholds come later
+                // Both checkpoints start at -20 with None; the real thresholds come later
                 // through WarningTemperature and ShutDownTemperature.
-                _temperatureMonitor.AddCheckPoint(CheckPointID.CheckPoint1, -20f, CheckPointResult.SHUT_DOWN);
-                _temperatureMonitor.AddCheckPoint(CheckPointID.CheckPoint2, -20f, CheckPointResult.SHUT_DOWN);
+                _temperatureMonitor.AddCheckPoint(CheckPointID.TempWarning, -20f, CheckPointResult.None);
+                _temperatureMonitor.AddCheckPoint(CheckPointID.ShutDown, -20f, CheckPointResult.None);
             }
         }
 
         public IFanControl FanControl { get; internal set; }
 
         /// <summary>
-        /// CheckPoint1 is the warning level and only reports; CheckPoint2 is the shutdown level and
+        /// TempWarning is the warning level and only reports; ShutDown is the shutdown level and
         /// runs the full closing sequence.
         /// </summary>
         private void TemperatureMonitorCheckPointCrossEvent(object sender, TwoParamEventArgs<CheckPointID, CheckPointResult> e)
         {
-            if (e.Arg1 == CheckPointID.CheckPoint1)
+            if (e.Arg1 == CheckPointID.TempWarning)
             {
                 switch (e.Arg2)
                 {
-                    case CheckPointResult.GO_UP: // Going Up
+                    case CheckPointResult.RiseAbove: // Going Up
                         MessageCenter.Instance.ShowMessageBox("Temperature Warning!", "Internal temperature has reached 85" + Symbol.Degree + "C\n\nMove instrument to cooler setting to protect hardware from possible damage.\n\n", 6, new List<string> { "Dismiss" });
-                        MessageCenter.Instance.LogMessage(SourceEnum.Manager, ParamEnum.ToHighTemp, MessageEnum.ToHighTempNotification);
+                        MessageCenter.Instance.LogMessage(SourceEnum.SysService, ParamEnum.TemperatureEightyFive, MessageEnum.TemperatureTooHigh);
                         // The short pause gives the message box and log entry time to go out
                         // before this handler returns.
                         System.Threading.Thread.Sleep(100);
                         break;
-                    case CheckPointResult.GO_DOWN: // Going Down
-                        MessageCenter.Instance.LogMessage(SourceEnum.Manager, MessageEnum.HighTempResolved);
+                    case CheckPointResult.FallBelow: // Going Down
+                        MessageCenter.Instance.LogMessage(SourceEnum.SysService, MessageEnum.TemperatureNormal);
                         break;
                 }
             }
-            if (e.Arg1 == CheckPointID.CheckPoint2)
+            if (e.Arg1 == CheckPointID.ShutDown)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.Manager, ParamEnum.BelowShutdownTemp, MessageEnum.ToHighTempNotification);
-                MessageCenter.Instance.LogMessage(SourceEnum.Manager, "Over-Temperature detected.  Shutting down", MessageEnum.Information);
+                MessageCenter.Instance.LogMessage(SourceEnum.SysService, ParamEnum.TemperatureNinty, MessageEnum.TemperatureTooHigh);
+                MessageCenter.Instance.LogMessage(SourceEnum.SysService, "Over-Temperature detected.  Shutting down", MessageEnum.ShutDownTempReached);
                 System.Threading.Thread.Sleep(100);
 
                 // This closing path saves the setup and the log files but does not hold channels
                 // or dispose the log manager, unlike the power-button path.
-                PerformClosingTasks("Temperature Warning!", "Internal temperature has reached 90" + Symbol.Degree + "C\n\nInstrument will save setup and automatically shutdown to protect Hardware from damage.\n\n", MessageTypeEnum.CannotAcknowledge);
+                PerformClosingTasks("Temperature Warning!", "Internal temperature has reached 90" + Symbol.Degree + "C\n\nInstrument will save setup and automatically shutdown to protect Hardware from damage.\n\n", MessageTypeEnum.Warning);
 
-                OnShutDownSettingSavedEvent.Fire(this, ShutDownSrc.TemperatureCheckPoint);
+                OnShutDownSettingSavedEvent.Fire(this, ShutDownSrc.ShutDownTempReached);
 
                 // Unsubscribing afterwards stops a power-button press from starting a second
                 // closing sequence while the shutdown is under way.
@@ -158,7 +157,7 @@ namespace ZENDARO.SysServices.PowerManagement
         {
             // A low-charge warning matters only on battery power; with external power connected it
             // is ignored.
-            if (e.Arg1 == BattWarningEnum.WARNING && _batteryMonitor.ExtPwr.SupplyStatus == ConnectionEnum.Disconnected)
+            if (e.Arg1 == BattWarningEnum.LowLimit && _batteryMonitor.ExtPwr.SupplyStatus == ConnectionEnum.Disconnected)
             {
                 // With no battery detected the charge reading cannot be relied on, so only a
                 // warning is shown and nothing is saved or shut down.
@@ -167,9 +166,9 @@ namespace ZENDARO.SysServices.PowerManagement
                     MessageCenter.Instance.ShowMessageBox("Battery Warning!", "Unable to detect power settings\n\nVerify that your battery is charged and working.\n\n", 10, new List<string> { "Dismiss" });
                     return;
                 }
-                PerformClosingTasks("Battery Warning!", "Battery Low: 2% remaining\n\nInstrument will save setup and automatically shutdown unless external power is connected.\n\n", MessageTypeEnum.CannotAcknowledge);
+                PerformClosingTasks("Battery Warning!", "Battery Low: 2% remaining\n\nInstrument will save setup and automatically shutdown unless external power is connected.\n\n", MessageTypeEnum.Warning);
 
-                OnShutDownSettingSavedEvent.Fire(this, ShutDownSrc.BatteryPower);
+                OnShutDownSettingSavedEvent.Fire(this, ShutDownSrc.ShutDownBatteryLevelReached);
 
                 UnSubscribePowerButtonEvent();
             }
@@ -211,11 +210,11 @@ namespace ZENDARO.SysServices.PowerManagement
                 return _shutDownTemperature;
             }
             // Setting this needs a temperature monitor already assigned, otherwise it throws. The
-            // value moves CheckPoint2 and arms it as GO_UP.
+            // value moves ShutDown and arms it as RiseAbove.
             set
             {
                 _shutDownTemperature = value;
-                _temperatureMonitor.ModifyCheckPoint(CheckPointID.CheckPoint2, _shutDownTemperature, CheckPointResult.GO_UP);
+                _temperatureMonitor.ModifyCheckPoint(CheckPointID.ShutDown, _shutDownTemperature, CheckPointResult.RiseAbove);
             }
         }
 
@@ -226,11 +225,11 @@ namespace ZENDARO.SysServices.PowerManagement
                 return _warningTemperature;
             }
             // Setting this needs a temperature monitor already assigned. The value moves
-            // CheckPoint1.
+            // TempWarning.
             set
             {
                 _warningTemperature = value;
-                _temperatureMonitor.ModifyCheckPoint(CheckPointID.CheckPoint1, _warningTemperature, CheckPointResult.OK);
+                _temperatureMonitor.ModifyCheckPoint(CheckPointID.TempWarning, _warningTemperature, CheckPointResult.RiseAboveOrFallBelow);
             }
         }
 
@@ -250,9 +249,9 @@ namespace ZENDARO.SysServices.PowerManagement
             {
                 _holdChannels();
 
-                PerformClosingTasks(MessageEnum.ShutDownDetected);
+                PerformClosingTasks(MessageEnum.ShuttingDown);
 
-                OnShutDownSettingSavedEvent.Fire(this, ShutDownSrc.PowerButtonPressed);
+                OnShutDownSettingSavedEvent.Fire(this, ShutDownSrc.PowerButton);
 
             }
             else
@@ -274,7 +273,7 @@ namespace ZENDARO.SysServices.PowerManagement
 
             _holdChannels();
 
-            PerformClosingTasks(MessageEnum.AppExitDetected);
+            PerformClosingTasks(MessageEnum.ExitApplication);
 
             try
             {
@@ -305,7 +304,7 @@ namespace ZENDARO.SysServices.PowerManagement
             {
                 _holdChannels();
 
-                PerformClosingTasks(MessageEnum.StandBy);
+                PerformClosingTasks(MessageEnum.Standby);
 
                 StandByModeTriggeredEvent.Fire(this);
             }
@@ -371,30 +370,30 @@ namespace ZENDARO.SysServices.PowerManagement
         {
             if (NeedSaveSetup)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.Manager, ParamEnum.SaveSetup, message);
+                MessageCenter.Instance.LogMessage(SourceEnum.SysService, ParamEnum.SaveSetup, message);
 
                 try
                 {
-                    MessageCenter.Instance.LogMessage(SourceEnum.Manager, SaveLastSetup()
-                                                                              ? ParamEnum.SaveSetupComplete
-                                                                              : ParamEnum.SaveSetupFail, message);
+                    MessageCenter.Instance.LogMessage(SourceEnum.SysService, SaveLastSetup()
+                                                                              ? ParamEnum.SaveSetupCompleted
+                                                                              : ParamEnum.SaveSetupFailed, message);
                 }
                 catch (Exception)
                 {
-                    MessageCenter.Instance.LogMessage(SourceEnum.Manager, ParamEnum.SaveSetupFail, message);
+                    MessageCenter.Instance.LogMessage(SourceEnum.SysService, ParamEnum.SaveSetupFailed, message);
                 }
             }
             else
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.Manager, message);
+                MessageCenter.Instance.LogMessage(SourceEnum.SysService, message);
             }
             //save log file into instrument automatically
             ZENDAROEventLogManager.Instance().SaveLogFiles();
-            if(message == MessageEnum.ShutDownDetected || message == MessageEnum.AppExitDetected)
+            if(message == MessageEnum.ShuttingDown || message == MessageEnum.ExitApplication)
             {
                 ZENDAROEventLogManager.Instance().Dispose();
             }
-            else if (message == MessageEnum.StandBy)
+            else if (message == MessageEnum.Standby)
             {
                 ZENDAROEventLogManager.Instance().LogsToXML();
             }
@@ -405,12 +404,12 @@ namespace ZENDARO.SysServices.PowerManagement
             // The save goes to LastSetup with the second registered file extension in the settings
             // directory.
             return _saveRecallHandler.Save(
-                 Constants.SaveSettingDirectory + "LastSetup" + SSConstants.FileExtensionStrings[1], FileType.SETUP);
+                 Constants.SaveSettingDirectory + "LastSetup" + SSConstants.FileExtensionStrings[1], FileType.Setup);
         }
 
         protected void SaveLastImage()
         {
-            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.CalibrationCompleted);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.CalCompleted);
             Bitmap rightNow = CaptureScreen.Snapshot(new Rectangle(0, 0, Screen.PrimaryScreen.Bounds.Width,
                                                               Screen.PrimaryScreen.Bounds.Height));
             var format = ImageFormat.Png;

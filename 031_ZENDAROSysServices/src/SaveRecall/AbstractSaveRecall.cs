@@ -142,7 +142,7 @@ namespace ZENDARO.SysServices.SaveRecall
             }
             catch(Exception e)
             {
-                MessageCenter.Instance.LogDebugMessage(SourceEnum.SaveRecall, e);
+                MessageCenter.Instance.LogDebugMessage(SourceEnum.SysService, e);
                 result = false;
             }
             finally
@@ -157,7 +157,7 @@ namespace ZENDARO.SysServices.SaveRecall
 
         protected XElement RecallXElementFromFile(string path)
         {
-            if (!File.Exists(path))
+            if (!System.IO.File.Exists(path))
             {
                 throw new ArgumentException("Recalling file failed because " + path + " doesn't exist.");
             }
@@ -208,29 +208,29 @@ namespace ZENDARO.SysServices.SaveRecall
         /// <summary>
         /// Steps run in order: read and decrypt, check the model, check whether the active
         /// application allows the recall, restore channel settings, then system settings, then the
-        /// header data. Any exception gives UnknownFormat and null.
+        /// header data. Any exception gives UnknownFailure and null.
         /// </summary>
         public virtual object Recall(string path, out SaveRecallMessage message)
         {
             try
             {
-                message = SaveRecallMessage.Success;
+                message = SaveRecallMessage.None;
                 XElement rootElement = RecallXElementFromFile(path);
                 if (rootElement == null)
                 {
-                    message = SaveRecallMessage.UnknownFormat;
+                    message = SaveRecallMessage.UnknownFailure;
                     return null;
                 }
                 if (!ValidateModelNumber(rootElement))
                 {
-                    MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.SaveRecall, MessageEnum.SaveRecallModelMismatch);
-                    message = SaveRecallMessage.InvalidModelNumber;
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.FileNotRecalled, MessageEnum.ModelMismatch);
+                    message = SaveRecallMessage.ModelMismatch;
                     return null;
                 }
                 object recalledObj = GetRecalledView(ViewController);
                 if (!CheckRecallAllowedForActiveApp(rootElement, ViewController, recalledObj))
                 {
-                    message = SaveRecallMessage.UnsupportedRecall;
+                    message = SaveRecallMessage.ActiveAppValidation;
                     return null;
                 }
                 recalledObj = RecallChannelSettings(rootElement, ViewController, recalledObj, ref message);
@@ -248,16 +248,16 @@ namespace ZENDARO.SysServices.SaveRecall
                     var headerObject = new SaveRecallHeader();
 
                     // A header that cannot be read still lets the recall succeed, but message is
-                    // set to CalDataUnavailable.
+                    // set to Header.
                     if (!headerObject.GetDataFromElementHeader(rootElement))
                     {
-                        message = SaveRecallMessage.CalDataUnavailable;
+                        message = SaveRecallMessage.Header;
                     }
 
                     systemLog.ModelNumberProperty = headerObject.ModelNumber;
                     systemLog.BSPVersionProperty = headerObject.BSPVersion;
                     // Convert.ToInt32 throws on a serial number that is not numeric; the outer
-                    // catch then turns the whole recall into UnknownFormat.
+                    // catch then turns the whole recall into UnknownFailure.
                     systemLog.ExternalSerialNumberProperty = Convert.ToInt32(headerObject.ExternalSerialNumber);
                     systemLog.ModelNumberProperty = headerObject.ModelNumber;
                     systemLog.OptionsInstalledProperty = headerObject.OptionsInstalled;
@@ -267,8 +267,8 @@ namespace ZENDARO.SysServices.SaveRecall
             }
             catch (Exception e)
             {
-                MessageCenter.Instance.LogDebugMessage(SourceEnum.SaveRecall, e);
-                message = SaveRecallMessage.UnknownFormat;
+                MessageCenter.Instance.LogDebugMessage(SourceEnum.SysService, e);
+                message = SaveRecallMessage.UnknownFailure;
                 return null;
             }
         }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ZENDARO.Core.Interfaces.SysServices.SaveRecall;
-using ZENDARO.Core.View.Factories;
 using ZENDARO.Core.View;
 
 namespace ZENDARO.SysServices.SaveRecall

@@ -1,4 +1,3 @@
-using ZENDARO.Core.Shell;
 
 namespace ZENDARO.SysServices.SaveRecall
 {

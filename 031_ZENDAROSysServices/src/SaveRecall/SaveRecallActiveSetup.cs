@@ -12,6 +12,7 @@ namespace ZENDARO.SysServices.SaveRecall
     using ZENDARO.SysServices;
     using ZENDARO.VnaGui.View;
     using static ZENDARO.VnaGui.View.GuiEnum;
+    using ApplicationEnum = ZENDARO.Core.View.CoreGuiEnum.ApplicationEnum;
 
     /// <summary>
     /// Used to save/recall the Analyzer Setup associated with the instrument firmware revision.
@@ -146,14 +147,14 @@ namespace ZENDARO.SysServices.SaveRecall
             XElement channelElements = rootElement.Element("ChannelSettings");
             if (channelElements == null)
             {
-                message = SaveRecallMessage.InitializationError;
+                message = SaveRecallMessage.ChannelSettings;
                 return null;
             }
 
             XElement channelsElement = channelElements.Element("Channels");
             if (channelsElement == null)
             {
-                message = SaveRecallMessage.InitializationError;
+                message = SaveRecallMessage.ChannelSettings;
                 return null;
             }
 
@@ -161,7 +162,7 @@ namespace ZENDARO.SysServices.SaveRecall
             XElement channelElement = channelsElement.Element("Channel");
             if (channelElement == null)
             {
-                message = SaveRecallMessage.InitializationError;
+                message = SaveRecallMessage.ChannelSettings;
                 return null;
             }
 
@@ -169,21 +170,21 @@ namespace ZENDARO.SysServices.SaveRecall
             XElement applicationsElement = channelElement.Element("Applications");
             if (channelNumber == null || applicationsElement == null)
             {
-                message = SaveRecallMessage.InitializationError;
+                message = SaveRecallMessage.ChannelSettings;
                 return null;
             }
 
             XElement appsElement = applicationsElement.Element("Application");
             if (appsElement == null)
             {
-                message = SaveRecallMessage.Corrupted;
+                message = SaveRecallMessage.ApplicationSettings;
                 return null;
             }
 
             XElement activeAppType = applicationsElement.Element("ActiveApplication");
             if (activeAppType == null)
             {
-                message = SaveRecallMessage.Corrupted;
+                message = SaveRecallMessage.ApplicationSettings;
                 return null;
             }
 
@@ -195,7 +196,7 @@ namespace ZENDARO.SysServices.SaveRecall
             XElement appTypeElement = appsElement.Element("ApplicationType");
             if (appTypeElement == null)
             {
-                message = SaveRecallMessage.Corrupted;
+                message = SaveRecallMessage.ApplicationSettings;
                 return null;
             }
 
@@ -308,11 +309,11 @@ namespace ZENDARO.SysServices.SaveRecall
         
         /// <summary>
         /// Follows the same path and checks as RecallChannelSettings but only reads; null means the
-        /// file lacks a required element, and chanNum then stays Channel1.
+        /// file lacks a required element, and chanNum then stays Ch1.
         /// </summary>
         protected XElement GetActiveApplicationElement(XElement rootElement, out ChannelEnum chanNum)
         {
-            chanNum = ChannelEnum.Channel1;
+            chanNum = ChannelEnum.Ch1;
 
             XElement channelElements = rootElement.Element("ChannelSettings");
 

@@ -7,7 +7,7 @@ namespace ZENDARO.SysServices.SaveRecall
         /// </summary>
         public static ISaveRecall WithoutEncryption(this ISaveRecall source)
         {
-            var s = (source as ISaveRecall).Clone();
+            var s = (source as AbstractSaveRecall).Clone();
             ((s as ISaveRecall) as AbstractSaveRecall).UseEncryption = false;
             return s as AbstractSaveRecall;
         }
@@ -17,7 +17,7 @@ namespace ZENDARO.SysServices.SaveRecall
         /// </summary>
         public static ISaveRecall SingleTraceMode(this ISaveRecall source)
         {
-            var s = (source as ISaveRecall).Clone();
+            var s = (source as AbstractSaveRecall).Clone();
             ((s as ISaveRecall) as AbstractSaveRecall).SetSingleTraceMode(true);
             return s;
         }

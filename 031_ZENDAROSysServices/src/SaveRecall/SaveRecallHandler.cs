@@ -202,7 +202,7 @@ namespace ZENDARO.SysServices.SaveRecall
         {
             if (Handlers.ContainsKey(fileType))
             {
-                if (fileType == FileType.MEASUREMENT_SETUP || fileType == FileType.SCREEN_CAPTURE)
+                if (fileType == FileType.Measurement || fileType == FileType.Image)
                 {
                     var handler = Handlers[fileType];
                     // The image format is set only on image handlers; it is stored on the handler,

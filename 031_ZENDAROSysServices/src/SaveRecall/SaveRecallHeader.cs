@@ -247,7 +247,7 @@ namespace ZENDARO.SysServices.SaveRecall
             string gpsStateString;
             switch (_gpsView.GPSState)
             {
-                case ZENDARO.VnaGui.View.GuiEnum.GPSState.On:
+                case ZENDARO.VnaGui.View.GuiEnum.GPSState.Connected:
                     gpsStateString = "On";
                     break;
                 default:
@@ -257,15 +257,15 @@ namespace ZENDARO.SysServices.SaveRecall
 
             switch (_gpsView.DataState)
             {
-                case DataState.Good:
+                case DataState.CurrentData:
                     IGPSInfo gpsInfo = _gpsView.CurrentInfo;
-                    // Any fix type other than Fix3D is labelled 2D here; altitude is likewise
+                    // Any fix type other than ThreeD is labelled 2D here; altitude is likewise
                     // written only for a 3D fix.
-                    string quality = (gpsInfo.FixAvailable == GPSEnums.FixType.Fix3D) ? "3D" : "2D";
+                    string quality = (gpsInfo.FixAvailable == GPSEnums.FixType.ThreeD) ? "3D" : "2D";
                     gpsStateString = gpsStateString + "; Good Fix (" + quality + ")";
                     element.Add(CreateGPSInfoElement(gpsInfo, gpsStateString));
                     return element;
-                case DataState.Old:
+                case DataState.LastData:
                     // Old data still records a position, taken from the last known fix and marked
                     // "No Fix", e.g. "On; No Fix".
                     gpsInfo = _gpsView.LastInfo;
@@ -313,7 +313,7 @@ namespace ZENDARO.SysServices.SaveRecall
                                         new XElement(SecondsTag, gpsInfo.Longitude.Seconds),
                                         new XElement(RadiansTag, lonDirection + longitudeRads)));
 
-            if (gpsInfo.FixAvailable == GPSEnums.FixType.Fix3D)
+            if (gpsInfo.FixAvailable == GPSEnums.FixType.ThreeD)
             {
                 element.Add(new XElement(AltitudeTag, gpsInfo.Altitude));
             }

@@ -17,7 +17,7 @@ namespace ZENDARO.SysServices.SaveRecall
     /// </summary>
     public class SaveRecallImage : ISaveRecall, IImageFile
     {
-        private string _fileExtension = SSConstants.FileExtensionStrings[(int) SSConstants.FileExtensionEnum.Png];
+        private string _fileExtension = SSConstants.FileExtensionStrings[(int) SSEnum.FileExtensionEnum.Png];
         private Bitmap _bitmap;
         private ImageFormat _format = ImageFormat.Png;
 
@@ -43,12 +43,12 @@ namespace ZENDARO.SysServices.SaveRecall
             var success = false;
             var img = Image;
             
-            if (ImageNoteType == ImageNoteTypeEnum.NoNote)
+            if (ImageNoteType == ImageNoteTypeEnum.None)
             {
                 // Inverts the cached bitmap itself, not a copy, for black and white output. Since
                 // it is disposed after saving, the inversion does not carry over.
                 var fBitmap = new FastBitmap(img);
-                if (ColorScheme == ImageColorSchemeEnum.Bw)
+                if (ColorScheme == ImageColorSchemeEnum.Inverted)
                 {
                     ImageExtension.InvertImageColor(fBitmap);
                 }
@@ -85,15 +85,15 @@ namespace ZENDARO.SysServices.SaveRecall
                            
                             switch (ImageNoteType)
                             {
-                                case ImageNoteTypeEnum.NoteTop:
+                                case ImageNoteTypeEnum.Header:
                                     graphicsTemp.DrawImage(img, 0, 0);
-                                    // NoteTop draws the screenshot first and the caption below it.
-                                    // NoteBottom does the reverse. The enum names do not describe
+                                    // Header draws the screenshot first and the caption below it.
+                                    // Footer does the reverse. The enum names do not describe
                                     // where the text ends up.
                                     graphicsTemp.FillRectangle(brush, 0, img.Height + 1, newBitmapImage.Width, 1);
                                     graphicsTemp.DrawString(ImageNote.Text, ImageNote.Font, brush, 0f, img.Height + 4f); 
                                     break;
-                                case ImageNoteTypeEnum.NoteBottom:
+                                case ImageNoteTypeEnum.Footer:
                                     graphicsTemp.DrawString(ImageNote.Text, ImageNote.Font, brush, 0f, 0f); 
                                     graphicsTemp.FillRectangle(brush, 0, (int)stringSize.Height + 1, newBitmapImage.Width, 1); 
                                     graphicsTemp.DrawImage(img, 0, stringHeight); 
@@ -103,7 +103,7 @@ namespace ZENDARO.SysServices.SaveRecall
                                     break;
                             }
 
-                            if (ColorScheme == ImageColorSchemeEnum.Bw)
+                            if (ColorScheme == ImageColorSchemeEnum.Inverted)
                             {
                                 var fastBitmapImage = new FastBitmap(newBitmapImage);
                                 ImageExtension.InvertImageColor(fastBitmapImage);
@@ -157,7 +157,7 @@ namespace ZENDARO.SysServices.SaveRecall
             {
                 MessageCenter.Instance.ShowMessageBox("Device Not Ready", 
                     "The destination drive is not ready.",  
-                    (int)MessageBoxDelegates.MessageBoxIcon.None, new List<string> { "Dismiss" });
+                    MessageBoxType.OK, new List<string> { "Dismiss" });
             }
             return freeSpace;
         }
@@ -172,7 +172,7 @@ namespace ZENDARO.SysServices.SaveRecall
             {
                 MessageCenter.Instance.ShowMessageBox("Not Enough Memory", 
                     "The destination drive is full. Remove files to free up space and try again.",
-                    (int)MessageBoxDelegates.MessageBoxIcon.None, new List<string>{ "Dismiss" });
+                    MessageBoxType.OK, new List<string>{ "Dismiss" });
                 return false;
             }
             return true;
@@ -185,7 +185,7 @@ namespace ZENDARO.SysServices.SaveRecall
 
         /// <summary>
         /// Always re-encodes the loaded file in the current ImageType, not its own format. Every
-        /// failure, including a missing file, is reported as CannotLoadImage with null.
+        /// failure, including a missing file, is reported as UnknownFailure with null.
         /// </summary>
         public object Recall(string path, out SaveRecallMessage message)
         {
@@ -199,13 +199,13 @@ namespace ZENDARO.SysServices.SaveRecall
                 {
                     var value = img.ImageToByteArray(_format);
                     img.Dispose();
-                    message = SaveRecallMessage.OK;
+                    message = SaveRecallMessage.None;
                     return value;
                 }
             }
             catch
             {
-                message = SaveRecallMessage.CannotLoadImage;
+                message = SaveRecallMessage.UnknownFailure;
                 return null;
             }
         }
@@ -254,19 +254,19 @@ namespace ZENDARO.SysServices.SaveRecall
                 _format = value;
                 if (_format == ImageFormat.Bmp)
                 {
-                    _fileExtension = SSConstants.FileExtensionStrings[(int) SSConstants.FileExtensionEnum.Bmp];
+                    _fileExtension = SSConstants.FileExtensionStrings[(int) SSEnum.FileExtensionEnum.Bmp];
                 }
                 else if (_format == ImageFormat.Jpeg)
                 {
-                    _fileExtension = SSConstants.FileExtensionStrings[(int)SSConstants.FileExtensionEnum.Jpg];
+                    _fileExtension = SSConstants.FileExtensionStrings[(int)SSEnum.FileExtensionEnum.JPEG];
                 }
                 else if (_format == ImageFormat.Gif)
                 {
-                    _fileExtension = SSConstants.FileExtensionStrings[(int)SSConstants.FileExtensionEnum.Gif];
+                    _fileExtension = SSConstants.FileExtensionStrings[(int)SSEnum.FileExtensionEnum.Gif];
                 }
                 else // defaults to png
                 {
-                    _fileExtension = SSConstants.FileExtensionStrings[(int)SSConstants.FileExtensionEnum.Png];
+                    _fileExtension = SSConstants.FileExtensionStrings[(int)SSEnum.FileExtensionEnum.Png];
                 }
             }
         }

@@ -7,12 +7,9 @@ using System.Linq;
 using System.Xml.Linq;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.ImageHelper;
-using ZENDARO.Common.VnaCalData;
 using ZENDARO.Core.Interfaces.SysServices.SaveRecall;
 using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.View;
-using ZENDARO.Core.View.ConfigDetectorPin;
-using ZENDARO.SysServices.SaveRecallInterfaces;
 using ZENDARO.VnaGui.View;
 
 #endregion
@@ -35,9 +32,9 @@ namespace ZENDARO.SysServices.SaveRecall
             // as PNG whatever ImageType says.
             ImageSetup = new SaveRecallImage
             {
-                ColorScheme = ImageColorSchemeEnum.Color,
+                ColorScheme = ImageColorSchemeEnum.Normal,
                 ImageType = ImageFormat.Png,
-                ImageNoteType = ImageNoteTypeEnum.NoNote,
+                ImageNoteType = ImageNoteTypeEnum.None,
             };
         }
 
@@ -54,23 +51,23 @@ namespace ZENDARO.SysServices.SaveRecall
 
         /// <summary>
         /// The extension follows the mode, so a setup file's extension shows which mode wrote it.
-        /// Every mode not listed here shares the Snx extension.
+        /// Every mode not listed here shares the VnaMeasurement extension.
         /// </summary>
         protected override string GetFileExtension(CoreGuiEnum.ApplicationEnum activeApplication)
         {
             switch (activeApplication)
             {
-                case CoreGuiEnum.ApplicationEnum.Snp:
-                    return SSConstants.FileExtensionStrings[(int)SSConstants.FileExtensionEnum.Snp];
-                case CoreGuiEnum.ApplicationEnum.ConversionPnp1P:
-                    return SSConstants.FileExtensionStrings[(int)SSConstants.FileExtensionEnum.Snp1P];                    
+                case CoreGuiEnum.ApplicationEnum.Vna:
+                    return SSConstants.FileExtensionStrings[(int)SSEnum.FileExtensionEnum.SVnaMeasurement];
+                case CoreGuiEnum.ApplicationEnum.HiAccuracyPM:
+                    return SSConstants.FileExtensionStrings[(int)SSEnum.FileExtensionEnum.HiPmMeasurement];                    
                 case CoreGuiEnum.ApplicationEnum.PowerMeter:
-                    return SSConstants.FileExtensionStrings[(int)SSConstants.FileExtensionEnum.Pwm];
-                case CoreGuiEnum.ApplicationEnum.CompressionVoltage:
-                    return SSConstants.FileExtensionStrings[(int)SSConstants.FileExtensionEnum.Compression];
+                    return SSConstants.FileExtensionStrings[(int)SSEnum.FileExtensionEnum.PmMesaurement];
+                case CoreGuiEnum.ApplicationEnum.VVM:
+                    return SSConstants.FileExtensionStrings[(int)SSEnum.FileExtensionEnum.VVMMeasurement];
 
                 default:
-                    return SSConstants.FileExtensionStrings[(int)SSConstants.FileExtensionEnum.Snx];
+                    return SSConstants.FileExtensionStrings[(int)SSEnum.FileExtensionEnum.VnaMeasurement];
             }
         }
 
@@ -80,13 +77,13 @@ namespace ZENDARO.SysServices.SaveRecall
         /// </summary>
         protected override bool VerifyFileExtension(string ext)
         {
-            return ext.Equals(SSConstants.FileExtensionStrings[(int)SSConstants.FileExtensionEnum.Snp],
-                StringComparison.OrdinalIgnoreCase) || ext.Equals(SSConstants.FileExtensionStrings[(int)SSConstants.FileExtensionEnum.Snx],
-                StringComparison.OrdinalIgnoreCase) || ext.Equals(SSConstants.FileExtensionStrings[(int)SSConstants.FileExtensionEnum.Snp1P],
+            return ext.Equals(SSConstants.FileExtensionStrings[(int)SSEnum.FileExtensionEnum.SVnaMeasurement],
+                StringComparison.OrdinalIgnoreCase) || ext.Equals(SSConstants.FileExtensionStrings[(int)SSEnum.FileExtensionEnum.VnaMeasurement],
+                StringComparison.OrdinalIgnoreCase) || ext.Equals(SSConstants.FileExtensionStrings[(int)SSEnum.FileExtensionEnum.HiPmMeasurement],
                 StringComparison.OrdinalIgnoreCase)
-                || ext.Equals(SSConstants.FileExtensionStrings[(int)SSConstants.FileExtensionEnum.Pwm],
+                || ext.Equals(SSConstants.FileExtensionStrings[(int)SSEnum.FileExtensionEnum.PmMesaurement],
                 StringComparison.OrdinalIgnoreCase)
-                || ext.Equals(SSConstants.FileExtensionStrings[(int)SSConstants.FileExtensionEnum.Compression],
+                || ext.Equals(SSConstants.FileExtensionStrings[(int)SSEnum.FileExtensionEnum.VVMMeasurement],
                 StringComparison.OrdinalIgnoreCase);
         }
        
@@ -113,7 +110,7 @@ namespace ZENDARO.SysServices.SaveRecall
 
         /// <summary>
         /// Only the active application of the active channel is written, so the file always claims
-        /// Channel_1 and a single display channel. The real channel number is not stored. The out
+        /// Ch1 and a single display channel. The real channel number is not stored. The out
         /// value tells the caller which extension to use.
         /// </summary>
         protected override XElement CreateElementChannelSettings(out CoreGuiEnum.ApplicationEnum activeApplication)
@@ -130,12 +127,12 @@ namespace ZENDARO.SysServices.SaveRecall
 
             var channelSettings =
                 new XElement("ChannelSettings",
-                    new XElement("ActiveChannel", ChannelEnum.Channel_1.ToString()),
+                    new XElement("ActiveChannel", ChannelEnum.Ch1.ToString()),
                     new XElement("ChannelLayout", setup.ChannelLayout.ToString()),
                     new XElement("NumberOfDisplayChannels", "1"),
                     new XElement("Channels",
                         new XElement("Channel",
-                            new XElement("ChannelNumber", ChannelEnum.Channel_1.ToString()),
+                            new XElement("ChannelNumber", ChannelEnum.Ch1.ToString()),
                             new XElement("Applications",
                                 new XElement("ActiveApplication", activeApp.ApplicationType.ToString()),
                                     appInfo
@@ -169,12 +166,12 @@ namespace ZENDARO.SysServices.SaveRecall
             var application = channel.ApplicationCollection.ActiveApplication;
             var listElement = AppSaveRecall[application.ApplicationType].SaveMultiples(application);
             var channelSettingsList = listElement.Select(elem => new XElement("ChannelSettings",
-                    new XElement("ActiveChannel", ChannelEnum.Channel_1.ToString()),
+                    new XElement("ActiveChannel", ChannelEnum.Ch1.ToString()),
                     new XElement("ChannelLayout", channels.ChannelLayout.ToString()),
                     new XElement("NumberOfDisplayChannels", "1"),
                     new XElement("Channels",
                         new XElement("Channel",
-                            new XElement("ChannelNumber", ChannelEnum.Channel_1.ToString()),
+                            new XElement("ChannelNumber", ChannelEnum.Ch1.ToString()),
                             elem)))).ToList();
 
             activeApplication = application.ApplicationType;
@@ -183,7 +180,7 @@ namespace ZENDARO.SysServices.SaveRecall
 
         /// <summary>
         /// Reads the layout written by CreateElementChannelSettings. Any missing structural element
-        /// sets CannotLoadFromSetting, and a missing application element sets CannotLoadOneApp.
+        /// sets ChannelSettings, and a missing application element sets ApplicationSettings.
         /// Either way it returns null before the live view is touched.
         /// </summary>
         protected override object RecallChannelSettings(XElement rootElement, IViewController viewController,
@@ -196,21 +193,21 @@ namespace ZENDARO.SysServices.SaveRecall
             var channelSettings = rootElement.Element("ChannelSettings");
             if (channelSettings == null)
             {
-                message = SaveRecallMessage.CannotLoadFromSetting;
+                message = SaveRecallMessage.ChannelSettings;
                 return null;
             }
 
             var channels = channelSettings.Element("Channels");
             if (channels == null)
             {
-                message = SaveRecallMessage.CannotLoadFromSetting;
+                message = SaveRecallMessage.ChannelSettings;
                 return null;
             }
 
             var channel = channels.Element("Channel");
             if (channel == null)
             {
-                message = SaveRecallMessage.CannotLoadFromSetting;
+                message = SaveRecallMessage.ChannelSettings;
                 return null;
             }
 
@@ -219,20 +216,20 @@ namespace ZENDARO.SysServices.SaveRecall
 
             if (channelNumberElement == null || applicationsElement == null)
             {
-                message = SaveRecallMessage.CannotLoadFromSetting;
+                message = SaveRecallMessage.ChannelSettings;
                 return null;
             }
 
             var applicationElement = applicationsElement.Element("Application");
             if (applicationElement == null)
             {
-                message = SaveRecallMessage.CannotLoadOneApp;
+                message = SaveRecallMessage.ApplicationSettings;
                 return null;
             }
             var activeApplicationElement = applicationsElement.Element("ActiveApplication");
             if (activeApplicationElement == null)
             {
-                message = SaveRecallMessage.CannotLoadOneApp;
+                message = SaveRecallMessage.ApplicationSettings;
                 return null;
             }
          
@@ -242,7 +239,7 @@ namespace ZENDARO.SysServices.SaveRecall
             var appTypeElement = applicationElement.Element("ApplicationType");
             if (appTypeElement == null)
             {
-                message = SaveRecallMessage.CannotLoadOneApp;
+                message = SaveRecallMessage.ApplicationSettings;
                 return null;
             }
            
@@ -270,9 +267,6 @@ namespace ZENDARO.SysServices.SaveRecall
                 = string.CompareOrdinal(unsavableSettings.ToString(),
                     systemControlElement.ExternalSerialNumber) == 0;
             
-            // Published through a static field, so the handler's Recall sees the calibration
-            // status taken at this moment.
-            SaveRecallExtension.alignCalFacMsmtStatus = (alignmentCalFacMeasStatus)systemControl.GetAlignmentCalFacMeasStatus();
             // True when the operating mode is anything other than MANUAL, even though the name
             // suggests the opposite. Handlers receive this value as is.
             var isManualCalMode = systemControl.SystemOperatingMode != GuiEnum.OperationMode.MANUAL;
@@ -372,11 +366,11 @@ namespace ZENDARO.SysServices.SaveRecall
 
         /// <summary>
         /// Performs the same structural checks as RecallChannelSettings but reports no message.
-        /// chanNum stays Channel_1 unless the whole path is present.
+        /// chanNum stays Ch1 unless the whole path is present.
         /// </summary>
         protected XElement GetActiveApplicationElement(XElement rootElement, out ChannelEnum chanNum)
         {
-            chanNum = ChannelEnum.Channel_1;
+            chanNum = ChannelEnum.Ch1;
             var channelSettings = rootElement.Element("ChannelSettings");
             if (channelSettings == null)
             {

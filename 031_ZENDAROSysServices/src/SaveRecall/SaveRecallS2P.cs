@@ -31,7 +31,7 @@ namespace ZENDARO.SysServices.SaveRecall
         }
 
         // -- member methods -----------------------------
-        internal IView ViewObject
+        internal ISystemView ViewObject
         {
             get { return _viewController.CurrentView; }
         }
@@ -127,7 +127,7 @@ namespace ZENDARO.SysServices.SaveRecall
             }
             catch (Exception ex)
             {
-                MessageCenter.Instance.LogDebugMessage(SourceEnum.DataSaveRecall_01, ex);
+                MessageCenter.Instance.LogDebugMessage(SourceEnum.SysService, ex);
                 success = false;
             }
 

@@ -66,7 +66,7 @@ namespace ZENDARO.SysServices.SaveRecall
         {
             // The extension is the same for every application, so the active application is
             // ignored.
-            return SSConstants.FileExtensionStrings[(int)FileTypeEnum.Setup];
+            return SSConstants.FileExtensionStrings[(int)SSEnum.FileExtensionEnum.Setup];
         }
 
         /// <summary>
@@ -78,7 +78,7 @@ namespace ZENDARO.SysServices.SaveRecall
         {
             // The comparison ignores case, so an upper-case extension typed by a user is still
             // accepted.
-            return ext.Equals(SSConstants.FileExtensionStrings[(int)FileTypeEnum.Setup],
+            return ext.Equals(SSConstants.FileExtensionStrings[(int)SSEnum.FileExtensionEnum.Setup],
                                StringComparison.OrdinalIgnoreCase);
         }
 
@@ -170,17 +170,17 @@ namespace ZENDARO.SysServices.SaveRecall
             XElement rootChannelSetting = rootElement.Element("ChannelSettings");
 
             // A file without ChannelSettings is not a setup file; the view comes back unchanged
-            // and the message reports the wrong type.
+            // and the message reports the channel settings.
             if (rootChannelSetting == null)
             {
-                message = SaveRecallMessage.NotACorrectFileType;
+                message = SaveRecallMessage.ChannelSettings;
                 return sysView;
             }
 
             var channels = rootChannelSetting.Element("Channels");
             if (channels == null)
             {
-                message = SaveRecallMessage.NotACorrectFileType;
+                message = SaveRecallMessage.ChannelSettings;
                 return sysView;
             }
 

@@ -32,7 +32,7 @@ namespace ZENDARO.SysServices.SaveRecall
         }
 
         // -- member methods -----------------------------
-        internal IView ViewObject
+        internal ISystemView ViewObject
         {
             get { return _viewController.CurrentView; }
         }
@@ -115,7 +115,7 @@ namespace ZENDARO.SysServices.SaveRecall
             }
             catch (Exception ex)
             {
-                MessageCenter.Instance.LogDebugMessage(SourceEnum.DataSaveRecall_01, ex);
+                MessageCenter.Instance.LogDebugMessage(SourceEnum.SysService, ex);
                 success = false;
             }
             return success;

@@ -20,7 +20,7 @@ namespace ZENDARO.SysServices.SensorMonitor
         {
             // The device is looked up once here; a null result makes IsSensorConnected false and
             // SensorID empty for the life of this object.
-            _sensor = hamSystem.GetUSBDevice(USBDeviceType.USBDeviceType_POWER_METER);
+            _sensor = hamSystem.GetUSBDevice(USBDeviceType.PowerSensor);
             messageQueue.OnMessageEvent += RawMessageQueueOnMessageEvent;
         }
 
@@ -58,7 +58,7 @@ namespace ZENDARO.SysServices.SensorMonitor
             }
 
             // Flash drive and other USB device messages on the same queue are ignored here.
-            if (message.DeviceType != UsbCdcConnectEventArgs.DeviceTypeEnum.PowerMeter)
+            if (message.DeviceType != UsbCdcConnectEventArgs.DeviceTypeEnum.PowerSensorDevice)
             {
                 return;
             }

@@ -26,7 +26,7 @@ namespace ZENDARO.SysServices.StorageMonitor
             // Registered before _flashDrive is set, so anything that uses FileManager.ExtStorage
             // during construction would see a null device.
             FileManager.ExtStorage = this;
-            _flashDrive = sysHam.GetUSBDevice(USBDeviceType.USBDeviceType_FLASH_DRIVE);
+            _flashDrive = sysHam.GetUSBDevice(USBDeviceType.FlashDrive);
         }
 
         // -- methods ------------------------------------

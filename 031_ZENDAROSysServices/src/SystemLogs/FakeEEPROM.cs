@@ -6,7 +6,6 @@ using System.Xml.XPath;
 using System.Xml.Xsl;
 using ZENDARO.Core.Interfaces.SysServices;
 using OpenNETCF.IO;
-using ZENDARO.Core.Interfaces.HAL;
 
 namespace ZENDARO.SysServices.SystemLogs
 {

@@ -84,7 +84,7 @@ namespace ZENDARO.SysServices.TemperatureMonitor
                 _temperatureCheckPoints.Values.ForEach((i, cp) =>
                 {
                     CheckPointResult res = cp.Check(e.Arg1);
-                    if (res != CheckPointResult.NoCross)
+                    if (res != CheckPointResult.None)
                     {
                         // The event is raised inside the lock, so a handler that calls
                         // AddCheckPoint runs on the same thread and will re-enter the lock.
@@ -143,29 +143,29 @@ namespace ZENDARO.SysServices.TemperatureMonitor
             set
             {
                 _checkCriteria = value;
-                if (_checkCriteria == CheckPointResult.PositiveCross)
+                if (_checkCriteria == CheckPointResult.RiseAbove)
                 {
                     _checkDelegate = CheckPositiveCross;
                 }
-                else if (_checkCriteria == CheckPointResult.NegativeCross)
+                else if (_checkCriteria == CheckPointResult.FallBelow)
                 {
                     _checkDelegate = CheckNegativeCross;
                 }
-                else if (_checkCriteria == CheckPointResult.BothCross)
+                else if (_checkCriteria == CheckPointResult.RiseAboveOrFallBelow)
                 {
                     // Both directions are tested. _checkCriteria is switched temporarily so that
-                    // the result can be compared with it, and BothCross is restored before
+                    // the result can be compared with it, and RiseAboveOrFallBelow is restored before
                     // returning.
                     _checkDelegate = (cTemp, lastTemp) =>
                     {
-                        _checkCriteria = CheckPointResult.PositiveCross;
+                        _checkCriteria = CheckPointResult.RiseAbove;
                         CheckPointResult res = CheckPositiveCross(cTemp, lastTemp);
                         if (res != _checkCriteria)
                         {
-                            _checkCriteria = CheckPointResult.NegativeCross;
+                            _checkCriteria = CheckPointResult.FallBelow;
                             res = CheckNegativeCross(cTemp, lastTemp);
                         }
-                        _checkCriteria = CheckPointResult.BothCross;
+                        _checkCriteria = CheckPointResult.RiseAboveOrFallBelow;
                         return res;
                     };
                 }
@@ -180,7 +180,7 @@ namespace ZENDARO.SysServices.TemperatureMonitor
             // No result until a previous temperature reading is known
             CheckPointResult res = (_checkDelegate != null && _lastTemperature != -1000)
                 ? _checkDelegate(currentTemp, _lastTemperature)
-                : CheckPointResult.NoCross;
+                : CheckPointResult.None;
             // Stores the reading for the next comparison.
             _lastTemperature = currentTemp;
             return res;
@@ -192,15 +192,15 @@ namespace ZENDARO.SysServices.TemperatureMonitor
             // With a set point of 50, going from 50 to 51 counts, while going from 51 to 52 does
             // not.
             if (lastTemp <= Temperature && cTemp > Temperature)
-                return CheckPointResult.PositiveCross;
-            return CheckPointResult.NoCross;
+                return CheckPointResult.RiseAbove;
+            return CheckPointResult.None;
         }
 
         public CheckPointResult CheckNegativeCross(float cTemp, float lastTemp)
         {
             if (lastTemp >= Temperature && cTemp < Temperature)
-                return CheckPointResult.NegativeCross;
-            return CheckPointResult.NoCross;
+                return CheckPointResult.FallBelow;
+            return CheckPointResult.None;
         }
     }
 }

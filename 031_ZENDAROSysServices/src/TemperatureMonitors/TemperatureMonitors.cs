@@ -18,7 +18,7 @@ namespace ZENDARO.SysServices.TemperatureMonitors
 		protected float  limitHysteresis;
 		protected ITemperatureMonitor tempMonitor;
 
-        protected SSEnum.TempWarningEnum tempStatus = SSEnum.TempWarningEnum.NoWarning;
+        protected SSEnum.TempWarningEnum tempStatus = SSEnum.TempWarningEnum.TempNormal;
 		protected bool registeredFlag = false;
 
         protected event EventHandler< TwoParamEventArgs<float, SSEnum.TempWarningEnum>> warningTemperatureEvent;
@@ -52,25 +52,25 @@ namespace ZENDARO.SysServices.TemperatureMonitors
             {
                 // Checking tempStatus means each limit raises its event once per breach, not on
                 // every reading past the limit.
-                if (currentTemperature >= upperTemperatureLimit && tempStatus!= SSEnum.TempWarningEnum.MaxWarning )
+                if (currentTemperature >= upperTemperatureLimit && tempStatus!= SSEnum.TempWarningEnum.TempTooHigh )
                 {
-                    tempStatus = SSEnum.TempWarningEnum.MaxWarning;
-                    warningTemperatureEvent.Invoke(warningTemperatureEvent, new TwoParamEventArgs<float, SSEnum.TempWarningEnum>(currentTemperature, SSEnum.TempWarningEnum.MaxWarning));
+                    tempStatus = SSEnum.TempWarningEnum.TempTooHigh;
+                    warningTemperatureEvent.Invoke(warningTemperatureEvent, new TwoParamEventArgs<float, SSEnum.TempWarningEnum>(currentTemperature, SSEnum.TempWarningEnum.TempTooHigh));
                 }
-                else if (currentTemperature <= lowerTemperatureLimit && tempStatus != SSEnum.TempWarningEnum.MinWarning)
+                else if (currentTemperature <= lowerTemperatureLimit && tempStatus != SSEnum.TempWarningEnum.TempTooLow)
                 {
-                    tempStatus = SSEnum.TempWarningEnum.MinWarning;
-                    warningTemperatureEvent.Invoke(warningTemperatureEvent, new TwoParamEventArgs<float, SSEnum.TempWarningEnum>(currentTemperature, SSEnum.TempWarningEnum.MinWarning));
+                    tempStatus = SSEnum.TempWarningEnum.TempTooLow;
+                    warningTemperatureEvent.Invoke(warningTemperatureEvent, new TwoParamEventArgs<float, SSEnum.TempWarningEnum>(currentTemperature, SSEnum.TempWarningEnum.TempTooLow));
                 }
-                else if (tempStatus == SSEnum.TempWarningEnum.MaxWarning && currentTemperature < (upperTemperatureLimit - limitHysteresis))
+                else if (tempStatus == SSEnum.TempWarningEnum.TempTooHigh && currentTemperature < (upperTemperatureLimit - limitHysteresis))
                 {
-                    tempStatus = SSEnum.TempWarningEnum.NoWarning;
-                    warningTemperatureEvent.Invoke(warningTemperatureEvent, new TwoParamEventArgs<float, SSEnum.TempWarningEnum>(currentTemperature, SSEnum.TempWarningEnum.NoWarning));
+                    tempStatus = SSEnum.TempWarningEnum.TempNormal;
+                    warningTemperatureEvent.Invoke(warningTemperatureEvent, new TwoParamEventArgs<float, SSEnum.TempWarningEnum>(currentTemperature, SSEnum.TempWarningEnum.TempNormal));
                 }
-                else if (tempStatus == SSEnum.TempWarningEnum.MinWarning && currentTemperature > (lowerTemperatureLimit + limitHysteresis))
+                else if (tempStatus == SSEnum.TempWarningEnum.TempTooLow && currentTemperature > (lowerTemperatureLimit + limitHysteresis))
                 {
-                    tempStatus = SSEnum.TempWarningEnum.NoWarning;
-                    warningTemperatureEvent.Invoke(warningTemperatureEvent, new TwoParamEventArgs<float, SSEnum.TempWarningEnum>(currentTemperature, SSEnum.TempWarningEnum.NoWarning));
+                    tempStatus = SSEnum.TempWarningEnum.TempNormal;
+                    warningTemperatureEvent.Invoke(warningTemperatureEvent, new TwoParamEventArgs<float, SSEnum.TempWarningEnum>(currentTemperature, SSEnum.TempWarningEnum.TempNormal));
                 }
             }
 		}

@@ -8,7 +8,7 @@ using ZENDARO.Core.MessageQueues;
 using ZENDARO.SysServices.SystemLogs;
 using ZENDARO.Ham;
 using ZENDARO.VnaHam.ManagedDspTypes;
-using SpaDefinitions;
+using DspConst = ZENDARO.VnaHam.ManagedDspTypes.DspConst;
 
 namespace ZENDARO.SysServices.USBDevices
 {
@@ -28,7 +28,7 @@ namespace ZENDARO.SysServices.USBDevices
 
         public VnaDevice(IRawMessageQueue messageQueue, ISonicHamSystem hamSystem)
         {
-            _device = hamSystem.GetUSBDevice(Core.Ham.USBDeviceType.DSP);
+            _device = hamSystem.GetUSBDevice(Core.Ham.USBDeviceType.VnaDevice);
             _ham = hamSystem;
 
             // register message queue event to be notified when the USB device driver
@@ -50,7 +50,7 @@ namespace ZENDARO.SysServices.USBDevices
                 return;
             }
 
-            if ( usbDeviceEvent.DeviceType != UsbCdcConnectEventArgs.DeviceTypeEnum.DSP )
+            if ( usbDeviceEvent.DeviceType != UsbCdcConnectEventArgs.DeviceTypeEnum.VnaDevice )
             {
                 return;
             }

@@ -3,10 +3,8 @@ using ZENDARO.Common.Parameters;
 using ZENDARO.Common.Validations;
 using System.Runtime.InteropServices;
 
-using ZENDARO.Core.View.Factories;
 using ZENDARO.Core.View;
 
-using ZENDARO.SysServices.DefaultSettings;
 
 namespace ZENDARO.SysServices.VolumeControl
 {
@@ -80,7 +78,7 @@ namespace ZENDARO.SysServices.VolumeControl
 			}
 
 			// While muted, the requested volume is only saved and not applied.
-			if(mute_state == CoreGuiEnum.OnOffStatus.OFF)
+			if(mute_state == CoreGuiEnum.OnOffStatus.Off)
 			{
 				uint setVolume = GetVolumeLevel(volume);
 
@@ -147,7 +145,7 @@ namespace ZENDARO.SysServices.VolumeControl
 					// Muting applies the zero level before mute_state is set to ON, because
 					// SetVolume skips the device while muted. Unmuting clears the state before
 					// restoring for the same reason.
-					if (value == CoreGuiEnum.OnOffStatus.ON)
+					if (value == CoreGuiEnum.OnOffStatus.On)
 					{
 						Mute();
 						mute_state = value;
@@ -181,7 +179,7 @@ namespace ZENDARO.SysServices.VolumeControl
 		int max_volume;
 		int min_step;
 		float volume_per_step;
-		ZENDARO.Core.View.CoreGuiEnum.OnOffStatus mute_state = ZENDARO.Core.View.CoreGuiEnum.OnOffStatus.OFF;
+		ZENDARO.Core.View.CoreGuiEnum.OnOffStatus mute_state = ZENDARO.Core.View.CoreGuiEnum.OnOffStatus.Off;
 		bool processing_mute;
 	}
 }

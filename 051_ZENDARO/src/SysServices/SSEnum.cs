@@ -15,7 +15,8 @@ namespace ZENDARO.SysServices
         {
            Normal,
            PowerOn,
-           Extended
+           Extended,
+           NoTSC2007
         }
 
 
@@ -184,7 +185,8 @@ namespace ZENDARO.SysServices
             Charging,
             ChargingPaused,
             NotCharging,
-            BatteryFault
+            BatteryFault,
+            TemperatureFault
         }      
         public enum BattChargeRateEnum { Fast, Low }  
         
@@ -225,7 +227,8 @@ namespace ZENDARO.SysServices
             Disconnected,
             Connecting,
             Connected,
-            Operational
+            Operational,
+            Unknown
         }
 
         /// <summary>

@@ -362,7 +362,9 @@ namespace ZENDARO.VnaGui.View
         {
             Standard,
             Service,
-            Debug
+            Debug,
+            OfflineMode,
+            MANUAL
         }
 
         /// <summary>

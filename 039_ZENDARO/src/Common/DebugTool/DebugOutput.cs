@@ -69,6 +69,11 @@ namespace ZENDARO.Common.DebugTool
 				Debug.WriteLine(_message, _category);
 		}
 
+		public static void WriteLine(string message)
+		{
+			WriteLine(message, CategoryEnum.System);
+		}
+
 		public static void WriteLine(string message, CategoryEnum category)
 		{
 			if (_messageProcessDelegate.Invoke(message, category))

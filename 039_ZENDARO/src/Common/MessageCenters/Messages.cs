@@ -267,7 +267,8 @@ namespace ZENDARO.Common.MessageCenters
     {
         Error,
         Warning,
-        Info
+        Info,
+        Debug
     }
 
     /// <summary>
@@ -282,6 +283,7 @@ namespace ZENDARO.Common.MessageCenters
         PowerUpProgressBar,
         MessageBox,
         None, 
+        All,
     }
 
     /// <summary>

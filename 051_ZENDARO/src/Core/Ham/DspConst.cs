@@ -172,7 +172,8 @@ namespace ZENDARO.Core.Ham
         {
            SELFTEST_LEVEL_NORMAL,
            SELFTEST_LEVEL_POST,
-           SELFTEST_LEVEL_EXTENDED
+           SELFTEST_LEVEL_EXTENDED,
+           N_TSC2007_SELF_TEST
         }
 
         public enum SELF_TEST_RESULT_FORMAT

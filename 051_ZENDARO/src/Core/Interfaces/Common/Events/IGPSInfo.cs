@@ -6,7 +6,7 @@ namespace ZENDARO.Core.Interfaces.Common.Events
     /// <summary>
     /// Holds a snapshot of GPS state. Check IsConnected and IsValid before using the position.
     /// </summary>
-    public interface IGPSInfo
+    public interface IGPSInfo : ICloneable
     {
         Boolean IsConnected { get; }
 
