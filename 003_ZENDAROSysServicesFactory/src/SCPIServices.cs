@@ -53,8 +53,8 @@ namespace ZENDARO.SysServices.Factory
 
         public bool SendCommand(string commandString)
         {
-            // Only SCPI_SUCCEEDED counts as success; a null commandString throws before parsing.
-            return _scpiParser.ParseInputMessage(commandString.ToCharArray()) == cParser.eStatus.SCPI_SUCCEEDED;
+            // Only None (no error) counts as success; a null commandString throws before parsing.
+            return _scpiParser.ParseInputMessage(commandString.ToCharArray()) == cParser.eStatus.None;
         }
 
         public event EventHandler<OneParamEventArg<string>> QueryResultReadyEvent;

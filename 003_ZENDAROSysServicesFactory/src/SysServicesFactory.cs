@@ -3,7 +3,6 @@ using ZENDARO.Core;
 using ZENDARO.Core.MessageQueues;
 using ZENDARO.SysServices.EventLogs;
 using ZENDARO.Ham;
-using Norbezo.Common.Services.SaveRecall;
 using ZENDARO.SysServices.SaveRecall;
 using ZENDARO.Core.View;
 
@@ -42,7 +41,7 @@ namespace ZENDARO.SysServices.Factory
         /// Must follow GetSystemServices; assumes the save/recall handler is the concrete
         /// SaveRecallHandler, otherwise the cast throws.
         /// </summary>
-        public static void AddSaveRecallAppHandler(Norbezo.Common.Services.SaveRecall.SSEnum.FileType fileType, Dictionary<CoreGuiEnum.ApplicationEnum, IAppSaveRecall> handlers)
+        public static void AddSaveRecallAppHandler(SSEnum.FileType fileType, Dictionary<CoreGuiEnum.ApplicationEnum, IAppSaveRecall> handlers)
         {
             ((SaveRecallHandler)_sysServices.SaveRecallHandler).SetAppHandlers(fileType, handlers);
         }
