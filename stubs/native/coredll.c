@@ -1,0 +1,88 @@
+/* Stand-in for coredll, the Windows CE system library, for the entry points the program calls on
+ * the GUI's start path and in the system services (031 HidController, Volume, SystemClock.Time;
+ * 039 CaptureScreen). Mono finds it through the dllmap in ZENDARO.dll.config. There is no cursor,
+ * touch panel, HID device, display driver or sound device behind it: their calls succeed and do
+ * nothing, "HID1:" is never found, the wave-out volume is kept here, and the system time is the
+ * host's clock, which is not set. */
+#include <stdint.h>
+#include <time.h>
+
+typedef struct {
+    uint16_t wYear, wMonth, wDayOfWeek, wDay, wHour, wMinute, wSecond, wMilliseconds;
+} SYSTEMTIME;
+
+static uint32_t wave_out_volume = 0xFFFFFFFFu; /* both channels at full volume */
+
+/* Any non-zero value is a device context; no drawing goes through it. */
+void *GetDC(void *hwnd) { (void)hwnd; return (void *)1; }
+
+int ReleaseDC(void *hwnd, void *hdc) { (void)hwnd; (void)hdc; return 1; }
+
+int BitBlt(void *hdc_dest, int x, int y, int width, int height, void *hdc_src, int x_src, int y_src, uint32_t rop)
+{
+    (void)hdc_dest; (void)x; (void)y; (void)width; (void)height; (void)hdc_src; (void)x_src; (void)y_src; (void)rop;
+    return 1;
+}
+
+/* Display driver escapes (cursor and touch panel on/off). */
+int ExtEscape(void *hdc, int escape, int input_size, const char *input, int output_size, char *output)
+{
+    (void)hdc; (void)escape; (void)input_size; (void)input; (void)output_size; (void)output;
+    return 1;
+}
+
+int SetCursorPos(int x, int y) { (void)x; (void)y; return 1; }
+
+void mouse_event(uint32_t flags, uint32_t dx, uint32_t dy, uint32_t data, uintptr_t extra_info)
+{
+    (void)flags; (void)dx; (void)dy; (void)data; (void)extra_info;
+}
+
+/* No device is registered, so every search ends at once with INVALID_HANDLE_VALUE. */
+void *FindFirstDevice(int search_type, const void *search_param, void *device_info)
+{
+    (void)search_type; (void)search_param; (void)device_info;
+    return (void *)(intptr_t)-1;
+}
+
+int FindClose(void *find_handle) { (void)find_handle; return 1; }
+
+int PlaySound(const uint16_t *sound, void *module, uint32_t flags)
+{
+    (void)sound; (void)module; (void)flags;
+    return 1;
+}
+
+uint32_t waveOutSetVolume(void *wave_out, uint32_t volume)
+{
+    (void)wave_out;
+    wave_out_volume = volume;
+    return 0; /* MMSYSERR_NOERROR */
+}
+
+uint32_t waveOutGetVolume(void *wave_out, uint32_t *volume)
+{
+    (void)wave_out;
+    *volume = wave_out_volume;
+    return 0;
+}
+
+/* UTC from the host clock. */
+void GetSystemTime(SYSTEMTIME *st)
+{
+    struct timespec now;
+    struct tm utc;
+    clock_gettime(CLOCK_REALTIME, &now);
+    gmtime_r(&now.tv_sec, &utc);
+    st->wYear = (uint16_t)(utc.tm_year + 1900);
+    st->wMonth = (uint16_t)(utc.tm_mon + 1);
+    st->wDayOfWeek = (uint16_t)utc.tm_wday;
+    st->wDay = (uint16_t)utc.tm_mday;
+    st->wHour = (uint16_t)utc.tm_hour;
+    st->wMinute = (uint16_t)utc.tm_min;
+    st->wSecond = (uint16_t)utc.tm_sec;
+    st->wMilliseconds = (uint16_t)(now.tv_nsec / 1000000);
+}
+
+/* The host clock is not the program's to set. */
+int SetSystemTime(const SYSTEMTIME *st) { (void)st; return 1; }

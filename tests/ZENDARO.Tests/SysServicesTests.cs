@@ -1,0 +1,204 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Xml.Linq;
+using ZENDARO.Common.MessageCenters;
+using ZENDARO.Common.MessageCenters.Factory;
+using ZENDARO.Core;
+using ZENDARO.Core.MessageQueues;
+using ZENDARO.Core.View;
+using ZENDARO.Ham;
+using ZENDARO.PowerMeter;
+using ZENDARO.PowerMeter.View;
+using ZENDARO.SysServices;
+using ZENDARO.SysServices.EventLogs;
+using ZENDARO.SysServices.Factory;
+using ZENDARO.SysServices.HidControl;
+using ZENDARO.SysServices.SaveRecall;
+using Xunit;
+using static ZENDARO.SysServices.SSEnum;
+using PowerMonitorStatusChangeEventArgs = ZENDARO.Vna.Events.PowerMonitorStatusChangeEventArgs;
+
+namespace ZENDARO.Tests
+{
+    /// <summary>
+    /// The system services (031) as SysServicesFactory (003) builds them over the system hardware
+    /// module, here on the instrument stand-in: the ham is assembled as the ham factory does, its
+    /// raw messages go through the system message queue, and only the main board temperature is
+    /// read from a thermometer the tests set. Messages go to a message center that logs to the
+    /// event logs, as the GUI builds it.
+    /// </summary>
+    public class SysServicesTests
+    {
+        private class Thermometer : ITemperatureHam
+        {
+            public volatile float Reading = 30f;
+            public float ReadTemperature() { return Reading; }
+            public float ReadOptionBoardTemperature() { return Reading; }
+        }
+
+        private static readonly Thermometer BoardTemperature = new Thermometer();
+        private static readonly SonicHamSystem Ham = new SonicHamSystem
+            {
+                ExtPower = new ExtPowerHam(),
+                Temperature = BoardTemperature,
+                SelfTest = new Sys.Ham.SelfTest()
+            };
+        private static readonly Lazy<ISystemServices> Services = new Lazy<ISystemServices>(() =>
+            {
+                MessageCenterFactory.Build(true, true, SysServicesFactory.GetEventLogs("Sonic"));
+                IRawMessageQueue queue = new RawMessageQueue(new SysServices.MessageQueues.SystemMessageHandler());
+                Ham.OnRawDisplayMessage += queue.InjectRawMessageData;
+                return SysServicesFactory.GetSystemServices("Sonic", Ham, queue, CoreFactory.Instance().GetCoreControl(null));
+            });
+
+        private static void WaitFor(Func<bool> condition)
+        {
+            var end = DateTime.Now.AddSeconds(10);
+            while (!condition() && DateTime.Now < end)
+                Thread.Sleep(10);
+            Assert.True(condition());
+        }
+
+        /// <summary>The power monitor's report as the ham sends it to the system queue.</summary>
+        private static void ReportPower(int chargePercent, bool externalPower)
+        {
+            var status = new SonicHWLib.SonicVnaCommon.PowerMonitorStruct { Batt1Installed = 1, PercentChargeRemaining1 = chargePercent, ExtSupplyPresent = externalPower ? 1 : 0 };
+            Ham.NotifyRawMessage(Ham, new PowerMonitorStatusChangeEventArgs(new SimpleBatteryHam(status), false, externalPower));
+        }
+
+        [Fact]
+        public void BatteryWarnsAtTenPercentAndShutsDownAtTwoOnBatteryPower()
+        {
+            var services = Services.Value;
+            var limits = new List<BattWarningEnum>();
+            var shutDowns = new List<ShutDownSrc>();
+            services.BatteryExtPwrMonitor.Batteries[0].BatteryInfo.ChargeLevelLimitEvent += (s, e) => limits.Add(e.Arg1);
+            services.PowerManager.OnShutDownSettingSavedEvent += (s, e) => shutDowns.Add(e.Arg1);
+
+            ReportPower(50, true);
+            ReportPower(8, true);
+            WaitFor(() => limits.Count == 1);
+            ReportPower(1, true);
+            WaitFor(() => limits.Count == 2);
+            Assert.Equal(new[] { BattWarningEnum.LowWarningLimit, BattWarningEnum.LowLimit }, limits.ToArray());
+            Assert.Empty(shutDowns);
+
+            ReportPower(30, true);
+            ReportPower(1, false);
+            WaitFor(() => shutDowns.Count == 1);
+            Assert.Equal(ShutDownSrc.ShutDownBatteryLevelReached, shutDowns[0]);
+        }
+
+        [Fact]
+        public void BoardTemperatureWarnsAtTheWarningLevelAndShutsDownAtTheShutDownLevel()
+        {
+            var services = Services.Value;
+            var boxes = new List<string>();
+            var shutDowns = new List<ShutDownSrc>();
+            MessageCenter.Instance.MessageBoxShowEvent += (s, e) => boxes.Add(e.Title);
+            services.PowerManager.OnShutDownSettingSavedEvent += (s, e) => shutDowns.Add(e.Arg1);
+            // As the system control presenter sets them from the view.
+            services.PowerManager.WarningTemperature = 85f;
+            services.PowerManager.ShutDownTemperature = 90f;
+            services.MBTemperatureAccess.TemperaturePollingRateInMs = 10;
+            services.EnableAllServices();
+
+            BoardTemperature.Reading = 80f;
+            Thread.Sleep(100);
+            BoardTemperature.Reading = 86f;
+            WaitFor(() => boxes.Contains("Temperature Warning!"));
+            Assert.Empty(shutDowns);
+            BoardTemperature.Reading = 91f;
+            WaitFor(() => shutDowns.Count == 1);
+            Assert.Equal(ShutDownSrc.ShutDownTempReached, shutDowns[0]);
+            services.DisableAllServices();
+        }
+
+        [Fact]
+        public void KeyStrokeLogIsSavedAsXmlAndItsEntriesAreCountedAgainOnTheNextStart()
+        {
+            var manager = Services.Value.EventLogManager;
+            manager.ClearLogs();
+            MessageCenterFactory.Instance().EnableLogging(EventLogNameEnum.KeyStrokes);
+            manager.EnableLogging = true;
+            MessageCenter.Instance.LogKeyStroke(SourceEnum.Gui, "Preset", "Reset");
+            MessageCenter.Instance.LogKeyStroke(SourceEnum.Gui, "Volume", "7");
+            // As the system control presenter does before showing the logs.
+            manager.SaveLogFiles();
+            manager.LogsToXML();
+
+            var log = XDocument.Load(Common.Utilities.Constants.EventLogDirectory + "KeyStrokes.xml").Root;
+            Assert.Equal("2", log.Attribute("LogCount").Value);
+            var entries = log.Elements("Entry").ToList();
+            Assert.Equal(new[] { "Preset", "Volume" }, entries.Select(e => e.Element("Message").Value).ToArray());
+            Assert.Equal(new[] { "Reset", "7" }, entries.Select(e => e.Element("Message2").Value).ToArray());
+            Assert.All(entries, e => Assert.Equal(((int)EventLogEntryType.Info).ToString(), e.Attribute("Type").Value));
+
+            // Shut down and started again, as the power manager and the GUI do.
+            manager.Dispose();
+            var next = SysServicesFactory.GetEventLogs("Sonic");
+            MessageCenterFactory.Build(true, true, next);
+            Assert.Equal(2, next.GetLog(EventLogNameEnum.KeyStrokes).EntryCount);
+        }
+
+        [Fact]
+        public void SetupFileRecallsTheSystemSettingsAndTheActiveApplication()
+        {
+            var services = Services.Value;
+            // As the service factory hands the power meter's setup handler to the system services.
+            SysServicesFactory.AddSaveRecallAppHandler(FileType.AllSetup, new Dictionary<CoreGuiEnum.ApplicationEnum, IAppSaveRecall>
+                { { CoreGuiEnum.ApplicationEnum.PowerMeter, PowerMeterAppFactory.GetInstance().GetPowerMeterSaveRecallSetupHandler() } });
+            // The view defaults and the start-up view of the system factory, with the power meter
+            // as the active application.
+            var viewController = (ViewController)ViewController.GetController();
+            viewController.SystemControlView = VnaGui.View.SystemDefaultView.GetNewInstance;
+            viewController.ApplicationDefaults[CoreGuiEnum.ApplicationEnum.PowerMeter] = PowerMeterDefaultView.GetNewInstance;
+            var view = viewController.BlankView;
+            view.SystemControl = viewController.GetSystemControlDefault();
+            var channel = view.ChannelCollection.ActiveChannel;
+            channel.ApplicationCollection.ActiveApplicationType = CoreGuiEnum.ApplicationEnum.PowerMeter;
+            viewController.AddApplication(channel, viewController.GetApplicationDefault(CoreGuiEnum.ApplicationEnum.PowerMeter));
+            viewController.CurrentView = view;
+            var control = (VnaGui.View.ISystemControl)view.SystemControl;
+            var powerMeter = (IPowerMeterView)channel.ApplicationCollection.ActiveApplication;
+            control.LCDBrightness = 3;
+            control.Volume = 9;
+            powerMeter.RunningAverage = "16";
+
+            var path = Common.Utilities.Constants.SaveSettingDirectory + "RoundTrip";
+            Assert.True(services.SaveRecallHandler.Save(path + ".txt", FileType.AllSetup));
+            control.LCDBrightness = 8;
+            powerMeter.RunningAverage = "1";
+            SaveRecallMessage message;
+            var recalled = (ISystemView)services.SaveRecallHandler.Recall(path + ".stp", FileType.AllSetup, out message);
+
+            Assert.Equal(SaveRecallMessage.None, message);
+            var recalledControl = (VnaGui.View.ISystemControl)recalled.SystemControl;
+            Assert.Equal(3, recalledControl.LCDBrightness);
+            Assert.Equal(9, recalledControl.Volume);
+            var recalledApps = recalled.ChannelCollection.ActiveChannel.ApplicationCollection;
+            Assert.Equal(CoreGuiEnum.ApplicationEnum.PowerMeter, recalledApps.ActiveApplicationType);
+            Assert.Equal("16", ((IPowerMeterView)recalledApps.Applications.Single()).RunningAverage);
+        }
+
+        [Fact]
+        public void HidControllerVolumeAndClockRunOnTheCoredllStandIn()
+        {
+            // Program.Main adds the keyboard hook as a message filter; the main form's load commits
+            // the input settings, which asks the display driver and looks for the HID device.
+            var hid = (Core.Interfaces.SysServices.HidControl.IHidController)KBoardHook.Instance;
+            var devices = new List<object>();
+            hid.OnHidDeviceChanged += (s, e) => devices.Add(s);
+            hid.CommitSettingsChange = true;
+            Assert.Equal(new object[] { false }, devices.ToArray());
+            Assert.False(hid.IsHidDeviceInstalled());
+
+            var services = Services.Value;
+            services.Volume.SetVolume(7);
+            Assert.Equal(7u, services.Volume.GetVolume());
+            Assert.InRange(services.SystemTime.GetDateTime(), DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow.AddMinutes(1));
+        }
+    }
+}
