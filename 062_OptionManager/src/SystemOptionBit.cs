@@ -20,6 +20,9 @@ namespace OptionManager
         MaxFreq4GHz_704 = 0x8C,
         MaxFreq6GHz_706 = 0x8D,
         FactoryMode = 0x8E,
+        LowpassTimeDomain = TimeDomain_2,
+        TimeDomainOption = TimeDomain_2,
+        Vna2x = VnaTwoPort_440,
         F4Language = 0x8F
     }
 }

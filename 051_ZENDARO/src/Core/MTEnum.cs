@@ -37,6 +37,11 @@ namespace ZENDARO.Core
             VVM = 102,
 
             VIP = 202,            
+
+            /// <summary>
+            /// S-parameter files, measured on the VNA channels.
+            /// </summary>
+            SNP = 302,
         }
         //Identifies the data source for acquiring measurement results in terms of port number
         public enum PortNumberEnum
@@ -48,7 +53,11 @@ namespace ZENDARO.Core
             /// None is set to 4 explicitly, leaving 3 unused after Port12 at 2.
             /// </summary>
             None = 4,
-            AuxInput = 5
+            AuxInput = 5,
+            PortNumberEnum1 = Port1,
+            PortNumberEnum2 = Port2,
+            PortNumberEnum12 = Port12,
+            Empty = None
         }
 
         /// <summary>
