@@ -15,7 +15,8 @@ namespace ZENDARO.SysServices
         {
            Normal,
            PowerOn,
-           Extended
+           Extended,
+           NoTSC2007
         }
 
 
@@ -186,7 +187,8 @@ namespace ZENDARO.SysServices
             Charging,
             ChargingPaused,
             NotCharging,
-            BatteryFault
+            BatteryFault,
+            TemperatureFault
         }      
         public enum BattChargeRateEnum { Fast, Low }  
         
@@ -228,7 +230,8 @@ namespace ZENDARO.SysServices
             Disconnected,
             Connecting,
             Connected,
-            Operational
+            Operational,
+            Unknown
         }
 
         /// <summary>

@@ -404,7 +404,9 @@ namespace ZENDARO.VnaGui.View
         {
             Standard,
             Service,
-            Debug
+            Debug,
+            OfflineMode,
+            MANUAL
         }
 
         /// <summary>

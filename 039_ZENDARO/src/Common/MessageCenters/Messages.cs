@@ -295,7 +295,8 @@ namespace ZENDARO.Common.MessageCenters
     {
         Error,
         Warning,
-        Info
+        Info,
+        Debug
     }
 
     /// <summary>
@@ -310,6 +311,7 @@ namespace ZENDARO.Common.MessageCenters
         PowerUpProgressBar,
         MessageBox,
         None, 
+        All,
     }
 
     /// <summary>
