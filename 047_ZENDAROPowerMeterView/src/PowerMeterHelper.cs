@@ -244,7 +244,7 @@ namespace ZENDARO.PowerMeter.View
 			return parameter;
 		}
 
-		public static String View_ConvertPowerString(String value, TerminatorType convertToUnits)
+		public static String View_ConvertPowerString(this String value, TerminatorType convertToUnits)
 		{
 			// Text already in dBm going to Watt is parsed as a plain number and converted; text in
 			// Watt going to dBm likewise. Any other pairing, including same-unit requests, returns
@@ -285,6 +285,16 @@ namespace ZENDARO.PowerMeter.View
 		public static string ToViewFormat(this TerminatorType unit, float input)
 		{
 			return FloatToStringRepo[unit](input);
+		}
+
+		public static float ToFloat(this string input, TerminatorType unit)
+		{
+			return unit.ToFloat(input);
+		}
+
+		public static string ToViewFormat(this float input, TerminatorType unit)
+		{
+			return unit.ToViewFormat(input);
 		}
 
 		public static string ToViewInDbmUnit(this float source)

@@ -71,7 +71,9 @@ namespace ZENDARO.VnaApp
 			ParamS11 = 0x00000100,
 			ParamS21 = 0x00000200,
 			SmallS11 = 0x00000400,
-			SmallS21 = 0x00000800
+			SmallS21 = 0x00000800,
+			// The external reference input a VVM measurement can ratio against.
+			ExternalReferenceSignal = 0x00001000
 		}
 
 		/// <summary>
@@ -115,7 +117,9 @@ namespace ZENDARO.VnaApp
 			NoiseTemperature = Recip,
 			// Responses of the reflection and reference plane cal steps.
 			Reflection = 0x30,
-			RefPlane = 0x31
+			RefPlane = 0x31,
+			// A cal kit option step of another instrument that the presenters name.
+			CalOption85052D = 0x32
 		};
 
 		/// <summary>
@@ -311,6 +315,18 @@ namespace ZENDARO.VnaApp
 			UnwrapPhase				 = 0x11,
 			Default                  = 0x12,
 			DataofData = 0x13,
+			// Graph types of other instruments that the presenters name.
+			DUALCORRELATION = 0x14,
+			DUALEDELAY = 0x15,
+			BLACKBOXIMPOTRAN = 0x16,
+			BLACKBOXADMITTRAN = 0x17,
+			Impedance = 0x18,
+			ImpedanceMagnitude = 0x19,
+			LeakageSeries = 0x1a,
+			LeakageParallel = 0x1b,
+			TDSParallel = 0x1c,
+			TDSSeries = 0x1d,
+			TDLRSeries = 0x1e,
 		};
 
 		/// <summary>
@@ -665,7 +681,11 @@ namespace ZENDARO.VnaApp
 			Ratio = 0xd,
 			ScalarRatio = 0xe,
 			EXTERN = 0xf,
-			Sparameter = 0x10
+			Sparameter = 0x10,
+			// Responses of other instruments that the presenters name.
+			FCL1PH = 0x11,
+			ResponseMax = 0x12,
+			ResponseMin = 0x13
 		}
 		/// <summary>
 		/// S1P port enum

@@ -43,6 +43,11 @@ namespace ZENDARO.Core
             /// S-parameter files, measured on the VNA channels.
             /// </summary>
             SNP = 302,
+
+            // Applications of other instruments that the presenters' application switch names.
+            PnaMain = 303,
+            FOM = 304,
+            NDinsarHighLevel = 305,
         }
         //Identifies the data source for acquiring measurement results in terms of port number
         public enum PortNumberEnum
@@ -116,7 +121,8 @@ namespace ZENDARO.Core
             R1C1,
             R2C1,
             R2C2C1,
-            R2C2
+            R2C2,
+            R1C2
         }
 
     }

@@ -129,10 +129,10 @@ namespace ZENDARO.Core.Presenter
             // Directions other than Backward and Forward are ignored.
             switch (e.Direction)
             {
-                case Direction.Backward:
+                case Direction.AntiClockwise:
                     this.OnTwiddleBackward(sender);
                     break;
-                case Direction.Forward:
+                case Direction.Clockwise:
                     this.OnTwiddleForWard(sender);
                     break;
             }

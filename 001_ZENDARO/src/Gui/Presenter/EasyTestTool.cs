@@ -9,10 +9,11 @@ using ZENDARO.Common.Events;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Configurable;
-using ZENDARO.Configurable.ConfigurableUtility;
 using ZENDARO.Core.Interfaces.SysServices.HidControl;
 using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.VnaGui.View;
+using IHidController = ZENDARO.Core.Interfaces.SysServices.HidControl.IHidController;
+using File = System.IO.File;
 
 namespace ZENDARO.Gui.Presenter
 {
@@ -179,7 +180,7 @@ namespace ZENDARO.Gui.Presenter
             // types go through Save.
             if (!saveStep.IsManual)
             {
-                if (saveStep.FileType == FileType.Data)
+                if (saveStep.FileType == FileType.Measurement)
                 {
                     _file.QuickSnapShot(_file.DirectoryPath + _file.FileName);
                 }
@@ -231,16 +232,16 @@ namespace ZENDARO.Gui.Presenter
                         double val2 = Convert.ToDouble(EttFileParser.Instance.GetMemoryValue(cmd.OpData1), CultureInfo.InvariantCulture.NumberFormat);
                         switch (cmd.Operation1)
                         {
-                            case OperationEnum.Add:
+                            case OperationEnum.add:
                                 val1 += val2;
                                 break;
-                            case OperationEnum.Subtract:
+                            case OperationEnum.subtract:
                                 val1 -= val2;
                                 break;
-                            case OperationEnum.Multiply:
+                            case OperationEnum.multiply:
                                 val1 *= val2;
                                 break;
-                            case OperationEnum.Divide:
+                            case OperationEnum.divide:
                                 val1 /= val2;
                                 break;
                         }
@@ -321,8 +322,8 @@ namespace ZENDARO.Gui.Presenter
 
         private void LoadEttFile(string filepath)
         {
-            MessageCenter.Instance.LogMessage(SourceEnum.UserProfile,
-                                              MessageEnum.StartingEttMode);
+            MessageCenter.Instance.LogMessage(SourceEnum.Gui,
+                                              MessageEnum.VerifyingEttFile);
             bool isSuccess;
 
             string errorTitle, errorMessage;
@@ -344,7 +345,7 @@ namespace ZENDARO.Gui.Presenter
             }
             catch (Exception ex)
             {
-                MessageCenter.Instance.LogDebugMessage(SourceEnum.View, ex);
+                MessageCenter.Instance.LogDebugMessage(SourceEnum.Gui, ex);
                 MessageCenter.Instance.ShowMessageBox("easyTest Exception",
                                                       "Failed to verify the easyTest file.", 5,
                                                       new List<string> { "Dismiss" });
@@ -358,7 +359,7 @@ namespace ZENDARO.Gui.Presenter
             {
                 if (isSuccess)
                 {
-                    MessageCenter.Instance.LogMessage(SourceEnum.UserProfile, MessageEnum.EttFileLoading);
+                    MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.Processing);
                     if (EttFileParser.Instance.Load(_view.FullPath))
                     {
                         _view.FileName = EttFileParser.Instance.Header.Description;
@@ -375,14 +376,14 @@ namespace ZENDARO.Gui.Presenter
                         }
                         _view.InEttState = true;
                         
-                        MessageCenter.Instance.LogMessage(SourceEnum.UserProfile,
-                                                          MessageEnum.EttFileLoaded);
+                        MessageCenter.Instance.LogMessage(SourceEnum.Gui,
+                                                          MessageEnum.ProcessingCompleted);
                     }
                     else
                     {
                         isSuccess = false;
-                        MessageCenter.Instance.LogMessage(SourceEnum.UserProfile,
-                                                          MessageEnum.EttFileErrorParse);
+                        MessageCenter.Instance.LogMessage(SourceEnum.Gui,
+                                                          MessageEnum.CorruptedFile);
                         MessageCenter.Instance.ShowMessageBox("easyTest File Load Error",
                                                               "File " + _view.FullPath + " could not be loaded.", 0,
                                                               new List<string> { "Dismiss" });
@@ -390,8 +391,8 @@ namespace ZENDARO.Gui.Presenter
                 }
                 else
                 {
-                    MessageCenter.Instance.LogMessage(SourceEnum.UserProfile,
-                                                      MessageEnum.EttFileInvalidHeader);
+                    MessageCenter.Instance.LogMessage(SourceEnum.Gui,
+                                                      MessageEnum.CorruptedFile);
                 }
             }
             finally
@@ -430,12 +431,12 @@ namespace ZENDARO.Gui.Presenter
 
             // The flag below marks a mismatch: a VNA-family instrument with a file for another
             // family, or a VNASC with a non-VNASC file.
-            if (SystemLog.ModelNumberProperty.CompatibleTo(ModelEnum.VNA.ToString()) &&
-                header.FirmwareFamily != InstrumentEnum.VNA.ToString())
+            if (SystemLog.ModelNumberProperty.CompatibleTo(ModelEnum.S331L.ToString()) &&
+                header.FirmwareFamily != InstrumentEnum.Sonic.ToString())
             {
                 isSuccess = true;
             }
-            else if (SystemLog.ModelNumberProperty == ModelEnum.VNASC.ToString() && header.FirmwareFamily != InstrumentEnum.VNASC.ToString())
+            else if (SystemLog.ModelNumberProperty == ModelEnum.S820E.ToString() && header.FirmwareFamily != InstrumentEnum.KittyHawk.ToString())
             {
                 isSuccess = true;
             }
@@ -483,7 +484,7 @@ namespace ZENDARO.Gui.Presenter
                     errorTitle = "Supported Modes Exception";
                     errorMessage = "Application mode (#" + mode + ") in file " + filepath +
                             " is not supported by " + SystemLog.ModelNumberProperty + ".";
-                    MessageCenter.Instance.LogDebugMessage(SourceEnum.View, e);
+                    MessageCenter.Instance.LogDebugMessage(SourceEnum.Gui, e);
                     return false;
                 }
             }

@@ -42,14 +42,14 @@ namespace ZENDARO.Gui.Presenter
 
                 if (App.CurrentInfo.IsValid)
                 {
-                    View.DataState = DataState.Active;
+                    View.DataState = DataState.CurrentData;
                     // The app event handlers are called directly to set the starting state, before
                     // SubscribeAppEvents, so no app event is handled twice during construction.
                     AppSignalDetectedEvent(this, new EventArgs());
                 }
                 else
                 {
-                    View.DataState = DataState.Inactive;
+                    View.DataState = DataState.NoData;
                     // Connected without valid current data: the state then depends on whether the
                     // last fix was valid.
                     AppGPSConnectedEvent(this, new EventArgs());
@@ -57,8 +57,8 @@ namespace ZENDARO.Gui.Presenter
             }
             else
             {
-                View.GPSState = GPSState.Disconnected;
-                View.DataState = DataState.Inactive;
+                View.GPSState = GPSState.NotConnected;
+                View.DataState = DataState.NoData;
             }
 
             // Fired unconditionally so the view shows the disconnected state too. In the connected
@@ -119,7 +119,7 @@ namespace ZENDARO.Gui.Presenter
         {
             View.CurrentInfo = App.CurrentInfo;
             View.LastInfo = App.LastInfo;
-            View.DataState = DataState.Inactive;
+            View.DataState = DataState.NoData;
             View.FireGPSInfoResettedEvent(e.Arg1);
             View.FireGPSStatusChangedEvent();
         }
@@ -136,24 +136,24 @@ namespace ZENDARO.Gui.Presenter
             View.GPSState = GPSState.Connected;
             // The device is still connected, so GPSState stays Connected and only the data state
             // shows the lost signal.
-            View.DataState = DataState.Have_data_but_no_signal_detected;
+            View.DataState = DataState.LastData;
             View.FireGPSStatusChangedEvent();
         }
 
         private void AppSignalDetectedEvent(object sender, EventArgs e)
         {
             View.GPSState = GPSState.Connected;
-            View.DataState = DataState.Active;
+            View.DataState = DataState.CurrentData;
 
             View.FireGPSStatusChangedEvent();
         }
 
         private void AppGPSDisconnectedEvent(object sender, EventArgs e)
         {
-            View.GPSState = GPSState.Disconnected;
+            View.GPSState = GPSState.NotConnected;
             // After a disconnect, a valid last fix is still offered as stale data and not shown as
             // inactive.
-            View.DataState = App.LastInfo.IsValid ? DataState.Have_data_but_no_signal_detected : DataState.Inactive;
+            View.DataState = App.LastInfo.IsValid ? DataState.LastData : DataState.NoData;
 
             View.FireGPSStatusChangedEvent();
         }
@@ -161,7 +161,7 @@ namespace ZENDARO.Gui.Presenter
         private void AppGPSConnectedEvent(object sender, EventArgs e)
         {
             View.GPSState = GPSState.Connected;
-            View.DataState = App.LastInfo.IsValid ? DataState.Have_data_but_no_signal_detected : DataState.Inactive;
+            View.DataState = App.LastInfo.IsValid ? DataState.LastData : DataState.NoData;
             View.FireGPSStatusChangedEvent();
         }
 

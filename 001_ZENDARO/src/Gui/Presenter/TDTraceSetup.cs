@@ -59,16 +59,16 @@ namespace ZENDARO.Gui.Presenter
             var nextLabel = string.Empty;
             switch (responseType)
             {
-                case TDResponseType.BandpassImpulse:
+                case TDResponseType.BPPhasor:
                     nextLabel = ("[BPI]");
                     break;
                 case TDResponseType.Bandpass:
                     nextLabel = ("[BP]");
                     break;
-                case TDResponseType.LowpassStep:
+                case TDResponseType.LPStep:
                     nextLabel = ("[LPS]");
                     break;
-                case TDResponseType.LowpassImpulse:
+                case TDResponseType.Lowpass:
                     nextLabel = ("[LPI]");
                     break;
             }

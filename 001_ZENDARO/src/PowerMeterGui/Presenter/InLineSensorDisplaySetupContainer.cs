@@ -247,13 +247,13 @@ namespace ZENDARO.PowerMeterGui.Presenter
             // but never stops the update, so the view always shows the accepted value.
             ValidationResult eResult = LimitValidator.Validate(newValueIndBm, out var resulValue);
 
-            if (eResult == ValidationResult.RaisedToMax)
+            if (eResult == ValidationResult.Adjusted)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.Gui, ParamEnum.UpperLimit, MessageEnum.RejectRaisedToMax);
+                MessageCenter.Instance.LogMessage(SourceEnum.Gui, ParamEnum.UpperLimit, MessageEnum.ParamValueAdjustedToClosestAllowableValue);
             }
-            else if (eResult == ValidationResult.EncounteredPresetMax)
+            else if (eResult == ValidationResult.OutOfAbsoluteRange)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.Gui, ParamEnum.UpperLimit, MessageEnum.RejectEncounteredPresetMax);
+                MessageCenter.Instance.LogMessage(SourceEnum.Gui, ParamEnum.UpperLimit, MessageEnum.OutOfAbsoluteRange);
             }
 
             // The flag is set only around the view write, so the power meter update and the limit
@@ -279,13 +279,13 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
             ValidationResult eResult = LimitValidator.Validate(newValueIndBm, out var resulValue);
 
-            if (eResult == ValidationResult.RaisedToMax)
+            if (eResult == ValidationResult.Adjusted)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.Gui, ParamEnum.LowerLimit, MessageEnum.RejectRaisedToMax);
+                MessageCenter.Instance.LogMessage(SourceEnum.Gui, ParamEnum.LowerLimit, MessageEnum.ParamValueAdjustedToClosestAllowableValue);
             }
-            else if (eResult == ValidationResult.EncounteredPresetMax)
+            else if (eResult == ValidationResult.OutOfAbsoluteRange)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.Gui, ParamEnum.LowerLimit, MessageEnum.RejectEncounteredPresetMax);
+                MessageCenter.Instance.LogMessage(SourceEnum.Gui, ParamEnum.LowerLimit, MessageEnum.OutOfAbsoluteRange);
             }
 
             IsUpdatingView = true;
@@ -310,16 +310,16 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
             ValidationResult eResult = AmplitudeValidator.ValidateMax(newValueIndBm, ref min, out var resulMax);
 
-            if (eResult == ValidationResult.RaisedToMax)
+            if (eResult == ValidationResult.Adjusted)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.Gui, ParamEnum.MaxAmplitude, MessageEnum.RejectRaisedToMax);
+                MessageCenter.Instance.LogMessage(SourceEnum.Gui, ParamEnum.MaxAmplitude, MessageEnum.ParamValueAdjustedToClosestAllowableValue);
                 // On RaisedToMax the result is replaced by the opposite bound plus the minimum
                 // separation. Example: min -50 and separation 10 give max -40.
                 resulMax = max + AmplitudeValidator.MinSeperation;
             }
-            else if (eResult == ValidationResult.EncounteredPresetMax)
+            else if (eResult == ValidationResult.OutOfAbsoluteRange)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.Gui, ParamEnum.MaxAmplitude, MessageEnum.RejectEncounteredPresetMax);
+                MessageCenter.Instance.LogMessage(SourceEnum.Gui, ParamEnum.MaxAmplitude, MessageEnum.OutOfAbsoluteRange);
             }
 
             var newMaxstr = ConvertResultToViewString(resulMax);
@@ -343,16 +343,16 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
             ValidationResult eResult = AmplitudeValidator.ValidateMin(newValueIndBm, ref min, out var resulMin);
 
-            if (eResult == ValidationResult.RaisedToMax)
+            if (eResult == ValidationResult.Adjusted)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.Gui, ParamEnum.MinAmplitude, MessageEnum.RejectRaisedToMax);
+                MessageCenter.Instance.LogMessage(SourceEnum.Gui, ParamEnum.MinAmplitude, MessageEnum.ParamValueAdjustedToClosestAllowableValue);
                 // On RaisedToMax the result is set to max minus the separation. Example: max 20
                 // and separation 10 give min 10.
                 resulMin = max - AmplitudeValidator.MinSeperation;
             }
-            else if (eResult == ValidationResult.EncounteredPresetMax)
+            else if (eResult == ValidationResult.OutOfAbsoluteRange)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.Gui, ParamEnum.MinAmplitude, MessageEnum.RejectEncounteredPresetMax);
+                MessageCenter.Instance.LogMessage(SourceEnum.Gui, ParamEnum.MinAmplitude, MessageEnum.OutOfAbsoluteRange);
             }
 
             IsUpdatingView = true;
@@ -369,10 +369,10 @@ namespace ZENDARO.PowerMeterGui.Presenter
         /// </summary>
         private string ConvertResultToViewString(float result)
         {
-            if (UnitType == TerminatorType.Analog)
+            if (UnitType == TerminatorType.Watts)
             {
                 float value = result.ToWatt();
-                return PowerMeterHelper.ToViewFormat(TerminatorType.Analog, value);
+                return PowerMeterHelper.ToViewFormat(TerminatorType.Watts, value);
             }
 
             return PowerMeterHelper.ToViewFormat(UnitType, result);

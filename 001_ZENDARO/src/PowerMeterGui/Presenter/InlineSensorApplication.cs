@@ -4,16 +4,13 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
     using System;
     using ZENDARO.Common;
-    using ZENDARO.Common.AntennaInfo;
     using ZENDARO.Common.Calculator;
-    using ZENDARO.Common.Computational;
     using ZENDARO.Common.Events;
     using ZENDARO.Common.Extensions;
     using ZENDARO.Common.MessageCenters;
     using static ZENDARO.Common.PowerMeterTerminator;
     using ZENDARO.Common.Parameters;
     using ZENDARO.Core.Interfaces.Common.Constants;
-    using ZENDARO.Core.Interfaces.Presenter;
     using ZENDARO.Core.Presenter;
     using ZENDARO.Common.Utilities;
     using ZENDARO.Core.View.LinqExressionExtension;
@@ -165,11 +162,11 @@ namespace ZENDARO.PowerMeterGui.Presenter
                     {
                         // Duty cycle is parsed as a percentage, so the step is subtracted in
                         // percentage points.
-                        var dutyCycleField = ((IInLineSensorView)View).DutyCycle.ToFloat(TerminatorType.Percentage);
+                        var dutyCycleField = ((IInLineSensorView)View).DutyCycle.ToFloat(TerminatorType.Percent);
                         dutyCycleField -= (float)twiddleValue;
 
                         UnRegister("DutyCycle");
-                        ((IInLineSensorView)View).DutyCycle = ValidateDutyCycle(dutyCycleField).ToViewFormat(TerminatorType.Percentage);
+                        ((IInLineSensorView)View).DutyCycle = ValidateDutyCycle(dutyCycleField).ToViewFormat(TerminatorType.Percent);
                         RegistrateDutyCycle(View);
                     }
                     break;
@@ -207,13 +204,13 @@ namespace ZENDARO.PowerMeterGui.Presenter
                     break;
                 case "DutyCycle":
                     {
-                        var dutyCycleField = ((IInLineSensorView)View).DutyCycle.ToFloat(TerminatorType.Percentage);
+                        var dutyCycleField = ((IInLineSensorView)View).DutyCycle.ToFloat(TerminatorType.Percent);
                         dutyCycleField += (float)twiddleValue;
 
                         // Unregistering around the write keeps the view update from running the
                         // registered duty-cycle handler. RegistrateDutyCycle restores it.
                         UnRegister("DutyCycle");
-                        ((IInLineSensorView)View).DutyCycle = ValidateDutyCycle(dutyCycleField).ToViewFormat(TerminatorType.Percentage);
+                        ((IInLineSensorView)View).DutyCycle = ValidateDutyCycle(dutyCycleField).ToViewFormat(TerminatorType.Percent);
                         RegistrateDutyCycle(View);
                     }
                     break;
@@ -350,7 +347,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                     float dBmVal = fwdAbsReading.ToDBm();
                     result = dBmVal + refOffset;
                     float reading = (_calc.Multiple(_calc.Divide(result.ToWatt(), refOffset.ToWatt()), 100));
-                    updatedViewFormFwdUnitType = TerminatorType.Percentage;
+                    updatedViewFormFwdUnitType = TerminatorType.Percent;
                     View.SetFinalForwardReading(reading.ToViewFormat(updatedViewFormFwdUnitType));
                 }
                 else
@@ -391,7 +388,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                     float dBmVal = revAbsReading.ToDBm();
                     result2 = dBmVal + refOffset;
                     float reading = (_calc.Multiple(_calc.Divide(result2.ToWatt(), refOffset.ToWatt()), 100));
-                    updatedViewFormRevUnitType = TerminatorType.Percentage;
+                    updatedViewFormRevUnitType = TerminatorType.Percent;
                     View.SetFinalReverseReading(reading.ToViewFormat(updatedViewFormRevUnitType));
                 }
                 else
@@ -551,7 +548,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
             if (View.FowardRelativeMode)
             {
                 View.FowardRelativeMode = false;
-                MessageCenter.Instance.LogMessage(SourceEnum.PowerMeter, MessageEnum.DisableRelativeForward);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.ForwardRelativeOff);
             }
         }
 
@@ -560,7 +557,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
             if (View.ReverseRelativeMode)
             {
                 View.ReverseRelativeMode = false;
-                MessageCenter.Instance.LogMessage(SourceEnum.PowerMeter, MessageEnum.DisableRelativeReverse);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.ReverseRelativeOff);
             }
         }
 
@@ -586,10 +583,10 @@ namespace ZENDARO.PowerMeterGui.Presenter
                     DisableForwardRelative();
                     break;
                 // Reverse-only modes are never valid forward modes, so reaching here throws.
-                case MeasurementModeEnum.RevAvgPwr:
-                case MeasurementModeEnum.RefCoefficient:
+                case MeasurementModeEnum.RevAveragePower:
+                case MeasurementModeEnum.ReflectionCoeff:
                 case MeasurementModeEnum.ReturnLoss:
-                case MeasurementModeEnum.StandingWaveRatio:
+                case MeasurementModeEnum.VSWR:
                     throw new ArgumentOutOfRangeException();
             }
             ((IPowerSensorInlineConfig)App).ForwardRelativeValue = View.FowardRelativeMode ? reading.ToFloat(_parentView.InLineSensor.FwdUnitType) - ((IPowerMeterConfig)App).OffsetValue : 0;
@@ -608,17 +605,17 @@ namespace ZENDARO.PowerMeterGui.Presenter
             // assignment below store 0.
             switch (mode)
             {
-                case MeasurementModeEnum.RefCoefficient:
+                case MeasurementModeEnum.ReflectionCoeff:
                 case MeasurementModeEnum.ReturnLoss:
-                case MeasurementModeEnum.StandingWaveRatio:
+                case MeasurementModeEnum.VSWR:
                     DisableReverseRelative();
                     break;
                 // Forward-only modes are never valid reverse modes, so reaching here throws.
-                case MeasurementModeEnum.ForwardAvgPwr:
+                case MeasurementModeEnum.FwdAveragePower:
                 case MeasurementModeEnum.CrestFactor:
-                case MeasurementModeEnum.BurstPowerManual:
-                case MeasurementModeEnum.BurstPowerAuto:
-                case MeasurementModeEnum.PeakEnvelopePwr:
+                case MeasurementModeEnum.BurstAverageManual:
+                case MeasurementModeEnum.BurstAverageAuto:
+                case MeasurementModeEnum.PeakEnvelopePower:
                 case MeasurementModeEnum.CCDF:
                     throw new ArgumentOutOfRangeException();
             }
@@ -633,10 +630,10 @@ namespace ZENDARO.PowerMeterGui.Presenter
         {
             switch (measMode)
             {
-                case MeasurementModeEnum.ForwardAvgPwr:
-                case MeasurementModeEnum.BurstPowerManual:
-                case MeasurementModeEnum.BurstPowerAuto:
-                case MeasurementModeEnum.PeakEnvelopePwr:
+                case MeasurementModeEnum.FwdAveragePower:
+                case MeasurementModeEnum.BurstAverageManual:
+                case MeasurementModeEnum.BurstAverageAuto:
+                case MeasurementModeEnum.PeakEnvelopePower:
                     {
                         var reading = GetForwardReadingFromFinalData(measMode, readings);
                         View.ForwardReadings[measMode] = reading.ToViewFormat(_parentView.InLineSensor.FwdUnitType);
@@ -651,21 +648,21 @@ namespace ZENDARO.PowerMeterGui.Presenter
                 case MeasurementModeEnum.CCDF:
                     {
                         var reading = GetForwardReadingFromFinalData(measMode, readings);
-                        View.ForwardReadings[measMode] = reading.ToViewFormat(TerminatorType.Percentage);
+                        View.ForwardReadings[measMode] = reading.ToViewFormat(TerminatorType.Percent);
                     }
                     break;
 
-                case MeasurementModeEnum.RevAvgPwr:
+                case MeasurementModeEnum.RevAveragePower:
                     {
                         var reading = GetReverseReadingFromFinalData(measMode, readings);
                         View.ReverseReadings[measMode] = reading.ToViewFormat(_parentView.InLineSensor.RevUnitType);
                     }
                     break;
-                case MeasurementModeEnum.RefCoefficient:
-                case MeasurementModeEnum.StandingWaveRatio:
+                case MeasurementModeEnum.ReflectionCoeff:
+                case MeasurementModeEnum.VSWR:
                     {
                         var reading = GetReverseReadingFromFinalData(measMode, readings);
-                        View.ReverseReadings[measMode] = reading.ToViewFormat(TerminatorType.VSWR);
+                        View.ReverseReadings[measMode] = reading.ToViewFormat(TerminatorType.Unitless);
                     }
                     break;
                 case MeasurementModeEnum.ReturnLoss:
@@ -690,9 +687,9 @@ namespace ZENDARO.PowerMeterGui.Presenter
                 case TerminatorType.Watt:
                 case TerminatorType.dBm:
                 case TerminatorType.dB:
-                case TerminatorType.VSWR:
+                case TerminatorType.Unitless:
                     return viewReading.Replace(",", " ");
-                case TerminatorType.Percentage:
+                case TerminatorType.Percent:
                     return viewReading.Replace(",", " ").Replace(" ", "");
                 default:
                     throw new ArgumentOutOfRangeException("termType");
@@ -710,19 +707,19 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
             switch (forwardMeasMode)
             {
-                case MeasurementModeEnum.ForwardAvgPwr:
+                case MeasurementModeEnum.FwdAveragePower:
                     reading = View.FwdUnitType == TerminatorType.Watt ? sensorData.ForwardAveragePower.ToWatt() : sensorData.ForwardAveragePower;
                     break;
                 case MeasurementModeEnum.CrestFactor:
                     reading = sensorData.CrestFactor;
                     break;
-                case MeasurementModeEnum.BurstPowerManual:
+                case MeasurementModeEnum.BurstAverageManual:
                     reading = View.FwdUnitType == TerminatorType.Watt ? sensorData.BurstAverageManual.ToWatt() : sensorData.BurstAverageManual;
                     break;
-                case MeasurementModeEnum.BurstPowerAuto:
+                case MeasurementModeEnum.BurstAverageAuto:
                     reading = View.FwdUnitType == TerminatorType.Watt ? sensorData.BurstAverageAuto.ToWatt() : sensorData.BurstAverageAuto;
                     break;
-                case MeasurementModeEnum.PeakEnvelopePwr:
+                case MeasurementModeEnum.PeakEnvelopePower:
                     reading = View.FwdUnitType == TerminatorType.Watt ? sensorData.PeakEnvelopePower.ToWatt() : sensorData.PeakEnvelopePower;
                     break;
                 case MeasurementModeEnum.CCDF:
@@ -744,16 +741,16 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
             switch (reverseMeasMode)
             {
-                case MeasurementModeEnum.RevAvgPwr:
+                case MeasurementModeEnum.RevAveragePower:
                     reading = View.RevUnitType == TerminatorType.Watt ? sensorData.ReverseAveragePower.ToWatt() : sensorData.ReverseAveragePower;
                     break;
-                case MeasurementModeEnum.RefCoefficient:
+                case MeasurementModeEnum.ReflectionCoeff:
                     reading = sensorData.ReflectionCoefficient;
                     break;
                 case MeasurementModeEnum.ReturnLoss:
                     reading = sensorData.ReturnLoss;
                     break;
-                case MeasurementModeEnum.StandingWaveRatio:
+                case MeasurementModeEnum.VSWR:
                     reading = sensorData.StandingWaveRatio;
                     break;
                 default:
@@ -816,7 +813,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                     {
                         // Every duty-cycle edit is clamped before it reaches the app, including
                         // edits typed directly in the view.
-                        var dutyCycle = ValidateDutyCycle(((IInLineSensorView) v).DutyCycle.ToFloat(TerminatorType.Percentage));
+                        var dutyCycle = ValidateDutyCycle(((IInLineSensorView) v).DutyCycle.ToFloat(TerminatorType.Percent));
                         a.DutyCycle = dutyCycle;
                     });
 

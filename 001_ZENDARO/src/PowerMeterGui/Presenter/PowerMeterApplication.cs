@@ -208,9 +208,9 @@ namespace ZENDARO.PowerMeterGui.Presenter
             else
             {
 
-                view.CurrentSensorType = SensorType.Internal;
+                view.CurrentSensorType = SensorType.DirectPower;
                 view.SetInternalSensorNoSignal(true);
-                view.ZeroState = ZeroStateEnum.NotZeroed;
+                view.ZeroState = ZeroStateEnum.NeverZeroed;
             }
 
             if (!string.IsNullOrEmpty(view.FinalPowerValue))
@@ -219,14 +219,14 @@ namespace ZENDARO.PowerMeterGui.Presenter
                 if (view.RelativeMode)
                 {
                     parsedType = view.Unit == PowerMeterTerminator.TerminatorType.Watt
-                                            ? TerminatorType.RelDbWatt
-                                            : TerminatorType.RelDbMdb;
+                                            ? TerminatorType.PowerUnit
+                                            : TerminatorType.PowerUnit;
                 }
                 else
                 {
                     parsedType = view.Unit == PowerMeterTerminator.TerminatorType.Watt
-                                            ? TerminatorType.PowerWatt
-                                            : TerminatorType.PowerDbm;
+                                            ? TerminatorType.WattUnit
+                                            : TerminatorType.AbsolutePowerUnit;
                 }
 
                 // The last shown reading is parsed back so that autoscale and the limit checks
@@ -275,7 +275,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
             _targetFrequencyAction =
                 (v, a) =>
                     {
-                        var finalValue = v.TargetFrequency.MSKParse(TerminatorType.Frequency);
+                        var finalValue = v.TargetFrequency.MSKParse(TerminatorType.FreqUnit);
 
                         SetTargetFrequency(finalValue);
                     };
@@ -283,7 +283,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
             _runningAverageyAction =
                 (v, a) =>
                     {
-                        var finalValue = (int)v.RunningAverage.MSKParse(TerminatorType.LinearFactor);
+                        var finalValue = (int)v.RunningAverage.MSKParse(TerminatorType.UnitLessUnit);
 
                         SetRunningAverage(finalValue);
                     };
@@ -324,12 +324,12 @@ namespace ZENDARO.PowerMeterGui.Presenter
             this.Register(
                 LinqExressionExtension.GetPropertyName(view, i => i.LimitOn), (v, a) =>
                     {
-                        if (v.CurrentSensorType == SensorType.Internal)
+                        if (v.CurrentSensorType == SensorType.DirectPower)
                         {
                             _upperLimitAction(v, a);
                             _lowerLimitAction(v, a);
                         }
-                        else if (v.CurrentSensorType == SensorType.InLine)
+                        else if (v.CurrentSensorType == SensorType.InLineSensor)
                         {
                             this.SyncForwardDisplaySetup();
                             // The limits are applied only once the display setup container has
@@ -350,14 +350,14 @@ namespace ZENDARO.PowerMeterGui.Presenter
                     {
                         // Any unit other than W parses the offset as dB.
                         _powerOffsetUnit = v.PowerOffsetUnit == OffsetUnitEnum.W
-                                               ? TerminatorType.PowerOffsetWatt
-                                               : TerminatorType.PowerOffsetDb;
+                                               ? TerminatorType.WattUnit
+                                               : TerminatorType.PowerUnit;
 
                         // Need to be considerate of what's set on the device when the page is first entered.
                         if (!_initialization)
                         {
                             v.OffsetValue = PowerMeterHelper.ToViewFormat(
-                                PowerMeterTerminator.TerminatorType.Db, 
+                                PowerMeterTerminator.TerminatorType.dB, 
                                 a.OffsetValue);
                         }
 
@@ -385,7 +385,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                 LinqExressionExtension.GetPropertyName(view, i => i.RelativeValue), 
                 (v, a) =>
                     {
-                        var value = v.RelativeValue.MSKParse(TerminatorType.PowerDbm);
+                        var value = v.RelativeValue.MSKParse(TerminatorType.AbsolutePowerUnit);
                         a.RelativeValue = (float)value;
                     });
 
@@ -415,12 +415,12 @@ namespace ZENDARO.PowerMeterGui.Presenter
                             if (_zeroingDisabled)
                             {
                                 v.Zero = false;
-                                v.ZeroState = ZeroStateEnum.NotZeroed;
-                                MessageCenter.Instance.ShowMessage(" ", "Signal too high, Zeroing not allowed!");
+                                v.ZeroState = ZeroStateEnum.NeverZeroed;
+                                MessageCenter.Instance.ShowMessage(" ", "Signal too high, Zeroing not allowed!", MessageTypeEnum.Info, DisplayLocationEnum.StatusBar);
                                 return;
                             }
 
-                          MessageCenter.Instance.LogMessage(SourceEnum.PowerMeter, MessageEnum.ZeroingSystemStart);
+                          MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.SensorZeroing);
 
                             // With no signal the wait still happens but the request is not passed
                             // to the measurement; in both cases the state becomes IsZeroing.
@@ -436,14 +436,14 @@ namespace ZENDARO.PowerMeterGui.Presenter
                                 a.Zero = v.Zero;
                             }
 
-                            v.ZeroState = ZeroStateEnum.IsZeroing;
+                            v.ZeroState = ZeroStateEnum.On;
 
-                          MessageCenter.Instance.LogMessage(SourceEnum.PowerMeter, MessageEnum.ZeroingSystemComplete);
+                          MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.SensorZeroed);
                         }
                         else
                         {
                             a.Zero = v.Zero;
-                            v.ZeroState = ZeroStateEnum.NotZeroed;
+                            v.ZeroState = ZeroStateEnum.NeverZeroed;
                         }
                     });
 
@@ -474,14 +474,14 @@ namespace ZENDARO.PowerMeterGui.Presenter
         {
             switch (termType)
             {
-                case PowerMeterTerminator.TerminatorType.Dbm:
+                case PowerMeterTerminator.TerminatorType.dBm:
                 case PowerMeterTerminator.TerminatorType.Watt:
-                case PowerMeterTerminator.TerminatorType.Db:
-                case PowerMeterTerminator.TerminatorType.Linear:
+                case PowerMeterTerminator.TerminatorType.dB:
+                case PowerMeterTerminator.TerminatorType.Unitless:
                     // Thousands separators become spaces; a percent value also has its spaces
                     // removed so it stays in one piece.
                     return viewReading.Replace(",", " ");
-                case PowerMeterTerminator.TerminatorType.PercentLinear:
+                case PowerMeterTerminator.TerminatorType.Percent:
                     return viewReading.Replace(",", " ").Replace(" ", "");
                 default:
                     // Only the five display units are handled; any other unit throws.
@@ -542,7 +542,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                 _inlineSensorApplication.InitApp();
             }
 
-            View.TargetFrequency = App.TargetFrequency.Format(TerminatorType.Frequency);
+            View.TargetFrequency = App.TargetFrequency.Format(TerminatorType.FreqUnit);
         }
 
         public override void SubscribeAppEvents()
@@ -641,7 +641,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                     // The current frequency is read before the twiddler switches to frequency
                     // steps, and the step is taken a second time from that frequency twiddler; the
                     // first step value is not used in this case.
-                    var targetFreq = View.TargetFrequency.MSKParse(TerminatorType.Frequency);
+                    var targetFreq = View.TargetFrequency.MSKParse(TerminatorType.FreqUnit);
 
                     this.SetFrequencyTwiddlerStep();
 
@@ -659,7 +659,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                     if (this.App is IPowerMeasurementSensor)
                     {
                         finalValue = ((IPowerMeasurementSensor)this.App).ValidateTargetFrequency(finalValue);
-                        View.TargetFrequency = finalValue.Format(TerminatorType.Frequency);
+                        View.TargetFrequency = finalValue.Format(TerminatorType.FreqUnit);
                     }
                     else
                     {
@@ -676,7 +676,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                     // SetRunningAverage clamps the result, so stepping below the lower bound stays
                     // at the bound.
                     var currentAverage = (int)((IPowerMeterView)this.View).RunningAverage
-                        .MSKParse(TerminatorType.LinearFactor);
+                        .MSKParse(TerminatorType.UnitLessUnit);
 
                     currentAverage = currentAverage - (int)step;
 
@@ -727,7 +727,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                     break;
 
                 case "TargetFrequency":
-                    var targetFreq = View.TargetFrequency.MSKParse(TerminatorType.Frequency);
+                    var targetFreq = View.TargetFrequency.MSKParse(TerminatorType.FreqUnit);
 
                     this.SetFrequencyTwiddlerStep();
 
@@ -739,7 +739,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                     if (this.App is IPowerMeasurementSensor)
                     {
                         finalValue = ((IPowerMeasurementSensor)this.App).ValidateTargetFrequency(finalValue);
-                        View.TargetFrequency = finalValue.Format(TerminatorType.Frequency);
+                        View.TargetFrequency = finalValue.Format(TerminatorType.FreqUnit);
                     }
                     else
                     {
@@ -753,7 +753,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
                 case "RunningAverage":
                     var currentAverage = (int)((IPowerMeterView)this.View).RunningAverage
-                        .MSKParse(TerminatorType.LinearFactor);
+                        .MSKParse(TerminatorType.UnitLessUnit);
 
                     currentAverage = currentAverage + (int)step;
                     this.SetRunningAverage(currentAverage);
@@ -819,7 +819,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
             // back to it.
             this.UnRegister("TargetFrequency");
 
-            var viewValue = freq.Format(TerminatorType.Frequency);
+            var viewValue = freq.Format(TerminatorType.FreqUnit);
 
             View.TargetFrequency = viewValue;
 
@@ -853,7 +853,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
           // Autoscale is refused when the reading is outside the default amplitude range.
           if (_rawPowerValue < _minAmplitudeIndBm || _rawPowerValue > _maxAmplitudeIndBm)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.PowerMeter, MessageEnum.AutoscaleFailed);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.AutoScaleOutOfBounds);
                 return;
             }
 
@@ -870,7 +870,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
             if (!rslt)
             {
                 MessageCenter.Instance.LogMessage(
-                    SourceEnum.PowerMeter, MessageEnum.AutoscaleFailed);
+                    SourceEnum.MT, MessageEnum.AutoScaleOutOfBounds);
             }
 
             if (maxAmp > _maxAmplitudeIndBm)
@@ -906,9 +906,9 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
         private void View_PresetEvent(object sender, EventArgs e)
         {
-            MessageCenter.Instance.LogMessage(SourceEnum.PowerMeter, MessageEnum.DefaultSettingStart);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.Presetting);
             App.Preset();
-            MessageCenter.Instance.LogMessage(SourceEnum.PowerMeter, MessageEnum.DefaultSettingComplete);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.PresetCompleted);
         }
 
         /// <summary>
@@ -922,21 +922,21 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
             if (hiPwrMeter != null)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.PowerMeter,MessageEnum.ZeroingSystemStart);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT,MessageEnum.SensorZeroing);
 
                 var rslt = hiPwrMeter.ZeroSensor();
 
                 if (rslt)
                 {
-                    this.View.ZeroState = ZeroStateEnum.ZeroComplete;
-                    MessageCenter.Instance.LogMessage(SourceEnum.PowerMeter, MessageEnum.ZeroingSystemComplete);
+                    this.View.ZeroState = ZeroStateEnum.Zeroed;
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.SensorZeroed);
                 }
                 else
                 {
-                    this.View.ZeroState = ZeroStateEnum.ZeroFailed;
+                    this.View.ZeroState = ZeroStateEnum.Error;
                     // A failed zero sets ZeroFailed and logs the same message as
                     // ZeroingSensorComplete.
-                    MessageCenter.Instance.LogMessage(SourceEnum.PowerMeter, MessageEnum.ZeroingSensorComplete);
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.SensorZeroed);
                 }
             }
         }
@@ -1016,19 +1016,19 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
             CaptureFinalDataToProperties(e.Arg1);
 
-            this.View.CurrentSensorType = SensorType.Internal;
+            this.View.CurrentSensorType = SensorType.DirectPower;
 
             // With no signal a text message is shown and the reading is still stored, so limits
             // and readings are not refreshed.
             if (this.View.InternalSensorNoSignal)
             {
-              this._dcPowerMeter.Display = TextDisplayEnum.TextMessage;
+              this._dcPowerMeter.Display = TextDisplayEnum.NoSignal;
                 _dcPowerMeter.SetPowerValue(_rawPowerValue);
-                View.SetFinalPowerValue(PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.Dbm, _rawPowerValue));
+                View.SetFinalPowerValue(PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.dBm, _rawPowerValue));
                 return;
             }
 
-          this._dcPowerMeter.Display = TextDisplayEnum.PowerMean;
+          this._dcPowerMeter.Display = TextDisplayEnum.HiAccuracySensor;
           this._dcPowerMeter.SensorName = string.Empty;
 
             // A NaN reading leaves the previous readings and limit state on screen.
@@ -1057,9 +1057,9 @@ namespace ZENDARO.PowerMeterGui.Presenter
             
             CaptureFinalDataToProperties(e.Arg1);
 
-            this.View.CurrentSensorType = SensorType.Internal;
+            this.View.CurrentSensorType = SensorType.DirectPower;
 
-            this._dcPowerMeter.Display = TextDisplayEnum.PowerMean;
+            this._dcPowerMeter.Display = TextDisplayEnum.HiAccuracySensor;
             this._dcPowerMeter.SensorName = App.SensorModelNumber;
 
             if (!float.IsNaN(_rawPowerValue))
@@ -1101,9 +1101,9 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
             CaptureFinalDataToProperties(inLineSensor);
 
-            this.View.CurrentSensorType = SensorType.InLine;
+            this.View.CurrentSensorType = SensorType.InLineSensor;
 
-            this._dcPowerMeter.Display = TextDisplayEnum.InlineMean;
+            this._dcPowerMeter.Display = TextDisplayEnum.InlineSensor;
             this._dcPowerMeter.SensorName = App.SensorModelNumber;
 
             if (this._inlineSensorApplication != null)
@@ -1114,7 +1114,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
         private void RefreshDisplay()
         {
-            if (this.View.CurrentSensorType == SensorType.None)
+            if (this.View.CurrentSensorType == SensorType.NoSensor)
             {
                 this.UpdateDisplayControlOnDetach();
                 return;
@@ -1122,20 +1122,20 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
             if (this.View.CurrentSensorType == SensorType.Unknown)
             {
-                this._dcPowerMeter.Display = TextDisplayEnum.UnknownPowerSensor;
+                this._dcPowerMeter.Display = TextDisplayEnum.Unsupported;
                 return;
             }
 
-            if (this.View.CurrentSensorType == SensorType.Internal)
+            if (this.View.CurrentSensorType == SensorType.DirectPower)
             {
                 if (this.View.InternalSensorNoSignal)
                 {
-                    this._dcPowerMeter.Display = TextDisplayEnum.TextMessage;
+                    this._dcPowerMeter.Display = TextDisplayEnum.NoSignal;
                     this._dcPowerMeter.SetPowerValue(_rawPowerValue);
                     return;
                 }
 
-                this._dcPowerMeter.Display = TextDisplayEnum.PowerMean;
+                this._dcPowerMeter.Display = TextDisplayEnum.HiAccuracySensor;
             }
 
             // The inline display modes fall through to here and refresh the reading without
@@ -1149,15 +1149,15 @@ namespace ZENDARO.PowerMeterGui.Presenter
             // Any view unit other than dBm counts as watts for the primary reading, so the
             // secondary unit is always the other one of dBm and watts.
             PowerMeterTerminator.TerminatorType secondaryTermType = 
-                View.Unit == PowerMeterTerminator.TerminatorType.Dbm ? PowerMeterTerminator.TerminatorType.Watt : PowerMeterTerminator.TerminatorType.Dbm;
+                View.Unit == PowerMeterTerminator.TerminatorType.dBm ? PowerMeterTerminator.TerminatorType.Watt : PowerMeterTerminator.TerminatorType.dBm;
 
             var readingWatts = readingIndBm.ToWatt();
 
             var primaryReading = View.Unit
-                                        == PowerMeterTerminator.TerminatorType.Dbm ? readingIndBm : readingWatts;
+                                        == PowerMeterTerminator.TerminatorType.dBm ? readingIndBm : readingWatts;
 
             var secondaryReading = View.Unit
-                                      == PowerMeterTerminator.TerminatorType.Dbm ? readingWatts : readingIndBm;
+                                      == PowerMeterTerminator.TerminatorType.dBm ? readingWatts : readingIndBm;
 
             var viewFormatForPrimaryReading = PowerMeterHelper.ToViewFormat(primaryTermType, primaryReading);
             var viewFormatForSecondaryReading = PowerMeterHelper.ToViewFormat(secondaryTermType, secondaryReading);
@@ -1172,9 +1172,9 @@ namespace ZENDARO.PowerMeterGui.Presenter
             {
                 var fromDependentPower = readingIndBm;
 
-                var viewFormatForFromDependent = PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.Db, fromDependentPower);
+                var viewFormatForFromDependent = PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.dB, fromDependentPower);
 
-                var plainForFromDependent = GetReadingForDisplay(viewFormatForFromDependent, PowerMeterTerminator.TerminatorType.Db);
+                var plainForFromDependent = GetReadingForDisplay(viewFormatForFromDependent, PowerMeterTerminator.TerminatorType.dB);
 
                 var refLvl = App.RelativeValue;
 
@@ -1188,9 +1188,9 @@ namespace ZENDARO.PowerMeterGui.Presenter
                 // is about 2 mW against 1 mW, so the display shows about 200 percent.
                 var imputDisplayVal = _calc.Multiple(_calc.Divide(powerMeasurement.ToWatt(), refLvl.ToWatt()), 100f);
 
-                var viewFormatForInputDisplay = PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.PercentLinear, imputDisplayVal);
+                var viewFormatForInputDisplay = PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.Percent, imputDisplayVal);
 
-                var plainForInputDisplay = GetReadingForDisplay(viewFormatForInputDisplay, PowerMeterTerminator.TerminatorType.PercentLinear);
+                var plainForInputDisplay = GetReadingForDisplay(viewFormatForInputDisplay, PowerMeterTerminator.TerminatorType.Percent);
           
                 if (this.View.Unit == PowerMeterTerminator.TerminatorType.Watt)
                 {
@@ -1205,7 +1205,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                     View.SetFinalPowerValue(viewFormatForFromDependent);
                 }
 
-                var formattedReferenceLevel = PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.Dbm, App.RelativeValue);
+                var formattedReferenceLevel = PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.dBm, App.RelativeValue);
                 var viewReference = PowerMeterHelper.View_ConvertPowerString(formattedReferenceLevel, this.View.Unit);
 
               
@@ -1270,7 +1270,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
         private void HiPmDeviceAttachedEvent(object sender, EventArgs e)
         {
-            this.View.ZeroState = ZeroStateEnum.ZeroRequired;
+            this.View.ZeroState = ZeroStateEnum.Off;
             this.SetupSensorForDisplay();
 
             this.View.FireSensorConnected();
@@ -1283,7 +1283,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
             // No model number means the sensor is not recognised, so nothing else is set up.
             if (string.IsNullOrEmpty(App.SensorModelNumber))
             {
-                this._dcPowerMeter.Display = TextDisplayEnum.UnknownPowerSensor;
+                this._dcPowerMeter.Display = TextDisplayEnum.Unsupported;
                 return;
             }
 
@@ -1355,7 +1355,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
           this._dcPowerMeter.PowerSensorLimit.UpperBound = _maxOffset;
           this._dcPowerMeter.PowerSensorLimit.LowerBound = _minOffset;
 
-            this._dcPowerMeter.Display = IsSensorInline ? TextDisplayEnum.InlineMean : TextDisplayEnum.PowerMean;
+            this._dcPowerMeter.Display = IsSensorInline ? TextDisplayEnum.InlineSensor : TextDisplayEnum.HiAccuracySensor;
             _dcPowerMeter.SetCalFrequencyDisplayString(App.TargetFrequency.ToFrequencyString());
         }
 
@@ -1364,7 +1364,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
             this.View.SensorInfo.Model = this.App.SensorModelNumber;
             this.View.SensorInfo.SerialNumber = this.App.SensorSerialNumber;
             this.View.SensorInfo.FirmwareVersion = this.App.SensorFWVersion;
-            this.View.CurrentSensorType = IsSensorInline ? SensorType.InLine : SensorType.Internal;
+            this.View.CurrentSensorType = IsSensorInline ? SensorType.InLineSensor : SensorType.DirectPower;
             this.View.AveragingCount = View.RunningAverage;
         }
 
@@ -1381,12 +1381,12 @@ namespace ZENDARO.PowerMeterGui.Presenter
                 // mode is treated as reverse.
                 switch (item.Key)
                 {
-                    case MeasurementModeEnum.ExBypassed:
-                    case MeasurementModeEnum.ExPowerRatio:
-                    case MeasurementModeEnum.ExBypassedAndReBypassed:
-                    case MeasurementModeEnum.ExNotBypassedAndReBypassed:
-                    case MeasurementModeEnum.ExPowerRatioAndReBypassed:
-                    case MeasurementModeEnum.ExPowerRatioAndReNotBypassed:
+                    case MeasurementModeEnum.FwdAveragePower:
+                    case MeasurementModeEnum.CCDF:
+                    case MeasurementModeEnum.PeakEnvelopePower:
+                    case MeasurementModeEnum.FwdMaxPeakPower:
+                    case MeasurementModeEnum.FwdMinPeakPower:
+                    case MeasurementModeEnum.FwdWaveform:
                         isFwd = true;
                         break;
                 }
@@ -1411,7 +1411,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
         private void SyncSensorSettingsWithView()
         {
-            this.View.TargetFrequency = App.TargetFrequency.Format(TerminatorType.Frequency);
+            this.View.TargetFrequency = App.TargetFrequency.Format(TerminatorType.FreqUnit);
 
             if (IsSensorInline)
             {
@@ -1422,7 +1422,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                     this.View.InLineSensor.ForwardDisplayMode = inlineApp.ForwardMode;
                     this.View.InLineSensor.ReverseDisplayMode = inlineApp.ReverseMode;
                     this.View.InLineSensor.VBW = inlineApp.VBW;
-                    this.View.InLineSensor.DutyCycle = PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.PercentLinear, inlineApp.DutyCycle);
+                    this.View.InLineSensor.DutyCycle = PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.Percent, inlineApp.DutyCycle);
                     this.View.InLineSensor.CCDFThreshold = PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.Watt, inlineApp.Threshold.ToWatt());
                     this.View.InLineSensor.ModulationType = inlineApp.Modulation;
                 }
@@ -1444,7 +1444,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
         private void UpdateDisplayControlOnDetach()
         {
-            this._dcPowerMeter.Display = TextDisplayEnum.None;
+            this._dcPowerMeter.Display = TextDisplayEnum.NoSensor;
             this._dcPowerMeter.SensorName = string.Empty;
             this._dcPowerMeter.SetPowerValue(_rawPowerValue);
             this._dcPowerMeter.SetCalFrequencyDisplayString("0");
@@ -1455,9 +1455,9 @@ namespace ZENDARO.PowerMeterGui.Presenter
             this.View.RelativeMode = false;
             // Detaching resets relative mode, frequency and averaging so a later attach starts
             // with neutral settings.
-            this.View.TargetFrequency = 0d.Format(TerminatorType.Frequency);
+            this.View.TargetFrequency = 0d.Format(TerminatorType.FreqUnit);
             this.View.RunningAverage = "1";
-            this.View.CurrentSensorType = SensorType.None;
+            this.View.CurrentSensorType = SensorType.NoSensor;
         }
 
         private void InitDisplayControl(IPowerMeasurement app, IDisplayControlView dc)
@@ -1473,18 +1473,18 @@ namespace ZENDARO.PowerMeterGui.Presenter
                 {
                     ioc.SetMeasurementTitleText("High Accuracy Power Meter");
                     _dcPowerMeter.SensorName = app.SensorModelNumber;
-                    _dcPowerMeter.Display = TextDisplayEnum.PowerMean;
+                    _dcPowerMeter.Display = TextDisplayEnum.HiAccuracySensor;
                 }
                 else
                 {
                     ioc.SetMeasurementTitleText("Power Meter");
                     _dcPowerMeter.SensorName = string.Empty;
-                    _dcPowerMeter.Display = TextDisplayEnum.PowerMean;
+                    _dcPowerMeter.Display = TextDisplayEnum.HiAccuracySensor;
                 }
             }
             else
             {
-                _dcPowerMeter.Display = TextDisplayEnum.None;
+                _dcPowerMeter.Display = TextDisplayEnum.NoSensor;
             }
         }
 
@@ -1595,36 +1595,36 @@ namespace ZENDARO.PowerMeterGui.Presenter
                 var displayUnitType = View.InLineSensor.FwdUnitType;
                 switch (displayUnitType)
                 {
-                    case PowerMeterTerminator.TerminatorType.Linear:
-                      this._dcPowerMeter.Unit = AnalogMeterUnitEnum.Linear;
+                    case PowerMeterTerminator.TerminatorType.Unitless:
+                      this._dcPowerMeter.Unit = AnalogMeterUnitEnum.Unitless;
                         return;
 
-                    case PowerMeterTerminator.TerminatorType.PercentLinear:
+                    case PowerMeterTerminator.TerminatorType.Percent:
                       this._dcPowerMeter.Unit = AnalogMeterUnitEnum.Percent;
                         return;
 
-                    case PowerMeterTerminator.TerminatorType.Db:
-                      this._dcPowerMeter.Unit = AnalogMeterUnitEnum.DBWatts;
+                    case PowerMeterTerminator.TerminatorType.dB:
+                      this._dcPowerMeter.Unit = AnalogMeterUnitEnum.Decibels;
                         return;
                 }
             }
 
             switch (View.Unit)
             {
-                case PowerMeterTerminator.TerminatorType.Dbm:
-                  this._dcPowerMeter.Unit = AnalogMeterUnitEnum.DBM;
+                case PowerMeterTerminator.TerminatorType.dBm:
+                  this._dcPowerMeter.Unit = AnalogMeterUnitEnum.DecibelsPerMilliWatt;
                     break;
                 case PowerMeterTerminator.TerminatorType.Watt:
                   this._dcPowerMeter.Unit = AnalogMeterUnitEnum.Watts;
                     break;
-                case PowerMeterTerminator.TerminatorType.Db:
-                  this._dcPowerMeter.Unit = AnalogMeterUnitEnum.DBWatts;
+                case PowerMeterTerminator.TerminatorType.dB:
+                  this._dcPowerMeter.Unit = AnalogMeterUnitEnum.Decibels;
                     break;
-                case PowerMeterTerminator.TerminatorType.PercentLinear:
+                case PowerMeterTerminator.TerminatorType.Percent:
                   this._dcPowerMeter.Unit = AnalogMeterUnitEnum.Percent;
                     break;
                 default:
-                  this._dcPowerMeter.Unit = AnalogMeterUnitEnum.Linear;
+                  this._dcPowerMeter.Unit = AnalogMeterUnitEnum.Unitless;
                     break;
             }
         }
@@ -1676,8 +1676,8 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
             // Ratio display modes have no power unit to convert, so a unit change leaves them
             // untouched.
-            if (forwardType == MeasurementModeEnum.ExPowerRatio
-                || forwardType == MeasurementModeEnum.ExPowerRatioAndReNotBypassed)
+            if (forwardType == MeasurementModeEnum.CCDF
+                || forwardType == MeasurementModeEnum.FwdWaveform)
             {
                 return;
             }
@@ -1686,9 +1686,9 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
             switch ((reverseType))
             {
-                case MeasurementModeEnum.RevPowerInDBToneDB:
-                case MeasurementModeEnum.RevPowerRatio:
-                case MeasurementModeEnum.RevPowerRatioIn100Percent:
+                case MeasurementModeEnum.ReturnLoss:
+                case MeasurementModeEnum.VSWR:
+                case MeasurementModeEnum.ReflectionCoeff:
                     return;
             }
 
@@ -1719,10 +1719,10 @@ namespace ZENDARO.PowerMeterGui.Presenter
             // forward mode throws.
             switch (inlineView.ForwardDisplayMode)
             {
-                case MeasurementModeEnum.ExBypassed:
-                  case MeasurementModeEnum.ExBypassedAndReBypassed:
-                  case MeasurementModeEnum.ExNotBypassedAndReBypassed:
-                  case MeasurementModeEnum.ExPowerRatioAndReBypassed:
+                case MeasurementModeEnum.FwdAveragePower:
+                  case MeasurementModeEnum.PeakEnvelopePower:
+                  case MeasurementModeEnum.FwdMaxPeakPower:
+                  case MeasurementModeEnum.FwdMinPeakPower:
                 fwdView.MinAmplitude =
                     PowerMeterHelper.View_ConvertPowerString(
                     fwdView.MinAmplitude, View.Unit);
@@ -1755,7 +1755,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
             // mode throws.
             switch (inlineView.ReverseDisplayMode)
             {
-                case MeasurementModeEnum.ReBypassed:
+                case MeasurementModeEnum.RevAveragePower:
             revView.UpperLimit =
                 PowerMeterHelper.View_ConvertPowerString(
                 revView.UpperLimit, View.Unit);
@@ -1843,20 +1843,20 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
             // The ExBypassed validator is used for the internal sensor, because that is the key
             // both dictionaries are looked up with for non-inline setups.
-            var valRslt = this._ampValidator[MeasurementModeEnum.ExBypassed].ValidateMax(newValIndBm, ref workingBound, out newValIndBm);
+            var valRslt = this._ampValidator[MeasurementModeEnum.FwdAveragePower].ValidateMax(newValIndBm, ref workingBound, out newValIndBm);
 
-            if (valRslt == ValidationResult.BoundChanged)
+            if (valRslt == ValidationResult.Adjusted)
             {
-              MessageCenter.Instance.LogMessage(SourceEnum.PowerMeter, ParamEnum.MaxAmplitude, MessageEnum.LimitBoundChanged);
+              MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.MaxAmplitude, MessageEnum.ParamValueAdjustedToClosestAllowableValue);
 
                 // When the validator reports that the bound had to move, the maximum is placed
                 // exactly the minimum separation above the current minimum, so the two never
                 // cross.
-                newValIndBm = minVal + this._ampValidator[MeasurementModeEnum.ExBypassed].MinSeperation;
+                newValIndBm = minVal + this._ampValidator[MeasurementModeEnum.FwdAveragePower].MinSeperation;
             }
-            else if (valRslt == ValidationResult.ResultOutOfBounds)
+            else if (valRslt == ValidationResult.OutOfAbsoluteRange)
             {
-              MessageCenter.Instance.LogMessage(SourceEnum.PowerMeter, ParamEnum.MaxAmplitude, MessageEnum.ValueOutOfRange);
+              MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.MaxAmplitude, MessageEnum.OutOfAbsoluteRange);
             }
 
             // IsUpdatingView keeps the property handler from calling back into this method while
@@ -1883,19 +1883,19 @@ namespace ZENDARO.PowerMeterGui.Presenter
             var maxVal = PowerMeterHelper.ToFloat(View.Unit, View.MaxAmplitude);
             var workingBound = maxVal;
 
-            var valRslt = _ampValidator[MeasurementModeEnum.ExBypassed].ValidateMin(newValIndBm, ref workingBound, out newValIndBm);
+            var valRslt = _ampValidator[MeasurementModeEnum.FwdAveragePower].ValidateMin(newValIndBm, ref workingBound, out newValIndBm);
 
-            if (valRslt == ValidationResult.BoundChanged)
+            if (valRslt == ValidationResult.Adjusted)
             {
-              MessageCenter.Instance.LogMessage(SourceEnum.PowerMeter, ParamEnum.MinAmplitude, MessageEnum.LimitBoundChanged);
+              MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.MinAmplitude, MessageEnum.ParamValueAdjustedToClosestAllowableValue);
 
                 // This mirrors SetMaxAmplitude: the minimum is placed the minimum separation below
                 // the current maximum.
-                newValIndBm = maxVal - this._ampValidator[MeasurementModeEnum.ExBypassed].MinSeperation;
+                newValIndBm = maxVal - this._ampValidator[MeasurementModeEnum.FwdAveragePower].MinSeperation;
             }
-            else if (valRslt == ValidationResult.ResultOutOfBounds)
+            else if (valRslt == ValidationResult.OutOfAbsoluteRange)
             {
-              MessageCenter.Instance.LogMessage(SourceEnum.PowerMeter, ParamEnum.MinAmplitude, MessageEnum.ValueOutOfRange);
+              MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.MinAmplitude, MessageEnum.OutOfAbsoluteRange);
             }
 
             this.IsUpdatingView = true;
@@ -1918,7 +1918,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
             App.OffsetValue = validatedVal;
 
-            View.OffsetValue = PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.Db, validatedVal);
+            View.OffsetValue = PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.dB, validatedVal);
 
 
             if (_dcPowerMeter.PowerSensorLimit != null)
@@ -1966,18 +1966,18 @@ namespace ZENDARO.PowerMeterGui.Presenter
                 return;
             }
 
-            var validator = this._lmtValidator[MeasurementModeEnum.ExBypassed];
+            var validator = this._lmtValidator[MeasurementModeEnum.FwdAveragePower];
 
             float result;
             var valRslt = validator.Validate(newValIndBm, out result);
 
-            if (valRslt == ValidationResult.BoundChanged)
+            if (valRslt == ValidationResult.Adjusted)
             {
-              MessageCenter.Instance.LogMessage(SourceEnum.PowerMeter, ParamEnum.UpperLimit, MessageEnum.LimitBoundChanged);
+              MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.UpperLimit, MessageEnum.ParamValueAdjustedToClosestAllowableValue);
             }
-            else if (valRslt == ValidationResult.ResultOutOfBounds)
+            else if (valRslt == ValidationResult.OutOfAbsoluteRange)
             {
-              MessageCenter.Instance.LogMessage(SourceEnum.PowerMeter, ParamEnum.UpperLimit, MessageEnum.ValueOutOfRange);
+              MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.UpperLimit, MessageEnum.OutOfAbsoluteRange);
             }
 
             this.IsUpdatingView = true;
@@ -2000,18 +2000,18 @@ namespace ZENDARO.PowerMeterGui.Presenter
                 return;
             }
 
-            var validator = this._lmtValidator[MeasurementModeEnum.ExBypassed];
+            var validator = this._lmtValidator[MeasurementModeEnum.FwdAveragePower];
 
             float result;
             var valRslt = validator.Validate(newValIndBm, out result);
 
-            if (valRslt == ValidationResult.BoundChanged)
+            if (valRslt == ValidationResult.Adjusted)
             {
-              MessageCenter.Instance.LogMessage(SourceEnum.PowerMeter, ParamEnum.LowerLimit, MessageEnum.LimitBoundChanged);
+              MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.LowerLimit, MessageEnum.ParamValueAdjustedToClosestAllowableValue);
             }
-            else if (valRslt == ValidationResult.ResultOutOfBounds)
+            else if (valRslt == ValidationResult.OutOfAbsoluteRange)
             {
-              MessageCenter.Instance.LogMessage(SourceEnum.PowerMeter, ParamEnum.LowerLimit, MessageEnum.ValueOutOfRange);
+              MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.LowerLimit, MessageEnum.OutOfAbsoluteRange);
             }
 
             this.IsUpdatingView = true;
@@ -2026,7 +2026,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
         {
             if (View.RelativeMode)
             {
-                MessageCenter.Instance.ShowMessage(" ", "No signal - setting Relative Mode off");
+                MessageCenter.Instance.ShowMessage(" ", "No signal - setting Relative Mode off", MessageTypeEnum.Info, DisplayLocationEnum.StatusBar);
             }
 
             App.RelativeMode = false;
@@ -2038,7 +2038,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
         {
             if (View.MaxHold)
             {
-                MessageCenter.Instance.ShowMessage(" ", "No signal - setting Max Hold off");
+                MessageCenter.Instance.ShowMessage(" ", "No signal - setting Max Hold off", MessageTypeEnum.Info, DisplayLocationEnum.StatusBar);
             }
 
             App.MaxHold = false;

@@ -274,7 +274,7 @@ namespace ZENDARO.VnaGui.Presenter
 
         bool NeedShowPrefix()
         {
-            return Terminator != TerminatorType.DBM && Terminator != TerminatorType.DEGREES;
+            return Terminator != TerminatorType.AbsolutePowerUnit && Terminator != TerminatorType.AngleUnit;
         }
 
         /// <summary>
@@ -476,7 +476,7 @@ namespace ZENDARO.VnaGui.Presenter
         {
             // Only dB and Celsius get steps scaled to the value; other units keep whatever
             // accelerator is already set.
-            if (Terminator != TerminatorType.DB && Terminator != TerminatorType.CELSIUS)
+            if (Terminator != TerminatorType.PowerUnit && Terminator != TerminatorType.TemperatureCelcuis)
                 return;
             // Steps scale with the magnitude. For example, -20 dB gives 20: 0.02 at level 5, 4 at
             // level 50 and 20 above level 100.
@@ -491,10 +491,10 @@ namespace ZENDARO.VnaGui.Presenter
                 // place. With dB, level 5 then gives 1e-9.
                 switch (Terminator)
                 {
-                    case TerminatorType.DB:
+                    case TerminatorType.PowerUnit:
                         refValue = 0.000001F;
                         break;
-                    case TerminatorType.CELSIUS:
+                    case TerminatorType.TemperatureCelcuis:
                         refValue = 1000F;
                         break;
                 }
@@ -527,7 +527,7 @@ namespace ZENDARO.VnaGui.Presenter
         {
             // Same unit rule as for the reference value. Steps are fractions of the current
             // resolution, so resolution 10 at level 30 steps by 0.5.
-            if (Terminator != TerminatorType.DB && Terminator != TerminatorType.CELSIUS)
+            if (Terminator != TerminatorType.PowerUnit && Terminator != TerminatorType.TemperatureCelcuis)
                 return;
             // There is no zero substitute here, so a resolution of 0 produces steps of 0.
             var resValue = App.Resolution;

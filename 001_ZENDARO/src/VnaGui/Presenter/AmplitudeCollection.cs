@@ -12,6 +12,7 @@ using ZENDARO.Core.View.LinqExressionExtension;
 using ZENDARO.VnaApp;
 using ZENDARO.VnaApp.Traces;
 using ZENDARO.VnaGui.View;
+using ITrace = ZENDARO.VnaApp.Traces.ITrace;
 using TmcCommPortal;
 using ScaleTypeEnum = ZENDARO.VnaApp.VnaEnum.ScaleTypeEnum;
 using TerminatorType = ZENDARO.Common.Terminator.TerminatorType;
@@ -89,7 +90,7 @@ namespace ZENDARO.VnaGui.Presenter
                 Register(key1, (v, a) =>
                 {
                     app.GroupDelay.Aperture = TmUtilities.MSKParse(v.GroupDelayAperture,
-                        TerminatorType.GigaHertzTerm);
+                        TerminatorType.FreqUnit);
                 });
             }
 
@@ -129,9 +130,9 @@ namespace ZENDARO.VnaGui.Presenter
                     // The sensor suffix is filled by UpdateSensorName; until a sensor has been
                     // attached it adds nothing to the label.
                     return _scalarCableLossDisplayName + " " + _sensorName;
-                case ScaleTypeEnum.Dtf_VSWR:
+                case ScaleTypeEnum.DTFSwr:
                     return "DTF VSWR";
-                case ScaleTypeEnum.Dtf_ReturnLoss:
+                case ScaleTypeEnum.DTFReturnLoss:
                     return "DTF Return Loss";
                 case ScaleTypeEnum.ReturnLoss:
                     return "Return Loss";
@@ -140,15 +141,15 @@ namespace ZENDARO.VnaGui.Presenter
                     // extra characters appear around the symbol.
                     return string.Format("{0} {3}{1}{3} {2}", ParentTrace.RefImpedance, Symbol.GreekOmega, "Smith Chart",
                         "");
-                case ScaleTypeEnum.Vswr:
+                case ScaleTypeEnum.Swr:
                     return "VSWR";
                 case ScaleTypeEnum.LogMag:
                     return "LogMag";
-                case ScaleTypeEnum.LogMagBy2:
+                case ScaleTypeEnum.LogMagDivByTwo:
                     return "LogMag/2";
                 case ScaleTypeEnum.GroupDelay:
                     return "Group Delay";
-                case ScaleTypeEnum.OnePortPhase:
+                case ScaleTypeEnum.Phase:
                     return "One Port Phase";
                 case ScaleTypeEnum.Transmission:
                     return "Transmission";
@@ -211,7 +212,7 @@ namespace ZENDARO.VnaGui.Presenter
         {
             // Puts the aperture back into the view as gigahertz text, the same unit the view
             // handler parses.
-            View.GroupDelayAperture = App.GroupDelay.Aperture.Format(TerminatorType.GigaHertzTerm);
+            View.GroupDelayAperture = App.GroupDelay.Aperture.Format(TerminatorType.FreqUnit);
         }
 
         public override void InitApp()
@@ -343,7 +344,7 @@ namespace ZENDARO.VnaGui.Presenter
                     // for example "1 GHz" with a step of 0.01 gives 0.99.
                     double amt = Twiddler.TwiddleBackward().Invoke();
                     App.GroupDelay.Aperture = TmUtilities.MSKParse(View.GroupDelayAperture,
-                        TerminatorType.GigaHertzTerm) - amt;
+                        TerminatorType.FreqUnit) - amt;
                     break;
             }
 
@@ -363,7 +364,7 @@ namespace ZENDARO.VnaGui.Presenter
                 case "GroupDelayAperture":
                     double amt = Twiddler.TwiddleForWard().Invoke();
                     App.GroupDelay.Aperture = TmUtilities.MSKParse(View.GroupDelayAperture,
-                        TerminatorType.GigaHertzTerm) + amt;
+                        TerminatorType.FreqUnit) + amt;
                     break;
             }
 

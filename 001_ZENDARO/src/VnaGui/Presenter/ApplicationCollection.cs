@@ -3,6 +3,7 @@ using ZENDARO.Core.Presenter;
 using ZENDARO.Core.View;
 using ZENDARO.Core.View.LinqExressionExtension;
 using ZENDARO.VnaGui.View;
+using IChannel = ZENDARO.Core.Channels.IChannel;
 using MTEnum = ZENDARO.Core.MTEnum;
 
 namespace ZENDARO.VnaGui.Presenter
@@ -65,7 +66,7 @@ namespace ZENDARO.VnaGui.Presenter
 
                     case CoreGuiEnum.ApplicationEnum.Vna:
                         viewSysControl.SkinType = GuiEnum.SkinType.PNA;
-                        a.ActiveApplicationType = MTEnum.ApplicationEnum.Vna;
+                        a.ActiveApplicationType = MTEnum.ApplicationEnum.VnaTR;
                         v.ActiveApplicationType = v.ActiveApplicationType;
                         break;
 

@@ -2,6 +2,7 @@ using ZENDARO.Core.Presenter;
 using ZENDARO.VnaGui.View;
 using ZENDARO.SysServices;
 using ZENDARO.SysServices.BatteryExtPowerMonitors;
+using IBattery = ZENDARO.VnaGui.View.IBattery;
 
 namespace ZENDARO.VnaGui.Presenter
 {
@@ -68,11 +69,11 @@ namespace ZENDARO.VnaGui.Presenter
             View.IsCharging = (App.Batteries[0].BatteryInfo.ChargeStatus == SSEnum.BattChargeStatusEnum.Charging);
             switch ((int)App.Batteries[0].BatteryInfo.ChargeStatus)
             {
-                case (int)SSEnum.BattChargeStatusEnum.ChargingComplete:
-                    View.BatteryFaultState = GuiEnum.FaultState.Pass;
+                case (int)SSEnum.BattChargeStatusEnum.ChargingPaused:
+                    View.BatteryFaultState = GuiEnum.FaultState.None;
                     break;
-                case (int)SSEnum.BattChargeStatusEnum.MaximumEffortExpired:
-                    View.BatteryFaultState = GuiEnum.FaultState.Fail;
+                case (int)SSEnum.BattChargeStatusEnum.BatteryFault:
+                    View.BatteryFaultState = GuiEnum.FaultState.FaultUnit;
                     break;
                 case (int)SSEnum.BattChargeStatusEnum.NotCharging:
                 default:
@@ -94,15 +95,15 @@ namespace ZENDARO.VnaGui.Presenter
             SSEnum.BattWarningEnum checkLevel = App.Batteries[0].BatteryInfo.TriggerChargeLimitCheck(false);
             switch (checkLevel)
             {
-                case SSEnum.BattWarningEnum.Critical:
+                case SSEnum.BattWarningEnum.LowWarningLimit:
                     View.BatteryLowWarning = true;
                     View.BatteryLevelCritical = false;
                     break;
-                case SSEnum.BattWarningEnum.Low:
+                case SSEnum.BattWarningEnum.Normal:
                     View.BatteryLowWarning = false;
                     View.BatteryLevelCritical = false;
                     break;
-                case SSEnum.BattWarningEnum.Force:
+                case SSEnum.BattWarningEnum.LowLimit:
                     View.BatteryLevelCritical = true;
                     View.BatteryLowWarning = false;
                     break;

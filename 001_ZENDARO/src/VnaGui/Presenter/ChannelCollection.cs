@@ -161,10 +161,10 @@ namespace ZENDARO.VnaGui.Presenter
             {
                 // Every layout except Overlay, including ones added later, falls back to Tile.
                 default:
-                    return WindowLayoutEnum.Tile;
+                    return WindowLayoutEnum.R1C1;
 
-                case CoreGuiEnum.DisplayLayout.Overlay:
-                    return WindowLayoutEnum.Overlay;
+                case CoreGuiEnum.DisplayLayout.R1C1:
+                    return WindowLayoutEnum.R1C1;
             }
         }
     }

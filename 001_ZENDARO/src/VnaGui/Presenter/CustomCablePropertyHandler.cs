@@ -1,6 +1,5 @@
 using ZENDARO.Common.Utilities;
 using static ZENDARO.VnaApp.VnaEnum;
-using ZENDARO.VnaApp.Base;
 using ZENDARO.VnaGui.View;
 using ZENDARO.Vna.App.LineMediaSetup;
 
@@ -25,12 +24,12 @@ namespace ZENDARO.VnaGui.Presenter
         {
             // The terminator is passed through so the parse can apply the unit suffix the user
             // picked.
-            _app.LineMediaCollection[LineType.Cable].PropVelOrCutOffFreq = _view.PropVelocity.MSKParse(terminator);
+            _app.LineMediaCollection[LineType.Coaxial].PropVelOrCutOffFreq = _view.PropVelocity.MSKParse(terminator);
         }
 
         public void SetCableLoss(Common.Terminator.TerminatorType terminator)
         {
-            _app.LineMediaCollection[LineType.Cable].LineLoss = _view.CableLoss.MSKParse(terminator);
+            _app.LineMediaCollection[LineType.Coaxial].LineLoss = _view.CableLoss.MSKParse(terminator);
         }
     }
 }

@@ -6,7 +6,6 @@ using ZENDARO.Common.Events;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Core.Presenter;
-using ZENDARO.Core.View.Base;
 using ZENDARO.PowerMeter.App;
 using ZENDARO.SysServices.BatteryExtPowerMonitors;
 using ZENDARO.SysServices.Diagnostics;
@@ -62,18 +61,18 @@ namespace ZENDARO.VnaGui.Presenter
         private void StatusBarMessage(string message)
         {
             MessageCenter.Instance.ShowMessage(string.Empty, message, MessageTypeEnum.Warning,
-                DisplayLocationEnum.StatusOnly);
+                DisplayLocationEnum.StatusBar);
         }
 
         private void ViewProgramFPGAUserConfigEvent(object sender, EventArgs e)
         {
-            FpgaConfiguration = FpgaConfiguration.UserConfig;
+            FpgaConfiguration = FpgaConfiguration.User;
             ProgramFpgaConfig(sender, e);
         }
 
         private void ViewProgramFPGAFactoryConfigEvent(object sender, EventArgs e)
         {
-            FpgaConfiguration = FpgaConfiguration.FactoryConfig;
+            FpgaConfiguration = FpgaConfiguration.Factory;
             ProgramFpgaConfig(sender, e);
         }
 
@@ -97,7 +96,7 @@ namespace ZENDARO.VnaGui.Presenter
             var copyArgs = (TwoParamEventArgs<bool, string>)e;
             isNonStatusBar = copyArgs.Arg1;
             boardID = copyArgs.Arg2;
-            message = (FpgaConfiguration == FpgaConfiguration.UserConfig)
+            message = (FpgaConfiguration == FpgaConfiguration.User)
                 ? "Updating User FPGA Failed"
                 : "Updating Factory FPGA Failed";
  
@@ -107,7 +106,7 @@ namespace ZENDARO.VnaGui.Presenter
                 if (isNonStatusBar)
                 {
                     MessageCenter.Instance.ShowMessageBox("USB Drive Not Found", "Insert USB drive with new FPGA file.",
-                        MessageTypeEnum.Error,
+                        0,
                         new List<string>(1) {"Dismiss"});
                 }
                 else
@@ -136,14 +135,14 @@ namespace ZENDARO.VnaGui.Presenter
                 {
                     MessageCenter.Instance.ShowMessageBox(message,
                         "Problems were encountered while updating FPGA.  Check that the USB drive is inserted correctly and that it contains the correct files.",
-                        MessageTypeEnum.Error,
+                        0,
                         new List<string>(1) { "Dismiss" });
                 }
                 else
                 {
                     // In status-bar mode a missing factory image is not reported at all. Only the
                     // user image gets a status message.
-                    if (FpgaConfiguration == FpgaConfiguration.UserConfig)
+                    if (FpgaConfiguration == FpgaConfiguration.User)
                     {
                         StatusBarMessage(message + ". Missing files.");
                     }
@@ -162,7 +161,7 @@ namespace ZENDARO.VnaGui.Presenter
                 if (isNonStatusBar)
                 {
                     MessageCenter.Instance.ShowMessageBox(message, "Problems were encountered while updating FPGA.",
-                        MessageTypeEnum.Error,
+                        0,
                         new List<string>(1) { "Dismiss" });
                 }
                 else
@@ -214,7 +213,7 @@ namespace ZENDARO.VnaGui.Presenter
             string fpgaImageDirectory = "";
             try
             {
-                if (FpgaConfiguration == FpgaConfiguration.UserConfig)
+                if (FpgaConfiguration == FpgaConfiguration.User)
                 {
                     fpgaImageDirectory = "\\App\\User";
                 }

@@ -5,14 +5,11 @@ using System.Collections.Generic;
 using ZENDARO.Common;
 using ZENDARO.Common.Comparison;
 using ZENDARO.Common.MessageCenters;
-using ZENDARO.Common.MessageCenters.MessageCategory.HardwareMessageCategory;
 using ZENDARO.Common.Parameters;
 using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Core.Presenter;
 using ZENDARO.Core.View.LinqExressionExtension;
-using ZENDARO.PublicInterfaces.Configuration;
-using ZENDARO.PublicInterfaces.Events.ComponentEvent;
 using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.SysServices.SystemUnits;
 using ZENDARO.Vna.App.TimeDomains;
@@ -23,7 +20,6 @@ using ZENDARO.VnaGui.Presenter;
 using ZENDARO.Vna.App.LineMediaSetup;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Configurable;
-using ZENDARO.Core.Annotations;
 #endregion
 
 namespace ZENDARO.VnaGui.Presenter
@@ -92,18 +88,18 @@ namespace ZENDARO.VnaGui.Presenter
 
         private void ViewGetDtfAidInfoEvent(object sender, EventArgs e)
         {                
-            var startFreq = FrequencyView.StartFrequency.MSKParse();
-            var stopFreq = FrequencyView.StopFrequency.MSKParse();
+            var startFreq = FrequencyView.StartFrequency.MSKParse(TerminatorType.FreqUnit);
+            var stopFreq = FrequencyView.StopFrequency.MSKParse(TerminatorType.FreqUnit);
             var numOfPoints = SweepView.DataPoints;
             var propVelocity = View.PropVelocity.MSKParse(_propVelocityTerminator);
             var cutOffFreq = View.CutoffFrequency.MSKParse(_cutoffFrequencyTerminator);
             // Here the values come from the view text, not from the stored line media, so the aid
             // shows what the user is currently editing.
             UpdateDMax(startFreq, stopFreq, numOfPoints, propVelocity, cutOffFreq, View.DutLineType == LineType.Waveguide);
-            View.FreqSpan = _distTimeAid.FreqSpan.Format();
+            View.FreqSpan = _distTimeAid.FreqSpan.Format(TerminatorType.FreqUnit);
             // The frequency step equals the span divided by the gaps between points. For example,
             // a 1 GHz span with 201 points gives a 5 MHz step.
-            View.FreqStep = (_distTimeAid.FreqSpan / (numOfPoints - 1)).Format();                        
+            View.FreqStep = (_distTimeAid.FreqSpan / (numOfPoints - 1)).Format(TerminatorType.FreqUnit);                        
             View.FireDTFAidInfoReadyEvent();
         }
 
@@ -201,13 +197,13 @@ namespace ZENDARO.VnaGui.Presenter
         private void FrequencyAppNumPointsChangeEvent(object sender, ZENDARO.Common.Events.OneParamEventArg<int> e)
         {
             App.MessageIsOn = AnyDisplayTraceInDistanceDomain();
-            UpdateDMax(_frequencyApp.Start, _frequencyApp.Stop, _frequencyApp.NumPoints, LineMediaSetup.LineMediaCollection[LineType.Cable].PropVelOrCutOffFreq, LineMediaSetup.LineMediaCollection[LineType.Waveguide].PropVelOrCutOffFreq, LineMediaSetup.LineType == LineType.Waveguide);
+            UpdateDMax(_frequencyApp.Start, _frequencyApp.Stop, _frequencyApp.NumPoints, LineMediaSetup.LineMediaCollection[LineType.Coaxial].PropVelOrCutOffFreq, LineMediaSetup.LineMediaCollection[LineType.Waveguide].PropVelOrCutOffFreq, LineMediaSetup.LineType == LineType.Waveguide);
         }
 
         private void FrequencyAppFrequencyChangedEvent(object sender, ZENDARO.Common.Events.OneParamEventArg<double> e)
         {
             App.MessageIsOn = AnyDisplayTraceInDistanceDomain();
-            UpdateDMax(_frequencyApp.Start, _frequencyApp.Stop, _frequencyApp.NumPoints, LineMediaSetup.LineMediaCollection[LineType.Cable].PropVelOrCutOffFreq, LineMediaSetup.LineMediaCollection[LineType.Waveguide].PropVelOrCutOffFreq, LineMediaSetup.LineType == LineType.Waveguide);
+            UpdateDMax(_frequencyApp.Start, _frequencyApp.Stop, _frequencyApp.NumPoints, LineMediaSetup.LineMediaCollection[LineType.Coaxial].PropVelOrCutOffFreq, LineMediaSetup.LineMediaCollection[LineType.Waveguide].PropVelOrCutOffFreq, LineMediaSetup.LineType == LineType.Waveguide);
             // With no listed cable selected, the cable loss stays as the user set it, and only the
             // ranges are refreshed.
             if (View.CableNameIndex == 0) return;
@@ -273,7 +269,7 @@ namespace ZENDARO.VnaGui.Presenter
                 // Loss units follow the distance unit: metres give dB per metre, and anything else
                 // gives dB per foot. Both the cable and the waveguide terminators are switched
                 // together.
-                _waveguideLossTerminator = _cableLossTerminator = _distTerminator == TerminatorType.Meter ? TerminatorType.DbPerMeter : TerminatorType.DbPerFoot;
+                _waveguideLossTerminator = _cableLossTerminator = _distTerminator == TerminatorType.DistanceMeterUnit ? TerminatorType.LossPerMeter : TerminatorType.LossPerFt;
             }
         }
 
@@ -289,7 +285,7 @@ namespace ZENDARO.VnaGui.Presenter
             _maxDistance = ParameterFactory.GetParameters().GetDouble("DistStop").Max;
             // The time limit is derived from the distance limit through a propagation-velocity
             // conversion.
-            _maxTime = _maxDistance.ConvertDistanceToTimeWPropVel();
+            _maxTime = _maxDistance.ConvertDistanceToTimeWPropVel(ParameterFactory.GetParameters().GetDouble("PropVelocity").Min);
             _waveguideLossTerminator = ParameterFactory.GetParameters().GetDouble("WaveguideLoss").Terminator;
             _cutoffFrequencyTerminator = ParameterFactory.GetParameters().GetDouble("CutoffFrequency").Terminator;
             _timeTerminator = TerminatorType.Second;
@@ -411,7 +407,7 @@ namespace ZENDARO.VnaGui.Presenter
                 (v, a) =>
                 {
                     a.MessageIsOn = !_initialization;
-                    a.Windowing = v.WindowType;
+                    a.Windowing = (TDWindowShapeEnum)v.WindowType;
                 }
             );
 
@@ -422,7 +418,7 @@ namespace ZENDARO.VnaGui.Presenter
                     {
                         a.MessageIsOn = !_initialization;
                         var viewCableLoss = v.CableLoss.MSKParse(_cableLossTerminator);
-                        var appCableLoss = LineMediaSetup.LineMediaCollection[LineType.Cable].LineLoss;
+                        var appCableLoss = LineMediaSetup.LineMediaCollection[LineType.Coaxial].LineLoss;
                         // Losses are compared against a fixed tolerance of 1E-7 rather than with
                         // EssentiallyEqual.
                         if (viewCableLoss.EqualTo(appCableLoss,DoubleTolerance))
@@ -444,7 +440,7 @@ namespace ZENDARO.VnaGui.Presenter
                 {
                     a.MessageIsOn = !_initialization;
                     var viewPropVel = v.PropVelocity.MSKParse(_propVelocityTerminator);
-                    var appPropVel = LineMediaSetup.LineMediaCollection[LineType.Cable].PropVelOrCutOffFreq;
+                    var appPropVel = LineMediaSetup.LineMediaCollection[LineType.Coaxial].PropVelOrCutOffFreq;
                     if (viewPropVel.EssentiallyEqual(appPropVel))
                     {
                         View.PropVelocity = viewPropVel.Format(_propVelocityTerminator);
@@ -520,7 +516,7 @@ namespace ZENDARO.VnaGui.Presenter
         private void UpdateProcessingType(TDResponseType processingType)
         {
             View.SetAvailableResponseType(processingType == TDResponseType.Bandpass
-                ? new List<TDResponseType> { TDResponseType.Bandpass, TDResponseType.BandpassPhase} : new List<TDResponseType> { TDResponseType.LowpassImpulse, TDResponseType.LowpassStep });
+                ? new List<TDResponseType> { TDResponseType.Bandpass, TDResponseType.BPPhasor} : new List<TDResponseType> { TDResponseType.Lowpass, TDResponseType.LPStep });
             foreach (var ti in TracesView.Traces)
             {
                 ti.TimeDomainTraceSetup.ResponseType = processingType == TDResponseType.Bandpass ? ti.TimeDomainTraceSetup.BPResponseType : ti.TimeDomainTraceSetup.LPResponseType;
@@ -555,8 +551,8 @@ namespace ZENDARO.VnaGui.Presenter
             App.TimeStopChangedEvent += AppStopTimeChangedEvent;
             App.WindowShapeChangedEvent += AppWindowShapeChangedEvent;
             LineMediaSetup.LineMediaTypeChangedEvent += LineMediaSetupLineMediaSetupTypeChangedEvent;
-            LineMediaSetup.LineMediaCollection[LineType.Cable].LineLossChangedEvent += LineMediaLineLossChangedEvent;
-            LineMediaSetup.LineMediaCollection[LineType.Cable].PropVelOrCutOffFreqChangedEvent += LineMediaPropVelOrCutOffFreqChangedEvent;
+            LineMediaSetup.LineMediaCollection[LineType.Coaxial].LineLossChangedEvent += LineMediaLineLossChangedEvent;
+            LineMediaSetup.LineMediaCollection[LineType.Coaxial].PropVelOrCutOffFreqChangedEvent += LineMediaPropVelOrCutOffFreqChangedEvent;
             LineMediaSetup.LineMediaCollection[LineType.Waveguide].LineLossChangedEvent += WaveguideLineLossChangedEvent;
             LineMediaSetup.LineMediaCollection[LineType.Waveguide].PropVelOrCutOffFreqChangedEvent += WaveguidePropVelOrCutOffFreqChangedEvent;
             SubscribeDTFAidEvents();
@@ -577,8 +573,8 @@ namespace ZENDARO.VnaGui.Presenter
             App.TimeStopChangedEvent -= AppStopTimeChangedEvent;
             App.WindowShapeChangedEvent -= AppWindowShapeChangedEvent;
             LineMediaSetup.LineMediaTypeChangedEvent -= LineMediaSetupLineMediaSetupTypeChangedEvent;
-            LineMediaSetup.LineMediaCollection[LineType.Cable].LineLossChangedEvent -= LineMediaLineLossChangedEvent;
-            LineMediaSetup.LineMediaCollection[LineType.Cable].PropVelOrCutOffFreqChangedEvent -= LineMediaPropVelOrCutOffFreqChangedEvent;
+            LineMediaSetup.LineMediaCollection[LineType.Coaxial].LineLossChangedEvent -= LineMediaLineLossChangedEvent;
+            LineMediaSetup.LineMediaCollection[LineType.Coaxial].PropVelOrCutOffFreqChangedEvent -= LineMediaPropVelOrCutOffFreqChangedEvent;
             LineMediaSetup.LineMediaCollection[LineType.Waveguide].LineLossChangedEvent -= WaveguideLineLossChangedEvent;
             LineMediaSetup.LineMediaCollection[LineType.Waveguide].PropVelOrCutOffFreqChangedEvent -= WaveguidePropVelOrCutOffFreqChangedEvent;
         }
@@ -683,14 +679,14 @@ namespace ZENDARO.VnaGui.Presenter
             var messageContent = String.Empty;
             switch (View.CableNameState)
             {
-                case CableInfoEnum.StringNotFound:
+                case CableInfoEnum.CableNameIncompatible:
                     messageTitle = "Setup File Contains Older Version of Cable List";
                     messageContent = "The last recalled setup file was saved with an older version of the firmware that " +
                                                     "had an incompatible cable name format.\n\n" +
                                                     "The current cable entry has been set to NONE.\n\n" +
                                                     "Choose appropriate cable from Cable List before making DTF measurements.";
                     break;
-                case CableInfoEnum.NameNotFound:
+                case CableInfoEnum.CableNameNotFound:
                     messageTitle = "Cable Name Not Found in Cable List";
                     messageContent = "The last recalled setup file contains a cable name (" + _unknownCableName + ") that cannot be found in the current Cable List.\n\n" +
                                                     "The current cable entry has been set to NONE.\n\n" +
@@ -698,9 +694,9 @@ namespace ZENDARO.VnaGui.Presenter
                     // The stored name is cleared once it has been shown in the message.
                     _unknownCableName = String.Empty;
                     break;
-                case CableInfoEnum.NameFound:
+                case CableInfoEnum.CableNameGood:
                     break;
-                case CableInfoEnum.NotFileToSave:
+                case CableInfoEnum.CableNameNotVerified:
                     break;
             }
 
@@ -710,12 +706,12 @@ namespace ZENDARO.VnaGui.Presenter
 
             // The state is reset after each check, so a message for a recalled setup appears only
             // once.
-            View.CableNameState = CableInfoEnum.NameFound;
+            View.CableNameState = CableInfoEnum.CableNameGood;
         }
 
         private void ProcessCableNameState()
         {
-            if (View.CableNameState == CableInfoEnum.NameNotFound)
+            if (View.CableNameState == CableInfoEnum.CableNameNotFound)
             {
                 _unknownCableName = View.CableName;
                 // An unknown or incompatible cable is replaced by the "none" entry with default
@@ -723,7 +719,7 @@ namespace ZENDARO.VnaGui.Presenter
                 SetCableAsNone();
                 return;
             }
-            if (View.CableNameState == CableInfoEnum.StringNotFound)
+            if (View.CableNameState == CableInfoEnum.CableNameIncompatible)
             {
                 SetCableAsNone();
             }
@@ -744,7 +740,7 @@ namespace ZENDARO.VnaGui.Presenter
             // waveguide, so the selected name is cleared.
             if (!_inUnitConversion) View.ClearWaveguideNameIndex();
 
-            UpdateDMax(_frequencyApp.Start, _frequencyApp.Stop, _frequencyApp.NumPoints, LineMediaSetup.LineMediaCollection[LineType.Cable].PropVelOrCutOffFreq, LineMediaSetup.LineMediaCollection[LineType.Waveguide].PropVelOrCutOffFreq, LineMediaSetup.LineType == LineType.Waveguide);
+            UpdateDMax(_frequencyApp.Start, _frequencyApp.Stop, _frequencyApp.NumPoints, LineMediaSetup.LineMediaCollection[LineType.Coaxial].PropVelOrCutOffFreq, LineMediaSetup.LineMediaCollection[LineType.Waveguide].PropVelOrCutOffFreq, LineMediaSetup.LineType == LineType.Waveguide);
             UpdateCableInfoBelowGraph();
         }
 
@@ -764,13 +760,13 @@ namespace ZENDARO.VnaGui.Presenter
             if (!_inUnitConversion)
                 View.PropVelocity = ((decimal)e.Arg1).Format(_propVelocityTerminator);
             
-            UpdateDMax(_frequencyApp.Start, _frequencyApp.Stop, _frequencyApp.NumPoints, LineMediaSetup.LineMediaCollection[LineType.Cable].PropVelOrCutOffFreq, LineMediaSetup.LineMediaCollection[LineType.Waveguide].PropVelOrCutOffFreq, LineMediaSetup.LineType == LineType.Waveguide);
+            UpdateDMax(_frequencyApp.Start, _frequencyApp.Stop, _frequencyApp.NumPoints, LineMediaSetup.LineMediaCollection[LineType.Coaxial].PropVelOrCutOffFreq, LineMediaSetup.LineMediaCollection[LineType.Waveguide].PropVelOrCutOffFreq, LineMediaSetup.LineType == LineType.Waveguide);
             UpdateCableInfoBelowGraph();
         }
 
         private void LineMediaSetupLineMediaSetupTypeChangedEvent(object sender, ZENDARO.Common.Events.OneParamEventArg<LineType> e)
         {
-            UpdateDMax(_frequencyApp.Start, _frequencyApp.Stop, _frequencyApp.NumPoints, LineMediaSetup.LineMediaCollection[LineType.Cable].PropVelOrCutOffFreq, LineMediaSetup.LineMediaCollection[LineType.Waveguide].PropVelOrCutOffFreq, LineMediaSetup.LineType == LineType.Waveguide);
+            UpdateDMax(_frequencyApp.Start, _frequencyApp.Stop, _frequencyApp.NumPoints, LineMediaSetup.LineMediaCollection[LineType.Coaxial].PropVelOrCutOffFreq, LineMediaSetup.LineMediaCollection[LineType.Waveguide].PropVelOrCutOffFreq, LineMediaSetup.LineType == LineType.Waveguide);
             UpdateCableInfoBelowGraph();
         }
 
@@ -785,8 +781,8 @@ namespace ZENDARO.VnaGui.Presenter
 
         private void AppWindowShapeChangedEvent(object sender, ZENDARO.Common.Events.OneParamEventArg<TDWindowShapeEnum> e)
         {
-            View.WindowType = e.Arg1;
-            UpdateDMax(_frequencyApp.Start, _frequencyApp.Stop, _frequencyApp.NumPoints, LineMediaSetup.LineMediaCollection[LineType.Cable].PropVelOrCutOffFreq, LineMediaSetup.LineMediaCollection[LineType.Waveguide].PropVelOrCutOffFreq, LineMediaSetup.LineType == LineType.Waveguide);
+            View.WindowType = (GuiEnum.TDWindowType)e.Arg1;
+            UpdateDMax(_frequencyApp.Start, _frequencyApp.Stop, _frequencyApp.NumPoints, LineMediaSetup.LineMediaCollection[LineType.Coaxial].PropVelOrCutOffFreq, LineMediaSetup.LineMediaCollection[LineType.Waveguide].PropVelOrCutOffFreq, LineMediaSetup.LineType == LineType.Waveguide);
         }
 
         private void AppStopDistChangedEvent(object sender, ZENDARO.Common.Events.OneParamEventArg<Double> e)

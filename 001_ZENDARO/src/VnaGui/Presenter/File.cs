@@ -84,18 +84,18 @@ public class File : IDisposable
     }
     void PerformRecallOperation()
     {
-        MessageCenter.Instance.LogMessage(SourceEnum.SystemGUI, MessageEnum.StartingRecall);
+        MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.Recalling);
         SaveRecallMessage saveRecallMessage = default(SaveRecallMessage);
         try
         {
-            var app = _app.Recall(GetPathWithName(), _view.FileType, ref saveRecallMessage);
+            var app = _app.Recall(GetPathWithName(), _view.FileType, out saveRecallMessage);
             if (app != null)
             {
                 var systemView = (ISystemView)app;
                 // Existing presenters are disposed before the recalled view becomes current.
                 PresenterFactory.Instance.Dispose();
-                ViewController.GetController().CurrentView = systemView;
-                MessageCenter.Instance.LogMessage(SourceEnum.SystemGUI, MessageEnum.RecallCompleted);
+                ((ViewController)ViewController.GetController()).CurrentView = systemView;
+                MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.RecallCompleted);
                 // After the view switch, the recall result is reported through the control of the
                 // view that was current before the recall.
                 var prevSv = ViewController.GetController().LastView;
@@ -109,13 +109,13 @@ public class File : IDisposable
                 // it is still reported as completed rather than failed.
                 if (saveRecallMessage== SaveRecallMessage.None)
                 {
-                    MessageCenter.Instance.LogMessage(SourceEnum.SystemGUI, MessageEnum.RecallCompleted);
+                    MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.RecallCompleted);
                     ((ISystemControl)v.SystemControl).File.FireRecallCompletedEvent();
                 }
                 else
                 {
                     ((ISystemControl)v.SystemControl).File.FireRecallFailedEvent();
-                    MessageCenter.Instance.LogMessage(SourceEnum.SystemGUI, MessageEnum.RecallFailed);
+                    MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.RecallFailed);
                 }
             }
         }
@@ -147,7 +147,7 @@ public class File : IDisposable
             case FileType.Measurement:
                 // Measurement saves always embed a full-colour PNG with no note, whatever the
                 // screen capture settings say.
-                _app.MeasurementSetup.ColorScheme = ImageColorSchemeEnum.Everything;
+                _app.MeasurementSetup.ColorScheme = ImageColorSchemeEnum.Normal;
                 _app.MeasurementSetup.ImageType = ImageFormat.Png;
                 _app.MeasurementSetup.ImageNoteType = ImageNoteTypeEnum.None;
                 // The previous image is disposed before it is replaced so its bitmap is not leaked
@@ -165,10 +165,10 @@ public class File : IDisposable
                 }
                
                 break;
-            case FileType.TouchstoneFile:
+            case FileType.S2P:
                 _app.S2PSetup.S2PType = _view.S2PType;
                 break;
-            case FileType.ASCIIFormattedText:
+            case FileType.Text:
                 _app.TextSetup.TextType = _view.TextType;
                 break;
         }
@@ -176,18 +176,18 @@ public class File : IDisposable
     }
     void PerformSaveOperation()
     {
-        MessageCenter.Instance.LogMessage(SourceEnum.SystemGUI, MessageEnum.StartingSave);
+        MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.Saving);
         try
         {
             if (_app.Save(GetPathWithName(), _view.FileType))
             {
                 _view.FireSaveCompletedEvent();
-                MessageCenter.Instance.LogMessage(SourceEnum.SystemGUI, MessageEnum.SaveCompleted);
+                MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.SaveCompleted);
             }
             else
             {
                 _view.FireSaveFailedEvent();
-                MessageCenter.Instance.LogMessage(SourceEnum.SystemGUI, MessageEnum.SaveFailed);
+                MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.SaveFailed);
             }
         }
         finally
@@ -209,7 +209,7 @@ public class File : IDisposable
         string message = System.IO.Path.GetFileName(e.Arg2) + " saved to" + System.IO.Path.GetDirectoryName(e.Arg2).Replace("\\User\\", " ");
         if (_app.Save(GetPathWithName(), _view.FileType))
         {
-            MessageCenter.Instance.ShowMessage(string.Empty, message, MessageTypeEnum.Information, DisplayLocationEnum.BottomLeftBottomRight);
+            MessageCenter.Instance.ShowMessage(string.Empty, message, MessageTypeEnum.Info, DisplayLocationEnum.StatusBar);
         }
     }
 
@@ -234,10 +234,10 @@ public class File : IDisposable
 
     void SetupAppImage(IScreenCapture imageSetup)
     {
-        _app.ImageSetup.ColorScheme= imageSetup.ColorMode;
+        _app.ImageSetup.ColorScheme= (ImageColorSchemeEnum)imageSetup.ColorMode;
         _app.ImageSetup.ImageNote = imageSetup.Label;
         // Any label location other than Top maps to a Bottom note.
-        _app.ImageSetup.ImageNoteType = imageSetup.LabelLocation == LabelLocation.Top ? ImageNoteTypeEnum.Top : ImageNoteTypeEnum.Bottom;
+        _app.ImageSetup.ImageNoteType = imageSetup.LabelLocation == LabelLocation.Header ? ImageNoteTypeEnum.Header : ImageNoteTypeEnum.Footer;
         if(_app.ImageSetup.Image!= null)
         {
             _app.ImageSetup.Image.Dispose();

@@ -2,6 +2,7 @@ using System;
 using ZENDARO.Common.Events;
 using ZENDARO.Core.Presenter;
 using ZENDARO.Core.View;
+using ZENDARO.Core.View.LinqExressionExtension;
 using ZENDARO.VnaApp.RFCalibration;
 using ZENDARO.VnaGui.View;
 

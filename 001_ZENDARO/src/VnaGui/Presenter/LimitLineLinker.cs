@@ -20,8 +20,9 @@ using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Vna.App.LimitLines;
 using ZENDARO.Vna.Extensions;
 using ZENDARO.VnaGui.View;
-using ComplexMath;
 using IMessageCenter = ZENDARO.Common.MessageCenters.IMessageCenter;
+using ITrace = ZENDARO.VnaApp.Traces.ITrace;
+using IScaling = ZENDARO.VnaApp.Scalings.IScaling;
 
 namespace ZENDARO.VnaGui.Presenter
 {
@@ -577,8 +578,8 @@ namespace ZENDARO.VnaGui.Presenter
             SoundAlarm(chunkFail || fullSweepFail);
 
             ((ILimitLineControllerPresenter)View).SetLimitLinePassedFlag(fullSweepFail
-                                            ? LimitLineResultEnum.Failed
-                                            : LimitLineResultEnum.Passed);
+                                            ? LimitLineResultEnum.Fail
+                                            : LimitLineResultEnum.Pass);
         }
 
         private void App_UpdatedDisplayIndicesEvent(object sender, EventArgs e)
@@ -976,10 +977,10 @@ namespace ZENDARO.VnaGui.Presenter
             // The validator returns a value that may differ from the input. An out-of-range value
             // is logged as outside the scale, and the returned value is used instead.
             var result = llc.RangeValidator.Validate(newValue, out validatedValue);
-            if (result == ValidationResult.Outside)
+            if (result == ValidationResult.OutOfAbsoluteRange)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.Trace, ParamEnum.Trace,
-                                                      MessageEnum.LimitlineOutsideOfScaleBoundaries);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.TraceNumber,
+                                                      MessageEnum.OutOfAbsoluteRange);
             }
             return validatedValue;
         }
@@ -988,7 +989,7 @@ namespace ZENDARO.VnaGui.Presenter
         {
             if (isOn == OnOffStatus.On)
             {
-                if (Trace.GraphType == GraphTypeEnum.Smith || Trace.GraphType == GraphTypeEnum.InverseSmith)
+                if (Trace.GraphType == GraphTypeEnum.SmithChartImpedance || Trace.GraphType == GraphTypeEnum.SmithChartAdmitance)
                 {
                     return true;
                 }
@@ -1001,7 +1002,7 @@ namespace ZENDARO.VnaGui.Presenter
         {
             bool isCircularGraph = false;
 
-            if (Trace.GraphType == GraphTypeEnum.Smith || Trace.GraphType == GraphTypeEnum.InverseSmith)
+            if (Trace.GraphType == GraphTypeEnum.SmithChartImpedance || Trace.GraphType == GraphTypeEnum.SmithChartAdmitance)
             {
                 isCircularGraph = true;
             }

@@ -96,7 +96,7 @@ namespace ZENDARO.VnaGui.Presenter
                 if (v.TrackingMode == TrackingMode.Peak)
                 {
                     App.Value.MarkerSearch.SearchType = MarkerSearchType.Peak;
-                    MessageCenter.Instance.LogMessage(SourceEnum.FLow, MessageEnum.GenericErrorKnown);
+                    MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.PeakTrackingOn);
                 }
 
             });
@@ -290,12 +290,12 @@ namespace ZENDARO.VnaGui.Presenter
             // On a change of direction the acceleration resets to the slowest angle. Setting
             // _previousClick to 100 makes the tick difference large for any ordinary TickCount, so
             // the first click in the new direction does not speed up.
-            if (_lastDirection != Direction.Right)
+            if (_lastDirection != Direction.Clockwise)
             {
                 _previousClick = 100;
                 _workingAngle = 1;
             }
-            _lastDirection = Direction.Right;
+            _lastDirection = Direction.Clockwise;
 
             var currTicks = Environment.TickCount;
             // TickCount wraps around, but int subtraction still yields the elapsed milliseconds
@@ -307,9 +307,9 @@ namespace ZENDARO.VnaGui.Presenter
             // The boundary-invalid state is cleared after stepping, so a marker stuck at a bound
             // can be moved again.
             App.Value.MarkerDataPointValue = stepVal.OldValue + stepVal.Step;
-            if (App.Value.ValidState == MarkerValidState.LowerBoundaryInvalid  
-                || App.Value.ValidState == MarkerValidState.UpperBoundaryInvalid  )//if the marker is invalid, shouldn't we be able to twiddle back and make it valid?
-                App.Value.ValidState = MarkerValidState.Valid;
+            if (App.Value.ValidState == MarkerValidState.OutOfLowBound  
+                || App.Value.ValidState == MarkerValidState.OutOfHighBound  )//if the marker is invalid, shouldn't we be able to twiddle back and make it valid?
+                App.Value.ValidState = MarkerValidState.InBound;
             _previousClick = currTicks;
 
         }
@@ -352,12 +352,12 @@ namespace ZENDARO.VnaGui.Presenter
             if (!_dc.IsOn) return;
 
             // Same reset as the forward path, for leftward turns.
-            if (_lastDirection != Direction.Left)
+            if (_lastDirection != Direction.AntiClockwise)
             {
                 _previousClick = 100;
                 _workingAngle = 1;
             }
-            _lastDirection = Direction.Left;
+            _lastDirection = Direction.AntiClockwise;
 
             var currTicks = Environment.TickCount;
             var diff = currTicks - _previousClick;
@@ -365,9 +365,9 @@ namespace ZENDARO.VnaGui.Presenter
             StepContext stepVal  = GetStepValue();
 
             App.Value.MarkerDataPointValue = stepVal.OldValue - stepVal.Step;
-            if (App.Value.ValidState == MarkerValidState.LowerBoundaryInvalid 
-                || App.Value.ValidState == MarkerValidState.UpperBoundaryInvalid  )//if the marker is invalid, shouldn't we be able to twiddle back and make it valid?
-                App.Value.ValidState = MarkerValidState.Valid;
+            if (App.Value.ValidState == MarkerValidState.OutOfLowBound 
+                || App.Value.ValidState == MarkerValidState.OutOfHighBound  )//if the marker is invalid, shouldn't we be able to twiddle back and make it valid?
+                App.Value.ValidState = MarkerValidState.InBound;
             _previousClick = currTicks;
         }
 

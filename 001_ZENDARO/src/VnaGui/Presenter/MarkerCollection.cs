@@ -8,10 +8,12 @@ using ZENDARO.Common.Utilities;
 using ZENDARO.Common.Validations;
 using ZENDARO.Core.Presenter;
 using ZENDARO.Core.View;
+using ZENDARO.Core.View.LinqExressionExtension;
 using ZENDARO.VnaApp.Events;
 using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 using static ZENDARO.VnaGui.View.GuiEnum;
+using static ZENDARO.Core.View.CoreGuiEnum;
 
 namespace ZENDARO.VnaGui.Presenter
 {
@@ -101,8 +103,8 @@ namespace ZENDARO.VnaGui.Presenter
 										 // When the view has no active marker (None), the
 										 // validator is skipped and 0 is sent to the app.
 										 int vNum = 0;
-										 int vx = v.ActiveMarkerNumber.ToInt("Mkr");
-										 if (v.ActiveMarkerNumber != MarkerEnum.None)
+										 int vx = v.ActiveMarkerNumber.ToInt<MarkerEnum>("Mkr");
+										 if (v.ActiveMarkerNumber != MarkerEnum.AllOff)
 										 {
 											 ActiveMarkerNumberValidator.Validate(vx, out vNum);
 										 }
@@ -205,6 +207,16 @@ namespace ZENDARO.VnaGui.Presenter
 			Convert.ToBoolean(sender).IsTrue(EnableMarkerTouch, DiableMarkerTouch)();
 		}
 
+		private void EnableMarkerTouch()
+		{
+			MarkerControl.EnableTouch();
+		}
+
+		private void DiableMarkerTouch()
+		{
+			MarkerControl.DisableTouch();
+		}
+
 		internal IValidator<int> ActiveMarkerNumberValidator { get; set; }
 
 		internal bool ResetLazyMarkerView { get; set; }
@@ -244,7 +256,7 @@ namespace ZENDARO.VnaGui.Presenter
 
 			// Setting Off and then resolving runs the registered MarkerDisplayMode handler. That
 			// handler updates the display control and fires MarkerDisplayModeChangedEvent.
-			View.MarkerDisplayMode = MarkerDisplayMode.Off;
+			View.MarkerDisplayMode = MarkerDisplayMode.MarkerAndTableOff;
 			ResolveViewChange(View.GetPropertyName(i => i.MarkerDisplayMode), View);
 		}
 
@@ -442,7 +454,7 @@ namespace ZENDARO.VnaGui.Presenter
 
 		private void AppActiveMarkerNumEvent(object sender, MarkerEventArgs<MarkerEnum> e)
 		{
-			if (e.MarkerNum != MarkerEnum.None)
+			if (e.MarkerNum != MarkerEnum.AllOff)
 			{
 				_displayControl.ActiveMarkerNum = e.MarkerNum;
 				View.NotifyActiveMarkerChanged(e.MarkerNum);
@@ -462,11 +474,11 @@ namespace ZENDARO.VnaGui.Presenter
 		{
 			// Marker A is sent to the peak and marker B to the valley, each searched without
 			// boundary markers.
-			App[MarkerEnum.A].MarkerSearch.SearchType = MarkerSearchType.Peak;
-			App[MarkerEnum.A].MarkerSearch.Search();
+			App[MarkerEnum.Mkr1].MarkerSearch.SearchType = MarkerSearchType.Peak;
+			App[MarkerEnum.Mkr1].MarkerSearch.Search();
 
-			App[MarkerEnum.B].MarkerSearch.SearchType = MarkerSearchType.Valley;
-			App[MarkerEnum.B].MarkerSearch.Search();
+			App[MarkerEnum.Mkr2].MarkerSearch.SearchType = MarkerSearchType.Valley;
+			App[MarkerEnum.Mkr2].MarkerSearch.Search();
 		}
 
 		private void ViewTurnAllMarkerOff(object sender, EventArgs e)

@@ -3,7 +3,6 @@ namespace ZENDARO.VnaGui.Presenter
     using System;
     using ZENDARO.VnaApp;
     using ZENDARO.VnaGui.View;
-    using ZENDARO.Core.Interfaces.VnaApp;
     using ZENDARO.Core.Presenter;
     using ZENDARO.Core.View.LinqExressionExtension;
     using ZENDARO.Core.Interfaces.SysServices.NetworkConectivity;
@@ -56,7 +55,7 @@ namespace ZENDARO.VnaGui.Presenter
         {
             // Only a static configuration is pushed at start; a DHCP unit is left to obtain its
             // own address.
-            if (View.IPAddressType == GuiEnum.IPAddressType.STATIC)
+            if (View.IPAddressType == GuiEnum.IPAddressType.Static)
             {
                 App.ApplyStaticIPaddress();
             }
@@ -79,7 +78,7 @@ namespace ZENDARO.VnaGui.Presenter
         private void NetworkConnectivityApplyNetworkSettingEvent(object sender, EventArgs e)
         {
             // Apply follows the mode chosen in the view, not the mode the app last reported.
-            if (View.IPAddressType == GuiEnum.IPAddressType.DHCP)
+            if (View.IPAddressType == GuiEnum.IPAddressType.Dynamic)
             {
                 App.EnableDHCP();
             }
@@ -106,7 +105,7 @@ namespace ZENDARO.VnaGui.Presenter
 
             // Mode is set before the static fields, so those fields are filled for either mode and
             // can be edited before switching to static.
-            View.IPAddressType = (App.DHCPEnabled ? GuiEnum.IPAddressType.DHCP : GuiEnum.IPAddressType.STATIC);
+            View.IPAddressType = (App.DHCPEnabled ? GuiEnum.IPAddressType.Dynamic : GuiEnum.IPAddressType.Static);
             View.StaticIPAddress = App.GetStatisIPAddress();
             View.StaticSubnetMask = App.GetStatisSubnetMask();
             View.StaticGateway = App.GetStaticDefaultGateway();

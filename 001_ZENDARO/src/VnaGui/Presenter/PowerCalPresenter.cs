@@ -23,7 +23,7 @@ namespace ZENDARO.VnaGui.Presenter
             // The view starts with the controller's current step count, so a reopened panel shows
             // the last completed step.
             view.CalStep = app.PowerCalStepCompleted;
-            view.CalStatus = GuiEnum.PowerCalStatus.NOT_RUNNING;
+            view.CalStatus = GuiEnum.PowerCalStatus.Aborted;
 
             view.StartCalEvent += View_StartCalEvent;
             view.AbortCalEvent += View_AbortCalEvent;
@@ -65,7 +65,7 @@ namespace ZENDARO.VnaGui.Presenter
         {
             // Status is shown as running before the run starts, so the view reflects it even if
             // the run raises completion or abort events right away.
-            View.CalStatus = GuiEnum.PowerCalStatus.RUNNING;
+            View.CalStatus = GuiEnum.PowerCalStatus.InProgress;
             // Reset precedes preparation so the chosen port starts without leftover state from an
             // earlier run.
             App.Reset();
@@ -94,27 +94,27 @@ namespace ZENDARO.VnaGui.Presenter
         {
             var info = App.CalInfo;
 
-            View.PowerCalInfo.Port1Status = ToStringCalStatus(info[PortNumberEnum.PORT_1].CalStatus);
+            View.PowerCalInfo.Port1Status = ToStringCalStatus(info[PortNumberEnum.Port1].CalStatus);
             // A port whose status maps to "None" shows "N/A" instead of a timestamp; this
             // comparison must match the default string returned by ToStringCalStatus.
             View.PowerCalInfo.Port1TimeStamp = View.PowerCalInfo.Port1Status == "None" ? "N/A" :
-                    info[PortNumberEnum.PORT_1].Timestamp.ToShortDateString() + "   " + info[PortNumberEnum.PORT_1].Timestamp.ToLongTimeString();
+                    info[PortNumberEnum.Port1].Timestamp.ToShortDateString() + "   " + info[PortNumberEnum.Port1].Timestamp.ToLongTimeString();
 
-            View.PowerCalInfo.Port2Status = ToStringCalStatus(info[PortNumberEnum.PORT_2].CalStatus);
+            View.PowerCalInfo.Port2Status = ToStringCalStatus(info[PortNumberEnum.Port2].CalStatus);
             View.PowerCalInfo.Port2TimeStamp = View.PowerCalInfo.Port2Status == "None" ? "N/A" :
-                    info[PortNumberEnum.PORT_2].Timestamp.ToShortDateString() + "   " + info[PortNumberEnum.PORT_2].Timestamp.ToLongTimeString();
+                    info[PortNumberEnum.Port2].Timestamp.ToShortDateString() + "   " + info[PortNumberEnum.Port2].Timestamp.ToLongTimeString();
         }
 
         private string ToStringCalStatus(VnaEnum.CalStatus calStatus)
         {
             switch (calStatus)
             {
-                case VnaEnum.CalStatus.PASS_PWR_CAL:
+                case VnaEnum.CalStatus.CalPass:
                 // NOT_GENERATED is reported as "Passed" along with PASS_PWR_CAL; every other
                 // status falls to "None".
-                case VnaEnum.CalStatus.NOT_GENERATED:
+                case VnaEnum.CalStatus.CalNotExist:
                     return "Passed";
-                case VnaEnum.CalStatus.FAIL_PWR_CAL:
+                case VnaEnum.CalStatus.CalFail:
                     return "Failed";
                 default:
                     return "None";
@@ -123,28 +123,28 @@ namespace ZENDARO.VnaGui.Presenter
 
         private void App_PowerCalCompleted(object sender, OneParamEventArg<PortNumberEnum> e)
         {
-            MessageCenter.Instance.LogMessage(SourceEnum.APP, MessageEnum.CHARACTERIZATION_CALIBRATION_QUOTE_START);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.PowerCalInProgress);
             // The step count is read again on completion, so the view shows the final step
             // reached.
             View.CalStep = App.PowerCalStepCompleted;
-            View.CalStatus = GuiEnum.PowerCalStatus.COMPLETED;
-            MessageCenter.Instance.LogMessage(SourceEnum.APP, MessageEnum.CHARACTERIZATION_CALIBRATION_COMPLETED);
+            View.CalStatus = GuiEnum.PowerCalStatus.Complete;
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.PowerCalCompleted);
 
         }
 
         private void App_PowerCalAborted(object sender, System.EventArgs e)
         {
-            MessageCenter.Instance.LogMessage(SourceEnum.APP, MessageEnum.CHARACTERIZATION_CALIBRATION_QUOTE_START);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.PowerCalInProgress);
             // An abort returns the view to not running rather than to a separate aborted state.
-            View.CalStatus = GuiEnum.PowerCalStatus.NOT_RUNNING;
-            MessageCenter.Instance.LogMessage(SourceEnum.APP, MessageEnum.CHARACTERIZATION_CALIBRATION_ABORTED);
+            View.CalStatus = GuiEnum.PowerCalStatus.Aborted;
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.PowerCalAborted);
         }
 
         private void App_PowerCalErased(object sender, System.EventArgs e)
         {
-            MessageCenter.Instance.LogMessage(SourceEnum.APP, MessageEnum.CHARACTERIZATION_CALIBRATION_ERASE);
-            View.CalStatus = GuiEnum.PowerCalStatus.ERASED;
-            MessageCenter.Instance.LogMessage(SourceEnum.APP, MessageEnum.CHARACTERIZATION_CALIBRATION_ERASE);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.PowerCalErased);
+            View.CalStatus = GuiEnum.PowerCalStatus.Erased;
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.PowerCalErased);
 
         }
 

@@ -1,6 +1,5 @@
 using ZENDARO.Common.Utilities;
 using static ZENDARO.VnaApp.VnaEnum;
-using ZENDARO.VnaApp.Base;
 using ZENDARO.VnaGui.View;
 using ZENDARO.Vna.App.LineMediaSetup;
 
@@ -23,14 +22,14 @@ namespace ZENDARO.VnaGui.Presenter
 
         public void SetPropVel(Common.Terminator.TerminatorType terminator)
         {
-            _app.LineMediaCollection[LineType.Cable].PropVelOrCutOffFreq = _view.PropVelocity.MSKParse(terminator);
+            _app.LineMediaCollection[LineType.Coaxial].PropVelOrCutOffFreq = _view.PropVelocity.MSKParse(terminator);
             // The value is stored first and the cable selection is cleared afterwards.
             _view.ClearCableNameIndex();
         }
 
         public void SetCableLoss(Common.Terminator.TerminatorType terminator)
         {
-            _app.LineMediaCollection[LineType.Cable].LineLoss = _view.CableLoss.MSKParse(terminator);
+            _app.LineMediaCollection[LineType.Coaxial].LineLoss = _view.CableLoss.MSKParse(terminator);
             _view.ClearCableNameIndex();
         }
     }

@@ -25,10 +25,8 @@ using ZENDARO.Core.View.LinqExressionExtension;
 using OnOffStatus = ZENDARO.Core.View.CoreGuiEnum.OnOffStatus;
 using ZENDARO.Common.Extensions;
 using System.Xml.Linq;
-using ZENDARO.Common.Utilities.Interfaces;
 using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Events;
-using ZENDARO.VnaApp.Measurement;
 
 #endregion
 
@@ -64,7 +62,7 @@ namespace ZENDARO.VnaGui.Presenter {
             App.AllowPointsAndFreqAdjustmentWithCalOn = !isSonic;
             App.UseCurrentDataPointForCal = !_isSiteMasterMode;
             App.AllowCalCoeffValidateSkipped = false;
-            App.MeasurementGraphType = _isSiteMasterMode ? GraphTypeEnum.Magnitude : GraphTypeEnum.Phase;
+            App.MeasurementGraphType = _isSiteMasterMode ? GraphTypeEnum.LogMag : GraphTypeEnum.Phase;
 
             if (appInstaCal != null) {
                 _appInstaCal = appInstaCal;
@@ -108,7 +106,7 @@ namespace ZENDARO.VnaGui.Presenter {
                     // same pattern repeats in the other setting handlers.
                     if (View.InCalState) {
                         View.CalType = App.CalSetting.CalType.ToGuiCalType(App.CalSetting.IsScalar, App.CalSetting.PortSelection);
-                        MessageCenter.Instance.LogMessage(SourceEnum.RFCoreApp, ParamEnum.CalType_Param, MessageEnum.ReadOnlyError);
+                        MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.CalType, MessageEnum.ChangeNotAllowed);
                     } else {
                         // The cal type must be written to the calibrator before the port selection
                         // and the commit. The refreshed port params, thru params and connector
@@ -123,8 +121,8 @@ namespace ZENDARO.VnaGui.Presenter {
                         // InstaCal is only kept for Port1Reflection, so any other type falls back
                         // to Standard. Otherwise the CalMode handler is re-run so SonicCalMethod
                         // follows the new CalType.
-                        if (View.CalMode == GuiEnum.CalMode.InstaCal && View.CalType != GuiEnum.CalType.Port1Reflection) {
-                            View.CalMode = GuiEnum.CalMode.Standard;
+                        if (View.CalMode == GuiEnum.CalMode.Automatic && View.CalType != GuiEnum.CalType.FullReflPort1) {
+                            View.CalMode = GuiEnum.CalMode.Manual;
                         } else {
                             ResolveViewChange(View.GetPropertyName(i => i.CalMode), View);
                         }
@@ -134,26 +132,26 @@ namespace ZENDARO.VnaGui.Presenter {
                 Register(view.GetPropertyName(i => i.LineType), (v, a) => {
                     if (View.InCalState) {
                         View.LineType = App.CalSetting.LineType;
-                        MessageCenter.Instance.LogMessage(SourceEnum.RFCoreApp, ParamEnum.LineType_Param, MessageEnum.ReadOnlyError);
+                        MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.LineType, MessageEnum.ChangeNotAllowed);
                     } else {
                         a.CalSetting.LineType = v.LineType;
                         // A line type allows only one method: RFCoax allows OpenShortLoad and
                         // Waveguide allows SlidingShortLoad. The response type is taken from the
                         // matching view field.
-                        if (v.LineType == LineType.RFCoax) {
-                            v.CalMethod = CalMethod.OpenShortLoad;
-                            a.CalSetting.CalMethod = CalMethod.OpenShortLoad;
+                        if (v.LineType == LineType.Coaxial) {
+                            v.CalMethod = CalMethod.SOLT;
+                            a.CalSetting.CalMethod = CalMethod.SOLT;
                             a.CalSetting.ResponseType = v.OSLResponseType;
                             v.AvailableCalMethods = new List<CalMethod>(1) {
-                                    CalMethod.OpenShortLoad
+                                    CalMethod.SOLT
                                 };
                         }
                         else if (v.LineType == LineType.Waveguide) {
-                            v.CalMethod = CalMethod.SlidingShortLoad;
-                            a.CalSetting.CalMethod = CalMethod.SlidingShortLoad;
+                            v.CalMethod = CalMethod.SSLT;
+                            a.CalSetting.CalMethod = CalMethod.SSLT;
                             a.CalSetting.ResponseType = v.SSLResponseType;
                             v.AvailableCalMethods = new List<CalMethod>(1) {
-                                    CalMethod.SlidingShortLoad
+                                    CalMethod.SSLT
                                 };
                         }
                         a.CalSetting.CommitSettingChanges();
@@ -170,24 +168,24 @@ namespace ZENDARO.VnaGui.Presenter {
                     // half-updated pair. It is registered again once both are set.
                     UnRegister(View.GetPropertyName(i => i.CalMode));
                     switch (v.SonicCalMethod) {
-                    case GuiEnum.SonicCalMethod.InstaCalReflection:
-                        v.CalMode = GuiEnum.CalMode.InstaCal;
-                        v.CalType = GuiEnum.CalType.Port1Reflection;
+                    case GuiEnum.SonicCalMethod.Instacal:
+                        v.CalMode = GuiEnum.CalMode.Automatic;
+                        v.CalType = GuiEnum.CalType.FullReflPort1;
                         break;
 
-                    case GuiEnum.SonicCalMethod.Reflection:
-                        v.CalMode = GuiEnum.CalMode.Standard;
-                        v.CalType = GuiEnum.CalType.Port1Reflection;
+                    case GuiEnum.SonicCalMethod.OSL:
+                        v.CalMode = GuiEnum.CalMode.Manual;
+                        v.CalType = GuiEnum.CalType.FullReflPort1;
                         break;
 
-                    case GuiEnum.SonicCalMethod.OnePathTwoPort:
-                        v.CalMode = GuiEnum.CalMode.Standard;
-                        v.CalType = GuiEnum.CalType.OnePathTwoPort;
+                    case GuiEnum.SonicCalMethod.OnePathTwoPortForwardSensor:
+                        v.CalMode = GuiEnum.CalMode.Manual;
+                        v.CalType = GuiEnum.CalType.OnePathTwoPortForward;
                         break;
 
-                    case GuiEnum.SonicCalMethod.TransmissionResponse:
-                        v.CalMode = GuiEnum.CalMode.Standard;
-                        v.CalType = GuiEnum.CalType.TransmissionResponse;
+                    case GuiEnum.SonicCalMethod.TransExternalSensor:
+                        v.CalMode = GuiEnum.CalMode.Manual;
+                        v.CalType = GuiEnum.CalType.TFRForwardPath;
                         break;
                     }
                     RegisterCalModeProperty();
@@ -198,7 +196,7 @@ namespace ZENDARO.VnaGui.Presenter {
                 Register(view.GetPropertyName(i => i.CalType), new Action<IIRFCal, IRFCalibrator>((v, a) => {
                     if (View.InCalState) {
                         View.CalType = App.CalSetting.CalType.ToGuiCalType(App.CalSetting.IsScalar, App.CalSetting.PortSelection);
-                        MessageCenter.Instance.LogMessage(SourceEnum.RFCoreApp, ParamEnum.CalType_Param, MessageEnum.ReadOnlyError);
+                        MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.CalType, MessageEnum.ChangeNotAllowed);
                     } else {
                         ConfigAppCalType();
                         a.CalSetting.PortSelection = v.CalType.ToPortNumber();
@@ -213,26 +211,26 @@ namespace ZENDARO.VnaGui.Presenter {
                 Register(view.GetPropertyName(i => i.LineType), new Action<IIRFCal, IRFCalibrator>((v, a) => {
                     if (View.InCalState) {
                         View.LineType = App.CalSetting.LineType;
-                        MessageCenter.Instance.LogMessage(SourceEnum.RFCoreApp, ParamEnum.LineType_Param, MessageEnum.ReadOnlyError);
+                        MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.LineType, MessageEnum.ChangeNotAllowed);
                     } else {
                         a.CalSetting.LineType = v.LineType;
                         // During initialization the method and the available methods are left as
                         // restored in the view. They are not forced from the line type.
                         if (!_inInitialization) {
-                            if (v.LineType == LineType.RFCoax) {
-                                v.CalMethod = CalMethod.OpenShortLoad;
-                                a.CalSetting.CalMethod = CalMethod.OpenShortLoad;
+                            if (v.LineType == LineType.Coaxial) {
+                                v.CalMethod = CalMethod.SOLT;
+                                a.CalSetting.CalMethod = CalMethod.SOLT;
                                 a.CalSetting.ResponseType = v.OSLResponseType;
                                 v.AvailableCalMethods = new List<CalMethod>(1) {
-                                        CalMethod.OpenShortLoad
+                                        CalMethod.SOLT
                                     };
                             }
                             else if (v.LineType == LineType.Waveguide) {
-                                v.CalMethod = CalMethod.SlidingShortLoad;
-                                a.CalSetting.CalMethod = CalMethod.SlidingShortLoad;
+                                v.CalMethod = CalMethod.SSLT;
+                                a.CalSetting.CalMethod = CalMethod.SSLT;
                                 a.CalSetting.ResponseType = v.SSLResponseType;
                                 v.AvailableCalMethods = new List<CalMethod>(1) {
-                                        CalMethod.SlidingShortLoad
+                                        CalMethod.SSLT
                                     };
                             }
                         }
@@ -247,7 +245,7 @@ namespace ZENDARO.VnaGui.Presenter {
                 Register(view.GetPropertyName(i => i.CalMethod), (v, a) => {
                     if (View.InCalState) {
                         View.CalMethod = App.CalSetting.CalMethod;
-                        MessageCenter.Instance.LogMessage(SourceEnum.RFCoreApp, ParamEnum.CalMethod_Param, MessageEnum.ReadOnlyError);
+                        MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.CalMethod, MessageEnum.ChangeNotAllowed);
                     } else {
                         a.CalSetting.CalMethod = v.CalMethod;
                         a.CalSetting.CommitSettingChanges();
@@ -265,23 +263,23 @@ namespace ZENDARO.VnaGui.Presenter {
                     if (_conversionInProgress) {
                         return;
                     }
-                    double mks = v.ThruOffset.MSKParse(TerminatorType.Meter);
+                    double mks = v.ThruOffset.MSKParse(TerminatorType.DistanceMeterUnit);
                     double validatedValue;
                     v.ThruOffsetValidator.Validate(mks, out validatedValue);
                     // When the validated length already equals the stored thru length, only
                     // reformat the field text. This also shows a clamped value. No conversion or
                     // store is needed.
                     if (validatedValue.EssentiallyEqual(a.CalSetting.ThruRecipParams.Length)) {
-                        View.ThruOffset = TmUtilities.Format(validatedValue, TerminatorType.Meter);
+                        View.ThruOffset = TmUtilities.Format(validatedValue, TerminatorType.DistanceMeterUnit);
                         return;
                     }
                     // The flag must be set before either view field is written and cleared only
                     // after both, or each write re-enters the other handler.
                     _conversionInProgress = true;
-                    double convertedTimeValue = UnitConversion.ConvertDistanceToTimeMKS(validatedValue, View.LineType == LineType.RFCoax);
+                    double convertedTimeValue = UnitConversion.ConvertDistanceToTimeMKS(validatedValue);
                     a.CalSetting.ThruRecipParams.Length = validatedValue;
-                    View.ThruOffset = TmUtilities.Format(validatedValue, TerminatorType.Meter);
-                    View.LineDelay = TmUtilities.Format(convertedTimeValue, TerminatorType.Nanosecond);
+                    View.ThruOffset = TmUtilities.Format(validatedValue, TerminatorType.DistanceMeterUnit);
+                    View.LineDelay = TmUtilities.Format(convertedTimeValue, TerminatorType.TimeUnit);
                     _conversionInProgress = false;
                 });
 
@@ -290,27 +288,27 @@ namespace ZENDARO.VnaGui.Presenter {
                         return;
                     }
 
-                    double mks = v.LineDelay.MSKParse(TerminatorType.Nanosecond);
-                    double distanceMks = UnitConversion.ConvertTimeToDistanceMKS(mks, View.LineType == LineType.RFCoax);
+                    double mks = v.LineDelay.MSKParse(TerminatorType.TimeUnit);
+                    double distanceMks = UnitConversion.ConvertTimeToDistanceMKS(mks);
                     double validatedValue;
                     ValidationResult result = v.ThruOffsetValidator.Validate(distanceMks, out validatedValue);
                     // If the entered delay maps to a distance outside the validator's range, the
                     // delay is recomputed from the clamped distance. That keeps the delay field
                     // consistent with the length that is actually stored.
-                    if (result != ValidationResult.AllOk) {
-                        mks = UnitConversion.ConvertDistanceToTimeMKS(validatedValue, View.LineType == LineType.RFCoax);
+                    if (result != ValidationResult.Valid) {
+                        mks = UnitConversion.ConvertDistanceToTimeMKS(validatedValue);
                     }
 
                     // Same short-cut as the ThruOffset handler: the length is unchanged, so only
                     // the delay text is refreshed.
                     if (validatedValue.EssentiallyEqual(a.CalSetting.ThruRecipParams.Length)) {
-                        View.LineDelay = TmUtilities.Format(mks, TerminatorType.Nanosecond);
+                        View.LineDelay = TmUtilities.Format(mks, TerminatorType.TimeUnit);
                         return;
                     }
                     _conversionInProgress = true;
-                    View.LineDelay = TmUtilities.Format(mks, TerminatorType.Nanosecond);
+                    View.LineDelay = TmUtilities.Format(mks, TerminatorType.TimeUnit);
                     a.CalSetting.ThruRecipParams.Length = validatedValue;
-                    View.ThruOffset = TmUtilities.Format(validatedValue, TerminatorType.Meter);
+                    View.ThruOffset = TmUtilities.Format(validatedValue, TerminatorType.DistanceMeterUnit);
                     _conversionInProgress = false;
                 });
             }
@@ -322,7 +320,7 @@ namespace ZENDARO.VnaGui.Presenter {
             Register(view.GetPropertyName(i => i.OSLResponseType), new Action<IIRFCal, IRFCalibrator>((v, a) => {
                 if (View.InCalState) {
                     View.OSLResponseType = App.CalSetting.ResponseType;
-                    MessageCenter.Instance.LogMessage(SourceEnum.RFCoreApp, ParamEnum.ResponseType_Param, MessageEnum.ReadOnlyError);
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.Parameter, MessageEnum.ChangeNotAllowed);
                 } else {
                     a.CalSetting.ResponseType = v.OSLResponseType;
                     a.CalSetting.CommitSettingChanges();
@@ -333,7 +331,7 @@ namespace ZENDARO.VnaGui.Presenter {
             Register(view.GetPropertyName(i => i.SSLResponseType), (v, a) => {
                 if (View.InCalState) {
                     View.SSLResponseType = App.CalSetting.ResponseType;
-                    MessageCenter.Instance.LogMessage(SourceEnum.RFCoreApp, ParamEnum.ResponseType_Param, MessageEnum.ReadOnlyError);
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.Parameter, MessageEnum.ChangeNotAllowed);
                 } else {
                     a.CalSetting.ResponseType = v.SSLResponseType;
                     a.CalSetting.CommitSettingChanges();
@@ -401,10 +399,10 @@ namespace ZENDARO.VnaGui.Presenter {
             // The file is rebuilt from scratch each time, holding every user-defined kit in the
             // group order below. Any failure, including in the delete, only logs one save/recall
             // failure message.
-            string userCalKitPath = $@"\User\Custom\{Constants.CustomFileNames[FileNameEnum.CustomUserCalKits]}";
+            string userCalKitPath = $@"\User\Custom\{Constants.CustomFileNames[FileNameEnum.UserCalKits]}";
             try {
-                if (File.Exists(userCalKitPath)) {
-                    File.Delete(userCalKitPath);
+                if (System.IO.File.Exists(userCalKitPath)) {
+                    System.IO.File.Delete(userCalKitPath);
                 }
 
                 var fileRoot = new XElement("UserCalKits");
@@ -431,7 +429,7 @@ namespace ZENDARO.VnaGui.Presenter {
                     doc.Save(sw);
                 }
             } catch (Exception) {
-                MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.CustomUserCalkitsSaveRecallFail);
+                MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.SaveFailed);
             }
         }
 
@@ -476,7 +474,7 @@ namespace ZENDARO.VnaGui.Presenter {
                 // No connectors for this method, line and type leaves the port NotDefined. A port
                 // whose current connector is not offered falls back to the first available one.
                 if (avaibleConnectors.Count == 0) {
-                    selectedConnectorId = CalKitConst.ConnectorId.NotDefined;
+                    selectedConnectorId = CalKitConst.ConnectorId.None;
                 } else if (!avaibleConnectors.Contains(selectedConnectorId)) {
                     selectedConnectorId = avaibleConnectors[0];
                 }
@@ -734,7 +732,7 @@ namespace ZENDARO.VnaGui.Presenter {
             if (_conversionInProgress) {
                 return;
             }
-            double lineDelay = View.LineDelay.MSKParse(TerminatorType.Nanosecond);
+            double lineDelay = View.LineDelay.MSKParse(TerminatorType.TimeUnit);
             double turnValue;
             //Turn in 2 decimal places in current scale
             if (lineDelay < 1E-9) {
@@ -758,14 +756,14 @@ namespace ZENDARO.VnaGui.Presenter {
             else {
                 lineDelay -= nextValue / turnValue;
             }
-            View.LineDelay = TmUtilities.Format(lineDelay, TerminatorType.Nanosecond);
+            View.LineDelay = TmUtilities.Format(lineDelay, TerminatorType.TimeUnit);
         }
 
         private void SetLineLengthToView(double nextValue, bool isIncrease) {
             if (_conversionInProgress) {
                 return;
             }
-            double thruOffSet = View.ThruOffset.MSKParse(TerminatorType.Meter);
+            double thruOffSet = View.ThruOffset.MSKParse(TerminatorType.DistanceMeterUnit);
             double turnValue;
             //Turn in  2 decimal places in current scale
             if (thruOffSet < 0.01) {
@@ -783,7 +781,7 @@ namespace ZENDARO.VnaGui.Presenter {
             else {
                 thruOffSet -= nextValue / turnValue;
             }
-            View.ThruOffset = TmUtilities.Format(thruOffSet, TerminatorType.Meter);
+            View.ThruOffset = TmUtilities.Format(thruOffSet, TerminatorType.DistanceMeterUnit);
         }
 
         /// <summary>
@@ -901,7 +899,7 @@ namespace ZENDARO.VnaGui.Presenter {
             // NotDefined ports are skipped, so their connector settings in the calibrator stay as
             // they were.
             foreach (KeyValuePair<PortNumberEnum, CalKitConst.ConnectorId> portConnector in View.PortConnectors) {
-                if (portConnector.Value != CalKitConst.ConnectorId.NotDefined) {
+                if (portConnector.Value != CalKitConst.ConnectorId.None) {
                     ConnectorSex portConnectorSex = portConnector.Value.ToConnectorSex();
                     App.CalSetting.PortParams[portConnector.Key].ConnectorSex = portConnectorSex;
                     App.CalSetting.PortParams[portConnector.Key].ConnectorType = portConnector.Value;
@@ -913,7 +911,7 @@ namespace ZENDARO.VnaGui.Presenter {
             View.ReadyCalExist = App.FactoryCal != null;
             UpdateCalValidStatus(App.CalValidStatus, App.UserCalStatus);
             // A stored user cal that is on but invalid is forced off at start-up.
-            if (View.CalValidStatus == CalValidStatus.Error) {
+            if (View.CalValidStatus == CalValidStatus.NotOk) {
                 ViewForceOffEvent(this, EventArgs.Empty);
             }
             View.UserCalStatus = App.UserCalStatus ? OnOffStatus.On : OnOffStatus.Off;
@@ -928,19 +926,19 @@ namespace ZENDARO.VnaGui.Presenter {
             // A saved custom kit file takes precedence. Only without it are the user kits seeded
             // from the default SOLX and SSL files, and both are read when present. Any load
             // failure is only logged.
-            string userCalKitPath = $@"\User\Custom\{Constants.CustomFileNames[FileNameEnum.CustomUserCalKits]}";
+            string userCalKitPath = $@"\User\Custom\{Constants.CustomFileNames[FileNameEnum.UserCalKits]}";
             try {
-                if (File.Exists(userCalKitPath)) {
+                if (System.IO.File.Exists(userCalKitPath)) {
                     InitializeCustomUserCalKits(userCalKitPath);
                 }
                 else {
                     userCalKitPath = $@"{Constants.ExecutableDirectory}\CalKitSOLX.xml";
-                    if (File.Exists(userCalKitPath)) {
+                    if (System.IO.File.Exists(userCalKitPath)) {
                         InitializeUserCalKitsWithDefaults(userCalKitPath);
                     }
 
                     userCalKitPath = $@"{Constants.ExecutableDirectory}\CalKitSSL.xml";
-                    if (File.Exists(userCalKitPath)) {
+                    if (System.IO.File.Exists(userCalKitPath)) {
                         InitializeUserCalKitsWithDefaults(userCalKitPath);
                     }
                 }
@@ -966,7 +964,7 @@ namespace ZENDARO.VnaGui.Presenter {
             foreach (XElement facility in fileData) {
                 // A missing or unparsable id is read as SmaFemale. Only user-defined ids are
                 // applied, so built-in entries in the default file are ignored.
-                connectorId = facility.AttributeToEnum("id", CalKitConst.ConnectorId.SmaFemale);
+                connectorId = facility.AttributeToEnum("id", CalKitConst.ConnectorId.SMA_F);
                 if (CalKitConst.IsUserDefined(connectorId)) {
                     calKit = App.CalKitAccess.ResolveUserKit<ICalKit>(connectorId);
                     facility.Recall(calKit);
@@ -989,7 +987,7 @@ namespace ZENDARO.VnaGui.Presenter {
                         connectorId = CalKitConst.ToCalKitUserId(idName);
                     }
                     else {
-                        connectorId = facility.AttributeToEnum("id", CalKitConst.ConnectorId.User_Coax);
+                        connectorId = facility.AttributeToEnum("id", CalKitConst.ConnectorId.CoaxSolxUserDefined1);
                     }
 
                     ICalKit calKit = App.CalKitAccess.ResolveUserKit<ICalKit>(connectorId);
@@ -1025,7 +1023,7 @@ namespace ZENDARO.VnaGui.Presenter {
                 }
 
                 if (!App.UserCalStatus) {
-                    View.CalValidStatus = CalValidStatus.Off;
+                    View.CalValidStatus = CalValidStatus.NA;
                 }
             }
             _tempOutOfRangeStr = string.Empty;
@@ -1053,7 +1051,7 @@ namespace ZENDARO.VnaGui.Presenter {
                 return;
             }
 
-            target.Temperature = TmUtilities.Format(source.CalibratedTemperature, TerminatorType.Temperature);
+            target.Temperature = TmUtilities.Format(source.CalibratedTemperature, TerminatorType.TemperatureCelcuis);
             target.StartFreq = TmUtilities.Format(source.StartFrequency, TerminatorType.None);
             target.StopFreq = TmUtilities.Format(source.StopFrequency, TerminatorType.None);
             target.IFBW = TmUtilities.Format(source.IFBW, TerminatorType.None);
@@ -1099,7 +1097,7 @@ namespace ZENDARO.VnaGui.Presenter {
 
                 App.CoefficientsCollection.FrequencyList.ForEach(freqView.Add);
                 View.ExistingCal.CalCoefficients = View.CreateRFCoeffColl(freqView, coll, App.CoefficientsCollection.CalInfo.TimeStamp);
-                View.ExistingCal.CalValidStatus = CalValidStatus.On;
+                View.ExistingCal.CalValidStatus = CalValidStatus.Ok;
                 UpdateCalValidStatus(App.CalValidStatus, App.UserCalStatus);
             } else {
                 View.OnClearUserCal();
@@ -1120,7 +1118,7 @@ namespace ZENDARO.VnaGui.Presenter {
         private void UpdateCalValidStatus(bool isValid, bool userCalOn) {
             // Off whenever the user cal is off. Otherwise On when valid and Error when not.
             // Example: userCalOn true and isValid false gives Error.
-            View.CalValidStatus = (!userCalOn) ? CalValidStatus.Off : (isValid ? CalValidStatus.On : CalValidStatus.Error);
+            View.CalValidStatus = (!userCalOn) ? CalValidStatus.NA : (isValid ? CalValidStatus.Ok : CalValidStatus.NotOk);
         }
 
         /// <summary>
@@ -1138,17 +1136,17 @@ namespace ZENDARO.VnaGui.Presenter {
             }
 
             ZENDARO.VnaApp.RFCalibration.IRFCalCoefficientCollection coefficientsColl =
-                App.CreateRFCalCoefficientCollectionInstance(terms, coefColl.Frequency.Count(), coefColl.TimeStamp, CalStatus.On);
+                App.CreateRFCalCoefficientCollectionInstance(terms, coefColl.Frequency.Count(), coefColl.TimeStamp, CalStatus.CalGood);
             UpdateExistingCalApp(calInfo, coefficientsColl);
             App.RecallCal(calInfo, coefficientsColl, calStatus);
         }
 
         private void UpdateExistingCalApp(IExistingRFCalInfo calInfo, ZENDARO.VnaApp.RFCalibration.IRFCalCoefficientCollection coefColl) {
-            calInfo.CalibratedTemperature = (float)View.ExistingCal.Temperature.MSKParse(TerminatorType.Temperature);
+            calInfo.CalibratedTemperature = (float)View.ExistingCal.Temperature.MSKParse(TerminatorType.TemperatureCelcuis);
             calInfo.StartFrequency = View.ExistingCal.StartFreq.MSKParse(TerminatorType.None);
             calInfo.StopFrequency = View.ExistingCal.StopFreq.MSKParse(TerminatorType.None);
             calInfo.IFBW = View.ExistingCal.IFBW.MSKParse(TerminatorType.None);
-            calInfo.CalPoints = (int) View.ExistingCal.NumOfPoints.MSKParse(TerminatorType.Points);
+            calInfo.CalPoints = (int) View.ExistingCal.NumOfPoints.MSKParse(TerminatorType.UnitLessUnit);
             calInfo.SrcPower = View.ExistingCal.SrcPower;
             calInfo.IsFlexCal = Convert.ToBoolean((int) View.ExistingCal.FlexCal);
             calInfo.CalMethod = View.ExistingCal.CalMethod;
@@ -1159,7 +1157,7 @@ namespace ZENDARO.VnaGui.Presenter {
             calInfo.LineType = View.ExistingCal.LineType;
             calInfo.PortSelection = View.ExistingCal.CalType.ToPortNumber();
             // Only an Error status is stored as invalid, so Off counts as valid.
-            calInfo.CalValidStatus = (View.CalValidStatus != CalValidStatus.Error);
+            calInfo.CalValidStatus = (View.CalValidStatus != CalValidStatus.NotOk);
             if (calInfo.CalibratedTerms != null) {
                 calInfo.CalibratedTerms.Clear();
             } else {

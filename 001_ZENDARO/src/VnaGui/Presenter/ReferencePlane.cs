@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using ZENDARO.VnaGui.Presenter;
 using ZENDARO.VnaGui.View;
-using ZENDARO.Vna.App.Modes;
 using ZENDARO.VnaApp.Traces;
 using ZENDARO.VnaApp;
-using ZENDARO.VnaApp.Sweep;
 using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Vna.App.ReferencePlaneExtension;
 using ZENDARO.Common.Events;
@@ -15,6 +13,7 @@ using ZENDARO.Common.Comparison;
 using ZENDARO.Core.Presenter;
 using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.Core.View.LinqExressionExtension;
+using ITraceCollection = ZENDARO.VnaApp.Traces.ITraceCollection;
 
 namespace ZENDARO.VnaGui.Presenter
 {

@@ -18,16 +18,16 @@ namespace ZENDARO.VnaGui.Presenter
     /// </summary>
     public class ReferencePort : PropertyContainer<ZENDARO.VnaGui.View.IReferencePort, ZENDARO.Vna.App.ReferencePlaneExtension.IReferencePort>
     {
-        const TerminatorType LossTerminator = TerminatorType.Units;
-        const TerminatorType TimeTerminator = TerminatorType.Seconds;
+        const TerminatorType LossTerminator = TerminatorType.UnitLessUnit;
+        const TerminatorType TimeTerminator = TerminatorType.TimeUnit;
         private readonly Distance _distance;
-        TerminatorType _distTerminator = TerminatorType.Meters;
+        TerminatorType _distTerminator = TerminatorType.DistanceMeterUnit;
 
         internal ReferencePort(ZENDARO.VnaGui.View.IReferencePort view, ZENDARO.Vna.App.ReferencePlaneExtension.IReferencePort app,
             Distance distance, Action commitDelegate, bool isLengthInTime) : base(view, app, commitDelegate)
         {
             _distance = distance;
-            _distance.GetView().PropertyChanged += DistanceViewPropertyChanged;
+            ((System.ComponentModel.INotifyPropertyChanged)_distance.GetView()).PropertyChanged += DistanceViewPropertyChanged;
             _distTerminator = GetDistanceTerminator(distance.GetView().DistanceUnit);
 
             RegisterLossProperty();
@@ -112,7 +112,7 @@ namespace ZENDARO.VnaGui.Presenter
         {
             // Only coax lines use the configured velocity; any other line type converts with a
             // factor of 1.
-            double propVel = _distance.GetApp().LineMediaSetup.LineType == LineType.Coax
+            double propVel = _distance.GetApp().LineMediaSetup.LineType == LineType.Coaxial
                                  ? _distance.GetApp().LineMediaSetup.LineMedia.PropVelOrCutOffFreq
                                  : 1;
             double distance = UnitConversion.ConvertTimeToDistanceWPropVel(time, propVel);
@@ -121,7 +121,7 @@ namespace ZENDARO.VnaGui.Presenter
 
         private double ConvertDistanceToTime(double distance)
         {
-            double propVel = _distance.GetApp().LineMediaSetup.LineType == LineType.Coax
+            double propVel = _distance.GetApp().LineMediaSetup.LineType == LineType.Coaxial
                                  ? _distance.GetApp().LineMediaSetup.LineMedia.PropVelOrCutOffFreq
                                  : 1;
             double time = UnitConversion.ConvertDistanceToTimeWPropVel(distance, propVel);
@@ -201,7 +201,7 @@ namespace ZENDARO.VnaGui.Presenter
         private TerminatorType GetDistanceTerminator(DistanceUnit distUnit)
         {
             // Any unit other than meters is treated as feet.
-            return distUnit == DistanceUnit.meters ? TerminatorType.Meters : TerminatorType.Feet;
+            return distUnit == DistanceUnit.Meter ? TerminatorType.DistanceMeterUnit : TerminatorType.DistanceFtUnit;
         }
 
         public override void SubscribeAppEvents()
@@ -223,7 +223,7 @@ namespace ZENDARO.VnaGui.Presenter
         public override void Dispose()
         {
             base.Dispose();
-            _distance.GetView().PropertyChanged -= DistanceViewPropertyChanged;
+            ((System.ComponentModel.INotifyPropertyChanged)_distance.GetView()).PropertyChanged -= DistanceViewPropertyChanged;
         }
 
         public void UpdateViewTime()
@@ -235,7 +235,7 @@ namespace ZENDARO.VnaGui.Presenter
 
         private void AppPhaseOffsetChangedEvent(object sender, EventArgs e)
         {
-            View.PhaseOffset = TmUtilities.Format(App.PhaseOffset, TerminatorType.Degrees);
+            View.PhaseOffset = TmUtilities.Format(App.PhaseOffset, TerminatorType.AngleUnit);
         }
 
         private void AppLossChangedEvent(object sender, EventArgs e)

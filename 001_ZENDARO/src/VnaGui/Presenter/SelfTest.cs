@@ -5,6 +5,7 @@ using ZENDARO.Core;
 using ZENDARO.SysServices;
 using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.VnaGui.View;
+using ISystemControl = ZENDARO.Core.ISystemControl;
 
 namespace ZENDARO.VnaGui.Presenter
 {
@@ -31,18 +32,18 @@ namespace ZENDARO.VnaGui.Presenter
 
         private void ViewStartSelfTestEvent(object sender, OneParamEventArg<SelfTestType> e)
         {
-            var msg = MessageEnum.StartSelfTestUser;
+            var msg = MessageEnum.RunningNormalSelfTest;
 
-            if (e.Arg1 == SelfTestType.PowerOnSingleChannel)
+            if (e.Arg1 == SelfTestType.PowerOn)
             {
-                msg = MessageEnum.StartSelfTestPowerOnLimited;
+                msg = MessageEnum.RunningPowerOnSelfTest;
             }
             else if (e.Arg1 == SelfTestType.PowerOn)
             {
-                msg = MessageEnum.StartSelfTestPowerOn;
+                msg = MessageEnum.RunningPowerOnSelfTest;
             }
 
-            MessageCenter.Instance.LogMessage(SourceEnum.Debug, msg);
+            MessageCenter.Instance.LogMessage(SourceEnum.SysService, msg);
 
             // Services are disabled and channels held before the test starts. Channels resume
             // right after Start returns, but services stay off until AppSelfTestResultsEvent
@@ -65,8 +66,8 @@ namespace ZENDARO.VnaGui.Presenter
             _view.FireSelfTestResultEvent(e);
             _systemServices.EnableAllServices();
 
-            MessageCenter.Instance.LogMessage(SourceEnum.Debug,
-                (e.Result == 0) ? MessageEnum.SelfTestPassed : MessageEnum.SelfTestRepeated);
+            MessageCenter.Instance.LogMessage(SourceEnum.SysService,
+                (e.Result == 0) ? MessageEnum.SelfTestPassed : MessageEnum.SelfTestFailed);
         }
     }
 }

@@ -9,6 +9,8 @@ using ZENDARO.VnaGui.View;
 using SweepType = ZENDARO.VnaGui.View.GuiEnum.SweepType;
 using SweepState = ZENDARO.VnaGui.View.GuiEnum.SweepState;
 using RFImmunityState = ZENDARO.VnaGui.View.GuiEnum.RFImmunityState;
+using ISweep = ZENDARO.VnaApp.Sweeps.ISweep;
+using IDisplayTraceCollection = ZENDARO.VnaGui.View.IDisplayTraceCollection;
 
 namespace ZENDARO.VnaGui.Presenter
 {
@@ -49,7 +51,7 @@ namespace ZENDARO.VnaGui.Presenter
                                                                  {
                                                                      switch (v.SweepType)
                                                                      {
-                                                                         case SweepType.Continue:
+                                                                         case SweepType.Continuous:
                                                                              channelHold.ContinueChannel();
                                                                              // This re-adds the SweepState handler when leaving
                                                                              // ExtArm. RegisterSweepState ignores repeated calls.
@@ -63,7 +65,7 @@ namespace ZENDARO.VnaGui.Presenter
                                                                              if (!_inInitialization)
                                                                                  channelHold.UnHoldChannel();
                                                                              break;
-                                                                         case SweepType.ExtArm:
+                                                                         case SweepType.ExternalTrigger:
                                                                              channelHold.ExternalTrigger();
                                                                              // In ExtArm the view's SweepState no longer drives
                                                                              // hold or unhold. Its handler is removed so only the
@@ -78,7 +80,7 @@ namespace ZENDARO.VnaGui.Presenter
             // Registered here so the default (non-ExtArm) mode starts with the view's SweepState
             // driving hold and unhold.
             RegisterSweepState();
-            Register(view.GetPropertyName(i => i.RFImmunityState), (v, a) => { sweepConfig.RFImmunityOn = v.RFImmunityState == RFImmunityState.On; });
+            Register(view.GetPropertyName(i => i.RFImmunityState), (v, a) => { sweepConfig.RFImmunityOn = v.RFImmunityState == RFImmunityState.High; });
             Register(view.GetPropertyName(i => i.RFInHold), (v, a) => { channelHold.IsRFOnInHold = v.RFInHold == CoreGuiEnum.OnOffStatus.On; });
             Register(view.GetPropertyName(i => i.SourcePower), (v, a) => { sweepConfig.SourcePower = v.SourcePower; });
 
@@ -104,7 +106,7 @@ namespace ZENDARO.VnaGui.Presenter
                                                                    {
                                                                        switch (v.SweepState)
                                                                        {
-                                                                           case SweepState.Holding:
+                                                                           case SweepState.Hold:
                                                                                _channelHold.HoldChannel();
                                                                                break;
                                                                            default:
@@ -183,9 +185,9 @@ namespace ZENDARO.VnaGui.Presenter
             ResolveViewChange(View.GetPropertyName(i => i.SweepType), View);
             // In ExtArm the view is forced to show Holding before its value is replayed. The
             // handler is then dropped again so later SweepState edits have no effect.
-            if (View.SweepType == SweepType.ExtArm)
+            if (View.SweepType == SweepType.ExternalTrigger)
             {
-                View.SweepState = SweepState.Holding;
+                View.SweepState = SweepState.Hold;
                 ResolveViewChange(View.GetPropertyName(i => i.SweepState), View);
                 UnregisterSweepState();
             }
@@ -252,13 +254,13 @@ namespace ZENDARO.VnaGui.Presenter
                 case HoldFunctionEnum.Continuous:
                 // Any unlisted hold function is shown as Continue.
                 default:
-                    View.SweepType = SweepType.Continue;
+                    View.SweepType = SweepType.Continuous;
                     break;
-                case HoldFunctionEnum.Single:
+                case HoldFunctionEnum.SingleSweepAndHold:
                     View.SweepType = SweepType.Single;
                     break;
-                case HoldFunctionEnum.Hold:
-                    View.SweepType = SweepType.ExtArm;
+                case HoldFunctionEnum.ExternalTrigger:
+                    View.SweepType = SweepType.ExternalTrigger;
                     break;
             }
         }
@@ -270,10 +272,10 @@ namespace ZENDARO.VnaGui.Presenter
             {
                 // Every state other than Hold is shown as Off.
                 case HoldStateEnum.Hold:
-                    View.SweepState = SweepState.Holding;
+                    View.SweepState = SweepState.Hold;
                     break;
                 default:
-                    View.SweepState = SweepState.Off;
+                    View.SweepState = SweepState.Run;
                     break;
             }
         }
@@ -304,7 +306,7 @@ namespace ZENDARO.VnaGui.Presenter
         {
             // The value comes from the configuration rather than from the event argument, so the
             // view always mirrors the config's current state.
-            View.RFImmunityState = _sweepConfig.RFImmunityOn ? RFImmunityState.On : RFImmunityState.Off;
+            View.RFImmunityState = _sweepConfig.RFImmunityOn ? RFImmunityState.High : RFImmunityState.Low;
         }
 
         protected override void OnTwiddleBackward(object sender)

@@ -12,7 +12,7 @@ namespace ZENDARO.VnaGui.Presenter
 {
     public class Sweep2:PropertyContainer<ISweepControl,ISweepConfiguration>
     {
-        const TerminatorType FreqTerminator = TerminatorType.MeasMultiSuffix;
+        const TerminatorType FreqTerminator = TerminatorType.FreqUnit;
         internal Sweep2(ISweepControl view, ISweepConfiguration app, Action commitDelegate) :
             base(view, app, commitDelegate)
         {
@@ -22,7 +22,7 @@ namespace ZENDARO.VnaGui.Presenter
                   // Entered text is parsed with the same multi-suffix terminator that
                   // FreqTerminator uses for display, so a value shown with a unit suffix parses
                   // back to the same number. The result is narrowed to float.
-                  a.IFBW = (float)TmUtilities.MSKParse(v.IFBW, TerminatorType.MeasMultiSuffix);
+                  a.IFBW = (float)TmUtilities.MSKParse(v.IFBW, TerminatorType.FreqUnit);
               }
               );
 

@@ -8,7 +8,6 @@ using ZENDARO.Common;
 using ZENDARO.Common.DebugTool;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Extensions;
-using ZENDARO.Common.MemoryContainers;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Common.Parameters;
 using ZENDARO.Common.Threading;
@@ -23,16 +22,18 @@ using ZENDARO.SysServices;
 using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.VnaGui.Presenter.Factory;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.ChannelFeatures;
 using TmcCommPortal;
 using IOFile = System.IO.File;
+using EasyTestTool = ZENDARO.Gui.Presenter.EasyTestTool;
+using LinqExressionExtension = ZENDARO.Core.View.LinqExressionExtension;
+using ResetCondition = ZENDARO.Core.MTEnum.ResetCondition;
 
 namespace ZENDARO.VnaGui.Presenter
 {
     public class SystemControl : PropertyContainer<IISystemControl, ISystemServices>
     {
         #region Member Data
-        private const Terminator.TerminatorType TimeTerminator = Terminator.TerminatorType.SecondDefault;
+        private const Terminator.TerminatorType TimeTerminator = Terminator.TerminatorType.TimeUnit;
         private const int SonicNightTimeBrightness = 3;
         private const int KHNightTimeBrightness = 0;
         private const int DateTimeBrightness = 8;
@@ -82,14 +83,14 @@ namespace ZENDARO.VnaGui.Presenter
                         TraceColor.Instance.LiveTrace = TraceAttribute.DataTraceColor;
                         TraceColor.Instance.MemoryTrace = TraceAttribute.MemoryTraceColor;
                         break;
-                    case GuiEnum.ColorScheme.DayTime:
-                        _currentColorScheme = GuiEnum.ColorScheme.DayTime;
+                    case GuiEnum.ColorScheme.Daytime:
+                        _currentColorScheme = GuiEnum.ColorScheme.Daytime;
                         app.LCDBrightness.Brightness = DateTimeBrightness;
                         TraceColor.Instance.LiveTrace = TraceAttribute.DayTimeTraceColor;
                         TraceColor.Instance.MemoryTrace = TraceAttribute.DayTimeTraceColor;
                         break;
-                    case GuiEnum.ColorScheme.NightTime:
-                        _currentColorScheme = GuiEnum.ColorScheme.NightTime;
+                    case GuiEnum.ColorScheme.Nighttime:
+                        _currentColorScheme = GuiEnum.ColorScheme.Nighttime;
                         app.LCDBrightness.Brightness = _nightTimeBrightness;
                         TraceColor.Instance.LiveTrace = TraceAttribute.NightTimeTraceColor;
                         TraceColor.Instance.MemoryTrace = TraceAttribute.NightTimeTraceColor;
@@ -131,7 +132,7 @@ namespace ZENDARO.VnaGui.Presenter
 
             Register(LinqExressionExtension.LinqExressionExtension.GetPropertyName(view, i => i.RemoteTimeOut), (v, a) =>
             {
-                var maxiumValue = TmUtilities.MSKParse(v.RemoteTimeOut, Terminator.TerminatorType.SecondDefault) * 1000;
+                var maxiumValue = TmUtilities.MSKParse(v.RemoteTimeOut, Terminator.TerminatorType.TimeUnit) * 1000;
 
                 if (maxiumValue > uint.MaxValue)
                 {
@@ -149,7 +150,7 @@ namespace ZENDARO.VnaGui.Presenter
             Register(LinqExressionExtension.LinqExressionExtension.GetPropertyName(view, i => i.SystemOperatingMode), (v, a) =>
             {
                 // Code related to change between Service Mode and Operational Mode
-                if (v.SystemOperatingMode == GuiEnum.OperationMode.Operational && VnaView != null)
+                if (v.SystemOperatingMode == GuiEnum.OperationMode.Standard && VnaView != null)
                 {
                     if (VnaView.MeasurementType == GuiEnum.MeasurementType.PulsedCw
                         || VnaView.MeasurementType == GuiEnum.MeasurementType.PulsedSParameter)
@@ -173,10 +174,10 @@ namespace ZENDARO.VnaGui.Presenter
             });
 
             Register(LinqExressionExtension.LinqExressionExtension.GetPropertyName(view, i => i.WarningTemperature),
-                (v, a) => a.PowerManager.WarningTemperature = (float)TmUtilities.MSKParse(v.WarningTemperature, Terminator.TerminatorType.Celsius));
+                (v, a) => a.PowerManager.WarningTemperature = (float)TmUtilities.MSKParse(v.WarningTemperature, Terminator.TerminatorType.TemperatureCelcuis));
 
             Register(LinqExressionExtension.LinqExressionExtension.GetPropertyName(view, i => i.ShutDownTemperature),
-                (v, a) => a.PowerManager.ShutDownTemperature = (float)TmUtilities.MSKParse(v.ShutDownTemperature, Terminator.TerminatorType.Celsius));
+                (v, a) => a.PowerManager.ShutDownTemperature = (float)TmUtilities.MSKParse(v.ShutDownTemperature, Terminator.TerminatorType.TemperatureCelcuis));
 
             view.ShutDownEvent += ViewShutDownEvent;
             view.RestartOSEvent += ViewRestartOsEvent;
@@ -465,7 +466,7 @@ namespace ZENDARO.VnaGui.Presenter
                 FileManager.CopyHTMLContent(usbDrive, @"\sys\S331L\HTML", @"\YAFFS_PART1\S331L\HTML");
 
                 // FPGA configuration
-                if (SystemConfigurable.InstrumentName == InstrumentEnum.BTS)
+                if (SystemConfigurable.InstrumentName == InstrumentEnum.Sonic)
                 {
                     StatusBarMessage("Programming FPGA...");
                     var success = View.Debug.ProgramFpgaUserConfiguration(false);
@@ -492,7 +493,7 @@ namespace ZENDARO.VnaGui.Presenter
             View.SystemReset();
 
             StatusBarMessage(@"Update firmware completed. System shutting down.");
-            View.SetSaveSettingComplete(ShutDownSrc.SrcFirmwareUpdate);
+            View.SetSaveSettingComplete(ShutDownSrc.RestartOS);
         }
 
         private void RemoveLicenseFile()
@@ -528,7 +529,7 @@ namespace ZENDARO.VnaGui.Presenter
 
         private void StatusBarMessage(string message)
         {
-            MessageCenter.Instance.ShowMessage(string.Empty, message, MessageTypeEnum.Information, DisplayLocationEnum.StatusBar);
+            MessageCenter.Instance.ShowMessage(string.Empty, message, MessageTypeEnum.Info, DisplayLocationEnum.StatusBar);
         }
 
         private bool ExportFiles(string desDir)
@@ -663,7 +664,7 @@ namespace ZENDARO.VnaGui.Presenter
                 case CoreGuiEnum.FileGroup.User:
                     _coreSystemControl.EraseUserFiles();
                     break;
-                case CoreGuiEnum.FileGroup.EventLogs:
+                case CoreGuiEnum.FileGroup.EventLog:
                     // We do not want to log while removing log files
                     App.EventLogManager.EnableLogging = false;
                     _coreSystemControl.EraseEventLogs();
@@ -682,8 +683,8 @@ namespace ZENDARO.VnaGui.Presenter
 
         private void ViewUserResetEvent(object sender, EventArgs e)
         {
-            var resumeLog = MessageCenter.Instance.SuspendLogging(EventLogNameEnum.Error);
-            MessageCenter.Instance.LogMessage(SourceEnum.Core, MessageEnum.EventInformation37);
+            var resumeLog = MessageCenter.Instance.SuspendLogging(EventLogNameEnum.System);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.Resetting);
             App.DisableAllServices();
             PresenterFactory.Instance.Dispose();
             
@@ -694,34 +695,34 @@ namespace ZENDARO.VnaGui.Presenter
             if (condition.EraseCustomFiles && condition.EraseUserFiles
                 && condition.ResetSystemParams && condition.ApplicationRestart)
             {
-                list.Add(ResetCondition.All);
+                list.Add(ResetCondition.AllAbove);
                 resetCalibration = true;
             }
             else
             {
                 if (condition.EraseCustomFiles && condition.EraseUserFiles)
                 {
-                    list.Add(ResetCondition.Factory);
+                    list.Add(ResetCondition.EraseAllUserPatition);
                     resetCalibration = true;
                 }
                 else
                 {
                     if (condition.EraseCustomFiles)
                     {
-                        list.Add(ResetCondition.Custom);
+                        list.Add(ResetCondition.EraseCustomFiles);
                     }
                     if (condition.EraseUserFiles)
                     {
-                        list.Add(ResetCondition.User);
+                        list.Add(ResetCondition.EraseUserFiles);
                     }
                 }
                 if (condition.ResetSystemParams)
                 {
-                    list.Add(ResetCondition.System);
+                    list.Add(ResetCondition.ResetSystemParams);
                 }
                 if (condition.ApplicationRestart)
                 {
-                    list.Add(ResetCondition.Application);
+                    list.Add(ResetCondition.ApplicationRestart);
                 }
             }
             _coreSystemControl.Reset(list);
@@ -730,17 +731,17 @@ namespace ZENDARO.VnaGui.Presenter
                 HandleEventLogErase();
             }
             App.EnableAllServices();
-            MessageCenter.Instance.LogMessage(SourceEnum.Core, MessageEnum.EventInformation38);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.ResetCompleted);
             if (resumeLog)
             {
-                MessageCenter.Instance.ResumeLogging(EventLogNameEnum.Error);
+                MessageCenter.Instance.ResumeLogging(EventLogNameEnum.System);
             }
         }
 
         private void ViewMasterResetEvent(object sender, EventArgs e)
         {
-            var resumeLog = MessageCenter.Instance.SuspendLogging(EventLogNameEnum.Error);
-            MessageCenter.Instance.LogMessage(SourceEnum.Core, MessageEnum.EventInformation37);
+            var resumeLog = MessageCenter.Instance.SuspendLogging(EventLogNameEnum.System);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.Resetting);
             App.DisableAllServices();
             PresenterFactory.Instance.Dispose();
             DebugOutput.WriteLine("--MasterReset--");
@@ -749,26 +750,26 @@ namespace ZENDARO.VnaGui.Presenter
             DebugOutput.CloseWriter();
             _coreSystemControl.MasterReset();
             App.EnableAllServices();
-            MessageCenter.Instance.LogMessage(SourceEnum.Core, MessageEnum.EventInformation38);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.ResetCompleted);
             if (resumeLog)
             {
-                MessageCenter.Instance.ResumeLogging(EventLogNameEnum.Error);
+                MessageCenter.Instance.ResumeLogging(EventLogNameEnum.System);
             }
             App.PowerManager.RecyclePower();
         }
 
         private void ViewFactoryResetEvent(object sender, EventArgs e)
         {
-            var resumeLog = MessageCenter.Instance.SuspendLogging(EventLogNameEnum.Error);
-            MessageCenter.Instance.LogMessage(SourceEnum.Core, MessageEnum.EventInformation37);
+            var resumeLog = MessageCenter.Instance.SuspendLogging(EventLogNameEnum.System);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.Resetting);
             App.DisableAllServices();
             PresenterFactory.Instance.Dispose();
             _coreSystemControl.FactoryDefault();
             App.EnableAllServices();
-            MessageCenter.Instance.LogMessage(SourceEnum.Core, MessageEnum.EventInformation38);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.ResetCompleted);
             if (resumeLog)
             {
-                MessageCenter.Instance.ResumeLogging(EventLogNameEnum.Error);
+                MessageCenter.Instance.ResumeLogging(EventLogNameEnum.System);
             }
             PerformWarmReboot();
         }
@@ -846,7 +847,7 @@ namespace ZENDARO.VnaGui.Presenter
                 usbDrive = @"\USB\";
                 if (!Directory.Exists(usbDrive))
                 {
-                    MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.EventInformation78);
+                    MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.USBNotConnected);
                     return;
                 }
             }
@@ -885,11 +886,11 @@ namespace ZENDARO.VnaGui.Presenter
                 if (success)
                 {
                     Thread.Sleep(2000);
-                    MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.EventInformation77);
+                    MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.FilesCopiedToUSB);
                 }
                 else
                 {
-                    MessageCenter.Instance.ShowMessage(String.Empty, "Failed to export files!", MessageTypeEnum.Information, DisplayLocationEnum.StatusBar);
+                    MessageCenter.Instance.ShowMessage(String.Empty, "Failed to export files!", MessageTypeEnum.Info, DisplayLocationEnum.StatusBar);
                 }
             }
         }
@@ -906,7 +907,7 @@ namespace ZENDARO.VnaGui.Presenter
                 return;
             }
 
-            App.EventLogManager.GetLog(e.Arg1).Clear();
+            App.EventLogManager.GetLog((EventLogNameEnum)e.Arg1).Clear();
         }
 
         private void EventLogOperatorSuspendLoggingEvent(object sender, OneParamEventArg<GuiEnum.EventLogName> e)
@@ -916,7 +917,7 @@ namespace ZENDARO.VnaGui.Presenter
                 return;
             }
 
-            App.EventLogManager.GetLog(e.Arg1).EnableWrite = false;
+            App.EventLogManager.GetLog((EventLogNameEnum)e.Arg1).EnableWrite = false;
         }
 
         private void EventLogOperatorResumeLoggingEvent(object sender, OneParamEventArg<GuiEnum.EventLogName> e)
@@ -926,7 +927,7 @@ namespace ZENDARO.VnaGui.Presenter
                 return;
             }
 
-            App.EventLogManager.GetLog(e.Arg1).EnableWrite = true;
+            App.EventLogManager.GetLog((EventLogNameEnum)e.Arg1).EnableWrite = true;
         }
 
         private void EventLogManagerFailureCounterChangedEvent(object sender, OneParamEventArg<int> e)
@@ -943,7 +944,7 @@ namespace ZENDARO.VnaGui.Presenter
         {
             var title = TmUtilities.Format(
                 TmcCommPortalFactory.GetTmcCommPortal().QueryResponseTimeoutValue / 1000.0,
-                Terminator.TerminatorType.SecondDefault);
+                Terminator.TerminatorType.TimeUnit);
             if (!View.RemoteTimeOut.Equals(title))
             {
                 View.RemoteTimeOut = title;
@@ -1087,7 +1088,7 @@ namespace ZENDARO.VnaGui.Presenter
                     DisplayControlHelper.SetStopFrequencyTextOnOff((IDisplayWindow)_dcWindow, false);
                     UnSubscribeSweepTimeEvent();
                     break;
-                case GuiEnum.OperationMode.Operational:
+                case GuiEnum.OperationMode.Standard:
                     DisplayControlHelper.SetSignalStandardTextOnOff((IDisplayWindow)_dcWindow, false);
                     DisplayControlHelper.SetStopFrequencyTextOnOff((IDisplayWindow)_dcWindow, false);
                     UnSubscribeSweepTimeEvent();

@@ -93,7 +93,7 @@ namespace ZENDARO.VnaGui.Presenter
 
         internal string SystemVoltageProperty
         {
-            get { return UnitConversion.GetDisplayValueAndUnitsWPredefinedDecimal(App.SystemVoltageProperty, TerminatorType.V); }
+            get { return UnitConversion.GetDisplayValueAndUnitsWPredefinedDecimal(App.SystemVoltageProperty, TerminatorType.VoltUnit); }
         }
 
         /// <summary>
@@ -142,7 +142,7 @@ namespace ZENDARO.VnaGui.Presenter
         private void UpdateMBTemperatureInfo()
         {
             var tempCelcuis = App.TemperatureProperty;
-            View.TemperatureProperty = TmUtilities.Format(tempCelcuis, TerminatorType.C);
+            View.TemperatureProperty = TmUtilities.Format(tempCelcuis, TerminatorType.TemperatureCelcuis);
             // Both readouts come from the same Celsius reading, so the two units always agree.
             View.TemperatureInFarenheit = TmUtilities.Format(UnitConversion.ConvertCelcuisToFarenheit(tempCelcuis), TerminatorType.F);
         }
@@ -154,7 +154,7 @@ namespace ZENDARO.VnaGui.Presenter
             if (Configurable.SystemConfigurable.OptionBoardAvailable)
             {
                 var tempCelcuis = App.OptionBoardTemperatureProperty;
-                View.OptionBoardTemperature = TmUtilities.Format(tempCelcuis, TerminatorType.C);
+                View.OptionBoardTemperature = TmUtilities.Format(tempCelcuis, TerminatorType.TemperatureCelcuis);
                 View.OptionBoardTemperatureInFarenheit = TmUtilities.Format(UnitConversion.ConvertCelcuisToFarenheit(tempCelcuis), TerminatorType.F);
             }
             else

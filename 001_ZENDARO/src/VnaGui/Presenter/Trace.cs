@@ -13,7 +13,6 @@ using ZENDARO.Core.CrossCutting;
 using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.Presenter;
 using ZENDARO.Gui.Presenter;
-using ZENDARO.Vna.ViewModel.Guards;
 using ZENDARO.VnaApp;
 using ZENDARO.VnaApp.Traces;
 using ZENDARO.VnaApp.GraphTypeConversions;
@@ -21,15 +20,13 @@ using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaApp.Events;
 using ZENDARO.VnaApp.CMath;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.Amplitudes;
 using static ZENDARO.VnaGui.View.MarkerCollection;
-using ZENDARO.VnaGui.View.MarkerProperty;
-using ZENDARO.VnaGui.View.TimeDomain;
 using ZENDARO.Common.Events;
 using ZENDARO.Vna.Extensions;
 using static ZENDARO.VnaGui.View.RawData;
 using ZENDARO.Core.View;
 using ZENDARO.Core.View.LinqExressionExtension;
+using TraceTypeEnum = ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum;
 
 namespace ZENDARO.VnaGui.Presenter
 {
@@ -40,7 +37,7 @@ namespace ZENDARO.VnaGui.Presenter
     {
         private readonly IDisplayTrace _displayControlTrace;
         private readonly bool _siteMasterTrace;
-        private readonly ITraceLabelManager _dcTraceLabelManager;
+        private readonly ZENDARO.VnaGui.View.ITraceLabelManager _dcTraceLabelManager;
         private VnaApp.GraphTypeConversions.IGraphType _appGraphObject;
 
         #region Private Methods
@@ -79,8 +76,8 @@ namespace ZENDARO.VnaGui.Presenter
                         bool IsUserDefinedResponse;
                         ResponseEnum response = GuiEnum.ToResponseType(traceType,
                                                                        out IsUserDefinedResponse, 
-                                                                       out port,
-                                                                       out param1, out param2);
+                                                                       ref port,
+                                                                       ref param1, ref param2);
                         // Only a user-defined response overwrites the view's port and parameters
                         // with the values decoded from the trace type.
                         if (IsUserDefinedResponse)
@@ -168,7 +165,7 @@ namespace ZENDARO.VnaGui.Presenter
                      });
 
             Register(View.GetPropertyName(i => i.ViewTraceMode),
-                     (v, a) => { a.TraceMath.ViewTraceMode = v.ViewTraceMode; });
+                     (v, a) => { a.TraceMath.ViewTraceMode = (ViewTraceEnum)v.ViewTraceMode; });
 
             Register(View.GetPropertyName(i => i.TraceMathOperation),
                      (v, a) =>
@@ -190,17 +187,17 @@ namespace ZENDARO.VnaGui.Presenter
                         
                             switch (v.DataMathOperation)
                             {
-                                    case GuiEnum.DataMathOperation.TracePlusMemory:
-                                        dataMathEnum = TraceMathEnum.TracePlusMemory;
+                                    case GuiEnum.DataMathOperation.Addition:
+                                        dataMathEnum = TraceMathEnum.Addition;
                                         break;
-                                    case GuiEnum.DataMathOperation.TraceMinusMemory:
-                                        dataMathEnum = TraceMathEnum.TraceMinusMemory;
+                                    case GuiEnum.DataMathOperation.Subtraction:
+                                        dataMathEnum = TraceMathEnum.Subtraction;
                                         break;
-                                    case GuiEnum.DataMathOperation.TraceTimesMemory:
-                                        dataMathEnum = TraceMathEnum.TraceTimesMemory;
+                                    case GuiEnum.DataMathOperation.Multiplication:
+                                        dataMathEnum = TraceMathEnum.Multiplication;
                                         break;
-                                    case GuiEnum.DataMathOperation.TraceDividedByMemory:
-                                        dataMathEnum = TraceMathEnum.TraceDividedByMemory;
+                                    case GuiEnum.DataMathOperation.Division:
+                                        dataMathEnum = TraceMathEnum.Division;
                                         break;
                                     default:
                                         break;
@@ -223,7 +220,7 @@ namespace ZENDARO.VnaGui.Presenter
                              // The view holds the percentage as text, and it is parsed with the
                              // percentage terminator.
                              a.SmoothingPercentage = (float)TmUtilities.MSKParse(v.SmoothingPercentage,
-                                                                                 TerminatorType.Percentage);
+                                                                                 TerminatorType.Percent);
                          });
             }
 
@@ -307,14 +304,14 @@ namespace ZENDARO.VnaGui.Presenter
             TraceMathEnum traceMathOperation = TraceMathEnum.None;
             switch (View.TraceMathOperation)
             {
-                case GuiEnum.TraceMathOperation.TracePlusMemory:
-                    traceMathOperation = TraceMathEnum.TraceTimesMemory;
+                case GuiEnum.TraceMathOperation.Addition:
+                    traceMathOperation = TraceMathEnum.Multiplication;
                     break;
-                case GuiEnum.TraceMathOperation.TraceMinusMemory:
-                    traceMathOperation = TraceMathEnum.TraceDividedByMemory;
+                case GuiEnum.TraceMathOperation.Subtraction:
+                    traceMathOperation = TraceMathEnum.Division;
                     break;
-                case GuiEnum.TraceMathOperation.HalfTracePlusMemory:
-                    traceMathOperation = TraceMathEnum.HalfTracePlusMemory;
+                case GuiEnum.TraceMathOperation.Average:
+                    traceMathOperation = TraceMathEnum.Average;
                     break;
                 default:
                     break;
@@ -327,14 +324,14 @@ namespace ZENDARO.VnaGui.Presenter
             TraceMathEnum traceMathOperation = TraceMathEnum.None;
             switch (View.TraceMathOperation)
             {
-                case GuiEnum.TraceMathOperation.TracePlusMemory:
-                    traceMathOperation = TraceMathEnum.TracePlusMemory;
+                case GuiEnum.TraceMathOperation.Addition:
+                    traceMathOperation = TraceMathEnum.Addition;
                     break;
-                case GuiEnum.TraceMathOperation.TraceMinusMemory:
-                    traceMathOperation = TraceMathEnum.TraceMinusMemory;
+                case GuiEnum.TraceMathOperation.Subtraction:
+                    traceMathOperation = TraceMathEnum.Subtraction;
                     break;
-                case GuiEnum.TraceMathOperation.HalfTracePlusMemory:
-                    traceMathOperation = TraceMathEnum.FiftyOhmTracePlusMemory;
+                case GuiEnum.TraceMathOperation.Average:
+                    traceMathOperation = TraceMathEnum.MulDivByTwo;
                     break;
                 default:
                     break;
@@ -363,11 +360,11 @@ namespace ZENDARO.VnaGui.Presenter
         {
             switch (traceMath)
             {
-                case GuiEnum.TraceMathOperation.TracePlusMemory:
+                case GuiEnum.TraceMathOperation.Addition:
                     return "Trace + Mem";
-                case GuiEnum.TraceMathOperation.TraceMinusMemory:
+                case GuiEnum.TraceMathOperation.Subtraction:
                     return "Trace - Mem";
-                case GuiEnum.TraceMathOperation.HalfTracePlusMemory:
+                case GuiEnum.TraceMathOperation.Average:
                     return "(Trace + Mem)/2";
                 default:
                     return "";
@@ -378,13 +375,13 @@ namespace ZENDARO.VnaGui.Presenter
         {
             switch (dataMath)
             {
-                case GuiEnum.DataMathOperation.TracePlusMemory:
+                case GuiEnum.DataMathOperation.Addition:
                     return "Trace + Mem";
-                case GuiEnum.DataMathOperation.TraceMinusMemory:
+                case GuiEnum.DataMathOperation.Subtraction:
                     return "Trace - Mem";
-                case GuiEnum.DataMathOperation.TraceTimesMemory:
+                case GuiEnum.DataMathOperation.Multiplication:
                     return "Trace x Mem";
-                case GuiEnum.DataMathOperation.TraceDividedByMemory:
+                case GuiEnum.DataMathOperation.Division:
                     return "Trace / Mem";
                 default:
                     return "";
@@ -730,8 +727,8 @@ namespace ZENDARO.VnaGui.Presenter
                     max = SystemConfigurable.MaxSystemFreq;
                     minStep = SystemConfigurable.MinStepFreq;
                     break;
-                case TerminatorType.Meter:
-                case TerminatorType.DistanceInverse:
+                case TerminatorType.DistanceMeterUnit:
+                case TerminatorType.DistanceFtUnit:
                     min = VnaConfigurable.MinDistance;
                     max = VnaConfigurable.MaxDistance;
                     minStep = VnaConfigurable.MinStepDist;
@@ -790,13 +787,13 @@ namespace ZENDARO.VnaGui.Presenter
         [Async]
         private void AppAverageCableLossUpdateEvent(object sender, OneParamEventArg<float> e)
         {
-            View.AverageCableLoss = TmUtilities.Format(e.Arg1, TerminatorType.Decibel).ToPresentationString();
+            View.AverageCableLoss = TmUtilities.Format(e.Arg1, TerminatorType.PowerUnit).ToPresentationString();
             View.FireAverageCableLossUpdateEvent(e.Arg1);
         }
 
         private void AppSmoothingChangedEvent(object sender, OneParamEventArg<float> e)
         {
-            View.SmoothingPercentage = TmUtilities.Format(e.Arg1, TerminatorType.Percentage);
+            View.SmoothingPercentage = TmUtilities.Format(e.Arg1, TerminatorType.Percent);
         }
 
         private void AppSmoothingOnChangedEvent(object sender, EventArgs e)
@@ -869,12 +866,12 @@ namespace ZENDARO.VnaGui.Presenter
         /// </summary>
         private void UpdateDCMemoryBuffer()
         {
-            _displayControlTrace.ShowLiveTrace = View.ViewTraceMode != GuiEnum.TracesShown.Memory;
+            _displayControlTrace.ShowLiveTrace = View.ViewTraceMode != GuiEnum.TracesShown.MemoryOnly;
 
             _displayControlTrace.MemoryTrace.Visible = false;
             _displayControlTrace.MemoryTrace.ViewFinalData = View.MemoryBuffer.Data;
 
-            if (View.ViewTraceMode == GuiEnum.TracesShown.LiveTrace)
+            if (View.ViewTraceMode == GuiEnum.TracesShown.TraceOnly)
             {
                 return;
             }
@@ -962,7 +959,7 @@ namespace ZENDARO.VnaGui.Presenter
 
         private void TraceMathViewTraceModeEvent(object sender, OneParamEventArg<ViewTraceEnum> e)
         {
-            View.ViewTraceMode = e.Arg1;
+            View.ViewTraceMode = (GuiEnum.TracesShown)e.Arg1;
             UpdateViewMemoryBuffer();
             UpdateDCMemoryBuffer();
         }
@@ -977,17 +974,17 @@ namespace ZENDARO.VnaGui.Presenter
             GuiEnum.TraceMathOperation traceMathOperation = GuiEnum.TraceMathOperation.None;
             switch (e.Arg1)
             {
-                case TraceMathEnum.TracePlusMemory:
-                case TraceMathEnum.TraceTimesMemory:
-                    traceMathOperation = GuiEnum.TraceMathOperation.TracePlusMemory;
+                case TraceMathEnum.Addition:
+                case TraceMathEnum.Multiplication:
+                    traceMathOperation = GuiEnum.TraceMathOperation.Addition;
                     break;
-                case TraceMathEnum.TraceMinusMemory:
-                case TraceMathEnum.TraceDividedByMemory:
-                    traceMathOperation = GuiEnum.TraceMathOperation.TraceMinusMemory;
+                case TraceMathEnum.Subtraction:
+                case TraceMathEnum.Division:
+                    traceMathOperation = GuiEnum.TraceMathOperation.Subtraction;
                     break;
-                case TraceMathEnum.FiftyOhmTracePlusMemory:
-                case TraceMathEnum.HalfTracePlusMemory:
-                    traceMathOperation = GuiEnum.TraceMathOperation.HalfTracePlusMemory;
+                case TraceMathEnum.MulDivByTwo:
+                case TraceMathEnum.Average:
+                    traceMathOperation = GuiEnum.TraceMathOperation.Average;
                     break;
                 default:
                     break;
@@ -1004,17 +1001,17 @@ namespace ZENDARO.VnaGui.Presenter
             GuiEnum.DataMathOperation dataMathOperation = GuiEnum.DataMathOperation.None;
             switch (e.Arg1)
             {
-                case TraceMathEnum.TracePlusMemory:
-                    dataMathOperation = GuiEnum.DataMathOperation.TracePlusMemory;
+                case TraceMathEnum.Addition:
+                    dataMathOperation = GuiEnum.DataMathOperation.Addition;
                     break;
-                case TraceMathEnum.TraceMinusMemory:
-                    dataMathOperation = GuiEnum.DataMathOperation.TraceMinusMemory;
+                case TraceMathEnum.Subtraction:
+                    dataMathOperation = GuiEnum.DataMathOperation.Subtraction;
                     break;
-                case TraceMathEnum.TraceTimesMemory:
-                    dataMathOperation = GuiEnum.DataMathOperation.TraceTimesMemory;
+                case TraceMathEnum.Multiplication:
+                    dataMathOperation = GuiEnum.DataMathOperation.Multiplication;
                     break;
-                case TraceMathEnum.TraceDividedByMemory:
-                    dataMathOperation = GuiEnum.DataMathOperation.TraceDividedByMemory;
+                case TraceMathEnum.Division:
+                    dataMathOperation = GuiEnum.DataMathOperation.Division;
                     break;
                 default:
                     break;
@@ -1053,7 +1050,7 @@ namespace ZENDARO.VnaGui.Presenter
 
             string traceMathLabel = String.IsNullOrEmpty(TraceMathLabel)
                                     ? scaleTypeLabel
-                                    : View.TraceMathOperation == GuiEnum.TraceMathOperation.HalfTracePlusMemory 
+                                    : View.TraceMathOperation == GuiEnum.TraceMathOperation.Average 
                                     ? scaleTypeLabel + " " + TraceMathLabel
                                     : scaleTypeLabel + " (" + TraceMathLabel + ")";
 
@@ -1100,19 +1097,19 @@ namespace ZENDARO.VnaGui.Presenter
             // title text are set together so they always agree.
             if (DoesUserCalApply(View.ResponseType))
             {
-                View.SetTraceCalStatus(CoreGuiEnum.UserCalStatus.Enabled);
+                View.SetTraceCalStatus(CoreGuiEnum.UserCalStatus.On);
                 calScaleTypeStr = "CALIBRATION ON";
                 calScaleTypeColor = Color.Green;
             }
             else if (DoesReadyCalApply(View.ResponseType))
             {
-                View.SetTraceCalStatus(CoreGuiEnum.UserCalStatus.ReadyCalOn);
+                View.SetTraceCalStatus(CoreGuiEnum.UserCalStatus.Ready);
                 calScaleTypeStr = "1-PORT ReadyCal ON";
                 calScaleTypeColor = Color.White;
             }
             else
             {
-                View.SetTraceCalStatus(CoreGuiEnum.UserCalStatus.Disabled);
+                View.SetTraceCalStatus(CoreGuiEnum.UserCalStatus.Off);
                 calScaleTypeStr = "CALIBRATION OFF";
                 calScaleTypeColor = Color.Red;
             }
@@ -1227,7 +1224,7 @@ namespace ZENDARO.VnaGui.Presenter
         /// </summary>
         private void SetSmoothingPercentageToView(double nextValue, bool isIncrease)
         {
-            double currValue = TmUtilities.MSKParse(View.SmoothingPercentage, TerminatorType.Percentage);
+            double currValue = TmUtilities.MSKParse(View.SmoothingPercentage, TerminatorType.Percent);
             if (isIncrease)
             {
                 currValue = currValue + nextValue;
@@ -1236,7 +1233,7 @@ namespace ZENDARO.VnaGui.Presenter
             {
                 currValue = currValue - nextValue;
             }
-            View.SmoothingPercentage = TmUtilities.Format(currValue, TerminatorType.Percentage);
+            View.SmoothingPercentage = TmUtilities.Format(currValue, TerminatorType.Percent);
 
         }
 

@@ -13,10 +13,10 @@ namespace ZENDARO.VnaGui.Presenter
     using static ZENDARO.Core.MTEnum;
     using ZENDARO.Core.View;
     using static ZENDARO.Core.View.CoreGuiEnum;
-    using ZENDARO.VnaGui.View.DialogBoxes;
     using ZENDARO.Common.MessageCenters;
     using System;
     using System.Collections.Generic;
+    using IDisplayTraceCollection = ZENDARO.VnaGui.View.IDisplayTraceCollection;
 
 
     /// <summary>
@@ -31,16 +31,16 @@ namespace ZENDARO.VnaGui.Presenter
         {
             switch (displayLayout)
             {
-                case ChannelSubChannelLayoutEnum.Single:
-                    return WindowLayoutEnum.Single;
-                case ChannelSubChannelLayoutEnum.Stacked:
-                    return WindowLayoutEnum.VerticalDual;
-                case ChannelSubChannelLayoutEnum.SideBySide:
-                    return WindowLayoutEnum.HorizontalDual;
-                case ChannelSubChannelLayoutEnum.Quad:
-                    return WindowLayoutEnum.Quad;
+                case ChannelSubChannelLayoutEnum.R1C1:
+                    return WindowLayoutEnum.R1C1;
+                case ChannelSubChannelLayoutEnum.R2C1:
+                    return WindowLayoutEnum.R2C1;
+                case ChannelSubChannelLayoutEnum.R1C2:
+                    return WindowLayoutEnum.R1C2;
+                case ChannelSubChannelLayoutEnum.R2C2:
+                    return WindowLayoutEnum.R2C2;
                 default:
-                    return WindowLayoutEnum.Single;
+                    return WindowLayoutEnum.R1C1;
             }
         }
 
@@ -48,16 +48,16 @@ namespace ZENDARO.VnaGui.Presenter
         {
             switch (displayLayout)
             {
-                case ChannelSubChannelLayoutEnum.Single:
-                    return DisplayLayout.Single;
-                case ChannelSubChannelLayoutEnum.Stacked:
-                    return DisplayLayout.Top_Bottom_1_2;
-                case ChannelSubChannelLayoutEnum.SideBySide:
-                    return DisplayLayout.Left_Right_1_2;
-                case ChannelSubChannelLayoutEnum.Quad:
-                    return DisplayLayout.Four;
+                case ChannelSubChannelLayoutEnum.R1C1:
+                    return DisplayLayout.R1C1;
+                case ChannelSubChannelLayoutEnum.R2C1:
+                    return DisplayLayout.R2C1;
+                case ChannelSubChannelLayoutEnum.R1C2:
+                    return DisplayLayout.R1C2;
+                case ChannelSubChannelLayoutEnum.R2C2:
+                    return DisplayLayout.R2C2;
                 default:
-                    return DisplayLayout.Single;
+                    return DisplayLayout.R1C1;
             }
         }
 
@@ -65,16 +65,16 @@ namespace ZENDARO.VnaGui.Presenter
         {
             switch (displayLayout)
             {
-                case DisplayLayout.Single:
-                    return ChannelSubChannelLayoutEnum.Single;
-                case DisplayLayout.Left_Right_1_2:
-                    return ChannelSubChannelLayoutEnum.SideBySide;
-                case DisplayLayout.Top_Bottom_1_2:
-                    return ChannelSubChannelLayoutEnum.Stacked;
-                case DisplayLayout.Four:
-                    return ChannelSubChannelLayoutEnum.Quad;
+                case DisplayLayout.R1C1:
+                    return ChannelSubChannelLayoutEnum.R1C1;
+                case DisplayLayout.R1C2:
+                    return ChannelSubChannelLayoutEnum.R1C2;
+                case DisplayLayout.R2C1:
+                    return ChannelSubChannelLayoutEnum.R2C1;
+                case DisplayLayout.R2C2:
+                    return ChannelSubChannelLayoutEnum.R2C2;
                 default:
-                    return ChannelSubChannelLayoutEnum.Single;
+                    return ChannelSubChannelLayoutEnum.R1C1;
             }
         }
         private IDisplayTraceCollection _dc;
@@ -107,7 +107,7 @@ namespace ZENDARO.VnaGui.Presenter
                         // gives the n-th trace.
                         enumVal = TraceEnum.Tr1 + (v.NumOfDisplayTraces - 1);
                         v.ActiveTraceNumber = enumVal;
-                        MessageCenter.Instance.LogMessage(SourceEnum.Gui, ParamEnum.TraceNum, MessageEnum.TraceNumLimited);
+                        MessageCenter.Instance.LogMessage(SourceEnum.Gui, ParamEnum.TraceNumber, MessageEnum.ParamValueAdjustedToClosestAllowableValue);
                     }
                     _dc.ActiveTraceNumber = enumVal;
             });
@@ -130,15 +130,15 @@ namespace ZENDARO.VnaGui.Presenter
                                                                             // new values to the app.
                                                                             switch (v.DisplayFormat)
                                                                             {
-                                                                                case GuiEnum.DisplayFormat.DataOnly:
+                                                                                case GuiEnum.DisplayFormat.Single:
                                                                                 default:
                                                                                     v.NumOfDisplayTraces = 1;
-                                                                                    v.TraceLayout = DisplayLayout.Single;
+                                                                                    v.TraceLayout = DisplayLayout.R1C1;
                                                                                     break;
 
-                                                                                case GuiEnum.DisplayFormat.DataMem:
+                                                                                case GuiEnum.DisplayFormat.Dual:
                                                                                     v.NumOfDisplayTraces = 2;
-                                                                                    v.TraceLayout = DisplayLayout.Left_Right_1_2;
+                                                                                    v.TraceLayout = DisplayLayout.R1C2;
                                                                                     break;
                                                                             }
                                                                         });

@@ -106,14 +106,14 @@ namespace ZENDARO.VnaGui.Presenter
         {
             UpdateDeviceView(_vnaDevice.DeviceModel, _vnaDevice.DeviceOption, _vnaDevice.SerialNumber.ToString(), true);
             UpdateScreenCaptureView(_vnaDevice.SerialNumber.ToString(), true);
-            MessageCenter.Instance.LogMessage(SourceEnum.Hardware, MessageEnum.UsbDeviceHasConnected);
+            MessageCenter.Instance.LogMessage(SourceEnum.HAM, MessageEnum.HardwarePresent);
         }
 
         private void HandleDeviceDisconnect()
         {            
             UpdateDeviceView(string.Empty, string.Empty, string.Empty, false);
             UpdateScreenCaptureView(string.Empty, false);
-            MessageCenter.Instance.LogMessage(SourceEnum.Hardware, MessageEnum.UsbDeviceHasDisconnected);
+            MessageCenter.Instance.LogMessage(SourceEnum.HAM, MessageEnum.HardwareNotPresent);
         }
 
         #endregion

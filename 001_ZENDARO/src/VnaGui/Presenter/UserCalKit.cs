@@ -55,32 +55,32 @@ namespace ZENDARO.VnaGui.Presenter
             // The field's current text is parsed and the step is added. The result is then
             // reformatted from the model, so the view shows the model's value rather than the raw
             // text. The other setters follow the same pattern.
-            App.Open.Capacitance0 = GetValue(View.C0, TerminatorType.Capacitance) + nextStep;
-            View.C0 = App.Open.Capacitance0.Format(TerminatorType.Capacitance);
+            App.Open.Capacitance0 = GetValue(View.C0, TerminatorType.Farad) + nextStep;
+            View.C0 = App.Open.Capacitance0.Format(TerminatorType.Farad);
         }
 
         private void SetC1(double nextStep)
         {
-            App.Open.Capacitance1 = GetValue(View.C1, TerminatorType.Capacitance) + nextStep;
-            View.C1 = App.Open.Capacitance1.Format(TerminatorType.Capacitance);
+            App.Open.Capacitance1 = GetValue(View.C1, TerminatorType.Farad) + nextStep;
+            View.C1 = App.Open.Capacitance1.Format(TerminatorType.Farad);
         }
 
         private void SetC2(double nextStep)
         {
-            App.Open.Capacitance2 = GetValue(View.C2, TerminatorType.Capacitance) + nextStep;
-            View.C2 = App.Open.Capacitance2.Format(TerminatorType.Capacitance);
+            App.Open.Capacitance2 = GetValue(View.C2, TerminatorType.Farad) + nextStep;
+            View.C2 = App.Open.Capacitance2.Format(TerminatorType.Farad);
         }
 
         private void SetC3(double nextStep)
         {
-            App.Open.Capacitance3 = GetValue(View.C3, TerminatorType.Capacitance) + nextStep;
-            View.C3 = App.Open.Capacitance3.Format(TerminatorType.Capacitance);
+            App.Open.Capacitance3 = GetValue(View.C3, TerminatorType.Farad) + nextStep;
+            View.C3 = App.Open.Capacitance3.Format(TerminatorType.Farad);
         }
 
         private void SetOpenLength(double nextStep)
         {
-            App.Open.Length = GetValue(View.OpenLength, TerminatorType.Distance) + nextStep;
-            View.OpenLength = App.Open.Length.Format(TerminatorType.Distance);
+            App.Open.Length = GetValue(View.OpenLength, TerminatorType.DistanceMeterUnit) + nextStep;
+            View.OpenLength = App.Open.Length.Format(TerminatorType.DistanceMeterUnit);
         }
 
         /// <summary>
@@ -88,8 +88,8 @@ namespace ZENDARO.VnaGui.Presenter
         /// </summary>
         private void SetThruLength(double nextStep)
         {
-            App.Thru.Length = GetValue(View.ThruLength, TerminatorType.Distance) + nextStep;
-            View.ThruLength = App.Thru.Length.Format(TerminatorType.Distance);
+            App.Thru.Length = GetValue(View.ThruLength, TerminatorType.DistanceMeterUnit) + nextStep;
+            View.ThruLength = App.Thru.Length.Format(TerminatorType.DistanceMeterUnit);
         }
 
         #endregion
@@ -97,62 +97,62 @@ namespace ZENDARO.VnaGui.Presenter
 
         private void SetL0(double nextStep)
         {
-            App.Short.Inductance0 = GetValue(View.L0, TerminatorType.Inductance) + nextStep;
-            View.L0 = App.Short.Inductance0.Format(TerminatorType.Inductance);
+            App.Short.Inductance0 = GetValue(View.L0, TerminatorType.Henry) + nextStep;
+            View.L0 = App.Short.Inductance0.Format(TerminatorType.Henry);
         }
 
         private void SetL1(double nextStep)
         {
-            App.Short.Inductance1 = GetValue(View.L1, TerminatorType.Inductance) + nextStep;
-            View.L1 = App.Short.Inductance1.Format(TerminatorType.Inductance);
+            App.Short.Inductance1 = GetValue(View.L1, TerminatorType.Henry) + nextStep;
+            View.L1 = App.Short.Inductance1.Format(TerminatorType.Henry);
         }
 
         private void SetL2(double nextStep)
         {
-            App.Short.Inductance2 = GetValue(View.L2, TerminatorType.Inductance) + nextStep;
-            View.L2 = App.Short.Inductance2.Format(TerminatorType.Inductance);
+            App.Short.Inductance2 = GetValue(View.L2, TerminatorType.Henry) + nextStep;
+            View.L2 = App.Short.Inductance2.Format(TerminatorType.Henry);
         }
 
         private void SetL3(double nextStep)
         {
-            App.Short.Inductance3 = GetValue(View.L3, TerminatorType.Inductance) + nextStep;
-            View.L3 = App.Short.Inductance3.Format(TerminatorType.Inductance);
+            App.Short.Inductance3 = GetValue(View.L3, TerminatorType.Henry) + nextStep;
+            View.L3 = App.Short.Inductance3.Format(TerminatorType.Henry);
         }
 
         private void SetShortLength(double nextStep)
         {
-            App.Short.Length = GetValue(View.ShortLength, TerminatorType.Distance) + nextStep;
-            View.ShortLength = App.Short.Length.Format(TerminatorType.Distance);
+            App.Short.Length = GetValue(View.ShortLength, TerminatorType.DistanceMeterUnit) + nextStep;
+            View.ShortLength = App.Short.Length.Format(TerminatorType.DistanceMeterUnit);
         }
 
         private void SetLL0(double nextStep)
         {
-            App.Short1.Inductance0 = GetValue(View.LL0, TerminatorType.Inductance) + nextStep;
-            View.LL0 = App.Short1.Inductance0.Format(TerminatorType.Inductance);
+            App.Short1.Inductance0 = GetValue(View.LL0, TerminatorType.Henry) + nextStep;
+            View.LL0 = App.Short1.Inductance0.Format(TerminatorType.Henry);
         }
 
         private void SetLL1(double nextStep)
         {
-            App.Short1.Inductance1 = GetValue(View.LL1, TerminatorType.Inductance) + nextStep;
-            View.LL1 = App.Short1.Inductance1.Format(TerminatorType.Inductance);
+            App.Short1.Inductance1 = GetValue(View.LL1, TerminatorType.Henry) + nextStep;
+            View.LL1 = App.Short1.Inductance1.Format(TerminatorType.Henry);
         }
 
         private void SetLL2(double nextStep)
         {
-            App.Short1.Inductance2 = GetValue(View.LL2, TerminatorType.Inductance) + nextStep;
-            View.LL2 = App.Short1.Inductance2.Format(TerminatorType.Inductance);
+            App.Short1.Inductance2 = GetValue(View.LL2, TerminatorType.Henry) + nextStep;
+            View.LL2 = App.Short1.Inductance2.Format(TerminatorType.Henry);
         }
 
         private void SetLL3(double nextStep)
         {
-            App.Short1.Inductance3 = GetValue(View.LL3, TerminatorType.Inductance) + nextStep;
-            View.LL3 = App.Short1.Inductance3.Format(TerminatorType.Inductance);
+            App.Short1.Inductance3 = GetValue(View.LL3, TerminatorType.Henry) + nextStep;
+            View.LL3 = App.Short1.Inductance3.Format(TerminatorType.Henry);
         }
 
         private void SetShort1Length(double nextStep)
         {
-            App.Short1.Length = GetValue(View.Short1Length, TerminatorType.Distance) + nextStep;
-            View.Short1Length = App.Short1.Length.Format(TerminatorType.Distance);
+            App.Short1.Length = GetValue(View.Short1Length, TerminatorType.DistanceMeterUnit) + nextStep;
+            View.Short1Length = App.Short1.Length.Format(TerminatorType.DistanceMeterUnit);
         }
         
         /// <summary>
@@ -161,32 +161,32 @@ namespace ZENDARO.VnaGui.Presenter
         /// </summary>
         private void SetLLL0(double nextStep)
         {
-            App.Short2.Inductance0 = GetValue(View.LLL0, TerminatorType.Inductance) + nextStep;
-            View.LLL0 = App.Short2.Inductance0.Format(TerminatorType.Inductance);
+            App.Short2.Inductance0 = GetValue(View.LLL0, TerminatorType.Henry) + nextStep;
+            View.LLL0 = App.Short2.Inductance0.Format(TerminatorType.Henry);
         }
 
         private void SetLLL1(double nextStep)
         {
-            App.Short2.Inductance1 = GetValue(View.LLL1, TerminatorType.Inductance) + nextStep;
-            View.LLL1 = App.Short2.Inductance1.Format(TerminatorType.Inductance);
+            App.Short2.Inductance1 = GetValue(View.LLL1, TerminatorType.Henry) + nextStep;
+            View.LLL1 = App.Short2.Inductance1.Format(TerminatorType.Henry);
         }
 
         private void SetLLL2(double nextStep)
         {
-            App.Short2.Inductance2 = GetValue(View.LLL2, TerminatorType.Inductance) + nextStep;
-            View.LLL2 = App.Short2.Inductance2.Format(TerminatorType.Inductance);
+            App.Short2.Inductance2 = GetValue(View.LLL2, TerminatorType.Henry) + nextStep;
+            View.LLL2 = App.Short2.Inductance2.Format(TerminatorType.Henry);
         }
 
         private void SetLLL3(double nextStep)
         {
-            App.Short2.Inductance3 = GetValue(View.LLL3, TerminatorType.Inductance) + nextStep;
-            View.LLL3 = App.Short2.Inductance3.Format(TerminatorType.Inductance);
+            App.Short2.Inductance3 = GetValue(View.LLL3, TerminatorType.Henry) + nextStep;
+            View.LLL3 = App.Short2.Inductance3.Format(TerminatorType.Henry);
         }
 
         private void SetShort2Length(double nextStep)
         {
-            App.Short2.Length = GetValue(View.Short2Length, TerminatorType.Distance) + nextStep;
-            View.Short2Length = App.Short2.Length.Format(TerminatorType.Distance);
+            App.Short2.Length = GetValue(View.Short2Length, TerminatorType.DistanceMeterUnit) + nextStep;
+            View.Short2Length = App.Short2.Length.Format(TerminatorType.DistanceMeterUnit);
         }
 
         #endregion
@@ -196,8 +196,8 @@ namespace ZENDARO.VnaGui.Presenter
         /// </summary>
         private void SetCutoffFreq(double nextStep)
         {
-            App.WaveguideParams.CutOffFreq = GetValue(View.CutoffFreq, TerminatorType.Frequency) + nextStep;
-            View.CutoffFreq = App.WaveguideParams.CutOffFreq.Format(TerminatorType.Frequency);
+            App.WaveguideParams.CutOffFreq = GetValue(View.CutoffFreq, TerminatorType.FreqUnit) + nextStep;
+            View.CutoffFreq = App.WaveguideParams.CutOffFreq.Format(TerminatorType.FreqUnit);
         }
 
         /// <summary>
@@ -210,12 +210,12 @@ namespace ZENDARO.VnaGui.Presenter
             if (val > double.MaxValue)
             {
                 val = double.MaxValue;
-                MessageCenter.Instance.LogMessage(SourceEnum.CalKitSet, ParamEnum.OutOfRange, MessageEnum.Warn);
+                MessageCenter.Instance.LogMessage(SourceEnum.Gui, ParamEnum.Parameter, MessageEnum.OutOfAbsoluteRange);
             }
             if (val < double.MinValue)
             {
                 val = double.MinValue;
-                MessageCenter.Instance.LogMessage(SourceEnum.CalKitSet, ParamEnum.OutOfRange, MessageEnum.Warn);
+                MessageCenter.Instance.LogMessage(SourceEnum.Gui, ParamEnum.Parameter, MessageEnum.OutOfAbsoluteRange);
             }
             return val;
         }

@@ -2,16 +2,11 @@ namespace ZENDARO.VnaGui.Presenter
 {
     using System.Drawing;
     using System.Collections.Generic;
-    using ZENDARO.Gui.Presenter.Vna33120a;
     using static ZENDARO.VnaApp.VnaEnum;
     using static ZENDARO.Core.View.CoreGuiEnum;
     using static ZENDARO.VnaGui.View.Enums;
     using ZENDARO.Gui.Presenter.VVM;
-    using ZENDARO.Common.View.Enums;
-    using ZENDARO.Gui.Presenter.Sonic;
-    using ZENDARO.Vna.View.Sonic;
     using ZENDARO.Vna.View.VVM;
-    using PropertyManager;
 
     /// <summary>
     /// Works out, for the current VVM measurement, whether calibration applies, and sets the view's
@@ -80,16 +75,16 @@ namespace ZENDARO.VnaGui.Presenter
                 // Calibration shows as ON only when user calibration is on and the current
                 // response is in the calibrated list.
                 if (UserCalOn && UserCalibratedResponses.Contains(responseType))
-                    return OnOffStatus.ON;
+                    return OnOffStatus.On;
                 else
-                    return OnOffStatus.OFF;
+                    return OnOffStatus.Off;
             }
-            return OnOffStatus.OFF;
+            return OnOffStatus.Off;
         }
 
         private Color GetLabelColor(OnOffStatus calStatus)
         {
-            return calStatus == OnOffStatus.ON ? Color.Green : Color.Red;
+            return calStatus == OnOffStatus.On ? Color.Green : Color.Red;
         }
     }
 }

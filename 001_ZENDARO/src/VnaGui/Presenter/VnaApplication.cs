@@ -7,20 +7,18 @@ using static ZENDARO.Common.Terminator;
 using ZENDARO.Core.Presenter;
 using ZENDARO.VnaGui.View;
 using static ZENDARO.VnaGui.View.GuiEnum;
-using ZENDARO.VnaGui.View.GuiEnum.MeasEnum;
 using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaApp.Events;
 using ZENDARO.VnaApp.Markers;
 using static ZENDARO.VnaApp.VnaEnum;
+using VnaEnum = ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.SysServices;
 using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.SysServices.SystemUnits;
-using ZENDARO.VnaLinker;
 using ZENDARO.Core.View;
 using ZENDARO.Core.View.LinqExressionExtension;
 using ZENDARO.VnaApp.Sweeps;
 using ZENDARO.Core.Channels;
-using ZENDARO.VnaGui.View.GuiEnum.SweepEnum;
 namespace ZENDARO.VnaGui.Presenter
 {
     public class VnaApplication : PropertyContainer<IIVnaView, IVnaApplication>
@@ -159,13 +157,13 @@ namespace ZENDARO.VnaGui.Presenter
         }
         private void SetMeasurementType(VnaGui.View.IVnaView v, IVnaApplication a)
         {
-            var trace1 = View.LiveTraces.Traces.Select(TraceEnum.T1);
+            var trace1 = View.LiveTraces.Traces.Select(TraceEnum.Tr1);
 
-            var trace2 = View.LiveTraces.Traces.Select(TraceEnum.T2);
+            var trace2 = View.LiveTraces.Traces.Select(TraceEnum.Tr2);
 
-            TraceTypeEnum triType = TraceTypeEnum.S11;
-            TraceTypeEnum dualType1 = TraceTypeEnum.S11;
-            TraceTypeEnum dualType2 = TraceTypeEnum.S22;
+            TraceTypeEnum triType = TraceTypeEnum.ReturnLoss;
+            TraceTypeEnum dualType1 = TraceTypeEnum.ReturnLoss;
+            TraceTypeEnum dualType2 = TraceTypeEnum.ReturnLoss;
 
             // Deembed, imported-cal and imbalance measurements switch an active user calibration
             // off before the trace types are assigned.
@@ -182,7 +180,7 @@ namespace ZENDARO.VnaGui.Presenter
             // A measurement type that maps to a single trace uses only T1 and returns early.
             // Otherwise the display goes to dual, and T1 and T2 receive the pair from
             // ToDualTraceType. If no pair maps, the traces keep their current types.
-            if (GuiEnum.ToSingleTraceType(v.MeasurementType, out triType))
+            if (GuiEnum.ToSingleTraceType(v.MeasurementType, ref triType))
             {
                 View.LiveTraces.DisplayFormat = DisplayFormat.Single;
                 SetupMeasurmentType(trace1, triType);
@@ -190,7 +188,7 @@ namespace ZENDARO.VnaGui.Presenter
             }
 
             View.LiveTraces.DisplayFormat = DisplayFormat.Dual;
-            if (!GuiEnum.ToDualTraceType(v.MeasurementType, out dualType1, out dualType2)) return;
+            if (!GuiEnum.ToDualTraceType(v.MeasurementType, ref dualType1, ref dualType2)) return;
             SetupMeasurmentType(trace1, dualType1);
             SetupMeasurmentType(trace2, dualType2);
         }
@@ -217,7 +215,7 @@ namespace ZENDARO.VnaGui.Presenter
             foreach (var trace in App.TraceCollection)
             {
                 var traceNumber = (int) trace.TraceNum;
-                if (View.LiveTraces.Traces.Single(t => t.TraceNumber == trace.TraceNum).SweepDomain == VnaEnum.SweepDomainEnum.T)
+                if (View.LiveTraces.Traces.Single(t => t.TraceNumber == trace.TraceNum).SweepDomain == VnaEnum.SweepDomainEnum.Time)
                 {
                     LiveTrace[traceNumber].Markers.PositionTerminator = _systemUnit.DistanceTerminator;
                     var markers = App.TraceCollection[traceNumber].MarkerCollection.ConcreateMarkers;
@@ -388,7 +386,7 @@ namespace ZENDARO.VnaGui.Presenter
         void ExtReferenceExtFreqReferenceConnectedEvent(object sender, OneParamEventArg<bool> e)
         {
             View.ExternalReference.ExtFreqReferencePresent = e.Arg1;
-            View.ExternalReference.FireExtFreqReferenceEvent(e.Arg1);
+            ((IPresenterExternalReference)View.ExternalReference).FireExtFreqReferenceEvent(e.Arg1);
         }
 
         /// <summary>
@@ -399,7 +397,7 @@ namespace ZENDARO.VnaGui.Presenter
         private void ViewPresetEvent(object sender, EventArgs e)
         {
             var suspendLogging = MessageCenter.Instance.SuspendLogging(EventLogNameEnum.System);
-            MessageCenter.Instance.LogMessage(SourceEnum.InfiniiVision, MessageEnum.InfoBeginPresett);
+            MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.Presetting);
             _systemServices.DisableAllServices();
             App.HoldSweep();
             App.Preset();
@@ -407,7 +405,7 @@ namespace ZENDARO.VnaGui.Presenter
             // switched back on.
             CommitDelegate();
             _systemServices.EnableAllServices();
-            MessageCenter.Instance.LogMessage(SourceEnum.InfiniiVision, MessageEnum.InfoEndPresett);
+            MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.PresetCompleted);
             if (suspendLogging)
             {
                 MessageCenter.Instance.ResumeLogging(EventLogNameEnum.System);

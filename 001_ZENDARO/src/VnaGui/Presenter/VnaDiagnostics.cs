@@ -4,6 +4,7 @@ using ZENDARO.Common.Events;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Core.Presenter;
 using ZENDARO.Core.View;
+using ZENDARO.Core.View.LinqExressionExtension;
 using ZENDARO.VnaGui.View;
 using VnaEnum = ZENDARO.VnaApp.VnaEnum.CalStatus;
 using IDiagnosticsView = ZENDARO.VnaGui.View.IDiagnostics;
@@ -36,7 +37,7 @@ namespace ZENDARO.VnaGui.Presenter
                              {
                                  // Set the cal status to uncal
                                  calView.UserCalStatus = CoreGuiEnum.OnOffStatus.Off;
-                                 MessageCenter.Instance.LogMessage(SourceEnum.Channel1, MessageEnum.FreqSweepChangeUnCalChan);
+                                 MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.CalOff);
                              }
 
                              // The flag goes to the sweep configuration, not to the diagnostics
@@ -52,7 +53,7 @@ namespace ZENDARO.VnaGui.Presenter
                              {
                                  // Set the cal status to uncal
                                  calView.UserCalStatus = CoreGuiEnum.OnOffStatus.Off;
-                                 MessageCenter.Instance.LogMessage(SourceEnum.Channel1, MessageEnum.FreqSweepChangeUnCalChan);
+                                 MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.CalOff);
                              }
 
                              // A null list keeps the previous discrete list; ToList stores a

@@ -17,6 +17,7 @@ namespace ZENDARO.PowerMeter.View
         InLineSensor = 3,
         NrpIn1 = 4,
         NrpdxIn1 = 5,
+        Peak = 6,
         HighAccuracySensor = HiAccuracySensor,
         DirectPower = HiAccuracySensor,
         Inline = InLineSensor
@@ -128,6 +129,6 @@ namespace ZENDARO.PowerMeter.View
 
     public enum OffsetUnitEnum
     {
-        dBGain, dBLoss
+        dBGain, dBLoss, W
     }
 }

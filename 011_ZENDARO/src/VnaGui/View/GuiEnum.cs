@@ -153,6 +153,7 @@ namespace ZENDARO.VnaGui.View
             MakerOnOnly,
             MarkerAndTableOff,
             MaxPeak,
+            Bar,
             Cascade = MarkerAndTableOn
         }
 
@@ -355,7 +356,16 @@ namespace ZENDARO.VnaGui.View
             ReturnLossAndDTFReturnLoss,
             SWRAndDTFSWR,
             CableLossAndDTFReturnLoss,
-            A1AndB1
+            A1AndB1,
+            // Measurement types of other instruments that the presenters name.
+            DeembedNetwork,
+            ImportedCalNetwork,
+            Imbalance,
+            Cw,
+            PulsedCw,
+            PulsedSParameter,
+            AmplitudeVsFrequency,
+            SParameter
         }
 
         public enum MeasurementFormat
@@ -364,7 +374,8 @@ namespace ZENDARO.VnaGui.View
             LinMagAndPhase,
             VSWR,
             Impedance,
-            Lin = LinMagAndPhase
+            Lin = LinMagAndPhase,
+            Polar = 4
         }
 
         public enum CalPort
@@ -493,7 +504,10 @@ namespace ZENDARO.VnaGui.View
         public enum SkinType
         {
             Classic,
-            Advance
+            Advance,
+            // Skins of other instruments that the presenters' application switch names.
+            Default,
+            PNA
         }
 
         public enum PowerCalStatus
@@ -528,6 +542,10 @@ namespace ZENDARO.VnaGui.View
             AOverOne,
             BOverOne,
             S12,
+            // Measurement types of the VVM presenter with no counterpart above.
+            SParam22,
+            SParam21ExternalRef,
+            SParam12ExternalRef,
             // The display formats of a VVM measurement.
             Amplitude = 100,
             Phase,

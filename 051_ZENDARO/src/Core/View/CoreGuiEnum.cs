@@ -14,7 +14,8 @@ namespace ZENDARO.Core.View
             R2C1,
             R2C2C1,
             R2C2,
-            Layout2X2 = R2C2
+            Layout2X2 = R2C2,
+            R1C2 = 4
         }
 
         public enum PassFail
@@ -73,6 +74,13 @@ namespace ZENDARO.Core.View
             psnFOPA = 212,
             Windows = 213,
             VnaPhysicalCalibration = 214,
+            // Applications of other instruments that the presenters' application switch names.
+            ScalarMagnitude = 215,
+            PnaMain = 216,
+            Power = 217,
+            ImpedanceConverter = 218,
+            Ifbw = 219,
+            ParameterEx = 220,
             VNA = Vna,
             RFEquipmentCal = TransmissionReflection,
             CA_CLASSIC = TRClassic

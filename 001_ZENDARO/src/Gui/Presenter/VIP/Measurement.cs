@@ -47,21 +47,21 @@ namespace ZENDARO.Gui.Presenter.VIP
 
                 // With the camera offline, a request for live video is refused and the status
                 // falls back to Hold; the error is logged only outside InitApp.
-                if (_vipManager.ConnectionManager.ConnectionStatus == SSEnum.ConnectionStatus.OFFLINE && v.MeasurementType == VIPEnum.MeasurementType.LIVE)
+                if (_vipManager.ConnectionManager.ConnectionStatus == SSEnum.ConnectionStatus.Disconnected && v.MeasurementType == VIPEnum.MeasurementType.Live)
                 {
                     // Suppressed during InitApp so restoring the saved LIVE mode at startup does
                     // not log the not-connected message.
-                    if (!_initialzation) MessageCenter.Instance.LogMessage(SourceEnum.VipApp, MessageEnum.CameraFirmwareNotConnected);
+                    if (!_initialzation) MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.HardwareNotPresent);
                     // Every exit path clears _processing before setting the video status or firing
                     // completion events, so handlers of those notifications can start another
                     // request.
                     _processing = false;
-                    vipView.SetVideoStatus(VIPEnum.VideoStatus.Hold);
+                    vipView.SetVideoStatus(VIPEnum.VideoStatus.NoVideo);
 
                     return;
                 }
 
-                if (v.MeasurementType == VIPEnum.MeasurementType.LIVE)
+                if (v.MeasurementType == VIPEnum.MeasurementType.Live)
                 {
                     Run();
                     _processing = false;
@@ -70,20 +70,20 @@ namespace ZENDARO.Gui.Presenter.VIP
                     return;
                 }
 
-                if (v.MeasurementType == VIPEnum.MeasurementType.STILL)
+                if (v.MeasurementType == VIPEnum.MeasurementType.Captured)
                 {
                     MS_CODE result = _vipManager.Capture();
                     // Refreshed whether or not the capture succeeded, since the capture may change
                     // IsAnalyzed.
                     UpdateDisplayTabularInspectionResultStatus();
 
-                    if (result != MS_CODE.OK)
+                    if (result != MS_CODE.None)
                     {
                         MessageCenter.Instance.ShowMessageBox("Capture Failed!", VipMessage.GetMs(result), 0, new List<string> { "Dismiss" });
                         // Setting MeasurementType back to LIVE raises its registered handler
                         // again, but _processing is still true here, so that handler returns at
                         // once and the status is set below instead.
-                        _vipView.Measurement.MeasurementType = VIPEnum.MeasurementType.LIVE;
+                        _vipView.Measurement.MeasurementType = VIPEnum.MeasurementType.Live;
                         _processing = false;
                         _vipView.SetVideoStatus(VIPEnum.VideoStatus.Live);
                         view.FireCaptureCompletedEvent(false);
@@ -92,7 +92,7 @@ namespace ZENDARO.Gui.Presenter.VIP
                     {
                         App.Hold();
                         _processing = false;
-                        _vipView.SetVideoStatus(VIPEnum.VideoStatus.Still);
+                        _vipView.SetVideoStatus(VIPEnum.VideoStatus.Captured);
                         view.FireCaptureCompletedEvent(true);
                     }
                 }
@@ -100,14 +100,14 @@ namespace ZENDARO.Gui.Presenter.VIP
                 {
                     _processing = false;
                     App.Hold();
-                    _vipView.SetVideoStatus(VIPEnum.VideoStatus.ResultTable);
+                    _vipView.SetVideoStatus(VIPEnum.VideoStatus.Analyzed);
                     return;
                 }
             });
 
             Register(LinqExressionExtension.GetPropertyName(view, i => i.OverlayStatus), (v, a) =>
             {
-                _vipManager.DrawOverlay = v.OverlayStatus == CoreGuiEnum.OnOffStatus.ON;
+                _vipManager.DrawOverlay = v.OverlayStatus == CoreGuiEnum.OnOffStatus.On;
             });
 
             Register(LinqExressionExtension.GetPropertyName(view, p => p.AutoResultTable), (v, a) =>
@@ -125,7 +125,7 @@ namespace ZENDARO.Gui.Presenter.VIP
         {
             // The table is shown only when auto result table is ON and the current image has been
             // analyzed; recomputed whenever either input changes.
-            View.DisplayTabularInspectionResult = View.AutoResultTable == CoreGuiEnum.OnOffStatus.ON && _vipManager.IsAnalyzed;
+            View.DisplayTabularInspectionResult = View.AutoResultTable == CoreGuiEnum.OnOffStatus.On && _vipManager.IsAnalyzed;
         }
 
         /// <summary>
@@ -148,9 +148,9 @@ namespace ZENDARO.Gui.Presenter.VIP
             _processing = true;
             // Analysis is attempted only with a captured image; otherwise it reports ERROR through
             // the same failure path.
-            MS_CODE result = _vipManager.ImageCaptured ? _vipManager.Analyze() : MS_CODE.ERROR;
+            MS_CODE result = _vipManager.ImageCaptured ? _vipManager.Analyze() : MS_CODE.CD_0018;
 
-            if (result != MS_CODE.OK)
+            if (result != MS_CODE.None)
             {
                 MessageCenter.Instance.ShowMessageBox("Analyze Failed!", VipMessage.GetMs(result), 0, new List<string> { "Dismiss" });
                 _processing = false;
@@ -167,7 +167,7 @@ namespace ZENDARO.Gui.Presenter.VIP
         public override void InitApp()
         {
             _initialzation = true;
-            if(View.MeasurementType == VIPEnum.MeasurementType.LIVE)
+            if(View.MeasurementType == VIPEnum.MeasurementType.Live)
                 ResolveViewChange(LinqExressionExtension.GetPropertyName(View, i => i.MeasurementType), View);
             ResolveViewChange(LinqExressionExtension.GetPropertyName(View, i => i.OverlayStatus), View);
             ResolveViewChange(LinqExressionExtension.GetPropertyName(View, i => i.AutoResultTable), View);
@@ -213,7 +213,7 @@ namespace ZENDARO.Gui.Presenter.VIP
         {
             // Mirrors the manager's overlay state into the view. If the view raises its
             // OverlayStatus handler, that writes the same value back to DrawOverlay.
-            View.OverlayStatus = e.Arg1 ? CoreGuiEnum.OnOffStatus.ON : CoreGuiEnum.OnOffStatus.OFF;
+            View.OverlayStatus = e.Arg1 ? CoreGuiEnum.OnOffStatus.On : CoreGuiEnum.OnOffStatus.Off;
         }
 
         private void VipManagerFileStateChangedEvent(object sender, OneParamEventArg<VIPEnum.FileState> e)

@@ -22,7 +22,7 @@ namespace ZENDARO.Gui.Presenter.VIP
             Register(view.GetPropertyName(i => i.TestProfile),
                      (v, a) => app.TestProfile = view.TestProfile);
             Register(view.GetPropertyName(i => i.AutoAnalyze),
-                (v, a) => vipManager.AutoAnalyze = view.AutoAnalyze == CoreGuiEnum.OnOffStatus.ON);
+                (v, a) => vipManager.AutoAnalyze = view.AutoAnalyze == CoreGuiEnum.OnOffStatus.On);
         }
 
         public override void SubscribeAppEvents()

@@ -37,8 +37,8 @@ namespace ZENDARO.Gui.Presenter.VIP
         /// </summary>
         private void ViewPresetEvent(object sender, System.EventArgs e)
         {
-            var isServiceLogging = MessageCenter.Instance.SuspendLogging(SSEnum.EventLogNameEnum.Service);
-            MessageCenter.Instance.LogMessage(SourceEnum.GuiClient, MessageEnum.P_PRESET_EXECUTION);
+            var isServiceLogging = MessageCenter.Instance.SuspendLogging(SSEnum.EventLogNameEnum.System);
+            MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.Presetting);
 
             // Services stay disabled while the sweep is held and the preset runs; if Preset
             // throws, neither they nor logging are re-enabled.
@@ -47,10 +47,10 @@ namespace ZENDARO.Gui.Presenter.VIP
             App.Preset();
             _systemServices.EnableAllServices();
 
-            MessageCenter.Instance.LogMessage(SourceEnum.GuiClient, MessageEnum.P_PRESET_COMPLETE);
+            MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.PresetCompleted);
             if (isServiceLogging)
             {
-                MessageCenter.Instance.ResumeLogging(SSEnum.EventLogNameEnum.Service);
+                MessageCenter.Instance.ResumeLogging(SSEnum.EventLogNameEnum.System);
             }
         }
 
@@ -82,10 +82,10 @@ namespace ZENDARO.Gui.Presenter.VIP
         private void ConnectionManagerVIPDisconnectedEvent(object sender, System.EventArgs e)
         {
             // Only playing video is held on disconnect, so a stopped state is not overwritten.
-            if (View.VideoStatus == VIPEnum.VideoStatus.Play)
+            if (View.VideoStatus == VIPEnum.VideoStatus.Live)
             {
                 Measurement.Hold();
-                View.SetVideoStatus(VIPEnum.VideoStatus.Stop);
+                View.SetVideoStatus(VIPEnum.VideoStatus.NoVideo);
             }
         }
 
@@ -95,11 +95,11 @@ namespace ZENDARO.Gui.Presenter.VIP
             _vipManager.InitVIP();
             // Continuous measurement, or video that was stopped, restarts live video after
             // reconnecting.
-            if (View.Measurement.MeasurementType == VIPEnum.MeasurementType.Continuous ||
-                View.VideoStatus == VIPEnum.VideoStatus.Stop)
+            if (View.Measurement.MeasurementType == VIPEnum.MeasurementType.Live ||
+                View.VideoStatus == VIPEnum.VideoStatus.NoVideo)
             {
                 Measurement.Run();
-                View.SetVideoStatus(VIPEnum.VideoStatus.Play);
+                View.SetVideoStatus(VIPEnum.VideoStatus.Live);
             }
             // Execute _vipManager.Start() and _vipManager.Stop() sequence to turn off video streaming hardware. 
             else

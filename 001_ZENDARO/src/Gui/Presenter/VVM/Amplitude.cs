@@ -3,6 +3,7 @@ using ZENDARO.Core.View.LinqExressionExtension;
 using ZENDARO.Vna.View.VVM;
 using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaGui.View;
+using IAmplitude = ZENDARO.Vna.View.VVM.IAmplitude;
 
 namespace ZENDARO.Gui.Presenter.VVM
 {
@@ -22,7 +23,7 @@ namespace ZENDARO.Gui.Presenter.VVM
                          // Measurement must be assigned before the impedance changes. In the
                          // built-in SWR format the reference and stored measurements are updated
                          // so they follow the new impedance.
-                         if(Measurement.GetView().MeasurementFormat == GuiEnum.MeasurementFormat.SWRBuiltIn)
+                         if(Measurement.GetView().MeasurementFormat == GuiEnum.MeasurementFormat.VSWR)
                          {
                              Measurement.UpdateRefFinalAndStoredMeasurementsAsNeeded(true);
                          }

@@ -46,12 +46,12 @@ namespace ZENDARO.Gui.Presenter.VVM
                           {
                               double retValue;
                               ValidationResult result = cwFreqValidator.Validate(cwFreqValue, out retValue);
-                              if (result != ValidationResult.NoProblem)
+                              if (result != ValidationResult.Valid)
                               {
                                   // On a validation problem the view shows the value returned by
                                   // the validator and the problem is logged.
                                   AppStartChangedEvent(this, new OneParamEventArg<double>(retValue));
-                                  MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.CWFreqTXT, result.ToMessage());
+                                  MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.CWFreq, result.ToMessage());
                               }
 
                               App.StartChangedEvent -= AppStartChangedEvent;

@@ -6,7 +6,6 @@ using ZENDARO.VnaApp.Traces;
 using ZENDARO.Core.Presenter;
 using ZENDARO.Core.View.LinqExressionExtension;
 using FloatComplex = ZENDARO.VnaApp.CMath.FloatComplex;
-using ZENDARO.Vna.View.VVM.ViewModel;
 using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaApp.GraphTypeConversions;
 using ZENDARO.VnaGui.Presenter;
@@ -16,6 +15,11 @@ using ZENDARO.Common.Events;
 using ZENDARO.Common;
 using ZENDARO.VnaApp.Events;
 using System.Linq.Expressions;
+using ITrace = ZENDARO.VnaApp.Traces.ITrace;
+using ITraceCollection = ZENDARO.VnaApp.Traces.ITraceCollection;
+using ITraceLabelManager = ZENDARO.VnaGui.Presenter.ITraceLabelManager;
+using IGraphType = ZENDARO.VnaApp.GraphTypeConversions.IGraphType;
+using GraphTypeEnum = ZENDARO.VnaApp.VnaEnum.GraphTypeEnum;
 
 
 namespace ZENDARO.Gui.Presenter.VVM
@@ -97,7 +101,7 @@ namespace ZENDARO.Gui.Presenter.VVM
             {
                 // The raw value is captured from trace 1 and converted later, so a format change
                 // can reconvert it without another sweep.
-                _trace1.CaptureRawDataAsReference(ref raw);
+                _trace1.CaptureRawDataAsReference(out raw);
                 View.CurrentMeasurement.StoredMeasurements[index].Raw.Real.Value = raw.Real;
                 View.CurrentMeasurement.StoredMeasurements[index].Raw.Imag.Value = raw.Imag;
             }
@@ -158,7 +162,7 @@ namespace ZENDARO.Gui.Presenter.VVM
             }
             else
             {
-                _trace1.CaptureRawDataAsReference(ref raw);
+                _trace1.CaptureRawDataAsReference(out raw);
                 View.CurrentMeasurement.SaveReference(raw.Real, raw.Imag, true);
             }
 
@@ -186,12 +190,12 @@ namespace ZENDARO.Gui.Presenter.VVM
             trace.ResponseType = GetResponseType(measType);
             switch (measType)
             {
-                case VVMMeasurementType.SParam21:
+                case VVMMeasurementType.Transmission:
                     // The single-port types S11 and S22 leave the denominator unchanged.
-                    trace.Response.Denominator = ParamDefEnum.Port1TransmittedSignal;
+                    trace.Response.Denominator = ParamDefEnum.A1;
                     break;
-                case VVMMeasurementType.SParam12:
-                    trace.Response.Denominator = ParamDefEnum.Port2TransmittedSignal;
+                case VVMMeasurementType.S12:
+                    trace.Response.Denominator = ParamDefEnum.A2;
                     break;
                 case VVMMeasurementType.SParam21ExternalRef:
                 case VVMMeasurementType.SParam12ExternalRef:
@@ -226,10 +230,10 @@ namespace ZENDARO.Gui.Presenter.VVM
                     return ResponseEnum.S11;
                 case VVMMeasurementType.SParam22:
                     return ResponseEnum.S22;
-                case VVMMeasurementType.SParam21:
+                case VVMMeasurementType.Transmission:
                 case VVMMeasurementType.SParam21ExternalRef:
                     return ResponseEnum.S21;
-                case VVMMeasurementType.SParam12:
+                case VVMMeasurementType.S12:
                 case VVMMeasurementType.SParam12ExternalRef:
                     return ResponseEnum.S12;
             }
@@ -239,8 +243,8 @@ namespace ZENDARO.Gui.Presenter.VVM
         {
             switch (measFormat)
             {
-                case MeasurementFormat.LogMag:
-                    trace.GraphType = GraphTypeEnum.Log;
+                case MeasurementFormat.LogMagAndPhase:
+                    trace.GraphType = GraphTypeEnum.LogMagAndPhase;
                     // In LogMag both values are already logarithmic or phase, so relative means
                     // subtraction. For example, -10 minus -3 gives -7.
                     RealDataRefMathDelegate = (f, r) => f - r;
@@ -248,8 +252,8 @@ namespace ZENDARO.Gui.Presenter.VVM
                     SetFinalDataOperationDelegate();
                     _phasePostProcessingDelegate = ProcessPhaseData;
                     break;
-                case MeasurementFormat.LinMag:
-                    trace.GraphType = GraphTypeEnum.Linear;
+                case MeasurementFormat.LinMagAndPhase:
+                    trace.GraphType = GraphTypeEnum.LinMagAndPhase;
                     // In LinMag the magnitude is relative as a ratio, while phase is still
                     // relative as a difference.
                     RealDataRefMathDelegate = (f, r) => f / r;
@@ -257,8 +261,8 @@ namespace ZENDARO.Gui.Presenter.VVM
                     SetFinalDataOperationDelegate();
                     _phasePostProcessingDelegate = ProcessPhaseData;
                     break;
-                case MeasurementFormat.Smith:
-                    trace.GraphType = GraphTypeEnum.Smith;
+                case MeasurementFormat.Impedance:
+                    trace.GraphType = GraphTypeEnum.SmithChartImpedance;
                     // In Smith both parts are divided by the reference. Only the real part is
                     // used, because the Smith updaters drop the imaginary part.
                     RealDataRefMathDelegate = (f, r) => f / r;
@@ -302,7 +306,7 @@ namespace ZENDARO.Gui.Presenter.VVM
             // one, the reference, or the math delegates change.
             switch (View.MeasurementFormat)
             {
-                case MeasurementFormat.Smith:
+                case MeasurementFormat.Impedance:
                     {
                         if (View.FinalDataType == DataType.Relative)
                         {
@@ -452,7 +456,7 @@ namespace ZENDARO.Gui.Presenter.VVM
             data.Real.TerminatorString = Terminator.TerminatorTypeString[(int)data.Real.Terminator];
             data.Imag.TerminatorString = Terminator.TerminatorTypeString[(int)data.Imag.Terminator];
             // A unitless imaginary part gets a "j" prefix on its unit string.
-            if (data.Imag.Terminator == Terminator.TerminatorType.UnitLess)
+            if (data.Imag.Terminator == Terminator.TerminatorType.UnitLessUnit)
                 data.Imag.TerminatorString = "j" + data.Imag.TerminatorString;
         }
 
@@ -625,12 +629,12 @@ namespace ZENDARO.Gui.Presenter.VVM
             {
                 // Unknown graph types fall back to LogMag.
                 default:
-                case GraphTypeEnum.Log:
-                    return MeasurementFormat.LogMag;
-                case GraphTypeEnum.Linear:
-                    return MeasurementFormat.LinMag;
-                case GraphTypeEnum.Smith:
-                    return MeasurementFormat.Smith;
+                case GraphTypeEnum.LogMagAndPhase:
+                    return MeasurementFormat.LogMagAndPhase;
+                case GraphTypeEnum.LinMagAndPhase:
+                    return MeasurementFormat.LinMagAndPhase;
+                case GraphTypeEnum.SmithChartImpedance:
+                    return MeasurementFormat.Impedance;
                 case GraphTypeEnum.Polar:
                     return MeasurementFormat.Polar;
             }
@@ -642,14 +646,14 @@ namespace ZENDARO.Gui.Presenter.VVM
             {
                 // Unknown responses fall back to SParam11. FCL1PH is shown as SParam22.
                 default:
-                    return VVMMeasurementType.SParam11;
+                    return VVMMeasurementType.Reflection;
                 case ResponseEnum.FCL1PH:
                 case ResponseEnum.S22:
                     return VVMMeasurementType.SParam22;
                 case ResponseEnum.S12:
-                    return VVMMeasurementType.SParam12;
+                    return VVMMeasurementType.S12;
                 case ResponseEnum.S21:
-                    return VVMMeasurementType.SParam21;
+                    return VVMMeasurementType.Transmission;
             }
         }
     }

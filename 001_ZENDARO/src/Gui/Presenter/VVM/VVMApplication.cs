@@ -7,6 +7,8 @@ using ZENDARO.Vna.View.VVM;
 using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaGui.Presenter;
 using ZENDARO.VnaGui.View;
+using RFCal = ZENDARO.VnaGui.Presenter.RFCal;
+using Sweep = ZENDARO.VnaGui.Presenter.Sweep;
 
 namespace ZENDARO.Gui.Presenter.VVM
 {
@@ -38,17 +40,17 @@ namespace ZENDARO.Gui.Presenter.VVM
         /// </summary>
         private void ViewPresetEvent(object sender, EventArgs e)
         {
-            const SSEnum.EventLogNameEnum eventLogName = SSEnum.EventLogNameEnum.UI;
+            const SSEnum.EventLogNameEnum eventLogName = SSEnum.EventLogNameEnum.System;
             // Logging is resumed at the end only when this call returned true.
             var resume = MessageCenter.Instance.SuspendLogging(eventLogName);
-            MessageCenter.Instance.LogMessage(SourceEnum.UI, MessageEnum.PressPRESET);
+            MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.Presetting);
             _systemServices.DisableAllServices();
             // The sweep is held before the preset so the preset is not applied while a sweep runs.
             App.HoldSweep();
             App.Preset();
             CommitDelegate();
             _systemServices.EnableAllServices();
-            MessageCenter.Instance.LogMessage(SourceEnum.UI, MessageEnum.ReleasePRESET);
+            MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.PresetCompleted);
             if (resume)
             {
                 MessageCenter.Instance.ResumeLogging(eventLogName);

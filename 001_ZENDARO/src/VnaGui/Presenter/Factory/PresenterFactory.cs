@@ -23,6 +23,8 @@ using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaApp.Traces;
 using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
+using InstrumentEnum = ZENDARO.Configurable.InstrumentEnum;
+using EasyTestTool = ZENDARO.Gui.Presenter.EasyTestTool;
 
 namespace ZENDARO.VnaGui.Presenter.Factory
 {
@@ -39,7 +41,7 @@ namespace ZENDARO.VnaGui.Presenter.Factory
         private IViewController _viewController;
         private Presenter _presenter;
         private ZENDARO.Core.View.IChannelCollection _viewChannels;
-        private ISystemControl _viewSysControl;
+        private IISystemControl _viewSysControl;
         private IVipManager _vipManager;
 
         internal PresenterFactory()
@@ -148,16 +150,16 @@ namespace ZENDARO.VnaGui.Presenter.Factory
             Action holdChannels = () => _appSystemControl.HoldAllChannels();
             Action resumeChannels = () => _appSystemControl.ResumeAllChannels();
             
-            var isVnaAvailable = SystemConfigurable.InstrumentName == InstrumentEnum.VNA
-                                         || SystemConfigurable.InstrumentName == InstrumentEnum.OPEN_VNA;
+            var isVnaAvailable = SystemConfigurable.InstrumentName == InstrumentEnum.Sonic
+                                         || SystemConfigurable.InstrumentName == InstrumentEnum.SonicUSB;
 
             // Build system control and its cronies...
             var systemControl = new SystemControl(_viewSysControl, _systemServices, _appSystemControl, _dcChannels, isVnaAvailable)
                 {
                     SystemLog = new SystemLog(_viewSysControl.SystemLog, _systemServices.SystemLog, _systemServices.USBVna),
-                    GPS = new GPSPresenter(_viewSysControl.GPSView, _systemServices.GpsMonitor),
+                    GPS = new GPSPresenter((IPresenterGPS)_viewSysControl.GPSView, _systemServices.GpsMonitor),
                     Battery = new Battery(_viewSysControl.BatteryStatus, _systemServices.BatteryExtPwrMonitor),
-                    Debug = new Debug(_viewSysControl.Debug, _systemServices.BatteryExtPwrMonitor,_systemServices.Debug) 
+                    Debug = new Debug((IPresenterDebug)_viewSysControl.Debug, _systemServices.BatteryExtPwrMonitor,_systemServices.Debug) 
                         { 
                             SystemConfig = 
                                 new SystemConfig(_viewSysControl.Debug.SystemConfig, _systemServices.SystemLog, _viewSysControl.SystemLog), 
@@ -168,7 +170,7 @@ namespace ZENDARO.VnaGui.Presenter.Factory
                         { 
                             SystemControlView = _viewSysControl 
                         },
-                    EasyTestTool = new EasyTestTool(_viewSysControl.EasyTestTool, _viewSysControl.File, _viewSysControl.SystemLog , holdChannels, resumeChannels, _systemServices.HidController) { SystemLog = _viewSysControl.SystemLog, SCPIService = _systemServices.SCPIService},
+                    EasyTestTool = new EasyTestTool((IPresenterEasyTestTool)_viewSysControl.EasyTestTool, _viewSysControl.File, _viewSysControl.SystemLog , holdChannels, resumeChannels, _systemServices.HidController) { SystemLog = _viewSysControl.SystemLog, SCPIService = _systemServices.SCPIService},
                     NetworkConnecticity = new NetworkConnectivity(_viewSysControl.NetworkConnectivity, _systemServices.Ethernet),
                     SetValidateEnabled = SetValidateEnabledDelegate,
                     ViewController = _viewController
@@ -204,8 +206,8 @@ namespace ZENDARO.VnaGui.Presenter.Factory
                 var appType = _viewChannels.Channels.ElementAt((int)channel.ChannelNumber).ApplicationCollection.ActiveApplicationType;
                 switch (appType)
                 {
-                    case CoreGuiEnum.ApplicationEnum.CA:
-                    case CoreGuiEnum.ApplicationEnum.CAClosure:
+                    case CoreGuiEnum.ApplicationEnum.TransmissionReflection:
+                    case CoreGuiEnum.ApplicationEnum.TRClassic:
                     case CoreGuiEnum.ApplicationEnum.VNA:
                         BindVnaApplication(channel, appType != CoreGuiEnum.ApplicationEnum.VNA);
                         // This uses the view's active channel, not the channel being bound, so
@@ -216,7 +218,7 @@ namespace ZENDARO.VnaGui.Presenter.Factory
                     case CoreGuiEnum.ApplicationEnum.PowerMeter:
                         BindPowerMeterApplication(channel);
                         break;
-                    case CoreGuiEnum.ApplicationEnum.HiAccuracyPowerMeter:
+                    case CoreGuiEnum.ApplicationEnum.HiAccuracyPM:
                         BindHiAccuracyPowerMeterApplication(channel);
                         break;
                     case CoreGuiEnum.ApplicationEnum.VVM:
@@ -343,9 +345,9 @@ namespace ZENDARO.VnaGui.Presenter.Factory
             // The application type is switched only when the active application is not already a
             // high accuracy power meter. This keeps the existing measurement object when rebinding
             // the same kind of application.
-            if (!(hiAppChan.ActiveApplication is IPowerMeasurement) || ((hiAppChan.ActiveApplication as IPowerMeasurement).ApplicationType != ApplicationEnum.HiAccuracyPowerMeter))
+            if (!(hiAppChan.ActiveApplication is IPowerMeasurement) || ((hiAppChan.ActiveApplication as IPowerMeasurement).ApplicationType != ApplicationEnum.HiAccuracyPM))
             {
-                hiAppChan.ActiveApplicationType = ApplicationEnum.HiAccuracyPowerMeter;
+                hiAppChan.ActiveApplicationType = ApplicationEnum.HiAccuracyPM;
             }
             IPowerMeasurement app = hiAppChan.ActiveApplication as IPowerMeasurement;
 
@@ -398,8 +400,8 @@ namespace ZENDARO.VnaGui.Presenter.Factory
 
         internal void BindVnaApplication(Channel chan, bool isCAMode)
         {
-            var isOptionE5092Supported = SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.LineMediaSetup);
-            var isVnaAvailable = SystemConfigurable.InstrumentName == InstrumentEnum.VNA || SystemConfigurable.InstrumentName == InstrumentEnum.OPEN_VNA;
+            var isOptionE5092Supported = SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomainOption);
+            var isVnaAvailable = SystemConfigurable.InstrumentName == InstrumentEnum.Sonic || SystemConfigurable.InstrumentName == InstrumentEnum.SonicUSB;
 
             var chanDC = _dcChannels[(int)chan.ChannelNumber];
             // The display channel is fetched first and then all display channels are reset to
@@ -408,17 +410,17 @@ namespace ZENDARO.VnaGui.Presenter.Factory
 
             var appView =
                     _viewChannels.Channels.Select((int)chan.ChannelNumber).ApplicationCollection.ActiveApplication as
-                    IVnaView;
+                    IIVnaView;
 
             var appChannel = _appChannels[(int)chan.ChannelNumber];
             // The application channel is always switched to CA here, even when binding a VNA
             // channel; isCAMode is what carries the VNA/CA distinction to the presenters.
-            appChannel.ActiveApplicationType = ApplicationEnum.CA;
+            appChannel.ActiveApplicationType = ApplicationEnum.VnaTR;
 
             var app = appChannel.ActiveApplication as IVnaApplication;
             // A channel is treated as having a completed VNA sweep when its view application is
             // CAClosure. This flag is passed to the amplitude and limit line presenters.
-            var isVNASweepCompleted = _viewChannels.Channels.Select((int)chan.ChannelNumber).ApplicationCollection.ActiveApplicationType == CoreGuiEnum.ApplicationEnum.CAClosure;
+            var isVNASweepCompleted = _viewChannels.Channels.Select((int)chan.ChannelNumber).ApplicationCollection.ActiveApplicationType == CoreGuiEnum.ApplicationEnum.TRClassic;
             // If either the view or the application is not the expected VNA type, binding stops
             // here. chan.Active then still holds the presenter that the caller disposed, so it is
             // not usable.
@@ -445,17 +447,17 @@ namespace ZENDARO.VnaGui.Presenter.Factory
             var vnaClient = new VnaApplication(appView, app, updateDCWithAppDelegate, _systemServices, isVnaAvailable)
                 {
                     Frequency = new Frequency(appView.Frequency, app.LinearFrequencySweep, traceLabelManager, updateDCWithAppDelegate),
-                    Distance = new Distance(appView.Distance, app.TimeDomainSetup, traceLabelManager, app.LineMediaSetup, _systemServices.SystemUnit, updateDCWithAppDelegate, isOptionE5092Supported, appView.LiveTraces, isCAMode)
+                    Distance = new Distance((ITimeDomainViewForPresenter)appView.Distance, app.TimeDomainSetup, traceLabelManager, app.LineMediaSetup, _systemServices.SystemUnit, updateDCWithAppDelegate, isOptionE5092Supported, appView.LiveTraces, isCAMode)
                     {
                         FrequencyApp = app.LinearFrequencySweep,
                         FrequencyView = appView.Frequency,
                         SweepView = appView.Sweep,
                         CalibratorApp = app.RFCalibrator
                     },
-                    Sweep = new Sweep(appView.Sweep, app.LinearFrequencySweep, app.Hold, app.LinearFrequencySweep.SweepConfig, app.Averaging,
+                    Sweep = new Sweep((ISweepPresenter)appView.Sweep, app.LinearFrequencySweep, app.Hold, app.LinearFrequencySweep.SweepConfig, app.Averaging,
                                   chanDC.LiveTrace, updateDCWithAppDelegate, new Action(app.RestartSweep)),
-                    Sweep2 = new Sweep2(appView.Sweep, app.LinearFrequencySweep.SweepConfig, updateDCWithAppDelegate), 
-                    RFCal = new RFCal(appView.RFCal,app.RFCalibrator, app.InstaCal, appView.Distance, traceLabelManager, updateDCWithAppDelegate, isCAMode, isVnaAvailable, _viewSysControl.SystemLog),
+                    Sweep2 = new Sweep2((ISweepControl)appView.Sweep, app.LinearFrequencySweep.SweepConfig, updateDCWithAppDelegate), 
+                    RFCal = new RFCal((IIRFCal)appView.RFCal,app.RFCalibrator, app.InstaCal, appView.Distance, traceLabelManager, updateDCWithAppDelegate, isCAMode, isVnaAvailable, _viewSysControl.SystemLog),
                     VnaDiagnostics = new VnaDiagnostics(appView.Diagnostics, app.Diagnostics, app.LinearFrequencySweep.SweepConfig, appView.RFCal, updateDCWithAppDelegate),
                     SystemControl = _viewSysControl
                 };
@@ -512,12 +514,12 @@ namespace ZENDARO.VnaGui.Presenter.Factory
 
             if (appView.ReferencePlane != null && app.RefPlane != null)
             {
-                vnaClient.ReferencePlane = new ReferencePlane(appView.ReferencePlane, app.RefPlane, vnaClient.Distance, updateDCWithAppDelegate) { AppTraces = app.TraceCollection};
+                vnaClient.ReferencePlane = new ReferencePlane((IPresenterReferencePlane)appView.ReferencePlane, app.RefPlane, vnaClient.Distance, updateDCWithAppDelegate) { AppTraces = app.TraceCollection};
 
             }
             if (_systemServices.USBVna != null && appView.UsbVnaDevice != null)
             {
-                vnaClient.USBVnaLinker = new USBVnaLinker(appView.UsbVnaDevice,
+                vnaClient.USBVnaLinker = new USBVnaLinker((IIUsbVnaDeviceView)appView.UsbVnaDevice,
                                                           app.LinearFrequencySweep,
                                                           new Action(app.RestartSweep),
                                                           updateDCWithAppDelegate,
@@ -549,11 +551,11 @@ namespace ZENDARO.VnaGui.Presenter.Factory
         internal void BindVVMApplication(Channel chan)
         {
             var showSmithChart = true;    // fixed state for VVM
-            var showRFCal = SystemConfigurable.InstrumentName == InstrumentEnum.VNA || SystemConfigurable.InstrumentName == InstrumentEnum.OPEN_VNA;
+            var showRFCal = SystemConfigurable.InstrumentName == InstrumentEnum.Sonic || SystemConfigurable.InstrumentName == InstrumentEnum.SonicUSB;
 
             var appView =
                     _viewChannels.Channels.Select((int)chan.ChannelNumber).ApplicationCollection.ActiveApplication as
-                    IVVMView;
+                    IVVMViewPresenter;
 
             var appChannel = _appChannels[(int)chan.ChannelNumber];
             appChannel.ActiveApplicationType = ApplicationEnum.VVM;
@@ -579,11 +581,11 @@ namespace ZENDARO.VnaGui.Presenter.Factory
             var vvmClient = new VVMApplication(appView, app, _systemServices, updateDCWithAppDelegate)
             {
                 Frequency = new ZENDARO.Gui.Presenter.VVM.Frequency(appView.Frequency, app.LinearFrequencySweep, updateDCWithAppDelegate, _validators.CWFreqValidator),
-                Measurement = new ZENDARO.Gui.Presenter.VVM.Measurement(appView.Measurement, app.LinearFrequencySweep, app.TraceCollection, updateDCWithAppDelegate, traceLabelManager),
-                RFCal = new RFCal(appView.RFCal, app.RFCalibrator, app.InstaCal, null, traceLabelManager, updateDCWithAppDelegate, showSmithChart, showRFCal, _viewSysControl.SystemLog),
-                Sweep = new Sweep(appView.Sweep, app.LinearFrequencySweep, app.Hold, app.LinearFrequencySweep.SweepConfig, app.Averaging,
+                Measurement = new ZENDARO.Gui.Presenter.VVM.Measurement((ZENDARO.Vna.View.VVM.IMeasurementPresenter)appView.Measurement, app.LinearFrequencySweep, app.TraceCollection, updateDCWithAppDelegate, traceLabelManager),
+                RFCal = new RFCal((IIRFCal)appView.RFCal, app.RFCalibrator, app.InstaCal, null, traceLabelManager, updateDCWithAppDelegate, showSmithChart, showRFCal, _viewSysControl.SystemLog),
+                Sweep = new Sweep((ISweepPresenter)appView.Sweep, app.LinearFrequencySweep, app.Hold, app.LinearFrequencySweep.SweepConfig, app.Averaging,
                                   null, updateDCWithAppDelegate, new Action(app.RestartSweep)),
-                Sweep2 = new Sweep2(appView.Sweep, app.LinearFrequencySweep.SweepConfig, updateDCWithAppDelegate),
+                Sweep2 = new Sweep2((ISweepControl)appView.Sweep, app.LinearFrequencySweep.SweepConfig, updateDCWithAppDelegate),
                 Amplitude = new ZENDARO.Gui.Presenter.VVM.Amplitude(appView.Amplitude, app)
             };
 
@@ -605,9 +607,9 @@ namespace ZENDARO.VnaGui.Presenter.Factory
 
         internal void BindVIPApplication(Channel chan)
         {
-            IVIPView appView =
+            IVIPPresenterView appView =
                     _viewChannels.Channels.Select((int)chan.ChannelNumber).ApplicationCollection.ActiveApplication as
-                    IVIPView;
+                    IVIPPresenterView;
 
             var appChannel = _appChannels[(int)chan.ChannelNumber];
             appChannel.ActiveApplicationType = ApplicationEnum.VIP;
@@ -619,8 +621,8 @@ namespace ZENDARO.VnaGui.Presenter.Factory
            
             var vipPresenter = new VIPApplication(appView, app,_vipManager,_systemServices)
                 {
-                    Measurement = new ZENDARO.Gui.Presenter.VIP.Measurement(appView.Measurement, app, appView,_vipManager),
-                    Setup = new ZENDARO.Gui.Presenter.VIP.Setup(appView.Setup,_vipManager.Setup,_vipManager)
+                    Measurement = new ZENDARO.Gui.Presenter.VIP.Measurement((ZENDARO.VIP.View.IMeasurementPresenter)appView.Measurement, app, appView,_vipManager),
+                    Setup = new ZENDARO.Gui.Presenter.VIP.Setup((ISetupPresenter)appView.Setup,_vipManager.Setup,_vipManager)
                 };
             chan.Active = vipPresenter;
             vipPresenter.InitApp();
@@ -631,7 +633,7 @@ namespace ZENDARO.VnaGui.Presenter.Factory
         private void UpdateView(ISystemView systemView)
         {
             _viewChannels = systemView.ChannelCollection;
-            _viewSysControl = systemView.SystemControl as ISystemControl;
+            _viewSysControl = systemView.SystemControl as IISystemControl;
         }
 
         private Validators BuildValidators()
@@ -663,10 +665,10 @@ namespace ZENDARO.VnaGui.Presenter.Factory
             // other measurement mode will not find it in these dictionaries.
             var ampValSpecTop = new SweepValidationSpec<float>(_paramColl.GetFloat("PM_AbsolutePowerTop").Min, _paramColl.GetFloat("PM_AbsolutePowerTop").Max, _paramColl.GetFloat("PM_AbsolutePowerTop").MinStep);
             var ampValSpecBot = new SweepValidationSpec<float>(_paramColl.GetFloat("PM_AbsolutePowerBottom").Min, _paramColl.GetFloat("PM_AbsolutePowerBottom").Max, _paramColl.GetFloat("PM_AbsolutePowerBottom").MinStep);
-            amplitudeValidators.Add(MeasurementModeEnum.AbsolutePower, new AmplitudeValidator(ampValSpecTop, ampValSpecBot,1));
+            amplitudeValidators.Add(MeasurementModeEnum.FwdAveragePower, new AmplitudeValidator(ampValSpecTop, ampValSpecBot,1));
 
             var limValSpec = new ValidationSpec<float>(_paramColl.GetFloat("PM_AbsolutePowerUpperLimit").Min,_paramColl.GetFloat("PM_AbsolutePowerUpperLimit").Max,_paramColl.GetFloat("PM_AbsolutePowerUpperLimit").MinStep);
-            limitValidators.Add(MeasurementModeEnum.AbsolutePower, new RangeAndPrecisionValidator<float>(limValSpec));
+            limitValidators.Add(MeasurementModeEnum.FwdAveragePower, new RangeAndPrecisionValidator<float>(limValSpec));
 
             return new PMValidators{AmplitudeValidator = amplitudeValidators,LimitValidator = limitValidators};
         }
@@ -686,16 +688,16 @@ namespace ZENDARO.VnaGui.Presenter.Factory
                 switch (item)
                 {
                     case MeasurementModeEnum.ReturnLoss:
-                    case MeasurementModeEnum.Power:
+                    case MeasurementModeEnum.CrestFactor:
                         prefix = "PM_Power";
                         break;
                     case MeasurementModeEnum.VSWR:
                         prefix = "PM_VSWR";
                         break;
-                    case MeasurementModeEnum.CCDFBER:
+                    case MeasurementModeEnum.CCDF:
                         prefix = "PM_CCDF";
                         break;
-                    case MeasurementModeEnum.ReflCoeff:
+                    case MeasurementModeEnum.ReflectionCoeff:
                         prefix = "PM_ReflectCoeff";
                         break;
                 }
