@@ -285,7 +285,7 @@ namespace ZENDARO.PowerMeter
             // but the names are still keyed by the local chanName.
             container.Register<IApplication>(chanName,
                                                  c => GetPowerMeterObject(chanName, c.ResolveNamed<IStateController>(chanName), c.ResolveNamed<IActionController>(chanName),
-                                                                c.ResolveNamed<IApplicationProcessingController>(chanName), ApplicationEnum.POWER_METER_APP, hamChannel)
+                                                                c.ResolveNamed<IApplicationProcessingController>(chanName), ApplicationEnum.PowerMeter, hamChannel)
                                             );
         }
 

@@ -66,7 +66,7 @@ namespace ZENDARO.PowerMeter
         #region Constructors
 
         /// <summary>
-        /// The appType argument is ignored and the base always gets ApplicationEnum.HIPM. The ham
+        /// The appType argument is ignored and the base always gets ApplicationEnum.HiAccuracyPM. The ham
         /// must implement IPowerSensorInline, or the casts below throw.
         /// </summary>
         public HIPMApp(IStateController stateController, IActionController actionController, 
@@ -74,7 +74,7 @@ namespace ZENDARO.PowerMeter
             ApplicationEnum appType, 
             IPowerMeterConfig postProcessingModule, 
             IPowerMeasurement ham)
-            : base(stateController, actionController, processingController, ApplicationEnum.HIPM)
+            : base(stateController, actionController, processingController, ApplicationEnum.HiAccuracyPM)
         {
             PostProcessingModule = (HIPMPostProcessing)postProcessingModule;
             HiPMHam = ham;

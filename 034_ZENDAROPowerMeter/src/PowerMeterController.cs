@@ -22,7 +22,7 @@ namespace ZENDARO.PowerMeter
         IPowerMeterConfig
     {
         /// <summary>
-        /// Builds the controller on the base application with the PowerMeter_A type; the appType
+        /// Builds the controller on the base application with the PowerMeter type; the appType
         /// argument is not used by this constructor.
         /// </summary>
         public PowerMeterController(
@@ -35,7 +35,7 @@ namespace ZENDARO.PowerMeter
                 stateController,
                 actionController,
                 processingController,
-                ApplicationEnum.PowerMeter_A)
+                ApplicationEnum.PowerMeter)
         {
             // The module may be null, in which case relative value changes are never forwarded to
             // RelativeValueChanged.

@@ -359,9 +359,7 @@ namespace ZENDARO.VnaApp
 		public enum HoldStateEnum
 		{
 			Run  = 0,
-			Hold = 1,
-			RUN = Run,
-			HOLD = Hold
+			Hold = 1
 		}
 
 		public enum InstrumentEnum

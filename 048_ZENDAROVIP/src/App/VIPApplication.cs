@@ -15,9 +15,9 @@ namespace ZENDARO.VIP.App
         #region Constructor
         internal VIPApplication()
         {
-            ApplicationType = ApplicationEnum.VIPApplication;
+            ApplicationType = ApplicationEnum.VIP;
             // The app starts in hold, so the probe is not started until Run sets the state to RUN.
-            SweepState = HoldStateEnum.HOLD;
+            SweepState = HoldStateEnum.Hold;
             _vipManager = VipManager.GetInstance();            
         }
         #endregion
@@ -32,11 +32,11 @@ namespace ZENDARO.VIP.App
         {            
             // The probe is only driven while connected. The view is still notified either way, so
             // the UI state stays in step.
-            if (_vipManager.ConnectionManager.ConnectionStatus == ConnectionStatus.CONNECTED)
+            if (_vipManager.ConnectionManager.ConnectionStatus == ConnectionStatus.Connected)
             {
                 // Resuming follows the stored SweepState instead of always starting. A session
                 // left in hold stays stopped.
-                if (SweepState == HoldStateEnum.RUN)
+                if (SweepState == HoldStateEnum.Run)
                     _vipManager.Start();
                 else
                     _vipManager.Stop();
@@ -78,7 +78,7 @@ namespace ZENDARO.VIP.App
             // Start is called before the state changes to RUN, so the state only reads RUN after
             // the start call returns without throwing.
             _vipManager.Start();
-            SweepState = HoldStateEnum.RUN;
+            SweepState = HoldStateEnum.Run;
         }
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace ZENDARO.VIP.App
         public void Hold()
         {
             _vipManager.Stop();
-            SweepState = HoldStateEnum.HOLD;
+            SweepState = HoldStateEnum.Hold;
         }
         #endregion        
     }

@@ -34,9 +34,9 @@ namespace ZENDARO.VIP.SaveRecall
             // Initialize Save Recall image for VIP
             ImageSaveRecall = new SaveRecallImage
             {
-                ColorScheme = ImageColorSchemeEnum.VeryColorful,
+                ColorScheme = ImageColorSchemeEnum.Normal,
                 ImageType = ImageFormat.Png,
-                ImageNoteType = ImageNoteTypeEnum.Text
+                ImageNoteType = ImageNoteTypeEnum.None
             };
         }
         #endregion
@@ -115,8 +115,8 @@ namespace ZENDARO.VIP.SaveRecall
             }
 
             // After a successful load the view shows the image as a result rather than live.
-            GetVIPView().Measurement.MeasurementType = VIPEnum.MeasurementType.Result;
-            message = SaveRecallMessage.Pass;
+            GetVIPView().Measurement.MeasurementType = VIPEnum.MeasurementType.Loaded;
+            message = SaveRecallMessage.None;
             return null;
         }
 

@@ -80,12 +80,12 @@ namespace ZENDARO.VIP.SaveRecall
 
         public Object Recall(String path, out SaveRecallMessage message)
         {
-            // Pass is the default and is replaced only when LoadVipi returns nonzero.
-            message = SaveRecallMessage.Pass;
+            // None (success) is the default and is replaced only when LoadVipi returns nonzero.
+            message = SaveRecallMessage.None;
 
             if (_vipManager.LoadVipi(path) == 0)
             {
-                GetVIPView().Measurement.MeasurementType = VIPEnum.MeasurementType.Result;
+                GetVIPView().Measurement.MeasurementType = VIPEnum.MeasurementType.Loaded;
             }
             else
             {

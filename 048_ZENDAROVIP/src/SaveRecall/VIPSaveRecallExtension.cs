@@ -99,7 +99,7 @@ namespace ZENDARO.VIP.SaveRecall
 
             // The measurement type is always forced to video measurement on recall, whatever the
             // saved "MeasurementType" element holds.
-            obj.Measurement.MeasurementType = App.VIPEnum.MeasurementType.VideoMeasurement;
+            obj.Measurement.MeasurementType = App.VIPEnum.MeasurementType.Live;
             obj.Setup.ProbeModel = source.ElementToEnum(ProbeModelTag, obj.Setup.ProbeModel);
             obj.Setup.TipType = source.ElementToEnum(TipTypeTag, obj.Setup.TipType);
             obj.Setup.TestProfile = source.ElementToEnum(TestProfileTag, obj.Setup.TestProfile);

@@ -18,11 +18,11 @@ namespace ZENDARO.VIP.View
             // Builds a fresh view with default values for each session. Recall overwrites these
             // defaults only where the saved file has the matching tag, so they also act as
             // fallbacks for missing entries.
-            var applicationView = new VIPView(ApplicationEnum.VIPApplication, vipManager)
+            var applicationView = new VIPView(ApplicationEnum.VIP, vipManager)
             {
                 Measurement = new Measurement(vipManager)
                 {
-                    MeasurementType = MeasurementType.VideoMeasurement,
+                    MeasurementType = MeasurementType.Live,
                     DisplayTabularInspectionResult = false,
                     OverlayStatus = OnOffStatus.On,
                     AutoResultTable = OnOffStatus.On

@@ -54,7 +54,7 @@ namespace ZENDARO.VIP.View
         /// </summary>
         public bool DeviceConnected
         {
-            get { return VipManager.ConnectionManager.ConnectionStatus == SysServices.SSEnum.ConnectionStatus.CONNECTED; }
+            get { return VipManager.ConnectionManager.ConnectionStatus == SysServices.SSEnum.ConnectionStatus.Connected; }
         }
         #endregion
 

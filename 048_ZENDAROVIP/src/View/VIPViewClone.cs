@@ -29,8 +29,8 @@ namespace ZENDARO.VIP.View
             IMeasurement msg = srcView.Measurement;
             // The source view, measurement and report are cast to their concrete types to reach
             // VipManager. Any other IVIPView implementation throws InvalidCastException. The clone
-            // is always created as a VIP2D application view.
-            VIPView clone = new VIPView(ZENDARO.Core.View.CoreGuiEnum.ApplicationEnum.VIP2D, ((VIPView)srcView).VipManager)
+            // is always created as a VIP application view.
+            VIPView clone = new VIPView(ZENDARO.Core.View.CoreGuiEnum.ApplicationEnum.VIP, ((VIPView)srcView).VipManager)
             {
                 Measurement = new Measurement(((Measurement)msg).VipManager)
                 {

@@ -30,14 +30,10 @@ namespace ZENDARO.Core
 
             PowerMeter = 6,
             HiAccuracyPM = 10,
-            PowerMeter_A = PowerMeter,
-            POWER_METER_APP = PowerMeter,
-            HIPM = HiAccuracyPM,
 
             VVM = 102,
 
             VIP = 202,            
-            VIPApplication = VIP,
 
             /// <summary>
             /// S-parameter files, measured on the VNA channels.

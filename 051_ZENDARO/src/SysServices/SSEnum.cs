@@ -219,8 +219,7 @@ namespace ZENDARO.SysServices
         public enum ConnectionStatus  
         {     
             Connected, 
-            Disconnected,
-            CONNECTED = Connected
+            Disconnected
         }        
         
         public enum InterfaceOperationalStatus  

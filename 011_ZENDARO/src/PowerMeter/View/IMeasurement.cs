@@ -17,7 +17,6 @@ namespace ZENDARO.PowerMeter.View
         InLineSensor = 3,
         NrpIn1 = 4,
         NrpdxIn1 = 5,
-        HighAccuracySensor = HiAccuracySensor,
         DirectPower = HiAccuracySensor,
         Inline = InLineSensor
     }
@@ -28,8 +27,7 @@ namespace ZENDARO.PowerMeter.View
     public enum ZeroStateEnum
     {
         Off, On, Unknown, Zeroed, Error,
-        NeverZeroed = Off,
-        Enable = On
+        NeverZeroed = Off
     }
 
     public interface IPowerMeterViewController

@@ -24,9 +24,7 @@ namespace ZENDARO.VIP.App
             /// <summary>
             /// インポート映像
             /// </summary>
-            Loaded = 2,
-            VideoMeasurement = Live,
-            Result = Loaded
+            Loaded = 2
         }
 
 

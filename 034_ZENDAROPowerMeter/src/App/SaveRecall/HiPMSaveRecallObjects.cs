@@ -27,7 +27,7 @@ namespace ZENDARO.PowerMeter.App.SaveRecall {
                     case SensorType.NrpIn1:
                         //No data is stored
                         break;
-                    case SensorType.HighAccuracySensor:
+                    case SensorType.HiAccuracySensor:
                         AddCommomSettings(source, root);
                         var highAccuracySensorElem = CreateHighAccuracySensorElem(source, true);
                         root.Add(highAccuracySensorElem);
@@ -69,7 +69,7 @@ namespace ZENDARO.PowerMeter.App.SaveRecall {
         }
 
         public static XElement CreateHighAccuracySensorElem(IPowerMeterView source, bool includeData) {
-            XName xName = SensorType.HighAccuracySensor.ToString();
+            XName xName = SensorType.HiAccuracySensor.ToString();
 
             XElement returnXElement = new XElement(xName, new XElement("Amplitude",
                                                                        source.MaxAmplitude.ToXElement("Top"),
@@ -186,7 +186,7 @@ namespace ZENDARO.PowerMeter.App.SaveRecall {
             }
 
             var sensorType = sensor.Value.ToEnum<SensorType>();
-            if (sensorType == SensorType.HighAccuracySensor || sensorType == SensorType.InLineSensor) {
+            if (sensorType == SensorType.HiAccuracySensor || sensorType == SensorType.InLineSensor) {
                 var modelAttribute = sensor.Attribute("Model");
                 if(modelAttribute != null)
                     return modelAttribute.Value;
@@ -224,8 +224,8 @@ namespace ZENDARO.PowerMeter.App.SaveRecall {
             elemStr = sweep.ElementToString("State", defaultStr);
             obj.RunMode = elemStr.Equals("Run");
 
-            if (sensorType == SensorType.HighAccuracySensor) {
-                var sensorXName = SensorType.HighAccuracySensor.ToString();
+            if (sensorType == SensorType.HiAccuracySensor) {
+                var sensorXName = SensorType.HiAccuracySensor.ToString();
                 var highAccuracySensor = source.Element(sensorXName);
                 if (highAccuracySensor != null) {
                     obj.LimitOn = highAccuracySensor.Element("Limit").ElementToBoolean("State", obj.LimitOn);

@@ -99,8 +99,8 @@ namespace ZENDARO.PowerMeter.App.SaveRecall
             obj.RunMode = sweepTypeStr.Equals("Run");
 
             parentElem = source.Element("Zero");
-            // A missing zero state defaults to Enable rather than keeping the current value.
-            obj.ZeroState = parentElem.ElementToEnum("State", ZeroStateEnum.Enable);
+            // A missing zero state defaults to On rather than keeping the current value.
+            obj.ZeroState = parentElem.ElementToEnum("State", ZeroStateEnum.On);
 
             parentElem = source.Element("Amplitude");
             obj.MaxAmplitude = parentElem.ElementToValueStr("Top", obj.MaxAmplitude);

@@ -58,8 +58,6 @@ namespace ZENDARO.Core.View
 
             VVM = 102,
             VIP = 202,
-            VIPApplication = VIP,
-            VIP2D = VIP,
 
             HardDisk,
             FiberOpticModems,

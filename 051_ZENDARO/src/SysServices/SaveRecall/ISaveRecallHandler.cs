@@ -151,9 +151,7 @@ namespace ZENDARO.SysServices.SaveRecall
         /// <summary>
         /// A VIP setup (vipi) file could not be loaded
         /// </summary>
-        LoadVipSetupFailed,
-
-        Pass = None
+        LoadVipSetupFailed
     }
 
     /// <summary>

@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using ZENDARO.VIP;
+using ZENDARO.VIP.App;
+using Xunit;
+
+namespace ZENDARO.Tests
+{
+    /// <summary>
+    /// The fibre inspection application's manager as the system factory gets it: live view, a
+    /// still image captured from the probe (the camera stand-in's plain frame), its analysis
+    /// against the default test profile and the PDF report of the result.
+    /// </summary>
+    public class VipTests
+    {
+        private class CustomerInfo : ICustomerInfo
+        {
+            public string Customer { get; set; }
+            public string Location { get; set; }
+            public string Operator { get; set; }
+            public string Notes { get; set; }
+        }
+
+        [Fact]
+        public void CapturedFrameIsAnalyzedAndReported()
+        {
+            var vip = VipManager.GetInstance();
+            // As the display control does with each captured frame: it becomes the still image.
+            vip.ImageCapturedEvent += (s, e) => vip.StillImage = vip.CapturedImage;
+            vip.Live();
+
+            Assert.Equal(MS_CODE.MSVIP_SUCCESS, vip.Capture());
+            Assert.True(vip.ImageCaptured);
+            Assert.Equal(640, vip.CapturedImage.Width);
+
+            Assert.Equal(MS_CODE.MSVIP_SUCCESS, vip.Analyze());
+            Assert.True(vip.IsAnalyzed);
+            Assert.Equal(VIPEnum.PassFail.Pass, vip.InspectionResult.OverallResult);
+            Assert.Equal(new[] { "Core", "Cladding", "Adhesive", "Contact" },
+                vip.InspectionResult.ZoneResults.ConvertAll(z => z.ZoneName));
+
+            var pdf = Path.Combine(Path.GetTempPath(), "VipTests-report.pdf");
+            File.Delete(pdf);
+            var customer = new CustomerInfo { Customer = "ACME", Location = "Site 4", Operator = "J. Doe", Notes = "after cleaning" };
+            Assert.Equal(MS_CODE.MSVIP_SUCCESS,
+                vip.GeneratePdfReport(true, true, true, customer, false, null, pdf, new List<string>()));
+            var report = File.ReadAllText(pdf, Encoding.GetEncoding("iso-8859-1"));
+            Assert.StartsWith("%PDF-1.4", report);
+            Assert.EndsWith("%%EOF\n", report);
+            foreach (var line in new[] { "(Customer: ACME)", "(Operator: J. Doe)", "(File: ActiveImage.vipi)", "(  Result: PASS)", "(  Profile: SM PC > 45" })
+                Assert.Contains(line, report);
+        }
+    }
+}
