@@ -17,6 +17,7 @@ namespace ZENDARO.PowerMeter.View
         InLineSensor = 3,
         NrpIn1 = 4,
         NrpdxIn1 = 5,
+        Peak = 6,
         DirectPower = HiAccuracySensor,
         Inline = InLineSensor
     }
@@ -126,6 +127,6 @@ namespace ZENDARO.PowerMeter.View
 
     public enum OffsetUnitEnum
     {
-        dBGain, dBLoss
+        dBGain, dBLoss, W
     }
 }
