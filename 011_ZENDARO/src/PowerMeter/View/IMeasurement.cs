@@ -18,7 +18,6 @@ namespace ZENDARO.PowerMeter.View
         NrpIn1 = 4,
         NrpdxIn1 = 5,
         Peak = 6,
-        HighAccuracySensor = HiAccuracySensor,
         DirectPower = HiAccuracySensor,
         Inline = InLineSensor
     }
@@ -29,8 +28,7 @@ namespace ZENDARO.PowerMeter.View
     public enum ZeroStateEnum
     {
         Off, On, Unknown, Zeroed, Error,
-        NeverZeroed = Off,
-        Enable = On
+        NeverZeroed = Off
     }
 
     public interface IPowerMeterViewController

@@ -619,7 +619,7 @@ namespace ZENDARO.VnaGui.Presenter.Factory
                 return;
             }
            
-            var vipPresenter = new VIPApplication(appView, app,_vipManager,_systemServices)
+            var vipPresenter = new ZENDARO.Gui.Presenter.VIP.VIPApplication(appView, app,_vipManager,_systemServices)
                 {
                     Measurement = new ZENDARO.Gui.Presenter.VIP.Measurement((ZENDARO.VIP.View.IMeasurementPresenter)appView.Measurement, app, appView,_vipManager),
                     Setup = new ZENDARO.Gui.Presenter.VIP.Setup((ISetupPresenter)appView.Setup,_vipManager.Setup,_vipManager)
