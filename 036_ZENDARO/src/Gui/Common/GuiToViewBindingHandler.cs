@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using ZENDARO.Common.Events;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Gui.Common.Menus.MenuItems;
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
 namespace ZENDARO.Gui.Common
 {

@@ -44,7 +44,7 @@ namespace ZENDARO.Gui.Common.Components
             // tPictureBox1
             // 
             this.tPictureBox1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.tPictureBox1.ImageAlignment = EvreRex.TransparentControls.Alignment.Center;
+            this.tPictureBox1.ImageAlignment = EvreRex.Common.Layout.Alignment.Center;
             this.tPictureBox1.Location = new System.Drawing.Point(0, 0);
             this.tPictureBox1.Name = "tPictureBox1";
             this.tPictureBox1.Size = new System.Drawing.Size(332, 150);

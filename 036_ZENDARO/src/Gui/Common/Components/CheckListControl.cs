@@ -445,9 +445,9 @@ namespace ZENDARO.Gui.Common.Components
             this.touchList1.OverScrollingEnabled = false;
             itemStyleCheckBox1.Name = "ItemStyleCheckBox1";
             itemStyleText1.Font = new Font("Arial", 11f, FontStyle.Regular);
-            itemStyleCheckBox1.Alignment = EvreRex.Alignment.MiddleLeft;
+            itemStyleCheckBox1.Alignment = EvreRex.Common.Layout.Alignment.MiddleLeft;
             itemStyleCheckBox1.TImageList = this.CheckBoxImageList;
-            itemStyleText1.Alignment = EvreRex.Alignment.MiddleLeft;
+            itemStyleText1.Alignment = EvreRex.Common.Layout.Alignment.MiddleLeft;
             itemStyleText1.MarginLeft = 40;
             itemStyleText1.Name = "Name";
             rowStyle1.ItemStyles.Add(itemStyleCheckBox1);
@@ -466,7 +466,7 @@ namespace ZENDARO.Gui.Common.Components
             // 
             this.SelectAllCheckBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.SelectAllCheckBox.Font = new Font("Arial", 11f, FontStyle.Regular);
-            this.SelectAllCheckBox.ImageAlignment = EvreRex.TransparentControls.Alignment.MiddleLeft;
+            this.SelectAllCheckBox.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleLeft;
             this.SelectAllCheckBox.TextAlignHorizontal = StringAlignment.Near;
             this.SelectAllCheckBox.ImageCheckedDesignerOnly = (Bitmap)resources.GetObject("SelectAllCheckBox.ImageCheckedDesignerOnly");
             this.SelectAllCheckBox.ImageUncheckedDesignerOnly = (Bitmap)resources.GetObject("SelectAllCheckBox.ImageUncheckedDesignerOnly");

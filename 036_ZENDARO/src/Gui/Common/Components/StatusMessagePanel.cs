@@ -184,7 +184,7 @@ namespace ZENDARO.Gui.Common.Components
             // 
             _warningImage.BackColor = Color.Transparent;
             _warningImage.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Regular);
-            _warningImage.ImageAlignment = Alignment.MiddleLeft;
+            _warningImage.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleLeft;
             _warningImage.ImageResx = @"ZENDARO.Gui.Resources.Warn-Black-22-21.png";
             _warningImage.Location = new Point(2, 2);
             _warningImage.Name = "_warningImage";

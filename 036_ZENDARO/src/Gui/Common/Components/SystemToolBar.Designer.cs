@@ -196,7 +196,7 @@ namespace ZENDARO.Gui.Common.Components
             this.MenuToolBar.Location = new System.Drawing.Point(328, 0);
             this.MenuToolBar.Name = "MenuToolBar";
             this.MenuToolBar.Opacity = ((byte)(0));
-            tool1.ImageAlignment = EvreRex.ToolBar.Alignment.MiddleCenter;
+            tool1.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             tool1.ImageIndex = 1;
             tool1.ImageMargins.Bottom = 0;
             tool1.ImageMargins.Left = 2;
@@ -209,7 +209,7 @@ namespace ZENDARO.Gui.Common.Components
             tool1.TextMargins.Left = 2;
             tool1.TextMargins.Right = 2;
             tool1.TextMargins.Top = 0;
-            tool2.ImageAlignment = EvreRex.ToolBar.Alignment.MiddleCenter;
+            tool2.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             tool2.ImageIndex = 2;
             tool2.ImageMargins.Bottom = 0;
             tool2.ImageMargins.Left = 2;
@@ -222,7 +222,7 @@ namespace ZENDARO.Gui.Common.Components
             tool2.TextMargins.Left = 2;
             tool2.TextMargins.Right = 2;
             tool2.TextMargins.Top = 0;
-            tool3.ImageAlignment = EvreRex.ToolBar.Alignment.MiddleCenter;
+            tool3.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             tool3.ImageIndex = 3;
             tool3.ImageMargins.Bottom = 0;
             tool3.ImageMargins.Left = 2;
@@ -235,7 +235,7 @@ namespace ZENDARO.Gui.Common.Components
             tool3.TextMargins.Left = 2;
             tool3.TextMargins.Right = 2;
             tool3.TextMargins.Top = 0;
-            tool4.ImageAlignment = EvreRex.ToolBar.Alignment.MiddleCenter;
+            tool4.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             tool4.ImageIndex = 4;
             tool4.ImageMargins.Bottom = 0;
             tool4.ImageMargins.Left = 2;
@@ -248,7 +248,7 @@ namespace ZENDARO.Gui.Common.Components
             tool4.TextMargins.Left = 2;
             tool4.TextMargins.Right = 2;
             tool4.TextMargins.Top = 0;
-            tool5.ImageAlignment = EvreRex.ToolBar.Alignment.MiddleCenter;
+            tool5.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             tool5.ImageIndex = 5;
             tool5.ImageMargins.Bottom = 0;
             tool5.ImageMargins.Left = 2;
@@ -261,7 +261,7 @@ namespace ZENDARO.Gui.Common.Components
             tool5.TextMargins.Left = 2;
             tool5.TextMargins.Right = 2;
             tool5.TextMargins.Top = 0;
-            tool6.ImageAlignment = EvreRex.ToolBar.Alignment.MiddleCenter;
+            tool6.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             tool6.ImageIndex = 10;
             tool6.ImageMargins.Bottom = 0;
             tool6.ImageMargins.Left = 2;
@@ -274,7 +274,7 @@ namespace ZENDARO.Gui.Common.Components
             tool6.TextMargins.Left = 2;
             tool6.TextMargins.Right = 2;
             tool6.TextMargins.Top = 0;
-            tool7.ImageAlignment = EvreRex.ToolBar.Alignment.MiddleCenter;
+            tool7.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             tool7.ImageMargins.Bottom = 0;
             tool7.ImageMargins.Left = 2;
             tool7.ImageMargins.Right = 2;
@@ -332,7 +332,7 @@ namespace ZENDARO.Gui.Common.Components
             // 
             this.GPSButton.Dock = System.Windows.Forms.DockStyle.Left;
             this.GPSButton.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular);
-            this.GPSButton.ImageAlignment = EvreRex.TransparentControls.Alignment.MiddleCenter;
+            this.GPSButton.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             this.GPSButton.ImageResx = "ZENDARO.Gui.Resources.GPS-green-check.png";
             this.GPSButton.Location = new System.Drawing.Point(216, 0);
             this.GPSButton.Name = "GPSButton";
@@ -346,7 +346,7 @@ namespace ZENDARO.Gui.Common.Components
             this.BatteryButton.BackColor = System.Drawing.Color.FromArgb(201, 201, 201);
             this.BatteryButton.Dock = System.Windows.Forms.DockStyle.Left;
             this.BatteryButton.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular);
-            this.BatteryButton.ImageAlignment = EvreRex.TransparentControls.Alignment.MiddleCenter;
+            this.BatteryButton.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             this.BatteryButton.ImageResx = "ZENDARO.Gui.Resources.battery-charging-full.png";
             this.BatteryButton.Location = new System.Drawing.Point(156, 0);
             this.BatteryButton.Name = "BatteryButton";
@@ -361,7 +361,7 @@ namespace ZENDARO.Gui.Common.Components
             this.TimeButton.Dock = System.Windows.Forms.DockStyle.Left;
             this.TimeButton.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular);
             this.TimeButton.ForeColor = System.Drawing.Color.GreenYellow;
-            this.TimeButton.ImageAlignment = EvreRex.TransparentControls.Alignment.MiddleCenter;
+            this.TimeButton.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             this.TimeButton.ImageResxNormal = "ZENDARO.Gui.Resources.clock-wider.png";
             this.TimeButton.ImageResxPressed = "ZENDARO.Gui.Resources.clock-wider.png";
             this.TimeButton.Location = new System.Drawing.Point(86, 0);
@@ -377,7 +377,7 @@ namespace ZENDARO.Gui.Common.Components
             this.LogoButton.BackColor = System.Drawing.Color.FromArgb(201, 201, 201);
             this.LogoButton.Dock = System.Windows.Forms.DockStyle.Left;
             this.LogoButton.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular);
-            this.LogoButton.ImageAlignment = EvreRex.TransparentControls.Alignment.MiddleCenter;
+            this.LogoButton.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             this.LogoButton.ImageResxNormal = "ZENDARO.Gui.Resources.Rendalor-Button-bulgeB.png";
             this.LogoButton.ImageResxPressed = "ZENDARO.Gui.Resources.Rendalor-Button-bulgeB-recessed.png";
             this.LogoButton.Location = new System.Drawing.Point(0, 0);
@@ -391,7 +391,7 @@ namespace ZENDARO.Gui.Common.Components
             // LockScreenButton
             // 
             this.LockScreenButton.Dock = System.Windows.Forms.DockStyle.Left;
-            this.LockScreenButton.ImageAlignment = EvreRex.TransparentControls.Alignment.MiddleCenter;
+            this.LockScreenButton.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             this.LockScreenButton.ImageResx = "ZENDARO.Gui.Resources.Lock_Screen.png";
             this.LockScreenButton.Location = new System.Drawing.Point(272, 0);
             this.LockScreenButton.Name = "LockScreenButton";

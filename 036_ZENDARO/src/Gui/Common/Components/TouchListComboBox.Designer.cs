@@ -53,7 +53,7 @@ namespace ZENDARO.Gui.Common.Components
             // 
             // tPictureBox1
             // 
-            this.SelectionPictureBox.ImageAlignment = EvreRex.TransparentControls.Alignment.MiddleCenter;
+            this.SelectionPictureBox.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             this.SelectionPictureBox.ImageResx = "ArrowDownButton.png";
             // 
             // tVistaButton1

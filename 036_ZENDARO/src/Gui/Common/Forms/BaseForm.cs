@@ -7,6 +7,7 @@ using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Gui.Common.Utilities;
 using EvreRex.TransparentControls;
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
 namespace ZENDARO.Gui.Common.Forms
 {

@@ -22,6 +22,7 @@ using ZENDARO.Gui.Common.Menus.MenuItems;
 
 using ZENDARO.Gui.GuiMenuFactory;
 using ZENDARO.Gui.VnaGui.Components;
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
 
 
@@ -636,55 +637,59 @@ namespace ZENDARO.Gui.Common.Menus
             {
                 switch (type)
                 {
-                    case TerminatorType.Value:
-                        idx = (int)Enumerations.SharedMenus.MenusValue;
+                    case TerminatorType.FreqUnit:
+                        idx = (int)Enumerations.SharedMenusEnum.UnitFrequency;
                         break;
-                    case TerminatorType.Marker:
-                        idx = (int)Enumerations.SharedMenus.MarkerValue;
+                    case TerminatorType.DistanceMeterUnit:
+                        idx = (int)Enumerations.SharedMenusEnum.UnitMeters;
                         break;
-                    case TerminatorType.Time:
-                        idx = (int)Enumerations.SharedMenus.TimeValue;
+                    case TerminatorType.DistanceFtUnit:
+                        idx = (int)Enumerations.SharedMenusEnum.UnitFeet;
                         break;
-                    case TerminatorType.Power:
-                        idx = (int)Enumerations.SharedMenus.PowerValue;
+                    // Both time resolutions share the time unit menu.
+                    case TerminatorType.TimeUnit:
+                    case TerminatorType.HighResolutionTimeUnit:
+                        idx = (int)Enumerations.SharedMenusEnum.UnitTime;
                         break;
-                    case TerminatorType.Frequency:
-                        idx = (int)Enumerations.SharedMenus.FrequencyValue;
+                    case TerminatorType.AbsolutePowerUnit:
+                        idx = (int)Enumerations.SharedMenusEnum.UnitAbsolutePower;
                         break;
-                    // Five-box markers and upper bounds share the bandwidth unit menu.
-                    case TerminatorType.MarkerFiveBoxes:
-                    case TerminatorType.MarkerUpperBound:
-                        idx = (int)Enumerations.SharedMenus.BandwidthValue;
+                    case TerminatorType.PowerUnit:
+                        idx = (int)Enumerations.SharedMenusEnum.UnitPower;
                         break;
-                    case TerminatorType.MarkerLowerBound:
-                        idx = (int)Enumerations.SharedMenus.LowerBound;
+                    case TerminatorType.WattUnit:
+                        idx = (int)Enumerations.SharedMenusEnum.UnitWatt;
                         break;
-                    case TerminatorType.DTFDistance:
-                        idx = (int)(Enumerations.SharedMenus.DTFDistanceValue);
+                    case TerminatorType.dBGain:
+                    case TerminatorType.dBLoss:
+                        idx = (int)(Enumerations.SharedMenusEnum.UnitPowerExtGainLoss);
                         break;
-                    case TerminatorType.ArbitraryBitPattern:
-                        idx = (int)(Enumerations.SharedMenus.ArbitraryBitPattern);
+                    case TerminatorType.LossPerFt:
+                        idx = (int)(Enumerations.SharedMenusEnum.UnitDbPerFeet);
                         break;
-                    case TerminatorType.GatingStart:
-                        idx = (int)(Enumerations.SharedMenus.GatingStartValue);
+                    case TerminatorType.LossPerMeter:
+                        idx = (int)(Enumerations.SharedMenusEnum.UnitDbPerMeter);
                         break;
-                    case TerminatorType.GatingStop:
-                        idx = (int)(Enumerations.SharedMenus.GatingStopValue);
+                    case TerminatorType.Percent:
+                        idx = (int)(Enumerations.SharedMenusEnum.UnitPercent);
                         break;
-                    case TerminatorType.GatingCenter:
-                        idx = (int)(Enumerations.SharedMenus.GatingCenterValue);
+                    case TerminatorType.Farad:
+                        idx = (int)(Enumerations.SharedMenusEnum.UnitFarad);
                         break;
-                    case TerminatorType.SpanLimitLowerBound:
-                        idx = (int)(Enumerations.SharedMenus.SpanLimitLowerBoundUnitsValue);
+                    case TerminatorType.Henry:
+                        idx = (int)(Enumerations.SharedMenusEnum.UnitHenry);
+                        break;
+                    case TerminatorType.OhmUnit:
+                        idx = (int)Enumerations.SharedMenusEnum.UnitOhm;
                         break;
                     default:
-                        idx = (int)Enumerations.SharedMenus.NumericValue;
+                        idx = (int)Enumerations.SharedMenusEnum.UnitNone;
                         break;
                 }
             }
 
-            // SharedMenus values are used as positions in SharedMenusString, so the two must stay
-            // in the same order.
+            // SharedMenusEnum values are used as positions in SharedMenusString, so the two must
+            // stay in the same order.
             string keyname = Enumerations.SharedMenusString[idx];
 
             _handler.DataBinding = dataBinding;

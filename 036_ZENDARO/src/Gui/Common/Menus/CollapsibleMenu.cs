@@ -1,3 +1,4 @@
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 namespace ZENDARO.Gui.Common.Menus
 {
     using ZENDARO.Common.Events;

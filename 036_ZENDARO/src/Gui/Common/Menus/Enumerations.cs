@@ -185,6 +185,9 @@ namespace ZENDARO.Gui.Common.Menus
             Normal = 0,
             Service,
             Debug,	
+
+            // External (customer) mode is the normal one: neither service nor debug.
+            EXTERNAL = Normal
         }
 
         /// <summary>
@@ -316,6 +319,11 @@ namespace ZENDARO.Gui.Common.Menus
             MenuPreset,
             MenuSystem,
             MenuFile,
+
+            // Other names of the menus on the preset (setup), system and file keys.
+            SetupMenuName = MenuPreset,
+            SystemMenuName = MenuSystem,
+            SaveAndRecallMenuName = MenuFile
         }
 
         public enum ViewMode
@@ -394,7 +402,35 @@ namespace ZENDARO.Gui.Common.Menus
             /// Active is zero, so a default ButtonState is Active.
             /// </summary>
             Active = 0,
-            Inactive
+            Inactive,
+
+            // Other names the code uses for the two states: a button sends Active when it is
+            // pressed and Inactive when it is released again.
+            Pressed = Active,
+            Press = Active,
+            OnPressed = Active,
+            Push = Active,
+            PullDown = Active,
+            Down = Active,
+            ButtonDown = Active,
+            Touched = Active,
+            Clicked = Active,
+            Click = Active,
+            Activated = Active,
+            Enable = Active,
+            Locked = Active,
+            Released = Inactive,
+            Release = Inactive,
+            ButtonReleased = Inactive,
+            OnRelease = Inactive,
+            PressedUpAndReleased = Inactive,
+            Up = Inactive,
+            Pop = Inactive,
+            Unchecked = Inactive,
+            Deactivated = Inactive,
+            Deactive = Inactive,
+            Disabled = Inactive,
+            Completed = Inactive
         }
 
         /// <summary>
@@ -460,6 +496,23 @@ namespace ZENDARO.Gui.Common.Menus
             VnaResponseUserDefine,
             VnaResponseNumeratorSelection,
             VnaResponseDrivingPortSelection
+        }
+
+        /// <summary>
+        /// Soft keys of a message box, passed as its auto-close delay: a box with the Dismiss
+        /// soft key (0) stays until the user dismisses it.
+        /// </summary>
+        public enum SOFTKEYTypes
+        {
+            SK_DISMISS = 0
+        }
+
+        /// <summary>
+        /// Items of a shared unit panel: the units menu is its first item.
+        /// </summary>
+        public enum SharedMenuItems
+        {
+            ActiveUnitsValue = 0
         }
     }
 }

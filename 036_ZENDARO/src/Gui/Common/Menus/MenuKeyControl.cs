@@ -125,8 +125,8 @@ namespace ZENDARO.Gui.Common.Menus
                   ImageSelectedIndex = 1, 
                   Text = null,   // dynamic text menu title
                   StretchImage = false, 
-                  ImageAlignment = Alignment.MiddleCenter, 
-                  TextAlignment = Alignment.MiddleCenter, 
+                  ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter, 
+                  TextAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter, 
                   TextMargins = { Bottom = 2, Left = 2, Right = 2, Top = 0 }
                };
 

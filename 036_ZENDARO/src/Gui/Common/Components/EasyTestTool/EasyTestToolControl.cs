@@ -257,7 +257,7 @@ namespace ZENDARO.Gui.Common.Components.EasyTestTool
             this.StepsLabel.Size = new Size(86, 35);
             this.StepsLabel.Text = "Step 1/100";
             this.StepsLabel.TextAlignVertical = StringAlignment.Center;
-            this.NextButton.ImageAlignment = Alignment.MiddleCenter;
+            this.NextButton.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             this.NextButton.TextAlignHorizontal = StringAlignment.Near;
             this.PromptLabel.TextAlignVertical = StringAlignment.Center;
             this.NextButton.ImageDesignerOnlyNormal = (Bitmap)resources.GetObject("NextButton.ImageDesignerOnlyNormal");
@@ -281,7 +281,7 @@ namespace ZENDARO.Gui.Common.Components.EasyTestTool
             // 
             this.LockImage.Dock = DockStyle.Right;
             this.LockImage.Enabled = false;
-            this.LockImage.ImageAlignment = Alignment.MiddleCenter;
+            this.LockImage.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             this.LockImage.ImageResx = "ZENDARO.Gui.Resources.EasyTestLock.png";
             this.LockImage.Location = new Point(503, 0);
             this.LockImage.Name = "LockImage";

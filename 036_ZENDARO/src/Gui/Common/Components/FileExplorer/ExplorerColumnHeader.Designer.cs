@@ -36,7 +36,7 @@ namespace ZENDARO.Gui.Common.Components.FileExplorer
             this.Header.BackColor = System.Drawing.Color.Transparent;
             this.Header.Dock = System.Windows.Forms.DockStyle.Fill;
             this.Header.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
-            this.Header.ImageAlignment = EvreRex.TransparentControls.Alignment.MiddleCenter;
+            this.Header.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             this.Header.StretchImage = true;
             this.Header.TextAlignHorizontal = System.Drawing.StringAlignment.Near;
             this.Header.Location = new System.Drawing.Point(0, 0);

@@ -45,7 +45,7 @@ namespace ZENDARO.Gui.Common.Components.KeyboardControl
             this.tPictureBox1.Name = "tPictureBox1";
             this.tPictureBox1.Size = new System.Drawing.Size(78, 60);
             this.tPictureBox1.StretchImage = true;
-            this.tPictureBox1.ImageAlignment = EvreRex.TransparentControls.Alignment.MiddleCenter;
+            this.tPictureBox1.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             this.tPictureBox1.TabIndex = 0;
             this.tPictureBox1.Text = "";
             this.tPictureBox1.MouseDown += new System.Windows.Forms.MouseEventHandler(this.PictureBox1MouseDown);

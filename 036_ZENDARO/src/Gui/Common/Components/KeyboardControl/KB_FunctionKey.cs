@@ -67,7 +67,7 @@ namespace ZENDARO.Gui.Common.Components.KeyboardControl
             set { tPictureBox1.StretchImage = value; }
         }
 
-        public EvreRex.TransparentControls.Alignment ImageAlignment
+        public EvreRex.Common.Layout.Alignment ImageAlignment
         {
             set { tPictureBox1.ImageAlignment = value; }
         }

@@ -331,7 +331,7 @@ namespace ZENDARO.Gui.Common.Components.KeyboardControl
             this.tPictureBox1.Name = "tPictureBox1";
             this.tPictureBox1.Size = new System.Drawing.Size(106, 56);
             this.tPictureBox1.StretchImage = true;
-            this.tPictureBox1.ImageAlignment = EvreRex.TransparentControls.Alignment.Center;
+            this.tPictureBox1.ImageAlignment = EvreRex.Common.Layout.Alignment.Center;
             this.tPictureBox1.TextAlignVertical = StringAlignment.Near;
             this.tPictureBox1.TextMarginTop = 5;
             this.tPictureBox1.TabIndex = 0;

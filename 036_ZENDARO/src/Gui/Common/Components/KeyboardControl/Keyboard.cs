@@ -105,7 +105,7 @@ namespace ZENDARO.Gui.Common.Components.KeyboardControl
                 _panelFunctionKey.ControlGap = ButtonGap;
                 _panelFunctionKey.LeftMargin = BorderGap;
 
-                _keyShift = new TPictureBox { ImageAlignment = Alignment.MiddleCenter, StretchImage = _stretchImage, Name = "ShiftKey", Size = _sizeButton, Text = " " };
+                _keyShift = new TPictureBox { ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter, StretchImage = _stretchImage, Name = "ShiftKey", Size = _sizeButton, Text = " " };
                 _keyShift.MouseDown += KeyShiftMouseDown;
                 _keyShift.Click += ShiftKeyClick;
                 _keyShift.ImageResx = ShiftImageResxNormal;
@@ -118,7 +118,7 @@ namespace ZENDARO.Gui.Common.Components.KeyboardControl
                 _keyNumeric = new KB_FunctionKey { Size = _sizeButton, Font = Font, ForeColor = ForeColor, Name = "NumericKey", Text = "123@", StretchImage = _stretchImage};
                 _keyNumeric.Click += NumericKeyClick;
 
-				_keySpace = new TImageButton { Font = Font, ImageAlignment = Alignment.MiddleCenter, ImageResxNormal = SpaceImageResxNormal,
+				_keySpace = new TImageButton { Font = Font, ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter, ImageResxNormal = SpaceImageResxNormal,
 					ImageResxPressed = SpaceImageResxPressed, StretchImage = _stretchImage, Name = "SpaceKey", Text = "Space" };
 				_keySpace.Click += SpaceKeyClick;
 
@@ -128,7 +128,7 @@ namespace ZENDARO.Gui.Common.Components.KeyboardControl
                 _keyEasyname2 = new KB_FunctionKey { Size = _sizeButton, Font = Font, ForeColor = ForeColor, Name = "EasyName2Key", StretchImage = _stretchImage, Text = "EZ Name Page 2" };
                 _keyEasyname2.Click += EasyName2KeyClick;
 
-                _keyDelete = new TImageButton { Size = _sizeButton, ImageAlignment = Alignment.MiddleCenter, ImageResxNormal = DeleteImageResxNormal,
+                _keyDelete = new TImageButton { Size = _sizeButton, ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter, ImageResxNormal = DeleteImageResxNormal,
 					ImageResxPressed = DeleteImageResxPressed, StretchImage = _stretchImage };
 				_keyDelete.Click += DeleteKeyClick;
 				_keyDelete.Name = "DeleteKey";
@@ -159,7 +159,7 @@ namespace ZENDARO.Gui.Common.Components.KeyboardControl
                 _ezNameDoneButton = new TImageButton
                     {
                         Font = new Font("Arial", 12, FontStyle.Bold),
-                        ImageAlignment = Alignment.MiddleCenter,
+                        ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter,
                         ImageResxNormal = "ZENDARO.Gui.Resources.KB_Key_QM.png",
                         ImageResxPressed = "ZENDARO.Gui.Resources.KB_Key_QM_Pressed.png",
                         StretchImage = _stretchImage,

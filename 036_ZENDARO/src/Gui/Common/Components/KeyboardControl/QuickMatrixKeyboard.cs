@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using ZENDARO.Gui.Common.Components.LayoutManager;
 using EvreRex.TransparentControls;
+using FlowLayoutPanel = ZENDARO.Gui.Common.Components.LayoutManager.FlowLayoutPanel;
 
 namespace ZENDARO.Gui.Common.Components.KeyboardControl
 {

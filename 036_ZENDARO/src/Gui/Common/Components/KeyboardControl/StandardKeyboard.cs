@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using ZENDARO.Gui.Common.Components.LayoutManager;
+using FlowLayoutPanel = ZENDARO.Gui.Common.Components.LayoutManager.FlowLayoutPanel;
 
 namespace ZENDARO.Gui.Common.Components.KeyboardControl
 {

@@ -1041,7 +1041,7 @@ namespace ZENDARO.Gui.Common.Components.ParameterEntry
 			tImageButton1.BackColor = Color.White;
 			tImageButton1.Dock = DockStyle.Right;
 			tImageButton1.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Regular);
-			tImageButton1.ImageAlignment = Alignment.MiddleCenter;
+			tImageButton1.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
 			tImageButton1.ImageDesignerNormal = (Bitmap)resources.GetObject("tImageButton1.ImageDesignerNormal");
 			ParamLabel.TextAlignVertical = StringAlignment.Center;
 			tImageButton1.ImageResxNormal = "ZENDARO.Gui.Resources.Backspace.png";

@@ -9,6 +9,7 @@ using ZENDARO.Common.MessageCenters;
 using static ZENDARO.Common.Terminator;
 using ZENDARO.Core.View;
 using ZENDARO.Gui.Common.Interfaces;
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
 namespace ZENDARO.Gui.Common.Components.ParameterEntry
 {

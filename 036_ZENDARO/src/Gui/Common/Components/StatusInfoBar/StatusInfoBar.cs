@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.VnaGui.View.GuiEnum;
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
 namespace ZENDARO.Gui.Common.Components.StatusInfoBar
 {

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.CommonGui.SharedComponents;
 using static ZENDARO.VnaGui.View.GuiEnum;
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
 namespace ZENDARO.Gui.Common.Components.StatusInfoBar
 {

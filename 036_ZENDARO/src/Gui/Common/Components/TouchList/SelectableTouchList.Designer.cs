@@ -51,13 +51,13 @@ namespace ZENDARO.Gui.Common.Components.TouchList
             this.touchList1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.touchList1.Location = new System.Drawing.Point(0, 0);
             this.touchList1.Name = "touchList1";
-            this.itemStyleText1.Alignment = EvreRex.Alignment.MiddleLeft;
+            this.itemStyleText1.Alignment = EvreRex.Common.Layout.Alignment.MiddleLeft;
             this.itemStyleText1.Font = new System.Drawing.Font("Arial", 11F, System.Drawing.FontStyle.Bold);
             this.itemStyleText1.Name = "ItemStyleText1";
             this.rowStyle1.ItemStyles.Add(this.itemStyleText1);
             this.rowStyle1.Name = "Normal";
             this.rowStyle1.RowHeight = 35;
-            this.itemStyleText2.Alignment = EvreRex.Alignment.MiddleLeft;
+            this.itemStyleText2.Alignment = EvreRex.Common.Layout.Alignment.MiddleLeft;
             this.itemStyleText2.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
             this.itemStyleText2.Name = "ItemStyleText1";
             this.rowStyle2.ItemStyles.Add(this.itemStyleText2);

@@ -11,6 +11,7 @@ using ZENDARO.Common.Events;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.Interfaces;
 using ZENDARO.Gui.Properties;
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs
 {
@@ -774,7 +775,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs
             // CloseButton
             // 
             CloseButton.Dock = DockStyle.Right;
-            CloseButton.ImageAlignment = EvreRex.TransparentControls.Alignment.MiddleRight;
+            CloseButton.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleRight;
             CloseButton.ImageResxNormal = "ZENDARO.Gui.Resources.X-Close_Window_Grey.png";
             CloseButton.ImageResxPressed = "ZENDARO.Gui.Resources.X-Close_Window_Green.png";
             CloseButton.Location = new Point(528, 0);

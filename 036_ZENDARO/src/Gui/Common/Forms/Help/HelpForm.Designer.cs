@@ -35,12 +35,12 @@ namespace ZENDARO.Gui.Common.Forms.Help
             this.tabPage3.SuspendLayout();
             this.tabPage1.SuspendLayout();
             this.SuspendLayout();
-            this.tabPage3.ImageAlignment = EvreRex.ToolBar.Alignment.MiddleCenter;
-            this.tabPage3.TitleAlignment = EvreRex.ToolBar.Alignment.MiddleCenter;
-            this.tabPage2.ImageAlignment = EvreRex.ToolBar.Alignment.MiddleCenter;
-            this.tabPage2.TitleAlignment = EvreRex.ToolBar.Alignment.MiddleCenter;
-            this.tabPage1.ImageAlignment = EvreRex.ToolBar.Alignment.MiddleCenter;
-            this.tabPage1.TitleAlignment = EvreRex.ToolBar.Alignment.MiddleCenter;
+            this.tabPage3.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
+            this.tabPage3.TitleAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
+            this.tabPage2.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
+            this.tabPage2.TitleAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
+            this.tabPage1.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
+            this.tabPage1.TitleAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             this.tLabel1.MarginLeftRight = 0;
             this.tLabel1.MarginTopBottom = 0;
             this.tLabel1.TextAlignHorizontal = System.Drawing.StringAlignment.Center;

@@ -566,7 +566,7 @@ namespace ZENDARO.Gui.Common.Forms.MenuShortcuts
                                      {
                                          Location = new Point(startWidthLocation, startHeightLocation),
                                          Size = size,
-                                         ImageAlignment = Alignment.Bottom,
+                                         ImageAlignment = EvreRex.Common.Layout.Alignment.Bottom,
                                          BackColor = MenuButtonColor,
                                          ImageResx = "ZENDARO.Gui.Resources.44px-Grey_Blank.png",
                                          TextAlignHorizontal = StringAlignment.Center,

@@ -48,8 +48,8 @@ namespace ZENDARO.Gui.Common.Forms.MenuShortcuts
          this.InfoLabel.TextAlignHorizontal = System.Drawing.StringAlignment.Center;
          this.InfoLabel.TextAlignVertical = System.Drawing.StringAlignment.Center;
 
-         this.NextButton.ImageAlignment = EvreRex.TransparentControls.Alignment.MiddleRight;
-         this.BackButton.ImageAlignment = EvreRex.TransparentControls.Alignment.MiddleLeft;
+         this.NextButton.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleRight;
+         this.BackButton.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleLeft;
 
          this.NextButton.ImageDesignerNormal = ((Bitmap)(resources.GetObject("NextButton.ImageDesignerNormal")));
          this.BackButton.ImageDesignerNormal = ((Bitmap)(resources.GetObject("BackButton.ImageDesignerNormal")));

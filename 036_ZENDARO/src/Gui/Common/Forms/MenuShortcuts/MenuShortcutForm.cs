@@ -244,7 +244,7 @@ namespace ZENDARO.Gui.Common.Forms.MenuShortcuts
 
             //Help Button 
             this.HelpBtn.Anchor = AnchorStyles.None;
-            this.HelpBtn.ImageAlignment = Alignment.Center;
+            this.HelpBtn.ImageAlignment = EvreRex.Common.Layout.Alignment.Center;
             this.HelpBtn.ImageResxNormal = "ZENDARO.Gui.Resources.44px-Grey_Help.png";
             this.HelpBtn.ImageResxPressed = "ZENDARO.Gui.Resources.44px-Grey_Help.png";
             this.HelpBtn.Name = "HelpButton";
@@ -261,7 +261,7 @@ namespace ZENDARO.Gui.Common.Forms.MenuShortcuts
 
             //Ett Button
             this.EttButton.Anchor = AnchorStyles.None;
-            this.EttButton.ImageAlignment = Alignment.Center;
+            this.EttButton.ImageAlignment = EvreRex.Common.Layout.Alignment.Center;
             this.EttButton.ImageResxNormal = "ZENDARO.Gui.Resources.44px-EasyTest.png";
             this.EttButton.ImageResxPressed = "ZENDARO.Gui.Resources.44px-EasyTest.png";
             this.EttButton.Name = "EttButton";

@@ -261,7 +261,7 @@ namespace ZENDARO.Gui.Common.Forms.MenuShortcuts
 			//
 			// CloseButton
 			//
-			this.CloseButton.ImageAlignment = EvreRex.TransparentControls.Alignment.CenterCenter;
+			this.CloseButton.ImageAlignment = EvreRex.Common.Layout.Alignment.CenterCenter;
 			//
 			// HeaderPanel
 			//

@@ -429,7 +429,7 @@ namespace ZENDARO.Gui.Common.Menus.MenuItems
                         picBut.Size = _buttonSize;
                         picBut.TextMarginLeft = 8;
                         picBut.TextMarginRight = 8;
-                        picBut.ImageAlignment = Alignment.Center;
+                        picBut.ImageAlignment = EvreRex.Common.Layout.Alignment.Center;
                         picBut.Location = new Point(left, top);
                         Controls.Add(picBut);
                         _buttonList.Add(picBut);

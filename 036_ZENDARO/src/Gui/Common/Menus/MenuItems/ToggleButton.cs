@@ -563,7 +563,7 @@ namespace ZENDARO.Gui.Common.Menus.MenuItems
             // tPictureBox1
             // 
             this.tPictureBox1.ImageInDesignTime = ((System.Drawing.Bitmap)(resources.GetObject("tPictureBox1.ImageInDesignTime")));
-            this.tPictureBox1.ImageAlignment = EvreRex.TransparentControls.Alignment.Top;
+            this.tPictureBox1.ImageAlignment = EvreRex.Common.Layout.Alignment.Top;
             this.tPictureBox1.ImageResx = "ZENDARO.Gui.Resources.Bi-Toggle-LEFT-yellow-green-113-53.png";
             this.tPictureBox1.TextAlignVertical = System.Drawing.StringAlignment.Near;
             this.tPictureBox1.TextMarginTop = 5;

@@ -450,7 +450,7 @@ namespace ZENDARO.Gui.Common.Menus.MenuItems
             // 
             // tPictureBox1
             // 
-            this.tPictureBox1.ImageAlignment = EvreRex.TransparentControls.Alignment.MiddleCenter;
+            this.tPictureBox1.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             this.tPictureBox1.BackColor = System.Drawing.Color.Transparent;
             this.tPictureBox1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tPictureBox1.Location = new System.Drawing.Point(0, 0);

@@ -292,7 +292,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.MenuPage
             // 
             // iMenu1
             // 
-            iMenu1.TextAlignment = Alignment.Center;
+            iMenu1.TextAlignment = EvreRex.Common.Layout.Alignment.Center;
             iMenu1.BackColor = Color.FromArgb(201, 201, 201);
             iMenu1.BulletColorBorder = Color.FromArgb(201, 201, 201);
             iMenu1.BulletColorSelected = Color.FromArgb(201, 201, 201);

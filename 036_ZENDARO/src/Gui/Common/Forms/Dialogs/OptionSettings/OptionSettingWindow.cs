@@ -15,6 +15,7 @@ using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.SharedComponents;
 using ZENDARO.VnaGui.View;
 using OptionManager;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs.OptionSettings
 {

@@ -150,11 +150,11 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.ResetWindow
             this.touchList1.Location = new System.Drawing.Point(0, 112);
             this.touchList1.Name = "touchList1";
             itemStyleCheckBox.Name = "ItemStyleCheckBox1";
-            itemStyleCheckBox.Alignment = EvreRex.Alignment.MiddleLeft;
+            itemStyleCheckBox.Alignment = EvreRex.Common.Layout.Alignment.MiddleLeft;
             itemStyleLabelText.Font = new System.Drawing.Font("Arial", 11F,
                 System.Drawing.FontStyle.Regular);
             itemStyleLabelText.Name = "Name";
-            itemStyleLabelText.Alignment = EvreRex.Alignment.MiddleLeft;
+            itemStyleLabelText.Alignment = EvreRex.Common.Layout.Alignment.MiddleLeft;
             rowStyleCustomFileDeletion.ItemStyles.Add(itemStyleCheckBox);
             rowStyleCustomFileDeletion.ItemStyles.Add(itemStyleLabelText);
             rowStyleCustomFileDeletion.Name = "Normal";
@@ -178,7 +178,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.ResetWindow
             this.SelectAllCheckBox.Font = new Font("Arial", 11F, System.Drawing.FontStyle.Regular);
             this.SelectAllCheckBox.ImageResxChecked = "ZENDARO.Gui.Resources.checked.png";
             this.SelectAllCheckBox.ImageResxUnchecked = "ZENDARO.Gui.Resources.unchecked.png";
-            this.SelectAllCheckBox.ImageAlignment = Alignment.MiddleLeft;
+            this.SelectAllCheckBox.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleLeft;
             this.SelectAllCheckBox.Location = new System.Drawing.Point(2, 2);
             this.SelectAllCheckBox.Name = "SelectAllCheckBox";
             this.SelectAllCheckBox.Size = new System.Drawing.Size(224, 40);

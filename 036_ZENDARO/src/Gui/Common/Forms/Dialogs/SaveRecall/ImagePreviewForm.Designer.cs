@@ -175,7 +175,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
 			// CloseButton
 			// 
 			this.HeaderPanel.Controls.Add(this.CloseButton);
-			this.CloseButton.ImageAlignment = EvreRex.TransparentControls.Alignment.Center;
+			this.CloseButton.ImageAlignment = EvreRex.Common.Layout.Alignment.Center;
 			this.CloseButton.Dock = System.Windows.Forms.DockStyle.Right;
 			this.CloseButton.ImageResxNormal = "ZENDARO.Gui.Resources.X-Close_Window_Grey.png";
 			this.CloseButton.ImageResxPressed = "ZENDARO.Gui.Resources.X-Close_Window_Green.png";

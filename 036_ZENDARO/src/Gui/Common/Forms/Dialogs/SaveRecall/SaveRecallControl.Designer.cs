@@ -44,15 +44,15 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
             this.tLabel1.MarginTopBottom = 0;
             this.tLabel2.MarginLeftRight = 0;
             this.tLabel2.MarginTopBottom = 0;
-            itemStyleText1.Alignment = EvreRex.Alignment.MiddleLeft;
+            itemStyleText1.Alignment = EvreRex.Common.Layout.Alignment.MiddleLeft;
             this.FilenameTouchList.RowItemClicked += new EvreRex.RowItemClickedEventHandler(this.FilenameTouchListRowItemClicked);
             this.LocationButton.WrapperMode = EvreRex.TransparentControls.WrapperMode.Stretch;
             this.FilenameLabel.TextAlignVertical = System.Drawing.StringAlignment.Center;
             this.tLabel1.TextAlignVertical = System.Drawing.StringAlignment.Center;
             this.tLabel2.TextAlignVertical = System.Drawing.StringAlignment.Center;
-            this.FilenameArrowButton.ImageAlignment = EvreRex.TransparentControls.Alignment.MiddleCenter;
+            this.FilenameArrowButton.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             this.FilenameArrowButton.ImageResx = "ZENDARO.Gui.Resources.ArrowDownButton.png";
-            this.FileTypeButton.ImageAlignment = EvreRex.TransparentControls.Alignment.MiddleCenter;
+            this.FileTypeButton.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             this.FileTypeButton.ImageResx = "ZENDARO.Gui.Resources.Corner-yellow-green-481-35.png";
             // 
             // FilenamePanel

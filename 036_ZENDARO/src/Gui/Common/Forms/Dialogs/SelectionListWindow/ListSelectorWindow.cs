@@ -5,6 +5,7 @@ using ZENDARO.Common.Events;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Gui.Common.Components.TouchList;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs.SelectionListWindow
 {

@@ -14,6 +14,7 @@ using ZENDARO.VnaGui.View;
 using PostSharp.Aspects;
 using ZENDARO.Configurable;
 using ZENDARO.Core.CrossCutting;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
 
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs.SystemDebug
