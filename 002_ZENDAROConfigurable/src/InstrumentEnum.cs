@@ -32,6 +32,16 @@ namespace ZENDARO.Configurable
         E5061B,
         // Instruments whose cable-and-antenna calibration the views restrict.
         HP8720,
-        AV3629A
+        AV3629A,
+        // Other instruments the GUI's dialogs tell apart.
+        BT535,
+        RI_Pro,
+        J9,
+        J9HC,
+        ShockLine,
+        ShockLineVNA,
+        VNA,
+        SpectrumAnalyzer,
+        SINGLE_PORTS
     }
 }

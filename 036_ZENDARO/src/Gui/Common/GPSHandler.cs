@@ -73,30 +73,27 @@ namespace ZENDARO.Gui.Common
 				case GuiEnum.GPSState.Connected:
 					switch (_gpsView.DataState)
 					{
-						case GuiEnum.DataState.Available:
+						case GuiEnum.DataState.CurrentData:
 							GPSState = MenuEnum.GPSState.ConnectedSignalDetected;
 							break;
-						case GuiEnum.DataState.Lost:
+						case GuiEnum.DataState.LastData:
 							GPSState = MenuEnum.GPSState.ConnectedSignalLost;
 							break;
-						case GuiEnum.DataState.Invalid:
-						case GuiEnum.DataState.Unknown:
+						case GuiEnum.DataState.NoData:
 						default:
 							GPSState = MenuEnum.GPSState.ConnectedNoSignal;
 							break;
 					}
 					break;
-				case GuiEnum.GPSState.Unconnected:
-				case GuiEnum.GPSState.Unknown:
+				case GuiEnum.GPSState.NotConnected:
 				default:
 					switch (_gpsView.DataState)
 					{
-						case GuiEnum.DataState.Lost:
+						case GuiEnum.DataState.LastData:
 							GPSState = MenuEnum.GPSState.NotConnectedSignalLost;
 							break;
-						case GuiEnum.DataState.Available:
-						case GuiEnum.DataState.Invalid:
-						case GuiEnum.DataState.Unknown:
+						case GuiEnum.DataState.CurrentData:
+						case GuiEnum.DataState.NoData:
 						default:
 							GPSState = MenuEnum.GPSState.NotConnected;
 							break;

@@ -18,15 +18,15 @@ namespace ZENDARO.Gui.Common
             string message = string.Empty;
 
             // NONE yields empty even when a custom message is present.
-            if (messageArg.MessageID == MessageEnum.NONE)
+            if (messageArg.MessageID == MessageEnum.None)
             {
                 return string.Empty;
             }
 
             // OTHERS has no resource text; only the custom part can appear.
-            if (messageArg.MessageID != MessageEnum.OTHERS)
+            if (messageArg.MessageID != MessageEnum.Blank)
             {
-                message += ResourceManager.Instance.GetString(messageArg.MessageID);
+                message += ResourceManager.Instance.GetString(messageArg.MessageID.ToString());
             }
             else
             {
@@ -38,7 +38,7 @@ namespace ZENDARO.Gui.Common
                 // The ": " separator is omitted for OTHERS or when the resource text ends with a
                 // period. For example, "Failed" + "X" gives "Failed: X", but "Failed." + "X" gives
                 // "Failed.X".
-                message += (messageArg.MessageID == MessageEnum.OTHERS ||
+                message += (messageArg.MessageID == MessageEnum.Blank ||
                             message.EndsWith(".")) ? string.Empty : ": ";
                 message += messageArg.CustomMessage;
             }

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using ZENDARO.CommonGui.Translation;
 using System.Threading;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.SysServices;
@@ -109,7 +108,7 @@ namespace ZENDARO.Gui.Common
         /// </summary>
         /// <param name="messageArg">arguments of the new message</param>
         /// <returns>result of operation</returns>
-        [CrossThreadMethod(async: true)]
+        [CrossThreadMethod(isAsynchronous: true)]
         public bool ShowMessage(MessageEventArg messageArg)
         {
             if (!IsValidMessageArg(messageArg))
@@ -131,8 +130,8 @@ namespace ZENDARO.Gui.Common
             var message = CreateStatusMessageForDisplay(messageArg);
             Panel.Message = message;
 
-            // Only Normal and DisplayForever messages restart the timer; ClearDisplay does not.
-            if (messageArg.DisplayMode == DisplayModeEnum.Normal || messageArg.DisplayMode == DisplayModeEnum.DisplayForever)
+            // Only Always and Transient messages restart the timer; Never does not.
+            if (messageArg.DisplayMode == DisplayModeEnum.Always || messageArg.DisplayMode == DisplayModeEnum.Transient)
             {
                 NotifyMessageAvailable();
             }
@@ -163,7 +162,7 @@ namespace ZENDARO.Gui.Common
             var message = CreateStatusMessageForDisplay(messageArg);
             Panel.Message = message;
 
-            if (messageArg.DisplayMode == DisplayModeEnum.Normal || messageArg.DisplayMode == DisplayModeEnum.DisplayForever)
+            if (messageArg.DisplayMode == DisplayModeEnum.Always || messageArg.DisplayMode == DisplayModeEnum.Transient)
             {
                 NotifyMessageAvailable();
             }
@@ -236,35 +235,35 @@ namespace ZENDARO.Gui.Common
         {
             lock (PersistentAccessLock)
             {
-                // A DisplayForever error is returned alone, without the stored summary.
+                // A Transient error is returned alone, without the stored summary.
                 var retVal = new StringBuilder();
 
                 // empty and display error as forever message
-                if (messageArg.DisplayMode == DisplayModeEnum.DisplayForever && messageArg.EventType == EventLogNameEnum.Error)
+                if (messageArg.DisplayMode == DisplayModeEnum.Transient && messageArg.MessageType == MessageTypeEnum.Error)
                 {
                     // add new message
-                    retVal.Append(messageArg.ToString(withoutTimeStamp: true));
+                    retVal.Append(messageArg.ToString(includeCustom: true));
                     return retVal.ToString();
                 }
 
                 // is it an updated message, replaces formerly available message for whatever reason?
                 if (PersistentMessages.ContainsKey(messageArg.MessageID))
                 {
-                    // Stored messages, which include a Normal message just added, return the
+                    // Stored messages, which include an Always message just added, return the
                     // summary as is, so their text is not appended twice.
                     return NextStatusMessage;
                 }
 
                 // clear status bar
-                if (messageArg.DisplayMode == DisplayModeEnum.ClearDisplay)
+                if (messageArg.DisplayMode == DisplayModeEnum.Never)
                 {
-                    // ClearDisplay shows only the stored summary.
+                    // Never shows only the stored summary.
                     retVal.Append(NextStatusMessage);
                 }
                 else
                 {
                     // add new message
-                    var newMessage = messageArg.ToString(withoutTimeStamp: true);
+                    var newMessage = messageArg.ToString(includeCustom: true);
 
                     // re-create old message if available
                     retVal.Append(NextStatusMessage);
@@ -291,7 +290,7 @@ namespace ZENDARO.Gui.Common
             }
 
             // Only System and Error messages are shown; null and every other type return false.
-            return messageArg.EventType == EventLogNameEnum.System || messageArg.EventType == EventLogNameEnum.Error;
+            return messageArg.EventType == EventLogNameEnum.System || messageArg.MessageType == MessageTypeEnum.Error;
         }
 
         private static bool IsNewMessage(MessageEventArg messageArg)
@@ -299,7 +298,7 @@ namespace ZENDARO.Gui.Common
             lock (PersistentAccessLock)
             {
                 // A message whose ID is stored with the same CustomMessage is dropped as a repeat;
-                // only stored Normal messages can be caught this way.
+                // only stored Always messages can be caught this way.
                 return !PersistentMessages.ContainsKey(messageArg.MessageID) || PersistentMessages[messageArg.MessageID].CustomMessage != messageArg.CustomMessage;
             }
         }
@@ -308,7 +307,7 @@ namespace ZENDARO.Gui.Common
         {
             lock (PersistentAccessLock)
             {
-                if ((messageArg.EventType == EventLogNameEnum.Error) || (messageArg.EventType == EventLogNameEnum.System))
+                if ((messageArg.MessageType == MessageTypeEnum.Error) || (messageArg.EventType == EventLogNameEnum.System))
                 {
                     var toBeRemovedMessages = new List<MessageEnum>();
                     foreach (var pm in PersistentMessages)
@@ -316,7 +315,7 @@ namespace ZENDARO.Gui.Common
                         // A new Error removes every stored Error, so at most one Error is kept; a
                         // stored message whose nonzero ReplaceID equals the new MessageID is
                         // removed as well.
-                        if (((pm.Value.EventType == EventLogNameEnum.Error) && (messageArg.EventType == EventLogNameEnum.Error)) ||
+                        if (((pm.Value.MessageType == MessageTypeEnum.Error) && (messageArg.MessageType == MessageTypeEnum.Error)) ||
                             ((pm.Value.ReplaceID != 0) && (pm.Value.ReplaceID == messageArg.MessageID)))
                         {
                             toBeRemovedMessages.Add(pm.Key);
@@ -329,9 +328,9 @@ namespace ZENDARO.Gui.Common
                     }
                 }
                 // add temporary message
-                if (messageArg.DisplayMode == DisplayModeEnum.Normal)
+                if (messageArg.DisplayMode == DisplayModeEnum.Always)
                 {
-                    // Only Normal messages are stored; a repeated ID overwrites the earlier entry.
+                    // Only Always messages are stored; a repeated ID overwrites the earlier entry.
                     if (PersistentMessages.ContainsKey(messageArg.MessageID))
                     {
                         PersistentMessages[messageArg.MessageID] = messageArg;
@@ -361,11 +360,11 @@ namespace ZENDARO.Gui.Common
                 {
                     if (pm.EventType == EventLogNameEnum.System)
                     {
-                        temp += (pm.ToString(withoutTimeStamp: true) + Delimiter);
+                        temp += (pm.ToString(includeCustom: true) + Delimiter);
                     }
-                    else if (pm.EventType == EventLogNameEnum.Error)
+                    else if (pm.MessageType == MessageTypeEnum.Error)
                     {
-                        error += (pm.ToString(withoutTimeStamp: true) + Delimiter);
+                        error += (pm.ToString(includeCustom: true) + Delimiter);
                     }
                 }
 

@@ -138,7 +138,7 @@ namespace ZENDARO.Common.ImageHelper
         /// </summary>
         /// <param name="byteArray">Original Byte Array</param>
         /// <returns></returns>
-        public static System.Drawing.Image ByteArrayToImage(byte[] byteArray)
+        public static System.Drawing.Image ByteArrayToImage(this byte[] byteArray)
         {
             Bitmap bm;
             using (MemoryStream ms = new MemoryStream(byteArray))

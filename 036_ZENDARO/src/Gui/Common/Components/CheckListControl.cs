@@ -365,7 +365,7 @@ namespace ZENDARO.Gui.Common.Components
         private EvreRex.TransparentControls.TLabel TitleLabel;
         private EvreRex.TransparentControls.TLabel NotesLabel;
         private TImageList CheckBoxImageList;
-        private TouchList touchList1;
+        private EvreRex.TouchList touchList1;
         private EvreRex.TransparentControls.TCheckBox SelectAllCheckBox;
         private Panel panel1;
         private TImage tImage1;
@@ -382,7 +382,7 @@ namespace ZENDARO.Gui.Common.Components
             this.CheckBoxImageList = new TImageList();
             this.TitleLabel = new EvreRex.TransparentControls.TLabel();
             this.NotesLabel = new EvreRex.TransparentControls.TLabel();
-            this.touchList1 = new TouchList();
+            this.touchList1 = new EvreRex.TouchList();
             this.SelectAllCheckBox = new EvreRex.TransparentControls.TCheckBox();
             this.panel1 = new Panel();
             this.panel1.SuspendLayout();

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System;
 using System.Drawing.Imaging;
 using ZENDARO.Gui.Common.Utilities;
-using ZENDARO.SysServices.Constants;
 
 namespace ZENDARO.Gui.Common.Components
 {

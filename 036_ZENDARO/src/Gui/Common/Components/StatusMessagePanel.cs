@@ -80,13 +80,13 @@ namespace ZENDARO.Gui.Common.Components
             }
             switch (_colorScheme)
             {
-                case ColorScheme.DayTimeMode: 
+                case ColorScheme.Daytime: 
                     backColor = ColorSchemeAttributes.DayTimeColor[position0];
                     fontColor = ColorSchemeAttributes.DayTimeColor[position1];
                     borderColor = ColorSchemeAttributes.DayTimeColor[position2];
                     warnImageRes = @"ZENDARO.Gui.Resources.Warn-White-22-21.png";
                     break;
-                case ColorScheme.NightTimeMode:
+                case ColorScheme.Nighttime:
                     backColor = ColorSchemeAttributes.NightTimeColor[position0];
                     fontColor = ColorSchemeAttributes.NightTimeColor[position1];
                     borderColor = ColorSchemeAttributes.NightTimeColor[position2];                    

@@ -195,7 +195,7 @@ namespace ZENDARO.Gui.Common.Components
             this.MenuToolBar.Images.Add(this.tImage51);
             this.MenuToolBar.Location = new System.Drawing.Point(328, 0);
             this.MenuToolBar.Name = "MenuToolBar";
-            this.MenuToolBar.Opacity = ((byte)(0));
+            this.MenuToolBar.BackgroundOpacityPercent = ((byte)(0));
             tool1.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             tool1.ImageIndex = 1;
             tool1.ImageMargins.Bottom = 0;

@@ -1,16 +1,3 @@
-using EvreRex.TouchList.XML.Defines;
-using EvreRex.TouchList.XML.IconGrid;
-using EvreRex.TouchList.XML.IconLine;
-using EvreRex.TouchList.XML.LineCheckBox;
-using EvreRex.TouchList.XML.LineCircleDetail;
-using EvreRex.TouchList.XML.LineDetail;
-using EvreRex.TouchList.XML.LineExpired;
-using EvreRex.TouchList.XML.LineRadio;
-using EvreRex.TouchList.XML.LineSimple;
-using EvreRex.TouchList.XML.LineSimpleOne;
-using EvreRex.TouchList.XML.LineSimpleOneBar;
-using EvreRex.TouchList.XML.Line;
-using EvreRex.TouchList.XML;
 
 namespace ZENDARO.Gui.Common.Components
 {

@@ -1,18 +1,5 @@
 using System;
 using System.Windows.Forms;
-using EvreRex.TouchList.XML;
-using EvreRex.TouchList.XML.Defines;
-using EvreRex.TouchList.XML.IconGrid;
-using EvreRex.TouchList.XML.IconLine;
-using EvreRex.TouchList.XML.Line;
-using EvreRex.TouchList.XML.LineCheckBox;
-using EvreRex.TouchList.XML.LineCircleDetail;
-using EvreRex.TouchList.XML.LineDetail;
-using EvreRex.TouchList.XML.LineExpired;
-using EvreRex.TouchList.XML.LineRadio;
-using EvreRex.TouchList.XML.LineSimple;
-using EvreRex.TouchList.XML.LineSimpleOne;
-using EvreRex.TouchList.XML.LineSimpleOneBar;
 
 namespace ZENDARO.Gui.Common.Components
 {

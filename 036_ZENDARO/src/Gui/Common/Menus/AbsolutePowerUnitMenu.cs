@@ -4,7 +4,6 @@ using static ZENDARO.Common.Terminator;
 using ZENDARO.Gui.Common.Interfaces;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.PublicInterfaces;
-using ZENDARO.SysServices.Analysis.PhaseNoise.PN_Base;
 
 namespace ZENDARO.Gui.Common.Menus
 {
@@ -137,7 +136,7 @@ namespace ZENDARO.Gui.Common.Menus
             {
                 // AbsPower keeps this menu apart from the ratio menu, even though both carry a
                 // single dB-based unit.
-                return TerminatorType.AbsPower;
+                return TerminatorType.AbsolutePowerUnit;
             }
         }
         /// <summary>
@@ -147,7 +146,7 @@ namespace ZENDARO.Gui.Common.Menus
         public TerminatorPrefix TerminatorPrefix(int index)
         {
             // dBm takes no prefix, so every index gives None.
-            return Common.Terminator.TerminatorPrefix.None;
+            return ZENDARO.Common.Terminator.TerminatorPrefix.None;
         }
         /// <summary>
         /// Gets or sets the Value.

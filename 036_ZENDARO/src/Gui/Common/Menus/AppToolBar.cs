@@ -102,8 +102,8 @@ namespace ZENDARO.Gui.Common.Menus
             // 
             // toolBar1
             // 
-            this.toolBar1.BackgroundFillDirection = EvreRex.ToolBar.GradientFillDirection.Vertical;
-            this.toolBar1.Opacity = ((byte)(0));
+            this.toolBar1.BackgroundFillDirection = EvreRex.Common.Drawing.GradientFillDirection.Vertical;
+            this.toolBar1.BackgroundOpacityPercent = ((byte)(0));
             this.toolBar1.BackColor = System.Drawing.Color.Transparent;
             this.toolBar1.BorderColor = System.Drawing.Color.Transparent;
             this.toolBar1.BorderColorFocused = System.Drawing.Color.Transparent;

@@ -17,7 +17,6 @@ using ZENDARO.Gui.Common.Components.ParameterEntry;
 using ZENDARO.Gui.Common.Interfaces;
 using ZENDARO.Gui.Common.Forms.Dialogs;
 using ZENDARO.Gui.Common.Forms.Dialogs.SelectionListWindow;
-using ZENDARO.Gui.Common.Forms.MessageDialog;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 
 using ZENDARO.Gui.GuiMenuFactory;

@@ -1,4 +1,3 @@
-using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 namespace ZENDARO.Gui.Common.Menus
 {
     using ZENDARO.Common.Events;
@@ -12,6 +11,7 @@ namespace ZENDARO.Gui.Common.Menus
     using System.Drawing;
     using System.Reflection;
     using System.Windows.Forms;
+    using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
     /// <summary>
     /// A Menu control to hold general menu buttons such as cook refaration.

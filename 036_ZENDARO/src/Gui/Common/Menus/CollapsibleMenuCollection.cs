@@ -57,6 +57,15 @@ namespace ZENDARO.Gui.Common.Menus
         }
 
         /// <summary>
+        /// Gets the menu at the supplied index of the collection
+        /// </summary>
+        [System.Runtime.CompilerServices.IndexerName("Menu")]
+        public CollapsibleMenu this[int index]
+        {
+            get { return Item(index); }
+        }
+
+        /// <summary>
         /// Gets the index of the supplied menu
         /// </summary>
         public int IndexOf(CollapsibleMenu menu)

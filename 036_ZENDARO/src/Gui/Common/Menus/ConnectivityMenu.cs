@@ -1,5 +1,4 @@
 using ZENDARO.Common.Events;
-using ZENDARO.Core.Message;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 
 namespace ZENDARO.Gui.Common.Menus

@@ -4,22 +4,15 @@ using System.Windows.Forms;
 
 using ZENDARO.Common;
 using ZENDARO.Common.Events;
-using ZENDARO.Common.Logger;
-using ZENDARO.Common.Nodes;
-using ZENDARO.Core.Logger;
 using ZENDARO.Builder;
 using ZENDARO.Configurable;
-using ZENDARO.Configurable.API.Servers;
 
 using ZENDARO.Gui.Common.Interfaces;
 using ZENDARO.Gui.Common.Components;
-using ZENDARO.Gui.Common.Forms.Dialogs.MeasurementDebugDialog;
 using ZENDARO.Gui.Common.Menus.MenuItems;
-using ZENDARO.Diagnostics.Common.BaseTests;
 using ZENDARO.Gui.MenuShortcutFactory;
 using ZENDARO.Gui.VnaGui.Components;
 using ZENDARO.VnaGui.View;
-using ZENDARO.Gui.Common.Forms.MessageDialog;
 using ZENDARO.Gui.Common.Forms.Dialogs;
 using ZENDARO.Gui.Common.Forms.Dialogs.SelectionListWindow;
 using ZENDARO.Common.MessageCenters;

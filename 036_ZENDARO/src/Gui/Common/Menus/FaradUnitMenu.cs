@@ -155,7 +155,7 @@ namespace ZENDARO.Gui.Common.Menus
         /// </summary>
         public TerminatorPrefix TerminatorPrefix(int index)
         {
-            return ZENDARO.Common.Terminator.TerminatorPrefix.Normal;            
+            return ZENDARO.Common.Terminator.TerminatorPrefix.None;            
         }
 
         /// <summary>

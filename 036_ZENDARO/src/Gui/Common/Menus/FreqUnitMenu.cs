@@ -7,7 +7,6 @@ using static ZENDARO.Common.Terminator;
 using ZENDARO.Gui.Common.Interfaces;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.PublicInterfaces;
-using ZENDARO.SysServices.Analysis.PhaseNoise.PN_Base;
 
 namespace ZENDARO.Gui.Common.Menus
 {
@@ -134,7 +133,7 @@ namespace ZENDARO.Gui.Common.Menus
         {
             get
             {
-                return TerminatorType.Frequency;
+                return TerminatorType.FreqUnit;
             }
         }
 
@@ -148,10 +147,10 @@ namespace ZENDARO.Gui.Common.Menus
             // unknown index give None.
             switch (index)
             {
-                case 0: return Common.Terminator.TerminatorPrefix.G;
-                case 1: return Common.Terminator.TerminatorPrefix.M;
-                case 2: return Common.Terminator.TerminatorPrefix.k;
-                default: return Common.Terminator.TerminatorPrefix.None;
+                case 0: return ZENDARO.Common.Terminator.TerminatorPrefix.Giga;
+                case 1: return ZENDARO.Common.Terminator.TerminatorPrefix.Mega;
+                case 2: return ZENDARO.Common.Terminator.TerminatorPrefix.kilo;
+                default: return ZENDARO.Common.Terminator.TerminatorPrefix.None;
             }
         }
         /// <summary>

@@ -51,7 +51,7 @@ namespace ZENDARO.Gui.Common.Menus
                 this.toolBar1.Images.Add(image2);
                 this.toolBar1.Location = new System.Drawing.Point(0, 0);
                 this.toolBar1.Name = "toolBar1";
-                this.toolBar1.Opacity = ((byte)(0));
+                this.toolBar1.BackgroundOpacityPercent = ((byte)(0));
                 this.toolBar1.ShowToolsSeparators = false;
                 this.toolBar1.Size = new System.Drawing.Size(690, 54);
                 this.toolBar1.TabIndex = 0;

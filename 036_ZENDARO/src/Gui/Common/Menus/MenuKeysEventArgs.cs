@@ -1,5 +1,4 @@
 using System;
-using Agilent.Ace.Lib.COMM;
 
 namespace ZENDARO.Gui.Common.Menus
 {

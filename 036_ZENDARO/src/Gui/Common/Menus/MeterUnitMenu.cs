@@ -4,7 +4,6 @@ using ZENDARO.Gui.Common.Interfaces;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using System;
 using ZENDARO.PublicInterfaces;
-using ZENDARO.SysServices.Analysis.PhaseNoise.PN_Base;
 
 namespace ZENDARO.Gui.Common.Menus
 {
@@ -136,7 +135,7 @@ namespace ZENDARO.Gui.Common.Menus
             get
             {
                 // Distance tells the caller how to read the prefix from TerminatorPrefix.
-                return TerminatorType.Distance;
+                return TerminatorType.DistanceMeterUnit;
             }
         }
         /// <summary>
@@ -149,10 +148,10 @@ namespace ZENDARO.Gui.Common.Menus
             // the metre itself.
             switch (index)
             {
-                case 0: return Common.Terminator.TerminatorPrefix.None;
-                case 1: return Common.Terminator.TerminatorPrefix.c;
-                case 2: return Common.Terminator.TerminatorPrefix.m;
-                default: return Common.Terminator.TerminatorPrefix.None;
+                case 0: return ZENDARO.Common.Terminator.TerminatorPrefix.None;
+                case 1: return ZENDARO.Common.Terminator.TerminatorPrefix.centi;
+                case 2: return ZENDARO.Common.Terminator.TerminatorPrefix.milli;
+                default: return ZENDARO.Common.Terminator.TerminatorPrefix.None;
             }
         }
         /// <summary>

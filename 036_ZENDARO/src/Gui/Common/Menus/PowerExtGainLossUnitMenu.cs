@@ -146,7 +146,7 @@ namespace ZENDARO.Gui.Common.Menus
         public TerminatorPrefix TerminatorPrefix(int index)
         {
             // Normal for both choices and for any other index.
-            return ZENDARO.Common.Terminator.TerminatorPrefix.Normal;            
+            return ZENDARO.Common.Terminator.TerminatorPrefix.None;            
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Diagnostics;
 using ZENDARO.Common.Events;
-using ZENDARO.Core.Message;
 using ZENDARO.Core.View;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 

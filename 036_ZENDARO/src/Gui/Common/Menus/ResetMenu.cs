@@ -10,7 +10,6 @@ using ZENDARO.Common.Utilities;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Configurable;
 using ZENDARO.SysServices;
-using ZENDARO.SysServices.Debug;
 using ZENDARO.Common.Threading;
 
 namespace ZENDARO.Gui.Common.Menus
@@ -424,9 +423,9 @@ namespace ZENDARO.Gui.Common.Menus
 
         private bool ValidateVersionChange()
         {
-            if (SystemConfigurable.InstrumentName == InstrumentEnum.S331L)
+            if (SystemConfigurable.InstrumentName == InstrumentEnum.Sonic)
             {
-                if (SystemConfigurable.IsOptionInstalled((OptionManager.SystemOptionBit)OptionManager.Option331L.Option101))
+                if (SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.ChineseOnly_101))
                 {
                     if (this._fwUpdateFileName == "") return false;
                     string stringVersion = this._fwUpdateFileName.Remove(0, 1);
@@ -446,8 +445,8 @@ namespace ZENDARO.Gui.Common.Menus
 
         private bool ValidateInstallIdChecksum(string usbDrive)
         {
-            if (SystemConfigurable.InstrumentName != InstrumentEnum.S331L ||
-                SystemConfigurable.IsOptionInstalled((OptionManager.SystemOptionBit)OptionManager.Option331L.Option101) == false)
+            if (SystemConfigurable.InstrumentName != InstrumentEnum.Sonic ||
+                SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.ChineseOnly_101) == false)
             {
                 return true;
             }

@@ -1,6 +1,5 @@
 using System;
 using ZENDARO.Common.Events;
-using ZENDARO.Core.Message;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using OptionManager;
 
@@ -92,7 +91,7 @@ namespace ZENDARO.Gui.Common.Menus
                 {
                     // While this option is installed, the language dialog is never opened from the
                     // touch screen.
-                    if (Configurable.SystemConfigurable.IsOptionInstalled(SystemOptionBit.LanguageSelectionDisabledFromTouchScreen))
+                    if (Configurable.SystemConfigurable.IsOptionInstalled(SystemOptionBit.ChineseOnly_101))
                     {
                         // Show dialog box telling user this is not available
                         MessageBoxHandler msgBox = MenuCtrl.DialogHandler.MsgBox;
@@ -104,7 +103,7 @@ namespace ZENDARO.Gui.Common.Menus
 
                         // The option number comes from the same option entry tested above, so the
                         // notice names the option that blocks selection.
-                        string optionNumber = Configurable.SystemConfigurable.AvailableOptions[SystemOptionBit.LanguageSelectionDisabledFromTouchScreen].OptionNumber;
+                        string optionNumber = Configurable.SystemConfigurable.AvailableOptions[SystemOptionBit.ChineseOnly_101].OptionNumber;
                         // The title and text are literal strings, not ResourceManager lookups, so
                         // they do not change with the selected language.
                         msgBox.Text = "Language selection is not available with Option " + optionNumber + " enabled.";

@@ -4,7 +4,6 @@ using static ZENDARO.Common.Terminator;
 using ZENDARO.Gui.Common.Interfaces;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.PublicInterfaces;
-using ZENDARO.SysServices.Analysis.PhaseNoise.PN_Base;
 
 namespace ZENDARO.Gui.Common.Menus
 {
@@ -139,7 +138,7 @@ namespace ZENDARO.Gui.Common.Menus
             {
                 // Time tells the caller to read the index as a fraction of a second through
                 // TerminatorPrefix.
-                return TerminatorType.Time;
+                return TerminatorType.TimeUnit;
             }
         }
         /// <summary>
@@ -152,12 +151,12 @@ namespace ZENDARO.Gui.Common.Menus
             // index gives None.
             switch (index)
             {
-                case 0: return Common.Terminator.TerminatorPrefix.None;
-                case 1: return Common.Terminator.TerminatorPrefix.m;
-                case 2: return Common.Terminator.TerminatorPrefix.u;
-                case 3: return Common.Terminator.TerminatorPrefix.n;
-                case 4: return Common.Terminator.TerminatorPrefix.p;
-                default: return Common.Terminator.TerminatorPrefix.None;
+                case 0: return ZENDARO.Common.Terminator.TerminatorPrefix.None;
+                case 1: return ZENDARO.Common.Terminator.TerminatorPrefix.milli;
+                case 2: return ZENDARO.Common.Terminator.TerminatorPrefix.micro;
+                case 3: return ZENDARO.Common.Terminator.TerminatorPrefix.nano;
+                case 4: return ZENDARO.Common.Terminator.TerminatorPrefix.pico;
+                default: return ZENDARO.Common.Terminator.TerminatorPrefix.None;
             }
         }
         /// <summary>

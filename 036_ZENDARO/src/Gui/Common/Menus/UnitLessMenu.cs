@@ -4,7 +4,6 @@ using ZENDARO.Gui.Common.Interfaces;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using System;
 using ZENDARO.PublicInterfaces;
-using ZENDARO.SysServices.Analysis.PhaseNoise.PN_Base;
 
 namespace ZENDARO.Gui.Common.Menus
 {
@@ -135,7 +134,7 @@ namespace ZENDARO.Gui.Common.Menus
             get
             {
                 // Number marks the value as having no unit, so TerminatorPrefix is always None.
-                return TerminatorType.Number;
+                return TerminatorType.UnitLessUnit;
             }
         }
         /// <summary>
@@ -145,7 +144,7 @@ namespace ZENDARO.Gui.Common.Menus
         public TerminatorPrefix TerminatorPrefix(int index)
         {
             // A value without a unit never has a prefix.
-            return Common.Terminator.TerminatorPrefix.None;
+            return ZENDARO.Common.Terminator.TerminatorPrefix.None;
         }
         /// <summary>
         ///     Gets or sets the Value.

@@ -20,7 +20,7 @@ namespace ZENDARO.Gui.Common.Utilities
         /// <param name="text">String to display</param>
         /// <param name="width">Max string length</param>
         /// <returns>Dispay string</returns>
-        public static string WordWrap(string text, int width)
+        public static string WordWrap(this string text, int width)
         {
             // Every output line, including the last, ends with CRLF. CRLFs already in the text are
             // kept as breaks, and an empty line becomes a lone CRLF. A trailing CRLF adds no extra
@@ -115,7 +115,7 @@ namespace ZENDARO.Gui.Common.Utilities
         /// measured width fits. Pieces are added in order and the loop stops at the first one that
         /// overflows. Returns 0 if even the first piece is too wide.
         /// </summary>
-        public static int FindMaxWidthLength(string text, Font stringFont, Graphics gObj, int width)
+        public static int FindMaxWidthLength(this string text, Font stringFont, Graphics gObj, int width)
         {
             var maxWidth = 0;
             var textArray = SplitString(text, SplitChars);
@@ -138,7 +138,7 @@ namespace ZENDARO.Gui.Common.Utilities
         /// Clips text to width - 1 pixels and ends it with delim. Text that already fits is
         /// returned as is.
         /// </summary>
-        public static string BestFitText(string oldText, string delim, Font font, Graphics gObj, int width)
+        public static string BestFitText(this string oldText, string delim, Font font, Graphics gObj, int width)
         {
             // Test if we have to clip the text.
 
@@ -229,7 +229,7 @@ namespace ZENDARO.Gui.Common.Utilities
         /// <summary>
         /// Counts '\n' only, so a last line with no line break is not counted.
         /// </summary>
-        public static long GetNumberOfLinesInString(string s)
+        public static long GetNumberOfLinesInString(this string s)
         {
             long numOfLines = 0;
             int index = 0;

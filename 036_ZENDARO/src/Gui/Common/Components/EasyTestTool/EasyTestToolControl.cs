@@ -243,7 +243,7 @@ namespace ZENDARO.Gui.Common.Components.EasyTestTool
             this.FilenameLabel.BackColor = Color.Transparent;
             this.FilenameLabel.Enabled = false;
             this.FilenameLabel.Location = new Point(2, 9);
-            this.FilenameLabel.Mode = Mode.Marquee;
+            this.FilenameLabel.Mode = Mode.RightToLeft;
             this.FilenameLabel.Name = "FilenameLabel";
             this.FilenameLabel.Size = new Size(82, 25);
             this.FilenameLabel.Text = "Filename";

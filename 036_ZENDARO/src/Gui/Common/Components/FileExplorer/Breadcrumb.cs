@@ -3,16 +3,13 @@ using System.Text;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
-using ZENDARO.Gui.UserControls;
 using System.Drawing.Drawing2D;
-using ZENDARO.GUI.DisplayControl.UserControls;
 using System.Timers;
 using System.Reflection;
 using System.Resources;
 using ZENDARO.Gui.Common.Forms;
 using ZENDARO.Gui.Properties;
 using System.Linq;
-using ZENDARO.Gui.Common.Controls;
 
 namespace ZENDARO.Gui.Common.Components.FileExplorer
 {

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using ZENDARO.Common.Events;
 using ZENDARO.Gui.Common.Forms.Dialogs;
-using ZENDARO.PublicInterfaces.Enumerations;
 
 namespace ZENDARO.Gui.Common.Components.FileExplorer
 {

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using ZENDARO.Common.Events;
-using ZENDARO.Common.FileAccess;
 using ZENDARO.Gui.Common.Interfaces;
 
 namespace ZENDARO.Gui.Common.Components.FileExplorer

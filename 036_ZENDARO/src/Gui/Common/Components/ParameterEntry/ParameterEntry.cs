@@ -456,11 +456,11 @@ namespace ZENDARO.Gui.Common.Components.ParameterEntry
 			try
 			{
 				var d = Convert.ToDouble(temp, CultureInfo.InvariantCulture.NumberFormat);
-				if (TerminatorType == TerminatorType.CAPACITANCE_TERMINATOR)
+				if (TerminatorType == TerminatorType.Farad)
 				{
 					d = ConvertFaradUnitToView(d);
 				}
-				else if (TerminatorType == TerminatorType.INDUCT_TERMINATOR)
+				else if (TerminatorType == TerminatorType.Henry)
 				{
 					d = ConvertHenryUnitToView(d);
 				}
@@ -677,7 +677,7 @@ namespace ZENDARO.Gui.Common.Components.ParameterEntry
 						if ((!_unitMenuActivated) && (!IsMouseCursorEnabled()))
 						{
 							IsTwiddling = true;
-							SignalTwiddleServices(Direction.Forward);
+							SignalTwiddleServices(Direction.Clockwise);
 						}
 						break;
 
@@ -685,14 +685,14 @@ namespace ZENDARO.Gui.Common.Components.ParameterEntry
 						if ((!_unitMenuActivated) && (!IsMouseCursorEnabled()))
 						{
 							IsTwiddling = true;
-							SignalTwiddleServices(Direction.Backward);
+							SignalTwiddleServices(Direction.AntiClockwise);
 						}
 						break;
 
 					case Keys.Up:
 						if ((!IsMouseCursorEnabled()) && (!_unitMenuActivated))
 						{
-							var direction = Direction.Forward;
+							var direction = Direction.Clockwise;
 							IsTwiddling = true;
 							SignalTwiddleServices(direction);
 						}
@@ -702,7 +702,7 @@ namespace ZENDARO.Gui.Common.Components.ParameterEntry
 						if ((!IsMouseCursorEnabled())
 							&& (!_unitMenuActivated))
 						{
-							var direction = Direction.Backward;
+							var direction = Direction.AntiClockwise;
 							IsTwiddling = true;
 							SignalTwiddleServices(direction);
 						}
@@ -888,12 +888,12 @@ namespace ZENDARO.Gui.Common.Components.ParameterEntry
 							FormatExtension.ToPresentationString(value, TerminatorType)
 							.Split(new[] { ',' });
 			}
-			if (TerminatorType == TerminatorType.CAPACITANCE_TERMINATOR)
+			if (TerminatorType == TerminatorType.Farad)
 			{
 				var d = ConvertFaradUnitToGui(Convert.ToDouble(temp[0], CultureInfo.InvariantCulture.NumberFormat));
 				ParamValue.Text = d.ToString(CultureInfo.InvariantCulture);
 			}
-			else if (TerminatorType == TerminatorType.INDUCT_TERMINATOR)
+			else if (TerminatorType == TerminatorType.Henry)
 			{
 				var d = ConvertHenryUnitToGui(Convert.ToDouble(temp[0], CultureInfo.InvariantCulture.NumberFormat));
 				ParamValue.Text = d.ToString(CultureInfo.InvariantCulture);
@@ -922,7 +922,7 @@ namespace ZENDARO.Gui.Common.Components.ParameterEntry
 			{
 				var d = Convert.ToDouble(temp, CultureInfo.InvariantCulture.NumberFormat);
 				double factor = 1;
-				if (direction == Direction.Forward)
+				if (direction == Direction.Clockwise)
 				{
 					// The twiddler returns a delegate that yields the step. A step of 5 turns 2000
 					// into 2005 forward or 1995 backward.

@@ -40,7 +40,7 @@ namespace ZENDARO.Gui.Common.Components.StatusInfoBar
         {
             MenuController = menuController;
             HardKeyMenu = hardKeyMenu;
-            _colorScheme = ColorScheme.Default;
+            _colorScheme = ColorScheme.Standard;
         }
 
         public WindowsFormsSynchronizationContext SyncContext
@@ -116,12 +116,12 @@ namespace ZENDARO.Gui.Common.Components.StatusInfoBar
                     // other than DayTime or NightTime uses the default table.
                     switch (value)
                     {
-                        case ColorScheme.DayTime:
+                        case ColorScheme.Daytime:
                             backColor = Utilities.ColorSchemeAttributes.DayTimeColor[0];
                             foreColor = Utilities.ColorSchemeAttributes.DayTimeColor[1];
                             borderColor = Utilities.ColorSchemeAttributes.DayTimeColor[2];
                             break;
-                        case ColorScheme.NightTime:
+                        case ColorScheme.Nighttime:
                             backColor = Utilities.ColorSchemeAttributes.NightTimeColor[0];
                             foreColor = Utilities.ColorSchemeAttributes.NightTimeColor[1];
                             borderColor = Utilities.ColorSchemeAttributes.NightTimeColor[2];

@@ -319,7 +319,7 @@ namespace ZENDARO.Gui.Common.Components.TextBoxControl
             this._roundTextBoxControl.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
             this._roundTextBoxControl.Location = new System.Drawing.Point(0, 0);
             this._roundTextBoxControl.Name = "_roundTextBoxControl";
-            this._roundTextBoxControl.Radius = ((uint)(3u));
+            this._roundTextBoxControl.Radius = 3;
             this._roundTextBoxControl.Size = new System.Drawing.Size(442, 35);
             this._roundTextBoxControl.TabIndex = 1;
             //

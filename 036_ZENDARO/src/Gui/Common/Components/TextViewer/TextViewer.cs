@@ -1,4 +1,3 @@
-using ZENDARO.VnaGui.View.UiInterface;
 using System;
 using System.Collections;
 using System.Collections.Generic;

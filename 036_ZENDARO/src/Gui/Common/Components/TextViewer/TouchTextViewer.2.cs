@@ -1,8 +1,6 @@
 using System;
 using System.Drawing.Imaging;
 using EvreRex.TextViewer;
-using EvreRex.TextViewer.Defines;
-using EvreRex.TextViewer.Rows;
 
 namespace ZENDARO.Gui.Common.Components.TextViewer
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using ZENDARO.Builder.Support.BuilderContainer;
 using EvreRex;
 using System.Drawing;
 using ZENDARO.Gui.VnaLanguages;

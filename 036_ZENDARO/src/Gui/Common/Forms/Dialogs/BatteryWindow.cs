@@ -89,12 +89,12 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs
 
             // Fault states take precedence: when one is set, the power and charging flags are not
             // consulted.
-            if (BatteryView.BatteryFaultState == GuiEnum.FaultState.TooHotTooCold)
+            if (BatteryView.BatteryFaultState == GuiEnum.FaultState.Temperature)
             {
                 batteryStatus = ("Charging Paused (" + Symbol.UpDownArrow + Symbol.Degree + "C)");
                 batteryDetail = "Too Hot or Too Cold";
             }
-            else if (BatteryView.BatteryFaultState == GuiEnum.FaultState.BatteryFailure)
+            else if (BatteryView.BatteryFaultState == GuiEnum.FaultState.FaultUnit)
             {
                 batteryStatus = "Battery Failure";
                 batteryDetail = "Replace Battery";

@@ -1,17 +1,12 @@
 using System.Text;
 using ZENDARO.Common;
-using ZENDARO.Core.Exceptions;
 using ZENDARO.Gui.Common.Components;
 using ZENDARO.Gui.Common.Menus;
 using System.Windows.Forms;
 using ZENDARO.Gui.Common.Components.Systems;
 using ZENDARO.Common.Events;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
-using ZENDARO.Core.Utilities;
 using ZENDARO.Common.Exceptions;
-using ZENDARO.Core.Constants;
-using ZENDARO.Core.Diagnostics;
-using ZENDARO.ErrorCode;
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs
 {

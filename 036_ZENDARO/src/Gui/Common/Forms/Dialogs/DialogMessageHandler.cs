@@ -68,9 +68,9 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs
             if (CurrentDialog == null) return false;
             ShowMessage(messageArg.ToString(true));
 
-            if (messageArg.DisplayMode == DisplayModeEnum.Instant) // process counter
+            if (messageArg.DisplayMode == DisplayModeEnum.Transient) // process counter
             {
-                // Only one countdown runs at a time; later Instant messages only restart it.
+                // Only one countdown runs at a time; later Transient messages only restart it.
                 if (_defaultMessagePending) // autodisplay filtering
                 {
                     _restartCounter = true;
@@ -95,7 +95,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs
         {
             // Counts whole quiet seconds. A restart request is seen after the next sleep and sets
             // the count back to zero, so the default returns three to four seconds after the last
-            // Instant message. For example, with messages at 0 s and 2.5 s the flag is seen at 3 s
+            // Transient message. For example, with messages at 0 s and 2.5 s the flag is seen at 3 s
             // and the default shows at 6 s.
             _counter = 0;
             do
@@ -113,7 +113,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs
 
             } while (_counter<3);
             SetDefaultMessage();
-            // Cleared only after the default is shown, so the next Instant message starts a new
+            // Cleared only after the default is shown, so the next Transient message starts a new
             // countdown.
             _defaultMessagePending = false;
         }
@@ -132,7 +132,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs
         {
             if (CurrentDialog == null) return false;
             ShowMessage(message);
-            if (mode == DisplayModeEnum.Instant) // process counter
+            if (mode == DisplayModeEnum.Transient) // process counter
             {
                 if (_defaultMessagePending) // autodisplay filtering
                 {

@@ -6,18 +6,14 @@ using EvreRex.ToolBar;
 using EvreRex.TransparentControls;
 using ZENDARO.Gui.Common.Components;
 using ZENDARO.Gui.Common.Components.TouchList.ThreeColumn;
-using ZENDARO.Gui.Common.Forms.Components;
-using ZENDARO.Gui.VNAGui.View;
-using ZENDARO.Gui.VNAGui.Resources;
 using ZENDARO.Gui.Common.Forms;
-using ZENDARO.Gui.Adapters.DisplayPresenter;
 using ZENDARO.VnaGui.View;
 using ZENDARO.Common.Utilities;
-using ZENDARO.Common.InstrumentProxy;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core;
 using ZENDARO.Core.Interfaces;
 using ZENDARO.Configurable;
+using MenuModeEnum = ZENDARO.Gui.Common.Menus.Enumerations.MenuMode;
 
 namespace ZENDARO.Gui.Common.Forms.Help
 {

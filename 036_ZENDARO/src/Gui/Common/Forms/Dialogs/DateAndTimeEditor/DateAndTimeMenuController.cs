@@ -5,7 +5,6 @@ using ZENDARO.Gui.Common.Menus.MenuItems;
 namespace ZENDARO.Gui.Common.Forms.Dialogs.DateAndTimeEditor
 {
     using System.Windows.Forms;
-    using Gui.Controllers;
 
     /// <summary>
     /// Builds the date and time editor panel and forwards mode changes and key events to the owning

@@ -124,7 +124,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.DateAndTimeEditor
             this._daylightSavingCheckBox.Dock = System.Windows.Forms.DockStyle.Bottom;
             this._daylightSavingCheckBox.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(201)))), ((int)(((byte)(201)))), ((int)(((byte)(201)))));
             this._daylightSavingCheckBox.Font = new System.Drawing.Font("Arial", 11F, System.Drawing.FontStyle.Regular);
-            this._daylightSavingCheckBox.ImageAlignment = EvreRex.Common.Layout.Alignment.LeftCenter;
+            this._daylightSavingCheckBox.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleLeft;
             this._daylightSavingCheckBox.ImageResxChecked = "ZENDARO.Gui.Resources.checked.png";
             this._daylightSavingCheckBox.ImageResxCheckedFocused = "ZENDARO.Gui.Resources.checked.png";
             this._daylightSavingCheckBox.ImageResxUncheckedDisabled = "ZENDARO.Gui.Resources.unchecked.png";

@@ -1,4 +1,3 @@
-using ZENDARO.Common.CommonEnums;
 using ZENDARO.Common.Events;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;

@@ -2,7 +2,6 @@ using System.Text;
 using ZENDARO.Common.Events;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Gui.Common.Menus.MenuItems;
-using ZENDARO.SysServices.PublicInterfaces.Avent;
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs.DateAndTimeEditor
 {

@@ -50,7 +50,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.EthernetConfiguration
         {
             var t = IPAddressType.Static;
             if (e.Arg1 == 1)
-                t = IPAddressType.Dhcp;
+                t = IPAddressType.Dynamic;
             OnEthernetTypeValueChangedEvent(new OneParamEventArg<IPAddressType>( t));
         }
 
@@ -70,7 +70,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.EthernetConfiguration
         /// </summary>
         private void BindingEthernetType()
         {
-            if (NetworkConnectivity.IPAddressType == IPAddressType.Dhcp)
+            if (NetworkConnectivity.IPAddressType == IPAddressType.Dynamic)
                 EthernetTypeButton.IValue = 1;
             else
                 EthernetTypeButton.IValue = 0;

@@ -1,11 +1,6 @@
 using ZENDARO.Common.Events;
-using ZENDARO.Common.SharedComponents;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Gui.Common.Menus.MenuItems;
-using ZENDARO.Gui.SCpi.DataSource;
-using ZENDARO.Gui.ScpiDataSource.DataReady.Impl;
-using ZENDARO.VnaGui.Controller.Impl;
-using ZENDARO.VnaGui.Controller.Menu.Trace;
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs.EthernetConfiguration
 {

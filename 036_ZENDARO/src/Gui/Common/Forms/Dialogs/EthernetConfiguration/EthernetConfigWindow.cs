@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using ZENDARO.Gui.Common.Forms.Dialogs.MessageBox;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Gui.Common.Components;
 using ZENDARO.VnaGui.View;
@@ -98,7 +97,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.EthernetConfiguration
             }
             finally
             {
-                if (_ethernetType == IPAddressType.StaticIP)
+                if (_ethernetType == IPAddressType.Static)
                 {
                     _infoPanel.Visible = false;
                     _staticSettingControl.Visible = true;
@@ -122,7 +121,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.EthernetConfiguration
                     // If the dialog opened in static mode and the user switched to DHCP, the
                     // address shown is still the static one until the settings are applied, so it
                     // is marked as not updated.
-                    if (_ethernetTypeOnActivation == IPAddressType.StaticIP)
+                    if (_ethernetTypeOnActivation == IPAddressType.Static)
                     {
                         ipStr += " (Address not updated)";
                     }
@@ -170,7 +169,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.EthernetConfiguration
 
             // The timer exists only when the dialog opened in DHCP mode. The null check keeps a
             // repeated activation from adding a second timer. 10000 ms gives a refresh every 10 s.
-            if (_ethernetTypeOnActivation == IPAddressType.DHCP && _ethernetUpdateTimer == null)
+            if (_ethernetTypeOnActivation == IPAddressType.Dynamic && _ethernetUpdateTimer == null)
             {
                 _ethernetUpdateTimer = new Timer {Enabled = true, Interval = 10000};
                 _ethernetUpdateTimer.Tick += EthernetUpdateTimerTick;
@@ -182,7 +181,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.EthernetConfiguration
         {
             // The timer keeps running after the user picks static mode, so ticks are skipped
             // rather than redrawing the static editor.
-            if (EthernetType != IPAddressType.DHCP)
+            if (EthernetType != IPAddressType.Dynamic)
                 return;
             
             UpdateWindowView();
@@ -202,7 +201,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.EthernetConfiguration
             try
             {
                 NetworkConnectivity.IPAddressType = EthernetType;
-                if (EthernetType == IPAddressType.StaticIP)
+                if (EthernetType == IPAddressType.Static)
                 {
                     NetworkConnectivity.StaticIPAddress = _staticSettingControl.IPAddress;
                     NetworkConnectivity.StaticGateway = _staticSettingControl.Gateway;

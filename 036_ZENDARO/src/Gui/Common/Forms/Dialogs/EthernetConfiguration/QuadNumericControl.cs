@@ -102,6 +102,18 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.EthernetConfiguration
         /// </summary>
         public int ActiveCtrlKey { get; set; }
 
+        /// <summary>
+        /// The values of ActiveCtrlKey: no box, or the KeyId of the octet box that has focus.
+        /// </summary>
+        public static class CTR_KEY
+        {
+            public const int NONE = 0;
+            public const int FIRST_BOX = 1;
+            public const int SECOND_BOX = 2;
+            public const int THIRD_BOX = 3;
+            public const int FOURTH_BOX = 4;
+        }
+
         public int FirstOctet
         {
             get

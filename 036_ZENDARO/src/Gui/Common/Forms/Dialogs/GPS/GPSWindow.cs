@@ -161,7 +161,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.GPS
             AddTextRow(currentTimeStr, "--", -1);
             AddHeaderFooterRow("Note: Connect Fabrikam approved GPS USB module");
 
-            GPSState = _gpsView.GPSState;
+            GPSState = (MenuEnum.GPSState)_gpsView.GPSState;
         }
 
         /// <summary>
@@ -176,17 +176,17 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.GPS
             // branch.
             switch (_gpsView.GPSState)
             {
-                case GuiGPSState.Connect:
+                case GuiGPSState.Connected:
                     switch (_gpsView.DataState)
                     {
                         case DataState.Current:
                             gpsState = MenuEnum.GPSState.ConnectedSignalDetected;
                             info = _gpsView.CurrentInfo;
                             // Every fix type other than Full3D is labelled 2D.
-                            var qualityStr = info.FixAvailable == GPSEnums.FixType.Full3D ? "3D" : "2D";
+                            var qualityStr = info.FixAvailable == GPSEnums.FixType.ThreeD ? "3D" : "2D";
                             UpdateTextRow(1, "Good Fix (" + qualityStr + ")",2);
                             break;
-                        case DataState.Last:
+                        case DataState.LastData:
                             gpsState = MenuEnum.GPSState.ConnectedSignalLost;
                             info = _gpsView.LastInfo;
                             UpdateTextRow(1, "No Fix - last known data shown", 3);
@@ -200,12 +200,12 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.GPS
                     // the disconnected branch.
                     UpdateHeaderFooterRow(8, string.Empty);
                     break;
-                case GuiGPSState.Disconnect:
+                case GuiGPSState.NotConnected:
                 default:
 
                     switch (_gpsView.DataState)
                     {
-                        case DataState.Last:
+                        case DataState.LastData:
                             gpsState = MenuEnum.GPSState.NotConnectedSignalLost;
                             info = _gpsView.LastInfo;
                             UpdateTextRow(1, "No H/W Connected - last known data shown",4);
@@ -228,7 +228,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.GPS
                 UpdateTextRow(4, FormatGeoCoordinate(info.Longitude), -1);
                 // Altitude is hidden for No2DFix. Otherwise it shows metres and feet, with feet to
                 // two decimals, e.g. 0.5 shows as "0.50".
-                if(info.FixAvailable == GPSEnums.FixType.No2DFix)
+                if(info.FixAvailable == GPSEnums.FixType.None)
                     UpdateTextRow(5, "--", -1);
                 else
                     UpdateTextRow(5, info.Altitude + " m/ " + UnitConversion.ConvertMeterToFt(info.Altitude).ToString("#0.00") + " ft", -1);
@@ -421,7 +421,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.GPS
             msgBox.Buttons = new[] { "Dismiss" };
             msgBox.AutoCloseDelay = 5;
             msgBox.DefaultButton = 0;
-            if (_gpsView.GPSState == GuiGPSState.Disconnect)
+            if (_gpsView.GPSState == GuiGPSState.NotConnected)
             {
                 msgBox.Text = "GPS is not connected.";
                 msgBox.ShowDialog(this);

@@ -6,7 +6,6 @@ using ZENDARO.Common.Events;
 using ZENDARO.Configurable;
 using ZENDARO.Gui.Properties;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
-using ZENDARO.Gui.Common.Menus.Helpers;
 using EvreRex.iMenu;
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs.MenuPage
@@ -86,7 +85,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.MenuPage
                 _modeSelection.Add(MenuModeImages.CableAntennaAnalyzerClassic);
                 // Vna and VVM are only added when licensed here, but the switch below checks every
                 // mode's licence again.
-                if (SystemConfigurable.AvailableApplications[ApplicationBitMask.Vna].IsEnabled)
+                if (SystemConfigurable.AvailableApplications[ApplicationBitMask.uWaveVnaApp].IsEnabled)
                 {
                     _modeSelection.Add(MenuModeImages.Vna);
                 }
@@ -110,7 +109,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.MenuPage
                 switch (selection)
                 {
                     case MenuModeImages.CableAntennaAnalyzer:
-                        if (SystemConfigurable.AvailableApplications[ApplicationBitMask.CoreAdvanced].IsEnabled)
+                        if (SystemConfigurable.AvailableApplications[ApplicationBitMask.VnaApp].IsEnabled)
                         {
                             modeName = "VNA";
                             modeToolTipText = "Advanced Mode";
@@ -118,7 +117,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.MenuPage
                         }
                         break;
                     case MenuModeImages.HighAccuracyPowerMeter:
-                        if (SystemConfigurable.AvailableApplications[ApplicationBitMask.HighAccuracyPowerMeter].IsEnabled)
+                        if (SystemConfigurable.AvailableApplications[ApplicationBitMask.HighAccuracyPM].IsEnabled)
                         {
                             visible = true;
                             modeName = "HIPM";
@@ -142,7 +141,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.MenuPage
                         }
                         break;
                     case MenuModeImages.CableAntennaAnalyzerClassic:
-                        if (SystemConfigurable.AvailableApplications[ApplicationBitMask.CoreClassic].IsEnabled)
+                        if (SystemConfigurable.AvailableApplications[ApplicationBitMask.CAClassic].IsEnabled)
                         {
                             visible = true;
                             modeName = "Classic";
@@ -150,7 +149,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.MenuPage
                         }
                         break;
                     case MenuModeImages.Vna:
-                        if (SystemConfigurable.AvailableApplications[ApplicationBitMask.Vna].IsEnabled)
+                        if (SystemConfigurable.AvailableApplications[ApplicationBitMask.uWaveVnaApp].IsEnabled)
                         {
                             visible = true;
                             modeName = "uW VNA";

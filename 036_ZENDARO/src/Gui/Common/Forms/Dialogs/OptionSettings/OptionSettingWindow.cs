@@ -12,7 +12,6 @@ using ZENDARO.Gui.Common.Components.MessageBox;
 using ZENDARO.Gui.Common.Components.TextBoxControl;
 using ZENDARO.Gui.Common.Components.TextViewer;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
-using ZENDARO.Gui.Common.SharedComponents;
 using ZENDARO.VnaGui.View;
 using OptionManager;
 using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;

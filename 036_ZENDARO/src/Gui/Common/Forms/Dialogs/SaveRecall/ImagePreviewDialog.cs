@@ -4,7 +4,6 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
 using ZENDARO.Common.ImageHelper;
-using ZENDARO.Framework.Internal;
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
 {

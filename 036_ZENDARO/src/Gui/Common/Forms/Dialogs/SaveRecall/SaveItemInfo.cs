@@ -1,4 +1,3 @@
-using ZENDARO.Common.Appl;
 using static ZENDARO.SysServices.SSEnum;
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall

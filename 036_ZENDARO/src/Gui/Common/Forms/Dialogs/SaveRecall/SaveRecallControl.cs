@@ -6,7 +6,6 @@ using System.IO;
 using EvreRex;
 using System.Drawing;
 using ZENDARO.Common.Events;
-using ZENDARO.Common.Graphs;
 using ZENDARO.Gui.Common.Components.FileExplorer;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Gui.Common.Components;

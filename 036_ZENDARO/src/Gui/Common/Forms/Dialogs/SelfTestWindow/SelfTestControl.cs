@@ -94,12 +94,12 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SelfTestWindow
                 // not missed. It is detached in UpdateOverallTestResult or OnDeactivation.
                 _selfTestView.SelfTestResultEvent += SelfTestViewSelfTestResultEvent;
 
-                SelfTestType mode = SelfTestType.System;
-                // Only Manufacturing access runs the System test. Every other menu mode runs the
-                // User test.
-                if(Main_Gui.MenuMode != MenuAccessModeEnum.Manufacturing)
+                SelfTestType mode = SelfTestType.Extended;
+                // Only service (manufacturing) access runs the extended test. Every other menu mode runs the
+                // normal test.
+                if(Main_Gui.MenuMode != ZENDARO.Gui.Common.Menus.Enumerations.MenuMode.Service)
                 {
-                    mode = SelfTestType.User;
+                    mode = SelfTestType.Normal;
                 }
 
                 ExecuteSelfTest(mode);
@@ -261,7 +261,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SelfTestWindow
                 using (StreamWriter outfile = new StreamWriter(tpString))
                 {
                     String modPath = Path.GetFullPath(tpString);
-                    DialogMessageHandler.Instance().ShowMessage("Saving file: " + modPath, ZENDARO.Common.MessageCenters.DisplayModeEnum.MsgError);
+                    DialogMessageHandler.Instance().ShowMessage("Saving file: " + modPath, ZENDARO.Common.MessageCenters.DisplayModeEnum.Always);
 
                     foreach (var item in _resultList)
                     {

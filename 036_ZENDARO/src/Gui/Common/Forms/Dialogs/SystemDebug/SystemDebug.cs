@@ -1,4 +1,3 @@
-using ZENDARO.Common.CommonEnums;
 using ZENDARO.Gui.Common.Menus;
 using System;
 using System.Collections.Generic;

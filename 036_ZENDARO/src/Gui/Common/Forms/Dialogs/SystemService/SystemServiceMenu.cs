@@ -5,7 +5,6 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SystemService
     using Menus.MenuItems;
     using ZENDARO.Common.Events;
     using static ZENDARO.Common.Terminator;
-    using VnaGui.View;
     using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
     using ButtonType = ZENDARO.Gui.Common.Menus.Enumerations.ButtonType;
 

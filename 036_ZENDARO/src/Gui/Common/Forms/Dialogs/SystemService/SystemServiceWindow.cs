@@ -4,7 +4,6 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SystemService
     using System.Drawing;
     using System.Windows.Forms;
     using Common.Components.TextViewer;
-    using VnaGui.View;
     using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
 
     /// <summary>
