@@ -7,6 +7,7 @@ using ZENDARO.Configurable;
 using ZENDARO.Gui.Properties;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
 using EvreRex.iMenu;
+using TImage = EvreRex.TImage;
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs.MenuPage
 {
@@ -300,7 +301,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.MenuPage
             iMenu1.Font = new Font("Arial", 9F, FontStyle.Bold | FontStyle.Italic);
             iMenu1.Location = new Point(0, 0);
             iMenu1.Name = "iMenu1";
-            iMenu1.ScrollingMode = ScrollModes.Horizontal;
+            iMenu1.ScrollingMode = ScrollModes.LeftAndRight;
             iMenu1.Size = new Size(550, 150);
             iMenu1.TabIndex = 0;
             iMenu1.Click += new EventHandler(Menu1Click);
