@@ -37,6 +37,11 @@ namespace OptionManager
             return options.Values.GetEnumerator();
         }
 
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
         public int Count
         {
             get

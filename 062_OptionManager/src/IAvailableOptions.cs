@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace OptionManager
 {
-    public interface IAvailableOptions
+    public interface IAvailableOptions : IEnumerable<IOption>
     {
         /// <summary>
         /// Gets the enumerator.  Useful for iterating on the list like this:

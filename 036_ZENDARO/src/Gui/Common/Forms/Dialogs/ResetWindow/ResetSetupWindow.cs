@@ -489,8 +489,8 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.ResetWindow
 										case (int)CustomFileTypes.WaveguideList:
 											if (customFileItem.IsChecked)
 											{
-												srcFile = Constants.ExecutableDirectory + Constants.CustomFileNames[FileNameEnum.CustomWaveguideList];
-												destFile = "\\User\\Custom\\" + Constants.CustomFileNames[FileNameEnum.CustomWaveguideList];
+												srcFile = Constants.ExecutableDirectory + Constants.CustomFileNames[FileNameEnum.WaveguideList];
+												destFile = "\\User\\Custom\\" + Constants.CustomFileNames[FileNameEnum.WaveguideList];
 
 												reloadRoutine2 = () =>
 												{
@@ -501,8 +501,8 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.ResetWindow
 										case (int)CustomFileTypes.KeyboardEZ:
 											if (customFileItem.IsChecked)
 											{
-												srcFile = Constants.ExecutableDirectory + Constants.CustomFileNames[FileNameEnum.CustomKeyboard];
-												destFile = "\\User\\Custom\\" + Constants.CustomFileNames[FileNameEnum.CustomKeyboard];
+												srcFile = Constants.ExecutableDirectory + Constants.CustomFileNames[FileNameEnum.KeyboardSettings];
+												destFile = "\\User\\Custom\\" + Constants.CustomFileNames[FileNameEnum.KeyboardSettings];
 												if (reloadRoutine == null)
 												{
 													// reload ez name keyboard
@@ -517,8 +517,8 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.ResetWindow
 										case (int)CustomFileTypes.MenuShortCut:
 											if (customFileItem.IsChecked)
 											{
-												srcFile = Constants.ExecutableDirectory + Constants.CustomFileNames[FileNameEnum.CustomMenuShortcut];
-												destFile = "\\User\\Custom\\" + Constants.CustomFileNames[FileNameEnum.CustomMenuShortcut];
+												srcFile = Constants.ExecutableDirectory + Constants.CustomFileNames[FileNameEnum.ShortcutInfo];
+												destFile = "\\User\\Custom\\" + Constants.CustomFileNames[FileNameEnum.ShortcutInfo];
 												if (reloadRoutine2 == null)
 												{
 													//reload menu shortcut
@@ -535,8 +535,8 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.ResetWindow
 										case (int)CustomFileTypes.CableList:
 											if (customFileItem.IsChecked)
 											{
-												srcFile = Constants.ExecutableDirectory + Constants.CustomFileNames[FileNameEnum.CustomCableList];
-												destFile = "\\User\\Custom\\" + Constants.CustomFileNames[FileNameEnum.CustomCableList];
+												srcFile = Constants.ExecutableDirectory + Constants.CustomFileNames[FileNameEnum.CableList];
+												destFile = "\\User\\Custom\\" + Constants.CustomFileNames[FileNameEnum.CableList];
 												//reload cable list
 												reloadRoutine2 = () =>
 												{
@@ -569,8 +569,8 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.ResetWindow
 											if ((id == (int)CustomFileTypes.KeyboardEZ)
 												&& customFileItem.IsChecked)
 											{
-												srcFile = Constants.ExecutableDirectory + Constants.CustomFileNames[FileNameEnum.CustomKeyboardDisplay];
-												destFile = "\\User\\Custom\\" + Constants.CustomFileNames[FileNameEnum.CustomKeyboardDisplay];
+												srcFile = Constants.ExecutableDirectory + Constants.CustomFileNames[FileNameEnum.KeyboardSettingsKorean];
+												destFile = "\\User\\Custom\\" + Constants.CustomFileNames[FileNameEnum.KeyboardSettingsKorean];
 												if (System.IO.File.Exists(destFile))
 												{
 													System.IO.File.Delete(destFile);
@@ -629,7 +629,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.ResetWindow
 		private void ReloadCustomFiles()
 		{
 			this.DialogMngr.LoadCustomKeyboardSettings();
-			ShortcutIconInfoFactory.ReloadShortcut(this, "\\User\\Custom\\" + Constants.CustomFileNames[FileNameEnum.CustomMenuShortcut]);
+			ShortcutIconInfoFactory.ReloadShortcut(this, "\\User\\Custom\\" + Constants.CustomFileNames[FileNameEnum.ShortcutInfo]);
 		}
 	}
 }
