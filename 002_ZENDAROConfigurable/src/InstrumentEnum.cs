@@ -33,6 +33,10 @@ namespace ZENDARO.Configurable
         // Instruments whose cable-and-antenna calibration the views restrict.
         HP8720,
         AV3629A,
+        // Instruments the VNA application tells apart.
+        SideArm,
+        ZVA24,
+        GainCompression,
         // Other instruments the GUI's dialogs tell apart.
         BT535,
         RI_Pro,

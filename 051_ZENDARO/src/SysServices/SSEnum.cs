@@ -15,7 +15,8 @@ namespace ZENDARO.SysServices
         {
            Normal,
            PowerOn,
-           Extended
+           Extended,
+           NoTSC2007
         }
 
 
@@ -157,7 +158,8 @@ namespace ZENDARO.SysServices
             Screenshot = Image,
             State = Measurement,
             Setup = ActiveAppSetup,
-            DeviceSettingsFile = ActiveAppSetup
+            DeviceSettingsFile = ActiveAppSetup,
+            ZENDAROStates = ActiveAppSetup
         }
 
         //LED Control
@@ -185,7 +187,8 @@ namespace ZENDARO.SysServices
             Charging,
             ChargingPaused,
             NotCharging,
-            BatteryFault
+            BatteryFault,
+            TemperatureFault
         }      
         public enum BattChargeRateEnum { Fast, Low }  
         
@@ -216,7 +219,8 @@ namespace ZENDARO.SysServices
         public enum ConnectionStatus  
         {     
             Connected, 
-            Disconnected
+            Disconnected,
+            CONNECTED = Connected
         }        
         
         public enum InterfaceOperationalStatus  
@@ -226,7 +230,8 @@ namespace ZENDARO.SysServices
             Disconnected,
             Connecting,
             Connected,
-            Operational
+            Operational,
+            Unknown
         }
 
         /// <summary>

@@ -61,7 +61,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             _rfCalibrator.CalSetting.IsInstalCal = true;
             _rfCalibrator.CalSetting.CalType = CalType.OnePortScalar;
             _rfCalibrator.CalSetting.PortSelection = PortNumberEnum.Port1;
-            _rfCalibrator.CalSetting.CalMethod = CalMethod.SOLT1;
+            _rfCalibrator.CalSetting.CalMethod = CalMethod.SOLT;
 
             var statusMsg = string.Empty;
             _calAborted = false;
@@ -124,7 +124,7 @@ namespace ZENDARO.VnaApp.RFCalibration
                         _rfCalibrator.AbortCal();
                         ExitInstaCal();
                         _commitDelegate.Invoke();
-                        MessageCenter.Instance.LogMessage(SourceEnum.Rf, MessageEnum.InstaCalAbort);
+                        MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.CalAborted);
                     }
                 }
                 _rfCalibrator.CalSetting.IsInstalCal = false;
@@ -204,19 +204,19 @@ namespace ZENDARO.VnaApp.RFCalibration
         {
             if (!_instaCalHWCtrl.QueryHWPresent())
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.Rf, MessageEnum.InstaCalNoHW);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.HardwareNotPresent);
                 return false;
             }
             bool osl;
             if (!_instaCalCharac.QueryOSLCharacStatus(out osl) || !osl)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.Rf, MessageEnum.InstaCalNoOSLCharac);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.InstaCalNoOSLCharac);
                 return false;
             }
             DateTime timestamp;
             if (!_instaCalCharac.QueryEEPROMCharacTimeStamp(out timestamp))
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.Rf, MessageEnum.InstaCalNoEEPROM);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.InstaCalNoEEPROM);
                 return false;
             }
             if (!timestamp.Equals(_instaCalCharac.TimeStamp))
@@ -225,8 +225,8 @@ namespace ZENDARO.VnaApp.RFCalibration
                 MessageCenter.Instance.LogDebugMessage(this, "New Module Detected. Characterization file updated.");
             }
 
-            MessageCenter.Instance.LogMessage(SourceEnum.Rf, MessageEnum.InstaCalFoundOSLCharac);
-            MessageCenter.Instance.LogMessage(SourceEnum.Rf, MessageEnum.InstaCalCalStartedMsg);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.InstaCalFoundOSLCharac);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.InstaCalCalStartedMsg);
             return true;
         }
 
@@ -253,7 +253,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             }
 
             _rfCalibrator.Measure(PortNumberEnum.Port1,
-                CalMeasurementType.OnePortScalarP1Open);
+                CalMeasurementType.Open);
             _commitDelegate.Invoke();
         }
 
@@ -265,7 +265,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             }
 
             _rfCalibrator.Measure(PortNumberEnum.Port1,
-                CalMeasurementType.OnePortScalarP1Short);
+                CalMeasurementType.Short);
             _commitDelegate.Invoke();
         }
 
@@ -277,7 +277,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             }
 
             _rfCalibrator.Measure(PortNumberEnum.Port1,
-                CalMeasurementType.SolRefLoadP1);
+                CalMeasurementType.Load);
             _commitDelegate.Invoke();
         }
 
@@ -321,11 +321,11 @@ namespace ZENDARO.VnaApp.RFCalibration
         private void SendCharacData()
         {
             BaseCal.SetCharFreq(_instaCalCharac.Frequencies);
-            BaseCal.SetCharData(CalMeasurementType.OnePortScalarP1Open,
+            BaseCal.SetCharData(CalMeasurementType.Open,
                 PortNumberEnum.Port1, _instaCalCharac.Open);
-            BaseCal.SetCharData(CalMeasurementType.OnePortScalarP1Short,
+            BaseCal.SetCharData(CalMeasurementType.Short,
                 PortNumberEnum.Port1, _instaCalCharac.Short);
-            BaseCal.SetCharData(CalMeasurementType.SolRefLoadP1,
+            BaseCal.SetCharData(CalMeasurementType.Load,
                 PortNumberEnum.Port1, _instaCalCharac.Load);
         }
 

@@ -58,12 +58,21 @@ namespace ZENDARO.Core.View
 
             VVM = 102,
             VIP = 202,
+            VIPApplication = VIP,
+            VIP2D = VIP,
 
             HardDisk,
             FiberOpticModems,
             FiberOpticInterface,
             OpticalDisks,
             Spectrum,
+            RsbApplication,
+            psnVNA = 209,
+            psnOSA = 210,
+            psnCableAntenna = 211,
+            psnFOPA = 212,
+            Windows = 213,
+            VnaPhysicalCalibration = 214,
             VNA = Vna,
             RFEquipmentCal = TransmissionReflection,
             CA_CLASSIC = TRClassic

@@ -6,7 +6,6 @@ using ZENDARO.Common.Events;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Core.PostProcessings;
-using ZENDARO.Vna.App.Components.Parameters;
 using ZENDARO.Vna.App.Components.TimeDomains;
 using ZENDARO.Vna.Extensions;
 using ZENDARO.VnaApp;
@@ -19,6 +18,7 @@ using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaHam.ManagedDspTypes;
 using FloatComplex = ZENDARO.VnaApp.CMath.FloatComplex;
 using DspConst = ZENDARO.VnaHam.ManagedDspTypes.DspConst;
+using ZENDARO.Common.Validations;
 
 namespace ZENDARO.Vna.App.TimeDomains
 {
@@ -46,7 +46,7 @@ namespace ZENDARO.Vna.App.TimeDomains
 
         private bool _isTimeDomainOn;
         private TDDisplayUnitEnum _displayType;
-        private TDTripDefinitionEnum _tripPath = TDTripDefinitionEnum.TDRefl;
+        private TDTripDefinitionEnum _tripPath = TDTripDefinitionEnum.RoundTrip;
         private TDResponseType _responseType;
 
         public bool IsTimeDomainOn
@@ -134,8 +134,8 @@ namespace ZENDARO.Vna.App.TimeDomains
             // carries the unchanged type.
             if (AutoOn)
             {
-                if (AutoResponseType == TDResponseType.LowpassStep && value.IsLowpassProcessing()
-                    || AutoResponseType == TDResponseType.BandpassImpulse && value.IsBandpassProcessing())
+                if (AutoResponseType == TDResponseType.LPStep && value.IsLowpassProcessing()
+                    || AutoResponseType == TDResponseType.Bandpass && value.IsBandpassProcessing())
                 {
                     _responseType = value;
                 }
@@ -168,9 +168,9 @@ namespace ZENDARO.Vna.App.TimeDomains
 
         private void UpdateSweepValidator(bool isTimeDomainOn)
         {
-            var startList = SweepContext.SweepValidator.StartValidationSpec.ActionNeeded;
-            var stopList = SweepContext.SweepValidator.StopValidationSpec.ActionNeeded;
-            var numPointsList = SweepContext.NumPointsValidator.ValidationSpec.ActionNeeded;
+            var startList = ((IValidationActions<ActionFlag>)SweepContext.SweepValidator.StartValidationSpec).ActionNeeded;
+            var stopList = ((IValidationActions<ActionFlag>)SweepContext.SweepValidator.StopValidationSpec).ActionNeeded;
+            var numPointsList = ((IValidationActions<ActionFlag>)SweepContext.NumPointsValidator.ValidationSpec).ActionNeeded;
 
             // AddAction skips flags already present, so switching on repeatedly does not stack
             // duplicate entries. Switching off removes the single entry.
@@ -268,7 +268,7 @@ namespace ZENDARO.Vna.App.TimeDomains
             _setup.TDReflParamTimePathCalculation = (uint)traceSetup.TripPath;
             _setup.WindowType = tdSetup.WindowType;
             // Becomes 1 only for PhasorImpulse and 0 for every other response type.
-            _setup.PhasorImpulse = Convert.ToUInt32(traceSetup.ResponseType == TDResponseType.PhasorImpulse);
+            _setup.PhasorImpulse = Convert.ToUInt32(traceSetup.ResponseType == TDResponseType.BPPhasor);
 
             // This returns a copy of the struct. The stored _setup is what PerformTDProcessing
             // passes to the native setup.
@@ -298,10 +298,10 @@ namespace ZENDARO.Vna.App.TimeDomains
             // Response types not listed here keep whatever LowpassRespType was set before.
             switch (traceSetup.ResponseType)
             {
-                case TDResponseType.LowpassStep:
+                case TDResponseType.LPStep:
                     _lowpassSetup.LowpassRespType = 0;
                     break;
-                case TDResponseType.LowpassImpulse:
+                case TDResponseType.Lowpass:
                 case TDResponseType.BandpassStep:
                     _lowpassSetup.LowpassRespType = 2;
                     break;
@@ -316,7 +316,7 @@ namespace ZENDARO.Vna.App.TimeDomains
             // processing starts.
             if (GetMessageShowStatus())
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.VnaTD, MessageEnum.MESSAGE_INFORMATION_TDCALCULATION_STARTED);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.CollectingTDData);
             }
 
             if (UpdateSetup)
@@ -378,7 +378,7 @@ namespace ZENDARO.Vna.App.TimeDomains
             }
             if (GetMessageShowStatus())
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.VnaTD, MessageEnum.MESSAGE_INFORMATION_TDCALCULATION_COMPLETED);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.ProcessingCompleted);
             }
         }
     }
