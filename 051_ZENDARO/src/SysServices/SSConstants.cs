@@ -12,10 +12,10 @@ namespace ZENDARO.SysServices
         public const double LightSpeed = 2.99792458e8;
 
         /// <summary>
-        /// Indexed by SSEnum.FileExtensionEnum, so the order and the count of 16 must match that
+        /// Indexed by SSEnum.FileExtensionEnum, so the order and the count of 17 must match that
         /// enum.
         /// </summary>
-        public static string[] FileExtensionStrings = new string[16]
+        public static string[] FileExtensionStrings = new string[17]
         {
             ".dat",    // VnaMeasurement
             ".stp",    // Setup
@@ -32,7 +32,8 @@ namespace ZENDARO.SysServices
             ".csv",    // CSV Report
             ".svna",   // SVNA Measurement
             ".vvm",     // VVM Measurement
-            ".vipi"     // VIP instrument config custom file
+            ".vipi",    // VIP instrument config custom file
+            ".ett"      // easyTest (Easy Test Tool) sequence
         };
     }
 }

@@ -95,7 +95,8 @@ namespace ZENDARO.SysServices
             CSV,                        //12
             SVnaMeasurement,            //13
             VVMMeasurement,             //14
-            VIPI                        //15
+            VIPI,                       //15
+            EasyTest                    //16
         }
         
         
@@ -153,6 +154,8 @@ namespace ZENDARO.SysServices
             AllSetup, 
             S2P,
             Text,
+            // No file type: the file lists' "all files" and easyTest entries.
+            NotApplicable,
             MeasAsCSV = Measurement,
             DefaultMeasurement = Measurement,
             Screenshot = Image,

@@ -87,7 +87,7 @@ namespace ZENDARO.Common.ImageHelper
         /// <summary>
         /// Stretches to exactly the given size without keeping the proportions.
         /// </summary>
-        public static Image Resize(Image image, Size size)
+        public static Image Resize(this Image image, Size size)
         {
             Image bitmap = new Bitmap(size.Width, size.Height);
             using (Graphics graphics = Graphics.FromImage(bitmap))

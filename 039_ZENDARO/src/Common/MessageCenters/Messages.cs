@@ -204,7 +204,12 @@ namespace ZENDARO.Common.MessageCenters
         S0003,
         S0004,
         TopBottomAdjusted,
-        Warning
+        Warning,
+        // Recall notices the GUI logs.
+        MenuPowerStates,
+        MenuPortMismatchWarning,
+        LowBandwidthSettingBackupSettingRecalled,
+        RecallingCalibrationAlgo
     };
 
     /// <summary>

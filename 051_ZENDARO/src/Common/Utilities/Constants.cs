@@ -95,6 +95,11 @@ namespace ZENDARO.Common.Utilities
         //Upgrade Directory
         public static string UsbUpdateDir;
 
+        // Folders of a firmware update below UsbUpdateDir: the system files (a folder name) and
+        // the user guide and FAQ files.
+        public const String FWUpdateSysDir = "sys";
+        public const String FWUpdateHtmlDir = "\\sys\\S331L\\HTML";
+
         public static string ExecutablePath
         {
             get

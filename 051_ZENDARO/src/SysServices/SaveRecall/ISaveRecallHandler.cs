@@ -153,6 +153,16 @@ namespace ZENDARO.SysServices.SaveRecall
         /// </summary>
         LoadVipSetupFailed,
 
+        /// <summary>
+        /// Recall notices the GUI reports: the setup changed the source power or the number of
+        /// ports, a backup of low-bandwidth settings was recalled, the calibration algorithm is
+        /// being recalled.
+        /// </summary>
+        SourcePowerChanged,
+        NumberOfPortsChanged,
+        LowBandwidthSettingBackupSettingRecalled,
+        RecallingCalibrationAlgo,
+
         Pass = None
     }
 

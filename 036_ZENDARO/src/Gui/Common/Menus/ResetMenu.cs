@@ -27,7 +27,7 @@ namespace ZENDARO.Gui.Common.Menus
 
         #region Properties
 
-        private ZENDARO.SysServices.SSEnum.ShutDownSrc _shutDownRestart = ZENDARO.SysServices.SSEnum.ShutDownSrc.FirmwareUpdate;
+        private ZENDARO.SysServices.SSEnum.ShutDownSrc _shutDownRestart = ZENDARO.SysServices.SSEnum.ShutDownSrc.RestartOS;
         public ZENDARO.VnaGui.View.ISystemControl View
         {
             get { return ZENDARO.Builder.ServiceFactory.GetInstance().GetView(); }
@@ -98,7 +98,7 @@ namespace ZENDARO.Gui.Common.Menus
                         } while (firmwareUpdateState == ZENDARO.Gui.Util.FirmwareUpdateState.Retry);
                     }
 
-                    if (firmwareUpdateState == ZENDARO.Gui.Util.FirmwareUpdateState.Success)
+                    if (firmwareUpdateState == ZENDARO.Gui.Util.FirmwareUpdateState.Ok)
                     {
                         bool executeFwUpdate = false;
                         foreach (String usbDrive in usbDriveList)
@@ -508,39 +508,39 @@ namespace ZENDARO.Gui.Common.Menus
                     {
                         HandleFirmwareUpdateCompleted(false);
                     
-                        DebugOutput.WriteLine("Firmware update completed.", CategoryEnum.Manufacturing);
+                        DebugOutput.WriteLine("Firmware update completed.", CategoryEnum.System);
                         return;
                     }
                 }
                 if (status == true)
                 {
-                    MessageCenter.Instance.LogDebugMessage(this, "Firmware Update in progress (" + _fwUpdateFileName + ")...", MessageTypeEnum.Manufacture);
+                    MessageCenter.Instance.LogDebugMessage(this, "Firmware Update in progress (" + _fwUpdateFileName + ")...", MessageTypeEnum.Info);
 
                     bool retFlag = false;
 
-                    DebugOutput.WriteLine("About to copy NK bin", CategoryEnum.Manufacturing);
+                    DebugOutput.WriteLine("About to copy NK bin", CategoryEnum.System);
                     CursorMessageShow("Copying Image file...");
                     retFlag = FileManager.CopyNKBIN(usbDrive, destFolder, match);
                     if (retFlag)
                         CursorMessage("Image file copied...");
 
-                    DebugOutput.WriteLine("About to copy folder content", CategoryEnum.Manufacturing);
+                    DebugOutput.WriteLine("About to copy folder content", CategoryEnum.System);
                     CursorMessage("Copying bootloader files...");
                     retFlag = FileManager.CopyFolderContent(usbDrive, "\\ipl", "\\lolo\\");
                     if (retFlag)
                         CursorMessage("IPL files copied...");
 
-                    DebugOutput.WriteLine("About to copy boot files", CategoryEnum.Manufacturing);
+                    DebugOutput.WriteLine("About to copy boot files", CategoryEnum.System);
                     CursorMessage("Copying boot files...");
                     retFlag = FileManager.CopyFolderContent(usbDrive, "\\spl", "\\cpl\\");
 
-                    DebugOutput.WriteLine("About to copy system files files", CategoryEnum.Manufacturing);
+                    DebugOutput.WriteLine("About to copy system files files", CategoryEnum.System);
                     CursorMessage("Copying system files...");
                     retFlag = FileManager.CopyFolderFileContent(usbDrive, Constants.FWUpdateSysDir, "\\YAFFS_PART1\\");
 
-                    DebugOutput.WriteLine("About to copy user guide and FAQ files", CategoryEnum.Manufacturing);
+                    DebugOutput.WriteLine("About to copy user guide and FAQ files", CategoryEnum.System);
                     CursorMessage("Copying User Guide and FAQ files...");
-                    retFlag = FileManager.CopyHTMLContent(usbDrive, Constants.FWUpdateHtmlDir, Constants.HelpFileDir);
+                    retFlag = FileManager.CopyHTMLContent(usbDrive, Constants.FWUpdateHtmlDir, Constants.HelpFaqDirectory);
                     if (retFlag)
                         CursorMessage("User Guide and FAQ files copied...");
 
@@ -561,7 +561,7 @@ namespace ZENDARO.Gui.Common.Menus
 
                         if (!retFlag)
                         {
-                            DebugOutput.WriteLine("Programming FPGA Failed.", CategoryEnum.Manufacturing);
+                            DebugOutput.WriteLine("Programming FPGA Failed.", CategoryEnum.System);
                             retFlag = isPreFpgaSuccess;
                             MessageCenter.Instance.LogDebugMessage("ExecuteFirmwareUpdate", "Programming FPGA failed.", MessageTypeEnum.Error);
                         }
@@ -576,13 +576,13 @@ namespace ZENDARO.Gui.Common.Menus
 
                     HandleFirmwareUpdateCompleted(retFlag);
 
-                    DebugOutput.WriteLine("Firmware update completed.", CategoryEnum.Manufacturing);
+                    DebugOutput.WriteLine("Firmware update completed.", CategoryEnum.System);
                 }
                 else
                 {
                     ZENDARO.Common.MessageCenters.MessageCenter.Instance.ShowMessageBox("Update Firmware", "Problems were encountered while downgrading FPGA.  The board is not compatible with the version of the FPGA  on the USB Stick. Aborting Fimrware Update.", 0, new List<String>() { "Dismiss" });
                     HandleFirmwareUpdateCompleted(false);
-                    DebugOutput.WriteLine("Firmware update completed.", CategoryEnum.Manufacturing);
+                    DebugOutput.WriteLine("Firmware update completed.", CategoryEnum.System);
                 }
             }
             catch (Exception exception)
@@ -608,8 +608,8 @@ namespace ZENDARO.Gui.Common.Menus
             ShowFirmwareUpdateMessagebox = false;
             HandleFirmwareUpdateCompleted(false);
 
-            MessageCenter.Instance.LogDebugMessage(this, "Firmware Update not allowed due to Option 401", MessageTypeEnum.Manufacture);
-            DebugOutput.WriteLine("Firmware update failed.", CategoryEnum.Manufacturing);
+            MessageCenter.Instance.LogDebugMessage(this, "Firmware Update not allowed due to Option 401", MessageTypeEnum.Info);
+            DebugOutput.WriteLine("Firmware update failed.", CategoryEnum.System);
         }
 
         private void ShowFailureMessageForInvalidBinary()
@@ -619,8 +619,8 @@ namespace ZENDARO.Gui.Common.Menus
             ShowFirmwareUpdateMessagebox = false;
             HandleFirmwareUpdateCompleted(false);
 
-            MessageCenter.Instance.LogDebugMessage(this, "Firmware Update failed due to corrupted binary", MessageTypeEnum.Manufacture);
-            DebugOutput.WriteLine("Firmware update failed.", CategoryEnum.Manufacturing);
+            MessageCenter.Instance.LogDebugMessage(this, "Firmware Update failed due to corrupted binary", MessageTypeEnum.Info);
+            DebugOutput.WriteLine("Firmware update failed.", CategoryEnum.System);
         }
 
         [ZENDARO.Core.CrossCutting.CrossThreadMethod]
@@ -628,7 +628,7 @@ namespace ZENDARO.Gui.Common.Menus
         {
             if (IsHardShutdownRequired)
             {
-                _shutDownRestart = SSEnum.ShutDownSrc.SbHard;
+                _shutDownRestart = SSEnum.ShutDownSrc.PowerButton;
                 MessageBoxHandler hardShutdownMsgBox = MenuCtrl.DialogHandler.MsgBox;
                 hardShutdownMsgBox.Buttons = new string[] {"Dismiss"};
                 hardShutdownMsgBox.Title = "Please disconnect the external DC supply before continuing";
@@ -725,11 +725,11 @@ namespace ZENDARO.Gui.Common.Menus
 
                     string match = null;
 
-                    DebugOutput.WriteLine("Firmware update started", CategoryEnum.Manufacturing);
+                    DebugOutput.WriteLine("Firmware update started", CategoryEnum.System);
 
                     MenuCtrl.DialogHandler.WaitingBarShow("Firmware update in process. Please wait...");
 
-                    DebugOutput.WriteLine("About to hold channels", CategoryEnum.Manufacturing);
+                    DebugOutput.WriteLine("About to hold channels", CategoryEnum.System);
 
                     // Pause HeartBeat Monitor
                     LauncherProxy.PauseHeartBeatMonitor();
@@ -740,7 +740,7 @@ namespace ZENDARO.Gui.Common.Menus
                     // Hold channels
                     View.HoldAllChannels();
 
-                    DebugOutput.WriteLine("Hold channels Completed", CategoryEnum.Manufacturing);
+                    DebugOutput.WriteLine("Hold channels Completed", CategoryEnum.System);
 
                     // Perform update in asyncrhonous thread
                     ExecuteFirmwareUpdate(usbDrive, destFolder, match);

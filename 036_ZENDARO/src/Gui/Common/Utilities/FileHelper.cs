@@ -73,7 +73,7 @@ namespace ZENDARO.Gui.Common.Utilities
             }
             catch (IOException)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.Exceptions, MessageEnum.FileAttributesException);
+                MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.DeviceNotReady);
             }
             return availableFreeSpace;
         }

@@ -268,7 +268,7 @@ namespace ZENDARO.Gui.Common.Components.FileExplorer
                         if (ExploreSelectedItem != null)
                         {
 
-                            if (ExploreSelectedItem.FileType == ExplorerFileType.Directory)
+                            if (ExploreSelectedItem.FileType == ExplorerFileType.Folder)
                             {
                                 
                                 var path = ExploreSelectedItem.FullName.Replace("\\\\", "\\");

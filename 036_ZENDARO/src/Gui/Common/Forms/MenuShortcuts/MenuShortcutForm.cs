@@ -528,9 +528,9 @@ namespace ZENDARO.Gui.Common.Forms.MenuShortcuts
                 // calibration notices raise a message box, with a 10-second auto-close delay.
                 // Other values are ignored.
                 case SaveRecallMessage.LowBandwidthSettingBackupSettingRecalled:
-                    MessageCenter.Instance.LogMessage (SourceEnum.CurrentModel, MessageEnum.LowBandwidthSettingBackupSettingRecalled);
+                    MessageCenter.Instance.LogMessage (SourceEnum.MT, MessageEnum.LowBandwidthSettingBackupSettingRecalled);
                     break;
-                case SaveRecallMessage.ExistingCalibrationCleared:
+                case SaveRecallMessage.ClearingExistingCal:
                     MessageCenter.Instance.ShowMessageBox ("Warning - Existing Calibration Cleared",
                         "Existing calibration is no longer valid and" + "\n" + "has been cleared." +
                         "\n" + "Calibration in setup file is invalid and" + "\n" +
@@ -538,9 +538,9 @@ namespace ZENDARO.Gui.Common.Forms.MenuShortcuts
                         "Please calibrate before proceeding.", 10, new List<string> {"Dismiss"});
                     break;
                 case SaveRecallMessage.RecallingCalibrationAlgo:
-                    MessageCenter.Instance.LogMessage (SourceEnum.CurrentModel, MessageEnum.RecallingCalibrationAlgo);
+                    MessageCenter.Instance.LogMessage (SourceEnum.MT, MessageEnum.RecallingCalibrationAlgo);
                     break;
-                case SaveRecallMessage.CalibrationRecalled:
+                case SaveRecallMessage.RecalledSetupCal:
                     MessageCenter.Instance.ShowMessageBox ("Calibration Recalled",
                         "Recalled stored settings and calibration from setup file." + "\n" + "\n"
                         + "Please use the original test cables/adapters to minimize measurement errors. For highest accuracy, recalibration is recommended.", 10, new List<string> {"Dismiss"});
@@ -781,27 +781,27 @@ namespace ZENDARO.Gui.Common.Forms.MenuShortcuts
                     var enumAppmode = (ApplicationEnum)Enum.Parse(typeof(ApplicationEnum), appMode, true);
                     switch (enumAppmode)
                     {
-                        case ApplicationEnum.CAAdvanceApplication:
+                        case ApplicationEnum.TransmissionReflection:
                             // An advanced cable-antenna setup saved under the Classic skin is
                             // recalled in the Classic menu mode.
                             applicationModeFile = (skinType == SkinType.Classic.ToString ()) ? ApplicationMenus.MenuCAClassic : ApplicationMenus.MenuCAAdvance;
                             break;
-                        case ApplicationEnum.PowerMeterApplication:
+                        case ApplicationEnum.PowerMeter:
                             applicationModeFile = ApplicationMenus.MenuPm;
                             break;
-                        case ApplicationEnum.HiPowerMeterApplication:
+                        case ApplicationEnum.HiAccuracyPM:
                             applicationModeFile = ApplicationMenus.MenuHiPm;
                             break;
-                        case ApplicationEnum.CAClassicApplication:
+                        case ApplicationEnum.TRClassic:
                             applicationModeFile = ApplicationMenus.MenuCAClassic;
                             break;
-                        case ApplicationEnum.VectorNetworkApplication:
+                        case ApplicationEnum.Vna:
                             applicationModeFile = ApplicationMenus.MenuVna;
                             break;
-                        case ApplicationEnum.VectorVoltApplication:
+                        case ApplicationEnum.VVM:
                             applicationModeFile = ApplicationMenus.MenuVVM;
                             break;
-                        case ApplicationEnum.VipApplication:
+                        case ApplicationEnum.VIP:
                             applicationModeFile = ApplicationMenus.MenuVIP;
                             break;
                         default:

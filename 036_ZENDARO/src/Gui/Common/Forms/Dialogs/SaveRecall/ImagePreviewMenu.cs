@@ -32,7 +32,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
         {
             _menuUpdate = new MenuButton(ButtonType.Action)
             {
-                ImageResx = Constants.ActionButtonImageResx,
+                ImageResx = Enumerations.ActionButtonImageResx,
                 ShortcutAllowed = false
             };
 

@@ -903,7 +903,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
                         if (_activeButton == SaveRecallButtonType.FileLocation
                             && ExploreSelectedItem != null)
                         {
-                            if(ExploreSelectedItem.FileType == FileType.Folder)
+                            if(ExploreSelectedItem.FileType == ExplorerFileType.Folder)
                             {
                                 String xCurrentPath = ExploreSelectedItem.FullName.Replace(@"\\", @"\");
                                 OnExplorerPathChangedEvent(xCurrentPath);

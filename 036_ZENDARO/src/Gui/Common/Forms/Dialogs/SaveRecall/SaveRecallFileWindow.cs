@@ -706,7 +706,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
                 {
                     fileType = FileType.Setup;
                 }
-                else if (extension.Equals(SSConstants.FileExtensionStrings[(int) FileExtensionEnum.Graph],
+                else if (extension.Equals(SSConstants.FileExtensionStrings[(int) FileExtensionEnum.Png],
                     StringComparison.OrdinalIgnoreCase))
                 {
                     // In VIP mode a graph file is handled as measurement data rather than shown as
@@ -727,7 +727,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
                     fileType = FileType.Image;
                     _fileView.ImageType = ImageFormat.Png;
                 }
-                else if (extension.Equals(SSConstants.FileExtensionStrings[(int) FileExtensionEnum.Bitmap],
+                else if (extension.Equals(SSConstants.FileExtensionStrings[(int) FileExtensionEnum.Bmp],
                     StringComparison.OrdinalIgnoreCase))
                 {
                     fileType = FileType.Image;
@@ -782,17 +782,17 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
        
             switch (e.Arg1)
             {
-                case SaveRecallMessage.CalibrationWasCleared:
+                case SaveRecallMessage.ClearingExistingCal:
                     MessageCenter.Instance.ShowMessageBox("Warning - Existing Calibration Cleared", "Existing calibration is no longer valid and has been cleared.\nCalibration in setup file is invalid and was not recalled.\n\nPlease calibrate before proceeding.", 10, new List<string>{"Dismiss"});
                     break;
-                case SaveRecallMessage.RecalledData:
+                case SaveRecallMessage.RecalledSetupCal:
                     MessageCenter.Instance.ShowMessageBox("Calibration Recalled", "Recalled stored settings and calibration from setup file.\n\nPlease use the original test cables/adapters to minimize measurement errors. For highest accuracy, recalibration is recommended.", 10, new List<string>{"Dismiss"});
                     break;
                 case SaveRecallMessage.SourcePowerChanged:
-                    MessageCenter.Instance.LogMessage(SourceEnum.SaveRecall, MessageEnum.MenuPowerStates);
+                    MessageCenter.Instance.LogMessage(SourceEnum.SysService, MessageEnum.MenuPowerStates);
                     break;
                 case SaveRecallMessage.NumberOfPortsChanged:
-                    MessageCenter.Instance.LogMessage(SourceEnum.SaveRecall, MessageEnum.MenuPortMismatchWarning);
+                    MessageCenter.Instance.LogMessage(SourceEnum.SysService, MessageEnum.MenuPortMismatchWarning);
                     break;
             }
         }
@@ -843,11 +843,11 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
             if (Main_Gui.AppMode == ApplicationMenus.MenuVIP && fileType == FileType.Measurement)
             {
                 bool success = _fileView.TryRecall();
-                _previewDialog.PreviewType = success ? PreviewTypeEnum.Measurement : PreviewTypeEnum.Image;
+                _previewDialog.PreviewType = success ? PreviewTypeEnum.Measurement : PreviewTypeEnum.Screen;
             }
             else
             {
-                _previewDialog.PreviewType = fileType == FileType.Measurement ? PreviewTypeEnum.Measurement : PreviewTypeEnum.Image;
+                _previewDialog.PreviewType = fileType == FileType.Measurement ? PreviewTypeEnum.Measurement : PreviewTypeEnum.Screen;
             }
 
             // The "\User\" part is hidden for display, so "\User\Internal\a.png" shows as
@@ -1052,37 +1052,37 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
                     _fileView.ImageType = fileExt.ToImageType();
                     // Picks the full-screen or the graph-only bitmap to match the area selection.
                     // Both bitmaps are owned by this window.
-                    _systemCtrlView.File.ScreenCaptureSetup.Image = _systemCtrlView.File.ScreenCaptureSetup.AreaSelection == AreaSelection.FullDisplay ? _fullImage : _graphImage;
+                    _systemCtrlView.File.ScreenCaptureSetup.Image = _systemCtrlView.File.ScreenCaptureSetup.AreaSelection == AreaSelection.FullScreen ? _fullImage : _graphImage;
                     // In VIP mode images are always saved in colour. The user's mode is kept in
                     // _imageColorMode and put back in the finally block of SaveToFile.
-                    if (Main_Gui.AppMode == ApplicationMenus.MenuVIP && _fileView.ScreenCaptureSetup.ColorMode != ColorMode.Color)
+                    if (Main_Gui.AppMode == ApplicationMenus.MenuVIP && _fileView.ScreenCaptureSetup.ColorMode != ColorMode.Normal)
                     {
                         // remember original settings and switch color mode setting
                         _imageColorMode = _fileView.ScreenCaptureSetup.ColorMode;
                         _restoreImageColorMode = true;
-                        _fileView.ScreenCaptureSetup.ColorMode = ColorMode.Color;
+                        _fileView.ScreenCaptureSetup.ColorMode = ColorMode.Normal;
                     }
                 }
-                else if (fileType == FileType.SNP)
+                else if (fileType == FileType.S2P)
                 {
-                    S2PType s2PType = S2PType.MagnitudePhase;
+                    S2PType s2PType = S2PType.LinMagPhase;
                     switch (_themeList[fileTypeIndex].ViewExtEnum)
                     {
-                        case FileExtensionEnum.S2pri:
+                        case FileExtensionEnum.S2PRI:
                             s2PType = S2PType.RealImaginary;
                             break;
-                        case FileExtensionEnum.S2pdb:
-                            s2PType = S2PType.DecibelAngle;
+                        case FileExtensionEnum.S2PDB:
+                            s2PType = S2PType.LogMagPhase;
                             break;  
                     }                    
                     _fileView.S2PType = s2PType;
                 }
                 else if (fileType == FileType.Text)
                 {
-                    var textType = TextType.Standard;                    
-                    if (_themeList[fileTypeIndex].ViewExtEnum == FileExtensionEnum.Txt1Decimal)
+                    var textType = TextType.Text;                    
+                    if (_themeList[fileTypeIndex].ViewExtEnum == FileExtensionEnum.CSV)
                     {
-                        textType = TextType.OneDecimalMarkers;
+                        textType = TextType.CSV;
                     }
                     _fileView.TextType = textType;
                 }
@@ -2382,7 +2382,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
         {
             if (_theme == FileHandleThemeEnum.Save)
             {
-                if (e.Arg2 == SaveRecallControlMenuClickType.Input || e.Arg2 == SaveRecallControlMenuClickType.FileType)
+                if (e.Arg2 == SaveRecallControlMenuClickType.Filename || e.Arg2 == SaveRecallControlMenuClickType.FileType)
                 {
                     if (e.Arg1 == SaveRecallButtonType.FileLocation)
                     {
@@ -2626,7 +2626,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
             var sortType = FileInfoOrder.Modified;
             switch (_fileView.SortType)
             {
-                case SortType.Type:
+                case SortType.FileType:
                     sortType = FileInfoOrder.Type;
                     break;
                 case SortType.Name:
@@ -2651,7 +2651,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
             switch (_appCtrl.SortType)
             {
                 case FileInfoOrder.Type:
-                    sortType = SortType.Type;
+                    sortType = SortType.FileType;
                     break;
                 case FileInfoOrder.Modified:
                     sortType = SortType.Date;

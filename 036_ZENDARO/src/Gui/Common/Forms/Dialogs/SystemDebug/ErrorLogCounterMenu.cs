@@ -126,7 +126,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SystemDebug
                     // nothing is cleared.
                     if (result && (eventLogOperator != null))
                     {
-                        eventLogOperator.ClearLog(ZENDARO.VnaGui.View.GuiEnum.EventLogName.ErrorLog);
+                        eventLogOperator.ClearLog(ZENDARO.VnaGui.View.GuiEnum.EventLogName.System);
                     }
                 }
                 else if (sender == _menuCopyLogs)

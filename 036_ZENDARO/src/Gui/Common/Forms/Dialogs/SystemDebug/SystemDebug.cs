@@ -108,11 +108,11 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SystemDebug
         {
             if (oneParamEventArg.Arg1 == 0)
             {
-                UsbFunctionDriver.cUsbFunctionDriver.Instance.SwitchUfnDriver(VnaHam.ManagedDspTypes.DspConst.UFNDriverEnum.TMC);
+                UsbFunctionDriver.cUsbFunctionDriver.Instance.SwitchUfnDriver(VnaHam.ManagedDspTypes.DspConst.UFNDriverEnum.Ufn_Tmc);
             } 
             else if (oneParamEventArg.Arg1 == 1)
             {
-                UsbFunctionDriver.cUsbFunctionDriver.Instance.SwitchUfnDriver(VnaHam.ManagedDspTypes.DspConst.UFNDriverEnum.Serial);
+                UsbFunctionDriver.cUsbFunctionDriver.Instance.SwitchUfnDriver(VnaHam.ManagedDspTypes.DspConst.UFNDriverEnum.Serial_Class);
             }
         }
 
@@ -308,13 +308,13 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SystemDebug
                     // A new Binding is made on each press, so the entry box edits SerialNum on the
                     // SystemConfig current at that moment.
                     _menuExternal.BindingData = new Binding("DataValue", SystemConfig, "SerialNum");
-                    MenuCtrl.ActivateParameterEntryBox(_menuExternal.Header, _menuExternal.BindingData, TerminatorType.PointNumber);
+                    MenuCtrl.ActivateParameterEntryBox(_menuExternal.Header, _menuExternal.BindingData, TerminatorType.None);
                 }
                 else if (sender == _menuInternal)
                 {
                     // Same as the external number, but bound to InternalSerialNum.
                     _menuInternal.BindingData = new Binding("DataValue", SystemConfig, "InternalSerialNum");
-                    MenuCtrl.ActivateParameterEntryBox(_menuInternal.Header, _menuInternal.BindingData, TerminatorType.PointNumber);
+                    MenuCtrl.ActivateParameterEntryBox(_menuInternal.Header, _menuInternal.BindingData, TerminatorType.None);
                 }
                 else if (sender == _menuOption)
                 {

@@ -24,6 +24,12 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SystemDebug
     {
         #region private member variables
 
+        /// <summary>
+        /// The window fills the screen less this many pixels, as the VNA debug and service
+        /// windows do.
+        /// </summary>
+        private const int MARGIN = 8;
+
         private readonly SystemDebugWindowMenuController _menuCtrl;
         private readonly OptionsSettingMngr _optionMngr;
         private SystemDebugWindowMode _mode;
@@ -522,7 +528,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SystemDebug
             var intFailCounter = 0;
 
             // If there is no count collection the counter shows 0.
-            if (eventLogOperator.LogEntryCount != null) intFailCounter = eventLogOperator.LogEntryCount[ZENDARO.VnaGui.View.GuiEnum.EventLogName.ErrorLog];
+            if (eventLogOperator.LogEntryCount != null) intFailCounter = eventLogOperator.LogEntryCount[ZENDARO.VnaGui.View.GuiEnum.EventLogName.System];
             var item = new TouchTextViewerItem
             {
                 RowType = TouchTextViewerRowTypes.ColumnNormalMedium,

@@ -5,6 +5,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SystemService
     using Menus.MenuItems;
     using ZENDARO.Common.Events;
     using static ZENDARO.Common.Terminator;
+    using ZENDARO.VnaGui.View;
     using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
     using ButtonType = ZENDARO.Gui.Common.Menus.Enumerations.ButtonType;
 
@@ -100,7 +101,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SystemService
                     _menuExternal.BindingData = new Binding("DataValue", SystemConfig, "SerialNum");
                     // A new binding is built on every activation, so it targets whatever
                     // SystemConfig returns at that moment and replaces the previous one.
-                    MenuCtrl.ActivateParameterEntryBox(_menuExternal.Header, _menuExternal.BindingData, TerminatorType.SerialNum);
+                    MenuCtrl.ActivateParameterEntryBox(_menuExternal.Header, _menuExternal.BindingData, TerminatorType.None);
                 }
             }
         }

@@ -4,6 +4,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SystemService
     using System.Drawing;
     using System.Windows.Forms;
     using Common.Components.TextViewer;
+    using ZENDARO.VnaGui.View;
     using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
 
     /// <summary>
