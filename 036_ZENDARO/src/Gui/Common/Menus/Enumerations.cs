@@ -346,6 +346,10 @@ namespace ZENDARO.Gui.Common.Menus
             Calibration,
             Ett,
             Remote,
+
+            // Other names: input enabled (nothing disabled), or all input disabled.
+            Enable = None,
+            FullDisable = All
         }
 
         /// <summary>
