@@ -83,7 +83,7 @@ namespace ZENDARO.Gui.Common.Components.Systems
 			{
 				var dateTime = dateTimePicker1.Value;
 
-				MessageCenter.Instance.LogDebugMessage(this, "About to set the date time from calendar control (" + dateTime.ToString("s") + ")", MessageTypeEnum.Info);
+				MessageCenter.Instance.LogDebugMessage(this, "About to set the date time from calendar control (" + dateTime.ToString("s") + ")", MessageTypeEnum.Debug);
 
 				Time.UpdateLocalTime(dateTime);
 
