@@ -36,6 +36,16 @@ namespace ZENDARO.Configurable
         // Instruments the VNA application tells apart.
         SideArm,
         ZVA24,
-        GainCompression
+        GainCompression,
+        // Other instruments the GUI's dialogs tell apart.
+        BT535,
+        RI_Pro,
+        J9,
+        J9HC,
+        ShockLine,
+        ShockLineVNA,
+        VNA,
+        SpectrumAnalyzer,
+        SINGLE_PORTS
     }
 }

@@ -151,7 +151,17 @@ namespace ZENDARO.SysServices.SaveRecall
         /// <summary>
         /// A VIP setup (vipi) file could not be loaded
         /// </summary>
-        LoadVipSetupFailed
+        LoadVipSetupFailed,
+
+        /// <summary>
+        /// Recall notices the GUI reports: the setup changed the source power or the number of
+        /// ports, a backup of low-bandwidth settings was recalled, the calibration algorithm is
+        /// being recalled.
+        /// </summary>
+        SourcePowerChanged,
+        NumberOfPortsChanged,
+        LowBandwidthSettingBackupSettingRecalled,
+        RecallingCalibrationAlgo,
     }
 
     /// <summary>

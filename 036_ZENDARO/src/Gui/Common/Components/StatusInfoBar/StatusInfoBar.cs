@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.VnaGui.View.GuiEnum;
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
 namespace ZENDARO.Gui.Common.Components.StatusInfoBar
 {
@@ -39,7 +40,7 @@ namespace ZENDARO.Gui.Common.Components.StatusInfoBar
         {
             MenuController = menuController;
             HardKeyMenu = hardKeyMenu;
-            _colorScheme = ColorScheme.Default;
+            _colorScheme = ColorScheme.Standard;
         }
 
         public WindowsFormsSynchronizationContext SyncContext
@@ -115,12 +116,12 @@ namespace ZENDARO.Gui.Common.Components.StatusInfoBar
                     // other than DayTime or NightTime uses the default table.
                     switch (value)
                     {
-                        case ColorScheme.DayTime:
+                        case ColorScheme.Daytime:
                             backColor = Utilities.ColorSchemeAttributes.DayTimeColor[0];
                             foreColor = Utilities.ColorSchemeAttributes.DayTimeColor[1];
                             borderColor = Utilities.ColorSchemeAttributes.DayTimeColor[2];
                             break;
-                        case ColorScheme.NightTime:
+                        case ColorScheme.Nighttime:
                             backColor = Utilities.ColorSchemeAttributes.NightTimeColor[0];
                             foreColor = Utilities.ColorSchemeAttributes.NightTimeColor[1];
                             borderColor = Utilities.ColorSchemeAttributes.NightTimeColor[2];

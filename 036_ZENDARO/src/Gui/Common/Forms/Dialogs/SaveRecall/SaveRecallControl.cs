@@ -6,7 +6,6 @@ using System.IO;
 using EvreRex;
 using System.Drawing;
 using ZENDARO.Common.Events;
-using ZENDARO.Common.Graphs;
 using ZENDARO.Gui.Common.Components.FileExplorer;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Gui.Common.Components;
@@ -904,7 +903,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
                         if (_activeButton == SaveRecallButtonType.FileLocation
                             && ExploreSelectedItem != null)
                         {
-                            if(ExploreSelectedItem.FileType == FileType.Folder)
+                            if(ExploreSelectedItem.FileType == ExplorerFileType.Folder)
                             {
                                 String xCurrentPath = ExploreSelectedItem.FullName.Replace(@"\\", @"\");
                                 OnExplorerPathChangedEvent(xCurrentPath);
