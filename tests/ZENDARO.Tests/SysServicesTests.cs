@@ -53,12 +53,12 @@ namespace ZENDARO.Tests
                 return SysServicesFactory.GetSystemServices("Sonic", Ham, queue, CoreFactory.Instance().GetCoreControl(null));
             });
 
-        private static void WaitFor(Func<bool> condition)
+        private static void WaitFor(Func<bool> condition, string what)
         {
             var end = DateTime.Now.AddSeconds(10);
             while (!condition() && DateTime.Now < end)
                 Thread.Sleep(10);
-            Assert.True(condition());
+            Assert.True(condition(), what);
         }
 
         /// <summary>The power monitor's report as the ham sends it to the system queue.</summary>
@@ -76,18 +76,20 @@ namespace ZENDARO.Tests
             var shutDowns = new List<ShutDownSrc>();
             services.BatteryExtPwrMonitor.Batteries[0].BatteryInfo.ChargeLevelLimitEvent += (s, e) => limits.Add(e.Arg1);
             services.PowerManager.OnShutDownSettingSavedEvent += (s, e) => shutDowns.Add(e.Arg1);
+            // Saving the last setup on the way down is the setup file's matter (below).
+            services.PowerManager.NeedSaveSetup = false;
 
             ReportPower(50, true);
             ReportPower(8, true);
-            WaitFor(() => limits.Count == 1);
+            WaitFor(() => limits.Count == 1, "warning level");
             ReportPower(1, true);
-            WaitFor(() => limits.Count == 2);
+            WaitFor(() => limits.Count == 2, "low level");
             Assert.Equal(new[] { BattWarningEnum.LowWarningLimit, BattWarningEnum.LowLimit }, limits.ToArray());
             Assert.Empty(shutDowns);
 
             ReportPower(30, true);
             ReportPower(1, false);
-            WaitFor(() => shutDowns.Count == 1);
+            WaitFor(() => shutDowns.Count == 1, "shutdown on battery power");
             Assert.Equal(ShutDownSrc.ShutDownBatteryLevelReached, shutDowns[0]);
         }
 
@@ -97,23 +99,31 @@ namespace ZENDARO.Tests
             var services = Services.Value;
             var boxes = new List<string>();
             var shutDowns = new List<ShutDownSrc>();
+            var readings = new List<float>();
             MessageCenter.Instance.MessageBoxShowEvent += (s, e) => boxes.Add(e.Title);
+            services.MBTemperatureAccess.TemperatureChangedEvent += (s, e) => readings.Add(e.Arg1);
             services.PowerManager.OnShutDownSettingSavedEvent += (s, e) => shutDowns.Add(e.Arg1);
             // As the system control presenter sets them from the view.
             services.PowerManager.WarningTemperature = 85f;
             services.PowerManager.ShutDownTemperature = 90f;
+            services.PowerManager.NeedSaveSetup = false;
             services.MBTemperatureAccess.TemperaturePollingRateInMs = 10;
             services.EnableAllServices();
-
-            BoardTemperature.Reading = 80f;
-            Thread.Sleep(100);
-            BoardTemperature.Reading = 86f;
-            WaitFor(() => boxes.Contains("Temperature Warning!"));
-            Assert.Empty(shutDowns);
-            BoardTemperature.Reading = 91f;
-            WaitFor(() => shutDowns.Count == 1);
-            Assert.Equal(ShutDownSrc.ShutDownTempReached, shutDowns[0]);
-            services.DisableAllServices();
+            try
+            {
+                BoardTemperature.Reading = 80f;
+                WaitFor(() => readings.Contains(80f), "a reading below the warning level");
+                BoardTemperature.Reading = 86f;
+                WaitFor(() => boxes.Contains("Temperature Warning!"), "temperature warning");
+                Assert.Empty(shutDowns);
+                BoardTemperature.Reading = 91f;
+                WaitFor(() => shutDowns.Count == 1, "shutdown temperature");
+                Assert.Equal(ShutDownSrc.ShutDownTempReached, shutDowns[0]);
+            }
+            finally
+            {
+                services.DisableAllServices();
+            }
         }
 
         [Fact]
