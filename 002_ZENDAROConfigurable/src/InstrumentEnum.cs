@@ -32,6 +32,10 @@ namespace ZENDARO.Configurable
         E5061B,
         // Instruments whose cable-and-antenna calibration the views restrict.
         HP8720,
-        AV3629A
+        AV3629A,
+        // Instruments the VNA application tells apart.
+        SideArm,
+        ZVA24,
+        GainCompression
     }
 }

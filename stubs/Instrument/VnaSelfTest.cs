@@ -3,8 +3,9 @@
 // The other models ran their self test in the FPGA driver, which is not here: for them it reads
 // the supply rails, the main board temperature and the battery from the stand-in hardware and
 // reports each as passed. A run is synchronous: RunSelfTest returns when the results are ready,
-// after SelfTestResultsReady is raised. The overall byte is 0 when every test passed (the
-// complement of the driver's TestResultEnum byte), as the self-test ham and its callers read it.
+// after SelfTestResultsReady is raised with the overall result (SelfTestEventArgs). The overall
+// byte is 0 when every test passed (the complement of the driver's TestResultEnum byte), as the
+// self-test ham and its callers read it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,7 +15,7 @@ using SonicHWLib.SonicVnaCommon;
 
 namespace Vna_Self_Test
 {
-    public class VnaSelfTest : IVnaSelfTest
+    public class VnaSelfTest : IVnaSelfTest, IDisposable
     {
         private static VnaSelfTest _instance;
         private static readonly object instanceLock = new object();
@@ -36,6 +37,14 @@ namespace Vna_Self_Test
 
         public event EventHandler SelfTestResultsReady;
 
+        /// <summary>
+        /// The control panel disposes the self test when it closes; the stand-in holds nothing
+        /// to release, and the instance stays usable.
+        /// </summary>
+        public void Dispose()
+        {
+        }
+
         public int RunSelfTest(SelfTestConst.SELF_TEST_LEVEL Level, out byte OverallResult)
         {
             var hwResult = new byte[1];
@@ -54,7 +63,7 @@ namespace Vna_Self_Test
             EventHandler handler = SelfTestResultsReady;
             if (handler != null)
             {
-                handler(this, EventArgs.Empty);
+                handler(this, new SelfTestEventArgs(OverallResult == 0 ? "Pass" : "Fail", OverallResult));
             }
             return 0;
         }

@@ -37,11 +37,17 @@ namespace ZENDARO.Core
             VVM = 102,
 
             VIP = 202,            
+            VIPApplication = VIP,
 
             /// <summary>
             /// S-parameter files, measured on the VNA channels.
             /// </summary>
             SNP = 302,
+
+            // Applications of other instruments that the presenters' application switch names.
+            PnaMain = 303,
+            FOM = 304,
+            NDinsarHighLevel = 305,
         }
         //Identifies the data source for acquiring measurement results in terms of port number
         public enum PortNumberEnum
@@ -49,11 +55,10 @@ namespace ZENDARO.Core
             Port1,          
             Port2,          
             Port12,
-            /// <summary>
-            /// None is set to 4 explicitly, leaving 3 unused after Port12 at 2.
-            /// </summary>
+            Port3,
             None = 4,
             AuxInput = 5,
+            Port5 = 6,
             PortNumberEnum1 = Port1,
             PortNumberEnum2 = Port2,
             PortNumberEnum12 = Port12,
@@ -116,7 +121,8 @@ namespace ZENDARO.Core
             R1C1,
             R2C1,
             R2C2C1,
-            R2C2
+            R2C2,
+            R1C2
         }
 
     }

@@ -158,7 +158,8 @@ namespace ZENDARO.SysServices
             Screenshot = Image,
             State = Measurement,
             Setup = ActiveAppSetup,
-            DeviceSettingsFile = ActiveAppSetup
+            DeviceSettingsFile = ActiveAppSetup,
+            ZENDAROStates = ActiveAppSetup
         }
 
         //LED Control
@@ -218,7 +219,8 @@ namespace ZENDARO.SysServices
         public enum ConnectionStatus  
         {     
             Connected, 
-            Disconnected
+            Disconnected,
+            CONNECTED = Connected
         }        
         
         public enum InterfaceOperationalStatus  

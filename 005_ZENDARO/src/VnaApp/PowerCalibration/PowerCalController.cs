@@ -46,7 +46,7 @@ namespace ZENDARO.VnaApp.PowerCalibration
 
         public event EventHandler<OneParamEventArg<int>> ExportCompletedEvent;
 
-        public event EventHandler<OneParamEventArg<IntMTConstants.ActionFlag>> ActionNeededEvent;
+        public event EventHandler ActionNeededEvent;
 
         #endregion
 
@@ -167,7 +167,7 @@ namespace ZENDARO.VnaApp.PowerCalibration
                 LoadPowerCalFromEEPROM();
                 // Status is written after the reload because UpdateCalInfo sets a valid port's
                 // status to Valid and would overwrite it.
-                calInfo.CalStatus = (e.Arg1 == eStatus.CalSuccess) ? CalStatus.Success : CalStatus.SuccessOutOfRangePoints;
+                calInfo.CalStatus = (e.Arg1 == eStatus.CalSuccess) ? CalStatus.CalPass : CalStatus.SuccessOutOfRangePoints;
                 SavePowerCalDataToFile();
                 PowerCalCompleted.Fire(this, CalibratingPort);
             }
@@ -212,7 +212,7 @@ namespace ZENDARO.VnaApp.PowerCalibration
                 if (calStamp.CalValidFlag)
                 {
                     powerCalValue.Port = PortNumberEnum.Port1;
-                    powerCalValue.CalStatus = CalStatus.Valid;
+                    powerCalValue.CalStatus = CalStatus.CalGood;
                     powerCalValue.StartFrequency = calStamp.FreqRange.StartFrequency;
                     powerCalValue.StopFrequency = calStamp.FreqRange.StopFrequency;
                     powerCalValue.Temperature = calStamp.Temperature;
@@ -228,7 +228,7 @@ namespace ZENDARO.VnaApp.PowerCalibration
                 if (calStamp.CalValidFlag)
                 {
                     powerCalValue.Port = PortNumberEnum.Port2;
-                    powerCalValue.CalStatus = CalStatus.Valid;
+                    powerCalValue.CalStatus = CalStatus.CalGood;
                     powerCalValue.StartFrequency = calStamp.FreqRange.StartFrequency;
                     powerCalValue.StopFrequency = calStamp.FreqRange.StopFrequency;
                     powerCalValue.Temperature = calStamp.Temperature;
@@ -307,7 +307,7 @@ namespace ZENDARO.VnaApp.PowerCalibration
             if (i != 0)
             {
                 Thread.Sleep(2000);
-                MessageCenter.Instance.LogMessage(SourceEnum.Vna, destinationFile, MessageEnum.FileExported);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, destinationFile, MessageEnum.FileExported);
             }
 
             // Raised even when nothing was copied, with a count of 0.

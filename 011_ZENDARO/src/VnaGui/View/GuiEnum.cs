@@ -56,8 +56,10 @@ namespace ZENDARO.VnaGui.View
         {
             Absolute,
             Relative,
+            Invalid,
             Raw = Absolute,
-            HasReference = Relative
+            HasReference = Relative,
+            UNCORRECTED = Absolute
         }
 
         public enum DataMathOperation
@@ -150,6 +152,8 @@ namespace ZENDARO.VnaGui.View
             MarkerAndTableOn,
             MakerOnOnly,
             MarkerAndTableOff,
+            MaxPeak,
+            Bar,
             Cascade = MarkerAndTableOn
         }
 
@@ -352,7 +356,16 @@ namespace ZENDARO.VnaGui.View
             ReturnLossAndDTFReturnLoss,
             SWRAndDTFSWR,
             CableLossAndDTFReturnLoss,
-            A1AndB1
+            A1AndB1,
+            // Measurement types of other instruments that the presenters name.
+            DeembedNetwork,
+            ImportedCalNetwork,
+            Imbalance,
+            Cw,
+            PulsedCw,
+            PulsedSParameter,
+            AmplitudeVsFrequency,
+            SParameter
         }
 
         public enum MeasurementFormat
@@ -361,7 +374,8 @@ namespace ZENDARO.VnaGui.View
             LinMagAndPhase,
             VSWR,
             Impedance,
-            Lin = LinMagAndPhase
+            Lin = LinMagAndPhase,
+            Polar = 4
         }
 
         public enum CalPort
@@ -374,7 +388,8 @@ namespace ZENDARO.VnaGui.View
         public enum CalMode
         {
             Manual,
-            Automatic
+            Automatic,
+            OneWay
         }
 
         //Time Domain
@@ -411,7 +426,8 @@ namespace ZENDARO.VnaGui.View
         public enum SweepState
         {
             Run,
-            Hold
+            Hold,
+            Compromised
         }
 
         public enum SweepType
@@ -488,7 +504,10 @@ namespace ZENDARO.VnaGui.View
         public enum SkinType
         {
             Classic,
-            Advance
+            Advance,
+            // Skins of other instruments that the presenters' application switch names.
+            Default,
+            PNA
         }
 
         public enum PowerCalStatus
@@ -522,6 +541,11 @@ namespace ZENDARO.VnaGui.View
             BOverA,
             AOverOne,
             BOverOne,
+            S12,
+            // Measurement types of the VVM presenter with no counterpart above.
+            SParam22,
+            SParam21ExternalRef,
+            SParam12ExternalRef,
             // The display formats of a VVM measurement.
             Amplitude = 100,
             Phase,

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Extensions;
-using ZENDARO.Vna.App.Axis;
 using ZENDARO.Vna.App.TimeDomains;
 using ZENDARO.VnaApp.Sweeps;
 using static ZENDARO.VnaApp.VnaEnum; 
@@ -182,7 +181,7 @@ namespace ZENDARO.VnaApp.Traces
                 switch (TimeDomainTraceSetup.DisplayType)
                 {
                     case TDDisplayUnitEnum.Time:
-                        SweepDomain = SweepDomainEnum.TimeDomain;
+                        SweepDomain = SweepDomainEnum.Time;
                         break;
                     case TDDisplayUnitEnum.Distance:
                         SweepDomain = SweepDomainEnum.TimeDomainPlayBack;
