@@ -170,27 +170,37 @@ namespace ZENDARO.Tests
             var channel = view.ChannelCollection.ActiveChannel;
             channel.ApplicationCollection.ActiveApplicationType = CoreGuiEnum.ApplicationEnum.PowerMeter;
             viewController.AddApplication(channel, viewController.GetApplicationDefault(CoreGuiEnum.ApplicationEnum.PowerMeter));
+            // The current view is the program's one; the other tests' view comes back afterwards.
+            var previousView = viewController.CurrentView;
             viewController.CurrentView = view;
-            var control = (VnaGui.View.ISystemControl)view.SystemControl;
-            var powerMeter = (IPowerMeterView)channel.ApplicationCollection.ActiveApplication;
-            control.LCDBrightness = 3;
-            control.Volume = 9;
-            powerMeter.RunningAverage = "16";
+            try
+            {
+                var control = (VnaGui.View.ISystemControl)view.SystemControl;
+                var powerMeter = (IPowerMeterView)channel.ApplicationCollection.ActiveApplication;
+                control.LCDBrightness = 3;
+                control.Volume = 9;
+                powerMeter.RunningAverage = "16";
 
-            var path = Common.Utilities.Constants.SaveSettingDirectory + "RoundTrip";
-            Assert.True(services.SaveRecallHandler.Save(path + ".txt", FileType.AllSetup));
-            control.LCDBrightness = 8;
-            powerMeter.RunningAverage = "1";
-            SaveRecallMessage message;
-            var recalled = (ISystemView)services.SaveRecallHandler.Recall(path + ".stp", FileType.AllSetup, out message);
+                var path = Common.Utilities.Constants.SaveSettingDirectory + "RoundTrip";
+                Assert.True(services.SaveRecallHandler.Save(path + ".txt", FileType.AllSetup));
+                control.LCDBrightness = 8;
+                powerMeter.RunningAverage = "1";
+                SaveRecallMessage message;
+                var recalled = (ISystemView)services.SaveRecallHandler.Recall(path + ".stp", FileType.AllSetup, out message);
 
-            Assert.Equal(SaveRecallMessage.None, message);
-            var recalledControl = (VnaGui.View.ISystemControl)recalled.SystemControl;
-            Assert.Equal(3, recalledControl.LCDBrightness);
-            Assert.Equal(9, recalledControl.Volume);
-            var recalledApps = recalled.ChannelCollection.ActiveChannel.ApplicationCollection;
-            Assert.Equal(CoreGuiEnum.ApplicationEnum.PowerMeter, recalledApps.ActiveApplicationType);
-            Assert.Equal("16", ((IPowerMeterView)recalledApps.Applications.Single()).RunningAverage);
+                Assert.Equal(SaveRecallMessage.None, message);
+                var recalledControl = (VnaGui.View.ISystemControl)recalled.SystemControl;
+                Assert.Equal(3, recalledControl.LCDBrightness);
+                Assert.Equal(9, recalledControl.Volume);
+                var recalledApps = recalled.ChannelCollection.ActiveChannel.ApplicationCollection;
+                Assert.Equal(CoreGuiEnum.ApplicationEnum.PowerMeter, recalledApps.ActiveApplicationType);
+                Assert.Equal("16", ((IPowerMeterView)recalledApps.Applications.Single()).RunningAverage);
+            }
+            finally
+            {
+                if (previousView != null)
+                    viewController.CurrentView = previousView;
+            }
         }
 
         [Fact]
