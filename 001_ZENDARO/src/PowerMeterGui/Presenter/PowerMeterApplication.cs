@@ -208,9 +208,9 @@ namespace ZENDARO.PowerMeterGui.Presenter
             else
             {
 
-                view.CurrentSensorType = SensorType.DirectPower;
+                view.CurrentSensorType = SensorType.HiAccuracySensor;
                 view.SetInternalSensorNoSignal(true);
-                view.ZeroState = ZeroStateEnum.NeverZeroed;
+                view.ZeroState = ZeroStateEnum.Off;
             }
 
             if (!string.IsNullOrEmpty(view.FinalPowerValue))
@@ -324,7 +324,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
             this.Register(
                 LinqExressionExtension.GetPropertyName(view, i => i.LimitOn), (v, a) =>
                     {
-                        if (v.CurrentSensorType == SensorType.DirectPower)
+                        if (v.CurrentSensorType == SensorType.HiAccuracySensor)
                         {
                             _upperLimitAction(v, a);
                             _lowerLimitAction(v, a);
@@ -415,7 +415,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                             if (_zeroingDisabled)
                             {
                                 v.Zero = false;
-                                v.ZeroState = ZeroStateEnum.NeverZeroed;
+                                v.ZeroState = ZeroStateEnum.Off;
                                 MessageCenter.Instance.ShowMessage(" ", "Signal too high, Zeroing not allowed!", MessageTypeEnum.Info, DisplayLocationEnum.StatusBar);
                                 return;
                             }
@@ -443,7 +443,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                         else
                         {
                             a.Zero = v.Zero;
-                            v.ZeroState = ZeroStateEnum.NeverZeroed;
+                            v.ZeroState = ZeroStateEnum.Off;
                         }
                     });
 
@@ -1016,7 +1016,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
             CaptureFinalDataToProperties(e.Arg1);
 
-            this.View.CurrentSensorType = SensorType.DirectPower;
+            this.View.CurrentSensorType = SensorType.HiAccuracySensor;
 
             // With no signal a text message is shown and the reading is still stored, so limits
             // and readings are not refreshed.
@@ -1057,7 +1057,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
             
             CaptureFinalDataToProperties(e.Arg1);
 
-            this.View.CurrentSensorType = SensorType.DirectPower;
+            this.View.CurrentSensorType = SensorType.HiAccuracySensor;
 
             this._dcPowerMeter.Display = TextDisplayEnum.HiAccuracySensor;
             this._dcPowerMeter.SensorName = App.SensorModelNumber;
@@ -1126,7 +1126,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                 return;
             }
 
-            if (this.View.CurrentSensorType == SensorType.DirectPower)
+            if (this.View.CurrentSensorType == SensorType.HiAccuracySensor)
             {
                 if (this.View.InternalSensorNoSignal)
                 {
@@ -1364,7 +1364,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
             this.View.SensorInfo.Model = this.App.SensorModelNumber;
             this.View.SensorInfo.SerialNumber = this.App.SensorSerialNumber;
             this.View.SensorInfo.FirmwareVersion = this.App.SensorFWVersion;
-            this.View.CurrentSensorType = IsSensorInline ? SensorType.InLineSensor : SensorType.DirectPower;
+            this.View.CurrentSensorType = IsSensorInline ? SensorType.InLineSensor : SensorType.HiAccuracySensor;
             this.View.AveragingCount = View.RunningAverage;
         }
 

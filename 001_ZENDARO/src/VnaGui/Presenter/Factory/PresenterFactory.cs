@@ -25,6 +25,7 @@ using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 using InstrumentEnum = ZENDARO.Configurable.InstrumentEnum;
 using EasyTestTool = ZENDARO.Gui.Presenter.EasyTestTool;
+using VIPApplication = ZENDARO.Gui.Presenter.VIP.VIPApplication;
 
 namespace ZENDARO.VnaGui.Presenter.Factory
 {
@@ -208,8 +209,8 @@ namespace ZENDARO.VnaGui.Presenter.Factory
                 {
                     case CoreGuiEnum.ApplicationEnum.TransmissionReflection:
                     case CoreGuiEnum.ApplicationEnum.TRClassic:
-                    case CoreGuiEnum.ApplicationEnum.VNA:
-                        BindVnaApplication(channel, appType != CoreGuiEnum.ApplicationEnum.VNA);
+                    case CoreGuiEnum.ApplicationEnum.Vna:
+                        BindVnaApplication(channel, appType != CoreGuiEnum.ApplicationEnum.Vna);
                         // This uses the view's active channel, not the channel being bound, so
                         // after the loop VnaView reflects the active channel's application only if
                         // it is a VNA view.
