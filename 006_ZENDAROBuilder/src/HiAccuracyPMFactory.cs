@@ -10,10 +10,8 @@ using ZENDARO.Core.View;
 using ZENDARO.ObjectContainer;
 using ZENDARO.Configurable;
 using ZENDARO.Common;
-using ZENDARO.Gui.View;
 using ZENDARO.PowerMeter.View;
 using ZENDARO.PowerMeter;
-using ZENDARO.System.View;
 using ZENDARO.SysServices;
 using ZENDARO.Vna.View;
 
@@ -95,7 +93,7 @@ namespace ZENDARO.Builder
 
 				// Always binds to the first hardware channel of the HiAccPM application; the
 				// channel index does not select the hardware channel.
-				var ham = Ham.ApplicationChannels[MTEnum.ApplicationEnum.HiAccPM].HamChannels.ElementAt(0);
+				var ham = Ham.ApplicationChannels[MTEnum.ApplicationEnum.HiAccuracyPM].HamChannels.ElementAt(0);
                 app = PowerMeterAppFactory.GetInstance().GetPowerMeterApp(key, channel, ham);
 
                 // The collection is replaced with a new list rather than changed in place, so any
@@ -115,8 +113,8 @@ namespace ZENDARO.Builder
                 var c = channel;
                 // Single throws if a channel holds more than one HiAccPM application, so a channel
                 // must never be given a second one.
-                if (c.ApplicationCollection.Applications.Any(a => a.ApplicationType == CoreGuiEnum.ApplicationEnum.HiAccPM))
-                    return c.ApplicationCollection.Applications.Single(a => a.ApplicationType == CoreGuiEnum.ApplicationEnum.HiAccPM) as IPowerMeterView;
+                if (c.ApplicationCollection.Applications.Any(a => a.ApplicationType == CoreGuiEnum.ApplicationEnum.HiAccuracyPM))
+                    return c.ApplicationCollection.Applications.Single(a => a.ApplicationType == CoreGuiEnum.ApplicationEnum.HiAccuracyPM) as IPowerMeterView;
 
                 var pmView = HiAccuracyPowerMeterDefaultView.GetNewInstance();
                 ViewController.GetController().AddApplication(channel, pmView);
@@ -169,7 +167,7 @@ namespace ZENDARO.Builder
 
             // Dictionary.Add throws on a duplicate key, so this must run at most once per handler
             // dictionary.
-            appHandlers.Add(CoreGuiEnum.ApplicationEnum.HiAccPM, appHandler);
+            appHandlers.Add(CoreGuiEnum.ApplicationEnum.HiAccuracyPM, appHandler);
         }
 		#endregion Methods
 	}

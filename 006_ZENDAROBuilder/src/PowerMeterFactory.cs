@@ -10,10 +10,8 @@ using ZENDARO.Core.View;
 using ZENDARO.ObjectContainer;
 using ZENDARO.Configurable;
 using ZENDARO.Common;
-using ZENDARO.Gui.View;
 using ZENDARO.PowerMeter.View;
 using ZENDARO.PowerMeter;
-using ZENDARO.System.View;
 using ZENDARO.SysServices;
 using ZENDARO.Vna.View;
 
@@ -93,7 +91,7 @@ namespace ZENDARO.Builder
 
 				// Uses the first hardware channel of the UsbPowerMeter application for every GUI
 				// channel.
-				var ham = Ham.ApplicationChannels[MTEnum.ApplicationEnum.UsbPowerMeter].HamChannels.ElementAt(0);
+				var ham = Ham.ApplicationChannels[MTEnum.ApplicationEnum.PowerMeter].HamChannels.ElementAt(0);
                 app = PowerMeterAppFactory.GetInstance().GetPowerMeterApp(key, channel, ham);
 
                 // Concat builds a fresh list, so the channel sees the new application only once
@@ -113,8 +111,8 @@ namespace ZENDARO.Builder
                 var c = channel;
                 // A channel that already shows a USB power meter reuses it, and Single throws if
                 // there are two.
-                if (c.ApplicationCollection.Applications.Any(a => a.ApplicationType == CoreGuiEnum.ApplicationEnum.UsbPowerMeter))
-                    return c.ApplicationCollection.Applications.Single(a => a.ApplicationType == CoreGuiEnum.ApplicationEnum.UsbPowerMeter) as IPowerMeterView;
+                if (c.ApplicationCollection.Applications.Any(a => a.ApplicationType == CoreGuiEnum.ApplicationEnum.PowerMeter))
+                    return c.ApplicationCollection.Applications.Single(a => a.ApplicationType == CoreGuiEnum.ApplicationEnum.PowerMeter) as IPowerMeterView;
 
                 var pmView = PowerMeterDefaultView.GetNewInstance();
                 // The new screen is attached to the channel through the view controller; returning
@@ -166,7 +164,7 @@ namespace ZENDARO.Builder
                                                      : PowerMeterAppFactory.GetInstance().GetPowerMeterSaveRecallSetupHandler();
 
             // Throws if the dictionary already has a UsbPowerMeter entry.
-            appHandlers.Add(CoreGuiEnum.ApplicationEnum.UsbPowerMeter, appHandler);
+            appHandlers.Add(CoreGuiEnum.ApplicationEnum.PowerMeter, appHandler);
         }
 		#endregion Methods
 

@@ -8,9 +8,7 @@ using ZENDARO.Core.View;
 using ZENDARO.ObjectContainer;
 using ZENDARO.Configurable;
 using ZENDARO.Common;
-using ZENDARO.Gui.View;
 using ZENDARO.VnaGui.View;
-using ZENDARO.System.View;
 
 
 namespace ZENDARO.Builder
@@ -78,8 +76,8 @@ namespace ZENDARO.Builder
 
 			// An application is included only when it is both listed and enabled; an unlisted key
 			// skips it without error.
-			if (SystemConfigurable.AvailableApplications.ContainsKey(ApplicationBitMask.ANALYSIS) 
-                && SystemConfigurable.AvailableApplications[ApplicationBitMask.ANALYSIS].IsEnabled)
+			if (SystemConfigurable.AvailableApplications.ContainsKey(ApplicationBitMask.VnaApp) 
+                && SystemConfigurable.AvailableApplications[ApplicationBitMask.VnaApp].IsEnabled)
 			{
 				// Both analyzer handler sets fill the same dictionary, so their application keys
 				// must not overlap or Add throws.
@@ -87,25 +85,25 @@ namespace ZENDARO.Builder
                 VnaFactory.GetInstance().AddClassicCAAAppSaveRecallHandlers(fileType, appHandlers);
 			}
 
-			if (SystemConfigurable.AvailableApplications.ContainsKey(ApplicationBitMask.TIME_DOMAIN) 
-                && SystemConfigurable.AvailableApplications[ApplicationBitMask.TIME_DOMAIN].IsEnabled)
+			if (SystemConfigurable.AvailableApplications.ContainsKey(ApplicationBitMask.uWaveVnaApp) 
+                && SystemConfigurable.AvailableApplications[ApplicationBitMask.uWaveVnaApp].IsEnabled)
 			{
 				VnaFactory.GetInstance().AddVnaAppSaveRecallHandlers(fileType, appHandlers);
 			}
 
 
-			if (SystemConfigurable.AvailableApplications.ContainsKey(ApplicationBitMask.POWER_METER) 
-                && SystemConfigurable.AvailableApplications[ApplicationBitMask.POWER_METER].IsEnabled)
+			if (SystemConfigurable.AvailableApplications.ContainsKey(ApplicationBitMask.PowerMeter) 
+                && SystemConfigurable.AvailableApplications[ApplicationBitMask.PowerMeter].IsEnabled)
             {
                 PowerMeterFactory.GetInstance().AddAppSaveRecallHandlers(fileType, appHandlers);
             }
-            if (SystemConfigurable.AvailableApplications.ContainsKey(ApplicationBitMask.HI_ACC_POWER_METER)
-                && SystemConfigurable.AvailableApplications[ApplicationBitMask.HI_ACC_POWER_METER].IsEnabled)
+            if (SystemConfigurable.AvailableApplications.ContainsKey(ApplicationBitMask.HighAccuracyPM)
+                && SystemConfigurable.AvailableApplications[ApplicationBitMask.HighAccuracyPM].IsEnabled)
             {
                 HiAccuracyPMFactory.GetInstance().AddAppSaveRecallHandlers(fileType, appHandlers);
             }
-            if (SystemConfigurable.AvailableApplications.ContainsKey(ApplicationBitMask.VVM_APP)
-                && SystemConfigurable.AvailableApplications[ApplicationBitMask.VVM_APP].IsEnabled)
+            if (SystemConfigurable.AvailableApplications.ContainsKey(ApplicationBitMask.VVM)
+                && SystemConfigurable.AvailableApplications[ApplicationBitMask.VVM].IsEnabled)
             {
                 VVMFactory.GetInstance().AddAppSaveRecallHandlers(fileType, appHandlers);
             }

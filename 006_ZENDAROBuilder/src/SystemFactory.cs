@@ -6,55 +6,48 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using ZENDARO.Common.DebugTool;
-using ZENDARO.Common.Evaluators;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Common.MessageCenters.Factory;
 using ZENDARO.Common.Parameters;
-using ZENDARO.Common.PowerMeter;
-using ZENDARO.Common.Serialization;
 using ZENDARO.Common.Threading;
 using ZENDARO.Common.Utilities;
-using ZENDARO.Common.VectorNetworkAnalyzer;
-using ZENDARO.Common.VectorVoltMeter;
 using ZENDARO.Configurable;
 using ZENDARO.Core;
 using ZENDARO.Core.Actions;
 using ZENDARO.Core.Channels;
 using ZENDARO.Core.Ham;
 using static ZENDARO.Core.Ham.DspConst;
-using ZENDARO.Core.Ham.Vna;
 using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.View;
 using static ZENDARO.Core.View.CoreGuiEnum;
 using ZENDARO.Ham.Factory;
 using ZENDARO.Ham.PowerSensor;
 using ZENDARO.Ham.Vna;
-using ZENDARO.HiAccuracyPMApp.RFCalibration.Characterization;
 using ZENDARO.ObjectContainer;
-using ZENDARO.PowerMeter.Factory;
 using ZENDARO.PowerMeter.View;
 using ZENDARO.Remoting;
-using ZENDARO.SCPI.Handler.SCPIHandler;
 using ZENDARO.SysServices;
 using ZENDARO.SysServices.EventLogs;
 using ZENDARO.SysServices.Factory;
-using ZENDARO.SysServices.RemoteAccess;
 using ZENDARO.SysServices.SaveRecall;
 using static ZENDARO.SysServices.SSEnum;
-using ZENDARO.Vna.App.Factory;
 using ZENDARO.Vna.View.VVM;
 using ZENDARO.VnaApp.RFCalibration.Characterization;
 using ZENDARO.VnaGui.Presenter.Factory;
 using ZENDARO.VnaGui.View;
 using ZENDARO.VIP.App;
-using ZENDARO.VIP.Ham;
 using ZENDARO.VIP.View;
-using Rendalor.Tools;
 using ScpiParserFactory = ZENDARO.CommonApp.SCPI.Parser.cScpiParserFactory;
 using ApplicationEnum = ZENDARO.Core.View.CoreGuiEnum.ApplicationEnum;
 using MTApplicationEnum = ZENDARO.Core.MTEnum.ApplicationEnum;
 using IChannel = ZENDARO.Core.View.IChannel;
+using ISystemControl = ZENDARO.Core.ISystemControl;
+using ChannelEnum = ZENDARO.Core.MTEnum.ChannelEnum;
+using Channel = ZENDARO.Core.Channels.Channel;
+using File = System.IO.File;
+using RawMessageQueue = ZENDARO.Core.MessageQueues.RawMessageQueue;
+using IRawMessageQueue = ZENDARO.Core.MessageQueues.IRawMessageQueue;
 using Funq;
 
 namespace ZENDARO.Builder
@@ -98,18 +91,58 @@ namespace ZENDARO.Builder
         {
             BuildSystemFactory();
         }
+        /// <summary>
+        /// Builds the hardware modules, the core, the system services and the SCPI parser, and
+        /// hands them to the application factories. The system queue takes the hardware's system
+        /// messages for the services, as each channel's queue does for its application.
+        /// </summary>
+        public void BuildSystemServices()
+        {
+            _ham = HamFactory.GetHardwareAbstrationModule(_instrumentName);
+            CoreControl = ServiceFactory.GetInstance().Build(_ham);
+            IsHeadlessMode = ZENDARO.Common.RegistryHelper.IsHeadlessMode();
+            PowerupMasterResetRequested = _ham.SystemControl.PowerupResetRequested() == (uint)SonicHWLib.KeyCombination.EscOn;
+
+            var messageQueue = (RawMessageQueue)ObjectRepository.GetAppObjectStoreContainer().ResolveNamed<IRawMessageQueue>(MTConstants.CoreAppName);
+            messageQueue.MessageHandler = new SysServices.MessageQueues.SystemMessageHandler();
+            _ham.SystemControl.OnRawDisplayMessage += messageQueue.InjectRawMessageData;
+
+            ScpiParserFactory.GetScpiParser();
+            SystemServices = SysServicesFactory.GetSystemServices(_instrumentName, (ZENDARO.Ham.ISonicHamSystem)_ham.SystemControl, messageQueue, CoreControl);
+            ScpiParserFactory.InitCommonScpiCommandTable(string.Empty);
+            ScpiParserFactory.InitBaseScpiCommandTable(SystemServices.SystemLog.ModelNumberProperty);
+
+            VnaFactory.GetInstance().Ham = _ham;
+            VnaFactory.GetInstance().SystemControl = CoreControl;
+            VnaFactory.GetInstance().SysServices = SystemServices;
+            VVMFactory.GetInstance().Ham = _ham;
+            VVMFactory.GetInstance().SystemControl = CoreControl;
+            VVMFactory.GetInstance().SysServices = SystemServices;
+            PowerMeterFactory.GetInstance().Ham = _ham;
+            PowerMeterFactory.GetInstance().SystemControl = CoreControl;
+            HiAccuracyPMFactory.GetInstance().Ham = _ham;
+            HiAccuracyPMFactory.GetInstance().SystemControl = CoreControl;
+            VIPFactory.GetInstance().SystemControl = CoreControl;
+            VIPFactory.GetInstance().SysServices = SystemServices;
+
+            foreach (var fileType in ((SaveRecallHandler)SystemServices.SaveRecallHandler).Handlers.Keys.ToList())
+            {
+                ServiceFactory.GetInstance().AddAppSaveRecallHandlers(fileType);
+            }
+        }
+
         public void BuildMessageCenter()
         {
             var eventLogManager = SysServicesFactory.GetEventLogs(_instrumentName);
             MessageCenterFactory.Build(true, !VnaConfigurable.IsSimulationMode, eventLogManager);
             if (eventLogManager != null)
             {
-                MessageCenterFactory.Instance().EnableLogging(EventLogNameEnum.SaveRecall);
-                MessageCenterFactory.Instance().EnableLogging(EventLogNameEnum.SystemEvents);
+                MessageCenterFactory.Instance().EnableLogging(EventLogNameEnum.Operation);
+                MessageCenterFactory.Instance().EnableLogging(EventLogNameEnum.System);
                 // Failure logging is left off in headless mode.
                 if (!IsHeadlessMode)
                 {
-                    MessageCenterFactory.Instance().EnableLogging(EventLogNameEnum.SystemFailures);
+                    MessageCenterFactory.Instance().EnableLogging(EventLogNameEnum.Debug);
                 }
             }
         }
@@ -163,9 +196,9 @@ namespace ZENDARO.Builder
 
                 // All channel, preset and reset event wiring happens only when the VNA application
                 // is enabled. Otherwise the factory leaves the views and events untouched.
-                if (SystemConfigurable.AvailableApplications[ApplicationBitMask.Vna].IsEnabled)
+                if (SystemConfigurable.AvailableApplications[ApplicationBitMask.VnaApp].IsEnabled)
                 {
-                    ((Channel)coreChannels[ChannelEnum.DefaultChannel]).ActiveApplication = VnaFactory.GetInstance().GetApp(_instrumentName, 0, RenderControl);
+                    ((Channel)coreChannels[ChannelEnum.Ch1]).ActiveApplication = VnaFactory.GetInstance().GetApp(_instrumentName, 0, RenderControl);
                     // These subscriptions target the default channel only.
                     // CoreChannelsActiveChannelChangeEvent moves them when another channel becomes
                     // active.
@@ -176,11 +209,11 @@ namespace ZENDARO.Builder
                     ViewController = Core.View.ViewController.GetController();
                     ViewController.ViewChangedEvent += ViewControllerViewChangedEvent;
                     ((Core.View.ViewController)ViewController).SystemControlView = SystemDefaultView.GetNewInstance;
-                    ((Core.View.ViewController)ViewController).ApplicationDefaults.Add(ApplicationEnum.Vna, CADefaultView.GetNewInstance);
+                    ((Core.View.ViewController)ViewController).ApplicationDefaults.Add(ApplicationEnum.TransmissionReflection, CADefaultView.GetNewInstance);
                     ((Core.View.ViewController)ViewController).ApplicationDefaults.Add(ApplicationEnum.PowerMeter, PowerMeterDefaultView.GetNewInstance);
-                    ((Core.View.ViewController)ViewController).ApplicationDefaults.Add(ApplicationEnum.HiAccuracyPowerMeter, HiAccuracyPowerMeterDefaultView.GetNewInstance);
-                    ((Core.View.ViewController)ViewController).ApplicationDefaults.Add(ApplicationEnum.uWaveVNA, VnaDefaultView.GetNewInstance);
-                    ((Core.View.ViewController)ViewController).ApplicationDefaults.Add(ApplicationEnum.ClassicVNA, CAClassicDefaultView.GetNewInstance);
+                    ((Core.View.ViewController)ViewController).ApplicationDefaults.Add(ApplicationEnum.HiAccuracyPM, HiAccuracyPowerMeterDefaultView.GetNewInstance);
+                    ((Core.View.ViewController)ViewController).ApplicationDefaults.Add(ApplicationEnum.Vna, VnaDefaultView.GetNewInstance);
+                    ((Core.View.ViewController)ViewController).ApplicationDefaults.Add(ApplicationEnum.TRClassic, CAClassicDefaultView.GetNewInstance);
                     ((Core.View.ViewController)ViewController).ApplicationDefaults.Add(ApplicationEnum.VVM, VVMDefaultView.GetNewInstance);
                     ((Core.View.ViewController)ViewController).ApplicationDefaults.Add(ApplicationEnum.VIP, () => VIPDefaultView.GetNewInstance(VipManager.GetInstance()));
 
@@ -199,7 +232,7 @@ namespace ZENDARO.Builder
                         if ( File.Exists( lastLoadFile ) )
                         {
                             var recallMessage = default(SaveRecallMessage);
-                            var sysCtrlView = SystemServices.SaveRecallHandler.Recall( lastLoadFileWithoutExt + fileExt, FileType.System, ref recallMessage ) as ISystemView;
+                            var sysCtrlView = SystemServices.SaveRecallHandler.Recall( lastLoadFileWithoutExt + fileExt, FileType.AllSetup, out recallMessage ) as ISystemView;
 
                             if ( sysCtrlView == null )
                             {
@@ -228,12 +261,12 @@ namespace ZENDARO.Builder
                             _watchDog = new WatchDog(10,
                                                     s =>
                                                         {
-                                                            MessageCenter.Instance.LogDebugMessage("WatchDog", s,MessageTypeEnum.Status);
+                                                            MessageCenter.Instance.LogDebugMessage("WatchDog", s,MessageTypeEnum.Info);
                                                             DisplayError();
                                                         },
-                                                    () => ((IVnaHamChannel)_ham.ApplicationChannels[MTApplicationEnum.Vna].HamChannels.Single(
-                                                        c => c.ChannelIndex == CHANNEL_TYPE.DEFAULT_CHANNEL)).IsAlive(),
-                                                    () => ((Channel)coreChannels[ChannelEnum.DefaultChannel]).ActiveApplication.IsAlive(),
+                                                    () => ((IVnaHamChannel)_ham.ApplicationChannels[MTApplicationEnum.VnaTR].HamChannels.Single(
+                                                        c => c.ChannelIndex == CHANNEL_TYPE.CHANNEL1)).IsAlive(),
+                                                    () => ((Channel)coreChannels[ChannelEnum.Ch1]).ActiveApplication.IsAlive(),
                                                     LauncherProxy.NotifyAppStillAlive);
                             // A telnet heartbeat stops the watchdog.
                             Action heartbeatAction = () => WatchDog.Stop();
@@ -284,8 +317,8 @@ namespace ZENDARO.Builder
         {
             try
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.LastApplicationInstrumentStartup,
-                                                  ParamEnum.ReloadingLastSetup, MessageEnum.CheckSetupfile);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT,
+                                                  ParamEnum.LastSetup, MessageEnum.CorruptedFile);
                 string fileExt = SSConstants.FileExtensionStrings[1];
                 if ( File.Exists( Constants.SaveSettingDirectory + "LastSetup" + fileExt ) )
                 {
@@ -354,7 +387,7 @@ namespace ZENDARO.Builder
         private ISystemView CreateSonicDefaultViewWithPersistSysSettings()
         {
             var viewCtrl = ViewController.BlankView;
-            viewCtrl.SystemControl = ViewController.CurrentView.SystemControl.Clone() as IView;
+            viewCtrl.SystemControl = ((ICloneable)ViewController.CurrentView.SystemControl).Clone() as IView;
 
             var viewChannel = viewCtrl.ChannelCollection.Channels.ElementAt(0);
             ApplicationEnum defaultAppName = viewChannel.ApplicationCollection.ActiveApplicationType;
@@ -376,15 +409,15 @@ namespace ZENDARO.Builder
                     viewApp = PowerMeterDefaultView.GetNewInstance();
                     ScpiParserFactory.SetPwrScpiCommandTableActive();
                     break;
-                case ApplicationEnum.HiAccuracyPowerMeter:
+                case ApplicationEnum.HiAccuracyPM:
                     viewApp = HiAccuracyPowerMeterDefaultView.GetNewInstance();
                     ScpiParserFactory.SetPwrScpiCommandTableActive();
                     break;
-                case ApplicationEnum.uWaveVNA:
+                case ApplicationEnum.Vna:
                     viewApp = VnaDefaultView.GetNewInstance();
                     ScpiParserFactory.SetuWVnaScpiCommandTableActive();
                     break;
-                case ApplicationEnum.ClassicVNA:
+                case ApplicationEnum.TRClassic:
                     viewApp = CAClassicDefaultView.GetNewInstance();
                     ScpiParserFactory.SetVnaScpiCommandTableActive();
                     break;
@@ -442,9 +475,9 @@ namespace ZENDARO.Builder
             DebugOutput.WriteLine("Switch To " + newApp, CategoryEnum.View);
             switch (newApp)
             {
+                case ApplicationEnum.TransmissionReflection:
                 case ApplicationEnum.Vna:
-                case ApplicationEnum.uWaveVNA:
-                case ApplicationEnum.ClassicVNA:
+                case ApplicationEnum.TRClassic:
                     IVnaView vnaView = VnaFactory.GetInstance().GetView(channelIndex, newApp);
                     VnaFactory.GetInstance().ValidateView(ref vnaView);
                     break;
@@ -454,7 +487,7 @@ namespace ZENDARO.Builder
                      
                     break;
 
-                case ApplicationEnum.HiAccuracyPowerMeter:                    
+                case ApplicationEnum.HiAccuracyPM:                    
                     HiAccuracyPMFactory.GetInstance().GetView(channelIndex);
                     break;
 
@@ -499,7 +532,7 @@ namespace ZENDARO.Builder
 
             switch (appType)
             {
-                case MTApplicationEnum.Vna:
+                case MTApplicationEnum.VnaTR:
 
                     channel.ActiveApplication = VnaFactory.GetInstance().GetApp(_instrumentName, channelIndex, RenderControl);
                     SwitchSaveRecallHandler(false);
@@ -511,7 +544,7 @@ namespace ZENDARO.Builder
                     SwitchSaveRecallHandler(false);
                     break;                
 
-                case MTApplicationEnum.HiAccuracyPowerMeter:                   
+                case MTApplicationEnum.HiAccuracyPM:                   
                     channel.ActiveApplication = HiAccuracyPMFactory.GetInstance().GetApp(_instrumentName, channelIndex);
                     SwitchSaveRecallHandler(false);
                     break;
@@ -591,19 +624,19 @@ namespace ZENDARO.Builder
         {
             switch (application)
             {
-                case MTApplicationEnum.Vna:
-                    MessageCenter.Instance.LogMessage(SourceEnum.SweepStartup, MessageEnum.ClearInstacalStatus);
-                    MessageCenter.Instance.LogMessage(SourceEnum.SweepStartup,
-                                                      MessageEnum.ClearInstaCalCharacStatus);
-                    MessageCenter.Instance.LogMessage(SourceEnum.SweepStartup,
-                                                      MessageEnum.ClearInstaCalCharacTimeStatus);
+                case MTApplicationEnum.VnaTR:
+                    MessageCenter.Instance.LogMessage(SourceEnum.HAM, MessageEnum.HardwarePresent);
+                    MessageCenter.Instance.LogMessage(SourceEnum.HAM,
+                                                      MessageEnum.InstaCalCharacValid);
+                    MessageCenter.Instance.LogMessage(SourceEnum.HAM,
+                                                      MessageEnum.InstaCalDateTimeValid);
                     break;
 
                 case MTApplicationEnum.PowerMeter:
-                case MTApplicationEnum.HiAccuracyPowerMeter:
+                case MTApplicationEnum.HiAccuracyPM:
 
-                    MessageCenter.Instance.LogMessage(SourceEnum.SweepStartup, MessageEnum.ClearInstacalStatus);                    
-                    MessageCenter.Instance.LogMessage(SourceEnum.SweepStartup, MessageEnum.ClearPowerCalStatus);
+                    MessageCenter.Instance.LogMessage(SourceEnum.HAM, MessageEnum.HardwarePresent);                    
+                    MessageCenter.Instance.LogMessage(SourceEnum.HAM, MessageEnum.DetectorCalValid);
                     break;
             }
         }
@@ -616,7 +649,7 @@ namespace ZENDARO.Builder
         private void CheckApplicationHardware(MTApplicationEnum application)
         {
             // The indexer throws if no VNA hardware entry exists.
-            var vna = _ham.ApplicationChannels[MTApplicationEnum.Vna].HamChannels.ElementAt(0) as IVnaHamChannel;
+            var vna = _ham.ApplicationChannels[MTApplicationEnum.VnaTR].HamChannels.ElementAt(0) as IVnaHamChannel;
             if (vna == null)
             {
                 return;
@@ -631,11 +664,11 @@ namespace ZENDARO.Builder
 
             switch (application)
             {
-                case MTApplicationEnum.Vna:
+                case MTApplicationEnum.VnaTR:
 
                     if (!vna.VnaControl.InstaCal.QueryHWPresent())
                     {
-                        MessageCenter.Instance.LogMessage(SourceEnum.SweepStartup, MessageEnum.InstacalModulePresent);
+                        MessageCenter.Instance.LogMessage(SourceEnum.HAM, MessageEnum.HardwareNotPresent);
                         return;
                     }
 
@@ -645,7 +678,7 @@ namespace ZENDARO.Builder
                     DateTime tempTimeStamp;
                     if (!charac.QueryEEPROMCharacTimeStamp(out tempTimeStamp))
                     {
-                        MessageCenter.Instance.LogMessage(SourceEnum.SweepStartup, MessageEnum.InstaCalCharacTimeStamp);
+                        MessageCenter.Instance.LogMessage(SourceEnum.HAM, MessageEnum.InstaCalDateTimeInvalid);
                     }
 
                     // The empty branch means valid; only failure is logged.
@@ -654,7 +687,7 @@ namespace ZENDARO.Builder
                     }
                     else
                     {
-                        MessageCenter.Instance.LogMessage(SourceEnum.SweepStartup, MessageEnum.InstaCalCharacStatus);
+                        MessageCenter.Instance.LogMessage(SourceEnum.HAM, MessageEnum.InstaCalCharacInvalid);
                     }
                     break;
 
@@ -662,7 +695,7 @@ namespace ZENDARO.Builder
 
                     if (!vna.VnaControl.InstaCal.QueryHWPresent())
                     {
-                        MessageCenter.Instance.LogMessage(SourceEnum.SweepStartup, MessageEnum.InstacalModulePresent);
+                        MessageCenter.Instance.LogMessage(SourceEnum.HAM, MessageEnum.HardwareNotPresent);
                         return;
                     }
 
@@ -678,7 +711,7 @@ namespace ZENDARO.Builder
                     }
                     else
                     {
-                        MessageCenter.Instance.LogMessage(SourceEnum.SweepStartup, MessageEnum.PowerCalStatus);
+                        MessageCenter.Instance.LogMessage(SourceEnum.HAM, MessageEnum.DetectorCalInvalid);
                     }
 
                     break;
@@ -733,17 +766,17 @@ namespace ZENDARO.Builder
             // Types not listed keep the core channel's current application type.
             switch (application)
             {
+                case ApplicationEnum.TransmissionReflection:
                 case ApplicationEnum.Vna:
-                case ApplicationEnum.uWaveVNA:
-                    defaultAppName = MTApplicationEnum.Vna;
+                    defaultAppName = MTApplicationEnum.VnaTR;
                     break;
 
                 case ApplicationEnum.PowerMeter:
                     defaultAppName = MTApplicationEnum.PowerMeter;
                     break;
 
-                case ApplicationEnum.HiAccuracyPowerMeter:
-                    defaultAppName = MTApplicationEnum.HiAccuracyPowerMeter;
+                case ApplicationEnum.HiAccuracyPM:
+                    defaultAppName = MTApplicationEnum.HiAccuracyPM;
                     break;
 
                 case ApplicationEnum.VVM:
@@ -789,8 +822,8 @@ namespace ZENDARO.Builder
             // view.
             switch (ViewController.CurrentView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplicationType)
             {
-                case ApplicationEnum.Vna:
-                case ApplicationEnum.ClassicVNA:
+                case ApplicationEnum.TransmissionReflection:
+                case ApplicationEnum.TRClassic:
                     ScpiParserFactory.SetVnaScpiCommandTableActive();
                     VnaFactory.GetInstance().StartApplication();
                     break;
@@ -799,12 +832,12 @@ namespace ZENDARO.Builder
                     ScpiParserFactory.SetPwrScpiCommandTableActive();
                     PowerMeterFactory.GetInstance().StartApplication();                    
                     break;
-                case ApplicationEnum.HiAccuracyPowerMeter:                    
+                case ApplicationEnum.HiAccuracyPM:                    
                     ScpiParserFactory.SetPwrScpiCommandTableActive();
                     HiAccuracyPMFactory.GetInstance().StartApplication();                    
                     break;
 
-                case ApplicationEnum.uWaveVNA:                                        
+                case ApplicationEnum.Vna:                                        
                     ScpiParserFactory.SetuWVnaScpiCommandTableActive();
                     VnaFactory.GetInstance().StartApplication();                   
                     break;
@@ -837,8 +870,8 @@ namespace ZENDARO.Builder
             bool bindingSucceeded = false;
             switch (newApplication)
             {
-                case ApplicationEnum.ClassicVNA:
-                case ApplicationEnum.Vna:
+                case ApplicationEnum.TRClassic:
+                case ApplicationEnum.TransmissionReflection:
                     bindingSucceeded = PresenterFactory.Instance.BindVnaApplication(channelIndex, true);
                     ScpiParserFactory.SetVnaScpiCommandTableActive();
                     VnaFactory.GetInstance().StartApplication();
@@ -848,12 +881,12 @@ namespace ZENDARO.Builder
                     ScpiParserFactory.SetPwrScpiCommandTableActive();
                     PowerMeterFactory.GetInstance().StartApplication();
                     break;
-                case ApplicationEnum.HiAccuracyPowerMeter:
+                case ApplicationEnum.HiAccuracyPM:
                     bindingSucceeded = PresenterFactory.Instance.BindHiAccuracyPowerMeterApplication(channelIndex);
                     ScpiParserFactory.SetPwrScpiCommandTableActive();
                     HiAccuracyPMFactory.GetInstance().StartApplication();
                     break;
-                case ApplicationEnum.uWaveVNA:
+                case ApplicationEnum.Vna:
                     bindingSucceeded = PresenterFactory.Instance.BindVnaApplication(channelIndex, false);
                     ScpiParserFactory.SetuWVnaScpiCommandTableActive();
                     VnaFactory.GetInstance().StartApplication();

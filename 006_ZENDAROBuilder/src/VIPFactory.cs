@@ -5,8 +5,6 @@ using ZENDARO.Core;
 using ZENDARO.Core.Channels;
 using ZENDARO.Core.View;
 using ZENDARO.Core.Actions;
-using ZENDARO.Core.SCPI.Utility;
-using ZENDARO.Core.WindowControl;
 using ZENDARO.Gui.Presenter;
 using ZENDARO.Core.Interfaces;
 using ZENDARO.SysServices;
@@ -15,9 +13,10 @@ using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.VIP.App;
 using ZENDARO.VIP.View;
 using ZENDARO.VIP.SaveRecall;
-using SCPI.Handler.Utility;
 using System.Windows.Forms;
 using IChannel = ZENDARO.Core.View.IChannel;
+using SaveRecallSetup = ZENDARO.VIP.SaveRecall.SaveRecallSetup;
+using SaveRecallMeasurement = ZENDARO.VIP.SaveRecall.SaveRecallMeasurement;
 using ApplicationEnum = ZENDARO.Core.View.CoreGuiEnum.ApplicationEnum;
 
 
@@ -162,7 +161,7 @@ namespace ZENDARO.Builder
         {            
             // VIP contributes a handler only for SETUP and ACTIVE_SETUP. The dictionary Add throws
             // if a VIP key is already present.
-            if (fileType == FileType.SETUP || fileType == FileType.ACTIVE_SETUP)
+            if (fileType == FileType.AllSetup || fileType == FileType.ActiveAppSetup)
             {
                 var activeq = GetHandler(fileType);
                 appHandlers.Add(ApplicationEnum.VIP, activeq);
@@ -204,11 +203,11 @@ namespace ZENDARO.Builder
             var handlers = (saveRecallHandler as SaveRecallHandler).Handlers;
             var stateHandlers = new Dictionary<FileType, ISaveRecall>
             {
-                {FileType.MEASUREMENT, handlers[FileType.MEASUREMENT]},
-                {FileType.STATE, handlers[FileType.STATE]}
+                {FileType.Measurement, handlers[FileType.Measurement]},
+                {FileType.ActiveAppSetup, handlers[FileType.ActiveAppSetup]}
             };
-            handlers[FileType.MEASUREMENT] = GetSaveRecallMeasurementHandler();
-            handlers[FileType.STATE] = GetSaveRecallActiveSetupHandler();
+            handlers[FileType.Measurement] = GetSaveRecallMeasurementHandler();
+            handlers[FileType.ActiveAppSetup] = GetSaveRecallActiveSetupHandler();
             return stateHandlers;
         }
         

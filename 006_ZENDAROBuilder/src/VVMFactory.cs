@@ -5,8 +5,6 @@ using ZENDARO.Core;
 using ZENDARO.Core.Channels;
 using ZENDARO.Core.View;
 using ZENDARO.Core.Actions;
-using ZENDARO.Core.SCPI.Utility;
-using ZENDARO.Core.WindowControl;
 using ZENDARO.Core.Ham;
 using ZENDARO.Gui.Presenter;
 using ZENDARO.Core.Interfaces;
@@ -16,11 +14,7 @@ using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.Configurable;
 using ZENDARO.Ham;
 using ZENDARO.Ham.Vna;
-using ZENDARO.Vna.App.Factory;
-using ZENDARO.Vna.View.VNA;
 using ZENDARO.Vna.View.VVM;
-using ZENDARO.Vna.SaveRecall;
-using SCPI.Handler.Utility;
 using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaApp.Factory;
 using ZENDARO.ObjectContainer;
@@ -71,7 +65,7 @@ namespace ZENDARO.Builder
                 var repo = ObjectRepository.GetAppObjectStoreContainer();
                 // This builds the same name as VnaFactory, so for one channel both factories
                 // resolve to the same app object, and each call switches its mode.
-                var appName = instrumentName + ZENDARO.Core.MTEnum.ApplicationEnum.VNA_APP + MTConstants.ChannelString[channelIndex];
+                var appName = instrumentName + ZENDARO.Core.MTEnum.ApplicationEnum.VnaTR + MTConstants.ChannelString[channelIndex];
                 var channel = SystemControl.ChannelCollection[channelIndex];
 
                 var app = repo.TryResolveNamed<IApplication>(appName);
@@ -81,7 +75,7 @@ namespace ZENDARO.Builder
                 }
                 // The hardware channel comes from the VVM_APP entry, but this is used only when no
                 // app with this name exists yet.
-                var hamChannel = Ham.ApplicationChannels[ZENDARO.Core.MTEnum.ApplicationEnum.VVM_APP].HamChannels.ElementAt(0);
+                var hamChannel = Ham.ApplicationChannels[ZENDARO.Core.MTEnum.ApplicationEnum.VnaTR].HamChannels.ElementAt(0);
                 app = _vnaFactory.GetVnaApp(appName, channel, hamChannel as IVnaHamChannel, SysServices, renderControl);
 
                 var activeVnaApps = channel.ApplicationCollection;
@@ -114,11 +108,11 @@ namespace ZENDARO.Builder
             lock (_viewCreationLock)
             {
                 var chan = channel;
-                if (chan.ApplicationCollection.Applications.Any(a => a.ApplicationType == ApplicationEnum.VVM_APP))
+                if (chan.ApplicationCollection.Applications.Any(a => a.ApplicationType == ApplicationEnum.VVM))
                 {
                     // Single throws if the channel holds two VVM_APP entries. The cast gives null
                     // if the entry is not an IVVMView.
-                    return chan.ApplicationCollection.Applications.Single(a => a.ApplicationType == ApplicationEnum.VVM_APP) as IVVMView;
+                    return chan.ApplicationCollection.Applications.Single(a => a.ApplicationType == ApplicationEnum.VVM) as IVVMView;
                 }
                 var v = VVMDefaultView.GetNewInstance();
                 ViewController.GetController().AddApplication(channel, v);
@@ -170,12 +164,12 @@ namespace ZENDARO.Builder
         {            
             // VVM has no S2P or active-setup handler. Adding a second VVM_APP key to the
             // dictionary throws.
-            if (fileType == FileType.S2P || fileType == FileType.ACTIVE_SETUP)
+            if (fileType == FileType.S2P || fileType == FileType.ActiveAppSetup)
             {
                 return;
             }
             var handler = GetHandler(fileType);
-            appHandlers.Add(ApplicationEnum.VVM_APP, handler);
+            appHandlers.Add(ApplicationEnum.VVM, handler);
         }
 
         #endregion
@@ -186,10 +180,10 @@ namespace ZENDARO.Builder
         {
             switch (fileType)
             {
-                case FileType.MEASUREMENT:
+                case FileType.Measurement:
                     return _vnaFactory.GetVVMSaveRecallMeasurementHandler();
 
-                case FileType.TRACE_DATA:
+                case FileType.Text:
                     return _vnaFactory.GetVVMSaveRecallTextHandler();
 
                 default:

@@ -5,8 +5,6 @@ using ZENDARO.Core;
 using ZENDARO.Core.Channels;
 using ZENDARO.Core.View;
 using ZENDARO.Core.Actions;
-using ZENDARO.Core.SCPI.Utility;
-using ZENDARO.Core.WindowControl;
 using ZENDARO.Core.Ham;
 using ZENDARO.Gui.Presenter;
 using ZENDARO.Core.Interfaces;
@@ -18,18 +16,13 @@ using ZENDARO.ObjectContainer;
 using ZENDARO.Ham;
 using ZENDARO.Ham.Vna;
 using ZENDARO.VnaApp.Channels;
-using ZENDARO.VnaApp.CalAssist;
 using ZENDARO.VnaApp.Factory;
 using ZENDARO.VnaApp.SaveRecall;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.SaveRecall;
-using ZENDARO.Vna.App.Factory;
 using ZENDARO.Vna.App;
 using ZENDARO.Vna.View;
-using ZENDARO.Vna.View.Vna;
-using ZENDARO.Vna.SaveRecall;
-using SCPI.Handler.Utility;
 using IChannel = ZENDARO.Core.View.IChannel;
+using ISystemControl = ZENDARO.Core.ISystemControl;
 using ApplicationEnum = ZENDARO.Core.View.CoreGuiEnum.ApplicationEnum;
 
 
@@ -90,7 +83,7 @@ namespace ZENDARO.Builder
                 // The name joins the instrument, the application kind and the channel suffix. It
                 // is the key used to find an app already made for that channel, and channelIndex
                 // must lie within the ChannelString range.
-                var appName = instrumentName + ZENDARO.Core.MTEnum.ApplicationEnum.VNA_APP + MTConstants.ChannelString[channelIndex];
+                var appName = instrumentName + ZENDARO.Core.MTEnum.ApplicationEnum.VnaTR + MTConstants.ChannelString[channelIndex];
                 var channel = SystemControl.ChannelCollection[channelIndex];
 
                 var app = repo.TryResolveNamed<IApplication>(appName);
@@ -104,7 +97,7 @@ namespace ZENDARO.Builder
 
                 // Always uses the first hardware channel registered for the VNA application,
                 // whatever the channel index.
-                var hamChannel = Ham.ApplicationChannels[ZENDARO.Core.MTEnum.ApplicationEnum.VNA_APP].HamChannels.ElementAt(0);
+                var hamChannel = Ham.ApplicationChannels[ZENDARO.Core.MTEnum.ApplicationEnum.VnaTR].HamChannels.ElementAt(0);
                 app = _vnaFactory.GetVnaApp(appName, channel, hamChannel as IVnaHamChannel, SysServices, renderControl);
 
                 var activeVnaApps = channel.ApplicationCollection;
@@ -147,13 +140,13 @@ namespace ZENDARO.Builder
                 IVnaView v;
                 switch (viewType)
                 {
-                    case ApplicationEnum.ClassicCAA:
+                    case ApplicationEnum.TransmissionReflection:
                         v = CADefaultView.GetNewInstance();
                         break;
-                    case ApplicationEnum.VNA:
+                    case ApplicationEnum.Vna:
                         v = VnaDefaultView.GetNewInstance();
                         break;
-                    case ApplicationEnum.VNA_CLASSIC:
+                    case ApplicationEnum.TRClassic:
                         v = CAClassicDefaultView.GetNewInstance();
                         break;
                     default:
@@ -222,25 +215,25 @@ namespace ZENDARO.Builder
         {            
             // CAA views take no S2P or active-setup handler. Every other file type falls through
             // to GetHandler, where anything unlisted gets the setup handler.
-            if (fileType == FileType.S2P || fileType == FileType.ACTIVE_SETUP)
+            if (fileType == FileType.S2P || fileType == FileType.ActiveAppSetup)
             {                
                 return;
             }
 
             var handler = GetHandler(fileType);
-            appHandlers.Add(ApplicationEnum.ClassicCAA, handler);
+            appHandlers.Add(ApplicationEnum.TransmissionReflection, handler);
         }
 
         #endregion
 
         internal void AddClassicCAAAppSaveRecallHandlers(FileType fileType, Dictionary<ApplicationEnum, IAppSaveRecall> appHandlers)
         {
-            if (fileType == FileType.S2P || fileType == FileType.ACTIVE_SETUP)
+            if (fileType == FileType.S2P || fileType == FileType.ActiveAppSetup)
             {
                 return;
             }
             var handler = GetHandler(fileType);
-            appHandlers.Add(ApplicationEnum.VNA_CLASSIC, handler);
+            appHandlers.Add(ApplicationEnum.TRClassic, handler);
         }
 
         #region internal void AddVnaAppSaveRecallHandlers(FileType fileType, Dictionary<ApplicationEnum, IAppSaveRecall> appHandlers)
@@ -248,13 +241,13 @@ namespace ZENDARO.Builder
         internal void AddVnaAppSaveRecallHandlers(FileType fileType, Dictionary<ApplicationEnum, IAppSaveRecall> appHandlers)
         {            
             // Only the VNA view accepts S2P. Active setup is excluded for it as well.
-            if (fileType == FileType.ACTIVE_SETUP)
+            if (fileType == FileType.ActiveAppSetup)
             {
                 return;
             }
 
             var handler = GetHandler(fileType);
-            appHandlers.Add(ApplicationEnum.VNA, handler);
+            appHandlers.Add(ApplicationEnum.Vna, handler);
         }
 
         #endregion        
@@ -265,13 +258,13 @@ namespace ZENDARO.Builder
         {
             switch (fileType)
             {
-                case FileType.MEASUREMENT:
+                case FileType.Measurement:
                     return _vnaFactory.GetVnaSaveRecallMeasurementHandler();
 
                 case FileType.S2P:
                     return _vnaFactory.GetVnaSaveRecallS2PHandler();
 
-                case FileType.TRACE_DATA:
+                case FileType.Text:
                     return _vnaFactory.GetVnaSaveRecallTextHandler();
 
                 default:

@@ -159,7 +159,11 @@ namespace ZENDARO.SysServices
             State = Measurement,
             Setup = ActiveAppSetup,
             DeviceSettingsFile = ActiveAppSetup,
-            ZENDAROStates = ActiveAppSetup
+            ZENDAROStates = ActiveAppSetup,
+            // File types of other instruments that the application factories leave out.
+            Cal = 6,
+            Cst = 7,
+            Demofile = 8
         }
 
         //LED Control
