@@ -153,7 +153,15 @@ namespace ZENDARO.SysServices.SaveRecall
         /// </summary>
         LoadVipSetupFailed,
 
-        Pass = None
+        /// <summary>
+        /// Recall notices the GUI reports: the setup changed the source power or the number of
+        /// ports, a backup of low-bandwidth settings was recalled, the calibration algorithm is
+        /// being recalled.
+        /// </summary>
+        SourcePowerChanged,
+        NumberOfPortsChanged,
+        LowBandwidthSettingBackupSettingRecalled,
+        RecallingCalibrationAlgo,
     }
 
     /// <summary>
