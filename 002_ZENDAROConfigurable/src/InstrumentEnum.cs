@@ -32,6 +32,9 @@ namespace ZENDARO.Configurable
         E5061B,
         // Instruments whose cable-and-antenna calibration the views restrict.
         HP8720,
-        AV3629A
+        AV3629A,
+        // Instruments the GUI treats apart (FPGA image check, start key, battery window size).
+        PowerMaster,
+        KS300
     }
 }

@@ -3,9 +3,6 @@ namespace ZENDARO
     using System;
     using System.IO;
     using System.Linq;
-    using ZENDARO.PublicInterfaces.SettingsManagement;
-    using ZENDARO.Core.Resources;
-    using static ZENDARO.Configurable.Application;
     using OpenNETCF.ToolHelp;
     using OpenNETCF.Reflection;
     using OpenNETCF.Windows.Forms;

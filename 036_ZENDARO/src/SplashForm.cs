@@ -185,7 +185,7 @@ namespace ZENDARO
             // the current picture.
             switch (SystemConfigurable.InstrumentName)
             {
-                case InstrumentEnum.ShockLine://17 images
+                case InstrumentEnum.Sonic://17 images
                     _imageDict.Add(0, Gui.Properties.Resources.Splash1);
                     _imageDict.Add(1, Gui.Properties.Resources.Splash2);
                     _imageDict.Add(2, Gui.Properties.Resources.Splash3);
@@ -204,7 +204,7 @@ namespace ZENDARO
                     _imageDict.Add(15, Gui.Properties.Resources.Splash16);
                     _imageDict.Add(16, Gui.Properties.Resources.Splash17);
                     break;
-                case InstrumentEnum.SonicLine:
+                case InstrumentEnum.SonicUSB:
                     _imageDict.Add(0, Gui.Properties.Resources.Splash3);
                     _imageDict.Add(1, Gui.Properties.Resources.Splash4);
                     _imageDict.Add(2, Gui.Properties.Resources.Splash5);
@@ -218,23 +218,23 @@ namespace ZENDARO
                     _imageDict.Add(10, Gui.Properties.Resources.Splash17);
                     break;
                 default:
-                    _imageDict.Add(0, Gui.Properties.Resources.kh_Philip_1);
-                    _imageDict.Add(1, Gui.Properties.Resources.kh_Philip_2);
-                    _imageDict.Add(2, Gui.Properties.Resources.kh_Philip_3);
-                    _imageDict.Add(3, Gui.Properties.Resources.kh_Philip_4);
-                    _imageDict.Add(4, Gui.Properties.Resources.kh_Philip_5);
-                    _imageDict.Add(5, Gui.Properties.Resources.kh_Philip_6);
-                    _imageDict.Add(6, Gui.Properties.Resources.kh_Philip_7);
-                    _imageDict.Add(7, Gui.Properties.Resources.kh_Philip_8);
-                    _imageDict.Add(8, Gui.Properties.Resources.kh_Philip_9);
-                    _imageDict.Add(9, Gui.Properties.Resources.kh_Philip_10);
-                    _imageDict.Add(10, Gui.Properties.Resources.kh_Philip_11);
-                    _imageDict.Add(11, Gui.Properties.Resources.kh_Philip_12);
-                    _imageDict.Add(12, Gui.Properties.Resources.kh_Philip_13);
-                    _imageDict.Add(13, Gui.Properties.Resources.kh_Philip_14);
-                    _imageDict.Add(14, Gui.Properties.Resources.kh_Philip_15);
-                    _imageDict.Add(15, Gui.Properties.Resources.kh_Philip_16);
-                    _imageDict.Add(16, Gui.Properties.Resources.kh_Philip_17);
+                    _imageDict.Add(0, Gui.Properties.Resources.kh_Dalvibex_1);
+                    _imageDict.Add(1, Gui.Properties.Resources.kh_Dalvibex_2);
+                    _imageDict.Add(2, Gui.Properties.Resources.kh_Dalvibex_3);
+                    _imageDict.Add(3, Gui.Properties.Resources.kh_Dalvibex_4);
+                    _imageDict.Add(4, Gui.Properties.Resources.kh_Dalvibex_5);
+                    _imageDict.Add(5, Gui.Properties.Resources.kh_Dalvibex_6);
+                    _imageDict.Add(6, Gui.Properties.Resources.kh_Dalvibex_7);
+                    _imageDict.Add(7, Gui.Properties.Resources.kh_Dalvibex_8);
+                    _imageDict.Add(8, Gui.Properties.Resources.kh_Dalvibex_9);
+                    _imageDict.Add(9, Gui.Properties.Resources.kh_Dalvibex_10);
+                    _imageDict.Add(10, Gui.Properties.Resources.kh_Dalvibex_11);
+                    _imageDict.Add(11, Gui.Properties.Resources.kh_Dalvibex_12);
+                    _imageDict.Add(12, Gui.Properties.Resources.kh_Dalvibex_13);
+                    _imageDict.Add(13, Gui.Properties.Resources.kh_Dalvibex_14);
+                    _imageDict.Add(14, Gui.Properties.Resources.kh_Dalvibex_15);
+                    _imageDict.Add(15, Gui.Properties.Resources.kh_Dalvibex_16);
+                    _imageDict.Add(16, Gui.Properties.Resources.kh_Dalvibex_17);
                     break;
             }
         }
@@ -322,15 +322,15 @@ namespace ZENDARO
         {
             timer1.Enabled = false;
             timer2.Enabled = false;
-            if (SystemConfigurable.InstrumentName == InstrumentEnum.SonicLine)
+            if (SystemConfigurable.InstrumentName == InstrumentEnum.SonicUSB)
             {
                 // SonicLine gets a prompt instead of a fail picture, and the process ends.
                 HandleSonicUSBLoadingFailed();
                 return;
             }
-            BackgroundImage = SystemConfigurable.InstrumentName == InstrumentEnum.ShockLine
+            BackgroundImage = SystemConfigurable.InstrumentName == InstrumentEnum.Sonic
                 ? Gui.Properties.Resources.Splash_FailLoadingApp
-                : Gui.Properties.Resources.kh_Philip_FailLoadingApp;
+                : Gui.Properties.Resources.kh_Dalvibex_FailLoadingApp;
             transparentBackground1.Invalidate();
             Update();
             SetProgressBarText(_percentage.ToString());

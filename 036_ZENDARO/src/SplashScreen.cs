@@ -177,7 +177,7 @@ namespace ZENDARO
             if (e.DisplayMode == DisplayModeEnum.Transient)
                 _transientMessageShown = true;
 
-            _splashForm.ShowProgress(ResourceManager.Instance.GetString(e.MessageID), _transientMessageShown);
+            _splashForm.ShowProgress(ResourceManager.Instance.GetString("SM_" + e.MessageID), _transientMessageShown);
             return true;
         }
         #endregion

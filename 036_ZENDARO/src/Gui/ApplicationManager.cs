@@ -22,6 +22,7 @@ using static ZENDARO.VnaGui.View.GuiEnum;
 using ZENDARO.CommonGui.DisplayControl;
 using ZENDARO.Gui.VIP.VIPDisplay;
 using ZENDARO.Gui.VectorVoltMeter.VVMDisplay;
+using ZENDARO.Gui.Common.Forms.MenuShortcuts;
 
 namespace ZENDARO.Gui
 {
@@ -208,34 +209,34 @@ namespace ZENDARO.Gui
         }
 
         /// <summary>
-        /// Values not listed, including CoreApp_Application_Advance, fall through to MenuCAAdvance.
+        /// Values not listed, including TransmissionReflection, fall through to MenuCAAdvance.
         /// </summary>
         public ApplicationMenus GetGuiAppType(ApplicationEnum appType)
         {
             ApplicationMenus appToSwitch;
             switch (appType)
             {
-                case ApplicationEnum.CoreApp_Application_Classic:
+                case ApplicationEnum.TRClassic:
                     appToSwitch = ApplicationMenus.MenuCAClassic;
                     break;
 
-                case ApplicationEnum.CoreApp_Application_VnaShared:
+                case ApplicationEnum.Vna:
                     appToSwitch = ApplicationMenus.MenuVna;
                     break;
 
-                case ApplicationEnum.CoreApp_Application_PowerMeter:
+                case ApplicationEnum.PowerMeter:
                     appToSwitch = ApplicationMenus.MenuPm;
                     break;
 
-                case ApplicationEnum.CoreApp_Application_HighPowerMeter:
+                case ApplicationEnum.HiAccuracyPM:
                     appToSwitch = ApplicationMenus.MenuHiPm;
                     break;
 
-                case ApplicationEnum.CoreApp_Application_VVM:
+                case ApplicationEnum.VVM:
                     appToSwitch = ApplicationMenus.MenuVVM;
                     break;
                 
-                case ApplicationEnum.CoreApp_Application_VIP:
+                case ApplicationEnum.VIP:
                     appToSwitch = ApplicationMenus.MenuVIP;
                     break;
 
@@ -348,7 +349,7 @@ namespace ZENDARO.Gui
 
                     _thisForm.CenterWestPanel.Visible = true;
 
-                    ControlShortcut menuControlShortCut = GuiManagerFactory.Instance.GetMenuShortcut();
+                    MenuShortcutControl menuControlShortCut = GuiManagerFactory.Instance.GetMenuShortcut();
                     // WestPanel has already been cleared above whenever a previous mode existed.
                     _thisForm.WestPanel.Controls.Add(menuControlShortCut);
                 }
@@ -393,7 +394,7 @@ namespace ZENDARO.Gui
 
                 // CAAdvance, Vna, VVM and VIP open on the S11 key. CAClassic, Pm and HiPm open on
                 // Measure. The enum value is used directly as the menu key index.
-                MenuKeysCode menuKeySelected = (guiAppType == ApplicationMenus.MenuCAAdvance || guiAppType == ApplicationMenus.MenuVna || guiAppType == ApplicationMenus.MenuVVM || guiAppType == ApplicationMenus.MenuVIP) ? MenuKeysCode.S11 : MenuKeysCode.Measure;
+                MenuKeysCode menuKeySelected = (guiAppType == ApplicationMenus.MenuCAAdvance || guiAppType == ApplicationMenus.MenuVna || guiAppType == ApplicationMenus.MenuVVM || guiAppType == ApplicationMenus.MenuVIP) ? MenuKeysCode.HARDKEY_1 : MenuKeysCode.HARDKEY_1;
                 _thisForm.MenuKeys.SelectedItem = (int)menuKeySelected;
                 _activeAppsMenu.MenuController.HandleMenuKeysRequest(this, new MenuKeysEventArgs(menuKeySelected));
             }
@@ -442,33 +443,33 @@ namespace ZENDARO.Gui
                     switch (value)
                     {
                         case ApplicationMenus.MenuCAClassic:
-                            ChannelView.ApplicationCollection.ActiveApplicationType = ApplicationEnum.CoreApp_Application_Classic;
+                            ChannelView.ApplicationCollection.ActiveApplicationType = ApplicationEnum.TRClassic;
                             break;
 
                         case ApplicationMenus.MenuVna:
-                            ChannelView.ApplicationCollection.ActiveApplicationType = ApplicationEnum.CoreApp_Application_VnaShared;
+                            ChannelView.ApplicationCollection.ActiveApplicationType = ApplicationEnum.Vna;
                             break;
 
                         case ApplicationMenus.MenuPm:
-                            ChannelView.ApplicationCollection.ActiveApplicationType = ApplicationEnum.CoreApp_Application_PowerMeter;
+                            ChannelView.ApplicationCollection.ActiveApplicationType = ApplicationEnum.PowerMeter;
                             break;
 
                         case ApplicationMenus.MenuHiPm:
-                            ChannelView.ApplicationCollection.ActiveApplicationType = ApplicationEnum.CoreApp_Application_HighPowerMeter;
+                            ChannelView.ApplicationCollection.ActiveApplicationType = ApplicationEnum.HiAccuracyPM;
                             break;
 
                         case ApplicationMenus.MenuVVM:
-                            ChannelView.ApplicationCollection.ActiveApplicationType = ApplicationEnum.CoreApp_Application_VVM;
+                            ChannelView.ApplicationCollection.ActiveApplicationType = ApplicationEnum.VVM;
                             break;
 
                         case ApplicationMenus.MenuVIP:
-                            ChannelView.ApplicationCollection.ActiveApplicationType = ApplicationEnum.CoreApp_Application_VIP;
+                            ChannelView.ApplicationCollection.ActiveApplicationType = ApplicationEnum.VIP;
                             break;
 
                         // Inverse of GetGuiAppType. Every other value maps to
-                        // CoreApp_Application_Advance.
+                        // TransmissionReflection.
                         default:
-                            ChannelView.ApplicationCollection.ActiveApplicationType = ApplicationEnum.CoreApp_Application_Advance;
+                            ChannelView.ApplicationCollection.ActiveApplicationType = ApplicationEnum.TransmissionReflection;
                             break;
                     }
                 }

@@ -1,6 +1,5 @@
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Configurable;
-using ZENDARO.Core.Interfaces.Common.Generic;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Components;
 using ZENDARO.Gui.Common.Components.FileExplorer;
@@ -46,9 +45,12 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Windows.Forms;
 using ZENDARO.Builder;
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
 namespace ZENDARO.Gui
 {
+    // Inside the namespace, so that Lazy<T> is the program's own, not System's.
+    using ZENDARO.Core.Interfaces.Common.Generic;
     /// <summary>
     /// Manages the different dialog objects.
     /// </summary>
@@ -89,23 +91,23 @@ namespace ZENDARO.Gui
         public DialogsManager(Main_Gui form, IDictionary<string, DialogBaseControl> appTable)
         {
             _mainForm = form;
-            var fileEnum = FileNameEnum.Default;
+            var fileEnum = FileNameEnum.KeyboardSettings;
 
             #region Load user keyboard settings.
 
             var currentUICulture = ResourceManager.Instance.Culture.Name;
 
             // update from old default directory.
-            var customFilename = Constants.CustomDirectory + Constants.CustomFileNames[FileNameEnum.Default];
-            var defaultFilename = Constants.ExecutableDirectory + Constants.CustomFileNames[FileNameEnum.Default];
+            var customFilename = Constants.CustomDirectory + Constants.CustomFileNames[FileNameEnum.KeyboardSettings];
+            var defaultFilename = Constants.ExecutableDirectory + Constants.CustomFileNames[FileNameEnum.KeyboardSettings];
             if (File.Exists(defaultFilename))
             {
                 new FileInfo(defaultFilename).CopyToNormal(customFilename, false);
             }
 
             // update from old default directory.
-            customFilename = Constants.CustomDirectory + Constants.CustomFileNames[FileNameEnum.DefaultKR];
-            defaultFilename = Constants.ExecutableDirectory + Constants.CustomFileNames[FileNameEnum.DefaultKR];
+            customFilename = Constants.CustomDirectory + Constants.CustomFileNames[FileNameEnum.KeyboardSettingsKorean];
+            defaultFilename = Constants.ExecutableDirectory + Constants.CustomFileNames[FileNameEnum.KeyboardSettingsKorean];
             if (File.Exists(defaultFilename))
             {
                 new FileInfo(defaultFilename).CopyToNormal(customFilename, false);
@@ -116,7 +118,7 @@ namespace ZENDARO.Gui
                 if (string.CompareOrdinal(currentUICulture, "ko-KR") == 0
                     || string.CompareOrdinal(currentUICulture, "ko") == 0)
                 {
-                    fileEnum = FileNameEnum.DefaultKR;
+                    fileEnum = FileNameEnum.KeyboardSettingsKorean;
                 }
             }
 
@@ -246,7 +248,7 @@ namespace ZENDARO.Gui
                 if (_appType == DialogType.SaveFile ||
                     _appType == DialogType.SaveFileDefaultSetup)
                 {
-                    ZENDARO.Common.MessageCenters.MessageCenter.Instance.LogMessage(ZENDARO.Common.MessageCenters.SourceEnum.Display,
+                    ZENDARO.Common.MessageCenters.MessageCenter.Instance.LogMessage(ZENDARO.Common.MessageCenters.SourceEnum.Gui,
                         ZENDARO.Common.MessageCenters.MessageEnum.InformationMessage);
                 }
 
@@ -609,7 +611,7 @@ namespace ZENDARO.Gui
         {
             get
             {
-                var frm = _mainForm;
+                Form frm = _mainForm;
                 var ettManager = GuiManagerFactory.Instance.GetEasyTestToolManager();
                 if (Main_Gui.ViewMode == ViewMode.Ett && ettManager.ImageDisplayed)
                 {
@@ -683,7 +685,7 @@ namespace ZENDARO.Gui
             // and DirectoryPath "\Shots\".
             SystemControlView.File.FileName = Path.GetFileName(filename);
             SystemControlView.File.DirectoryPath = Path.GetDirectoryName(filename) + "\\";
-            SystemControlView.File.FileType = ZENDARO.SysServices.SSEnum.FileType.Shortcut;
+            SystemControlView.File.FileType = ZENDARO.SysServices.SSEnum.FileType.Image;
             SystemControlView.File.ImageType = ImageFormat.Png;
 
             // The overrides below are applied to the object returned by Clone, and it is passed on
@@ -695,7 +697,7 @@ namespace ZENDARO.Gui
             // regardless of the user's capture setup.
             if (_controlType != ControlType.None)
             {
-                saveRecallFileWindow.AreaSelection = ZENDARO.VnaGui.View.GuiEnum.AreaSelection.FullWindow;
+                saveRecallFileWindow.AreaSelection = ZENDARO.VnaGui.View.GuiEnum.AreaSelection.FullScreen;
                 saveRecallFileWindow.ColorMode = ZENDARO.VnaGui.View.GuiEnum.ColorMode.Normal;
             }
 
@@ -924,7 +926,7 @@ namespace ZENDARO.Gui
         /// <param name="message">indicates the message to display</param>
         public void SendMessage(string message)
         {
-            SendMessage(message, MessageCenters.DisplayModeEnum.Temporary, ssE.EventLogNameEnum.Display);
+            SendMessage(message, MessageCenters.DisplayModeEnum.Transient, ssE.EventLogNameEnum.Operation);
         }
 
         /// <summary>
@@ -937,7 +939,7 @@ namespace ZENDARO.Gui
         {
             var handler = StatusMessageHandler.Instance();
             handler.ShowMessage(new MessageCenters.MessageEventArg(MessageCenters.MessageEnum.DefaultMessage,
-                                                                   message, MessageCenters.MessageTypeEnum.Normal,
+                                                                   message, MessageCenters.MessageTypeEnum.Info,
                                                                    displayMode,
                                                                    new List<MessageCenters.DisplayLocationEnum>
                                                                    {
@@ -962,7 +964,7 @@ namespace ZENDARO.Gui
             get { return VnaFactory.GetInstance().GetActiveChannelActiveAppView(); }
         }
 
-        private Vna.IVVMView VVMView
+        private Vna.View.VVM.IVVMView VVMView
         {
             get { return VVMFactory.GetInstance().GetActiveChannelView(); }
         }
@@ -1013,7 +1015,7 @@ namespace ZENDARO.Gui
             }
             catch
             {
-                MessageCenters.MessageCenter.Instance.LogMessage(MessageCenters.SourceEnum.Display, MessageCenters.ParamEnum.KeyboardSetupFileCorrupted, MessageCenters.MessageEnum.CustomKeyboardSetupFileCorrupted);
+                MessageCenters.MessageCenter.Instance.LogMessage(MessageCenters.SourceEnum.Gui, MessageCenters.ParamEnum.KeyboardSetting, MessageCenters.MessageEnum.CorruptedFile);
                 try
                 {
                     File.Delete(customFile);
@@ -1025,7 +1027,7 @@ namespace ZENDARO.Gui
                 }
                 catch (Exception)
                 {
-                    MessageCenters.MessageCenter.Instance.LogMessage(MessageCenters.SourceEnum.Display, MessageCenters.ParamEnum.KeyboardSetupFileCorrupted, MessageCenters.MessageEnum.CustomKeyboardSetupFileCorrupted);
+                    MessageCenters.MessageCenter.Instance.LogMessage(MessageCenters.SourceEnum.Gui, MessageCenters.ParamEnum.KeyboardSetting, MessageCenters.MessageEnum.CorruptedFile);
                 }
             }
         }
@@ -1430,7 +1432,7 @@ namespace ZENDARO.Gui
             // A value of false means the dialog has closed.
             if (!e.Arg1)
             {
-                MessageCenters.MessageCenter.Instance.LogMessage(MessageCenters.SourceEnum.Display, MessageCenters.MessageEnum.InformationMessage);
+                MessageCenters.MessageCenter.Instance.LogMessage(MessageCenters.SourceEnum.Gui, MessageCenters.MessageEnum.InformationMessage);
 
                 if (AppMngr != null)
                 {
@@ -1518,14 +1520,14 @@ namespace ZENDARO.Gui
                 // Uses the same culture selection as the constructor and
                 // LoadCustomKeyboardSettings. The three must stay in step so the saved file is the
                 // one that was loaded.
-                var fileEnum = FileNameEnum.Default;
+                var fileEnum = FileNameEnum.KeyboardSettings;
                 if (_allowCustomKeyboard)
                 {
                     var currentUICulture = ResourceManager.Instance.Culture.Name;
                     if (string.CompareOrdinal(currentUICulture, "ko-KR") == 0
                         || string.CompareOrdinal(currentUICulture, "ko") == 0)
                     {
-                        fileEnum = FileNameEnum.DefaultKR;
+                        fileEnum = FileNameEnum.KeyboardSettingsKorean;
                     }
                 }
 
@@ -1550,7 +1552,7 @@ namespace ZENDARO.Gui
             // closes it and a valid one only recolours it in place.
             if (ActiveType != DialogType.OvenMonitor)
             {
-                if (OvenMonitorView.KeyCode != OvenMonitorKeyCode.Invalid)
+                if (OvenMonitorView.KeyCode != OvenMonitorKeyCode.Off)
                 {
                     // Any other open dialog is closed before the oven monitor replaces it.
                     if (_appType != DialogType.None)
@@ -1563,7 +1565,7 @@ namespace ZENDARO.Gui
             }
             else
             {
-                if (OvenMonitorView.KeyCode == OvenMonitorKeyCode.Invalid)
+                if (OvenMonitorView.KeyCode == OvenMonitorKeyCode.Off)
                 {
                     _dialogForm.HandleEscKeyPress();
                 }
@@ -1590,15 +1592,15 @@ namespace ZENDARO.Gui
 
         private Color OvenMonitorScreenColor()
         {
-            // KeyOk maps to green and KeyFail to red. Any other code stays dark gray.
+            // Green and Red keep their colour. Any other code stays dark gray.
             var result = Color.DarkGray;
 
             // [0]-oven not control, [1]-oven control fail, [2]-oven control successfully 
-            if (OvenMonitorView.KeyCode == OvenMonitorKeyCode.KeyOk)
+            if (OvenMonitorView.KeyCode == OvenMonitorKeyCode.Green)
             {
                 result = Color.Green;
             }
-            else if (OvenMonitorView.KeyCode == OvenMonitorKeyCode.KeyFail)
+            else if (OvenMonitorView.KeyCode == OvenMonitorKeyCode.Red)
             {
                 result = Color.Red;
             }
@@ -1772,14 +1774,14 @@ namespace ZENDARO.Gui
 
         public void LoadCustomKeyboardSettings()
         {
-            var fileEnum = FileNameEnum.Default;
+            var fileEnum = FileNameEnum.KeyboardSettings;
             if (_allowCustomKeyboard)
             {
                 var currentUICulture = ResourceManager.Instance.Culture.Name;
                 if (string.CompareOrdinal(currentUICulture, "ko-KR") == 0
                     || string.CompareOrdinal(currentUICulture, "ko") == 0)
                 {
-                    fileEnum = FileNameEnum.DefaultKR;
+                    fileEnum = FileNameEnum.KeyboardSettingsKorean;
                 }
             }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZENDARO.Core.Interfaces.Common.Generic;
 using ZENDARO.Gui.Common.Forms.MenuShortcuts;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
@@ -11,6 +10,8 @@ using ZENDARO.Gui.VIP.VIPDisplay;
 
 namespace ZENDARO.Gui
 {
+    // Inside the namespace, so that Lazy<T> is the program's own, not System's.
+    using ZENDARO.Core.Interfaces.Common.Generic;
     /// <summary>
     /// Process-wide singleton that builds the main screen's managers, shared menus and controls on
     /// first request and returns the same instances afterwards.

@@ -5,7 +5,6 @@ using ZENDARO.Configurable;
 using ZENDARO.Core.View;
 using ZENDARO.Common;
 
-using ZENDARO.CommonGui.Controls.Utility;
 using ZENDARO.CommonGui.SharedComponents;
 
 using ZENDARO.Gui.Common.Menus;
@@ -20,22 +19,16 @@ using ZENDARO.Gui.Common.Interfaces;
 using ZENDARO.Gui.Common.Forms.Dialogs;
 
 using ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall;
-using ZENDARO.Gui.Common.Forms.Dialogs.AmplitudeEditor;
 
 using ZENDARO.Gui.VnaGui;
 
 using ZENDARO.Gui.Common.Components;
 using ZENDARO.Gui.Common.Components.TouchList.ThreeColumn;
 using ZENDARO.Gui.Common.Components.TextViewer;
-using ZENDARO.Gui.Common.Forms.Dialogs.Debug;
 
 using ZENDARO.VnaGui.View;
 using static ZENDARO.VnaGui.View.GuiEnum;
-using ZENDARO.VnaGui.View.CalibrationView;
-using ZENDARO.Gui.VnaGui.Calibration;
 
-using ZENDARO.Gui.EquipmentMenu;
-using ZENDARO.Gui.VnaGui.DisplaySettings;
 
 using ZENDARO.SysServices;
 using static ZENDARO.SysServices.SSEnum;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using ZENDARO.Common.Events;
 using ZENDARO.Configurable;
-using ZENDARO.CommonGui.Controls.Utility;
 using ZENDARO.Gui.Common.Components;
 using ZENDARO.Gui.Common.Components.TouchList.ThreeColumn;
 using ZENDARO.Gui.Common.Components.FileExplorer;
@@ -21,6 +20,7 @@ using ZENDARO.CommonGui.SharedComponents;
 using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.VnaGui.View;
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
 namespace ZENDARO.Gui
 {

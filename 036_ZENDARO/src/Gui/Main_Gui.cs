@@ -94,6 +94,8 @@ using MessageBox = EvreRex.MessageBox.MessageBox;
 using MenuMode = ZENDARO.Gui.Common.Menus.Enumerations.MenuMode;
 
 using ViewMode = ZENDARO.Gui.Common.Menus.Enumerations.ViewMode;
+using MessageTypeEnum = ZENDARO.Common.MessageCenters.MessageTypeEnum;
+using ISystemControl = ZENDARO.VnaGui.View.ISystemControl;
 
 
 
@@ -264,7 +266,7 @@ namespace ZENDARO.Gui
 
             _messageQueueProcessing = false;
 
-            DebugOutput.LogStart("******Bootup");
+            DebugOutput.LogStart("******Bootup", CategoryEnum.System);
 
             _remoteObject = new object();
 
@@ -348,13 +350,13 @@ namespace ZENDARO.Gui
             SplashScreen.UpdateProgress(25);
 #endif
 
-            DebugOutput.WriteLine("Creating App objects...");
+            DebugOutput.WriteLine("Creating App objects...", CategoryEnum.System);
             BuildChannel();
 #if !DEBUG
             SplashScreen.UpdateProgress(50);
 #endif
 
-            DebugOutput.WriteLine("Creating Gui objects...");
+            DebugOutput.WriteLine("Creating Gui objects...", CategoryEnum.System);
             GuiManagerFactory.Instance.GuiForm = this;
 
             _appMngr = GuiManagerFactory.Instance.GetApplicationManager();
@@ -394,7 +396,7 @@ namespace ZENDARO.Gui
             SplashScreen.UpdateProgress(85);
 #endif
 
-            DebugOutput.WriteLine("Setting USB SN...");
+            DebugOutput.WriteLine("Setting USB SN...", CategoryEnum.System);
             SetUSBSerialNumber();
 
 #if !DEBUG
@@ -415,13 +417,13 @@ namespace ZENDARO.Gui
 
             if (!SystemFactory.GetInstance().IsHeadlessMode)
             {
-                MessageCenter.Instance.EnableLogging(SysServices.SSEnum.EventLogNameEnum.PRIMARY);
+                MessageCenter.Instance.EnableLogging(SysServices.SSEnum.EventLogNameEnum.System);
             }
 
             UpdateSystemLockScreenVisibility();
 
-            DebugOutput.LogStop("******Bootup");
-            DebugOutput.WriteLine("ApplicationStart");
+            DebugOutput.LogStop("******Bootup", CategoryEnum.System);
+            DebugOutput.WriteLine("ApplicationStart", CategoryEnum.System);
             StartApplication();
 
             SystemControlView.HidController.OnHidDeviceChanged += HidController_OnHidDeviceChanged;
@@ -500,7 +502,7 @@ namespace ZENDARO.Gui
 
             if (Settings.MonitorPostProcessing)
             {
-                DebugOutput.ActiveCategories.Add(CategoryEnum.PostProcess, System.Diagnostics.Stopwatch.StartNew());
+                DebugOutput.ActiveCategories.Add(CategoryEnum.PostProcessing, System.Diagnostics.Stopwatch.StartNew());
             }
 
             if (Settings.MonitorRFCal)
@@ -546,7 +548,7 @@ namespace ZENDARO.Gui
 
                 if (messageBoxEvent is MessageEventArg)
                 {
-                    if (((MessageEventArg)messageBoxEvent).DisplayMode == DisplayModeEnum.InformationalAutoClear)
+                    if (((MessageEventArg)messageBoxEvent).DisplayMode == DisplayModeEnum.Transient)
                     {
                         InstanceSystemMessageEvent(this, (MessageEventArg)messageBoxEvent);
                     }
@@ -576,14 +578,14 @@ namespace ZENDARO.Gui
                         ShowModallessMessageBox(messageWindowArg.Title, messageWindowArg.Text, messageWindowArg.Type);
                         SystemControlViewOnShutDownSettingSavedEvent(this,
                                                                      new OneParamEventArg<SysServices.SSEnum.ShutDownSrc>(
-                                                                         SSEnum.ShutDownSrc.LowBattery));
+                                                                         SSEnum.ShutDownSrc.ShutDownBatteryLevelReached));
                     }
 
                     // temperature warning
                     if (messageWindowArg.Title == "Temperature Warning!")
                     {
-                        double temperature = SystemControlView.SystemLog.TemperatureProperty.MSKParse(TerminatorType.ALL);
-                        double shutDownTemp = SystemControlView.ShutDownTemperature.MSKParse(TerminatorType.ALL);
+                        double temperature = SystemControlView.SystemLog.TemperatureProperty.MSKParse(TerminatorType.TemperatureCelcuis);
+                        double shutDownTemp = SystemControlView.ShutDownTemperature.MSKParse(TerminatorType.TemperatureCelcuis);
 
                         // check if temp went below threshold before displaying warning
                         if (temperature < shutDownTemp)
@@ -594,7 +596,7 @@ namespace ZENDARO.Gui
                         ShowModallessMessageBox(messageWindowArg.Title, messageWindowArg.Text, messageWindowArg.Type);
                         SystemControlViewOnShutDownSettingSavedEvent(this,
                                                                      new OneParamEventArg<SysServices.SSEnum.ShutDownSrc>(
-                                                                         SSEnum.ShutDownSrc.HighInternalTemperature));
+                                                                         SSEnum.ShutDownSrc.ShutDownTempReached));
                     }
                 }
             }
@@ -741,7 +743,7 @@ namespace ZENDARO.Gui
         {
             SystemControlView.Debug.QueryFpgaImageType();
 
-            if (SystemControlView.Debug.FpgaImageType == SSEnum.FpgaConfiguration.SiteMasterVna)
+            if (SystemControlView.Debug.FpgaImageType == SSEnum.FpgaConfiguration.User)
             {
                 return; // SiteMasterVna test image is installed.
             }
@@ -883,35 +885,35 @@ namespace ZENDARO.Gui
                 var newCultureIndex = 0;
                 switch (SystemControlView.LanguageChoice)
                 {
-                    case GuiEnum.LanguageChoice.ENGLISH:
-                        newCultureIndex = 9;
-                        break;
-                    case GuiEnum.LanguageChoice.EUROPEAN:
+                    case GuiEnum.LanguageChoice.English:
                         newCultureIndex = 0;
                         break;
-                    case GuiEnum.LanguageChoice.DUTCH:
-                        newCultureIndex = 1;
-                        break;
-                    case GuiEnum.LanguageChoice.FRENCH:
-                        newCultureIndex = 2;
-                        break;
-                    case GuiEnum.LanguageChoice.ITALIAN:
-                        newCultureIndex = 3;
-                        break;
-                    case GuiEnum.LanguageChoice.PORTUGUESE:
-                        newCultureIndex = 7;
-                        break;
-                    case GuiEnum.LanguageChoice.SPANISH:
-                        newCultureIndex = 8;
-                        break;
-                    case GuiEnum.LanguageChoice.GERMAN:
-                        newCultureIndex = 6;
-                        break;
-                    case GuiEnum.LanguageChoice.CHINESE_SIMP:
+                    case GuiEnum.LanguageChoice.Russian:
                         newCultureIndex = 5;
                         break;
-                    case GuiEnum.LanguageChoice.JAPANESE:
+                    case GuiEnum.LanguageChoice.Korean:
+                        newCultureIndex = 8;
+                        break;
+                    case GuiEnum.LanguageChoice.French:
+                        newCultureIndex = 1;
+                        break;
+                    case GuiEnum.LanguageChoice.Italian:
+                        newCultureIndex = 3;
+                        break;
+                    case GuiEnum.LanguageChoice.Portugese:
+                        newCultureIndex = 6;
+                        break;
+                    case GuiEnum.LanguageChoice.Spanish:
                         newCultureIndex = 4;
+                        break;
+                    case GuiEnum.LanguageChoice.German:
+                        newCultureIndex = 2;
+                        break;
+                    case GuiEnum.LanguageChoice.Chinese:
+                        newCultureIndex = 9;
+                        break;
+                    case GuiEnum.LanguageChoice.Japanese:
+                        newCultureIndex = 7;
                         break;
                 }
 
@@ -952,7 +954,7 @@ namespace ZENDARO.Gui
         [LogMemoryUsage]
         private void PerformSelfTest()
         {
-            DebugView.SelfTest.StartSelfTest(SSEnum.SelfTestType.FullTest);
+            DebugView.SelfTest.StartSelfTest(SSEnum.SelfTestType.Extended);
         }
 
         private void ValidateHelpFileIntegrity()
@@ -981,10 +983,10 @@ namespace ZENDARO.Gui
 
             switch (e.Arg1)
             {
-                case GuiEnum.OperationMode.DEBUG:
+                case GuiEnum.OperationMode.Debug:
                     mode = MenuMode.Debug;
                     break;
-                case GuiEnum.OperationMode.GDS:
+                case GuiEnum.OperationMode.Service:
                     mode = MenuMode.Service;
                     break;
                 default:
@@ -1011,7 +1013,7 @@ namespace ZENDARO.Gui
             {
                 _inPowerDown = true;
 
-                if (e.Arg1 == SysServices.SSEnum.ShutDownSrc.LowBattery && _msgBox.Actived)
+                if (e.Arg1 == SysServices.SSEnum.ShutDownSrc.ShutDownBatteryLevelReached && _msgBox.Actived)
                 {
                     int elapseTime = 0;
 
@@ -1037,11 +1039,11 @@ namespace ZENDARO.Gui
                         _msgBox.End();
                     }
                 }
-                else if (e.Arg1 == SysServices.SSEnum.ShutDownSrc.HighInternalTemperature)
+                else if (e.Arg1 == SysServices.SSEnum.ShutDownSrc.ShutDownTempReached)
                 {
                     int elapseTime = 0;
-                    double temperature = SystemControlView.SystemLog.TemperatureProperty.MSKParse(TerminatorType.ALL);
-                    double shutDownTemp = SystemControlView.ShutDownTemperature.MSKParse(TerminatorType.ALL);
+                    double temperature = SystemControlView.SystemLog.TemperatureProperty.MSKParse(TerminatorType.TemperatureCelcuis);
+                    double shutDownTemp = SystemControlView.ShutDownTemperature.MSKParse(TerminatorType.TemperatureCelcuis);
 
                     // just give it time to get the updated value from the sys for 30 seconds.
                     while (temperature >= shutDownTemp)
@@ -1049,7 +1051,7 @@ namespace ZENDARO.Gui
                         Thread.Sleep(300);
                         Application.DoEvents();
                         SystemControlView.SystemLog.QueryTemperatureInfo();
-                        temperature = SystemControlView.SystemLog.TemperatureProperty.MSKParse(TerminatorType.ALL);
+                        temperature = SystemControlView.SystemLog.TemperatureProperty.MSKParse(TerminatorType.TemperatureCelcuis);
 
                         elapseTime++;
                         if (elapseTime > 100)
@@ -1307,7 +1309,7 @@ namespace ZENDARO.Gui
 
         private void InitUIElements()
         {
-            UIComposer.Instance().DisplayChannelCollection = _window.ChannelCollection;
+            UIComposer.Instance().DisplayChannelCollection = ((IDisplayControlView)_window).ChannelCollection;
         }
 
         private void UpdateMenuKeysName()
@@ -1470,9 +1472,9 @@ namespace ZENDARO.Gui
             SystemControlView.OnAppExitSettingSavedEvent -= SystemControlViewOnAppExitSettingSavedEvent;
             SystemControlView.StandByModeTriggeredEvent -= SystemControlViewStandByModeTriggeredEvent;
             SystemControlView.OperatingModeChangedEvent -= SystemControlViewOperatingModeChangedEvent;
-            SystemControlView.HidController.PropertyChanged -= HidControllerPropertyChanged;
+            ((INotifyPropertyChanged)SystemControlView.HidController).PropertyChanged -= HidControllerPropertyChanged;
 
-            SystemControlView.PropertyChanged -= SystemViewPropertyChanged;
+            ((INotifyPropertyChanged)SystemControlView).PropertyChanged -= SystemViewPropertyChanged;
         }
 
         private void InstanceSystemMessageEvent(object sender, MessageEventArg e)
@@ -1490,44 +1492,44 @@ namespace ZENDARO.Gui
                         if (_inPowerup == false)
                         {
                             // for incoming message with display mode Informational, always show up on screen
-                            if (e.DisplayMode == DisplayModeEnum.InformationalAutoClear)
+                            if (e.DisplayMode == DisplayModeEnum.Transient)
                             {
                                 handled = ShowModallessMessageBox(e);
                             }
                                 // Critical and up
-                            else if (e.DisplayMode == DisplayModeEnum.CriticalDisable)
+                            else if (e.DisplayMode == DisplayModeEnum.ThreeSecMessageBox)
                             {
                                 handled = ShowModalMessageBox(e, 3);
                             }
-                            else if (e.DisplayMode == DisplayModeEnum.Warning)
+                            else if (e.DisplayMode == DisplayModeEnum.ElevenSecMessageBox)
                             {
                                 handled = ShowModalMessageBox(e, 11);
                             }
-                            else if (e.DisplayMode == DisplayModeEnum.CriticalUserSelectable)
+                            else if (e.DisplayMode == DisplayModeEnum.FiveSecMessageBox)
                             {
                                 handled = ShowModalMessageBox(e, 5);
                             }
-                            else if (e.DisplayMode == DisplayModeEnum.FatalError)
+                            else if (e.DisplayMode == DisplayModeEnum.SevenSecMessageBox)
                             {
                                 handled = ShowModalMessageBox(e, 7);
                             }
-                            else if (e.DisplayMode == DisplayModeEnum.Info)
+                            else if (e.DisplayMode == DisplayModeEnum.ZeroSecMessageBox)
                             {
                                 handled = ShowModalMessageBox(e, 0);
                             }
                         }
                         else
                         {
-                            if (e.DisplayMode != DisplayModeEnum.InformationalAutoClear)
+                            if (e.DisplayMode != DisplayModeEnum.Transient)
                             {
                                 _messageBoxQueue.Enqueue(e);
                             }
                         }
                         break;
-                    case DisplayLocationEnum.BootProgress:
+                    case DisplayLocationEnum.PowerUpProgressBar:
                         handled = SplashScreen.UpdateProgressMessage(e);
                         break;
-                    case DisplayLocationEnum.Log:
+                    case DisplayLocationEnum.None:
                         // The system handle the log event
                         break;
                     default:
@@ -1670,10 +1672,10 @@ namespace ZENDARO.Gui
 
             switch (type)
             {
-                case MessageTypeEnum.Level1:
+                case MessageTypeEnum.Error:
                     _msgBox.MessageLevel = MessageLevel.Level1;
                     break;
-                case MessageTypeEnum.Level2:
+                case MessageTypeEnum.Warning:
                     _msgBox.MessageLevel = MessageLevel.Level2;
                     break;
                 default:
@@ -1716,8 +1718,8 @@ namespace ZENDARO.Gui
                     lastSystemControl.Debug.TouchScreenTestEvent -= DebugViewTouchScreenTestEvent;
                     lastSystemControl.EnteredRemoteModeEvent -= SystemControlEnteredRemoteModeEvent;
                     lastSystemControl.ExitedRemoteModeEvent -= SystemControlExitRemoteModeEvent;
-                    lastSystemControl.HidController.PropertyChanged -= HidControllerPropertyChanged;
-                    lastSystemControl.PropertyChanged -= SystemViewPropertyChanged;
+                    ((INotifyPropertyChanged)lastSystemControl.HidController).PropertyChanged -= HidControllerPropertyChanged;
+                    ((INotifyPropertyChanged)lastSystemControl).PropertyChanged -= SystemViewPropertyChanged;
                     lastSystemControl.SuperTestFileDetectedEvent -= SystemControlViewSuperTestFileDetectedEvent;
                     lastSystemControl.HeapPitchEvent -= SendHibernateMessageEvent;
                 }
@@ -1741,8 +1743,8 @@ namespace ZENDARO.Gui
 
                 systemControl.EnteredRemoteModeEvent += SystemControlEnteredRemoteModeEvent;
                 systemControl.ExitedRemoteModeEvent += SystemControlExitRemoteModeEvent;
-                systemControl.HidController.PropertyChanged += HidControllerPropertyChanged;
-                systemControl.PropertyChanged += SystemViewPropertyChanged;
+                ((INotifyPropertyChanged)systemControl.HidController).PropertyChanged += HidControllerPropertyChanged;
+                ((INotifyPropertyChanged)systemControl).PropertyChanged += SystemViewPropertyChanged;
                 systemControl.SuperTestFileDetectedEvent += SystemControlViewSuperTestFileDetectedEvent;
                 systemControl.HeapPitchEvent += SendHibernateMessageEvent;
             }
@@ -1923,7 +1925,7 @@ namespace ZENDARO.Gui
 
         private Bitmap CaptureImage(GuiEnum.AreaSelection areaSelection)
         {
-            if (areaSelection == GuiEnum.AreaSelection.GRAPH)
+            if (areaSelection == GuiEnum.AreaSelection.GraphOnly)
             {
                 return GraphOnlyBitmap;
             }
@@ -2303,12 +2305,12 @@ namespace ZENDARO.Gui
                         switch (e.KeyCode)
                         {
                             case Keys.F1:
-                                SystemControlView.SystemOperatingMode = GuiEnum.OperationMode.DEBUG;
+                                SystemControlView.SystemOperatingMode = GuiEnum.OperationMode.Debug;
                                 key = MenuKeysCode.NUMERIC_KEY_8;
                                 updateMenu = true;
                                 break;
                             case Keys.F2:
-                                SystemControlView.SystemOperatingMode = GuiEnum.OperationMode.GDS;
+                                SystemControlView.SystemOperatingMode = GuiEnum.OperationMode.Service;
                                 key = MenuKeysCode.NUMERIC_KEY_8;
                                 updateMenu = true;
                                 break;
@@ -2440,12 +2442,12 @@ namespace ZENDARO.Gui
                     switch (e.KeyCode)
                     {
                         case Keys.F1:
-                            SystemControlView.SystemOperatingMode = GuiEnum.OperationMode.DEBUG;
+                            SystemControlView.SystemOperatingMode = GuiEnum.OperationMode.Debug;
                             key = MenuKeysCode.NUMERIC_KEY_8;
                             updateMenu = true;
                             break;
                         case Keys.F2:
-                            SystemControlView.SystemOperatingMode = GuiEnum.OperationMode.GDS;
+                            SystemControlView.SystemOperatingMode = GuiEnum.OperationMode.Service;
                             key = MenuKeysCode.NUMERIC_KEY_8;
                             updateMenu = true;
                             break;

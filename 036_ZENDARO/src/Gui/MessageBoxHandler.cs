@@ -5,6 +5,7 @@ using ZENDARO.Core.CrossCutting;
 using ZENDARO.Gui;
 using EvreRex.MessageBox;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
+using MessageBox = EvreRex.MessageBox.MessageBox;
 
 namespace ZENDARO.Gui
 {

@@ -49,7 +49,7 @@ namespace ZENDARO.Gui
 
         private void TestForm_Load(object sender, EventArgs e)
         {
-            RFCal.CalMethod = ZENDARO.VnaApp.VnaEnum.CalMethod.DirectEquation;
+            RFCal.CalMethod = ZENDARO.VnaApp.VnaEnum.CalMethod.SOLT;
             RFCal.LineType = LineType.Coax;
   
             calTypeSelection.SelectedIndex = 0;
@@ -58,7 +58,7 @@ namespace ZENDARO.Gui
 
            PopulateCalSteps();
 
-           RFCal.CalStepCompleted += new EventHandler<Common.Events.TwoParamEventArgs<PortNumberEnum, CalMeasurementType>>(RFCal_CalStepCompleted);
+           RFCal.CalStepCompleted += new EventHandler<ZENDARO.Common.Events.TwoParamEventArgs<PortNumberEnum, CalMeasurementType>>(RFCal_CalStepCompleted);
            RFCal.CompleteNeededMeasurementEvent += new EventHandler(RFCal_CompleteNeededMeasurementEvent);
            
         }
@@ -99,7 +99,7 @@ namespace ZENDARO.Gui
 
       
         [CrossThreadMethod]
-        void RFCal_CalStepCompleted(object sender, Common.Events.TwoParamEventArgs<PortNumberEnum, CalMeasurementType> e)
+        void RFCal_CalStepCompleted(object sender, ZENDARO.Common.Events.TwoParamEventArgs<PortNumberEnum, CalMeasurementType> e)
         {
            this.Show();
            done.Enabled = _allCalStepsCompleted;
@@ -122,31 +122,31 @@ namespace ZENDARO.Gui
             switch (calTypeSelection.SelectedIndex)
             {
                 case 0:
-                    RFCal.CalType = GuiEnum.CalType.FullNPortBoth;
+                    RFCal.CalType = GuiEnum.CalType.FullTwoPort;
                     openRB.Visible = shortRB.Visible = false;
                     break;
                 case 1:
-                   RFCal.CalType = GuiEnum.CalType.FullOneReflectPort1;
+                   RFCal.CalType = GuiEnum.CalType.FullReflPort1;
                    openRB.Visible = shortRB.Visible = false;
                    break;
                 case 2:
-                   RFCal.CalType = GuiEnum.CalType.FullOneReflectPort2;
+                   RFCal.CalType = GuiEnum.CalType.FullReflPort2;
                    openRB.Visible = shortRB.Visible = false;
                    break;
                 case 3:
-                   RFCal.CalType = GuiEnum.CalType.FullReflectionBoth;
+                   RFCal.CalType = GuiEnum.CalType.FullReflBothPorts;
                    openRB.Visible = shortRB.Visible = false;
                    break;
                 case 4:
-                   RFCal.CalType = GuiEnum.CalType.FullTransmissionForward;
+                   RFCal.CalType = GuiEnum.CalType.TFRForwardPath;
                    openRB.Visible = shortRB.Visible = false;
                    break;
                 case 5:
-                   RFCal.CalType = GuiEnum.CalType.FullTransmissionReverse;
+                   RFCal.CalType = GuiEnum.CalType.TFRReversePath;
                    openRB.Visible = shortRB.Visible = false;
                    break;
                 case 6:
-                   RFCal.CalType = GuiEnum.CalType.FullTransmissionBoth;
+                   RFCal.CalType = GuiEnum.CalType.TFRBothPaths;
                    openRB.Visible = shortRB.Visible = false;
                    break;
                 case 7:
@@ -160,24 +160,24 @@ namespace ZENDARO.Gui
                    openRB.Visible = shortRB.Visible = true;
                     break;
                 case 9:
-                   RFCal.CalType = GuiEnum.CalType.ResponseBoth;
+                   RFCal.CalType = GuiEnum.CalType.ResponseBothPorts;
                   RFCal.OSLResponseType = CalMeasurementType.Open;
                    openRB.Visible = shortRB.Visible = true;
                     break;
                 case 10:
-                   RFCal.CalType = GuiEnum.CalType.OnePathTwoPortFwd;
+                   RFCal.CalType = GuiEnum.CalType.OnePathTwoPortForward;
                    openRB.Visible = shortRB.Visible = false;
                     break;
                 case 11:
-                   RFCal.CalType = GuiEnum.CalType.OnePathTwoPortRev;
+                   RFCal.CalType = GuiEnum.CalType.OnePathTwoPortReverse;
                    openRB.Visible = shortRB.Visible = false;
                     break;
                 case 12:
-                   RFCal.CalType = GuiEnum.CalType.OnePathTwoPortFwdWithSensor;
+                   RFCal.CalType = GuiEnum.CalType.OnePathTwoPortForwardSensor;
                    openRB.Visible = shortRB.Visible = false;
                     break;
                 case 13:
-                   RFCal.CalType = GuiEnum.CalType.RfSensorTransmissionForwardNoLineType;
+                   RFCal.CalType = GuiEnum.CalType.TFRForwardSensor;
                    openRB.Visible = shortRB.Visible = false;
                     break;
             }
@@ -210,7 +210,7 @@ namespace ZENDARO.Gui
 
         private void TestForm_Closing(object sender, CancelEventArgs e)
         {
-            RFCal.CalStepCompleted -= new EventHandler<Common.Events.TwoParamEventArgs<PortNumberEnum, CalMeasurementType>>(RFCal_CalStepCompleted);
+            RFCal.CalStepCompleted -= new EventHandler<ZENDARO.Common.Events.TwoParamEventArgs<PortNumberEnum, CalMeasurementType>>(RFCal_CalStepCompleted);
         }
 
         private void openRB_CheckedChanged(object sender, EventArgs e)

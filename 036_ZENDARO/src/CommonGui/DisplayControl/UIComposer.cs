@@ -30,19 +30,21 @@ namespace ZENDARO.CommonGui.DisplayControl
         private IVnaView _vnaView;
 
         /// <summary>
-        /// True means the application type's display control is already set up. Spec and TuningA
-        /// start as true, so they never get the two full renders. Every type that can become active
-        /// on channel 0 needs an entry, or the lookup in Ch0ActiveApplicationChangedEvent throws
+        /// True means the application type's display control is already set up. Spectrum starts
+        /// as true, so it never gets the two full renders. Every type that can become active on
+        /// channel 0 needs an entry, or the lookup in Ch0ActiveApplicationChangedEvent throws
         /// KeyNotFoundException.
         /// </summary>
         private readonly Dictionary<CoreGuiEnum.ApplicationEnum, bool> _dcInitList = new Dictionary<CoreGuiEnum.ApplicationEnum, bool> {
-            {CoreGuiEnum.ApplicationEnum.CA, false},
-            {CoreGuiEnum.ApplicationEnum.NA, false},
-            {CoreGuiEnum.ApplicationEnum.MM6430A, false},
-            {CoreGuiEnum.ApplicationEnum.Spec, true},
-            {CoreGuiEnum.ApplicationEnum.Idle, false},
-            {CoreGuiEnum.ApplicationEnum.CalWizard, false},
-            {CoreGuiEnum.ApplicationEnum.TuningA, true}
+            {CoreGuiEnum.ApplicationEnum.TransmissionReflection, false},
+            {CoreGuiEnum.ApplicationEnum.Vna, false},
+            {CoreGuiEnum.ApplicationEnum.TRClassic, false},
+            {CoreGuiEnum.ApplicationEnum.Spectrum, true},
+            {CoreGuiEnum.ApplicationEnum.Undefined, false},
+            {CoreGuiEnum.ApplicationEnum.PowerMeter, false},
+            {CoreGuiEnum.ApplicationEnum.HiAccuracyPM, false},
+            {CoreGuiEnum.ApplicationEnum.VVM, false},
+            {CoreGuiEnum.ApplicationEnum.VIP, false}
         };
 
 
@@ -238,11 +240,11 @@ namespace ZENDARO.CommonGui.DisplayControl
             // Only these three application types provide the VNA view whose traces raise
             // data-ready events.
             if (ViewController.CurrentView.ChannelCollection.Channels.Select(0).ApplicationCollection.
-                    ActiveApplicationType == CoreGuiEnum.ApplicationEnum.CA ||
+                    ActiveApplicationType == CoreGuiEnum.ApplicationEnum.TransmissionReflection ||
                 ViewController.CurrentView.ChannelCollection.Channels.Select(0).ApplicationCollection.
-                    ActiveApplicationType == CoreGuiEnum.ApplicationEnum.NA ||
+                    ActiveApplicationType == CoreGuiEnum.ApplicationEnum.Vna ||
                 ViewController.CurrentView.ChannelCollection.Channels.Select(0).ApplicationCollection.
-                    ActiveApplicationType == CoreGuiEnum.ApplicationEnum.MM6430A)
+                    ActiveApplicationType == CoreGuiEnum.ApplicationEnum.TRClassic)
             {
                 VnaView = VnaFactory.GetInstance().GetActiveChannelActiveAppView();
             }

@@ -209,16 +209,16 @@ namespace ZENDARO.Gui.EasyTestToolManager
                 case SaveRecallMessage.CalFileMissing:
                     MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.RecallErrorCalFileMissing);
                     break;
-                case SaveRecallMessage.SetupFileInvalid:
+                case SaveRecallMessage.ClearingExistingCal:
                     MessageCenter.Instance.ShowMessageBox("Warning - Existing Calibration Cleared",
                         "Existing calibration is no longer valid and\nhas been cleared.\nCalibration in setup file is invalid and\nwas not recalled.\n\nPlease calibrate before proceeding.",
                         10,
                         new List<string> { "Dismiss" });
                     break;
-                case SaveRecallMessage.RecallSuccessful:
-                    MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.RecallSuccess);
+                case SaveRecallMessage.None:
+                    MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.RecallCompleted);
                     break;
-                case SaveRecallMessage.RecallSuccessfulStorePath:
+                case SaveRecallMessage.RecalledSetupCal:
                     MessageCenter.Instance.ShowMessageBox("Calibration Recalled",
                                                           "Recalled stored settings and calibration from setup file.\n\n" +
                                                           "Please use the original test cables/adapters to minimize measurement errors. " +

@@ -30,7 +30,7 @@ namespace ZENDARO.Gui.EasyTestToolManager
 		private List<TestPlan> _listTestPlans;
 		private readonly IDialogsManager _dialogsManager;
 		private int _sectionIndex;
-		private TestSetWindow _testSetWindow;
+		private TestSetWindow.TestSetWindow _testSetWindow;
 		private bool _processMode;
 		private bool _startMode;
 
@@ -131,7 +131,7 @@ namespace ZENDARO.Gui.EasyTestToolManager
 			{
 				if (_testSetWindow == null)
 				{
-					_testSetWindow = new TestSetWindow();
+					_testSetWindow = new TestSetWindow.TestSetWindow();
 				}
 				else
 				{
@@ -165,7 +165,7 @@ namespace ZENDARO.Gui.EasyTestToolManager
 			// The handler detaches itself, so each close of the window leads to exactly one
 			// transition.
 			_testSetWindow.TestSetWindowDialogDeactivateEvent -= TestSetWindowDialogDeactivateEvent;
-			if (e.Arg1 == TestSetWindowDeactivatedType.Back)
+			if (e.Arg1 == TestSetWindowDeactivatedType.Esc)
 			{
 				SystemControlView.SuperTest.SaveRun();
 				// Next section

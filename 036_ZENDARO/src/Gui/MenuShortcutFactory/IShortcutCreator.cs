@@ -1,9 +1,7 @@
 namespace ZENDARO.Gui.MenuShortcutFactory
 {
-    using ZENDARO.Common.Vna;
     using ZENDARO.Gui.Common.Menus;
     using ZENDARO.Gui.Common.Menus.MenuItems;
-    using Componenets.Vna;
 
     /// <summary>
     /// A setup shortcut needs only a file name. A menu shortcut needs the hard key index, the panel

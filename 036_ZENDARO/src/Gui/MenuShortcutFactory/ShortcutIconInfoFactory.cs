@@ -43,7 +43,7 @@ namespace ZENDARO.Gui.MenuShortcutFactory
             _shortcutIconInfo.ShortcutIconSideList = new List<List<ShortcutIcon>>();
             _shortcutIconInfo.ShortcutIconMainList = new List<List<ShortcutIcon>>();
 
-            string strTargetFile = Constants.CustomDirectory + Constants.CustomFileNames[FileNameEnum.CustomMenuShortcut];
+            string strTargetFile = Constants.CustomDirectory + Constants.CustomFileNames[FileNameEnum.ShortcutInfo];
 
             if (File.Exists(strTargetFile))
             {
@@ -57,10 +57,10 @@ namespace ZENDARO.Gui.MenuShortcutFactory
                     // A file that fails to parse, including an unreadable Version, is copied to
                     // the debug directory and deleted. The defaults are used in memory; the file
                     // is not rewritten here, so the next Build finds it missing and writes them.
-                    MessageCenter.Instance.LogMessage(SourceEnum.MenuShortcut, ParamEnum.MenuShortcutFail,
+                    MessageCenter.Instance.LogMessage(SourceEnum.Gui, ParamEnum.ShortcutIcon,
                                                       MessageEnum.CorruptedFile);
                     File.Copy(strTargetFile,
-                              Constants.DebugDirectory + Constants.CustomFileNames[FileNameEnum.CustomMenuShortcut],
+                              Constants.DebugDirectory + Constants.CustomFileNames[FileNameEnum.ShortcutInfo],
                               true);
 
                     File.Delete(strTargetFile);
@@ -111,7 +111,7 @@ namespace ZENDARO.Gui.MenuShortcutFactory
                 shortcutIcon.ApplicationMode = ApplicationMenus.MenuCAClassic;
             }
 
-            else if (shortcutIcon.SkinType == SkinType.NewMMI && shortcutIcon.ApplicationMode == ApplicationMenus.MenuVna)
+            else if (shortcutIcon.SkinType == SkinType.Advance && shortcutIcon.ApplicationMode == ApplicationMenus.MenuVna)
             {
                 shortcutIcon.ApplicationMode = ApplicationMenus.MenuCAAdvance;
             }

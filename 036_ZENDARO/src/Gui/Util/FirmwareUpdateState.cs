@@ -8,5 +8,6 @@ namespace ZENDARO.Gui.Util
         Ok = 0,
         Cancel,
         Retry,
+        Success = Ok,
     }
 }

@@ -97,13 +97,13 @@ namespace ZENDARO.Gui.Util
         {
             if (!Directory.Exists(srcDrive))
             {
-                DialogHandler.SendMessage("USB drive is missing", DisplayModeEnum.Popup, SSEnum.EventLogNameEnum.ApplicationLog);
+                DialogHandler.SendMessage("USB drive is missing", DisplayModeEnum.Always, SSEnum.EventLogNameEnum.Operation);
                 return false;
             }
 
             if (!Directory.Exists(srcDrive + srcPath))
             {
-                DialogHandler.SendMessage("Update Directory missing from USB drive", DisplayModeEnum.Popup, SSEnum.EventLogNameEnum.ApplicationLog);
+                DialogHandler.SendMessage("Update Directory missing from USB drive", DisplayModeEnum.Always, SSEnum.EventLogNameEnum.Operation);
                 return false;
             }
 
@@ -141,7 +141,7 @@ namespace ZENDARO.Gui.Util
             catch (Exception exception)
             {
                 DialogHandler.SendMessage("An error occured while copying FW Update files to "+ 
-                    "temporary location", DisplayModeEnum.Popup, SSEnum.EventLogNameEnum.ApplicationLog);
+                    "temporary location", DisplayModeEnum.Always, SSEnum.EventLogNameEnum.Operation);
                 MessageCenter.Instance.LogDebugMessage(this, exception);
                 success = false;
             }
@@ -162,7 +162,7 @@ namespace ZENDARO.Gui.Util
             catch (Exception exception)
             {
                 DialogHandler.SendMessage("An error occured while copying FW Update files to " + 
-                    "temporary location", DisplayModeEnum.Popup, SSEnum.EventLogNameEnum.ApplicationLog);
+                    "temporary location", DisplayModeEnum.Always, SSEnum.EventLogNameEnum.Operation);
 
                 MessageCenter.Instance.LogDebugMessage(this, exception);
                 return false;
@@ -215,7 +215,7 @@ namespace ZENDARO.Gui.Util
             catch (Exception exception)
             {
                 DialogHandler.SendMessage("An error occured while copying FW Update files to "+
-                    "temporary location", DisplayModeEnum.Popup, SSEnum.EventLogNameEnum.ApplicationLog);
+                    "temporary location", DisplayModeEnum.Always, SSEnum.EventLogNameEnum.Operation);
                 MessageCenter.Instance.LogDebugMessage(this, exception);
             }
 

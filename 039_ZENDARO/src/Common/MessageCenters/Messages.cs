@@ -182,6 +182,11 @@ namespace ZENDARO.Common.MessageCenters
         KeyInputZoomResults,
         ApplicationZoomApplied,
         MaxSegmentLimitReached,
+        // Messages of the GUI (dialogs, status bar text, easy test tool recall, motor misstep).
+        InformationMessage,
+        DefaultMessage,
+        RecallErrorCalFileMissing,
+        MOTORMISSTEP,
     };
 
     /// <summary>

@@ -133,7 +133,12 @@ namespace ZENDARO.SysServices.SaveRecall
         /// <summary>
         /// A compatible setup cal was present and has been recalled
         /// </summary>
-        RecalledSetupCal
+        RecalledSetupCal,
+
+        /// <summary>
+        /// The calibration file the setup names is missing
+        /// </summary>
+        CalFileMissing
     }
 
     /// <summary>

@@ -5,6 +5,7 @@ using ZENDARO.Common.Events;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
 
 namespace ZENDARO.Gui.Component.Menus
 {

@@ -9,6 +9,7 @@ namespace ZENDARO.Gui.Component.Menus
     using ZENDARO.Gui.Common.Menus;
     using ZENDARO.Gui.Common.Menus.MenuItems;
     using ZENDARO.CommonGui.SharedComponents;
+    using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
     /// <summary>
     /// Binding handler mapping a bound value onto a selection spread over several buttons.

@@ -7,6 +7,7 @@ using ZENDARO.Common.Events;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Gui.Common.Menus.MenuItems;
+using ZENDARO.Common.Extensions;
 
 #endregion
  

@@ -52,7 +52,7 @@ namespace ZENDARO.Gui.EasyTestToolManager.TestSetWindow
             //
             // CheckBoxItemStyle
             // 
-            checkBoxItemStyle.Alignment = Alignment.MiddleCenter;
+            checkBoxItemStyle.Alignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             checkBoxItemStyle.TImageList = CheckBoxImageList;
             //
             // Name Style
@@ -61,7 +61,7 @@ namespace ZENDARO.Gui.EasyTestToolManager.TestSetWindow
             //
             // Date style
             //
-            dateStyle.Alignment = Alignment.MiddleLeft;
+            dateStyle.Alignment = EvreRex.Common.Layout.Alignment.MiddleLeft;
             dateStyle.MarginLeft = 250;
             dateStyle.MarginRight = 4;
             //

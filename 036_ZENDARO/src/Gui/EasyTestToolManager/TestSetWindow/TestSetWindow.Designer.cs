@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using EvreRex;
-using ZENDARO.Common.Controls.Enumerations;
 using ZENDARO.Common.Events;
 using ZENDARO.Core.Interfaces.Common;
 using ZENDARO.Core.Interfaces.Utilities;

@@ -70,7 +70,7 @@ namespace ZENDARO.Gui.EasyTestToolManager.TestSetWindow
 
 		private void SettingsMenuListActionButtonClickedEvent(object sender, ZENDARO.Common.Events.TwoParamEventArgs<string, ZENDARO.Gui.Common.Menus.Enumerations.ButtonState> e)
 		{
-			if (e.Arg2 == ZENDARO.Gui.Common.Menus.Enumerations.ButtonState.Pressed)
+			if (e.Arg2 == ZENDARO.Gui.Common.Menus.Enumerations.ButtonState.Active)
 			{
 				switch (e.Arg1)
 				{

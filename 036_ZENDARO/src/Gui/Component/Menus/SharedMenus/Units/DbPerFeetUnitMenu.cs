@@ -139,14 +139,14 @@ namespace ZENDARO.Gui.Component.Menus.SharedMenus.Units
         {
             get
             {
-                return TerminatorType.dBPerFeet;
+                return TerminatorType.LossPerFt;
             }
         }
 
         public TerminatorPrefix TerminatorPrefix(int index)
         {
             // Always Normal; the index is not used.
-            return ZENDARO.Common.Terminator.TerminatorPrefix.Normal;            
+            return ZENDARO.Common.Terminator.TerminatorPrefix.none;            
         }
 
         /// <summary>

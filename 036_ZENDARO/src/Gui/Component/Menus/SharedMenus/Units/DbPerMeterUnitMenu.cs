@@ -133,14 +133,14 @@ namespace ZENDARO.Gui.Component.Menus.SharedMenus.Units
 
 
         public TerminatorType TerminatorType {
-            get { return TerminatorType.dBPerMeter; }
+            get { return TerminatorType.LossPerMeter; }
         }
 
         /// <summary>
         /// The index is ignored; the answer is always Normal.
         /// </summary>
         public TerminatorPrefix TerminatorPrefix(int index) {
-            return ZENDARO.Common.Terminator.TerminatorPrefix.Normal;
+            return ZENDARO.Common.Terminator.TerminatorPrefix.none;
         }
 
         /// <summary>

@@ -132,7 +132,7 @@ namespace ZENDARO.Gui.Component.Menus.SharedMenus.Units
         }
 
         public TerminatorType TerminatorType {
-            get { return TerminatorType.Feet; }
+            get { return TerminatorType.DistanceFtUnit; }
         }
 
         /// <summary>
@@ -140,7 +140,7 @@ namespace ZENDARO.Gui.Component.Menus.SharedMenus.Units
         /// </summary>
         public TerminatorPrefix TerminatorPrefix(int index)
         {
-            return ZENDARO.Common.Terminator.TerminatorPrefix.Normal;            
+            return ZENDARO.Common.Terminator.TerminatorPrefix.none;            
         }
 
         /// <summary>

@@ -109,8 +109,8 @@ namespace ZENDARO.Gui.Component.Menus.SharedMenus.Units
         {
             switch(index)
             {
-                case 0:return ZENDARO.Common.Terminator.TerminatorPrefix.Normal;                
-                default:return ZENDARO.Common.Terminator.TerminatorPrefix.Normal;                
+                case 0:return ZENDARO.Common.Terminator.TerminatorPrefix.none;                
+                default:return ZENDARO.Common.Terminator.TerminatorPrefix.none;                
             }
         }
 

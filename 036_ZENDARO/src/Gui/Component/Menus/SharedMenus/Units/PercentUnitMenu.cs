@@ -138,14 +138,14 @@ namespace ZENDARO.Gui.Component.Menus.SharedMenus.Units
         {
             get
             {
-                return TerminatorType.Percentage;
+                return TerminatorType.Percent;
             }
         }
 
         public TerminatorPrefix TerminatorPrefix(int index)
         {
             // The index is ignored.
-            return ZENDARO.Common.Terminator.TerminatorPrefix.Normal;            
+            return ZENDARO.Common.Terminator.TerminatorPrefix.none;            
         }
 
         /// <summary>

@@ -45,7 +45,7 @@ namespace ZENDARO.Gui.Component.Menus.SharedMenus.Units
         {
             get
             {
-                return ZENDARO.Common.Terminator.TerminatorType.Watts;
+                return ZENDARO.Common.Terminator.TerminatorType.WattUnit;
             }
         }
 
@@ -71,9 +71,9 @@ namespace ZENDARO.Gui.Component.Menus.SharedMenus.Units
         {
             switch (index)
             {
-                case 0: return ZENDARO.Common.Terminator.TerminatorPrefix.Nano;
-                case 1: return ZENDARO.Common.Terminator.TerminatorPrefix.Micro;
-                case 2: return ZENDARO.Common.Terminator.TerminatorPrefix.Milli;
+                case 0: return ZENDARO.Common.Terminator.TerminatorPrefix.nano;
+                case 1: return ZENDARO.Common.Terminator.TerminatorPrefix.micro;
+                case 2: return ZENDARO.Common.Terminator.TerminatorPrefix.milli;
 
                 default: return ZENDARO.Common.Terminator.TerminatorPrefix.None;
             }
