@@ -33,6 +33,10 @@ namespace ZENDARO.Configurable
         // Instruments whose cable-and-antenna calibration the views restrict.
         HP8720,
         AV3629A,
+        // Instruments the VNA application tells apart.
+        SideArm,
+        ZVA24,
+        GainCompression,
         // Instruments the GUI treats apart (FPGA image check, start key, battery window size).
         PowerMaster,
         KS300

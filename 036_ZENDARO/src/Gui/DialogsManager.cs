@@ -249,7 +249,7 @@ namespace ZENDARO.Gui
                     _appType == DialogType.SaveFileDefaultSetup)
                 {
                     ZENDARO.Common.MessageCenters.MessageCenter.Instance.LogMessage(ZENDARO.Common.MessageCenters.SourceEnum.Gui,
-                        ZENDARO.Common.MessageCenters.MessageEnum.InformationMessage);
+                        ZENDARO.Common.MessageCenters.MessageEnum.Information);
                 }
 
                 // The field is updated before the capture so that the early return below still
@@ -1432,7 +1432,7 @@ namespace ZENDARO.Gui
             // A value of false means the dialog has closed.
             if (!e.Arg1)
             {
-                MessageCenters.MessageCenter.Instance.LogMessage(MessageCenters.SourceEnum.Gui, MessageCenters.MessageEnum.InformationMessage);
+                MessageCenters.MessageCenter.Instance.LogMessage(MessageCenters.SourceEnum.Gui, MessageCenters.MessageEnum.Information);
 
                 if (AppMngr != null)
                 {

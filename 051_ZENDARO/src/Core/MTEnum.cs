@@ -49,11 +49,10 @@ namespace ZENDARO.Core
             Port1,          
             Port2,          
             Port12,
-            /// <summary>
-            /// None is set to 4 explicitly, leaving 3 unused after Port12 at 2.
-            /// </summary>
+            Port3,
             None = 4,
             AuxInput = 5,
+            Port5 = 6,
             PortNumberEnum1 = Port1,
             PortNumberEnum2 = Port2,
             PortNumberEnum12 = Port12,

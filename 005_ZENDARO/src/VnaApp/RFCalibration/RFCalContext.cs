@@ -120,7 +120,7 @@ namespace ZENDARO.VnaApp.RFCalibration
         public bool LoadFactoryCal()
         {
             int dataLength = 0;
-            byte[] coefficientBytes = _hamQuery.GetFactoryDefaultCalibration(out dataLength);
+            byte[] coefficientBytes = _hamQuery.GetFactoryDefaultCalibration(ref dataLength);
 
             // A null buffer or non-positive length counts as having no factory cal, so any earlier
             // factory state is dropped rather than kept stale.
@@ -150,7 +150,7 @@ namespace ZENDARO.VnaApp.RFCalibration
                                         : FactoryCalCoefficients.FrequencyList[0],
                     CalMethod = VnaEnum.CalMethod.OnePort,
                     LineType = VnaEnum.LineType.StepLine,
-                    CalType = VnaEnum.CalType.Factory,
+                    CalType = VnaEnum.CalType.FullOnePort,
                     PortSelection = ZENDARO.Core.MTEnum.PortNumberEnum.Port1,
                     IsFlexCal = true,
                     IsScalar = false,
@@ -158,7 +158,7 @@ namespace ZENDARO.VnaApp.RFCalibration
                     CalValidStatus = true,
                     CalSweepType = VnaEnum.SweepTypeEnum.LinearFrequency,
                     IFBW = -999d,
-                    SrcPower = VnaEnum.PowerLevel.PwrPlus10,
+                    SrcPower = VnaEnum.PowerLevel.High,
                     CalibratedTemperature = -999f,
                     CalibratedTerms = new List<VnaEnum.SparamSXPEnum>(1),
                     Model =  _systemLog.ModelNumberProperty,

@@ -56,8 +56,10 @@ namespace ZENDARO.VnaGui.View
         {
             Absolute,
             Relative,
+            Invalid,
             Raw = Absolute,
-            HasReference = Relative
+            HasReference = Relative,
+            UNCORRECTED = Absolute
         }
 
         public enum DataMathOperation
@@ -150,6 +152,7 @@ namespace ZENDARO.VnaGui.View
             MarkerAndTableOn,
             MakerOnOnly,
             MarkerAndTableOff,
+            MaxPeak,
             Cascade = MarkerAndTableOn
         }
 
@@ -374,7 +377,8 @@ namespace ZENDARO.VnaGui.View
         public enum CalMode
         {
             Manual,
-            Automatic
+            Automatic,
+            OneWay
         }
 
         //Time Domain
@@ -409,7 +413,8 @@ namespace ZENDARO.VnaGui.View
         public enum SweepState
         {
             Run,
-            Hold
+            Hold,
+            Compromised
         }
 
         public enum SweepType
@@ -520,6 +525,7 @@ namespace ZENDARO.VnaGui.View
             BOverA,
             AOverOne,
             BOverOne,
+            S12,
             // The display formats of a VVM measurement.
             Amplitude = 100,
             Phase,

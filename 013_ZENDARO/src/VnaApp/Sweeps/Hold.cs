@@ -75,7 +75,7 @@ namespace ZENDARO.VnaApp.Sweeps
         /// </summary>
         public HoldStateEnum SweepState =>
             Function == HoldFunctionEnum.ExternalTrigger
-                ? HoldStateEnum.Continue
+                ? HoldStateEnum.Run
                 : _sweepMode;
 
         public HoldStateEnum SweepMode
@@ -101,7 +101,7 @@ namespace ZENDARO.VnaApp.Sweeps
             UnSubscribStartOfSweepEvent();
             UnSubscribEndOfSweepEvent();
 
-            Function = HoldFunctionEnum.Continue;
+            Function = HoldFunctionEnum.Continuous;
         }
 
         private bool _isRFOnInHold;
@@ -110,13 +110,15 @@ namespace ZENDARO.VnaApp.Sweeps
         public void SingleSweepHoldChannel()
         {
             // Sweep start is watched; the end-of-sweep watch is added only once a sweep restarts.
-            _actionFlag = ActionFlag.RFInHold | ActionFlag.HoldNext;
+            // The action flags are not bit flags: HoldNext's action list also sends the RF-in-hold
+            // setting.
+            _actionFlag = ActionFlag.HoldNext;
             UnSubscribStartOfSweepEvent();
             UnSubscribEndOfSweepEvent();
 
             SubscribeStartOfSweepEvent();
 
-            Function = HoldFunctionEnum.SingleSweepHold;
+            Function = HoldFunctionEnum.SingleSweepAndHold;
         }
 
         public void ExternalTrigger()
@@ -143,8 +145,8 @@ namespace ZENDARO.VnaApp.Sweeps
 
             // In single-sweep hold, holding keeps RF state and arms unhold for next; otherwise it
             // simply pauses.
-            _actionFlag = _holdFunction == HoldFunctionEnum.SingleSweepHold
-                ? ActionFlag.RFInHold | ActionFlag.UnHoldNext
+            _actionFlag = _holdFunction == HoldFunctionEnum.SingleSweepAndHold
+                ? ActionFlag.UnHoldNext
                 : ActionFlag.Pause;
 
             SweepMode = HoldStateEnum.Hold;
@@ -155,7 +157,7 @@ namespace ZENDARO.VnaApp.Sweeps
         {
             // Re-subscribe fresh so the next restart again arms the end-of-sweep watch; Continue
             // mode needs neither.
-            if (Function == HoldFunctionEnum.SingleSweepHold
+            if (Function == HoldFunctionEnum.SingleSweepAndHold
                 || Function == HoldFunctionEnum.ExternalTrigger)
             {
                 UnSubscribStartOfSweepEvent();
@@ -166,7 +168,7 @@ namespace ZENDARO.VnaApp.Sweeps
 
             _actionFlag = ActionFlag.Resume;
 
-            SweepMode = HoldStateEnum.Continue;
+            SweepMode = HoldStateEnum.Run;
             SweepStateEvent.Fire(this, SweepMode);
         }
 
@@ -241,7 +243,7 @@ namespace ZENDARO.VnaApp.Sweeps
         /// </summary>
         private void SweepRestartEvent(object sender, EventArgs e)
         {
-            if (Function == HoldFunctionEnum.SingleSweepHold)
+            if (Function == HoldFunctionEnum.SingleSweepAndHold)
             {
                 UnSubscribStartOfSweepEvent();
             }
@@ -260,7 +262,7 @@ namespace ZENDARO.VnaApp.Sweeps
             // Hold.
             if (Function == HoldFunctionEnum.ExternalTrigger)
             {
-                FireAsyncSweepStateEvent(HoldStateEnum.Continue);
+                FireAsyncSweepStateEvent(HoldStateEnum.Run);
             }
         }
 

@@ -64,6 +64,13 @@ namespace ZENDARO.Core.View
             FiberOpticInterface,
             OpticalDisks,
             Spectrum,
+            RsbApplication,
+            psnVNA = 209,
+            psnOSA = 210,
+            psnCableAntenna = 211,
+            psnFOPA = 212,
+            Windows = 213,
+            VnaPhysicalCalibration = 214,
             VNA = Vna,
             RFEquipmentCal = TransmissionReflection,
             CA_CLASSIC = TRClassic

@@ -134,6 +134,14 @@ namespace ZENDARO.SysServices.SaveRecall
         /// A compatible setup cal was present and has been recalled
         /// </summary>
         RecalledSetupCal,
+        CalRecalledAndSortingRequired,
+        CalRecalledPriorValuesReturned,
+        FixedFrequency,
+        FrequencyChanged,
+        PresetUserCalWarning,
+        UserCalDeleted,
+        ValidCalActivationAndCompensationSuggestion,
+        ValidCalibration,
 
         /// <summary>
         /// The calibration file the setup names is missing
