@@ -50,7 +50,7 @@ namespace ZENDARO.Gui
         private void TestForm_Load(object sender, EventArgs e)
         {
             RFCal.CalMethod = ZENDARO.VnaApp.VnaEnum.CalMethod.SOLT;
-            RFCal.LineType = LineType.Coax;
+            RFCal.LineType = LineType.Coaxial;
   
             calTypeSelection.SelectedIndex = 0;
 
