@@ -12,7 +12,8 @@ namespace ZENDARO.Common.MessageCenters
         MT,
         HAM,
         SysService,
-        SCPI
+        SCPI,
+        VIP
     }
 
     /// <summary>
@@ -298,7 +299,8 @@ namespace ZENDARO.Common.MessageCenters
     {
         Error,
         Warning,
-        Info
+        Info,
+        Debug
     }
 
     /// <summary>
@@ -313,6 +315,7 @@ namespace ZENDARO.Common.MessageCenters
         PowerUpProgressBar,
         MessageBox,
         None, 
+        All,
     }
 
     /// <summary>

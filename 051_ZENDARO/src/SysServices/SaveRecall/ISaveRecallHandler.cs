@@ -144,9 +144,21 @@ namespace ZENDARO.SysServices.SaveRecall
         ValidCalibration,
 
         /// <summary>
+        /// A VIP image could not be loaded
+        /// </summary>
+        LoadVipImageFailed,
+
+        /// <summary>
+        /// A VIP setup (vipi) file could not be loaded
+        /// </summary>
+        LoadVipSetupFailed,
+
+        /// <summary>
         /// The calibration file the setup names is missing
         /// </summary>
-        CalFileMissing
+        CalFileMissing,
+
+        Pass = None
     }
 
     /// <summary>
