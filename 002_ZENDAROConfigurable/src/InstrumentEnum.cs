@@ -37,6 +37,16 @@ namespace ZENDARO.Configurable
         SideArm,
         ZVA24,
         GainCompression,
+        // Other instruments the GUI's dialogs tell apart.
+        BT535,
+        RI_Pro,
+        J9,
+        J9HC,
+        ShockLine,
+        ShockLineVNA,
+        VNA,
+        SpectrumAnalyzer,
+        SINGLE_PORTS,
         // Instruments the GUI treats apart (FPGA image check, start key, battery window size).
         PowerMaster,
         KS300

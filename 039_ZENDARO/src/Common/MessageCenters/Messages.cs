@@ -205,6 +205,11 @@ namespace ZENDARO.Common.MessageCenters
         S0004,
         TopBottomAdjusted,
         Warning,
+        // Recall notices the GUI logs.
+        MenuPowerStates,
+        MenuPortMismatchWarning,
+        LowBandwidthSettingBackupSettingRecalled,
+        RecallingCalibrationAlgo,
         // Messages of the GUI (dialogs, status bar text, easy test tool recall, motor misstep).
         DefaultMessage,
         RecallErrorCalFileMissing,

@@ -154,11 +154,19 @@ namespace ZENDARO.SysServices.SaveRecall
         LoadVipSetupFailed,
 
         /// <summary>
+        /// Recall notices the GUI reports: the setup changed the source power or the number of
+        /// ports, a backup of low-bandwidth settings was recalled, the calibration algorithm is
+        /// being recalled.
+        /// </summary>
+        SourcePowerChanged,
+        NumberOfPortsChanged,
+        LowBandwidthSettingBackupSettingRecalled,
+        RecallingCalibrationAlgo,
+
+        /// <summary>
         /// The calibration file the setup names is missing
         /// </summary>
-        CalFileMissing,
-
-        Pass = None
+        CalFileMissing
     }
 
     /// <summary>
