@@ -1070,7 +1070,7 @@ namespace ZENDARO.Gui
                         _msgBox.End();
                     }
                 }
-                else if (e.Arg1 == SysServices.SSEnum.ShutDownSrc.Power)
+                else if (e.Arg1 == SysServices.SSEnum.ShutDownSrc.PowerButton)
                 {
                     ShutDown();
                 }
