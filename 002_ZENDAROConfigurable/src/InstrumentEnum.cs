@@ -46,6 +46,9 @@ namespace ZENDARO.Configurable
         ShockLineVNA,
         VNA,
         SpectrumAnalyzer,
-        SINGLE_PORTS
+        SINGLE_PORTS,
+        // Instruments the GUI treats apart (FPGA image check, start key, battery window size).
+        PowerMaster,
+        KS300
     }
 }

@@ -209,7 +209,11 @@ namespace ZENDARO.Common.MessageCenters
         MenuPowerStates,
         MenuPortMismatchWarning,
         LowBandwidthSettingBackupSettingRecalled,
-        RecallingCalibrationAlgo
+        RecallingCalibrationAlgo,
+        // Messages of the GUI (dialogs, status bar text, easy test tool recall, motor misstep).
+        DefaultMessage,
+        RecallErrorCalFileMissing,
+        MOTORMISSTEP,
     };
 
     /// <summary>

@@ -162,6 +162,11 @@ namespace ZENDARO.SysServices.SaveRecall
         NumberOfPortsChanged,
         LowBandwidthSettingBackupSettingRecalled,
         RecallingCalibrationAlgo,
+
+        /// <summary>
+        /// The calibration file the setup names is missing
+        /// </summary>
+        CalFileMissing
     }
 
     /// <summary>
