@@ -146,8 +146,8 @@ namespace ZENDARO.VnaGui
                     EvreRex.ToolBar.Tool buttonOFF = new EvreRex.ToolBar.Tool();
                     buttonOFF.Font = new System.Drawing.Font("Arial", 8F, System.Drawing.FontStyle.Regular);
                     buttonOFF.FontSelected = new System.Drawing.Font("Arial", 8F, System.Drawing.FontStyle.Bold);
-                    buttonOFF.ImageAlignment = EvreRex.ToolBar.Alignment.MiddleCenter;
-                    buttonOFF.TextAlignment = EvreRex.ToolBar.Alignment.MiddleCenter;
+                    buttonOFF.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
+                    buttonOFF.TextAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
                     buttonOFF.ImageMargins.Bottom = 0;
                     buttonOFF.ImageMargins.Left = 0;
                     buttonOFF.ImageMargins.Right = 0;
@@ -205,10 +205,10 @@ namespace ZENDARO.VnaGui
             // toolBar1
             // 
             this.toolBar1.Opacity = ((byte)(0));
-            toolOn.ImageAlignment = EvreRex.ToolBar.Alignment.MiddleCenter;
-            toolOn.TextAlignment = EvreRex.ToolBar.Alignment.MiddleCenter;
-            toolOff.ImageAlignment = EvreRex.ToolBar.Alignment.MiddleCenter;
-            toolOff.TextAlignment = EvreRex.ToolBar.Alignment.MiddleCenter;
+            toolOn.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
+            toolOn.TextAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
+            toolOff.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
+            toolOff.TextAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             this.TitleLabel.BackColorOpacity = ((byte)(150));
             this.TitleLabel.MarginLeftRight = 0;
             this.TitleLabel.MarginTopBottom = 0;

@@ -547,7 +547,7 @@ namespace ZENDARO.VnaGui
             tLabel1.BackColorOpacity = 150;
             tLabel1.MarginLeftRight = 0;
             tLabel1.MarginTopBottom = 0;
-            tImageButton1.ImageAlignment = Alignment.MiddleCenter;
+            tImageButton1.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             tImageButton1.ImageDesignerIcon = (Bitmap)resources.GetObject("tImageButton1.ImageDesignerIcon");
             tImageButton1.ImageDesignerNormal = (Bitmap)resources.GetObject("tImageButton1.ImageDesignerNormal");
             tLabel1.Dock = DockStyle.Top;

@@ -3,15 +3,10 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-using ZENDARO.Gui.Appliances.Information;
-using ZENDARO.Gui.Appliances.SettingsControl;
 using ZENDARO.Gui.Common.Forms.Dialogs;
 using ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.VnaApp.Notification.VnaStatus;
-using ZENDARO.VnaGui.Common.Settings;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.VnaGui.Components.Settings;
 
 namespace ZENDARO.Gui.VnaGui
 {

@@ -6,7 +6,6 @@ using ZENDARO.Common;
 using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Core.CrossCutting;
-using ZENDARO.Core.Exceptions;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Components.StatusInfoBar;
 using ZENDARO.Gui.Common.Menus;

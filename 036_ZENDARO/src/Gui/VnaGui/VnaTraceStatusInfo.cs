@@ -7,7 +7,6 @@ using ZENDARO.Builder;
 using ZENDARO.Common.Parameters;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Gui.VnaGui.Components;
-using ZENDARO.PublicInterface;
 using ZENDARO.VnaApp;
 using ZENDARO.VnaGui.View;
 using ZENDARO.Gui.Common;

@@ -6,7 +6,6 @@ using ZENDARO.Common.Events;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Configurable;
 using ZENDARO.Core.CrossCutting;
-using ZENDARO.Gui.Common.ComponentCenter;
 using ZENDARO.Gui.Common.Components.TextViewer;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
@@ -14,6 +13,7 @@ using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.VnaGui.View;
 using ZENDARO.Gui.Common;
 using static ZENDARO.VnaApp.VnaEnum;
+using InstrumentEnum = ZENDARO.Configurable.InstrumentEnum;
 
 namespace ZENDARO.Gui.VnaGui.ApplicationDebug
 {

@@ -6,6 +6,7 @@ using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.VnaGui.View;
 using ZENDARO.Gui.Common;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
 
 
 namespace ZENDARO.Gui.VnaGui.ApplicationDebug

@@ -1,14 +1,12 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 using ZENDARO.Configurable;
-using ZENDARO.CoreGui.Common.Forms.Dialogs;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.VnaApp;
 using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaGui.View;
-using ZENDARO.Gui.Common.Menus.CompoundMenus;
 using ZENDARO.Builder;
 using System.Collections.Generic;
 using ZENDARO.Gui.Component.Menus;

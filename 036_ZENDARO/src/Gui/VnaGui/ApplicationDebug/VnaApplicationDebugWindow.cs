@@ -9,7 +9,6 @@ using ZENDARO.Gui.Common.Components.TextViewer;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Component.Menus;
 using ZENDARO.Builder;
-using ZENDARO.CoreGui.Common.Forms.Dialogs;
 using OpenNETCF.Windows.Forms;
 
 

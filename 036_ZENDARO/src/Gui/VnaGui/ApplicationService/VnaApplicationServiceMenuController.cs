@@ -1,13 +1,11 @@
 using System.Windows.Forms;
 using ZENDARO.CommonGui.SharedComponents;
-using ZENDARO.CoreGui.Common.Forms.Dialogs;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.VnaGui.ApplicationDebug;
 using ZENDARO.VnaApp;
 using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaGui.View;
-using ZENDARO.Gui.Common.Menus.CompoundMenus;
 
 namespace ZENDARO.Gui.VnaGui.ApplicationService
 {

@@ -4,12 +4,10 @@ using System.Diagnostics.CodeAnalysis;
 using ZENDARO.Core.CrossCutting;
 using static ZENDARO.Core.View.CoreGuiEnum;
 using ZENDARO.Common.Events;
-using ZENDARO.CoreGui.Common;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
-using ZENDARO.Gui.Common.Menus.CompoundMenus;
 
 namespace ZENDARO.Gui.VnaGui.BindingItems
 {

@@ -11,7 +11,6 @@ using ZENDARO.VnaApp;
 using ZENDARO.VnaGui.VnaGui;
 using ZENDARO.VnaGui.View;
 using static ZENDARO.VnaGui.View.GuiEnum;
-using ZENDARO.VnaGui.View.Measurement;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
 
 namespace ZENDARO.Gui.VnaGui.BindingItems

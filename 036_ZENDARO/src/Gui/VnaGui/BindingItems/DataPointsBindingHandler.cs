@@ -8,6 +8,7 @@ using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.VnaGui.VnaCalibration;
 using ZENDARO.VnaGui.View;
 using ZENDARO.VnaGui.VnaGui;
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
 namespace ZENDARO.Gui.VnaGui.BindingItems
 {

@@ -5,6 +5,7 @@ using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using static ZENDARO.VnaApp.VnaEnum;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
 namespace ZENDARO.Gui.VnaGui.BindingItems
 {

@@ -11,7 +11,6 @@ namespace ZENDARO.Gui.VnaGui.Components
 	using ZENDARO.Gui.Component.Menus;
     using ZENDARO.Gui.Components.Menus;
     using ZENDARO.Builder;
-    using ZENDARO.Core.Model;
     using ZENDARO.Gui.DisplayControl;
     using ZENDARO.Gui.VnaGui.Components.Menus;
     using ZENDARO.Gui.VnaGui.VnaCalibration;

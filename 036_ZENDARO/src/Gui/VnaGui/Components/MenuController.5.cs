@@ -25,8 +25,6 @@ namespace ZENDARO.Gui.VnaGui.Components
     using ZENDARO.Gui.VnaGui.Components.CableList;
     using ZENDARO.Gui.VnaGui.DTFAid;
     using ZENDARO.VnaGui.Components.Menus;
-    using ZENDARO.VnaGui.Touch;
-    using ZENDARO.VnaGui.Touch.Enumerations;
 
     /// <summary>
     ///   Vna Menu
@@ -296,17 +294,12 @@ namespace ZENDARO.Gui.VnaGui.Components
             }       
         }
 
-        private void VnaViewUsbVnaDeviceChangedEvent(object sender, TwoParamEventArgs<string, string> e)
+        /// <summary>
+        ///   Activates the menu that is showing again, so that its buttons follow the new state.
+        /// </summary>
+        private void ActivatePostMenuKeyName()
         {
-            ActivatePostMenuKeyName();
-        }
-
-        private void DistanceViewPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
-        {
-            if (Main_Gui.AppMode == ApplicationMenus.MenuVna)
-            {
-                UpdateVnaMenuOnActiveTraceDomainChanged();
-            }
+            HandleMenuKeyActivation(ActiveMenuKeyName);
         }
 
         internal override void CreateDebugMenus()
@@ -585,10 +578,6 @@ namespace ZENDARO.Gui.VnaGui.Components
                     _menuTime.Visible = false;
                     break;
             }
-        }
-
-        private void Repeat(Action doWork, MenuController controller)
-        {
         }
 
         internal override void UnBindButtons()

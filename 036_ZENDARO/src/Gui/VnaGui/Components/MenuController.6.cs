@@ -9,38 +9,24 @@ using ZENDARO.Common.Events;
 using ZENDARO.Configurable;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Core.View;
-using ZENDARO.Dispatch;
-using ZENDARO.Dispatch.Presenter;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
-using ZENDARO.Gui.Common.Menus.Panels;
 using ZENDARO.Gui.Component.Menus;
-using ZENDARO.Gui.Component.SmithChart;
-using ZENDARO.Gui.Model;
 using ZENDARO.Gui.VnaGui;
 using ZENDARO.Gui.VnaGui.BindingItems;
 using ZENDARO.Gui.VnaGui.Components;
 using ZENDARO.Gui.VnaGui.Components.Menus;
-using ZENDARO.Gui.View;
-using ZENDARO.Property.View;
-using ZENDARO.SysServices.Loader.PageLoader;
 using ZENDARO.Vna.Extensions;
-using ZENDARO.VnaApp.Usb;
 using ZENDARO.VnaGui.View;
 using OptionManager;
 using ZENDARO.Common.Extensions;
-using Menu_Gui.PublicControlClassPanels;
 
-using ApObj = ZENDARO.Gui.Common.Menus.MenuItems.TextButton;
-using ZENDARO.UnitedDisplayGui;
-using ZENDARO.Property.Common;
 using ZENDARO.Gui.Properties;
-using MG = Menu_Gui.PublicControlClassPanels;
-using MC = ZENDARO.Gui.Common.Menus.MenuControllers;
 using ME = ZENDARO.Gui.Common.Menus.Enumerations;
 using static ZENDARO.VnaGui.View.GuiEnum;
 using static ZENDARO.VnaApp.VnaEnum;
+using GraphTypeEnum = ZENDARO.VnaApp.VnaEnum.GraphTypeEnum;
 
 
 //definition of the controller
@@ -111,13 +97,14 @@ namespace ZENDARO.Gui.VnaGui.Components
                     _menuCalibration.DisableButton(true);
                 }
             }
+            ActivatePostMenuKeyName();
         }
 
         private bool IsGraphTypeBindByActiveTrace()
         {
             var isBind = false;
             // True only in CA advance mode.
-            if (Main_Gui.AppMode == Menus.Enumerations.ApplicationMenus.MenuCAAdvance)
+            if (Main_Gui.AppMode == ME.ApplicationMenus.MenuCAAdvance)
             {
                 isBind = true;
             }
@@ -129,7 +116,7 @@ namespace ZENDARO.Gui.VnaGui.Components
             var isBind = false;
             // True only when IsKittyHawk holds in CA classic mode, so this and
             // IsGraphTypeBindByActiveTrace are never both true.
-            if (IsKittyHawk() && Main_Gui.AppMode == Menus.Enumerations.ApplicationMenus.MenuCAClassic)
+            if (IsKittyHawk() && Main_Gui.AppMode == ME.ApplicationMenus.MenuCAClassic)
             {
                 isBind = true;
             }
@@ -335,6 +322,10 @@ namespace ZENDARO.Gui.VnaGui.Components
                 && ContainsMenu(_menuDistance))
             {
                 _menuDistance.UpdateMenuUnits();
+            }
+            if (Main_Gui.AppMode == ApplicationMenus.MenuVna)
+            {
+                UpdateVnaMenuOnActiveTraceDomainChanged();
             }
         }
 
@@ -643,7 +634,7 @@ namespace ZENDARO.Gui.VnaGui.Components
         {
             // Limit-line stepping applies only in classic mode, and left and right are ignored. Up
             // and twiddle-up step up; every other key code steps down.
-            if (Main_Gui.AppMode != Menus.Enumerations.ApplicationMenus.MenuCAClassic)
+            if (Main_Gui.AppMode != ME.ApplicationMenus.MenuCAClassic)
             {
                 return;
             }
@@ -731,7 +722,7 @@ namespace ZENDARO.Gui.VnaGui.Components
             var bolTDAvailable = false;
             // Time domain needs both the installed option and VNA mode.
             if ((SystemConfigurable.IsOptionInstalled(SystemOptionBit.TdMeasurement)
-                && Main_Gui.AppMode == Menus.Enumerations.ApplicationMenus.MenuVna)
+                && Main_Gui.AppMode == ME.ApplicationMenus.MenuVna)
                )
             {
                 bolTDAvailable = true;

@@ -3,10 +3,7 @@ namespace ZENDARO.Gui.VnaGui.Components
     using System;
     using System.ComponentModel;
 
-    using EvreRex.MessageBox;
 
-    using ZENDARO.Common.ExceptionManagers;
-    using ZENDARO.Common.Logs;
     using ZENDARO.Common.MessageCenters;
     using ZENDARO.Gui.Common;
     using ZENDARO.Gui.Common.Menus;
@@ -18,16 +15,11 @@ namespace ZENDARO.Gui.VnaGui.Components
     using ZENDARO.Core.View;
     using ZENDARO.VnaGui;
     using ZENDARO.VnaGui.View;
-    using ZENDARO.VnaGui.Executers;
-    using ZENDARO.VnaGui.ViewMemoryCenter;
-    using ZENDARO.VnaAppInterface;
     using ZENDARO.Common.Events;
     using ZENDARO.Vna.Extensions;
     using System.Windows.Forms;
 
     using WaitingBar = EvreRex.WaitingBar.WaitingBar;
-    using ZENDARO.Gui.VnaGui.Components.Menus.CA;
-    using ZENDARO.Gui.VnaGui.Components.Menus.CAClassic;
 
     /// <summary>
     /// controller for all gui menus, display order follow menu add sequence.

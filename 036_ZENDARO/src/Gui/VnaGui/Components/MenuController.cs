@@ -16,39 +16,26 @@ using ZENDARO.Core;
 using ZENDARO.Configurable;
 using ZENDARO.PublicInterfaces;
 using ZENDARO.SysServices;
-using ZENDARO.LogObserver;
 
-using ZENDARO.PublicInterfaces.Communication.Vna;
-using ZENDARO.PublicInterfaces.Communication.Vna.Response;
-using ZENDARO.PublicInterfaces.EventHandlers;
-using ZENDARO.PublicInterfaces.EventHandlers.Vna;
 
-using ZENDARO.Gui.WidgetFactory;
 using ZENDARO.Gui.Component.Menus;
 using ZENDARO.Gui.Components.Menus;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
-using ZENDARO.Gui.VnaGuiDialog;
 
 using ZENDARO.Gui.VnaGui.ClassicModeSelection;
 using ZENDARO.Gui.VnaGui.BindingItems;
 using ZENDARO.Gui.VnaGui.VnaCalibration;
 using ZENDARO.Gui.VnaGui.DTFAid;
-using ZENDARO.Gui.VnaGui.Limit;
-using ZENDARO.Gui.VnaGui.Marker;
 using ZENDARO.Gui.VnaGui.Components.CableList;
 using ZENDARO.Gui.VnaGui.Components.Menus;
 
 using ZENDARO.VnaApp;
 using ZENDARO.VnaGui.Components;
-using ZENDARO.VnaGui.Components.EventHandlers;
 using ZENDARO.VnaGui.Components.Menus;
-using ZENDARO.VnaGui.Limit;
-using ZENDARO.VnaGui.Marker;
 using ZENDARO.VnaGui.VnaGui;
 using ZENDARO.VnaGui.View;
 
-using ZENDARO.Gui.WidgetFactory.POC.OpenNETCF;
 using ZENDARO.Gui.DisplayControl;
 
 namespace ZENDARO.Gui.VnaGui.Components
@@ -214,7 +201,6 @@ namespace ZENDARO.Gui.VnaGui.Components
 
         private System.ComponentModel.IContainer components;
 
-        public IVnaView VnaView { get; }
 
         public ActionListMenu EscEnterMenu { get; private set; }
 

@@ -34,6 +34,7 @@ using ConnectorType = ZENDARO.VnaGui.View.GuiEnum.ConnectorType;
 using OnOffStatus = ZENDARO.Core.View.CoreGuiEnum.OnOffStatus;
 using PortNumberEnum = ZENDARO.Core.MTEnum.PortNumberEnum;
 using TerminatorType = ZENDARO.Common.Terminator.TerminatorType;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
 
 namespace ZENDARO.Gui.VnaGui.VnaCalibration
 {

@@ -5,7 +5,6 @@ using ZENDARO.Gui.Common.Forms.Dialogs;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Utilities;
-using ZENDARO.Gui.VnaGui.Forms;
 using ZENDARO.Core;
 using ZENDARO.Core.CrossCutting;
 using static ZENDARO.Core.MTEnum;
@@ -14,6 +13,7 @@ using ZENDARO.VnaGui.View;
 using static ZENDARO.VnaGui.View.GuiEnum;
 using ZENDARO.Core.View;
 using static ZENDARO.Core.View.CoreGuiEnum;
+using InstrumentEnum = ZENDARO.Configurable.InstrumentEnum;
 
 namespace ZENDARO.Gui.VnaGui.VnaCalibration
 {

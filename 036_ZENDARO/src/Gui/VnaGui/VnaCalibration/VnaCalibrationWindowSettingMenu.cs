@@ -8,6 +8,7 @@ using ZENDARO.Gui.Components.Menus;
 using ZENDARO.VnaGui.VnaGui;
 using System.Collections.Generic;
 using ZENDARO.VnaGui.VnaGui.BindingItems;
+using ZENDARO.Gui.VnaGui.BindingItems;
 using ZENDARO.VnaGui.View;
 using static ZENDARO.VnaGui.View.GuiEnum;
 using ApplicationMenus = ZENDARO.Gui.Common.Menus.Enumerations.ApplicationMenus;

@@ -13,7 +13,6 @@ using ZENDARO.Common.Events;
 using ZENDARO.Gui.VnaGui.BindingItems;
 using ZENDARO.Gui.SharedComponents;
 using ZENDARO.VnaGui.View;
-using ZENDARO.Gui.MessageBoxUiComponents;
 using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
 
 

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Collections;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;

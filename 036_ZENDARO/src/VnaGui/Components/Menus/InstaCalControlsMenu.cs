@@ -8,8 +8,6 @@ using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Common.Events;
 using ZENDARO.Gui.Component.Menus;
 using ZENDARO.Gui.VnaGui.BindingItems;
-using ZENDARO.Gui.VnaGui.Selections;
-using ZENDARO.Gui.VnaGui.VnaGui;
 using ZENDARO.VnaGui.View;
 using ZENDARO.VnaGui.VnaGui;
 

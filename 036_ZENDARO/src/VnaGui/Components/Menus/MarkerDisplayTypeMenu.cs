@@ -3,7 +3,6 @@ using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Common.Events;
-using ZENDARO.Gui.VnaGui.Selections;
 using System.Windows.Forms;
 using ZENDARO.VnaGui.View;
 using ZENDARO.VnaGui.VnaGui;

@@ -12,11 +12,11 @@ using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Common.Events;
 using ZENDARO.Gui.Component.Menus;
-using ZENDARO.Gui.VnaGui.VnaGui;
 using ZENDARO.VnaApp;
 using ZENDARO.VnaGui.View;
 using PostSharp.Aspects;
 using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
+using IMarker = ZENDARO.VnaGui.View.IMarker;
 
 namespace ZENDARO.VnaGui.Components.Menus
 {

@@ -13,13 +13,13 @@ using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.VnaGui.BindingItems;
 using ZENDARO.Vna.Extensions;
-using ZENDARO.Vna.Helpers;
 using ZENDARO.VnaGui.View;
-using EvreRex.MessageBox;
 using VnaGui = ZENDARO.VnaGui.VnaGui;
 using ZENDARO.ServiceHub;
 using OnOffStatus = ZENDARO.Core.View.CoreGuiEnum.OnOffStatus;
 using MarkerType = ZENDARO.VnaGui.View.GuiEnum.MarkerType;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
+using IMarker = ZENDARO.VnaGui.View.IMarker;
 
 namespace ZENDARO.VnaGui.Components.Menus
 {

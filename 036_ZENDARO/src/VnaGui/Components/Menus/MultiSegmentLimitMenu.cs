@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using ZENDARO.Common;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Collections;
 
 using EvreRex.TouchList.CF3;
 

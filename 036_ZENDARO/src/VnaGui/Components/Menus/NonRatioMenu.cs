@@ -2,7 +2,6 @@ using System.Data;
 using System.Windows.Forms;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Collections;
 
 using EvreRex.TouchList.CF3;
 

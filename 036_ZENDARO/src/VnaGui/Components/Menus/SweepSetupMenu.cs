@@ -21,6 +21,10 @@ using ZENDARO.Gui.VnaGui.Components;
 using ZENDARO.Gui.VnaGui.VnaCalibration;
 using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
+using ITrace = ZENDARO.VnaGui.View.ITrace;
+using InstrumentEnum = ZENDARO.Configurable.InstrumentEnum;
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
 #endregion
 

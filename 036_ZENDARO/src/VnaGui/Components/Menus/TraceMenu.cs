@@ -8,6 +8,7 @@ using ZENDARO.Gui.VnaGui.BindingItems;
 using ZENDARO.VnaGui.View;
 using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
 using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
+using ITrace = ZENDARO.VnaGui.View.ITrace;
 
 namespace ZENDARO.VnaGui.Components.Menus
 {

@@ -16,6 +16,7 @@ using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
 using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
+using ITrace = ZENDARO.VnaGui.View.ITrace;
 
 namespace ZENDARO.VnaGui.Components.Menus
 {

@@ -6,7 +6,6 @@ using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaApp;
 using ZENDARO.VnaGui.View;
 using System.Drawing;
-using EvreRex.MessageBox;
 
 namespace ZENDARO.VnaGui.VnaGui.BindingItems
 {

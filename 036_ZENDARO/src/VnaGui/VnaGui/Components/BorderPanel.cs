@@ -1,6 +1,5 @@
 using System.Drawing;
 using EvreRex.ProgressBar;
-using EvreRex.Unified;
 using EvreRex.WaitingBar;
 
 namespace ZENDARO.VnaGui.VnaGui.Components

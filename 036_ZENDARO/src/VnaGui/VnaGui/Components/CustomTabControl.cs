@@ -7,14 +7,10 @@ using EvreRex.TransparentControls;
 using EvreRex.ToolBar;
 using ZENDARO.Gui.Common.Components.Systems;
 using ZENDARO.Gui.Common;
-using ZENDARO.Common.Components;
-using ZENDARO.Gui.Common.Definitions;
 using ZENDARO.Common;
 using ZENDARO.Common.Events;
-using ZENDARO.Common.Forms;
 using ZENDARO.Common.Utilities;
 using ZENDARO.SysServices;
-using ZENDARO.Common.CustomWindow;
 using ZENDARO.Builder;
 namespace ZENDARO.VnaGui.VnaGui.Components
 {
@@ -145,8 +141,8 @@ namespace ZENDARO.VnaGui.VnaGui.Components
                 textNum = "tabPage" + i.ToString();
                 t1.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
                 t1.FontSelected = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
-                t1.ImageAlignment = EvreRex.ToolBar.Alignment.MiddleCenter;
-                t1.TextAlignment = EvreRex.ToolBar.Alignment.MiddleCenter;
+                t1.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
+                t1.TextAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
                 t1.ImageMargins.Bottom = 0;
                 t1.ImageMargins.Left = 2;
                 t1.ImageMargins.Right = 2;

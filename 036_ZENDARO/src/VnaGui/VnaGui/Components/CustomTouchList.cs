@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using ZENDARO.Common.Events;
 using ZENDARO.VnaGui.VnaGui;
 using EvreRex;
+using RowStyle = EvreRex.RowStyle;
 
 namespace ZENDARO.VnaGui.VnaGui.Components
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using EvreRex;
 using ZENDARO.Common;
-using ZENDARO.Common.CustomWindow;
 using ZENDARO.Common.Events;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.VnaApp.VnaEnum;

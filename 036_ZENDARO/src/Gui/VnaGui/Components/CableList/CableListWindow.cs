@@ -1,8 +1,6 @@
 using EvreRex.WaitingBar;
 using ZENDARO.Common;
-using ZENDARO.Common.CustomWindow;
 using ZENDARO.Common.Events;
-using ZENDARO.Gui.Common.Definitions;
 using ZENDARO.Gui.Common.Forms.Dialogs;
 using System.Windows.Forms;
 using ZENDARO.VnaGui.View;

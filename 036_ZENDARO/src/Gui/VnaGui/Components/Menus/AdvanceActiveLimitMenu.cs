@@ -3,29 +3,22 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.MessageCenters;
-using ZENDARO.Core.Presentation.Presenters;
 using ZENDARO.Core.View;
-using ZENDARO.CrossCutting.PostSharp.Aspects;
 using ZENDARO.Gui.Common;
-using ZENDARO.Gui.Common.Dialogs;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.Components.Menus;
 using ZENDARO.Gui.VnaGui.BindingItems;
-using ZENDARO.PublicInterfaces.Mmi;
 using ZENDARO.VnaApp;
-using ZENDARO.VnaApp.Trace;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.Presentation.Presenters;
-using ZENDARO.VnaGui.ViewModel;
 using PostSharp.Aspects;
-using ZENDARO.VnaGui.DialogViews.DialogLimit;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.CommonGui.SharedComponents;
 using LimitTestType = ZENDARO.VnaApp.VnaEnum.LimitTestType;
 using LimitLineMode = ZENDARO.VnaApp.VnaEnum.LimitLineMode;
 using OnOffStatus = ZENDARO.Core.View.CoreGuiEnum.OnOffStatus;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
 
 namespace ZENDARO.Gui.VnaGui.Components.Menus
 {

@@ -2,20 +2,18 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
 {
     using System.Windows.Forms;
 
-    using EvreRex.MessageBox;
 
     using ZENDARO.Common.Events;
-    using ZENDARO.Common.ExceptionManagers;
-    using ZENDARO.Common.Logs;
     using ZENDARO.Gui.Common;
     using ZENDARO.Gui.Common.Menus;
-    using ZENDARO.Gui.Common.Menus.Configurable;
     using static ZENDARO.Gui.Common.Menus.Enumerations;
     using ZENDARO.Gui.Common.Menus.MenuItems;
     using ZENDARO.CommonGui.SharedComponents;
     using ZENDARO.Gui.VnaGui.BindingItems;
     using ZENDARO.VnaGui.View;
     using ZENDARO.Core.View;
+    using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
+    using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
     /// <summary>
     /// <see cref="ZENDARO.Gui.Common.Menus.CollapsibleMenu"/>

@@ -16,6 +16,9 @@ using ZENDARO.Gui.Component.Menus;
 using ZENDARO.Gui.VnaGui.BindingItems;
 using ToggleButton = ZENDARO.Gui.Common.Menus.MenuItems.ToggleButton;
 using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
+using ITrace = ZENDARO.VnaGui.View.ITrace;
+using InstrumentEnum = ZENDARO.Configurable.InstrumentEnum;
 
 namespace ZENDARO.Gui.VnaGui.Components.Menus
 {

@@ -9,27 +9,20 @@ using System.Windows.Forms;
 using ZENDARO.Common.Events;
 using static ZENDARO.Common.Terminator;
 using ZENDARO.Configurable;
-using ZENDARO.CommonGui.Components;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
-using ZENDARO.Gui.Common.Menus.Extensions;
-using ZENDARO.Gui.Common.Menus.Binding;
 using ZENDARO.Gui.Common.Menus.MenuItems;
-using ZENDARO.Gui.Common.Menus.Supports;
-using ZENDARO.Gui.Common.Notifier;
 using ZENDARO.Gui.Common.Utilities;
 using ZENDARO.Gui.Component.Menus;
-using ZENDARO.Gui.Component.Menus.MenuItems;
-using ZENDARO.Gui.Component.Menus.MenuSupportItems;
 using ZENDARO.Gui.Components.Menus;
 using ZENDARO.Gui.VnaGui.VnaCalibration;
-using ZENDARO.SupportClasses;
 using ZENDARO.Gui.VnaGui.BindingItems;
 using ZENDARO.VnaGui.View;
 using static ZENDARO.VnaGui.View.GuiEnum;
-using ZENDARO.PublicInterfaces.PathwaysExperts.Common;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
 
 #endregion // Using Directives

@@ -7,7 +7,6 @@ using static ZENDARO.Common.Terminator;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Collections;
 using ZENDARO.VnaGui.View;
 
 using Binding=System.Windows.Forms.Binding;

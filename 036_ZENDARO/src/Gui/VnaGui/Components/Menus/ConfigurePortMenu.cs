@@ -14,14 +14,14 @@ using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.Component.Menus;
-using ZENDARO.Gui.VnaGui.Common.Helpers;
-using ZENDARO.Gui.VnaGui.View;
 using ZENDARO.SysServices;
 using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.VnaApp;
 using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 using static ZENDARO.VnaGui.View.GuiEnum;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
+using LineType = ZENDARO.VnaApp.VnaEnum.LineType;
 
 namespace ZENDARO.Gui.VnaGui.Components.Menus
 {

@@ -14,6 +14,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
     using Core.CrossCutting;
     using ZENDARO.VnaGui.View;
     using static ZENDARO.VnaGui.View.GuiEnum;
+    using LineType = ZENDARO.VnaApp.VnaEnum.LineType;
 
     /// <summary>
     ///     DTF Setup Advance Menu class is derived from DTFSetupMenu.

@@ -8,6 +8,7 @@ using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.SysServices;
 using ZENDARO.VnaGui.View;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
 
 namespace ZENDARO.Gui.VnaGui.Components.Menus
 {

@@ -9,6 +9,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
     using ZENDARO.VnaGui.View;
     using static ZENDARO.VnaGui.View.GuiEnum;
     using DisplayFormat = ZENDARO.VnaGui.View.GuiEnum.DisplayFormat;
+    using InstrumentEnum = ZENDARO.Configurable.InstrumentEnum;
 
     /// <summary>
     ///     Display menu class is inherited from CollapsibleMenu.

@@ -7,7 +7,6 @@ using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Common.Events;
-using ZENDARO.Gui.MessageBoxUiComponents;
 using static ZENDARO.Common.Terminator;
 using ZENDARO.Configurable;
 using ZENDARO.Core.View;

@@ -11,6 +11,7 @@ using ZENDARO.Gui.VnaGui.VnaCalibration;
 using ZENDARO.VnaApp;
 using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
 namespace ZENDARO.Gui.VnaGui.Components.Menus
 {

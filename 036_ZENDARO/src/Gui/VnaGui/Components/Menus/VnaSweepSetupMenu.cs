@@ -3,7 +3,6 @@ using ZENDARO.Common.Events;
 using ZENDARO.Configurable;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.MenuBars;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using System.Collections.Generic;
 using System.Windows.Forms;
