@@ -352,7 +352,18 @@ namespace ZENDARO.VnaGui.View
             ReturnLossAndDTFReturnLoss,
             SWRAndDTFSWR,
             CableLossAndDTFReturnLoss,
-            A1AndB1
+            A1AndB1,
+            // The VNA graph formats the measurement buttons choose from.
+            LogM,
+            LogPA,
+            Phase,
+            GroupDelay,
+            LinPA,
+            LinPB,
+            LinAB,
+            LinPARatio,
+            LinPBRatio,
+            LinABRatio,
         }
 
         public enum MeasurementFormat

@@ -84,11 +84,11 @@ namespace ZENDARO.Gui.VnaGui
                                 {
                                     FileType = ZENDARO.SysServices.SSEnum.FileType.Measurement,
                                     IsAutoSave = false,
-                                    FilenameExtension = ZENDARO.SysServices.SSConstants.FileExtensionStrings[ZENDARO.SysServices.SSConstants.DatExt],
+                                    FilenameExtension = ZENDARO.SysServices.SSConstants.FileExtensionStrings[(int)ZENDARO.SysServices.SSEnum.FileExtensionEnum.VnaMeasurement],
                                     DialogMngr = ZENDARO.Gui.SharedComponents.GuiManagerFactory.Instance.GetDialogManager()
                                 };
 
-            var ext = ZENDARO.SysServices.SSConstants.FileExtensionStrings[ZENDARO.SysServices.SSConstants.DatExt];
+            var ext = ZENDARO.SysServices.SSConstants.FileExtensionStrings[(int)ZENDARO.SysServices.SSEnum.FileExtensionEnum.VnaMeasurement];
             _datFileInfo = new SaveRecallInfo
                                 {
                                     FileExtension = ext,
@@ -97,11 +97,11 @@ namespace ZENDARO.Gui.VnaGui
                                     SavePermitted = true,
                                     FileManagementPermitted = true,
                                     SuggestedFilename = "Measurement",
-                                    ViewExtEnum = ZENDARO.SysServices.SSEnum.FileExtensionEnum.Dat,
+                                    ViewExtEnum = ZENDARO.SysServices.SSEnum.FileExtensionEnum.VnaMeasurement,
                                     ExtensionList = new[] { ext }
                                 };
 
-            ext = ZENDARO.SysServices.SSConstants.FileExtensionStrings[ZENDARO.SysServices.SSConstants.SVnaExt];
+            ext = ZENDARO.SysServices.SSConstants.FileExtensionStrings[(int)ZENDARO.SysServices.SSEnum.FileExtensionEnum.SVnaMeasurement];
             _sVnaFileInfo = new SaveRecallInfo
             {
                 FileExtension = ext,
@@ -110,11 +110,11 @@ namespace ZENDARO.Gui.VnaGui
                 SavePermitted = true,
                 FileManagementPermitted = true,
                 SuggestedFilename = "Measurement",
-                ViewExtEnum = ZENDARO.SysServices.SSEnum.FileExtensionEnum.SVna,
+                ViewExtEnum = ZENDARO.SysServices.SSEnum.FileExtensionEnum.SVnaMeasurement,
                 ExtensionList = new[] { ext }
             };
 
-            ext = ZENDARO.SysServices.SSConstants.FileExtensionStrings[ZENDARO.SysServices.SSConstants.SetupExt];
+            ext = ZENDARO.SysServices.SSConstants.FileExtensionStrings[(int)ZENDARO.SysServices.SSEnum.FileExtensionEnum.Setup];
             _setupFileInfo = new SaveRecallInfo
             {
                 FileExtension = ext,
@@ -145,7 +145,7 @@ namespace ZENDARO.Gui.VnaGui
 
             // This S2P entry can be neither saved nor recalled. It only appears under file
             // management.
-            ext = ZENDARO.SysServices.SSConstants.FileExtensionStrings[ZENDARO.SysServices.SSConstants.S2PExt];
+            ext = ZENDARO.SysServices.SSConstants.FileExtensionStrings[(int)ZENDARO.SysServices.SSEnum.FileExtensionEnum.S2PRI];
             _s2P = new SaveRecallInfo
             {
                 FileExtension = ext,
@@ -155,13 +155,13 @@ namespace ZENDARO.Gui.VnaGui
                 FileManagementPermitted = true,
                 FullScreen = false,
                 SuggestedFilename = "S2P",
-                ViewExtEnum = ZENDARO.SysServices.SSEnum.FileExtensionEnum.S2P,
+                ViewExtEnum = ZENDARO.SysServices.SSEnum.FileExtensionEnum.S2PRI,
                 ExtensionList = new[] { ext }
             };
 
             // Same extension as _s2P, but this entry only saves and is hidden from file
             // management. It differs from the MA and DB entries in extension and view type.
-            ext = ZENDARO.SysServices.SSConstants.FileExtensionStrings[ZENDARO.SysServices.SSConstants.S2PExt];
+            ext = ZENDARO.SysServices.SSConstants.FileExtensionStrings[(int)ZENDARO.SysServices.SSEnum.FileExtensionEnum.S2PRI];
             _s2pRI = new SaveRecallInfo
                           {
                               FileExtension = ext,
@@ -171,11 +171,11 @@ namespace ZENDARO.Gui.VnaGui
                               FileManagementPermitted = false,
                               FullScreen = false,
                               SuggestedFilename = "S2P",
-                              ViewExtEnum = ZENDARO.SysServices.SSEnum.FileExtensionEnum.S2P,
+                              ViewExtEnum = ZENDARO.SysServices.SSEnum.FileExtensionEnum.S2PRI,
                               ExtensionList = new[] { ext }
                           };
 
-            ext = ZENDARO.SysServices.SSConstants.FileExtensionStrings[ZENDARO.SysServices.SSConstants.S2PMAExt];
+            ext = ZENDARO.SysServices.SSConstants.FileExtensionStrings[(int)ZENDARO.SysServices.SSEnum.FileExtensionEnum.S2PMA];
             _s2pMA = new SaveRecallInfo
             {
                 FileExtension = ext,
@@ -185,11 +185,11 @@ namespace ZENDARO.Gui.VnaGui
                 FileManagementPermitted = false,
                 FullScreen = false,
                 SuggestedFilename = "S2P",
-                ViewExtEnum = ZENDARO.SysServices.SSEnum.FileExtensionEnum.S2P_MA,
+                ViewExtEnum = ZENDARO.SysServices.SSEnum.FileExtensionEnum.S2PMA,
                 ExtensionList = new[] { ext }
             };
 
-            ext = ZENDARO.SysServices.SSConstants.FileExtensionStrings[ZENDARO.SysServices.SSConstants.S2PDBExt];
+            ext = ZENDARO.SysServices.SSConstants.FileExtensionStrings[(int)ZENDARO.SysServices.SSEnum.FileExtensionEnum.S2PDB];
             _s2pDB = new SaveRecallInfo
             {
                 FileExtension = ext,
@@ -199,11 +199,11 @@ namespace ZENDARO.Gui.VnaGui
                 FileManagementPermitted = false,
                 FullScreen = false,
                 SuggestedFilename = "S2P",
-                ViewExtEnum = ZENDARO.SysServices.SSEnum.FileExtensionEnum.S2P_DB,
+                ViewExtEnum = ZENDARO.SysServices.SSEnum.FileExtensionEnum.S2PDB,
                 ExtensionList = new[] { ext }
             };
 
-            ext = ZENDARO.SysServices.SSConstants.FileExtensionStrings[ZENDARO.SysServices.SSConstants.TxtExt];
+            ext = ZENDARO.SysServices.SSConstants.FileExtensionStrings[(int)ZENDARO.SysServices.SSEnum.FileExtensionEnum.Text];
             _textFileInfo = new SaveRecallInfo
             {
                 FileExtension = ext,
@@ -213,11 +213,11 @@ namespace ZENDARO.Gui.VnaGui
                 FileManagementPermitted = true,
                 FullScreen = false,
                 SuggestedFilename = "Text",
-                ViewExtEnum = ZENDARO.SysServices.SSEnum.FileExtensionEnum.Txt,
+                ViewExtEnum = ZENDARO.SysServices.SSEnum.FileExtensionEnum.Text,
                 ExtensionList = new[] { ext }
             };
 
-            ext = ZENDARO.SysServices.SSConstants.FileExtensionStrings[ZENDARO.SysServices.SSConstants.CsvExt];
+            ext = ZENDARO.SysServices.SSConstants.FileExtensionStrings[(int)ZENDARO.SysServices.SSEnum.FileExtensionEnum.CSV];
             _csvFileInfo = new SaveRecallInfo
             {
                 FileExtension = ext,
@@ -227,7 +227,7 @@ namespace ZENDARO.Gui.VnaGui
                 FileManagementPermitted = true,
                 FullScreen = false,
                 SuggestedFilename = "CSV",
-                ViewExtEnum = ZENDARO.SysServices.SSEnum.FileExtensionEnum.Csv,
+                ViewExtEnum = ZENDARO.SysServices.SSEnum.FileExtensionEnum.CSV,
                 ExtensionList = new[] { ext }
             };
 
@@ -247,8 +247,8 @@ namespace ZENDARO.Gui.VnaGui
                                     {
                                         ZENDARO.SysServices.SSConstants.FileExtensionStrings[3],
                                         ZENDARO.SysServices.SSConstants.FileExtensionStrings[4],
-                                        ZENDARO.SysServices.SSConstants.FileExtensionStrings[ZENDARO.SysServices.SSConstants.DatExt],
-                                        ZENDARO.SysServices.SSConstants.FileExtensionStrings[ZENDARO.SysServices.SSConstants.SetupExt]
+                                        ZENDARO.SysServices.SSConstants.FileExtensionStrings[(int)ZENDARO.SysServices.SSEnum.FileExtensionEnum.VnaMeasurement],
+                                        ZENDARO.SysServices.SSConstants.FileExtensionStrings[(int)ZENDARO.SysServices.SSEnum.FileExtensionEnum.Setup]
                                     };
             // VNA mode uses this list instead of _siteMasterAllExtList. GetAllExtensionList picks
             // between them the same way.
@@ -256,12 +256,12 @@ namespace ZENDARO.Gui.VnaGui
                              {
                                  ZENDARO.SysServices.SSConstants.FileExtensionStrings[3],
                                  ZENDARO.SysServices.SSConstants.FileExtensionStrings[4],
-                                 ZENDARO.SysServices.SSConstants.FileExtensionStrings[ZENDARO.SysServices.SSConstants.SVnaExt],
-                                 ZENDARO.SysServices.SSConstants.FileExtensionStrings[ZENDARO.SysServices.SSConstants.SetupExt]
+                                 ZENDARO.SysServices.SSConstants.FileExtensionStrings[(int)ZENDARO.SysServices.SSEnum.FileExtensionEnum.SVnaMeasurement],
+                                 ZENDARO.SysServices.SSConstants.FileExtensionStrings[(int)ZENDARO.SysServices.SSEnum.FileExtensionEnum.Setup]
                              };
             // The JPEG entry and the two full-image entries are full screen and stay out of file
             // management.
-            ext = ZENDARO.SysServices.SSConstants.FileExtensionStrings[ZENDARO.SysServices.SSConstants.ImageExt];
+            ext = ZENDARO.SysServices.SSConstants.FileExtensionStrings[(int)ZENDARO.SysServices.SSEnum.FileExtensionEnum.JPEG];
             _jpegFileInfo = new SaveRecallInfo
                                 {
                                     FileExtension = ext,
@@ -363,26 +363,26 @@ namespace ZENDARO.Gui.VnaGui
                     _keysName[0] = "Mode";
                 }
                 _keysName[5] = "MeasDisp";
-                _keysName[1] = ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeysString[(int) ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeys.Scale];
+                _keysName[1] = ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeysString[(int) ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeys.FreqDist];
             }
             else
             {
-                _keysName[0] = ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeysString[(int)ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeys.Response];
-                _keysName[5] = ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeysString[(int)ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeys.Display];
+                _keysName[0] = ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeysString[(int)ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeys.Measurement];
+                _keysName[5] = ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeysString[(int)ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeys.Limit];
                 // Key 1 becomes FreqTimeDist only in VNA mode with the TimeDomain option
                 // installed. Every other case gets Scale.
-                if (Main_Gui.AppMode == ZENDARO.Gui.Common.Menus.Enumerations.ApplicationMenus.MenuVna && ZENDARO.Configurable.SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain))
+                if (Main_Gui.AppMode == ZENDARO.Gui.Common.Menus.Enumerations.ApplicationMenus.MenuVna && ZENDARO.Configurable.SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2))
                 {
                     _keysName[1] = "FreqTimeDist";
                 }
                 else
                 {
-                    _keysName[1] = ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeysString[(int)ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeys.Scale];
+                    _keysName[1] = ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeysString[(int)ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeys.FreqDist];
                 }
             }
-            _keysName[2] = ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeysString[(int)ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeys.Trace];
-            _keysName[3] = ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeysString[(int)ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeys.Marker];
-            _keysName[4] = ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeysString[(int)ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeys.System];
+            _keysName[2] = ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeysString[(int)ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeys.Amplitude];
+            _keysName[3] = ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeysString[(int)ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeys.Calibration];
+            _keysName[4] = ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeysString[(int)ZENDARO.VnaGui.VnaGui.MenuEnum.VnaMenuKeys.Marker];
         }
 
         /// <summary>
@@ -569,13 +569,13 @@ namespace ZENDARO.Gui.VnaGui
             string graphType = null;
             switch (ActiveTraceView.TraceType)
             {
-                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.Vswr:
+                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.SWR:
                     graphType = "VSWR";
                     break;
-                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.DtfRl:
+                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.DTFReturnLoss:
                     graphType = "DTF-RL";
                     break;
-                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.DtfVswr:
+                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.DTFSwr:
                     graphType = "DTF-VSWR";
                     break;
                 case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.CableLoss:
@@ -584,13 +584,13 @@ namespace ZENDARO.Gui.VnaGui
                 case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.ReturnLoss:
                     graphType = "RL";
                     break;
-                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.Trl2Port:
+                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.Transmission:
                     graphType = "TR2P";
                     break;
-                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.ThruResponse:
+                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.ScalarCableLoss:
                     graphType = "TRES";
                     break;
-                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.Spectrum:
+                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.SMITH:
                     graphType = "SC";
                     break;
                 case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.Phase:
@@ -625,7 +625,7 @@ namespace ZENDARO.Gui.VnaGui
                 string traceID = "[" + ConvertTraceTypeToGuiName(trace.TraceType) + "]";
                 // Trace1 starts the string. A trace that is not Trace1 appends to what is already
                 // there; when nothing came before, null plus "+" gives a leading "+".
-                if (trace.TraceNumber == ZENDARO.VnaApp.VnaEnum.TraceEnum.Trace1)
+                if (trace.TraceNumber == ZENDARO.VnaApp.VnaEnum.TraceEnum.Tr1)
                 {
                     fileNameString = traceID;
                 }
@@ -693,13 +693,13 @@ namespace ZENDARO.Gui.VnaGui
             string graphType = null;
             switch (traceType)
             {
-                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.Vswr:
+                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.SWR:
                     graphType = "VSWR";
                     break;
-                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.DtfRl:
+                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.DTFReturnLoss:
                     graphType = "DTF-RL";
                     break;
-                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.DtfVswr:
+                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.DTFSwr:
                     graphType = "DTF-VSWR";
                     break;
                 case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.CableLoss:
@@ -708,13 +708,13 @@ namespace ZENDARO.Gui.VnaGui
                 case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.ReturnLoss:
                     graphType = "RL";
                     break;
-                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.Trl2Port:
+                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.Transmission:
                     graphType = "TR2P";
                     break;
-                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.ThruResponse:
+                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.ScalarCableLoss:
                     graphType = "TRES";
                     break;
-                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.Spectrum:
+                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.SMITH:
                     graphType = "SC";
                     break;
                 case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.Phase:
@@ -723,16 +723,16 @@ namespace ZENDARO.Gui.VnaGui
                 case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.GroupDelay:
                     graphType = "GD";
                     break;
-                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.A1:
+                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.LogMagA1:
                     graphType = "A1";
                     break;
-                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.B1:
+                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.LogMagB1:
                     graphType = "B1";
                     break;
-                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.A2:
+                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.LogMagA2:
                     graphType = "A2";
                     break;
-                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.B2:
+                case ZENDARO.VnaGui.View.GuiEnum.TraceTypeEnum.LogMagB2:
                     graphType = "B2";
                     break;
             }
@@ -748,37 +748,37 @@ namespace ZENDARO.Gui.VnaGui
             string fileName = null;
             switch (VnaView.MeasurementType)
             {
-                case ZENDARO.VnaGui.View.GuiEnum.MeasurementType.AOnly:
+                case ZENDARO.VnaGui.View.GuiEnum.MeasurementType.A1:
                     fileName = "A1";
                     break;
-                case ZENDARO.VnaGui.View.GuiEnum.MeasurementType.AAndB:
+                case ZENDARO.VnaGui.View.GuiEnum.MeasurementType.A1AndB1:
                     fileName = "A1&B1";
                     break;
-                case ZENDARO.VnaGui.View.GuiEnum.MeasurementType.BOnly:
+                case ZENDARO.VnaGui.View.GuiEnum.MeasurementType.B1:
                     fileName = "B1";
                     break;
                 case ZENDARO.VnaGui.View.GuiEnum.MeasurementType.CableLoss:
                     fileName = "CL";
                     break;
-                case ZENDARO.VnaGui.View.GuiEnum.MeasurementType.CableLossDtf:
+                case ZENDARO.VnaGui.View.GuiEnum.MeasurementType.CableLossAndDTFReturnLoss:
                     fileName = "CL&DTF-RL";
                     break;
-                case ZENDARO.VnaGui.View.GuiEnum.MeasurementType.DtfRl:
+                case ZENDARO.VnaGui.View.GuiEnum.MeasurementType.DTFReturnLoss:
                     fileName = "DTF-RL";
                     break;
-                case ZENDARO.VnaGui.View.GuiEnum.MeasurementType.DtfVswr:
+                case ZENDARO.VnaGui.View.GuiEnum.MeasurementType.DTFSWR:
                     fileName = "DTF-VSWR";
                     break;
                 case ZENDARO.VnaGui.View.GuiEnum.MeasurementType.ReturnLoss:
                     fileName = "RL";
                     break;
-                case ZENDARO.VnaGui.View.GuiEnum.MeasurementType.ReturnLossDtf:
+                case ZENDARO.VnaGui.View.GuiEnum.MeasurementType.ReturnLossAndDTFReturnLoss:
                     fileName = "RL&DTF-RL";
                     break;
-                case ZENDARO.VnaGui.View.GuiEnum.MeasurementType.Vswr:
+                case ZENDARO.VnaGui.View.GuiEnum.MeasurementType.SWR:
                     fileName = "VSWR";
                     break;
-                case ZENDARO.VnaGui.View.GuiEnum.MeasurementType.VswrDtf:
+                case ZENDARO.VnaGui.View.GuiEnum.MeasurementType.SWRAndDTFSWR:
                     fileName = "VSWR&DTF-VSWR";
                     break;
             }

@@ -65,17 +65,17 @@ namespace ZENDARO.Gui.VnaGui
             // colours are still copied to both strips.
             switch (SystemControlView.ColorScheme)
             {
-                case ColorScheme.DayTime:
+                case ColorScheme.Daytime:
                     BackgroundColor = ColorSchemeAttributes.DayTimeColor[0];
                     FontColor = ColorSchemeAttributes.DayTimeColor[1];
                     BorderColor = ColorSchemeAttributes.DayTimeColor[2];
                     break;
-                case ColorScheme.NightTime:
+                case ColorScheme.Nighttime:
                     BackgroundColor = ColorSchemeAttributes.NightTimeColor[0];
                     FontColor = ColorSchemeAttributes.NightTimeColor[1];
                     BorderColor = ColorSchemeAttributes.NightTimeColor[2];
                     break;
-                case ColorScheme.Default:
+                case ColorScheme.Standard:
                     BackgroundColor = ColorSchemeAttributes.DefaultColor[0];
                     FontColor = ColorSchemeAttributes.DefaultColor[1];
                     BorderColor = ColorSchemeAttributes.DefaultColor[2];
@@ -123,14 +123,14 @@ namespace ZENDARO.Gui.VnaGui
             _bottomStatusInfo.OnActivation();
             // Here, unlike the status bars, the handler is not removed first. Each OnActivation
             // must be matched by an OnDeactivation, or the handler runs more than once per change.
-            SystemControlView.PropertyChanged += SystemViewPropertyChanged;
+            ((INotifyPropertyChanged)SystemControlView).PropertyChanged += SystemViewPropertyChanged;
         }
 
         public void OnDeactivation()
         {
             _topStatusInfo.OnDeactivation();
             _bottomStatusInfo.OnDeactivation();
-            SystemControlView.PropertyChanged -= SystemViewPropertyChanged;
+            ((INotifyPropertyChanged)SystemControlView).PropertyChanged -= SystemViewPropertyChanged;
         }
     }
 }

@@ -84,12 +84,12 @@ namespace ZENDARO.Gui.VnaGui
             
 
             ResourceManager.Instance.CultureChanged += InstanceCultureChanged;
-            _sweepView.PropertyChanged += SweepViewPropertyChanged;
-            _externalReferenceView.PropertyChanged += ExternalReferencePropertyChanged;
-            _refPlaneView.PropertyChanged += ReferencePlaneViewPropertyChanged;
+            ((INotifyPropertyChanged)_sweepView).PropertyChanged += SweepViewPropertyChanged;
+            ((INotifyPropertyChanged)_externalReferenceView).PropertyChanged += ExternalReferencePropertyChanged;
+            ((INotifyPropertyChanged)_refPlaneView).PropertyChanged += ReferencePlaneViewPropertyChanged;
             // Exactly two reference ports are assumed. Index 0 is P1 and index 1 is P2.
-            _refPlaneView.ReferencePorts[0].PropertyChanged += ReferencePortPropertyChanged;
-            _refPlaneView.ReferencePorts[1].PropertyChanged += ReferencePortPropertyChanged;
+            ((INotifyPropertyChanged)_refPlaneView.ReferencePorts[0]).PropertyChanged += ReferencePortPropertyChanged;
+            ((INotifyPropertyChanged)_refPlaneView.ReferencePorts[1]).PropertyChanged += ReferencePortPropertyChanged;
         
 
             // The handlers only react to later changes, so the current state is drawn once here.
@@ -106,12 +106,12 @@ namespace ZENDARO.Gui.VnaGui
 
             ResourceManager.Instance.CultureChanged -= InstanceCultureChanged;
 
-            _externalReferenceView.PropertyChanged -= ExternalReferencePropertyChanged;
-            _sweepView.PropertyChanged -= SweepViewPropertyChanged;
-            _refPlaneView.PropertyChanged -= ReferencePlaneViewPropertyChanged;
+            ((INotifyPropertyChanged)_externalReferenceView).PropertyChanged -= ExternalReferencePropertyChanged;
+            ((INotifyPropertyChanged)_sweepView).PropertyChanged -= SweepViewPropertyChanged;
+            ((INotifyPropertyChanged)_refPlaneView).PropertyChanged -= ReferencePlaneViewPropertyChanged;
 
-            _refPlaneView.ReferencePorts[0].PropertyChanged -= ReferencePortPropertyChanged;
-            _refPlaneView.ReferencePorts[1].PropertyChanged -= ReferencePortPropertyChanged;
+            ((INotifyPropertyChanged)_refPlaneView.ReferencePorts[0]).PropertyChanged -= ReferencePortPropertyChanged;
+            ((INotifyPropertyChanged)_refPlaneView.ReferencePorts[1]).PropertyChanged -= ReferencePortPropertyChanged;
         }
 
         /// <summary>
@@ -255,8 +255,8 @@ namespace ZENDARO.Gui.VnaGui
         [CrossThreadMethod(true)]
         private void UpdateRefPlaneLengthContent(StatusItem item)
         {
-            // Distance2 is the default. Time mode replaces it with Time, and the mil unit replaces
-            // it with MilDistance2.
+            // Metres are the default. Time mode replaces them with time, and the feet unit replaces
+            // them with feet.
             var terminatorType = TerminatorType.Distance2;
 
             string d1;
@@ -274,7 +274,7 @@ namespace ZENDARO.Gui.VnaGui
             }
             else
             {
-                if (_distanceView.DistanceUnit == SSEnum.DistanceUnit.mil)
+                if (_distanceView.DistanceUnit == SSEnum.DistanceUnit.Ft)
                 {
                     terminatorType = TerminatorType.MilDistance2;
                 }

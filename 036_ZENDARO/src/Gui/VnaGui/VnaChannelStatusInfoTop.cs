@@ -82,8 +82,8 @@ namespace ZENDARO.Gui.VnaGui
             _swepControlView = (ISweepControl)((Components.MenuController)MenuController).VnaView.Sweep;
             _sweepView = ((Components.MenuController)MenuController).VnaView.Sweep;
             ResourceManager.Instance.CultureChanged += InstanceCultureChanged;
-            _swepControlView.PropertyChanged += SweepControlViewPropertyChanged;
-            _sweepView.PropertyChanged += SweepViewPropertyChanged;
+            ((INotifyPropertyChanged)_swepControlView).PropertyChanged += SweepControlViewPropertyChanged;
+            ((INotifyPropertyChanged)_sweepView).PropertyChanged += SweepViewPropertyChanged;
             _sweepView.AveragingCountUpdatedEvent += SweepAveragingCountUpdatedEvent;
             // Fills every item once after subscribing, because the items still hold their
             // placeholder text until then.
@@ -98,8 +98,8 @@ namespace ZENDARO.Gui.VnaGui
         {
             base.RemovedEvents();
             ResourceManager.Instance.CultureChanged -= InstanceCultureChanged;
-            _swepControlView.PropertyChanged -= SweepControlViewPropertyChanged;
-            _sweepView.PropertyChanged -= SweepViewPropertyChanged;
+            ((INotifyPropertyChanged)_swepControlView).PropertyChanged -= SweepControlViewPropertyChanged;
+            ((INotifyPropertyChanged)_sweepView).PropertyChanged -= SweepViewPropertyChanged;
             _sweepView.AveragingCountUpdatedEvent -= SweepAveragingCountUpdatedEvent;
         }
         #endregion
@@ -320,7 +320,7 @@ namespace ZENDARO.Gui.VnaGui
                 case GuiEnum.SweepType.Continuous:
                     sweepText = "Cont";
                     break;
-                case GuiEnum.SweepType.External:
+                case GuiEnum.SweepType.ExternalTrigger:
                     sweepText = "Ext";
                     break;
             }

@@ -345,7 +345,7 @@ namespace ZENDARO.Gui.VnaGui
         {
             switch (SystemControlView.ColorScheme)
             {
-                case GuiEnum.ColorScheme.DayTime:
+                case GuiEnum.ColorScheme.Daytime:
                     // Each colour array holds the background at index 0, the font colour at index
                     // 1 and the border at index 2. A scheme not listed here keeps the previous
                     // colours.
@@ -353,12 +353,12 @@ namespace ZENDARO.Gui.VnaGui
                     _fontColor = ColorSchemeAttributes.DayTimeColor[1];
                     _borderColor = ColorSchemeAttributes.DayTimeColor[2];
                     break;
-                case GuiEnum.ColorScheme.NightTime:
+                case GuiEnum.ColorScheme.Nighttime:
                     _backColor = ColorSchemeAttributes.NightTimeColor[0];
                     _fontColor = ColorSchemeAttributes.NightTimeColor[1];
                     _borderColor = ColorSchemeAttributes.NightTimeColor[2];
                     break;
-                case GuiEnum.ColorScheme.Default:
+                case GuiEnum.ColorScheme.Standard:
                     _backColor = ColorSchemeAttributes.DefaultColor[0];
                     _fontColor = ColorSchemeAttributes.DefaultColor[1];
                     _borderColor = ColorSchemeAttributes.DefaultColor[2];
@@ -392,13 +392,13 @@ namespace ZENDARO.Gui.VnaGui
 
             switch (_rfCalView.CalValidStatus)
             {
-                case GuiEnum.CalValidStatus.Ok_Fingerprint_Valid:
+                case GuiEnum.CalValidStatus.Ok:
                     content = "OK";
                     fontColor = Color.Green;
                     content += GetExistingCalType();
                     UpdateCalStatus(content, fontColor);
                     break;
-                case GuiEnum.CalValidStatus.X_Fingerprint_Invalid:
+                case GuiEnum.CalValidStatus.NotOk:
                     content = "X";
                     fontColor = Color.Red;
                     content += GetExistingCalType();
@@ -409,13 +409,13 @@ namespace ZENDARO.Gui.VnaGui
                     break;
                 // For the Default scheme the colour stays the White set at the top. Statuses not
                 // listed in this switch leave the item as it was.
-                case GuiEnum.CalValidStatus.Off_User_Cal:
+                case GuiEnum.CalValidStatus.NA:
                     switch (SystemControlView.ColorScheme)
                     {
-                        case GuiEnum.ColorScheme.DayTime:
+                        case GuiEnum.ColorScheme.Daytime:
                             fontColor = Color.Black;
                             break;
-                        case GuiEnum.ColorScheme.NightTime:
+                        case GuiEnum.ColorScheme.Nighttime:
                             fontColor = Color.OrangeRed;
                             break;
                     }
@@ -496,13 +496,13 @@ namespace ZENDARO.Gui.VnaGui
 
             switch (_sweepView.SweepType)
             {
-                case GuiEnum.SweepType.ContinuousSweep:
+                case GuiEnum.SweepType.Continuous:
                     type = "ContinuousSweep";
                     break;
-                case GuiEnum.SweepType.ExtTrigger:
+                case GuiEnum.SweepType.ExternalTrigger:
                     type = "ExtTrigger";
                     break;
-                case GuiEnum.SweepType.SingleSweep:
+                case GuiEnum.SweepType.Single:
                     type = "Single";
                     break;
             }
@@ -576,7 +576,7 @@ namespace ZENDARO.Gui.VnaGui
         {
             // The handlers are detached from the old trace before _traceView is replaced. Once the
             // field points at the new trace, the old one can no longer be reached to unsubscribe.
-            _traceView.PropertyChanged -= ActiveTracePropertyChanged;
+            ((INotifyPropertyChanged)_traceView).PropertyChanged -= ActiveTracePropertyChanged;
             _traceView.AverageCableLossUpdateEvent -= ActiveTraceAverageCableLossUpdateEvent;
 
             var amplitude = _traceView.AmplitudeCollection;
@@ -584,7 +584,7 @@ namespace ZENDARO.Gui.VnaGui
 
             _traceView = _vnaView.LiveTraces.ActiveTrace;
 
-            _traceView.PropertyChanged += ActiveTracePropertyChanged;
+            ((INotifyPropertyChanged)_traceView).PropertyChanged += ActiveTracePropertyChanged;
             _traceView.AverageCableLossUpdateEvent += ActiveTraceAverageCableLossUpdateEvent;
             UpdateCableLoss();
                      
@@ -609,7 +609,7 @@ namespace ZENDARO.Gui.VnaGui
 
             // Smoothing is shown only in the TIME sweep domain. The start and stop frequency items
             // are hidden in that domain instead.
-            _smoothingItem.Visible = _traceView.SweepDomain == VnaEnum.SweepDomainEnum.TIME;
+            _smoothingItem.Visible = _traceView.SweepDomain == VnaEnum.SweepDomainEnum.Time;
             var tmpSmoothingPercentage = _traceView.SmoothingPercentage.Split(',');
             // Only the first comma-separated field is tested. A value such as "0,x" shows "0
             // (OFF)", and any other value is shown through ToPresentationFormat.
@@ -621,7 +621,7 @@ namespace ZENDARO.Gui.VnaGui
         private void UpdateCableLoss()
         {
             // Cable loss is shown only while the active amplitude scale is Loglin.
-            _avgCableLossItem.Visible = _traceView.AmplitudeCollection.ActiveAmplitudeType == VnaEnum.ScaleTypeEnum.ScaleLoglin;
+            _avgCableLossItem.Visible = _traceView.AmplitudeCollection.ActiveAmplitudeType == VnaEnum.ScaleTypeEnum.CableLoss;
             // Commas become spaces and " Avg" is appended, so "a,b" shows as "a b Avg".
             _avgCableLossItem.UpdateContent(1,_traceView.AverageCableLoss.Replace(",", " ") +" Avg");
             _avgCableLossItem.Invalidate();
@@ -630,8 +630,8 @@ namespace ZENDARO.Gui.VnaGui
         [CrossThreadMethod(true)]
         private void UpdateFreqItem()
         {
-            _startFreqItem.Visible = !(_traceView.SweepDomain == VnaEnum.SweepDomainEnum.TIME);
-            _stopFreqItem.Visible = !(_traceView.SweepDomain == VnaEnum.SweepDomainEnum.TIME);
+            _startFreqItem.Visible = !(_traceView.SweepDomain == VnaEnum.SweepDomainEnum.Time);
+            _stopFreqItem.Visible = !(_traceView.SweepDomain == VnaEnum.SweepDomainEnum.Time);
             if (Main_Gui.AppMode == ApplicationMenus.MenuCAClassic)
             {
                 // The start and stop items always share one menu key. In CA Classic mode they open
@@ -692,13 +692,13 @@ namespace ZENDARO.Gui.VnaGui
             UpdateColorScheme();
             UpdateCultureChanged();                        
 
-            _freqView.PropertyChanged += FrequencyPropertyChanged;
-            _sweepView.PropertyChanged += SweepViewPropertyChanged;
+            ((INotifyPropertyChanged)_freqView).PropertyChanged += FrequencyPropertyChanged;
+            ((INotifyPropertyChanged)_sweepView).PropertyChanged += SweepViewPropertyChanged;
             _sweepView.AveragingCountUpdatedEvent += SweepAveragingCountUpdatedEvent;
             ResourceManager.Instance.CultureChanged += InstanceCultureChanged;
-            SystemControlView.PropertyChanged += SystemControlViewPropertyChanged;
-            _rfCalView.PropertyChanged += RFCalViewPropertyChanged;
-            _vnaView.ExternalReference.PropertyChanged += ExternalReferencePropertyChanged;          
+            ((INotifyPropertyChanged)SystemControlView).PropertyChanged += SystemControlViewPropertyChanged;
+            ((INotifyPropertyChanged)_rfCalView).PropertyChanged += RFCalViewPropertyChanged;
+            ((INotifyPropertyChanged)_vnaView.ExternalReference).PropertyChanged += ExternalReferencePropertyChanged;          
          
             // _traceView already holds the active trace here. The removals at the start of
             // UpdateActiveTraceView find nothing to remove, and removing a handler that was never
@@ -712,15 +712,15 @@ namespace ZENDARO.Gui.VnaGui
             // Every subscription made in OnActivation and UpdateActiveTraceView is removed here.
             // The trace handlers come off the current _traceView, which is the last trace they
             // were added to.
-            _freqView.PropertyChanged -= FrequencyPropertyChanged;
-            _sweepView.PropertyChanged -= SweepViewPropertyChanged;
+            ((INotifyPropertyChanged)_freqView).PropertyChanged -= FrequencyPropertyChanged;
+            ((INotifyPropertyChanged)_sweepView).PropertyChanged -= SweepViewPropertyChanged;
             _sweepView.AveragingCountUpdatedEvent -= SweepAveragingCountUpdatedEvent;
             ResourceManager.Instance.CultureChanged -= InstanceCultureChanged;
-            SystemControlView.PropertyChanged -= SystemControlViewPropertyChanged;
-            _rfCalView.PropertyChanged -= RFCalViewPropertyChanged;
-            _vnaView.ExternalReference.PropertyChanged -= ExternalReferencePropertyChanged;
+            ((INotifyPropertyChanged)SystemControlView).PropertyChanged -= SystemControlViewPropertyChanged;
+            ((INotifyPropertyChanged)_rfCalView).PropertyChanged -= RFCalViewPropertyChanged;
+            ((INotifyPropertyChanged)_vnaView.ExternalReference).PropertyChanged -= ExternalReferencePropertyChanged;
             _traceView.AverageCableLossUpdateEvent -= ActiveTraceAverageCableLossUpdateEvent;
-            _traceView.PropertyChanged -= ActiveTracePropertyChanged;
+            ((INotifyPropertyChanged)_traceView).PropertyChanged -= ActiveTracePropertyChanged;
 
             var amplitude = _traceView.AmplitudeCollection;
             amplitude.ActiveAmplitudeChangedEvent -= AmplitudeCollectionActiveAmplitudeChangedEvent;              

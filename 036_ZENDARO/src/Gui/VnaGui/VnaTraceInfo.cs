@@ -77,11 +77,11 @@ namespace ZENDARO.Gui.VnaGui
 				// most one handler. The new value must be non-null.
 				if (_rfCalView != null)
 				{
-					_rfCalView.PropertyChanged -= RFCalViewPropertyChanged;
+					((INotifyPropertyChanged)_rfCalView).PropertyChanged -= RFCalViewPropertyChanged;
 				}
 
 				_rfCalView = value;
-				_rfCalView.PropertyChanged += RFCalViewPropertyChanged;
+				((INotifyPropertyChanged)_rfCalView).PropertyChanged += RFCalViewPropertyChanged;
 			}
 		}
 
@@ -93,7 +93,7 @@ namespace ZENDARO.Gui.VnaGui
 			{
 				if (_traceView != null)
 				{
-					_traceView.PropertyChanged -= TraceViewPropertyChanged;
+					((INotifyPropertyChanged)_traceView).PropertyChanged -= TraceViewPropertyChanged;
 				}
 
 				// The old buffer and collection must be unhooked before the assignments below,
@@ -110,13 +110,13 @@ namespace ZENDARO.Gui.VnaGui
 
                 if (_amplitudeCollectionView != null)
                 {
-                    _amplitudeCollectionView.PropertyChanged -= TraceViewAmplitudeCollectionPropertyChanged;
+                    ((INotifyPropertyChanged)_amplitudeCollectionView).PropertyChanged -= TraceViewAmplitudeCollectionPropertyChanged;
                 }
 
                 _amplitudeCollectionView = _traceView.AmplitudeCollection;
-                _traceView.PropertyChanged += TraceViewPropertyChanged;
+                ((INotifyPropertyChanged)_traceView).PropertyChanged += TraceViewPropertyChanged;
 				_memoryBufferView.ResponseTypeChangedEvent += MemoryBufferViewResponseTypeChangedEvent;
-				_amplitudeCollectionView.PropertyChanged += TraceViewAmplitudeCollectionPropertyChanged;
+				((INotifyPropertyChanged)_amplitudeCollectionView).PropertyChanged += TraceViewAmplitudeCollectionPropertyChanged;
 			}
 		}
 
@@ -145,13 +145,13 @@ namespace ZENDARO.Gui.VnaGui
 				_amplitudeView = value;
 				if (_scaleView != null)
 				{
-					_scaleView.PropertyChanged -= ScaleViewPropertyChanged ;
+					((INotifyPropertyChanged)_scaleView).PropertyChanged -= ScaleViewPropertyChanged ;
 				}
 
 				if (value.VnaScale != null)
 				{
 					_scaleView = value.VnaScale;
-					_scaleView.PropertyChanged += ScaleViewPropertyChanged;
+					((INotifyPropertyChanged)_scaleView).PropertyChanged += ScaleViewPropertyChanged;
 				}
 			}
 		}
@@ -244,7 +244,7 @@ namespace ZENDARO.Gui.VnaGui
 		{
 			if (_traceView != null)
 			{
-				_traceView.PropertyChanged -= TraceViewPropertyChanged;
+				((INotifyPropertyChanged)_traceView).PropertyChanged -= TraceViewPropertyChanged;
 			}
 
 			if (_memoryBufferView != null)
@@ -254,17 +254,17 @@ namespace ZENDARO.Gui.VnaGui
 
 			if (_amplitudeCollectionView != null)
 			{
-				_amplitudeCollectionView.PropertyChanged -= TraceViewAmplitudeCollectionPropertyChanged;
+				((INotifyPropertyChanged)_amplitudeCollectionView).PropertyChanged -= TraceViewAmplitudeCollectionPropertyChanged;
 			}
 
 			if (_scaleView != null)
 			{
-				_scaleView.PropertyChanged -= ScaleViewPropertyChanged;
+				((INotifyPropertyChanged)_scaleView).PropertyChanged -= ScaleViewPropertyChanged;
 			}
 
 			if (_rfCalView != null)
 			{
-				_rfCalView.PropertyChanged -= RFCalViewPropertyChanged;
+				((INotifyPropertyChanged)_rfCalView).PropertyChanged -= RFCalViewPropertyChanged;
 			}
 			_isActive = false;
 		}
@@ -334,7 +334,7 @@ namespace ZENDARO.Gui.VnaGui
 			{
 				switch (_rfCalView.CalValidStatus)
 				{
-						case GuiEnum.CalValidStatus.ValidCalExists:
+						case GuiEnum.CalValidStatus.Ok:
 							{
 								if (CalibrateTermsValid())
 								{
@@ -342,13 +342,13 @@ namespace ZENDARO.Gui.VnaGui
 								}
 							}							
 							break;
-						case GuiEnum.CalValidStatus.InvalidCalExists:
+						case GuiEnum.CalValidStatus.NotOk:
 							if (CalibrateTermsValid())
 							{
 								calStatus = "X";
 							}
 							break;
-						case GuiEnum.CalValidStatus.CalNotOn_ButCalExists:
+						case GuiEnum.CalValidStatus.NA:
 							// "OFF" appears only when a user calibration exists, otherwise "--
 							// --".
 							calStatus = _rfCalView.UserCalExist ? "OFF" : "-- --";
@@ -379,8 +379,7 @@ namespace ZENDARO.Gui.VnaGui
 			switch (_traceView.GraphType)
 			{
 				// Polar graphs have no per-division scale, so the field stays "--".
-				case GraphTypeEnum.PolarCartesian: //Polar orthogonal
-				case GraphTypeEnum.PolarBipolar: //Polar RI
+				case GraphTypeEnum.Polar: //Polar
 					break;
 				default:
 					TerminatorType terminatorType = _traceView.GraphObject.YAxisUnit;
@@ -399,8 +398,7 @@ namespace ZENDARO.Gui.VnaGui
 
 			switch (_traceView.GraphType)
 			{
-				case GraphTypeEnum.PolarCartesian: //Polar orthogonal
-				case GraphTypeEnum.PolarBipolar: //Polar RI
+				case GraphTypeEnum.Polar: //Polar
 					// Any impedance other than 50 is shown as "75 ohm".
 					refVal = ReferenceImpedance == 50 ? "50 ohm" : "75 ohm";
 					break;
@@ -452,7 +450,7 @@ namespace ZENDARO.Gui.VnaGui
 			string strTrace = TraceName + ": ";
 			var numerator = TraceView.Numerator.ToString().ToLower();
 			// Any port other than PortOne shows as "P2".
-			var drivingPort = TraceView.DrivingPort == PortNumberEnum.PortOne ? "P1" : "P2";
+			var drivingPort = TraceView.DrivingPort == PortNumberEnum.Port1 ? "P1" : "P2";
 			// If the user chooses a User-def, tacked on the numerator and the port number
 			if (!TraceView.ResponseType.IsUserDefined())
 				strTrace += TraceView.ResponseType.ToString();
@@ -464,16 +462,16 @@ namespace ZENDARO.Gui.VnaGui
 			{
 				case GuiEnum.DataMathOperation.None:
 					break;
-				case GuiEnum.DataMathOperation.Add:
+				case GuiEnum.DataMathOperation.Addition:
 					strTrace += " + " + MemoryName;
 					break;
-				case GuiEnum.DataMathOperation.Divide:
+				case GuiEnum.DataMathOperation.Division:
 					strTrace += " / " + MemoryName;
 					break;
-				case GuiEnum.DataMathOperation.Multiply:
+				case GuiEnum.DataMathOperation.Multiplication:
 					strTrace += " * " + MemoryName;
 					break;
-				case GuiEnum.DataMathOperation.Subtract:
+				case GuiEnum.DataMathOperation.Subtraction:
 					strTrace += " - " + MemoryName;
 					break;
 			}
@@ -493,7 +491,7 @@ namespace ZENDARO.Gui.VnaGui
 					MemoryColor = TraceColor;
 					MemoryVisible = true;
 					break;
-				case GuiEnum.TracesShown.Both:
+				case GuiEnum.TracesShown.TraceAndMemory:
 					TraceColor = ZENDARO.Common.Parameters.TraceColor.Instance.LiveTrace[TraceId];
 					MemoryColor = ZENDARO.Common.Parameters.TraceColor.Instance.MemoryTrace[TraceId];
 					MemoryVisible = true;

@@ -103,8 +103,8 @@ namespace ZENDARO.Gui.VnaGui
             _activeTraceInfo.IsActive = true;
 
             // Both handlers are removed in RemovedEvents.
-            SystemControlView.PropertyChanged += SystemViewPropertyChanged;
-            _vnaView.PropertyChanged += VnaViewPropertyChanged;
+            ((INotifyPropertyChanged)SystemControlView).PropertyChanged += SystemViewPropertyChanged;
+            ((INotifyPropertyChanged)_vnaView).PropertyChanged += VnaViewPropertyChanged;
             _vnaView = ((MenuController)MenuController).VnaView;
             _rfCalView = _vnaView.RFCal;
             // UpdateView reads _vnaView.LiveTraces, so it must run after _vnaView is assigned.
@@ -176,26 +176,26 @@ namespace ZENDARO.Gui.VnaGui
             // The highlight moves at once, before the model is changed. When the collection later
             // raises ActiveTraceChangedEvent for TR4, UpdateActiveItem finds it already active and
             // returns.
-            UpdateActiveItem(TraceEnum.TR4);
-            StartTimer(() => SetViewActiveTrace(_traceLiveView, TraceEnum.TR4));
+            UpdateActiveItem(TraceEnum.Tr4);
+            StartTimer(() => SetViewActiveTrace(_traceLiveView, TraceEnum.Tr4));
         }
 
         private void Trace3ItemItemClickedEvent(object sender, StatusBarInfoItemEventArg e)
         {
-            UpdateActiveItem(TraceEnum.TR3);
-            StartTimer(() => SetViewActiveTrace(_traceLiveView, TraceEnum.TR3));
+            UpdateActiveItem(TraceEnum.Tr3);
+            StartTimer(() => SetViewActiveTrace(_traceLiveView, TraceEnum.Tr3));
         }
 
         private void Trace2ItemItemClickedEvent(object sender, StatusBarInfoItemEventArg e)
         {
-            UpdateActiveItem(TraceEnum.TR2);
-            StartTimer(() => SetViewActiveTrace(_traceLiveView, TraceEnum.TR2));
+            UpdateActiveItem(TraceEnum.Tr2);
+            StartTimer(() => SetViewActiveTrace(_traceLiveView, TraceEnum.Tr2));
         }
 
         private void Trace1ItemItemClickedEvent(object sender, StatusBarInfoItemEventArg e)
         {
-            UpdateActiveItem(TraceEnum.TR1);
-            StartTimer(() => SetViewActiveTrace(_traceLiveView, TraceEnum.TR1));
+            UpdateActiveItem(TraceEnum.Tr1);
+            StartTimer(() => SetViewActiveTrace(_traceLiveView, TraceEnum.Tr1));
         }
 
         /// <summary>
@@ -215,18 +215,18 @@ namespace ZENDARO.Gui.VnaGui
 
         private void UpdateColorScheme()
         {
-            // Black is the default for every scheme not listed. Only Others gives a near-white
+            // Black is the default for every scheme not listed. Only Daytime gives a near-white
             // background.
             var bkGroundColor = Color.Black;
             switch (SystemControlView.ColorScheme)
             {
-                case GuiEnum.ColorScheme.Others:
+                case GuiEnum.ColorScheme.Daytime:
                     bkGroundColor = Color.FromArgb(254, 254, 254);
                     break;
-                case GuiEnum.ColorScheme.Color3:
+                case GuiEnum.ColorScheme.Nighttime:
                     bkGroundColor = Color.Black;
                     break;
-                case GuiEnum.ColorScheme.Color1:
+                case GuiEnum.ColorScheme.Standard:
                     bkGroundColor = Color.Black;
                     break;
             }
@@ -257,15 +257,15 @@ namespace ZENDARO.Gui.VnaGui
         protected override void RemovedEvents()
         {
             base.RemovedEvents();
-            SystemControlView.PropertyChanged -= SystemViewPropertyChanged;
-            _vnaView.PropertyChanged -= VnaViewPropertyChanged;
+            ((INotifyPropertyChanged)SystemControlView).PropertyChanged -= SystemViewPropertyChanged;
+            ((INotifyPropertyChanged)_vnaView).PropertyChanged -= VnaViewPropertyChanged;
             ResourceManager.Instance.CultureChanged -= InstanceCultureChanged;
             // _traceLiveView stays null until UpdateView has run. The four trace views are
             // assigned in that same call, so this check also covers them.
             if (_traceLiveView != null)
             {
                 _traceLiveView.ActiveTraceChangedEvent -= LiveTracesActiveTraceChangedEvent;
-                _traceLiveView.PropertyChanged -= TraceViewPropertyChanged;
+                ((INotifyPropertyChanged)_traceLiveView).PropertyChanged -= TraceViewPropertyChanged;
                 _trace1View.AmplitudeCollection.ActiveAmplitudeChangedEvent -= Trace1AmplitudeCollectionActiveAmplitudeChangedEvent;
                 _trace2View.AmplitudeCollection.ActiveAmplitudeChangedEvent -= Trace2AmplitudeCollectionActiveAmplitudeChangedEvent;
                 _trace3View.AmplitudeCollection.ActiveAmplitudeChangedEvent -= Trace3AmplitudeCollectionActiveAmplitudeChangedEvent;
@@ -336,7 +336,7 @@ namespace ZENDARO.Gui.VnaGui
             if (_traceLiveView != null)
             {
                 _traceLiveView.ActiveTraceChangedEvent -= LiveTracesActiveTraceChangedEvent;
-                _traceLiveView.PropertyChanged -= TraceViewPropertyChanged;
+                ((INotifyPropertyChanged)_traceLiveView).PropertyChanged -= TraceViewPropertyChanged;
                 _trace1View.AmplitudeCollection.ActiveAmplitudeChangedEvent -= Trace1AmplitudeCollectionActiveAmplitudeChangedEvent;
                 _trace2View.AmplitudeCollection.ActiveAmplitudeChangedEvent -= Trace2AmplitudeCollectionActiveAmplitudeChangedEvent;
                 _trace3View.AmplitudeCollection.ActiveAmplitudeChangedEvent -= Trace3AmplitudeCollectionActiveAmplitudeChangedEvent;
@@ -346,10 +346,10 @@ namespace ZENDARO.Gui.VnaGui
             _traceLiveView = _vnaView.LiveTraces;
             // Single throws unless exactly one trace carries each number, so the collection must
             // hold TR1 to TR4 once each.
-            _trace1View = ((MenuController)MenuController).VnaView.LiveTraces.Traces.Single(t => t.TraceNumber == TraceEnum.TR1);
-            _trace2View = ((MenuController)MenuController).VnaView.LiveTraces.Traces.Single(t => t.TraceNumber == TraceEnum.TR2);
-            _trace3View = ((MenuController)MenuController).VnaView.LiveTraces.Traces.Single(t => t.TraceNumber == TraceEnum.TR3);
-            _trace4View = ((MenuController)MenuController).VnaView.LiveTraces.Traces.Single(t => t.TraceNumber == TraceEnum.TR4);
+            _trace1View = ((MenuController)MenuController).VnaView.LiveTraces.Traces.Single(t => t.TraceNumber == TraceEnum.Tr1);
+            _trace2View = ((MenuController)MenuController).VnaView.LiveTraces.Traces.Single(t => t.TraceNumber == TraceEnum.Tr2);
+            _trace3View = ((MenuController)MenuController).VnaView.LiveTraces.Traces.Single(t => t.TraceNumber == TraceEnum.Tr3);
+            _trace4View = ((MenuController)MenuController).VnaView.LiveTraces.Traces.Single(t => t.TraceNumber == TraceEnum.Tr4);
             _trace1Info.TraceView = _trace1View;
             _trace2Info.TraceView = _trace2View;
             _trace3Info.TraceView = _trace3View;
@@ -365,7 +365,7 @@ namespace ZENDARO.Gui.VnaGui
             UpdateItemContent();
             // Subscribing only after the initial fill keeps events from reaching panels whose
             // views are not yet set.
-            _traceLiveView.PropertyChanged += TraceViewPropertyChanged;
+            ((INotifyPropertyChanged)_traceLiveView).PropertyChanged += TraceViewPropertyChanged;
             _trace1View.AmplitudeCollection.ActiveAmplitudeChangedEvent += Trace1AmplitudeCollectionActiveAmplitudeChangedEvent;
             _trace2View.AmplitudeCollection.ActiveAmplitudeChangedEvent += Trace2AmplitudeCollectionActiveAmplitudeChangedEvent;
             _trace3View.AmplitudeCollection.ActiveAmplitudeChangedEvent += Trace3AmplitudeCollectionActiveAmplitudeChangedEvent;
@@ -471,16 +471,16 @@ namespace ZENDARO.Gui.VnaGui
             VnaTraceInfo vnaTraceInfo = null;
             switch (traceNumber)
             {
-                case TraceEnum.TR1:
+                case TraceEnum.Tr1:
                     vnaTraceInfo = _trace1Info;
                     break;
-                case TraceEnum.TR2:
+                case TraceEnum.Tr2:
                     vnaTraceInfo = _trace2Info;
                     break;
-                case TraceEnum.TR3:
+                case TraceEnum.Tr3:
                     vnaTraceInfo = _trace3Info;
                     break;
-                case TraceEnum.TR4:
+                case TraceEnum.Tr4:
                     vnaTraceInfo = _trace4Info;
                     break;
             }
@@ -495,8 +495,8 @@ namespace ZENDARO.Gui.VnaGui
             // Every panel has seven lines: memory in the MemoryTrace colour, then live trace,
             // graph type, smoothing, calibration status and two scale lines in the LiveTrace
             // colour. Each shows "--" until its content is updated.
-            var liveTraceColor = TraceColor.Instance.LiveTrace[(int)TraceEnum.TR1];
-            _trace1Item = new StatusItem((int)TraceEnum.TR1)
+            var liveTraceColor = TraceColor.Instance.LiveTrace[(int)TraceEnum.Tr1];
+            _trace1Item = new StatusItem((int)TraceEnum.Tr1)
             {
                 Dock = DockStyle.Top,
                 Size = new Size(150, 125),
@@ -505,7 +505,7 @@ namespace ZENDARO.Gui.VnaGui
             _trace1Item.AddItem(new StatusItemProperties("M1")
             {
                 Content = "M1: --",
-                ColorType = TraceColor.Instance.MemoryTrace[(int)TraceEnum.TR1]
+                ColorType = TraceColor.Instance.MemoryTrace[(int)TraceEnum.Tr1]
             });
             _trace1Item.AddItem(new StatusItemProperties("TR1")
             {
@@ -543,8 +543,8 @@ namespace ZENDARO.Gui.VnaGui
             // VnaTraceInfo takes a zero-based index from 0 to 3. The StatusItem takes the
             // TraceEnum value cast to int.
             _trace1Info = new VnaTraceInfo(0,_trace1Item);
-            liveTraceColor = TraceColor.Instance.LiveTrace[(int)TraceEnum.TR2];
-            _trace2Item = new StatusItem((int)TraceEnum.TR2)
+            liveTraceColor = TraceColor.Instance.LiveTrace[(int)TraceEnum.Tr2];
+            _trace2Item = new StatusItem((int)TraceEnum.Tr2)
             {
                 Dock = DockStyle.Top,
                 Size = new Size(150, 125),
@@ -553,7 +553,7 @@ namespace ZENDARO.Gui.VnaGui
             _trace2Item.AddItem(new StatusItemProperties("M2")
             {
                 Content = "M2: --",
-                ColorType = TraceColor.Instance.MemoryTrace[(int)TraceEnum.TR2]
+                ColorType = TraceColor.Instance.MemoryTrace[(int)TraceEnum.Tr2]
             });
             _trace2Item.AddItem(new StatusItemProperties("TR2")
             {
@@ -588,8 +588,8 @@ namespace ZENDARO.Gui.VnaGui
                 CheckBestFit = true
             });
             _trace2Info = new VnaTraceInfo(1,_trace2Item);
-            liveTraceColor = TraceColor.Instance.LiveTrace[(int)TraceEnum.TR3];
-            _trace3Item = new StatusItem((int)TraceEnum.TR3)
+            liveTraceColor = TraceColor.Instance.LiveTrace[(int)TraceEnum.Tr3];
+            _trace3Item = new StatusItem((int)TraceEnum.Tr3)
             {
                 Dock = DockStyle.Top,
                 Size = new Size(150, 125),
@@ -598,7 +598,7 @@ namespace ZENDARO.Gui.VnaGui
             _trace3Item.AddItem(new StatusItemProperties("M3")
             {
                 Content = "M3: --",
-                ColorType = TraceColor.Instance.MemoryTrace[(int)TraceEnum.TR3]
+                ColorType = TraceColor.Instance.MemoryTrace[(int)TraceEnum.Tr3]
             });
             _trace3Item.AddItem(new StatusItemProperties("TR3")
             {
@@ -633,8 +633,8 @@ namespace ZENDARO.Gui.VnaGui
                 CheckBestFit = true
             });
             _trace3Info = new VnaTraceInfo(2,_trace3Item);
-            liveTraceColor = TraceColor.Instance.LiveTrace[(int)TraceEnum.TR4];
-            _trace4Item = new StatusItem((int)TraceEnum.TR4)
+            liveTraceColor = TraceColor.Instance.LiveTrace[(int)TraceEnum.Tr4];
+            _trace4Item = new StatusItem((int)TraceEnum.Tr4)
             {
                 Dock = DockStyle.Top,
                 Size = new Size(150, 125),
@@ -643,7 +643,7 @@ namespace ZENDARO.Gui.VnaGui
             _trace4Item.AddItem(new StatusItemProperties("M4")
             {
                 Content = "M4: --",
-                ColorType = TraceColor.Instance.MemoryTrace[(int)TraceEnum.TR4]
+                ColorType = TraceColor.Instance.MemoryTrace[(int)TraceEnum.Tr4]
             });
             _trace4Item.AddItem(new StatusItemProperties("TR4")
             {

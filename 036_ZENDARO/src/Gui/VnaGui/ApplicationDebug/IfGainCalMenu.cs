@@ -297,13 +297,13 @@ namespace ZENDARO.Gui.VnaGui.ApplicationDebug
             var calStatus = ((OneParamEventArg<CalStatus>)e).Arg1;
             // Any status other than Completed is reported as failed, but only Failed gets the
             // error style below.
-            item = (calStatus == CalStatus.Completed) ? new TouchTextViewerItem("Factory IF Gain Cal completed successfully.") : new TouchTextViewerItem("Factory IF Gain Cal Failed.");
+            item = (calStatus == CalStatus.CalPass) ? new TouchTextViewerItem("Factory IF Gain Cal completed successfully.") : new TouchTextViewerItem("Factory IF Gain Cal Failed.");
             item.RowType = TouchTextViewerRowTypes.ColumnNormalMedium;
             item.SelectedRowType = TouchTextViewerRowTypes.ColumnNormalMedium;
             textItems.Add(item);
 
             TouchTextViewerCtrl.ItemList = textItems;
-            if (calStatus == CalStatus.Failed)
+            if (calStatus == CalStatus.CalFail)
             {
                 // Row 1 is the status line. Its selected style becomes an error, then the styles
                 // are reapplied and the view scrolls to the end.

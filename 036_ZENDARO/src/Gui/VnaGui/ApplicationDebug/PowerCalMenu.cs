@@ -162,7 +162,7 @@ namespace ZENDARO.Gui.VnaGui.ApplicationDebug
         void PowerCal_PowerCalProgressUpdatedEvent(object sender, OneParamEventArg<int> e)
         {
             // Progress is logged as a percentage, e.g. 40 becomes "40%".
-            MessageCenter.Instance.LogMessage(SourceEnum.Instrument, e.Arg1 + "%", MessageEnum.PowerCalComplete);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, e.Arg1 + "%", MessageEnum.PowerCalCompleted);
         }
 
         /// <summary>

@@ -73,10 +73,10 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
             // twice.
             if (AdvanceLimitLine != null)
             {
-                AdvanceLimitLine.PropertyChanged -= AdvanceLimitLinePropertyChanged;
+                ((INotifyPropertyChanged)AdvanceLimitLine).PropertyChanged -= AdvanceLimitLinePropertyChanged;
             }
             AdvanceLimitLine = (ILimitLineAdvanced)LimitLineController;
-            AdvanceLimitLine.PropertyChanged += AdvanceLimitLinePropertyChanged;
+            ((INotifyPropertyChanged)AdvanceLimitLine).PropertyChanged += AdvanceLimitLinePropertyChanged;
             LimitLineController.LimitLineModeUpdatedEvent -= LimitLineControllerLimitLineModeUpdatedEvent;
             LimitLineController.LimitLineModeUpdatedEvent += LimitLineControllerLimitLineModeUpdatedEvent;
             HandleGuiUpdate();
@@ -85,7 +85,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
         public void OnDeactivation()
         {   
             if (AdvanceLimitLine != null)
-                AdvanceLimitLine.PropertyChanged -= AdvanceLimitLinePropertyChanged;
+                ((INotifyPropertyChanged)AdvanceLimitLine).PropertyChanged -= AdvanceLimitLinePropertyChanged;
 
             if (LimitLineController != null)
                 LimitLineController.LimitLineModeUpdatedEvent -= LimitLineControllerLimitLineModeUpdatedEvent;
@@ -295,7 +295,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
                 }
                 case "LowerIsOn":
                 {
-                    if (LimitLineController.ActiveLimit == LimitTestType.LowerLimit)
+                    if (LimitLineController.ActiveLimit == LimitTestType.Lower)
                     {
                             HandleGuiUpdate();                      
                     }

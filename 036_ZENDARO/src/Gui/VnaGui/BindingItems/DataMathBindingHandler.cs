@@ -47,25 +47,25 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
                 // A value outside the known operations falls back to Default on the button and in
                 // the label.
                 default:
-                    _selectionButton.IValue = (int) DataMathOperation.Default;
+                    _selectionButton.IValue = (int) DataMathOperation.Normal;
                     StringRawValue = MenuEnum.TraceDataOperationString[0];
                     break;
-                case DataMathOperation.Plus:
-                    _selectionButton.IValue = (int) DataMathOperation.Minus;
+                case DataMathOperation.Addition:
+                    _selectionButton.IValue = (int) DataMathOperation.Subtraction;
                     // The label key follows the operation shown on the selection button, not the
                     // bound operation.
                     StringRawValue = MenuEnum.TraceDataOperationString[2];
                     break;
-                case DataMathOperation.Minus:
-                    _selectionButton.IValue = (int) DataMathOperation.Plus;
+                case DataMathOperation.Subtraction:
+                    _selectionButton.IValue = (int) DataMathOperation.Addition;
                     StringRawValue = MenuEnum.TraceDataOperationString[1];
                     break;
-                case DataMathOperation.Divide:
-                    _selectionButton.IValue = (int) DataMathOperation.Divide;
+                case DataMathOperation.Division:
+                    _selectionButton.IValue = (int) DataMathOperation.Division;
                     StringRawValue = MenuEnum.TraceDataOperationString[4];
                     break;
-                case DataMathOperation.Multiply:
-                    _selectionButton.IValue = (int) DataMathOperation.Multiply;
+                case DataMathOperation.Multiplication:
+                    _selectionButton.IValue = (int) DataMathOperation.Multiplication;
                     StringRawValue = MenuEnum.TraceDataOperationString[3];
                     break;
             }
@@ -108,20 +108,20 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
             // operations leaves CurrentValue unchanged.
             switch (e.Arg1)
             {
-                case (int)DataMathOperation.Default:
-                    CurrentValue = (int)DataMathOperation.Default;
+                case (int)DataMathOperation.Normal:
+                    CurrentValue = (int)DataMathOperation.Normal;
                     break;
-                case (int)DataMathOperation.Plus:
-                    CurrentValue = (int)DataMathOperation.Minus;
+                case (int)DataMathOperation.Addition:
+                    CurrentValue = (int)DataMathOperation.Subtraction;
                     break;
-                case (int)DataMathOperation.Minus:
-                    CurrentValue = (int)DataMathOperation.Plus;
+                case (int)DataMathOperation.Subtraction:
+                    CurrentValue = (int)DataMathOperation.Addition;
                     break;
-                case (int)DataMathOperation.Divide:
-                    CurrentValue = (int)DataMathOperation.Divide;
+                case (int)DataMathOperation.Division:
+                    CurrentValue = (int)DataMathOperation.Division;
                     break;
-                case (int)DataMathOperation.Multiply:
-                    CurrentValue = (int)DataMathOperation.Multiply;
+                case (int)DataMathOperation.Multiplication:
+                    CurrentValue = (int)DataMathOperation.Multiplication;
                     break;
             }
         }

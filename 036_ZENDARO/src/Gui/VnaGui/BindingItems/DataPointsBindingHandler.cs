@@ -211,11 +211,11 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
                     // Index 0 is "Continue with Cal", following the order of the Buttons array.
                     if (MsgBox.ClickedButtonIndex == 0)
                     {
-                        RFCalView.UserCalStatus = Core.View.CoreGuiEnum.OnOffStatus.UnInitialized;
+                        RFCalView.UserCalStatus = Core.View.CoreGuiEnum.OnOffStatus.Off;
                         CurrentValue = newPointNumber;
                         if (VnaCalHandler != null)
                         {
-							VnaCalHandler.DialogMode = GuiEnum.CalModeType.ClearCal;
+							VnaCalHandler.DialogMode = GuiEnum.CalModeType.Standard;
                             VnaCalHandler.StartCal();
                         }
                     }

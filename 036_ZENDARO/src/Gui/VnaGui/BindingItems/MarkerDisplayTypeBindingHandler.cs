@@ -38,14 +38,14 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
             // buttons and the stored key unchanged.
             switch (markerValue)
             {
-                case (int)GuiEnum.MarkerDisplayMode.XYPlot:
-                    selectionValue = (int)GuiEnum.MarkerDisplayMode.XYPlot; //2
+                case (int)GuiEnum.MarkerDisplayMode.MarkerAndTableOff:
+                    selectionValue = (int)GuiEnum.MarkerDisplayMode.MarkerAndTableOff; //2
                     break;
-                case (int)GuiEnum.MarkerDisplayMode.SplitCombined:
-                    selectionValue = (int)GuiEnum.MarkerDisplayMode.SplitCombined;//1
+                case (int)GuiEnum.MarkerDisplayMode.MakerOnOnly:
+                    selectionValue = (int)GuiEnum.MarkerDisplayMode.MakerOnOnly;//1
                     break;
-                case (int)GuiEnum.MarkerDisplayMode.Normal:
-                    selectionValue = (int)GuiEnum.MarkerDisplayMode.Normal;//0
+                case (int)GuiEnum.MarkerDisplayMode.MarkerAndTableOn:
+                    selectionValue = (int)GuiEnum.MarkerDisplayMode.MarkerAndTableOn;//0
                     break;
                 default:
                     success = false;
@@ -129,15 +129,15 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
             switch (e.Arg1)
             {
                 case 2:
-                    CurrentValue = (int)GuiEnum.MarkerDisplayMode.XYPlot;
+                    CurrentValue = (int)GuiEnum.MarkerDisplayMode.MarkerAndTableOff;
                     break;
 
                 case 1:
-                    CurrentValue = (int)GuiEnum.MarkerDisplayMode.SplitCombined;
+                    CurrentValue = (int)GuiEnum.MarkerDisplayMode.MakerOnOnly;
                     break;
 
                 default:
-                    CurrentValue = (int)GuiEnum.MarkerDisplayMode.Normal;
+                    CurrentValue = (int)GuiEnum.MarkerDisplayMode.MarkerAndTableOn;
                     break;
             }
         }

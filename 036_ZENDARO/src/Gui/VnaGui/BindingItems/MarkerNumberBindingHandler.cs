@@ -29,29 +29,29 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
             var markerValue = bindValue;
             switch (markerValue)
             {
-                case (int)MarkerEnum.OFF:
+                case (int)MarkerEnum.AllOff:
                     success = false; 
                     _selectionButton.IValue = -1;
                     break;
-                case (int)MarkerEnum.M1:
+                case (int)MarkerEnum.Mkr1:
                     selectionValue = 0;
                     break;
-                case (int)MarkerEnum.M2:
+                case (int)MarkerEnum.Mkr2:
                     selectionValue = 1;
                     break;
-                case (int)MarkerEnum.M3:
+                case (int)MarkerEnum.Mkr3:
                     selectionValue = 2;
                     break;
-                case (int)MarkerEnum.M4:
+                case (int)MarkerEnum.Mkr4:
                     selectionValue = 3;
                     break;
-                case (int)MarkerEnum.M5:
+                case (int)MarkerEnum.Mkr5:
                     selectionValue = 4;
                     break;
-                case (int)MarkerEnum.M6:
+                case (int)MarkerEnum.Mkr6:
                     selectionValue = 5;
                     break;
-                case (int)MarkerEnum.M7:
+                case (int)MarkerEnum.Mkr7:
                     // In MenuCAClassic only M1 to M6 have button positions, so M7 and M8 clear the
                     // selection. SelectionButtonValueChangedEvent still maps indices 6 and 7 in
                     // every mode.
@@ -65,7 +65,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
                         selectionValue = 6;
                     }
                     break;
-                case (int)MarkerEnum.M8:
+                case (int)MarkerEnum.Mkr8:
                     if (Main_Gui.AppMode == ApplicationMenus.MenuCAClassic)
                     {
                         success = false; 
@@ -135,28 +135,28 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
             switch (e.Arg1)
             {
                 case 0:
-                    CurrentValue = (int)MarkerEnum.M1;
+                    CurrentValue = (int)MarkerEnum.Mkr1;
                     break;
                 case 1:
-                    CurrentValue = (int)MarkerEnum.M2;
+                    CurrentValue = (int)MarkerEnum.Mkr2;
                     break;
                 case 2:
-                    CurrentValue = (int)MarkerEnum.M3;
+                    CurrentValue = (int)MarkerEnum.Mkr3;
                     break;
                 case 3:
-                    CurrentValue = (int)MarkerEnum.M4;
+                    CurrentValue = (int)MarkerEnum.Mkr4;
                     break;
                 case 4:
-                    CurrentValue = (int)MarkerEnum.M5;
+                    CurrentValue = (int)MarkerEnum.Mkr5;
                     break;
                 case 5:
-                    CurrentValue = (int)MarkerEnum.M6;
+                    CurrentValue = (int)MarkerEnum.Mkr6;
                     break;
                 case 6:
-                    CurrentValue = (int)MarkerEnum.M7;
+                    CurrentValue = (int)MarkerEnum.Mkr7;
                     break;
                 case 7:
-                    CurrentValue = (int)MarkerEnum.M8;
+                    CurrentValue = (int)MarkerEnum.Mkr8;
                     break;
             }
         }

@@ -29,7 +29,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
             {
                 e.Value = (int) e.Value;
                 int state = 0;
-                if (((int) e.Value) == (int)GuiEnum.SweepState.On)
+                if (((int) e.Value) == (int)GuiEnum.SweepState.Run)
                 {
                     state = 1;
                 }
@@ -74,11 +74,11 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
             // Hold.
             if (e.Arg1 == 1)
             {
-                CurrentValue = (int) GuiEnum.SweepState.On; // Run
+                CurrentValue = (int) GuiEnum.SweepState.Run; // Run
             }
             else
             {
-                CurrentValue = (int) GuiEnum.SweepState.Off; // Hold
+                CurrentValue = (int) GuiEnum.SweepState.Hold; // Hold
             }
         }
     }

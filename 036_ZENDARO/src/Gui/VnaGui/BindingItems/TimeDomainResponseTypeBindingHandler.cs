@@ -71,7 +71,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
             if (TimeDomainTraceSetup == null || TimeDomainView == null) return;
 
             TimeDomainView.ProcessingTypeChangedEvent += TimeDomainViewProcessingTypeChangedEvent;
-            TimeDomainTraceSetup.PropertyChanged += TimeDomainResponseTypeBindingHandler_PropertyChanged;
+            ((System.ComponentModel.INotifyPropertyChanged)TimeDomainTraceSetup).PropertyChanged += TimeDomainResponseTypeBindingHandler_PropertyChanged;
 
             // Key names are replaced before the index is set, so the index refers to the current
             // list.
@@ -89,7 +89,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
 
             if (TimeDomainTraceSetup != null)
             {
-                TimeDomainTraceSetup.PropertyChanged -= TimeDomainResponseTypeBindingHandler_PropertyChanged;
+                ((System.ComponentModel.INotifyPropertyChanged)TimeDomainTraceSetup).PropertyChanged -= TimeDomainResponseTypeBindingHandler_PropertyChanged;
             }
         }
 
@@ -125,31 +125,31 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
             var iValue = ResponseTypeToValue(TimeDomainTraceSetup.ResponseType);
             MainButton.StringValue = GuiEnum.TimeDomainResponseTypeToString[TimeDomainTraceSetup.ResponseType];
             SelectionButton.Button.IValue = iValue;
-            // ImpulseComplex processing gives "LP Response". Every other processing type gives "BP
+            // Lowpass processing gives "LP Response". Every other processing type gives "BP
             // Response".
-            SelectionButton.MenuTitle = TimeDomainView.ProcessingType == TDResponseType.ImpulseComplex ? "LP Response" : "BP Response";
+            SelectionButton.MenuTitle = TimeDomainView.ProcessingType == TDResponseType.Lowpass ? "LP Response" : "BP Response";
             _processingUpdate = false;
         }
 
         /// <summary>
-        /// Index 0 is impulse and index 1 is step, for both plain and complex types. Unlisted
-        /// values fall back to 0.
+        /// Index 0 is impulse (lowpass) or standard (bandpass), and index 1 is step (lowpass) or
+        /// phasor (bandpass). Unlisted values fall back to 0.
         /// </summary>
         private int ResponseTypeToValue(TDResponseType responseType)
         {
             var iValue = 0;
             switch (responseType)
             {
-                case TDResponseType.Step:
+                case TDResponseType.BPPhasor:
                     iValue = 1;
                     break;
-                case TDResponseType.Impulse:
+                case TDResponseType.Bandpass:
                     iValue = 0;
                     break;
-                case TDResponseType.StepComplex:
+                case TDResponseType.LPStep:
                     iValue = 1;
                     break;
-                case TDResponseType.ImpulseComplex:
+                case TDResponseType.Lowpass:
                     iValue = 0;
                     break;
             }
@@ -159,15 +159,15 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
         private TDResponseType ValueToResponseType(int iValue)
         {
             TDResponseType responseType;
-            // Example: with ImpulseComplex processing, index 1 gives StepComplex. Otherwise index
-            // 1 gives Step.
-            if (TimeDomainView.ProcessingType == TDResponseType.ImpulseComplex)
+            // Example: with Lowpass processing, index 1 gives LPStep. Otherwise index
+            // 1 gives BPPhasor.
+            if (TimeDomainView.ProcessingType == TDResponseType.Lowpass)
             {
-                responseType = iValue == 0 ? TDResponseType.ImpulseComplex : TDResponseType.StepComplex;
+                responseType = iValue == 0 ? TDResponseType.Lowpass : TDResponseType.LPStep;
             }
             else
             {
-                responseType = iValue == 0 ? TDResponseType.Impulse : TDResponseType.Step;
+                responseType = iValue == 0 ? TDResponseType.Bandpass : TDResponseType.BPPhasor;
             }
             return responseType;
         }

@@ -74,11 +74,11 @@ namespace ZENDARO.Gui.VnaGui.ClassicModeSelection
             if (Model == InstrumentEnum.VnaNA)
             {
                 _guiViewLinkDict.Add(ClassicModeSelectorEnum.FreqSWR, (int) TraceTypeEnum.SWR);
-                _guiViewLinkDict.Add(ClassicModeSelectorEnum.FreqRL, (int) TraceTypeEnum.RL);
-                _guiViewLinkDict.Add(ClassicModeSelectorEnum.CableLoss, (int) TraceTypeEnum.Loss);
-                _guiViewLinkDict.Add(ClassicModeSelectorEnum.TwoPCL, (int)TraceTypeEnum.TwoPortCableLoss);
-                _guiViewLinkDict.Add(ClassicModeSelectorEnum.DTFSWR, (int) TraceTypeEnum.DTF_SWR);
-                _guiViewLinkDict.Add(ClassicModeSelectorEnum.DTFRL, (int) TraceTypeEnum.DTF_RL);
+                _guiViewLinkDict.Add(ClassicModeSelectorEnum.FreqRL, (int) TraceTypeEnum.ReturnLoss);
+                _guiViewLinkDict.Add(ClassicModeSelectorEnum.CableLoss, (int) TraceTypeEnum.CableLoss);
+                _guiViewLinkDict.Add(ClassicModeSelectorEnum.TwoPCL, (int)TraceTypeEnum.Transmission);
+                _guiViewLinkDict.Add(ClassicModeSelectorEnum.DTFSWR, (int) TraceTypeEnum.DTFSwr);
+                _guiViewLinkDict.Add(ClassicModeSelectorEnum.DTFRL, (int) TraceTypeEnum.DTFReturnLoss);
 
                 _touchListGuiLinkDict.Add(0, ClassicModeSelectorEnum.FreqSWR);
                 _touchListGuiLinkDict.Add(1, ClassicModeSelectorEnum.FreqRL);
@@ -91,10 +91,10 @@ namespace ZENDARO.Gui.VnaGui.ClassicModeSelection
             else
             {
                 _guiViewLinkDict.Add(ClassicModeSelectorEnum.FreqSWR, (int) TraceTypeEnum.SWR);
-                _guiViewLinkDict.Add(ClassicModeSelectorEnum.FreqRL, (int) TraceTypeEnum.RL);
-                _guiViewLinkDict.Add(ClassicModeSelectorEnum.CableLoss, (int) TraceTypeEnum.Loss);
-                _guiViewLinkDict.Add(ClassicModeSelectorEnum.DTFSWR, (int) TraceTypeEnum.DTF_SWR);
-                _guiViewLinkDict.Add(ClassicModeSelectorEnum.DTFRL, (int) TraceTypeEnum.DTF_RL);
+                _guiViewLinkDict.Add(ClassicModeSelectorEnum.FreqRL, (int) TraceTypeEnum.ReturnLoss);
+                _guiViewLinkDict.Add(ClassicModeSelectorEnum.CableLoss, (int) TraceTypeEnum.CableLoss);
+                _guiViewLinkDict.Add(ClassicModeSelectorEnum.DTFSWR, (int) TraceTypeEnum.DTFSwr);
+                _guiViewLinkDict.Add(ClassicModeSelectorEnum.DTFRL, (int) TraceTypeEnum.DTFReturnLoss);
 
                 _touchListGuiLinkDict.Add(0, ClassicModeSelectorEnum.FreqSWR);
                 _touchListGuiLinkDict.Add(1, ClassicModeSelectorEnum.FreqRL);

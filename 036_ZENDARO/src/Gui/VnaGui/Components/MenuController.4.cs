@@ -503,17 +503,17 @@ namespace ZENDARO.Gui.VnaGui.Components
             if (IsSonic())
             {
                 _menusKeyMapping[ApplicationMenus.MenuCAAdvance].Add(MenuKeysCode.NUMERIC_KEY_SIGN, () => {
-                    // This toggle only tells Single apart from everything else. Single becomes
-                    // Continuous, and any other state, Continuous included, becomes Single.
-                    VnaView.Sweep.SweepState = (VnaView.Sweep.SweepState == SweepState.Single) ? SweepState.Continuous : SweepState.Single;
+                    // This toggle only tells Hold apart from everything else. Hold becomes
+                    // Run, and any other state, Run included, becomes Hold.
+                    VnaView.Sweep.SweepState = (VnaView.Sweep.SweepState == SweepState.Hold) ? SweepState.Run : SweepState.Hold;
                     return true; 
                 });
                 _menusKeyMapping[ApplicationMenus.MenuVna].Add(MenuKeysCode.NUMERIC_KEY_SIGN, () => { 
-                    VnaView.Sweep.SweepState = (VnaView.Sweep.SweepState == SweepState.Single) ? SweepState.Continuous : SweepState.Single;
+                    VnaView.Sweep.SweepState = (VnaView.Sweep.SweepState == SweepState.Hold) ? SweepState.Run : SweepState.Hold;
                     return true; 
                 });
                 _menusKeyMapping[ApplicationMenus.MenuCAClassic].Add(MenuKeysCode.NUMERIC_KEY_SIGN, () => { 
-                    VnaView.Sweep.SweepState = (VnaView.Sweep.SweepState == SweepState.Single) ? SweepState.Continuous : SweepState.Single;
+                    VnaView.Sweep.SweepState = (VnaView.Sweep.SweepState == SweepState.Hold) ? SweepState.Run : SweepState.Hold;
                     return true; 
                 });
             }

@@ -278,7 +278,7 @@ namespace ZENDARO.Gui.VnaGui.Components
                 BindGraphType();
             }
             BindingWindowing();
-            VnaView.Distance.PropertyChanged += DistanceViewPropertyChanged;
+            ((System.ComponentModel.INotifyPropertyChanged)VnaView.Distance).PropertyChanged += DistanceViewPropertyChanged;
             // UsbVnaDevice may be null, in which case no device-change notification is bound.
             if (VnaView.UsbVnaDevice != null)
             {
@@ -586,7 +586,7 @@ namespace ZENDARO.Gui.VnaGui.Components
             // from the current VnaView.
             if (LastVnaView != null)
             {
-                LastVnaView.Distance.PropertyChanged -= DistanceViewPropertyChanged;
+                ((System.ComponentModel.INotifyPropertyChanged)LastVnaView.Distance).PropertyChanged -= DistanceViewPropertyChanged;
                 if (_isActiveTraceListenerRegistered)
                 {
                     LastVnaView.LiveTraces.ActiveTraceChangedEvent -= LiveTraceActiveTraceChangedEvent;
@@ -604,7 +604,7 @@ namespace ZENDARO.Gui.VnaGui.Components
             if (_activeTrace != null)
             {
                 _activeTrace.MarkerCollectionChangedEvent -= ActiveTraceMarkerCollectionChangedEvent;
-                _activeTrace.PropertyChanged -= ActiveTracePropertyChanged;
+                ((System.ComponentModel.INotifyPropertyChanged)_activeTrace).PropertyChanged -= ActiveTracePropertyChanged;
                 _activeTrace = null;
             }
             base.UnBindButtons();
@@ -719,13 +719,13 @@ namespace ZENDARO.Gui.VnaGui.Components
             if (ContainsMenu(_menuDomainSelection))
             {
                 // The first two domain types are always offered. The third is added only when the
-                // TimeDuration option is installed.
+                // time domain option is installed.
                 List<string> domainTypes;
                 var temp = new List<string>();
                 temp.Add(MenuEnum.DomainTypeStrings[0]);
                 temp.Add(MenuEnum.DomainTypeStrings[1]);
 
-                if ((SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDuration)))
+                if ((SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2)))
                 {
                     temp.Add(MenuEnum.DomainTypeStrings[2]);
                 }

@@ -646,7 +646,7 @@ namespace ZENDARO.Gui.VnaGui.Components
             var direction = keyCode == MenuKeysCode.KEY_TWIDDLE_UP
                             || keyCode == MenuKeysCode.KEY_UP
                                 ? Direction.Up
-                                : Direction.Down;
+                                : Direction.Low;
 
 
             VnaView.LiveTraces.ActiveTrace.LimitLineController.RaiseProperyStepChangeEvent("SingleLimitValue", direction);
@@ -665,7 +665,7 @@ namespace ZENDARO.Gui.VnaGui.Components
             }
             var direction = keyCode == MenuKeysCode.KEY_TWIDDLE_DOWN
                             || keyCode == MenuKeysCode.KEY_RIGHT
-                                ? Direction.Down
+                                ? Direction.Low
                                 : Direction.Up;
 
 
@@ -713,7 +713,7 @@ namespace ZENDARO.Gui.VnaGui.Components
             // Every live trace is switched to band pass, not only the active one.
             foreach (var trace in VnaView.LiveTraces.Traces)
             {
-                trace.TimeDomainTraceSetup.ResponseType = TDResponseType.BandPass;
+                trace.TimeDomainTraceSetup.ResponseType = TDResponseType.Bandpass;
             }
         }
 
@@ -721,7 +721,7 @@ namespace ZENDARO.Gui.VnaGui.Components
         {
             var bolTDAvailable = false;
             // Time domain needs both the installed option and VNA mode.
-            if ((SystemConfigurable.IsOptionInstalled(SystemOptionBit.TdMeasurement)
+            if ((SystemConfigurable.IsOptionInstalled(SystemOptionBit.TimeDomain_2)
                 && Main_Gui.AppMode == ME.ApplicationMenus.MenuVna)
                )
             {

@@ -51,7 +51,7 @@ namespace ZENDARO.Gui.VnaGui.Components
                             _menuLimitSingle.IsCircularLimit = true;
                             if (ActiveTraceView.LimitLineController.IsOn == CoreGuiEnum.OnOffStatus.On)
                             {
-                                MessageCenter.Instance.LogMessage(SourceEnum.Debug, MessageEnum.NotSupportLimitTestMessage);
+                                MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.CircularGraphLimitNotAvailable);
                                 ActiveTraceView.LimitLineController.IsOn = CoreGuiEnum.OnOffStatus.Off;
                             }
                         }

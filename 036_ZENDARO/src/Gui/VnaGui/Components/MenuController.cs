@@ -241,7 +241,7 @@ namespace ZENDARO.Gui.VnaGui.Components
                         _currentMarkerDisplayMode = VnaView.LiveTraces.ActiveTrace.Markers.MarkerDisplayMode;
                         if (VnaView != null)
                         {
-                            VnaView.LiveTraces.ActiveTrace.Markers.MarkerDisplayMode = GuiEnum.MarkerDisplayMode.Off;
+                            VnaView.LiveTraces.ActiveTrace.Markers.MarkerDisplayMode = GuiEnum.MarkerDisplayMode.MarkerAndTableOff;
                         }
                     }
                     else
@@ -393,7 +393,7 @@ namespace ZENDARO.Gui.VnaGui.Components
                 // The third domain key is offered only with the time-domain option, so the list
                 // has two keys without it and three with it. The list is built once and then
                 // reused from the cached menu.
-                if (SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.SysOpt_TD))
+                if (SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2))
                 {
                     keyNames.Add(MenuEnum.DomainTypeStrings[2]);
                 }
@@ -496,7 +496,7 @@ namespace ZENDARO.Gui.VnaGui.Components
         {
             // Without the time-domain option, no TD menus are composed and _isTDSetupInitialized
             // keeps whatever value it had.
-            if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.SysOpt_TD))
+            if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2))
             {
                 return;
             }
@@ -541,7 +541,7 @@ namespace ZENDARO.Gui.VnaGui.Components
         {
             // Building the frequency/distance menus always resets the active menu domain to
             // frequency.
-            _menuActiveDomain = VnaEnum.SweepDomainEnum.FREQ_DOMAIN;
+            _menuActiveDomain = VnaEnum.SweepDomainEnum.Frequency;
 
             // Frequency:
             if (_menuFrequency == null)

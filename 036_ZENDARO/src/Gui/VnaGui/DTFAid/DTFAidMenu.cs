@@ -136,12 +136,12 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
 			if (DistView == null)
 				return;
 
-			// Index 0 is Coaxial and 1 is LossyCoaxSemi, labelled with the waveguide resource. Any
+			// Index 0 is Coaxial and 1 is Waveguide, labelled with the waveguide resource. Any
 			// other line type on the view is left unchanged.
-			if (e.Arg1 == 0 && DistView.DutLineType == LineType.LossyCoaxSemi)
+			if (e.Arg1 == 0 && DistView.DutLineType == LineType.Waveguide)
 				DistView.DutLineType = LineType.Coaxial;
 			else if (e.Arg1 == 1 && DistView.DutLineType == LineType.Coaxial)
-				DistView.DutLineType = LineType.LossyCoaxSemi;
+				DistView.DutLineType = LineType.Waveguide;
 		}
 
 		private void MenuUnitValueChangedEvent(object sender, OneParamEventArg<int> e)
@@ -150,11 +150,11 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
 				return;
 
 			// Index 0 is metres and 1 is feet, matching Name1 and Name2 in UpdateLanguages.
-			if (e.Arg1 == 1 && DistView.DistanceUnit == DistanceUnit.Meters)
-				DistView.DistanceUnit = DistanceUnit.Feet;
+			if (e.Arg1 == 1 && DistView.DistanceUnit == DistanceUnit.Meter)
+				DistView.DistanceUnit = DistanceUnit.Ft;
 
-			else if (e.Arg1 == 0 && DistView.DistanceUnit == DistanceUnit.Feet)
-				DistView.DistanceUnit = DistanceUnit.Meters;
+			else if (e.Arg1 == 0 && DistView.DistanceUnit == DistanceUnit.Ft)
+				DistView.DistanceUnit = DistanceUnit.Meter;
 
 		}
 
@@ -278,9 +278,9 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
 			if (DistView == null)
 				return;
 
-			if (DistView.DistanceUnit == DistanceUnit.Feet && _menuUnit.IValue == 0)
+			if (DistView.DistanceUnit == DistanceUnit.Ft && _menuUnit.IValue == 0)
 				_menuUnit.IValue = 1;
-			else if (DistView.DistanceUnit == DistanceUnit.Meters && _menuUnit.IValue == 1)
+			else if (DistView.DistanceUnit == DistanceUnit.Meter && _menuUnit.IValue == 1)
 				_menuUnit.IValue = 0;
 		}
 
@@ -289,7 +289,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
 			if (DistView == null || DutLineTypeButton == null)
 				return;
 
-			if (DistView.DutLineType == LineType.LossyCoaxSemi && DutLineTypeButton.IValue == 0)
+			if (DistView.DutLineType == LineType.Waveguide && DutLineTypeButton.IValue == 0)
 				DutLineTypeButton.IValue = 1;
 			else if (DistView.DutLineType == LineType.Coaxial && DutLineTypeButton.IValue == 1)
 				DutLineTypeButton.IValue = 0;
@@ -339,16 +339,16 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
 				case DTFAidViewType.DTFAid:
 					if (DistView != null)
 					{
-						DistView.PropertyChanged -= this.DTFSetupAdvanceMenuPropertyChanged;
-						DistView.PropertyChanged += this.DTFSetupAdvanceMenuPropertyChanged;
+						((INotifyPropertyChanged)DistView).PropertyChanged -= this.DTFSetupAdvanceMenuPropertyChanged;
+						((INotifyPropertyChanged)DistView).PropertyChanged += this.DTFSetupAdvanceMenuPropertyChanged;
 					}
 					break;
 				case DTFAidViewType.DistanceInfo:
 				case DTFAidViewType.TimeInfo:
 					if (TimeDomainView != null)
 					{
-						TimeDomainView.PropertyChanged -= this.TimeDomainViewPropertyChanged;
-						TimeDomainView.PropertyChanged += this.TimeDomainViewPropertyChanged;
+						((INotifyPropertyChanged)TimeDomainView).PropertyChanged -= this.TimeDomainViewPropertyChanged;
+						((INotifyPropertyChanged)TimeDomainView).PropertyChanged += this.TimeDomainViewPropertyChanged;
 					}
 					break;
 			}
@@ -406,14 +406,14 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
 				case DTFAidViewType.DTFAid:
 					if (DistView != null)
 					{
-						DistView.PropertyChanged -= this.DTFSetupAdvanceMenuPropertyChanged;
+						((INotifyPropertyChanged)DistView).PropertyChanged -= this.DTFSetupAdvanceMenuPropertyChanged;
 					}
 					break;
 				case DTFAidViewType.DistanceInfo:
 				case DTFAidViewType.TimeInfo:
 					if (TimeDomainView != null)
 					{
-						TimeDomainView.PropertyChanged -= this.TimeDomainViewPropertyChanged;
+						((INotifyPropertyChanged)TimeDomainView).PropertyChanged -= this.TimeDomainViewPropertyChanged;
 					}
 					break;
 			}

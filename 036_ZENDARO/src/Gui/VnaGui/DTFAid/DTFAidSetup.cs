@@ -191,7 +191,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
         {
             if(_sweepView != null)
             {
-                _sweepView.PropertyChanged += SweepViewPropertyChanged;
+                ((System.ComponentModel.INotifyPropertyChanged)_sweepView).PropertyChanged += SweepViewPropertyChanged;
             }
 
             // DistanceInfo and TimeInfo both bind to the time-domain view. Only DTFAid listens to
@@ -200,7 +200,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
             {
                 if(_distView != null)
                 {
-                    _distView.PropertyChanged += DistanceViewPropertyChanged;
+                    ((System.ComponentModel.INotifyPropertyChanged)_distView).PropertyChanged += DistanceViewPropertyChanged;
                     _distView.CableNameIndexChanged += DistViewCableNameIndexChanged;
                     _distView.WaveguideNameIndexChanged += DistViewWaveguideNameIndexChanged;
                 }
@@ -209,7 +209,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
             {
                 if(_timeDomainView != null)
                 {
-                    _timeDomainView.PropertyChanged += TimeDomainViewPropertyChanged;
+                    ((System.ComponentModel.INotifyPropertyChanged)_timeDomainView).PropertyChanged += TimeDomainViewPropertyChanged;
                     _timeDomainView.CableNameIndexChanged += DistViewCableNameIndexChanged;
                     _timeDomainView.WaveguideNameIndexChanged += DistViewWaveguideNameIndexChanged;
                     _timeDomainView.ProcessingTypeChangedEvent += TimeDomainViewProcessingTypeChangedEvent;
@@ -235,7 +235,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
             }
             if(_sweepView != null)
             {
-                _sweepView.PropertyChanged -= SweepViewPropertyChanged;
+                ((System.ComponentModel.INotifyPropertyChanged)_sweepView).PropertyChanged -= SweepViewPropertyChanged;
             }
             // Which handlers are removed depends on ViewType, just as in BindView. ViewType must
             // not change between BindView and UnBindView, or the handlers added for the other view
@@ -244,7 +244,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
             {
                 if(_distView != null)
                 {
-                    _distView.PropertyChanged -= DistanceViewPropertyChanged;
+                    ((System.ComponentModel.INotifyPropertyChanged)_distView).PropertyChanged -= DistanceViewPropertyChanged;
                     _distView.CableNameIndexChanged -= DistViewCableNameIndexChanged;
                     _distView.WaveguideNameIndexChanged -= DistViewWaveguideNameIndexChanged;
                 }
@@ -253,7 +253,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
             {
                 if(_timeDomainView != null)
                 {
-                    _timeDomainView.PropertyChanged -= TimeDomainViewPropertyChanged;
+                    ((System.ComponentModel.INotifyPropertyChanged)_timeDomainView).PropertyChanged -= TimeDomainViewPropertyChanged;
                     _timeDomainView.CableNameIndexChanged -= DistViewCableNameIndexChanged;
                     _timeDomainView.WaveguideNameIndexChanged -= DistViewWaveguideNameIndexChanged;
                     _timeDomainView.ProcessingTypeChangedEvent -= TimeDomainViewProcessingTypeChangedEvent;
@@ -566,8 +566,8 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
         }
 
         /// <summary>
-        /// Maps the window type to an index into WindowingString: None 0, Nominal 1, Maximum 2,
-        /// Minimum 3. Any other value keeps index 0. Gives "-" when there is no distance view.
+        /// Maps the window type to an index into WindowingString: Rectangluar 0, Nominal 1, LowSideLobe 2,
+        /// MinSideLobe 3. Any other value keeps index 0. Gives "-" when there is no distance view.
         /// </summary>
         private string GetWindowing()
         {
@@ -577,11 +577,11 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                 int index = 0;
                 switch(_distView.WindowType)
                 {
-                    case GuiEnum.TDWindowType.Maximum:
+                    case GuiEnum.TDWindowType.LowSideLobe:
                         index = 2;
                         break;
 
-                    case GuiEnum.TDWindowType.Minimum:
+                    case GuiEnum.TDWindowType.MinSideLobe:
                         index = 3;
                         break;
 
@@ -589,7 +589,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                         index = 1;
                         break;
 
-                    case GuiEnum.TDWindowType.None:
+                    case GuiEnum.TDWindowType.Rectangluar:
                         index = 0;
                         break;
                 }
@@ -839,10 +839,10 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                     _infoList.Add(" ");
                     // The processing type is read from the time-domain view, which must be set for
                     // the info views.
-                    _infoList.Add((_timeDomainView.ProcessingType == VnaApp.VnaEnum.TDResponseType.LowPass) ? "Transformation processing = Low pass" : "Transformation processing = Band pass");
+                    _infoList.Add((_timeDomainView.ProcessingType == VnaApp.VnaEnum.TDResponseType.Lowpass) ? "Transformation processing = Low pass" : "Transformation processing = Band pass");
 
                     TerminatorType ut = TerminatorType.MetersAsPrimaryUnit;
-                    if(_timeDomainView.DistanceUnit == SysServices.SSEnum.DistanceUnit.English)
+                    if(_timeDomainView.DistanceUnit == SysServices.SSEnum.DistanceUnit.Ft)
                     {
                         ut = TerminatorType.FeetAsPrimaryUnit;
                     }
@@ -872,7 +872,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                 case DTFAidViewType.TimeInfo:
                     _infoList.Add("Time Info, based on current setup:");
                     _infoList.Add(" ");
-                    _infoList.Add((_timeDomainView.ProcessingType == VnaApp.VnaEnum.TDResponseType.LowPass) ? "Transformation processing = Low pass" : "Transformation processing = Band pass");
+                    _infoList.Add((_timeDomainView.ProcessingType == VnaApp.VnaEnum.TDResponseType.Lowpass) ? "Transformation processing = Low pass" : "Transformation processing = Band pass");
 
                     // This is the same doubling as for distance, done in nanoseconds. For example,
                     // a 2 ns reflection time resolution is shown as 4 ns for transmission.
@@ -985,7 +985,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                         // Loss is entered in dB, or in dB per foot when the distance unit is
                         // English.
                         tt = TerminatorType.Decibels;
-                        if(_distView.DistanceUnit == SysServices.SSEnum.DistanceUnit.English)
+                        if(_distView.DistanceUnit == SysServices.SSEnum.DistanceUnit.Ft)
                         {
                             tt = TerminatorType.DecibelsPerFoot;
                         }
@@ -1000,7 +1000,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                     {
                         b = new Binding("DataValue", _distView, "CableLoss");
                         tt = TerminatorType.Decibels;
-                        if (_distView.DistanceUnit == SysServices.SSEnum.DistanceUnit.English)
+                        if (_distView.DistanceUnit == SysServices.SSEnum.DistanceUnit.Ft)
                         {
                             tt = TerminatorType.DecibelsPerFoot;
                         }
@@ -1066,7 +1066,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                     h = GetStartDist();
                     b = new Binding("DataValue", _distView, "StartDistance");
                     tt = TerminatorType.MetersAsPrimaryUnit;
-                    if(_distView.DistanceUnit == SysServices.SSEnum.DistanceUnit.English)
+                    if(_distView.DistanceUnit == SysServices.SSEnum.DistanceUnit.Ft)
                     {
                         tt = TerminatorType.FeetAsPrimaryUnit;
                     }
@@ -1097,7 +1097,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                     h = GetStopDist();
                     b = new Binding("DataValue", _distView, "StopDistance");
                     tt = TerminatorType.MetersAsPrimaryUnit;
-                    if(_distView.DistanceUnit == SysServices.SSEnum.DistanceUnit.English)
+                    if(_distView.DistanceUnit == SysServices.SSEnum.DistanceUnit.Ft)
                     {
                         tt = TerminatorType.FeetAsPrimaryUnit;
                     }

@@ -357,10 +357,10 @@ namespace ZENDARO.Gui.VnaGui.SegmentLimit
 		{
 			switch (e.Direction)
 			{
-				case Direction.Left:
+				case Direction.AntiClockwise:
 					HandleTwiddle(sender, false);
 					break;
-				case Direction.Right:
+				case Direction.Clockwise:
 					HandleTwiddle(sender, true);
 					break;
 			}

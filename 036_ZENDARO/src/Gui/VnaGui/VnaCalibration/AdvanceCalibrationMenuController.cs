@@ -431,11 +431,11 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
             {
                 Binding binding = new Binding("SelectedValue",AppCtrl.RFCalView, "LineType");
 
-                // Pairs Reflection with 0 and Transmission with 1.
+                // Pairs Coax with 0 and Waveguide with 1.
                 var idMap = new Dictionary<int, int>
 			    {
-					{(int)VnaApp.VnaEnum.LineType.Reflection, 0},
-					{(int)VnaApp.VnaEnum.LineType.Transmission, 1}
+					{(int)VnaApp.VnaEnum.LineType.Coax, 0},
+					{(int)VnaApp.VnaEnum.LineType.Waveguide, 1}
 			    };
 
                 Dictionary<IButton, Dictionary<int, int>> mappingButton = new Dictionary<IButton, Dictionary<int, int>>   { 
@@ -461,11 +461,11 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
             {
                 Binding binding = new Binding("SelectedValue", AppCtrl.RFCalView, "CalMethod");
 
-                // Pairs OnePort with 0 and FullTrl with 1.
+                // Pairs SOLT with 0 and SSLT with 1.
                 var idMap = new Dictionary<int, int>
 			    {
-					{(int)VnaApp.VnaEnum.CalMethod.OnePort, 0},
-					{(int)VnaApp.VnaEnum.CalMethod.FullTrl, 1}
+					{(int)VnaApp.VnaEnum.CalMethod.SOLT, 0},
+					{(int)VnaApp.VnaEnum.CalMethod.SSLT, 1}
 			    };
 
                 Dictionary<IButton, Dictionary<int, int>> mappingButton = new Dictionary<IButton, Dictionary<int, int>>   { 

@@ -73,10 +73,10 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 
 		private bool _requiredSharedMenus = true;
 
-        private ConnectorId _connectorIdP1 = ConnectorId.Type_N_50_Male;
-        private ConnectorType _connectorTypeP1 = ConnectorType.NMale50;
-        private ConnectorId _connectorIdP2 = ConnectorId.Type_N_50_Female;
-        private ConnectorType _connectorTypeP2 = ConnectorType.NFemale50;
+        private ConnectorId _connectorIdP1 = ConnectorId.NConn_M;
+        private ConnectorType _connectorTypeP1 = ConnectorType.NConn_M;
+        private ConnectorId _connectorIdP2 = ConnectorId.NConn_F;
+        private ConnectorType _connectorTypeP2 = ConnectorType.NConn_F;
 
         private Dictionary<int, VnaCalibrationSteps> _calStepDictionary;
         private List<string> _infoList;
@@ -245,15 +245,15 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
                 {CalMeasurementType.Short2.ToString() + PortNumberEnum.Port2.ToString(), CalStepKey.Short2P2},
                 {CalMeasurementType.Load.ToString() + PortNumberEnum.Port1.ToString(), CalStepKey.LoadP1},
                 {CalMeasurementType.Load.ToString() + PortNumberEnum.Port2.ToString(), CalStepKey.LoadP2},
-                {CalMeasurementType.Thru.ToString() + PortNumberEnum.Port1And2.ToString(), CalStepKey.Thru},
+                {CalMeasurementType.Thru.ToString() + PortNumberEnum.Port12.ToString(), CalStepKey.Thru},
                 {CalMeasurementType.Thru.ToString() + PortNumberEnum.Port1.ToString(), CalStepKey.ThruP1},
                 {CalMeasurementType.Thru.ToString() + PortNumberEnum.Port2.ToString(), CalStepKey.ThruP2},
-                {CalMeasurementType.PowerSensor.ToString() + PortNumberEnum.Port1.ToString() + "Scalar", CalStepKey.ZeroSensor},
+                {CalMeasurementType.ZeroSensor.ToString() + PortNumberEnum.Port1.ToString() + "Scalar", CalStepKey.ZeroSensor},
                 {CalMeasurementType.Thru.ToString() + PortNumberEnum.Port1.ToString() + "Scalar", CalStepKey.ThruSensor},
-                {CalMeasurementType.Isolation.ToString() + PortNumberEnum.Port1And2.ToString(), CalStepKey.Isolation},
-                {CalMeasurementType.Isolation.ToString() + PortNumberEnum.Port1.ToString(), CalStepKey.IsolationP1},
-                {CalMeasurementType.Isolation.ToString() + PortNumberEnum.Port2.ToString(), CalStepKey.IsolationP2},
-                {CalMeasurementType.ThruUpdate.ToString() + PortNumberEnum.Port1And2.ToString(), CalStepKey.ThruUpdate},
+                {CalMeasurementType.Isol.ToString() + PortNumberEnum.Port12.ToString(), CalStepKey.Isolation},
+                {CalMeasurementType.Isol.ToString() + PortNumberEnum.Port1.ToString(), CalStepKey.IsolationP1},
+                {CalMeasurementType.Isol.ToString() + PortNumberEnum.Port2.ToString(), CalStepKey.IsolationP2},
+                {CalMeasurementType.ThruUpdate.ToString() + PortNumberEnum.Port12.ToString(), CalStepKey.ThruUpdate},
                 {CalMeasurementType.ThruUpdate.ToString() + PortNumberEnum.Port1.ToString(), CalStepKey.ThruUpdateP1},
                 {CalMeasurementType.ThruUpdate.ToString() + PortNumberEnum.Port2.ToString(), CalStepKey.ThruUpdateP2},
                 {CalMeasurementType.ThruUpdate.ToString() + PortNumberEnum.Port1.ToString()+ "Scalar", CalStepKey.ThruUpdateSensor}
@@ -425,7 +425,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
                         {
                             Key = CalStepKey.Thru,
                             Measurement = CalMeasurementType.Thru,
-                            Port = PortNumberEnum.Port1And2,                 
+                            Port = PortNumberEnum.Port12,                 
                             StepName = "THRU, Port 1 & 2", 
                             CoaxImageKey = CalStepImageEnum.Thru, 
                             CoaxKeyDescription = "CalStepThru",
@@ -469,7 +469,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
                     new CalStepItem
                         {
                             Key = CalStepKey.ZeroSensor, 
-                            Measurement = CalMeasurementType.PowerSensor,
+                            Measurement = CalMeasurementType.ZeroSensor,
                             Port = PortNumberEnum.Port1,                 
                             StepName = "Zero Sensor", 
                             CoaxImageKey = CalStepImageEnum.Zero, 
@@ -499,8 +499,8 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
                     new CalStepItem
                         {
                             Key = CalStepKey.Isolation, 
-                            Measurement = CalMeasurementType.Isolation,
-                            Port = PortNumberEnum.Port1And2,                 
+                            Measurement = CalMeasurementType.Isol,
+                            Port = PortNumberEnum.Port12,                 
                             StepName = "ISOLATION", 
                             CoaxImageKey = CalStepImageEnum.Isolation, 
                             CoaxKeyDescription = "CalStepIsolation",
@@ -514,7 +514,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
                     new CalStepItem
                         {
                             Key = CalStepKey.IsolationP1, 
-                            Measurement = CalMeasurementType.Isolation,
+                            Measurement = CalMeasurementType.Isol,
                             Port = PortNumberEnum.Port1,                 
                             StepName = "ISOLATION", 
                             CoaxImageKey = CalStepImageEnum.Isolation, 
@@ -529,7 +529,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
                     new CalStepItem
                         {
                             Key = CalStepKey.IsolationP2, 
-                            Measurement = CalMeasurementType.Isolation,
+                            Measurement = CalMeasurementType.Isol,
                             Port = PortNumberEnum.Port2,                 
                             StepName = "ISOLATION", 
                             CoaxImageKey = CalStepImageEnum.Isolation, 
@@ -545,7 +545,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
                         {
                             Key = CalStepKey.ThruUpdate,
                             Measurement = CalMeasurementType.ThruUpdate,
-                            Port = PortNumberEnum.Port1And2,
+                            Port = PortNumberEnum.Port12,
                             StepName = "THRU, Port 1 & 2", 
                             CoaxImageKey = CalStepImageEnum.Thru, 
                             CoaxKeyDescription = "CalStepThru",
@@ -808,7 +808,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 			{
 				return this.RFCalView.PortConnectors[portNum];
 			}
-			return ConnectorId.User_Defined_78;
+			return ConnectorId.None;
 		}
 
 		private string GetCalLineType()
@@ -864,6 +864,164 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 		{
 			var calKitName = this.RFCalView.GetCalKitName(portNumber);
 			return calKitName;
+		}
+
+		/// <summary>
+		/// Name of a kit that is chosen but not yet written to the view.
+		/// </summary>
+		private string GetCalKit(ConnectorId connectorId)
+		{
+			return connectorId.ToCalKitName(this.RFCalView.GetCalKitInfo);
+		}
+
+		/// <summary>
+		/// On-screen name of a DUT connector; a user-defined one shows its kit's label.
+		/// </summary>
+		private string GetDUTPort(ConnectorType connectorType)
+		{
+			return connectorType.ToConnectorString(this.RFCalView.GetCalKitInfo);
+		}
+
+		/// <summary>
+		/// Shows the calibration the window sets up: cal type, line and sweep type.
+		/// </summary>
+		private void UpdateTitle()
+		{
+			this.Title = ResourceManager.Instance.GetString("Calibration") + " [ " + this.GetCalTypeShortForm() + ", " +
+						 this.GetCalLineType() + ", " + this.GetCalSweepType() + " ]";
+		}
+
+		/// <summary>
+		/// Lists the kits available for the connector chosen on the port, keyed by their position;
+		/// each item's Key holds the ConnectorId. Returns the position of the port's kit, or -1.
+		/// </summary>
+		private int UpdateCalKit(PortNumberEnum portNum)
+		{
+			var selectedIndex = -1;
+			if (this.RFCalView == null)
+			{
+				return selectedIndex;
+			}
+
+			if (this._calKitItemList == null)
+			{
+				this._calKitItemList = new SelectionInfoListItem { ItemDict = new Dictionary<int, SelectableListItem>() };
+			}
+			else if (this._calKitItemList.ItemDict != null)
+			{
+				this._calKitItemList.ItemDict.Clear();
+			}
+			else
+			{
+				this._calKitItemList.ItemDict = new Dictionary<int, SelectableListItem>();
+			}
+			this._calKitItemList.Title = ResourceManager.Instance.GetString(portNum == PortNumberEnum.Port1 ? "Port1CalKit" : "Port2CalKit");
+
+			var connectorId = portNum == PortNumberEnum.Port1 ? this._connectorIdP1 : this._connectorIdP2;
+			var i = 0;
+			foreach (var kitId in this.RFCalView.GetAvailableKits(connectorId.ToConnectorType(), connectorId.ToConnectorSex()))
+			{
+				var calKit = this.RFCalView.GetCalKitInfo(kitId);
+				var item = new SelectableListItem
+				{
+					IsImage = false,
+					IsEditable = kitId.ToConnectorType().IsUserDefined(),
+					ItemName = this.GetCalKit(kitId),
+					Key = (int)kitId,
+					TextViewerItemList = new List<TouchTextViewerItem>
+					{
+						new TouchTextViewerItem("Model: " + calKit.ModelStr)
+						{
+							IsSelectable = false,
+							RowType = TouchTextViewerRowTypes.ParagraphMedium
+						},
+						new TouchTextViewerItem("Serial Number: " + calKit.SerialNumber)
+						{
+							IsSelectable = false,
+							RowType = TouchTextViewerRowTypes.ParagraphMedium
+						}
+					}
+				};
+
+				if (kitId == connectorId)
+				{
+					selectedIndex = i;
+				}
+				this._calKitItemList.ItemDict.Add(i, item);
+				++i;
+			}
+			return selectedIndex;
+		}
+
+		/// <summary>
+		/// Lists the DUT connectors available for the cal method, line and cal type, keyed by their
+		/// position; each item's Key holds the ConnectorType and shows the connector's picture.
+		/// Returns the position of the port's connector, or -1.
+		/// </summary>
+		private int UpdateDUTPort(PortNumberEnum portNum)
+		{
+			var selectedIndex = -1;
+			if (this.RFCalView == null)
+			{
+				return selectedIndex;
+			}
+
+			if (this._dutConnectorItemList == null)
+			{
+				this._dutConnectorItemList = new SelectionInfoListItem { ItemDict = new Dictionary<int, SelectableListItem>() };
+			}
+			else if (this._dutConnectorItemList.ItemDict != null)
+			{
+				this._dutConnectorItemList.ItemDict.Clear();
+			}
+			else
+			{
+				this._dutConnectorItemList.ItemDict = new Dictionary<int, SelectableListItem>();
+			}
+			this._dutConnectorItemList.Title = ResourceManager.Instance.GetString(portNum == PortNumberEnum.Port1 ? "Port1DUT" : "Port2DUT");
+
+			var currentType = portNum == PortNumberEnum.Port1 ? this._connectorTypeP1 : this._connectorTypeP2;
+			var i = 0;
+			foreach (var connectorType in this.RFCalView.GetAvailableConnectorType(this.RFCalView.CalMethod, this.RFCalView.LineType, this.RFCalView.CalType))
+			{
+				// Index in _dutConnectorImageResx of the connector's picture; -1 for none.
+				int image;
+				switch (connectorType)
+				{
+					case ConnectorType.SevenSixteen_F: image = 0; break;
+					case ConnectorType.SevenSixteen_M: image = 1; break;
+					case ConnectorType.KConn_F: image = 2; break;
+					case ConnectorType.KConn_M: image = 3; break;
+					case ConnectorType.NConn_F: image = 4; break;
+					case ConnectorType.NConn_M: image = 5; break;
+					case ConnectorType.SMA_F: image = 6; break;
+					case ConnectorType.SMA_M: image = 7; break;
+					case ConnectorType.TNC_F: image = 8; break;
+					case ConnectorType.TNC_M: image = 9; break;
+					case ConnectorType.FourPointThree_F: image = 13; break;
+					case ConnectorType.FourPointThree_M: image = 14; break;
+					default: image = connectorType.ToString().StartsWith("WG") ? 10 : -1; break;
+				}
+
+				var item = new SelectableListItem
+				{
+					IsImage = image >= 0,
+					ImageResx = image >= 0 ? this._dutConnectorImageResx[image] : null,
+					ImageDescription = GuiEnum.ConnectorTypeNames[connectorType],
+					IsEditable = connectorType.IsUserDefined(),
+					ItemName = this.GetDUTPort(connectorType),
+					Key = (int)connectorType,
+					TextViewerItemList = new List<TouchTextViewerItem>()
+				};
+
+				if (connectorType == currentType)
+				{
+					selectedIndex = i;
+				}
+				this._dutConnectorItemList.ItemDict.Add(i, item);
+				++i;
+			}
+			return selectedIndex;
 		}
 
 		private string GetCalSweepType()
@@ -1281,7 +1439,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 
 				switch (calTypeEnum)
 				{
-					case CalType.Full2PortCoax:
+					case CalType.FullTwoPort:
 						{
 							if (Main_Gui.AppMode == ApplicationMenus.MenuVna)
 							{
@@ -1305,7 +1463,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 						}
 						break;
 
-					case CalType.Full1PortCoax:
+					case CalType.FullReflPort1:
 						{
 							switch (Main_Gui.AppMode)
 							{
@@ -1352,7 +1510,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 						}
 						break;
                 
-					case CalType.Full2PortS22Coax:
+					case CalType.FullReflPort2:
 						{
 							if (Main_Gui.AppMode == ApplicationMenus.MenuVna)
 							{
@@ -1375,7 +1533,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 						}
 						break;
 
-					case CalType.Full2PortBothCoax:
+					case CalType.FullReflBothPorts:
 						{
 							if (Main_Gui.AppMode == ApplicationMenus.MenuVna)
 							{
@@ -1398,7 +1556,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 						}
 						break;
                 
-					case CalType.Reflection1PortCoax:
+					case CalType.ResponsePort1:
 						{
 							switch (Main_Gui.AppMode)
 							{
@@ -1447,7 +1605,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 						}
 						break;
                 
-					case CalType.Reflection1PortS22Coax:
+					case CalType.ResponsePort2:
 						{
 							if (Main_Gui.AppMode == ApplicationMenus.MenuVna)
 							{
@@ -1471,7 +1629,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 						}
 						break;
 
-					case CalType.Reflection1PortBothCoax:
+					case CalType.ResponseBothPorts:
 						{
 							if (Main_Gui.AppMode == ApplicationMenus.MenuVna)
 							{
@@ -1494,7 +1652,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 						}
 						break;
 				
-					case CalType.FastFwd1Path2PortCoax:
+					case CalType.OnePathTwoPortForward:
 						{
 							switch (Main_Gui.AppMode)
 							{
@@ -1544,7 +1702,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 						}
 						break;
                 
-					case CalType.FastFwd1Path2PortS22S12Coax:
+					case CalType.OnePathTwoPortReverse:
 						{
 							if (Main_Gui.AppMode == ApplicationMenus.MenuVna)
 							{
@@ -1568,7 +1726,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 						}
 						break;
 
-					case CalType.FastFwdTransCoax:
+					case CalType.TFRForwardPath:
 						{
 							switch (Main_Gui.AppMode)
 							{
@@ -1616,7 +1774,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 						}
 						break;
                 
-					case CalType.FastFwdTransS12Coax:
+					case CalType.TFRReversePath:
 						{
 							if (Main_Gui.AppMode == ApplicationMenus.MenuVna)
 							{
@@ -1639,7 +1797,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 						}
 						break;
 
-					case CalType.FastFwdTransBothCoax:
+					case CalType.TFRBothPaths:
 						{
 							if (Main_Gui.AppMode == ApplicationMenus.MenuVna)
 							{
@@ -1662,7 +1820,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 						}
 						break;
                 
-					case CalType.FastFwd1Path2PortPowerSensorCoax:
+					case CalType.OnePathTwoPortForwardSensor:
 						{
 							if (Main_Gui.AppMode == ApplicationMenus.MenuCAAdvance)
 							{
@@ -1686,7 +1844,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 						}
 						break;
                 
-					case CalType.FastFwdTransPowerSensorCoax:
+					case CalType.TFRForwardSensor:
 						{
 							switch (Main_Gui.AppMode)
 							{
@@ -2323,16 +2481,16 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 				int buttonState;
 				switch (this.RFCalView.CalType)
 				{
-					case CalType.Reflection1PortCoax:
-					case CalType.Reflection1PortS22Coax:
-					case CalType.Reflection1PortBothCoax:
+					case CalType.ResponsePort1:
+					case CalType.ResponsePort2:
+					case CalType.ResponseBothPorts:
 						{
 							// Only on the first step of a reflection-response type does
 							// buttonState pick the reflection standard: 0 for Short1 or Open, 1
 							// for the other standard of the method. Everywhere else it is -1.
 							if (this._curentCalStepId == 0)
 							{
-								if (this._rfCalView.CalMethod == CalMethod.SSLC)
+								if (this._rfCalView.CalMethod == CalMethod.SSLT)
 								{
 									buttonState = this.RFCalView.SSLResponseType == CalMeasurementType.Short1 ? 0 : 1;
 								}
@@ -2435,7 +2593,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 		{
             if (this._rfCalView != null)
 			{
-                this._rfCalView.PropertyChanged -= this.RFCalViewPropertyChanged;
+                ((INotifyPropertyChanged)this._rfCalView).PropertyChanged -= this.RFCalViewPropertyChanged;
 				this._rfCalView.CalKitsUpdatedEvent -= this.RfCalViewCalKitsUpdatedEvent;
 				this._rfCalView = null;
 			}
@@ -2476,14 +2634,14 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 				{
 					// Each key is the measurement type name followed by the port name, for example
 					// "Open" + "Port1" gives "OpenPort1". For scalar cal types, Thru and
-					// PowerSensor also get "Scalar" appended, so PowerSensor on Port1 becomes
-					// "PowerSensorPort1Scalar" and maps to ZeroSensor. Entries with no match in
+					// ZeroSensor also get "Scalar" appended, so ZeroSensor on Port1 becomes
+					// "ZeroSensorPort1Scalar" and maps to the ZeroSensor step. Entries with no match in
 					// _calStepKeyMap produce no step.
 					var keyStr = calMeasurement.Key + portMeas.Key.ToString();
 					if (this.RFCalView.CalType.IsScaler())
 					{
 						if (calMeasurement.Key == CalMeasurementType.Thru || 
-							calMeasurement.Key == CalMeasurementType.PowerSensor)
+							calMeasurement.Key == CalMeasurementType.ZeroSensor)
 						{
 							keyStr += "Scalar";
 						}
@@ -2521,7 +2679,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 					// In the through-update dialog mode every step is measured as ThruUpdate. Key
 					// is left unchanged, so the step's name, picture and description still come
 					// from the entry for the original key.
-					if(this.DialogMode == CalModeType.KeysightThroughUpdate)
+					if(this.DialogMode == CalModeType.ThruUpdate)
 					{
 						calStp.Measurement = CalMeasurementType.ThruUpdate;
 					}
@@ -2556,7 +2714,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 			foreach (var calStp in this._calStepDictionary)
 			{
 				var calStep = calStp.Value;
-				if (calStep.StepType == CalStepType.Measurement)
+				if (calStep.StepType == CalStepType.Measure)
 				{
 					if (this._calStepItemDictionary.ContainsKey(calStep.Key))
 					{
@@ -2838,7 +2996,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 			this._calListPanel.ListDoubleClickedEvent += this.CalListPanelListDoubleClickedEvent;
 			this._calListPanel.OnActivation();
 
-		    this._menuCtrl.IsThruUpdate = this.DialogMode == CalModeType.KeysightThroughUpdate;
+		    this._menuCtrl.IsThruUpdate = this.DialogMode == CalModeType.ThruUpdate;
             
 			// The mode is set only after the menus, handlers and connector fields are in place,
 			// because the CalStep setter rebuilds the steps and drives the menu controller.
@@ -3194,9 +3352,9 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 		{
 			var measurementType = CalMeasurementType.Open;
 			// Value 1 selects the second standard of the method, and any other value the first:
-			// Open or Short for OSLN, Short1 or Short2 for SSLC. Other methods store nothing.
+			// Open or Short for SOLT, Short1 or Short2 for SSLT. Other methods store nothing.
 			// Re-entering CalStep rebuilds the steps and moves to the first incomplete one.
-			if (this.RFCalView.CalMethod == CalMethod.OSLN)
+			if (this.RFCalView.CalMethod == CalMethod.SOLT)
 			{
 				if (e.Arg1 == 1)
 				{
@@ -3204,7 +3362,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 				}
 				this.RFCalView.OSLResponseType = measurementType;
 			}
-			else if (this.RFCalView.CalMethod == CalMethod.SSLC)
+			else if (this.RFCalView.CalMethod == CalMethod.SSLT)
 			{
 				measurementType = CalMeasurementType.Short1;
 				if (e.Arg1 == 1)
@@ -3499,7 +3657,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
             {
                 if (this._rfCalView != null)
                  {
-                    this._rfCalView.PropertyChanged -= this.RFCalViewPropertyChanged;
+                    ((INotifyPropertyChanged)this._rfCalView).PropertyChanged -= this.RFCalViewPropertyChanged;
 					this._rfCalView.CalKitsUpdatedEvent -= this.RfCalViewCalKitsUpdatedEvent;
 				}
 
@@ -3507,7 +3665,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 
                 if (this._rfCalView != null)
                 {
-                    this._rfCalView.PropertyChanged += this.RFCalViewPropertyChanged;
+                    ((INotifyPropertyChanged)this._rfCalView).PropertyChanged += this.RFCalViewPropertyChanged;
 					this._rfCalView.CalKitsUpdatedEvent += this.RfCalViewCalKitsUpdatedEvent;
                     this.UpdateTitle();
                 }

@@ -289,11 +289,11 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
         {
             switch (direction)
             {
-                case Direction.Backward:
+                case Direction.AntiClockwise:
                     OnTwiddleBackward(propertyName);
                     break;
 
-                case Direction.FoWard:
+                case Direction.Clockwise:
                     OnTwiddleForWard(propertyName);
                     break;
             }

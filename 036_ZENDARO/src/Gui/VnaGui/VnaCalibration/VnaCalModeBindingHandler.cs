@@ -27,9 +27,9 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
             if (e.DesiredType == (typeof(int)))
             {
                 e.Value = (int)e.Value;
-                // Any method other than InstaCal, e.g. OSLTransmission, shows as state 0.
+                // Any method other than InstaCal, e.g. OnePathTwoPortForwardSensor, shows as state 0.
                 int state = 0;
-				if ((int)e.Value == (int)SonicCalMethod.InstaCal)
+				if ((int)e.Value == (int)SonicCalMethod.Instacal)
                     state = 1;
 
                 // Send runs the button update on the sync context thread and returns only after it
@@ -72,12 +72,12 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 
         protected void MainButtonValueChangedEvent(object sender, OneParamEventArg<int> e)
         {
-			// Only state 1 writes InstaCal. Any other state writes StandardMechanical, so the
+			// Only state 1 writes InstaCal. Any other state writes OSL, so the
 			// toggle can never select a third method.
 			if (e.Arg1 == 1)
-				CurrentValue = (int)SonicCalMethod.InstaCal;
+				CurrentValue = (int)SonicCalMethod.Instacal;
 			else
-				CurrentValue = (int)SonicCalMethod.StandardMechanical;
+				CurrentValue = (int)SonicCalMethod.OSL;
         }
     }
 }

@@ -219,7 +219,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
         [Async]
         private void AbortCal()
         {
-            if (_rfCalView.CalMode == CalMode.UseInstaCal)
+            if (_rfCalView.CalMode == CalMode.Automatic)
             {
                 _rfCalView.AbortInstaCal();
             }
@@ -238,15 +238,15 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
             WaitingCalStepCompletedEvent = false;
             switch (type)
             {
-                case CalMeasurementType.OpenSelect:
+                case CalMeasurementType.Open:
                     VnaCalDialogActive = true;
                     break;
-                case CalMeasurementType.ShortSelect:
-                case CalMeasurementType.LoadSelect:
-                case CalMeasurementType.IsolationSelect:
+                case CalMeasurementType.Short:
+                case CalMeasurementType.Load:
+                case CalMeasurementType.Isol:
                     VnaCalDialogActive = true;
                     break;
-                case CalMeasurementType.AllPortThruSelect:
+                case CalMeasurementType.Thru:
                 case CalMeasurementType.Receiver1Select:
                 case CalMeasurementType.Receiver2Select:
                 case CalMeasurementType.ReceiversSourceSelect:
@@ -333,14 +333,14 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
             // dialog is shown.
             VnaCalDialogActive = false;
             
-                if (e.Arg2 == CalDeactivatedType.Aborted)
+                if (e.Arg2 == CalDeactivatedType.Esc)
                 {
                     VnaAbortCal();
                 }
                 else
                 {
 
-                    if (_rfCalView.CalMode == CalMode.UseInstaCal)
+                    if (_rfCalView.CalMode == CalMode.Automatic)
                     {
                         // Set the wait flags before the async start so the handler is attached
                         // before the background work can raise its event.
@@ -371,10 +371,10 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
         
         internal void StartCal()
         {
-            // Any mode other than Thru is treated as Full, for example Thru stays Thru and every
-            // other value becomes Full.
-            _rfCalView.IsThruUpdate = DialogMode == CalModeType.Thru;
-            DialogMode = _rfCalView.IsThruUpdate ? CalModeType.Thru : CalModeType.Full;
+            // Any mode other than ThruUpdate is treated as Standard, for example ThruUpdate stays
+            // ThruUpdate and every other value becomes Standard.
+            _rfCalView.IsThruUpdate = DialogMode == CalModeType.ThruUpdate;
+            DialogMode = _rfCalView.IsThruUpdate ? CalModeType.ThruUpdate : CalModeType.Standard;
             _rfCalView.ClearMeasurementCompletedTable();
             VnaCalInProcess = false;
             VnaCalDialogActive = true;

@@ -194,14 +194,14 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 			{
 				Binding binding = new Binding("SelectedValue", _rfCalView, "SonicCalMethod");
 
-                // Maps each method's enum value to its button index, e.g. OSLTransmission -> 3. A
+                // Maps each method's enum value to its button index, e.g. OnePathTwoPortForwardSensor -> 3. A
                 // method not listed here has no button position.
                 Dictionary<int, int> buttonValueMapping = new Dictionary<int, int>
                 {
-                    {(int) SonicCalMethod.StandardMechanical, 0},
-                    {(int) SonicCalMethod.InstaCal, 1},
-                    {(int) SonicCalMethod.SignalGenCal, 2},
-                    {(int) SonicCalMethod.OSLTransmission, 3},
+                    {(int) SonicCalMethod.OSL, 0},
+                    {(int) SonicCalMethod.Instacal, 1},
+                    {(int) SonicCalMethod.TransExternalSensor, 2},
+                    {(int) SonicCalMethod.OnePathTwoPortForwardSensor, 3},
                 };
 
 
@@ -231,22 +231,22 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 		{
 			if (_rfCalView != null)
 			{
-				// Any method not listed, including StandardMechanical, shows the standard
-				// mechanical text. OSLTransmission uses its own resource key instead of a
+				// Any method not listed, including OSL, shows the standard
+				// mechanical text. OnePathTwoPortForwardSensor uses its own resource key instead of a
 				// CalModeStrings entry.
 				switch (_rfCalView.SonicCalMethod)
 				{
-					case SonicCalMethod.InstaCal:
-						CalModeMenuButton.StringValue = ResourceManager.Instance.GetString(MenuEnum.CalModeStrings[(int)SonicCalMethod.InstaCal]);
+					case SonicCalMethod.Instacal:
+						CalModeMenuButton.StringValue = ResourceManager.Instance.GetString(MenuEnum.CalModeStrings[(int)SonicCalMethod.Instacal]);
 						break;
-					case SonicCalMethod.SignalGenCal:
-						CalModeMenuButton.StringValue = ResourceManager.Instance.GetString(MenuEnum.CalModeStrings[(int)SonicCalMethod.SignalGenCal]);
+					case SonicCalMethod.TransExternalSensor:
+						CalModeMenuButton.StringValue = ResourceManager.Instance.GetString(MenuEnum.CalModeStrings[(int)SonicCalMethod.TransExternalSensor]);
 						break;
-					case SonicCalMethod.OSLTransmission:
+					case SonicCalMethod.OnePathTwoPortForwardSensor:
 						CalModeMenuButton.StringValue = ResourceManager.Instance.GetString("OSLTransmission");
 						break;
 					default:
-						CalModeMenuButton.StringValue = ResourceManager.Instance.GetString(MenuEnum.CalModeStrings[(int)SonicCalMethod.StandardMechanical]);
+						CalModeMenuButton.StringValue = ResourceManager.Instance.GetString(MenuEnum.CalModeStrings[(int)SonicCalMethod.OSL]);
 						break;
 				}
 

@@ -283,12 +283,12 @@ namespace ZENDARO.VnaGui.Components.Menus
             {
                 if (sender == _menuStartCal)
                 {
-                    _vnaCalHandler.DialogMode = GuiEnum.CalModeType.Normal;
+                    _vnaCalHandler.DialogMode = GuiEnum.CalModeType.Standard;
                     _vnaCalHandler.StartCal();
                 }
                 else if (sender == _menuThruUpdateCal)
                 {
-                    _vnaCalHandler.DialogMode = GuiEnum.CalModeType.Thru;
+                    _vnaCalHandler.DialogMode = GuiEnum.CalModeType.ThruUpdate;
                     _vnaCalHandler.StartCal();
                 }
                 else if (sender == _menuInstaCalControl)
@@ -399,8 +399,8 @@ namespace ZENDARO.VnaGui.Components.Menus
             {
                 // Removing first means repeated activations keep a single subscription. Removing a
                 // handler that is not attached does nothing.
-                RFCalView.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(RFCalViewPropertyChanged);
-                RFCalView.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(RFCalViewPropertyChanged);
+                ((System.ComponentModel.INotifyPropertyChanged)RFCalView).PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(RFCalViewPropertyChanged);
+                ((System.ComponentModel.INotifyPropertyChanged)RFCalView).PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(RFCalViewPropertyChanged);
             }
         }
 
@@ -409,7 +409,7 @@ namespace ZENDARO.VnaGui.Components.Menus
             base.HandleMenuDeActivation();
             if (RFCalView != null)
             {
-                RFCalView.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(RFCalViewPropertyChanged);
+                ((System.ComponentModel.INotifyPropertyChanged)RFCalView).PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(RFCalViewPropertyChanged);
             }
         }
 

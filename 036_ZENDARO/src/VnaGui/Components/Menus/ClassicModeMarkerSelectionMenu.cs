@@ -73,8 +73,8 @@ namespace ZENDARO.VnaGui.Components.Menus {
                 foreach (IMarker marker in _markerView.Markers) {
                     // Removing before adding keeps one subscription per marker when the menu is
                     // activated again. Removing a handler that was never attached does nothing.
-                    marker.PropertyChanged -= ClassicModeMarkerSelectionMenu_PropertyChanged;
-                    marker.PropertyChanged += ClassicModeMarkerSelectionMenu_PropertyChanged;
+                    ((INotifyPropertyChanged)marker).PropertyChanged -= ClassicModeMarkerSelectionMenu_PropertyChanged;
+                    ((INotifyPropertyChanged)marker).PropertyChanged += ClassicModeMarkerSelectionMenu_PropertyChanged;
                 }
             }
 
@@ -107,7 +107,7 @@ namespace ZENDARO.VnaGui.Components.Menus {
             UnBindingActiveMarker();
             if (_markerView != null) {
                 foreach (IMarker marker in _markerView.Markers) {
-                    marker.PropertyChanged -= ClassicModeMarkerSelectionMenu_PropertyChanged;
+                    ((INotifyPropertyChanged)marker).PropertyChanged -= ClassicModeMarkerSelectionMenu_PropertyChanged;
                 }
             }
 

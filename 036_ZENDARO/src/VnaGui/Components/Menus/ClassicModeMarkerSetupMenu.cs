@@ -88,8 +88,8 @@ namespace ZENDARO.VnaGui.Components.Menus {
             // DirectObjectLink, not through this menu's bindings.
             DirectObjectLink.Instance().SetPosition(
                             up ?
-                            ZENDARO.ServiceHub.DirectObjectLink.Direction.Up :
-                            ZENDARO.ServiceHub.DirectObjectLink.Direction.Down);
+                            ZENDARO.ServiceHub.DirectObjectLink.Direction.clockwise :
+                            ZENDARO.ServiceHub.DirectObjectLink.Direction.AntiClockwise);
         }
         #endregion // Twiddle handling
 
@@ -202,16 +202,16 @@ namespace ZENDARO.VnaGui.Components.Menus {
             base.HandleMenuActivation(); // Call the underlying implementation
 
             if (_markerView != null) {
-                // Activating this panel always switches the collection to show all markers.
-                _markerView.MarkerDisplayMode = GuiEnum.MarkerDisplayMode.AllMarkers;
+                // Activating this panel always switches the collection to show markers and table.
+                _markerView.MarkerDisplayMode = GuiEnum.MarkerDisplayMode.MarkerAndTableOn;
             }
             BindingMarkerState();
             BindingMarkerType();
 
             if (_markerView != null) {
                 // Remove-then-add keeps a single subscription across repeated activations.
-                _markerView.PropertyChanged -= MarkerViewPropertyChanged;
-                _markerView.PropertyChanged += MarkerViewPropertyChanged;
+                ((INotifyPropertyChanged)_markerView).PropertyChanged -= MarkerViewPropertyChanged;
+                ((INotifyPropertyChanged)_markerView).PropertyChanged += MarkerViewPropertyChanged;
             }
 
             UpdateMarkerNumber();
@@ -242,9 +242,9 @@ namespace ZENDARO.VnaGui.Components.Menus {
             if (ActiveMarkerView != null) {
                 // Update the _menuType visible state
                 switch (ActiveMarkerView.MarkerNum) {
-                    case MarkerEnum.M1:
-                    case MarkerEnum.PkPk1:
-                    case MarkerEnum.PkPk2:
+                    case MarkerEnum.Mkr1:
+                    case MarkerEnum.Mkr5:
+                    case MarkerEnum.Mkr6:
                         _menuType.Visible = false;
                         break;
                     default:
@@ -259,19 +259,19 @@ namespace ZENDARO.VnaGui.Components.Menus {
                 // marker leaves 0, so the header reads "Mkr 0".
                 int index = 0;
                 switch (ActiveMarkerView.MarkerNum) {
-                    case MarkerEnum.M1:
+                    case MarkerEnum.Mkr1:
                         index = 1;
                         break;
-                    case MarkerEnum.M2:
+                    case MarkerEnum.Mkr2:
                         index = 2;
                         break;
-                    case MarkerEnum.M3:
+                    case MarkerEnum.Mkr3:
                         index = 3;
                         break;
-                    case MarkerEnum.M4:
+                    case MarkerEnum.Mkr4:
                         index = 4;
                         break;
-                    case MarkerEnum.PkPk1:
+                    case MarkerEnum.Mkr5:
                         index = 5;
                         // A peak-peak marker searches between a fixed pair, PkPk1 between M1 and
                         // M2 and PkPk2 between M3 and M4. The newline puts the pair on the
@@ -281,7 +281,7 @@ namespace ZENDARO.VnaGui.Components.Menus {
                         menuValleyMsg = ResourceManager.Instance.GetString("ValleyBetweenMkr")
                                         + "\nM1 & M2";
                         break;
-                    case MarkerEnum.PkPk2:
+                    case MarkerEnum.Mkr6:
                         index = 6;
                         menuPeakPnMsg = ResourceManager.Instance.GetString("PeakBetweenMkr")
                                         + "\nM3 & M4";
@@ -374,8 +374,8 @@ namespace ZENDARO.VnaGui.Components.Menus {
             // Peak-peak markers are moved by the collection within their bounding pair. Every
             // other marker moves itself.
             switch (ActiveMarkerView.MarkerNum) {
-                case MarkerEnum.PkPk1:
-                case MarkerEnum.PkPk2:
+                case MarkerEnum.Mkr5:
+                case MarkerEnum.Mkr6:
                     _markerView.SetBoundedMarkerToPeak(ActiveMarkerView.MarkerNum);
                     break;
                 default:
@@ -393,8 +393,8 @@ namespace ZENDARO.VnaGui.Components.Menus {
             // Same split as the peak handler: bounded markers go through the collection, all
             // others through the marker itself.
             switch (ActiveMarkerView.MarkerNum) {
-                case MarkerEnum.PkPk1:
-                case MarkerEnum.PkPk2:
+                case MarkerEnum.Mkr5:
+                case MarkerEnum.Mkr6:
                     _markerView.SetBoundedMarkerToVally(ActiveMarkerView.MarkerNum);
                     break;
                 default:

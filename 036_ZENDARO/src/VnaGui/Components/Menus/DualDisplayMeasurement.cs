@@ -95,12 +95,12 @@ namespace ZENDARO.VnaGui.Components.Menus
             // field.
             if (_activeTraceBindingHandler == null)
             {
-                // Toggle position 0 maps to TopTrace and 1 to BottomTrace, matching Name1 "Top"
+                // Toggle position 0 maps to Tr1 (top) and 1 to Tr2 (bottom), matching Name1 "Top"
                 // and Name2 "Bottom".
                 var topTraceSet = new System.Collections.Generic.Dictionary<int, TraceEnum>
                     {
-                        {0,TraceEnum.TopTrace},
-                        {1,TraceEnum.BottomTrace}
+                        {0,TraceEnum.Tr1},
+                        {1,TraceEnum.Tr2}
                     };
                 var graphTraceSet = new System.Collections.Generic.Dictionary<Common.Menus.MenuItems.IButton, System.Collections.Generic.Dictionary<int, TraceEnum>>
                 {
@@ -110,7 +110,7 @@ namespace ZENDARO.VnaGui.Components.Menus
 
                 _activeTraceBindingHandler = new Common.GuiToViewBindingHandler<TraceEnum>(SyncContext,
                                                                                            graphTraceSet,
-                                                                                           TraceEnum.TopTrace
+                                                                                           TraceEnum.Tr1
                                                                                            );
             }
 

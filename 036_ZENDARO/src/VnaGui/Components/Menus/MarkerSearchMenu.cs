@@ -133,8 +133,8 @@ namespace ZENDARO.VnaGui.Components.Menus
             // Removing a handler that is not attached does nothing.
             if (_markerView != null)
             {
-                _markerView.PropertyChanged -= MarkerViewPropertyChanged;
-                _markerView.PropertyChanged += MarkerViewPropertyChanged;
+                ((INotifyPropertyChanged)_markerView).PropertyChanged -= MarkerViewPropertyChanged;
+                ((INotifyPropertyChanged)_markerView).PropertyChanged += MarkerViewPropertyChanged;
             }
             UpdateActiveMarkerNumberChanged();
         }
@@ -147,7 +147,7 @@ namespace ZENDARO.VnaGui.Components.Menus
         {
             if (_markerView != null)
             {
-                _markerView.PropertyChanged -= MarkerViewPropertyChanged;
+                ((INotifyPropertyChanged)_markerView).PropertyChanged -= MarkerViewPropertyChanged;
             }
 
             UnBindingTrackingState();
@@ -226,15 +226,15 @@ namespace ZENDARO.VnaGui.Components.Menus
                         _menuValleyBetweenMkr.Visible = false;
                         break;
 
-                    case VnaEnum.MarkerEnum.M1:
-                    case VnaEnum.MarkerEnum.M2:
+                    case VnaEnum.MarkerEnum.Mkr1:
+                    case VnaEnum.MarkerEnum.Mkr2:
                         _menuPeakBetweenMkr.Visible = true;
                         _menuValleyBetweenMkr.Visible = true;
                         _menuPeakBetweenMkr.Header = ResourceManager.Instance.GetString("PeakBetweenMkr") + "\nM1 & M2";
                         _menuValleyBetweenMkr.Header = ResourceManager.Instance.GetString("ValleyBetweenMkr") + "\nM1 & M2";
                         break;
-                    case VnaEnum.MarkerEnum.M3:
-                    case VnaEnum.MarkerEnum.M4:
+                    case VnaEnum.MarkerEnum.Mkr3:
+                    case VnaEnum.MarkerEnum.Mkr4:
                         _menuPeakBetweenMkr.Visible = true;
                         _menuValleyBetweenMkr.Visible = true;
                         _menuPeakBetweenMkr.Header = ResourceManager.Instance.GetString("PeakBetweenMkr") + "\nM3 & M4";

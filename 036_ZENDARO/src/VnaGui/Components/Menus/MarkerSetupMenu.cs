@@ -91,7 +91,7 @@ namespace ZENDARO.VnaGui.Components.Menus
         {
             // Up moves forward, down moves in reverse.
             DirectObjectLink.Instance().SetPosition(up ?
-                DirectObjectLink.Direction.Forward : DirectObjectLink.Direction.Reverse);
+                DirectObjectLink.Direction.clockwise : DirectObjectLink.Direction.AntiClockwise);
         }
         #endregion
         #region Procedure
@@ -213,8 +213,8 @@ namespace ZENDARO.VnaGui.Components.Menus
             if (_markerView != null)
             {
                 // Remove-then-add keeps a single subscription across repeated activations.
-                _markerView.PropertyChanged -= MarkerViewPropertyChanged;
-                _markerView.PropertyChanged += MarkerViewPropertyChanged;
+                ((INotifyPropertyChanged)_markerView).PropertyChanged -= MarkerViewPropertyChanged;
+                ((INotifyPropertyChanged)_markerView).PropertyChanged += MarkerViewPropertyChanged;
             }
             UpdateMarkerNumber();
         }
@@ -226,7 +226,7 @@ namespace ZENDARO.VnaGui.Components.Menus
             {
                 // Unsubscribed before unbinding, so a late active marker change cannot rebind
                 // state and type after they were released.
-                _markerView.PropertyChanged -= MarkerViewPropertyChanged;
+                ((INotifyPropertyChanged)_markerView).PropertyChanged -= MarkerViewPropertyChanged;
             }
             UnBindingMarkerState();
             UnBindingMarkerType();

@@ -447,7 +447,7 @@ namespace ZENDARO.VnaGui.Components.Menus
 
             bool isVisible = false;
             if (mode == ApplicationMenus.MenuCAClassic || 
-                (mode == ApplicationMenus.MenuCAAdvance && domain == SweepDomainEnum.SWEEP_FREQUENCY))
+                (mode == ApplicationMenus.MenuCAAdvance && domain == SweepDomainEnum.Frequency))
             {
                 isVisible = true;
             }
@@ -685,15 +685,15 @@ namespace ZENDARO.VnaGui.Components.Menus
                 {
                     ButtonToViewLookup = new Dictionary<int, int>()
                  {
-                     {(int)PowerLevel.POWER_LOW, (int)PowerLevel.POWER_LOW},
-                     {(int)PowerLevel.POWER_HIGH, (int)PowerLevel.POWER_HIGH}
+                     {(int)PowerLevel.Low, (int)PowerLevel.Low},
+                     {(int)PowerLevel.High, (int)PowerLevel.High}
                  },
                     ParseAction = tf =>
                     {
                         if (_vnaCalHandler != null)
                         {
                             IRFCal rfCal = _vnaCalHandler.RFCalView;
-                            if (rfCal.UserCalStatus == CoreGuiEnum.OnOffStatus.Run)
+                            if (rfCal.UserCalStatus == CoreGuiEnum.OnOffStatus.On)
                             {
                                 MessageBoxHandler msgbox = MenuCtrl.DialogHandler.MsgBox;
                                 msgbox.Buttons = new string[] { "Continue", "Cancel" };
@@ -704,7 +704,7 @@ namespace ZENDARO.VnaGui.Components.Menus
                                 if (msgbox.ClickedButtonIndex == 0)
                                 {
                                     // Turn off cal
-                                    rfCal.UserCalStatus = CoreGuiEnum.OnOffStatus.Hold;
+                                    rfCal.UserCalStatus = CoreGuiEnum.OnOffStatus.Off;
                                     return button.IValue;
                                 }
                                 else if (msgbox.ClickedButtonIndex == 1) // cancel

@@ -72,13 +72,13 @@ namespace ZENDARO.VnaGui.Components.Menus
 
         public String[] GetMenuItems()
         {
-            // Items follow TraceDisplayMode order (Single, Split, TwoPort), so a picked position
-            // maps straight back to its mode string. For example, position 1 gives the Split
+            // Items follow TraceDisplayMode order (TraceOnly, MemoryOnly, TraceAndMemory), so a picked position
+            // maps straight back to its mode string. For example, position 1 gives the MemoryOnly
             // string.
             var items = new String[] {
-                ResourceManager.Instance.GetString(VnaGui.MenuEnum.TraceDisplayModeString[(Int32) VnaGui.MenuEnum.TraceDisplayMode.Single]),
-                ResourceManager.Instance.GetString(VnaGui.MenuEnum.TraceDisplayModeString[(Int32) VnaGui.MenuEnum.TraceDisplayMode.Split]),
-                ResourceManager.Instance.GetString(VnaGui.MenuEnum.TraceDisplayModeString[(Int32) VnaGui.MenuEnum.TraceDisplayMode.TwoPort])
+                ResourceManager.Instance.GetString(VnaGui.MenuEnum.TraceDisplayModeString[(Int32) VnaGui.MenuEnum.TraceDisplayMode.TraceOnly]),
+                ResourceManager.Instance.GetString(VnaGui.MenuEnum.TraceDisplayModeString[(Int32) VnaGui.MenuEnum.TraceDisplayMode.MemoryOnly]),
+                ResourceManager.Instance.GetString(VnaGui.MenuEnum.TraceDisplayModeString[(Int32) VnaGui.MenuEnum.TraceDisplayMode.TraceAndMemory])
                 };
             return items;
         }

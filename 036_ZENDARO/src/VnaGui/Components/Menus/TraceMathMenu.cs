@@ -72,13 +72,13 @@ namespace ZENDARO.VnaGui.Components.Menus
 
         public String[] GetMenuItems()
         {
-            // Order must follow TraceMathOperation (Off, Divide, Multiply, Offset). For example,
-            // position 3 must yield the Offset string when the change handler maps it back.
+            // Order must follow TraceMathOperation (None, Subtraction, Addition, Average). For example,
+            // position 3 must yield the Average string when the change handler maps it back.
             var items = new String[] {
-                ResourceManager.Instance.GetString(VnaGui.MenuEnum.TraceMathOperationString[(Int32) VnaGui.MenuEnum.TraceMathOperation.Off]),
-                ResourceManager.Instance.GetString(VnaGui.MenuEnum.TraceMathOperationString[(Int32) VnaGui.MenuEnum.TraceMathOperation.Divide]),
-                ResourceManager.Instance.GetString(VnaGui.MenuEnum.TraceMathOperationString[(Int32) VnaGui.MenuEnum.TraceMathOperation.Multiply]),
-                ResourceManager.Instance.GetString(VnaGui.MenuEnum.TraceMathOperationString[(Int32) VnaGui.MenuEnum.TraceMathOperation.Offset])
+                ResourceManager.Instance.GetString(VnaGui.MenuEnum.TraceMathOperationString[(Int32) VnaGui.MenuEnum.TraceMathOperation.None]),
+                ResourceManager.Instance.GetString(VnaGui.MenuEnum.TraceMathOperationString[(Int32) VnaGui.MenuEnum.TraceMathOperation.Subtraction]),
+                ResourceManager.Instance.GetString(VnaGui.MenuEnum.TraceMathOperationString[(Int32) VnaGui.MenuEnum.TraceMathOperation.Addition]),
+                ResourceManager.Instance.GetString(VnaGui.MenuEnum.TraceMathOperationString[(Int32) VnaGui.MenuEnum.TraceMathOperation.Average])
                 };
             return items;
         }

@@ -144,8 +144,8 @@ namespace ZENDARO.VnaGui.Components.Menus
                         MenuButtonVisibility(_menuTraceMath, false);
                         break;
 
-                    case ApplicationMenus.MenuSna:
-                    // Any mode other than MenuVna is handled like MenuSna: Trace Math is shown and
+                    case ApplicationMenus.MenuCAAdvance:
+                    // Any mode other than MenuVna is handled like MenuCAAdvance: Trace Math is shown and
                     // Data Math is hidden.
                     default:
 

@@ -255,13 +255,13 @@ namespace ZENDARO.VnaGui.Components.Menus
                         {"Log Mag", GraphTypeEnum.LogMag},
                         {"SWR", GraphTypeEnum.SWR},
                         {"Phase", GraphTypeEnum.Phase},
-                        {"Unwrapped Phase", GraphTypeEnum.UnwrappedPhase},
+                        {"Unwrapped Phase", GraphTypeEnum.UnwrapPhase},
                         {"Real", GraphTypeEnum.Real},
                         {"Imaginary", GraphTypeEnum.Imaginary},
                         {"Group Delay", GraphTypeEnum.GroupDelay},
-                        {"Smith Chart (Impedance)", GraphTypeEnum.SmithChart},
-                        {"Inverted Smith Chart (Admittance)", GraphTypeEnum.InvertedSmithChart},
-                        {"Log Mag/2 (1-Port Cable Loss)", GraphTypeEnum.LogMagOver2},
+                        {"Smith Chart (Impedance)", GraphTypeEnum.SmithChartImpedance},
+                        {"Inverted Smith Chart (Admittance)", GraphTypeEnum.SmithChartAdmitance},
+                        {"Log Mag/2 (1-Port Cable Loss)", GraphTypeEnum.LogMagDivByTwo},
                         {"Real Impedance", GraphTypeEnum.RealImpedance},
                         {"Imaginary Impedance", GraphTypeEnum.ImaginaryImpedance}
                     },
@@ -359,7 +359,7 @@ namespace ZENDARO.VnaGui.Components.Menus
             // UnbindingActiveTraceMenus in between makes each GraphType change run the handler
             // once per subscription.
             if (Trace != null)
-                Trace.PropertyChanged += VnaMeasurementMenuPropertyChanged;
+                ((INotifyPropertyChanged)Trace).PropertyChanged += VnaMeasurementMenuPropertyChanged;
         }
 
         /// <summary>
@@ -385,7 +385,7 @@ namespace ZENDARO.VnaGui.Components.Menus
             }
 
             if (Trace != null)
-                Trace.PropertyChanged -= VnaMeasurementMenuPropertyChanged;
+                ((INotifyPropertyChanged)Trace).PropertyChanged -= VnaMeasurementMenuPropertyChanged;
         }
 
         internal override void UnbindingButtons()

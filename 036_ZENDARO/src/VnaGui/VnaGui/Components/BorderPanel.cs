@@ -36,7 +36,7 @@ namespace ZENDARO.VnaGui.VnaGui.Components
 
             Graphics g = e.Graphics;
 
-            if (level == BorderLevel.NONE)
+            if (level == BorderLevel.ALL)
             {
                 pen.Color = Color.FromArgb(90, 90, 90);
                 pen.Width = 1.0f;

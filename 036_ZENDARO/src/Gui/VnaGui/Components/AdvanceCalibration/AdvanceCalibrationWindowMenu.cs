@@ -171,12 +171,12 @@ namespace ZENDARO.Gui.VnaGui.Components.AdvanceCalibration
         }
 
         /// <summary>
-        /// SHORT_SHORT labels the two toggle states as two shorts. Every other method gets
+        /// SSLT labels the two toggle states as two shorts. Every other method gets
         /// open/short.
         /// </summary>
         private void UpdateReflectionDeviceOptionStr()
         {
-            if (this.CalMethod == CalMethod.SHORT_SHORT)
+            if (this.CalMethod == CalMethod.SSLT)
             {
                 this.ReflectionDevice.Name1 = "SHORT1";
                 this.ReflectionDevice.Name2 = "SHORT2";

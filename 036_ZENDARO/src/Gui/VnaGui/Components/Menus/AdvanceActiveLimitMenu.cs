@@ -247,8 +247,8 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 HandleActiveLimitChanged();
                 // Removing the handler before adding it keeps repeated activations from
                 // subscribing twice.
-                LimitLineController.PropertyChanged -= AdvanceActiveLimitMenuPropertyChanged;
-                LimitLineController.PropertyChanged += AdvanceActiveLimitMenuPropertyChanged;
+                ((INotifyPropertyChanged)LimitLineController).PropertyChanged -= AdvanceActiveLimitMenuPropertyChanged;
+                ((INotifyPropertyChanged)LimitLineController).PropertyChanged += AdvanceActiveLimitMenuPropertyChanged;
             }
         }
         internal override void HandleMenuDeActivation()
@@ -260,7 +260,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             if (LimitLineController != null)
             {
                 UnBindingLimitState();
-                LimitLineController.PropertyChanged -= AdvanceActiveLimitMenuPropertyChanged;
+                ((INotifyPropertyChanged)LimitLineController).PropertyChanged -= AdvanceActiveLimitMenuPropertyChanged;
             }
         }
 

@@ -264,10 +264,10 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 SweepDomain = ActiveTraceView.SweepDomain;
 
                 //Register the Event
-                ActiveTraceView.PropertyChanged -= ActiveTracePropertyChanged;
+                ((System.ComponentModel.INotifyPropertyChanged)ActiveTraceView).PropertyChanged -= ActiveTracePropertyChanged;
                 // Removing the handler before adding it keeps a single subscription even if the
                 // menu is activated twice.
-                ActiveTraceView.PropertyChanged += ActiveTracePropertyChanged;
+                ((System.ComponentModel.INotifyPropertyChanged)ActiveTraceView).PropertyChanged += ActiveTracePropertyChanged;
             }
         }
 
@@ -278,7 +278,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             if (ActiveTraceView != null)
             {
                 //Deregister the Event
-                ActiveTraceView.PropertyChanged -= ActiveTracePropertyChanged;
+                ((System.ComponentModel.INotifyPropertyChanged)ActiveTraceView).PropertyChanged -= ActiveTracePropertyChanged;
             }
         }
 

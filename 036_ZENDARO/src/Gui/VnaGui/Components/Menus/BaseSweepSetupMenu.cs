@@ -374,13 +374,13 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                                                   SweepView,
                                                   "SweepType");
                     // This maps each model SweepType to a list index, which must match the order
-                    // of GetMenuSweepTypeSelection. For example, SweepType.ExtTrigger maps to
+                    // of GetMenuSweepTypeSelection. For example, SweepType.ExternalTrigger maps to
                     // index 2, the third string.
                     var bindingListViewToModel = new Dictionary<int, int>
                                     {
                                         {(int)SweepType.Continuous, 0},
                                         {(int)SweepType.Single, 1},
-                                        {(int)SweepType.ExtTrigger, 2},
+                                        {(int)SweepType.ExternalTrigger, 2},
                                     };
                     var bindingMap = new Dictionary<IButton, Dictionary<int, int>>
                                      { { SweepTypeSelectionButton.Button, bindingListViewToModel } };
@@ -439,7 +439,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                     RunHoldButton.Enabled = true;
                     break;
 
-                case SweepType.ExtTrigger:
+                case SweepType.ExternalTrigger:
                     resxString = "ExtTrigger";
                     // An external trigger drives the sweep, so Run/Hold is disabled. Pressing it
                     // then only beeps.

@@ -232,9 +232,9 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             var reportingPortNo = (portNo == 0 ? 1 : 2);
             switch (message)
             {
-                case AutoReferenceMesssageEnum.None:
+                case AutoReferenceMesssageEnum.AutoReferenceCompleted:
                     break;
-                case AutoReferenceMesssageEnum.NoMeasurement:
+                case AutoReferenceMesssageEnum.NoTraceAvailableOnPortSelected:
                     messageBox.Buttons = new[] { "Dismiss" };
                     messageBox.AutoCloseDelay = 5;
                     messageBox.Title = "      No Measurement on Port " + reportingPortNo;
@@ -244,7 +244,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                         messageBox.Text = "Port 2 Auto Reference Plane Extension requires a measurement of S22 or S12.";
                     messageBox.ShowDialog(this);
                     break;
-                case AutoReferenceMesssageEnum.MultipleMeasurement:
+                case AutoReferenceMesssageEnum.MultipleTracesOnPortSelected:
                     List<ITrace> items = this.ReferencePlaneView.GetAvailableTraces((PortNumberEnum)portNo);
 
                     // With fewer than two candidate traces, no choice can be offered, so it
@@ -341,7 +341,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                     terminatorType = TerminatorType.Length;
                     // Feet switches entry to the feet-and-inch terminator; any other unit keeps
                     // plain length.
-                    if (DistView.DistanceUnit == DistanceUnit.Feet)
+                    if (DistView.DistanceUnit == DistanceUnit.Ft)
                         terminatorType = TerminatorType.LengthFeetInch;
                     unitText = ResourceManager.Instance.GetString("Distance");
                 }
@@ -385,8 +385,8 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             UpdateMenusBasedOnDutType();
             if (DistView != null)
             {
-                DistView.PropertyChanged -= DistanceViewPropertyChanged;
-                DistView.PropertyChanged += DistanceViewPropertyChanged;
+                ((INotifyPropertyChanged)DistView).PropertyChanged -= DistanceViewPropertyChanged;
+                ((INotifyPropertyChanged)DistView).PropertyChanged += DistanceViewPropertyChanged;
             }
 
             // Data Binding
@@ -407,7 +407,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
         {
             base.HandleMenuDeActivation();
             if (DistView != null)
-                DistView.PropertyChanged -= DistanceViewPropertyChanged;
+                ((INotifyPropertyChanged)DistView).PropertyChanged -= DistanceViewPropertyChanged;
 
 
             if (_refPlaneDisplayTypeBindingHandler != null)

@@ -269,7 +269,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             _menuButtonItemList.Add(new MenuButtonItem { IsVisible = false, Item = PropVButton });
             _menuButtonItemList.Add(new MenuButtonItem { IsVisible = true, Item = WindowingButton });
             // Only the TDR option is checked here, not ApplicationMode.
-            _menuButtonItemList.Add(SystemConfigurable.AvailableOptions.ContainsKey(OptionManager.SystemOptionBit.TDR) ?
+            _menuButtonItemList.Add(SystemConfigurable.AvailableOptions.ContainsKey(OptionManager.SystemOptionBit.TimeDomain_2) ?
                 new MenuButtonItem { IsVisible = true, Item = DomainProcessingButton } :
                 new MenuButtonItem { IsVisible = false, Item = DomainProcessingButton });
         }
@@ -304,8 +304,8 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             {
                 // Removing before adding keeps repeated activations from subscribing the handler
                 // twice. HandleMenuDeActivation removes it.
-                DistView.PropertyChanged -= DTFSetupAdvanceMenuPropertyChanged;
-                DistView.PropertyChanged += DTFSetupAdvanceMenuPropertyChanged;
+                ((INotifyPropertyChanged)DistView).PropertyChanged -= DTFSetupAdvanceMenuPropertyChanged;
+                ((INotifyPropertyChanged)DistView).PropertyChanged += DTFSetupAdvanceMenuPropertyChanged;
 
             }
 
@@ -380,7 +380,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             base.HandleMenuDeActivation();
             if (DistView != null)
             {
-                DistView.PropertyChanged -= DTFSetupAdvanceMenuPropertyChanged;
+                ((INotifyPropertyChanged)DistView).PropertyChanged -= DTFSetupAdvanceMenuPropertyChanged;
             }
             // Disposed here and recreated by BindingDomainProcessing on the next activation.
             if (_domainProcessingBindingHandler != null)
@@ -430,7 +430,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 ZENDARO.Common.Terminator.TerminatorType parameterType = ZENDARO.Common.Terminator.TerminatorType.Distance;
                 // English distance units switch the entry terminator to English; all other units
                 // use Distance.
-                if (DistView.DistanceUnit == DistanceUnit.English)
+                if (DistView.DistanceUnit == DistanceUnit.Ft)
                 {
                     //Terminator.Type.English
                     parameterType = ZENDARO.Common.Terminator.TerminatorType.English;
@@ -460,7 +460,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
         {
             bool returnResult = false;
             // Both the TDR option and MenuVna mode are required.
-            if (SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TDR)&& ApplicationMode == ApplicationMenus.MenuVna)
+            if (SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2)&& ApplicationMode == ApplicationMenus.MenuVna)
             {
                 returnResult = true;
             }

@@ -277,7 +277,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 TerminatorType terminatorType;
                 // The unit is read at press time, so a unit change takes effect on the next press.
                 // Any distance unit other than meters uses the feet cable-loss unit.
-                if (DistView.DistanceUnit == SSEnum.DistanceUnit.Meters)
+                if (DistView.DistanceUnit == SSEnum.DistanceUnit.Meter)
                 {
                     terminatorType = TerminatorType.CableLossUnitMeters;
                 }

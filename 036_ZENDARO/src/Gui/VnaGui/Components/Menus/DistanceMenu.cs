@@ -134,9 +134,9 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
         {
             // Writes DistanceUnit only when it differs from the chosen value, so the same unit is
             // never assigned again.
-            if (e.Arg1 == (int)ZENDARO.SysServices.SSEnum.DistanceUnit.Feet && DistView.DistanceUnit == ZENDARO.SysServices.SSEnum.DistanceUnit.Meter)
-                DistView.DistanceUnit = ZENDARO.SysServices.SSEnum.DistanceUnit.Feet;
-            else if (e.Arg1 == (int)ZENDARO.SysServices.SSEnum.DistanceUnit.Meter && DistView.DistanceUnit == ZENDARO.SysServices.SSEnum.DistanceUnit.Feet)
+            if (e.Arg1 == (int)ZENDARO.SysServices.SSEnum.DistanceUnit.Ft && DistView.DistanceUnit == ZENDARO.SysServices.SSEnum.DistanceUnit.Meter)
+                DistView.DistanceUnit = ZENDARO.SysServices.SSEnum.DistanceUnit.Ft;
+            else if (e.Arg1 == (int)ZENDARO.SysServices.SSEnum.DistanceUnit.Meter && DistView.DistanceUnit == ZENDARO.SysServices.SSEnum.DistanceUnit.Ft)
                 DistView.DistanceUnit = ZENDARO.SysServices.SSEnum.DistanceUnit.Meter;
         }
 
@@ -217,7 +217,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 _menuStop.BindingData = new System.Windows.Forms.Binding("DataValue", DistView, "StopDistance");
 
                 ZENDARO.Common.Terminator.TerminatorType unitEntered = ZENDARO.Common.Terminator.TerminatorType.Enter_Term;
-                if (DistView.DistanceUnit == ZENDARO.SysServices.SSEnum.DistanceUnit.Feet)
+                if (DistView.DistanceUnit == ZENDARO.SysServices.SSEnum.DistanceUnit.Ft)
                     unitEntered = ZENDARO.Common.Terminator.TerminatorType.Meters_Term;
 
                 string paraEntryHeader;
@@ -248,7 +248,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 _menuStart.BindingData = new System.Windows.Forms.Binding("DataValue", DistView, "StartDistance");
 
                 ZENDARO.Common.Terminator.TerminatorType unitEntered = ZENDARO.Common.Terminator.TerminatorType.Enter_Term;
-                if (DistView.DistanceUnit == ZENDARO.SysServices.SSEnum.DistanceUnit.Feet)
+                if (DistView.DistanceUnit == ZENDARO.SysServices.SSEnum.DistanceUnit.Ft)
                     unitEntered = ZENDARO.Common.Terminator.TerminatorType.Meters_Term;
 
                 string paraEntryHeader;
@@ -278,7 +278,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 return;
 
             // IValue is touched only when it disagrees with DistView; otherwise it is left as is.
-            if (DistView.DistanceUnit == ZENDARO.SysServices.SSEnum.DistanceUnit.Feet && _menuUnit.IValue == 0)
+            if (DistView.DistanceUnit == ZENDARO.SysServices.SSEnum.DistanceUnit.Ft && _menuUnit.IValue == 0)
                 _menuUnit.IValue = 1;
 
             if (DistView.DistanceUnit == ZENDARO.SysServices.SSEnum.DistanceUnit.Meter && _menuUnit.IValue == 1)

@@ -325,11 +325,11 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             // Any result other than the ones handled here returns false with no message shown.
             switch (validationResult)
             {
-                case LimitSegValidationResult.Success_Processable:
+                case LimitSegValidationResult.Valid:
                     processable = true;
                     break;
 
-                case LimitSegValidationResult.Error_StartGreaterThanStop:
+                case LimitSegValidationResult.StartGreaterStop:
                 {
                     var msgBox = MenuCtrl.DialogHandler.MsgBox;
                     msgBox.Buttons = new [] { "Dismiss" };
@@ -340,7 +340,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                     break;
                 }
 
-                case LimitSegValidationResult.Error_SpecsOverlap:
+                case LimitSegValidationResult.OverlapAnotherSegment:
                 {
                     // "--" is shown when validation reports an overlap without naming the other
                     // segment.

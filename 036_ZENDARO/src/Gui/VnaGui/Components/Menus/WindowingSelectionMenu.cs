@@ -97,13 +97,13 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
 
         public string[] GetMenuItems()
         {
-            // Order must follow the Windowing enum (Normal, Minimum, Nominal, Maximum), because a
+            // Order must follow the WindowingType enum (Rectangluar, Nominal, LowSideLobe, MinSideLobe), because a
             // selected position indexes the WindowingString array passed as MenuNames.
             return new[] {
-                ResourceManager.Instance.GetString(ZENDARO.VnaGui.VnaGui.MenuEnum.WindowingString[(int) ZENDARO.VnaGui.VnaGui.MenuEnum.Windowing.Normal]),
-                ResourceManager.Instance.GetString(ZENDARO.VnaGui.VnaGui.MenuEnum.WindowingString[(int) ZENDARO.VnaGui.VnaGui.MenuEnum.Windowing.Minimum]),
-                ResourceManager.Instance.GetString(ZENDARO.VnaGui.VnaGui.MenuEnum.WindowingString[(int) ZENDARO.VnaGui.VnaGui.MenuEnum.Windowing.Nominal]),
-                ResourceManager.Instance.GetString(ZENDARO.VnaGui.VnaGui.MenuEnum.WindowingString[(int) ZENDARO.VnaGui.VnaGui.MenuEnum.Windowing.Maximum])
+                ResourceManager.Instance.GetString(ZENDARO.VnaGui.VnaGui.MenuEnum.WindowingString[(int) ZENDARO.VnaGui.VnaGui.MenuEnum.WindowingType.Rectangluar]),
+                ResourceManager.Instance.GetString(ZENDARO.VnaGui.VnaGui.MenuEnum.WindowingString[(int) ZENDARO.VnaGui.VnaGui.MenuEnum.WindowingType.Nominal]),
+                ResourceManager.Instance.GetString(ZENDARO.VnaGui.VnaGui.MenuEnum.WindowingString[(int) ZENDARO.VnaGui.VnaGui.MenuEnum.WindowingType.LowSideLobe]),
+                ResourceManager.Instance.GetString(ZENDARO.VnaGui.VnaGui.MenuEnum.WindowingString[(int) ZENDARO.VnaGui.VnaGui.MenuEnum.WindowingType.MinSideLobe])
                 };
         }
         #endregion
