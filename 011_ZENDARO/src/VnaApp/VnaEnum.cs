@@ -85,6 +85,8 @@ namespace ZENDARO.VnaApp
 			Silver	= 0x03,
 			Orange  = 0x04,
 			NA      = 0x05,
+			Black = 0x6,
+			ColorNotAvailable = NA
 		};
 
 		/// <summary>
@@ -103,7 +105,14 @@ namespace ZENDARO.VnaApp
 			Regular				= 0x19,
 			ZeroSensor			= 0x1a,
 			ThruUpdate			= 0x21,
-			cmIsolationPhase = Isol,
+			UncorrectedWithLive	= 0x22,
+			Thru_LineSweep = 0x23,
+			FourTerm_Line = 0x24,
+			ECAL = 0x25,
+			SIGLE_SOURCE_ACQ = 0x26,
+			RECEIVER_LEVELING = 0x27,
+			Normal = 0x28,
+			NoiseTemperature = Recip,
 			// Responses of the reflection and reference plane cal steps.
 			Reflection = 0x30,
 			RefPlane = 0x31
@@ -116,6 +125,12 @@ namespace ZENDARO.VnaApp
 		{
 			SOLT				= 0x01,
 			SSLT				= 0x04,
+			Transient = 0x5,
+			Continuous = 0x6,
+			OnePort = 0x7,
+			OpenShort = 0x8,
+			TMS = 0x9,
+			Full2Port = 0xa,
 			// Cal methods of the views with no counterpart above.
 			FlashCal = 0x10,
 			LowStab = 0x11,
@@ -140,6 +155,7 @@ namespace ZENDARO.VnaApp
 			CalAbort		= 0x02,
 			CalNotExist		= 0x03,
 			CalGood			= 0x04,
+			SuccessOutOfRangePoints = 0x5,
 		}
 		/// <summary>
 		/// Correction type
@@ -157,6 +173,17 @@ namespace ZENDARO.VnaApp
 			ReflectionBothPort		= 0x09,
             ResponseBothPort		= 0x0A,
             ThruUpdate				= 0x0B,
+			OnePortScalar = 0xc,
+			FullTerm = 0xd,
+			A_B_TRANSMISSION_ONLY = 0xe,
+			A_B_TRANSMISSION_ONLY_ON_SECOND_SOURCE = 0xf,
+			B_A_TRANSMISSION_ONLY = 0x10,
+			B_A_TRANSMISSION_ONLY_ON_SECOND_SOURCE = 0x11,
+			FULL_TWO_PORT_ON_BOTH_SOURCE = 0x12,
+			FULL_TWO_PORT_ISO_ON_SECOND_SOURCE = 0x13,
+			FULL_TWO_PORT_ON_BOTH_SOURCE_2KIT = 0x14,
+			FULL_TWO_PORT_ISO_ON_SECOND_SOURCE_2KIT = 0x15,
+			ECAL = 0x16
 		};
 		/// <summary>
 		/// Type of correction that is performed as part of another type of correction
@@ -187,7 +214,10 @@ namespace ZENDARO.VnaApp
 			AbortCalState = 0x01,
 			MeasureState = 0x02,
 			TroubleShootingState = 0x03,
-			CalState = 0x04
+			CalState = 0x04,
+			IN_RFCAL_STATE = RFCalState,
+			ACTIVE = RFCalState,
+			IN_SWEEP_STATE = MeasureState
 		}
 
 		/// <summary>
@@ -233,7 +263,10 @@ namespace ZENDARO.VnaApp
 			Real = 0,
 			Imag = 1,
 			ConjugateSquare = 2,
-			LastItem = 3
+			LastItem = 3,
+			Asquareb = ConjugateSquare,
+			ImagB = Imag,
+			RealB = Real
 		}
 
 		/// <summary>
@@ -277,7 +310,7 @@ namespace ZENDARO.VnaApp
 			LinMagAndPhase           = 0x10,
 			UnwrapPhase				 = 0x11,
 			Default                  = 0x12,
-			Magnitude = LogMag
+			DataofData = 0x13,
 		};
 
 		/// <summary>
@@ -291,6 +324,15 @@ namespace ZENDARO.VnaApp
 			SmithChartImpedance             = 0x02,
 			SmithChartAdmitance             = 0x03,
 			Polar                           = 0x04,
+			Log = 0x5,
+			Linear = 0x6,
+			RealImg = 0x7,
+			RealImgOhm = 0x8,
+			SParam = 0x9,
+			RectangularGraph = RectilinearTopGreaterThanBottom,
+			PolarGraph = Polar,
+			Impedance = SmithChartImpedance,
+			Admittance = SmithChartAdmitance
 		};
 
 		/// <summary>
@@ -311,13 +353,15 @@ namespace ZENDARO.VnaApp
 		{
 			Continuous				=  0x00,
 			SingleSweepAndHold		=  0x01,
-			ExternalTrigger			=  0x02
+			ExternalTrigger			=  0x02,
 		};
 
 		public enum HoldStateEnum
 		{
 			Run  = 0,
-			Hold = 1
+			Hold = 1,
+			RUN = Run,
+			HOLD = Hold
 		}
 
 		public enum InstrumentEnum
@@ -330,13 +374,8 @@ namespace ZENDARO.VnaApp
 		{
 			Segmented		= 0,
 			Single			= 1,
+			Delta = 2,
 			// The views' names of the two modes: a single limit, and limits of segments.
-			Classic = Single,
-			Combine = Single,
-			Amplitude = Single,
-			Advanced = Segmented,
-			Segment = Segmented,
-			Time = Segmented,
 			// No limit line mode chosen.
 			None = 0x10
 		}
@@ -372,7 +411,7 @@ namespace ZENDARO.VnaApp
 			LossLess = 0x00,
 			Coaxial  = 0x01,
 			Waveguide= 0x02,
-			Coax = Coaxial,
+			StepLine = 0x3,
 			// Line types of the views with no counterpart above.
 			Arbitrary = 0x10,
 			Pipe = 0x11,
@@ -399,7 +438,14 @@ namespace ZENDARO.VnaApp
 			MeastrlMeasA2B1 =  0x03,
 			MeastrlMeasA2B2 =  0x04,
 			MeastrlMaxCount =  0x05,
-			MeasureAllParams=  0x06
+			MeasureAllParams=  0x06,
+			AUTO_PARAM = MeasureAllParams,
+			Receiver_Bx_Power = MeasureAllParams,
+			Forward_Sx1 = MeastrlMeasNone,
+			Forward_Sxi1 = MeastrlMeasA1B1,
+			Forward_Sxr1 = MeastrlMeasA1B2,
+			Reverse_Sx2 = MeastrlMeasA2B1,
+			Reverse_Sxi2 = MeastrlMeasA2B2
 		};
 
 		/// <summary>
@@ -445,6 +491,11 @@ namespace ZENDARO.VnaApp
 			SameAsGraphType   = 0x00,
 			SmithImpedance    = 0x01,
 			SmithAdmitance    = 0x02,
+			LogMag = 0x3,
+			LinearMag = 0x4,
+			LogMagPhase = 0x5,
+			LinearMagPhase = 0x6,
+			PolarLinearMag = 0x7
 		}
 		/// <summary>
 		/// Marker search type
@@ -477,7 +528,15 @@ namespace ZENDARO.VnaApp
 		{
 			InBound          = 0x00,
 			OutOfLowBound    = 0x01,
-            OutOfHighBound   = 0x02
+            OutOfHighBound   = 0x02,
+			Normal = InBound,
+			Valid = InBound,
+			ValidState = InBound,
+			MarkState = InBound,
+			LowerBoundaryViolation = OutOfLowBound,
+			MinimumExceed = OutOfLowBound,
+			UpperBoundaryViolation = OutOfHighBound,
+			MaximumExceed = OutOfHighBound
 		}
 
 		/// <summary>
@@ -490,7 +549,13 @@ namespace ZENDARO.VnaApp
 			Multiply        = 0x03,
 			Divide          = 0x04,
 			AddDivByTwo     = 0x05,
-			MulDivByTwo     = 0x06
+			MulDivByTwo     = 0x06,
+			Inverted = 0x7,
+			Plus = Add,
+			Minus = Subtract,
+			Substract = Subtract,
+			Average = AddDivByTwo,
+			GeoMean = MulDivByTwo
 		}
 
 		/// <summary>
@@ -501,7 +566,12 @@ namespace ZENDARO.VnaApp
 			Vna     = 0x00,
 			PM      = 0x01,
 			ExtVVM  = 0x02,
-			IntVVM  = 0x03
+			IntVVM  = 0x03,
+			VectorMeasurementNonRatio = 0x4,
+			VectorMeasumrentRatio = Vna,
+			ScalarMeasurement = PM,
+			ADC = ExtVVM,
+			TwoRcvrNA = IntVVM
 		}
 
 		/// <summary>
@@ -510,7 +580,7 @@ namespace ZENDARO.VnaApp
 		public enum PowerLevel
 		{
 			High		 = 0x00,
-			Low			 = 0x01
+			Low			 = 0x01,
 		}
 
 		/// <summary>
@@ -590,11 +660,11 @@ namespace ZENDARO.VnaApp
 			UserDefined2            = 0x08,
 			UserDefined3            = 0x09,
 			UserDefined4            = 0x0a,
-			// Other names the views use for the responses above.
-			Transmission = S21,
-			ReverseTransmission = S12,
-			OneStepImpedance = S11,
-			ReverseImpedance = S22,
+			LOGMAG                  = 0x0b,
+			None = 0xc,
+			Ratio = 0xd,
+			ScalarRatio = 0xe,
+			EXTERN = 0xf,
 			Sparameter = 0x10
 		}
 		/// <summary>
@@ -654,7 +724,17 @@ namespace ZENDARO.VnaApp
 			RawBuffer			= 0,
 			FirstItem			= 0,
 			CorrectedBuffer		= 1,
-			PostProcessingBuffer= 2
+			PostProcessingBuffer= 2,
+			Raw = RawBuffer,
+			Real = RawBuffer,
+			Measurement = RawBuffer,
+			Meas = RawBuffer,
+			Corrected = CorrectedBuffer,
+			Imaginary = CorrectedBuffer,
+			Cal = CorrectedBuffer,
+			Response = CorrectedBuffer,
+			PostProcess = PostProcessingBuffer,
+			ColdSource = PostProcessingBuffer
 		}
 
 		public enum SparamSXPEnum
@@ -691,7 +771,55 @@ namespace ZENDARO.VnaApp
 			ShortAngle			= 0x10,
 			IndZALRM			= 0x11,
 			SlidingLoadCutoff	= 0x12,
-			Loading				= 0x13
+			Loading				= 0x13,
+			LoadL0 = 0x14,
+			CType = 0x15,
+			C0C = 0x16,
+			LoadRs = 0x17,
+			OpenC3 = 0x18,
+			Delay = Length,
+			CoaxialOffsetLength = Length,
+			C0 = CapZ,
+			Capacitance0 = CapZ,
+			LoadCapacitance0 = CapZ,
+			C1 = Cap1,
+			Capacitance1 = Cap1,
+			LoadCapacitance = Cap1,
+			C2 = Cap2,
+			Capacitance2 = Cap2,
+			LoadCapacitance1 = Cap2,
+			C3 = Cap3,
+			Capacitance3 = Cap3,
+			LoadCapacitance2 = Cap3,
+			Inductance0 = IndZ,
+			ConstLoss = IndZ,
+			Offset3 = IndZ,
+			L0 = IndZ,
+			d0 = IndZ,
+			ThruLength = IndZ,
+			Inductance1 = Ind1,
+			FreqDependLoss = Ind1,
+			Offset2 = Ind1,
+			LoadL1 = Ind1,
+			Inductance2 = Ind2,
+			NonLinear = Ind2,
+			Offset = Ind2,
+			LoadL2 = Ind2,
+			Inductance3 = Ind3,
+			Loss4 = Ind3,
+			LoadL3 = Ind3,
+			Impedance = LineImped,
+			Z0 = LineImped,
+			LoadImped = LineImped,
+			LoadRo = Resistance,
+			LoadRes = Resistance,
+			RefFreq = RefFrequency,
+			F0 = RefFrequency,
+			Freq = RefFrequency,
+			L0spec = LineLoss,
+			LoadLength1 = Length1,
+			LoadLength2 = Length2,
+			LoadLength3 = Length3
 		}
 
 		/// <summary>
@@ -704,6 +832,9 @@ namespace ZENDARO.VnaApp
 			Load                = 0x02,
 			ThruRecip           = 0x03,
 			None                = 0x04,
+			CKO_Short = Short1,
+			Match = Load,
+			Undef = None
 		}
 		public enum SubCalType
 		{
@@ -734,6 +865,8 @@ namespace ZENDARO.VnaApp
 			Forward     = 0x00,
 			Reverse     = 0x01,
 			Both        = 0x02,
+			BOTH = Both,
+			BiDirectional = Both
 		}
 		/// <summary>
 		/// sweep domain
@@ -747,6 +880,8 @@ namespace ZENDARO.VnaApp
 			Frequency   =	0x00,
 			Time        =	0x02,
 			Distance	=	0x03,
+			TransmissiveLength = 0x4,
+			TimeDomainPlayBack = 0x5,
 		}
 
 		/// <summary>
@@ -755,6 +890,11 @@ namespace ZENDARO.VnaApp
 		public enum SweepTypeEnum
 		{
 			LinearFrequencySweep= 0x00,
+			FrequencySweep = LinearFrequencySweep,
+			LINEAR_FREQUENCY = LinearFrequencySweep,
+			LinFrequency = LinearFrequencySweep,
+			LinearFrequency = LinearFrequencySweep,
+			Sweep = LinearFrequencySweep
 		}
 
 		/// <summary>
@@ -849,10 +989,7 @@ namespace ZENDARO.VnaApp
             Lowpass     = 0x02,
             LPStep      = 0x03,
             LPTDR       = 0x04,
-            BP = Bandpass,
-            LP = Lowpass,
-            TimeDomainStep = LPStep,
-            TimeDomainImpulse = Lowpass,
+            BandpassStep = 0x5,
             None = 0x10
             
         }
@@ -871,7 +1008,7 @@ namespace ZENDARO.VnaApp
 		{
 			OneWay      = 0x01,
 			RoundTrip   = 0x02,
-			Auto        = 0x03
+			Auto        = 0x03,
 		}
 		/// <summary>
 		/// TD window shape
@@ -893,7 +1030,11 @@ namespace ZENDARO.VnaApp
 		{
 			UserThru        = 0x00,
 			FirstPortThru   = 0x01,
-			SecondPortThru  = 0x02
+			SecondPortThru  = 0x02,
+			None = 0x3,
+			UseUserThru = UserThru,
+			UsePort1AsThru = FirstPortThru,
+			UsePort2AsThru = SecondPortThru
 		}
 
 		/// <summary>
@@ -903,7 +1044,9 @@ namespace ZENDARO.VnaApp
 		{
 			Foreground = 0,
 			Background = 1,
-			LastItem   = 2
+			LastItem   = 2,
+			Trace = Foreground,
+			Memory = Background
 		}
 		/// <summary>
 		/// trace conversion type
@@ -925,7 +1068,10 @@ namespace ZENDARO.VnaApp
 			InOutData		            = 0x00,
 			DataBeforeMemMath           = 0x01,
 			DataAfterMemMath            = 0x02,
-			DataBeforeTracePostProcessing  = 0x03		
+			DataBeforeTracePostProcessing  = 0x03,
+			InOut = InOutData,
+			Normal = InOutData,
+			PreConversion = DataAfterMemMath		
 		};
 
 		/// <summary>
@@ -964,7 +1110,9 @@ namespace ZENDARO.VnaApp
 			Multiplication = 0x03,
 			Division       = 0x04,
 			Average        = 0x05,
-			MulDivByTwo    = 0x06
+			MulDivByTwo    = 0x06,
+			Normalization = 0x7,
+			Inverted = 0x8,
 		};
 
 		/// <summary>
@@ -983,7 +1131,8 @@ namespace ZENDARO.VnaApp
 		{
 			Active          = 0x00,
 			Memory          = 0x01,
-			ActiveAndMemory = 0x02
+			ActiveAndMemory = 0x02,
+			None = 0x3,
 		}
 	}
 

@@ -37,6 +37,7 @@ namespace ZENDARO.Core
             VVM = 102,
 
             VIP = 202,            
+            VIPApplication = VIP,
 
             /// <summary>
             /// S-parameter files, measured on the VNA channels.
@@ -49,11 +50,10 @@ namespace ZENDARO.Core
             Port1,          
             Port2,          
             Port12,
-            /// <summary>
-            /// None is set to 4 explicitly, leaving 3 unused after Port12 at 2.
-            /// </summary>
+            Port3,
             None = 4,
             AuxInput = 5,
+            Port5 = 6,
             PortNumberEnum1 = Port1,
             PortNumberEnum2 = Port2,
             PortNumberEnum12 = Port12,

@@ -133,7 +133,7 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
             foreach (var trace in DisplayedTraceCollection.Traces)
             {
                 var response = ResponseCollection[trace.ResponseType];
-                if (response.DrivingPort == PortNumberEnum.PORT_2)
+                if (response.DrivingPort == PortNumberEnum.Port2)
                 {
                     res |= 2;
                 }
@@ -156,7 +156,7 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
             foreach (var trace in DisplayedTraceCollection.Traces)
             {
                 var response = ResponseCollection[trace.ResponseType];
-                if (response.DrivingPort == PortNumberEnum.PORT_1)
+                if (response.DrivingPort == PortNumberEnum.Port1)
                 {
 					
 					if (!ForwardResponseCollection.Contains(response))
@@ -183,7 +183,7 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
             {
                 var response = ResponseCollection[trace.ResponseType];
 
-                if (response.DrivingPort == PortNumberEnum.PORT_1)
+                if (response.DrivingPort == PortNumberEnum.Port1)
                 {
                     AddResponse(ResponseEnum.S11, ForwardResponseCollection);
                     AddResponse(ResponseEnum.S21, ForwardResponseCollection);
@@ -206,7 +206,7 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
             }
 
             if (isScalarInDisplay && DisplayedTraceCollection.AnyScalarTrace)
-                AddResponse(ResponseEnum.ScalarMagnitude, ForwardResponseCollection);
+                AddResponse(ResponseEnum.ScalarS21, ForwardResponseCollection);
             UpdateDisplaySweepDirection();
             SetResponseVisible();
         }
@@ -225,7 +225,7 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
             {
                 var response = ResponseCollection[trace.ResponseType];
 
-                if (response.DrivingPort == PortNumberEnum.PORT_1)
+                if (response.DrivingPort == PortNumberEnum.Port1)
                 {
                     AddNonStandardForwardResponses(response.ResponseType);
                     if (!DisplayedTraceCollection.FwdTraces.Contains(trace))
@@ -241,7 +241,7 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
             }
 
             if (isScallarInDisplay && DisplayedTraceCollection.AnyScalarTrace)
-                AddResponse(ResponseEnum.ScalarMagnitude, ForwardResponseCollection);
+                AddResponse(ResponseEnum.ScalarS21, ForwardResponseCollection);
             DisplayedTraceCollection.SweepDir = SweepDirEnum.BOTH;
             SetResponseVisible();
         }
@@ -252,12 +252,12 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
 		              
             switch (responseType)
             {
-                case ResponseEnum.CalibratedMagnitude:
-                         AddResponse(ResponseEnum.CalibratedMagnitude, ForwardResponseCollection);
+                case ResponseEnum.UserDefined:
+                         AddResponse(ResponseEnum.UserDefined, ForwardResponseCollection);
                     
                     break;
-                case ResponseEnum.AWGTime:
-                    AddResponse(ResponseEnum.AWGTime, ForwardResponseCollection);
+                case ResponseEnum.ExtSrcPort1:
+                    AddResponse(ResponseEnum.ExtSrcPort1, ForwardResponseCollection);
                     break;
             }
 
@@ -267,11 +267,11 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
         {
             switch (responseType)
             {
-                case ResponseEnum.CalibratedMagnitude:
-                    AddResponse(ResponseEnum.CalibratedMagnitude, ReverseResponseCollection);
+                case ResponseEnum.UserDefined:
+                    AddResponse(ResponseEnum.UserDefined, ReverseResponseCollection);
                     break;
-                case ResponseEnum.BWGTime:
-                    AddResponse(ResponseEnum.BWGTime, ReverseResponseCollection);
+                case ResponseEnum.ExtSrcPort2:
+                    AddResponse(ResponseEnum.ExtSrcPort2, ReverseResponseCollection);
                     break;
             }
 

@@ -56,8 +56,10 @@ namespace ZENDARO.VnaGui.View
         {
             Absolute,
             Relative,
+            Invalid,
             Raw = Absolute,
-            HasReference = Relative
+            HasReference = Relative,
+            UNCORRECTED = Absolute
         }
 
         public enum DataMathOperation
@@ -150,6 +152,7 @@ namespace ZENDARO.VnaGui.View
             MarkerAndTableOn,
             MakerOnOnly,
             MarkerAndTableOff,
+            MaxPeak,
             Cascade = MarkerAndTableOn
         }
 
@@ -385,7 +388,8 @@ namespace ZENDARO.VnaGui.View
         public enum CalMode
         {
             Manual,
-            Automatic
+            Automatic,
+            OneWay
         }
 
         //Time Domain
@@ -411,7 +415,9 @@ namespace ZENDARO.VnaGui.View
         {
             Standard,
             Service,
-            Debug
+            Debug,
+            OfflineMode,
+            MANUAL
         }
 
         /// <summary>
@@ -420,7 +426,8 @@ namespace ZENDARO.VnaGui.View
         public enum SweepState
         {
             Run,
-            Hold
+            Hold,
+            Compromised
         }
 
         public enum SweepType
@@ -531,6 +538,7 @@ namespace ZENDARO.VnaGui.View
             BOverA,
             AOverOne,
             BOverOne,
+            S12,
             // The display formats of a VVM measurement.
             Amplitude = 100,
             Phase,

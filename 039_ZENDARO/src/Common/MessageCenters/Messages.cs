@@ -12,7 +12,8 @@ namespace ZENDARO.Common.MessageCenters
         MT,
         HAM,
         SysService,
-        SCPI
+        SCPI,
+        VIP
     }
 
     /// <summary>
@@ -182,6 +183,28 @@ namespace ZENDARO.Common.MessageCenters
         KeyInputZoomResults,
         ApplicationZoomApplied,
         MaxSegmentLimitReached,
+        CharacIoFileNotfound,
+        DataInitialFromDefaultAcd,
+        FileExported,
+        Information,
+        InCharacInitialFromEeprom,
+        InCharacInitialFromEepromCompleted,
+        InstaCalCalStartedMsg,
+        InstaCalFoundOSLCharac,
+        InstaCalNoEEPROM,
+        InstaCalNoOSLCharac,
+        LegacyDataSaveFailure,
+        LimitToLogErr,
+        MarkerNotAvailable,
+        MemoryBufferIsUsed,
+        Memory_Settings_Defaulted,
+        RFCalibration_eCalLogCompleted,
+        RFCalibration_eCalLogFailed,
+        RFCalibration_eCalStatusLog,
+        S0003,
+        S0004,
+        TopBottomAdjusted,
+        Warning
     };
 
     /// <summary>
@@ -260,6 +283,8 @@ namespace ZENDARO.Common.MessageCenters
         PhaseOffset,
         TARGET_FREQUENCY,
         FrequencyRangeLimited,
+        DisplayMarkerSettings,
+        InvalidValue,
         TargetFrequency = TARGET_FREQUENCY
     }
 
@@ -270,7 +295,8 @@ namespace ZENDARO.Common.MessageCenters
     {
         Error,
         Warning,
-        Info
+        Info,
+        Debug
     }
 
     /// <summary>
@@ -285,6 +311,7 @@ namespace ZENDARO.Common.MessageCenters
         PowerUpProgressBar,
         MessageBox,
         None, 
+        All,
     }
 
     /// <summary>
