@@ -36,6 +36,28 @@ namespace ZENDARO.Configurable
         // Instruments the VNA application tells apart.
         SideArm,
         ZVA24,
-        GainCompression
+        GainCompression,
+        // Instruments the VNA menus, status bars and calibration windows tell apart.
+        Unknown,
+        E5063A,
+        E5071B,
+        E5080A,
+        VNA,
+        VnaNA,
+        CAVNA,
+        S33000Series,
+        A2300C,
+        SiteMaster,
+        XGen,
+        PNA,
+        PNABase,
+        PNA_TypeKA,
+        N993LE,
+        N480LE,
+        IPN400A,
+        CAE3000,
+        WindMax,
+        USBSiteMaster,
+        USBNoSoft
     }
 }

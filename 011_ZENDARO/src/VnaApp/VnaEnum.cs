@@ -115,7 +115,16 @@ namespace ZENDARO.VnaApp
 			NoiseTemperature = Recip,
 			// Responses of the reflection and reference plane cal steps.
 			Reflection = 0x30,
-			RefPlane = 0x31
+			RefPlane = 0x31,
+			// Steps the calibration handler of the calibration window follows.
+			CalTypeNotSet = 0x40,
+			Receiver1Select = 0x41,
+			Receiver2Select = 0x42,
+			ReceiversSourceSelect = 0x43,
+			CalPowerSensor1 = 0x44,
+			NoCalPowerSensor1 = 0x45,
+			CalPowerSensor2 = 0x46,
+			NoCalPowerSensor2 = 0x47
 		};
 
 		/// <summary>

@@ -32,6 +32,14 @@ namespace ZENDARO.VnaGui.View
         CoreGuiEnum.OnOffStatus ShowMessage { get; set; }
 
         /// <summary>
+        /// Gets or sets whether the limit test is on, and whether the upper and the lower
+        /// segmented limit lines are on.
+        /// </summary>
+        CoreGuiEnum.OnOffStatus IsOn { get; set; }
+        CoreGuiEnum.OnOffStatus UpperIsOn { get; set; }
+        CoreGuiEnum.OnOffStatus LowerIsOn { get; set; }
+
+        /// <summary>
         /// Gets the limit line result.
         /// </summary>
         /// <value>The limit line result.</value>

@@ -257,7 +257,7 @@ namespace ZENDARO.Gui.VnaGui
         {
             // Metres are the default. Time mode replaces them with time, and the feet unit replaces
             // them with feet.
-            var terminatorType = TerminatorType.Distance2;
+            var terminatorType = TerminatorType.DistanceMeterUnit;
 
             string d1;
             string d2;
@@ -265,7 +265,7 @@ namespace ZENDARO.Gui.VnaGui
             // Any value other than true falls through to distance mode.
             if (_refPlaneView.IsRefExtensionInTime == true)
             {
-                terminatorType = TerminatorType.Time;
+                terminatorType = TerminatorType.TimeUnit;
 
                 // Commas from the formatted value become spaces, so the only commas in the strip
                 // are the ones that separate each port's length from its loss.
@@ -276,7 +276,7 @@ namespace ZENDARO.Gui.VnaGui
             {
                 if (_distanceView.DistanceUnit == SSEnum.DistanceUnit.Ft)
                 {
-                    terminatorType = TerminatorType.MilDistance2;
+                    terminatorType = TerminatorType.DistanceFtUnit;
                 }
 
                 d1 = _refPlaneView.ReferencePorts[0].Distance.ToPresentationString(terminatorType).Replace(",", " ");
@@ -285,8 +285,8 @@ namespace ZENDARO.Gui.VnaGui
 
             // The loss formatting is the same for time and distance mode. Only the first part, d1
             // or d2, depends on the mode.
-            string p1 = d1 + ", " + _refPlaneView.ReferencePorts[0].Loss.ToPresentationString(TerminatorType.Loss).Replace(",", " ");
-            string p2 = d2 + ", " + _refPlaneView.ReferencePorts[1].Loss.ToPresentationString(TerminatorType.Loss).Replace(",", " ");
+            string p1 = d1 + ", " + _refPlaneView.ReferencePorts[0].Loss.ToPresentationString(TerminatorType.PowerUnit).Replace(",", " ");
+            string p2 = d2 + ", " + _refPlaneView.ReferencePorts[1].Loss.ToPresentationString(TerminatorType.PowerUnit).Replace(",", " ");
 
             // The result has the form "Ref Plane P1: <len1>, <loss1> P2: <len2>, <loss2>".
             string msg = "Ref Plane P1: " + p1 + " P2: " + p2;

@@ -527,7 +527,7 @@ namespace ZENDARO.Gui.VnaGui
             {
                 // IFBW is hidden in the CA Classic menu mode but still kept up to date.
                 _ifbwItem.Visible = Main_Gui.AppMode != ApplicationMenus.MenuCAClassic;
-                var value = (float) TmUtilities.MSKParse(_sweepView.IFBW, ZENDARO.Common.Terminator.TerminatorType.Null);
+                var value = (float) TmUtilities.MSKParse(_sweepView.IFBW, ZENDARO.Common.Terminator.TerminatorType.None);
                 // The invariant culture keeps a '.' as the decimal separator whatever language is
                 // selected.
                 _ifbwItem.UpdateContent(1, value.ToString(CultureInfo.InvariantCulture));
@@ -649,7 +649,7 @@ namespace ZENDARO.Gui.VnaGui
         [CrossThreadMethod(true)]
         private void UpdateStartFrequency()
         {
-            var targetFreq = _freqView.StartFrequency.ToPresentationString(ZENDARO.Common.Terminator.TerminatorType.Null);
+            var targetFreq = _freqView.StartFrequency.ToPresentationString(ZENDARO.Common.Terminator.TerminatorType.None);
             var splitTargetFreq = targetFreq.Split(',');
             // Only the first comma-separated field is shown. If that field is empty, the previous
             // value stays on screen.
@@ -663,7 +663,7 @@ namespace ZENDARO.Gui.VnaGui
         [CrossThreadMethod(true)]
         private void UpdateStopFrequency()
         {
-            var targetFreq = _freqView.StopFrequency.ToPresentationString(ZENDARO.Common.Terminator.TerminatorType.Null);
+            var targetFreq = _freqView.StopFrequency.ToPresentationString(ZENDARO.Common.Terminator.TerminatorType.None);
             var splitTargetFreq = targetFreq.Split(',');
             // Same rule as the start frequency: the first field is shown, and an empty field keeps
             // the old value.

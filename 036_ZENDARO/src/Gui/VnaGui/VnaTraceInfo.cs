@@ -383,7 +383,7 @@ namespace ZENDARO.Gui.VnaGui
 					break;
 				default:
 					TerminatorType terminatorType = _traceView.GraphObject.YAxisUnit;
-					double resolution = _scaleView.Resolution;
+					string resolution = _scaleView.Resolution;
 					// Commas in the formatted value are shown as spaces. A " /" suffix is added.
 					res = resolution.ToPresentationFormat(terminatorType).Replace(",", " ") + " /";
 					break;

@@ -24,12 +24,12 @@ namespace ZENDARO.VnaGui.Settings
         }
 
         /// <summary>
-        /// The argument is a position in insertion order. An out-of-range position throws
-        /// ArgumentOutOfRangeException.
+        /// The argument is a position in insertion order; the name stored there is returned. An
+        /// out-of-range position throws ArgumentOutOfRangeException.
         /// </summary>
         public string GetKey(int key)
         {
-            return _nameValues[key].Value;
+            return _nameValues[key].Name;
         }
         
         /**

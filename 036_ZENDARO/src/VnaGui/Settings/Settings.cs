@@ -102,7 +102,7 @@ namespace ZENDARO.VnaGui.Settings
                 settingsWriter.WriteRaw(MSettings.GetKey(index));
                 settingsWriter.WriteEndAttribute();
                 settingsWriter.WriteStartAttribute("value", String.Empty);
-                settingsWriter.WriteRaw(MSettings.Get(index));
+                settingsWriter.WriteRaw(MSettings.Get(MSettings.GetKey(index)));
                 settingsWriter.WriteEndAttribute();
                 settingsWriter.WriteEndElement();
             }

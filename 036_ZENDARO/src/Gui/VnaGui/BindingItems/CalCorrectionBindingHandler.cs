@@ -178,16 +178,16 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
             {
                 // In CW mode this is also true when the cal span is not a single frequency (stop
                 // differs from start).
-                freqSame = !Comparison.EssentiallyEqual(TmUtilities.MSKParse(FreqView.CWFreq), TmUtilities.MSKParse(RFCalView.ExistingCal.StartFreq)) ||
-                    !Comparison.EssentiallyEqual(TmUtilities.MSKParse(RFCalView.ExistingCal.StopFreq), TmUtilities.MSKParse(RFCalView.ExistingCal.StartFreq));
+                freqSame = !Comparison.EssentiallyEqual(TmUtilities.MSKParse(FreqView.CWFreq, TerminatorType.FreqUnit), TmUtilities.MSKParse(RFCalView.ExistingCal.StartFreq, TerminatorType.FreqUnit)) ||
+                    !Comparison.EssentiallyEqual(TmUtilities.MSKParse(RFCalView.ExistingCal.StopFreq, TerminatorType.FreqUnit), TmUtilities.MSKParse(RFCalView.ExistingCal.StartFreq, TerminatorType.FreqUnit));
             }
             else
             {
-                freqSame = !Comparison.EssentiallyEqual(TmUtilities.MSKParse(FreqView.StartFrequency), TmUtilities.MSKParse(RFCalView.ExistingCal.StartFreq))
-                                  || !Comparison.EssentiallyEqual(TmUtilities.MSKParse(FreqView.StopFrequency), TmUtilities.MSKParse(RFCalView.ExistingCal.StopFreq));
+                freqSame = !Comparison.EssentiallyEqual(TmUtilities.MSKParse(FreqView.StartFrequency, TerminatorType.FreqUnit), TmUtilities.MSKParse(RFCalView.ExistingCal.StartFreq, TerminatorType.FreqUnit))
+                                  || !Comparison.EssentiallyEqual(TmUtilities.MSKParse(FreqView.StopFrequency, TerminatorType.FreqUnit), TmUtilities.MSKParse(RFCalView.ExistingCal.StopFreq, TerminatorType.FreqUnit));
             }
 
-            int calDataPoints = (int)TmUtilities.MSKParse(RFCalView.ExistingCal.NumOfPoints, TerminatorType.Points);
+            int calDataPoints = (int)TmUtilities.MSKParse(RFCalView.ExistingCal.NumOfPoints, TerminatorType.UnitLessUnit);
             bool dataPointsDiff;
             // A sweep at the factory point count is always treated as different and takes the cal
             // count.

@@ -196,7 +196,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
             {
 				// Check if the existing cal points are enough for the new points.
 				// If not, ask the user to run a new one.
-                var numberOfPointsInCal = TmUtilities.MSKParse(RFCalView.ExistingCal.NumOfPoints, Terminator.TerminatorType.UNIT);
+                var numberOfPointsInCal = TmUtilities.MSKParse(RFCalView.ExistingCal.NumOfPoints, Terminator.TerminatorType.UnitLessUnit);
                 // 2065 is the smallest count that reaches this method. For example, a 1033-point
                 // cal prompts on a switch to 4129, while a 2065-point cal switches to 16513
                 // without a prompt.

@@ -13,6 +13,7 @@ using ZENDARO.Common;
 using ZENDARO.Common.Events;
 using static ZENDARO.Common.Terminator;
 using static ZENDARO.Common.Utilities.CableList;
+using static ZENDARO.Common.Utilities.WaveguideList;
 using ZENDARO.Gui.Common.Components.TouchList;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.SysServices;
@@ -841,10 +842,10 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                     // the info views.
                     _infoList.Add((_timeDomainView.ProcessingType == VnaApp.VnaEnum.TDResponseType.Lowpass) ? "Transformation processing = Low pass" : "Transformation processing = Band pass");
 
-                    TerminatorType ut = TerminatorType.MetersAsPrimaryUnit;
+                    TerminatorType ut = TerminatorType.DistanceMeterUnit;
                     if(_timeDomainView.DistanceUnit == SysServices.SSEnum.DistanceUnit.Ft)
                     {
-                        ut = TerminatorType.FeetAsPrimaryUnit;
+                        ut = TerminatorType.DistanceFtUnit;
                     }
 
                     // Reflection readings cover the line out and back, so the transmission figure
@@ -876,13 +877,13 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
 
                     // This is the same doubling as for distance, done in nanoseconds. For example,
                     // a 2 ns reflection time resolution is shown as 4 ns for transmission.
-                    double rT = (TmUtilities.MSKParse(_timeDomainView.TResolution, TerminatorType.NanosecondsAsPrimaryUnit) * 2);
-                    string resTo = TmUtilities.Format(rT, TerminatorType.NanosecondsAsPrimaryUnit);
+                    double rT = (TmUtilities.MSKParse(_timeDomainView.TResolution, TerminatorType.TimeUnit) * 2);
+                    string resTo = TmUtilities.Format(rT, TerminatorType.TimeUnit);
                     _infoList.Add("Time Resolution (Reflection) = " + _timeDomainView.TResolution.ToPresentationFormat());
                     _infoList.Add("Time Resolution (Transmission) = " + resTo.ToPresentationFormat());
                     _infoList.Add("Max Usable Time (Reflection) = " + _timeDomainView.TMax.ToPresentationFormat());
-                    double t = (TmUtilities.MSKParse(_timeDomainView.TMax, TerminatorType.NanosecondsAsPrimaryUnit) * 2);
-                    string tT = TmUtilities.Format(t, TerminatorType.NanosecondsAsPrimaryUnit);
+                    double t = (TmUtilities.MSKParse(_timeDomainView.TMax, TerminatorType.TimeUnit) * 2);
+                    string tT = TmUtilities.Format(t, TerminatorType.TimeUnit);
                     _infoList.Add("Max Usable Time (Transmission) = " + tT.ToPresentationFormat());
                     _infoList.Add("Freq Span = " + _distView.FreqSpan.ToPresentationFormat());
                     _infoList.Add("Freq Step = " + _distView.FreqStep.ToPresentationFormat());
@@ -952,7 +953,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
         {
             Binding b = null;
             string h = " ";
-            TerminatorType tt = TerminatorType.MHz;
+            TerminatorType tt = TerminatorType.FreqUnit;
             bool enableTextBox = true;
 
             // The flag is cleared here. Only the Windowing and menu-based DataPoints cases set it
@@ -984,10 +985,10 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                         b = new Binding("DataValue", _distView, "WaveguideLoss");
                         // Loss is entered in dB, or in dB per foot when the distance unit is
                         // English.
-                        tt = TerminatorType.Decibels;
+                        tt = TerminatorType.LossPerMeter;
                         if(_distView.DistanceUnit == SysServices.SSEnum.DistanceUnit.Ft)
                         {
-                            tt = TerminatorType.DecibelsPerFoot;
+                            tt = TerminatorType.LossPerFt;
                         }
                         h = ResourceManager.Instance.GetString("WaveguideLoss");
 
@@ -999,10 +1000,10 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                     else
                     {
                         b = new Binding("DataValue", _distView, "CableLoss");
-                        tt = TerminatorType.Decibels;
+                        tt = TerminatorType.LossPerMeter;
                         if (_distView.DistanceUnit == SysServices.SSEnum.DistanceUnit.Ft)
                         {
-                            tt = TerminatorType.DecibelsPerFoot;
+                            tt = TerminatorType.LossPerFt;
                         }
                         h = ResourceManager.Instance.GetString("CableLoss");
 
@@ -1021,7 +1022,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                     if (Main_Gui.AppMode == ApplicationMenus.MenuVna)
                     {
                         b = new Binding("DataValue", _sweepView, "DataPoints");
-                        tt = TerminatorType.NoUnit;
+                        tt = TerminatorType.UnitLessUnit;
                         h = ResourceManager.Instance.GetString("DataPoints");
                     }
                     else
@@ -1051,7 +1052,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                     else
                     {
                         b = new Binding("DataValue", _distView, "PropVelocity");
-                        tt = TerminatorType.NoUnit;
+                        tt = TerminatorType.UnitLessUnit;
                         h = ResourceManager.Instance.GetString("PropVelocity");
 
                         _hintList.Add("Hint:");
@@ -1065,10 +1066,10 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                 case DTFAidItemEnum.StartDistance:
                     h = GetStartDist();
                     b = new Binding("DataValue", _distView, "StartDistance");
-                    tt = TerminatorType.MetersAsPrimaryUnit;
+                    tt = TerminatorType.DistanceMeterUnit;
                     if(_distView.DistanceUnit == SysServices.SSEnum.DistanceUnit.Ft)
                     {
-                        tt = TerminatorType.FeetAsPrimaryUnit;
+                        tt = TerminatorType.DistanceFtUnit;
                     }
 
                     _hintList.Add("Hint:");
@@ -1087,7 +1088,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                 case DTFAidItemEnum.StartTime:
                     b = new Binding("DataValue", _timeDomainView, "StartTime");
                     h = GetStartTime();
-                    tt = TerminatorType.NanosecondsAsPrimaryUnit;
+                    tt = TerminatorType.TimeUnit;
 
                     _hintList.Add("Hint:");
                     _hintList.Add("Change the time setting to view the entire length of the cable or zoom in to isolate the faults along the cable.");
@@ -1096,10 +1097,10 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                 case DTFAidItemEnum.StopDistance:
                     h = GetStopDist();
                     b = new Binding("DataValue", _distView, "StopDistance");
-                    tt = TerminatorType.MetersAsPrimaryUnit;
+                    tt = TerminatorType.DistanceMeterUnit;
                     if(_distView.DistanceUnit == SysServices.SSEnum.DistanceUnit.Ft)
                     {
-                        tt = TerminatorType.FeetAsPrimaryUnit;
+                        tt = TerminatorType.DistanceFtUnit;
                     }
 
                     _hintList.Add("Hint:");
@@ -1118,7 +1119,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                 case DTFAidItemEnum.StopTime:
                     b = new Binding("DataValue", _timeDomainView, "StopTime");
                     h = GetStopTime();
-                    tt = TerminatorType.NanosecondsAsPrimaryUnit;
+                    tt = TerminatorType.TimeUnit;
 
                     _hintList.Add("Hint:");
                     _hintList.Add("Change the time setting to view the entire length of the cable or zoom in to isolate the faults along the cable.");

@@ -384,7 +384,7 @@ namespace ZENDARO.Gui.VnaGui.SegmentLimit
                 case "StartX":
                 case "StopX":
                     {
-                        if (this.LimitSegmentView.XTerminator == TerminatorType.Frequency)
+                        if (this.LimitSegmentView.XTerminator == TerminatorType.FreqUnit)
                         {
                             SetFrequencyForTwiddle();
                         }

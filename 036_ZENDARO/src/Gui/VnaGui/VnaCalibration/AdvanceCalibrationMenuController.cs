@@ -434,7 +434,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
                 // Pairs Coax with 0 and Waveguide with 1.
                 var idMap = new Dictionary<int, int>
 			    {
-					{(int)VnaApp.VnaEnum.LineType.Coax, 0},
+					{(int)VnaApp.VnaEnum.LineType.Coaxial, 0},
 					{(int)VnaApp.VnaEnum.LineType.Waveguide, 1}
 			    };
 

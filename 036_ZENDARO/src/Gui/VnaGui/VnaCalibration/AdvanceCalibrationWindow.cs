@@ -800,7 +800,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 		}
 
 		/// <summary>
-		/// A port with no connector in the view falls back to ConnectorId.User_Defined_78.
+		/// A port with no connector in the view falls back to ConnectorId.None.
 		/// </summary>
 		private ConnectorId GetPortId(PortNumberEnum portNum)
 		{
@@ -813,7 +813,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 
 		private string GetCalLineType()
 		{
-			var lineTypeStr = ResourceManager.Instance.GetString(this.RFCalView.LineType == LineType.Coax
+			var lineTypeStr = ResourceManager.Instance.GetString(this.RFCalView.LineType == LineType.Coaxial
 															  ? "Coax"
 															  : "Waveguide");
 			return lineTypeStr;
@@ -1920,7 +1920,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 
 			var keyStr = " ";
 			var parameter = this.RFCalView.GetUserCalKitInfo(this.CalKitConnectIdToEdit);
-			var terminator = TerminatorType.ErrorTermCharacter;
+			var terminator = TerminatorType.None;
 
 			if (this._infoList == null)
 			{
@@ -1944,91 +1944,91 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 			{
 				case CalKitSettingDisplayEnum.CutoffFreq:
 					keyStr = "Cutoff Freq";
-                    terminator = TerminatorType.FrequencyHz;
+                    terminator = TerminatorType.FreqUnit;
 					dataBinding = new Binding("DataValue", parameter, "CutoffFreq");
 					break;
 
 				case CalKitSettingDisplayEnum.Short2:
 					keyStr = "Short 2 Offset";
-					terminator = TerminatorType.DistanceInUnitOption;
+					terminator = TerminatorType.DistanceMeterUnit;
 					dataBinding = new Binding("DataValue", parameter, "Short2Length");
 					break;
 
 				case CalKitSettingDisplayEnum.Short1:
 					keyStr = "Short 1 Offset";
-					terminator = TerminatorType.DistanceInUnitOption;
+					terminator = TerminatorType.DistanceMeterUnit;
 					dataBinding = new Binding("DataValue", parameter, "Short1Length");
 					break;
 
 				case CalKitSettingDisplayEnum.Open:
 					keyStr = "Open Offset";
-					terminator = TerminatorType.DistanceInUnitOption;
+					terminator = TerminatorType.DistanceMeterUnit;
 					dataBinding = new Binding("DataValue", parameter, "OpenLength");
 					break;
 
 				case CalKitSettingDisplayEnum.Short:
 					keyStr = "Short Offset";
-					terminator = TerminatorType.DistanceInUnitOption;
+					terminator = TerminatorType.DistanceMeterUnit;
 					dataBinding = new Binding("DataValue", parameter, "ShortLength");
 					break;
 
 				case CalKitSettingDisplayEnum.C0:
 					keyStr = "C0(1E-15)";
-					terminator = TerminatorType.CapacitorInUnitOption;
+					terminator = TerminatorType.Farad;
 					dataBinding = new Binding("DataValue", parameter, "C0");
 					break;
 
 				case CalKitSettingDisplayEnum.C1:
 					keyStr = "C1(1E-27)";
-					terminator = TerminatorType.CapacitorInUnitOption;
+					terminator = TerminatorType.Farad;
 					dataBinding = new Binding("DataValue", parameter, "C1");
 					break;
 
 				case CalKitSettingDisplayEnum.C2:
-					terminator = TerminatorType.CapacitorInUnitOption;
+					terminator = TerminatorType.Farad;
 					keyStr = "C2(1E-36)";
 					dataBinding = new Binding("DataValue", parameter, "C2");
 					break;
 
 				case CalKitSettingDisplayEnum.C3:
 					keyStr = "C3(1E-45)";
-					terminator = TerminatorType.CapacitorInUnitOption;
+					terminator = TerminatorType.Farad;
 					dataBinding = new Binding("DataValue", parameter, "C3");
 					break;
 
 				case CalKitSettingDisplayEnum.L0:
 					keyStr = "LO(1E-12)";
-					terminator = TerminatorType.InductorInUnitOption;
+					terminator = TerminatorType.Henry;
 					dataBinding = new Binding("DataValue", parameter, "L0");
 					break;
 
 				case CalKitSettingDisplayEnum.L1:
 					keyStr = "L1(1E-24)";
-					terminator = TerminatorType.InductorInUnitOption;
+					terminator = TerminatorType.Henry;
 					dataBinding = new Binding("DataValue", parameter, "L1");
 					break;
 
 				case CalKitSettingDisplayEnum.L2:
 					keyStr = "L2(1E-33)";
-					terminator = TerminatorType.InductorInUnitOption;
+					terminator = TerminatorType.Henry;
 					dataBinding = new Binding("DataValue", parameter, "L2");
 					break;
 
 				case CalKitSettingDisplayEnum.L3:
 					keyStr = "L3(1E-42)";
-					terminator = TerminatorType.InductorInUnitOption;
+					terminator = TerminatorType.Henry;
 					dataBinding = new Binding("DataValue", parameter, "L3");
 					break;
 
 				case CalKitSettingDisplayEnum.Thru:
 					keyStr = "Thru Offset (dist)";
-					terminator = TerminatorType.DistanceInUnitOption;
+					terminator = TerminatorType.DistanceMeterUnit;
 					dataBinding = new Binding("DataValue", parameter, "ThruLength");
 					break;
 
 				case CalKitSettingDisplayEnum.ThruInTime:
 					keyStr = "Thru Offset (time)";
-					terminator = TerminatorType.TimeInUnitOption;
+					terminator = TerminatorType.HighResolutionTimeUnit;
 					// The handler is loaded with the line type, the kit and the current thru
 					// distance before binding, so the time it shows and converts is based on these
 					// values.
@@ -2393,25 +2393,25 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 						// 3.0E-14 displays as "C0(1E-15) = 30 F".
 						case CalKitSettingDisplayEnum.C0:
 							touchItem.Text = "C0(1E-15) = " +
-											 ((calKit.C0.MSKParse(TerminatorType.CapacitorInUnitOption)/
+											 ((calKit.C0.MSKParse(TerminatorType.Farad)/
 											   1e-15)) + " F";
 							break;
 
 						case CalKitSettingDisplayEnum.C1:
 							touchItem.Text = "C1(1E-27) = " +
-											 ((calKit.C1.MSKParse(TerminatorType.CapacitorInUnitOption)/
+											 ((calKit.C1.MSKParse(TerminatorType.Farad)/
 											   1e-27)) + " F";
 							break;
 
 						case CalKitSettingDisplayEnum.C2:
 							touchItem.Text = "C2(1E-36) = " +
-											 ((calKit.C2.MSKParse(TerminatorType.CapacitorInUnitOption)/
+											 ((calKit.C2.MSKParse(TerminatorType.Farad)/
 											   1e-36)) + " F";
 							break;
 
 						case CalKitSettingDisplayEnum.C3:
 							touchItem.Text = "C3(1E-45) = " +
-											 ((calKit.C3.MSKParse(TerminatorType.CapacitorInUnitOption)/
+											 ((calKit.C3.MSKParse(TerminatorType.Farad)/
 											   1e-45)) + " F";
 							break;
 
@@ -2419,25 +2419,25 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 						// H".
 						case CalKitSettingDisplayEnum.L0:
 							touchItem.Text = "LO(1E-12) = " +
-											 ((calKit.L0.MSKParse(TerminatorType.InductorInUnitOption)/
+											 ((calKit.L0.MSKParse(TerminatorType.Henry)/
 											   1e-12)) + " H";
 							break;
 
 						case CalKitSettingDisplayEnum.L1:
 							touchItem.Text = "L1(1E-24) = " +
-											 ((calKit.L1.MSKParse(TerminatorType.InductorInUnitOption)/
+											 ((calKit.L1.MSKParse(TerminatorType.Henry)/
 											   1e-24)) + " H";
 							break;
 
 						case CalKitSettingDisplayEnum.L2:
 							touchItem.Text = "L2(1E-33) = " +
-											 ((calKit.L2.MSKParse(TerminatorType.InductorInUnitOption)/
+											 ((calKit.L2.MSKParse(TerminatorType.Henry)/
 											   1e-33)) + " H";
 							break;
 
 						case CalKitSettingDisplayEnum.L3:
 							touchItem.Text = "L3(1E-42) = " +
-											 ((calKit.L3.MSKParse(TerminatorType.InductorInUnitOption)/
+											 ((calKit.L3.MSKParse(TerminatorType.Henry)/
 											   1e-42)) + " H";
 							break;
 
@@ -2779,7 +2779,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 
 			switch (this.RFCalView.LineType)
 			{
-				case LineType.Coax:
+				case LineType.Coaxial:
 					this._imageTypeEnum = calStepItem.CoaxImageKey;
 					break;
 
@@ -2827,7 +2827,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 				
                 switch (this.RFCalView.LineType)
 				{
-					case LineType.Coax:
+					case LineType.Coaxial:
 						strb.Append(ResourceManager.Instance.GetString(calStepItem.CoaxKeyDescription));
 						break;
 
@@ -2871,7 +2871,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 				}
 				switch (this.RFCalView.LineType)
 				{
-					case LineType.Coax:
+					case LineType.Coaxial:
 						this._imageTypeEnum = calStepItem.CoaxImageKey;
 						break;
 
@@ -3475,7 +3475,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 								var bindingData = new Binding("DataValue", this.RFCalView, "LineDelay");
 
 								this._menuCtrl.ActivateParameterEntryBox("Thru Offset", bindingData,
-								                                         TerminatorType.TimeInUnitOption);
+								                                         TerminatorType.HighResolutionTimeUnit);
 							}
 							break;
 
@@ -3484,7 +3484,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 								var bindingData = new Binding("DataValue", this.RFCalView, "ThruOffset");
 
 								this._menuCtrl.ActivateParameterEntryBox("Thru Offset", bindingData,
-								                                         TerminatorType.DistanceInUnitOption);
+								                                         TerminatorType.DistanceMeterUnit);
 							}
 							break;
 

@@ -36,11 +36,11 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
             // CalKit must be set before this is assigned.
             set
             {
-                _thruInTime = TmUtilities.Format(TmUtilities.MSKParse(value, TerminatorType.PS), TerminatorType.PS);
+                _thruInTime = TmUtilities.Format(TmUtilities.MSKParse(value, TerminatorType.HighResolutionTimeUnit), TerminatorType.HighResolutionTimeUnit);
                 // The value is parsed again here because _thruInTime now holds formatted text; the
                 // stripline flag selects the conversion used for the line type.
-                double distance = UnitConversion.ConvertTimeToDistanceMKS(TmUtilities.MSKParse(value, TerminatorType.PS), LineType == LineType.Stripline);
-                _thruInDistance = TmUtilities.Format(distance, TerminatorType.MM);
+                double distance = UnitConversion.ConvertTimeToDistanceMKS(TmUtilities.MSKParse(value, TerminatorType.HighResolutionTimeUnit), LineType == LineType.Waveguide);
+                _thruInDistance = TmUtilities.Format(distance, TerminatorType.DistanceMeterUnit);
                 CalKit.ThruLength = this._thruInDistance;
             }
         }
@@ -59,9 +59,9 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
             set
             {
                 this._thruInDistance = value;
-                double time = UnitConversion.ConvertDistanceToTimeMKS(TmUtilities.MSKParse(value, TerminatorType.MM), LineType == LineType.Stripline);
+                double time = UnitConversion.ConvertDistanceToTimeMKS(TmUtilities.MSKParse(value, TerminatorType.DistanceMeterUnit), LineType == LineType.Waveguide);
 
-                _thruInTime = TmUtilities.Format(time, TerminatorType.PS);
+                _thruInTime = TmUtilities.Format(time, TerminatorType.HighResolutionTimeUnit);
             }
         }
 
@@ -211,7 +211,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
             {
                 case "ThruInTime":
                     {
-                        double time = TmUtilities.MSKParse(ThruInTime, TerminatorType.PS);
+                        double time = TmUtilities.MSKParse(ThruInTime, TerminatorType.HighResolutionTimeUnit);
                         // Math.Abs lets a negative delay choose its band by size alone.
                         SetTimeDefaultStepForTwiddle(Math.Abs(time));
                     }
@@ -242,7 +242,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
             {
                 case "ThruInTime":
                     {
-                        double time = TmUtilities.MSKParse(ThruInTime, TerminatorType.PS);
+                        double time = TmUtilities.MSKParse(ThruInTime, TerminatorType.HighResolutionTimeUnit);
                         SetTimeDefaultStepForTwiddle(Math.Abs(time));
                     }
                     break;
@@ -270,7 +270,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
         /// </summary>
         private void SetThruTimeToView(double nextValue, bool isIncrease)
         {
-            double time = TmUtilities.MSKParse(ThruInTime, TerminatorType.PS);
+            double time = TmUtilities.MSKParse(ThruInTime, TerminatorType.HighResolutionTimeUnit);
             if (isIncrease)
             {
                 time += nextValue;
@@ -279,7 +279,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
             {
                 time -= nextValue;
             }
-            ThruInTime = TmUtilities.Format(time, TerminatorType.PS);
+            ThruInTime = TmUtilities.Format(time, TerminatorType.HighResolutionTimeUnit);
         }
 
         public event EventHandler<PropertyStepChangeArgs> PropertyChangedInStep;

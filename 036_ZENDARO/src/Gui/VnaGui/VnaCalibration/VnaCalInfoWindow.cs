@@ -1,5 +1,6 @@
 #region
 
+using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using static ZENDARO.Common.Terminator;
@@ -270,7 +271,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
                 // The stored temperature is a comma-separated string whose first field is the
                 // Celsius value. float.Parse throws if that field is not numeric.
                 string[] temps = _rfCalView.ExistingCal.Temperature.Split(',');
-                string farenheitTemp = TmUtilities.Format(UnitConversion.ConvertCelcuisToFarenheit(float.Parse(temps[0])), TerminatorType.Temperature).
+                string farenheitTemp = TmUtilities.Format(UnitConversion.ConvertCelcuisToFarenheit(float.Parse(temps[0])), TerminatorType.TemperatureFarenheit).
                     ToPresentationString();
 
                 // The result reads as the Celsius window, then " / ", then the Fahrenheit window.
@@ -308,7 +309,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
         {
             // The lookup needs an exact float key. A parsed 10000 shows the 10 kHz entry, while
             // 15000 or any other value missing from the table shows "--".
-            float ifbwValue = (float)TmUtilities.MSKParse(ifbwStr);
+            float ifbwValue = (float)TmUtilities.MSKParse(ifbwStr, TerminatorType.FreqUnit);
             string ifbw = "--";
             if (_ifbwDictionary.ContainsKey(ifbwValue))
             {
@@ -349,6 +350,78 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
             }
 
             return calStatusText + ":" + activeStatus;
+        }
+
+        /// <summary>
+        /// Fills the rows that GatherDisplayInformation chose, in their order: the label, the value
+        /// of the existing cal and the current setting. "--" marks a value that does not apply or
+        /// a cal that does not exist.
+        /// </summary>
+        private void GatherResult()
+        {
+            var cal = _rfCalView.ExistingCal;
+            var calExists = _rfCalView.UserCalExist;
+            var items = new List<VnaCalInfoItem>();
+
+            foreach (var row in _displayDict)
+            {
+                var item = new VnaCalInfoItem { Text1 = row.Value };
+                switch (row.Key)
+                {
+                    case CalInfoOrder.Time:
+                        if (calExists) item.Text2 = "  " + cal.CalCoefficients.TimeStamp.ToString("dd MMM yyyy / HH:mm:ss");
+                        item.Text3 = "  " + DateTime.Now.ToString("dd MMM yyyy / HH:mm:ss");
+                        break;
+                    case CalInfoOrder.TempInternal:
+                        if (calExists) item.Text2 = "  " + cal.Temperature.ToPresentationFormat();
+                        if (_systemView != null) item.Text3 = "  " + _systemView.TemperatureProperty.ToPresentationFormat() + " / " + _systemView.TemperatureInFarenheit.ToPresentationFormat();
+                        break;
+                    case CalInfoOrder.CalValidWindow:
+                        item.Text2 = GetValidWindowTemperature();
+                        break;
+                    case CalInfoOrder.CalType:
+                        if (calExists && GuiEnum.CalTypeNames.ContainsKey(cal.CalType)) item.Text2 = "  " + GuiEnum.CalTypeNames[cal.CalType];
+                        if (GuiEnum.CalTypeNames.ContainsKey(_rfCalView.CalType)) item.Text3 = "  " + GuiEnum.CalTypeNames[_rfCalView.CalType];
+                        break;
+                    case CalInfoOrder.CalMethod:
+                        if (calExists) item.Text2 = "  " + cal.CalMethod.ToString().ToUpper();
+                        item.Text3 = "  " + _rfCalView.CalMethod.ToString().ToUpper();
+                        break;
+                    case CalInfoOrder.CalLine:
+                        if (calExists) item.Text2 = cal.LineType == VnaApp.VnaEnum.LineType.Coaxial ? "  Coax" : "  Waveguide";
+                        item.Text3 = _rfCalView.LineType == VnaApp.VnaEnum.LineType.Coaxial ? "  Coax" : "  Waveguide";
+                        break;
+                    case CalInfoOrder.DutPort1:
+                    case CalInfoOrder.DutPort2:
+                        var port = row.Key == CalInfoOrder.DutPort1 ? Core.MTEnum.PortNumberEnum.Port1 : Core.MTEnum.PortNumberEnum.Port2;
+                        if (calExists && cal.CalKitSetups.ContainsKey(port)) item.Text2 = "  " + cal.CalKitSetups[port].ToCalKitName(_rfCalView.GetCalKitInfo);
+                        item.Text3 = "  " + _rfCalView.GetCalKitName(port);
+                        break;
+                    case CalInfoOrder.CalPoints:
+                        if (calExists) item.Text2 = "  " + (cal.FlexCal == CoreGuiEnum.OnOffStatus.On ? "--" : cal.NumOfPoints.ToPresentationFormat());
+                        if (_sweepView != null) item.Text3 = "  " + _sweepView.DataPoints;
+                        break;
+                    case CalInfoOrder.FreqStart:
+                    case CalInfoOrder.FreqStop:
+                        if (calExists) item.Text2 = "  " + (row.Key == CalInfoOrder.FreqStart ? cal.StartFreq : cal.StopFreq).ToPresentationFormat();
+                        if (_frequencyView != null)
+                            item.Text3 = "  " + (_frequencyView.IsCWFreq ? _frequencyView.CWFreq : row.Key == CalInfoOrder.FreqStart ? _frequencyView.StartFrequency : _frequencyView.StopFrequency).ToPresentationFormat();
+                        break;
+                    case CalInfoOrder.SourcePower:
+                        if (calExists) item.Text2 = cal.SrcPower == VnaApp.VnaEnum.PowerLevel.High ? "  High" : "  Low";
+                        if (_sweepView != null) item.Text3 = _sweepView.SourcePower == VnaApp.VnaEnum.PowerLevel.High ? "  High" : "  Low";
+                        break;
+                    case CalInfoOrder.IFBW:
+                        if (calExists) item.Text2 = "  " + GetCurrentIFBW(cal.IFBW);
+                        if (_sweepView != null) item.Text3 = "  " + GetCurrentIFBW(_sweepView.IFBW);
+                        break;
+                    case CalInfoOrder.Interpolation:
+                        item.Text3 = "  " + _rfCalView.Interpolation;
+                        break;
+                }
+                items.Add(item);
+            }
+            _appCtrl.ItemList = items;
         }
 
         #endregion

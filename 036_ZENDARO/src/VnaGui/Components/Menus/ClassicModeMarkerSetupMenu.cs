@@ -426,7 +426,7 @@ namespace ZENDARO.VnaGui.Components.Menus {
                 _menuEdit.BindingData = new Binding("DataValue", ActiveMarkerView, "MarkerPosition");
                 // Used when no VNA view is set. Otherwise the unit comes from the X axis of the
                 // active live trace.
-                Terminator.TerminatorType terminatorType = Terminator.TerminatorType.NoValueSupplied;
+                Terminator.TerminatorType terminatorType = Terminator.TerminatorType.None;
                 if (_vnaView != null) {
                     terminatorType = _vnaView.LiveTraces.ActiveTrace.GraphObject.XAxisUnit;
                 }

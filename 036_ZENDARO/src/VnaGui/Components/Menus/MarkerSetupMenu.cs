@@ -377,7 +377,7 @@ namespace ZENDARO.VnaGui.Components.Menus
 
                 // Send unit to class ParameterEntryUC,
                 // In this scenario, frequency of X-axix is the best choice as STimulus
-                TerminatorType tt = TerminatorType.GHz;
+                TerminatorType tt = TerminatorType.FreqUnit;
                 if (_vnaView != null)
                     tt = _vnaView.LiveTraces.ActiveTrace.GraphObject.XAxisUnit;
                 // The entry box is titled with the active marker label set in UpdateMarkerNumber.

@@ -531,7 +531,7 @@ namespace ZENDARO.VnaGui.Components.Menus
                 // is current at that moment as an integer.
                 _menuDataPtsEntry.BindingData = new Binding("DataValue", _sweepView, "DataPoints");
                 MenuCtrl.ActivateParameterEntryBox(_menuDataPtsEntry.Header,
-                                               _menuDataPtsEntry.BindingData, TerminatorType.Integer);
+                                               _menuDataPtsEntry.BindingData, TerminatorType.UnitLessUnit);
             }
         }
 
@@ -543,7 +543,7 @@ namespace ZENDARO.VnaGui.Components.Menus
             {
                 SweepAveragingButton.BindingData = new Binding("DataValue", _sweepView, "SweepAveraging");
                 MenuCtrl.ActivateParameterEntryBox(SweepAveragingButton.Header,
-                                               SweepAveragingButton.BindingData, TerminatorType.Integer);
+                                               SweepAveragingButton.BindingData, TerminatorType.UnitLessUnit);
             }
         }
 
@@ -557,7 +557,7 @@ namespace ZENDARO.VnaGui.Components.Menus
                 {
                     SmoothingButton.BindingData = new Binding("DataValue", ActiveTraceView, "SmoothingPercentage");
                     MenuCtrl.ActivateParameterEntryBox(SmoothingButton.Header,
-                                                   SmoothingButton.BindingData, TerminatorType.Double);
+                                                   SmoothingButton.BindingData, TerminatorType.FloatNone);
                 }
             }
             else

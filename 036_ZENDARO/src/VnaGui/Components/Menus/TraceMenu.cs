@@ -55,7 +55,7 @@ namespace ZENDARO.VnaGui.Components.Menus
             
             // Only network analyzers get a Data Math button. Everywhere else this field stays
             // null, so every later use checks for that.
-            if (instrumentType == InstrumentEnum.Vna)
+            if (instrumentType == InstrumentEnum.VNA)
             {
                 _menuDataMath = new Gui.Common.Menus.MenuItems.MenuButton(ZENDARO.Gui.Common.Menus.Enumerations.ButtonType.NSubmenu)
                 {

@@ -214,7 +214,7 @@ namespace ZENDARO.VnaGui.Components.Menus
                 // read GraphTypeView.
                 _menuRefLine.BindingData = new Binding("DataValue", ActiveAmplitudeView.VnaScale, "RefLine");
                 // Amplitude reference in display , percentage limits
-                MenuCtrl.ActivateParameterEntryBox(_menuRefLine.Header, _menuRefLine.BindingData, TerminatorType.PPCNT);
+                MenuCtrl.ActivateParameterEntryBox(_menuRefLine.Header, _menuRefLine.BindingData, TerminatorType.Percent);
             }
         }
 

@@ -210,7 +210,7 @@ namespace ZENDARO.VnaGui.Components.Menus
             {
                 _menuSmoothing.BindingData = new Binding("DataValue", Trace, "SmoothingPercentage");
                 MenuCtrl.ActivateParameterEntryBox(
-                _menuSmoothing.Header, _menuSmoothing.BindingData, TerminatorType.TerminatorNone);
+                _menuSmoothing.Header, _menuSmoothing.BindingData, TerminatorType.None);
             }
         }
 
@@ -222,7 +222,7 @@ namespace ZENDARO.VnaGui.Components.Menus
                 // itself, so both Trace and its AmplitudeCollection must be set.
                 _menuAperture.BindingData = new Binding("DataValue", Trace.AmplitudeCollection, "GroupDelayAperture");
                 MenuCtrl.ActivateParameterEntryBox(
-                _menuAperture.Header, _menuAperture.BindingData, TerminatorType.TerminatorNone);
+                _menuAperture.Header, _menuAperture.BindingData, TerminatorType.None);
             }
         }
 

@@ -179,7 +179,7 @@ namespace ZENDARO.Gui.VnaGui.Components.CableList
                             // The target comes from the view's own line type, not this dialog's
                             // DutLineType. Coax goes through SetCableIndex, and any other type is
                             // stored as WaveguideIndex.
-                            if (_distView.DutLineType == LineType.Coax)
+                            if (_distView.DutLineType == LineType.Coaxial)
                             {
                                 _distView.SetCableIndex(_selectedCableIdx);
                             }
@@ -230,7 +230,7 @@ namespace ZENDARO.Gui.VnaGui.Components.CableList
             _selectedCableIdx = e.Arg1;
             if (_distView != null)
             {
-                if (_distView.DutLineType == LineType.Coax)
+                if (_distView.DutLineType == LineType.Coaxial)
                 {
                     _distView.SetCableIndex(_selectedCableIdx);
                 }

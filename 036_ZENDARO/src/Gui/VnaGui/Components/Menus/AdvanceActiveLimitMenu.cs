@@ -128,7 +128,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                     {
                         // The mode is changed before the segment editor is opened, so the editor
                         // opens on segmented limits.
-                        LimitLineController.LimitLineMode = LimitLineMode.Segment;
+                        LimitLineController.LimitLineMode = LimitLineMode.Segmented;
                         isAllowedEditSegment = true;
                     }
                 }
@@ -151,7 +151,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             var result = false;
             var limitLinePresenter = LimitLineController as ILimitLineAdvanced;
 
-            if (LimitLineController.LimitLineMode == LimitLineMode.Segment)
+            if (LimitLineController.LimitLineMode == LimitLineMode.Segmented)
             {
                 result = true;
             }
@@ -159,8 +159,8 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                      limitLinePresenter.UpperIsOn == OnOffStatus.Off)
             {
                 result = true;
-                if (LimitLineController.LimitLineMode != LimitLineMode.Segment)
-                    LimitLineController.LimitLineMode = LimitLineMode.Segment;
+                if (LimitLineController.LimitLineMode != LimitLineMode.Segmented)
+                    LimitLineController.LimitLineMode = LimitLineMode.Segmented;
             }
 
             return result;

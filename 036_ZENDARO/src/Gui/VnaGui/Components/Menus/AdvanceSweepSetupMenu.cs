@@ -45,7 +45,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             RFPwrInHoldButton = new ToggleButton
             {
                 ImageResx = Common.Menus.Enumerations.ToggleButtonImageResx,
-                MenuKeyName = VnaEnum.RFInHold.ToString()
+                MenuKeyName = "RFInHold"
             };
             AddControl(RFPwrInHoldButton);
 
@@ -56,7 +56,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 SourcePowerButton = new ToggleButton
                 {
                     ImageResx = Common.Menus.Enumerations.ToggleButtonImageResx,
-                    MenuKeyName = VnaEnum.SourcePower.ToString()
+                    MenuKeyName = "SourcePower"
                 };
                 AddControl(SourcePowerButton);
             
@@ -64,7 +64,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 SmoothingButton = new MenuButton(ButtonType.ParameterEntry)
                 {
                     ImageResx = Common.Menus.Enumerations.ActionButtonImageResx,
-                    MenuKeyName = VnaEnum.Smoothing.ToString()
+                    MenuKeyName = "Smoothing"
                 };
                 AddControl(SmoothingButton);
             }
@@ -72,7 +72,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             TraceButton = new MenuButton(ButtonType.NSubmenu)
             {
                 ImageResx = Common.Menus.Enumerations.NSubmenuButtonImageResx,
-                MenuKeyName = VnaEnum.Trace.ToString()
+                MenuKeyName = "Trace"
             };
             AddControl(TraceButton);
             // The trace button is wired to its own handler instead of going through
@@ -164,7 +164,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             DataPointButton = new MenuButton(ButtonType.NSubmenu)
                 {
                     ImageResx = Common.Menus.Enumerations.NSubmenuButtonImageResx,
-                    MenuKeyName = VnaEnum.DataPoints.ToString()
+                    MenuKeyName = "DataPoints"
                 };
             AddControl(DataPointButton);
 
@@ -290,7 +290,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 {
                     SmoothingButton.BindingData = new Binding("DataValue", ActiveTraceView,
                         "SmoothingPercentage");
-                    MenuCtrl.ActivateParameterEntryBox(SmoothingButton.Header, SmoothingButton.BindingData, TerminatorType.Ghz);
+                    MenuCtrl.ActivateParameterEntryBox(SmoothingButton.Header, SmoothingButton.BindingData, TerminatorType.FreqUnit);
                 }
             }
             else

@@ -64,7 +64,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             AddControl(RunHoldButton);
             
             // Sweep Type Button
-            if (instrumentType == InstrumentEnum.Vna)
+            if (instrumentType == InstrumentEnum.VNA)
             {
                 SweepTypeMenuButton = new MenuButton(ButtonType.NSubmenu) { ImageResx       = Enumerations.NSubmenuButtonImageResx,
                                                                             MenuKeyName     = "SweepTriggerType" };
@@ -88,7 +88,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             AddControl(RFImmunityButton);
 
             // IFBW and Sweep Averaging Buttons
-            if (instrumentType == InstrumentEnum.Vna)
+            if (instrumentType == InstrumentEnum.VNA)
             {
                 IFBWButton = new MenuButton(ButtonType.Dialog) { ImageResx      = Enumerations.DialogButtonImageResx,
                                                                  MenuKeyName    = "IFBW" };
@@ -127,7 +127,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             {
                 // The N-submenu button is used only for a VNA outside CA Classic mode. Every other
                 // case falls back to the toggle, which the constructor always creates.
-                return ((InstrumentType == InstrumentEnum.Vna) && (ApplicationMode != ApplicationMenus.MenuCAClassic))
+                return ((InstrumentType == InstrumentEnum.VNA) && (ApplicationMode != ApplicationMenus.MenuCAClassic))
                     ? (Control)SweepTypeMenuButton : (Control)SweepTypeToggleButton;
             }
         }
@@ -356,13 +356,13 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                                                                "SweepAveraging");
                 MenuCtrl.ActivateParameterEntryBox(SweepAveragingButton.Header,
                                                    SweepAveragingButton.BindingData,
-                                                   TerminatorType.ParList);
+                                                   TerminatorType.UnitLessUnit);
             }
         }
 
         private void BindingSweepType()
         {
-            if ((InstrumentType == InstrumentEnum.Vna) && 
+            if ((InstrumentType == InstrumentEnum.VNA) && 
                 (ApplicationMode != ApplicationMenus.MenuCAClassic))
             {
                 // VNA extra sweep fucntion - Multiple N Button

@@ -137,7 +137,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                     _menuStop.BindingData = new Binding("DataValue", _distView, "StopDistance");
                     // The box shows the localized header as its title and uses a unit terminator
                     // for the entered value.
-                    MenuCtrl.ActivateParameterEntryBox(_menuStop.Header, _menuStop.BindingData, TerminatorType.Unit);
+                    MenuCtrl.ActivateParameterEntryBox(_menuStop.Header, _menuStop.BindingData, TerminatorType.UnitLessUnit);
                     break;
                 // Released and other states leave the last binding in place.
                 default:
@@ -153,7 +153,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 case Enumerations.ButtonState.Pressed:
                     // The same scheme as Stop, bound to the view's StartDistance.
                     _menuStart.BindingData = new Binding("DataValue", _distView, "StartDistance");
-                    MenuCtrl.ActivateParameterEntryBox(_menuStart.Header, _menuStart.BindingData, TerminatorType.Unit);
+                    MenuCtrl.ActivateParameterEntryBox(_menuStart.Header, _menuStart.BindingData, TerminatorType.UnitLessUnit);
                     break;
                 default:
                     //Nothing to do

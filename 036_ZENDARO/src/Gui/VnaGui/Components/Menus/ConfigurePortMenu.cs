@@ -313,7 +313,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             if (e.Arg2 != ButtonState.Clicked) return;
 
             PropVButton.BindingData = new Binding("DataValue", DistView, "PropVelocity");
-            MenuCtrl.ActivateParameterEntryBox(PropVButton.Header, PropVButton.BindingData, TerminatorType.ParamPVDecimal);
+            MenuCtrl.ActivateParameterEntryBox(PropVButton.Header, PropVButton.BindingData, TerminatorType.UnitLessUnit);
         }
 
         /// <summary>
@@ -332,17 +332,17 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 if (ReferencePlaneView.IsRefExtensionInTime)
                 {
                     menu.BindingData = new Binding("DataValue", refPort, "Time");
-                    terminatorType = TerminatorType.Time;
+                    terminatorType = TerminatorType.TimeUnit;
                     unitText = ResourceManager.Instance.GetString("Time");
                 }
                 else
                 {
                     menu.BindingData = new Binding("DataValue", refPort, "Distance");
-                    terminatorType = TerminatorType.Length;
+                    terminatorType = TerminatorType.DistanceMeterUnit;
                     // Feet switches entry to the feet-and-inch terminator; any other unit keeps
                     // plain length.
                     if (DistView.DistanceUnit == DistanceUnit.Ft)
-                        terminatorType = TerminatorType.LengthFeetInch;
+                        terminatorType = TerminatorType.DistanceFtUnit;
                     unitText = ResourceManager.Instance.GetString("Distance");
                 }
                 var deviceText = menu.Header + @" (" + unitText + @") ";
@@ -360,7 +360,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             if (e.Arg2 != ButtonState.Clicked) return;
             var refPort = ReferencePlaneView.ReferencePorts[PortNo];
             menu.BindingData = new Binding("DataValue", refPort, "Loss");
-            MenuCtrl.ActivateParameterEntryBox(menu.Header, menu.BindingData, TerminatorType.Loss);
+            MenuCtrl.ActivateParameterEntryBox(menu.Header, menu.BindingData, TerminatorType.PowerUnit);
         }
 
         private void MenuCutoffFrequencyStateChangedEvent(TwoParamEventArgs<ButtonType, ButtonState> e)
@@ -368,7 +368,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             if (e.Arg2 != ButtonState.Clicked) return;
 
             CutoffFreqButton.BindingData = new Binding("DataValue", DistView, "CutoffFrequency");
-            MenuCtrl.ActivateParameterEntryBox(CutoffFreqButton.Header, CutoffFreqButton.BindingData, TerminatorType.Frequency);
+            MenuCtrl.ActivateParameterEntryBox(CutoffFreqButton.Header, CutoffFreqButton.BindingData, TerminatorType.FreqUnit);
         }
         #endregion
 

@@ -123,9 +123,9 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             // it disagrees, so a toggle already matching the view writes nothing back.
             if (e.Arg1 == 0 && DistView.DutLineType == LineType.Waveguide)
             {
-                DistView.DutLineType = LineType.Coax;
+                DistView.DutLineType = LineType.Coaxial;
             }
-            else if (e.Arg1 == 1 && DistView.DutLineType == LineType.Coax)
+            else if (e.Arg1 == 1 && DistView.DutLineType == LineType.Coaxial)
             {
                 DistView.DutLineType = LineType.Waveguide;
             }
@@ -285,7 +285,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             {
                 DutLineTypeButton.IValue = 1;
             }
-            else if (DistView.DutLineType == LineType.Coax && DutLineTypeButton.IValue == 1)
+            else if (DistView.DutLineType == LineType.Coaxial && DutLineTypeButton.IValue == 1)
             {
                 DutLineTypeButton.IValue = 0;
             }
@@ -427,13 +427,13 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 WaveguideLossButton.BindingData = new System.Windows.Forms.Binding("DataValue",
                     DistView, "WaveguideLoss");
                 //Terminator.Type.Distance
-                ZENDARO.Common.Terminator.TerminatorType parameterType = ZENDARO.Common.Terminator.TerminatorType.Distance;
+                ZENDARO.Common.Terminator.TerminatorType parameterType = ZENDARO.Common.Terminator.TerminatorType.DistanceMeterUnit;
                 // English distance units switch the entry terminator to English; all other units
                 // use Distance.
                 if (DistView.DistanceUnit == DistanceUnit.Ft)
                 {
                     //Terminator.Type.English
-                    parameterType = ZENDARO.Common.Terminator.TerminatorType.English;
+                    parameterType = ZENDARO.Common.Terminator.TerminatorType.DistanceFtUnit;
                 }
                 ((MenuController)MenuCtrl).ActivateParameterEntryBox(
                     WaveguideLossButton.Header, WaveguideLossButton.BindingData, parameterType);
@@ -452,7 +452,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 CutoffFreqButton.BindingData = new System.Windows.Forms.Binding("DataValue", DistView, "CutoffFrequency");
                 //Terminator.Type.Frequency
                 ((MenuController)MenuCtrl).ActivateParameterEntryBox(
-                    CutoffFreqButton.Header, CutoffFreqButton.BindingData, ZENDARO.Common.Terminator.TerminatorType.Frequency);
+                    CutoffFreqButton.Header, CutoffFreqButton.BindingData, ZENDARO.Common.Terminator.TerminatorType.FreqUnit);
             }
         }
 

@@ -261,7 +261,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 // DistView must be set before this button is pressed. The entry box edits
                 // PropVelocity through the binding, using the percentage terminator.
                 _propVButton.BindingData = new Binding("DataValue", DistView, "PropVelocity");
-                MenuCtrl.ActivateParameterEntryBox(_propVButton.Header, _propVButton.BindingData, TerminatorType.PercentPoint);
+                MenuCtrl.ActivateParameterEntryBox(_propVButton.Header, _propVButton.BindingData, TerminatorType.Percent);
             }           
         }
         /// <summary>
@@ -279,11 +279,11 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 // Any distance unit other than meters uses the feet cable-loss unit.
                 if (DistView.DistanceUnit == SSEnum.DistanceUnit.Meter)
                 {
-                    terminatorType = TerminatorType.CableLossUnitMeters;
+                    terminatorType = TerminatorType.LossPerMeter;
                 }
                 else
                 {
-                    terminatorType = TerminatorType.CableLossUnitFeet;
+                    terminatorType = TerminatorType.LossPerFt;
                 }
 
                 MenuCtrl.ActivateParameterEntryBox(_cableLossButton.Header, _cableLossButton.BindingData, terminatorType);

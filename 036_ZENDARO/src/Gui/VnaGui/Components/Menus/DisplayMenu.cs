@@ -3,6 +3,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
     using Common;
     using Common.Menus;
     using Common.Menus.MenuItems;
+    using static ZENDARO.Gui.Common.Menus.Enumerations;
     using Configurable;
     using static VnaApp.VnaEnum;
     using Component.Menus;

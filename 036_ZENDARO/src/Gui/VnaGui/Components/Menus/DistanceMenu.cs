@@ -216,9 +216,9 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 // current DistView.
                 _menuStop.BindingData = new System.Windows.Forms.Binding("DataValue", DistView, "StopDistance");
 
-                ZENDARO.Common.Terminator.TerminatorType unitEntered = ZENDARO.Common.Terminator.TerminatorType.Enter_Term;
+                ZENDARO.Common.Terminator.TerminatorType unitEntered = ZENDARO.Common.Terminator.TerminatorType.DistanceMeterUnit;
                 if (DistView.DistanceUnit == ZENDARO.SysServices.SSEnum.DistanceUnit.Ft)
-                    unitEntered = ZENDARO.Common.Terminator.TerminatorType.Meters_Term;
+                    unitEntered = ZENDARO.Common.Terminator.TerminatorType.DistanceFtUnit;
 
                 string paraEntryHeader;
                 // Classic mode reuses the button header. Otherwise the header is built on one
@@ -247,9 +247,9 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 ButtonActiveState(false);
                 _menuStart.BindingData = new System.Windows.Forms.Binding("DataValue", DistView, "StartDistance");
 
-                ZENDARO.Common.Terminator.TerminatorType unitEntered = ZENDARO.Common.Terminator.TerminatorType.Enter_Term;
+                ZENDARO.Common.Terminator.TerminatorType unitEntered = ZENDARO.Common.Terminator.TerminatorType.DistanceMeterUnit;
                 if (DistView.DistanceUnit == ZENDARO.SysServices.SSEnum.DistanceUnit.Ft)
-                    unitEntered = ZENDARO.Common.Terminator.TerminatorType.Meters_Term;
+                    unitEntered = ZENDARO.Common.Terminator.TerminatorType.DistanceFtUnit;
 
                 string paraEntryHeader;
                 if (Main_Gui.AppMode == Common.Menus.Enumerations.ApplicationMenus.MenuCAClassic)

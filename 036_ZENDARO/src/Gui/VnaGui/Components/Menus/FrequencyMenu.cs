@@ -255,7 +255,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             // assigned before this point.
             _menuStop.BindingData = new Binding("DataValue", _freqView, "StopFrequency");
 
-            MenuCtrl.ActivateParameterEntryBox(message, _menuStop.BindingData, TerminatorType.Micro);
+            MenuCtrl.ActivateParameterEntryBox(message, _menuStop.BindingData, TerminatorType.FreqUnit);
         }
 
 
@@ -285,7 +285,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             {
                 message = ResourceManager.Instance.GetString("StartFreq") + " (F1)"; ;
             }
-            MenuCtrl.ActivateParameterEntryBox(message, _menuStart.BindingData, TerminatorType.Micro);
+            MenuCtrl.ActivateParameterEntryBox(message, _menuStart.BindingData, TerminatorType.FreqUnit);
         }
 
 

@@ -44,7 +44,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
         public SegmentLimitMenu()
         {
             _limitTable = new LimitTable { Dock = System.Windows.Forms.DockStyle.Fill };
-            _limitEditCtrl = new LimitEditCtrl { Dock = System.Windows.Forms.DockStyle.Fill, LimitType = VnaEnum.LimitTestType.Upper, MenuCtrl = MenuCtrl };
+            _limitEditCtrl = new LimitEditCtrl { Dock = System.Windows.Forms.DockStyle.Fill, LimitType = VnaEnum.LimitTestType.Upper, MenuCtrl = (MenuController)MenuCtrl };
             _upperLimitItemList = new List<LimitViewItem>();
             _lowerLimitItemList = new List<LimitViewItem>();
             // Starting in None deactivates the table until the menu switches to Table.
@@ -105,7 +105,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                                 // MenuCtrl is assigned again before each activation, so the edit
                                 // control uses the menu's current controller rather than the one
                                 // it was given at construction.
-                                _limitEditCtrl.MenuCtrl = MenuCtrl;
+                                _limitEditCtrl.MenuCtrl = (MenuController)MenuCtrl;
                                 _limitEditCtrl.LimitSegmentView = limitSegment;
                                 // The edit control replaces the table in the panel. The ESC/Enter
                                 // panel is then made active so Enter and ESC reach this menu's
@@ -139,7 +139,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                                 if (limitSegment != null)
                                 {
                                     _limitTable.OnDeactivation();
-                                    _limitEditCtrl.MenuCtrl = MenuCtrl;
+                                    _limitEditCtrl.MenuCtrl = (MenuController)MenuCtrl;
                                     _limitEditCtrl.LimitSegmentView = limitSegment;
                                     MenuCtrl.DialogHandler.AddControlToAppCtrlPanel(_limitEditCtrl);
                                     _limitEditCtrl.OnActivation();
@@ -504,7 +504,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
         {
             // Leaving segment editing clears the edit flag and hands the keys back to the limit
             // menu.
-            MenuCtrl.SegmentLimitEditActived = false;
+            ((MenuController)MenuCtrl).SegmentLimitEditActived = false;
             MenuCtrl.ActiveMenuKeyName = VnaMenusPanel.CM_Limit.ToString();
         }
 

@@ -91,7 +91,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             // be set before the button is used.
             _menuStop.BindingData = new Binding("DataValue", DistView, "StopTime");
             var deviceText = ResourceManager.Instance.GetString("StopTime") + " (T2)";
-            MenuCtrl.ActivateParameterEntryBox(deviceText, _menuStop.BindingData, TerminatorType.Time);
+            MenuCtrl.ActivateParameterEntryBox(deviceText, _menuStop.BindingData, TerminatorType.TimeUnit);
         }
 
         private void MenuStartStateChangedEvent(TwoParamEventArgs<ButtonType, ButtonState> e)
@@ -101,7 +101,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             // label differ.
             _menuStart.BindingData = new Binding("DataValue", DistView, "StartTime");
             var deviceText = ResourceManager.Instance.GetString("StartTime") + " (T1)";
-            MenuCtrl.ActivateParameterEntryBox(deviceText, _menuStart.BindingData, TerminatorType.Time);
+            MenuCtrl.ActivateParameterEntryBox(deviceText, _menuStart.BindingData, TerminatorType.TimeUnit);
         }
         #endregion
     }

@@ -84,7 +84,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                     // The Binding is rebuilt on each activation so the entry box always edits
                     // SweepView.DataPoints. The Int terminator limits entry to whole numbers.
                     DataPointButton.BindingData =new Binding("DataValue", SweepView, "DataPoints");
-                    MenuCtrl.ActivateParameterEntryBox(DataPointButton.Header, DataPointButton.BindingData, Terminator.TerminatorType.Int);
+                    MenuCtrl.ActivateParameterEntryBox(DataPointButton.Header, DataPointButton.BindingData, Terminator.TerminatorType.UnitLessUnit);
                 }
             }
             else
