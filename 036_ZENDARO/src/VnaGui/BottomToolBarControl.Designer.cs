@@ -83,7 +83,7 @@ namespace ZENDARO.VnaGui
             this.ToolBarControl.Images.Add(tImage2);
             this.ToolBarControl.Location = new System.Drawing.Point(0, 0);
             this.ToolBarControl.Name = "ToolBarControl";
-            this.ToolBarControl.Opacity = ((byte)(0));
+            this.ToolBarControl.BackgroundOpacityPercent = ((byte)(0));
             this.ToolBarControl.ShowToolsSeparators = false;
             this.ToolBarControl.Size = new System.Drawing.Size(723, 38);
             this.ToolBarControl.TabIndex = 0;

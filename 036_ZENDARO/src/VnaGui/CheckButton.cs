@@ -204,7 +204,7 @@ namespace ZENDARO.VnaGui
             // 
             // toolBar1
             // 
-            this.toolBar1.Opacity = ((byte)(0));
+            this.toolBar1.BackgroundOpacityPercent = ((byte)(0));
             toolOn.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             toolOn.TextAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
             toolOff.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;

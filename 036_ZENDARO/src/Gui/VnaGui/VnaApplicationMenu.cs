@@ -85,7 +85,7 @@ namespace ZENDARO.Gui.VnaGui
                                     FileType = ZENDARO.SysServices.SSEnum.FileType.Measurement,
                                     IsAutoSave = false,
                                     FilenameExtension = ZENDARO.SysServices.SSConstants.FileExtensionStrings[(int)ZENDARO.SysServices.SSEnum.FileExtensionEnum.VnaMeasurement],
-                                    DialogMngr = ZENDARO.Gui.SharedComponents.GuiManagerFactory.Instance.GetDialogManager()
+                                    DialogMngr = ZENDARO.Gui.GuiManagerFactory.Instance.GetDialogManager()
                                 };
 
             var ext = ZENDARO.SysServices.SSConstants.FileExtensionStrings[(int)ZENDARO.SysServices.SSEnum.FileExtensionEnum.VnaMeasurement];
@@ -541,7 +541,7 @@ namespace ZENDARO.Gui.VnaGui
         {
         }
 
-        public Gui.Appliances.Information.IAutoSaveSettings AutoSaveSettings
+        public IAutoSaveSettings AutoSaveSettings
         {
             get { return _appAutoSaveSetup; }
         }
@@ -860,7 +860,7 @@ namespace ZENDARO.Gui.VnaGui
                     _allFileInfo.ExtensionList = _siteMasterAllExtList;
                 }
                 // Full-screen image saves are offered only when the menu is not in Bar mode.
-                if (Main_Gui.MenuMode != ZENDARO.Gui.VnaSettingsModel.ScreenModeEnum.Bar)
+                if (Main_Gui.MenuMode != ZENDARO.Gui.Common.Menus.Enumerations.MenuMode.Bar)
                 {
                     _listSaveRecallInfo.Add(_fullImagePngFileInfo);
                     _listSaveRecallInfo.Add(_fullImageBmpFileInfo);

@@ -185,6 +185,8 @@ namespace ZENDARO.Gui.Common.Menus
             Normal = 0,
             Service,
             Debug,	
+            // The menu shown as a bar; the VNA save menu then offers no full-screen images.
+            Bar,
         }
 
         /// <summary>

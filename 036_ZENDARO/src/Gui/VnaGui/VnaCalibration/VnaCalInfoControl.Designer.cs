@@ -47,8 +47,6 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
             // 
             // touchList1
             // 
-            this.touchList1.MouseMoveTimeThresholdQVGA = 330;
-            this.touchList1.MouseMoveTimeThresholdVGA = 280;
             this.touchList1.OverScrollingEnabled = false;
             itemStyleRectangle1.MarginBottom = 1;
             itemStyleRectangle1.MarginLeft = 0;
@@ -67,7 +65,6 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
             this.itemStyleText5.MarginRight = 0;
             this.itemStyleText6.MarginLeft = 460;
             this.itemStyleText6.MarginRight = 0;
-            this.touchList1.ScrollBarValue = 0;
             this.touchList1.GatheringItemEvent += new EvreRex.GatheringItemEventHandler(this.TouchList1GatheringItemEvent);
             this.touchList1.AllRowsCount = 0;
             this.touchList1.BackColor = Color.FromArgb(((int)(((byte)(37)))), ((int)(((byte)(37)))), ((int)(((byte)(37)))));

@@ -110,7 +110,7 @@ namespace ZENDARO.VnaGui.Components.Menus
 
                 _activeTraceBindingHandler = new Common.GuiToViewBindingHandler<TraceEnum>(SyncContext,
                                                                                            graphTraceSet,
-                                                                                           TraceEnum.Tr1
+                                                                                           (int)TraceEnum.Tr1
                                                                                            );
             }
 

@@ -5,7 +5,6 @@ using ZENDARO.Common;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus;
 
-using EvreRex.TouchList.CF3;
 
 namespace ZENDARO.VnaGui.Components.Menus
 {

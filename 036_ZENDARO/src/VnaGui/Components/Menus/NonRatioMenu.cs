@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus;
 
-using EvreRex.TouchList.CF3;
 
 
 namespace ZENDARO.VnaGui.Components.Menus

@@ -250,7 +250,7 @@ namespace ZENDARO.VnaGui.VnaGui.Components
             tLabel1.BackColorOpacity = ((byte)(150));
             tLabel1.MarginLeftRight = 0;
             tLabel1.MarginTopBottom = 0;
-            this.toolBar1.Opacity = ((byte)(0));
+            this.toolBar1.BackgroundOpacityPercent = ((byte)(0));
             tLabel1.Dock = System.Windows.Forms.DockStyle.Top;
             tLabel1.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
             tLabel1.Location = new System.Drawing.Point(18, 0);

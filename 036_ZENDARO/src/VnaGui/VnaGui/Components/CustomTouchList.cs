@@ -132,8 +132,6 @@ namespace ZENDARO.VnaGui.VnaGui.Components
             // 
             // touchList1
             // 
-            this.touchList1.MouseMoveTimeThresholdQVGA = 330;
-            this.touchList1.MouseMoveTimeThresholdVGA = 280;
             normalTitleStyle.MarginLeft = 4;
             this.touchList1.OverScrollingEnabled = false;
             normalMenuItem1Style.MarginLeft = 20;
@@ -145,7 +143,6 @@ namespace ZENDARO.VnaGui.VnaGui.Components
             selectedMenuItem1Style.MarginTop = 15;
             selectedMenuItem2Style.MarginLeft = 20;
             selectedMenuItem2Style.MarginTop = 30;
-            this.touchList1.ScrollBarValue = 0;
             this.touchList1.RowItemClicked += new RowItemClickedEventHandler(this.touchList1_RowItemClicked);
             this.touchList1.SelectedIndexChanged += new SelectedIndexChangedEventHandler(this.touchList1_SelectedIndexChanged);
             this.touchList1.AllRowsCount = 0;

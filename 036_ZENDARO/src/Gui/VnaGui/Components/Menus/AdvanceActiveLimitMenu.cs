@@ -101,7 +101,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
         private void MenuAdvanceLimitStateChangedEvent(object sender, TwoParamEventArgs<ButtonType, ButtonState> e)
         {
             // Only a press acts here; other state changes are ignored.
-            if (e.Arg2 == ButtonState.Default_Pressed)
+            if (e.Arg2 == ButtonState.Active)
             {
                 if (IsCircularLimit)
                 {
@@ -187,7 +187,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             {
                 if (sender == _menuMoveValue)
                 {
-                    if (e.Arg2 == ButtonState.Default_Pressed)
+                    if (e.Arg2 == ButtonState.Active)
                     {
                         // Circular limits cannot be moved, so the button is forced inactive. The
                         // other buttons are not re-enabled.
