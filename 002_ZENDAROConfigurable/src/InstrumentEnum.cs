@@ -49,6 +49,27 @@ namespace ZENDARO.Configurable
         SINGLE_PORTS,
         // Instruments the GUI treats apart (FPGA image check, start key, battery window size).
         PowerMaster,
-        KS300
+        KS300,
+        // Instruments the VNA menus, status bars and calibration windows tell apart.
+        Unknown,
+        E5063A,
+        E5071B,
+        E5080A,
+        VnaNA,
+        CAVNA,
+        S33000Series,
+        A2300C,
+        SiteMaster,
+        XGen,
+        PNA,
+        PNABase,
+        PNA_TypeKA,
+        N993LE,
+        N480LE,
+        IPN400A,
+        CAE3000,
+        WindMax,
+        USBSiteMaster,
+        USBNoSoft
     }
 }

@@ -119,7 +119,16 @@ namespace ZENDARO.VnaApp
 			Reflection = 0x30,
 			RefPlane = 0x31,
 			// A cal kit option step of another instrument that the presenters name.
-			CalOption85052D = 0x32
+			CalOption85052D = 0x32,
+			// Steps the calibration handler of the calibration window follows.
+			CalTypeNotSet = 0x40,
+			Receiver1Select = 0x41,
+			Receiver2Select = 0x42,
+			ReceiversSourceSelect = 0x43,
+			CalPowerSensor1 = 0x44,
+			NoCalPowerSensor1 = 0x45,
+			CalPowerSensor2 = 0x46,
+			NoCalPowerSensor2 = 0x47
 		};
 
 		/// <summary>

@@ -365,7 +365,18 @@ namespace ZENDARO.VnaGui.View
             PulsedCw,
             PulsedSParameter,
             AmplitudeVsFrequency,
-            SParameter
+            SParameter,
+            // The VNA graph formats the measurement buttons choose from.
+            LogM,
+            LogPA,
+            Phase,
+            GroupDelay,
+            LinPA,
+            LinPB,
+            LinAB,
+            LinPARatio,
+            LinPBRatio,
+            LinABRatio,
         }
 
         public enum MeasurementFormat

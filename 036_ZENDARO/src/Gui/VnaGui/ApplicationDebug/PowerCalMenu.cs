@@ -6,14 +6,11 @@ using ZENDARO.Common.Utilities;
 using ZENDARO.Configurable;
 using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.CrossCutting;
-using ZENDARO.Gui.BaseClass.Diagnostics;
-using ZENDARO.Gui.BaseClass.Diagnostics.SubMenu;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Components.TextViewer;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
-using ZENDARO.Gui.VnaGui.ApplicationDebug.Controller;
 using ZENDARO.VnaGui.View;
 using ZENDARO.Common.MessageCenters;
 using ZENDARO.Gui.Common.Forms;
@@ -165,7 +162,7 @@ namespace ZENDARO.Gui.VnaGui.ApplicationDebug
         void PowerCal_PowerCalProgressUpdatedEvent(object sender, OneParamEventArg<int> e)
         {
             // Progress is logged as a percentage, e.g. 40 becomes "40%".
-            MessageCenter.Instance.LogMessage(SourceEnum.Instrument, e.Arg1 + "%", MessageEnum.PowerCalComplete);
+            MessageCenter.Instance.LogMessage(SourceEnum.MT, e.Arg1 + "%", MessageEnum.PowerCalCompleted);
         }
 
         /// <summary>

@@ -8,6 +8,7 @@ using ZENDARO.Gui.VnaGui.BindingItems;
 using ZENDARO.VnaGui.View;
 using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
 using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
+using ITrace = ZENDARO.VnaGui.View.ITrace;
 
 namespace ZENDARO.VnaGui.Components.Menus
 {
@@ -54,7 +55,7 @@ namespace ZENDARO.VnaGui.Components.Menus
             
             // Only network analyzers get a Data Math button. Everywhere else this field stays
             // null, so every later use checks for that.
-            if (instrumentType == InstrumentEnum.Vna)
+            if (instrumentType == InstrumentEnum.VNA)
             {
                 _menuDataMath = new Gui.Common.Menus.MenuItems.MenuButton(ZENDARO.Gui.Common.Menus.Enumerations.ButtonType.NSubmenu)
                 {
@@ -143,8 +144,8 @@ namespace ZENDARO.VnaGui.Components.Menus
                         MenuButtonVisibility(_menuTraceMath, false);
                         break;
 
-                    case ApplicationMenus.MenuSna:
-                    // Any mode other than MenuVna is handled like MenuSna: Trace Math is shown and
+                    case ApplicationMenus.MenuCAAdvance:
+                    // Any mode other than MenuVna is handled like MenuCAAdvance: Trace Math is shown and
                     // Data Math is hidden.
                     default:
 

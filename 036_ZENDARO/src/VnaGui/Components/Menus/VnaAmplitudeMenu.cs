@@ -7,6 +7,7 @@ using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.VnaGui.View;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
 
 namespace ZENDARO.VnaGui.Components.Menus
 {
@@ -213,7 +214,7 @@ namespace ZENDARO.VnaGui.Components.Menus
                 // read GraphTypeView.
                 _menuRefLine.BindingData = new Binding("DataValue", ActiveAmplitudeView.VnaScale, "RefLine");
                 // Amplitude reference in display , percentage limits
-                MenuCtrl.ActivateParameterEntryBox(_menuRefLine.Header, _menuRefLine.BindingData, TerminatorType.PPCNT);
+                MenuCtrl.ActivateParameterEntryBox(_menuRefLine.Header, _menuRefLine.BindingData, TerminatorType.Percent);
             }
         }
 

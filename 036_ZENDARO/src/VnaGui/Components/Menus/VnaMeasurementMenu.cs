@@ -16,6 +16,7 @@ using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
 using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
+using ITrace = ZENDARO.VnaGui.View.ITrace;
 
 namespace ZENDARO.VnaGui.Components.Menus
 {
@@ -209,7 +210,7 @@ namespace ZENDARO.VnaGui.Components.Menus
             {
                 _menuSmoothing.BindingData = new Binding("DataValue", Trace, "SmoothingPercentage");
                 MenuCtrl.ActivateParameterEntryBox(
-                _menuSmoothing.Header, _menuSmoothing.BindingData, TerminatorType.TerminatorNone);
+                _menuSmoothing.Header, _menuSmoothing.BindingData, TerminatorType.None);
             }
         }
 
@@ -221,7 +222,7 @@ namespace ZENDARO.VnaGui.Components.Menus
                 // itself, so both Trace and its AmplitudeCollection must be set.
                 _menuAperture.BindingData = new Binding("DataValue", Trace.AmplitudeCollection, "GroupDelayAperture");
                 MenuCtrl.ActivateParameterEntryBox(
-                _menuAperture.Header, _menuAperture.BindingData, TerminatorType.TerminatorNone);
+                _menuAperture.Header, _menuAperture.BindingData, TerminatorType.None);
             }
         }
 
@@ -254,13 +255,13 @@ namespace ZENDARO.VnaGui.Components.Menus
                         {"Log Mag", GraphTypeEnum.LogMag},
                         {"SWR", GraphTypeEnum.SWR},
                         {"Phase", GraphTypeEnum.Phase},
-                        {"Unwrapped Phase", GraphTypeEnum.UnwrappedPhase},
+                        {"Unwrapped Phase", GraphTypeEnum.UnwrapPhase},
                         {"Real", GraphTypeEnum.Real},
                         {"Imaginary", GraphTypeEnum.Imaginary},
                         {"Group Delay", GraphTypeEnum.GroupDelay},
-                        {"Smith Chart (Impedance)", GraphTypeEnum.SmithChart},
-                        {"Inverted Smith Chart (Admittance)", GraphTypeEnum.InvertedSmithChart},
-                        {"Log Mag/2 (1-Port Cable Loss)", GraphTypeEnum.LogMagOver2},
+                        {"Smith Chart (Impedance)", GraphTypeEnum.SmithChartImpedance},
+                        {"Inverted Smith Chart (Admittance)", GraphTypeEnum.SmithChartAdmitance},
+                        {"Log Mag/2 (1-Port Cable Loss)", GraphTypeEnum.LogMagDivByTwo},
                         {"Real Impedance", GraphTypeEnum.RealImpedance},
                         {"Imaginary Impedance", GraphTypeEnum.ImaginaryImpedance}
                     },
@@ -358,7 +359,7 @@ namespace ZENDARO.VnaGui.Components.Menus
             // UnbindingActiveTraceMenus in between makes each GraphType change run the handler
             // once per subscription.
             if (Trace != null)
-                Trace.PropertyChanged += VnaMeasurementMenuPropertyChanged;
+                ((INotifyPropertyChanged)Trace).PropertyChanged += VnaMeasurementMenuPropertyChanged;
         }
 
         /// <summary>
@@ -384,7 +385,7 @@ namespace ZENDARO.VnaGui.Components.Menus
             }
 
             if (Trace != null)
-                Trace.PropertyChanged -= VnaMeasurementMenuPropertyChanged;
+                ((INotifyPropertyChanged)Trace).PropertyChanged -= VnaMeasurementMenuPropertyChanged;
         }
 
         internal override void UnbindingButtons()

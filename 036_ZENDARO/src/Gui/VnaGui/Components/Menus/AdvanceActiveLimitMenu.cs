@@ -3,29 +3,22 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.MessageCenters;
-using ZENDARO.Core.Presentation.Presenters;
 using ZENDARO.Core.View;
-using ZENDARO.CrossCutting.PostSharp.Aspects;
 using ZENDARO.Gui.Common;
-using ZENDARO.Gui.Common.Dialogs;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.Components.Menus;
 using ZENDARO.Gui.VnaGui.BindingItems;
-using ZENDARO.PublicInterfaces.Mmi;
 using ZENDARO.VnaApp;
-using ZENDARO.VnaApp.Trace;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.Presentation.Presenters;
-using ZENDARO.VnaGui.ViewModel;
 using PostSharp.Aspects;
-using ZENDARO.VnaGui.DialogViews.DialogLimit;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.CommonGui.SharedComponents;
 using LimitTestType = ZENDARO.VnaApp.VnaEnum.LimitTestType;
 using LimitLineMode = ZENDARO.VnaApp.VnaEnum.LimitLineMode;
 using OnOffStatus = ZENDARO.Core.View.CoreGuiEnum.OnOffStatus;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
 
 namespace ZENDARO.Gui.VnaGui.Components.Menus
 {
@@ -108,7 +101,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
         private void MenuAdvanceLimitStateChangedEvent(object sender, TwoParamEventArgs<ButtonType, ButtonState> e)
         {
             // Only a press acts here; other state changes are ignored.
-            if (e.Arg2 == ButtonState.Default_Pressed)
+            if (e.Arg2 == ButtonState.Active)
             {
                 if (IsCircularLimit)
                 {
@@ -135,7 +128,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                     {
                         // The mode is changed before the segment editor is opened, so the editor
                         // opens on segmented limits.
-                        LimitLineController.LimitLineMode = LimitLineMode.Segment;
+                        LimitLineController.LimitLineMode = LimitLineMode.Segmented;
                         isAllowedEditSegment = true;
                     }
                 }
@@ -158,7 +151,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             var result = false;
             var limitLinePresenter = LimitLineController as ILimitLineAdvanced;
 
-            if (LimitLineController.LimitLineMode == LimitLineMode.Segment)
+            if (LimitLineController.LimitLineMode == LimitLineMode.Segmented)
             {
                 result = true;
             }
@@ -166,8 +159,8 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                      limitLinePresenter.UpperIsOn == OnOffStatus.Off)
             {
                 result = true;
-                if (LimitLineController.LimitLineMode != LimitLineMode.Segment)
-                    LimitLineController.LimitLineMode = LimitLineMode.Segment;
+                if (LimitLineController.LimitLineMode != LimitLineMode.Segmented)
+                    LimitLineController.LimitLineMode = LimitLineMode.Segmented;
             }
 
             return result;
@@ -194,7 +187,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             {
                 if (sender == _menuMoveValue)
                 {
-                    if (e.Arg2 == ButtonState.Default_Pressed)
+                    if (e.Arg2 == ButtonState.Active)
                     {
                         // Circular limits cannot be moved, so the button is forced inactive. The
                         // other buttons are not re-enabled.
@@ -254,8 +247,8 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 HandleActiveLimitChanged();
                 // Removing the handler before adding it keeps repeated activations from
                 // subscribing twice.
-                LimitLineController.PropertyChanged -= AdvanceActiveLimitMenuPropertyChanged;
-                LimitLineController.PropertyChanged += AdvanceActiveLimitMenuPropertyChanged;
+                ((INotifyPropertyChanged)LimitLineController).PropertyChanged -= AdvanceActiveLimitMenuPropertyChanged;
+                ((INotifyPropertyChanged)LimitLineController).PropertyChanged += AdvanceActiveLimitMenuPropertyChanged;
             }
         }
         internal override void HandleMenuDeActivation()
@@ -267,7 +260,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             if (LimitLineController != null)
             {
                 UnBindingLimitState();
-                LimitLineController.PropertyChanged -= AdvanceActiveLimitMenuPropertyChanged;
+                ((INotifyPropertyChanged)LimitLineController).PropertyChanged -= AdvanceActiveLimitMenuPropertyChanged;
             }
         }
 

@@ -14,14 +14,14 @@ using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.Component.Menus;
-using ZENDARO.Gui.VnaGui.Common.Helpers;
-using ZENDARO.Gui.VnaGui.View;
 using ZENDARO.SysServices;
 using static ZENDARO.SysServices.SSEnum;
 using ZENDARO.VnaApp;
 using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
 using static ZENDARO.VnaGui.View.GuiEnum;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
+using LineType = ZENDARO.VnaApp.VnaEnum.LineType;
 
 namespace ZENDARO.Gui.VnaGui.Components.Menus
 {
@@ -232,9 +232,9 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             var reportingPortNo = (portNo == 0 ? 1 : 2);
             switch (message)
             {
-                case AutoReferenceMesssageEnum.None:
+                case AutoReferenceMesssageEnum.AutoReferenceCompleted:
                     break;
-                case AutoReferenceMesssageEnum.NoMeasurement:
+                case AutoReferenceMesssageEnum.NoTraceAvailableOnPortSelected:
                     messageBox.Buttons = new[] { "Dismiss" };
                     messageBox.AutoCloseDelay = 5;
                     messageBox.Title = "      No Measurement on Port " + reportingPortNo;
@@ -244,7 +244,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                         messageBox.Text = "Port 2 Auto Reference Plane Extension requires a measurement of S22 or S12.";
                     messageBox.ShowDialog(this);
                     break;
-                case AutoReferenceMesssageEnum.MultipleMeasurement:
+                case AutoReferenceMesssageEnum.MultipleTracesOnPortSelected:
                     List<ITrace> items = this.ReferencePlaneView.GetAvailableTraces((PortNumberEnum)portNo);
 
                     // With fewer than two candidate traces, no choice can be offered, so it
@@ -313,7 +313,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             if (e.Arg2 != ButtonState.Clicked) return;
 
             PropVButton.BindingData = new Binding("DataValue", DistView, "PropVelocity");
-            MenuCtrl.ActivateParameterEntryBox(PropVButton.Header, PropVButton.BindingData, TerminatorType.ParamPVDecimal);
+            MenuCtrl.ActivateParameterEntryBox(PropVButton.Header, PropVButton.BindingData, TerminatorType.UnitLessUnit);
         }
 
         /// <summary>
@@ -332,17 +332,17 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 if (ReferencePlaneView.IsRefExtensionInTime)
                 {
                     menu.BindingData = new Binding("DataValue", refPort, "Time");
-                    terminatorType = TerminatorType.Time;
+                    terminatorType = TerminatorType.TimeUnit;
                     unitText = ResourceManager.Instance.GetString("Time");
                 }
                 else
                 {
                     menu.BindingData = new Binding("DataValue", refPort, "Distance");
-                    terminatorType = TerminatorType.Length;
+                    terminatorType = TerminatorType.DistanceMeterUnit;
                     // Feet switches entry to the feet-and-inch terminator; any other unit keeps
                     // plain length.
-                    if (DistView.DistanceUnit == DistanceUnit.Feet)
-                        terminatorType = TerminatorType.LengthFeetInch;
+                    if (DistView.DistanceUnit == DistanceUnit.Ft)
+                        terminatorType = TerminatorType.DistanceFtUnit;
                     unitText = ResourceManager.Instance.GetString("Distance");
                 }
                 var deviceText = menu.Header + @" (" + unitText + @") ";
@@ -360,7 +360,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             if (e.Arg2 != ButtonState.Clicked) return;
             var refPort = ReferencePlaneView.ReferencePorts[PortNo];
             menu.BindingData = new Binding("DataValue", refPort, "Loss");
-            MenuCtrl.ActivateParameterEntryBox(menu.Header, menu.BindingData, TerminatorType.Loss);
+            MenuCtrl.ActivateParameterEntryBox(menu.Header, menu.BindingData, TerminatorType.PowerUnit);
         }
 
         private void MenuCutoffFrequencyStateChangedEvent(TwoParamEventArgs<ButtonType, ButtonState> e)
@@ -368,7 +368,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             if (e.Arg2 != ButtonState.Clicked) return;
 
             CutoffFreqButton.BindingData = new Binding("DataValue", DistView, "CutoffFrequency");
-            MenuCtrl.ActivateParameterEntryBox(CutoffFreqButton.Header, CutoffFreqButton.BindingData, TerminatorType.Frequency);
+            MenuCtrl.ActivateParameterEntryBox(CutoffFreqButton.Header, CutoffFreqButton.BindingData, TerminatorType.FreqUnit);
         }
         #endregion
 
@@ -385,8 +385,8 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             UpdateMenusBasedOnDutType();
             if (DistView != null)
             {
-                DistView.PropertyChanged -= DistanceViewPropertyChanged;
-                DistView.PropertyChanged += DistanceViewPropertyChanged;
+                ((INotifyPropertyChanged)DistView).PropertyChanged -= DistanceViewPropertyChanged;
+                ((INotifyPropertyChanged)DistView).PropertyChanged += DistanceViewPropertyChanged;
             }
 
             // Data Binding
@@ -407,7 +407,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
         {
             base.HandleMenuDeActivation();
             if (DistView != null)
-                DistView.PropertyChanged -= DistanceViewPropertyChanged;
+                ((INotifyPropertyChanged)DistView).PropertyChanged -= DistanceViewPropertyChanged;
 
 
             if (_refPlaneDisplayTypeBindingHandler != null)
