@@ -22,6 +22,9 @@ namespace ZENDARO.Tests
         [Fact]
         public void TheSweepWindowsSingleSweepFillsItsDataForTheFrequenciesSet()
         {
+            // The sweep's background workers report back through this thread's message loop, as
+            // on the panel's own UI thread.
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             SonicHWLibFactory.InstrumentName = SonicHWLibFactory.InstrumentEnum.Sonic;
             SonicHWLibFactory.ReleaseSonicHwInterface();
             var form = new frmSweep(SONIC_BUS_TYPES.TYPE_FPGA_BUS);
