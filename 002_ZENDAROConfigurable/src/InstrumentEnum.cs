@@ -32,6 +32,44 @@ namespace ZENDARO.Configurable
         E5061B,
         // Instruments whose cable-and-antenna calibration the views restrict.
         HP8720,
-        AV3629A
+        AV3629A,
+        // Instruments the VNA application tells apart.
+        SideArm,
+        ZVA24,
+        GainCompression,
+        // Other instruments the GUI's dialogs tell apart.
+        BT535,
+        RI_Pro,
+        J9,
+        J9HC,
+        ShockLine,
+        ShockLineVNA,
+        VNA,
+        SpectrumAnalyzer,
+        SINGLE_PORTS,
+        // Instruments the GUI treats apart (FPGA image check, start key, battery window size).
+        PowerMaster,
+        KS300,
+        // Instruments the VNA menus, status bars and calibration windows tell apart.
+        Unknown,
+        E5063A,
+        E5071B,
+        E5080A,
+        VnaNA,
+        CAVNA,
+        S33000Series,
+        A2300C,
+        SiteMaster,
+        XGen,
+        PNA,
+        PNABase,
+        PNA_TypeKA,
+        N993LE,
+        N480LE,
+        IPN400A,
+        CAE3000,
+        WindMax,
+        USBSiteMaster,
+        USBNoSoft
     }
 }

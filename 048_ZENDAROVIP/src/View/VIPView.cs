@@ -3,7 +3,6 @@ using ZENDARO.Common.Extensions;
 using ZENDARO.Core.View;
 using ZENDARO.VIP.App;
 using static ZENDARO.VIP.App.VIPEnum;
-using ZENDARO.VnaApp.App;
 
 namespace ZENDARO.VIP.View
 {
@@ -55,7 +54,7 @@ namespace ZENDARO.VIP.View
         /// </summary>
         public bool DeviceConnected
         {
-            get { return VipManager.ConnectionManager.ConnectionStatus == SysServices.SSEnum.ConnectionStatus.CONNECTED; }
+            get { return VipManager.ConnectionManager.ConnectionStatus == SysServices.SSEnum.ConnectionStatus.Connected; }
         }
         #endregion
 

@@ -133,6 +133,7 @@ namespace ZENDARO.Common
             /// </summary>
             HighResolutionTimeUnit,
             Radians,
+            FrequencyMHz,
 
             // Other names the code uses for the units above.
             Hz = FreqUnit,
@@ -155,6 +156,22 @@ namespace ZENDARO.Common
             Sample = UnitLessUnit,
             NoUnits = None,
             String = None,
+            Amp_dBm = PowerUnit,
+            Celcius = TemperatureCelcuis,
+            DistanceInFt = DistanceFtUnit,
+            Feet = DistanceFtUnit,
+            DistanceMeters = DistanceMeterUnit,
+            Meter = DistanceMeterUnit,
+            FrequencyGHz = FreqUnit,
+            GHz = FreqUnit,
+            TimeInSecs = TimeUnit,
+            Seconds = TimeUnit,
+            PhaseDeg = AngleUnit,
+            SmithOhms = OhmUnit,
+            Simens = SiemensUnit,
+            Num = UnitLessUnit,
+            RoundUp = TemperatureFarenheit,
+            IsValid = None,
             H = Henry,
             F = Farad,
             PICO = HighResolutionTimeUnit,
@@ -191,6 +208,7 @@ namespace ZENDARO.Common
                 , "H" //23 Henry
                 , "s"  //24 high resolution s          
                 , "rad" //25 Radians
+                , "Hz" //26 frequency shown in MHz
             };
 
         /// <summary>

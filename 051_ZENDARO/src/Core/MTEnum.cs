@@ -30,9 +30,6 @@ namespace ZENDARO.Core
 
             PowerMeter = 6,
             HiAccuracyPM = 10,
-            PowerMeter_A = PowerMeter,
-            POWER_METER_APP = PowerMeter,
-            HIPM = HiAccuracyPM,
 
             VVM = 102,
 
@@ -42,6 +39,11 @@ namespace ZENDARO.Core
             /// S-parameter files, measured on the VNA channels.
             /// </summary>
             SNP = 302,
+
+            // Applications of other instruments that the presenters' application switch names.
+            PnaMain = 303,
+            FOM = 304,
+            NDinsarHighLevel = 305,
         }
         //Identifies the data source for acquiring measurement results in terms of port number
         public enum PortNumberEnum
@@ -49,11 +51,10 @@ namespace ZENDARO.Core
             Port1,          
             Port2,          
             Port12,
-            /// <summary>
-            /// None is set to 4 explicitly, leaving 3 unused after Port12 at 2.
-            /// </summary>
+            Port3,
             None = 4,
             AuxInput = 5,
+            Port5 = 6,
             PortNumberEnum1 = Port1,
             PortNumberEnum2 = Port2,
             PortNumberEnum12 = Port12,
@@ -116,7 +117,8 @@ namespace ZENDARO.Core
             R1C1,
             R2C1,
             R2C2C1,
-            R2C2
+            R2C2,
+            R1C2
         }
 
     }

@@ -25,7 +25,7 @@ namespace ZENDARO.VnaApp.Markers
         /// </summary>
         internal SonicMarker1(IMarkerControl marker)
         {
-            MarkerNum = MarkerEnum.Marker1;
+            MarkerNum = MarkerEnum.Mkr1;
             MarkerControl = marker;
             marker.MarkerIsOnEvent += MarkerMarkerIsOnEvent;
             marker.IsDeltaMarkerEvent += MarkerIsDeltaMarkerEvent;
@@ -82,7 +82,7 @@ namespace ZENDARO.VnaApp.Markers
                 if (value)
                 {
                     MarkerIsDeltaMarkerEvent(this, new MarkerEventArgs<bool>(false));
-                    MessageCenter.Instance.LogMessage(SourceEnum.Measurement, ParamEnum.DisplayMarkerSettings, MessageEnum.MarkerNotAvailable);
+                    MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.DisplayMarkerSettings, MessageEnum.MarkerNotAvailable);
                 }
             }
         }

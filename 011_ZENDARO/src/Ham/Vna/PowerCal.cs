@@ -76,6 +76,11 @@ namespace ZENDARO.Ham.Vna
         Completed = PASS,
         Aborted = ABORTED,
         Disconnected = SENSOR_NOT_CONNECTED,
-        ProcessNotCompleted = 5
+        ProcessNotCompleted = 5,
+        // Names the power cal controller uses.
+        CalSuccessOutOfRange = ProcessNotCompleted,
+        Abort = ABORTED,
+        Failed = FAIL,
+        CalSuccess = PASS
     }
 }

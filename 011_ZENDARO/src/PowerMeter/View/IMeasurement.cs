@@ -17,7 +17,7 @@ namespace ZENDARO.PowerMeter.View
         InLineSensor = 3,
         NrpIn1 = 4,
         NrpdxIn1 = 5,
-        HighAccuracySensor = HiAccuracySensor,
+        Peak = 6,
         DirectPower = HiAccuracySensor,
         Inline = InLineSensor
     }
@@ -28,8 +28,7 @@ namespace ZENDARO.PowerMeter.View
     public enum ZeroStateEnum
     {
         Off, On, Unknown, Zeroed, Error,
-        NeverZeroed = Off,
-        Enable = On
+        NeverZeroed = Off
     }
 
     public interface IPowerMeterViewController
@@ -128,6 +127,6 @@ namespace ZENDARO.PowerMeter.View
 
     public enum OffsetUnitEnum
     {
-        dBGain, dBLoss
+        dBGain, dBLoss, W
     }
 }

@@ -56,8 +56,10 @@ namespace ZENDARO.VnaGui.View
         {
             Absolute,
             Relative,
+            Invalid,
             Raw = Absolute,
-            HasReference = Relative
+            HasReference = Relative,
+            UNCORRECTED = Absolute
         }
 
         public enum DataMathOperation
@@ -150,6 +152,8 @@ namespace ZENDARO.VnaGui.View
             MarkerAndTableOn,
             MakerOnOnly,
             MarkerAndTableOff,
+            MaxPeak,
+            Bar,
             Cascade = MarkerAndTableOn
         }
 
@@ -352,7 +356,27 @@ namespace ZENDARO.VnaGui.View
             ReturnLossAndDTFReturnLoss,
             SWRAndDTFSWR,
             CableLossAndDTFReturnLoss,
-            A1AndB1
+            A1AndB1,
+            // Measurement types of other instruments that the presenters name.
+            DeembedNetwork,
+            ImportedCalNetwork,
+            Imbalance,
+            Cw,
+            PulsedCw,
+            PulsedSParameter,
+            AmplitudeVsFrequency,
+            SParameter,
+            // The VNA graph formats the measurement buttons choose from.
+            LogM,
+            LogPA,
+            Phase,
+            GroupDelay,
+            LinPA,
+            LinPB,
+            LinAB,
+            LinPARatio,
+            LinPBRatio,
+            LinABRatio,
         }
 
         public enum MeasurementFormat
@@ -361,7 +385,8 @@ namespace ZENDARO.VnaGui.View
             LinMagAndPhase,
             VSWR,
             Impedance,
-            Lin = LinMagAndPhase
+            Lin = LinMagAndPhase,
+            Polar = 4
         }
 
         public enum CalPort
@@ -374,7 +399,8 @@ namespace ZENDARO.VnaGui.View
         public enum CalMode
         {
             Manual,
-            Automatic
+            Automatic,
+            OneWay
         }
 
         //Time Domain
@@ -400,7 +426,9 @@ namespace ZENDARO.VnaGui.View
         {
             Standard,
             Service,
-            Debug
+            Debug,
+            OfflineMode,
+            MANUAL
         }
 
         /// <summary>
@@ -409,7 +437,8 @@ namespace ZENDARO.VnaGui.View
         public enum SweepState
         {
             Run,
-            Hold
+            Hold,
+            Compromised
         }
 
         public enum SweepType
@@ -486,7 +515,10 @@ namespace ZENDARO.VnaGui.View
         public enum SkinType
         {
             Classic,
-            Advance
+            Advance,
+            // Skins of other instruments that the presenters' application switch names.
+            Default,
+            PNA
         }
 
         public enum PowerCalStatus
@@ -520,6 +552,11 @@ namespace ZENDARO.VnaGui.View
             BOverA,
             AOverOne,
             BOverOne,
+            S12,
+            // Measurement types of the VVM presenter with no counterpart above.
+            SParam22,
+            SParam21ExternalRef,
+            SParam12ExternalRef,
             // The display formats of a VVM measurement.
             Amplitude = 100,
             Phase,

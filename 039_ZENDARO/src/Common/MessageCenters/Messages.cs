@@ -12,7 +12,8 @@ namespace ZENDARO.Common.MessageCenters
         MT,
         HAM,
         SysService,
-        SCPI
+        SCPI,
+        VIP
     }
 
     /// <summary>
@@ -182,6 +183,37 @@ namespace ZENDARO.Common.MessageCenters
         KeyInputZoomResults,
         ApplicationZoomApplied,
         MaxSegmentLimitReached,
+        CharacIoFileNotfound,
+        DataInitialFromDefaultAcd,
+        FileExported,
+        Information,
+        InCharacInitialFromEeprom,
+        InCharacInitialFromEepromCompleted,
+        InstaCalCalStartedMsg,
+        InstaCalFoundOSLCharac,
+        InstaCalNoEEPROM,
+        InstaCalNoOSLCharac,
+        LegacyDataSaveFailure,
+        LimitToLogErr,
+        MarkerNotAvailable,
+        MemoryBufferIsUsed,
+        Memory_Settings_Defaulted,
+        RFCalibration_eCalLogCompleted,
+        RFCalibration_eCalLogFailed,
+        RFCalibration_eCalStatusLog,
+        S0003,
+        S0004,
+        TopBottomAdjusted,
+        Warning,
+        // Recall notices the GUI logs.
+        MenuPowerStates,
+        MenuPortMismatchWarning,
+        LowBandwidthSettingBackupSettingRecalled,
+        RecallingCalibrationAlgo,
+        // Messages of the GUI (dialogs, status bar text, easy test tool recall, motor misstep).
+        DefaultMessage,
+        RecallErrorCalFileMissing,
+        MOTORMISSTEP,
     };
 
     /// <summary>
@@ -260,6 +292,8 @@ namespace ZENDARO.Common.MessageCenters
         PhaseOffset,
         TARGET_FREQUENCY,
         FrequencyRangeLimited,
+        DisplayMarkerSettings,
+        InvalidValue,
         TargetFrequency = TARGET_FREQUENCY
     }
 
@@ -270,7 +304,8 @@ namespace ZENDARO.Common.MessageCenters
     {
         Error,
         Warning,
-        Info
+        Info,
+        Debug
     }
 
     /// <summary>
@@ -285,6 +320,7 @@ namespace ZENDARO.Common.MessageCenters
         PowerUpProgressBar,
         MessageBox,
         None, 
+        All,
     }
 
     /// <summary>

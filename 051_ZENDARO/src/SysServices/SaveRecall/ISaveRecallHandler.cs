@@ -133,7 +133,40 @@ namespace ZENDARO.SysServices.SaveRecall
         /// <summary>
         /// A compatible setup cal was present and has been recalled
         /// </summary>
-        RecalledSetupCal
+        RecalledSetupCal,
+        CalRecalledAndSortingRequired,
+        CalRecalledPriorValuesReturned,
+        FixedFrequency,
+        FrequencyChanged,
+        PresetUserCalWarning,
+        UserCalDeleted,
+        ValidCalActivationAndCompensationSuggestion,
+        ValidCalibration,
+
+        /// <summary>
+        /// A VIP image could not be loaded
+        /// </summary>
+        LoadVipImageFailed,
+
+        /// <summary>
+        /// A VIP setup (vipi) file could not be loaded
+        /// </summary>
+        LoadVipSetupFailed,
+
+        /// <summary>
+        /// Recall notices the GUI reports: the setup changed the source power or the number of
+        /// ports, a backup of low-bandwidth settings was recalled, the calibration algorithm is
+        /// being recalled.
+        /// </summary>
+        SourcePowerChanged,
+        NumberOfPortsChanged,
+        LowBandwidthSettingBackupSettingRecalled,
+        RecallingCalibrationAlgo,
+
+        /// <summary>
+        /// The calibration file the setup names is missing
+        /// </summary>
+        CalFileMissing
     }
 
     /// <summary>

@@ -11,7 +11,7 @@ namespace ZENDARO.Vna.App.SaveRecall
     /// Saves and recalls a full setup including calibration and memory, and reports through the
     /// message how a recalled calibration was handled.
     /// </summary>
-    internal class VnaSaveRecallSetup : IVnaSaveRecallConfig
+    internal class VnaSaveRecallSetup : IAppSettingsSaveRecall, IVnaSaveRecallConfig
     {
 
         private readonly RFCalRecallMessageHandler _calMessageHandler;
@@ -19,7 +19,7 @@ namespace ZENDARO.Vna.App.SaveRecall
         public VnaSaveRecallSetup(ITemperatureMonitor temperatureMonitor)
         {
             _calMessageHandler = new RFCalRecallMessageHandler(temperatureMonitor);
-            FileType = FileType.Setup;
+            FileType = FileType.ActiveAppSetup;
         }
 
         public FileType FileType { get; private set; }

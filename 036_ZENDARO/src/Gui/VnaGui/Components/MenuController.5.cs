@@ -25,8 +25,6 @@ namespace ZENDARO.Gui.VnaGui.Components
     using ZENDARO.Gui.VnaGui.Components.CableList;
     using ZENDARO.Gui.VnaGui.DTFAid;
     using ZENDARO.VnaGui.Components.Menus;
-    using ZENDARO.VnaGui.Touch;
-    using ZENDARO.VnaGui.Touch.Enumerations;
 
     /// <summary>
     ///   Vna Menu
@@ -280,7 +278,7 @@ namespace ZENDARO.Gui.VnaGui.Components
                 BindGraphType();
             }
             BindingWindowing();
-            VnaView.Distance.PropertyChanged += DistanceViewPropertyChanged;
+            ((System.ComponentModel.INotifyPropertyChanged)VnaView.Distance).PropertyChanged += DistanceViewPropertyChanged;
             // UsbVnaDevice may be null, in which case no device-change notification is bound.
             if (VnaView.UsbVnaDevice != null)
             {
@@ -296,17 +294,12 @@ namespace ZENDARO.Gui.VnaGui.Components
             }       
         }
 
-        private void VnaViewUsbVnaDeviceChangedEvent(object sender, TwoParamEventArgs<string, string> e)
+        /// <summary>
+        ///   Activates the menu that is showing again, so that its buttons follow the new state.
+        /// </summary>
+        private void ActivatePostMenuKeyName()
         {
-            ActivatePostMenuKeyName();
-        }
-
-        private void DistanceViewPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
-        {
-            if (Main_Gui.AppMode == ApplicationMenus.MenuVna)
-            {
-                UpdateVnaMenuOnActiveTraceDomainChanged();
-            }
+            HandleMenuKeyActivation(ActiveMenuKeyName);
         }
 
         internal override void CreateDebugMenus()
@@ -587,17 +580,13 @@ namespace ZENDARO.Gui.VnaGui.Components
             }
         }
 
-        private void Repeat(Action doWork, MenuController controller)
-        {
-        }
-
         internal override void UnBindButtons()
         {
             // Handlers are removed from LastVnaView, the view that BindButtons subscribed to, not
             // from the current VnaView.
             if (LastVnaView != null)
             {
-                LastVnaView.Distance.PropertyChanged -= DistanceViewPropertyChanged;
+                ((System.ComponentModel.INotifyPropertyChanged)LastVnaView.Distance).PropertyChanged -= DistanceViewPropertyChanged;
                 if (_isActiveTraceListenerRegistered)
                 {
                     LastVnaView.LiveTraces.ActiveTraceChangedEvent -= LiveTraceActiveTraceChangedEvent;
@@ -615,7 +604,7 @@ namespace ZENDARO.Gui.VnaGui.Components
             if (_activeTrace != null)
             {
                 _activeTrace.MarkerCollectionChangedEvent -= ActiveTraceMarkerCollectionChangedEvent;
-                _activeTrace.PropertyChanged -= ActiveTracePropertyChanged;
+                ((System.ComponentModel.INotifyPropertyChanged)_activeTrace).PropertyChanged -= ActiveTracePropertyChanged;
                 _activeTrace = null;
             }
             base.UnBindButtons();
@@ -730,13 +719,13 @@ namespace ZENDARO.Gui.VnaGui.Components
             if (ContainsMenu(_menuDomainSelection))
             {
                 // The first two domain types are always offered. The third is added only when the
-                // TimeDuration option is installed.
+                // time domain option is installed.
                 List<string> domainTypes;
                 var temp = new List<string>();
                 temp.Add(MenuEnum.DomainTypeStrings[0]);
                 temp.Add(MenuEnum.DomainTypeStrings[1]);
 
-                if ((SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDuration)))
+                if ((SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2)))
                 {
                     temp.Add(MenuEnum.DomainTypeStrings[2]);
                 }

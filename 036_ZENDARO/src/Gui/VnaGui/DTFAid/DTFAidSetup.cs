@@ -5,33 +5,22 @@ using System.Windows.Forms;
 using EvreRex.RoundTextBox;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Gui.Common;
-using ZENDARO.Gui.Common.Controls.TouchList;
 using ZENDARO.Gui.Common.Forms.Dialogs;
 using ZENDARO.Gui.Common.Interfaces;
 using ZENDARO.Gui.Common.Menus.MenuItems;
-using ZENDARO.Gui.Common.Schemes;
 using ZENDARO.Gui.VnaGui.Components.CableList;
-using ZENDARO.Gui.VnaGui.ModelViewPresenter;
-using ZENDARO.Gui.VnaGui.ModelViewPresenter.Dt;
-using ZENDARO.VnaApp.Mvc;
 using ZENDARO.Common;
 using ZENDARO.Common.Events;
 using static ZENDARO.Common.Terminator;
 using static ZENDARO.Common.Utilities.CableList;
-using ZENDARO.Common.Utilities.WaveguideList;
+using static ZENDARO.Common.Utilities.WaveguideList;
 using ZENDARO.Gui.Common.Components.TouchList;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.SysServices;
 using ZENDARO.VnaApp;
 using ZENDARO.VnaGui.View;
-using ZENDARO.Gui.Common.Schemes.FontSchemes;
-using ZENDARO.VnaApp.Services.MainService;
-using ZENDARO.VnaApp.Services.SubSegment.Parameters;
-using ZENDARO.VnaApp.Services.TopMenu.T_DataPnts;
 using ZENDARO.VnaGui.VnaGui;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
-using ZENDARO.Gui.Common.Schemes.ColorSchemes;
-using ZENDARO.Gui.VnaGui.UserMessageBox;
 using ZENDARO.Core.CrossCutting;
 
 namespace ZENDARO.Gui.VnaGui.DTFAid
@@ -203,7 +192,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
         {
             if(_sweepView != null)
             {
-                _sweepView.PropertyChanged += SweepViewPropertyChanged;
+                ((System.ComponentModel.INotifyPropertyChanged)_sweepView).PropertyChanged += SweepViewPropertyChanged;
             }
 
             // DistanceInfo and TimeInfo both bind to the time-domain view. Only DTFAid listens to
@@ -212,7 +201,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
             {
                 if(_distView != null)
                 {
-                    _distView.PropertyChanged += DistanceViewPropertyChanged;
+                    ((System.ComponentModel.INotifyPropertyChanged)_distView).PropertyChanged += DistanceViewPropertyChanged;
                     _distView.CableNameIndexChanged += DistViewCableNameIndexChanged;
                     _distView.WaveguideNameIndexChanged += DistViewWaveguideNameIndexChanged;
                 }
@@ -221,7 +210,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
             {
                 if(_timeDomainView != null)
                 {
-                    _timeDomainView.PropertyChanged += TimeDomainViewPropertyChanged;
+                    ((System.ComponentModel.INotifyPropertyChanged)_timeDomainView).PropertyChanged += TimeDomainViewPropertyChanged;
                     _timeDomainView.CableNameIndexChanged += DistViewCableNameIndexChanged;
                     _timeDomainView.WaveguideNameIndexChanged += DistViewWaveguideNameIndexChanged;
                     _timeDomainView.ProcessingTypeChangedEvent += TimeDomainViewProcessingTypeChangedEvent;
@@ -247,7 +236,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
             }
             if(_sweepView != null)
             {
-                _sweepView.PropertyChanged -= SweepViewPropertyChanged;
+                ((System.ComponentModel.INotifyPropertyChanged)_sweepView).PropertyChanged -= SweepViewPropertyChanged;
             }
             // Which handlers are removed depends on ViewType, just as in BindView. ViewType must
             // not change between BindView and UnBindView, or the handlers added for the other view
@@ -256,7 +245,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
             {
                 if(_distView != null)
                 {
-                    _distView.PropertyChanged -= DistanceViewPropertyChanged;
+                    ((System.ComponentModel.INotifyPropertyChanged)_distView).PropertyChanged -= DistanceViewPropertyChanged;
                     _distView.CableNameIndexChanged -= DistViewCableNameIndexChanged;
                     _distView.WaveguideNameIndexChanged -= DistViewWaveguideNameIndexChanged;
                 }
@@ -265,7 +254,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
             {
                 if(_timeDomainView != null)
                 {
-                    _timeDomainView.PropertyChanged -= TimeDomainViewPropertyChanged;
+                    ((System.ComponentModel.INotifyPropertyChanged)_timeDomainView).PropertyChanged -= TimeDomainViewPropertyChanged;
                     _timeDomainView.CableNameIndexChanged -= DistViewCableNameIndexChanged;
                     _timeDomainView.WaveguideNameIndexChanged -= DistViewWaveguideNameIndexChanged;
                     _timeDomainView.ProcessingTypeChangedEvent -= TimeDomainViewProcessingTypeChangedEvent;
@@ -578,8 +567,8 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
         }
 
         /// <summary>
-        /// Maps the window type to an index into WindowingString: None 0, Nominal 1, Maximum 2,
-        /// Minimum 3. Any other value keeps index 0. Gives "-" when there is no distance view.
+        /// Maps the window type to an index into WindowingString: Rectangluar 0, Nominal 1, LowSideLobe 2,
+        /// MinSideLobe 3. Any other value keeps index 0. Gives "-" when there is no distance view.
         /// </summary>
         private string GetWindowing()
         {
@@ -589,11 +578,11 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                 int index = 0;
                 switch(_distView.WindowType)
                 {
-                    case GuiEnum.TDWindowType.Maximum:
+                    case GuiEnum.TDWindowType.LowSideLobe:
                         index = 2;
                         break;
 
-                    case GuiEnum.TDWindowType.Minimum:
+                    case GuiEnum.TDWindowType.MinSideLobe:
                         index = 3;
                         break;
 
@@ -601,7 +590,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                         index = 1;
                         break;
 
-                    case GuiEnum.TDWindowType.None:
+                    case GuiEnum.TDWindowType.Rectangluar:
                         index = 0;
                         break;
                 }
@@ -851,12 +840,12 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                     _infoList.Add(" ");
                     // The processing type is read from the time-domain view, which must be set for
                     // the info views.
-                    _infoList.Add((_timeDomainView.ProcessingType == VnaApp.VnaEnum.TDResponseType.LowPass) ? "Transformation processing = Low pass" : "Transformation processing = Band pass");
+                    _infoList.Add((_timeDomainView.ProcessingType == VnaApp.VnaEnum.TDResponseType.Lowpass) ? "Transformation processing = Low pass" : "Transformation processing = Band pass");
 
-                    TerminatorType ut = TerminatorType.MetersAsPrimaryUnit;
-                    if(_timeDomainView.DistanceUnit == SysServices.SSEnum.DistanceUnit.English)
+                    TerminatorType ut = TerminatorType.DistanceMeterUnit;
+                    if(_timeDomainView.DistanceUnit == SysServices.SSEnum.DistanceUnit.Ft)
                     {
-                        ut = TerminatorType.FeetAsPrimaryUnit;
+                        ut = TerminatorType.DistanceFtUnit;
                     }
 
                     // Reflection readings cover the line out and back, so the transmission figure
@@ -884,17 +873,17 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                 case DTFAidViewType.TimeInfo:
                     _infoList.Add("Time Info, based on current setup:");
                     _infoList.Add(" ");
-                    _infoList.Add((_timeDomainView.ProcessingType == VnaApp.VnaEnum.TDResponseType.LowPass) ? "Transformation processing = Low pass" : "Transformation processing = Band pass");
+                    _infoList.Add((_timeDomainView.ProcessingType == VnaApp.VnaEnum.TDResponseType.Lowpass) ? "Transformation processing = Low pass" : "Transformation processing = Band pass");
 
                     // This is the same doubling as for distance, done in nanoseconds. For example,
                     // a 2 ns reflection time resolution is shown as 4 ns for transmission.
-                    double rT = (TmUtilities.MSKParse(_timeDomainView.TResolution, TerminatorType.NanosecondsAsPrimaryUnit) * 2);
-                    string resTo = TmUtilities.Format(rT, TerminatorType.NanosecondsAsPrimaryUnit);
+                    double rT = (TmUtilities.MSKParse(_timeDomainView.TResolution, TerminatorType.TimeUnit) * 2);
+                    string resTo = TmUtilities.Format(rT, TerminatorType.TimeUnit);
                     _infoList.Add("Time Resolution (Reflection) = " + _timeDomainView.TResolution.ToPresentationFormat());
                     _infoList.Add("Time Resolution (Transmission) = " + resTo.ToPresentationFormat());
                     _infoList.Add("Max Usable Time (Reflection) = " + _timeDomainView.TMax.ToPresentationFormat());
-                    double t = (TmUtilities.MSKParse(_timeDomainView.TMax, TerminatorType.NanosecondsAsPrimaryUnit) * 2);
-                    string tT = TmUtilities.Format(t, TerminatorType.NanosecondsAsPrimaryUnit);
+                    double t = (TmUtilities.MSKParse(_timeDomainView.TMax, TerminatorType.TimeUnit) * 2);
+                    string tT = TmUtilities.Format(t, TerminatorType.TimeUnit);
                     _infoList.Add("Max Usable Time (Transmission) = " + tT.ToPresentationFormat());
                     _infoList.Add("Freq Span = " + _distView.FreqSpan.ToPresentationFormat());
                     _infoList.Add("Freq Step = " + _distView.FreqStep.ToPresentationFormat());
@@ -964,7 +953,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
         {
             Binding b = null;
             string h = " ";
-            TerminatorType tt = TerminatorType.MHz;
+            TerminatorType tt = TerminatorType.FreqUnit;
             bool enableTextBox = true;
 
             // The flag is cleared here. Only the Windowing and menu-based DataPoints cases set it
@@ -996,10 +985,10 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                         b = new Binding("DataValue", _distView, "WaveguideLoss");
                         // Loss is entered in dB, or in dB per foot when the distance unit is
                         // English.
-                        tt = TerminatorType.Decibels;
-                        if(_distView.DistanceUnit == SysServices.SSEnum.DistanceUnit.English)
+                        tt = TerminatorType.LossPerMeter;
+                        if(_distView.DistanceUnit == SysServices.SSEnum.DistanceUnit.Ft)
                         {
-                            tt = TerminatorType.DecibelsPerFoot;
+                            tt = TerminatorType.LossPerFt;
                         }
                         h = ResourceManager.Instance.GetString("WaveguideLoss");
 
@@ -1011,10 +1000,10 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                     else
                     {
                         b = new Binding("DataValue", _distView, "CableLoss");
-                        tt = TerminatorType.Decibels;
-                        if (_distView.DistanceUnit == SysServices.SSEnum.DistanceUnit.English)
+                        tt = TerminatorType.LossPerMeter;
+                        if (_distView.DistanceUnit == SysServices.SSEnum.DistanceUnit.Ft)
                         {
-                            tt = TerminatorType.DecibelsPerFoot;
+                            tt = TerminatorType.LossPerFt;
                         }
                         h = ResourceManager.Instance.GetString("CableLoss");
 
@@ -1033,7 +1022,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                     if (Main_Gui.AppMode == ApplicationMenus.MenuVna)
                     {
                         b = new Binding("DataValue", _sweepView, "DataPoints");
-                        tt = TerminatorType.NoUnit;
+                        tt = TerminatorType.UnitLessUnit;
                         h = ResourceManager.Instance.GetString("DataPoints");
                     }
                     else
@@ -1063,7 +1052,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                     else
                     {
                         b = new Binding("DataValue", _distView, "PropVelocity");
-                        tt = TerminatorType.NoUnit;
+                        tt = TerminatorType.UnitLessUnit;
                         h = ResourceManager.Instance.GetString("PropVelocity");
 
                         _hintList.Add("Hint:");
@@ -1077,10 +1066,10 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                 case DTFAidItemEnum.StartDistance:
                     h = GetStartDist();
                     b = new Binding("DataValue", _distView, "StartDistance");
-                    tt = TerminatorType.MetersAsPrimaryUnit;
-                    if(_distView.DistanceUnit == SysServices.SSEnum.DistanceUnit.English)
+                    tt = TerminatorType.DistanceMeterUnit;
+                    if(_distView.DistanceUnit == SysServices.SSEnum.DistanceUnit.Ft)
                     {
-                        tt = TerminatorType.FeetAsPrimaryUnit;
+                        tt = TerminatorType.DistanceFtUnit;
                     }
 
                     _hintList.Add("Hint:");
@@ -1099,7 +1088,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                 case DTFAidItemEnum.StartTime:
                     b = new Binding("DataValue", _timeDomainView, "StartTime");
                     h = GetStartTime();
-                    tt = TerminatorType.NanosecondsAsPrimaryUnit;
+                    tt = TerminatorType.TimeUnit;
 
                     _hintList.Add("Hint:");
                     _hintList.Add("Change the time setting to view the entire length of the cable or zoom in to isolate the faults along the cable.");
@@ -1108,10 +1097,10 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                 case DTFAidItemEnum.StopDistance:
                     h = GetStopDist();
                     b = new Binding("DataValue", _distView, "StopDistance");
-                    tt = TerminatorType.MetersAsPrimaryUnit;
-                    if(_distView.DistanceUnit == SysServices.SSEnum.DistanceUnit.English)
+                    tt = TerminatorType.DistanceMeterUnit;
+                    if(_distView.DistanceUnit == SysServices.SSEnum.DistanceUnit.Ft)
                     {
-                        tt = TerminatorType.FeetAsPrimaryUnit;
+                        tt = TerminatorType.DistanceFtUnit;
                     }
 
                     _hintList.Add("Hint:");
@@ -1130,7 +1119,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                 case DTFAidItemEnum.StopTime:
                     b = new Binding("DataValue", _timeDomainView, "StopTime");
                     h = GetStopTime();
-                    tt = TerminatorType.NanosecondsAsPrimaryUnit;
+                    tt = TerminatorType.TimeUnit;
 
                     _hintList.Add("Hint:");
                     _hintList.Add("Change the time setting to view the entire length of the cable or zoom in to isolate the faults along the cable.");

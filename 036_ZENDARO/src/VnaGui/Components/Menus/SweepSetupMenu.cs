@@ -21,6 +21,10 @@ using ZENDARO.Gui.VnaGui.Components;
 using ZENDARO.Gui.VnaGui.VnaCalibration;
 using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
+using ITrace = ZENDARO.VnaGui.View.ITrace;
+using InstrumentEnum = ZENDARO.Configurable.InstrumentEnum;
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
 #endregion
 
@@ -443,7 +447,7 @@ namespace ZENDARO.VnaGui.Components.Menus
 
             bool isVisible = false;
             if (mode == ApplicationMenus.MenuCAClassic || 
-                (mode == ApplicationMenus.MenuCAAdvance && domain == SweepDomainEnum.SWEEP_FREQUENCY))
+                (mode == ApplicationMenus.MenuCAAdvance && domain == SweepDomainEnum.Frequency))
             {
                 isVisible = true;
             }
@@ -527,7 +531,7 @@ namespace ZENDARO.VnaGui.Components.Menus
                 // is current at that moment as an integer.
                 _menuDataPtsEntry.BindingData = new Binding("DataValue", _sweepView, "DataPoints");
                 MenuCtrl.ActivateParameterEntryBox(_menuDataPtsEntry.Header,
-                                               _menuDataPtsEntry.BindingData, TerminatorType.Integer);
+                                               _menuDataPtsEntry.BindingData, TerminatorType.UnitLessUnit);
             }
         }
 
@@ -539,7 +543,7 @@ namespace ZENDARO.VnaGui.Components.Menus
             {
                 SweepAveragingButton.BindingData = new Binding("DataValue", _sweepView, "SweepAveraging");
                 MenuCtrl.ActivateParameterEntryBox(SweepAveragingButton.Header,
-                                               SweepAveragingButton.BindingData, TerminatorType.Integer);
+                                               SweepAveragingButton.BindingData, TerminatorType.UnitLessUnit);
             }
         }
 
@@ -553,7 +557,7 @@ namespace ZENDARO.VnaGui.Components.Menus
                 {
                     SmoothingButton.BindingData = new Binding("DataValue", ActiveTraceView, "SmoothingPercentage");
                     MenuCtrl.ActivateParameterEntryBox(SmoothingButton.Header,
-                                                   SmoothingButton.BindingData, TerminatorType.Double);
+                                                   SmoothingButton.BindingData, TerminatorType.FloatNone);
                 }
             }
             else
@@ -681,15 +685,15 @@ namespace ZENDARO.VnaGui.Components.Menus
                 {
                     ButtonToViewLookup = new Dictionary<int, int>()
                  {
-                     {(int)PowerLevel.POWER_LOW, (int)PowerLevel.POWER_LOW},
-                     {(int)PowerLevel.POWER_HIGH, (int)PowerLevel.POWER_HIGH}
+                     {(int)PowerLevel.Low, (int)PowerLevel.Low},
+                     {(int)PowerLevel.High, (int)PowerLevel.High}
                  },
                     ParseAction = tf =>
                     {
                         if (_vnaCalHandler != null)
                         {
                             IRFCal rfCal = _vnaCalHandler.RFCalView;
-                            if (rfCal.UserCalStatus == CoreGuiEnum.OnOffStatus.Run)
+                            if (rfCal.UserCalStatus == CoreGuiEnum.OnOffStatus.On)
                             {
                                 MessageBoxHandler msgbox = MenuCtrl.DialogHandler.MsgBox;
                                 msgbox.Buttons = new string[] { "Continue", "Cancel" };
@@ -700,7 +704,7 @@ namespace ZENDARO.VnaGui.Components.Menus
                                 if (msgbox.ClickedButtonIndex == 0)
                                 {
                                     // Turn off cal
-                                    rfCal.UserCalStatus = CoreGuiEnum.OnOffStatus.Hold;
+                                    rfCal.UserCalStatus = CoreGuiEnum.OnOffStatus.Off;
                                     return button.IValue;
                                 }
                                 else if (msgbox.ClickedButtonIndex == 1) // cancel

@@ -7,14 +7,10 @@ using EvreRex.TransparentControls;
 using EvreRex.ToolBar;
 using ZENDARO.Gui.Common.Components.Systems;
 using ZENDARO.Gui.Common;
-using ZENDARO.Common.Components;
-using ZENDARO.Gui.Common.Definitions;
 using ZENDARO.Common;
 using ZENDARO.Common.Events;
-using ZENDARO.Common.Forms;
 using ZENDARO.Common.Utilities;
 using ZENDARO.SysServices;
-using ZENDARO.Common.CustomWindow;
 using ZENDARO.Builder;
 namespace ZENDARO.VnaGui.VnaGui.Components
 {
@@ -145,8 +141,8 @@ namespace ZENDARO.VnaGui.VnaGui.Components
                 textNum = "tabPage" + i.ToString();
                 t1.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
                 t1.FontSelected = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
-                t1.ImageAlignment = EvreRex.ToolBar.Alignment.MiddleCenter;
-                t1.TextAlignment = EvreRex.ToolBar.Alignment.MiddleCenter;
+                t1.ImageAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
+                t1.TextAlignment = EvreRex.Common.Layout.Alignment.MiddleCenter;
                 t1.ImageMargins.Bottom = 0;
                 t1.ImageMargins.Left = 2;
                 t1.ImageMargins.Right = 2;
@@ -254,7 +250,7 @@ namespace ZENDARO.VnaGui.VnaGui.Components
             tLabel1.BackColorOpacity = ((byte)(150));
             tLabel1.MarginLeftRight = 0;
             tLabel1.MarginTopBottom = 0;
-            this.toolBar1.Opacity = ((byte)(0));
+            this.toolBar1.BackgroundOpacityPercent = ((byte)(0));
             tLabel1.Dock = System.Windows.Forms.DockStyle.Top;
             tLabel1.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
             tLabel1.Location = new System.Drawing.Point(18, 0);

@@ -9,27 +9,20 @@ using System.Windows.Forms;
 using ZENDARO.Common.Events;
 using static ZENDARO.Common.Terminator;
 using ZENDARO.Configurable;
-using ZENDARO.CommonGui.Components;
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
-using ZENDARO.Gui.Common.Menus.Extensions;
-using ZENDARO.Gui.Common.Menus.Binding;
 using ZENDARO.Gui.Common.Menus.MenuItems;
-using ZENDARO.Gui.Common.Menus.Supports;
-using ZENDARO.Gui.Common.Notifier;
 using ZENDARO.Gui.Common.Utilities;
 using ZENDARO.Gui.Component.Menus;
-using ZENDARO.Gui.Component.Menus.MenuItems;
-using ZENDARO.Gui.Component.Menus.MenuSupportItems;
 using ZENDARO.Gui.Components.Menus;
 using ZENDARO.Gui.VnaGui.VnaCalibration;
-using ZENDARO.SupportClasses;
 using ZENDARO.Gui.VnaGui.BindingItems;
 using ZENDARO.VnaGui.View;
 using static ZENDARO.VnaGui.View.GuiEnum;
-using ZENDARO.PublicInterfaces.PathwaysExperts.Common;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
 
 #endregion // Using Directives
@@ -71,7 +64,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             AddControl(RunHoldButton);
             
             // Sweep Type Button
-            if (instrumentType == InstrumentEnum.Vna)
+            if (instrumentType == InstrumentEnum.VNA)
             {
                 SweepTypeMenuButton = new MenuButton(ButtonType.NSubmenu) { ImageResx       = Enumerations.NSubmenuButtonImageResx,
                                                                             MenuKeyName     = "SweepTriggerType" };
@@ -95,7 +88,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             AddControl(RFImmunityButton);
 
             // IFBW and Sweep Averaging Buttons
-            if (instrumentType == InstrumentEnum.Vna)
+            if (instrumentType == InstrumentEnum.VNA)
             {
                 IFBWButton = new MenuButton(ButtonType.Dialog) { ImageResx      = Enumerations.DialogButtonImageResx,
                                                                  MenuKeyName    = "IFBW" };
@@ -134,7 +127,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             {
                 // The N-submenu button is used only for a VNA outside CA Classic mode. Every other
                 // case falls back to the toggle, which the constructor always creates.
-                return ((InstrumentType == InstrumentEnum.Vna) && (ApplicationMode != ApplicationMenus.MenuCAClassic))
+                return ((InstrumentType == InstrumentEnum.VNA) && (ApplicationMode != ApplicationMenus.MenuCAClassic))
                     ? (Control)SweepTypeMenuButton : (Control)SweepTypeToggleButton;
             }
         }
@@ -363,13 +356,13 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                                                                "SweepAveraging");
                 MenuCtrl.ActivateParameterEntryBox(SweepAveragingButton.Header,
                                                    SweepAveragingButton.BindingData,
-                                                   TerminatorType.ParList);
+                                                   TerminatorType.UnitLessUnit);
             }
         }
 
         private void BindingSweepType()
         {
-            if ((InstrumentType == InstrumentEnum.Vna) && 
+            if ((InstrumentType == InstrumentEnum.VNA) && 
                 (ApplicationMode != ApplicationMenus.MenuCAClassic))
             {
                 // VNA extra sweep fucntion - Multiple N Button
@@ -381,13 +374,13 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                                                   SweepView,
                                                   "SweepType");
                     // This maps each model SweepType to a list index, which must match the order
-                    // of GetMenuSweepTypeSelection. For example, SweepType.ExtTrigger maps to
+                    // of GetMenuSweepTypeSelection. For example, SweepType.ExternalTrigger maps to
                     // index 2, the third string.
                     var bindingListViewToModel = new Dictionary<int, int>
                                     {
                                         {(int)SweepType.Continuous, 0},
                                         {(int)SweepType.Single, 1},
-                                        {(int)SweepType.ExtTrigger, 2},
+                                        {(int)SweepType.ExternalTrigger, 2},
                                     };
                     var bindingMap = new Dictionary<IButton, Dictionary<int, int>>
                                      { { SweepTypeSelectionButton.Button, bindingListViewToModel } };
@@ -446,7 +439,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                     RunHoldButton.Enabled = true;
                     break;
 
-                case SweepType.ExtTrigger:
+                case SweepType.ExternalTrigger:
                     resxString = "ExtTrigger";
                     // An external trigger drives the sweep, so Run/Hold is disabled. Pressing it
                     // then only beeps.

@@ -6,8 +6,8 @@ using ZENDARO.Common.Events;
 using ZENDARO.Configurable;
 using ZENDARO.Gui.Properties;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
-using ZENDARO.Gui.Common.Menus.Helpers;
 using EvreRex.iMenu;
+using TImage = EvreRex.TImage;
 
 namespace ZENDARO.Gui.Common.Forms.Dialogs.MenuPage
 {
@@ -86,7 +86,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.MenuPage
                 _modeSelection.Add(MenuModeImages.CableAntennaAnalyzerClassic);
                 // Vna and VVM are only added when licensed here, but the switch below checks every
                 // mode's licence again.
-                if (SystemConfigurable.AvailableApplications[ApplicationBitMask.Vna].IsEnabled)
+                if (SystemConfigurable.AvailableApplications[ApplicationBitMask.uWaveVnaApp].IsEnabled)
                 {
                     _modeSelection.Add(MenuModeImages.Vna);
                 }
@@ -110,7 +110,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.MenuPage
                 switch (selection)
                 {
                     case MenuModeImages.CableAntennaAnalyzer:
-                        if (SystemConfigurable.AvailableApplications[ApplicationBitMask.CoreAdvanced].IsEnabled)
+                        if (SystemConfigurable.AvailableApplications[ApplicationBitMask.VnaApp].IsEnabled)
                         {
                             modeName = "VNA";
                             modeToolTipText = "Advanced Mode";
@@ -118,7 +118,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.MenuPage
                         }
                         break;
                     case MenuModeImages.HighAccuracyPowerMeter:
-                        if (SystemConfigurable.AvailableApplications[ApplicationBitMask.HighAccuracyPowerMeter].IsEnabled)
+                        if (SystemConfigurable.AvailableApplications[ApplicationBitMask.HighAccuracyPM].IsEnabled)
                         {
                             visible = true;
                             modeName = "HIPM";
@@ -142,7 +142,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.MenuPage
                         }
                         break;
                     case MenuModeImages.CableAntennaAnalyzerClassic:
-                        if (SystemConfigurable.AvailableApplications[ApplicationBitMask.CoreClassic].IsEnabled)
+                        if (SystemConfigurable.AvailableApplications[ApplicationBitMask.CAClassic].IsEnabled)
                         {
                             visible = true;
                             modeName = "Classic";
@@ -150,7 +150,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.MenuPage
                         }
                         break;
                     case MenuModeImages.Vna:
-                        if (SystemConfigurable.AvailableApplications[ApplicationBitMask.Vna].IsEnabled)
+                        if (SystemConfigurable.AvailableApplications[ApplicationBitMask.uWaveVnaApp].IsEnabled)
                         {
                             visible = true;
                             modeName = "uW VNA";
@@ -292,7 +292,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.MenuPage
             // 
             // iMenu1
             // 
-            iMenu1.TextAlignment = Alignment.Center;
+            iMenu1.TextAlignment = EvreRex.Common.Layout.Alignment.Center;
             iMenu1.BackColor = Color.FromArgb(201, 201, 201);
             iMenu1.BulletColorBorder = Color.FromArgb(201, 201, 201);
             iMenu1.BulletColorSelected = Color.FromArgb(201, 201, 201);
@@ -301,7 +301,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.MenuPage
             iMenu1.Font = new Font("Arial", 9F, FontStyle.Bold | FontStyle.Italic);
             iMenu1.Location = new Point(0, 0);
             iMenu1.Name = "iMenu1";
-            iMenu1.ScrollingMode = ScrollModes.Horizontal;
+            iMenu1.ScrollingMode = ScrollModes.LeftAndRight;
             iMenu1.Size = new Size(550, 150);
             iMenu1.TabIndex = 0;
             iMenu1.Click += new EventHandler(Menu1Click);
