@@ -86,3 +86,12 @@ void GetSystemTime(SYSTEMTIME *st)
 
 /* The host clock is not the program's to set. */
 int SetSystemTime(const SYSTEMTIME *st) { (void)st; return 1; }
+
+/* The control panel's sweep window (064) reads the window of a button from the mouse capture and
+ * sets its multiline style. Mono keeps the capture and the controls' styles itself: no native
+ * window holds the capture, a window's long values read 0 and setting one changes nothing. */
+void *GetCapture(void) { return 0; }
+
+int GetWindowLong(void *hwnd, int index) { (void)hwnd; (void)index; return 0; }
+
+int SetWindowLong(void *hwnd, int index, int new_long) { (void)hwnd; (void)index; (void)new_long; return 0; }

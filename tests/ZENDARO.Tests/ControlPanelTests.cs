@@ -21,9 +21,6 @@ namespace ZENDARO.Tests
         [Fact]
         public void TheSweepWindowsSingleSweepFillsItsDataForTheFrequenciesSet()
         {
-            // The sweep's background workers report back through this thread's message loop, as
-            // on the panel's own UI thread.
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             SonicHWLibFactory.InstrumentName = SonicHWLibFactory.InstrumentEnum.Sonic;
             SonicHWLibFactory.ReleaseSonicHwInterface();
             SynchronizationContext previous = SynchronizationContext.Current;
