@@ -3,6 +3,7 @@ using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Forms.Dialogs;
 using ZENDARO.VnaGui.View;
 using ZENDARO.Gui.Common.Components.TextViewer;
+using ZENDARO.Builder;
 using OpenNETCF.Windows.Forms;
 
 

@@ -37,9 +37,8 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
             set
             {
                 _thruInTime = TmUtilities.Format(TmUtilities.MSKParse(value, TerminatorType.HighResolutionTimeUnit), TerminatorType.HighResolutionTimeUnit);
-                // The value is parsed again here because _thruInTime now holds formatted text; the
-                // stripline flag selects the conversion used for the line type.
-                double distance = UnitConversion.ConvertTimeToDistanceMKS(TmUtilities.MSKParse(value, TerminatorType.HighResolutionTimeUnit), LineType == LineType.Waveguide);
+                // The value is parsed again here because _thruInTime now holds formatted text.
+                double distance = UnitConversion.ConvertTimeToDistanceMKS(TmUtilities.MSKParse(value, TerminatorType.HighResolutionTimeUnit));
                 _thruInDistance = TmUtilities.Format(distance, TerminatorType.DistanceMeterUnit);
                 CalKit.ThruLength = this._thruInDistance;
             }
@@ -59,7 +58,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
             set
             {
                 this._thruInDistance = value;
-                double time = UnitConversion.ConvertDistanceToTimeMKS(TmUtilities.MSKParse(value, TerminatorType.DistanceMeterUnit), LineType == LineType.Waveguide);
+                double time = UnitConversion.ConvertDistanceToTimeMKS(TmUtilities.MSKParse(value, TerminatorType.DistanceMeterUnit));
 
                 _thruInTime = TmUtilities.Format(time, TerminatorType.HighResolutionTimeUnit);
             }
