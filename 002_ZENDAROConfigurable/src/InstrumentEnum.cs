@@ -70,6 +70,8 @@ namespace ZENDARO.Configurable
         CAE3000,
         WindMax,
         USBSiteMaster,
-        USBNoSoft
+        USBNoSoft,
+        // A Sonic variant the VIP menus count as Sonic.
+        Skunk
     }
 }

@@ -19,7 +19,9 @@ namespace ZENDARO.PowerMeter.View
         NrpdxIn1 = 5,
         Peak = 6,
         DirectPower = HiAccuracySensor,
-        Inline = InLineSensor
+        Inline = InLineSensor,
+        // An in-line sensor that needs no zeroing (the GUI's in-line calibration menu).
+        LP = 7
     }
 
     /// <summary>

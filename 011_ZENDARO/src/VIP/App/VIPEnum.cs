@@ -174,7 +174,12 @@ namespace ZENDARO.VIP.App
             /// <summary>
             /// ロード済み
             /// </summary>
-            Loaded
+            Loaded,
+
+            /// <summary>
+            /// A frozen video that takes no live/captured switch (the GUI's measurement button).
+            /// </summary>
+            Freeze
         }
 
         /// <summary>

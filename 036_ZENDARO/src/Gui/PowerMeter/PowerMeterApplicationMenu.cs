@@ -71,7 +71,7 @@ namespace ZENDARO.Gui.PowerMeter
             // measurement entry below.
             _appAutoSaveSetup = new PowerMeterAutoSave
                                     {
-                                        FileType = FileType.Data,
+                                        FileType = FileType.Measurement,
                                         IsAutoSave = false,
                                         FilenameExtension = ZENDARO.SysServices.SSConstants.FileExtensionStrings[6],
                                         DialogMngr = GuiManagerFactory.Instance.GetDialogManager()
@@ -84,7 +84,7 @@ namespace ZENDARO.Gui.PowerMeter
             _measurementFileInfo = new SaveRecallInfo
             {
                 FileExtension = strExtXlsx,
-                FileType = FileType.Data,
+                FileType = FileType.Measurement,
                 RecallPermitted = true,
                 SavePermitted = true,
                 FileManagementPermitted = true,
@@ -96,7 +96,7 @@ namespace ZENDARO.Gui.PowerMeter
             _measurementFileInfoHipm = new SaveRecallInfo
             {
                 FileExtension = strExtXlsx,
-                FileType = FileType.Data,
+                FileType = FileType.Measurement,
                 RecallPermitted = true,
                 SavePermitted = true,
                 FileManagementPermitted = true,
@@ -135,7 +135,7 @@ namespace ZENDARO.Gui.PowerMeter
             _allFileInfo = new SaveRecallInfo
             {
                 FileExtension = "*",
-                FileType = FileType.Data,
+                FileType = FileType.Measurement,
                 RecallPermitted = true,
                 SavePermitted = false,
                 FileManagementPermitted = false,
@@ -151,7 +151,7 @@ namespace ZENDARO.Gui.PowerMeter
             _allFileInfoHipm = new SaveRecallInfo
             {
                 FileExtension = "*",
-                FileType = FileType.Data,
+                FileType = FileType.Measurement,
                 RecallPermitted = true,
                 SavePermitted = false,
                 FileManagementPermitted = false,
@@ -244,12 +244,12 @@ namespace ZENDARO.Gui.PowerMeter
 
         /// <summary>
         /// The first soft key gets the fixed label "Display" only when the app is in HiPM mode and
-        /// the active sensor is a HiPowerMeter. The other five labels always come from
+        /// the active sensor is an in-line sensor. The other five labels always come from
         /// MenuKeysString.
         /// </summary>
         private void UpdateMenuKeyName()
         {
-            if ((Main_Gui.AppMode == ApplicationMenus.MenuHiPm) && (PowerMeterView.CurrentSensorType == ZENDARO.PowerMeter.View.SensorType.HiPowerMeter))
+            if ((Main_Gui.AppMode == ApplicationMenus.MenuHiPm) && (PowerMeterView.CurrentSensorType == ZENDARO.PowerMeter.View.SensorType.InLineSensor))
             {
                 _keysName[0] = "Display";
             }
@@ -277,7 +277,7 @@ namespace ZENDARO.Gui.PowerMeter
             get
             {
                 if (SystemFactory.GetInstance().ViewController.CurrentView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplicationType 
-                    != ZENDARO.Core.View.CoreGuiEnum.ApplicationEnum.HiPowerMeter)
+                    != ZENDARO.Core.View.CoreGuiEnum.ApplicationEnum.PowerMeter)
                 {
                     return HiAccuracyPMFactory.GetInstance().GetActiveChannelView();
                 }
@@ -406,8 +406,8 @@ namespace ZENDARO.Gui.PowerMeter
                 }
                 _listSaveRecallInfo.Add(_setupFileInfo);
                 _listSaveRecallInfo.Add(_screenshotFileInfo);
-                // Full-image entries are offered only outside NoOptionsMode.
-                if (Main_Gui.MenuMode != Enumerations.MenuDisplayMode.NoOptionsMode)
+                // Full-image entries are offered only outside the bar menu mode.
+                if (Main_Gui.MenuMode != Enumerations.MenuMode.Bar)
                 {
                     _listSaveRecallInfo.Add(_fullImagePngFileInfo);
                     _listSaveRecallInfo.Add(_fullImageBmpFileInfo);

@@ -1,5 +1,4 @@
 using static ZENDARO.Gui.Common.Menus.Enumerations;
-using ZENDARO.PowerMeter.PresenterInterface;
 using ZENDARO.PowerMeter.View;
 
 namespace ZENDARO.Gui.PowerMeter

@@ -70,7 +70,7 @@ namespace ZENDARO.Gui.PowerMeter
         {
             // Detach from the old view before swapping it. Otherwise its change events would keep
             // writing into this bar.
-            _powerMeterView.PropertyChanged -= PowerMeterViewPropertyChanged;
+            ((INotifyPropertyChanged)_powerMeterView).PropertyChanged -= PowerMeterViewPropertyChanged;
 
             _powerMeterView = ((PowerMeterMenuController)MenuController).PowerMeterView;
 
@@ -83,7 +83,7 @@ namespace ZENDARO.Gui.PowerMeter
             MenucontrollerRelativeModeChangedEvent(sender, null);
             UpdateMenuKeyName();
 
-            _powerMeterView.PropertyChanged += PowerMeterViewPropertyChanged;
+            ((INotifyPropertyChanged)_powerMeterView).PropertyChanged += PowerMeterViewPropertyChanged;
         }
 
         #region StatusInfoBarItem
@@ -162,7 +162,7 @@ namespace ZENDARO.Gui.PowerMeter
         {
             // Only the text before the first comma is shown. If that part is empty, the row keeps
             // its previous frequency instead of going blank.
-            string result = _powerMeterView.TargetFrequency.ToPresentationString(TerminatorType.Frequency);
+            string result = _powerMeterView.TargetFrequency.ToPresentationString(TerminatorType.FreqUnit);
             string[] resultArray = result.Split(new[] { ',' });
             // Filter out an empty value at the start
             if (resultArray[0] != String.Empty)
@@ -183,16 +183,16 @@ namespace ZENDARO.Gui.PowerMeter
             {
                 // These zero-state texts are fixed and not looked up in the resources. Any state
                 // not listed here shows "Off".
-                case ZeroStateEnum.Zeroing:
+                case ZeroStateEnum.On:
                         result = "On";
                     break;
-                case ZeroStateEnum.ZeroingOk:
+                case ZeroStateEnum.Zeroed:
                         result = "Ok";
                     break;
-                case ZeroStateEnum.NotZeroed:
+                case ZeroStateEnum.Off:
                         result = "--";
                     break;
-                case ZeroStateEnum.ZeroingError:
+                case ZeroStateEnum.Error:
                         result = "Error";
                     break;
                 default:
@@ -325,7 +325,7 @@ namespace ZENDARO.Gui.PowerMeter
 
             // Each subscription here has a matching removal in RemovedEvents. Activating twice
             // without removal would make every handler fire twice.
-            _powerMeterView.PropertyChanged += PowerMeterViewPropertyChanged;
+            ((INotifyPropertyChanged)_powerMeterView).PropertyChanged += PowerMeterViewPropertyChanged;
 
             MenuController.UpdateViewEvent += MenuControllerUpdateViewEvent;
 
@@ -362,7 +362,7 @@ namespace ZENDARO.Gui.PowerMeter
 
             // Detaches from _powerMeterView, which MenuControllerUpdateViewEvent keeps equal to
             // the view it attached to.
-            _powerMeterView.PropertyChanged -= PowerMeterViewPropertyChanged;
+            ((INotifyPropertyChanged)_powerMeterView).PropertyChanged -= PowerMeterViewPropertyChanged;
         }
 
         #endregion

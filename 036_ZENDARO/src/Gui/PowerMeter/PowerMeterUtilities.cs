@@ -32,7 +32,7 @@ namespace ZENDARO.Gui.PowerMeter
             // Only in MenuHiPm with an in-line sensor are the forward and reverse flags used. In
             // that case RelativeMode is ignored.
             if (appMode == ApplicationMenus.MenuHiPm &&
-                view.CurrentSensorType == SensorType.InLine)
+                view.CurrentSensorType == SensorType.InLineSensor)
             {
                 result = InLineRelativeStatus(view.InLineSensor);
             }
@@ -53,19 +53,19 @@ namespace ZENDARO.Gui.PowerMeter
             int id = 0;
             switch (type)
             {
-                case ModulationEnum.WcdmaSc:
+                case ModulationEnum.WcdmaHspa_sc:
                     id = 2;
                     break;
                 case ModulationEnum.None:
                     id = 0;
                     break;
-                case ModulationEnum.Gsm:
+                case ModulationEnum.GsmGprsEdge:
                     id = 1;
                     break;
-                case ModulationEnum.IsdbT:
+                case ModulationEnum.Isdb_t:
                     id = 4;
                     break;
-                case ModulationEnum.WcdmaMc:
+                case ModulationEnum.WcdmaHspa_mc:
                     id = 3;
                     break;
                 case ModulationEnum.Cdma:
@@ -82,19 +82,19 @@ namespace ZENDARO.Gui.PowerMeter
             var result = PowerMeterMenuEnum.ModulationType.None;
             switch (type)
             {
-                case ModulationEnum.WcdmaSc:
+                case ModulationEnum.WcdmaHspa_sc:
                     result = PowerMeterMenuEnum.ModulationType.WcdmaSc;
                     break;
-                case ModulationEnum.Gsm:
+                case ModulationEnum.GsmGprsEdge:
                     result = PowerMeterMenuEnum.ModulationType.Gsm;
                     break;
                 case ModulationEnum.Cdma:
                     result = PowerMeterMenuEnum.ModulationType.Cdma;
                     break;
-                case ModulationEnum.IsdbT:
+                case ModulationEnum.Isdb_t:
                     result = PowerMeterMenuEnum.ModulationType.IsdbT;
                     break;
-                case ModulationEnum.WcdmaMc:
+                case ModulationEnum.WcdmaHspa_mc:
                     result = PowerMeterMenuEnum.ModulationType.WcdmaMc;
                     break;
                 case ModulationEnum.None:
@@ -112,16 +112,16 @@ namespace ZENDARO.Gui.PowerMeter
             switch (type)
             {
                 case PowerMeterMenuEnum.ModulationType.Gsm:
-                    result = ModulationEnum.Gsm;
+                    result = ModulationEnum.GsmGprsEdge;
                     break;
                 case PowerMeterMenuEnum.ModulationType.WcdmaSc:
-                    result = ModulationEnum.WcdmaSc;
+                    result = ModulationEnum.WcdmaHspa_sc;
                     break;
                 case PowerMeterMenuEnum.ModulationType.IsdbT:
-                    result = ModulationEnum.IsdbT;
+                    result = ModulationEnum.Isdb_t;
                     break;
                 case PowerMeterMenuEnum.ModulationType.WcdmaMc:
-                    result = ModulationEnum.WcdmaMc;
+                    result = ModulationEnum.WcdmaHspa_mc;
                     break;
                 case PowerMeterMenuEnum.ModulationType.Cdma:
                     result = ModulationEnum.Cdma;

@@ -84,14 +84,14 @@ namespace ZENDARO.Gui.VIP
                 // Other statuses leave saveOk unchanged, so the save still runs.
                 switch (VIPView.VideoStatus)
                 {
-                    case VIPEnum.VideoStatus.None:
-                        MessageCenter.Instance.LogMessage(SourceEnum.GUI, MessageEnum.AutoSaveNoImage);
+                    case VIPEnum.VideoStatus.NoVideo:
+                        MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.SaveFailedImageNotCaptured);
                         saveOk = false;
                         break;
-                    case VIPEnum.VideoStatus.Running:
-                        MessageCenter.Instance.LogMessage(SourceEnum.GUI, MessageEnum.AutoSaveNewImageCapture);
-                        // While video runs the save still goes ahead, now in point measurement.
-                        VIPView.Measurement.MeasurementType = VIPEnum.MeasurementType.Point;
+                    case VIPEnum.VideoStatus.Live:
+                        MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.LiveToCapture);
+                        // While video runs the save still goes ahead, now as a capture.
+                        VIPView.Measurement.MeasurementType = VIPEnum.MeasurementType.Captured;
                         break;
                 }
             }

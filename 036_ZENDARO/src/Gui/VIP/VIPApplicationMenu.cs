@@ -10,26 +10,17 @@ using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
 
 using ZENDARO.SysServices;
-using ZENDARO.VnaGui.Models;
 using ZENDARO.VnaGui.View;
 
 using ZENDARO.VIP.App;
-using ZENDARO.VIP.Gui.Models;
-using ZENDARO.VIP.Gui.Models.GuiSysModelEnums;
-using ZENDARO.VIP.Gui.Resource;
-using ZENDARO.VIP.Gui.View;
 using ZENDARO.VIP.View;
 
-using ZENDARO.Builder.Models;
 
 using Common = ZENDARO.Gui.Common;
-using CommonData = ZENDARO.Gui.Common.Data;
 
 using ZENDARO.Gui.VIP.Menus;
 
 using ZENDARO.Common.MessageCenters;
-using ZENDARO.PublicInterfaces.PublicTypes.SystemSetup_V2;
-using ZENDARO.VIP.PublicTypes;
 
 using ZENDARO.Builder;
 
@@ -101,10 +92,10 @@ namespace ZENDARO.Gui.VIP
                                                 FileType = FileType.Measurement,
                                                 FilenameExtension =
                                                     SSConstants.FileExtensionStrings[
-                                                        (int) FileExtensionEnum.Measure],
+                                                        (int) FileExtensionEnum.VIPI],
                                                 DialogMngr = GuiManagerFactory.Instance.GetDialogManager()
                                             };
-            var extension = SSConstants.FileExtensionStrings[(int) FileExtensionEnum.Image];
+            var extension = SSConstants.FileExtensionStrings[(int) FileExtensionEnum.Png];
             
 
             _screenshotFileInfo = new SaveRecallInfo
@@ -119,13 +110,13 @@ namespace ZENDARO.Gui.VIP
                                           ExtensionList = new[] {extension}
                                       };
 
-            extension = SSConstants.FileExtensionStrings[(int)FileExtensionEnum.Image];
+            extension = SSConstants.FileExtensionStrings[(int)FileExtensionEnum.Png];
 
-            // VIP images share the Image extension with screenshots but use FileType.Factory1.
+            // VIP images share the Image extension and file type with screenshots.
             _vipImageFile = new SaveRecallInfo
             {
                 FileExtension = extension,
-                FileType = FileType.Factory1,
+                FileType = FileType.Image,
                 RecallPermitted = true,
                 SavePermitted = true,
                 FileManagementPermitted = true,
@@ -134,7 +125,7 @@ namespace ZENDARO.Gui.VIP
                 ExtensionList = new[] { extension }
             };
             
-            extension = SSConstants.FileExtensionStrings[(int) FileExtensionEnum.Measure];
+            extension = SSConstants.FileExtensionStrings[(int) FileExtensionEnum.VIPI];
 
             _measurementFileInfo = new SaveRecallInfo
                                        {
@@ -144,13 +135,13 @@ namespace ZENDARO.Gui.VIP
                                            SavePermitted = true,
                                            FileManagementPermitted = true,
                                            SuggestedFilename = "Measurement",
-                                           ViewExtEnum = FileExtensionEnum.Measure,
+                                           ViewExtEnum = FileExtensionEnum.VIPI,
                                            ExtensionList = new[] {extension}
                                        };
 
             // The full bmp entry uses the Screenshot extension and FullScreen, and it does not
             // allow file management.
-            extension = SSConstants.FileExtensionStrings[(int) FileExtensionEnum.Screenshot];
+            extension = SSConstants.FileExtensionStrings[(int) FileExtensionEnum.Bmp];
 
             _fullImageBmpFileInfo = new SaveRecallInfo
                                         {
@@ -164,7 +155,7 @@ namespace ZENDARO.Gui.VIP
                                             ExtensionList = new[] {extension}
                                         };
 
-            extension = SSConstants.FileExtensionStrings[(int)FileExtensionEnum.Image];
+            extension = SSConstants.FileExtensionStrings[(int)FileExtensionEnum.Png];
 
             _fullImagePngFileInfo = new SaveRecallInfo
             {
@@ -189,9 +180,9 @@ namespace ZENDARO.Gui.VIP
                 SavePermitted = false,
                 FileManagementPermitted = false,
                 SuggestedFilename = SuggestedFilename,
-                ExtensionList = new[] { SSConstants.FileExtensionStrings[(int)FileExtensionEnum.Image],//VIP image
-                                        SSConstants.FileExtensionStrings[(int)FileExtensionEnum.Screenshot],//bmp image
-                                        SSConstants.FileExtensionStrings[(int)FileExtensionEnum.Measure]//measurement
+                ExtensionList = new[] { SSConstants.FileExtensionStrings[(int)FileExtensionEnum.Png],//VIP image
+                                        SSConstants.FileExtensionStrings[(int)FileExtensionEnum.Bmp],//bmp image
+                                        SSConstants.FileExtensionStrings[(int)FileExtensionEnum.VIPI]//measurement
                 },
             };
 
@@ -342,7 +333,7 @@ namespace ZENDARO.Gui.VIP
                 _listSaveRecallInfo.Add(_screenshotFileInfo);
                 // The full-screen png and bmp entries are offered only outside the standard menu
                 // mode.
-                if (Main_Gui.MenuMode != ProductMenuMode.Standard)
+                if (Main_Gui.MenuMode != MenuMode.Normal)
                 {
                     _listSaveRecallInfo.Add(_fullImagePngFileInfo);
                     _listSaveRecallInfo.Add(_fullImageBmpFileInfo);
@@ -400,25 +391,25 @@ namespace ZENDARO.Gui.VIP
 
             if (type == DialogType.SaveFile)
             {
-                // A capture is only considered when no image has been captured yet. ChangeToStill,
-                // Frozen and LiveVideoStop already show a still frame, so they need nothing. Live
+                // A capture is only considered when no image has been captured yet. Captured,
+                // Analyzed and Loaded already show a still frame, so they need nothing. Live
                 // requests a capture-only measurement. Any other status reports that no capture is
                 // available and makes this method return false.
                 if (!VIPView.Measurement.ImageCaptured)
                 {
                     switch (VIPView.VideoStatus)
                     {
-                        case VideoStatus.ChangeToStill:
-                        case VideoStatus.Frozen:
-                        case VideoStatus.LiveVideoStop:
+                        case VideoStatus.Captured:
+                        case VideoStatus.Analyzed:
+                        case VideoStatus.Loaded:
                             break;
                         case VideoStatus.Live:
-                            MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.ExecutingPleaseWait);
-                            VIPView.Measurement.MeasurementType = VIPMeasurementType.CaptureOnly;
+                            MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.Processing);
+                            VIPView.Measurement.MeasurementType = VIPMeasurementType.Captured;
                             break;
                         default:
                             MessageCenter.Instance.LogMessage(SourceEnum.Gui,
-                                                              MessageEnum.AMeasurementCaptureIsNotAvailable);
+                                                              MessageEnum.SaveFailedProbeNotConnected);
                             isCaptureResultExisted = false;
                             break;
                     }
@@ -433,7 +424,7 @@ namespace ZENDARO.Gui.VIP
 
             // The color mode is set on the capture setup before any capture is requested, for
             // every snapshot.
-            setup.ColorMode = ColorMode.FourhundredsColor;
+            setup.ColorMode = ColorMode.Normal;
 
 
             // Only live video starts a capture here. A captured image, or any other video status,
@@ -444,13 +435,13 @@ namespace ZENDARO.Gui.VIP
                 switch (VIPView.VideoStatus)
                 {
                     case VideoStatus.Live:
-                        MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.ExecutingPleaseWait);
+                        MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.Processing);
                         // Removing before adding keeps a single subscription when snapshots are
                         // requested again before the previous capture completes. Without it, the
                         // completion message would be logged once per extra subscription.
                         VIPView.Measurement.CaptureCompletedEvent -= MeasurementCaptureCompletedEvent;
                         VIPView.Measurement.CaptureCompletedEvent += MeasurementCaptureCompletedEvent;
-                        VIPView.Measurement.MeasurementType = VIPMeasurementType.CaptureOnly;
+                        VIPView.Measurement.MeasurementType = VIPMeasurementType.Captured;
                         break;
                     default:
                         break;
@@ -464,7 +455,7 @@ namespace ZENDARO.Gui.VIP
         {
             // The handler detaches itself, so each capture request reports completion only once.
             VIPView.Measurement.CaptureCompletedEvent -= MeasurementCaptureCompletedEvent;
-            MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.OperationComplete);
+            MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.ProcessingCompleted);
         }
 
         public void AppHandleRecall(FileType fileType)

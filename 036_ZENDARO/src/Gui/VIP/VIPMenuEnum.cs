@@ -69,11 +69,11 @@ namespace ZENDARO.Gui.VIP
         public static Dictionary<VIPEnum.TestProfile, string> TestProfileNameString =
             new Dictionary<VIPEnum.TestProfile, string>
                 {
-                    {VIPEnum.TestProfile.MultiMode_62_5, VIPConstants.TestProfileName[VIPEnum.TestProfile.MultiMode_62_5]  + " : Multi-mode fiber, Core diameter 62.5 μm"},
-                    {VIPEnum.TestProfile.MultiMode_50,VIPConstants.TestProfileName[VIPEnum.TestProfile.MultiMode_50]  + " : Multi-mode fiber, Core diameter 50 μm"},
-                    {VIPEnum.TestProfile.SingleModeAPC,VIPConstants.TestProfileName[VIPEnum.TestProfile.SingleModeAPC]  + " :       Single-mode fiber, Angled Physical Contact connector"},
-                    {VIPEnum.TestProfile.SingleModePC_RL_45, VIPConstants.TestProfileName[VIPEnum.TestProfile.SingleModePC_RL_45]  +" : Single-mode fiber, Physical Contact connector (Return Loss >45 dB)"},
-                    {VIPEnum.TestProfile.SingleModePC_RL_25,VIPConstants.TestProfileName[VIPEnum.TestProfile.SingleModePC_RL_25]  + " : Single-mode fiber, Physical Contact connector (Return Loss >25 dB)"},
+                    {VIPEnum.TestProfile.MM_PC62pt5, VIPConstants.TestProfileName[VIPEnum.TestProfile.MM_PC62pt5]  + " : Multi-mode fiber, Core diameter 62.5 μm"},
+                    {VIPEnum.TestProfile.MM_PC50,VIPConstants.TestProfileName[VIPEnum.TestProfile.MM_PC50]  + " : Multi-mode fiber, Core diameter 50 μm"},
+                    {VIPEnum.TestProfile.SM_APC,VIPConstants.TestProfileName[VIPEnum.TestProfile.SM_APC]  + " :       Single-mode fiber, Angled Physical Contact connector"},
+                    {VIPEnum.TestProfile.SM_PC_GreaterThan45, VIPConstants.TestProfileName[VIPEnum.TestProfile.SM_PC_GreaterThan45]  +" : Single-mode fiber, Physical Contact connector (Return Loss >45 dB)"},
+                    {VIPEnum.TestProfile.SM_PC_GreaterThan25,VIPConstants.TestProfileName[VIPEnum.TestProfile.SM_PC_GreaterThan25]  + " : Single-mode fiber, Physical Contact connector (Return Loss >25 dB)"},
                 };
 
         /// <summary>
@@ -83,16 +83,16 @@ namespace ZENDARO.Gui.VIP
         public static Dictionary<VIPEnum.TipType, string> TipTypeNameString =
             new Dictionary<VIPEnum.TipType, string>
                 {
-                    {VIPEnum.TipType.FcPcFemale,                VIPConstants.TipTypeName[VIPEnum.TipType.FcPcFemale] + " :       FC Physical Contact Female"},
-                    {VIPEnum.TipType.LcPcFemale,                VIPConstants.TipTypeName[VIPEnum.TipType.LcPcFemale] + " :       LC Physical Contact Female"},
-                    {VIPEnum.TipType.UniversalPcMale_1_25mm,    VIPConstants.TipTypeName[VIPEnum.TipType.UniversalPcMale_1_25mm] + " :      Universal 1.25 mm Physical Contact Male"},
-                    {VIPEnum.TipType.ScAngledPcFemale,          VIPConstants.TipTypeName[VIPEnum.TipType.ScAngledPcFemale] + " :    SC Angled Physical Contact Female"},
-                    {VIPEnum.TipType.ScPcFemale,                VIPConstants.TipTypeName[VIPEnum.TipType.ScPcFemale] + " :      SC Physical Contact Female"},
-                    {VIPEnum.TipType.UniversalAngledPc_2_5mm,   VIPConstants.TipTypeName[VIPEnum.TipType.UniversalAngledPc_2_5mm] + " :      Universal 2.5 mm Angled Physical Contact Male "},
-                    {VIPEnum.TipType.UniversalPc_2_5mm,         VIPConstants.TipTypeName[VIPEnum.TipType.UniversalPc_2_5mm]+ " :        Universal 2.5 mm Physical Contact Male"},
-                    {VIPEnum.TipType.E2000ApcFemale,            VIPConstants.TipTypeName[VIPEnum.TipType.E2000ApcFemale]},
-                    {VIPEnum.TipType.E2000ApcFemaleMM,          VIPConstants.TipTypeName[VIPEnum.TipType.E2000ApcFemaleMM]+ " :    65 Degree LC Physical Contact Female (note: requires longer lens) "},
-                    {VIPEnum.TipType.LcApcFemale,               VIPConstants.TipTypeName[VIPEnum.TipType.LcApcFemale]},
+                    {VIPEnum.TipType.FC_PC_F,                VIPConstants.TipTypeName[VIPEnum.TipType.FC_PC_F] + " :       FC Physical Contact Female"},
+                    {VIPEnum.TipType.LC_PC_F,                VIPConstants.TipTypeName[VIPEnum.TipType.LC_PC_F] + " :       LC Physical Contact Female"},
+                    {VIPEnum.TipType.OnePtTwoFivePC_M,    VIPConstants.TipTypeName[VIPEnum.TipType.OnePtTwoFivePC_M] + " :      Universal 1.25 mm Physical Contact Male"},
+                    {VIPEnum.TipType.SC_APC_F,          VIPConstants.TipTypeName[VIPEnum.TipType.SC_APC_F] + " :    SC Angled Physical Contact Female"},
+                    {VIPEnum.TipType.SC_PC_F,                VIPConstants.TipTypeName[VIPEnum.TipType.SC_PC_F] + " :      SC Physical Contact Female"},
+                    {VIPEnum.TipType.TwoPtFiveAPC_M,   VIPConstants.TipTypeName[VIPEnum.TipType.TwoPtFiveAPC_M] + " :      Universal 2.5 mm Angled Physical Contact Male "},
+                    {VIPEnum.TipType.TwoPtFivePC_M,         VIPConstants.TipTypeName[VIPEnum.TipType.TwoPtFivePC_M]+ " :        Universal 2.5 mm Physical Contact Male"},
+                    {VIPEnum.TipType.FC_PC_F60,            VIPConstants.TipTypeName[VIPEnum.TipType.FC_PC_F60]},
+                    {VIPEnum.TipType.LC65_PC_F,          VIPConstants.TipTypeName[VIPEnum.TipType.LC65_PC_F]+ " :    65 Degree LC Physical Contact Female (note: requires longer lens) "},
+                    {VIPEnum.TipType.SC_PC_F60,               VIPConstants.TipTypeName[VIPEnum.TipType.SC_PC_F60]},
                 };
     }
 }

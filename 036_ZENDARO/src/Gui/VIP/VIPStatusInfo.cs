@@ -3,19 +3,15 @@ using System.Drawing;
 using ZENDARO.Common.Events;
 using ZENDARO.Configurable;
 using ZENDARO.Core.CrossCutting;
-using ZENDARO.Core.Data;
 using ZENDARO.Core.View;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Components.StatusInfoBar;
-using ZENDARO.Gui.Common.Manageable;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Gui.VIP.Menus;
-using ZENDARO.Gui.VIP.ServiceMenu;
 using ZENDARO.SysServices.Config;
 using ZENDARO.VIP.App;
 using ZENDARO.VIP.View;
 using ZENDARO.VnaGui.View;
-using ZENDARO.Gui.Common.Helper;
 
 namespace ZENDARO.Gui.VIP
 {
@@ -322,7 +318,7 @@ namespace ZENDARO.Gui.VIP
             {
                 _fileView.RecallCompletedEvent += FileViewRecallEndEvent;
             }
-            _setupView.PropertyChanged += SetupPropertyChanged;
+            ((System.ComponentModel.INotifyPropertyChanged)_setupView).PropertyChanged += SetupPropertyChanged;
         }
 
 
@@ -388,7 +384,7 @@ namespace ZENDARO.Gui.VIP
             ResourceManager.Instance.CultureChanged -= InstanceCultureChanged;
             _vipView.VideoStatusChangedEvent -= VIPViewVideoStatusChangedEvent;
             _measurementView.DisplayInspectionResultEvent -= MeasurementViewDisplayInspectionResultEvent;
-            _setupView.PropertyChanged -= SetupPropertyChanged;
+            ((System.ComponentModel.INotifyPropertyChanged)_setupView).PropertyChanged -= SetupPropertyChanged;
             _measurementView.ZoomLevelChangedEvent -= MeasurementViewZoomLevelChangedEvent;
             _measurementView.AnalyzeCompletedEvent -= MeasurementViewAnalyzeCompletedEvent;
             if (_fileView != null)
@@ -416,9 +412,9 @@ namespace ZENDARO.Gui.VIP
                     case VIPEnum.VideoStatus.Live:
                         measurementTypeDescription = "Live";
                         break;
-                    case VIPEnum.VideoStatus.CapturedFreeze:
-                    case VIPEnum.VideoStatus.CapturedOverlay:
-                    case VIPEnum.VideoStatus.CapturedSplit:
+                    case VIPEnum.VideoStatus.Captured:
+                    case VIPEnum.VideoStatus.Analyzed:
+                    case VIPEnum.VideoStatus.Loaded:
                         measurementTypeDescription = "Captured";
                         break;
                     // Any status not listed above, including new enum values, is shown as NoVideo

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using ZENDARO.Builder;
-using ZENDARO.Gui.Builder;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Forms.Dialogs;
 using ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall;
@@ -67,15 +66,15 @@ namespace ZENDARO.Gui.VectorVoltMeter
            {
               FileType = FileType.Measurement,
               IsAutoSave = false,
-              FilenameExtension = SSConstants.FileExtensionStrings[(int)FileExtensionEnum.DestinationSingleSweepAutoSaveSetting],
+              FilenameExtension = SSConstants.FileExtensionStrings[(int)FileExtensionEnum.VVMMeasurement],
               DialogMngr = GuiManagerFactory.Instance.GetDialogManager()
            };
 
-         var extension = SSConstants.FileExtensionStrings[(int)FileExtensionEnum.PngImage];
+         var extension = SSConstants.FileExtensionStrings[(int)FileExtensionEnum.Png];
          _screenshotFileInfo = new SaveRecallInfo
          {
             FileExtension = extension,
-            FileType = FileType.Screen,
+            FileType = FileType.Image,
             RecallPermitted = true,
             SavePermitted = true,
             FileManagementPermitted = true,
@@ -84,36 +83,36 @@ namespace ZENDARO.Gui.VectorVoltMeter
             ExtensionList = new string[] { extension }
          };
 
-         extension = SSConstants.FileExtensionStrings[(int) FileExtensionEnum.TextFile ];
+         extension = SSConstants.FileExtensionStrings[(int) FileExtensionEnum.Text ];
          // Text and CSV are save-only types, so recall is switched off for both.
          _textFileInfo = new SaveRecallInfo
          {
             FileExtension = extension,
-            FileType = FileType.Data,
+            FileType = FileType.Text,
             RecallPermitted = false,
             SavePermitted = true,
             FileManagementPermitted = true,
             FullScreen = false,
             SuggestedFilename = "Text",
-            ViewExtEnum = FileExtensionEnum.TextFile,
+            ViewExtEnum = FileExtensionEnum.Text,
             ExtensionList = new string[] { extension }
          };
 
-         extension = SSConstants.FileExtensionStrings[(int) FileExtensionEnum.CsvFileExtension ];
+         extension = SSConstants.FileExtensionStrings[(int) FileExtensionEnum.CSV ];
          _csvFileInfo = new SaveRecallInfo
          {
             FileExtension = extension,
-            FileType = FileType.Data,
+            FileType = FileType.Text,
             RecallPermitted = false,
             SavePermitted = true,
             FileManagementPermitted = true,
             FullScreen = false,
             SuggestedFilename = "CSV",
-            ViewExtEnum = FileExtensionEnum.CsvFileExtension,
+            ViewExtEnum = FileExtensionEnum.CSV,
             ExtensionList = new string[] { extension }
          };
 
-         extension = SSConstants.FileExtensionStrings[(int)FileExtensionEnum.DestinationSingleSweepAutoSaveSetting];
+         extension = SSConstants.FileExtensionStrings[(int)FileExtensionEnum.VVMMeasurement];
          _measurementFileInfo = new SaveRecallInfo
                                 {
                                    FileExtension = extension,
@@ -122,11 +121,11 @@ namespace ZENDARO.Gui.VectorVoltMeter
                                    SavePermitted = true,
                                    FileManagementPermitted = true,
                                    SuggestedFilename = "Measurement",
-                                   ViewExtEnum = FileExtensionEnum.DestinationSingleSweepAutoSaveSetting,
+                                   ViewExtEnum = FileExtensionEnum.VVMMeasurement,
                                    ExtensionList = new string[] { extension }
                                 };
 
-         extension = SSConstants.FileExtensionStrings[(int)FileExtensionEnum.DestinationSetting];
+         extension = SSConstants.FileExtensionStrings[(int)FileExtensionEnum.Setup];
          _setupFileInfo = new SaveRecallInfo
          {
             FileExtension = extension,
@@ -135,17 +134,17 @@ namespace ZENDARO.Gui.VectorVoltMeter
             SavePermitted = true,
             FileManagementPermitted = true,
             SuggestedFilename = "Setup",
-            ViewExtEnum = FileExtensionEnum.DestinationSetting,
+            ViewExtEnum = FileExtensionEnum.Setup,
             ExtensionList = new string[] { extension }
          };
 
-         extension = SSConstants.FileExtensionStrings[(int)FileExtensionEnum.BmpImage];
+         extension = SSConstants.FileExtensionStrings[(int)FileExtensionEnum.Bmp];
          // The full-screen variants capture the whole screen and turn off file management. They
          // differ only in image format.
          _fullImageBmpFileInfo = new SaveRecallInfo
          {
             FileExtension = extension,
-            FileType = FileType.Screen,
+            FileType = FileType.Image,
             RecallPermitted = true,
             SavePermitted = true,
             FileManagementPermitted = false,
@@ -154,11 +153,11 @@ namespace ZENDARO.Gui.VectorVoltMeter
             ExtensionList = new string[] { extension }
          };
 
-         extension = SSConstants.FileExtensionStrings[(int)FileExtensionEnum.PngImage];
+         extension = SSConstants.FileExtensionStrings[(int)FileExtensionEnum.Png];
          _fullImagePngFileInfo = new SaveRecallInfo
          {
             FileExtension = extension,
-            FileType = FileType.Screen,
+            FileType = FileType.Image,
             RecallPermitted = true,
             SavePermitted = true,
             FileManagementPermitted = false,
@@ -172,17 +171,17 @@ namespace ZENDARO.Gui.VectorVoltMeter
          _allFileInfo = new SaveRecallInfo
          {
             FileExtension = "*",
-            FileType = FileType.Screen,
+            FileType = FileType.Image,
             RecallPermitted = true,
             SavePermitted = false,
             FileManagementPermitted = false,
             SuggestedFilename = SuggestedFilename,
             ExtensionList = new string[]
                                          {
-                                            SSConstants.FileExtensionStrings[(int) FileExtensionEnum.PngImage],
-                                            SSConstants.FileExtensionStrings[(int) FileExtensionEnum.BmpImage],
-                                            SSConstants.FileExtensionStrings[(int) FileExtensionEnum.DestinationSetting],
-                                            SSConstants.FileExtensionStrings[(int) FileExtensionEnum.DestinationSingleSweepAutoSaveSetting],
+                                            SSConstants.FileExtensionStrings[(int) FileExtensionEnum.Png],
+                                            SSConstants.FileExtensionStrings[(int) FileExtensionEnum.Bmp],
+                                            SSConstants.FileExtensionStrings[(int) FileExtensionEnum.Setup],
+                                            SSConstants.FileExtensionStrings[(int) FileExtensionEnum.VVMMeasurement],
                                          }
          };
 
@@ -339,8 +338,8 @@ namespace ZENDARO.Gui.VectorVoltMeter
             _listSaveRecallInfo.Add(_csvFileInfo);
 
             // The two full-screen image entries are offered in every menu mode except
-            // DsritouchApp.
-            if (Main_Gui.MenuMode != MenuMode.DsritouchApp)
+            // the bar menu mode.
+            if (Main_Gui.MenuMode != MenuMode.Bar)
             {
                _listSaveRecallInfo.Add(_fullImagePngFileInfo);
                _listSaveRecallInfo.Add(_fullImageBmpFileInfo);
@@ -384,19 +383,19 @@ namespace ZENDARO.Gui.VectorVoltMeter
                ext = "Refl";
                break;
 
-            case VVMMeasurementType.MeasureAB:
+            case VVMMeasurementType.AOverB:
                ext = "AB";
                break;
 
-            case VVMMeasurementType.MeasureA:
+            case VVMMeasurementType.AOverOne:
                ext = "A";
                break;
 
-            case VVMMeasurementType.MeasureBA:
+            case VVMMeasurementType.BOverA:
                ext = "BA";
                break;
 
-            case VVMMeasurementType.MeasureB:
+            case VVMMeasurementType.BOverOne:
                ext = "B";
                break;
 

@@ -1,22 +1,11 @@
 using System.Windows.Forms;
-using ZENDARO.Builder.Ioc;
-using ZENDARO.Common.ConfigurableSetup;
-using ZENDARO.Common.Flow.Definitions;
-using ZENDARO.Configurable.ParameterSetup;
 using ZENDARO.Core;
 using ZENDARO.Core.Interfaces;
-using ZENDARO.Gui.Application.VectorVoltMeter.Components;
-using ZENDARO.Gui.ApplicationControllers.Interfaces;
 using ZENDARO.Gui.Common.Components;
 using ZENDARO.Gui.Common.Forms;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
-using ZENDARO.Gui.Component.DialogControl;
-using ZENDARO.Gui.Component.Messages;
 using ZENDARO.Gui.DisplayControl;
-using ZENDARO.Gui.Messages;
-using ZENDARO.Gui.SysTray;
-using ZENDARO.SysServices.Definitions;
 
 namespace ZENDARO.Gui.VectorVoltMeter
 {

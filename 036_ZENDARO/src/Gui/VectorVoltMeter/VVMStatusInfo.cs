@@ -11,7 +11,6 @@ using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Components.StatusInfoBar;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Gui.Common.Utilities;
-using ZENDARO.Gui.SharedComponents.AppContext.State.Color;
 using ZENDARO.Gui.VectorVoltMeter.Menus;
 using ZENDARO.Vna.View.VVM;
 using ZENDARO.VnaApp;
@@ -235,12 +234,12 @@ namespace ZENDARO.Gui.VectorVoltMeter
 			// Each palette holds background at index 0, font at 1 and border at 2.
 			switch (SystemControlView.ColorScheme)
 			{
-				case GuiEnum.ColorScheme.Day:
+				case GuiEnum.ColorScheme.Daytime:
 					_backColor = ColorSchemeAttributes.DayTimeColor[0];
 					_fontColor = ColorSchemeAttributes.DayTimeColor[1];
 					_borderColor = ColorSchemeAttributes.DayTimeColor[2];
 					break;
-				case GuiEnum.ColorScheme.Night:
+				case GuiEnum.ColorScheme.Nighttime:
 					_backColor = ColorSchemeAttributes.NightTimeColor[0];
 					_fontColor = ColorSchemeAttributes.NightTimeColor[1];
 					_borderColor = ColorSchemeAttributes.NightTimeColor[2];
@@ -364,7 +363,7 @@ namespace ZENDARO.Gui.VectorVoltMeter
 		[CrossThreadMethod(true)]
 		private void UpdateCWFrequency()
 		{
-			var freq = _freqView.CWFreq.ToPresentationString(TerminatorType.MHz);
+			var freq = _freqView.CWFreq.ToPresentationString(TerminatorType.FreqUnit);
 			// Only the text before the first comma is shown. If that part is empty, the previous
 			// value stays on screen.
 			var freqs = freq.Split(',');
@@ -397,13 +396,13 @@ namespace ZENDARO.Gui.VectorVoltMeter
 
 			UpdateCultureChanged();
 
-			_freqView.PropertyChanged += FrequencyViewPropertyChanged;
-			_sweepView.PropertyChanged += SweepViewPropertyChanged;
+			((INotifyPropertyChanged)_freqView).PropertyChanged += FrequencyViewPropertyChanged;
+			((INotifyPropertyChanged)_sweepView).PropertyChanged += SweepViewPropertyChanged;
 			_sweepView.AveragingCountUpdatedEvent += SweepAveragingCountUpdatedEvent;
 			ResourceManager.Instance.CultureChanged += InstanceCultureChanged;
-			SystemControlView.PropertyChanged += VVMStatusInfoPropertyChanged;
-			_rfCalView.PropertyChanged += RFCalViewPropertyChanged;
-			_vvmView.ExternalReference.PropertyChanged += ExternalReferencePropertyChanged;
+			((INotifyPropertyChanged)SystemControlView).PropertyChanged += VVMStatusInfoPropertyChanged;
+			((INotifyPropertyChanged)_rfCalView).PropertyChanged += RFCalViewPropertyChanged;
+			((INotifyPropertyChanged)_vvmView.ExternalReference).PropertyChanged += ExternalReferencePropertyChanged;
 		}
 
 		private void GatherCalStatus()
@@ -423,7 +422,7 @@ namespace ZENDARO.Gui.VectorVoltMeter
 
 			switch (_rfCalView.CalValidStatus)
 			{
-				case GuiEnum.CalValidStatus.ExistingCalIsValid:
+				case GuiEnum.CalValidStatus.Ok:
 					scratch = "OK";
 					backColor = Color.Green;
 					scratch += GetExistingCalType();
@@ -433,7 +432,7 @@ namespace ZENDARO.Gui.VectorVoltMeter
 				// Besides showing a red "X", this branch calls ForceOff on the RF cal view. Any
 				// refresh while in this state, including a colour or language change, repeats that
 				// call.
-				case GuiEnum.CalValidStatus.ExistingCalIsInvalid:
+				case GuiEnum.CalValidStatus.NotOk:
 					scratch = "X";
 					backColor = Color.Red;
 					scratch += GetExistingCalType(); 
@@ -444,13 +443,13 @@ namespace ZENDARO.Gui.VectorVoltMeter
 				// Without a stored cal, the colour follows the scheme: black for Day, orange-red
 				// for Night, and white otherwise. The text reads "OFF" when a user cal exists,
 				// else "-- --".
-				case GuiEnum.CalValidStatus.ExistingCalIsNotPresent:
+				case GuiEnum.CalValidStatus.NA:
 					switch (SystemControlView.ColorScheme)
 					{
-						case GuiEnum.ColorScheme.Day:
+						case GuiEnum.ColorScheme.Daytime:
 							backColor = Color.Black;
 							break;
-						case GuiEnum.ColorScheme.Night:
+						case GuiEnum.ColorScheme.Nighttime:
 							backColor = Color.OrangeRed;
 							break;
 					}
@@ -497,13 +496,13 @@ namespace ZENDARO.Gui.VectorVoltMeter
 		/// </summary>
 		internal override void OnDeactivation()
 		{
-			SystemControlView.PropertyChanged -= VVMStatusInfoPropertyChanged;
-			_freqView.PropertyChanged -= FrequencyViewPropertyChanged;
-			_sweepView.PropertyChanged -= SweepViewPropertyChanged;
+			((INotifyPropertyChanged)SystemControlView).PropertyChanged -= VVMStatusInfoPropertyChanged;
+			((INotifyPropertyChanged)_freqView).PropertyChanged -= FrequencyViewPropertyChanged;
+			((INotifyPropertyChanged)_sweepView).PropertyChanged -= SweepViewPropertyChanged;
 			_sweepView.AveragingCountUpdatedEvent -= SweepAveragingCountUpdatedEvent;
 			ResourceManager.Instance.CultureChanged -= InstanceCultureChanged;
-			_rfCalView.PropertyChanged -= RFCalViewPropertyChanged;
-			_vvmView.ExternalReference.PropertyChanged -= ExternalReferencePropertyChanged;
+			((INotifyPropertyChanged)_rfCalView).PropertyChanged -= RFCalViewPropertyChanged;
+			((INotifyPropertyChanged)_vvmView.ExternalReference).PropertyChanged -= ExternalReferencePropertyChanged;
 			base.OnDeactivation();
 		}
 

@@ -42,7 +42,7 @@ namespace ZENDARO.Gui.PowerMeter.ApplicationDebug
         #region Properties
         /// <summary>
         /// This is resolved on every read. When the active application of the active channel is not
-        /// AppPowerMeter, the high-accuracy power-meter view is returned. Otherwise the standard
+        /// PowerMeter, the high-accuracy power-meter view is returned. Otherwise the standard
         /// power-meter view is returned.
         /// </summary>
         private IPowerMeterView PowerMeterView
@@ -50,7 +50,7 @@ namespace ZENDARO.Gui.PowerMeter.ApplicationDebug
             get
             {
                 var currentView = SystemFactory.GetInstance().ViewController.CurrentView;
-                if (currentView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplicationType != CoreGuiEnum.ApplicationEnum.AppPowerMeter)
+                if (currentView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplicationType != CoreGuiEnum.ApplicationEnum.PowerMeter)
                 {
                     return HiAccuracyPMFactory.GetInstance().GetActiveChannelView();
                 }

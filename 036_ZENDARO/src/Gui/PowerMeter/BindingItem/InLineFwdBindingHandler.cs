@@ -4,6 +4,7 @@ using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Core.Interfaces.Common.Constants;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus.MenuItems;
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
 namespace ZENDARO.Gui.PowerMeter.BindingItem
 {
@@ -64,22 +65,22 @@ namespace ZENDARO.Gui.PowerMeter.BindingItem
             // Any value not listed below selects index 0, the same index as forward only.
             switch (bindValue)
             {
-                case (int)MeasurementModeEnum.MeasurementOnlyForward:
+                case (int)MeasurementModeEnum.FwdAveragePower:
                     _selectionButton.IValue = 0;
                     break;
-                case (int)MeasurementModeEnum.MeasurementOnlyReverse:
+                case (int)MeasurementModeEnum.CrestFactor:
                     _selectionButton.IValue = 1;
                     break;
-                case (int)MeasurementModeEnum.MeasurementAutomaticReverseType:
+                case (int)MeasurementModeEnum.BurstAverageAuto:
                     _selectionButton.IValue = 3;
                     break;
-                case (int)MeasurementModeEnum.MeasurementShuntType:
+                case (int)MeasurementModeEnum.BurstAverageManual:
                     _selectionButton.IValue = 2;
                     break;
-                case (int)MeasurementModeEnum.MeasurementSeriesType2Thru:
+                case (int)MeasurementModeEnum.CCDF:
                     _selectionButton.IValue = 5;
                     break;
-                case (int)MeasurementModeEnum.MeasurementSeriesType:
+                case (int)MeasurementModeEnum.PeakEnvelopePower:
                     _selectionButton.IValue = 4;
                     break;
                 default:
@@ -126,22 +127,22 @@ namespace ZENDARO.Gui.PowerMeter.BindingItem
             switch (state)
             {
                 case 0:
-                    CurrentValue = (int)MeasurementModeEnum.MeasurementOnlyForward;
+                    CurrentValue = (int)MeasurementModeEnum.FwdAveragePower;
                     break;
                 case 3:
-                    CurrentValue = (int)MeasurementModeEnum.MeasurementAutomaticReverseType;
+                    CurrentValue = (int)MeasurementModeEnum.BurstAverageAuto;
                     break;
                 case 2:
-                    CurrentValue = (int)MeasurementModeEnum.MeasurementShuntType;
+                    CurrentValue = (int)MeasurementModeEnum.BurstAverageManual;
                     break;
                 case 5:
-                    CurrentValue = (int)MeasurementModeEnum.MeasurementSeriesType2Thru;
+                    CurrentValue = (int)MeasurementModeEnum.CCDF;
                     break;
                 case 1:
-                    CurrentValue = (int)MeasurementModeEnum.MeasurementOnlyReverse;
+                    CurrentValue = (int)MeasurementModeEnum.CrestFactor;
                     break;
                 case 4:
-                    CurrentValue = (int)MeasurementModeEnum.MeasurementSeriesType;
+                    CurrentValue = (int)MeasurementModeEnum.PeakEnvelopePower;
                     break;
             }
         }

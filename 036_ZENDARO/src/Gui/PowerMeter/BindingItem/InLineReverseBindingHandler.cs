@@ -7,6 +7,7 @@ namespace ZENDARO.Gui.PowerMeter.BindingItem
     using ZENDARO.Common.Events;
     using ZENDARO.Core.Interfaces.Common.Constants;
     using ZENDARO.CommonGui.SharedComponents;
+    using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
     /// <summary>
     /// Maps a model value in the range 6 to 9 onto a four-position selection button, with position

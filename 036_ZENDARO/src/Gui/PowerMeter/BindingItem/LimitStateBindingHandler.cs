@@ -7,6 +7,7 @@ namespace ZENDARO.Gui.PowerMeter.BindingItem
     using ZENDARO.Gui.Common.Menus.MenuItems;
     using ZENDARO.Common.Events;
     using ZENDARO.CommonGui.SharedComponents;
+    using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
     /// <summary>
     /// Links a two-state button to a boolean-like limit value with inverted indices. Model zero

@@ -7,6 +7,7 @@ namespace ZENDARO.Gui.PowerMeter.BindingItem
     using ZENDARO.Gui.Common.Menus.MenuItems;
     using ZENDARO.Common.Events;
     using ZENDARO.CommonGui.SharedComponents;
+    using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
     /// <summary>
     /// Uses the same inverted mapping as the other toggle handlers. Model zero shows button state

@@ -7,6 +7,7 @@ namespace ZENDARO.Gui.PowerMeter.BindingItem
     using ZENDARO.Gui.Common.Menus.MenuItems;
     using ZENDARO.Common.Events;
     using ZENDARO.CommonGui.SharedComponents;
+    using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
     /// <summary>
     /// Run mode uses inverted indices. Model zero or false shows button state 1, and a nonzero or

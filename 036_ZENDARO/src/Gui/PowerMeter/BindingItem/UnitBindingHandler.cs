@@ -7,6 +7,7 @@ namespace ZENDARO.Gui.PowerMeter.BindingItem
     using ZENDARO.Common.Events;
     using static ZENDARO.Common.PowerMeterTerminator;
     using ZENDARO.CommonGui.SharedComponents;
+    using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
     /// <summary>
     /// Unit toggle with a direct mapping. Model 0 shows state 0, and any other unit shows state 1.

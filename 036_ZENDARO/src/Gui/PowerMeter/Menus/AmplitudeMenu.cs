@@ -12,6 +12,8 @@ namespace ZENDARO.Gui.PowerMeter.Menus
     using ZENDARO.Common.Events;
     using ZENDARO.PowerMeter.View;
     using PowerMeterUnitTerminatorType = ZENDARO.Common.PowerMeterTerminator.TerminatorType;
+    using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
+    using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
     
 
     /// <summary>
@@ -213,7 +215,7 @@ namespace ZENDARO.Gui.PowerMeter.Menus
                 // view held at that moment.
                 _menuOffset.BindingData = new Binding("DataValue", _powerMeterView, "OffsetValue");
                 MenuCtrl.ActivateParameterEntryBox(_menuOffset.Header, _menuOffset.BindingData,
-                                                   TerminatorType.OFFSET_TERMINATOR);
+                                                   TerminatorType.PowerUnit);
             }
             else
             {
@@ -231,10 +233,10 @@ namespace ZENDARO.Gui.PowerMeter.Menus
                 _menuMin.BindingData = new Binding("DataValue", _powerMeterView, "MinAmplitude");
                 // The terminator follows the current unit. In dBm, negative entries such as -30
                 // are enabled. In Watts, only positive entries are allowed.
-                var tt = TerminatorType.POSITIVE_ENABLE_TERMINATOR;
+                var tt = TerminatorType.WattUnit;
                 if (_powerMeterView.Unit == PowerMeterUnitTerminatorType.dBm)
                 {
-                    tt = TerminatorType.NEGATIVE_ENABLE_TERMINATOR;
+                    tt = TerminatorType.AbsolutePowerUnit;
                 }
                 MenuCtrl.ActivateParameterEntryBox(_menuMin.Header, _menuMin.BindingData, tt);
             }
@@ -252,10 +254,10 @@ namespace ZENDARO.Gui.PowerMeter.Menus
                 // Same rule as the minimum. Negative entries are allowed only while the unit is
                 // dBm.
                 _menuMax.BindingData = new Binding("DataValue", _powerMeterView, "MaxAmplitude");
-                var tt = TerminatorType.POSITIVE_ENABLE_TERMINATOR;
+                var tt = TerminatorType.WattUnit;
                 if (_powerMeterView.Unit == PowerMeterUnitTerminatorType.dBm)
                 {
-                    tt = TerminatorType.NEGATIVE_ENABLE_TERMINATOR;
+                    tt = TerminatorType.AbsolutePowerUnit;
                 }
                 MenuCtrl.ActivateParameterEntryBox(_menuMax.Header, _menuMax.BindingData, tt);
             }

@@ -10,6 +10,7 @@ namespace ZENDARO.Gui.PowerMeter.Menus
     using static ZENDARO.Common.Terminator;
     using ZENDARO.PowerMeter.View;
     using ZENDARO.Common.Events;
+    using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
     /// <summary>
     /// Calibration menu holding a single Zero toggle bound to the view's Zero property.

@@ -1,6 +1,5 @@
 using ZENDARO.CommonGui.SharedComponents;
 using ZENDARO.Gui.Common;
-using ZENDARO.Gui.Common.Enumerations;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;

@@ -3,13 +3,12 @@ using System.Windows.Forms;
 using ZENDARO.Common.Events;
 using static ZENDARO.Common.Terminator;
 using ZENDARO.Gui.Common;
-using ZENDARO.Gui.Common.ConnectionForm;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
-using ZENDARO.PowerMeter.Public;
 using ZENDARO.PowerMeter.View;
 using ZENDARO.SysServices;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
 
 namespace ZENDARO.Gui.PowerMeter.Menus
 {
@@ -72,7 +71,7 @@ namespace ZENDARO.Gui.PowerMeter.Menus
                 // A new binding is made on every click, so it always targets whichever view is set
                 // at that moment.
                 _menuFrequency.BindingData = new Binding("DataValue", _powerMeterView, "TargetFrequency");
-                MenuCtrl.ActivateParameterEntryBox(_menuFrequency.Header, _menuFrequency.BindingData, TerminatorType.MHz);
+                MenuCtrl.ActivateParameterEntryBox(_menuFrequency.Header, _menuFrequency.BindingData, TerminatorType.FreqUnit);
             }
         }
 

@@ -5,7 +5,6 @@ using ZENDARO.Common.MessageCenters;
 using ZENDARO.Core.CrossCutting;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Gui.Common.Menus.MenuItems;
-using ZENDARO.Gui.PowerMeter.DisplayControl;
 using ZENDARO.PowerMeter.View;
 using PostSharp.Aspects;
 using PostSharp.Aspects.Internals;

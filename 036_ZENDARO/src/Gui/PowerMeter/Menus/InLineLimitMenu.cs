@@ -4,7 +4,6 @@ using static ZENDARO.Common.Terminator;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.PowerMeter.BindingItem;
-using ZENDARO.Gui.PowerMeter.DisplayControl;
 using ZENDARO.PowerMeter.View;
 
 namespace ZENDARO.Gui.PowerMeter.Menus

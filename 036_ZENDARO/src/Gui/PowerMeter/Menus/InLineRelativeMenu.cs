@@ -1,7 +1,6 @@
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.PowerMeter.BindingItem;
-using ZENDARO.Gui.PowerMeter.DisplayControl;
 using ZENDARO.PowerMeter.View;
 
 namespace ZENDARO.Gui.PowerMeter.Menus

@@ -5,7 +5,6 @@ using static ZENDARO.Common.Terminator;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.PowerMeter.BindingItem;
-using ZENDARO.Gui.PowerMeter.DisplayControl;
 using ZENDARO.PowerMeter.View;
 
 namespace ZENDARO.Gui.PowerMeter.Menus
@@ -131,7 +130,7 @@ namespace ZENDARO.Gui.PowerMeter.Menus
                 MenuCtrl.ActivateParameterEntryBox
                     (_menuOffset.Header,
                     _menuOffset.BindingData,
-                     TerminatorType.Decimal);
+                     TerminatorType.FloatNone);
             }
             else
             {

@@ -3,16 +3,16 @@ using System.Windows.Forms;
 using ZENDARO.Common.Events;
 using static ZENDARO.Common.Terminator;
 using ZENDARO.Gui.Common;
-using ZENDARO.Gui.Common.ConnectionForm;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.PowerMeter.BindingItem;
-using ZENDARO.PowerMeter.Public;
 using ZENDARO.PowerMeter.View;
 using ZENDARO.SysServices;
 using ZENDARO.CommonGui.SharedComponents;
 using PowerMeterTerminatorType = ZENDARO.Common.PowerMeterTerminator.TerminatorType;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
 namespace ZENDARO.Gui.PowerMeter.Menus
 {
@@ -124,7 +124,7 @@ namespace ZENDARO.Gui.PowerMeter.Menus
                 // Unit is read at click time: WATT gives a Watt entry box, every other unit gives
                 // dBm, so limits are typed in the view's current unit.
                 TerminatorType terminatorType = TerminatorType.dBm;
-                if (_powerMeterView.Unit == PowerMeterTerminatorType.WATT)
+                if (_powerMeterView.Unit == PowerMeterTerminatorType.Watts)
                 {
                     terminatorType = TerminatorType.Watt;
                 }
@@ -139,7 +139,7 @@ namespace ZENDARO.Gui.PowerMeter.Menus
                 // Same unit rule as the upper limit; here the binding is built after the unit is
                 // chosen, which makes no difference since neither step uses the other.
                 TerminatorType terminatorType = TerminatorType.dBm;
-                if (_powerMeterView.Unit == PowerMeterTerminatorType.WATT)
+                if (_powerMeterView.Unit == PowerMeterTerminatorType.Watts)
                 {
                     terminatorType = TerminatorType.Watt;
                 }

@@ -135,14 +135,14 @@ namespace ZENDARO.Gui.PowerMeter.Menus
             get
             {
                 // Re-read on every access from the active channel, so it can differ between calls.
-                // Any application type other than Pwr falls back to the HiPwr factory.
+                // Any application type other than PowerMeter falls back to the HiAccuracyPM factory.
                 switch (SystemFactory.GetInstance().ViewController.CurrentView.ChannelCollection.ActiveChannel
                     .ApplicationCollection.ActiveApplicationType)
                 {
-                    case CoreGuiEnum.ApplicationEnum.Pwr:
+                    case CoreGuiEnum.ApplicationEnum.PowerMeter:
                         return PowerMeterFactory.GetInstance().GetActiveChannelView();
 
-                    case CoreGuiEnum.ApplicationEnum.HiPwr:
+                    case CoreGuiEnum.ApplicationEnum.HiAccuracyPM:
                         return HiAccuracyPMFactory.GetInstance().GetActiveChannelView();
                 }
 
@@ -277,7 +277,7 @@ namespace ZENDARO.Gui.PowerMeter.Menus
             // inactive, whatever sensor is attached.
             if (Main_Gui.AppMode == ApplicationMenus.MenuHiPm)
             {
-                IsInLineSensorActive = (PowerMeterView.CurrentSensorType == SensorType.InLine);
+                IsInLineSensorActive = (PowerMeterView.CurrentSensorType == SensorType.InLineSensor);
             }
             else
             {
@@ -395,7 +395,7 @@ namespace ZENDARO.Gui.PowerMeter.Menus
 
             UpdateSensorActivity();
 
-            _currentView.PropertyChanged += PowerMeterViewPropertyChanged;
+            ((INotifyPropertyChanged)_currentView).PropertyChanged += PowerMeterViewPropertyChanged;
             _currentView.SensorConnectedEvent += PowerMeterViewSensorConnectedEvent;
         }
 
@@ -415,7 +415,7 @@ namespace ZENDARO.Gui.PowerMeter.Menus
 
             // Unsubscribes from the view captured at bind time, not from PowerMeterView. The
             // active channel may have changed since then.
-            _currentView.PropertyChanged -= PowerMeterViewPropertyChanged;
+            ((INotifyPropertyChanged)_currentView).PropertyChanged -= PowerMeterViewPropertyChanged;
 
             _currentView.SensorConnectedEvent -= PowerMeterViewSensorConnectedEvent;
 

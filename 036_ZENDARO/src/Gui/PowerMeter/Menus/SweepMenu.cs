@@ -3,15 +3,15 @@ using System.Windows.Forms;
 using ZENDARO.Common.Events;
 using static ZENDARO.Common.Terminator;
 using ZENDARO.Gui.Common;
-using ZENDARO.Gui.Common.ConnectionForm;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.PowerMeter.BindingItem;
-using ZENDARO.PowerMeter.Public;
 using ZENDARO.PowerMeter.View;
 using ZENDARO.SysServices;
 using ZENDARO.CommonGui.SharedComponents;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
 namespace ZENDARO.Gui.PowerMeter.Menus
 {

@@ -394,7 +394,7 @@ namespace ZENDARO.Gui.PowerMeter.SensorSettings
                     updateBinding = new Binding("DataValue", _sensorView, "DutyCycle");
                     // The terminator sets the unit offered in the entry box: percent for duty
                     // cycle and dBm for the CCDF threshold.
-                    terminatorType = TerminatorType.PERCENTAGE;
+                    terminatorType = TerminatorType.Percent;
                     parameterToUpdate = ResourceManager.Instance.GetString("DutyCycle");
                     break;
 
@@ -404,7 +404,7 @@ namespace ZENDARO.Gui.PowerMeter.SensorSettings
 
                 case 3:
                     updateBinding = new Binding("DataValue", _sensorView, "CCDFThreshold");
-                    terminatorType = TerminatorType.DBM;
+                    terminatorType = TerminatorType.AbsolutePowerUnit;
                     parameterToUpdate = ResourceManager.Instance.GetString("CCDFThreshold");
                     break;
 

@@ -70,7 +70,7 @@ namespace ZENDARO.Gui.VIP.AutoFilenameSettings
             // IncludeDateCheckBox
             // 
             this.IncludeDateCheckBox.Font = new System.Drawing.Font("Arial", 11F, System.Drawing.FontStyle.Regular);
-            this.IncludeDateCheckBox.ImageAlignment = EvreRex.TransparentControls.Alignment.Left;
+            this.IncludeDateCheckBox.ImageAlignment = EvreRex.Common.Layout.Alignment.Left;
             this.IncludeDateCheckBox.ImageResxChecked = "ZENDARO.Gui.Resources.checked.png";
             this.IncludeDateCheckBox.ImageResxUnchecked = "ZENDARO.Gui.Resources.unchecked.png";
             this.IncludeDateCheckBox.ImageUncheckedDesignerOnly = ((System.Drawing.Bitmap)(resources.GetObject("IncludeDateCheckBox.ImageUncheckedDesignerOnly")));

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Core.Interfaces;
-using ZENDARO.Core.Interfaces.View;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Components.FileExplorer;
 using ZENDARO.Gui.Common.Components.KeyboardControl;

@@ -4,11 +4,11 @@ using System.Windows.Forms;
 using ZENDARO.Common.Events;
 using ZENDARO.Core;
 using ZENDARO.Core.Interfaces;
-using ZENDARO.Core.Interfaces.View;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Forms.Dialogs;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
 
 namespace ZENDARO.Gui.VIP.AutoFilenameSettings
 {

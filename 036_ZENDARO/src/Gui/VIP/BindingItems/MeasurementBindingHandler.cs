@@ -1,5 +1,4 @@
 using ZENDARO.CommonGui.SharedComponents;
-using ZENDARO.CommonGui.SharedComponents.UserRispond;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Common.Events;
@@ -118,7 +117,7 @@ namespace ZENDARO.Gui.VIP.BindingItems
             switch (e.Arg1)
             {
                 case 1:
-                    measType = VIPEnum.MeasurementType.PQ;
+                    measType = VIPEnum.MeasurementType.Captured;
                     break;
                 case 0:
                     if (!VIPView.DeviceConnected)
@@ -132,25 +131,25 @@ namespace ZENDARO.Gui.VIP.BindingItems
                         msgBox.Text = "No USB probe detected.  Please check connection and try again.";
                         msgBox.DefaultButton = 0;
                         msgBox.ShowDialog(_menuCtrl.DialogHandler.ControlParent);
-                        MessageCenter.Instance.LogMessage(SourceEnum.File, MessageEnum.FileNotFound);
-                        // The switch to AdcFit is refused, so the button is set back to 1, the
+                        MessageCenter.Instance.LogMessage(SourceEnum.SysService, MessageEnum.FileNotExist);
+                        // The switch to live is refused, so the button is set back to 1, the
                         // value HandleDataFormat shows for modes 1 and 2.
                         _menuButton.IValue = 1;
                         return;
                     }
                     else
-                        measType = VIPEnum.MeasurementType.AdcFit;
+                        measType = VIPEnum.MeasurementType.Live;
                     break;
             }  
             if (VIPView.Measurement.MeasurementType != measType)
             {
-                if (measType == VIPEnum.MeasurementType.PQ)
+                if (measType == VIPEnum.MeasurementType.Captured)
                 {
                     // Removing before adding keeps a single subscription when the mode is switched
                     // again before the previous capture completes.
                     VIPView.Measurement.CaptureCompletedEvent -= MeasurementCaptureCompletedEvent;
                     VIPView.Measurement.CaptureCompletedEvent += MeasurementCaptureCompletedEvent;
-                    _menuCtrl.DialogHandler.SendMessage("Capturing. Please wait....", DisplayModeEnum.Transient, SsEnums.EventLogNameEnum.App);
+                    _menuCtrl.DialogHandler.SendMessage("Capturing. Please wait....", DisplayModeEnum.Transient, SsEnums.EventLogNameEnum.Operation);
                 }
                 // ProcessingState is cleared when the capture completes or when the video status
                 // changes.

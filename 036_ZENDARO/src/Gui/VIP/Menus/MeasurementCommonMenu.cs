@@ -121,7 +121,7 @@ namespace ZENDARO.Gui.VIP.Menus
             // measurement type is already selected.
             if (capturedFirst)
             {
-                VIPView.Measurement.MeasurementType = MeasurementType.AutoA;
+                VIPView.Measurement.MeasurementType = MeasurementType.Captured;
             }
             // Subscribe before calling Analyze so that a completion raised during the call is not
             // missed. The handler unsubscribes itself, so each press gets exactly one
@@ -149,7 +149,7 @@ namespace ZENDARO.Gui.VIP.Menus
              {
                  if (VIPView.Measurement.ImageCaptured)
                  {
-                     MenuCtrl.DialogHandler.SendMessage("Analyzing. Please wait...", DisplayModeEnum.Normal, EventLogNameEnum.Application);
+                     MenuCtrl.DialogHandler.SendMessage("Analyzing. Please wait...", DisplayModeEnum.Always, EventLogNameEnum.Operation);
                      ((VIPMenuController)MenuCtrl).ProcessingState = true;
                      PerformAnalyze(false);
                  }
@@ -159,7 +159,7 @@ namespace ZENDARO.Gui.VIP.Menus
                      MenuCtrl.DialogHandler.Beep();
 
                      var msgBox = MenuCtrl.DialogHandler.MsgBox;
-                     if (VIPView.VideoStatus == VideoStatus.Off)
+                     if (VIPView.VideoStatus == VideoStatus.NoVideo)
                      {
                          msgBox.Buttons = new string[] { "Dismiss" };
                          msgBox.AutoCloseDelay = 5;
@@ -182,7 +182,7 @@ namespace ZENDARO.Gui.VIP.Menus
                          // other index, does nothing.
                          if (msgBox.ClickedButtonIndex == 0)
                          {// Capture and Analyze
-                             MenuCtrl.DialogHandler.SendMessage("Analyzing. Please wait...", DisplayModeEnum.Normal, EventLogNameEnum.Application);
+                             MenuCtrl.DialogHandler.SendMessage("Analyzing. Please wait...", DisplayModeEnum.Always, EventLogNameEnum.Operation);
                              ((VIPMenuController)MenuCtrl).ProcessingState = true;
 
                              PerformAnalyze(true);

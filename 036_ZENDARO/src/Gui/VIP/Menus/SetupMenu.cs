@@ -105,24 +105,24 @@ namespace ZENDARO.Gui.VIP.Menus
             // UpdateTipTypeList refills this same instance once ViewSetup is available.
             TipTypeViewToString = new Dictionary<string, VIPEnum.TipType>
             {
-                {VIPMenuEnum.TipTypeNameString[VIPEnum.TipType.ScAngledPcFemale],           VIPEnum.TipType.ScAngledPcFemale},      // SC Angled Physical Contact Female
-                {VIPMenuEnum.TipTypeNameString[VIPEnum.TipType.ScPcFemale],                 VIPEnum.TipType.ScPcFemale},            // SC Physical Contact Female
-                {VIPMenuEnum.TipTypeNameString[VIPEnum.TipType.LcPcFemale],                 VIPEnum.TipType.LcPcFemale},            // LC Physical Contact Female
-                {VIPMenuEnum.TipTypeNameString[VIPEnum.TipType.FcPcFemale],                 VIPEnum.TipType.FcPcFemale},            // FC Physical Contact Female
-                {VIPMenuEnum.TipTypeNameString[VIPEnum.TipType.UniversalAngledPc_2_5mm],    VIPEnum.TipType.UniversalAngledPc_2_5mm},// Universal 2.5 mm Angled Physical Contact Male 
-                {VIPMenuEnum.TipTypeNameString[VIPEnum.TipType.UniversalPc_2_5mm],          VIPEnum.TipType.UniversalPc_2_5mm},     // Universal 2.5 mm Physical Contact Male
-                {VIPMenuEnum.TipTypeNameString[VIPEnum.TipType.UniversalPcMale_1_25mm],     VIPEnum.TipType.UniversalPcMale_1_25mm},// Universal 1.25 mm Physical Contact 
+                {VIPMenuEnum.TipTypeNameString[VIPEnum.TipType.SC_APC_F],           VIPEnum.TipType.SC_APC_F},      // SC Angled Physical Contact Female
+                {VIPMenuEnum.TipTypeNameString[VIPEnum.TipType.SC_PC_F],                 VIPEnum.TipType.SC_PC_F},            // SC Physical Contact Female
+                {VIPMenuEnum.TipTypeNameString[VIPEnum.TipType.LC_PC_F],                 VIPEnum.TipType.LC_PC_F},            // LC Physical Contact Female
+                {VIPMenuEnum.TipTypeNameString[VIPEnum.TipType.FC_PC_F],                 VIPEnum.TipType.FC_PC_F},            // FC Physical Contact Female
+                {VIPMenuEnum.TipTypeNameString[VIPEnum.TipType.TwoPtFiveAPC_M],    VIPEnum.TipType.TwoPtFiveAPC_M},// Universal 2.5 mm Angled Physical Contact Male 
+                {VIPMenuEnum.TipTypeNameString[VIPEnum.TipType.TwoPtFivePC_M],          VIPEnum.TipType.TwoPtFivePC_M},     // Universal 2.5 mm Physical Contact Male
+                {VIPMenuEnum.TipTypeNameString[VIPEnum.TipType.OnePtTwoFivePC_M],     VIPEnum.TipType.OnePtTwoFivePC_M},// Universal 1.25 mm Physical Contact 
             };
 
             // Built the same way as the tip map, but never refreshed from ViewSetup, so this set
             // of five profiles is what the dialog lists.
             TestProfileViewToString = new Dictionary<string, VIPEnum.TestProfile>
             {
-                {VIPMenuEnum.TestProfileNameString[VIPEnum.TestProfile.SingleModePC_RL_45], VIPEnum.TestProfile.SingleModePC_RL_45},
-                {VIPMenuEnum.TestProfileNameString[VIPEnum.TestProfile.SingleModeAPC], VIPEnum.TestProfile.SingleModeAPC},
-                {VIPMenuEnum.TestProfileNameString[VIPEnum.TestProfile.SingleModePC_RL_25], VIPEnum.TestProfile.SingleModePC_RL_25},
-                {VIPMenuEnum.TestProfileNameString[VIPEnum.TestProfile.MultiMode_62_5], VIPEnum.TestProfile.MultiMode_62_5},
-                {VIPMenuEnum.TestProfileNameString[VIPEnum.TestProfile.MultiMode_50], VIPEnum.TestProfile.MultiMode_50},
+                {VIPMenuEnum.TestProfileNameString[VIPEnum.TestProfile.SM_PC_GreaterThan45], VIPEnum.TestProfile.SM_PC_GreaterThan45},
+                {VIPMenuEnum.TestProfileNameString[VIPEnum.TestProfile.SM_APC], VIPEnum.TestProfile.SM_APC},
+                {VIPMenuEnum.TestProfileNameString[VIPEnum.TestProfile.SM_PC_GreaterThan25], VIPEnum.TestProfile.SM_PC_GreaterThan25},
+                {VIPMenuEnum.TestProfileNameString[VIPEnum.TestProfile.MM_PC62pt5], VIPEnum.TestProfile.MM_PC62pt5},
+                {VIPMenuEnum.TestProfileNameString[VIPEnum.TestProfile.MM_PC50], VIPEnum.TestProfile.MM_PC50},
             };
         }
 
@@ -229,7 +229,7 @@ namespace ZENDARO.Gui.VIP.Menus
                                     
                                                     }
                               }
-                          });
+                          }, 0);
             _autoAnalyzeBindingHandler.DataBinding = toggleButton.BindingData;
         }
 
@@ -252,7 +252,7 @@ namespace ZENDARO.Gui.VIP.Menus
                                     
                                                     }
                               }
-                          });
+                          }, 0);
             _autoFilenameBindingHandler.DataBinding = toggleButton.BindingData;
         }
 

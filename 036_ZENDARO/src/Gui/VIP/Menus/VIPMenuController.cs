@@ -5,7 +5,6 @@ using ZENDARO.Configurable;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Components.Menus;
-using ZENDARO.Gui.Interface;
 using ZENDARO.Gui.VIP.AutoFilenameSettings;
 using ZENDARO.Gui.VIP.BindingItems;
 using ZENDARO.Gui.VIP.ReportGenerator;
@@ -131,7 +130,7 @@ namespace ZENDARO.Gui.VIP.Menus
 
         public bool IsKittyHawk()
         {
-            bool retVal = SystemConfigurable.InstrumentName == InstrumentEnum.Kitty_Hawk;
+            bool retVal = SystemConfigurable.InstrumentName == InstrumentEnum.KittyHawk;
             return retVal;
         }
 
@@ -196,59 +195,59 @@ namespace ZENDARO.Gui.VIP.Menus
             if (IsKittyHawk())
             {
                 // Applies to Kitty Hawk only; other instruments map this key to a quick snapshot.
-                _menusKeyMapping.Add(MenuKeysCode.FRONT_PANEL_12,
+                _menusKeyMapping.Add(MenuKeysCode.NUMERIC_KEY_4,
                     () =>
                     {
                         //ProbeControl on selected
                         primaryMenu.SelectedItem = 1;
                         return true;
                     });
-                _menusKeyMapping.Add(MenuKeysCode.HARDKEY_9,
+                _menusKeyMapping.Add(MenuKeysCode.NUMERIC_KEY_1,
                     () =>
                         {
                             primaryMenu.AllMenuInactive();
                             ActiveMenuKeyName = SharedMenusString[(Int32)SharedMenusEnum.SetupMenuName];
                             return true;
                         });
-                _menusKeyMapping.Add(MenuKeysCode.HARDKEY_10,
+                _menusKeyMapping.Add(MenuKeysCode.NUMERIC_KEY_2,
                     () =>
                     {
                         DialogHandler.Beep();
                         return true;
                     });
-                _menusKeyMapping.Add(MenuKeysCode.HARDKEY_11,
+                _menusKeyMapping.Add(MenuKeysCode.NUMERIC_KEY_3,
                     () =>
                     {
                         DialogHandler.Beep();
                         return true;
                     });
-                _menusKeyMapping.Add(MenuKeysCode.FRONT_PANEL_13,
+                _menusKeyMapping.Add(MenuKeysCode.NUMERIC_KEY_5,
                     () =>
                     {
                         DialogHandler.Beep();
                         return true;
                     });
-                _menusKeyMapping.Add(MenuKeysCode.FRONT_PANEL_14,
+                _menusKeyMapping.Add(MenuKeysCode.NUMERIC_KEY_6,
                     () =>
                     {
                         DialogHandler.Beep();
                         return true;
                     });
-                _menusKeyMapping.Add(MenuKeysCode.FRONT_PANEL_15,
+                _menusKeyMapping.Add(MenuKeysCode.NUMERIC_KEY_7,
                     () =>
                     {
                         primaryMenu.AllMenuInactive();
                         ActiveMenuKeyName = SharedMenusString[(Int32)SharedMenusEnum.SaveAndRecallMenuName];
                         return true;
                     });
-                _menusKeyMapping.Add(MenuKeysCode.FRONT_PANEL_16,
+                _menusKeyMapping.Add(MenuKeysCode.NUMERIC_KEY_8,
                     () =>
                     {
                         primaryMenu.AllMenuInactive();
                         ActiveMenuKeyName = SharedMenusString[(Int32)SharedMenusEnum.SystemMenuName];
                         return true;
                     });
-                _menusKeyMapping.Add(MenuKeysCode.FRONT_PANEL_17,
+                _menusKeyMapping.Add(MenuKeysCode.NUMERIC_KEY_9,
                     () =>
                     {
                         DialogHandler.ActiveType = DialogType.ModeSelector;
@@ -257,57 +256,57 @@ namespace ZENDARO.Gui.VIP.Menus
             }
             else
             {
-                _menusKeyMapping.Add(MenuKeysCode.HARDKEY_9,
+                _menusKeyMapping.Add(MenuKeysCode.NUMERIC_KEY_1,
                     () =>
                         {
                             primaryMenu.AllMenuInactive();
                             ActiveMenuKeyName = SharedMenusString[(Int32)SharedMenusEnum.SaveAndRecallMenuName];
                             return true;
                         });
-                _menusKeyMapping.Add(MenuKeysCode.FRONT_PANEL_10,
+                _menusKeyMapping.Add(MenuKeysCode.NUMERIC_KEY_2,
                     () =>
                     {
                         DialogHandler.ActiveType = DialogType.TouchScreen;
                         return true;
                     });
-                _menusKeyMapping.Add(MenuKeysCode.FRONT_PANEL_11,
+                _menusKeyMapping.Add(MenuKeysCode.NUMERIC_KEY_3,
                     () =>
                     {
                         DialogHandler.Beep();
                         return true;
                     });
-                _menusKeyMapping.Add(MenuKeysCode.FRONT_PANEL_12,
+                _menusKeyMapping.Add(MenuKeysCode.NUMERIC_KEY_4,
                     () =>
                     {
                         DialogHandler.QuickSnapshot();
                         return true;
                     });
-                _menusKeyMapping.Add(MenuKeysCode.FRONT_PANEL_13,
+                _menusKeyMapping.Add(MenuKeysCode.NUMERIC_KEY_5,
                     () =>
                     {
                         DialogHandler.Beep();
                         return true;
                     });
-                _menusKeyMapping.Add(MenuKeysCode.FRONT_PANEL_14,
+                _menusKeyMapping.Add(MenuKeysCode.NUMERIC_KEY_6,
                     () =>
                     {
                         DialogHandler.Beep();
                         return true;
                     });
-                _menusKeyMapping.Add(MenuKeysCode.FRONT_PANEL_15,
+                _menusKeyMapping.Add(MenuKeysCode.NUMERIC_KEY_7,
                     () =>
                     {
                         DialogHandler.ActiveType = DialogType.SaveFile;
                         return true;
                     });
-                _menusKeyMapping.Add(MenuKeysCode.FRONT_PANEL_16,
+                _menusKeyMapping.Add(MenuKeysCode.NUMERIC_KEY_8,
                     () =>
                         {
                             primaryMenu.AllMenuInactive();
                             ActiveMenuKeyName = SharedMenusString[(Int32)SharedMenusEnum.SystemMenuName];
                             return true;
                         });
-                _menusKeyMapping.Add(MenuKeysCode.FRONT_PANEL_17,
+                _menusKeyMapping.Add(MenuKeysCode.NUMERIC_KEY_9,
                     () =>
                         {
                             primaryMenu.AllMenuInactive();
@@ -355,7 +354,7 @@ namespace ZENDARO.Gui.VIP.Menus
                                     {
                                         {(Int32)VIPMenuEnum.VIPMenuPanels.Setup, CreateSetupMenus},
                                         {(Int32)VIPMenuEnum.VIPMenuPanels.Measurement, CreateMeasurementMenus},
-                                        {(Int32)VIPMenuEnum.VIPMenuPanels.SaveRecallMenu, CreateSaveRecallMenus},
+                                        {(Int32)VIPMenuEnum.VIPMenuPanels.SaveRecall, CreateSaveRecallMenus},
                                         {(Int32)VIPMenuEnum.VIPMenuPanels.Report, CreateReportMenus}
                                     };
         }

@@ -12,6 +12,7 @@ using ZENDARO.Gui.Common.Interfaces;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Common.Events;
 using ZENDARO.SysServices;
+using Alignment = EvreRex.Common.Layout.Alignment;
 
 namespace ZENDARO.Gui.VIP.ReportGenerator
 {

@@ -72,31 +72,31 @@ namespace ZENDARO.Gui.VIP.ReportGenerator
             //
             // IncludeResultCheckBox
             //
-            this.IncludeResultCheckBox.ImageAlignment = EvreRex.TransparentControls.Alignment.Left;
+            this.IncludeResultCheckBox.ImageAlignment = EvreRex.Common.Layout.Alignment.Left;
             //
             // IncludeDetailCheckBox
             //
-            this.IncludeDetailCheckBox.ImageAlignment = EvreRex.TransparentControls.Alignment.Left;
+            this.IncludeDetailCheckBox.ImageAlignment = EvreRex.Common.Layout.Alignment.Left;
             //
             // IncludeCurrentCheckBox
             //
-            this.IncludeCurrentCheckBox.ImageAlignment = EvreRex.TransparentControls.Alignment.Left;
+            this.IncludeCurrentCheckBox.ImageAlignment = EvreRex.Common.Layout.Alignment.Left;
             //
             // itemStyleCheckBox
             //
-            itemStyleCheckBox.Alignment = EvreRex.Alignment.Left;
+            itemStyleCheckBox.Alignment = EvreRex.Common.Layout.Alignment.Left;
             itemStyleCheckBox.TImageList = this.CheckBoxImageList;
             //
             // itemStyleText
             //
-            itemStyleText.Alignment = EvreRex.Alignment.Left;
+            itemStyleText.Alignment = EvreRex.Common.Layout.Alignment.Left;
             itemStyleText.MarginLeft = 40;
             this.touchList1.GatheringItemEvent += new EvreRex.GatheringItemEventHandler(this.TouchList1GatheringItemEvent);
             this.touchList1.RowItemClicked += new EvreRex.RowItemClickedEventHandler(this.TouchList1RowItemClicked);
             //
             // HeaderCheckBox
             //
-            this.HeaderCheckBox.ImageAlignment = EvreRex.TransparentControls.Alignment.Left;
+            this.HeaderCheckBox.ImageAlignment = EvreRex.Common.Layout.Alignment.Left;
             //
             // tLabel1
             //

@@ -8,6 +8,7 @@ using ZENDARO.Gui.Common.Forms.Dialogs;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.VIP.App;
 using ZENDARO.VIP.View;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
 
 namespace ZENDARO.Gui.VIP.ReportGenerator
 {

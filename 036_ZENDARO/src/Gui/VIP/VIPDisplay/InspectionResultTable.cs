@@ -5,6 +5,8 @@ using System.Windows.Forms;
 using System.Drawing;
 using EvreRex;
 using ZENDARO.VIP.App;
+using RowStyle = EvreRex.RowStyle;
+using Alignment = EvreRex.Common.Layout.Alignment;
 
 
 namespace ZENDARO.Gui.VIP.VIPDisplay
@@ -370,7 +372,7 @@ namespace ZENDARO.Gui.VIP.VIPDisplay
 						break;
 					case "Defects":
 						// Core shows the raw value. The other zones show PASS or FAIL.
-						if (item.RowType == ItemStyleType.Core)
+						if (item.RowType == VIPTableRowTypes.Core)
 						{
 							rvalue = item.Defects;
 						}
@@ -397,7 +399,7 @@ namespace ZENDARO.Gui.VIP.VIPDisplay
 						rvalue = item.DefectArea;
 						break;
 					case "Scratches":
-						if (item.RowType == ItemStyleType.Core)
+						if (item.RowType == VIPTableRowTypes.Core)
 						{
 							rvalue = item.Scratches;
 						}

@@ -65,11 +65,11 @@ namespace ZENDARO.Gui.VIP.VIPDisplay
                     FileLabel.Text = "File: Not Saved";
                     FileLabel.ForeColor = Color.Red;
                     break;
-                case VIPEnum.FileState.SavedToUsb:
+                case VIPEnum.FileState.Saved:
                     FileLabel.Text = "File Saved to: " + VIPView.Measurement.ActiveFileName;
                     FileLabel.ForeColor = Color.Green;
                     break;
-                case VIPEnum.FileState.LoadedFromUsb:
+                case VIPEnum.FileState.Loaded:
                     FileLabel.Text = "File Loaded from: " + VIPView.Measurement.ActiveFileName;
                     FileLabel.ForeColor = Color.Green;
                     break;
@@ -220,24 +220,24 @@ namespace ZENDARO.Gui.VIP.VIPDisplay
         {
             // Still-image statuses are ignored here. Only losing the device or starting the stream
             // refreshes the display.
-            if (VIPView.VideoStatus == VIPEnum.VideoStatus.NoVideoDevice || VIPView.VideoStatus == VIPEnum.VideoStatus.StreamRunning)
+            if (VIPView.VideoStatus == VIPEnum.VideoStatus.NoVideo || VIPView.VideoStatus == VIPEnum.VideoStatus.Live)
                 UpdateDisplayEvent(sender, e);
         }
 
         [CrossThreadMethod(true)]
         private void UpdateStatusConnection()
         {
-            if (VIPView.VideoStatus == VIPEnum.VideoStatus.NoVideoDevice)
+            if (VIPView.VideoStatus == VIPEnum.VideoStatus.NoVideo)
                 DialogsManager.SendMessage("No USB Probe Detected.");
             else                
-                DialogsManager.SendMessage();
+                DialogsManager.SendMessage("");
         }
 
         [CrossThreadMethod(true)]
         private void ClearConnectionStatus()
         {
-            if (VIPView.VideoStatus == VIPEnum.VideoStatus.NoVideoDevice)
-                DialogsManager.SendMessage();
+            if (VIPView.VideoStatus == VIPEnum.VideoStatus.NoVideo)
+                DialogsManager.SendMessage("");
         }
 
         private void UpdateDisplayEvent(object sender, EventArgs e)
@@ -340,21 +340,21 @@ namespace ZENDARO.Gui.VIP.VIPDisplay
         {
             switch (videoStatus)
             {
-                case VIPEnum.VideoStatus.StreamRunning:
+                case VIPEnum.VideoStatus.Live:
                     StillImageBox.Visible = false;
                     VideoPanel.BackColor = Color.Black;
                     VideoPanel.BringToFront();
                     break;
-                case VIPEnum.VideoStatus.StillImageNotSaved:
-                case VIPEnum.VideoStatus.StillImageSaved:
-                case VIPEnum.VideoStatus.StillImageRecalled:
+                case VIPEnum.VideoStatus.Captured:
+                case VIPEnum.VideoStatus.Analyzed:
+                case VIPEnum.VideoStatus.Loaded:
                     VideoPanel.BackColor = Color.Black;
                     StillImageBox.Visible = true;
                     StillImageBox.BringToFront();
                     break;
                 // With no device, the grey video panel acts as a placeholder and the still image
                 // is hidden.
-                case VIPEnum.VideoStatus.NoVideoDevice:
+                case VIPEnum.VideoStatus.NoVideo:
                     StillImageBox.Visible = false;
                     VideoPanel.BackColor = Color.Gainsboro;
                     break;

@@ -1,4 +1,3 @@
-using EvreRex.TouchList;
 
 namespace ZENDARO.Gui.VIP.VIPDisplay
 {

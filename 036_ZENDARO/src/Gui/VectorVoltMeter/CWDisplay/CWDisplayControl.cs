@@ -2,8 +2,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using ZENDARO.Common;
 using ZENDARO.Core.View;
-using ZENDARO.Gui.VectorVoltMeter.Presenter;
-using ZENDARO.Gui.Common.ScreenSaver;
 using ZENDARO.Gui.Common.Utilities;
 
 namespace ZENDARO.Gui.VectorVoltMeter.CWDisplay

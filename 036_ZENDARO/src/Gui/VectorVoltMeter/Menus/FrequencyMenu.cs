@@ -3,9 +3,7 @@ using static ZENDARO.Common.Terminator;
 using ZENDARO.Configurable;
 using ZENDARO.Gui.Common.Menus;
 using ZENDARO.Core.View;
-using ZENDARO.Gui.VectorVoltMeter.Presenter;
 using ZENDARO.Gui.Common;
-using ZENDARO.PublicInterfaces.Common;
 using ZENDARO.VnaGui.View;
 
 namespace ZENDARO.Gui.VectorVoltMeter.Menus
@@ -58,7 +56,7 @@ namespace ZENDARO.Gui.VectorVoltMeter.Menus
                 // The binding to CWFreq is created only after the check passes, so the entry box
                 // always edits the live frequency.
                 _menuFrequency.BindingData = new Binding("DataValue", FrequencyView, "CWFreq");
-                MenuCtrl.ActivateParameterEntryBox(_menuFrequency.Header, _menuFrequency.BindingData, TerminatorType.Auto);
+                MenuCtrl.ActivateParameterEntryBox(_menuFrequency.Header, _menuFrequency.BindingData, TerminatorType.FreqUnit);
             }
         }
 

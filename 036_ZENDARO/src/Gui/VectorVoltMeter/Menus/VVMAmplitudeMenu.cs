@@ -1,8 +1,5 @@
 using System.Windows.Forms;
 using ZENDARO.Core.View;
-using ZENDARO.Gui.VectorVoltMeter.Presenter;
-using ZENDARO.PublicInterfaces.Common.View;
-using ZENDARO.Core.Base;
 using ZENDARO.Vna.View.VVM;
 
 namespace ZENDARO.Gui.VectorVoltMeter.Menus

@@ -1,18 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using ZENDARO.Common.Logging;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.VnaGui.Components;
-using ZENDARO.Vna.Model.Measurements;
-using ZENDARO.Vna.View.VNAView.Measurements;
 using ZENDARO.Vna.View.VVM;
 using static ZENDARO.VnaGui.View.GuiEnum;
 using EvreRex.RoundComboBox;
-using EvreRex.RoundComboBox.CF35;
 using ResourceManager = ZENDARO.Gui.Common.ResourceManager;
 
 namespace ZENDARO.Gui.VectorVoltMeter.Menus
@@ -59,12 +55,12 @@ namespace ZENDARO.Gui.VectorVoltMeter.Menus
 
             // The keys are the labels offered in the selection list, and each must be unique,
             // because the collection initializer throws on a duplicate key. "SWR" maps to
-            // SingleFormat.
+            // VSWR.
             MeasurementFormatsViewToString = new Dictionary<string, MeasurementFormat>
                 {
-                    {"LogMag/Phase",MeasurementFormat.LogMagLinPhase},
-                    {"LinMag/Phase",MeasurementFormat.LinMagLinPhase},
-                    {"SWR",MeasurementFormat.SingleFormat},
+                    {"LogMag/Phase",MeasurementFormat.LogMagAndPhase},
+                    {"LinMag/Phase",MeasurementFormat.LinMagAndPhase},
+                    {"SWR",MeasurementFormat.VSWR},
                     {"Impedance",MeasurementFormat.Impedance},
                 };
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using ZENDARO.Builder;
-using ZENDARO.Common.Logging;
 using ZENDARO.Configurable;
 using ZENDARO.Core.Interfaces;
 using ZENDARO.Gui.Common.Menus;
@@ -11,7 +10,6 @@ using ZENDARO.Gui.Component.Menus;
 using ZENDARO.Gui.Components.Menus;
 using ZENDARO.Gui.VectorVoltMeter.VVMDisplay;
 using ZENDARO.Gui.VnaGui.VnaCalibration;
-using ZENDARO.Vna.View.VNAView.Measurements;
 using ZENDARO.Vna.View.VVM;
 using ZENDARO.VnaGui.Components.Menus;
 using static ZENDARO.VnaGui.View.GuiEnum;
@@ -51,10 +49,10 @@ namespace ZENDARO.Gui.VectorVoltMeter.Menus
             // for these four types.
             _measurementTypeGuiViewMapping = new System.Collections.Generic.Dictionary<int, Int32>
                 {
-                    {(Int32)VVMMeasurementType.LogMaginitudePhase, (Int32)VVMMeasurementType.LogMaginitudePhase},
-                    {(Int32)VVMMeasurementType.Impedance ,(Int32)VVMMeasurementType.Impedance},
-                    {(Int32)VVMMeasurementType.Complex,(Int32)VVMMeasurementType.Complex },
-                    {(Int32)VVMMeasurementType.Polar, (Int32)VVMMeasurementType.Polar}
+                    {(Int32)VVMMeasurementType.Reflection, (Int32)VVMMeasurementType.Reflection},
+                    {(Int32)VVMMeasurementType.Transmission ,(Int32)VVMMeasurementType.Transmission},
+                    {(Int32)VVMMeasurementType.AOverB,(Int32)VVMMeasurementType.AOverB },
+                    {(Int32)VVMMeasurementType.BOverA, (Int32)VVMMeasurementType.BOverA}
                 };
 
             // The Measurement panel is the panel shown first.
@@ -132,10 +130,10 @@ namespace ZENDARO.Gui.VectorVoltMeter.Menus
 
                     {MenuKeysCode.NUMERIC_KEY_1, ()=>
                     {
-                        // All primary menus are made inactive before a shared calibration menu is
+                        // All primary menus are made inactive before a shared menu is
                         // shown. Keys 7 and 8 do the same.
                         primaryMenu.AllMenuInactive();
-                        ActiveMenuKeyName = SharedMenusString[(Int32)SharedMenus.CalAbort];
+                        ActiveMenuKeyName = SharedMenusString[(Int32)SharedMenusEnum.SetupMenuName];
                         return true;
                     }},
                     
@@ -175,14 +173,14 @@ namespace ZENDARO.Gui.VectorVoltMeter.Menus
                     {MenuKeysCode.NUMERIC_KEY_7, ()=>
                     {
                         primaryMenu.AllMenuInactive();
-                        ActiveMenuKeyName = SharedMenusString[(Int32)SharedMenus.CalDone];
+                        ActiveMenuKeyName = SharedMenusString[(Int32)SharedMenusEnum.SaveAndRecallMenuName];
                         return true;
                     } },
                     
                     {MenuKeysCode.NUMERIC_KEY_8, ()=>
                     {
                         primaryMenu.AllMenuInactive();
-                        ActiveMenuKeyName = SharedMenusString[(int)SharedMenus.CalSaveStd];
+                        ActiveMenuKeyName = SharedMenusString[(int)SharedMenusEnum.SystemMenuName];
                         return true;
                     } },
 

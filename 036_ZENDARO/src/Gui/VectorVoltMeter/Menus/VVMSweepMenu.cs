@@ -169,7 +169,7 @@ namespace ZENDARO.Gui.VectorVoltMeter.Menus
                     // A new Binding is made on each activation, so the entry box always edits the
                     // current view's SweepAveraging.
                     SweepAveragingButton.BindingData = new Binding("DataValue", SweepView, "SweepAveraging");
-                    MenuCtrl.ActivateParameterEntryBox(SweepAveragingButton.Header, SweepAveragingButton.BindingData, Terminator.TerminatorType.Unit_Multipliers_without_hz);
+                    MenuCtrl.ActivateParameterEntryBox(SweepAveragingButton.Header, SweepAveragingButton.BindingData, Terminator.TerminatorType.UnitLessUnit);
                 }
             }
         }

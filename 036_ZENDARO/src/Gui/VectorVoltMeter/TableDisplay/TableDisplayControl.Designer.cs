@@ -1,4 +1,5 @@
 using EvreRex;
+using Alignment = EvreRex.Common.Layout.Alignment;
 namespace ZENDARO.Gui.VectorVoltMeter.TableDisplay
 {
     partial class TableDisplayControl

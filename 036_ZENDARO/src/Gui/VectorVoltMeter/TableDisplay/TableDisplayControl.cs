@@ -5,6 +5,7 @@ using ZENDARO.Core.CrossCutting;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Twiddler;
 using EvreRex;
+using RowStyle = EvreRex.RowStyle;
 
 namespace ZENDARO.Gui.VectorVoltMeter.TableDisplay
 {
@@ -18,8 +19,8 @@ namespace ZENDARO.Gui.VectorVoltMeter.TableDisplay
         #region Ctor
         public TableDisplayControl()
         {
-            Row.DefaultNormalRowStyle = (int)RowStyleEnum.Normal;
-            Row.DefaultSelectedRowStyle = (int)RowStyleEnum.Selected;
+            Row.DefaultNormalRowStyle = (int)VVMTableRowTypes.Stored;
+            Row.DefaultSelectedRowStyle = (int)VVMTableRowTypes.Actived;
             InitializeComponent();
             // _itemList is still null here, so this only clears the rows and leaves nothing
             // selected.
@@ -210,18 +211,18 @@ namespace ZENDARO.Gui.VectorVoltMeter.TableDisplay
             // Guards the four indexed style lookups below.
             if (touchList1.RowStyles.Count >= 4)
             {
-                // RowStyleEnum values are used as indices into RowStyles, so they must follow the
+                // VVMTableRowTypes values are used as indices into RowStyles, so they must follow the
                 // order the styles are added in InitializeComponent.
-                RowStyle rs = touchList1.RowStyles[(int) RowStyleEnum.Title];
+                RowStyle rs = touchList1.RowStyles[(int) VVMTableRowTypes.Title];
                 UpdateRowItemMargin(rs);
 
-                rs = touchList1.RowStyles[(int) RowStyleEnum.Normal];
+                rs = touchList1.RowStyles[(int) VVMTableRowTypes.Stored];
                 UpdateRowItemMargin(rs);
 
-                rs = touchList1.RowStyles[(int) RowStyleEnum.Selected];
+                rs = touchList1.RowStyles[(int) VVMTableRowTypes.Actived];
                 UpdateRowItemMargin(rs);
 
-                rs = touchList1.RowStyles[(int)RowStyleEnum.SelectedLived];
+                rs = touchList1.RowStyles[(int)VVMTableRowTypes.Lived];
                 UpdateRowItemMargin(rs);
 
                 Refresh();
@@ -390,6 +391,25 @@ namespace ZENDARO.Gui.VectorVoltMeter.TableDisplay
             {
                 anItem = new RowItem();
             }
+        }
+
+        /// <summary>
+        /// Steps past unselectable rows in the given direction. An index outside the rows is
+        /// returned as is and clamped by the caller.
+        /// </summary>
+        private int GetSelectableRow(int rowIdx, int incrementValue)
+        {
+            int result = rowIdx;
+            if (rowIdx < touchList1.Rows.Count && rowIdx >= 0)
+            {
+                Row row = touchList1.Rows[rowIdx];
+                if (!row.IsSelectable)
+                {
+                    rowIdx += incrementValue;
+                    result = GetSelectableRow(rowIdx, incrementValue);
+                }
+            }
+            return result;
         }
 
         internal void MoveSelection(int amountMoved)

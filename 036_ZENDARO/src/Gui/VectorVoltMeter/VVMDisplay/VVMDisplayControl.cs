@@ -154,15 +154,15 @@ namespace ZENDARO.Gui.VectorVoltMeter.VVMDisplay
             var foreground = Color.White;
             switch (scheme)
             {
-                case ColorScheme.DayTime:
+                case ColorScheme.Daytime:
                     background = ColorSchemeAttributes.DayTimeColor[0];
                     foreground = ColorSchemeAttributes.DayTimeColor[1];
                     break;
-                case ColorScheme.NightTime:
+                case ColorScheme.Nighttime:
                     background = ColorSchemeAttributes.NightTimeColor[0];
                     foreground = ColorSchemeAttributes.NightTimeColor[1];
                     break;
-                case ColorScheme.Default:
+                case ColorScheme.Standard:
                     background = ColorSchemeAttributes.DefaultColor[0];
                     foreground = ColorSchemeAttributes.DefaultColor[1];
                     break;
@@ -210,14 +210,14 @@ namespace ZENDARO.Gui.VectorVoltMeter.VVMDisplay
             if (MeasurementView != null)
             {
                 FinalDataTimer.Enabled = true;
-                MeasurementView.PropertyChanged += MeasurementViewPropertyChanged;
+                ((INotifyPropertyChanged)MeasurementView).PropertyChanged += MeasurementViewPropertyChanged;
                 MeasurementView.ReferenceDataReadyEvent += MeasurementViewReferenceDataReadyEvent;
                 MeasurementView.FinalDataResetEvent += MeasurementViewFinalDataResetEvent;
                 MeasurementView.MeasurementLabelUpdateEvent += MeasurementViewMeasurementLabelUpdateEvent;
             }
             if (AmplitudeView != null)
             {
-                AmplitudeView.PropertyChanged += AmplitudeViewPropertyChanged;
+                ((INotifyPropertyChanged)AmplitudeView).PropertyChanged += AmplitudeViewPropertyChanged;
             }
             _tableDisplayControl.ImageClickedEvent += TableDisplayControlImageClickedEvent;
             if (VVMReferenceMenu != null)
@@ -234,14 +234,14 @@ namespace ZENDARO.Gui.VectorVoltMeter.VVMDisplay
 
             if (AmplitudeView != null)
             {
-                AmplitudeView.PropertyChanged -= AmplitudeViewPropertyChanged;
+                ((INotifyPropertyChanged)AmplitudeView).PropertyChanged -= AmplitudeViewPropertyChanged;
             }
             if (MeasurementView != null)
             {
                 FinalDataTimer.Enabled = false;
                 MeasurementView.FinalDataResetEvent -= MeasurementViewFinalDataResetEvent;
                 MeasurementView.ReferenceDataReadyEvent -= MeasurementViewReferenceDataReadyEvent;
-                MeasurementView.PropertyChanged -= MeasurementViewPropertyChanged;
+                ((INotifyPropertyChanged)MeasurementView).PropertyChanged -= MeasurementViewPropertyChanged;
                 MeasurementView.MeasurementLabelUpdateEvent -= MeasurementViewMeasurementLabelUpdateEvent;
             }
             if (VVMReferenceMenu != null)
@@ -471,14 +471,14 @@ namespace ZENDARO.Gui.VectorVoltMeter.VVMDisplay
         private void UpdateMeasurementType()
         {
             DialogsManager.SendMessage(""); //Clear message on title bar when mode changes.
-            // The two reciprocal types add the port order to the type name. All other types use
+            // The two transmission types add the port order to the type name. All other types use
             // the name alone.
             switch (MeasurementView.MeasurementType)
             {
-                case VVMMeasurementType.ReciprocalPort1:
+                case VVMMeasurementType.Transmission:
                     MeasurementType = VVMMeasurementTypeViewToString[MeasurementView.MeasurementType] + " (Port 1/Port 2)";
                     break;
-                case VVMMeasurementType.ReciprocalPort2:
+                case VVMMeasurementType.S12:
                     MeasurementType = VVMMeasurementTypeViewToString[MeasurementView.MeasurementType] + " (Port 2/Port 1)";
                     break;
                 default:
@@ -660,9 +660,9 @@ namespace ZENDARO.Gui.VectorVoltMeter.VVMDisplay
         [CrossThreadMethod(true)]
         private void UpdateMeasurementFormat()
         {
-            if (MeasurementView.MeasurementFormat == ZENDARO.VnaGui.View.GuiEnum.MeasurementFormat.ZReal)
+            if (MeasurementView.MeasurementFormat == ZENDARO.VnaGui.View.GuiEnum.MeasurementFormat.VSWR)
             {
-                // For ZReal the reference impedance is appended, so 50 shows as "(50Ω)".
+                // For SWR the reference impedance is appended, so 50 shows as "(50Ω)".
                 MeasurementFormat = VVMMeasurementFormatsViewToString[MeasurementView.MeasurementFormat] + " (" + AmplitudeView.RefImpedance + Symbol.GreekOmega + ")";
             }
             else
