@@ -564,6 +564,27 @@ namespace ZENDARO.Common.Utilities
             return timeInMKS;
         }
         /// <summary>
+        /// convert time to the distance in mks unit on a coaxial line or a waveguide.
+        /// </summary>
+        /// <param name="timeVal">double value that unit is second</param>
+        /// <param name="isWaveguide">a waveguide's delay is taken with the velocity of light in
+        /// vacuum, a coaxial line's with air (as the one-value method)</param>
+        /// <returns>distance value in mks unit</returns>
+        public static double ConvertTimeToDistanceMKS(double timeVal, bool isWaveguide)
+        {
+            return isWaveguide ? ConvertTimeToDistanceMKS(timeVal, 1.0) : ConvertTimeToDistanceMKS(timeVal);
+        }
+        /// <summary>
+        /// convert distance to the time in mks unit on a coaxial line or a waveguide.
+        /// </summary>
+        /// <param name="distanceVal">double value that unit is meter</param>
+        /// <param name="isWaveguide">as for ConvertTimeToDistanceMKS</param>
+        /// <returns>time in mks unit</returns>
+        public static double ConvertDistanceToTimeMKS(double distanceVal, bool isWaveguide)
+        {
+            return isWaveguide ? ConvertDistanceToTimeMKS(distanceVal, 1.0) : ConvertDistanceToTimeMKS(distanceVal);
+        }
+        /// <summary>
         /// convert time to distance in mks unit with propVel
         /// </summary>
         /// <param name="time">time in seconds</param>

@@ -4,6 +4,7 @@ using ZENDARO.Gui.Common.Forms.Dialogs;
 using ZENDARO.VnaGui.View;
 using ZENDARO.Gui.Common.Components.TextViewer;
 using OpenNETCF.Windows.Forms;
+using ZENDARO.Builder;
 
 
 namespace ZENDARO.Gui.VnaGui.ApplicationService
