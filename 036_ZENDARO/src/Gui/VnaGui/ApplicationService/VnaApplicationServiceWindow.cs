@@ -5,6 +5,7 @@ using ZENDARO.VnaGui.View;
 using ZENDARO.Gui.Common.Components.TextViewer;
 using ZENDARO.Builder;
 using OpenNETCF.Windows.Forms;
+using ZENDARO.Builder;
 
 
 namespace ZENDARO.Gui.VnaGui.ApplicationService
