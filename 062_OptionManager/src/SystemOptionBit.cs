@@ -22,6 +22,7 @@ namespace OptionManager
         FactoryMode = 0x8E,
         LowpassTimeDomain = TimeDomain_2,
         TimeDomainOption = TimeDomain_2,
-        Vna2x = VnaTwoPort_440
+        Vna2x = VnaTwoPort_440,
+        F4Language = 0x8F
     }
 }

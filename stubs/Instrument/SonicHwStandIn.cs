@@ -4,6 +4,8 @@
 // sweep settings to the simulated analyzer (InstrumentModel), which computes the receiver data.
 // The main board EEPROM starts blank, which the system ham reads as "use defaults". It reports no
 // installed options: the option fields written to it are not kept and the option register reads 0.
+// The detector debug access (IKittyhawkHWDebug, which the diagnostics module asks every model for)
+// reads back the thresholds and gain-ranging override that were written.
 // Power-down, shutdown and FPGA programming calls change nothing on this machine.
 using System;
 using System.Collections.Generic;
@@ -15,9 +17,52 @@ using SonicHWLib.SonicVnaCommon;
 
 namespace SonicHWLib
 {
-    public abstract class SonicHwStandIn : ISonicHW, ISonicHWSystem, IHwPowerMonitor, ISonicPeripheralControl, ISonicBspInfo, IHidControl
+    public abstract class SonicHwStandIn : ISonicHW, ISonicHWSystem, IHwPowerMonitor, ISonicPeripheralControl, ISonicBspInfo, IHidControl, IKittyhawkHWDebug
     {
         private const int ConfigModelNumberLength = 18;
+        /// <summary>
+        /// The option bytes: 256 option bits, as the system ham (4 x 64 bits) and the control
+        /// panel (byte 17) read them; all clear.
+        /// </summary>
+        private const int ConfigOptionsLength = 32;
+
+        private UInt32 _sensitiveThreshold;
+        private UInt32 _normalThreshold;
+        private UInt32 _gainRangingOverride;
+
+        public bool GetSensitiveThreshold(ref UInt32 thresholdValue)
+        {
+            thresholdValue = _sensitiveThreshold;
+            return true;
+        }
+
+        public bool SetSensitiveThreshold(UInt32 thresholdValue)
+        {
+            _sensitiveThreshold = thresholdValue;
+            return true;
+        }
+
+        public bool GetNormalThreshold(ref UInt32 thresholdValue)
+        {
+            thresholdValue = _normalThreshold;
+            return true;
+        }
+
+        public bool SetNormalThreshold(UInt32 thresholdValue)
+        {
+            _normalThreshold = thresholdValue;
+            return true;
+        }
+
+        public void SetGainRangingOverride(UInt32 gainRangingMode)
+        {
+            _gainRangingOverride = gainRangingMode;
+        }
+
+        public UInt32 GetGainRangingOverride()
+        {
+            return _gainRangingOverride;
+        }
 
         private readonly object _lock = new object();
         private readonly AutoResetEvent _externalTriggerEvent = new AutoResetEvent(false);
@@ -369,7 +414,7 @@ namespace SonicHWLib
             {
                 ModelNumber = new char[ConfigModelNumberLength],
                 BoardID = new char[4],
-                OptionsInstalled = new byte[4],
+                OptionsInstalled = new byte[ConfigOptionsLength],
                 OptionBoardID = new char[4],
                 KeypadMControllerVersion = new char[3],
                 KeypadBoardIDStr = string.Empty,
@@ -382,7 +427,7 @@ namespace SonicHWLib
             ConfigInfo copy = fields;
             copy.ModelNumber = Clone(fields.ModelNumber);
             copy.BoardID = Clone(fields.BoardID);
-            copy.OptionsInstalled = new byte[4];
+            copy.OptionsInstalled = new byte[ConfigOptionsLength];
             copy.OptionBoardID = Clone(fields.OptionBoardID);
             copy.KeypadMControllerVersion = Clone(fields.KeypadMControllerVersion);
             copy.CPLVersion = Clone(fields.CPLVersion);
@@ -436,6 +481,13 @@ namespace SonicHWLib
             return false;
         }
 
+        /// <summary>
+        /// What was written to the register; a register never written holds, for the sweep and
+        /// factory frequency lists, their frequencies (8-byte little-endian Hz each), for the
+        /// bandswitch points their frequencies as doubles, for the instrument configuration its
+        /// structure, and else nothing. NumberOfBytes asks for that many bytes; 0 asks for the
+        /// whole register (as far as Data holds it) and answers its size.
+        /// </summary>
         public bool ReadRegisterData(QueriableDataEnum regLocation, ref byte[] Data, ref int NumberOfBytes)
         {
             lock (_lock)
@@ -443,14 +495,46 @@ namespace SonicHWLib
                 byte[] stored;
                 if (!_registers.TryGetValue(regLocation, out stored))
                 {
-                    stored = new byte[0];
+                    stored = RegisterOfModel(regLocation);
                 }
-                int count = Math.Min(NumberOfBytes, Data.Length);
+                int count = Math.Min(NumberOfBytes > 0 ? NumberOfBytes : stored.Length, Data.Length);
                 Array.Clear(Data, 0, count);
                 Array.Copy(stored, Data, Math.Min(count, stored.Length));
                 NumberOfBytes = count;
                 return true;
             }
+        }
+
+        private unsafe byte[] RegisterOfModel(QueriableDataEnum regLocation)
+        {
+            var bytes = new List<byte>();
+            switch (regLocation)
+            {
+                case QueriableDataEnum.FrequencyList:
+                case QueriableDataEnum.FactoryFrequencyList:
+                    double[] frequencies = regLocation == QueriableDataEnum.FrequencyList ? Model.FrequencyList : FactoryCalFrequencyList;
+                    foreach (double frequency in frequencies)
+                    {
+                        bytes.AddRange(BitConverter.GetBytes((UInt64)Math.Round(frequency)));
+                    }
+                    break;
+                case QueriableDataEnum.FactoryCalBandswitchPoints:
+                    foreach (double frequency in FactoryCalBandswitchFrequencyList)
+                    {
+                        bytes.AddRange(BitConverter.GetBytes(frequency));
+                    }
+                    break;
+                case QueriableDataEnum.InstrumentConfiguration:
+                    var configuration = new InstrumentConfiguration();
+                    GetInstrumentConfiguration(ref configuration);
+                    byte* p = (byte*)&configuration;
+                    for (int i = 0; i < sizeof(InstrumentConfiguration); i++)
+                    {
+                        bytes.Add(p[i]);
+                    }
+                    break;
+            }
+            return bytes.ToArray();
         }
 
         protected void StoreRegister(QueriableDataEnum regLocation, byte[] Data, int NumberOfBytes)

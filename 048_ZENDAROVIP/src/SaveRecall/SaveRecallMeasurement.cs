@@ -34,9 +34,9 @@ namespace ZENDARO.VIP.SaveRecall
             // Initialize Save Recall image for VIP
             ImageSaveRecall = new SaveRecallImage
             {
-                ColorScheme = ImageColorSchemeEnum.VeryColorful,
+                ColorScheme = ImageColorSchemeEnum.Normal,
                 ImageType = ImageFormat.Png,
-                ImageNoteType = ImageNoteTypeEnum.Text
+                ImageNoteType = ImageNoteTypeEnum.None
             };
         }
         #endregion
@@ -66,7 +66,7 @@ namespace ZENDARO.VIP.SaveRecall
             {
                 // With no captured image nothing is written. The error is logged and false is
                 // returned, whereas a bad directory throws instead.
-                MessageCenter.Instance.LogMessage(SourceEnum.VIP, MessageEnum.ErrorSaveVIPImage);
+                MessageCenter.Instance.LogMessage(SourceEnum.VIP, MessageEnum.SaveFailedImageNotCaptured);
                 return false;
             }
 
@@ -83,7 +83,7 @@ namespace ZENDARO.VIP.SaveRecall
             var avalibleSpace = path.GetAvaliableSpace();
             if (avalibleSpace == -1)
             {
-                MessageCenter.Instance.LogMessage(SourceEnum.VIP, MessageEnum.ErrorVipRemovedFromDisk);
+                MessageCenter.Instance.LogMessage(SourceEnum.VIP, MessageEnum.DeviceNotReady);
 
                 return false;
             }
@@ -115,8 +115,8 @@ namespace ZENDARO.VIP.SaveRecall
             }
 
             // After a successful load the view shows the image as a result rather than live.
-            GetVIPView().Measurement.MeasurementType = VIPEnum.MeasurementType.Result;
-            message = SaveRecallMessage.Pass;
+            GetVIPView().Measurement.MeasurementType = VIPEnum.MeasurementType.Loaded;
+            message = SaveRecallMessage.None;
             return null;
         }
 

@@ -47,7 +47,7 @@ namespace ZENDARO.VIP.SaveRecall
             {
                 // Unlike the measurement save, this reads the captured flag from the manager
                 // rather than from the view.
-                MessageCenter.Instance.LogMessage(SourceEnum.VIP, MessageEnum.ErrorSaveVIPImage);
+                MessageCenter.Instance.LogMessage(SourceEnum.VIP, MessageEnum.SaveFailedImageNotCaptured);
                 return false;
             }
 
@@ -64,7 +64,7 @@ namespace ZENDARO.VIP.SaveRecall
             {
                 // A result of -1 is taken as the storage having been removed, and the save is
                 // skipped.
-                MessageCenter.Instance.LogMessage(SourceEnum.VIP, MessageEnum.ErrorVipRemovedFromDisk);
+                MessageCenter.Instance.LogMessage(SourceEnum.VIP, MessageEnum.DeviceNotReady);
 
                 return false;
             }
@@ -80,12 +80,12 @@ namespace ZENDARO.VIP.SaveRecall
 
         public Object Recall(String path, out SaveRecallMessage message)
         {
-            // Pass is the default and is replaced only when LoadVipi returns nonzero.
-            message = SaveRecallMessage.Pass;
+            // None (success) is the default and is replaced only when LoadVipi returns nonzero.
+            message = SaveRecallMessage.None;
 
             if (_vipManager.LoadVipi(path) == 0)
             {
-                GetVIPView().Measurement.MeasurementType = VIPEnum.MeasurementType.Result;
+                GetVIPView().Measurement.MeasurementType = VIPEnum.MeasurementType.Loaded;
             }
             else
             {

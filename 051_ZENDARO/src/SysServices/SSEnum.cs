@@ -15,7 +15,8 @@ namespace ZENDARO.SysServices
         {
            Normal,
            PowerOn,
-           Extended
+           Extended,
+           NoTSC2007
         }
 
 
@@ -94,7 +95,8 @@ namespace ZENDARO.SysServices
             CSV,                        //12
             SVnaMeasurement,            //13
             VVMMeasurement,             //14
-            VIPI                        //15
+            VIPI,                       //15
+            EasyTest                    //16
         }
         
         
@@ -152,12 +154,19 @@ namespace ZENDARO.SysServices
             AllSetup, 
             S2P,
             Text,
+            // No file type: the file lists' "all files" and easyTest entries.
+            NotApplicable,
             MeasAsCSV = Measurement,
             DefaultMeasurement = Measurement,
             Screenshot = Image,
             State = Measurement,
             Setup = ActiveAppSetup,
-            DeviceSettingsFile = ActiveAppSetup
+            DeviceSettingsFile = ActiveAppSetup,
+            ZENDAROStates = ActiveAppSetup,
+            // File types of other instruments that the application factories leave out.
+            Cal = 6,
+            Cst = 7,
+            Demofile = 8
         }
 
         //LED Control
@@ -185,7 +194,8 @@ namespace ZENDARO.SysServices
             Charging,
             ChargingPaused,
             NotCharging,
-            BatteryFault
+            BatteryFault,
+            TemperatureFault
         }      
         public enum BattChargeRateEnum { Fast, Low }  
         
@@ -226,7 +236,8 @@ namespace ZENDARO.SysServices
             Disconnected,
             Connecting,
             Connected,
-            Operational
+            Operational,
+            Unknown
         }
 
         /// <summary>

@@ -17,9 +17,11 @@ namespace ZENDARO.PowerMeter.View
         InLineSensor = 3,
         NrpIn1 = 4,
         NrpdxIn1 = 5,
-        HighAccuracySensor = HiAccuracySensor,
+        Peak = 6,
         DirectPower = HiAccuracySensor,
-        Inline = InLineSensor
+        Inline = InLineSensor,
+        // An in-line sensor that needs no zeroing (the GUI's in-line calibration menu).
+        LP = 7
     }
 
     /// <summary>
@@ -28,8 +30,7 @@ namespace ZENDARO.PowerMeter.View
     public enum ZeroStateEnum
     {
         Off, On, Unknown, Zeroed, Error,
-        NeverZeroed = Off,
-        Enable = On
+        NeverZeroed = Off
     }
 
     public interface IPowerMeterViewController
@@ -128,6 +129,6 @@ namespace ZENDARO.PowerMeter.View
 
     public enum OffsetUnitEnum
     {
-        dBGain, dBLoss
+        dBGain, dBLoss, W
     }
 }

@@ -12,7 +12,8 @@ namespace ZENDARO.Common.MessageCenters
         MT,
         HAM,
         SysService,
-        SCPI
+        SCPI,
+        VIP
     }
 
     /// <summary>
@@ -203,7 +204,16 @@ namespace ZENDARO.Common.MessageCenters
         S0003,
         S0004,
         TopBottomAdjusted,
-        Warning
+        Warning,
+        // Recall notices the GUI logs.
+        MenuPowerStates,
+        MenuPortMismatchWarning,
+        LowBandwidthSettingBackupSettingRecalled,
+        RecallingCalibrationAlgo,
+        // Messages of the GUI (dialogs, status bar text, easy test tool recall, motor misstep).
+        DefaultMessage,
+        RecallErrorCalFileMissing,
+        MOTORMISSTEP,
     };
 
     /// <summary>
@@ -294,7 +304,8 @@ namespace ZENDARO.Common.MessageCenters
     {
         Error,
         Warning,
-        Info
+        Info,
+        Debug
     }
 
     /// <summary>
@@ -309,6 +320,7 @@ namespace ZENDARO.Common.MessageCenters
         PowerUpProgressBar,
         MessageBox,
         None, 
+        All,
     }
 
     /// <summary>

@@ -141,7 +141,32 @@ namespace ZENDARO.SysServices.SaveRecall
         PresetUserCalWarning,
         UserCalDeleted,
         ValidCalActivationAndCompensationSuggestion,
-        ValidCalibration
+        ValidCalibration,
+
+        /// <summary>
+        /// A VIP image could not be loaded
+        /// </summary>
+        LoadVipImageFailed,
+
+        /// <summary>
+        /// A VIP setup (vipi) file could not be loaded
+        /// </summary>
+        LoadVipSetupFailed,
+
+        /// <summary>
+        /// Recall notices the GUI reports: the setup changed the source power or the number of
+        /// ports, a backup of low-bandwidth settings was recalled, the calibration algorithm is
+        /// being recalled.
+        /// </summary>
+        SourcePowerChanged,
+        NumberOfPortsChanged,
+        LowBandwidthSettingBackupSettingRecalled,
+        RecallingCalibrationAlgo,
+
+        /// <summary>
+        /// The calibration file the setup names is missing
+        /// </summary>
+        CalFileMissing
     }
 
     /// <summary>

@@ -4,12 +4,10 @@ using System.Diagnostics.CodeAnalysis;
 using ZENDARO.Core.CrossCutting;
 using static ZENDARO.Core.View.CoreGuiEnum;
 using ZENDARO.Common.Events;
-using ZENDARO.CoreGui.Common;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.VnaGui.View;
-using ZENDARO.Gui.Common.Menus.CompoundMenus;
 
 namespace ZENDARO.Gui.VnaGui.BindingItems
 {
@@ -75,10 +73,10 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
             // twice.
             if (AdvanceLimitLine != null)
             {
-                AdvanceLimitLine.PropertyChanged -= AdvanceLimitLinePropertyChanged;
+                ((INotifyPropertyChanged)AdvanceLimitLine).PropertyChanged -= AdvanceLimitLinePropertyChanged;
             }
             AdvanceLimitLine = (ILimitLineAdvanced)LimitLineController;
-            AdvanceLimitLine.PropertyChanged += AdvanceLimitLinePropertyChanged;
+            ((INotifyPropertyChanged)AdvanceLimitLine).PropertyChanged += AdvanceLimitLinePropertyChanged;
             LimitLineController.LimitLineModeUpdatedEvent -= LimitLineControllerLimitLineModeUpdatedEvent;
             LimitLineController.LimitLineModeUpdatedEvent += LimitLineControllerLimitLineModeUpdatedEvent;
             HandleGuiUpdate();
@@ -87,7 +85,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
         public void OnDeactivation()
         {   
             if (AdvanceLimitLine != null)
-                AdvanceLimitLine.PropertyChanged -= AdvanceLimitLinePropertyChanged;
+                ((INotifyPropertyChanged)AdvanceLimitLine).PropertyChanged -= AdvanceLimitLinePropertyChanged;
 
             if (LimitLineController != null)
                 LimitLineController.LimitLineModeUpdatedEvent -= LimitLineControllerLimitLineModeUpdatedEvent;
@@ -297,7 +295,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
                 }
                 case "LowerIsOn":
                 {
-                    if (LimitLineController.ActiveLimit == LimitTestType.LowerLimit)
+                    if (LimitLineController.ActiveLimit == LimitTestType.Lower)
                     {
                             HandleGuiUpdate();                      
                     }

@@ -8,6 +8,7 @@ using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.VnaGui.VnaCalibration;
 using ZENDARO.VnaGui.View;
 using ZENDARO.VnaGui.VnaGui;
+using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
 
 namespace ZENDARO.Gui.VnaGui.BindingItems
 {
@@ -195,7 +196,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
             {
 				// Check if the existing cal points are enough for the new points.
 				// If not, ask the user to run a new one.
-                var numberOfPointsInCal = TmUtilities.MSKParse(RFCalView.ExistingCal.NumOfPoints, Terminator.TerminatorType.UNIT);
+                var numberOfPointsInCal = TmUtilities.MSKParse(RFCalView.ExistingCal.NumOfPoints, Terminator.TerminatorType.UnitLessUnit);
                 // 2065 is the smallest count that reaches this method. For example, a 1033-point
                 // cal prompts on a switch to 4129, while a 2065-point cal switches to 16513
                 // without a prompt.
@@ -210,11 +211,11 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
                     // Index 0 is "Continue with Cal", following the order of the Buttons array.
                     if (MsgBox.ClickedButtonIndex == 0)
                     {
-                        RFCalView.UserCalStatus = Core.View.CoreGuiEnum.OnOffStatus.UnInitialized;
+                        RFCalView.UserCalStatus = Core.View.CoreGuiEnum.OnOffStatus.Off;
                         CurrentValue = newPointNumber;
                         if (VnaCalHandler != null)
                         {
-							VnaCalHandler.DialogMode = GuiEnum.CalModeType.ClearCal;
+							VnaCalHandler.DialogMode = GuiEnum.CalModeType.Standard;
                             VnaCalHandler.StartCal();
                         }
                     }

@@ -13,13 +13,13 @@ using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.Gui.VnaGui.BindingItems;
 using ZENDARO.Vna.Extensions;
-using ZENDARO.Vna.Helpers;
 using ZENDARO.VnaGui.View;
-using EvreRex.MessageBox;
 using VnaGui = ZENDARO.VnaGui.VnaGui;
 using ZENDARO.ServiceHub;
 using OnOffStatus = ZENDARO.Core.View.CoreGuiEnum.OnOffStatus;
 using MarkerType = ZENDARO.VnaGui.View.GuiEnum.MarkerType;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
+using IMarker = ZENDARO.VnaGui.View.IMarker;
 
 namespace ZENDARO.VnaGui.Components.Menus
 {
@@ -91,7 +91,7 @@ namespace ZENDARO.VnaGui.Components.Menus
         {
             // Up moves forward, down moves in reverse.
             DirectObjectLink.Instance().SetPosition(up ?
-                DirectObjectLink.Direction.Forward : DirectObjectLink.Direction.Reverse);
+                DirectObjectLink.Direction.clockwise : DirectObjectLink.Direction.AntiClockwise);
         }
         #endregion
         #region Procedure
@@ -213,8 +213,8 @@ namespace ZENDARO.VnaGui.Components.Menus
             if (_markerView != null)
             {
                 // Remove-then-add keeps a single subscription across repeated activations.
-                _markerView.PropertyChanged -= MarkerViewPropertyChanged;
-                _markerView.PropertyChanged += MarkerViewPropertyChanged;
+                ((INotifyPropertyChanged)_markerView).PropertyChanged -= MarkerViewPropertyChanged;
+                ((INotifyPropertyChanged)_markerView).PropertyChanged += MarkerViewPropertyChanged;
             }
             UpdateMarkerNumber();
         }
@@ -226,7 +226,7 @@ namespace ZENDARO.VnaGui.Components.Menus
             {
                 // Unsubscribed before unbinding, so a late active marker change cannot rebind
                 // state and type after they were released.
-                _markerView.PropertyChanged -= MarkerViewPropertyChanged;
+                ((INotifyPropertyChanged)_markerView).PropertyChanged -= MarkerViewPropertyChanged;
             }
             UnBindingMarkerState();
             UnBindingMarkerType();
@@ -377,7 +377,7 @@ namespace ZENDARO.VnaGui.Components.Menus
 
                 // Send unit to class ParameterEntryUC,
                 // In this scenario, frequency of X-axix is the best choice as STimulus
-                TerminatorType tt = TerminatorType.GHz;
+                TerminatorType tt = TerminatorType.FreqUnit;
                 if (_vnaView != null)
                     tt = _vnaView.LiveTraces.ActiveTrace.GraphObject.XAxisUnit;
                 // The entry box is titled with the active marker label set in UpdateMarkerNumber.

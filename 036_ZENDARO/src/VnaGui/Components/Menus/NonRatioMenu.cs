@@ -2,9 +2,7 @@ using System.Data;
 using System.Windows.Forms;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.Collections;
 
-using EvreRex.TouchList.CF3;
 
 
 namespace ZENDARO.VnaGui.Components.Menus

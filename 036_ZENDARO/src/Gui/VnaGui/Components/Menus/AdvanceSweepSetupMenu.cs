@@ -16,6 +16,9 @@ using ZENDARO.Gui.Component.Menus;
 using ZENDARO.Gui.VnaGui.BindingItems;
 using ToggleButton = ZENDARO.Gui.Common.Menus.MenuItems.ToggleButton;
 using WindowsFormsSynchronizationContext = ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
+using ITrace = ZENDARO.VnaGui.View.ITrace;
+using InstrumentEnum = ZENDARO.Configurable.InstrumentEnum;
 
 namespace ZENDARO.Gui.VnaGui.Components.Menus
 {
@@ -42,7 +45,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             RFPwrInHoldButton = new ToggleButton
             {
                 ImageResx = Common.Menus.Enumerations.ToggleButtonImageResx,
-                MenuKeyName = VnaEnum.RFInHold.ToString()
+                MenuKeyName = "RFInHold"
             };
             AddControl(RFPwrInHoldButton);
 
@@ -53,7 +56,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 SourcePowerButton = new ToggleButton
                 {
                     ImageResx = Common.Menus.Enumerations.ToggleButtonImageResx,
-                    MenuKeyName = VnaEnum.SourcePower.ToString()
+                    MenuKeyName = "SourcePower"
                 };
                 AddControl(SourcePowerButton);
             
@@ -61,7 +64,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 SmoothingButton = new MenuButton(ButtonType.ParameterEntry)
                 {
                     ImageResx = Common.Menus.Enumerations.ActionButtonImageResx,
-                    MenuKeyName = VnaEnum.Smoothing.ToString()
+                    MenuKeyName = "Smoothing"
                 };
                 AddControl(SmoothingButton);
             }
@@ -69,7 +72,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             TraceButton = new MenuButton(ButtonType.NSubmenu)
             {
                 ImageResx = Common.Menus.Enumerations.NSubmenuButtonImageResx,
-                MenuKeyName = VnaEnum.Trace.ToString()
+                MenuKeyName = "Trace"
             };
             AddControl(TraceButton);
             // The trace button is wired to its own handler instead of going through
@@ -161,7 +164,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             DataPointButton = new MenuButton(ButtonType.NSubmenu)
                 {
                     ImageResx = Common.Menus.Enumerations.NSubmenuButtonImageResx,
-                    MenuKeyName = VnaEnum.DataPoints.ToString()
+                    MenuKeyName = "DataPoints"
                 };
             AddControl(DataPointButton);
 
@@ -261,10 +264,10 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 SweepDomain = ActiveTraceView.SweepDomain;
 
                 //Register the Event
-                ActiveTraceView.PropertyChanged -= ActiveTracePropertyChanged;
+                ((System.ComponentModel.INotifyPropertyChanged)ActiveTraceView).PropertyChanged -= ActiveTracePropertyChanged;
                 // Removing the handler before adding it keeps a single subscription even if the
                 // menu is activated twice.
-                ActiveTraceView.PropertyChanged += ActiveTracePropertyChanged;
+                ((System.ComponentModel.INotifyPropertyChanged)ActiveTraceView).PropertyChanged += ActiveTracePropertyChanged;
             }
         }
 
@@ -275,7 +278,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             if (ActiveTraceView != null)
             {
                 //Deregister the Event
-                ActiveTraceView.PropertyChanged -= ActiveTracePropertyChanged;
+                ((System.ComponentModel.INotifyPropertyChanged)ActiveTraceView).PropertyChanged -= ActiveTracePropertyChanged;
             }
         }
 
@@ -287,7 +290,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 {
                     SmoothingButton.BindingData = new Binding("DataValue", ActiveTraceView,
                         "SmoothingPercentage");
-                    MenuCtrl.ActivateParameterEntryBox(SmoothingButton.Header, SmoothingButton.BindingData, TerminatorType.Ghz);
+                    MenuCtrl.ActivateParameterEntryBox(SmoothingButton.Header, SmoothingButton.BindingData, TerminatorType.FreqUnit);
                 }
             }
             else

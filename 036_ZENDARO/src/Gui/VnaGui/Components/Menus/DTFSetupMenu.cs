@@ -8,6 +8,7 @@ using static ZENDARO.Gui.Common.Menus.Enumerations;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using ZENDARO.SysServices;
 using ZENDARO.VnaGui.View;
+using ButtonState = ZENDARO.Gui.Common.Menus.Enumerations.ButtonState;
 
 namespace ZENDARO.Gui.VnaGui.Components.Menus
 {
@@ -260,7 +261,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 // DistView must be set before this button is pressed. The entry box edits
                 // PropVelocity through the binding, using the percentage terminator.
                 _propVButton.BindingData = new Binding("DataValue", DistView, "PropVelocity");
-                MenuCtrl.ActivateParameterEntryBox(_propVButton.Header, _propVButton.BindingData, TerminatorType.PercentPoint);
+                MenuCtrl.ActivateParameterEntryBox(_propVButton.Header, _propVButton.BindingData, TerminatorType.Percent);
             }           
         }
         /// <summary>
@@ -276,13 +277,13 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 TerminatorType terminatorType;
                 // The unit is read at press time, so a unit change takes effect on the next press.
                 // Any distance unit other than meters uses the feet cable-loss unit.
-                if (DistView.DistanceUnit == SSEnum.DistanceUnit.Meters)
+                if (DistView.DistanceUnit == SSEnum.DistanceUnit.Meter)
                 {
-                    terminatorType = TerminatorType.CableLossUnitMeters;
+                    terminatorType = TerminatorType.LossPerMeter;
                 }
                 else
                 {
-                    terminatorType = TerminatorType.CableLossUnitFeet;
+                    terminatorType = TerminatorType.LossPerFt;
                 }
 
                 MenuCtrl.ActivateParameterEntryBox(_cableLossButton.Header, _cableLossButton.BindingData, terminatorType);

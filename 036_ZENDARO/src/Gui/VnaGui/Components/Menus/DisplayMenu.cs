@@ -3,12 +3,14 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
     using Common;
     using Common.Menus;
     using Common.Menus.MenuItems;
+    using static ZENDARO.Gui.Common.Menus.Enumerations;
     using Configurable;
     using static VnaApp.VnaEnum;
     using Component.Menus;
     using ZENDARO.VnaGui.View;
     using static ZENDARO.VnaGui.View.GuiEnum;
     using DisplayFormat = ZENDARO.VnaGui.View.GuiEnum.DisplayFormat;
+    using InstrumentEnum = ZENDARO.Configurable.InstrumentEnum;
 
     /// <summary>
     ///     Display menu class is inherited from CollapsibleMenu.
