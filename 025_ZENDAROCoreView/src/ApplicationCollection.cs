@@ -8,7 +8,7 @@ using ZENDARO.Core.CrossCutting;
 namespace ZENDARO.Core.View
 {
     [NotifyPropertyChanged]
-    internal class ApplicationCollection : IApplicationViewCollection
+    internal class ApplicationCollection : IIApplicationViewCollection
     {
         List<IApplicationView> _applications;
         CoreGuiEnum.ApplicationEnum _activeApplicationType;

@@ -17,7 +17,7 @@ namespace ZENDARO.VnaGui.Presenter
     /// </summary>
     public class Frequency : PropertyContainer<IFrequency, IFrequencySweep>
     {
-        private const TerminatorType FreqTerminator = TerminatorType.None;
+        private const TerminatorType FreqTerminator = TerminatorType.Hz;
 
         internal TraceLabelManager TraceLabelManager;
 

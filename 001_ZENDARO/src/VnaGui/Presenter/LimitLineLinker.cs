@@ -465,7 +465,7 @@ namespace ZENDARO.VnaGui.Presenter
                 // computed mode (Single when it was None), then the original mode is restored. The
                 // call after this block then recalls the view's lines a second time.
                 var previousLimitLineMode = View.LimitLineMode;
-                var currentLimitLineMode = LimitLineMode.None;
+                var currentLimitLineMode = previousLimitLineMode;
 
                 if (previousLimitLineMode == LimitLineMode.None)
                 {

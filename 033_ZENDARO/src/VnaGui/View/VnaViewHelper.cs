@@ -313,7 +313,7 @@ namespace ZENDARO.VnaGui.View
                                        DataMathOperation = GuiEnum.DataMathOperation.None,
                                        ViewTraceMode = paramColl.GetEnum<GuiEnum.TracesShown>("ViewTraceMode").DefaultVal,
                                        AverageCableLoss = "",
-                                       ResponseType = ResponseEnum.Sparameter,
+                                       ResponseType = ResponseEnum.S11,
                                        Numerator = ParamDefEnum.ParamS11,
                                        Denominator = ParamDefEnum.ParamS21,
                                        DrivingPort = PortNumberEnum.Port1,
