@@ -6,7 +6,6 @@ using ZENDARO.Common;
 using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Core.CrossCutting;
-using ZENDARO.Core.Exceptions;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Components.StatusInfoBar;
 using ZENDARO.Gui.Common.Menus;
@@ -85,12 +84,12 @@ namespace ZENDARO.Gui.VnaGui
             
 
             ResourceManager.Instance.CultureChanged += InstanceCultureChanged;
-            _sweepView.PropertyChanged += SweepViewPropertyChanged;
-            _externalReferenceView.PropertyChanged += ExternalReferencePropertyChanged;
-            _refPlaneView.PropertyChanged += ReferencePlaneViewPropertyChanged;
+            ((INotifyPropertyChanged)_sweepView).PropertyChanged += SweepViewPropertyChanged;
+            ((INotifyPropertyChanged)_externalReferenceView).PropertyChanged += ExternalReferencePropertyChanged;
+            ((INotifyPropertyChanged)_refPlaneView).PropertyChanged += ReferencePlaneViewPropertyChanged;
             // Exactly two reference ports are assumed. Index 0 is P1 and index 1 is P2.
-            _refPlaneView.ReferencePorts[0].PropertyChanged += ReferencePortPropertyChanged;
-            _refPlaneView.ReferencePorts[1].PropertyChanged += ReferencePortPropertyChanged;
+            ((INotifyPropertyChanged)_refPlaneView.ReferencePorts[0]).PropertyChanged += ReferencePortPropertyChanged;
+            ((INotifyPropertyChanged)_refPlaneView.ReferencePorts[1]).PropertyChanged += ReferencePortPropertyChanged;
         
 
             // The handlers only react to later changes, so the current state is drawn once here.
@@ -107,12 +106,12 @@ namespace ZENDARO.Gui.VnaGui
 
             ResourceManager.Instance.CultureChanged -= InstanceCultureChanged;
 
-            _externalReferenceView.PropertyChanged -= ExternalReferencePropertyChanged;
-            _sweepView.PropertyChanged -= SweepViewPropertyChanged;
-            _refPlaneView.PropertyChanged -= ReferencePlaneViewPropertyChanged;
+            ((INotifyPropertyChanged)_externalReferenceView).PropertyChanged -= ExternalReferencePropertyChanged;
+            ((INotifyPropertyChanged)_sweepView).PropertyChanged -= SweepViewPropertyChanged;
+            ((INotifyPropertyChanged)_refPlaneView).PropertyChanged -= ReferencePlaneViewPropertyChanged;
 
-            _refPlaneView.ReferencePorts[0].PropertyChanged -= ReferencePortPropertyChanged;
-            _refPlaneView.ReferencePorts[1].PropertyChanged -= ReferencePortPropertyChanged;
+            ((INotifyPropertyChanged)_refPlaneView.ReferencePorts[0]).PropertyChanged -= ReferencePortPropertyChanged;
+            ((INotifyPropertyChanged)_refPlaneView.ReferencePorts[1]).PropertyChanged -= ReferencePortPropertyChanged;
         }
 
         /// <summary>
@@ -256,9 +255,9 @@ namespace ZENDARO.Gui.VnaGui
         [CrossThreadMethod(true)]
         private void UpdateRefPlaneLengthContent(StatusItem item)
         {
-            // Distance2 is the default. Time mode replaces it with Time, and the mil unit replaces
-            // it with MilDistance2.
-            var terminatorType = TerminatorType.Distance2;
+            // Metres are the default. Time mode replaces them with time, and the feet unit replaces
+            // them with feet.
+            var terminatorType = TerminatorType.DistanceMeterUnit;
 
             string d1;
             string d2;
@@ -266,7 +265,7 @@ namespace ZENDARO.Gui.VnaGui
             // Any value other than true falls through to distance mode.
             if (_refPlaneView.IsRefExtensionInTime == true)
             {
-                terminatorType = TerminatorType.Time;
+                terminatorType = TerminatorType.TimeUnit;
 
                 // Commas from the formatted value become spaces, so the only commas in the strip
                 // are the ones that separate each port's length from its loss.
@@ -275,9 +274,9 @@ namespace ZENDARO.Gui.VnaGui
             }
             else
             {
-                if (_distanceView.DistanceUnit == SSEnum.DistanceUnit.mil)
+                if (_distanceView.DistanceUnit == SSEnum.DistanceUnit.Ft)
                 {
-                    terminatorType = TerminatorType.MilDistance2;
+                    terminatorType = TerminatorType.DistanceFtUnit;
                 }
 
                 d1 = _refPlaneView.ReferencePorts[0].Distance.ToPresentationString(terminatorType).Replace(",", " ");
@@ -286,8 +285,8 @@ namespace ZENDARO.Gui.VnaGui
 
             // The loss formatting is the same for time and distance mode. Only the first part, d1
             // or d2, depends on the mode.
-            string p1 = d1 + ", " + _refPlaneView.ReferencePorts[0].Loss.ToPresentationString(TerminatorType.Loss).Replace(",", " ");
-            string p2 = d2 + ", " + _refPlaneView.ReferencePorts[1].Loss.ToPresentationString(TerminatorType.Loss).Replace(",", " ");
+            string p1 = d1 + ", " + _refPlaneView.ReferencePorts[0].Loss.ToPresentationString(TerminatorType.PowerUnit).Replace(",", " ");
+            string p2 = d2 + ", " + _refPlaneView.ReferencePorts[1].Loss.ToPresentationString(TerminatorType.PowerUnit).Replace(",", " ");
 
             // The result has the form "Ref Plane P1: <len1>, <loss1> P2: <len2>, <loss2>".
             string msg = "Ref Plane P1: " + p1 + " P2: " + p2;

@@ -16,39 +16,26 @@ using ZENDARO.Core;
 using ZENDARO.Configurable;
 using ZENDARO.PublicInterfaces;
 using ZENDARO.SysServices;
-using ZENDARO.LogObserver;
 
-using ZENDARO.PublicInterfaces.Communication.Vna;
-using ZENDARO.PublicInterfaces.Communication.Vna.Response;
-using ZENDARO.PublicInterfaces.EventHandlers;
-using ZENDARO.PublicInterfaces.EventHandlers.Vna;
 
-using ZENDARO.Gui.WidgetFactory;
 using ZENDARO.Gui.Component.Menus;
 using ZENDARO.Gui.Components.Menus;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.Gui.Common.Menus.Enumerations;
-using ZENDARO.Gui.VnaGuiDialog;
 
 using ZENDARO.Gui.VnaGui.ClassicModeSelection;
 using ZENDARO.Gui.VnaGui.BindingItems;
 using ZENDARO.Gui.VnaGui.VnaCalibration;
 using ZENDARO.Gui.VnaGui.DTFAid;
-using ZENDARO.Gui.VnaGui.Limit;
-using ZENDARO.Gui.VnaGui.Marker;
 using ZENDARO.Gui.VnaGui.Components.CableList;
 using ZENDARO.Gui.VnaGui.Components.Menus;
 
 using ZENDARO.VnaApp;
 using ZENDARO.VnaGui.Components;
-using ZENDARO.VnaGui.Components.EventHandlers;
 using ZENDARO.VnaGui.Components.Menus;
-using ZENDARO.VnaGui.Limit;
-using ZENDARO.VnaGui.Marker;
 using ZENDARO.VnaGui.VnaGui;
 using ZENDARO.VnaGui.View;
 
-using ZENDARO.Gui.WidgetFactory.POC.OpenNETCF;
 using ZENDARO.Gui.DisplayControl;
 
 namespace ZENDARO.Gui.VnaGui.Components
@@ -214,7 +201,6 @@ namespace ZENDARO.Gui.VnaGui.Components
 
         private System.ComponentModel.IContainer components;
 
-        public IVnaView VnaView { get; }
 
         public ActionListMenu EscEnterMenu { get; private set; }
 
@@ -255,7 +241,7 @@ namespace ZENDARO.Gui.VnaGui.Components
                         _currentMarkerDisplayMode = VnaView.LiveTraces.ActiveTrace.Markers.MarkerDisplayMode;
                         if (VnaView != null)
                         {
-                            VnaView.LiveTraces.ActiveTrace.Markers.MarkerDisplayMode = GuiEnum.MarkerDisplayMode.Off;
+                            VnaView.LiveTraces.ActiveTrace.Markers.MarkerDisplayMode = GuiEnum.MarkerDisplayMode.MarkerAndTableOff;
                         }
                     }
                     else
@@ -407,7 +393,7 @@ namespace ZENDARO.Gui.VnaGui.Components
                 // The third domain key is offered only with the time-domain option, so the list
                 // has two keys without it and three with it. The list is built once and then
                 // reused from the cached menu.
-                if (SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.SysOpt_TD))
+                if (SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2))
                 {
                     keyNames.Add(MenuEnum.DomainTypeStrings[2]);
                 }
@@ -510,7 +496,7 @@ namespace ZENDARO.Gui.VnaGui.Components
         {
             // Without the time-domain option, no TD menus are composed and _isTDSetupInitialized
             // keeps whatever value it had.
-            if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.SysOpt_TD))
+            if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2))
             {
                 return;
             }
@@ -555,7 +541,7 @@ namespace ZENDARO.Gui.VnaGui.Components
         {
             // Building the frequency/distance menus always resets the active menu domain to
             // frequency.
-            _menuActiveDomain = VnaEnum.SweepDomainEnum.FREQ_DOMAIN;
+            _menuActiveDomain = VnaEnum.SweepDomainEnum.Frequency;
 
             // Frequency:
             if (_menuFrequency == null)

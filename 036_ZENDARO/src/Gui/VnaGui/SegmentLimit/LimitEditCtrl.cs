@@ -357,10 +357,10 @@ namespace ZENDARO.Gui.VnaGui.SegmentLimit
 		{
 			switch (e.Direction)
 			{
-				case Direction.Left:
+				case Direction.AntiClockwise:
 					HandleTwiddle(sender, false);
 					break;
-				case Direction.Right:
+				case Direction.Clockwise:
 					HandleTwiddle(sender, true);
 					break;
 			}
@@ -384,7 +384,7 @@ namespace ZENDARO.Gui.VnaGui.SegmentLimit
                 case "StartX":
                 case "StopX":
                     {
-                        if (this.LimitSegmentView.XTerminator == TerminatorType.Frequency)
+                        if (this.LimitSegmentView.XTerminator == TerminatorType.FreqUnit)
                         {
                             SetFrequencyForTwiddle();
                         }

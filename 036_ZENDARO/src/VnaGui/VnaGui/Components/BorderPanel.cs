@@ -1,6 +1,5 @@
 using System.Drawing;
 using EvreRex.ProgressBar;
-using EvreRex.Unified;
 using EvreRex.WaitingBar;
 
 namespace ZENDARO.VnaGui.VnaGui.Components
@@ -37,7 +36,7 @@ namespace ZENDARO.VnaGui.VnaGui.Components
 
             Graphics g = e.Graphics;
 
-            if (level == BorderLevel.NONE)
+            if (level == BorderLevel.ALL)
             {
                 pen.Color = Color.FromArgb(90, 90, 90);
                 pen.Width = 1.0f;

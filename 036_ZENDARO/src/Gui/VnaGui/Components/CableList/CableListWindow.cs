@@ -1,8 +1,6 @@
 using EvreRex.WaitingBar;
 using ZENDARO.Common;
-using ZENDARO.Common.CustomWindow;
 using ZENDARO.Common.Events;
-using ZENDARO.Gui.Common.Definitions;
 using ZENDARO.Gui.Common.Forms.Dialogs;
 using System.Windows.Forms;
 using ZENDARO.VnaGui.View;
@@ -181,7 +179,7 @@ namespace ZENDARO.Gui.VnaGui.Components.CableList
                             // The target comes from the view's own line type, not this dialog's
                             // DutLineType. Coax goes through SetCableIndex, and any other type is
                             // stored as WaveguideIndex.
-                            if (_distView.DutLineType == LineType.coax)
+                            if (_distView.DutLineType == LineType.Coaxial)
                             {
                                 _distView.SetCableIndex(_selectedCableIdx);
                             }
@@ -232,7 +230,7 @@ namespace ZENDARO.Gui.VnaGui.Components.CableList
             _selectedCableIdx = e.Arg1;
             if (_distView != null)
             {
-                if (_distView.DutLineType == LineType.coax)
+                if (_distView.DutLineType == LineType.Coaxial)
                 {
                     _distView.SetCableIndex(_selectedCableIdx);
                 }

@@ -14,6 +14,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
     using Core.CrossCutting;
     using ZENDARO.VnaGui.View;
     using static ZENDARO.VnaGui.View.GuiEnum;
+    using LineType = ZENDARO.VnaApp.VnaEnum.LineType;
 
     /// <summary>
     ///     DTF Setup Advance Menu class is derived from DTFSetupMenu.
@@ -122,9 +123,9 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             // it disagrees, so a toggle already matching the view writes nothing back.
             if (e.Arg1 == 0 && DistView.DutLineType == LineType.Waveguide)
             {
-                DistView.DutLineType = LineType.Coax;
+                DistView.DutLineType = LineType.Coaxial;
             }
-            else if (e.Arg1 == 1 && DistView.DutLineType == LineType.Coax)
+            else if (e.Arg1 == 1 && DistView.DutLineType == LineType.Coaxial)
             {
                 DistView.DutLineType = LineType.Waveguide;
             }
@@ -268,7 +269,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             _menuButtonItemList.Add(new MenuButtonItem { IsVisible = false, Item = PropVButton });
             _menuButtonItemList.Add(new MenuButtonItem { IsVisible = true, Item = WindowingButton });
             // Only the TDR option is checked here, not ApplicationMode.
-            _menuButtonItemList.Add(SystemConfigurable.AvailableOptions.ContainsKey(OptionManager.SystemOptionBit.TDR) ?
+            _menuButtonItemList.Add(SystemConfigurable.AvailableOptions.ContainsKey(OptionManager.SystemOptionBit.TimeDomain_2) ?
                 new MenuButtonItem { IsVisible = true, Item = DomainProcessingButton } :
                 new MenuButtonItem { IsVisible = false, Item = DomainProcessingButton });
         }
@@ -284,7 +285,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             {
                 DutLineTypeButton.IValue = 1;
             }
-            else if (DistView.DutLineType == LineType.Coax && DutLineTypeButton.IValue == 1)
+            else if (DistView.DutLineType == LineType.Coaxial && DutLineTypeButton.IValue == 1)
             {
                 DutLineTypeButton.IValue = 0;
             }
@@ -303,8 +304,8 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             {
                 // Removing before adding keeps repeated activations from subscribing the handler
                 // twice. HandleMenuDeActivation removes it.
-                DistView.PropertyChanged -= DTFSetupAdvanceMenuPropertyChanged;
-                DistView.PropertyChanged += DTFSetupAdvanceMenuPropertyChanged;
+                ((INotifyPropertyChanged)DistView).PropertyChanged -= DTFSetupAdvanceMenuPropertyChanged;
+                ((INotifyPropertyChanged)DistView).PropertyChanged += DTFSetupAdvanceMenuPropertyChanged;
 
             }
 
@@ -379,7 +380,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             base.HandleMenuDeActivation();
             if (DistView != null)
             {
-                DistView.PropertyChanged -= DTFSetupAdvanceMenuPropertyChanged;
+                ((INotifyPropertyChanged)DistView).PropertyChanged -= DTFSetupAdvanceMenuPropertyChanged;
             }
             // Disposed here and recreated by BindingDomainProcessing on the next activation.
             if (_domainProcessingBindingHandler != null)
@@ -426,13 +427,13 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 WaveguideLossButton.BindingData = new System.Windows.Forms.Binding("DataValue",
                     DistView, "WaveguideLoss");
                 //Terminator.Type.Distance
-                ZENDARO.Common.Terminator.TerminatorType parameterType = ZENDARO.Common.Terminator.TerminatorType.Distance;
+                ZENDARO.Common.Terminator.TerminatorType parameterType = ZENDARO.Common.Terminator.TerminatorType.DistanceMeterUnit;
                 // English distance units switch the entry terminator to English; all other units
                 // use Distance.
-                if (DistView.DistanceUnit == DistanceUnit.English)
+                if (DistView.DistanceUnit == DistanceUnit.Ft)
                 {
                     //Terminator.Type.English
-                    parameterType = ZENDARO.Common.Terminator.TerminatorType.English;
+                    parameterType = ZENDARO.Common.Terminator.TerminatorType.DistanceFtUnit;
                 }
                 ((MenuController)MenuCtrl).ActivateParameterEntryBox(
                     WaveguideLossButton.Header, WaveguideLossButton.BindingData, parameterType);
@@ -451,7 +452,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 CutoffFreqButton.BindingData = new System.Windows.Forms.Binding("DataValue", DistView, "CutoffFrequency");
                 //Terminator.Type.Frequency
                 ((MenuController)MenuCtrl).ActivateParameterEntryBox(
-                    CutoffFreqButton.Header, CutoffFreqButton.BindingData, ZENDARO.Common.Terminator.TerminatorType.Frequency);
+                    CutoffFreqButton.Header, CutoffFreqButton.BindingData, ZENDARO.Common.Terminator.TerminatorType.FreqUnit);
             }
         }
 
@@ -459,7 +460,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
         {
             bool returnResult = false;
             // Both the TDR option and MenuVna mode are required.
-            if (SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TDR)&& ApplicationMode == ApplicationMenus.MenuVna)
+            if (SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2)&& ApplicationMode == ApplicationMenus.MenuVna)
             {
                 returnResult = true;
             }

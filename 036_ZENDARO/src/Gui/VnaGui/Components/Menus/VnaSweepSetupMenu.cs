@@ -3,7 +3,6 @@ using ZENDARO.Common.Events;
 using ZENDARO.Configurable;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Menus;
-using ZENDARO.Gui.Common.Menus.MenuBars;
 using ZENDARO.Gui.Common.Menus.MenuItems;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -85,7 +84,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                     // The Binding is rebuilt on each activation so the entry box always edits
                     // SweepView.DataPoints. The Int terminator limits entry to whole numbers.
                     DataPointButton.BindingData =new Binding("DataValue", SweepView, "DataPoints");
-                    MenuCtrl.ActivateParameterEntryBox(DataPointButton.Header, DataPointButton.BindingData, Terminator.TerminatorType.Int);
+                    MenuCtrl.ActivateParameterEntryBox(DataPointButton.Header, DataPointButton.BindingData, Terminator.TerminatorType.UnitLessUnit);
                 }
             }
             else
