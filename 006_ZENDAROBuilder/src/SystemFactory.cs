@@ -435,6 +435,12 @@ namespace ZENDARO.Builder
                     break;
             }
             ViewController.AddApplication(viewChannel, viewApp);
+            // A blank view's channel names no application yet: the default one added here is the
+            // active one.
+            if (viewChannel.ApplicationCollection.ActiveApplicationType == ApplicationEnum.Undefined)
+            {
+                viewChannel.ApplicationCollection.ActiveApplicationType = viewApp.ApplicationType;
+            }
         }
 
         private void SystemFactoryActiveApplicationTypeChangedEvent(object sender, EventArgs e)
@@ -672,8 +678,14 @@ namespace ZENDARO.Builder
                         return;
                     }
 
-                    // Verify the cal time stamp and cal data.
-                    var charac = VnaFactory.GetInstance().GetSonicActiveChannelApp().InstaCal.Characterization;
+                    // Verify the cal time stamp and cal data. The application has InstaCal only
+                    // where it is licensed (RFCalBuilder).
+                    var instaCal = VnaFactory.GetInstance().GetSonicActiveChannelApp().InstaCal;
+                    if (instaCal == null)
+                    {
+                        return;
+                    }
+                    var charac = instaCal.Characterization;
 
                     DateTime tempTimeStamp;
                     if (!charac.QueryEEPROMCharacTimeStamp(out tempTimeStamp))

@@ -47,7 +47,7 @@ namespace ZENDARO.PowerMeter.View
         {
             // Unlike the plain power meter, this view starts as never zeroed and has in-line
             // sensor state with forward and reverse display modes.
-            var pmView = new PowerMeterView(Core.View.CoreGuiEnum.ApplicationEnum.HiAccuracyPowerMeter)
+            var pmView = new PowerMeterView(Core.View.CoreGuiEnum.ApplicationEnum.HiAccuracyPM)
             {
                 Unit = Common.PowerMeterTerminator.TerminatorType.DBM,
                 TargetFrequency = paramColl.GetDouble("PM_TargetFreq").ToDefaultString(),

@@ -32,7 +32,7 @@ namespace ZENDARO.PowerMeter.View
             // below and the source values are still needed after it.
             var inLineSensor = pmView.InLineSensor;
 
-            var pmViewCopy = new PowerMeterView(Core.View.CoreGuiEnum.ApplicationEnum.HiAccuracyPowerMeter)
+            var pmViewCopy = new PowerMeterView(Core.View.CoreGuiEnum.ApplicationEnum.HiAccuracyPM)
             {
                 Unit = pmView.Unit,
                 TargetFrequency = pmView.TargetFrequency,

@@ -201,7 +201,7 @@ namespace ZENDARO.PowerMeter.View
         {            
             // Only HiAccuracyPowerMeter uses its own clone helper. Every other application type
             // uses PowerMeterViewClone.
-            if (ApplicationType == CoreGuiEnum.ApplicationEnum.HiAccuracyPowerMeter)
+            if (ApplicationType == CoreGuiEnum.ApplicationEnum.HiAccuracyPM)
                 return HiAccuracyPowerMeterViewClone.Clone(this);
             else
                 return PowerMeterViewClone.Clone(this);

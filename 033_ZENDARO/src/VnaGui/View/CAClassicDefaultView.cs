@@ -23,13 +23,13 @@ namespace ZENDARO.VnaGui.View
         public static IVnaView GetView()
         {
             // Created once on first call and cached, the same way as the RF equipment view.
-            return _view ?? (_view = VnaViewHelper.CreateVnaView(ParameterFactory.GetParameters(), ApplicationEnum.CA_CLASSIC));
+            return _view ?? (_view = VnaViewHelper.CreateVnaView(ParameterFactory.GetParameters(), ApplicationEnum.TRClassic));
         }
 
         public static IVnaView GetNewInstance()
         {
 			var pc = ParameterFactory.GetParameters();
-            var cs2Default = VnaViewHelper.CreateVnaView(pc, ApplicationEnum.CA_CLASSIC);
+            var cs2Default = VnaViewHelper.CreateVnaView(pc, ApplicationEnum.TRClassic);
 			cs2Default.RFCal.CalType = pc.GetEnum<CalType>("CAACalType").DefaultVal;
 			cs2Default.RFCal.CalMethod = pc.GetEnum<CalMethod>("CalMethod").DefaultVal;
 			cs2Default.RFCal.LineType = pc.GetEnum<LineType>("DUTLineType").DefaultVal;

@@ -24,14 +24,14 @@ namespace ZENDARO.VnaGui.View
 
             // Creates the cached view once, on first call, and returns that same instance
             // afterward. Callers that need a fresh copy use GetNewInstance.
-            return _view ?? (_view = VnaViewHelper.CreateVnaView(ParameterFactory.GetParameters(), ApplicationEnum.RFEquipmentCal));
+            return _view ?? (_view = VnaViewHelper.CreateVnaView(ParameterFactory.GetParameters(), ApplicationEnum.TransmissionReflection));
         }
 
         public static IVnaView GetNewInstance()
         {
             var pc = ParameterFactory.GetParameters();
             // Each call builds a new view and leaves the cached one untouched.
-            var cs2Default = VnaViewHelper.CreateVnaView(pc, ApplicationEnum.RFEquipmentCal);
+            var cs2Default = VnaViewHelper.CreateVnaView(pc, ApplicationEnum.TransmissionReflection);
 			
 			UpdateRFCalDefaults(cs2Default.RFCal, pc);
 

@@ -113,7 +113,7 @@ namespace ZENDARO.VnaGui.View
 
             // Reference plane extensions exist only in the VNA application, and other application
             // types leave ReferencePlane unset.
-            if (appType == ApplicationEnum.VNA)
+            if (appType == ApplicationEnum.Vna)
             {
                 application.AddReferencePlaneExtension(paramColl);
             }
@@ -363,7 +363,7 @@ namespace ZENDARO.VnaGui.View
             // type gets the top and bottom scales.
             switch (appType)
             {
-                case ApplicationEnum.VNA: return trace.AddVnaAmplitudeCollection(paramColl);
+                case ApplicationEnum.Vna: return trace.AddVnaAmplitudeCollection(paramColl);
                 default: return trace.AddCAAAmplitudeCollection(paramColl);
             }
         }

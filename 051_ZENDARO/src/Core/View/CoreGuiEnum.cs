@@ -55,7 +55,6 @@ namespace ZENDARO.Core.View
 
             PowerMeter = 6, //Power meter (old)
             HiAccuracyPM = 10, //Hi Accuracy Power Meter (old)
-            HiAccuracyPowerMeter = HiAccuracyPM,
 
             VVM = 102,
             VIP = 202,
@@ -78,10 +77,7 @@ namespace ZENDARO.Core.View
             Power = 217,
             ImpedanceConverter = 218,
             Ifbw = 219,
-            ParameterEx = 220,
-            VNA = Vna,
-            RFEquipmentCal = TransmissionReflection,
-            CA_CLASSIC = TRClassic
+            ParameterEx = 220
         }
 
         public enum FileGroup
