@@ -72,6 +72,9 @@ namespace ZENDARO.Configurable
         USBSiteMaster,
         USBNoSoft,
         // A Sonic variant the VIP menus count as Sonic.
-        Skunk
+        Skunk,
+        // Instruments whose file names and outputs the base SCPI commands (010) treat apart.
+        NA123xA_N6830A,
+        NA190A
     }
 }

@@ -1,26 +1,21 @@
 using System;
 using System.Collections.Generic;
-using ZENDARO.Core.Parser;
-using ZENDARO.Core.SCPI.Executer;
 using ZENDARO.CommonApp.SCPI.Parser;
-using ZENDARO.CommonApp.SCPI.Utility;
 
 
 
 using ZENDARO.PublicInterfaces;
-using ZENDARO.Configurable.SysConfig;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.DebugTool;
-using ZENDARO.SCPI.BaseCommands.Properties;
 using ZENDARO.VnaGui.View;
 using ZENDARO.SCPI.Handler;
 using ZENDARO.Configurable;
 using System.Globalization;
 using System.Linq;
-using ZENDARO.View;
 
 using ZENDARO.Common;
 using OptionManager;
+using ModelEnum = ZENDARO.Configurable.ModelEnum;
 using ZENDARO.SysServices;
 using ZENDARO.Core.View;
 
@@ -42,17 +37,17 @@ namespace ZENDARO.SCPI.BaseCommands
 					// reports an execution error.
 					if (Math.Abs(dseconds - (-1)) < 0.0001)
 					{
-						if (Owner.ViewSystemControl.GPSView.GPSState == GuiEnum.GPSState.NotAttached)
+						if (Owner.ViewSystemControl.GPSView.GPSState == GuiEnum.GPSState.NotConnected)
 						{
-							status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERROR_EXECUTION_ERROR;
+							status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
 						}
-						else if (Owner.ViewSystemControl.GPSView.DataState == GuiEnum.DataState.GPSDataAvailable)
+						else if (Owner.ViewSystemControl.GPSView.DataState == GuiEnum.DataState.CurrentData)
 						{
 							Owner.ViewSystemControl.SystemTime = Owner.ViewSystemControl.GPSView.CurrentInfo.UTC;
 						}
 						else
 						{
-							status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERROR_EXECUTION_ERROR;
+							status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
 						}
 					}
 					else
@@ -69,7 +64,7 @@ namespace ZENDARO.SCPI.BaseCommands
 				{
 					// Any parse failure or exception from the time assignment is reported as a
 					// parameter type error.
-					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERROR_PARAM_TYPE;
+					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 				}
 			}
 		}
@@ -92,7 +87,7 @@ namespace ZENDARO.SCPI.BaseCommands
 			public void SetMonitoring(cProgramData data)
 			{
 				bool on = data.CheckForOnOff(ref status);
-				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.SUCCESS)
+				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None)
 				{
 					DebugOutput.Monitoring = on;
 				}
@@ -101,7 +96,7 @@ namespace ZENDARO.SCPI.BaseCommands
 			public void SetMonitoringEnabled(cProgramData data)
 			{
 				bool on = data.CheckForOnOff(ref status);
-				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.SUCCESS)
+				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None)
 				{
 					DebugOutput.Monitoring = on;
 				}
@@ -129,14 +124,14 @@ namespace ZENDARO.SCPI.BaseCommands
 				}
 				else
 				{
-					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERROR_PARAM_TYPE;
+					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 				}
 			}
 
 			public void ToggleCategory(cProgramData data)
 			{
 				bool on = data.CheckForOnOff(ref status);
-				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.SUCCESS)
+				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None)
 				{
 					// Adding only when the category is absent avoids a duplicate-key exception. A
 					// repeated "on" keeps the stopwatch already running.
@@ -155,7 +150,7 @@ namespace ZENDARO.SCPI.BaseCommands
 			public void ToggleCategoryTimer(cProgramData data)
 			{
 				bool on = data.CheckForOnOff(ref status);
-				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.SUCCESS)
+				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None)
 				{
 					if (on && !DebugOutput.ActiveCategories.ContainsKey(category))
 					{
@@ -188,7 +183,7 @@ namespace ZENDARO.SCPI.BaseCommands
 				}
 				catch (System.FormatException)
 				{
-					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERROR_PARAM_TYPE;
+					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 				}
 			}
 		}
@@ -211,7 +206,7 @@ namespace ZENDARO.SCPI.BaseCommands
 				catch (System.FormatException)
 				{
 
-					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERROR_PARAM_TYPE;
+					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 				}
 			}
 		}
@@ -231,7 +226,7 @@ namespace ZENDARO.SCPI.BaseCommands
 				}
 				catch (System.FormatException)
 				{
-					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERROR_PARAM_TYPE;
+					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 				}
 			}
 		}
@@ -253,13 +248,13 @@ namespace ZENDARO.SCPI.BaseCommands
 				}
 				else if (tempstr == "DHCP")
 				{
-					Owner.ViewSystemControl.NetworkConnectivity.IPAddressType = GuiEnum.IPAddressType.DHCP;
+					Owner.ViewSystemControl.NetworkConnectivity.IPAddressType = GuiEnum.IPAddressType.Dynamic;
 				}
 				else
 				{
-					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERROR_PARAM_TYPE;
+					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 				}
-				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.SUCCESS)
+				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None)
 				{
 					Owner.ViewSystemControl.NetworkConnectivity.ApplyNetworkSetting();
 				}
@@ -275,7 +270,7 @@ namespace ZENDARO.SCPI.BaseCommands
 			{
 				// Nothing happens while debug mode is locked or after an earlier failure. The
 				// status field is left untouched in that case.
-				if (Owner.ViewSystemControl.DebugModeLocked == false && status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.SUCCESS)
+				if (Owner.ViewSystemControl.DebugModeLocked == false && status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None)
 				{
 					var availableoption = OptionFactory.Instance().AvailableOptions;
 					OptionManager.IOption setOption = null;
@@ -284,19 +279,19 @@ namespace ZENDARO.SCPI.BaseCommands
 					var tempOptions = new ulong[4];
 					// Status starts as an error and becomes SUCCESS only when an option number
 					// matches the argument exactly. A matching search is case-sensitive.
-					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERROR_PARAM_TYPE;
+					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 					availableoption.ToUInt64Array(tempOptions);
 					foreach (var option in availableoption)
 					{
 						if (option.OptionNumber.Equals(data.DataString))
 						{
 							setOption = option;
-							status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.SUCCESS;
+							status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None;
 							break;
 						}
 
 					}
-					if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.SUCCESS)
+					if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None)
 					{
 						tempOptions.SetOn(setOption);
 						Owner.ViewSystemConfig.Options = tempOptions;
@@ -313,7 +308,7 @@ namespace ZENDARO.SCPI.BaseCommands
 
 			public void DisableOption(cProgramData data)
 			{
-				if (Owner.ViewSystemControl.DebugModeLocked == false && status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.SUCCESS)
+				if (Owner.ViewSystemControl.DebugModeLocked == false && status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None)
 				{
 					var availableoption = OptionFactory.Instance().AvailableOptions;
 					var tempOptions = new ulong[4];
@@ -329,20 +324,20 @@ namespace ZENDARO.SCPI.BaseCommands
 					}
 
 					OptionManager.IOption setOption = null;
-					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERROR_PARAM_TYPE;
+					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 
 					foreach (var option in availableoption)
 					{
 						if (option.OptionNumber.Equals(data.DataString))
 						{
 							setOption = option;
-							status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.SUCCESS;
+							status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None;
 							break;
 						}
 
 					}
 
-					if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.SUCCESS)
+					if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None)
 					{
 						tempOptions.SetOff(setOption);
 						Owner.ViewSystemConfig.Options = tempOptions;
@@ -360,7 +355,7 @@ namespace ZENDARO.SCPI.BaseCommands
 			public void Shutdown(cProgramData data)
 			{
 				int onPowerKey = data.CheckForInt(ref status);
-				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.SUCCESS)
+				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None)
 				{
 					// 0 calls SetSaveSettingComplete with Idle. Any other integer powers off, or
 					// goes to standby in headless mode.
@@ -398,7 +393,7 @@ namespace ZENDARO.SCPI.BaseCommands
 
 				if (!EnumExtension.Contains<ModelEnum>(model))
 				{
-					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERROR_PARAM_TYPE;
+					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 				}
 				else
 				{
@@ -416,7 +411,7 @@ namespace ZENDARO.SCPI.BaseCommands
 					// debug mode is locked.
 					data.CheckForDataSuffix(ref status);
 
-					if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.SUCCESS)
+					if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None)
 					{
 						Owner.ViewSystemConfig.Model = Owner.ParseModelNum(data, ref status);
 					}
@@ -436,7 +431,7 @@ namespace ZENDARO.SCPI.BaseCommands
 			public void SetOptionWord0(cProgramData data)
 			{
 				ulong option_ = data.CheckForUInt64(ref status);
-				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.SUCCESS)
+				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None)
 				{
 					optionArray[0] = option_;
 				}
@@ -445,7 +440,7 @@ namespace ZENDARO.SCPI.BaseCommands
 			public void SetOptionWord1(cProgramData data)
 			{
 				ulong option_ = data.CheckForUInt64(ref status);
-				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.SUCCESS)
+				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None)
 				{
 					optionArray[1] = option_;
 				}
@@ -454,7 +449,7 @@ namespace ZENDARO.SCPI.BaseCommands
 			public void SetOptionWord2(cProgramData data)
 			{
 				ulong option_ = data.CheckForUInt64(ref status);
-				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.SUCCESS)
+				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None)
 				{
 					optionArray[2] = option_;
 				}
@@ -463,7 +458,7 @@ namespace ZENDARO.SCPI.BaseCommands
 			public void SetOptionWord3(cProgramData data)
 			{
 				ulong option_ = data.CheckForUInt64(ref status);
-				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.SUCCESS)
+				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None)
 				{
 					optionArray[3] = option_;
 				}
@@ -543,7 +538,7 @@ namespace ZENDARO.SCPI.BaseCommands
 						break;
 
 					default:
-						status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERROR_PARAM_TYPE;
+						status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 						break;
 				}
 			}
@@ -570,7 +565,7 @@ namespace ZENDARO.SCPI.BaseCommands
 				// When the package string contains 'V', ".0" is appended before parsing.
 				if (packageInfo.Contains('V')) packageInfo += ".0";
 				Owner.ParseVersionString(packageInfo, ref majorVersion, ref minorVersion, ref releaseVersion, ref buildVersion, ref status);
-				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.SUCCESS)
+				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None)
 				{
 					// A major version of -1 reports 0 instead of a composite number.
 					if (majorVersion == -1)
@@ -619,7 +614,7 @@ namespace ZENDARO.SCPI.BaseCommands
 			public void SetBacklight(cProgramData data)
 			{
 				bool on = data.CheckForOnOff(ref status);
-				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.SUCCESS)
+				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None)
 				{
 					Owner.ViewSystemControl.Debug.SetBackLight(on);
 				}
@@ -628,7 +623,7 @@ namespace ZENDARO.SCPI.BaseCommands
 			public void SetBacklightDuplicate(cProgramData data)
 			{
 				bool on = data.CheckForOnOff(ref status);
-				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.SUCCESS)
+				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None)
 				{
 					Owner.ViewSystemControl.Debug.SetBackLight(on);
 				}
@@ -671,7 +666,7 @@ namespace ZENDARO.SCPI.BaseCommands
 				case "GREEN":
 					return SSEnum.LEDColorEnum.Green;
 				default:
-					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERROR_PARAM_TYPE;
+					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 					break;
 			}
 			// On unknown input the error is set and Off is returned as a placeholder. Callers
@@ -710,9 +705,9 @@ namespace ZENDARO.SCPI.BaseCommands
 					return SSEnum.LEDStateEnum.On;
 				case "INT":
 				case "INTERMEDIATE":
-					return SSEnum.LEDStateEnum.Intermediate;
+					return SSEnum.LEDStateEnum.Blinking;
 				default:
-					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERROR_PARAM_TYPE;
+					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 					break;
 			}
 			return SSEnum.LEDStateEnum.Off;
@@ -729,7 +724,7 @@ namespace ZENDARO.SCPI.BaseCommands
 				case SSEnum.LEDStateEnum.On:
 					returnstr = "ON";
 					break;
-				case SSEnum.LEDStateEnum.Intermediate:
+				case SSEnum.LEDStateEnum.Blinking:
 					returnstr = "INT";
 					break;
 				default:
@@ -743,12 +738,12 @@ namespace ZENDARO.SCPI.BaseCommands
 			{
 				case "STAN":
 				case "STANDARD":
-					return GuiEnum.ColorMode.Standard;
+					return GuiEnum.ColorMode.Normal;
 				case "INV":
 				case "INVERTED":
 					return GuiEnum.ColorMode.Inverted;
 				default:
-					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERROR_PARAM_TYPE;
+					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 					break;
 			}
 
@@ -761,7 +756,7 @@ namespace ZENDARO.SCPI.BaseCommands
 			string returnstring = string.Empty;
 			switch (colorMode)
 			{
-				case GuiEnum.ColorMode.Standard:
+				case GuiEnum.ColorMode.Normal:
 					returnstring = "STAN";
 
 					break;
@@ -784,7 +779,7 @@ namespace ZENDARO.SCPI.BaseCommands
 			{
 				data.CheckForDataSuffix(ref status);
 
-				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.SUCCESS)
+				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None)
 				{
 					// Convert.ToInt32 uses the current culture. Overflow and format errors become
 					// a parameter type error.
@@ -793,7 +788,7 @@ namespace ZENDARO.SCPI.BaseCommands
 			}
 			catch
 			{
-				status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERROR_PARAM_TYPE;
+				status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 			}
 			return retValue;
 		}
@@ -805,7 +800,7 @@ namespace ZENDARO.SCPI.BaseCommands
 			{
 				data.CheckForDataSuffix(ref status);
 
-				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.SUCCESS)
+				if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None)
 				{
 					// Negative or over-range values throw and are reported as a parameter type
 					// error.
@@ -814,7 +809,7 @@ namespace ZENDARO.SCPI.BaseCommands
 			}
 			catch
 			{
-				status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERROR_PARAM_TYPE;
+				status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 			}
 			return retValue;
 		}
@@ -824,7 +819,7 @@ namespace ZENDARO.SCPI.BaseCommands
 			// earlier error remains.
 			if (data.DataSuffix != null && data.DataSuffix != "")
 			{
-				status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERROR_PARAM_TYPE;
+				status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 			}
 		}
 		internal static bool CheckForOnOff(this ZENDARO.CommonApp.SCPI.Parser.cProgramData data, ref ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus status)
@@ -843,7 +838,7 @@ namespace ZENDARO.SCPI.BaseCommands
 					state = false;
 					break;
 				default:
-					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERROR_PARAM_TYPE;
+					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 					break;
 			}
 			return state;
@@ -858,7 +853,7 @@ namespace ZENDARO.SCPI.BaseCommands
 				case "LAST":
 					return false;
 				default:
-					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERROR_PARAM_TYPE;
+					status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 					break;
 			}
 			// Unrecognized input returns true with an error set, so callers must check status.

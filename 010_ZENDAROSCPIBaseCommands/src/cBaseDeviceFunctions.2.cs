@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using ZENDARO.Common.SCPI.Models;
 using ZENDARO.CommonApp.SCPI.Commands;
 using ZENDARO.Configurable;
 using ZENDARO.Common;
@@ -48,7 +47,7 @@ namespace ZENDARO.SCPI.BaseCommands
         public cParser.eStatus BASeFILeDELete(cProgramMessageUnit messageUnit)
         {
             // default return status
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
 
             // Build the command to process parameters
             var cmd = new CommandWithParam
@@ -62,7 +61,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                                                                    {
                                                                                        {
                                                                                            cProgramData.eType.
-                                                                                               PROGRAM_NAME,
+                                                                                               Character,
                                                                                            new TypeHandler
                                                                                                {
                                                                                                    ImportDelegate =
@@ -71,7 +70,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                                                                                                // The file must exist and its name must be valid,
                                                                                                                // otherwise status is set and nothing is deleted.
                                                                                                                var file = CheckFileNameExists(d.DataString, ref status);
-                                                                                                               if (status == cParser.eStatus.OK)
+                                                                                                               if (status == cParser.eStatus.None)
                                                                                                                {
                                                                                                                    var fileInfo = new FileInfo(file);
                                                                                                                    // The attributes are reset to normal before
@@ -102,7 +101,7 @@ namespace ZENDARO.SCPI.BaseCommands
         public cParser.eStatus BASeFILeCOPY(cProgramMessageUnit messageUnit)
         {
             // default return status
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
 
             // This is set by the first parameter's handler and read by the second, so parameter
             // order matters. If the source check fails, the copy below still runs with an empty
@@ -122,7 +121,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                                                                    {
                                                                                        {
                                                                                            cProgramData.eType.
-                                                                                               PROGRAM_NAME,
+                                                                                               Character,
                                                                                            new TypeHandler
                                                                                                {
                                                                                                    ImportDelegate =
@@ -131,7 +130,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                                                                                                // The source must exist. The destination is checked
                                                                                                                // separately below.
                                                                                                                var file = CheckFileNameExists(d.DataString, ref status);
-                                                                                                               if (status == cParser.eStatus.OK)
+                                                                                                               if (status == cParser.eStatus.None)
                                                                                                                {
                                                                                                                    srcFileName = file;
                                                                                                                }
@@ -149,7 +148,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                                                                    {
                                                                                        {
                                                                                            cProgramData.eType.
-                                                                                               PROGRAM_NAME,
+                                                                                               Character,
                                                                                            new TypeHandler
                                                                                                {
                                                                                                    ImportDelegate =
@@ -164,7 +163,7 @@ namespace ZENDARO.SCPI.BaseCommands
 
                                                                                                                if (!IsInputDirectoryAccessible(dstFileName))
                                                                                                                {
-                                                                                                                   status = cParser.eStatus.COMMAND_HEADER_ERROR;
+                                                                                                                   status = cParser.eStatus.CommandError;
                                                                                                                    return;
                                                                                                                }
 
@@ -190,7 +189,7 @@ namespace ZENDARO.SCPI.BaseCommands
         /// <param name="messageUnit"></param>
         /// <returns></returns>
         [cCommandString(":INSTrument:CATalog:FULL", "S331L")]
-        [SCPIRuleAttribute(Models.Sonic)]
+        [SCPIRuleAttribute(Models.S331L)]
         public cParser.eStatus INSTrumentCATalogFULLSonic(cProgramMessageUnit messageUnit)
         {
             // Sonic shares the Performix implementation and differs only in its rule attribute and
@@ -205,7 +204,7 @@ namespace ZENDARO.SCPI.BaseCommands
         /// <param name="messageUnit"></param>
         /// <returns></returns>
         [cCommandString(":INSTrument:CATalog:FULL", "S820E")]
-        [SCPIRuleAttribute(Models.Performix)]
+        [SCPIRuleAttribute(Models.S820E)]
         public cParser.eStatus INSTrumentCATalogFULL(cProgramMessageUnit messageUnit)
         {
             // Build the command to process parameters
@@ -244,7 +243,7 @@ namespace ZENDARO.SCPI.BaseCommands
         /// </summary>
         /// <param name="messageUnit"></param>
         /// <returns></returns>
-        [SCPIRuleAttribute(Models.Sonic)]
+        [SCPIRuleAttribute(Models.S331L)]
         [cCommandString(":INSTrument:NSELect", "S331L")]
         public cParser.eStatus INSTrumentNSELectSonic(cProgramMessageUnit messageUnit)
         {
@@ -262,11 +261,11 @@ namespace ZENDARO.SCPI.BaseCommands
         /// <param name="messageUnit"></param>
         /// <returns></returns>
         [cCommandString(":INSTrument:NSELect", "S820E")]
-        [SCPIRuleAttribute(Models.Performix)]
+        [SCPIRuleAttribute(Models.S820E)]
         public cParser.eStatus INSTrumentNSELect(cProgramMessageUnit messageUnit)
         {
             // default return status
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
 
 
             // Build the command to process parameters
@@ -279,7 +278,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                                     TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                                                                        {
                                                                            {
-                                                                               cProgramData.eType.DEC,
+                                                                               cProgramData.eType.DecimalNumeric,
                                                                                new TypeHandler
                                                                                    {
                                                                                        ImportDelegate = (d) =>
@@ -292,13 +291,13 @@ namespace ZENDARO.SCPI.BaseCommands
                                                                                                     (SystemConfigurable.AvailableApplications.ContainsKey((ApplicationBitMask)id) &&
                                                                                                     SystemConfigurable.AvailableApplications[(ApplicationBitMask)id].IsEnabled == false))
                                                                                                {
-                                                                                                   status = cParser.eStatus.COMMAND_HEADER_ERROR; 
+                                                                                                   status = cParser.eStatus.CommandError; 
                                                                                                }
 
                                                                                                // This also stays false when CheckForInt has already
                                                                                                // failed, so a non-integer parameter never changes
                                                                                                // the active application.
-                                                                                               if (status == cParser.eStatus.OK)
+                                                                                               if (status == cParser.eStatus.None)
                                                                                                {
                                                                                                    // The numeric ID is cast straight to
                                                                                                    // ApplicationEnum. This relies on ApplicationBitMask
@@ -330,7 +329,7 @@ namespace ZENDARO.SCPI.BaseCommands
         /// </summary>
         /// <param name="messageUnit"></param>
         /// <returns></returns>
-        [SCPIRuleAttribute(Models.Sonic)]
+        [SCPIRuleAttribute(Models.S331L)]
         [cCommandString(":INSTrument[:SELect]", "S331L")]
         public cParser.eStatus INSTrumentSELectSonic(cProgramMessageUnit messageUnit)
         {
@@ -346,11 +345,11 @@ namespace ZENDARO.SCPI.BaseCommands
         /// <param name="messageUnit"></param>
         /// <returns></returns>
         [cCommandString(":INSTrument[:SELect]", "S820E")]
-        [SCPIRuleAttribute(Models.Performix)]
+        [SCPIRuleAttribute(Models.S820E)]
         public cParser.eStatus INSTrumentSELect(cProgramMessageUnit messageUnit)
         {
             // default return status
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             
 
             // Build the command to process parameters
@@ -363,7 +362,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                                     TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                                                                        {
                                                                            {
-                                                                               cProgramData.eType.PROGRAM_NAME,
+                                                                               cProgramData.eType.Character,
                                                                                new TypeHandler
                                                                                    {
                                                                                        ImportDelegate = (d) =>
@@ -374,7 +373,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                                                                                var id = CheckForApplicationString(d, ref status);
 
 
-                                                                                               if (status == cParser.eStatus.OK)
+                                                                                               if (status == cParser.eStatus.None)
                                                                                                {
                                                                                                    SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplicationType = (Core.View.CoreGuiEnum.ApplicationEnum)id;
                                                                                                }                                                                                               
@@ -396,7 +395,7 @@ namespace ZENDARO.SCPI.BaseCommands
                 // ID.
                 switch (SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplicationType)
                 {
-                    case Core.View.CoreGuiEnum.ApplicationEnum.VnA2Port:
+                    case Core.View.CoreGuiEnum.ApplicationEnum.Vna:
                     case Core.View.CoreGuiEnum.ApplicationEnum.Vna4Port:
                     case Core.View.CoreGuiEnum.ApplicationEnum.Vna4Balanced:
                     case Core.View.CoreGuiEnum.ApplicationEnum.Vna2Balanced:
@@ -444,13 +443,13 @@ namespace ZENDARO.SCPI.BaseCommands
             // Searches for any 2/4 port VNA string
             if (query == "VNA")
             {
-                if (SystemConfigurable.AvailableApplications[ApplicationBitMask.VnA2Port].IsEnabled)
-                    return SystemConfigurable.AvailableApplications[ApplicationBitMask.VnA2Port].AppID;               
+                if (SystemConfigurable.AvailableApplications[ApplicationBitMask.uWaveVnaApp].IsEnabled)
+                    return SystemConfigurable.AvailableApplications[ApplicationBitMask.uWaveVnaApp].AppID;               
             }
             // Reached when nothing matched. The returned value is only a placeholder, and callers
             // must check status before using it.
-            status = cParser.eStatus.COMMAND_HEADER_ERROR;
-            return ApplicationBitMask.VnA2Port;
+            status = cParser.eStatus.CommandError;
+            return ApplicationBitMask.uWaveVnaApp;
         }
 
         #region File and Directory
@@ -465,7 +464,7 @@ namespace ZENDARO.SCPI.BaseCommands
         public cParser.eStatus MMEMoryDIRectory(cProgramMessageUnit messageUnit)
         {
             // default return status
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
 
             // Build the command to process parameters
             var cmd = new QueryCommandWithOptionalParam
@@ -476,7 +475,7 @@ namespace ZENDARO.SCPI.BaseCommands
 
                             // If the optional parameter failed validation, the listing is skipped
                             // and an empty reply is returned.
-                            if (status == cParser.eStatus.OK)
+                            if (status == cParser.eStatus.None)
                             {
                                 var files = Directory.GetFiles(_currentDirectory);
                                 var subdirs = Directory.GetDirectories(_currentDirectory);
@@ -536,13 +535,13 @@ namespace ZENDARO.SCPI.BaseCommands
                                                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                                                                            {
                                                                                {
-                                                                                   cProgramData.eType.PROGRAM_NAME,
+                                                                                   cProgramData.eType.Character,
                                                                                    new TypeHandler
                                                                                        {
                                                                                          ImportDelegate = (d) =>
                                                                                             {
                                                                                                 var dirPath = ValidateDirectory(d.DataString, ref status);
-                                                                                                if (status == cParser.eStatus.OK)
+                                                                                                if (status == cParser.eStatus.None)
                                                                                                 {
                                                                                                     // The SCPI form is kept as the optional parameter's
                                                                                                     // default, and the CE form is used for listing.
@@ -554,7 +553,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                                                                }
                                                                            },
                                                         IsOptional = true,
-                                                        DefaultValue = new cProgramData(cProgramData.eType.PROGRAM_NAME, _userSetDir)
+                                                        DefaultValue = new cProgramData(cProgramData.eType.Character, _userSetDir)
                                                     }
                                             }
                 };
@@ -607,20 +606,20 @@ namespace ZENDARO.SCPI.BaseCommands
             }
             else
             {
-                status = cParser.eStatus.COMMAND_HEADER_ERROR;
+                status = cParser.eStatus.CommandError;
             }
 
             // Any ".." segment is rejected, so a path cannot climb out of the chosen drive root.
-            if ((status == cParser.eStatus.OK) && HasParentSegment(abspath))
+            if ((status == cParser.eStatus.None) && HasParentSegment(abspath))
             {
-                status = cParser.eStatus.COMMAND_HEADER_ERROR;
+                status = cParser.eStatus.CommandError;
             }
 
             // The directory must already exist. This command only selects directories and never
             // creates them.
-            if ((status == cParser.eStatus.OK) && (!Directory.Exists(abspath)))
+            if ((status == cParser.eStatus.None) && (!Directory.Exists(abspath)))
             {
-                status = cParser.eStatus.COMMAND_HEADER_ERROR;
+                status = cParser.eStatus.CommandError;
             }                     
 
             // abspath is returned even on failure, possibly empty. Callers use it only when status
@@ -672,7 +671,7 @@ namespace ZENDARO.SCPI.BaseCommands
         public cParser.eStatus MMEMoryDIRectoryCHAnge(cProgramMessageUnit messageUnit)
         {
             // default return status
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
 
             // Build the command to process parameters
             var cmd = new CommandWithParam
@@ -684,7 +683,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                                                                            {
                                                                                {
-                                                                                   cProgramData.eType.PROGRAM_NAME,
+                                                                                   cProgramData.eType.Character,
                                                                                    new TypeHandler
                                                                                        {
                                                                                          ImportDelegate = (d) =>
@@ -700,7 +699,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                                                                                 }
                                                                                                 else
                                                                                                 {
-                                                                                                    status = cParser.eStatus.COMMAND_HEADER_ERROR;
+                                                                                                    status = cParser.eStatus.CommandError;
                                                                                                 }
                                                                                             }
                                                                                        }
@@ -725,7 +724,7 @@ namespace ZENDARO.SCPI.BaseCommands
         public cParser.eStatus MMEMoryDELete(cProgramMessageUnit messageUnit)
         {
             // default return status
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
 
             // Build the command to process parameters
             var cmd = new CommandWithParam
@@ -737,13 +736,13 @@ namespace ZENDARO.SCPI.BaseCommands
                                                     TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                                                                        {
                                                                            {
-                                                                               cProgramData.eType.PROGRAM_NAME,
+                                                                               cProgramData.eType.Character,
                                                                                new TypeHandler
                                                                                    {
                                                                                        ImportDelegate = (d) =>
                                                                                            {
                                                                                                var file = CheckFileNameExists(d.DataString, ref status);
-                                                                                               if (status == cParser.eStatus.OK)
+                                                                                               if (status == cParser.eStatus.None)
                                                                                                {                                                                                                   
                                                                                                    File.Delete(file);
                                                                                                }
@@ -767,7 +766,7 @@ namespace ZENDARO.SCPI.BaseCommands
         public cParser.eStatus MMEMoryLOADSTATe(cProgramMessageUnit messageUnit)
         {
             // default return status
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
 
             var cmd = new CommandWithParam
             {
@@ -778,7 +777,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                                     TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                                                                        {
                                                                            {
-                                                                               cProgramData.eType.DEC,
+                                                                               cProgramData.eType.DecimalNumeric,
                                                                                new TypeHandler
                                                                                    {
                                                                                        ImportDelegate = (d) =>
@@ -788,7 +787,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                                                                                // is examined.
                                                                                                if (d.DataString != "1")
                                                                                                {
-                                                                                                   status = cParser.eStatus.COMMAND_HEADER_ERROR;
+                                                                                                   status = cParser.eStatus.CommandError;
                                                                                                }
                                                                                            }
                                                                                    }
@@ -800,7 +799,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                                     TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                                                                        {
                                                                            {
-                                                                               cProgramData.eType.PROGRAM_NAME,
+                                                                               cProgramData.eType.Character,
                                                                                new TypeHandler
                                                                                    {
                                                                                        ImportDelegate = (d) =>
@@ -810,18 +809,18 @@ namespace ZENDARO.SCPI.BaseCommands
                                                                                                // be told from its name.
                                                                                                if (!DoesFilenameHaveExtension(d.DataString))
                                                                                                {
-                                                                                                   status = cParser.eStatus.COMMAND_HEADER_ERROR;
+                                                                                                   status = cParser.eStatus.CommandError;
                                                                                                    return;
                                                                                                }
 
                                                                                                string filename = CheckFileNameExists(d.DataString, ref status);
-                                                                                               if (status == cParser.eStatus.OK)
+                                                                                               if (status == cParser.eStatus.None)
                                                                                                {
                                                                                                    // The view file must be set up as a STATE file
                                                                                                    // before Recall, because Recall acts on whatever
                                                                                                    // file was set up last.
                                                                                                    SetupViewFile(filename,
-                                                                                                                 SSEnum.FileType.STATE);
+                                                                                                                 SSEnum.FileType.State);
                                                                                                    ViewFile.Recall();
                                                                                                }
                                                                                            }

@@ -12,21 +12,12 @@ namespace ZENDARO.SCPI.BaseCommands
     using ZENDARO.Common;
     using ZENDARO.Common.SCPI;
     using static ZENDARO.Common.SCPI.Applicable;
-    using ZENDARO.Common.SegmentedSweep;
-    using ZENDARO.Common.SystemData;
     using ZENDARO.Common.Utilities;
     using ZENDARO.Configurable;
     using ZENDARO.Core.Interfaces.SysServices;
     using ZENDARO.Core.View;
-    using ZENDARO.CorSys.Utilities;
-    using ZENDARO.CorSys.Utilities.CommandLine;
-    using ZENDARO.PublicInterfaces.Instrument;
-    using ZENDARO.SCPI.BaseCommands.Helpers;
     using ZENDARO.SCPI.Handler.Aspects;
-    using ZENDARO.SCPI.Handler.Responder;
     using ZENDARO.SysServices;
-    using ZENDARO.VNA.SegmentedSweep;
-    using ZENDARO.VNA.StoreView;
     using ZENDARO.VnaGui.View;
     using OptionManager;
 
@@ -43,7 +34,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCS( ":MMEMory:LOAD:TRACe" )]
         public cParser.eStatus MMEMoryLOADTRACe( PMU messageUnit )
         {
-            var status = cParser.eStatus.Normal;
+            var status = cParser.eStatus.None;
             string path = string.Empty;
 
             new ZendaroCommands.CommandWithParam
@@ -55,7 +46,7 @@ namespace ZENDARO.SCPI.BaseCommands
                         TypeHandlers = new Dictionary<cPD.eType, ZendaroCommands.TypeHandler>
                         {
                             {
-                                cPD.eType.NRf, new ZendaroCommands.TypeHandler
+                                cPD.eType.DecimalNumeric, new ZendaroCommands.TypeHandler
                                 {
                                     ImportDelegate = d =>
                                     {
@@ -76,7 +67,7 @@ namespace ZENDARO.SCPI.BaseCommands
                         TypeHandlers = new Dictionary<cPD.eType, ZendaroCommands.TypeHandler>
                         {
                             { 
-                                cPD.eType.STRING_PARAM, new ZendaroCommands.TypeHandler
+                                cPD.eType.String, new ZendaroCommands.TypeHandler
                                 {
                                     ImportDelegate = d =>
                                     {
@@ -92,9 +83,9 @@ namespace ZENDARO.SCPI.BaseCommands
                                         // A name that cannot be reached returns an empty name with
                                         // an error set, so the recall is skipped.
                                         path = CheckFileNameExists( d.DataString, ref status );
-                                        if ( status == cParser.eStatus.Normal )
+                                        if ( status == cParser.eStatus.None )
                                         {
-                                            SetupViewFile( path, SSEnum.FileType.MeasurementData );
+                                            SetupViewFile( path, SSEnum.FileType.Measurement );
                                             ViewFile.Recall();
                                         }
                                     }
@@ -111,7 +102,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCS( ":MMEMory:STORe:STATe" )]
         public cParser.eStatus MMEMorySTOReSTATe( PMU messageUnit )
         {
-            var status = cParser.eStatus.Normal;
+            var status = cParser.eStatus.None;
 
             new ZendaroCommands.CommandWithParam
             {
@@ -122,7 +113,7 @@ namespace ZENDARO.SCPI.BaseCommands
                         TypeHandlers = new Dictionary<cPD.eType, ZendaroCommands.TypeHandler>
                         {
                             {
-                                cPD.eType.NRf, new ZendaroCommands.TypeHandler
+                                cPD.eType.DecimalNumeric, new ZendaroCommands.TypeHandler
                                 {
                                     ImportDelegate = d =>
                                     {
@@ -141,7 +132,7 @@ namespace ZENDARO.SCPI.BaseCommands
                         TypeHandlers = new Dictionary<cPD.eType, ZendaroCommands.TypeHandler>
                         {
                             {
-                                cPD.eType.STRING_PARAM, new ZendaroCommands.TypeHandler
+                                cPD.eType.String, new ZendaroCommands.TypeHandler
                                 {
                                     ImportDelegate = d =>
                                     {
@@ -161,7 +152,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                         // input.
                                         var setupDirectory = Path.GetDirectoryName( setupFilename ).Replace( "\\", "/" );
                                         CheckDirectoryAndCreate( setupDirectory, ref status );
-                                        if ( status == cParser.eStatus.Normal )
+                                        if ( status == cParser.eStatus.None )
                                         {
                                             SetupViewFile( setupFilename, SSEnum.FileType.Setup );
                                             ViewFile.Save();
@@ -177,7 +168,7 @@ namespace ZENDARO.SCPI.BaseCommands
             return status;
         }
 
-        [SCPIRule( Models.VNASingleChannel )]
+        [SCPIRule( Models.S331L )]
         [cCS( ":MMEMory:STORe:TRACe", "S331L" )]
         public cParser.eStatus MMEMorySTOReTRACeMeasurement(PMU messageUnit)
         {
@@ -186,14 +177,14 @@ namespace ZENDARO.SCPI.BaseCommands
             return MMEMorySTOReTRACe(messageUnit);
         }
 
-        [SCPIRule( Models.VNABaseClass )]
+        [SCPIRule( Models.S820E )]
         [cCS(":MMEMory:STORe:TRACe", "S820E")]
         public cParser.eStatus MMEMorySTOReTRACe(PMU messageUnit)
         {
-            var status = cParser.eStatus.Normal;
-            var fileType = SSEnum.FileType.MeasurementData;
-            var s2PType = SSEnum.S2PType.RI;
-            var textType = SSEnum.TextType.Generic;
+            var status = cParser.eStatus.None;
+            var fileType = SSEnum.FileType.Measurement;
+            var s2PType = SSEnum.S2PType.RealImaginary;
+            var textType = SSEnum.TextType.Text;
             var extension = string.Empty;
 
             new ZendaroCommands.CommandWithParam
@@ -205,7 +196,7 @@ namespace ZENDARO.SCPI.BaseCommands
                         TypeHandlers = new Dictionary<cPD.eType, ZendaroCommands.TypeHandler>
                         {
                             { 
-                                cPD.eType.NRf, new ZendaroCommands.TypeHandler
+                                cPD.eType.DecimalNumeric, new ZendaroCommands.TypeHandler
                                 {
                                     ImportDelegate = d =>
                                     {
@@ -213,15 +204,15 @@ namespace ZENDARO.SCPI.BaseCommands
                                         {
                                             case "0":
                                             case "1":
-                                                fileType = SSEnum.FileType.MeasurementData;
+                                                fileType = SSEnum.FileType.Measurement;
                                                 // Codes 0 and 1 both save the native measurement
                                                 // format of the active application.
-                                                extension = SSConstants.FileExtensionStrings[(int)SSEnum.FileType.MeasurementData.ToFileExtension( SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplication.ApplicationType ) ];
+                                                extension = SSConstants.FileExtensionStrings[(int)SSEnum.FileType.Measurement.ToFileExtension( SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplication.ApplicationType ) ];
                                                 break;
 
                                             case "2":
-                                                fileType = SSEnum.FileType.TouchStone;
-                                                s2PType = SSEnum.S2PType.RI;
+                                                fileType = SSEnum.FileType.S2P;
+                                                s2PType = SSEnum.S2PType.RealImaginary;
                                                 // Indexes 8 to 12 of FileExtensionStrings have to
                                                 // stay in step with the S2P and text variants chosen
                                                 // here. Reordering that table changes which
@@ -230,26 +221,26 @@ namespace ZENDARO.SCPI.BaseCommands
                                                 break;
 
                                             case "3":
-                                                fileType = SSEnum.FileType.TouchStone;
-                                                s2PType = SSEnum.S2PType.MA;
+                                                fileType = SSEnum.FileType.S2P;
+                                                s2PType = SSEnum.S2PType.LinMagPhase;
                                                 extension = SSConstants.FileExtensionStrings[9];
                                                 break;
 
                                             case "4":
-                                                fileType = SSEnum.FileType.TouchStone;
-                                                s2PType = SSEnum.S2PType.DB;
+                                                fileType = SSEnum.FileType.S2P;
+                                                s2PType = SSEnum.S2PType.LogMagPhase;
                                                 extension = SSConstants.FileExtensionStrings[10];
                                                 break;
 
                                             case "5":
                                                 fileType = SSEnum.FileType.Text;
-                                                textType = SSEnum.TextType.Generic;
+                                                textType = SSEnum.TextType.Text;
                                                 extension = SSConstants.FileExtensionStrings[11];
                                                 break;
 
                                             case "6":
                                                 fileType = SSEnum.FileType.Text;
-                                                textType = SSEnum.TextType.TraceIndexing;
+                                                textType = SSEnum.TextType.CSV;
                                                 extension = SSConstants.FileExtensionStrings[12];
                                                 break;
 
@@ -278,7 +269,7 @@ namespace ZENDARO.SCPI.BaseCommands
                         TypeHandlers = new Dictionary<cPD.eType, ZendaroCommands.TypeHandler>
                         {
                             { 
-                                cPD.eType.STRING_PARAM, new ZendaroCommands.TypeHandler
+                                cPD.eType.String, new ZendaroCommands.TypeHandler
                                 {
                                     ImportDelegate = d =>
                                     {
@@ -293,12 +284,12 @@ namespace ZENDARO.SCPI.BaseCommands
                                         // The save happens only while the status is still Normal,
                                         // so an error in the first parameter or in the folder
                                         // check stops the write.
-                                        if ( status == cParser.eStatus.Normal )
+                                        if ( status == cParser.eStatus.None )
                                         {
                                             SetupViewFile( outputFilename, fileType );
                                             // The S2P or text subtype is set after SetupViewFile
                                             // and before Save, so that it applies to this save.
-                                            if ( fileType == SSEnum.FileType.TouchStone )
+                                            if ( fileType == SSEnum.FileType.S2P )
                                             {
                                                 ViewFile.S2PType = s2PType;
                                             }
@@ -322,7 +313,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCS(":MMEMory:STORe:PNG" )]
         public cParser.eStatus MMEMorySTORePNG(PMU messageUnit)
         {
-            var status = cParser.eStatus.Normal;
+            var status = cParser.eStatus.None;
 
             new ZendaroCommands.CommandWithParam
             {
@@ -333,7 +324,7 @@ namespace ZENDARO.SCPI.BaseCommands
                         TypeHandlers = new Dictionary<cPD.eType, ZendaroCommands.TypeHandler>
                         {
                             {
-                                cPD.eType.NRf, new ZendaroCommands.TypeHandler
+                                cPD.eType.DecimalNumeric, new ZendaroCommands.TypeHandler
                                 {
                                     ImportDelegate = d =>
                                     {
@@ -352,7 +343,7 @@ namespace ZENDARO.SCPI.BaseCommands
                         TypeHandlers = new Dictionary<cPD.eType, ZendaroCommands.TypeHandler>
                         {
                             { 
-                                cPD.eType.STRING_PARAM, new ZendaroCommands.TypeHandler
+                                cPD.eType.String, new ZendaroCommands.TypeHandler
                                 {
                                     ImportDelegate = d =>
                                     {
@@ -363,7 +354,7 @@ namespace ZENDARO.SCPI.BaseCommands
 
                                         var directoryOnly = Path.GetDirectoryName(targetFile).Replace("\\", "/");
                                         CheckDirectoryAndCreate(directoryOnly, ref status);
-                                        if ( status == cParser.eStatus.Normal )
+                                        if ( status == cParser.eStatus.None )
                                         {
                                             // The snapshot is taken straight from the target path,
                                             // without SetupViewFile, so FileName and DirectoryPath
@@ -602,7 +593,7 @@ namespace ZENDARO.SCPI.BaseCommands
 
         private bool IsTextFileTypeAvailableForApp(CoreGuiEnum.ApplicationEnum appType)
         {
-            return appType == CoreGuiEnum.ApplicationEnum.Network_Analyzer || appType == CoreGuiEnum.ApplicationEnum.HDR_Application || appType == CoreGuiEnum.ApplicationEnum.Macros || appType == CoreGuiEnum.ApplicationEnum.Parallel_Sweep;
+            return appType == CoreGuiEnum.ApplicationEnum.Vna || appType == CoreGuiEnum.ApplicationEnum.HDR_Application || appType == CoreGuiEnum.ApplicationEnum.Macros || appType == CoreGuiEnum.ApplicationEnum.Parallel_Sweep;
         }
 
         private bool IsS2PFileTypeAvailableForApp(CoreGuiEnum.ApplicationEnum appType)
@@ -614,7 +605,7 @@ namespace ZENDARO.SCPI.BaseCommands
         {
             var status = true;
 
-            if (fileType == SSEnum.FileType.TouchStone)
+            if (fileType == SSEnum.FileType.S2P)
             {
                 // These two instruments never allow TouchStone output. On any other instrument it
                 // is allowed only in the Macros application.
@@ -659,7 +650,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCS("[:SENSe]:BASe:DEBug:OPTion:ON" )]
         public cParser.eStatus SENSeBASeDEBugOPTionON(PMU messageUnit)
         {
-            var status = cParser.eStatus.Normal;
+            var status = cParser.eStatus.None;
 
             new ZendaroCommands.CommandWithParam
             {
@@ -670,7 +661,7 @@ namespace ZENDARO.SCPI.BaseCommands
                         TypeHandlers = new Dictionary<cPD.eType, ZendaroCommands.TypeHandler>
                         {
                             {
-                                cPD.eType.NRf, new ZendaroCommands.TypeHandler
+                                cPD.eType.DecimalNumeric, new ZendaroCommands.TypeHandler
                                 {
                                     ImportDelegate = d =>
                                     {
@@ -682,7 +673,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                         }
 
                                         var value = CommandValidator.CheckForInt( d, ref status );
-                                        if ( status == cParser.eStatus.Normal )
+                                        if ( status == cParser.eStatus.None )
                                         {
                                             IAvailableOptions options = OptionFactory.Instance().AvailableOptions;
                                             // The integer is cast straight to a SystemOptionBit

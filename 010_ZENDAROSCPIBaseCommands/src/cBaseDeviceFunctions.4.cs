@@ -3,30 +3,20 @@ namespace ZENDARO.SCPI.BaseCommands
     using System;
     using System.Collections.Generic;
     using ZENDARO.Common;
-    using ZENDARO.Common.Extensibility;
-    using ZENDARO.Common.Icon;
-    using ZENDARO.Common.Icon.Extensibility;
-    using ZENDARO.Common.Part;
-    using ZENDARO.Common.Plugin;
     using static ZENDARO.Common.SCPI.Applicable;
     using ZENDARO.Common.Utilities;
     using ZENDARO.CommonApp.SCPI.ExecutionControl;
-    using ZENDARO.CommonApp.SCPI.ScpiEngine;
     using ZENDARO.CommonApp.SCPI.Commands;
     using ZENDARO.CommonApp.SCPI.Parser;
     using ZENDARO.Configurable;
     using ZENDARO.Core.View;
     using ZENDARO.PublicInterfaces;
-    using ZENDARO.PublicInterfaces.Windows.Part;
     using ZENDARO.SCPI.Handler.Aspects;
-    using ZENDARO.SCPI.Handler.Configurable;
     using ZENDARO.SCPI.Handler.RemoteHandler;
     using ZENDARO.VnaGui.View;
     using OptionManager;
     using Terminator = ZENDARO.Common.Terminator;
-    using UICommon = ZENDARO.Common.UI.UICommon;
     using ZENDARO.SCPI.Handler;
-    using ZENDARO.VnaGui.ConcreteStateClass.OvenMonitor;
     using System.Globalization;
 
     public partial class cBaseDeviceFunctions
@@ -34,7 +24,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString("[:SENSe]:BASe:DEBug:OPTion:OFF")]
         public cParser.eStatus DebugOptionBitOff(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Normal;
+            var status = cParser.eStatus.None;
             return new CommandWithParam
             {
                 ParameterHandlers = new List<ParameterHandler>
@@ -56,7 +46,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                         {
                                             var intValue = CommandValidator.CheckForInt(d, ref status);
 
-                                            if (status == cParser.eStatus.Normal)
+                                            if (status == cParser.eStatus.None)
                                             {
                                             
                                                     // The full option set is read from the factory and
@@ -137,7 +127,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString(":PROGram:ETT:LOADscript")]
         public cParser.eStatus PROGramETTLOADscript(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Normal;
+            var status = cParser.eStatus.None;
             return new CommandWithParam
             {
                 ParameterHandlers = 
@@ -159,7 +149,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                                     // and status is still Normal.
                                                     var scriptToLoad = CheckFileNameExists(d.DataString, ref status);
                                                    
-                                                    if (status == cParser.eStatus.Normal)
+                                                    if (status == cParser.eStatus.None)
                                                     {
                                                         ViewSystemControl.EasyTestTool.EnterEttMode(scriptToLoad);
                                                     }
@@ -175,7 +165,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString(":PROGram:ETT:ABORtscript")]
         public cParser.eStatus PROGramETTABORtscript(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Normal;
+            var status = cParser.eStatus.None;
             return new CommandBasic
             {
                 ActionHandler = new ActionHandler
@@ -188,7 +178,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString(":PROGram:ETT:NEXTstep")]
         public cParser.eStatus PROGramETTNEXTstep(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Normal;
+            var status = cParser.eStatus.None;
             return new CommandBasic
                 {
                     ActionHandler = new ActionHandler
@@ -289,7 +279,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString(":SYSTem:REMote:TIMeout")]
         public cParser.eStatus SYSTemREMoteTIMeout(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Normal;
+            var status = cParser.eStatus.None;
             return new CommandWithParam
             {
 
@@ -323,7 +313,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                     ImportDelegate = d =>
                                     {
                                         var enumStatus = CheckForTimeTerminator(d, ref status);
-                                        if (status == cParser.eStatus.Normal)
+                                        if (status == cParser.eStatus.None)
                                         {
                                              // The stored string carries the prefix chosen by
                                              // CheckForTimeTerminator, so 500 with no suffix is
@@ -404,7 +394,7 @@ namespace ZENDARO.SCPI.BaseCommands
                         ViewSystemControl.EventLogOperator.RefreshLogEntryCount();
                         // Only the Mfg log count is reported, after the counts have been
                         // refreshed.
-                        var eventLog = ViewSystemControl.EventLogOperator.LogEntryCount[(GuiEnum.EventLogName)EventLogName.Mfg];
+                        var eventLog = ViewSystemControl.EventLogOperator.LogEntryCount[(GuiEnum.EventLogName)GuiEnum.EventLogName.System];
 
                         return (eventLog.ToString()).ToCharArray();
                 }
@@ -434,7 +424,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString("[:SENSe]:BASe:INTserial")]
         public cParser.eStatus SENSeBASeINTserial(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Normal;
+            var status = cParser.eStatus.None;
             return new CommandWithParam
             {
                 QueryHandler =  new QueryCommand
@@ -462,7 +452,7 @@ namespace ZENDARO.SCPI.BaseCommands
 
                                             if (!ViewSystemControl.DebugModeLocked)
                                             {
-                                                if (status == cParser.eStatus.Normal)
+                                                if (status == cParser.eStatus.None)
                                                 {
                                                     // The value is parsed as UInt64 but stored through
                                                     // Convert.ToInt32, which throws OverflowException
@@ -495,19 +485,19 @@ namespace ZENDARO.SCPI.BaseCommands
                 // An empty suffix means the number was sent without a unit and is read as
                 // milliseconds.
                 case "":
-                    terminatorPrefix = Terminator.TerminatorPrefix.Millisecond;
+                    terminatorPrefix = Terminator.TerminatorPrefix.milli;
                     break;
                 case "s":
-                    terminatorPrefix = Terminator.TerminatorPrefix.Second;
+                    terminatorPrefix = Terminator.TerminatorPrefix.none;
                     break;
                 case "us":
-                    terminatorPrefix = Terminator.TerminatorPrefix.Microsecond;
+                    terminatorPrefix = Terminator.TerminatorPrefix.micro;
                     break;
                 // An unknown suffix still returns a millisecond terminator string, but status
                 // becomes DataMismatch, so the caller skips the assignment.
                 default:
-                    terminatorPrefix = Terminator.TerminatorPrefix.Millisecond;
-                    status = cParser.eStatus.DataMismatch;
+                    terminatorPrefix = Terminator.TerminatorPrefix.milli;
+                    status = cParser.eStatus.CommandError;
                     break;
             }
             // The result is the prefix string followed by the unit string for seconds, giving the
@@ -518,7 +508,7 @@ namespace ZENDARO.SCPI.BaseCommands
         private string _userSetDir = "INTernal/";
         private string _currentDirectory = @"\User\Internal\";
         private readonly Terminator.TerminatorType timeTerminator = Terminator.TerminatorType.Second;
-        private readonly Terminator.TerminatorType temperatureTerminator = Terminator.TerminatorType.Degrees;
+        private readonly Terminator.TerminatorType temperatureTerminator = Terminator.TerminatorType.TemperatureCelcuis;
         private readonly System.Diagnostics.Stopwatch _stopwatch = new System.Diagnostics.Stopwatch();
         /// <summary>
         /// This holds the Unix epoch, 1970-01-01.
@@ -530,7 +520,7 @@ namespace ZENDARO.SCPI.BaseCommands
           
             // The battery formatter is picked once, when the object is built, based on the
             // instrument model.
-            if (VnaConfigurable.InstrumentName == InstrumentEnum.SonicWave)
+            if (VnaConfigurable.InstrumentName == InstrumentEnum.Sonic)
             {
                 _batteryInfoFormatter = FormatSonicBatteryExtPowerInfo;
             }
@@ -549,7 +539,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [SCPIRule(Models.FieldService)]
         public cParser.eStatus SENSeBASeOMONitor(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Normal;
+            var status = cParser.eStatus.None;
             // The user ID from the first parameter is stored in this local variable so that the
             // keycode handler, which runs next, can use it.
             string userid = string.Empty;
@@ -589,7 +579,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                     {
                                         // A Normal status passes the user ID and key code on; any
                                         // other status reshows the screen with no arguments.
-                                        if(status == cParser.eStatus.Normal)
+                                        if(status == cParser.eStatus.None)
                                         {
                                             // The key code text is converted to Int32 and cast to
                                             // OvenMonitorKeyCode without checking its range.
@@ -641,7 +631,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [SCPIRule(Models.FieldService)]
         public cParser.eStatus SENSeBASeBATTerySERialnumber(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Normal;
+            var status = cParser.eStatus.None;
             // Any exception while reading the battery, such as an empty battery list, is reported
             // as HardwareError.
             try
@@ -657,7 +647,7 @@ namespace ZENDARO.SCPI.BaseCommands
             }
             catch (System.Exception)
             {
-                status = cParser.eStatus.HardwareError;
+                status = cParser.eStatus.DeviceSpecificError;
             }
             return status;        
         }

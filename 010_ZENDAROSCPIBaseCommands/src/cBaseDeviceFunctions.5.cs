@@ -19,7 +19,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString("[:SENSe]:BASe:EXTserial")]
         public cParser.eStatus SENSeBASeEXTserial(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Normal;
+            var status = cParser.eStatus.None;
             var command = new CommandWithParam
             {
                 QueryHandler = new QueryCommand
@@ -32,7 +32,7 @@ namespace ZENDARO.SCPI.BaseCommands
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.Number, new TypeHandler()
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler()
                             {
                                 ImportDelegate = (d) =>
                                 {
@@ -47,7 +47,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                     var serialNum = CommandValidator.CheckForUInt64(d, ref status);
                                     // The serial number is stored only when the lock is off and
                                     // validation left the status at Normal.
-                                    if (!ViewSystemControl.DebugModeLocked && status == cParser.eStatus.Normal)
+                                    if (!ViewSystemControl.DebugModeLocked && status == cParser.eStatus.None)
                                         ViewSystemConfig.SerialNum = Convert.ToInt32(serialNum.ToString(CultureInfo.InvariantCulture));
                                 }
                             }}
@@ -65,7 +65,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString("[:SENSe]:BASe:OPTserial")]
         public cParser.eStatus SENSeBASeOPTserial(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Normal;
+            var status = cParser.eStatus.None;
             var command = new CommandWithParam
             {
                 QueryHandler = new QueryCommand
@@ -84,7 +84,7 @@ namespace ZENDARO.SCPI.BaseCommands
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.Number, new TypeHandler()
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler()
                             {
                                 ImportDelegate = (d) =>
                                 {
@@ -95,7 +95,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                     // The same conversion applies: the value is validated as
                                     // UInt64, then stored as Int32.
                                     var serialNum = CommandValidator.CheckForUInt64(d, ref status);
-                                    if (!ViewSystemControl.DebugModeLocked && status == cParser.eStatus.Normal)
+                                    if (!ViewSystemControl.DebugModeLocked && status == cParser.eStatus.None)
                                         ViewSystemConfig.OptionBoardSerialNum = Convert.ToInt32(serialNum.ToString(CultureInfo.InvariantCulture));
                                 }
                             }}
@@ -112,7 +112,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString("[:SENSe]:BASe:REMote")]
         public cParser.eStatus SENSeBASeREMote(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Normal;
+            var status = cParser.eStatus.None;
             var command = new CommandWithParam
             {
                 ParameterHandlers = new List<ParameterHandler>
@@ -121,7 +121,7 @@ namespace ZENDARO.SCPI.BaseCommands
                     {
                         TypeHandlers=new Dictionary<cProgramData.eType, TypeHandler>
                         {
-                            {cProgramData.eType.Number, new TypeHandler()
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler()
                             {
                                 ImportDelegate = (d) =>
                                 {
@@ -153,7 +153,7 @@ namespace ZENDARO.SCPI.BaseCommands
             // therefore has an effect only when the first parameter in the same message matched
             // UnlockPassword.
             var lockEnabled = false;
-            var status = cParser.eStatus.Normal;
+            var status = cParser.eStatus.None;
             var command = new CommandWithParam
             {
                 ParameterHandlers = new List<ParameterHandler>
@@ -162,7 +162,7 @@ namespace ZENDARO.SCPI.BaseCommands
                     {
                         TypeHandlers=new Dictionary<cProgramData.eType, TypeHandler>
                         {
-                            {cProgramData.eType.Number, new TypeHandler()
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler()
                             {
                                 ImportDelegate = (d) =>
                                 {
@@ -215,7 +215,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [SCPIRule(Models.ABC | Models.BM3D)]
         public cParser.eStatus SENSeBASeBRIGhtness(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Normal;
+            var status = cParser.eStatus.None;
             var command = new CommandWithParam
             {
                 QueryHandler = new QueryCommand
@@ -228,7 +228,7 @@ namespace ZENDARO.SCPI.BaseCommands
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.Number, new TypeHandler
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler
                             {
                                 ImportDelegate = (d) =>
                                 {
@@ -236,7 +236,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                     // other than Normal, and then the brightness is not changed.
                                     CommandValidator.CheckForDataSuffix(d, ref status);
                                 
-                                    if (status == cParser.eStatus.Normal)
+                                    if (status == cParser.eStatus.None)
                                     {
                                         // Values are clamped to 0 through 10 instead of being
                                         // rejected. For example, 15 becomes 10 and -3 becomes 0.
@@ -263,7 +263,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [SCPIRule(Models.ABC | Models.BM3D)]
         public cParser.eStatus SENSeBASeVOLume(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Normal;
+            var status = cParser.eStatus.None;
             var command = new CommandWithParam
             {
                 QueryHandler = new QueryCommand
@@ -276,7 +276,7 @@ namespace ZENDARO.SCPI.BaseCommands
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.Number, new TypeHandler()
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler()
                             {
                                 ImportDelegate = (d) =>
                                 {
@@ -284,7 +284,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                     // the volume is left unchanged.
                                     CommandValidator.CheckForDataSuffix(d, ref status);
                                 
-                                    if (status == cParser.eStatus.Normal)
+                                    if (status == cParser.eStatus.None)
                                     {
                                         // Values are clamped to 0 through 10. For example, 12
                                         // becomes 10 and -1 becomes 0.
@@ -308,7 +308,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString("[:SENSe]:BASe:VOLume:AUDio")]
         public cParser.eStatus SENSeBASeVOLumeAUDio(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Normal;
+            var status = cParser.eStatus.None;
             var command = new CommandWithParam
             {
                 QueryHandler = new QueryCommand
@@ -329,16 +329,16 @@ namespace ZENDARO.SCPI.BaseCommands
                                 {
                                     var bOn = CommandValidator.CheckForOnOff(d, ref status);
                                     // The output changes only when the on/off check succeeded.
-                                    if(status==cParser.eStatus.Normal)
+                                    if(status==cParser.eStatus.None)
                                         ViewSystemControl.AudioOutput = CommandHelper.ToOnOffStatus(bOn);
                                 }
                             }},
-                            {cProgramData.eType.Number, new TypeHandler
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler
                             {
                                 ImportDelegate = (d) =>
                                 {
                                     var bOn = CommandValidator.CheckForOnOff(d, ref status);
-                                    if(status==cParser.eStatus.Normal)
+                                    if(status==cParser.eStatus.None)
                                         ViewSystemControl.AudioOutput = CommandHelper.ToOnOffStatus(bOn);
                                 }
                             }}
@@ -357,7 +357,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [SCPIRule(Models.ABC | Models.BM3D)]
         public cParser.eStatus SENSeBASeTIME(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Normal;
+            var status = cParser.eStatus.None;
             var command = new CommandWithParam
             {
                 QueryHandler = new QueryCommand
@@ -375,7 +375,7 @@ namespace ZENDARO.SCPI.BaseCommands
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.Number, new TypeHandler
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler
                             {
                                 ImportDelegate = (d) =>
                                 {
@@ -393,11 +393,11 @@ namespace ZENDARO.SCPI.BaseCommands
                                             // The GPS time is used only when GPS is enabled and
                                             // its data is valid; otherwise the command reports an
                                             // execution error and leaves the clock as it was.
-                                            if (ViewSystemControl.GPSView.GPSState == GuiEnum.GPSState.disabled)
+                                            if (ViewSystemControl.GPSView.GPSState == GuiEnum.GPSState.NotConnected)
                                                 status = cParser.eStatus.ExecutionError;
                                             else
                                             {
-                                                if (ViewSystemControl.GPSView.DataState == GuiEnum.DataState.Valid)
+                                                if (ViewSystemControl.GPSView.DataState == GuiEnum.DataState.CurrentData)
                                                     ViewSystemControl.SystemTime = ViewSystemControl.GPSView.CurrentInfo.UTC;
                                                 else
                                                     status = cParser.eStatus.ExecutionError;
@@ -435,7 +435,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString("[:SENSe]:BASe:SCRNshot:SCHeme")]
         public cParser.eStatus SENSeBASeSCRNshotSCHeme(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Normal;
+            var status = cParser.eStatus.None;
             var command = new CommandWithParam
             {
                 QueryHandler = new QueryCommand
@@ -469,7 +469,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString("[:SENSe]:BASe:KEYPadtest")]
         public cParser.eStatus SENSeBASeKEYPadtest(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Normal;
+            var status = cParser.eStatus.None;
             var command = new CommandBasic
             {
                 ActionHandler = new ActionHandler
@@ -487,7 +487,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [SCPIRule(Models.ABC | Models.BM3D)]
         public cParser.eStatus SENSeBASeTOUChtest(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Normal;
+            var status = cParser.eStatus.None;
             var command = new CommandBasic
             {
                 ActionHandler = new ActionHandler

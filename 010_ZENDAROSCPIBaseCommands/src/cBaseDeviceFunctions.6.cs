@@ -26,7 +26,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandStringAttribute("[:SENSe]:DEBug:MONitor")]
         public cParser.eStatus SENSeBASeDebugMonintor(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus cmdStatus = cParser.eStatus.success;
+            cParser.eStatus cmdStatus = cParser.eStatus.None;
 
             CommandWithParam cmd;
             cmd = new CommandWithParam()
@@ -41,13 +41,13 @@ namespace ZENDARO.SCPI.BaseCommands
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.programMnemonic,
+                            {cProgramData.eType.Character,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = d =>
                                     {                                        
                                         var debugMon = CommandValidator.CheckForOnOff(d, ref cmdStatus);
-                                        if(cmdStatus == cParser.eStatus.success)
+                                        if(cmdStatus == cParser.eStatus.None)
                                         {
                                             DebugOutput.Monitoring = debugMon;
                                         }
@@ -55,13 +55,13 @@ namespace ZENDARO.SCPI.BaseCommands
                                 }
                             },
                             {
-                                cProgramData.eType.decimalData,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = d =>
                                     {                                        
                                         var debugMon = CommandValidator.CheckForOnOff(d, ref cmdStatus);
-                                        if(cmdStatus == cParser.eStatus.success)
+                                        if(cmdStatus == cParser.eStatus.None)
                                         {
                                             DebugOutput.Monitoring = debugMon;
                                         }
@@ -82,7 +82,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandStringAttribute("[:SENSe]:DEBug:CLEAr")]
         public cParser.eStatus SENSeBASeDebugClear(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.success;
+            var status = cParser.eStatus.None;
             var cmd = new CommandBasic()
             {
                 ActionHandler = new ActionHandler()
@@ -108,7 +108,7 @@ namespace ZENDARO.SCPI.BaseCommands
         public cParser.eStatus SENSeBASeDebugCategory(cProgramMessageUnit messageUnit)
         {
             var category = CategoryEnum.Undefined;
-            var status = cParser.eStatus.success;
+            var status = cParser.eStatus.None;
 
             var cmd = new CommandWithParam()
             {
@@ -118,7 +118,7 @@ namespace ZENDARO.SCPI.BaseCommands
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.decimalData,
+                            {cProgramData.eType.DecimalNumeric,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = d =>
@@ -130,7 +130,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                             }
                                             else
                                             {
-                                                status = cParser.eStatus.dataOutOfRange;
+                                                status = cParser.eStatus.ExecutionError;
                                             }
                                         }
                                 }
@@ -141,14 +141,14 @@ namespace ZENDARO.SCPI.BaseCommands
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.programMnemonic,
+                            {cProgramData.eType.Character,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = d =>
                                     {
                                         var on = CommandValidator.CheckForOnOff(d, ref status);
 
-                                        if(status == cParser.eStatus.success)
+                                        if(status == cParser.eStatus.None)
                                         {
                                             if(on && !DebugOutput.ActiveCategories.ContainsKey(category))
                                             {
@@ -164,14 +164,14 @@ namespace ZENDARO.SCPI.BaseCommands
                                     }
                                 }
                             },
-                            {cProgramData.eType.decimalData,
+                            {cProgramData.eType.DecimalNumeric,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = d =>
                                     {
                                         var on = CommandValidator.CheckForOnOff(d, ref status);
 
-                                        if(status == cParser.eStatus.success)
+                                        if(status == cParser.eStatus.None)
                                         {
                                             if(on && !DebugOutput.ActiveCategories.ContainsKey(category))
                                             {
@@ -229,7 +229,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [SCPIRuleAttribute(Models.Demo)]
         public cParser.eStatus SENSeBASeNETMANualIP(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.success;
+            var status = cParser.eStatus.None;
 
             var cmd = new CommandWithParam()
             {
@@ -243,7 +243,7 @@ namespace ZENDARO.SCPI.BaseCommands
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.strData,
+                            {cProgramData.eType.String,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = d =>
@@ -256,7 +256,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                                 }
                                                 catch (FormatException)
                                                 {
-                                                    status = cParser.eStatus.dataOutOfRange;
+                                                    status = cParser.eStatus.ExecutionError;
                                                 }
                                             }
                                 }
@@ -276,7 +276,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [SCPIRuleAttribute(Models.Demo)]
         public cParser.eStatus SENSeBASeNETMANualSUBnet(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.success;
+            var status = cParser.eStatus.None;
 
             var cmd = new CommandWithParam()
             {
@@ -290,7 +290,7 @@ namespace ZENDARO.SCPI.BaseCommands
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.strData,
+                            {cProgramData.eType.String,
 
                                 new TypeHandler()
                                 {
@@ -304,7 +304,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                         }
                                         catch (FormatException)
                                         {
-                                            status = cParser.eStatus.dataOutOfRange;
+                                            status = cParser.eStatus.ExecutionError;
                                         }
                                     }
                                 }
@@ -325,7 +325,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [SCPIRuleAttribute(Models.Demo)]
         public cParser.eStatus SENSeBASeNETMANualGATEway(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.success;
+            var status = cParser.eStatus.None;
 
             var cmd = new CommandWithParam()
             {
@@ -339,7 +339,7 @@ namespace ZENDARO.SCPI.BaseCommands
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.strData,
+                            {cProgramData.eType.String,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = d =>
@@ -352,7 +352,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                         }
                                         catch (FormatException)
                                         {
-                                            status = cParser.eStatus.dataOutOfRange;
+                                            status = cParser.eStatus.ExecutionError;
                                         }
                                     }
                                 }
@@ -373,7 +373,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [SCPIRuleAttribute(Models.Demo)]
         public cParser.eStatus SENSeBASeNETMODEMANualRESTart(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.success;
+            var status = cParser.eStatus.None;
 
             var cmd = new CommandBasic()
             {
@@ -381,7 +381,7 @@ namespace ZENDARO.SCPI.BaseCommands
                 {
                     ExecuteDelegate = () =>
                         {
-                            ViewSystemControl.NetworkConnectivity.IPAddressType = IPAddressType.Manual;
+                            ViewSystemControl.NetworkConnectivity.IPAddressType = IPAddressType.Static;
                             ViewSystemControl.NetworkConnectivity.ApplyNetworkSetting();
                             Thread.Sleep(500);
                             ViewSystemControl.SetSaveSettingComplete(ShutDownSrc.ExitApplication);
@@ -399,7 +399,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [SCPIRuleAttribute(Models.Demo)]
         public cParser.eStatus SENSeBASeNETMODE(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.success;
+            var status = cParser.eStatus.None;
 
             var cmd = new CommandWithParam()
             {
@@ -410,7 +410,7 @@ namespace ZENDARO.SCPI.BaseCommands
                         IPAddressType dataType = ViewSystemControl.NetworkConnectivity.IPAddressType;
                         switch (dataType)
                         {
-                            case IPAddressType.Manual:
+                            case IPAddressType.Static:
                             {
                                 return "MAN".ToCharArray();
                             }
@@ -427,7 +427,7 @@ namespace ZENDARO.SCPI.BaseCommands
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.programMnemonic,
+                            {cProgramData.eType.Character,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = d =>
@@ -438,22 +438,22 @@ namespace ZENDARO.SCPI.BaseCommands
                                                 case "MAN":
                                                 case "MANUAL":
                                                 {
-                                                    ViewSystemControl.NetworkConnectivity.IPAddressType = IPAddressType.Manual;
+                                                    ViewSystemControl.NetworkConnectivity.IPAddressType = IPAddressType.Static;
                                                     break;
                                                 }
                                                 case "DHCP":
                                                 {
-                                                    ViewSystemControl.NetworkConnectivity.IPAddressType = IPAddressType.DHCP;
+                                                    ViewSystemControl.NetworkConnectivity.IPAddressType = IPAddressType.Dynamic;
                                                     break;
                                                 }
                                                 default:
                                                 {
-                                                    status = cParser.eStatus.dataOutOfRange;
+                                                    status = cParser.eStatus.ExecutionError;
                                                     break;
                                                 }
                                             }
 
-                                            if (status == cParser.eStatus.success)
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 ViewSystemControl.NetworkConnectivity.ApplyNetworkSetting();
                                             }
@@ -475,7 +475,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandStringAttribute("[:SENSe]:BASe:OPTion:ON")]
         public cParser.eStatus SENSeBASeOPTionON(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.success;
+            var status = cParser.eStatus.None;
 
             var cmd = new CommandWithParam()
             {
@@ -485,12 +485,12 @@ namespace ZENDARO.SCPI.BaseCommands
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.strData,
+                            {cProgramData.eType.String,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = d =>
                                     {
-                                        if (!ViewSystemControl.DebugModeLocked && status == cParser.eStatus.success)
+                                        if (!ViewSystemControl.DebugModeLocked && status == cParser.eStatus.None)
                                         {
                                             IAvailableOptions options = OptionFactory.Instance().AvailableOptions;
 
@@ -498,7 +498,7 @@ namespace ZENDARO.SCPI.BaseCommands
 
                                             ulong[] activeOptions = new ulong[4];
 
-                                            status = cParser.eStatus.dataOutOfRange;
+                                            status = cParser.eStatus.ExecutionError;
 
                                             options.ToUInt64Array(activeOptions);
 
@@ -507,12 +507,12 @@ namespace ZENDARO.SCPI.BaseCommands
                                                 if (item.OptionNumber.Equals(d.DataString))
                                                 {
                                                     optionToActive = item;
-                                                    status = cParser.eStatus.success;
+                                                    status = cParser.eStatus.None;
                                                     break;
                                                 }
                                             }
 
-                                            if(status == cParser.eStatus.success)
+                                            if(status == cParser.eStatus.None)
                                             {
                                                 activeOptions.SetOn(optionToActive);
                                                 ViewSystemConfig.Options = activeOptions;

@@ -1,6 +1,5 @@
 using static ZENDARO.Common.SCPI.Applicable;
 using ZENDARO.CommonApp.SCPI.Commands;
-using ZENDARO.CommonApp.SCPI.Formatter;
 using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.SCPI.Handler.Aspects;
 using System;
@@ -11,6 +10,7 @@ using ZENDARO.Core.View;
 using System.Globalization;
 using ZENDARO.Configurable;
 using OptionManager;
+using ModelEnum = ZENDARO.Configurable.ModelEnum;
 using ZENDARO.Common;
 using ZENDARO.Common.Extensions;
 using ZENDARO.VnaGui.View;
@@ -32,7 +32,7 @@ namespace ZENDARO.SCPI.BaseCommands
         #endregion
         public cParser.eStatus CONFigureBASePOWeroff(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
 
             var cmdBase = new CommandWithParam
             {
@@ -43,20 +43,20 @@ namespace ZENDARO.SCPI.BaseCommands
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.DECIMAL_NUMERIC_PROGRAM_DATA, new TypeHandler()
+                                cProgramData.eType.DecimalNumeric, new TypeHandler()
                                 {
                                     ImportDelegate = (d) => {
                                         // The action is skipped when the parameter is not a valid
                                         // integer, and the failed status is then returned by Run.
                                         int param = CommandValidator.CheckForInt(d, ref status);
-                                        if (status == cParser.eStatus.OK)
+                                        if (status == cParser.eStatus.None)
                                         {
                                             // A value of 0 only marks settings saving as complete,
                                             // with the button as the shutdown source. Any other
                                             // value powers the instrument down.
                                             if(param == 0)
                                             {
-                                                ViewSystemControl.SetSaveSettingComplete(SSEnum.ShutDownSrc.GP_SHUTDOWN_SRC_BUTTON);
+                                                ViewSystemControl.SetSaveSettingComplete(SSEnum.ShutDownSrc.PowerButton);
                                             }
                                             else
                                             {
@@ -157,7 +157,7 @@ namespace ZENDARO.SCPI.BaseCommands
         #endregion
         public cParser.eStatus SENSeBASeFANSpeed(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
 
             var cmdBase = new CommandWithParam
             {
@@ -175,7 +175,7 @@ namespace ZENDARO.SCPI.BaseCommands
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.DECIMAL_NUMERIC_PROGRAM_DATA, new TypeHandler()
+                                cProgramData.eType.DecimalNumeric, new TypeHandler()
                                 {
                                     ImportDelegate = (d) => {
                                         // The parameter text is parsed with int.Parse, and the
@@ -230,7 +230,7 @@ namespace ZENDARO.SCPI.BaseCommands
         #endregion
         public cParser.eStatus SENSeBASeMACaddress(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
 
             var cmd = new CommandWithParam
             {
@@ -248,7 +248,7 @@ namespace ZENDARO.SCPI.BaseCommands
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.CHARACTER_PROGRAM_DATA, new TypeHandler()
+                                cProgramData.eType.Character, new TypeHandler()
                                 {
                                     ImportDelegate = (d) => {
                                        // Strips single quotes so that a quoted address is stored
@@ -275,7 +275,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString("[:SENSe]:BASe:DEBug:MODel")]
         public cParser.eStatus SENSeBASeDEBugMODel(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
 
             var cmd = new CommandWithParam
             {
@@ -290,9 +290,9 @@ namespace ZENDARO.SCPI.BaseCommands
                         Int32 newModel = 0;
                         // A model string that does not match a ModelEnum name sets the status to
                         // Fail, and the reply is still sent as "0".
-                        if(!val.Contains<ModelEnum>())
+                        if(!EnumExtension.Contains<ModelEnum>(val))
                         {
-                            status = cParser.eStatus.Fail;
+                            status = cParser.eStatus.ExecutionError;
                         }
                         else
                         {
@@ -310,7 +310,7 @@ namespace ZENDARO.SCPI.BaseCommands
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.DECIMAL_NUMERIC_PROGRAM_DATA, new TypeHandler()
+                                cProgramData.eType.DecimalNumeric, new TypeHandler()
                                 {
                                     ImportDelegate = (d) => {
                                         // While debug mode is locked, the value is accepted but
@@ -319,7 +319,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                         {
                                             
                                             CommandValidator.CheckForDataSuffix(d, ref status);
-                                            if (status == cParser.eStatus.OK)
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 // ParseModelNum may set the status itself. The model
                                                 // is assigned whatever it returns.
@@ -346,7 +346,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString("[:SENSe]:BASe:DEBug:OPTions")]
         public cParser.eStatus SENSeBASeDEBugOPTions(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             // The array is shared by the four parameter handlers below. Each handler fills the
             // slot that matches its position, from 0 to 3.
             ulong[] optionArray = new ulong[4];
@@ -383,12 +383,12 @@ namespace ZENDARO.SCPI.BaseCommands
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.DECIMAL_NUMERIC_PROGRAM_DATA, new TypeHandler()
+                                cProgramData.eType.DecimalNumeric, new TypeHandler()
                                 {
                                     ImportDelegate = (d) => {
 
                                        ulong value = CommandValidator.CheckForUInt64(d, ref status);
-                                       if(status == cParser.eStatus.OK)
+                                       if(status == cParser.eStatus.None)
                                        {
                                            optionArray[0] = value;
                                        }
@@ -402,12 +402,12 @@ namespace ZENDARO.SCPI.BaseCommands
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.DECIMAL_NUMERIC_PROGRAM_DATA, new TypeHandler()
+                                cProgramData.eType.DecimalNumeric, new TypeHandler()
                                 {
                                     ImportDelegate = (d) => {
 
                                        ulong value = CommandValidator.CheckForUInt64(d, ref status);
-                                       if(status == cParser.eStatus.OK)
+                                       if(status == cParser.eStatus.None)
                                        {
                                            optionArray[1] = value;
                                        }
@@ -421,12 +421,12 @@ namespace ZENDARO.SCPI.BaseCommands
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.DECIMAL_NUMERIC_PROGRAM_DATA, new TypeHandler()
+                                cProgramData.eType.DecimalNumeric, new TypeHandler()
                                 {
                                     ImportDelegate = (d) => {
 
                                        ulong value = CommandValidator.CheckForUInt64(d, ref status);
-                                       if(status == cParser.eStatus.OK)
+                                       if(status == cParser.eStatus.None)
                                        {
                                            optionArray[2] = value;
                                        }
@@ -440,12 +440,12 @@ namespace ZENDARO.SCPI.BaseCommands
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.DECIMAL_NUMERIC_PROGRAM_DATA, new TypeHandler()
+                                cProgramData.eType.DecimalNumeric, new TypeHandler()
                                 {
                                     ImportDelegate = (d) => {
 
                                        ulong value = CommandValidator.CheckForUInt64(d, ref status);
-                                       if(status == cParser.eStatus.OK)
+                                       if(status == cParser.eStatus.None)
                                        {
                                            optionArray[3] = value;
                                        }
@@ -472,7 +472,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString("[:SENSe]:BASe:OPTion:OFF")]
         public cParser.eStatus DebugOptionOff(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
 
             var cmdBase = new CommandWithParam
             {
@@ -483,13 +483,13 @@ namespace ZENDARO.SCPI.BaseCommands
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.CHARACTER_PROGRAM_DATA, new TypeHandler()
+                                cProgramData.eType.Character, new TypeHandler()
                                 {
                                     ImportDelegate = (d) => {
                                         //Disable options for debug
                                         if (!ViewSystemControl.DebugModeLocked)
                                         {
-                                            if (status == cParser.eStatus.OK)
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 // Starts from the currently available options packed
                                                 // into four 64-bit words. Only the requested option
@@ -513,19 +513,19 @@ namespace ZENDARO.SCPI.BaseCommands
                                                     // Fail is the default until a matching option number
                                                     // is found. If nothing matches, nothing is written
                                                     // and the command reports Fail.
-                                                    status = cParser.eStatus.Fail;
+                                                    status = cParser.eStatus.ExecutionError;
                                                     
                                                     foreach (var o in ao)
                                                     {
                                                         if (o.OptionNumber.Equals(d.DataString))
                                                         {
                                                             option = o;
-                                                            status = cParser.eStatus.OK;
+                                                            status = cParser.eStatus.None;
                                                             break;
                                                         }
                                                     }
 
-                                                    if (status == cParser.eStatus.OK)
+                                                    if (status == cParser.eStatus.None)
                                                     {
                                                         optionArray.SetOff(option);
                                                         ViewSystemConfig.Options = optionArray;

@@ -9,21 +9,16 @@ using ZENDARO.Core.View;
 using ZENDARO.Common;
 using static ZENDARO.Common.SCPI.Applicable;
 using ZENDARO.CommonApp.SCPI.Extensions;
-using ZENDARO.Configurable.Constants;
 using ZENDARO.CommonApp.SCPI.Commands;
 using System.IO;
 using ZENDARO.Common.Extensions;
 using ZENDARO.SysServices;
-using ZENDARO.Common.LightDef;
-using ZENDARO.Common.BackLight;
 using ZENDARO.Common.SCPI;
 using ZENDARO.Common.DebugTool;
 using ZENDARO.SCPI.Handler;
 using ZENDARO.SCPI.Handler.RemoteHandler;
 using ZENDARO.Common.Utilities;
-using ZENDARO.Common.Interfaces.Parametric;
 using ZENDARO.Core.Interfaces.Common.Events;
-using RuleTriggers = ZENDARO.SCPI.Handler.RuleManager.RuleTriggers;
 
 namespace ZENDARO.SCPI.BaseCommands
 {
@@ -33,12 +28,12 @@ namespace ZENDARO.SCPI.BaseCommands
 
         [cCommandString("[:SENSe]:BASe:DEBug:VERsion:DEVice")]
 
-        [SCPIRule(Models.ALL)]
+        [SCPIRule(Models.All)]
         public cParser.eStatus SENSeBASeDEBugVERsionDEVice(cProgramMessageUnit messageUnit)
         {
             // Shared by ref with Run, so an ExecutionError set inside the import handler reaches
             // Run.
-            cParser.eStatus status = cParser.eStatus.NoError;
+            cParser.eStatus status = cParser.eStatus.None;
             // Captured by both delegates: the import handler stores the selected string here and
             // the query delegate returns it. Only numeric parameters have a handler.
             var deviceString = string.Empty;
@@ -57,7 +52,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                                                        {
                                                                            {
                                                                                cProgramData.eType
-                                                                               .Numeric
+                                                                               .DecimalNumeric
                                                                                ,
                                                                                new TypeHandler()
                                                                                    {
@@ -127,7 +122,7 @@ namespace ZENDARO.SCPI.BaseCommands
 
         [cCommandString("[:SENSe]:BASe:DEBug:TYPE:FPGA")]
 
-        [SCPIRule(Models.ALL)]
+        [SCPIRule(Models.All)]
         public cParser.eStatus BaseDebugTypeFPGA(cProgramMessageUnit messageUnit)
         {
             return new QueryCommand
@@ -139,7 +134,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString("[:SENSe]:BASe:DEBug:VERsion:PACKage")]
         public cParser.eStatus SENSeBASeDEBugVERsionPACKage(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.NoError;
+            cParser.eStatus status = cParser.eStatus.None;
             return new QueryCommand
                        {
                            QueryDelegate = () =>
@@ -187,7 +182,7 @@ namespace ZENDARO.SCPI.BaseCommands
                 var splitVersionString = version.Split('.');
                 if (splitVersionString.Length != 3)
                 {
-                    status = cParser.eStatus.SyntaxError;
+                    status = cParser.eStatus.CommandError;
                     return;
                 }
 
@@ -218,12 +213,12 @@ namespace ZENDARO.SCPI.BaseCommands
                 }
                 catch
                 {
-                    status = cParser.eStatus.SyntaxError;
+                    status = cParser.eStatus.CommandError;
                 }
             }
             else
             {
-                status = cParser.eStatus.SyntaxError;
+                status = cParser.eStatus.CommandError;
             }
         }
 
@@ -294,7 +289,7 @@ namespace ZENDARO.SCPI.BaseCommands
 
         [cCommandString("[:SENSe]:DEBug:BASe:APPS")]
 
-        [SCPIRule(Models.ALL)]
+        [SCPIRule(Models.All)]
         public cParser.eStatus SENSeDEBugBASeAPPS(cProgramMessageUnit messageUnit)
         {
             // Alias of :BASe:DEBug:APPS with the same reply.
@@ -323,7 +318,7 @@ namespace ZENDARO.SCPI.BaseCommands
             var modelNumber = Convert.ToInt32(data.DataString);
             // A number that is not a ModelEnum value sets ExecutionError yet still returns a fixed
             // fallback model name, so callers always receive a string.
-            if(!modelNumber.Contains<ModelEnum>())
+            if(!EnumExtension.Contains<ModelEnum>(modelNumber))
             {
                 status = cParser.eStatus.ExecutionError;
                 return "S331L";
@@ -339,7 +334,7 @@ namespace ZENDARO.SCPI.BaseCommands
 
         [cCommandString(":DEBug:LED:TEST:STARt")]
 
-        [SCPIRule(Models.ALL)]
+        [SCPIRule(Models.All)]
         public cParser.eStatus StartLedTest(cProgramMessageUnit messageUnit)
         {
             // Paired with :DEBug:LED:TEST:END, whose ResumeAfterLEDTest undoes this pause.
@@ -355,7 +350,7 @@ namespace ZENDARO.SCPI.BaseCommands
 
         [cCommandString(":DEBug:LED:TEST:END")]
 
-        [SCPIRule(Models.ALL)]
+        [SCPIRule(Models.All)]
         public cParser.eStatus DEBugLEDTESTEND(cProgramMessageUnit messageUnit)
         {
             return new CommandBasic()
@@ -370,10 +365,10 @@ namespace ZENDARO.SCPI.BaseCommands
 
         [cCommandString(":DEBug:LED:TEST:POWer")]
 
-        [SCPIRule(Models.ALL)]
+        [SCPIRule(Models.All)]
         public cParser.eStatus SetPowerLedState(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.NoError;
+            cParser.eStatus status = cParser.eStatus.None;
 
             return new CommandWithParam()
                        {
@@ -402,10 +397,10 @@ namespace ZENDARO.SCPI.BaseCommands
 
         [cCommandString(":DEBug:LED:TEST:CHARging")]
 
-        [SCPIRule(Models.ALL)]
+        [SCPIRule(Models.All)]
         public cParser.eStatus DEBugLEDTESTCHARging(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.NoError;
+            cParser.eStatus status = cParser.eStatus.None;
 
             return new CommandWithParam()
                        {
@@ -439,7 +434,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString(":DEBug:BACKlight:TEST")]
         public cParser.eStatus DEBugBACKlightTEST(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.NoError;
+            cParser.eStatus status = cParser.eStatus.None;
             return new CommandWithParam()
                        {
                            ParameterHandlers = new List<ParameterHandler>
@@ -472,7 +467,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                                                                                    if (
                                                                                                        status ==
                                                                                                        cParser.eStatus.
-                                                                                                           NoError)
+                                                                                                           None)
                                                                                                    {
                                                                                                        ViewSystemControl
                                                                                                            .Debug.
@@ -483,7 +478,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                                                                    }
                                                                            },
                                                                            {
-                                                                               cProgramData.eType.Numeric,
+                                                                               cProgramData.eType.DecimalNumeric,
                                                                                new TypeHandler()
                                                                                    {
                                                                                        ImportDelegate =
@@ -499,7 +494,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                                                                                    if (
                                                                                                        status ==
                                                                                                        cParser.eStatus.
-                                                                                                           NoError)
+                                                                                                           None)
                                                                                                    {
                                                                                                        ViewSystemControl
                                                                                                            .Debug.
@@ -526,7 +521,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                                    ExecuteDelegate =
                                                        () =>
                                                        ViewSystemControl.EventLogOperator.ClearLog(
-                                                           GuiEnum.EventLogName.DebugInfo)
+                                                           GuiEnum.EventLogName.Debug)
                                                }
                        }.Run(messageUnit);
         }
@@ -856,7 +851,7 @@ namespace ZENDARO.SCPI.BaseCommands
         {
             // Order matters here. The address type is set, then applied, and only after a fixed
             // 500 ms pause is save-setting completion signalled, with SCPI_REQUEST as the source.
-            ViewSystemControl.NetworkConnectivity.IPAddressType = GuiEnum.IPAddressType.AUTOREQIP;
+            ViewSystemControl.NetworkConnectivity.IPAddressType = GuiEnum.IPAddressType.Static;
             ViewSystemControl.NetworkConnectivity.ApplyNetworkSetting();
             System.Threading.Thread.Sleep(500);
             ViewSystemControl.SetSaveSettingComplete(SSEnum.ShutDownSrc.SCPI_REQUEST);
@@ -865,7 +860,7 @@ namespace ZENDARO.SCPI.BaseCommands
         private char[] DEBugNETWorkAdpConfigurationQ()
         {
             var ipType = ViewSystemControl.NetworkConnectivity.IPAddressType;
-            if (ipType != GuiEnum.IPAddressType.AUTOREQIP)
+            if (ipType != GuiEnum.IPAddressType.Static)
                 return "DHCP".ToCharArray();
             else
                return "MAN".ToCharArray();

@@ -109,7 +109,7 @@ namespace ZENDARO.SCPI.BaseCommands
 
             public void CopyDirectoryContents(cProgramData d)
             {
-                if (this.status == cParser.eStatus.OK)
+                if (this.status == cParser.eStatus.None)
                 {
                     string dstDirectory = this.device.CheckDirectoryAndCreate(d.DataString, ref this.status);
 
@@ -137,7 +137,7 @@ namespace ZENDARO.SCPI.BaseCommands
 
             public char[] GetGpsStatusCodes()
             {
-                if (this.status != cParser.eStatus.OK)
+                if (this.status != cParser.eStatus.None)
                 {
                     return this.status.ToString().ToCharArray();
                 }
@@ -159,7 +159,7 @@ namespace ZENDARO.SCPI.BaseCommands
                 string longitude = UnitConversion.ConvertDegreeToRadians(this.gpsInfo.Longitude.Degrees, this.gpsInfo.Longitude.Minutes, this.gpsInfo.Longitude.Seconds).ToString();
                 longitude = this.gpsInfo.Longitude.RefDirection == 'W' ? "-" + longitude : longitude;
 
-                if (this.gpsInfo.FixAvailable != GPSEnums.FixType.P3D)
+                if (this.gpsInfo.FixAvailable != GPSEnums.FixType.ThreeD)
                 {
                     return (this.currStatus + "," + timeStr + "," + latitude + "," + longitude).ToCharArray();
                 }
@@ -174,7 +174,7 @@ namespace ZENDARO.SCPI.BaseCommands
                 // Pull the current data from GPS Device or last known fixed postion
                 bool currentData = CommandValidator.CheckForGPSCurrentData(d, ref this.status);
 
-                if (this.status == cParser.eStatus.OK)
+                if (this.status == cParser.eStatus.None)
                 {
                     this.device.ViewSystemControl.GPSView.GetGPSInfo();
                     IGPSInfo currInfo = this.device.ViewSystemControl.GPSView.CurrentInfo;
@@ -190,7 +190,7 @@ namespace ZENDARO.SCPI.BaseCommands
                     }
                     else
                     {
-                        string Fix = currInfo.FixAvailable == GPSEnums.FixType.P3D ? "3D" : "2D";
+                        string Fix = currInfo.FixAvailable == GPSEnums.FixType.ThreeD ? "3D" : "2D";
                         this.currStatus = "Good Fix (" + Fix + ")";
                     }
 
@@ -242,7 +242,7 @@ namespace ZENDARO.SCPI.BaseCommands
             {
                 string srcFileName = this.device.CheckFileNameExists(d.DataString, ref this.status);
 
-                if (this.status == cParser.eStatus.OK)
+                if (this.status == cParser.eStatus.None)
                 {
                     FileInfo fileInfo = new FileInfo(srcFileName);
                     fileInfo.ToNormal();
@@ -261,7 +261,7 @@ namespace ZENDARO.SCPI.BaseCommands
             {
                 string checkfileName = this.device.CheckFileNameExists(d.DataString, ref this.status);
 
-                if (this.status == cParser.eStatus.OK)
+                if (this.status == cParser.eStatus.None)
                 {
                     this.srcFileName = checkfileName;
                 }
@@ -295,7 +295,7 @@ namespace ZENDARO.SCPI.BaseCommands
                     this.status = cParser.eStatus.ExecutionError;
                 }
 
-                if (this.status == cParser.eStatus.OK)
+                if (this.status == cParser.eStatus.None)
                 {
                     this.device.SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplicationType = (Core.View.CoreGuiEnum.ApplicationEnum)value;
                 }
@@ -313,11 +313,11 @@ namespace ZENDARO.SCPI.BaseCommands
 
                 try
                 {
-                    return SystemConfigurable.AvailableApplications[appType].DescriptionBrief.ToCharArray();
+                    return SystemConfigurable.AvailableApplications[(ApplicationBitMask)appType].DescriptionBrief.ToCharArray();
                 }
                 catch
                 {
-                    this.status = cParser.eStatus.EmptyStringError;
+                    this.status = cParser.eStatus.QueryError;
                     return this.status.ToString().ToCharArray();
                 }
             }
@@ -325,9 +325,9 @@ namespace ZENDARO.SCPI.BaseCommands
             public void SelectApplication(cProgramData d)
             {
                 ApplicationBitMask value = this.device.CheckForApplicationString(d, ref this.status);
-                if (this.status == cParser.eStatus.OK)
+                if (this.status == cParser.eStatus.None)
                 {
-                    this.device.SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplicationType = value;
+                    this.device.SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplicationType = (Core.View.CoreGuiEnum.ApplicationEnum)value;
                 }
             }
         }
@@ -341,7 +341,7 @@ namespace ZENDARO.SCPI.BaseCommands
             {
                 string resp = string.Empty;
 
-                if (this.status == cParser.eStatus.OK)
+                if (this.status == cParser.eStatus.None)
                 {
                     string[] fileEntries = System.IO.Directory.GetFiles(this.device._currentDirectory);
                     string[] directoryEntries = System.IO.Directory.GetDirectories(this.device._currentDirectory);
@@ -395,7 +395,7 @@ namespace ZENDARO.SCPI.BaseCommands
                 string queryDir = this.device.ValidateDirectory(d.DataString, ref this.status);
 
                 // Set the current Directory to the directory that was verified
-                if (this.status == cParser.eStatus.OK)
+                if (this.status == cParser.eStatus.None)
                 {
                     this.device._userSetDir = d.DataString;
 
@@ -434,7 +434,7 @@ namespace ZENDARO.SCPI.BaseCommands
                 string filePath = this.device.CheckFileNameExists(d.DataString, ref this.status);
 
                 // Delete the file
-                if (this.status == cParser.eStatus.OK)
+                if (this.status == cParser.eStatus.None)
                 {
                     File.Delete(filePath);
                 }
@@ -464,7 +464,7 @@ namespace ZENDARO.SCPI.BaseCommands
                 }
 
                 string filePath = this.device.CheckFileNameExists(d.DataString, ref this.status);
-                if (this.status == cParser.eStatus.OK)
+                if (this.status == cParser.eStatus.None)
                 {
                     // Setup the view file with the path and the type of file that we will be loading
                     this.device.SetupViewFile(filePath, FileType.State);
@@ -498,7 +498,7 @@ namespace ZENDARO.SCPI.BaseCommands
                 }
 
                 string filePath = this.device.CheckFileNameExists(d.DataString, ref this.status);
-                if (this.status == cParser.eStatus.OK)
+                if (this.status == cParser.eStatus.None)
                 {
                     // Setup the view file with the path and the type of file that we will be loading
                     this.device.SetupViewFile(filePath, FileType.Cal);
@@ -534,7 +534,7 @@ namespace ZENDARO.SCPI.BaseCommands
                 string directory = Path.GetDirectoryName(destPath).Replace("\\", "/");
                 this.device.CheckDirectoryAndCreate(directory, ref this.status);
 
-                if (this.status == cParser.eStatus.OK)
+                if (this.status == cParser.eStatus.None)
                 {
                     this.device.SetupViewFile(destPath, FileType.State);
 
@@ -564,37 +564,37 @@ namespace ZENDARO.SCPI.BaseCommands
 
                     // S2P Magnitude and Angle
                     case "2":
-                        this.fileType = FileType.Data;
-                        this.s2PType = S2PType.MagAngle;
-                        this.extension = SSConstants.FileExtensionStrings[(int)FileExtension.S2P];
+                        this.fileType = FileType.S2P;
+                        this.s2PType = S2PType.LinMagPhase;
+                        this.extension = SSConstants.FileExtensionStrings[(int)FileExtensionEnum.S2PMA];
                         break;
 
                     // S2P Real Imaginary
                     case "3":
-                        this.fileType = FileType.Data;
+                        this.fileType = FileType.S2P;
                         this.s2PType = S2PType.RealImaginary;
-                        this.extension = SSConstants.FileExtensionStrings[(int)FileExtension.S2PRI];
+                        this.extension = SSConstants.FileExtensionStrings[(int)FileExtensionEnum.S2PRI];
                         break;
 
                     // S2P DB Angle
                     case "4":
-                        this.fileType = FileType.Data;
-                        this.s2PType = S2PType.DBAngle;
-                        this.extension = SSConstants.FileExtensionStrings[(int)FileExtension.S2P_MA];
+                        this.fileType = FileType.S2P;
+                        this.s2PType = S2PType.LogMagPhase;
+                        this.extension = SSConstants.FileExtensionStrings[(int)FileExtensionEnum.S2PMA];
                         break;
 
                     // Screen CSV Save
                     case "5":
                         this.fileType = FileType.Text;
-                        this.textType = TextType.ScreenCsv;
-                        this.extension = SSConstants.FileExtensionStrings[(int)FileExtension.Csv];
+                        this.textType = TextType.CSV;
+                        this.extension = SSConstants.FileExtensionStrings[(int)FileExtensionEnum.CSV];
                         break;
 
                     // Data CSV Save
                     case "6":
                         this.fileType = FileType.Text;
-                        this.textType = TextType.DataCsv;
-                        this.extension = SSConstants.FileExtensionStrings[(int)FileExtension.DataCsv];
+                        this.textType = TextType.CSV;
+                        this.extension = SSConstants.FileExtensionStrings[(int)FileExtensionEnum.CSV];
                         break;
 
                     default:
@@ -615,11 +615,11 @@ namespace ZENDARO.SCPI.BaseCommands
 
                 string directory = Path.GetDirectoryName(destPath).Replace("\\", "/");
                 this.device.CheckDirectoryAndCreate(directory, ref this.status);
-                if (this.status == cParser.eStatus.OK)
+                if (this.status == cParser.eStatus.None)
                 {
                     this.device.SetupViewFile(destPath, this.fileType);
 
-                    if (this.fileType == FileType.Data)
+                    if (this.fileType == FileType.S2P)
                     {
                         this.device.ViewFile.S2PType = this.s2PType;
                     }
@@ -656,7 +656,7 @@ namespace ZENDARO.SCPI.BaseCommands
                 string directory = Path.GetDirectoryName(filePath).Replace("\\", "/");
                 this.device.CheckDirectoryAndCreate(directory, ref this.status);
 
-                if (this.status == cParser.eStatus.OK)
+                if (this.status == cParser.eStatus.None)
                 {
                     this.device.ViewFile.QuickSnapShot(filePath);
                 }
@@ -676,7 +676,7 @@ namespace ZENDARO.SCPI.BaseCommands
                 if (!this.device.ViewSystemControl.DebugModeLocked)
                 {
                     int index = CommandValidator.CheckForInt(d, ref this.status);
-                    if (this.status == cParser.eStatus.OK)
+                    if (this.status == cParser.eStatus.None)
                     {
                         IAvailableOptions allOptions = OptionFactory.Instance().AvailableOptions;
                         IOption option = OptionFactory.Instance().AvailableOptions[(SystemOptionBit)index];
@@ -702,7 +702,7 @@ namespace ZENDARO.SCPI.BaseCommands
                 {
                     // Get the parameters from the data array
                     int index = CommandValidator.CheckForInt(d, ref this.status);
-                    if (this.status == cParser.eStatus.OK)
+                    if (this.status == cParser.eStatus.None)
                     {
                         // Get all the options
                         IAvailableOptions allOptions = OptionFactory.Instance().AvailableOptions;
@@ -737,7 +737,7 @@ namespace ZENDARO.SCPI.BaseCommands
             public void EnterEttMode(cProgramData d)
             {
                 string filePath = this.device.CheckFileNameExists(d.DataString, ref this.status);
-                if (this.status == cParser.eStatus.OK)
+                if (this.status == cParser.eStatus.None)
                 {
                     this.device.ViewSystemControl.EasyTestTool.EnterEttMode(filePath);
                 }
@@ -753,7 +753,7 @@ namespace ZENDARO.SCPI.BaseCommands
             {
                 string timeString = this.device.CheckForTimeTerminator(d, ref this.status);
 
-                if (this.status == cParser.eStatus.OK)
+                if (this.status == cParser.eStatus.None)
                 {
                     this.device.ViewSystemControl.RemoteTimeOut = CommandHelper.ToViewString(d.DataString, timeString);
                 }
@@ -773,7 +773,7 @@ namespace ZENDARO.SCPI.BaseCommands
 
             public void RequestOvenMonitor(cProgramData d)
             {
-                if (this.status == cParser.eStatus.OK)
+                if (this.status == cParser.eStatus.None)
                 {
                     OvenMonitorKeyCode okc = (OvenMonitorKeyCode)Convert.ToInt32(d.DataString);
                     this.device.ViewSystemControl.OvenMonitor.OvenMonitorRequest(this.userid, okc);
@@ -794,7 +794,7 @@ namespace ZENDARO.SCPI.BaseCommands
                 if (!this.device.ViewSystemControl.DebugModeLocked)
                 {
                     ulong value = CommandValidator.CheckForUInt64(d, ref this.status);
-                    if (!this.device.ViewSystemControl.DebugModeLocked && this.status == cParser.eStatus.OK)
+                    if (!this.device.ViewSystemControl.DebugModeLocked && this.status == cParser.eStatus.None)
                     {
                         // Setting that Instrument Serial with given data
                         this.device.ViewSystemConfig.InternalSerialNum = Convert.ToInt32(value.ToString(CultureInfo.InvariantCulture));
@@ -813,7 +813,7 @@ namespace ZENDARO.SCPI.BaseCommands
                 if (!this.device.ViewSystemControl.DebugModeLocked)
                 {
                     ulong value = CommandValidator.CheckForUInt64(d, ref this.status);
-                    if (!this.device.ViewSystemControl.DebugModeLocked && this.status == cParser.eStatus.OK)
+                    if (!this.device.ViewSystemControl.DebugModeLocked && this.status == cParser.eStatus.None)
                     {
                         // Setting that Instrument Serial with given data
                         this.device.ViewSystemConfig.SerialNum = Convert.ToInt32(value.ToString(CultureInfo.InvariantCulture));
@@ -832,7 +832,7 @@ namespace ZENDARO.SCPI.BaseCommands
                 if (!this.device.ViewSystemControl.DebugModeLocked)
                 {
                     ulong value = CommandValidator.CheckForUInt64(d, ref this.status);
-                    if (!this.device.ViewSystemControl.DebugModeLocked && this.status == cParser.eStatus.OK)
+                    if (!this.device.ViewSystemControl.DebugModeLocked && this.status == cParser.eStatus.None)
                     {
                         // Setting that Option Board Serial with given data
                         this.device.ViewSystemConfig.OptionBoardSerialNum = Convert.ToInt32(value.ToString(CultureInfo.InvariantCulture));
@@ -873,7 +873,7 @@ namespace ZENDARO.SCPI.BaseCommands
             {
                 // Getting the required data from Data Array
                 CommandValidator.CheckForDataSuffix(d, ref this.status);
-                if (this.status == cParser.eStatus.OK)
+                if (this.status == cParser.eStatus.None)
                 {
                     // Convert given string to integer
                     int brightness = Convert.ToInt32(d.DataString);
@@ -903,7 +903,7 @@ namespace ZENDARO.SCPI.BaseCommands
             {
                 // Getting the required data from Data Array
                 CommandValidator.CheckForDataSuffix(d, ref this.status);
-                if (this.status == cParser.eStatus.OK)
+                if (this.status == cParser.eStatus.None)
                 {
                     // Convert given string to integer
                     int volume = Convert.ToInt32(d.DataString);
@@ -932,7 +932,7 @@ namespace ZENDARO.SCPI.BaseCommands
             public void SetAudioOutput(cProgramData d)
             {
                 bool onOff = CommandValidator.CheckForOnOff(d, ref this.status);
-                if (this.status == cParser.eStatus.OK)
+                if (this.status == cParser.eStatus.None)
                 {
                     // Execute Command 
                     this.device.ViewSystemControl.AudioOutput = CommandHelper.ToOnOffStatus(onOff);
@@ -942,7 +942,7 @@ namespace ZENDARO.SCPI.BaseCommands
             public void SetAudioOutputCommand(cProgramData d)
             {
                 bool onOff = CommandValidator.CheckForOnOff(d, ref this.status);
-                if (this.status == cParser.eStatus.OK)
+                if (this.status == cParser.eStatus.None)
                 {
                     // Execute Command 
                     this.device.ViewSystemControl.AudioOutput = CommandHelper.ToOnOffStatus(onOff);

@@ -9,7 +9,6 @@ using ZENDARO.CommonApp.SCPI.Commands;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Core.Interfaces.Common.Events;
-using ZENDARO.Core.Interfaces.Common.VNA;
 using ZENDARO.VnaGui.View;
 
 namespace ZENDARO.SCPI.BaseCommands
@@ -25,7 +24,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString(":BASe:DIRectory:MAKe")]
         public cParser.eStatus BASeDIRectoryMAKe(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.NO_ERROR;
+            cParser.eStatus status = cParser.eStatus.None;
 
             new CommandWithParam
             {
@@ -35,7 +34,7 @@ namespace ZENDARO.SCPI.BaseCommands
                     {
                         TypeHandlers	= new Dictionary<cProgramData.eType, TypeHandler>
                         {
-                            {cProgramData.eType.STRING, new TypeHandler
+                            {cProgramData.eType.String, new TypeHandler
                             {
                                 ImportDelegate = d =>
                                 {
@@ -43,7 +42,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                     ValidateDirectory(d.DataString, out directory);
                                     if (!IsInputDirectoryAccessible(directory))
                                     {
-                                        status = cParser.eStatus.INVALID_PARAMETERS;
+                                        status = cParser.eStatus.CommandError;
                                         return;
                                     }
                                     CheckDirectoryAndCreate(d.DataString, ref status);
@@ -60,7 +59,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString("BASe:DIRectory:DELete")]
         public cParser.eStatus BASeDIRectoryDELete(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.NO_ERROR;
+            cParser.eStatus status = cParser.eStatus.None;
             string directory = string.Empty;
             new CommandWithOptionalParam
             {
@@ -70,14 +69,14 @@ namespace ZENDARO.SCPI.BaseCommands
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
-                            {cProgramData.eType.STRING, new TypeHandler
+                            {cProgramData.eType.String, new TypeHandler
                             {
                                 ImportDelegate = d =>
                                 {
                                     ValidateDirectory(d.DataString, out directory);
 																		if (!IsInputDirectoryAccessible(directory))
 																		{
-																			status = cParser.eStatus.INVALID_PARAMETERS;
+																			status = cParser.eStatus.CommandError;
 																		}
                                 }
                             }}
@@ -86,10 +85,10 @@ namespace ZENDARO.SCPI.BaseCommands
                     new ParameterHandler
                     {
                         IsOptional = true,
-                        DefaultValue = new cProgramData(cProgramData.eType.NATURAL, "0"),
+                        DefaultValue = new cProgramData(cProgramData.eType.DecimalNumeric, "0"),
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
-                            {cProgramData.eType.NATURAL, new TypeHandler
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler
                             {
                                 ImportDelegate = d =>
                                 {
@@ -106,7 +105,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                     }
                                     else
                                     {
-                                        status = cParser.eStatus.INVALID_PARAMETERS;
+                                        status = cParser.eStatus.CommandError;
                                     }
                                 }
                             }}
@@ -121,7 +120,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString("BASe:DIRectory:COPY")]
         public cParser.eStatus BASeDIRectoryCOPY(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.NO_ERROR;
+            cParser.eStatus status = cParser.eStatus.None;
             string srcDirectoryName = string.Empty;
             new CommandWithParam
             {
@@ -131,7 +130,7 @@ namespace ZENDARO.SCPI.BaseCommands
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
-                            {cProgramData.eType.STRING, new TypeHandler
+                            {cProgramData.eType.String, new TypeHandler
                             {
                                 ImportDelegate = d =>
                                 {
@@ -139,7 +138,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                     ValidateDirectory(d.DataString, out srcDirectory);
                                     if (!IsInputDirectoryAccessible(srcDirectory))
                                     {
-                                        status = cParser.eStatus.INVALID_PARAMETERS;
+                                        status = cParser.eStatus.CommandError;
                                         return;
                                     }
                                     srcDirectoryName = CheckDirectoryExists(d.DataString, ref status);
@@ -151,18 +150,18 @@ namespace ZENDARO.SCPI.BaseCommands
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
-                            {cProgramData.eType.STRING, new TypeHandler
+                            {cProgramData.eType.String, new TypeHandler
                             {
                                 ImportDelegate = d =>
                                 {
 
-                                    if (status == cParser.eStatus.NO_ERROR)
+                                    if (status == cParser.eStatus.None)
                                     {
                                         string newDirectory;
                                         ValidateDirectory(d.DataString, out newDirectory);
                                         if (!IsInputDirectoryAccessible(newDirectory))
                                         {
-                                            status = cParser.eStatus.INVALID_PARAMETERS;
+                                            status = cParser.eStatus.CommandError;
                                             return;
                                         }
 
@@ -199,7 +198,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString(":FETCh:GPSData")]
         public cParser.eStatus BASeFETChGPSData(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.NO_ERROR;
+            var status = cParser.eStatus.None;
             IGPSInfo gpsInfo = null;
             string currStatus = string.Empty;
 
@@ -207,7 +206,7 @@ namespace ZENDARO.SCPI.BaseCommands
             {
                 QueryDelegate = () =>
                 {
-                    if (status != cParser.eStatus.NO_ERROR)
+                    if (status != cParser.eStatus.None)
                     {
                         return status.ToString().ToCharArray();
                     }
@@ -240,16 +239,16 @@ namespace ZENDARO.SCPI.BaseCommands
                     new ParameterHandler
                     {
                         IsOptional = true,
-                        DefaultValue = new cProgramData(cProgramData.eType.CHARDATA, "CURRent"),
+                        DefaultValue = new cProgramData(cProgramData.eType.Character, "CURRent"),
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
-                            {cProgramData.eType.CHARDATA, new TypeHandler
+                            {cProgramData.eType.Character, new TypeHandler
                             {
                                 ImportDelegate = d =>
                                     {
                                         var isCurrent = CommandValidator.CheckForGPSCurrentData(d, ref status);
 
-                                        if (status != cParser.eStatus.NO_ERROR)
+                                        if (status != cParser.eStatus.None)
                                         {
                                             return;
                                         }
@@ -286,7 +285,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString(":FETCh:GPSData:RESet")]
         public cParser.eStatus BASeFETChGPSDataRESet(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.NO_ERROR;
+            cParser.eStatus status = cParser.eStatus.None;
 
 
             new CommandBasic
@@ -303,7 +302,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString(":FETCh:GPS")]
         public cParser.eStatus BASeFETChGPS(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.NO_ERROR;
+            cParser.eStatus status = cParser.eStatus.None;
 
 
             new QueryCommand
@@ -342,7 +341,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString(":FETCh:GPS:LAST")]
         public cParser.eStatus BASeFETChGPSLAST(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.NO_ERROR;
+            cParser.eStatus status = cParser.eStatus.None;
 
 
             new QueryCommand
@@ -384,29 +383,29 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString(":BASe:FILe:PUT")]
         public cParser.eStatus BASeFILePUT(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.NO_ERROR;
+            cParser.eStatus status = cParser.eStatus.None;
 
             List<cProgramData> dataList = messageUnit.ProgramDataList;
             int retVal = 0;
 
             if ((dataList.Count != 4) && (dataList.Count != 2))
             {
-                return cParser.eStatus.INVALID_PARAMETERS;
+                return cParser.eStatus.CommandError;
             }
 
             if (dataList.Count == 2)
             {
-                if ((dataList[0].Type != cProgramData.eType.STRING) || (dataList[1].Type != cProgramData.eType.DATABLOCK))
+                if ((dataList[0].Type != cProgramData.eType.String) || (dataList[1].Type != cProgramData.eType.ArbitraryBlock))
                 {
-                    return cParser.eStatus.INVALID_PARAMETERS;
+                    return cParser.eStatus.CommandError;
                 }
             }
 
             if (dataList.Count == 4)
             {
-                if ((dataList[0].Type != cProgramData.eType.STRING) || (dataList[1].Type != cProgramData.eType.NATURAL) || (dataList[2].Type != cProgramData.eType.NATURAL) || (dataList[3].Type != cProgramData.eType.DATABLOCK))
+                if ((dataList[0].Type != cProgramData.eType.String) || (dataList[1].Type != cProgramData.eType.DecimalNumeric) || (dataList[2].Type != cProgramData.eType.DecimalNumeric) || (dataList[3].Type != cProgramData.eType.ArbitraryBlock))
                 {
-                    return cParser.eStatus.INVALID_PARAMETERS;
+                    return cParser.eStatus.CommandError;
                 }
             }
 
@@ -416,7 +415,7 @@ namespace ZENDARO.SCPI.BaseCommands
 
             if (!IsInputDirectoryAccessible(Path.GetDirectoryName(fullFilename) + "\\"))
             {
-                return cParser.eStatus.INVALID_PARAMETERS;
+                return cParser.eStatus.CommandError;
             }
 
             int specificByte = 0;
@@ -457,7 +456,7 @@ namespace ZENDARO.SCPI.BaseCommands
             }
             catch (Exception)
             {
-                status = cParser.eStatus.EXECUTION_ERROR;
+                status = cParser.eStatus.ExecutionError;
             }
 
             cExecutionControl.QueryResponse((retVal.ToString().ToCharArray()));
@@ -468,34 +467,34 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString(":BASe:FILe:GET")]
         public cParser.eStatus BASeFILeGET(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.NO_ERROR;
+            cParser.eStatus status = cParser.eStatus.None;
 
             List<cProgramData> dataList = messageUnit.ProgramDataList;
 
             if ((dataList.Count != 1) && (dataList.Count != 3))
             {
-                return cParser.eStatus.INVALID_PARAMETERS;
+                return cParser.eStatus.CommandError;
             }
 
             if (dataList.Count == 1)
             {
-                if (dataList[0].Type != cProgramData.eType.STRING)
+                if (dataList[0].Type != cProgramData.eType.String)
                 {
-                    return cParser.eStatus.INVALID_PARAMETERS;
+                    return cParser.eStatus.CommandError;
                 }
             }
 
             if (dataList.Count == 3)
             {
-                if ((dataList[0].Type != cProgramData.eType.STRING) || (dataList[1].Type != cProgramData.eType.NATURAL) || (dataList[2].Type != cProgramData.eType.NATURAL))
+                if ((dataList[0].Type != cProgramData.eType.String) || (dataList[1].Type != cProgramData.eType.DecimalNumeric) || (dataList[2].Type != cProgramData.eType.DecimalNumeric))
                 {
-                    return cParser.eStatus.INVALID_PARAMETERS;
+                    return cParser.eStatus.CommandError;
                 }
             }
 
             string filePathName = CheckFileNameExists(dataList[0].DataString, ref status);
 
-            if (status != cParser.eStatus.NO_ERROR)
+            if (status != cParser.eStatus.None)
             {
                 return status;
             }
@@ -536,18 +535,18 @@ namespace ZENDARO.SCPI.BaseCommands
                         }
                         else
                         {
-                            status = cParser.eStatus.DEVICE_EXCEPTION;
+                            status = cParser.eStatus.DeviceSpecificError;
                         }
                     }
                 }
                 catch (Exception) // Device exception
                 {
-                    status = cParser.eStatus.DEVICE_EXCEPTION;
+                    status = cParser.eStatus.DeviceSpecificError;
                 }
             }
             else // File path doesn't exist
             {
-                status = cParser.eStatus.INVALID_PARAMETERS;
+                status = cParser.eStatus.CommandError;
             }
 
 
@@ -558,7 +557,7 @@ namespace ZENDARO.SCPI.BaseCommands
         [cCommandString(":BASe:FILe:EXIST")]
         public cParser.eStatus BASeFILeEXIST(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.NO_ERROR;
+            cParser.eStatus status = cParser.eStatus.None;
             bool fileExist = false;
 
             new QueryCommandWithParam
@@ -581,7 +580,7 @@ namespace ZENDARO.SCPI.BaseCommands
 
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
-                            {cProgramData.eType.STRING, new TypeHandler
+                            {cProgramData.eType.String, new TypeHandler
                             {
                                 ImportDelegate = d =>
                                 {
@@ -589,7 +588,7 @@ namespace ZENDARO.SCPI.BaseCommands
                                     ValidateFilename(d.DataString, out fullpath);
                                     if (!IsInputDirectoryAccessible(Path.GetDirectoryName(fullpath) + "\\"))
                                     {
-                                        status = cParser.eStatus.INVALID_PARAMETERS;
+                                        status = cParser.eStatus.CommandError;
                                         return;
                                     }
                                     fileExist = File.Exists(fullpath);

@@ -32,5 +32,10 @@ namespace ZENDARO.VnaGui.View
             UserID = userid;
             OvenMonitorRequestEvent.Fire( this );
         }
+
+        public void OvenMonitorRequest()
+        {
+            OvenMonitorRequestEvent.Fire( this );
+        }
     }
 }

@@ -182,7 +182,9 @@ namespace ZENDARO.SysServices
         {
             Off,
             Yellow,
-            Green
+            Green,
+            // Count of the colours above (the LED query's switch names it).
+            Max
         }
 
 
@@ -274,7 +276,11 @@ namespace ZENDARO.SysServices
             ShutDownTempReached,
             ShutDownBatteryLevelReached,
             PowerButton,
-            RestartOS
+            RestartOS,
+            // Sources the base SCPI commands (010) report.
+            Idle,
+            ExitApplication,
+            SCPI_REQUEST
         }
     }
 }

@@ -35,6 +35,11 @@ namespace ZENDARO.VnaGui.View
         void OvenMonitorRequest(string userid, OvenMonitorKeyCode code);
 
         /// <summary>
+        /// Shows the oven monitor screen again with the user ID and key code it has.
+        /// </summary>
+        void OvenMonitorRequest();
+
+        /// <summary>
         /// Event raised when oven monitor button is clicked
         /// </summary>
         event EventHandler OvenMonitorRequestEvent;

@@ -16,6 +16,8 @@ namespace ZENDARO.Common.DebugTool
         SCPI,
         Test,
         SELF_TEST,
-        SMU
+        SMU,
+        // No category chosen yet (the debug monitor command's starting value).
+        Undefined
   }
 }

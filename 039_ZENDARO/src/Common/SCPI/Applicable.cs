@@ -16,8 +16,20 @@ namespace ZENDARO.Common.SCPI
             GXPlus = 8,
             GXPlusS = 0x10,
             GX = 0x20,
+            // Models the base and VIP command rules name (010, 030).
+            FieldService = 0x40,
+            ABC = 0x80,
+            BM3D = 0x100,
+            Demo = 0x200,
+            _N9357A_ = 0x400,
+            _N9351A_ = 0x800,
+            _N9355A_ = 0x1000,
+            _N937xC_ = 0x2000,
+            _N935xA_ = 0x4000,
+            VIP = 0x8000,
 
-            All = S331L | S820E | H4Plus | GXPlus | GXPlusS | GX, // Union of all the models
+            All = S331L | S820E | H4Plus | GXPlus | GXPlusS | GX
+                | FieldService | ABC | BM3D | Demo | _N9357A_ | _N9351A_ | _N9355A_ | _N937xC_ | _N935xA_ | VIP, // Union of all the models
         }
 
         [Flags]

@@ -77,6 +77,12 @@ namespace ZENDARO.Common.Utilities
         };
 
         public const String Option401MinimumSWVersion = "1.16";
+
+        // Instrument abbreviations that :INSTrument[:SELect]? answers.
+        public const String VNA = "VNA";
+        public const String FL = "FL";
+        public const String ZC = "ZC";
+        public const String ZT = "ZT";
         /// <summary>
         /// This is a full path under ImageDirectory. InstallIdFileName, by contrast, is a bare
         /// name.

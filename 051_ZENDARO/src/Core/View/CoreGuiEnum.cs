@@ -81,7 +81,17 @@ namespace ZENDARO.Core.View
             ParameterEx = 220,
             VNA = Vna,
             RFEquipmentCal = TransmissionReflection,
-            CA_CLASSIC = TRClassic
+            CA_CLASSIC = TRClassic,
+            // Applications of other instruments that the base SCPI commands (010) name.
+            Vna4Port = 221,
+            Vna4Balanced = 222,
+            Vna2Balanced = 223,
+            FaultLoc = 224,
+            FrequencyOffsetMixerMeasurements = 225,
+            TOI = 226,
+            HDR_Application = 227,
+            Macros = 228,
+            Parallel_Sweep = 229
         }
 
         public enum FileGroup
