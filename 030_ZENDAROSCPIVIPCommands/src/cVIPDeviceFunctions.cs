@@ -54,9 +54,9 @@ namespace ZENDARO.SCPI.VIPCommands
                 // The active application is used if it is the VIP one. Otherwise exactly one VIP
                 // application must exist in the collection, because Single throws on none or
                 // several.
-                return (viewCollection.ActiveApplication.ApplicationType == eApplicationType.VIP)
+                return (viewCollection.ActiveApplication.ApplicationType == CoreGuiEnum.ApplicationEnum.VIP)
                            ? viewCollection.ActiveApplication as IVIPView
-                           : viewCollection.Applications.Single(a => a.ApplicationType == eApplicationType.VIP) as IVIPView;
+                           : viewCollection.Applications.Single(a => a.ApplicationType == CoreGuiEnum.ApplicationEnum.VIP) as IVIPView;
             }
         }
 
@@ -69,13 +69,13 @@ namespace ZENDARO.SCPI.VIPCommands
         [SCPIRuleAttribute(Models.VIP)]
         public cParser.eStatus CONFigureVIPMEASureMODE(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.ok;
+            var status = cParser.eStatus.None;
 
             // The query form reports CAPT for the capture, analysis and load states alike. Use the
             // STATe query to tell those apart.
             return new CommandWithParam
                        {
-                           QueryHandler = new QueryCommand { QueryDelegate = () => { switch (this.VIPView.VideoStatus) { case VIPEnum.VideoStatus.LIVE: return "LIVE".ToCharArray(); case VIPEnum.VideoStatus.CAPT: case VIPEnum.VideoStatus.ANAL: case VIPEnum.VideoStatus.LOAD: return "CAPT".ToCharArray(); case VIPEnum.VideoStatus.NO_VIDEO: return "NVID".ToCharArray(); default: return string.Empty.ToCharArray(); } } },
+                           QueryHandler = new QueryCommand { QueryDelegate = () => { switch (this.VIPView.VideoStatus) { case VIPEnum.VideoStatus.Live: return "LIVE".ToCharArray(); case VIPEnum.VideoStatus.Captured: case VIPEnum.VideoStatus.Analyzed: case VIPEnum.VideoStatus.Loaded: return "CAPT".ToCharArray(); case VIPEnum.VideoStatus.NoVideo: return "NVID".ToCharArray(); default: return string.Empty.ToCharArray(); } } },
                            ParameterHandlers = new List<ParameterHandler>
                                                    {
                                                        new ParameterHandler
@@ -91,7 +91,7 @@ namespace ZENDARO.SCPI.VIPCommands
                                                                                                                                                           // an execution error and changes nothing.
                                                                                                                                                           if (!this.VIPView.DeviceConnected)
                                                                                                                                                           {
-                                                                                                                                                              status = cParser.eStatus.executionError;
+                                                                                                                                                              status = cParser.eStatus.ExecutionError;
                                                                                                                                                               return;
                                                                                                                                                           }
 
@@ -100,7 +100,7 @@ namespace ZENDARO.SCPI.VIPCommands
                                                                                                                                                           // leaves the status unchanged.
                                                                                                                                                           if (d.DataString == "LIVE")
                                                                                                                                                           {
-                                                                                                                                                              VIPView.Measurement.MeasurementType = VIPEnum.MeasurementType.LIVE; return;
+                                                                                                                                                              VIPView.Measurement.MeasurementType = VIPEnum.MeasurementType.Live; return;
                                                                                                                                                           }
 
                                                                                                                                                           if (d.DataString == "CAPT")
@@ -108,7 +108,7 @@ namespace ZENDARO.SCPI.VIPCommands
                                                                                                                                                               // The mode change is bracketed by start and end
                                                                                                                                                               // capture log messages, so the log brackets the time
                                                                                                                                                               // the setter takes.
-                                                                                                                                                              MessageCenter.Instance.LogMessage(SourceEnum.HostSide, MessageEnum.START_IMAGE_CAPTURE); VIPView.Measurement.MeasurementType = VIPEnum.MeasurementType.CAPTURE; MessageCenter.Instance.LogMessage(SourceEnum.HostSide, MessageEnum.END_IMAGE_CAPTURE);
+                                                                                                                                                              MessageCenter.Instance.LogMessage(SourceEnum.SCPI, MessageEnum.Processing); VIPView.Measurement.MeasurementType = VIPEnum.MeasurementType.Captured; MessageCenter.Instance.LogMessage(SourceEnum.SCPI, MessageEnum.ProcessingCompleted);
                                                                                                                                                           }
                                                                                                                                                       }
                                                                                                                              }
@@ -116,7 +116,7 @@ namespace ZENDARO.SCPI.VIPCommands
                                                                                   }
                                                                }
                                                        }
-                       }.Run(messageUnit, out status);
+                       }.Run(messageUnit, ref status);
         }
 
         /// <summary>
@@ -130,7 +130,7 @@ namespace ZENDARO.SCPI.VIPCommands
         {
             // Unlike the MODE query, this reports each video status separately. Unknown statuses
             // give an empty reply.
-            return new QueryCommand { QueryDelegate = () => { switch (this.VIPView.VideoStatus) { case VIPEnum.VideoStatus.LIVE: return "LIVE".ToCharArray(); case VIPEnum.VideoStatus.CAPT: return "CAPT".ToCharArray(); case VIPEnum.VideoStatus.ANAL: return "ANAL".ToCharArray(); case VIPEnum.VideoStatus.LOAD: return "LOAD".ToCharArray(); case VIPEnum.VideoStatus.NO_VIDEO: return "NVID".ToCharArray(); default: return string.Empty.ToCharArray(); } } }.Run(messageUnit);
+            return new QueryCommand { QueryDelegate = () => { switch (this.VIPView.VideoStatus) { case VIPEnum.VideoStatus.Live: return "LIVE".ToCharArray(); case VIPEnum.VideoStatus.Captured: return "CAPT".ToCharArray(); case VIPEnum.VideoStatus.Analyzed: return "ANAL".ToCharArray(); case VIPEnum.VideoStatus.Loaded: return "LOAD".ToCharArray(); case VIPEnum.VideoStatus.NoVideo: return "NVID".ToCharArray(); default: return string.Empty.ToCharArray(); } } }.Run(messageUnit);
         }
 
         /// <summary>
@@ -142,7 +142,7 @@ namespace ZENDARO.SCPI.VIPCommands
         [SCPIRuleAttribute(Models.VIP)]
         public cParser.eStatus CONFigureVIPTIP(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.ok;
+            var status = cParser.eStatus.None;
 
             return new CommandWithParam
                        {
@@ -169,7 +169,7 @@ namespace ZENDARO.SCPI.VIPCommands
                                                                                                                                                       }
                                                                                                                                                       catch (Exception)
                                                                                                                                                       {
-                                                                                                                                                          status = cParser.eStatus.error;
+                                                                                                                                                          status = cParser.eStatus.ExecutionError;
                                                                                                                                                       }
                                                                                                                                                   }
                                                                                                                          }
@@ -177,7 +177,7 @@ namespace ZENDARO.SCPI.VIPCommands
                                                                                   }
                                                                }
                                                        }
-                       }.Run(messageUnit, out status);
+                       }.Run(messageUnit, ref status);
         }
 
         /// <summary>
@@ -189,7 +189,7 @@ namespace ZENDARO.SCPI.VIPCommands
         [SCPIRuleAttribute(Models.VIP)]
         public cParser.eStatus CONFigureVIPPROFile(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.ok;
+            var status = cParser.eStatus.None;
 
             return new CommandWithParam
                        {
@@ -214,7 +214,7 @@ namespace ZENDARO.SCPI.VIPCommands
                                                                                                                                                       }
                                                                                                                                                       catch (Exception)
                                                                                                                                                       {
-                                                                                                                                                          status = cParser.eStatus.error;
+                                                                                                                                                          status = cParser.eStatus.ExecutionError;
                                                                                                                                                       }
                                                                                                                                                   }
                                                                                                                          }
@@ -222,7 +222,7 @@ namespace ZENDARO.SCPI.VIPCommands
                                                                                   }
                                                                }
                                                        }
-                       }.Run(messageUnit, out status);
+                       }.Run(messageUnit, ref status);
         }
 
         /// <summary>
@@ -234,7 +234,7 @@ namespace ZENDARO.SCPI.VIPCommands
         [SCPIRuleAttribute(Models.VIP)]
         public cParser.eStatus CONFigureVIPANALyzeAUTO(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.ok;
+            var status = cParser.eStatus.None;
 
             return new CommandWithParam
                        {
@@ -257,8 +257,8 @@ namespace ZENDARO.SCPI.VIPCommands
                                                                                                                                        // Character input (ON/OFF) and decimal input both go
                                                                                                                                        // through the same on/off check. The setting is
                                                                                                                                        // written only when that check returns ok.
-                                                                                                                                       var value = CommandHelper.CheckForOnOff(d, out status);
-                                                                                                                                       if (status == cParser.eStatus.ok)
+                                                                                                                                       var value = CommandHelper.CheckForOnOff(d, ref status);
+                                                                                                                                       if (status == cParser.eStatus.None)
                                                                                                                                        {
                                                                                                                                            this.VIPView.Setup.AutoAnalyze = CommandHelper.ToOnOffStatus(value);
                                                                                                                                        }
@@ -266,12 +266,12 @@ namespace ZENDARO.SCPI.VIPCommands
                                                                                                           }
                                                                       },
                                                                       {
-                                                                          cProgramData.eType.Decimal, new TypeHandler
+                                                                          cProgramData.eType.DecimalNumeric, new TypeHandler
                                                                                                          {
                                                                                                              ImportDelegate = d =>
                                                                                                                                   {
-                                                                                                                                      var value = CommandHelper.CheckForOnOff(d, out status);
-                                                                                                                                      if (status == cParser.eStatus.ok)
+                                                                                                                                      var value = CommandHelper.CheckForOnOff(d, ref status);
+                                                                                                                                      if (status == cParser.eStatus.None)
                                                                                                                                       {
                                                                                                                                           this.VIPView.Setup.AutoAnalyze = CommandHelper.ToOnOffStatus(value);
                                                                                                                                       }
@@ -281,7 +281,7 @@ namespace ZENDARO.SCPI.VIPCommands
                                                                   }
                                            }
                                    }
-                       }.Run(messageUnit, out status);
+                       }.Run(messageUnit, ref status);
         }
 
         private void VIPDeviceFunctionsHostSideTimeOutEvent(object sender, EventArgs e)
@@ -310,10 +310,10 @@ namespace ZENDARO.SCPI.VIPCommands
                                                    // numeric code.
                                                    if (!this.VIPView.Measurement.ImageCaptured)
                                                    {
-                                                       return cParser.eStatus.executionError.ToString().ToCharArray();
+                                                       return cParser.eStatus.ExecutionError.ToString().ToCharArray();
                                                    }
 
-                                                   MessageCenter.Instance.LogMessage(SourceEnum.HostSide, MessageEnum.START_IMAGE_CAPTURE);
+                                                   MessageCenter.Instance.LogMessage(SourceEnum.SCPI, MessageEnum.Processing);
                                                    // Subscribe before starting the analysis so a quick
                                                    // completion cannot fire before the handler is
                                                    // attached. The handler removes itself, so each call
@@ -328,7 +328,7 @@ namespace ZENDARO.SCPI.VIPCommands
                                                    // after 60000 ms. The method then goes on to build
                                                    // its reply whether or not analysis has finished.
                                                    this._waitForResult.WaitOne(60000, false);
-                                                   MessageCenter.Instance.LogMessage(SourceEnum.HostSide, MessageEnum.END_IMAGE_CAPTURE);
+                                                   MessageCenter.Instance.LogMessage(SourceEnum.SCPI, MessageEnum.ProcessingCompleted);
 
                                                    // Reply codes are "2" when analysis reported
                                                    // failure, "1" when the overall result is anything
@@ -360,7 +360,7 @@ namespace ZENDARO.SCPI.VIPCommands
         [SCPIRuleAttribute(Models.VIP)]
         public cParser.eStatus CONFigureVIPMODel(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.ok;
+            var status = cParser.eStatus.None;
 
             return new CommandWithParam
                        {
@@ -385,7 +385,7 @@ namespace ZENDARO.SCPI.VIPCommands
                                                                                                                                                       }
                                                                                                                                                       catch (Exception)
                                                                                                                                                       {
-                                                                                                                                                          status = cParser.eStatus.error;
+                                                                                                                                                          status = cParser.eStatus.ExecutionError;
                                                                                                                                                       }
                                                                                                                                                   }
                                                                                                                          }
@@ -393,7 +393,7 @@ namespace ZENDARO.SCPI.VIPCommands
                                                                                   }
                                                                }
                                                        }
-                       }.Run(messageUnit, out status);
+                       }.Run(messageUnit, ref status);
         }
 
         private void MeasurementAnalyzeCompletedEvent(object sender, Common.Events.OneParamEventArg<bool> e)
@@ -430,7 +430,7 @@ namespace ZENDARO.SCPI.VIPCommands
             // Otherwise it is the formatted result.
             return new QueryCommand
                        {
-                           QueryDelegate = () => this.VIPView.Measurement.ImageCaptured ? this.VIPView.Measurement.DisplayOverallInspectionResult ? FormatInspectionResult(this.VIPView.Measurement.InspectionResult).ToCharArray() : string.Empty.ToCharArray() : cParser.eStatus.executionError.ToString().ToCharArray()
+                           QueryDelegate = () => this.VIPView.Measurement.ImageCaptured ? this.VIPView.Measurement.DisplayOverallInspectionResult ? FormatInspectionResult(this.VIPView.Measurement.InspectionResult).ToCharArray() : string.Empty.ToCharArray() : cParser.eStatus.ExecutionError.ToString().ToCharArray()
                        }.Run(messageUnit);
         }
 
