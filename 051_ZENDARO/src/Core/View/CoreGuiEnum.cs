@@ -77,7 +77,17 @@ namespace ZENDARO.Core.View
             Power = 217,
             ImpedanceConverter = 218,
             Ifbw = 219,
-            ParameterEx = 220
+            ParameterEx = 220,
+            // Applications of other instruments that the base SCPI commands (010) name.
+            Vna4Port = 221,
+            Vna4Balanced = 222,
+            Vna2Balanced = 223,
+            FaultLoc = 224,
+            FrequencyOffsetMixerMeasurements = 225,
+            TOI = 226,
+            HDR_Application = 227,
+            Macros = 228,
+            Parallel_Sweep = 229
         }
 
         public enum FileGroup
