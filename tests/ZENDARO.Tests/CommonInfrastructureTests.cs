@@ -194,7 +194,7 @@ namespace ZENDARO.Tests
                 writer.WriteLine("-w *IDN?");
                 string command;
                 Assert.True(scpi.TryTake(out command, 10000));
-                Assert.Equal("*IDN?\n", command);
+                Assert.Equal("*IDN?\n\0", command);
 
                 writer.WriteLine("-q");
                 ReadUntil(reader, "-q is unknown");

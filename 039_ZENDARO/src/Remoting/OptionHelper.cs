@@ -20,7 +20,7 @@ namespace ZENDARO.Remoting
                     b.Append(" ");
                     b.Append(command[i]);
                 }
-                b.Append(command.Length <= 2 ? "\n" : "\n\0");
+                b.Append("\n\0");
                 TelnetServer.Instance.ScpiHandler(b.ToString());
                 return true;
             }
