@@ -62,7 +62,7 @@ namespace ZENDARO.VnaApp.SCPI
                 default:
                     // OPEN is only a placeholder after a failed parse. The caller must read
                     // status, because a genuine "OPEN" returns the same member.
-                    status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+                    status = cParser.eStatus.ExecutionError;
                     return VnaEnum.CalMeasurementType.OPEN_CALIBRATION;
             }
         }
@@ -301,7 +301,7 @@ namespace ZENDARO.VnaApp.SCPI
 
             // This is reached only for IDs not listed above. Status is flagged and MM_3_5_MALE is
             // returned as a placeholder.
-            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            status = cParser.eStatus.ExecutionError;
             return GuiEnum.ConnectorType.MM_3_5_MALE;
         }
 
@@ -325,7 +325,7 @@ namespace ZENDARO.VnaApp.SCPI
 
             // Unknown text returns NONE, which is also a valid parse of "NONE", so only status
             // tells the two apart.
-            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            status = cParser.eStatus.ExecutionError;
             return VnaEnum.ConnectorSex.NONE;
         }
 
@@ -394,7 +394,7 @@ namespace ZENDARO.VnaApp.SCPI
 
             // An unknown value falls back to HIGH, the same member as a valid "HIGH" or "0", so
             // status must be checked.
-            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            status = cParser.eStatus.ExecutionError;
             return GuiEnum.RFImmunityState.HIGH;
         }
 
@@ -419,7 +419,7 @@ namespace ZENDARO.VnaApp.SCPI
                     return VnaEnum.PowerLevel.LOW;
             }
 
-            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            status = cParser.eStatus.ExecutionError;
             return VnaEnum.PowerLevel.HIGH;
         }
 
@@ -460,7 +460,7 @@ namespace ZENDARO.VnaApp.SCPI
 
             // On failure 259 is returned, which equals a valid MEDIUM request, so only status
             // reveals the error.
-            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            status = cParser.eStatus.ExecutionError;
             return 259;
         }
 
@@ -496,7 +496,7 @@ namespace ZENDARO.VnaApp.SCPI
                     }
                     else
                     {
-                        status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+                        status = cParser.eStatus.ExecutionError;
                         return VnaEnum.SweepDomainEnum.FREQ;
                     }
                 case "DIST":
@@ -505,7 +505,7 @@ namespace ZENDARO.VnaApp.SCPI
             }
 
             // Unknown text and TIME without the option both end on FREQ with the status flagged.
-            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            status = cParser.eStatus.ExecutionError;
             return VnaEnum.SweepDomainEnum.FREQ;
         }
 
@@ -531,7 +531,7 @@ namespace ZENDARO.VnaApp.SCPI
                     return VnaEnum.CalMethod.SSLT;
             }
 
-            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            status = cParser.eStatus.ExecutionError;
             return VnaEnum.CalMethod.SOLT;
         }
 
@@ -556,7 +556,7 @@ namespace ZENDARO.VnaApp.SCPI
                     return VnaEnum.LineType.WAVEGUIDE;
             }
 
-            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            status = cParser.eStatus.ExecutionError;
             return VnaEnum.LineType.COAX;
         }
 
@@ -820,7 +820,7 @@ namespace ZENDARO.VnaApp.SCPI
 
             // Unknown text returns RFREQ with the status flagged, which is the same member as a
             // valid "RLFR".
-            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            status = cParser.eStatus.ExecutionError;
             return GuiEnum.TraceTypeEnum.RFREQ;
         }
 
@@ -973,7 +973,7 @@ namespace ZENDARO.VnaApp.SCPI
             }
 
             // S11 doubles as the failure placeholder, so status must be checked.
-            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            status = cParser.eStatus.ExecutionError;
             return VnaEnum.ResponseEnum.SPARAM11;
         }
 
@@ -1028,7 +1028,7 @@ namespace ZENDARO.VnaApp.SCPI
                     return SysServices.SSEnum.DistanceUnit.FEET;
             }
 
-            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            status = cParser.eStatus.ExecutionError;
             return SysServices.SSEnum.DistanceUnit.METERS;
         }
 
@@ -1082,13 +1082,13 @@ namespace ZENDARO.VnaApp.SCPI
                 // status before using it.
                 if ((retVal > VnaConfigurable.MaxNumMarkers) || retVal < 0)
                 {
-                    status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+                    status = cParser.eStatus.ExecutionError;
                 }
             }
 
             catch
             {
-                status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+                status = cParser.eStatus.ExecutionError;
             }
 
             return retVal;
@@ -1111,13 +1111,13 @@ namespace ZENDARO.VnaApp.SCPI
                 tmp = Convert.ToInt16(markerNumString);
                 if ((tmp > VnaConfigurable.MaxNumMarkers) && tmp < 5)
                 {
-                    status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+                    status = cParser.eStatus.ExecutionError;
                 }
             }
 
             catch
             {
-                status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+                status = cParser.eStatus.ExecutionError;
             }
 
             switch (tmp - 1)
@@ -1131,7 +1131,7 @@ namespace ZENDARO.VnaApp.SCPI
                 case 7:
                     return VnaEnum.MarkerEnum.MARKER7;
                 default:
-                    status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+                    status = cParser.eStatus.ExecutionError;
                     return VnaEnum.MarkerEnum.MARKER4;
             }
         }
@@ -1160,7 +1160,7 @@ namespace ZENDARO.VnaApp.SCPI
             }
 
             // Unknown text returns REF with the status flagged.
-            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            status = cParser.eStatus.ExecutionError;
             return GuiEnum.MarkerType.REF;
         }
 
@@ -1216,7 +1216,7 @@ namespace ZENDARO.VnaApp.SCPI
                     return GuiEnum.TrackingMode.BANDREJECT;
             }
 
-            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            status = cParser.eStatus.ExecutionError;
             return GuiEnum.TrackingMode.PEAK;
         }
 
@@ -1301,7 +1301,7 @@ namespace ZENDARO.VnaApp.SCPI
             }
 
             // Unknown text returns LOGMAG, the same member as a valid "LMAG".
-            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            status = cParser.eStatus.ExecutionError;
             return VnaEnum.GraphTypeEnum.LOGMAG;
         }
 
@@ -1385,7 +1385,7 @@ namespace ZENDARO.VnaApp.SCPI
             }
 
             // Unknown text returns SINGLE with the status flagged.
-            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            status = cParser.eStatus.ExecutionError;
             return Core.View.CoreGuiEnum.DisplayLayout.SINGLE;
         }
 
@@ -1445,7 +1445,7 @@ namespace ZENDARO.VnaApp.SCPI
             }
 
             // Unknown text returns ALLOFF, the same member as a valid "AOFF".
-            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            status = cParser.eStatus.ExecutionError;
             return VnaGui.View.GuiEnum.MarkerDisplayMode.ALLOFF;
         }
 
@@ -1501,7 +1501,7 @@ namespace ZENDARO.VnaApp.SCPI
             }
 
             // Unknown text returns TRACE with the status flagged.
-            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            status = cParser.eStatus.ExecutionError;
             return VnaGui.View.GuiEnum.TracesShown.TRACE;
         }
 
@@ -1559,7 +1559,7 @@ namespace ZENDARO.VnaApp.SCPI
             }
 
             // Unknown text returns None, the same member as a valid "NONE".
-            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            status = cParser.eStatus.ExecutionError;
             return VnaGui.View.GuiEnum.TraceMathOperation.None;
         }
 
@@ -1594,7 +1594,7 @@ namespace ZENDARO.VnaApp.SCPI
             }
 
             // Unknown text returns Normal, the same member as a valid "NORM".
-            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            status = cParser.eStatus.ExecutionError;
             return VnaGui.View.GuiEnum.DataMathOperation.Normal;
         }
 
@@ -1740,7 +1740,7 @@ namespace ZENDARO.VnaApp.SCPI
                     return VnaEnum.TDResponseType.IMPULSE;
             }
 
-            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            status = cParser.eStatus.ExecutionError;
             return VnaEnum.TDResponseType.IMPULSE;
         }
 
@@ -1768,7 +1768,7 @@ namespace ZENDARO.VnaApp.SCPI
                     return VnaEnum.TDResponseType.STANDARD;
             }
 
-            status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+            status = cParser.eStatus.ExecutionError;
             return VnaEnum.TDResponseType.STANDARD;
         }
 
@@ -1790,7 +1790,7 @@ namespace ZENDARO.VnaApp.SCPI
 
             catch (Exception)
             {
-                status = cParser.eStatus.PARAM_VALUE_NOT_SUPPORTED;
+                status = cParser.eStatus.ExecutionError;
                 // A value of 0 is returned on failure, which equals a valid "0", so status must be
                 // checked.
                 return 0;

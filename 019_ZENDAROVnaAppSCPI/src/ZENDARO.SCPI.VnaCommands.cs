@@ -1,11 +1,8 @@
-using ZENDARO.CommonApp.SCPI.Document;
 using ZENDARO.CommonApp.SCPI.Parser;
-using ZENDARO.CommonApp.SCPI.Resources;
 using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.View;
-using ZENDARO.SCPI.Handler.Interfaces;
 using ZENDARO.VnaGui.Presenter;
 using ZENDARO.VnaGui.View;
 using System;
@@ -34,7 +31,7 @@ namespace ZENDARO.VnaApp.SCPI
                 }
                 else
                 {
-                    status = cParser.eStatus.Parameter_Error;
+                    status = cParser.eStatus.ExecutionError;
                 }
                 return result.ToCharArray();
             }
@@ -63,7 +60,7 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 // The impedance is written only when the text parses as an integer.
                 int impedance = CommandHelper.ToInt(programData.DataString, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     deviceFunctions.VnaView.RefImpedance = impedance;
                 }
@@ -80,7 +77,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // The Repeat variant below does the same thing, so both command forms have the
                 // same effect.
                 bool isOn = deviceFunctions.CheckForOnOff(programData, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     deviceFunctions.RFCal.Interpolation = CommandHelper.ToOnOffStatus(isOn);
                 }
@@ -89,7 +86,7 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetInterpolationRepeat(cProgramData programData)
             {
                 bool isOn = deviceFunctions.CheckForOnOff(programData, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     deviceFunctions.RFCal.Interpolation = CommandHelper.ToOnOffStatus(isOn);
                 }
@@ -106,7 +103,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // The thru offset takes a length unit. The value is stored as view text combined
                 // with that unit.
                 string unit = deviceFunctions.CheckForMeterUnitTerminator(programData, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     deviceFunctions.RFCal.ThruOffset = CommandHelper.ToViewString(programData.DataString, unit);
                 }
@@ -123,7 +120,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // The line delay takes a time unit, which is combined with the number into view
                 // text.
                 string unit = deviceFunctions.CheckForTimeTerminator(programData, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     deviceFunctions.RFCal.LineDelay = CommandHelper.ToViewString(programData.DataString, unit);
                 }
@@ -147,7 +144,7 @@ namespace ZENDARO.VnaApp.SCPI
                     deviceFunctions.RFCal.Measure(PortNumberEnum.Port1, VnaEnum.CalMeasurementType.Line);
                     return;
                 }
-                status = cParser.eStatus.Parameter_Error;
+                status = cParser.eStatus.ExecutionError;
             }
         }
 
@@ -165,7 +162,7 @@ namespace ZENDARO.VnaApp.SCPI
                     deviceFunctions.RFCal.Measure(PortNumberEnum.Port1, VnaEnum.CalMeasurementType.Thru);
                     return;
                 }
-                status = cParser.eStatus.Parameter_Error;
+                status = cParser.eStatus.ExecutionError;
             }
         }
 
@@ -214,7 +211,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // fractional product is truncated. Convert.ToInt16 throws on non-integer text or
                 // on values outside -32768 to 32767.
                 double multiplier = Convert.ToInt16(programData.DataString) * deviceFunctions.CheckForNumericSuffix(programData, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     deviceFunctions.VnaView.LiveTraces.SCPIDataMultiplier = (int)multiplier;
                 }
@@ -231,7 +228,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // Same scaling as the primary multiplier handler. For example, "3" with a factor
                 // of 1 stores 3.
                 double multiplier = Convert.ToInt16(programData.DataString) * deviceFunctions.CheckForNumericSuffix(programData, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     deviceFunctions.VnaView.LiveTraces.SCPIDataMultiplier = (int)multiplier;
                 }
@@ -246,7 +243,7 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetRfInHold(cProgramData programData)
             {
                 bool isOn = deviceFunctions.CheckForOnOff(programData, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     deviceFunctions.ViewSweep.RFInHold = CommandHelper.ToOnOffStatus(isOn);
                 }
@@ -255,7 +252,7 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetRfInHoldRepeat(cProgramData programData)
             {
                 bool isOn = deviceFunctions.CheckForOnOff(programData, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     deviceFunctions.ViewSweep.RFInHold = CommandHelper.ToOnOffStatus(isOn);
                 }
@@ -270,7 +267,7 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetCharacterization(cProgramData programData)
             {
                 bool isOn = deviceFunctions.CheckForOnOff(programData, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     deviceFunctions.InstaCalVerification.ApplyCharacterization = CommandHelper.ToOnOffStatus(isOn);
                 }
@@ -279,7 +276,7 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetCharacterizationRepeat(cProgramData programData)
             {
                 bool isOn = deviceFunctions.CheckForOnOff(programData, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     deviceFunctions.InstaCalVerification.ApplyCharacterization = CommandHelper.ToOnOffStatus(isOn);
                 }
@@ -303,7 +300,7 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 // Only a valid scale unit updates the Site Master bottom value.
                 string unit = deviceFunctions.CheckForScaleTerminator(programData, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     deviceFunctions.ViewAmplitude.SiteMasterScale.Bottom = CommandHelper.ToViewString(programData.DataString, unit);
                 }
@@ -325,7 +322,7 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 // Only a valid scale unit updates the Site Master top value.
                 string unit = deviceFunctions.CheckForScaleTerminator(programData, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     deviceFunctions.ViewAmplitude.SiteMasterScale.Top = CommandHelper.ToViewString(programData.DataString, unit);
                 }
@@ -366,7 +363,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // The trace number is validated before GetTrace is called. On failure, the reply
                 // is the status name.
                 deviceFunctions.CheckTraceNumber(traceNum, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     ITrace trace = deviceFunctions.GetTrace(traceNum);
                     return TmUtilities.MSKParse(trace.AmplitudeCollection.ActiveAmplitude.VnaScale.Resolution, scaleTerminator).ToString(CultureInfo.InvariantCulture).ToCharArray();
@@ -377,13 +374,13 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetTraceResolution(cProgramData programData)
             {
                 deviceFunctions.CheckTraceNumber(traceNum, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     ITrace trace = deviceFunctions.GetTrace(traceNum);
                     // The unit terminator is checked only after the trace has been fetched. A bad
                     // unit leaves the resolution unchanged.
                     string unit = deviceFunctions.CheckForScaleTerminatorVna(programData, ref status);
-                    if (status != cParser.eStatus.Ok)
+                    if (status != cParser.eStatus.None)
                     {
                         return;
                     }
@@ -402,7 +399,7 @@ namespace ZENDARO.VnaApp.SCPI
             public char[] QueryTraceRefValue()
             {
                 deviceFunctions.CheckTraceNumber(traceNum, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     ITrace trace = deviceFunctions.GetTrace(traceNum);
                     return TmUtilities.MSKParse(trace.AmplitudeCollection.ActiveAmplitude.VnaScale.RefValue, scaleTerminator).ToString(CultureInfo.InvariantCulture).ToCharArray();
@@ -413,12 +410,12 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetTraceRefValue(cProgramData programData)
             {
                 deviceFunctions.CheckTraceNumber(traceNum, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     ITrace trace = deviceFunctions.GetTrace(traceNum);
                     // A bad unit aborts the command before the reference value is written.
                     string unit = deviceFunctions.CheckForScaleTerminatorVna(programData, ref status);
-                    if (status != cParser.eStatus.Ok)
+                    if (status != cParser.eStatus.None)
                     {
                         return;
                     }
@@ -436,7 +433,7 @@ namespace ZENDARO.VnaApp.SCPI
             public char[] QueryTraceRefLine()
             {
                 deviceFunctions.CheckTraceNumber(traceNum, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     ITrace trace = deviceFunctions.GetTrace(traceNum);
                     return trace.AmplitudeCollection.ActiveAmplitude.VnaScale.RefLine.ToString(CultureInfo.InvariantCulture).ToCharArray();
@@ -447,12 +444,12 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetTraceRefLine(cProgramData programData)
             {
                 deviceFunctions.CheckTraceNumber(traceNum, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     // The reference line must parse as an integer. The trace is fetched only after
                     // both checks pass.
                     int refLine = CommandHelper.ToInt(programData.DataString, ref status);
-                    if (status == cParser.eStatus.Ok)
+                    if (status == cParser.eStatus.None)
                     {
                         ITrace trace = deviceFunctions.GetTrace(traceNum);
                         trace.AmplitudeCollection.ActiveAmplitude.VnaScale.RefLine = refLine;
@@ -493,7 +490,7 @@ namespace ZENDARO.VnaApp.SCPI
 
             public void SetGroupDelayAperture(cProgramData programData)
             {
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     // The aperture is an integer number of points, formatted with the Points
                     // terminator. For example, "5" is stored as a value of 5 points.
@@ -511,7 +508,7 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetDisplayStatus(cProgramData programData)
             {
                 bool isOn = deviceFunctions.CheckForOnOff(programData, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     deviceFunctions.ViewSystemControl.SetDisplayStatus(CommandHelper.ToOnOffStatus(isOn));
                 }
@@ -520,7 +517,7 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetDisplayStatusRepeat(cProgramData programData)
             {
                 bool isOn = deviceFunctions.CheckForOnOff(programData, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     deviceFunctions.ViewSystemControl.SetDisplayStatus(CommandHelper.ToOnOffStatus(isOn));
                 }
@@ -535,7 +532,7 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetSweepType2(cProgramData programData)
             {
                 bool isOn = deviceFunctions.CheckForOnOff(programData, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     // ON and OFF are passed straight through to SetSweepType.
                     deviceFunctions.SetSweepType(isOn);
@@ -554,11 +551,11 @@ namespace ZENDARO.VnaApp.SCPI
                 // argument is not parsed at all.
                 if (deviceFunctions.ViewSweep.SweepType == GuiEnum.SweepType.Hold)
                 {
-                    status = cParser.eStatus.Parameter_Error;
+                    status = cParser.eStatus.ExecutionError;
                     return;
                 }
                 bool isOn = deviceFunctions.CheckForOnOff(programData, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     deviceFunctions.SetSweepState(isOn);
                 }
@@ -578,18 +575,18 @@ namespace ZENDARO.VnaApp.SCPI
                 // Parameter_Error.
                 if (deviceFunctions.ViewSweep.SweepType != GuiEnum.SweepType.Continuous)
                 {
-                    status = cParser.eStatus.Settings_Conflict;
+                    status = cParser.eStatus.ExecutionError;
                 }
                 // A trace number above the count of displayed traces gives null without calling
                 // GetTrace. Zero and negative numbers are passed to GetTrace as they are.
                 ITrace trace = deviceFunctions.VnaView.LiveTraces.NumOfDisplayTraces < trNum ? null : deviceFunctions.GetTrace(trNum);
                 if (trace == null)
                 {
-                    status = cParser.eStatus.Parameter_Error;
+                    status = cParser.eStatus.ExecutionError;
                 }
                 // A single exit for both failures. The reply text is the status name rather than
                 // data.
-                if (status != cParser.eStatus.Ok)
+                if (status != cParser.eStatus.None)
                 {
                     return status.ToString().ToCharArray();
                 }
@@ -619,9 +616,9 @@ namespace ZENDARO.VnaApp.SCPI
                 ITrace trace = deviceFunctions.VnaView.LiveTraces.NumOfDisplayTraces < trNum ? null : deviceFunctions.GetTrace(trNum);
                 if (trace == null)
                 {
-                    status = cParser.eStatus.Parameter_Error;
+                    status = cParser.eStatus.ExecutionError;
                 }
-                if (status != cParser.eStatus.Ok)
+                if (status != cParser.eStatus.None)
                 {
                     return status.ToString().ToCharArray();
                 }
@@ -651,7 +648,7 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetMarkerState(cProgramData programData)
             {
                 bool isOn = deviceFunctions.CheckForOnOff(programData, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     IEnumerableExtension.Select(deviceFunctions.ViewActiveTrace.Markers.Markers, markerNumber).MarkerState = CommandHelper.ToOnOffStatus(isOn);
                 }
@@ -660,7 +657,7 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetMarkerStateRepeat(cProgramData programData)
             {
                 bool isOn = deviceFunctions.CheckForOnOff(programData, ref status);
-                if (status == cParser.eStatus.Ok)
+                if (status == cParser.eStatus.None)
                 {
                     IEnumerableExtension.Select(deviceFunctions.ViewActiveTrace.Markers.Markers, markerNumber).MarkerState = CommandHelper.ToOnOffStatus(isOn);
                 }
@@ -690,7 +687,7 @@ namespace ZENDARO.VnaApp.SCPI
                     // markerNum, while the marker that gets written is picked by markerNumber.
                     if (markerNum == 1 || markerNum == 5 || markerNum == 6)
                     {
-                        status = cParser.eStatus.Parameter_Error;
+                        status = cParser.eStatus.ExecutionError;
                         markerType = GuiEnum.MarkerType.Normal;
                     }
                 }
@@ -742,7 +739,7 @@ namespace ZENDARO.VnaApp.SCPI
                 {
                     case TerminatorType.Hz:
                         string freqUnit = deviceFunctions.CheckForFreqTerminator(programData, ref status);
-                        if (status == cParser.eStatus.Ok)
+                        if (status == cParser.eStatus.None)
                         {
                             deviceFunctions.SetMarkerPosition(marker, CommandHelper.ToViewString(programData.DataString, freqUnit));
                         }
@@ -752,7 +749,7 @@ namespace ZENDARO.VnaApp.SCPI
                         // For distance axes, the string from CheckForDistUnit is passed to
                         // SetMarkerPosition without going through ToViewString.
                         string distance = deviceFunctions.CheckForDistUnit(programData, ref status);
-                        if (status == cParser.eStatus.Ok)
+                        if (status == cParser.eStatus.None)
                         {
                             deviceFunctions.SetMarkerPosition(marker, distance);
                         }
@@ -760,7 +757,7 @@ namespace ZENDARO.VnaApp.SCPI
                     case TerminatorType.Second:
                         string timeUnit = deviceFunctions.CheckForTimeTerminator(programData, ref status);
                         string position = CommandHelper.ToViewString(programData.DataString, timeUnit);
-                        if (status == cParser.eStatus.Ok)
+                        if (status == cParser.eStatus.None)
                         {
                             deviceFunctions.SetMarkerPosition(marker, position);
                         }
@@ -782,7 +779,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // not a number makes Convert.ToInt16 throw before the check.
                 if (markerNum > 8 || markerNum <= 0)
                 {
-                    status = cParser.eStatus.Parameter_Error;
+                    status = cParser.eStatus.ExecutionError;
                     return;
                 }
                 // The enum member is looked up by name, so the MarkerEnum members must stay named
@@ -817,7 +814,7 @@ namespace ZENDARO.VnaApp.SCPI
                     return;
                 }
                 GuiEnum.TrackingMode trackingMode = CommandHelper.ToTrackingMode(programData.DataString, ref status);
-                if (status != cParser.eStatus.Ok)
+                if (status != cParser.eStatus.None)
                 {
                     return;
                 }
@@ -840,7 +837,7 @@ namespace ZENDARO.VnaApp.SCPI
                             deviceFunctions.ViewActiveTrace.Markers.SetBoundedMarkerToPeak(marker.MarkerNum);
                             return;
                         }
-                        status = cParser.eStatus.Parameter_Error;
+                        status = cParser.eStatus.ExecutionError;
                         break;
                     case GuiEnum.TrackingMode.BoundedValley:
                         if (deviceFunctions.SetBoundaryMarker(marker))
@@ -848,7 +845,7 @@ namespace ZENDARO.VnaApp.SCPI
                             deviceFunctions.ViewActiveTrace.Markers.SetBoundedMarkerToVally(marker.MarkerNum);
                             return;
                         }
-                        status = cParser.eStatus.Parameter_Error;
+                        status = cParser.eStatus.ExecutionError;
                         break;
                 }
             }

@@ -2,28 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using ZENDARO.Core.MTDevice;
 using ZENDARO.Core.View;
 using static ZENDARO.Core.MTEnum;
-using ZENDARO.InterfaceContainer;
-using ZENDARO.Core.Command;
-using ZENDARO.Core.CommandInterfaces;
-using ZENDARO.Common.SettingProperty;
-using ZENDARO.Core.Control.KernelCommand;
-using ZENDARO.Common.Common;
-using ZENDARO.Common.LogicalResult;
 
-using ZENDARO.Core.Localization;
 
-using ZENDARO.VnaApp.CalibrationProcess;
 using ZENDARO.VnaApp.CalKits;
-using ZENDARO.VnaApp.Measurement;
-using ZENDARO.VnaApp.MeasParameter;
 
 using ZENDARO.VnaGui.View;
 
 using ZENDARO.VnaApp.RFCalibration;
-using ZENDARO.VnaApp.PlugIn;
 
 
 namespace ZENDARO.VnaApp.SCPI
@@ -161,7 +148,7 @@ namespace ZENDARO.VnaApp.SCPI
       // Any id not listed here, including new enum members, reports "NONE" and flags a syntax
       // error. A new connector id needs a case here, or queries for it will fail.
       default:
-        status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERR_SYNTAX_CHARACTER;
+        status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
         return "NONE";
       }
     }
@@ -258,7 +245,7 @@ namespace ZENDARO.VnaApp.SCPI
         // Execution then falls through to the availability check and SetCalKit below. The status
         // stays flagged, because nothing later resets it to success.
         default:
-          status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERR_EXECUTION;
+          status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
           connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User1Unknown : GuiEnum.ConnectorType.User1WaveguideFemale;
           break;
         }
@@ -269,7 +256,7 @@ namespace ZENDARO.VnaApp.SCPI
         case VnaEnum.LineType.Line: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User2Unknown : GuiEnum.ConnectorType.User2FemaleM; break;
         case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User2UnknownWaveguide : GuiEnum.ConnectorType.User2WaveguideFemale; break;
         default:
-          status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERR_EXECUTION;
+          status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
           connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User2Unknown : GuiEnum.ConnectorType.User2WaveguideFemale;
           break;
         }
@@ -280,7 +267,7 @@ namespace ZENDARO.VnaApp.SCPI
         case VnaEnum.LineType.Line: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User3Unknown : GuiEnum.ConnectorType.User3FemaleM; break;
         case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User3UnknownWaveguide : GuiEnum.ConnectorType.User3WaveguideFemale; break;
         default:
-          status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERR_EXECUTION;
+          status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
           connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User3Unknown : GuiEnum.ConnectorType.User3WaveguideFemale;
           break;
         }
@@ -291,7 +278,7 @@ namespace ZENDARO.VnaApp.SCPI
         case VnaEnum.LineType.Line: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User4Unknown : GuiEnum.ConnectorType.User4FemaleM; break;
         case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User4UnknownWaveguide : GuiEnum.ConnectorType.User4WaveguideFemale; break;
         default:
-          status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERR_EXECUTION;
+          status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
           connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User4Unknown : GuiEnum.ConnectorType.User4WaveguideFemale;
           break;
         }
@@ -302,7 +289,7 @@ namespace ZENDARO.VnaApp.SCPI
         case VnaEnum.LineType.Line: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User5Unknown : GuiEnum.ConnectorType.User5FemaleM; break;
         case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User5UnknownWaveguide : GuiEnum.ConnectorType.User5WaveguideFemale; break;
         default:
-          status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERR_EXECUTION;
+          status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
           connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User5Unknown : GuiEnum.ConnectorType.User5WaveguideFemale;
           break;
         }
@@ -313,7 +300,7 @@ namespace ZENDARO.VnaApp.SCPI
         case VnaEnum.LineType.Line: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User6Unknown : GuiEnum.ConnectorType.User6FemaleM; break;
         case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User6UnknownWaveguide : GuiEnum.ConnectorType.User6WaveguideFemale; break;
         default:
-          status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERR_EXECUTION;
+          status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
           connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User6Unknown : GuiEnum.ConnectorType.User6WaveguideFemale;
           break;
         }
@@ -324,7 +311,7 @@ namespace ZENDARO.VnaApp.SCPI
         case VnaEnum.LineType.Line: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User7Unknown : GuiEnum.ConnectorType.User7FemaleM; break;
         case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User7UnknownWaveguide : GuiEnum.ConnectorType.User7WaveguideFemale; break;
         default:
-          status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERR_EXECUTION;
+          status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
           connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User7Unknown : GuiEnum.ConnectorType.User7WaveguideFemale;
           break;
         }
@@ -335,7 +322,7 @@ namespace ZENDARO.VnaApp.SCPI
         case VnaEnum.LineType.Line: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User8Unknown : GuiEnum.ConnectorType.User8FemaleM; break;
         case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User8UnknownWaveguide : GuiEnum.ConnectorType.User8WaveguideFemale; break;
         default:
-          status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERR_EXECUTION;
+          status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
           connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User8Unknown : GuiEnum.ConnectorType.User8WaveguideFemale;
           break;
         }
@@ -346,7 +333,7 @@ namespace ZENDARO.VnaApp.SCPI
         case VnaEnum.LineType.Line: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User9Unknown : GuiEnum.ConnectorType.User9FemaleM; break;
         case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User9UnknownWaveguide : GuiEnum.ConnectorType.User9WaveguideFemale; break;
         default:
-          status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERR_EXECUTION;
+          status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
           connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User9Unknown : GuiEnum.ConnectorType.User9WaveguideFemale;
           break;
         }
@@ -357,13 +344,13 @@ namespace ZENDARO.VnaApp.SCPI
         case VnaEnum.LineType.Line: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User10Unknown : GuiEnum.ConnectorType.User10FemaleM; break;
         case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User10UnknownWaveguide : GuiEnum.ConnectorType.User10WaveguideFemale; break;
         default:
-          status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERR_EXECUTION;
+          status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
           connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User10Unknown : GuiEnum.ConnectorType.User10WaveguideFemale;
           break;
         }
         break;
       default:
-        status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERR_EXECUTION;
+        status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
         return;
       }
 
@@ -372,7 +359,7 @@ namespace ZENDARO.VnaApp.SCPI
       var availableConnectors = RFCal.GetAvailableConnectorType(RFCal.CalMethod, RFCal.LineType, RFCal.CalType);
       if (!availableConnectors.Contains(connId))
       {
-        status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERR_EXECUTION;
+        status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
         return;
       }
 
@@ -390,7 +377,7 @@ namespace ZENDARO.VnaApp.SCPI
     {
       var uppParam = parameter.ToUpper();
 
-      status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERR_EXECUTION;
+      status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
       var availableTypes = RFCal.AvailableCalTypes;
 
       // Several cal types may share one short name. The first one that is in the available list
@@ -400,7 +387,7 @@ namespace ZENDARO.VnaApp.SCPI
         if (availableTypes.Contains(calTypeName.Key))
         {
           RFCal.CalType = calTypeName.Key;
-          status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.CORRECT;
+          status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None;
           break;
         }
       }
@@ -425,7 +412,7 @@ namespace ZENDARO.VnaApp.SCPI
 
       if (!CalKitConst.CalKitNames.ContainsKey(portConnId))
       {
-        status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ERR_EXECUTION;
+        status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
         return "NONE";
       }
       return CalKitConst.CalKitNames[portConnId];

@@ -4,13 +4,10 @@ using System.Threading;
 using System.Text;
 
 using ZENDARO.CommonApp.SCPI.Parser;
-using ZENDARO.VnaApp.Vna;
 using ZENDARO.VnaGui.View;
 using ZENDARO.VnaApp.CalKits;
 using ZENDARO.Common;
-using ZENDARO.Common.Algorithms;
 using static ZENDARO.Common.Terminator;
-using ZENDARO.Common.Trace;
 using ZENDARO.Common.Utilities;
 
 using ZENDARO.Core.View;
@@ -115,7 +112,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// <value>
         /// The view amplitude.
         /// </value>
-        IAmplitude ViewAmplitude
+        ZENDARO.VnaGui.View.IAmplitude ViewAmplitude
         {
             // This reads through the active trace and its active amplitude every time, so it
             // follows whatever is active at the moment of the call.
@@ -612,7 +609,7 @@ namespace ZENDARO.VnaApp.SCPI
                     // model.
                     if (modelType != CalKitConst.ModelType.Standard)
                     {
-                        return cParser.eStatus.INVALID_PARAMETER;
+                        return cParser.eStatus.ExecutionError;
                     }
                     termType = Common.Terminator.TerminatorType.CAPACITANCE_F;
                     break;
@@ -628,7 +625,7 @@ namespace ZENDARO.VnaApp.SCPI
                             termType = Common.Terminator.TerminatorType.INDUCTANCE_H;
                             break;
                         default:
-                            return cParser.eStatus.INVALID_PARAMETER;
+                            return cParser.eStatus.ExecutionError;
                     }
                     break;
                 case ("OFFS"):
@@ -638,7 +635,7 @@ namespace ZENDARO.VnaApp.SCPI
                 case ("TIME"):
                     if (modelType != CalKitConst.ModelType.Thru)
                     {
-                        return cParser.eStatus.INVALID_PARAMETER;
+                        return cParser.eStatus.ExecutionError;
                     }
                     termType = Common.Terminator.TerminatorType.TIME_S;
                     break;
@@ -646,15 +643,15 @@ namespace ZENDARO.VnaApp.SCPI
                 case ("DISTANCE"):
                     if (modelType != CalKitConst.ModelType.Thru)
                     {
-                        return cParser.eStatus.INVALID_PARAMETER;
+                        return cParser.eStatus.ExecutionError;
                     }
                     termType = Common.Terminator.TerminatorType.DISTANCE_M;
                     break;
                 default:
-                    return cParser.eStatus.INVALID_PARAMETER;
+                    return cParser.eStatus.ExecutionError;
             }
             paramName = dataString.ToUpper();
-            return cParser.eStatus.OK;
+            return cParser.eStatus.None;
         }
 
         /// <summary>
@@ -707,7 +704,7 @@ namespace ZENDARO.VnaApp.SCPI
                             return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit10Group1port1
                                 : CalKitConst.ConnectorId.UserKit10Group3port1;
                         default:
-                            status = cParser.eStatus.INVALID_PARAMETER;
+                            status = cParser.eStatus.ExecutionError;
                             // An out-of-range user number still returns a real slot, user kit 1 in
                             // the same group, so callers must check status before using the
                             // result; the returned id is only a placeholder that keeps the return
@@ -750,12 +747,12 @@ namespace ZENDARO.VnaApp.SCPI
                             return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit10Group2port1
                                 : CalKitConst.ConnectorId.UserKit10Group4port1;
                         default:
-                            status = cParser.eStatus.INVALID_PARAMETER;
+                            status = cParser.eStatus.ExecutionError;
                             return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit1Group2port1
                                 : CalKitConst.ConnectorId.UserKit1Group4port1;
                     }
                 default:
-                    status = cParser.eStatus.EXECUTION_ERROR;
+                    status = cParser.eStatus.ExecutionError;
                     // Any method other than OnePortFull or TwoThruCal sets EXECUTION_ERROR rather
                     // than INVALID_PARAMETER, and the slot returned here is not used for a valid
                     // request.

@@ -1,11 +1,6 @@
 using ZENDARO.Common;
-using ZENDARO.Common.CDMA;
 using static ZENDARO.Common.Extensions.ArrayExtension;
-using ZENDARO.Common.Lte.Demod;
-using ZENDARO.Common.Lte.Demod.Scpi;
-using ZENDARO.Common.Scpi;
 using static ZENDARO.Common.Terminator;
-using ZENDARO.Common.Trace;
 using ZENDARO.CommonApp.SCPI.Commands;
 using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.VnaGui;
@@ -15,7 +10,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using VnaEnum;
 using ZENDARO.Common.Events;
 
 namespace ZENDARO.VnaApp.SCPI
@@ -30,10 +24,10 @@ namespace ZENDARO.VnaApp.SCPI
     {
         #region FORMat Command Subsystem
 
-        [cCommandString(":FORMat[:READings][:DATA]", Models.CAA | Models.VNA)]
+        [cCommandString(":FORMat[:READings][:DATA]", "CAA|Vna")]
         public cParser.eStatus FORMatREADingsDATA(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.SUCCESS;
+            cParser.eStatus status = cParser.eStatus.None;
             var command = new CommandWithOptionalParam
             {
                 QueryHandler = new QueryCommand
@@ -47,7 +41,7 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
-                            {cProgramData.eType.CHARACTER, new TypeHandler
+                            {cProgramData.eType.Character, new TypeHandler
                             {
                                 ImportDelegate = d => _dataFormat = GetDataFormatType(d.DataString, ref status)
                             }}
@@ -57,13 +51,13 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
-                            {cProgramData.eType.NUMERIC, new TypeHandler
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler
                             {
                                 ImportDelegate = d => _formatBitValue = GetFormatBitValue(d.DataString, ref status)
                             }}
                         },
                         IsOptional = true,
-                        DefaultValue = new cProgramData(cProgramData.eType.NUMERIC, "32") 
+                        DefaultValue = new cProgramData(cProgramData.eType.DecimalNumeric, "32") 
                     }
                 }
 
@@ -72,10 +66,10 @@ namespace ZENDARO.VnaApp.SCPI
             return command.Run(messageUnit, ref status);
         }
 
-        [cCommandString(":FORMat[:READings][:DATA]:MULTiplier", Models.CAA)]
+        [cCommandString(":FORMat[:READings][:DATA]:MULTiplier", "CAA")]
         public cParser.eStatus FORMatREADingsDATAMULTiplier(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.SUCCESS;
+            cParser.eStatus status = cParser.eStatus.None;
             var command = new CommandWithOptionalParam
             {
                 QueryHandler = new QueryCommand
@@ -89,11 +83,11 @@ namespace ZENDARO.VnaApp.SCPI
                         // With no parameter the CAA form defaults to "1M", which selects the
                         // million multiplier.
                         IsOptional = true,
-                        DefaultValue = new cProgramData(cProgramData.eType.NUMERIC, "1", "M"),
+                        DefaultValue = new cProgramData(cProgramData.eType.DecimalNumeric, "1", "M"),
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
                             {
-                                cProgramData.eType.NUMERIC,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler
                                 {
                                     ImportDelegate = d =>
@@ -103,7 +97,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         // non-integer or out-of-range text such as "1.5". The
                                         // value is stored only when the suffix was accepted.
                                         var mul = Convert.ToInt16(d.DataString) * CheckForNumericSuffix(d, ref status);
-                                        if (status == cParser.eStatus.SUCCESS)
+                                        if (status == cParser.eStatus.None)
                                         {
                                             VnaView.LiveTraces.SCPIDataMultiplier = (int) mul;
                                         }
@@ -117,10 +111,10 @@ namespace ZENDARO.VnaApp.SCPI
             return command.Run(messageUnit, ref status);
         }
 
-        [cCommandString(":FORMat[:READings][:DATA]:MULTiplier", Models.VNA)]
+        [cCommandString(":FORMat[:READings][:DATA]:MULTiplier", "Vna")]
         public cParser.eStatus FORMatREADingsDATAMULTiplierVna(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.SUCCESS;
+            cParser.eStatus status = cParser.eStatus.None;
             var command = new CommandWithOptionalParam
             {
                 QueryHandler = new QueryCommand
@@ -134,17 +128,17 @@ namespace ZENDARO.VnaApp.SCPI
                         // Unlike the CAA form, the VNA default has no suffix, so a bare command
                         // sets the multiplier to 1.
                         IsOptional = true,
-                        DefaultValue = new cProgramData(cProgramData.eType.NUMERIC, "1"),
+                        DefaultValue = new cProgramData(cProgramData.eType.DecimalNumeric, "1"),
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
                             {
-                                cProgramData.eType.NUMERIC,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler
                                 {
                                     ImportDelegate = d =>
                                     {
                                         var mul = Convert.ToInt16(d.DataString) * CheckForNumericSuffix(d, ref status);
-                                        if (status == cParser.eStatus.SUCCESS)
+                                        if (status == cParser.eStatus.None)
                                         {
                                             VnaView.LiveTraces.SCPIDataMultiplier = (int) mul;
                                         }
@@ -161,10 +155,10 @@ namespace ZENDARO.VnaApp.SCPI
 
         #region Stimulus Subsystem
 
-        [cCommandString("[:SENSe]:RFON[:STATe]", Models.CAA | Models.VNA | Models.VVM)]
+        [cCommandString("[:SENSe]:RFON[:STATe]", "CAA|Vna|VVM")]
         public cParser.eStatus SenseRfOnState(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.SUCCESS;
+            var status = cParser.eStatus.None;
             var command = new CommandWithParam
             {
                 QueryHandler = new QueryCommand
@@ -179,23 +173,23 @@ namespace ZENDARO.VnaApp.SCPI
                         // through CheckForOnOff and only sets the hold state on success.
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
-                            {cProgramData.eType.BOOLEAN, new TypeHandler
+                            {cProgramData.eType.Character, new TypeHandler
                             {
                                 ImportDelegate = d =>
                                         {
                                             var requestOn = CheckForOnOff(d, ref status);
-                                            if (status == cParser.eStatus.SUCCESS)
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 ViewSweep.RFInHold = requestOn.ToOnOffStatus();
                                             }
                                         }
                             }},
-                            {cProgramData.eType.NUMERIC, new TypeHandler
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler
                             {
                                 ImportDelegate = d =>
                                         {
                                             var requestOn = CheckForOnOff(d, ref status);
-                                            if (status == cParser.eStatus.SUCCESS)
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 ViewSweep.RFInHold = requestOn.ToOnOffStatus();
                                             }
@@ -226,7 +220,7 @@ namespace ZENDARO.VnaApp.SCPI
                     return DataFormatEnum.REAL;
             }
 
-            status = cParser.eStatus.EXECUTION_ERROR;
+            status = cParser.eStatus.ExecutionError;
             return DataFormatEnum.ASC;
         }
 
@@ -241,7 +235,7 @@ namespace ZENDARO.VnaApp.SCPI
                     return OneMillion;
             }
 
-            status = cParser.eStatus.EXECUTION_ERROR;
+            status = cParser.eStatus.ExecutionError;
             return 1;
         }
 
@@ -258,12 +252,12 @@ namespace ZENDARO.VnaApp.SCPI
                 value = Convert.ToInt32(parameter.ToUpper());
                 if (value != 32)
                 {
-                    status = cParser.eStatus.EXECUTION_ERROR;
+                    status = cParser.eStatus.ExecutionError;
                 }
             }
             catch
             {
-                status = cParser.eStatus.EXECUTION_ERROR;
+                status = cParser.eStatus.ExecutionError;
             }
             return value;
         }
@@ -427,7 +421,7 @@ namespace ZENDARO.VnaApp.SCPI
                     break;
                 default:
                     prefix = TerminatorPrefix.NONE;
-                    status = cParser.eStatus.EXECUTION_ERROR;
+                    status = cParser.eStatus.ExecutionError;
                     break;
             }
             return TerminatorPrefixValue[(int)prefix];
@@ -437,7 +431,7 @@ namespace ZENDARO.VnaApp.SCPI
 
         #region Diagnostic Subsystem
 
-        [cCommandString(":DIAGnostic:CORRection:IFGain:FACTory", Models.CAA | Models.VNA)]
+        [cCommandString(":DIAGnostic:CORRection:IFGain:FACTory", "CAA|Vna")]
         public cParser.eStatus DIAGnosticCORRectionIFGainFACTory(cProgramMessageUnit messageUnit)
         {
 
@@ -473,7 +467,7 @@ namespace ZENDARO.VnaApp.SCPI
             _isExpectedEventReceived = true;
         }
 
-        [cCommandString(":DIAGnostic:CORRection:IFGain:FACTory:RESult", Models.CAA|Models.VNA)]
+        [cCommandString(":DIAGnostic:CORRection:IFGain:FACTory:RESult", "CAA|Vna")]
         public cParser.eStatus DIAGnosticCORRectionIFGainFACToryRESult(cProgramMessageUnit messageUnit)
         {
             var command = new QueryCommand
@@ -483,7 +477,7 @@ namespace ZENDARO.VnaApp.SCPI
             return command.Run(messageUnit);
         }
 
-        [cCommandString(":DIAGnostic:INSTacal:OPEN", Models.CAA)]
+        [cCommandString(":DIAGnostic:INSTacal:OPEN", "CAA")]
         public cParser.eStatus DIAGnosticINSTacalOPEN(cProgramMessageUnit messageUnit)
         {
             var command = new QueryCommand
@@ -500,7 +494,7 @@ namespace ZENDARO.VnaApp.SCPI
         }
 
 
-        [cCommandString(":DIAGnostic:INSTacal:SHORt", Models.CAA)]
+        [cCommandString(":DIAGnostic:INSTacal:SHORt", "CAA")]
         public cParser.eStatus DIAGnosticINSTacalSHORt(cProgramMessageUnit messageUnit)
         {
             var command = new QueryCommand
@@ -515,7 +509,7 @@ namespace ZENDARO.VnaApp.SCPI
         }
 
 
-        [cCommandString(":DIAGnostic:INSTacal:LOAD", Models.CAA)]
+        [cCommandString(":DIAGnostic:INSTacal:LOAD", "CAA")]
         public cParser.eStatus DIAGnosticINSTacalLoad(cProgramMessageUnit messageUnit)
         {
             var command = new QueryCommand

@@ -3,7 +3,6 @@ using ZENDARO.CommonApp.SCPI.Commands;
 using static ZENDARO.Common.Terminator;
 using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.WPF.UserControls.Graph;
 using ZENDARO.Common.Utilities;
 
 namespace ZENDARO.VnaApp.SCPI
@@ -18,7 +17,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":DIAGnostic:INSTacal:CHARacterization", "CAA")]
         public cParser.eStatus DIAGnosticINSTacalCHARacterization(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Ok;
+            var status = cParser.eStatus.None;
             var executableCommand = new CommandWithParam()
             {
                 QueryHandler = new QueryCommand()
@@ -33,7 +32,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new System.Collections.Generic.Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.cString,
+                                cProgramData.eType.String,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
@@ -43,13 +42,13 @@ namespace ZENDARO.VnaApp.SCPI
                                         // accepted, so a rejected value leaves the previous state
                                         // in place.
                                         var checkOnOff = CheckForOnOff(d, out status);
-                                        if (status == cParser.eStatus.Ok)
+                                        if (status == cParser.eStatus.None)
                                             InstaCalVerification.ApplyCharacterization = CommandHelper.ToOnOffStatus(checkOnOff);
                                     }
                                 }
                             },
                             {
-                                cProgramData.eType.cDecimalNumeric,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
@@ -58,7 +57,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         // shares the outer status with the string branch, so
                                         // whichever branch runs decides the reported result.
                                         var checkOnOff = CheckForOnOff(d, out status);
-                                        if (status == cParser.eStatus.Ok)
+                                        if (status == cParser.eStatus.None)
                                             InstaCalVerification.ApplyCharacterization = CommandHelper.ToOnOffStatus(checkOnOff);
                                     }
                                     
@@ -80,7 +79,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":DISPlay:WINDow:TRACe:Y[:SCALe]:BOTTom", "CAA")]
         public cParser.eStatus DISPlayWINDowTRACeYSCALeBOTTom(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Ok;
+            var status = cParser.eStatus.None;
             // The unit is captured once, before the command runs. A query therefore formats with
             // the unit that was active when the handler was entered.
             var scaleTerminator = this.VnaView.LiveTraces.ActiveTrace.GraphObject.YAxisUnit;
@@ -98,7 +97,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new System.Collections.Generic.Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.cDecimalNumeric,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) => 
@@ -107,7 +106,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         // was found. Otherwise status carries the rejection and
                                         // Bottom is left unchanged.
                                         var terminator =  CheckForScaleTerminator(d, out status);
-                                        if(status == cParser.eStatus.Ok)
+                                        if(status == cParser.eStatus.None)
                                             ViewAmplitude.SiteMasterScale.Bottom = CommandHelper.ToViewString(d.DataString, terminator);
                                     }
                                 }
@@ -126,7 +125,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":DISPlay:WINDow:TRACe:Y[:SCALe]:TOP", "CAA")]
         public cParser.eStatus DISPlayWINDowTRACeYSCALeTOP(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Ok;
+            var status = cParser.eStatus.None;
             var scaleTerminator = this.VnaView.LiveTraces.ActiveTrace.GraphObject.YAxisUnit;
             var executableCommand = new CommandWithParam()
             {
@@ -141,7 +140,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new System.Collections.Generic.Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.cDecimalNumeric,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) => 
@@ -149,7 +148,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         // Top changes only on an accepted terminator, so a bad
                                         // suffix leaves the old value in place.
                                         var terminator = CheckForScaleTerminator(d, out status);
-                                        if(status == cParser.eStatus.Ok)
+                                        if(status == cParser.eStatus.None)
                                             ViewAmplitude.SiteMasterScale.Top= CommandHelper.ToViewString(d.DataString, terminator);
                                     }
                                 }
@@ -169,7 +168,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":DISPlay:WINDow:TRACe#:Y[:SCALe]:BOTTom", "Vna")]
         public cParser.eStatus DISPlayWINDowTRACeNumYSCALeBOTTom(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Ok;
+            var status = cParser.eStatus.None;
             var scaleTerminator = VnaView.LiveTraces.ActiveTrace.GraphObject.YAxisUnit;
             var executableCommand = new QueryCommand()
             {
@@ -186,7 +185,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":DISPlay:WINDow:TRACe#:Y[:SCALe]:TOP", "Vna")]
         public cParser.eStatus DISPlayWINDowTRACeNumYSCALeTOP(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Ok;
+            var status = cParser.eStatus.None;
             var scaleTerminator = VnaView.LiveTraces.ActiveTrace.GraphObject.YAxisUnit;
             var executableCommand = new QueryCommand()
             {
@@ -203,7 +202,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":DISPlay:WINDow:TRACe#:Y[:SCALe]:PDIVision", "Vna")]
         public cParser.eStatus DISPlayWINDowTRACeYSCALePDIVision(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Ok;
+            var status = cParser.eStatus.None;
             var scaleTerminator = VnaView.LiveTraces.ActiveTrace.GraphObject.YAxisUnit;
             // With no numeric suffix, the command defaults to trace 1. For example,
             // ":DISP:WIND:TRAC:Y:PDIV?" reads trace 1 and "TRAC3" reads trace 3.
@@ -219,7 +218,7 @@ namespace ZENDARO.VnaApp.SCPI
                         CheckTraceNumber(traceNum, out status);
                         // On failure, the query replies with the status name as text instead of a
                         // number.
-                        if (status != cParser.eStatus.Ok)
+                        if (status != cParser.eStatus.None)
                             return status.ToString().ToCharArray();
                         
                         var trace = GetTrace(traceNum);
@@ -235,7 +234,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new System.Collections.Generic.Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.cDecimalNumeric,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
@@ -244,13 +243,13 @@ namespace ZENDARO.VnaApp.SCPI
                                         // check. Any failure returns early with status set, and
                                         // the scale stays untouched.
                                         CheckTraceNumber(traceNum, out status);
-                                        if (status != cParser.eStatus.Ok)
+                                        if (status != cParser.eStatus.None)
                                             return;
                                         var trace = GetTrace(traceNum);
                                         // This uses the Vna variant of the terminator check, not
                                         // the one used by the CAA Top and Bottom handlers.
                                         var terminator = CheckForScaleTerminatorVna(d, out status);
-                                        if (status != cParser.eStatus.Ok)
+                                        if (status != cParser.eStatus.None)
                                             return;
                                         trace.AmplitudeCollection.ActiveAmplitude.VnaScale.Resolution = CommandHelper.ToViewString(d.DataString, terminator);
                                     }
@@ -271,7 +270,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":DISPlay:WINDow:TRACe#:Y[:SCALe]:RLEVel", "Vna")]
         public cParser.eStatus DISPlayWINDowTRACeYSCALeRLEVel(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Ok;
+            var status = cParser.eStatus.None;
             var scaleTerminator = VnaView.LiveTraces.ActiveTrace.GraphObject.YAxisUnit;
             var traceNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
             var executableCommand = new CommandWithParam()
@@ -283,7 +282,7 @@ namespace ZENDARO.VnaApp.SCPI
                         // An invalid trace number turns the reply into the status name rather than
                         // a value.
                         CheckTraceNumber(traceNum, out status);
-                        if (status != cParser.eStatus.Ok)
+                        if (status != cParser.eStatus.None)
                             return status.ToString().ToCharArray();
                         
                         var trace = GetTrace(traceNum);
@@ -297,7 +296,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new System.Collections.Generic.Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.cDecimalNumeric,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
@@ -306,11 +305,11 @@ namespace ZENDARO.VnaApp.SCPI
                                         // the terminator pass. Either failure returns with status
                                         // already set.
                                         CheckTraceNumber(traceNum, out status);
-                                        if (status != cParser.eStatus.Ok)
+                                        if (status != cParser.eStatus.None)
                                             return;
                                         var trace = GetTrace(traceNum);
                                         var terminator = CheckForScaleTerminatorVna(d, out status);
-                                        if (status != cParser.eStatus.Ok)
+                                        if (status != cParser.eStatus.None)
                                             return;
                                         trace.AmplitudeCollection.ActiveAmplitude.VnaScale.RefValue = CommandHelper.ToViewString(d.DataString, terminator);
 
@@ -332,7 +331,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":DISPlay:WINDow:TRACe#:Y[:SCALe]:RPOSition", "Vna")]
         public cParser.eStatus DISPlayWINDowTRACeYSCALeRPOSition(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Ok;
+            var status = cParser.eStatus.None;
             var traceNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
             var executableCommand = new CommandWithParam()
             {
@@ -341,7 +340,7 @@ namespace ZENDARO.VnaApp.SCPI
                     QueryDelegate = () =>
                     {
                         CheckTraceNumber(traceNum, out status);
-                        if (status != cParser.eStatus.Ok)
+                        if (status != cParser.eStatus.None)
                             return status.ToString().ToCharArray();
                         
                         var trace = GetTrace(traceNum);
@@ -358,19 +357,19 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new System.Collections.Generic.Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.cDecimalNumeric,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
                                     {
                                         CheckTraceNumber(traceNum, out status);
-                                        if (status != cParser.eStatus.Ok)
+                                        if (status != cParser.eStatus.None)
                                             return;
                                         // The argument must parse as an integer. On failure,
                                         // status is set by ToInt and the line position is not
                                         // changed.
                                         var refLine = CommandHelper.ToInt(d.DataString, out status);
-                                        if (status == cParser.eStatus.Ok)
+                                        if (status == cParser.eStatus.None)
                                         {
                                             var trace = GetTrace(traceNum);
                                             trace.AmplitudeCollection.ActiveAmplitude.VnaScale.RefLine = refLine;
@@ -443,7 +442,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":DISPlay:WINDow:TRACe:STATe", "CAA|Vna")]
         public cParser.eStatus DISPlayWINDowTRACeSTATe(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Ok;
+            var status = cParser.eStatus.None;
             var executableCommand = new CommandWithParam()
             {
                 QueryHandler = new QueryCommand()
@@ -457,7 +456,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new System.Collections.Generic.Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.cString,
+                                cProgramData.eType.String,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) => ViewActiveTrace.ViewTraceMode =  CommandHelper.ToTraceDisplay(d.DataString, out status),

@@ -11,7 +11,6 @@ using ZENDARO.Common;
 using ZENDARO.Configurable;
 using ZENDARO.Common.Events;
 using ZENDARO.Common.Utilities;
-using ZENDARO.PublicInterfaces.DataHandling;
 using ZENDARO.CommonApp.SCPI.Commands;
 using ZENDARO.VnaGui.View;
 using System.Globalization;
@@ -38,7 +37,7 @@ namespace ZENDARO.VnaApp.SCPI
              "Vna")]
         public cParser.eStatus DISPlayWINDowTRACeFORMat(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.NO_ERROR;
+            cParser.eStatus status = cParser.eStatus.None;
 
             CommandWithParam cmd = new CommandWithParam
             {
@@ -55,7 +54,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
                             {
-                                cProgramData.eType.Mnemonic,
+                                cProgramData.eType.Character,
                                 new TypeHandler
                                 {
                                     ImportDelegate = d =>
@@ -78,7 +77,7 @@ namespace ZENDARO.VnaApp.SCPI
             "Vna")]
         public cParser.eStatus DISPlayWINDowTRACeYSCALeGDAPerture(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.NO_ERROR;
+            cParser.eStatus status = cParser.eStatus.None;
 
             CommandWithParam cmd = new CommandWithParam
             {
@@ -95,14 +94,14 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
                             {
-                                cProgramData.eType.NRF,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler
                                 {
                                     ImportDelegate = d =>
                                         {
                                             // This import runs only while no earlier parameter
                                             // handling has set an error.
-                                            if (status == cParser.eStatus.NO_ERROR)
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 // The value is converted with Convert.ToInt32, so a
                                                 // fractional aperture throws instead of being
@@ -122,7 +121,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":DISPlay:UPDate")]
         public cParser.eStatus DISPlayUPDate(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.NO_ERROR;
+            cParser.eStatus status = cParser.eStatus.None;
 
             var cmd =
                 new CommandWithParam
@@ -140,7 +139,7 @@ namespace ZENDARO.VnaApp.SCPI
                             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                             {
                                 {
-                                    cProgramData.eType.NRF,
+                                    cProgramData.eType.DecimalNumeric,
                                     new TypeHandler
                                     {
                                         ImportDelegate = d =>
@@ -149,7 +148,7 @@ namespace ZENDARO.VnaApp.SCPI
                                             // The display state changes only when the value parsed
                                             // as on or off; NRF and mnemonic forms share the same
                                             // rule.
-                                            if (status == cParser.eStatus.NO_ERROR)
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 ViewSystemControl.SetDisplayStatus(CommandHelper.ToOnOffStatus(turnOn));
                                             }
@@ -157,13 +156,13 @@ namespace ZENDARO.VnaApp.SCPI
                                     }
                                 },
                                 {
-                                cProgramData.eType.Mnemonic,
+                                cProgramData.eType.Character,
                                 new TypeHandler
                                 {
                                     ImportDelegate = d =>
                                         {
                                             var turnOn = CheckForOnOff(d, ref status);
-                                            if (status == cParser.eStatus.NO_ERROR)
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 ViewSystemControl.SetDisplayStatus(CommandHelper.ToOnOffStatus(turnOn));
                                             }
@@ -197,7 +196,7 @@ namespace ZENDARO.VnaApp.SCPI
             // the unit string.
             if (terminator != "" && terminator != "DB")
             {
-                status = cParser.eStatus.SCPI_ERROR_INVALID_SUFFIX;
+                status = cParser.eStatus.CommandError;
                 return terminator; // return for query
             }
 
@@ -231,7 +230,7 @@ namespace ZENDARO.VnaApp.SCPI
                     // flagged invalid and the unit is still switched to dB for the returned
                     // string.
                     if (terminatortype == Terminator.TerminatorType.dB) break;
-                    status = cParser.eStatus.SCPI_ERROR_INVALID_SUFFIX;
+                    status = cParser.eStatus.CommandError;
                     terminatortype = Terminator.TerminatorType.dB;
                     break;
                 case "PS":
@@ -248,13 +247,13 @@ namespace ZENDARO.VnaApp.SCPI
                     break;
                 case "S":
                     if (terminatortype == Terminator.TerminatorType.s) break;
-                    status = cParser.eStatus.SCPI_ERROR_INVALID_SUFFIX;
+                    status = cParser.eStatus.CommandError;
                     terminatortype = Terminator.TerminatorType.s;
                     break;
                 case "":
                     break;
                 default:
-                    status = cParser.eStatus.SCPI_ERROR_INVALID_SUFFIX;
+                    status = cParser.eStatus.CommandError;
                     break;
             }
             // Prefix and unit strings are concatenated by enum index, so both string tables must
@@ -314,14 +313,14 @@ namespace ZENDARO.VnaApp.SCPI
             "CAA|Vna")]
         public cParser.eStatus INITiateCONTinuous(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.NO_ERROR;
+            cParser.eStatus status = cParser.eStatus.None;
 
             var fnSet =
                 new Action<cProgramData>(
                     d =>
                     {
                         var continuousOn = CheckForOnOff(d, ref status);
-                        if (status == cParser.eStatus.NO_ERROR)
+                        if (status == cParser.eStatus.None)
                         {
                             // Continuous on or off is mapped to a sweep type by SetSweepType only
                             // after the value has been parsed without error.
@@ -343,14 +342,14 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
                             {
-                                cProgramData.eType.NRF,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler
                                 {
                                     ImportDelegate = fnSet
                                 }
                             },
                             {
-                                cProgramData.eType.Mnemonic,
+                                cProgramData.eType.Character,
                                 new TypeHandler
                                 {
                                     ImportDelegate = fnSet
@@ -368,7 +367,7 @@ namespace ZENDARO.VnaApp.SCPI
             "CAA|Vna|VVM")]
         public cParser.eStatus INITiateHOLD(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.NO_ERROR;
+            cParser.eStatus status = cParser.eStatus.None;
 
            var fnSet = new Action<cProgramData> (d =>
                     {
@@ -376,11 +375,11 @@ namespace ZENDARO.VnaApp.SCPI
                         // the on/off value is not parsed.
                         if (ViewSweep.SweepType == SweepType.External)
                         {
-                            status = cParser.eStatus.SCPI_ERROR_INVALID_SUFFIX;
+                            status = cParser.eStatus.CommandError;
                             return;
                         }
                         var doHold = CheckForOnOff(d, ref status);
-                        if (status == cParser.eStatus.NO_ERROR)
+                        if (status == cParser.eStatus.None)
                         {
                             SetSweepState(doHold);
                         }
@@ -400,14 +399,14 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
                             {
-                                cProgramData.eType.NRF,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler
                                 {
                                     ImportDelegate = fnSet
                                 }
                             },
                             {
-                                cProgramData.eType.Mnemonic,
+                                cProgramData.eType.Character,
                                 new TypeHandler
                                 {
                                     ImportDelegate = fnSet
@@ -426,7 +425,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":INITiate#:DATA")]
         public cParser.eStatus INITiateNumDATA(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.NO_ERROR;
+            cParser.eStatus status = cParser.eStatus.None;
 
             // With no numeric suffix in the header the command addresses trace 1; the suffix is
             // formatted with the invariant culture so the text does not depend on the machine's
@@ -446,7 +445,7 @@ namespace ZENDARO.VnaApp.SCPI
                                    // and the error is reported below.
                                    if (ViewSweep.SweepType != SweepType.Single)
                                    {
-                                       status = cParser.eStatus.SCPI_ERROR_ILLEGAL_IN_CONTINUOUS_TRIG_MODE;
+                                       status = cParser.eStatus.ExecutionError;
                                    }
 
                                    // Trace numbers above the count of displayed traces give null
@@ -456,10 +455,10 @@ namespace ZENDARO.VnaApp.SCPI
 
                                    if (trace == null)
                                    {
-                                       status = cParser.eStatus.SCPI_ERROR_INVALID_SUFFIX;
+                                       status = cParser.eStatus.CommandError;
                                    }
 
-                                   if (status != cParser.eStatus.NO_ERROR)
+                                   if (status != cParser.eStatus.None)
                                    {
                                        // On any error the status name itself is returned as the
                                        // query response text instead of trace data, and no sweep
@@ -477,7 +476,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
                             {
-                                cProgramData.eType.Mnemonic,
+                                cProgramData.eType.Character,
                                 new TypeHandler
                                 {
                                     ImportDelegate =
@@ -536,7 +535,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CAPTure:TRACe#:DATA")]
         public cParser.eStatus CAPTureTRACeNumDATA(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.NO_ERROR;
+            cParser.eStatus status = cParser.eStatus.None;
 
             var traceString = messageUnit.NumericSuffixList.Count == 0 ? "1" : messageUnit.NumericSuffixList[0].ToString(
                CultureInfo.InvariantCulture);
@@ -559,10 +558,10 @@ namespace ZENDARO.VnaApp.SCPI
 
                             if (trace == null)
                             {
-                                status = cParser.eStatus.SCPI_ERROR_INVALID_SUFFIX;
+                                status = cParser.eStatus.CommandError;
                             }
 
-                            if (status != cParser.eStatus.NO_ERROR)
+                            if (status != cParser.eStatus.None)
                             {
                                 return status.ToString().ToCharArray();
                             }
@@ -578,7 +577,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
                             {
-                                cProgramData.eType.Mnemonic,
+                                cProgramData.eType.Character,
                                 new TypeHandler
                                 {
                                     ImportDelegate =

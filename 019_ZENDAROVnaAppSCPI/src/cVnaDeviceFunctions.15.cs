@@ -205,7 +205,7 @@ namespace ZENDARO.VnaApp.SCPI
                     onOff = false;
                     break;
                 default:
-                    status = cParser.eStatus.EXECUTION_ERROR;
+                    status = cParser.eStatus.ExecutionError;
                     break;
             }
             return onOff;
@@ -226,7 +226,7 @@ namespace ZENDARO.VnaApp.SCPI
                     oneZero = false;
                     break;
                 default:
-                    status = cParser.eStatus.EXECUTION_ERROR;
+                    status = cParser.eStatus.ExecutionError;
                     break;
             }
             return oneZero;
@@ -242,7 +242,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:MARKer#[:STATe]", "CAA|Vna")]
         public cParser.eStatus CALCulateMARKerSTATe(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             // With no numeric suffix the command applies to marker 1, so MARKer:STATe and
             // MARKer1:STATe are the same.
             int markerNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
@@ -252,7 +252,7 @@ namespace ZENDARO.VnaApp.SCPI
             // The check uses the one-based number, not the zero-based index computed above.
             if (!ValidateMarkerAllowed(markerNum))
             {
-                return cParser.eStatus.EXECUTION_ERROR;
+                return cParser.eStatus.ExecutionError;
             }
 
             CommandWithParam active = new CommandWithParam
@@ -264,18 +264,18 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
-                            {cProgramData.eType.CHARPROG, new TypeHandler { ImportDelegate = (d) => {var onOff = CheckForOnOff (d, ref status); 
+                            {cProgramData.eType.Character, new TypeHandler { ImportDelegate = (d) => {var onOff = CheckForOnOff (d, ref status); 
                                 // The marker is changed only when the text parsed as on or off; a
                                 // bad value leaves the marker as it was and the error status
                                 // reaches Run.
-                                if(status == cParser.eStatus.OK)
+                                if(status == cParser.eStatus.None)
                                     ViewActiveTrace.Markers.Markers.Select(markerNumber).MarkerState = CommandHelper.ToOnOffStatus (onOff); 
                             }}},
                             
-                            {cProgramData.eType.NUMERIC, new TypeHandler { ImportDelegate = (d) => {var onOff = CheckForOnOff (d, ref status); 
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler { ImportDelegate = (d) => {var onOff = CheckForOnOff (d, ref status); 
                                 // Numeric input is parsed as text, so only 1 and 0 pass; other
                                 // numbers such as 2 give an execution error.
-                                if(status == cParser.eStatus.OK)
+                                if(status == cParser.eStatus.None)
                                     ViewActiveTrace.Markers.Markers.Select(markerNumber).MarkerState = CommandHelper.ToOnOffStatus (onOff);
                             }}},
                         }
@@ -292,13 +292,13 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:MARKer#:TYPE", "CAA|Vna")]
         public cParser.eStatus CALCulateMARKerTYPE(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             int markerNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
             int markerNumber = CommandHelper.ToMarkerNumber(markerNum.ToString(), ref status) - 1;
 
             if (!ValidateMarkerAllowed(markerNum))
             {
-                return cParser.eStatus.EXECUTION_ERROR;
+                return cParser.eStatus.ExecutionError;
             }
 
             CommandWithParam type = new CommandWithParam
@@ -310,7 +310,7 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
-                            { cProgramData.eType.CHARPROG, new TypeHandler { ImportDelegate = (d) => { var markerType = CommandHelper.ToMarkerType (d.DataString, ref status);
+                            { cProgramData.eType.Character, new TypeHandler { ImportDelegate = (d) => { var markerType = CommandHelper.ToMarkerType (d.DataString, ref status);
                                 // The requested type is still written below even after the error,
                                 // so a rejected delta request on markers 1, 5 or 6 in power mode
                                 // forces those markers to Normal.
@@ -319,7 +319,7 @@ namespace ZENDARO.VnaApp.SCPI
                                     // Markers 1, 5 and 6 cannot be delta markers in power mode, set them to normal, and return error.
                                     if (markerNum == 1 || markerNum == 5 || markerNum == 6)
                                     {
-                                        status = cParser.eStatus.EXECUTION_ERROR;
+                                        status = cParser.eStatus.ExecutionError;
                                         markerType = GuiEnum.MarkerType.Normal;
                                     }
                                 }
@@ -339,7 +339,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:MARKer:DISPlay", "CAA|Vna")]
         public cParser.eStatus CALCulateMARKerDISPlay(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
 
             CommandWithParam display = new CommandWithParam
             {
@@ -350,7 +350,7 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
-                            { cProgramData.eType.CHARPROG, new TypeHandler { ImportDelegate = (d) => { ViewActiveTrace.Markers.MarkerDisplayMode = CommandHelper.ToMarkerDisplayMode (d.DataString, ref status); 
+                            { cProgramData.eType.Character, new TypeHandler { ImportDelegate = (d) => { ViewActiveTrace.Markers.MarkerDisplayMode = CommandHelper.ToMarkerDisplayMode (d.DataString, ref status); 
                             }}},
                         }
                     }
@@ -366,13 +366,13 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:MARKer#:X", "CAA|Vna")]
         public cParser.eStatus CALCulateMARKerX(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             int markerNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
             int markerNumber = CommandHelper.ToMarkerNumber(markerNum.ToString(), ref status) - 1;
 
             if (!ValidateMarkerAllowed(markerNum))
             {
-                return cParser.eStatus.EXECUTION_ERROR;
+                return cParser.eStatus.ExecutionError;
             }
 
             CommandWithParam X = new CommandWithParam
@@ -402,7 +402,7 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
-                            {cProgramData.eType.NUMERIC, new TypeHandler { ImportDelegate = (d) => { 
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler { ImportDelegate = (d) => { 
                                 
                                 var marker = ViewActiveTrace.Markers.Markers.Select(markerNumber);
 
@@ -413,7 +413,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         {
                                             var freqTerminator = CheckForFreqTerminator(d, ref status);
 
-                                            if (status == cParser.eStatus.OK)
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 SetMarkerPosition (marker, CommandHelper.ToViewString(d.DataString, freqTerminator));
                                             }
@@ -425,7 +425,7 @@ namespace ZENDARO.VnaApp.SCPI
                                             // The view string is built before the status check,
                                             // but it is used only when the terminator was valid.
                                             string viewPos = CommandHelper.ToViewString(d.DataString, timeTerminator);
-                                            if (status == cParser.eStatus.OK)
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 SetMarkerPosition(marker, viewPos);
                                             }
@@ -436,7 +436,7 @@ namespace ZENDARO.VnaApp.SCPI
                                     case TerminatorType.DistanceMeter:
                                         {
                                             var distUnit = CheckForDistUnit(d, ref status);
-                                            if (status == cParser.eStatus.OK)
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 SetMarkerPosition(marker, distUnit);
                                             }
@@ -482,13 +482,13 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:MARKer#:PEAK", "CAA|Vna")]
         public cParser.eStatus CALCulateMARKerPEAK(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             int markerNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
             int markerNumber = CommandHelper.ToMarkerNumber(markerNum.ToString(), ref status) - 1;
 
             if (!ValidateMarkerAllowed(markerNum))
             {
-                return cParser.eStatus.EXECUTION_ERROR;
+                return cParser.eStatus.ExecutionError;
             }
 
             // Runs without a parameter list; the search uses the trace data as it stands when the
@@ -503,13 +503,13 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:MARKer#:VALLey", "CAA|Vna")]
         public cParser.eStatus CALCulateMARKerVALLey(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             int markerNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
             int markerNumber = CommandHelper.ToMarkerNumber(markerNum.ToString(), ref status) - 1;
 
             if(!ValidateMarkerAllowed( markerNum ) )
             {
-                return cParser.eStatus.EXECUTION_ERROR;
+                return cParser.eStatus.ExecutionError;
             }
 
             return new CommandBasic { ActionHandler = new ActionHandler { ExecuteDelegate = () => { ViewActiveTrace.Markers.Markers.Select(markerNumber).SetMarkerToValley(); } } }.Run(messageUnit);
@@ -520,13 +520,13 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:MARKer#:Y", "CAA|Vna")]
         public cParser.eStatus CALCulateMARKerY(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             int markerNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
             int markerNumber = CommandHelper.ToMarkerNumber(markerNum.ToString(), ref status) - 1;
 
             if (!ValidateMarkerAllowed(markerNum))
             {
-                return cParser.eStatus.EXECUTION_ERROR;
+                return cParser.eStatus.ExecutionError;
             }
 
             QueryCommand Y = new QueryCommand
@@ -565,7 +565,7 @@ namespace ZENDARO.VnaApp.SCPI
                       else
                       {
                           // Any other layout is reported as a data error with an empty reply.
-                          status = cParser.eStatus.DATA;
+                          status = cParser.eStatus.CommandError;
                           return "".ToCharArray();
                       }
                   }
@@ -579,14 +579,14 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:MARKer#:PEAK:BOUNded", "CAA|Vna")]
         public cParser.eStatus CALCulateMARKerPEAKBOUNded(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             // Bounded searches default to marker 5 when no suffix is given, not marker 1.
             int markerNum = messageUnit.NumericSuffixList.Count == 0 ? 5 : messageUnit.NumericSuffixList[0];
             var markerNumber = CommandHelper.ToMarkerEnum(markerNum.ToString(), ref status);
 
             if (!ValidateMarkerAllowed(markerNum))
             {
-                return cParser.eStatus.EXECUTION_ERROR;
+                return cParser.eStatus.ExecutionError;
             }
 
             return new CommandBasic { ActionHandler = new ActionHandler { ExecuteDelegate = () =>
@@ -607,7 +607,7 @@ namespace ZENDARO.VnaApp.SCPI
                 }
                 else
                 {
-                    status = cParser.eStatus.EXECUTION_ERROR;
+                    status = cParser.eStatus.ExecutionError;
                 }
                 
             } } }.Run(messageUnit);
@@ -618,13 +618,13 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:MARKer#:VALLey:BOUNded", "CAA|Vna")]
         public cParser.eStatus CALCulateMARKerVALLeyBOUNded(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             int markerNum = messageUnit.NumericSuffixList.Count == 0 ? 5 : messageUnit.NumericSuffixList[0];
             var markerNumber = CommandHelper.ToMarkerEnum(markerNum.ToString(), ref status);
 
             if(!ValidateMarkerAllowed(markerNum))
             {
-                return cParser.eStatus.EXECUTION_ERROR;
+                return cParser.eStatus.ExecutionError;
             }
 
             return new CommandBasic { ActionHandler = new ActionHandler { ExecuteDelegate = () =>
@@ -642,7 +642,7 @@ namespace ZENDARO.VnaApp.SCPI
                 }
                 else
                 {
-                    status = cParser.eStatus.EXECUTION_ERROR;
+                    status = cParser.eStatus.ExecutionError;
                 }
 
             } } }.Run(messageUnit);

@@ -6,7 +6,6 @@ using System.Globalization;
 using OnOffStatus = ZENDARO.Core.View.CoreGuiEnum.OnOffStatus;
 using TrackingMode = ZENDARO.VnaGui.View.GuiEnum.TrackingMode;
 
-using VnaEnum;
 using ZENDARO.Common;
 using ZENDARO.Common.Extensions;
 using ZENDARO.CommonApp.SCPI;
@@ -25,7 +24,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandStringAttribute(":CALCulate:MARKer:ACTive", "CAA|Vna")]
         public cParser.eStatus CALCulateMARKerACTive(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Ok;
+            cParser.eStatus status = cParser.eStatus.None;
 
             CommandWithParam activeMarkerCommand = new CommandWithParam()
             {
@@ -50,7 +49,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType,TypeHandler> 
                         {
                             {
-                                cProgramData.eType.NumericData,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
@@ -91,7 +90,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandStringAttribute(":CALCulate:MARKer#:TRACking", "CAA|Vna")]
         public cParser.eStatus CALCulateMARKerTRACking(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Ok;
+            cParser.eStatus status = cParser.eStatus.None;
 
             // Get the Marker number off the end of the command string. It will be converted and
             // validated later by CommandHelper.ToMarkerNumber()
@@ -131,7 +130,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType,TypeHandler> 
                         {
                             {
-                                cProgramData.eType.NonDecimalNumericData,
+                                cProgramData.eType.NonDecimalNumeric,
                                 new TypeHandler()
                                 {
                                     // This is a command like ':CALC:MARK:TRAC OFF' rather than ':CALC:MARK:TRAC LOBE'
@@ -148,7 +147,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         Enum temp = CommandHelper.ToTrackingMode(d.DataString, ref status);
                                         // An unknown tracking mode leaves the marker untouched.
                                         // TrackingState is turned on only after the mode parses.
-                                        if (status != cParser.eStatus.Ok)
+                                        if (status != cParser.eStatus.None)
                                             return;
                                         // turn this marker's tracking mode on
                                         activeMarker.TrackingState = OnOffStatus.On;
@@ -236,7 +235,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandStringAttribute(":CALCulate:MATH:FUNCtion", "CAA")]
         public cParser.eStatus CALCulateMATHFUNCtion(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Ok;
+            cParser.eStatus status = cParser.eStatus.None;
 
             CommandWithParam mathFunctionCommand = new CommandWithParam()
             {
@@ -252,7 +251,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType,TypeHandler> 
                         {
                             {
-                                cProgramData.eType.NonDecimalNumericData,
+                                cProgramData.eType.NonDecimalNumeric,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
@@ -280,7 +279,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandStringAttribute(":CALCulate:MATH:FUNCtion", "Vna")]
         public cParser.eStatus CALCulateMATHFUNCtionVna(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Ok;
+            cParser.eStatus status = cParser.eStatus.None;
 
             CommandWithParam mathFunctionCommand = new CommandWithParam()
             {
@@ -295,7 +294,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType,TypeHandler> 
                         {
                             {
-                                cProgramData.eType.NonDecimalNumericData,
+                                cProgramData.eType.NonDecimalNumeric,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
@@ -366,7 +365,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandStringAttribute("[:SENSe]:SWEep:RESolution", "CAA")]
         public cParser.eStatus SENSeSWEepRESolution(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Ok;
+            cParser.eStatus status = cParser.eStatus.None;
             // The same delegate serves both the mnemonic and the numeric forms, so "0301" and 301
             // both go through ToDataPoints.
             Action<cProgramData> dataPointsDelegate = (cProgramData d) => { ViewSweep.DataPoints = CommandHelper.ToDataPoints(d.DataString, ref status); };
@@ -383,10 +382,10 @@ namespace ZENDARO.VnaApp.SCPI
 					new ParameterHandler(){
                         // Example:  ":SENS:SWE:RES 0301"
                         TypeHandlers = new Dictionary<cProgramData.eType,TypeHandler> {
-                            {cProgramData.eType.NonDecimalNumericData, new TypeHandler(){
+                            {cProgramData.eType.NonDecimalNumeric, new TypeHandler(){
                                 ImportDelegate = dataPointsDelegate
                             }},
-                            {cProgramData.eType.NumericData, new TypeHandler(){
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler(){
                                 ImportDelegate = dataPointsDelegate
                             }}
                         },
@@ -401,7 +400,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandStringAttribute("[:SENSe]:SWEep:RFIMmunity", "CAA|Vna")]
         public cParser.eStatus SENSeSWEepRFIMmunity(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Ok;
+            cParser.eStatus status = cParser.eStatus.None;
 
             CommandWithParam rfImmunityCommand = new CommandWithParam()
             {
@@ -424,14 +423,14 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType,TypeHandler> 
                         {
                             {
-                                cProgramData.eType.NonDecimalNumericData,
+                                cProgramData.eType.NonDecimalNumeric,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) => { ViewSweep.RFImmunityState = CommandHelper.ToRFImmunityState(d.DataString, ref status); }
                                 }
                             },
                             {
-                                cProgramData.eType.NumericData,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) => { ViewSweep.RFImmunityState = CommandHelper.ToRFImmunityState(d.DataString, ref status); }
@@ -449,7 +448,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandStringAttribute("[:SENSe]:SWEep:FREQuency:RESolution", "CAA|Vna")]
         public cParser.eStatus SENSeSWEepFREQuencyRESolution(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Ok;
+            cParser.eStatus status = cParser.eStatus.None;
 
             CommandWithParam resolutionCommand = new CommandWithParam()
             {
@@ -478,7 +477,7 @@ namespace ZENDARO.VnaApp.SCPI
                         // Example:  ":SENS:SWE:FREQ:RES LOW
                         TypeHandlers = new Dictionary<cProgramData.eType,TypeHandler> {
                             {
-                                cProgramData.eType.NonDecimalNumericData,
+                                cProgramData.eType.NonDecimalNumeric,
                                 new TypeHandler() { 
                                     ImportDelegate = (d) => { ((ISweepControl)ViewSweep).IsHighResolutionMode = CheckForHighLowInput(d.DataString, ref status); }
                                 }

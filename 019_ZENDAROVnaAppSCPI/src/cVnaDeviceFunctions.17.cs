@@ -27,7 +27,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             // status is captured by reference in the import delegate and passed to Run, so a
             // failed check inside the delegate becomes the command's result.
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandWithParam commandWithParam = new CommandWithParam()
             {
                 QueryHandler = new QueryCommand()
@@ -42,7 +42,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType,TypeHandler>() 
                         {
                             {
-                                cProgramData.eType.NUMERIC, new TypeHandler()
+                                cProgramData.eType.DecimalNumeric, new TypeHandler()
                                 {
                                     ImportDelegate = (d) => 
                                     {
@@ -50,7 +50,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         // anything but OK the parse below is skipped and
                                         // ViewSweep.IFBW keeps its previous value.
                                         string dataString = CheckForFreqTerminator(d, ref status);
-                                        if(status == cParser.eStatus.OK)
+                                        if(status == cParser.eStatus.None)
                                         {
                                             // The numeric text and the checked suffix are joined
                                             // into one view string before parsing, so the scale
@@ -84,7 +84,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString("[:SENSe]:SWEep:TYPE","CAA|Vna")]
         public cParser.eStatus SENSeSWEepTYPE(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandWithParam commandWithParam = new CommandWithParam()
             {
                 QueryHandler = new QueryCommand()
@@ -100,7 +100,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType,TypeHandler>() 
                         {
                             {
-                                cProgramData.eType.CHARACTER, new TypeHandler()
+                                cProgramData.eType.Character, new TypeHandler()
                                 {
                                     ImportDelegate = (d) => 
                                     {
@@ -108,7 +108,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         // CONTINUOUS but also sets status, so the guard below
                                         // keeps that default from being applied.
                                         GuiEnum.SweepType sweepType = CheckForSweepType(d, ref status);
-                                        if(status == cParser.eStatus.OK)
+                                        if(status == cParser.eStatus.None)
                                         {
                                             ViewSweep.SweepType = sweepType;
                                         }
@@ -130,7 +130,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString("[:SENSe]:SWEep:POINts", "CAA")]
         public cParser.eStatus SweepPointsCaa(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             QueryCommand queryCommand = new QueryCommand()
             {
                 QueryDelegate = () => VnaView.Sweep.DataPoints.ToString(CultureInfo.InvariantCulture).ToCharArray()
@@ -146,7 +146,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString("[:SENSe]:SWEep:POINts","Vna")]
         public cParser.eStatus SweepPoints(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandWithParam commandWithParam = new CommandWithParam()
             {
                 QueryHandler = new QueryCommand()
@@ -160,14 +160,14 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType,TypeHandler>() 
                         {
                             {
-                                cProgramData.eType.NUMERIC, new TypeHandler()
+                                cProgramData.eType.DecimalNumeric, new TypeHandler()
                                 {
                                     ImportDelegate = (d) => 
                                     {
                                         // A parameter that does not convert to an int sets status
                                         // and leaves DataPoints untouched.
                                         int temp = CommandHelper.ToInt(d.DataString.ToString(), ref status);
-                                        if (status == cParser.eStatus.OK)
+                                        if (status == cParser.eStatus.None)
                                         {
                                             // No range check is made on the point count here; any
                                             // value that converts to an int is handed to the sweep
@@ -207,7 +207,7 @@ namespace ZENDARO.VnaApp.SCPI
                     value = false;
                     break;
                 default:
-                    status = cParser.eStatus.DataOutOfRange;
+                    status = cParser.eStatus.ExecutionError;
                     break;            
             }
             return value;
@@ -241,7 +241,7 @@ namespace ZENDARO.VnaApp.SCPI
                     sweepType = GuiEnum.SweepType.EXTERNAL;
                     break;
                 default:
-                    status = cParser.eStatus.DataOutOfRange;
+                    status = cParser.eStatus.ExecutionError;
                     break;
             }
             return sweepType;
@@ -257,7 +257,7 @@ namespace ZENDARO.VnaApp.SCPI
             // Any non-empty suffix fails; only a bare number passes.
             if (data.DataSuffix != "")
             {
-                status = cParser.eStatus.DataOutOfRange;
+                status = cParser.eStatus.ExecutionError;
             }
         }
         #endregion SCPI Functions
@@ -291,7 +291,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:TRANsform:DISTance:STARt", "CAA|Vna")]
         public cParser.eStatus CALCulateTRANsformDISTanceSTARt(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandWithParam commandWithParam = new CommandWithParam()
             {
                 QueryHandler = new QueryCommand()
@@ -306,7 +306,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType,TypeHandler>() 
                         {
                             {
-                                cProgramData.eType.NUMERIC, new TypeHandler()
+                                cProgramData.eType.DecimalNumeric, new TypeHandler()
                                 {
                                     ImportDelegate = (d) => 
                                     {
@@ -314,7 +314,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         // text; when the unit check fails status is set and
                                         // StartDistance keeps its old value.
                                         string distUnit = CheckForDistUnit(d, ref status);
-                                        if(status == cParser.eStatus.OK)
+                                        if(status == cParser.eStatus.None)
                                         {
                                             ViewDist.StartDistance = distUnit;
                                         }
@@ -336,7 +336,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:TRANsform:DISTance:STOP", "CAA|Vna")]
         public cParser.eStatus CALCulateTRANsformDISTanceSTOP(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandWithParam commandWithParam = new CommandWithParam()
             {
                 QueryHandler = new QueryCommand()
@@ -351,14 +351,14 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType,TypeHandler>() 
                         {
                             {
-                                cProgramData.eType.NUMERIC, new TypeHandler()
+                                cProgramData.eType.DecimalNumeric, new TypeHandler()
                                 {
                                     ImportDelegate = (d) => 
                                     {
                                         // Same rule as the start distance: on a failed unit check
                                         // StopDistance is left unchanged.
                                         string distUnit = CheckForDistUnit(d, ref status);
-                                        if(status == cParser.eStatus.OK)
+                                        if(status == cParser.eStatus.None)
                                         {
                                             ViewDist.StopDistance = distUnit;
                                         }
@@ -381,7 +381,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:TRANsform:DISTance:WINDow", "CAA|Vna")]
         public cParser.eStatus CALCulateTRANsformDISTanceWINDow(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandWithParam commandWithParam = new CommandWithParam()
             {
                 QueryHandler = new QueryCommand()
@@ -416,14 +416,14 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType,TypeHandler>() 
                         {
                             {
-                                cProgramData.eType.CHARACTER, new TypeHandler()
+                                cProgramData.eType.Character, new TypeHandler()
                                 {
                                     ImportDelegate = (d) => 
                                     {
                                         // The parsed window type is applied only when
                                         // CheckForWindowType leaves status OK.
                                         GuiEnum.TDWindowType windowType = CheckForWindowType(d, ref status);
-                                        if(status == cParser.eStatus.OK)
+                                        if(status == cParser.eStatus.None)
                                         {
                                             ViewDist.WindowType = windowType;
                                         }
@@ -445,7 +445,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:TRANsform:DISTance:PVELocity", "CAA|Vna")]
         public cParser.eStatus CALCulateTRANsformDISTancePVELocity(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandWithParam commandWithParam = new CommandWithParam()
             {
                 QueryHandler = new QueryCommand()
@@ -460,7 +460,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType,TypeHandler>() 
                         {
                             {
-                                cProgramData.eType.NUMERIC, new TypeHandler()
+                                cProgramData.eType.DecimalNumeric, new TypeHandler()
                                 {
                                     ImportDelegate = (d) => 
                                     {   
@@ -488,7 +488,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:TRANsform:DISTance:CABLoss", "CAA|Vna")]
         public cParser.eStatus CALCulateTRANsformDISTanceCABLoss(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandWithParam commandWithParam = new CommandWithParam()
             {
                 QueryHandler = new QueryCommand()
@@ -503,14 +503,14 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType,TypeHandler>() 
                         {
                             {
-                                cProgramData.eType.NUMERIC, new TypeHandler()
+                                cProgramData.eType.DecimalNumeric, new TypeHandler()
                                 {
                                     ImportDelegate = (d) => 
                                     {   
                                         // When the loss unit check fails status is set and
                                         // CableLoss keeps its previous value.
                                         string loss = CheckForDistLossUnit(d, ref status);
-                                        if(status == cParser.eStatus.OK)
+                                        if(status == cParser.eStatus.None)
                                         {
                                             ViewDist.CableLoss = loss;
                                         }

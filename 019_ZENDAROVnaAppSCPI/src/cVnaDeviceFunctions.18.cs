@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.CommonApp.SCPI.Commands;
 using ZENDARO.Common;
-using ZENDARO.Common.XmlLib;
 using ZENDARO.Common.Utilities;
 using ZENDARO.VnaGui.View;
 using ZENDARO.SysServices;
@@ -31,7 +30,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":SOURce:CORRection:RVELocity:CABLoss", "CAA|Vna")]
         public cParser.eStatus SOURceCORRectionRVELocityCABLoss(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             var testCommand = new CommandWithParam
             {
 
@@ -47,7 +46,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
                             {
-                               cProgramData.eType.NUMERIC,
+                               cProgramData.eType.DecimalNumeric,
                                new TypeHandler
                                {
                                     ImportDelegate = d =>
@@ -58,7 +57,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         string tempDist = CheckForDistLossUnit(d, ref status);
                                         // The view is left unchanged when the value or its suffix
                                         // is rejected.
-                                        if (status == cParser.eStatus.OK)
+                                        if (status == cParser.eStatus.None)
                                             ViewDist.CableLoss = tempDist;
                                     }
                                }
@@ -80,7 +79,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":SOURce:CORRection:RVELocity:FCUToff", "CAA|Vna")]
         public cParser.eStatus SOURceCORRectionRVELocityFCUToff(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             var testCommand = new CommandWithParam
             {
 
@@ -96,7 +95,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
                             {
-                               cProgramData.eType.NUMERIC,
+                               cProgramData.eType.DecimalNumeric,
                                new TypeHandler
                                {
                                     ImportDelegate = d =>
@@ -104,7 +103,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         // The suffix is checked first; only on success is the raw
                                         // number written with that frequency unit.
                                         string freqTerm = CheckForFreqTerminator(d, ref status);
-                                        if (status == cParser.eStatus.OK)
+                                        if (status == cParser.eStatus.None)
                                             ViewDist.CutoffFrequency = CommandHelper.ToViewString(d.DataString, freqTerm);
 
                                     }
@@ -126,7 +125,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":SOURce:CORRection:RVELocity:WGLoss", "CAA|Vna")]
         public cParser.eStatus SOURceCORRectionRVELocityWGLoss(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             var testCommand = new CommandWithParam
             {
 
@@ -142,13 +141,13 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
                             {
-                               cProgramData.eType.NUMERIC,
+                               cProgramData.eType.DecimalNumeric,
                                new TypeHandler
                                {
                                     ImportDelegate = d =>
                                     {
                                         string tempDist = CheckForDistLossUnit(d, ref status);
-                                        if (status == cParser.eStatus.OK)
+                                        if (status == cParser.eStatus.None)
                                             ViewDist.WaveguideLoss = tempDist;
 
                                     }
@@ -170,7 +169,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":SOURce:CORRection:RVELocity:MEDium", "CAA|Vna")]
         public cParser.eStatus SOURceCORRectionRVELocityMEDium(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             var testCommand = new CommandWithParam
             {
 
@@ -188,7 +187,7 @@ namespace ZENDARO.VnaApp.SCPI
                         {
                             {
 
-                               cProgramData.eType.STRING,
+                               cProgramData.eType.String,
                                new TypeHandler
                                {
                                     ImportDelegate = d =>
@@ -220,7 +219,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:TRANsform:DISTance:UNIT", "CAA|Vna")]
         public cParser.eStatus CALCulateTRANsformDISTanceUNIT(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             var testCommand = new CommandWithParam
             {
 
@@ -238,7 +237,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
                             {
-                               cProgramData.eType.STRING,
+                               cProgramData.eType.String,
                                new TypeHandler
                                {
                                     ImportDelegate = d =>
@@ -370,7 +369,7 @@ namespace ZENDARO.VnaApp.SCPI
                 default:
                     {
                         tempWindow = TDWindowType.tNSL;
-                        status = cParser.eStatus.ERROR;
+                        status = cParser.eStatus.ExecutionError;
                     }
                     break;
             }
@@ -391,7 +390,7 @@ namespace ZENDARO.VnaApp.SCPI
             TerminatorType settingTerminator = CheckForDistLossTerminator(tmDataSuffix, ref status);
             // On an unknown suffix the raw text is returned, but every caller checks status and
             // drops it, so nothing is written to the view.
-            if (status != cParser.eStatus.OK)
+            if (status != cParser.eStatus.None)
                 return data.DataString;
 
             TerminatorType loss = GetLossTerminator();
@@ -450,7 +449,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // callers return before using it.
                 default:
                     tempTerminator = TerminatorType.DB_PER_METER;
-                    status = cParser.eStatus.ERROR;
+                    status = cParser.eStatus.ExecutionError;
                     break;
             }
             return tempTerminator;
@@ -498,7 +497,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // signals the failure.
                 default:
                     tempTerminator = TerminatorType.None;
-                    status = cParser.eStatus.ERROR;
+                    status = cParser.eStatus.ExecutionError;
                     break;
             }
             return tempTerminator;
@@ -539,7 +538,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // check.
                 default:
                     prefix = TerminatorPrefix.Milli;
-                    status = cParser.eStatus.ERROR;
+                    status = cParser.eStatus.ExecutionError;
                     break;
             }
             return tempTerminator;
@@ -557,7 +556,7 @@ namespace ZENDARO.VnaApp.SCPI
             TerminatorPrefix prefix = TerminatorPrefix.UnitPrefix;
             //check for terminator bot user string and map it to TerminatorType.
             TerminatorType settingTerminator = CheckForDistTerminator(tmDataSuffix, ref prefix, ref status);
-            if (status != cParser.eStatus.OK)
+            if (status != cParser.eStatus.None)
                 return data.DataString;
 
             TerminatorType distance = GetDistanceTerminator();
@@ -617,7 +616,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(@"[:SENSe]:FREQuency:STARt", "CAA|Vna")]
         public cParser.eStatus SENSeFREQuencySTARt(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             var testCommand = new CommandWithParam
             {
 
@@ -635,7 +634,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
                             {
-                               cProgramData.eType.NUMERIC,
+                               cProgramData.eType.DecimalNumeric,
                                new TypeHandler
                                {
                                     ImportDelegate = d =>
@@ -643,7 +642,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         // A new start frequency is stored only when its unit
                                         // suffix is valid.
                                         string freqTerm = CheckForFreqTerminator(d, ref status);
-                                        if (status == cParser.eStatus.OK)
+                                        if (status == cParser.eStatus.None)
                                             ViewFreq.StartFrequency = CommandHelper.ToViewString(d.DataString, freqTerm);
 
                                     }

@@ -18,10 +18,10 @@ namespace ZENDARO.VnaApp.SCPI
         /// <summary>
         /// Sets the frequency Stop 
         /// </summary>
-        [cCommandString(cCommandString.MnemonicType.Command, cCommandString.PrgSection.Data, "[:SENSe]:FREQuency:STOP", "CAA|Vna")]
+        [cCommandString("[:SENSe]:FREQuency:STOP", "CAA|Vna")]
         public ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus SENSeFREQuencySTOP(cProgramMessageUnit messageUnit)
         {
-            var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.NoError;
+            var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None;
             // The query reply is built with ToString() under the current culture, unlike the
             // center and span queries that use the invariant culture.
             var cmd = new CommandWithParam()
@@ -39,7 +39,7 @@ namespace ZENDARO.VnaApp.SCPI
                   TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                   {
                     {
-                      cProgramData.eType.Number, 
+                      cProgramData.eType.DecimalNumeric, 
                       new TypeHandler
                       {
                         // Function Name: SENSe:FREQuency:STOP <Freq>
@@ -49,7 +49,7 @@ namespace ZENDARO.VnaApp.SCPI
                             // The suffix is validated before the view is touched, so a bad unit
                             // such as 5XHZ leaves the stop frequency unchanged.
                             string terminator = CheckForFreqTerminator(d, ref status);
-                            if (status == cParser.eStatus.NoError)
+                            if (status == cParser.eStatus.None)
                             {
                                 // The view takes the raw number text together with the unit text
                                 // rather than a parsed number; the conversion to a frequency value
@@ -71,10 +71,10 @@ namespace ZENDARO.VnaApp.SCPI
         /// <summary>
         /// Sets the frequency as center frequency 
         /// </summary>
-        [cCommandString(cCommandString.MnemonicType.Command, cCommandString.PrgSection.Data, "[:SENSe]:FREQuency:CENTer", "Vna")]
+        [cCommandString("[:SENSe]:FREQuency:CENTer", "Vna")]
         public ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus SENSeFREQuencyCENTer(cProgramMessageUnit messageUnit)
         {
-            var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.NoError;
+            var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None;
             var cmd = new CommandWithParam()
             {
                 QueryHandler = new QueryCommand()
@@ -90,7 +90,7 @@ namespace ZENDARO.VnaApp.SCPI
                     TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                     {
                       {
-                        cProgramData.eType.Number, 
+                        cProgramData.eType.DecimalNumeric, 
                         new TypeHandler
                         {
                           // Function Name: SENSe:FREQuency:CENTer <Freq>
@@ -100,7 +100,7 @@ namespace ZENDARO.VnaApp.SCPI
                             // The same suffix check as the stop frequency applies here, so an
                             // invalid unit never reaches CenterFrequency.
                             string terminator = CheckForFreqTerminator(d, ref status);
-                            if (status == cParser.eStatus.NoError)
+                            if (status == cParser.eStatus.None)
                             {
                                     ViewFreq.CenterFrequency = CommandHelper.ToViewString(d.DataString, terminator);
                                 }
@@ -118,10 +118,10 @@ namespace ZENDARO.VnaApp.SCPI
         /// <summary>
         /// Sets the frequency as span frequency 
         /// </summary>
-        [cCommandString(cCommandString.MnemonicType.Command, cCommandString.PrgSection.Data, "[:SENSe]:FREQuency:SPAN", "Vna")]
+        [cCommandString("[:SENSe]:FREQuency:SPAN", "Vna")]
         public ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus SENSeFREQuencySPAN(cProgramMessageUnit messageUnit)
         {
-            var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.NoError;
+            var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None;
             var cmd = new CommandWithParam()
             {
                 QueryHandler = new QueryCommand()
@@ -137,7 +137,7 @@ namespace ZENDARO.VnaApp.SCPI
                     TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                     {
                       {
-                        cProgramData.eType.Number, 
+                        cProgramData.eType.DecimalNumeric, 
                         new TypeHandler
                         {
                           // Function Name: SENSe:FREQuency:SPAN <Freq>
@@ -147,7 +147,7 @@ namespace ZENDARO.VnaApp.SCPI
                             // The same suffix check applies, so an invalid unit never reaches
                             // SpanFrequency.
                             string terminator = CheckForFreqTerminator(d, ref status);
-                            if (status == cParser.eStatus.NoError)
+                            if (status == cParser.eStatus.None)
                             {
                                 ViewFreq.SpanFrequency = CommandHelper.ToViewString(d.DataString, terminator);
                                 }
@@ -165,10 +165,10 @@ namespace ZENDARO.VnaApp.SCPI
         /// <summary>
         /// Sets the cable index 
         /// </summary>
-        [cCommandString(cCommandString.MnemonicType.Command, cCommandString.PrgSection.Data, "[:SENSe]:FREQuency:CABLe", "CAA|Vna")]
+        [cCommandString("[:SENSe]:FREQuency:CABLe", "CAA|Vna")]
         public ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus SENSeFREQuencyCABLe(cProgramMessageUnit messageUnit)
         {
-            var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.NoError;
+            var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None;
             var cmd = new CommandWithParam()
             {
                 QueryHandler = new QueryCommand()
@@ -184,7 +184,7 @@ namespace ZENDARO.VnaApp.SCPI
                     TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                     {
                         {
-                            cProgramData.eType.Number, 
+                            cProgramData.eType.DecimalNumeric, 
                             new TypeHandler
                             {
                                 // Function Name: SENSe:FREQuency:CABLe <Index>
@@ -203,10 +203,10 @@ namespace ZENDARO.VnaApp.SCPI
         /// <summary>
         /// Queries the cable list 
         /// </summary>
-        [cCommandString(cCommandString.MnemonicType.Command, cCommandString.PrgSection.Data, "[:SENSe]:FREQuency:CABLe:CATalog:FULL", "CAA|Vna")]
+        [cCommandString("[:SENSe]:FREQuency:CABLe:CATalog:FULL", "CAA|Vna")]
         public ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus SENSeFREQuencyCABLeCATalogFULL(cProgramMessageUnit messageUnit)
         {
-            var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.NoError;
+            var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None;
             var cmd = new QueryCommand()
             {
                 // Function Name: SENSe:FREQuency:CABLe:CATalog:FULL?
@@ -234,10 +234,10 @@ namespace ZENDARO.VnaApp.SCPI
             return cmd.Run(messageUnit, ref status);
         }
 
-        [cCommandString(cCommandString.MnemonicType.Command, cCommandString.PrgSection.Data, "[:SENSe]:FREQuency:CABLe:NAMe", "CAA|Vna")]
+        [cCommandString("[:SENSe]:FREQuency:CABLe:NAMe", "CAA|Vna")]
         public ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus SENSeFREQuencyCABLeNAMe(cProgramMessageUnit messageUnit)
         {
-            var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.NoError;
+            var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None;
             var cmd = new CommandWithParam()
             {
                 QueryHandler = new QueryCommand()
@@ -339,7 +339,7 @@ namespace ZENDARO.VnaApp.SCPI
     /// <summary>
     /// Configure software to the desired mode
     /// </summary>
-    [cCommandString(cCommandString.MnemonicType.Query, cCommandString.PrgSection.Data, ":CONFigure:MEASure", "CAA")]
+    [cCommandString(":CONFigure:MEASure", "CAA")]
     public ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus CONFigureMEASure(cProgramMessageUnit messageUnit)
     {
       var cmd = new QueryCommand()
@@ -356,12 +356,12 @@ namespace ZENDARO.VnaApp.SCPI
     /// <summary>
     /// Configure software to Return Loss DTF trace 
     /// </summary>
-    [cCommandString(cCommandString.MnemonicType.Command, cCommandString.PrgSection.Data, ":CONFigure:MEASure:RLDTf", "CAA")]
+    [cCommandString(":CONFigure:MEASure:RLDTf", "CAA")]
     public ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus CONFigureMEASureRLDTf(cProgramMessageUnit messageUnit)
     {
       // Status is declared here but never passed to Run; the plain mnemonic takes no parameter, so
       // the action has no error path of its own.
-      var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.NoError;
+      var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None;
       var cmd = new CommandBasic()
       {
         // Function Name: :CONFigure:MEASure:RLDTf
@@ -381,10 +381,10 @@ namespace ZENDARO.VnaApp.SCPI
     /// <summary>
     /// Configure software to Return Loss Frequency trace 
     /// </summary>
-    [cCommandString(cCommandString.MnemonicType.Command, cCommandString.PrgSection.Data, ":CONFigure:MEASure:RLFReq", "CAA")]
+    [cCommandString(":CONFigure:MEASure:RLFReq", "CAA")]
     public ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus CONFigureMEASureRLFReq(cProgramMessageUnit messageUnit)
     {
-      var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.NoError;
+      var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None;
       var cmd = new CommandBasic()
       {
         // Function Name: :CONFigure:MEASure:RLFReq
@@ -404,10 +404,10 @@ namespace ZENDARO.VnaApp.SCPI
 	  /// <summary>
     ///  Configure software to SWR DTF trace
     /// </summary>
-    [cCommandString(cCommandString.MnemonicType.Command, cCommandString.PrgSection.Data, ":CONFigure:MEASure:SWRDtf", "CAA")]
+    [cCommandString(":CONFigure:MEASure:SWRDtf", "CAA")]
     public ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus CONFigureMEASureSWRDtf(cProgramMessageUnit messageUnit)
     {
-      var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.NoError;
+      var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None;
       var cmd = new CommandBasic()
       {
         // Function Name: :CONFigure:MEASure:SWRDtf
@@ -427,10 +427,10 @@ namespace ZENDARO.VnaApp.SCPI
     /// <summary>
     /// Configure software to SWR Frequency trace 
     /// </summary>
-    [cCommandString(cCommandString.MnemonicType.Command, cCommandString.PrgSection.Data, ":CONFigure:MEASure:SWRFreq", "CAA")]
+    [cCommandString(":CONFigure:MEASure:SWRFreq", "CAA")]
     public ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus CONFigureMEASureSWRFreq(cProgramMessageUnit messageUnit)
     {
-      var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.NoError;
+      var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None;
       var cmd = new CommandBasic()
       {
         // Function Name: :CONFigure:MEASure:SWRFreq
@@ -450,10 +450,10 @@ namespace ZENDARO.VnaApp.SCPI
     /// <summary>
     /// Configure software to Cable Loss Frequency trace 
     /// </summary>
-    [cCommandString(cCommandString.MnemonicType.Command, cCommandString.PrgSection.Data, ":CONFigure:MEASure:CLFReq", "CAA")]
+    [cCommandString(":CONFigure:MEASure:CLFReq", "CAA")]
     public ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus CONFigureMEASureCLFReq(cProgramMessageUnit messageUnit)
     {
-      var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.NoError;
+      var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None;
       var cmd = new CommandBasic()
       {
         // Function Name: :CONFigure:MEASure:CLFReq
@@ -473,7 +473,7 @@ namespace ZENDARO.VnaApp.SCPI
     /// <summary>
     /// Configure software to Cable Loss Frequency trace 
     /// </summary>
-    [cCommandString(cCommandString.MnemonicType.Command, cCommandString.PrgSection.Data, ":CONFigure:MEASure:CABLoss", "CAA")]
+    [cCommandString(":CONFigure:MEASure:CABLoss", "CAA")]
     public ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus CONFigureMEASureCLFReqLegacy(cProgramMessageUnit messageUnit)
     {
       // The older CABLoss mnemonic is kept as an alias and selects the same cable loss trace as
@@ -485,10 +485,10 @@ namespace ZENDARO.VnaApp.SCPI
     /// <summary>
     /// This function set the device to the desired mode
     /// </summary>
-    [cCommandString(cCommandString.MnemonicType.Command, cCommandString.PrgSection.Data, ":CONFigure:MEASure:MODe", "CAA")]
+    [cCommandString(":CONFigure:MEASure:MODe", "CAA")]
     public ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus CONFigureMEASureMODe(cProgramMessageUnit messageUnit)
     {
-      var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.NoError;
+      var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None;
       var cmd = new CommandWithParam()
       {
         QueryHandler = new QueryCommand()
@@ -504,7 +504,7 @@ namespace ZENDARO.VnaApp.SCPI
             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
             {
               {
-                cProgramData.eType.CharacterProgramData, 
+                cProgramData.eType.Character, 
                 new TypeHandler
                 {
                     // Function Name: :CONFigure:MEASure:MODe <RLFRequency|... >
@@ -524,7 +524,7 @@ namespace ZENDARO.VnaApp.SCPI
                         // The trace type is applied only when both the parse and the instrument
                         // check left status as NoError, so a refused or unknown mode keeps the
                         // current trace.
-                        if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.NoError)
+                        if (status == ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None)
                     {
                         ViewActiveTrace.TraceType = type;
                     }
@@ -543,10 +543,10 @@ namespace ZENDARO.VnaApp.SCPI
     /// <summary>
     /// Configure software to A wave trace
     /// </summary>
-    [cCommandString(cCommandString.MnemonicType.Command, cCommandString.PrgSection.Data, ":CONFigure:MEASure:A#", "CAA")]
+    [cCommandString(":CONFigure:MEASure:A#", "CAA")]
     public ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus CONFigureMEASureA(cProgramMessageUnit messageUnit)
     {
-      var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.NoError;
+      var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None;
       var cmd = new CommandBasic()
       {
         // Function Name: :CONFigure:MEASure:A#
@@ -566,10 +566,10 @@ namespace ZENDARO.VnaApp.SCPI
     /// <summary>
     /// Configure software to B wave trace
     /// </summary>
-    [cCommandString(cCommandString.MnemonicType.Command, cCommandString.PrgSection.Data, ":CONFigure:MEASure:B#", "CAA")]
+    [cCommandString(":CONFigure:MEASure:B#", "CAA")]
     public ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus CONFigureMEASureB(cProgramMessageUnit messageUnit)
     {
-      var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.NoError;
+      var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None;
       var cmd = new CommandBasic()
       {
         // Function Name: :CONFigure:MEASure:B#
@@ -590,10 +590,10 @@ namespace ZENDARO.VnaApp.SCPI
     /// <summary>
     /// This function sets the display as single or dual
     /// </summary>
-    [cCommandString(cCommandString.MnemonicType.Command, cCommandString.PrgSection.Data, ":CONFigure:MEASure:DISPlay", "CAA")]
+    [cCommandString(":CONFigure:MEASure:DISPlay", "CAA")]
     public ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus CONFigureMEASureDISPlay(cProgramMessageUnit messageUnit)
     {
-      var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.NoError;
+      var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None;
       var cmd = new CommandWithParam()
       {
         QueryHandler = new QueryCommand()
@@ -609,7 +609,7 @@ namespace ZENDARO.VnaApp.SCPI
             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
             {
               {
-                cProgramData.eType.CharacterProgramData, 
+                cProgramData.eType.Character, 
                 new TypeHandler
                 {
                   // Function Name: :CONFigure:MEASure:DISPlay SING|DUAL

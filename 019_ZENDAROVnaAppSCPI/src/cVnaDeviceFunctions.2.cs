@@ -7,17 +7,16 @@ using ZENDARO.CommonApp.SCPI.Commands;
 using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.Core.View;
 using ZENDARO.Vna.Extensions;
-using ZENDARO.VnaApp.Interfaces;
 using ZENDARO.VnaGui.View;
 
 namespace ZENDARO.VnaApp.SCPI
 {
     public partial class cVnaDeviceFunctions
     {
-        [cCommandString(":CALCulate:LIMit:VALue", cApplications.CAA | cApplications.Vna)]
+        [cCommandString(":CALCulate:LIMit:VALue", "CAA|Vna")]
         public cParser.eStatus CALCulateAdvanceLIMitVALue(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.NoError;
+            var status = cParser.eStatus.None;
             // The unit is taken from the active trace's Y axis and read once, when this command is
             // set up. Both the query and the set path use it.
             var scaleTerminator = VnaView.LiveTraces.ActiveTrace.GraphObject.YAxisUnit;
@@ -65,7 +64,7 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.Decimal, new TypeHandler()
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler()
                             {
                                 ImportDelegate = d =>
                                 {
@@ -73,7 +72,7 @@ namespace ZENDARO.VnaApp.SCPI
                                     // through ref. Nothing is changed unless it leaves status at
                                     // NoError.
                                     var terminator = CheckForScaleTerminator(d, ref status);
-                                    if (status == cParser.eStatus.NoError)
+                                    if (status == cParser.eStatus.None)
                                     {
                                         if (isClassic)
                                         {
@@ -109,10 +108,10 @@ namespace ZENDARO.VnaApp.SCPI
             return command.Run(messageUnit, out status);
         }
 
-        [cCommandString(":CALCulate#:LIMit:UPPer:Y", cApplications.CAA | cApplications.Vna)]
+        [cCommandString(":CALCulate#:LIMit:UPPer:Y", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitUPPerVALueVna(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.NoError;
+            var status = cParser.eStatus.None;
             // The unit comes from the active trace, not from the trace named by the suffix, and it
             // is read before the suffix is checked.
             var scaleTerminator = VnaView.LiveTraces.ActiveTrace.GraphObject.YAxisUnit;
@@ -129,7 +128,7 @@ namespace ZENDARO.VnaApp.SCPI
                         // The trace number is checked inside the delegate, so a query with a bad
                         // suffix still runs and produces a reply.
                         CheckTraceNumber(traceNum, out status);
-                        if (status == cParser.eStatus.NoError)
+                        if (status == cParser.eStatus.None)
                         {
                             var trace = GetTrace(traceNum);
                             double y = ((ILimitLineAdvanced) trace.LimitLineController).UpperLimitOffset.MSKParse(scaleTerminator);
@@ -150,21 +149,21 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.Decimal, new TypeHandler()
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler()
                             {
                                 ImportDelegate = d =>
                                 {
                                     // The trace is checked before the terminator. A bad suffix is
                                     // reported and the value is never parsed.
                                     CheckTraceNumber(traceNum, out status);
-                                    if (status == cParser.eStatus.NoError)
+                                    if (status == cParser.eStatus.None)
                                     {
                                         var trace = GetTrace(traceNum);
                                         // The out call overwrites the status set by the trace
                                         // check. The write below happens only if both checks leave
                                         // NoError.
                                         var terminator = CheckForScaleTerminatorVna(d, out status);
-                                        if (status == cParser.eStatus.NoError)
+                                        if (status == cParser.eStatus.None)
                                         {
                                             ((ILimitLineAdvanced) trace.LimitLineController).UpperLimitOffset = d.DataString.ToViewString(terminator);
                                         }
@@ -179,10 +178,10 @@ namespace ZENDARO.VnaApp.SCPI
             return command.Run(messageUnit, out status);
         }
 
-        [cCommandString(":CALCulate#:LIMit:LOWer:Y", cApplications.CAA | cApplications.Vna)]
+        [cCommandString(":CALCulate#:LIMit:LOWer:Y", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitLOWerVALueVna(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.NoError;
+            var status = cParser.eStatus.None;
             var scaleTerminator = VnaView.LiveTraces.ActiveTrace.GraphObject.YAxisUnit;
             // If the header has no numeric suffix, trace 1 is used, the same as for the upper
             // limit.
@@ -196,7 +195,7 @@ namespace ZENDARO.VnaApp.SCPI
                         // The trace number is checked each time the query runs, not when the
                         // command is built.
                         CheckTraceNumber(traceNum, out status);
-                        if (status == cParser.eStatus.NoError)
+                        if (status == cParser.eStatus.None)
                         {
                             var trace = GetTrace(traceNum);
                             double y = ((ILimitLineAdvanced) trace.LimitLineController).LowerLimitOffset.MSKParse(scaleTerminator);
@@ -217,18 +216,18 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.Decimal, new TypeHandler()
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler()
                             {
                                 ImportDelegate = d =>
                                 {
                                     // Setting the lower limit follows the same order as the upper
                                     // one: trace check first, then terminator, then the write.
                                     CheckTraceNumber(traceNum, out status);
-                                    if (status == cParser.eStatus.NoError)
+                                    if (status == cParser.eStatus.None)
                                     {
                                         var trace = GetTrace(traceNum);
                                         var terminator = CheckForScaleTerminatorVna(d, out status);
-                                        if (status == cParser.eStatus.NoError)
+                                        if (status == cParser.eStatus.None)
                                         {
                                             ((ILimitLineAdvanced) trace.LimitLineController).LowerLimitOffset = d.DataString.ToViewString(terminator);
                                         }
@@ -243,7 +242,7 @@ namespace ZENDARO.VnaApp.SCPI
             return command.Run(messageUnit, out status);
         }
 
-        [cCommandString(":CALCulate:LIMit:MESSage:RESult", cApplications.CAA | cApplications.Vna)]
+        [cCommandString(":CALCulate:LIMit:MESSage:RESult", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitMESSageRESult(cProgramMessageUnit messageUnit)
         {
             var command = new QueryCommand()
@@ -259,7 +258,7 @@ namespace ZENDARO.VnaApp.SCPI
             return command.Run(messageUnit);
         }
 
-        [cCommandString(":CALCulate:LIMit:PRESet", cApplications.CAA | cApplications.Vna)]
+        [cCommandString(":CALCulate:LIMit:PRESet", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitPRESet(cProgramMessageUnit messageUnit)
         {
             var command = new CommandBasic()
@@ -275,10 +274,10 @@ namespace ZENDARO.VnaApp.SCPI
             return command.Run(messageUnit);
         }
 
-        [cCommandString(":CALCulate:LIMit:MODe", cApplications.CAA | cApplications.Vna)]
+        [cCommandString(":CALCulate:LIMit:MODe", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitLIneMode(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.NoError;
+            var status = cParser.eStatus.None;
             // This is also the default reply. Any mode other than Segment or Single is reported as
             // "SEGM".
             var stringMode = "SEGM";
@@ -323,7 +322,7 @@ namespace ZENDARO.VnaApp.SCPI
                                     // ignored and no error status is raised for that reason.
                                     var classicLineController = ViewActiveTrace.LimitLineController as ILimitLineAdvanced;
 
-                                    if(status == cParser.eStatus.NoError && classicLineController != null)
+                                    if(status == cParser.eStatus.None && classicLineController != null)
                                     {
                                         ViewActiveTrace.LimitLineController.LimitLineMode = limitLineMode;
                                     }
@@ -338,7 +337,7 @@ namespace ZENDARO.VnaApp.SCPI
             return command.Run(messageUnit, out status);
         }
 
-        [cCommandString(":CALCulate#:LIMit:UPPer:SEGMent:TOTal", cApplications.CAA | cApplications.Vna)]
+        [cCommandString(":CALCulate#:LIMit:UPPer:SEGMent:TOTal", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitUPPerSEGMentTOTal(cProgramMessageUnit messageUnit)
         {
             // Upper and lower totals share one implementation and differ only in the limit line
@@ -348,14 +347,14 @@ namespace ZENDARO.VnaApp.SCPI
 
         private cParser.eStatus CALCulateLIMitSEGMentTOTal(cProgramMessageUnit messageUnit, VnaEnum.LimitTestType type)
         {
-            var status = cParser.eStatus.NoError;
+            var status = cParser.eStatus.None;
             var traceNum = (messageUnit.NumericSuffixList.Count == 0) ? 1 : messageUnit.NumericSuffixList[0];
             // The suffix is checked before the command runs. Any failure is returned as
             // InvalidSuffix, whatever status CheckTraceNumber produced, and the query never runs.
             CheckTraceNumber(traceNum, out status);
-            if (status != cParser.eStatus.NoError)
+            if (status != cParser.eStatus.None)
             {
-                return cParser.eStatus.InvalidSuffix;
+                return cParser.eStatus.CommandError;
             }
             var trace = GetTrace(traceNum);
             // The limit line is chosen once here. The count is read from its Segments list when
@@ -370,7 +369,7 @@ namespace ZENDARO.VnaApp.SCPI
             return command1.Run(messageUnit, out status);
         }
 
-        [cCommandString(":CALCulate#:LIMit:LOWer:SEGMent:TOTal", cApplications.CAA | cApplications.Vna)]
+        [cCommandString(":CALCulate#:LIMit:LOWer:SEGMent:TOTal", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitLOWerSEGMentTOTal(cProgramMessageUnit messageUnit)
         {
             return CALCulateLIMitSEGMentTOTal(messageUnit, VnaEnum.LimitTestType.Lower);
@@ -397,13 +396,13 @@ namespace ZENDARO.VnaApp.SCPI
 
         private cParser.eStatus CALCulateLIMitSEGMentSTARtY(cProgramMessageUnit messageUnit, VnaEnum.LimitTestType type)
         {
-            var status = cParser.eStatus.NoError;
+            var status = cParser.eStatus.None;
             // With no numeric suffix, trace 1 is used.
             var traceNum = (messageUnit.NumericSuffixList.Count == 0) ? 1 : messageUnit.NumericSuffixList[0];
             CheckTraceNumber(traceNum, out status);
-            if (status != cParser.eStatus.NoError)
+            if (status != cParser.eStatus.None)
             {
-                return cParser.eStatus.InvalidSuffix;
+                return cParser.eStatus.CommandError;
             }
             var trace = GetTrace(traceNum);
             var limitController = trace.LimitLineController;
@@ -414,9 +413,9 @@ namespace ZENDARO.VnaApp.SCPI
             // or sets an error status. Every error is reported as InvalidSuffix.
             var limitIndex = CheckActiveSegmentNumber(traceNum, segmentIndxDict[traceNum], type, out status);
 
-            if (status != cParser.eStatus.NoError)
+            if (status != cParser.eStatus.None)
             {
-                return cParser.eStatus.InvalidSuffix;
+                return cParser.eStatus.CommandError;
             }
 
             var command1 = new CommandWithParam()
@@ -438,7 +437,7 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.Decimal, new TypeHandler()
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler()
                             {
                                 ImportDelegate = d =>
                                 {
@@ -473,13 +472,13 @@ namespace ZENDARO.VnaApp.SCPI
 
         private cParser.eStatus CALCulateLIMitSEGMentSTOPY(cProgramMessageUnit messageUnit, VnaEnum.LimitTestType type)
         {
-            var status = cParser.eStatus.NoError;
+            var status = cParser.eStatus.None;
             // With no numeric suffix, trace 1 is used.
             var traceNum = (messageUnit.NumericSuffixList.Count == 0) ? 1 : messageUnit.NumericSuffixList[0];
             CheckTraceNumber(traceNum, out status);
-            if (status != cParser.eStatus.NoError)
+            if (status != cParser.eStatus.None)
             {
-                return cParser.eStatus.InvalidSuffix;
+                return cParser.eStatus.CommandError;
             }
             var trace = GetTrace(traceNum);
             var limitController = trace.LimitLineController;
@@ -488,9 +487,9 @@ namespace ZENDARO.VnaApp.SCPI
             // command runs. Both the query and the set act on that index.
             var limitIndex = CheckActiveSegmentNumber(traceNum, segmentIndxDict[traceNum], type, out status);
 
-            if (status != cParser.eStatus.NoError)
+            if (status != cParser.eStatus.None)
             {
-                return cParser.eStatus.InvalidSuffix;
+                return cParser.eStatus.CommandError;
             }
 
             var command1 = new CommandWithParam()
@@ -510,7 +509,7 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.Decimal, new TypeHandler()
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler()
                             {
                                 ImportDelegate = d =>
                                 {

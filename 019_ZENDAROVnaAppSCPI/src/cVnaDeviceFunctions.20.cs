@@ -6,13 +6,10 @@ using ZENDARO.PublicInterfaces;
 using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.CommonApp.SCPI.Commands;
 using ZENDARO.VnaGui.View;
-using ZENDARO.Common.InstanceManagement;
 using ZENDARO.Common;
-using ZENDARO.Common.ViewInterface;
 using ZENDARO.Core.View;
 using ZENDARO.Configurable;
 using ZENDARO.CommonApp.SCPI;
-using ZENDARO.Common.Calibration;
 using ZENDARO.Common.Utilities;
 
 namespace ZENDARO.VnaApp.SCPI
@@ -111,10 +108,10 @@ namespace ZENDARO.VnaApp.SCPI
         /// <summary>
         /// returns the data of the specified trace in the current data format
         /// </summary>
-        [cCommandString(":TRACe[:DATA]", SAHostModes.CAA | SAHostModes.Vna)]
+        [cCommandString(":TRACe[:DATA]", "CAA|Vna")]
         public cParser.eStatus TRACeDATA(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Normal;
+            cParser.eStatus status = cParser.eStatus.None;
 
             // Defaults to trace index 0 (trace 1) so the query works without a parameter; the
             // import delegate replaces it when a number is given.
@@ -142,14 +139,14 @@ namespace ZENDARO.VnaApp.SCPI
                     new ParameterHandler() //trace number and it's optional don't err if there isn't one selected
                     {
                         IsOptional=true,
-                        DefaultValue = new cProgramData(cProgramData.eType.Number, "1"),
+                        DefaultValue = new cProgramData(cProgramData.eType.DecimalNumeric, "1"),
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.Number, new TypeHandler()
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler()
                             {
                                 ImportDelegate = (d) => {
                                     int trace_number = CheckTraceNumber(d.DataString, ref status);
-                                    if(status == cParser.eStatus.Normal)
+                                    if(status == cParser.eStatus.None)
                                     {
                                         // A trace number the checker accepts can still exceed the
                                         // traces currently displayed; selected_trace is then null
@@ -170,10 +167,10 @@ namespace ZENDARO.VnaApp.SCPI
         /// <summary>
         /// set/query the total number of traces to be displayed
         /// </summary>
-        [cCommandString("[:SENSe]:TRACe:TOTal", SAHostModes.Vna)]
+        [cCommandString("[:SENSe]:TRACe:TOTal", "Vna")]
         public cParser.eStatus SENSeTRACeTOTal(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Normal;
+            cParser.eStatus status = cParser.eStatus.None;
             var command = new CommandWithParam()
             {
                 QueryHandler  = new QueryCommand()
@@ -187,7 +184,7 @@ namespace ZENDARO.VnaApp.SCPI
                         IsOptional=false,
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.Number, new TypeHandler()
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler()
                             {
                                 ImportDelegate = (d) => {
                                       // Int32.Parse throws on text that is not an integer; nothing
@@ -213,10 +210,10 @@ namespace ZENDARO.VnaApp.SCPI
         /// <summary>
         /// sets a trace display domain
         /// </summary>
-        [cCommandString("[:SENSe]:TRACe#:DOMain", SAHostModes.Vna)]
+        [cCommandString("[:SENSe]:TRACe#:DOMain", "Vna")]
         public cParser.eStatus SENSeTRACeDOMain(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Normal;
+            cParser.eStatus status = cParser.eStatus.None;
             // With no numeric suffix the command addresses trace 1.
             int traceNum = (messageUnit.NumericSuffixList.Count == 0) ? 1 : messageUnit.NumericSuffixList[0];
 
@@ -229,7 +226,7 @@ namespace ZENDARO.VnaApp.SCPI
                          // On an invalid trace number the query returns the status name as text
                          // instead of a domain value.
                          CheckTraceNumber(traceNum, ref status);
-                         return (status == cParser.eStatus.Normal) ? CommandHelper.ToQueryForm(GetTrace(traceNum).SweepDomain) : status.ToString().ToCharArray();
+                         return (status == cParser.eStatus.None) ? CommandHelper.ToQueryForm(GetTrace(traceNum).SweepDomain) : status.ToString().ToCharArray();
                      }
                 },
                 ParameterHandlers = new List<ParameterHandler>()
@@ -247,7 +244,7 @@ namespace ZENDARO.VnaApp.SCPI
                                          // blocks the assignment.
                                          CheckTraceNumber(traceNum, ref status);
                                           VnaEnum.SweepDomainEnum parameter_value = CommandHelper.ToSweepDomain(d.DataString, ref status);
-                                        if(status == cParser.eStatus.Normal)
+                                        if(status == cParser.eStatus.None)
                                            {
                                               GetTrace(traceNum).SweepDomain = parameter_value;
                                            }
@@ -266,10 +263,10 @@ namespace ZENDARO.VnaApp.SCPI
         /// <summary>
         /// sets or queries trace response type
         /// </summary>
-        [cCommandString("[:SENSe]:TRACe#:SPARams", SAHostModes.Vna)]
+        [cCommandString("[:SENSe]:TRACe#:SPARams", "Vna")]
         public cParser.eStatus SENSeTRACeSPARams(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Normal;
+            cParser.eStatus status = cParser.eStatus.None;
             // With no numeric suffix the command addresses trace 1.
             int traceNum = (messageUnit.NumericSuffixList.Count == 0) ? 1 : messageUnit.NumericSuffixList[0];
             var command = new CommandWithParam()
@@ -280,7 +277,7 @@ namespace ZENDARO.VnaApp.SCPI
                     QueryDelegate = () =>
                     {
                             CheckTraceNumber(traceNum, ref status);
-                            return (status == cParser.eStatus.Normal) ? CommandHelper.ToQueryForm(GetTrace(traceNum).ResponseType) : status.ToString().ToCharArray();
+                            return (status == cParser.eStatus.None) ? CommandHelper.ToQueryForm(GetTrace(traceNum).ResponseType) : status.ToString().ToCharArray();
                     }
                 },
                 ParameterHandlers = new List<ParameterHandler>()
@@ -297,7 +294,7 @@ namespace ZENDARO.VnaApp.SCPI
                                       // is valid; a failed conversion sets status, but the
                                       // returned value is still assigned.
                                       CheckTraceNumber(traceNum, ref status);
-                                      if(status == cParser.eStatus.Normal)
+                                      if(status == cParser.eStatus.None)
                                       {
                                         GetTrace(traceNum).ResponseType = CommandHelper.ToResponseType(d.DataString, ref status);
                                        }
@@ -316,7 +313,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// Select the active trace in a trace display area 
         /// sets and queries the currently active trace number in the trace display area 
         /// </summary>
-        [cCommandString("[:SENSe]:TRACe:SELect", SAHostModes.CAA)]
+        [cCommandString("[:SENSe]:TRACe:SELect", "CAA")]
         public cParser.eStatus SENSeTRACeSELect(cProgramMessageUnit messageUnit)
         {
             // The CAA host mode shares the Vna handler, so both modes behave the same.
@@ -324,10 +321,10 @@ namespace ZENDARO.VnaApp.SCPI
         }
 
 
-        [cCommandString("[:SENSe]:TRACe:SELect", SAHostModes.Vna)]        
+        [cCommandString("[:SENSe]:TRACe:SELect", "Vna")]        
         public cParser.eStatus SENSeTRACeSELectVna(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Normal;
+            cParser.eStatus status = cParser.eStatus.None;
             var command = new CommandWithParam()
             {
                 QueryHandler = new QueryCommand()
@@ -341,12 +338,12 @@ namespace ZENDARO.VnaApp.SCPI
                         IsOptional=false,
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.Number, new TypeHandler()
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler()
                             {
                                 ImportDelegate = (d) => {
                                     
                                           int num = CheckTraceNumber(d.DataString, ref status);
-                                          if(status == cParser.eStatus.Normal)
+                                          if(status == cParser.eStatus.None)
                                           {
                                              // Converts the one-based SCPI number back to the
                                              // zero-based enum; e.g. 2 becomes 1.
@@ -378,10 +375,10 @@ namespace ZENDARO.VnaApp.SCPI
         /// <summary>
         /// load calibration instacal characterization
         /// </summary>
-        [cCommandString(":MMEMory:LOAD:INSTacal", SAHostModes.CAA)]
+        [cCommandString(":MMEMory:LOAD:INSTacal", "CAA")]
         public cParser.eStatus MMEMoryLOADINSTacal(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Normal;
+            cParser.eStatus status = cParser.eStatus.None;
             var command = new QueryCommandWithParam()
             {
                 QueryDelegate = () =>
@@ -395,7 +392,7 @@ namespace ZENDARO.VnaApp.SCPI
                         IsOptional=false,
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.Number, new TypeHandler()
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler()
                             {
                                 ImportDelegate = (d) => {
                                     // The first parameter must literally be "1"; equivalent forms
@@ -422,7 +419,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         // passed and the earlier "1" parameter did not already set
                                         // an error.
                                         string filepath = CheckFileName(d, ref status);
-                                        if (status == cParser.eStatus.Normal)
+                                        if (status == cParser.eStatus.None)
                                         {
                                             InstaCalVerification.LoadCharacterizationFileToEEPROM(filepath);
                                         }
@@ -439,10 +436,10 @@ namespace ZENDARO.VnaApp.SCPI
         /// <summary>
         /// load calibration instacal cablelist
         /// </summary>
-        [cCommandString(":MMEMory:LOAD:CABLelist", SAHostModes.CAA | SAHostModes.Vna)]
+        [cCommandString(":MMEMory:LOAD:CABLelist", "CAA|Vna")]
         public cParser.eStatus MMEMoryLOADCABLelist(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Normal;
+            cParser.eStatus status = cParser.eStatus.None;
             var command = new QueryCommandWithParam()
             {
                 QueryDelegate = () =>
@@ -457,7 +454,7 @@ namespace ZENDARO.VnaApp.SCPI
                         IsOptional=false,
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.Number, new TypeHandler()
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler()
                             {
                                 ImportDelegate = (d) => {
                                     // The first parameter must literally be "1"; other spellings
@@ -481,7 +478,7 @@ namespace ZENDARO.VnaApp.SCPI
                             {
                                 ImportDelegate = (d) => {
                                         string filename = CheckFileName(d, ref status);
-                                        if (status == cParser.eStatus.Normal)
+                                        if (status == cParser.eStatus.None)
                                         {
                                             // The cable list is only loaded when the shared status
                                             // is still Normal after both parameters.

@@ -22,7 +22,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString(":MMEMory:LOAD:WAVeguidelist", "CAA|Vna")]
 		public cParser.eStatus MMEMoryLOADWAVeguidelist(cProgramMessageUnit messageUnit)
 		{
-			var status = cParser.eStatus.Ok;
+			var status = cParser.eStatus.None;
 
 			return (new QueryCommandWithParam
 			{
@@ -34,13 +34,13 @@ namespace ZENDARO.VnaApp.SCPI
 							TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
 							{
 								{ 
-									cProgramData.eType.Int, new TypeHandler
+									cProgramData.eType.DecimalNumeric, new TypeHandler
 						            {
 										ImportDelegate = d =>
 											{
 												if (d.DataString != "1")
 												{
-													status = cParser.eStatus.Err;
+													status = cParser.eStatus.ExecutionError;
 												}
 											}
 						            }
@@ -57,7 +57,7 @@ namespace ZENDARO.VnaApp.SCPI
 										ImportDelegate = d =>
 						                {
 						                    var filename = CheckFileName(d, ref status);
-						                    if (status == cParser.eStatus.Ok)
+						                    if (status == cParser.eStatus.None)
 						                    {
 						                        WaveguideList.Instance.LoadWaveguideList(filename);
 						                    }
@@ -83,7 +83,7 @@ namespace ZENDARO.VnaApp.SCPI
 
 			if (!File.Exists(filename))
 			{
-				status = cParser.eStatus.Err;
+				status = cParser.eStatus.ExecutionError;
 			}
 
 			return filename;
@@ -92,7 +92,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString("[:SENSe]:AVERage:COUNt", "CAA|Vna|VVM")]
 		public cParser.eStatus SENSeAVERageCOUNt(cProgramMessageUnit messageUnit)
 		{
-			var status = cParser.eStatus.Ok;
+			var status = cParser.eStatus.None;
 			return (new CommandWithParam
 			{
 				QueryHandler = new QueryCommand
@@ -105,10 +105,10 @@ namespace ZENDARO.VnaApp.SCPI
 						{
 							TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
 							{
-								{ cProgramData.eType.Int, new TypeHandler { ImportDelegate = d =>
+								{ cProgramData.eType.DecimalNumeric, new TypeHandler { ImportDelegate = d =>
 									{
 										var count = CommandHelper.ToInt(d.DataString, ref status);						
-										if (status == cParser.eStatus.Ok) 
+										if (status == cParser.eStatus.None) 
 										{
 											ViewSweep.SweepAveraging = count;
 										}
@@ -156,7 +156,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString("[:SENSe]:DEBug:PWRCal:STARt")]
 		public cParser.eStatus SENSeDEBugPWRCalSTARt(cProgramMessageUnit messageUnit)
 		{
-			var status = cParser.eStatus.Ok;
+			var status = cParser.eStatus.None;
 			return (new CommandWithParam
 			{
 				ParameterHandlers = new List<ParameterHandler>()
@@ -165,12 +165,12 @@ namespace ZENDARO.VnaApp.SCPI
 							{
 								TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
 								{
-									{ cProgramData.eType.Int, new TypeHandler
+									{ cProgramData.eType.DecimalNumeric, new TypeHandler
 										{
 											ImportDelegate = d =>
 												{
 													var portNumber = GetPortNumber(int.Parse(d.DataString), ref status);
-													if (status != ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.Ok)
+													if (status != ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None)
 													{
 														return;
 													}
@@ -187,7 +187,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString("[:SENSe]:DEBug:PWRCal:STATus")]
 		public cParser.eStatus SENSeDEBugPWRCalSTATus(cProgramMessageUnit messageUnit)
 		{
-			var status = cParser.eStatus.Ok; 
+			var status = cParser.eStatus.None; 
 			return (new QueryCommand
 			{
 				QueryDelegate = () =>  ((int)ViewDiagnostics.PowerCal.GetCalStatus()).ToString(CultureInfo.InvariantCulture).ToCharArray(),
@@ -197,7 +197,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString("[:SENSe]:DEBug:PWRCal:ABORt")]
 		public cParser.eStatus SENSeDEBugPWRCalABORt(cProgramMessageUnit messageUnit)
 		{
-			var status = cParser.eStatus.Ok;
+			var status = cParser.eStatus.None;
 			return (new CommandBasic
 			{
 				ActionHandler = new ActionHandler()
@@ -210,7 +210,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString("[:SENSe]:DEBug:PWRCal:ERASe")]
 		public cParser.eStatus SENSeDEBugPWRCalERASe(cProgramMessageUnit messageUnit)
 		{
-			var status = cParser.eStatus.Ok;
+			var status = cParser.eStatus.None;
 			return (new CommandBasic 
 			{
 				ActionHandler = new ActionHandler()
@@ -223,7 +223,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString("[:SENSe]:DEBug:PWRCal:STEP")]
 		public cParser.eStatus SENSeDEBugPWRCalSTEP(cProgramMessageUnit messageUnit)
 		{
-			var status = cParser.eStatus.Ok;
+			var status = cParser.eStatus.None;
 			return (new QueryCommand
 			{
 				QueryDelegate = () => ViewDiagnostics.PowerCal.GetPowerCalStep().ToString(CultureInfo.InvariantCulture).ToCharArray(),
@@ -237,7 +237,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString("[:SENSe]:DEBug:SWEep:TIME", "CAA|Vna")]
 		public cParser.eStatus SENSeDEBugSWEepTIME(cProgramMessageUnit messageUnit)
 		{
-			var status = cParser.eStatus.Ok;
+			var status = cParser.eStatus.None;
 
 			int sweepCount = 1;
 
@@ -263,7 +263,7 @@ namespace ZENDARO.VnaApp.SCPI
 							{
 								TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
 								{
-									{ cProgramData.eType.Int, new TypeHandler
+									{ cProgramData.eType.DecimalNumeric, new TypeHandler
 										{
 											ImportDelegate = d =>
 												{
@@ -281,7 +281,7 @@ namespace ZENDARO.VnaApp.SCPI
 									}
 								},
 								IsOptional = true,
-								DefaultValue = new cProgramData(cProgramData.eType.Int, "1")
+								DefaultValue = new cProgramData(cProgramData.eType.DecimalNumeric, "1")
 							},
 						}
 			}).Run(messageUnit, ref status);

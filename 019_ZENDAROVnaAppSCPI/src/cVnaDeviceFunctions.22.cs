@@ -7,7 +7,6 @@ using ZENDARO.VnaGui.View;
 using ZENDARO.Core.View;
 using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.CommonApp.SCPI.Commands;
-using ZENDARO.Common.BusinessInterfaces;
 using ZENDARO.Common.Utilities;
 
 
@@ -51,7 +50,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandStringAttribute("[:SENSe]:DEBug:FRFCal")]
         public cParser.eStatus SetReadyCalStatus(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Success;
+            var status = cParser.eStatus.None;
             var query = new CommandWithParam
             {
                 QueryHandler = new QueryCommand
@@ -67,7 +66,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
                             {
-                                cProgramData.eType.Numeric, new TypeHandler
+                                cProgramData.eType.DecimalNumeric, new TypeHandler
                                 {
                                     ImportDelegate = d =>
                                     {
@@ -86,7 +85,7 @@ namespace ZENDARO.VnaApp.SCPI
                                             // readiness state is left unchanged. This status is
                                             // overwritten by the out argument of Run below.
                                             default:
-                                                status = cParser.eStatus.NumericTypeRequired;
+                                                status = cParser.eStatus.CommandError;
                                                 break;
                                         }
                                     }
@@ -110,7 +109,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandStringAttribute(":TEST:INTernal:SWEep:FACTory[:STATe]", "CAA|Vna")]
         public cParser.eStatus TESTINTernalSWEepFACTorySTATe(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Success;
+            var status = cParser.eStatus.None;
             return (
                 new CommandWithParam{
                     QueryHandler = new QueryCommand{
@@ -125,24 +124,24 @@ namespace ZENDARO.VnaApp.SCPI
                         {
                             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                             {
-                                {cProgramData.eType.Boolean, new TypeHandler
+                                {cProgramData.eType.Character, new TypeHandler
                                     {ImportDelegate = d =>
                             {
                                 // Both the Boolean form (ON/OFF) and the Numeric form (1/0) go
                                 // through CheckForOnOff, and the factory sweep is only changed
                                 // when the value is accepted.
                                 var value = CheckForOnOff(d, out status);
-                                if (status == cParser.eStatus.Success)
+                                if (status == cParser.eStatus.None)
                                 {
                                     ViewDiagnostics.FactoryFreqSweepEnabled = value;
                                 }
                             }
                                     }},
-                                {cProgramData.eType.Numeric, new TypeHandler
+                                {cProgramData.eType.DecimalNumeric, new TypeHandler
                                     {ImportDelegate = d =>
                             {
                                 var value = CheckForOnOff(d, out status);
-                                if (status == cParser.eStatus.Success)
+                                if (status == cParser.eStatus.None)
                                 {
                                     ViewDiagnostics.FactoryFreqSweepEnabled = value;
                                 }
@@ -156,7 +155,7 @@ namespace ZENDARO.VnaApp.SCPI
 
         [cCommandStringAttribute(":TEST:INTernal:SWEep:FREQuency", "CAA|Vna")]
         public cParser.eStatus TESTINTernalSWEepFREQuency(cProgramMessageUnit messageUnit){
-            var status = cParser.eStatus.Success;
+            var status = cParser.eStatus.None;
             return
                 (new QueryCommand
                 {
@@ -187,7 +186,7 @@ namespace ZENDARO.VnaApp.SCPI
 
         [cCommandStringAttribute(":TEST:INTernal:SWEep:DISCrete", "CAA|Vna")]
         public cParser.eStatus TESTINTernalSWEepDISCreteSTATe(cProgramMessageUnit messageUnit){
-            var status = cParser.eStatus.Success;
+            var status = cParser.eStatus.None;
             // Shared by the two parameter handlers: the first records the requested state and the
             // second applies it together with the frequency list.
             var discreteSweepState = false;
@@ -206,11 +205,11 @@ namespace ZENDARO.VnaApp.SCPI
                             {
                                 TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                                 {
-                                    {cProgramData.eType.Numeric, new TypeHandler
+                                    {cProgramData.eType.DecimalNumeric, new TypeHandler
                                         {ImportDelegate = d =>
                                                 {
                                                     var state =CheckForOnOff(d, out status);
-                                                    if (status == cParser.eStatus.Success)
+                                                    if (status == cParser.eStatus.None)
                                                     {
                                                         discreteSweepState = state;
                                                     }
@@ -328,7 +327,7 @@ namespace ZENDARO.VnaApp.SCPI
 
         [cCommandStringAttribute(":CONFigure:MEASure:TRACe", "CAA|Vna")]
        public cParser.eStatus CONFigureMEASureTRACe(cProgramMessageUnit messageUnit){
-            var status = cParser.eStatus.Success;
+            var status = cParser.eStatus.None;
             return
                 (new CommandWithParam
                 {
@@ -342,12 +341,12 @@ namespace ZENDARO.VnaApp.SCPI
                         {
                             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                             {
-                                {cProgramData.eType.Numeric, new TypeHandler
+                                {cProgramData.eType.DecimalNumeric, new TypeHandler
                                     {
                                         ImportDelegate = d =>
                                         {
                                             int traceIndex = CheckTraceIndex(d.DataString, out status);
-                                            if (status == cParser.eStatus.Success)
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 VnaView.LiveTraces.ActiveTraceNumber = (VnaEnum.TraceEnum) traceIndex;
                                             }
@@ -361,7 +360,7 @@ namespace ZENDARO.VnaApp.SCPI
 
         [cCommandStringAttribute(":CONFigure:MEASure:ACTive:TRACe", "CAA")]
         public cParser.eStatus CONFigureMEASureACTiveTRACe(cProgramMessageUnit messageUnit){
-            var status = cParser.eStatus.Success;
+            var status = cParser.eStatus.None;
             return
                 (new CommandWithParam
                 {
@@ -375,12 +374,12 @@ namespace ZENDARO.VnaApp.SCPI
                         {
                             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                             {
-                                {cProgramData.eType.Numeric, new TypeHandler
+                                {cProgramData.eType.DecimalNumeric, new TypeHandler
                                     {
                                         ImportDelegate = d =>
                                         {
                                             int traceNumber = CheckTraceNumber(d.DataString, out status);
-                                            if (status == cParser.eStatus.Success)
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 VnaView.LiveTraces.ActiveTraceNumber = (VnaEnum.TraceEnum)(traceNumber-1);
                                             }
@@ -394,7 +393,7 @@ namespace ZENDARO.VnaApp.SCPI
 
         [cCommandStringAttribute(":CALCulate:REFPlane:PORT#:DISTance", "Vna")]
         public cParser.eStatus CALCulateREFPlanePORTDISTance(cProgramMessageUnit messageUnit){
-            var status = cParser.eStatus.Success;
+            var status = cParser.eStatus.None;
 
             // With no numeric suffix on PORT the command acts on port 1. The port check runs
             // before Run, so a bad port is reported both through the query text and through the
@@ -407,7 +406,7 @@ namespace ZENDARO.VnaApp.SCPI
                 {
                     QueryHandler = new QueryCommand
                     {
-                        QueryDelegate = () => (status == cParser.eStatus.Success) ? 
+                        QueryDelegate = () => (status == cParser.eStatus.None) ? 
                                             TmUtilities.MKSParseWithAppropDecimalAndTerminator(ReferencePlaneView.ReferencePorts[portNum].Distance).ToCharArray() :
                                             status.ToString().ToCharArray()
                     },
@@ -418,12 +417,12 @@ namespace ZENDARO.VnaApp.SCPI
                         {
                             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                             {
-                                {cProgramData.eType.Numeric, new TypeHandler
+                                {cProgramData.eType.DecimalNumeric, new TypeHandler
                                     {
                                         ImportDelegate = d =>
                                         {
                                             var data = CheckForDistUnit( d,out status);
-                                            if (status == cParser.eStatus.Success)
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 // Setting a distance switches the reference
                                                 // extension to distance mode, and the TIME command
@@ -442,7 +441,7 @@ namespace ZENDARO.VnaApp.SCPI
 
         [cCommandStringAttribute(":CALCulate:REFPlane:PORT#:TIME", "Vna")]
         public cParser.eStatus CALCulateREFPlanePORTTIME(cProgramMessageUnit messageUnit){
-            var status = cParser.eStatus.Success;
+            var status = cParser.eStatus.None;
 
             // Uses the same port defaulting and validation as the DISTance command.
             var port = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
@@ -453,7 +452,7 @@ namespace ZENDARO.VnaApp.SCPI
                 {
                     QueryHandler = new QueryCommand
                     {
-                        QueryDelegate = () => (status == cParser.eStatus.Success) ? 
+                        QueryDelegate = () => (status == cParser.eStatus.None) ? 
                                             TmUtilities.MKSParseWithAppropDecimalAndTerminator(ReferencePlaneView.ReferencePorts[portNum].Time).ToCharArray() :
                                             status.ToString().ToCharArray()
                     },
@@ -464,12 +463,12 @@ namespace ZENDARO.VnaApp.SCPI
                         {
                             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                             {
-                                {cProgramData.eType.Numeric, new TypeHandler
+                                {cProgramData.eType.DecimalNumeric, new TypeHandler
                                     {
                                         ImportDelegate = d =>
                                         {
                                             var data = CheckForTimeTerminator(d, out status);
-                                            if (status == cParser.eStatus.Success)
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 ReferencePlaneView.IsRefExtensionInTime = true;
                                                 // The stored time string is built from the raw data

@@ -18,7 +18,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:REFPlane:PORT#:LOSS", "Vna")]
         public cParser.eStatus CALCulateREFPlanePORTLOSS(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Normal;
+            cParser.eStatus status = cParser.eStatus.None;
             // A missing numeric suffix means port 1. The one-based port is turned into a
             // zero-based index here, so PORT4 reads ReferencePorts[3]. A bad port sets status to
             // Error before either handler runs.
@@ -36,7 +36,7 @@ namespace ZENDARO.VnaApp.SCPI
                             // ReferencePorts. The loss is formatted with the invariant culture, so
                             // the decimal separator is always a dot whatever the instrument
                             // locale.
-                            return status != cParser.eStatus.Normal ? status.ToString().ToCharArray() :
+                            return status != cParser.eStatus.None ? status.ToString().ToCharArray() :
                                 TmUtilities.MSKParse(ReferencePlaneView.ReferencePorts[portNum].Loss, Terminator.TerminatorType.DB).ToString(System.Globalization.CultureInfo.InvariantCulture).ToCharArray();
                         }
                 },
@@ -47,13 +47,13 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>() {
                             //':CALCulate:REFPlane:PORT4:LOSS –2dB'
                             {
-                                cProgramData.eType.NONDECIMALNUMERIC, new TypeHandler()
+                                cProgramData.eType.NonDecimalNumeric, new TypeHandler()
                                         {
                                             ImportDelegate = (d) =>
                                             {
                                                 // The set path must repeat the port check, because
                                                 // portNum is -1 whenever status is not Normal.
-                                                if (status == cParser.eStatus.Normal)
+                                                if (status == cParser.eStatus.None)
                                                 {
                                                     // Only an empty suffix or DB is accepted. Both come
                                                     // back as the canonical DB terminator string, so
@@ -62,7 +62,7 @@ namespace ZENDARO.VnaApp.SCPI
                                                     // CheckForPowerTerminator may have just set Error,
                                                     // so the loss is written only if the suffix also
                                                     // passed.
-                                                    if (status == cParser.eStatus.Normal)
+                                                    if (status == cParser.eStatus.None)
                                                     {
                                                         // The numeric text and the normalized terminator are
                                                         // joined into the view's string form. For example,
@@ -85,7 +85,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate#:REFPlane:AUTO", "Vna")]
         public cParser.eStatus CALCulateREFPlaneAUTO(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Normal;
+            cParser.eStatus status = cParser.eStatus.None;
 
             // A missing numeric suffix means trace 1. The value stays one-based here and is
             // range-checked only when the action runs.
@@ -103,7 +103,7 @@ namespace ZENDARO.VnaApp.SCPI
                             if (traceNum > VnaView.LiveTraces.NumOfDisplayTraces ||
                                 traceNum < VnaConfigurable.MinNumTraces)
                             {
-                                status = cParser.eStatus.Error;
+                                status = cParser.eStatus.ExecutionError;
                                 return;
                             }
                             // Traces.Select takes a zero-based position, so CALCulate2 selects the
@@ -119,7 +119,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:REFPlane:STATe", "Vna")]
         public cParser.eStatus CALCulateREFPlaneSTATe(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Normal;
+            cParser.eStatus status = cParser.eStatus.None;
             return new QueryCommand()
             {
                 QueryDelegate = () =>
@@ -142,7 +142,7 @@ namespace ZENDARO.VnaApp.SCPI
             int portIndex = -1;
             if (port < 1 || port > SystemConfigurable.NumPorts)
             {
-                status = cParser.eStatus.Error;
+                status = cParser.eStatus.ExecutionError;
             }
             else
             {
@@ -159,7 +159,7 @@ namespace ZENDARO.VnaApp.SCPI
             // Verify that the suffix is valid for a power value
             if (terminator != String.Empty && terminator != "DB")
             {
-                status = cParser.eStatus.Error;
+                status = cParser.eStatus.ExecutionError;
             }
             else
             {
@@ -188,7 +188,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":SOURce:POWer", "CAA|Vna|VVM")]
         public cParser.eStatus SOURcePOWer(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Normal;
+            cParser.eStatus status = cParser.eStatus.None;
 
             return new CommandWithParam()
             {
@@ -207,7 +207,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>() {
                             //':SOURce:POWer 15dbm'
                             {
-                                cProgramData.eType.STRING, new TypeHandler()
+                                cProgramData.eType.String, new TypeHandler()
                                         {
                                             ImportDelegate = (d) =>
                                             {
@@ -233,7 +233,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString("[:SENSe]:ROSCillator[:SOURce]", "CAA|Vna")]
         public cParser.eStatus SENSeROSCillator(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Normal;
+            cParser.eStatus status = cParser.eStatus.None;
             return new CommandWithParam()
             {
                 QueryHandler = new QueryCommand()
@@ -250,7 +250,7 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>() {
                             {
-                                cProgramData.eType.STRING, new TypeHandler()
+                                cProgramData.eType.String, new TypeHandler()
                                         {
                                             ImportDelegate = (d) =>
                                             {
@@ -270,13 +270,13 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:TRANsform:TIME:STARt", "Vna")]
         public cParser.eStatus CALCulateTRANsformTIMESTARt(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Normal;
+            cParser.eStatus status = cParser.eStatus.None;
             //':CALCulate:TRANsform:TIME:STARt?'
             if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain))
             {
                 // Without the time-domain option, the command returns Error before any handler is
                 // built. Neither the query nor the set is attempted.
-                return cParser.eStatus.Error;
+                return cParser.eStatus.ExecutionError;
             }
             return new CommandWithParam()
             {
@@ -287,7 +287,7 @@ namespace ZENDARO.VnaApp.SCPI
                             // The status name is returned in place of a value if parsing has
                             // already failed. The start time is formatted with a decimal and a
                             // unit terminator chosen to suit its magnitude.
-                            return status == cParser.eStatus.Normal ?
+                            return status == cParser.eStatus.None ?
                                 (TmUtilities.MKSParseWithAppropDecimalAndTerminator(TimeDomainView.StartTime).ToCharArray()) :
                                 status.ToString().ToCharArray();
                         }
@@ -299,7 +299,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>() {
                             //':CALCulate:TRANsform:TIME:STARt 14S'
                             {
-                                cProgramData.eType.NONDECIMALNUMERIC, new TypeHandler()
+                                cProgramData.eType.NonDecimalNumeric, new TypeHandler()
                                         {
                                             ImportDelegate = (d) =>
                                             {
@@ -307,7 +307,7 @@ namespace ZENDARO.VnaApp.SCPI
                                                 // as in "14S". The time is stored only when that
                                                 // check leaves status Normal.
                                                 string terminator = CheckForTimeTerminator(d, ref status);
-                                                if (status == cParser.eStatus.Normal)
+                                                if (status == cParser.eStatus.None)
                                                 {
                                                     ViewDist.StartTime = CommandHelper.ToViewString(d.DataString, terminator);
                                                 }
@@ -324,13 +324,13 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:TRANsform:TIME:STOP", "Vna")]
         public cParser.eStatus CALCulateTRANsformTIMESTOP(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Normal;
+            cParser.eStatus status = cParser.eStatus.None;
             //':CALCulate:TRANsform:TIME:STOP?'
             if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain))
             {
                 // This is the same option gate as for STARt, so a stop time can never be queried
                 // or set without the time-domain option.
-                return cParser.eStatus.Error;
+                return cParser.eStatus.ExecutionError;
             }
             return new CommandWithParam()
             {
@@ -338,7 +338,7 @@ namespace ZENDARO.VnaApp.SCPI
                 {
                     QueryDelegate = () =>
                         {
-                            return status == cParser.eStatus.Normal ?
+                            return status == cParser.eStatus.None ?
                                 (TmUtilities.MKSParseWithAppropDecimalAndTerminator(TimeDomainView.StopTime).ToCharArray()) :
                                 status.ToString().ToCharArray();
                         }
@@ -350,12 +350,12 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>() {
                             //':CALCulate:TRANsform:TIME:STOP 14S'
                             {
-                                cProgramData.eType.NONDECIMALNUMERIC, new TypeHandler()
+                                cProgramData.eType.NonDecimalNumeric, new TypeHandler()
                                         {
                                             ImportDelegate = (d) =>
                                             {
                                                 string terminator = CheckForTimeTerminator(d, ref status);
-                                                if (status == cParser.eStatus.Normal)
+                                                if (status == cParser.eStatus.None)
                                                 {
                                                     ViewDist.StopTime = CommandHelper.ToViewString(d.DataString, terminator);
                                                 }
@@ -373,13 +373,13 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:TRANsform:TIME:TYPE", "Vna")]
         public cParser.eStatus CALCulateTRANsformTIMETYPE(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Normal;
+            cParser.eStatus status = cParser.eStatus.None;
             //':CALCulate:TRANsform:TIME:TYPE'
             if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain))
             {
                 // This command is query-only. Any processing type other than Lowpass is reported
                 // as BPAS.
-                return cParser.eStatus.Error;
+                return cParser.eStatus.ExecutionError;
             }
             return new QueryCommand()
             {
@@ -396,11 +396,11 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate#:TRANsform:TIME:BPASs:STIMulus", "Vna")]
         public cParser.eStatus CALCulateTRANsformTIMEBPASsSTIMulus(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Normal;
+            cParser.eStatus status = cParser.eStatus.None;
             //	':CALCulate#: TRANsform:TIME:BPASs:STIMulus?'
             if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain))
             {
-                return cParser.eStatus.Error;
+                return cParser.eStatus.ExecutionError;
             }
             // A missing numeric suffix means trace 1. The number is checked only inside each
             // handler, at the time the command runs.
@@ -416,7 +416,7 @@ namespace ZENDARO.VnaApp.SCPI
                             // traces that exist when the query runs. A failed check returns the
                             // status name instead of a response type.
                             CheckTraceNumber(traceNum, ref status);
-                            return (status == cParser.eStatus.Normal ?
+                            return (status == cParser.eStatus.None ?
                                 (CommandHelper.ToQueryForm(GetTrace(traceNum).TimeDomainTraceSetup.ResponseType)) :
                                 status.ToString().ToCharArray());
                         }
@@ -429,7 +429,7 @@ namespace ZENDARO.VnaApp.SCPI
                             //':CALCulate#:TRANsform:TIME:BPASs:STIMulus BSTep'
                             //':CALCulate#:TRANsform:TIME:BPASs:STIMulus IMPulse'
                             {
-                                cProgramData.eType.STRING, new TypeHandler()
+                                cProgramData.eType.String, new TypeHandler()
                                         {
                                             ImportDelegate = (d) =>
                                             {
@@ -441,7 +441,7 @@ namespace ZENDARO.VnaApp.SCPI
                                                 // keywords, such as BSTep and IMPulse. Any other
                                                 // text is reported through status.
                                                 VnaEnum.TDResponseType responseType = CommandHelper.ToBandPassResponseType(d.DataString, ref status);
-                                                if (status == cParser.eStatus.Normal)
+                                                if (status == cParser.eStatus.None)
                                                 {
                                                     GetTrace(traceNum).TimeDomainTraceSetup.ResponseType = responseType;
                                                 }

@@ -19,7 +19,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[CommonApp.SCPI.Parser.cCommandString(":CALCulate#:TRANsform:TIME:LPASs:STIMulus", "Vna")]
 		public CommonApp.SCPI.Parser.cParser.eStatus CALCulateTRANsformTIMELPASsSTIMulus(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
 		{
-			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.Success;
+			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.None;
 			// Every time-domain command is rejected with a command error, before any parsing, when
 			// the time-domain option is not installed; queries and sets are gated alike.
 			if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain))
@@ -38,7 +38,7 @@ namespace ZENDARO.VnaApp.SCPI
 						// The trace number is validated on every query, so an out-of-range suffix
 						// returns the status name as the reply text instead of a response type.
 						CheckTraceNumber(traceNum, ref status);
-						return (status != CommonApp.SCPI.Parser.cParser.eStatus.Success) ? status.ToString().ToCharArray() : CommandHelper.ToQueryForm(GetTrace(traceNum).TimeDomainTraceSetup.ResponseType);
+						return (status != CommonApp.SCPI.Parser.cParser.eStatus.None) ? status.ToString().ToCharArray() : CommandHelper.ToQueryForm(GetTrace(traceNum).TimeDomainTraceSetup.ResponseType);
 					}
 				},
 				ParameterHandlers = new List<CommonApp.SCPI.Commands.ParameterHandler>
@@ -48,7 +48,7 @@ namespace ZENDARO.VnaApp.SCPI
 						TypeHandlers = new Dictionary<CommonApp.SCPI.Parser.cProgramData.eType, CommonApp.SCPI.Commands.TypeHandler>
 						{
 							{
-								CommonApp.SCPI.Parser.cProgramData.eType.CharacterProgramData,
+								CommonApp.SCPI.Parser.cProgramData.eType.Character,
 								new CommonApp.SCPI.Commands.TypeHandler
 								{
 									ImportDelegate = delegate(CommonApp.SCPI.Parser.cProgramData d)
@@ -59,7 +59,7 @@ namespace ZENDARO.VnaApp.SCPI
 										// succeeded.
 										CheckTraceNumber(traceNum, ref status);
 										VnaEnum.TDResponseType stimulus = CommandHelper.ToLowPassResponseType(d.DataString, ref status);
-										if (status == CommonApp.SCPI.Parser.cParser.eStatus.Success)
+										if (status == CommonApp.SCPI.Parser.cParser.eStatus.None)
 										{
 											GetTrace(traceNum).TimeDomainTraceSetup.ResponseType = stimulus;
 										}
@@ -75,7 +75,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[CommonApp.SCPI.Parser.cCommandString(":CALCulate:TRANsform:TIME:TYPE:AUTO", "Vna")]
 		public CommonApp.SCPI.Parser.cParser.eStatus CALCulateTRANsformTIMETYPEAUTO(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
 		{
-			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.Success;
+			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.None;
 			if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain))
 			{
 				return CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
@@ -95,13 +95,13 @@ namespace ZENDARO.VnaApp.SCPI
 						TypeHandlers = new Dictionary<CommonApp.SCPI.Parser.cProgramData.eType, CommonApp.SCPI.Commands.TypeHandler>
 						{
 							{
-								CommonApp.SCPI.Parser.cProgramData.eType.CharacterProgramData,
+								CommonApp.SCPI.Parser.cProgramData.eType.Character,
 								new CommonApp.SCPI.Commands.TypeHandler
 								{
 									ImportDelegate = delegate(CommonApp.SCPI.Parser.cProgramData d)
 									{
 										bool autoOn = CheckForOnOff(d, ref status);
-										if (status == CommonApp.SCPI.Parser.cParser.eStatus.Success)
+										if (status == CommonApp.SCPI.Parser.cParser.eStatus.None)
 										{
 											TimeDomainView.AutoOn = autoOn;
 										}
@@ -109,13 +109,13 @@ namespace ZENDARO.VnaApp.SCPI
 								}
 							},
 							{
-								CommonApp.SCPI.Parser.cProgramData.eType.DecimalNumericProgramData,
+								CommonApp.SCPI.Parser.cProgramData.eType.DecimalNumeric,
 								new CommonApp.SCPI.Commands.TypeHandler
 								{
 									ImportDelegate = delegate(CommonApp.SCPI.Parser.cProgramData d)
 									{
 										bool autoOn = CheckForOnOff(d, ref status);
-										if (status == CommonApp.SCPI.Parser.cParser.eStatus.Success)
+										if (status == CommonApp.SCPI.Parser.cParser.eStatus.None)
 										{
 											TimeDomainView.AutoOn = autoOn;
 										}
@@ -131,7 +131,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[CommonApp.SCPI.Parser.cCommandString(":CALCulate:TRANsform:TIME:DATA", "Vna")]
 		public CommonApp.SCPI.Parser.cParser.eStatus CALCulateTRANsformTIMEDATA(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
 		{
-			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.Success;
+			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.None;
 			return (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain)) ? CommonApp.SCPI.Parser.cParser.eStatus.CommandError : new CommonApp.SCPI.Commands.QueryCommand
 			{
 				QueryDelegate = delegate
@@ -202,7 +202,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[CommonApp.SCPI.Parser.cCommandString("[:SENSe]:VVM:FREQuency:CW", "VVM")]
 		public CommonApp.SCPI.Parser.cParser.eStatus SENSeVVMFREQuencyCW(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
 		{
-			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.Success;
+			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.None;
 			return new CommonApp.SCPI.Commands.CommandWithParam
 			{
 				QueryHandler = new CommonApp.SCPI.Commands.QueryCommand
@@ -216,7 +216,7 @@ namespace ZENDARO.VnaApp.SCPI
 						TypeHandlers = new Dictionary<CommonApp.SCPI.Parser.cProgramData.eType, CommonApp.SCPI.Commands.TypeHandler>
 						{
 							{
-								CommonApp.SCPI.Parser.cProgramData.eType.DecimalNumericProgramData,
+								CommonApp.SCPI.Parser.cProgramData.eType.DecimalNumeric,
 								new CommonApp.SCPI.Commands.TypeHandler
 								{
 									ImportDelegate = delegate(CommonApp.SCPI.Parser.cProgramData d)
@@ -225,7 +225,7 @@ namespace ZENDARO.VnaApp.SCPI
 										// written, so a number with an unsupported unit leaves
 										// CWFreq unchanged.
 										string terminator = CheckForFreqTerminator(d, ref status);
-										if (status == CommonApp.SCPI.Parser.cParser.eStatus.Success)
+										if (status == CommonApp.SCPI.Parser.cParser.eStatus.None)
 										{
 											// CWFreq is held as a view string combining the
 											// numeric text with its terminator rather than as a
@@ -244,7 +244,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[CommonApp.SCPI.Parser.cCommandString("[:SENSe]:VVM:FORMat", "VVM")]
 		public CommonApp.SCPI.Parser.cParser.eStatus SetVvmFormat(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
 		{
-			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.Success;
+			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.None;
 			return new CommonApp.SCPI.Commands.CommandWithParam
 			{
 				QueryHandler = new CommonApp.SCPI.Commands.QueryCommand
@@ -275,7 +275,7 @@ namespace ZENDARO.VnaApp.SCPI
 						TypeHandlers = new Dictionary<CommonApp.SCPI.Parser.cProgramData.eType, CommonApp.SCPI.Commands.TypeHandler>
 						{
 							{
-								CommonApp.SCPI.Parser.cProgramData.eType.CharacterProgramData,
+								CommonApp.SCPI.Parser.cProgramData.eType.Character,
 								new CommonApp.SCPI.Commands.TypeHandler
 								{
 									ImportDelegate = delegate(CommonApp.SCPI.Parser.cProgramData d)
@@ -306,7 +306,7 @@ namespace ZENDARO.VnaApp.SCPI
 											status = CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 											break;
 										}
-										if (status == CommonApp.SCPI.Parser.cParser.eStatus.Success)
+										if (status == CommonApp.SCPI.Parser.cParser.eStatus.None)
 										{
 											VVMView.Measurement.MeasurementFormat = measurementFormat;
 										}
@@ -322,7 +322,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[CommonApp.SCPI.Parser.cCommandString("[:SENSe]:VVM:TYPe", "VVM")]
 		public CommonApp.SCPI.Parser.cParser.eStatus SetVvmMeasurementType(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
 		{
-			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.Success;
+			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.None;
 			return new CommonApp.SCPI.Commands.CommandWithParam
 			{
 				QueryHandler = new CommonApp.SCPI.Commands.QueryCommand
@@ -353,7 +353,7 @@ namespace ZENDARO.VnaApp.SCPI
 						TypeHandlers = new Dictionary<CommonApp.SCPI.Parser.cProgramData.eType, CommonApp.SCPI.Commands.TypeHandler>
 						{
 							{
-								CommonApp.SCPI.Parser.cProgramData.eType.CharacterProgramData,
+								CommonApp.SCPI.Parser.cProgramData.eType.Character,
 								new CommonApp.SCPI.Commands.TypeHandler
 								{
 									ImportDelegate = delegate(CommonApp.SCPI.Parser.cProgramData d)
@@ -382,7 +382,7 @@ namespace ZENDARO.VnaApp.SCPI
 											status = CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 											break;
 										}
-										if (status == CommonApp.SCPI.Parser.cParser.eStatus.Success)
+										if (status == CommonApp.SCPI.Parser.cParser.eStatus.None)
 										{
 											VVMView.Measurement.MeasurementType = measurementType;
 										}

@@ -43,7 +43,7 @@ namespace ZENDARO.VnaApp.SCPI
                     else if (VVMView.Measurement.FinalDataType == GuiEnum.DataType.Absolute)
                         return "ABS".ToCharArray();
                     else
-                        return cParser.eStatus.UNDEFINED.ToString().ToCharArray();
+                        return cParser.eStatus.ExecutionError.ToString().ToCharArray();
                 }
             };
 
@@ -144,17 +144,17 @@ namespace ZENDARO.VnaApp.SCPI
                             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                                 {
                                     {
-                                        cProgramData.eType.NUMERIC, new TypeHandler(){ImportDelegate = d =>
+                                        cProgramData.eType.DecimalNumeric, new TypeHandler(){ImportDelegate = d =>
                                             {
                                                 int param = CommandHelper.ToInt(d.DataString, ref e);
 
-                                                if(e!= cParser.eStatus.OK)
+                                                if(e!= cParser.eStatus.None)
                                                     return;
 
                                                 if(param == 1 || param == 2)
                                                     VVMView.Amplitude.ReadoutResolution = param;
                                                 else
-                                                    e = cParser.eStatus.ILLEGAL_PARAMETER_VALUE;                                               
+                                                    e = cParser.eStatus.ExecutionError;                                               
                                             }
                                         }
                                     }
@@ -189,17 +189,17 @@ namespace ZENDARO.VnaApp.SCPI
                             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                                 {
                                     {
-                                        cProgramData.eType.NUMERIC, new TypeHandler(){ImportDelegate = d =>
+                                        cProgramData.eType.DecimalNumeric, new TypeHandler(){ImportDelegate = d =>
                                             {
                                                 int param = CommandHelper.ToInt(d.DataString, ref e);
 
-                                                if(e!= cParser.eStatus.OK)
+                                                if(e!= cParser.eStatus.None)
                                                     return;
 
                                                 if(param == 50 || param == 75)
                                                     VVMView.Amplitude.RefImpedance = param;
                                                 else
-                                                    e = cParser.eStatus.ILLEGAL_PARAMETER_VALUE;                                               
+                                                    e = cParser.eStatus.ExecutionError;                                               
                                             }
                                         }
                                     }
@@ -234,7 +234,7 @@ namespace ZENDARO.VnaApp.SCPI
                             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                                 {
                                     {
-                                        cProgramData.eType.CHARACTER, new TypeHandler(){ImportDelegate = d =>
+                                        cProgramData.eType.Character, new TypeHandler(){ImportDelegate = d =>
                                             {                                                
                                                 switch(d.DataString.ToUpper())
                                                 {
@@ -248,7 +248,7 @@ namespace ZENDARO.VnaApp.SCPI
                                                         break;
 
                                                     default :
-                                                        e = cParser.eStatus.ILLEGAL_PARAMETER_VALUE;        
+                                                        e = cParser.eStatus.ExecutionError;        
                                                         break;
                                                 }
                                             }
@@ -287,16 +287,16 @@ namespace ZENDARO.VnaApp.SCPI
                             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                                 {
                                     {
-                                        cProgramData.eType.NUMERIC, new TypeHandler(){ImportDelegate = d =>
+                                        cProgramData.eType.DecimalNumeric, new TypeHandler(){ImportDelegate = d =>
                                             {
                                                 int param = CommandHelper.ToInt(d.DataString, ref e);
 
-                                                if(e != cParser.eStatus.OK)
+                                                if(e != cParser.eStatus.None)
                                                     return;
                                                 
                                                 if(param <= 0 || param > VVMView.Measurement.StoredMeasurements.Count)
                                                 {
-                                                    e = cParser.eStatus.ILLEGAL_PARAMETER_VALUE;                                               
+                                                    e = cParser.eStatus.ExecutionError;                                               
                                                     return;
                                                 }
 
@@ -326,16 +326,16 @@ namespace ZENDARO.VnaApp.SCPI
                             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                                 {
                                     {
-                                        cProgramData.eType.NUMERIC, new TypeHandler(){ImportDelegate = d =>
+                                        cProgramData.eType.DecimalNumeric, new TypeHandler(){ImportDelegate = d =>
                                             {
                                                 int param = CommandHelper.ToInt(d.DataString, ref e);
 
-                                                if(e != cParser.eStatus.OK)
+                                                if(e != cParser.eStatus.None)
                                                     return;
 
                                                 if(param <= 0 || param > VVMView.Measurement.StoredMeasurements.Count)
                                                 {
-                                                    e = cParser.eStatus.ILLEGAL_PARAMETER_VALUE;                                               
+                                                    e = cParser.eStatus.ExecutionError;                                               
                                                     return;
                                                 }
 
@@ -368,11 +368,11 @@ namespace ZENDARO.VnaApp.SCPI
                             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                                 {
                                     {
-                                        cProgramData.eType.CHARACTER, new TypeHandler(){ImportDelegate = d =>
+                                        cProgramData.eType.Character, new TypeHandler(){ImportDelegate = d =>
                                             {         
                                                 if(location < 1 || location > VVMView.Measurement.StoredMeasurements.Count)
                                                 {
-                                                   e = cParser.eStatus.ILLEGAL_PARAMETER_VALUE;
+                                                   e = cParser.eStatus.ExecutionError;
                                                    return;
                                                 }
                                                 
@@ -389,7 +389,7 @@ namespace ZENDARO.VnaApp.SCPI
                                                         break;
 
                                                     default :
-                                                        e = cParser.eStatus.ILLEGAL_PARAMETER_VALUE;        
+                                                        e = cParser.eStatus.ExecutionError;        
                                                         break;
                                                 }
                                             }
@@ -401,7 +401,7 @@ namespace ZENDARO.VnaApp.SCPI
 
                 QueryDelegate = () =>
                 {
-                    if (e != cParser.eStatus.OK)
+                    if (e != cParser.eStatus.None)
                         return e.ToString().ToCharArray();
                     else
                     {

@@ -8,23 +8,15 @@ using ZENDARO.CommonApp.SCPI;
 using ZENDARO.CommonApp.SCPI.Commands;
 using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.Common;
-using ZENDARO.Core.Interfaces.Program;
 using static ZENDARO.Core.MTEnum;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Utilities;
-using ZENDARO.Core.Interfaces.View;
 using ZENDARO.Ham.PowerSensor;
 using static ZENDARO.SysServices.SSEnum;
-using ZENDARO.Vna.Common;
-using ZENDARO.Vna.VVM.Common;
 using ZENDARO.Vna.View.VVM;
-using ZENDARO.VnaApp.Common;
 using ZENDARO.VnaApp.RFCalibration.Characterization;
-using ZENDARO.VnaApp.RFCalibration.Data;
 using ZENDARO.VnaApp.SCPI;
 using ZENDARO.VnaGui.View;
-using Common;
-using ComplexMath;
 using ZENDARO.Core.View;
 #endregion
 
@@ -48,7 +40,7 @@ namespace ZENDARO.VnaApp.SCPI
         public cParser.eStatus MMEMoryVVMSTOReTABLe(cProgramMessageUnit messageUnit)
         {
 
-                        cParser.eStatus status = cParser.eStatus.cIncomplete;
+                        cParser.eStatus status = cParser.eStatus.None;
                         CommandWithParam command = new CommandWithParam
                                                        {
                                                            ParameterHandlers =
@@ -61,12 +53,12 @@ namespace ZENDARO.VnaApp.SCPI
                                                                                     new Dictionary<cProgramData.eType, TypeHandler>()
                                                                                         {
                                                                                                                                 {
-                                                                                                                                    cProgramData.eType.cDecimalNumeric,new TypeHandler()
+                                                                                                                                    cProgramData.eType.DecimalNumeric,new TypeHandler()
                             {
                                 ImportDelegate = d =>
                                 {
                                     if (d.DataString != "0")
-                                        status = cParser.eStatus.cError;
+                                        status = cParser.eStatus.CommandError;
                                 }
                             }
                         }
@@ -77,7 +69,7 @@ namespace ZENDARO.VnaApp.SCPI
                 TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                 {
                     {
-                        cProgramData.eType.cString,
+                        cProgramData.eType.String,
                         new TypeHandler()
                         {
                             ImportDelegate = d =>

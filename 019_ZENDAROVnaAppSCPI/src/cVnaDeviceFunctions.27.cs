@@ -10,7 +10,6 @@ namespace ZENDARO.VnaApp.SCPI
     using ZENDARO.Vna;
     using ZENDARO.Vna.Extensions;
     using ZENDARO.Vna.View;
-    using ZENDARO.Vna.View.Enum;
     using ZENDARO.Vna.View.VVM;
     using ZENDARO.VnaGui.View;
     using System;
@@ -19,7 +18,7 @@ namespace ZENDARO.VnaApp.SCPI
     using System.IO;
     using System.Linq;
     using System.Text;
-    using VnaEnum = ZENDARO.Vna.View.VnaEnum;
+    using VnaEnum = ZENDARO.VnaApp.VnaEnum;
     using VnaGuiEnum = ZENDARO.VnaGui.View.GuiEnum;
 
     /// <summary>
@@ -194,7 +193,7 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetLimitState(cProgramData d)
             {
                 var check = this.Device.CheckForOnOff(d, ref this.status);
-                if (this.status != CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                if (this.status != CommonApp.SCPI.Parser.cParser.eStatus.None)
                 {
                     return;
                 }
@@ -212,7 +211,7 @@ namespace ZENDARO.VnaApp.SCPI
             public void ApplyLimitState(cProgramData d)
             {
                 var check = this.Device.CheckForOnOff(d, ref this.status);
-                if (this.status != CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                if (this.status != CommonApp.SCPI.Parser.cParser.eStatus.None)
                 {
                     return;
                 }
@@ -238,18 +237,18 @@ namespace ZENDARO.VnaApp.SCPI
 
             public char[] QueryLimitType()
             {
-                return !this.isClassic ? this.Device.ViewActiveTrace.LimitLineController.ActiveLimit == VnaEnum.LimitTestType.UpperLimit ? "0".ToCharArray() : "1".ToCharArray() : CommonApp.SCPI.Parser.cParser.eStatus.InvalidParameter.ToString().ToCharArray();
+                return !this.isClassic ? this.Device.ViewActiveTrace.LimitLineController.ActiveLimit == VnaEnum.LimitTestType.UpperLimit ? "0".ToCharArray() : "1".ToCharArray() : CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError.ToString().ToCharArray();
             }
 
             public void SetLimitType(cProgramData d)
             {
                 if (this.isClassic)
                 {
-                    this.status = CommonApp.SCPI.Parser.cParser.eStatus.InvalidParameter;
+                    this.status = CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
                 }
 
                 var num = CommandHelper.ToInt(d.DataString, ref this.status);
-                if (this.status != CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                if (this.status != CommonApp.SCPI.Parser.cParser.eStatus.None)
                 {
                     return;
                 }
@@ -275,7 +274,7 @@ namespace ZENDARO.VnaApp.SCPI
             public char[] QueryUpperLimitOn()
             {
                 this.Device.CheckTraceNumber(this.traceNum, ref this.status);
-                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.None)
                 {
                     var trace = this.Device.GetTrace(this.traceNum);
                     return CommandHelper.ToQueryForm(((ILimitLineAdvanced)trace.LimitLineController).UpperIsOn);
@@ -287,11 +286,11 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetUpperLimitOn(cProgramData d)
             {
                 this.Device.CheckTraceNumber(this.traceNum, ref this.status);
-                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.None)
                 {
                     var trace = this.Device.GetTrace(this.traceNum);
                     var check = this.Device.CheckForOnOff(d, ref this.status);
-                    if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                    if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.None)
                     {
                         ((ILimitLineAdvanced)trace.LimitLineController).UpperIsOn = CommandHelper.ToOnOffStatus(check);
                     }
@@ -301,12 +300,12 @@ namespace ZENDARO.VnaApp.SCPI
             public void ApplyUpperLimitOn(cProgramData d)
             {
                 this.Device.CheckTraceNumber(this.traceNum, ref this.status);
-                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.None)
                 {
                     var trace = this.Device.GetTrace(this.traceNum);
 
                     var check = this.Device.CheckForOnOff(d, ref this.status);
-                    if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                    if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.None)
                     {
                         ((ILimitLineAdvanced)trace.LimitLineController).UpperIsOn = CommandHelper.ToOnOffStatus(check);
                     }
@@ -325,7 +324,7 @@ namespace ZENDARO.VnaApp.SCPI
             public char[] QueryLowerLimitOn()
             {
                 this.Device.CheckTraceNumber(this.traceNum, ref this.status);
-                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.None)
                 {
                     var trace = this.Device.GetTrace(this.traceNum);
                     return CommandHelper.ToQueryForm(((ILimitLineAdvanced)trace.LimitLineController).LowerIsOn);
@@ -337,11 +336,11 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetLowerLimitOn(cProgramData d)
             {
                 this.Device.CheckTraceNumber(this.traceNum, ref this.status);
-                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.None)
                 {
                     var trace = this.Device.GetTrace(this.traceNum);
                     var check = this.Device.CheckForOnOff(d, ref this.status);
-                    if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                    if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.None)
                     {
                         ((ILimitLineAdvanced)trace.LimitLineController).LowerIsOn = CommandHelper.ToOnOffStatus(check);
                     }
@@ -351,12 +350,12 @@ namespace ZENDARO.VnaApp.SCPI
             public void ApplyLowerLimitOn(cProgramData d)
             {
                 this.Device.CheckTraceNumber(this.traceNum, ref this.status);
-                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.None)
                 {
                     var trace = this.Device.GetTrace(this.traceNum);
 
                     var check = this.Device.CheckForOnOff(d, ref this.status);
-                    if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                    if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.None)
                     {
                         ((ILimitLineAdvanced)trace.LimitLineController).LowerIsOn = CommandHelper.ToOnOffStatus(check);
                     }
@@ -373,7 +372,7 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetAlarm(cProgramData d)
             {
                 var check = this.Device.CheckForOnOff(d, ref this.status);
-                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.None)
                 {
                     this.Device.ViewActiveTrace.LimitLineController.HasAlarm = CommandHelper.ToOnOffStatus(check);
                 }
@@ -382,7 +381,7 @@ namespace ZENDARO.VnaApp.SCPI
             public void ApplyAlarm(cProgramData d)
             {
                 var check = this.Device.CheckForOnOff(d, ref this.status);
-                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.None)
                 {
                     this.Device.ViewActiveTrace.LimitLineController.HasAlarm = CommandHelper.ToOnOffStatus(check);
                 }
@@ -398,7 +397,7 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetShowMessage(cProgramData d)
             {
                 var check = this.Device.CheckForOnOff(d, ref this.status);
-                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.None)
                 {
                     this.Device.ViewActiveTrace.LimitLineController.ShowMessage = CommandHelper.ToOnOffStatus(check);
                 }
@@ -407,7 +406,7 @@ namespace ZENDARO.VnaApp.SCPI
             public void ApplyShowMessage(cProgramData d)
             {
                 var check = this.Device.CheckForOnOff(d, ref this.status);
-                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.None)
                 {
                     this.Device.ViewActiveTrace.LimitLineController.ShowMessage = CommandHelper.ToOnOffStatus(check);
                 }
@@ -454,7 +453,7 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetLimitValue(cProgramData d)
             {
                  var enteredTerminator = this.Device.CheckForScaleTerminator(d, ref this.status); 
-                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.None)
                 { 
                 /// Handle for Classic mode
                  if (this.isClassic)
@@ -498,7 +497,7 @@ namespace ZENDARO.VnaApp.SCPI
             public char[] QueryUpperOffset()
             {
                 this.Device.CheckTraceNumber(this.traceNum, ref this.status);
-                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.None)
                 {
                     var trace = this.Device.GetTrace(this.traceNum);
                     var offset = TmUtilities.MSKParse(((ILimitLineAdvanced)trace.LimitLineController).UpperLimitOffset, this.scaleTerminator);
@@ -511,12 +510,12 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetUpperOffset(cProgramData d)
             {
                 this.Device.CheckTraceNumber(this.traceNum, ref this.status);
-                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.None)
                 {
                     var trace = this.Device.GetTrace(this.traceNum);
                     var enteredTerminator = this.Device.CheckForScaleTerminatorVna(d, ref this.status);
 
-                    if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                    if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.None)
                     {
                         ((ILimitLineAdvanced)trace.LimitLineController).UpperLimitOffset = CommandHelper.ToViewString(d.DataString, enteredTerminator);
                     }
@@ -536,7 +535,7 @@ namespace ZENDARO.VnaApp.SCPI
             public char[] QueryLowerOffset()
             {
                 this.Device.CheckTraceNumber(this.traceNum, ref this.status);
-                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.None)
                 {
                     var trace = this.Device.GetTrace(this.traceNum);
                     var offset = TmUtilities.MSKParse(((ILimitLineAdvanced)trace.LimitLineController).LowerLimitOffset, this.scaleTerminator);
@@ -549,12 +548,12 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetLowerOffset(cProgramData d)
             {
                 this.Device.CheckTraceNumber(this.traceNum, ref this.status);
-                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.None)
                 {
                     var trace = this.Device.GetTrace(this.traceNum);
                     var enteredTerminator = this.Device.CheckForScaleTerminatorVna(d, ref this.status);
 
-                    if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError)
+                    if (this.status == CommonApp.SCPI.Parser.cParser.eStatus.None)
                     {
                         ((ILimitLineAdvanced)trace.LimitLineController).LowerLimitOffset = CommandHelper.ToViewString(d.DataString, enteredTerminator);
                     }
@@ -592,7 +591,7 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 var mode = this.Device.CheckForLimitMode(d, ref this.status[0]);
                 var viewLimitLine = this.Device.ViewActiveTrace.LimitLineController as ILimitLineAdvanced;
-                if (this.status[0] == CommonApp.SCPI.Parser.cParser.eStatus.SCPI_ParsedWOError && viewLimitLine != null)
+                if (this.status[0] == CommonApp.SCPI.Parser.cParser.eStatus.None && viewLimitLine != null)
                 {
                     this.Device.ViewActiveTrace.LimitLineController.LimitLineMode = mode;
                 }

@@ -55,12 +55,12 @@ namespace ZENDARO.VnaApp.SCPI
                 int segmentIndex = CommandHelper.ToInt(d.DataString, ref status);
                 // Accepts any index up to Segments.Count, which allows one past the last segment.
                 // Negative values are not rejected here.
-                if (status == cParser.eStatus.Success && segmentIndex < limitLine.Segments.Count + 1)
+                if (status == cParser.eStatus.None && segmentIndex < limitLine.Segments.Count + 1)
                 {
                     dict[traceNum] = segmentIndex;
                     return;
                 }
-                status = cParser.eStatus.CommandSpecific;
+                status = cParser.eStatus.ExecutionError;
             }
         }
 
@@ -114,7 +114,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // whose result never arrives within the wait, reports 255 rather than a stale code
                 // from an earlier self-test.
                 Device._errorDetected = 255u;
-                if (status == cParser.eStatus.Success)
+                if (status == cParser.eStatus.None)
                 {
                     // The result handler has to be attached before the test starts, or a result
                     // raised during the timed wait would be missed. A handler is added on every
@@ -148,7 +148,7 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetFreqRefDacValue(cProgramData d)
             {
                 Device.CheckForDataSuffix(d, ref status);
-                if (status == cParser.eStatus.Success)
+                if (status == cParser.eStatus.None)
                 {
                     // Convert.ToInt32 uses the current culture and throws on text that is not an
                     // integer. The suffix has already been checked above.
@@ -168,7 +168,7 @@ namespace ZENDARO.VnaApp.SCPI
 
             public char[] QueryTraceData()
             {
-                if (status != cParser.eStatus.Success)
+                if (status != cParser.eStatus.None)
                 {
                     return status.ToString().ToCharArray();
                 }
@@ -205,7 +205,7 @@ namespace ZENDARO.VnaApp.SCPI
             public char[] QueryGraphType()
             {
                 Device.CheckTraceNumber(traceNum, ref status);
-                if (status != cParser.eStatus.Success)
+                if (status != cParser.eStatus.None)
                 {
                     return status.ToString().ToCharArray();
                 }
@@ -216,7 +216,7 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetGraphType(cProgramData d)
             {
                 Device.CheckTraceNumber(traceNum, ref status);
-                if (status == cParser.eStatus.Success)
+                if (status == cParser.eStatus.None)
                 {
                     Device.GetTrace(traceNum).GraphType = CommandHelper.ToGraphType(d.DataString, ref status);
                 }
@@ -232,7 +232,7 @@ namespace ZENDARO.VnaApp.SCPI
             public char[] QuerySmoothingEnabled()
             {
                 Device.CheckTraceNumber(traceNum, ref status);
-                if (status != cParser.eStatus.Success)
+                if (status != cParser.eStatus.None)
                 {
                     return status.ToString().ToCharArray();
                 }
@@ -251,10 +251,10 @@ namespace ZENDARO.VnaApp.SCPI
                 // The value must parse as an integer and carry a percentage terminator. Otherwise
                 // no trace is changed.
                 int smoothingPoints = CommandHelper.ToInt(d.DataString, ref status);
-                if (status == cParser.eStatus.Success)
+                if (status == cParser.eStatus.None)
                 {
                     string terminator = Device.CheckForPercentageTerminator(d, ref status);
-                    if (status == cParser.eStatus.Success)
+                    if (status == cParser.eStatus.None)
                     {
                         // Applies to every live trace, not just displayed ones, and re-formats the
                         // same text for each trace.
@@ -276,7 +276,7 @@ namespace ZENDARO.VnaApp.SCPI
             public char[] QuerySmoothingPercentage()
             {
                 Device.CheckTraceNumber(traceNum, ref status);
-                if (status == cParser.eStatus.Success)
+                if (status == cParser.eStatus.None)
                 {
                     string strSmooth = Device.GetTrace(traceNum).SmoothingPercentage;
                     // The stored text includes its terminator. MSKParse strips the percentage
@@ -290,15 +290,15 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetSmoothingPercentage(cProgramData d)
             {
                 int smoothingPoints = CommandHelper.ToInt(d.DataString, ref status);
-                if (status == cParser.eStatus.Success)
+                if (status == cParser.eStatus.None)
                 {
                     string terminator = Device.CheckForPercentageTerminator(d, ref status);
-                    if (status == cParser.eStatus.Success)
+                    if (status == cParser.eStatus.None)
                     {
                         // The trace number is checked last, after value and terminator parsing, so
                         // a parsing error is reported before a bad trace number.
                         Device.CheckTraceNumber(traceNum, ref status);
-                        if (status == cParser.eStatus.Success)
+                        if (status == cParser.eStatus.None)
                         {
                             Device.GetTrace(traceNum).SmoothingPercentage = CommandHelper.ToViewString(smoothingPoints.ToString(), terminator);
                         }
@@ -340,7 +340,7 @@ namespace ZENDARO.VnaApp.SCPI
                     Device.RFCal.Measure(ZENDARO.Core.MTEnum.PortNumberEnum.None, VnaEnum.CalMeasurementType.Save);
                     return;
                 }
-                status = cParser.eStatus.CommandSpecific;
+                status = cParser.eStatus.ExecutionError;
             }
         }
 
@@ -359,7 +359,7 @@ namespace ZENDARO.VnaApp.SCPI
                     Device.RFCal.Measure(ZENDARO.Core.MTEnum.PortNumberEnum.None, VnaEnum.CalMeasurementType.Initialization);
                     return;
                 }
-                status = cParser.eStatus.CommandSpecific;
+                status = cParser.eStatus.ExecutionError;
             }
         }
 
@@ -378,7 +378,7 @@ namespace ZENDARO.VnaApp.SCPI
                     Device.RFCal.Measure(ZENDARO.Core.MTEnum.PortNumberEnum.None, VnaEnum.CalMeasurementType.InitialOpen);
                     return;
                 }
-                status = cParser.eStatus.CommandSpecific;
+                status = cParser.eStatus.ExecutionError;
             }
         }
 
@@ -410,12 +410,12 @@ namespace ZENDARO.VnaApp.SCPI
                     // The step is not available, so the flag is restored at once and the command
                     // is rejected with CommandSpecific.
                     Device.RFCal.IsThruUpdate = Device._savedThruUpdateStatus;
-                    status = cParser.eStatus.CommandSpecific;
+                    status = cParser.eStatus.ExecutionError;
                 }
 
                 // Also skips the measurement when status had already failed before this call, even
                 // if the thru step exists.
-                if (status == cParser.eStatus.Success)
+                if (status == cParser.eStatus.None)
                 {
                     // InitForRFCal runs before the status flag is set and Measure is called,
                     // matching the order used in RunCalStep.
@@ -433,9 +433,9 @@ namespace ZENDARO.VnaApp.SCPI
 
             public char[] QueryMeasurementDone()
             {
-                if (status != cParser.eStatus.Success)
+                if (status != cParser.eStatus.None)
                 {
-                    return cParser.eStatus.ActionNotExecuted.ToString().ToCharArray();
+                    return cParser.eStatus.ExecutionError.ToString().ToCharArray();
                 }
 
                 var key = VnaEnum.CalMeasurementType.ThruNormalization;
@@ -447,7 +447,7 @@ namespace ZENDARO.VnaApp.SCPI
                     bool isStatus = Device.RFCal.MeasurementsCompletedTable[key].Measurement[portNum].IsDone;
                     return Convert.ToInt32(isStatus).ToString().ToCharArray();
                 }
-                return cParser.eStatus.ActionNotExecuted.ToString().ToCharArray();
+                return cParser.eStatus.ExecutionError.ToString().ToCharArray();
             }
         }
 
@@ -467,7 +467,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // Int32.Parse throws on text that is not an integer rather than setting status, so
                 // bad input raises an exception instead of a parser error.
                 var portNum = Device.GetPortNumber(Int32.Parse(d.DataString), ref status);
-                if (status != cParser.eStatus.Success)
+                if (status != cParser.eStatus.None)
                 {
                     return;
                 }
@@ -488,10 +488,10 @@ namespace ZENDARO.VnaApp.SCPI
                         Device._portNum = portNum;
                         return;
                     }
-                    status = cParser.eStatus.CommandSpecific;
+                    status = cParser.eStatus.ExecutionError;
                     return;
                 }
-                status = cParser.eStatus.CommandSpecific;
+                status = cParser.eStatus.ExecutionError;
             }
         }
 
@@ -504,9 +504,9 @@ namespace ZENDARO.VnaApp.SCPI
 
             public char[] QueryCalStepDone()
             {
-                if (status != cParser.eStatus.Success)
+                if (status != cParser.eStatus.None)
                 {
-                    return cParser.eStatus.ActionNotExecuted.ToString().ToCharArray();
+                    return cParser.eStatus.ExecutionError.ToString().ToCharArray();
                 }
 
                 // A null table, an unknown step and an unknown port all give the same
@@ -519,9 +519,9 @@ namespace ZENDARO.VnaApp.SCPI
                         // The bool is returned as "1" or "0".
                         return Convert.ToInt32(checkStatus).ToString().ToCharArray();
                     }
-                    return cParser.eStatus.ActionNotExecuted.ToString().ToCharArray();
+                    return cParser.eStatus.ExecutionError.ToString().ToCharArray();
                 }
-                return cParser.eStatus.ActionNotExecuted.ToString().ToCharArray();
+                return cParser.eStatus.ExecutionError.ToString().ToCharArray();
             }
 
             public void SetCalStep(cProgramData d)
@@ -545,7 +545,7 @@ namespace ZENDARO.VnaApp.SCPI
 
             public char[] QueryCalStatus()
             {
-                if (status != cParser.eStatus.Success)
+                if (status != cParser.eStatus.None)
                 {
                     return status.ToString().ToCharArray();
                 }
@@ -565,7 +565,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // overall status flag.
                 VnaEnum.CalMeasurementType calStep = Device.GetCalMeasurementType(d.DataString, ref status, out isAllParamProcessed);
 
-                if (status == cParser.eStatus.Success)
+                if (status == cParser.eStatus.None)
                 {
                     if (isAllParamProcessed)
                     {
@@ -580,7 +580,7 @@ namespace ZENDARO.VnaApp.SCPI
                                 if (!Device.RFCal.MeasurementsCompletedTable.ContainsKey(calStep) ||
                                     !Device.RFCal.MeasurementsCompletedTable[calStep].Measurement.ContainsKey(ZENDARO.Core.MTEnum.PortNumberEnum.None))
                                 {
-                                    status = cParser.eStatus.CommandSpecific;
+                                    status = cParser.eStatus.ExecutionError;
                                 }
                                 else
                                 {
@@ -636,7 +636,7 @@ namespace ZENDARO.VnaApp.SCPI
                         Device.RFCal.FlexCal = CoreGuiEnum.OnOffStatus.On;
                         break;
                     default:
-                        status = cParser.eStatus.CommandSpecific;
+                        status = cParser.eStatus.ExecutionError;
                         break;
                 }
             }
@@ -650,7 +650,7 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetUserCalStatus(cProgramData d)
             {
                 bool onoff = Device.CheckForOnOff(d, ref status);
-                if (status == cParser.eStatus.Success)
+                if (status == cParser.eStatus.None)
                 {
                     Device.RFCal.UserCalStatus = CommandHelper.ToOnOffStatus(onoff);
                 }
@@ -659,7 +659,7 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetUserCalStatusAlternate(cProgramData d)
             {
                 bool onoff = Device.CheckForOnOff(d, ref status);
-                if (status == cParser.eStatus.Success)
+                if (status == cParser.eStatus.None)
                 {
                     Device.RFCal.UserCalStatus = CommandHelper.ToOnOffStatus(onoff);
                 }
@@ -678,7 +678,7 @@ namespace ZENDARO.VnaApp.SCPI
             public char[] QueryConnector()
             {
                 ZENDARO.Core.MTEnum.PortNumberEnum portNumEnum = Device.GetPortNumber(port, ref status);
-                if (status != cParser.eStatus.Success)
+                if (status != cParser.eStatus.None)
                 {
                     return string.Empty.ToCharArray();
                 }
@@ -689,7 +689,7 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetConnector2(cProgramData d)
             {
                 var portNumEnum = Device.GetPortNumber(port, ref status);
-                if (status != cParser.eStatus.Success)
+                if (status != cParser.eStatus.None)
                 {
                     return;
                 }
@@ -701,7 +701,7 @@ namespace ZENDARO.VnaApp.SCPI
             public void SetConnectorWithSuffix(cProgramData d)
             {
                 var portNumEnum = Device.GetPortNumber(port, ref status);
-                if (status != cParser.eStatus.Success)
+                if (status != cParser.eStatus.None)
                 {
                     return;
                 }
@@ -733,7 +733,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // A cal type without a short name replies "NONE" and also sets an error status.
                 if (!GuiEnum.CalTypeNamesShortForm.ContainsKey(Device.RFCal.CalType))
                 {
-                    status = cParser.eStatus.ErrorNumberParameter;
+                    status = cParser.eStatus.CommandError;
                     return "NONE".ToCharArray();
                 }
                 return GuiEnum.CalTypeNamesShortForm[Device.RFCal.CalType].ToCharArray();
@@ -809,7 +809,7 @@ namespace ZENDARO.VnaApp.SCPI
             public char[] QueryCalKitName()
             {
                 ZENDARO.Core.MTEnum.PortNumberEnum portNumEnum = Device.GetPortNumber(port, ref status);
-                if (status != cParser.eStatus.Success)
+                if (status != cParser.eStatus.None)
                 {
                     return string.Empty.ToCharArray();
                 }
@@ -824,7 +824,7 @@ namespace ZENDARO.VnaApp.SCPI
                 VnaEnum.ConnectorSex sex = default(VnaEnum.ConnectorSex);
 
                 var portNumEnum = Device.GetPortNumber(port, ref status);
-                if (status != cParser.eStatus.Success)
+                if (status != cParser.eStatus.None)
                 {
                     return;
                 }
@@ -833,7 +833,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // text is parsed.
                 if (!Device.RFCal.PortConnectors.ContainsKey(portNumEnum))
                 {
-                    status = cParser.eStatus.CommandSpecific;
+                    status = cParser.eStatus.ExecutionError;
                     return;
                 }
 
@@ -848,7 +848,7 @@ namespace ZENDARO.VnaApp.SCPI
                 }
                 catch (ArgumentException)
                 {
-                    status = cParser.eStatus.CommandSpecific;
+                    status = cParser.eStatus.ExecutionError;
                     return;
                 }
 
@@ -858,7 +858,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // nothing is changed.
                 if (!kits.Contains(calKitId))
                 {
-                    status = cParser.eStatus.CommandSpecific;
+                    status = cParser.eStatus.ExecutionError;
                     return;
                 }
 
@@ -950,13 +950,13 @@ namespace ZENDARO.VnaApp.SCPI
                     else
                     {
                         // error
-                        status = cParser.eStatus.CommandSpecific;
+                        status = cParser.eStatus.ExecutionError;
                     }
                 }
                 else
                 {
                     // error
-                    status = cParser.eStatus.CommandSpecific;
+                    status = cParser.eStatus.ExecutionError;
                 }
                 return outValue.ToCharArray();
             }
@@ -978,7 +978,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // Rejects a set when no parameter name was validated first.
                 if (String.IsNullOrEmpty(paramName))
                 {
-                    status = cParser.eStatus.CommandSpecific;
+                    status = cParser.eStatus.ExecutionError;
                     return;
                 }
                 // Parameter is valid - set the other members

@@ -8,9 +8,7 @@ using ZENDARO.CommonApp.SCPI.Parser;
 using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Configurable;
-using ZENDARO.Core.Utilities;
 using ZENDARO.Core.View;
-using ZENDARO.VnaApp.SCPI.VnaCommandSet;
 using ZENDARO.VnaGui.View;
 using static ZENDARO.VnaGui.View.GuiEnum;
 using static ZENDARO.CommonApp.SCPI.Parser.cParser;
@@ -19,17 +17,17 @@ using static ZENDARO.CommonApp.SCPI.Parser.cParser;
 
 namespace ZENDARO.VnaApp.SCPI
 {
-    public partial class cVnaDeviceFunctions : cScpi
+    public partial class cVnaDeviceFunctions
     {
         #region HIGH/LOW IF SWEEP RESOLUTION MODE
 
         public void SweepResolutionModeProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             // Assigned even when parsing fails, so the mode may change to whatever
             // CheckForHighLowInput returns on error.
             ViewSweep.IsHighResolutionMode = CheckForHighLowInput(d.DataString, ref status);
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -41,9 +39,9 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void IFBWScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             String ifbw = CheckForFreqTerminator(d, ref status);
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 // MSKParse converts the number and its unit into a base-unit double before it is
                 // compared with the enum values.
@@ -68,7 +66,7 @@ namespace ZENDARO.VnaApp.SCPI
                 ViewSweep.IFBW = TmUtilities.Format(res, freqTerminator);
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -80,15 +78,15 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void SweepTypeProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             SweepType sweepType = CheckForSweepType(d, ref status);
 
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 ViewSweep.SweepType = sweepType;
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -100,16 +98,16 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void PointsProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
 
             int res = CommandHelper.ToInt(d.DataString.ToString(), ref status);
 
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 VnaView.Sweep.DataPoints = res;
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -121,17 +119,17 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void StartDistanceProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             // CheckForDistUnit returns the distance string including its unit, and that string is
             // stored as is.
             String unit = CheckForDistUnit(d, ref status);
 
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 ViewDist.StartDistance = unit;
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -139,15 +137,15 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void StopDistanceProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             String unit = CheckForDistUnit(d, ref status);
 
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 ViewDist.StopDistance = unit;
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -155,15 +153,15 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void TDWindowTypeProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             TDWindowType windowType = CheckForWindowType(d, ref status);
 
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 ViewDist.WindowType = windowType;
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -171,15 +169,15 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void DistLossMediaProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             String dist = CheckForDistLossUnit(d, ref status);
 
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 ViewDist.CableLoss = dist;
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -187,15 +185,15 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void DistLineLossMediaProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             String dist = CheckForDistLossUnit(d, ref status);
 
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 ViewDist.CableLoss = dist;
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -203,15 +201,15 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void CutoffFrequencyProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             String freq = CheckForFreqTerminator(d, ref status);
 
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 ViewDist.CutoffFrequency = CommandHelper.ToViewString(d.DataString, freq);
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -219,15 +217,15 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void DistWaveguideLossProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             String dist = CheckForDistLossUnit(d, ref status);
 
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 ViewDist.WaveguideLoss = dist;
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -235,12 +233,12 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void LineTypeProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
 
             //Gets the line type
             ViewDist.DutLineType = CommandHelper.ToLineType(d.DataString, ref status);
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(d.ToString(), status);
 
             _msgDisplay.DisplayCommandInMessageLog(d.ToString());
@@ -248,12 +246,12 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void DistanceUnitProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
 
             //Gets the distance measurement unit
             ViewDist.DistanceUnit = CommandHelper.ToDistanceUnit(d.DataString, ref status);
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(d.ToString(), status);
 
             _msgDisplay.DisplayCommandInMessageLog(d.ToString());
@@ -265,14 +263,14 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void StartFrequencyScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             String freq = CheckForFreqTerminator(d, ref status);
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 ViewFreq.StartFrequency = CommandHelper.ToViewString(d.DataString, freq);
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -280,14 +278,14 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void StopFrequencyScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             String freq = CheckForFreqTerminator(d, ref status);
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 ViewFreq.StopFrequency = CommandHelper.ToViewString(d.DataString, freq);
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -295,14 +293,14 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void CenterFrequencyScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             String freq = CheckForFreqTerminator(d, ref status);
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 ViewFreq.CenterFrequency = CommandHelper.ToViewString(d.DataString, freq);
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -310,14 +308,14 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void SpanFrequencyScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             String freq = CheckForFreqTerminator(d, ref status);
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 ViewFreq.SpanFrequency = CommandHelper.ToViewString(d.DataString, freq);
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -329,7 +327,7 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void CableSelectScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
 
             // Any string that contains "NONE" selects index 0, the no-cable entry.
             if (d.DataString.Contains("NONE"))
@@ -341,7 +339,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // "NONE" cannot select index 0.
                 if (retval == 0)
                 {
-                    status = eStatus.DataOutOfRangeError;    // Write the new scpi data status
+                    status = eStatus.ExecutionError;    // Write the new scpi data status
                 }
                 else
                 {
@@ -349,7 +347,7 @@ namespace ZENDARO.VnaApp.SCPI
                 }
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -364,15 +362,15 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void SetAverageFactor(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
 
             Int32 averagingFactor = CommandHelper.ToInt(d.DataString, ref status);
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 ViewSweep.SweepAveraging = averagingFactor;
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -384,23 +382,23 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void LoadCharacterizationFromFileScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             // Only the data value "1" is accepted here; any other value is reported as out of
             // range before the file name is checked.
             if (d.DataString != "1")
             {
-                status = eStatus.DataOutOfRangeError;
+                status = eStatus.ExecutionError;
             }
             else
             {
                 String file = CheckFileName(d, ref status);
-                if (status == eStatus.OK)
+                if (status == eStatus.None)
                 {
                     InstaCalVerification.LoadCharacterizationFileToEEPROM(file);
                 }
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -412,23 +410,23 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void LoadCableListFromFileScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
 
             // Same rule as the characterization load: the data must be exactly "1".
             if (d.DataString != "1")
             {
-                status = eStatus.DataOutOfRangeError;
+                status = eStatus.ExecutionError;
             }
             else
             {
                 String file = CheckFileName(d, ref status);
-                if (status == eStatus.OK)
+                if (status == eStatus.None)
                 {
                     CableList.Instance.LoadCableList(file);
                 }
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -440,23 +438,23 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void LoadWaveguideListFromFileScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
 
             // Same rule as the other list loads: the data must be exactly "1".
             if (d.DataString != "1")
             {
-                status = eStatus.DataOutOfRangeError;
+                status = eStatus.ExecutionError;
             }
             else
             {
                 String file = CheckFileName(d, ref status);
-                if (status == eStatus.OK)
+                if (status == eStatus.None)
                 {
                     WaveguideList.Instance.LoadWaveguideList(file);
                 }
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -471,7 +469,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void SingleDualDisplayFormatScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
 
             switch (d.DataString.ToUpper())
             {
@@ -484,11 +482,11 @@ namespace ZENDARO.VnaApp.SCPI
                     VnaView.LiveTraces.DisplayFormat = DisplayFormat.CHANNEL_1_AND_2;
                     break;
                 default:
-                    status = eStatus.DataOutOfRangeError;
+                    status = eStatus.ExecutionError;
                     break;
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -499,7 +497,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void TraceTypeScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
 
             TraceTypeEnum tt = CommandHelper.ToTraceType(d.DataString, ref status);
 
@@ -509,15 +507,15 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 if (tt == TraceTypeEnum.IMPEDANCE)
                 {
-                    status = eStatus.DataOutOfRangeError; // Write the new scpi data status
+                    status = eStatus.ExecutionError; // Write the new scpi data status
                 }
             }
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 ViewActiveTrace.TraceType = tt;      // Write the new trace type
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -525,10 +523,10 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void TraceData(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             ITrace trace = null;
             int num = CheckTraceNumber(d.DataString, ref status);
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 // Trace numbers above the count of displayed traces give no trace, and the
                 // response is then empty.
@@ -561,20 +559,20 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void NumOfDisplayTracesScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             // int.Parse throws on text that is not a number. Only 1 to 4 display traces are
             // accepted.
             int num = int.Parse(d.DataString);
             if (num < 1 || num > 4)
             {
-                status = eStatus.DataOutOfRangeError;
+                status = eStatus.ExecutionError;
             }
             else
             {
                 VnaView.LiveTraces.NumOfDisplayTraces = num;
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -585,17 +583,17 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void SelectedTraceScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
 
             int selectedTrace = CheckTraceNumber(d.DataString, ref status);
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 // Trace numbers start at 1 on the command line but at 0 in TraceEnum, so 1 maps to
                 // the first enum value.
                 VnaView.LiveTraces.ActiveTraceNumber = (VnaEnum.TraceEnum)(selectedTrace - 1);
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -606,13 +604,13 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void TraceSweepDomainProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
 
             // Get the sweep number
             var traceNum = CheckTraceNumber(d.DataString, ref status);
 
             // If the trace is OK to use
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 // An invalid trace number answers with the status name instead of the domain.
                 _package.Response = CommandHelper.ToQueryForm(this.GetTrace(traceNum).SweepDomain);
@@ -630,7 +628,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void TraceSweepDomainQueryProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
 
             // Get the sweep number
             var traceNum = CheckTraceNumber(d.DataString, ref status);
@@ -640,12 +638,12 @@ namespace ZENDARO.VnaApp.SCPI
             VnaEnum.SweepDomainEnum sweepDomainEnum = CommandHelper.ToSweepDomain(d.DataString, ref status);
 
             // If the trace is OK to use, assign the sweep domain enum value to the sweep domain property of the trace.
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 this.GetTrace(traceNum).SweepDomain = sweepDomainEnum;
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -656,13 +654,13 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void TraceResponseTypeProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
 
             // Get the trace number
             var traceNum = CheckTraceNumber(d.DataString, ref status);
 
             // If the trace is OK to use
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 _package.Response = CommandHelper.ToQueryForm(this.GetTrace(traceNum).ResponseType);
             }
@@ -679,20 +677,20 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void TraceResponseTypeProcQuery(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
 
             // Get the trace number
             var traceNum = CheckTraceNumber(d.DataString, ref status);
 
             // If the trace is OK to use, assign the response type enum value to the response type property of the trace.
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 // A response-type parse error is set only after the trace number passed. The
                 // property is assigned even when the parse fails.
                 this.GetTrace(traceNum).ResponseType = CommandHelper.ToResponseType(d.DataString, ref status);
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -703,17 +701,17 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void ActiveTraceScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
 
             int traceNum = CheckTraceIndex(d.DataString, ref status);
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 // CheckTraceIndex already returns a 0-based index, so no offset is subtracted
                 // here, unlike in SelectedTraceScpiProc.
                 VnaView.LiveTraces.ActiveTraceNumber = (VnaEnum.TraceEnum)traceNum;
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -724,16 +722,16 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void RawTraceDataScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
 
             int traceNum = CheckTraceNumber(d.DataString, ref status);
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 // The trace number is 1-based and is converted to the 0-based TraceEnum.
                 VnaView.LiveTraces.ActiveTraceNumber = (VnaEnum.TraceEnum)(traceNum - 1);
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -748,15 +746,15 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void SetRefPlaneExtensionInDistanceScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             // The port number is read from the whole data string, so int.Parse throws unless the
             // data is plain digits.
             var refPortNumber = int.Parse(d.DataString);
             var portNum = GetPortNumber(refPortNumber, ref status);
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 var unit = CheckForDistUnit(d, ref status);
-                if (status == eStatus.OK)
+                if (status == eStatus.None)
                 {
                     // Setting a distance switches the reference extension mode from time to
                     // distance.
@@ -765,7 +763,7 @@ namespace ZENDARO.VnaApp.SCPI
                 }
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -776,10 +774,10 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void GetRefPlaneExtensionInDistanceScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             var refPortNumber = int.Parse(d.DataString);
             var portNum = GetPortNumber(refPortNumber, ref status);
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 _package.Response = TmUtilities.MKSParseWithAppropDecimalAndTerminator(ReferencePlaneView.ReferencePorts[(int)portNum].Distance).ToCharArray();;
                 // Logs the raw stored distance plus the current distance unit, while the response
@@ -798,13 +796,13 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void SetRefPlaneExtensionInTimeScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             var refPortNumber = int.Parse(d.DataString);
             var portNum = GetPortNumber(refPortNumber, ref status);
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 string time = CheckForTimeTerminator(d, ref status);
-                if (status == eStatus.OK)
+                if (status == eStatus.None)
                 {
                     // Setting a time switches the reference extension mode from distance to time.
                     ReferencePlaneView.IsRefExtensionInTime = true;
@@ -812,7 +810,7 @@ namespace ZENDARO.VnaApp.SCPI
                 }
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -823,10 +821,10 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void GetRefPlaneExtensionInTimeScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             var refPortNumber = int.Parse(d.DataString);
             var portNumber = GetPortNumber(refPortNumber, ref status);
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 _package.Response = TmUtilities.MKSParseWithAppropDecimalAndTerminator(
                                         ReferencePlaneView.ReferencePorts[(int)portNumber].Time).ToCharArray(); ;
@@ -846,19 +844,19 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void SetRefPlaneExtensionLossScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             var refPortNumber = int.Parse(d.DataString);
             var portNum = GetPortNumber(refPortNumber, ref status);
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 string power = CheckForPowerTerminator(d, ref status);
-                if (status == eStatus.OK)
+                if (status == eStatus.None)
                 {
                     ReferencePlaneView.ReferencePorts[(int)portNum].Loss = CommandHelper.ToViewString(d.DataString, power);
                 }
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -869,10 +867,10 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void GetRefPlaneExtensionLossScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             var refPortNumber = int.Parse(d.DataString);
             var portNum = GetPortNumber(refPortNumber, ref status);
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
             {
                 _package.Response = (status.ToString().ToCharArray());
                 return;
@@ -890,7 +888,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void DoAutoRefPlaneExtCalScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
 
             int traceNum = int.Parse(d.DataString);
 
@@ -898,14 +896,14 @@ namespace ZENDARO.VnaApp.SCPI
             // The 1-based number is converted to a 0-based index for Select.
             if (traceNum > VnaView.LiveTraces.NumOfDisplayTraces || traceNum < VnaConfigurable.MinNumTraces)
             {
-                status = eStatus.DataOutOfRangeError;
+                status = eStatus.ExecutionError;
             }
             else
             {
                 ReferencePlaneView.AutoRefPlaneExtension(VnaView.LiveTraces.Traces.Select(traceNum - 1));
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -917,12 +915,12 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void SourcePowerScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             // The power level is assigned before status is checked, so a parse error still writes
             // the returned value.
             ViewSweep.SourcePower = CommandHelper.ToPowerLevel(d.DataString, ref status);
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -934,17 +932,17 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void StartTimeScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             // Despite its name, this holds the time terminator that CheckForTimeTerminator found,
             // and it is used to build the view string.
             var FrequencyIndex = CheckForTimeTerminator(d, ref status);
 
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 ViewDist.StartTime = CommandHelper.ToViewString(d.DataString, FrequencyIndex);
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -953,9 +951,9 @@ namespace ZENDARO.VnaApp.SCPI
         public void GetStartTimeProc(cProgramData d)
         {
             // status is never changed here, so the response is always the formatted start time.
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             //Gets the start time 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _package.Response = (status.ToString().ToCharArray());
             else
             {
@@ -974,9 +972,9 @@ namespace ZENDARO.VnaApp.SCPI
         public void GetStopTimeProc(cProgramData d)
         {
             // status is never changed here, so the response is always the formatted stop time.
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             //Gets the stop time 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _package.Response = (status.ToString().ToCharArray());
             else
             {
@@ -1037,7 +1035,7 @@ namespace ZENDARO.VnaApp.SCPI
         #region FACTORY CALIBRATION
         public void RfPortCalibrationStatusScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             // Only 1 (on) and 0 (off) are accepted. Text that is not a number throws in
             // Int32.Parse before the range check is reached.
             switch (Int32.Parse(d.DataString))
@@ -1049,11 +1047,11 @@ namespace ZENDARO.VnaApp.SCPI
                     VnaView.RFCal.ReadyCalStatus = CoreGuiEnum.OnOffStatus.OFF;
                     break;
                 default:
-                    status = eStatus.DataOutOfRangeError;
+                    status = eStatus.ExecutionError;
                     break;
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -1061,17 +1059,17 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void RfPortCalibrationScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
 
             // Port numbers are checked by GetPortNumber before calibration starts on that port.
             var portNo = GetPortNumber(int.Parse(d.DataString), ref status);
 
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 ViewDiagnostics.PowerCal.StartCalibration(portNo);
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -1082,15 +1080,15 @@ namespace ZENDARO.VnaApp.SCPI
         #region FACTORY CAL FREQ SWEEP
         public void FrequencySweepStatusScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             bool res = CheckForOnOff(d, ref status);
 
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 ViewDiagnostics.FactoryFreqSweepEnabled = res;
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -1098,15 +1096,15 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void DiscreteFreqSweepStatusScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             bool res = CheckForOnOff(d, ref status);
 
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 ViewDiagnostics.FactoryFreqSweepEnabled = res;
             }
 
-            if (status != eStatus.OK)
+            if (status != eStatus.None)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -1123,10 +1121,10 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void Set_SensEnhDiscreteFreqSweepDataScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.OK;
+            eStatus status = eStatus.None;
             bool currectDiscreetSweepState = CheckForOnOff(d, ref status);
 
-            if (status == eStatus.OK)
+            if (status == eStatus.None)
             {
                 // The state is only stored here. It takes effect on the next non-empty discrete
                 // frequency list.

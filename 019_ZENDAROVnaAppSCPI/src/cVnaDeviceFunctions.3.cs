@@ -6,7 +6,6 @@ using ZENDARO.VnaApp.SCPI;
 using ZENDARO.VnaGui.View;
 using ZENDARO.Common;
 using ZENDARO.Common.Utilities;
-using ZENDARO.CommonApp.Tm;
 
 //---------
 //
@@ -29,14 +28,14 @@ namespace ZENDARO.VnaApp.SCPI
 			// Reads or sets the X value where the active segment of the upper or lower limit line
 			// starts. A failed trace or segment check ends with EXECUTION_ERROR before any handler
 			// is built.
-			cParser.eStatus parserStatus = cParser.eStatus.NO_ERROR;
+			cParser.eStatus parserStatus = cParser.eStatus.None;
             // A command without a numeric suffix acts on trace 1, so ":CALCulate:LIMit..." and
             // ":CALCulate1:LIMit..." address the same trace.
             int traceNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
             CheckTraceNumber(traceNum, ref parserStatus);
-            if (parserStatus != cParser.eStatus.NO_ERROR)
+            if (parserStatus != cParser.eStatus.None)
             {
-                return cParser.eStatus.EXECUTION_ERROR;
+                return cParser.eStatus.ExecutionError;
             }
 			ITrace trace = GetTrace(traceNum);
             ILimitLineController limitController = trace.LimitLineController;
@@ -45,9 +44,9 @@ namespace ZENDARO.VnaApp.SCPI
             // cannot miss. The returned index is only used once parserStatus shows the segment
             // number passed the check.
             int limitIndex = CheckActiveSegmentNumber(traceNum, segDict[traceNum], type, ref parserStatus);
-            if (parserStatus != cParser.eStatus.NO_ERROR)
+            if (parserStatus != cParser.eStatus.None)
             {
-                return cParser.eStatus.EXECUTION_ERROR;
+                return cParser.eStatus.ExecutionError;
             }
 
 			CommandWithParam commandWithParam = new CommandWithParam();
@@ -69,7 +68,7 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>() 
 						{  
-							{cProgramData.eType.NUMBER,
+							{cProgramData.eType.DecimalNumeric,
 								new TypeHandler()
 								{ImportDelegate = delegate(cProgramData d) 
 								                  	{
@@ -107,20 +106,20 @@ namespace ZENDARO.VnaApp.SCPI
 		/// </summary>
 		private cParser.eStatus CALCulateLIMitSEGMentSTOPX(cProgramMessageUnit messageUnit, VnaEnum.LimitTestType type)
 		{
-			cParser.eStatus parserStatus = cParser.eStatus.NO_ERROR;
+			cParser.eStatus parserStatus = cParser.eStatus.None;
             int traceNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
             CheckTraceNumber(traceNum, ref parserStatus);
-            if (parserStatus != cParser.eStatus.NO_ERROR)
+            if (parserStatus != cParser.eStatus.None)
             {
-                return cParser.eStatus.EXECUTION_ERROR;
+                return cParser.eStatus.ExecutionError;
             }
             ITrace trace = GetTrace(traceNum);
             ILimitLineController limitController = trace.LimitLineController;
             Dictionary<int, int> segDict = type == VnaEnum.LimitTestType.Upper ? GetUpperActiveSegmentIndexDict(traceNum) : GetLowerActiveSegmentIndexDict(traceNum);
             int limitIndex = CheckActiveSegmentNumber(traceNum, segDict[traceNum], type, ref parserStatus);
-            if (parserStatus != cParser.eStatus.NO_ERROR)
+            if (parserStatus != cParser.eStatus.None)
             {
-                return cParser.eStatus.EXECUTION_ERROR;
+                return cParser.eStatus.ExecutionError;
             }
 
 			CommandWithParam commandWithParam = new CommandWithParam();
@@ -139,7 +138,7 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>() 
 						{  
-							{cProgramData.eType.NUMBER,
+							{cProgramData.eType.DecimalNumeric,
 								new TypeHandler()
 								{ImportDelegate = delegate(cProgramData d) 
 								                  	{
@@ -232,17 +231,17 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         private cParser.eStatus CALCulateLIMitSEGMentADD(cProgramMessageUnit messageUnit, VnaEnum.LimitTestType type)
         {
-            cParser.eStatus parserStatus = cParser.eStatus.NO_ERROR;
+            cParser.eStatus parserStatus = cParser.eStatus.None;
             int traceNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
             CheckTraceNumber(traceNum, ref parserStatus);
-            if (parserStatus != cParser.eStatus.NO_ERROR)
+            if (parserStatus != cParser.eStatus.None)
             {
-                return cParser.eStatus.EXECUTION_ERROR;
+                return cParser.eStatus.ExecutionError;
             }
             ITrace trace = GetTrace(traceNum);
             if (IsCircularGraphType(trace))
             {
-                parserStatus = cParser.eStatus.EXECUTION_ERROR;
+                parserStatus = cParser.eStatus.ExecutionError;
                 return parserStatus;
             }
             ILimitLineController limitController = trace.LimitLineController;
@@ -261,7 +260,7 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>() 
 						{  
-							{cProgramData.eType.NUMBER,
+							{cProgramData.eType.DecimalNumeric,
 								new TypeHandler()
 								{ImportDelegate = delegate(cProgramData d) 
 								                  	{
@@ -275,7 +274,7 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>() 
 						{  
-							{cProgramData.eType.NUMBER,
+							{cProgramData.eType.DecimalNumeric,
 								new TypeHandler()
 								{ImportDelegate = delegate(cProgramData d) 
 								                  	{
@@ -289,7 +288,7 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>() 
 						{  
-							{cProgramData.eType.NUMBER,
+							{cProgramData.eType.DecimalNumeric,
 								new TypeHandler()
 								{ImportDelegate = delegate(cProgramData d) 
 								                  	{
@@ -306,7 +305,7 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>() 
 						{  
-							{cProgramData.eType.NUMBER,
+							{cProgramData.eType.DecimalNumeric,
 								new TypeHandler()
 								{ImportDelegate = delegate(cProgramData d) 
 								                  	{
@@ -333,25 +332,25 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         private cParser.eStatus CALCulateLIMitSEGMentEDIT(cProgramMessageUnit messageUnit, VnaEnum.LimitTestType type)
         {
-            cParser.eStatus parserStatus = cParser.eStatus.NO_ERROR;
+            cParser.eStatus parserStatus = cParser.eStatus.None;
             int traceNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
             CheckTraceNumber(traceNum, ref parserStatus);
-            if (parserStatus != cParser.eStatus.NO_ERROR)
+            if (parserStatus != cParser.eStatus.None)
             {
-                return cParser.eStatus.EXECUTION_ERROR;
+                return cParser.eStatus.ExecutionError;
             }
             ITrace trace = GetTrace(traceNum);
             if (IsCircularGraphType(trace))
             {
-                parserStatus = cParser.eStatus.EXECUTION_ERROR;
+                parserStatus = cParser.eStatus.ExecutionError;
                 return parserStatus;
             }
             ILimitLineController limitController = trace.LimitLineController;
             Dictionary<int, int> segDict = type == VnaEnum.LimitTestType.Upper ? GetUpperActiveSegmentIndexDict(traceNum) : GetLowerActiveSegmentIndexDict(traceNum);
             int limitIndex = CheckActiveSegmentNumber(traceNum, segDict[traceNum], type, ref parserStatus);
-            if (parserStatus != cParser.eStatus.NO_ERROR)
+            if (parserStatus != cParser.eStatus.None)
             {
-                return cParser.eStatus.EXECUTION_ERROR;
+                return cParser.eStatus.ExecutionError;
             }
             Terminator.TerminatorType xTerminatorType = limitController.XTerminatorType;
             Terminator.TerminatorType yTerminatorType = limitController.YTerminatorType;
@@ -369,7 +368,7 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>() 
 						{  
-							{cProgramData.eType.NUMBER,
+							{cProgramData.eType.DecimalNumeric,
 								new TypeHandler()
 								{ImportDelegate = delegate(cProgramData d) 
 								                  	{
@@ -383,7 +382,7 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>() 
 						{  
-							{cProgramData.eType.NUMBER,
+							{cProgramData.eType.DecimalNumeric,
 								new TypeHandler()
 								{ImportDelegate = delegate(cProgramData d) 
 								                  	{
@@ -397,7 +396,7 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>() 
 						{  
-							{cProgramData.eType.NUMBER,
+							{cProgramData.eType.DecimalNumeric,
 								new TypeHandler()
 								{ImportDelegate = delegate(cProgramData d) 
 								                  	{
@@ -411,7 +410,7 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>() 
 						{  
-							{cProgramData.eType.NUMBER,
+							{cProgramData.eType.DecimalNumeric,
 								new TypeHandler()
 								{ImportDelegate = delegate(cProgramData d) 
 								                  	{

@@ -3,9 +3,7 @@ using System.Linq;
 
 using ZENDARO.SCPI.Handler.Aspects;
 using ZENDARO.CommonApp.SCPI.Parser;
-using ZENDARO.SCPI.VnaCommands;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaApp.Measure;
 
 
 
@@ -35,7 +33,7 @@ namespace ZENDARO.VnaApp.SCPI
             // The terminator found here is also passed to ToViewString, so the stored stop time
             // keeps the unit the caller used.
             string searchWord = CheckForTimeTerminator(d, out status);
-            if (status == cParser.eStatus.eOKAY) 
+            if (status == cParser.eStatus.None) 
             {
                 ViewDist.StopTime = CommandHelper.ToViewString(d.DataString, searchWord);
             }
@@ -47,7 +45,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus status;
             int traceNum = ToTraceNumber(d, 2, out status);
-            if (status != cParser.eStatus.eOKAY)
+            if (status != cParser.eStatus.None)
             {
                 // Query errors are returned as the status enum's name, so a caller gets text like
                 // ePARAMETER_ERROR in place of data.
@@ -56,7 +54,7 @@ namespace ZENDARO.VnaApp.SCPI
 
             // A bad trace number is sent back as the status name instead of a value.
             CheckTraceNumber( traceNum, out status);
-            if(status == cParser.eStatus.eOKAY) 
+            if(status == cParser.eStatus.None) 
             {
                 return CommandHelper.ToQueryForm(GetTrace(traceNum).TimeDomainTraceSetup.ResponseType);
             }
@@ -69,7 +67,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus status;
             int traceNum = ToTraceNumber(d, 2, out status);
-            if (status != cParser.eStatus.eOKAY)
+            if (status != cParser.eStatus.None)
             {
                 return;
             }
@@ -78,7 +76,7 @@ namespace ZENDARO.VnaApp.SCPI
             // trace number is caught only by whatever GetTrace does with it.
             CheckTraceNumber(traceNum, out status);
             VnaEnum.TDResponseType bpType = CommandHelper.ToBandPassResponseType(d.DataString, out status);
-            if (status == cParser.eStatus.eOKAY)
+            if (status == cParser.eStatus.None)
             {
                 GetTrace(traceNum).TimeDomainTraceSetup.ResponseType = bpType;
             }
@@ -90,13 +88,13 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus status;
             int traceNum = ToTraceNumber(d, 2, out status);
-            if (status != cParser.eStatus.eOKAY)
+            if (status != cParser.eStatus.None)
             {
                 return status.ToString().ToCharArray();
             }
 
             CheckTraceNumber(traceNum, out status);
-            if (status == cParser.eStatus.eOKAY)
+            if (status == cParser.eStatus.None)
             {
                 return CommandHelper.ToQueryForm(GetTrace(traceNum).TimeDomainTraceSetup.ResponseType);
             }
@@ -109,7 +107,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus status;
             int traceNum = ToTraceNumber(d, 2, out status);
-            if (status != cParser.eStatus.eOKAY)
+            if (status != cParser.eStatus.None)
             {
                 return;
             }
@@ -118,7 +116,7 @@ namespace ZENDARO.VnaApp.SCPI
             // before it is checked.
             CheckTraceNumber(traceNum, out status);
             VnaEnum.TDResponseType bpType = CommandHelper.ToLowPassResponseType(d.DataString, out status);
-            if (status == cParser.eStatus.eOKAY)
+            if (status == cParser.eStatus.None)
             {
                 GetTrace(traceNum).TimeDomainTraceSetup.ResponseType = bpType;
             }
@@ -136,7 +134,7 @@ namespace ZENDARO.VnaApp.SCPI
             // This handler parses the trace number with argument 2, while TimeDomain_Zoom_STAT__
             // below uses 1 under the same rule text. The two differ only in that argument.
             int traceNum = ToTraceNumber(d, 2, out pStat);
-            if (pStat == cParser.eStatus.eOKAY)
+            if (pStat == cParser.eStatus.None)
             {
                 ZENDARO.VnaGui.View.SettingsGui.Trace traceSt =
                     GetTrace(traceNum);
@@ -152,7 +150,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus pStat;
             int traceNum = ToTraceNumber(d, 2, out pStat);
-            if (pStat != cParser.eStatus.eOKAY)
+            if (pStat != cParser.eStatus.None)
             {
                 return;
             }
@@ -160,7 +158,7 @@ namespace ZENDARO.VnaApp.SCPI
             // The trace number is parsed first so that a bad trace stops the command before the
             // ON/OFF argument is read.
             bool isZoomOn = CheckForOnOff(d, out pStat);
-            if (pStat == cParser.eStatus.eOKAY)
+            if (pStat == cParser.eStatus.None)
             {
                 GetTrace(traceNum).TimeDomainTraceSetup.IsZoomStateOn = isZoomOn;
             }
@@ -174,7 +172,7 @@ namespace ZENDARO.VnaApp.SCPI
             // Same query as the 2-argument variant above, but it parses the trace number with
             // argument 1. There is no CheckTraceNumber step on this path.
             int traceNum = ToTraceNumber(d, 1, out pStat);
-            if (pStat == cParser.eStatus.eOKAY)
+            if (pStat == cParser.eStatus.None)
             {
                 ZENDARO.VnaGui.View.SettingsGui.Trace traceSt =
                     GetTrace(traceNum);
@@ -190,13 +188,13 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus pStat;
             int traceNum = ToTraceNumber(d, 1, out pStat);
-            if (pStat != cParser.eStatus.eOKAY)
+            if (pStat != cParser.eStatus.None)
             {
                 return;
             }
 
             bool isZoomOn = CheckForOnOff(d, out pStat);
-            if (pStat == cParser.eStatus.eOKAY)
+            if (pStat == cParser.eStatus.None)
             {
                 GetTrace(traceNum).TimeDomainTraceSetup.IsZoomStateOn = isZoomOn;
             }
@@ -216,7 +214,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus pStatus;
             int resValue = CommandHelper.ToInt( d.DataString, out pStatus );
-            if( pStatus != cParser.eStatus.eOKAY )
+            if( pStatus != cParser.eStatus.None )
             {
                 return;
             }
@@ -227,7 +225,7 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 // The status is a local, so this error is not reported to the caller; the call
                 // simply leaves the resolution unchanged.
-                pStatus = cParser.eStatus.ePARAMETER_ERROR;
+                pStatus = cParser.eStatus.ExecutionError;
                 return;
             }
 
@@ -250,7 +248,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus pStat;
             bool isOn = CheckForOnOff( d, out pStat );
-            if( pStat == cParser.eStatus.eOKAY )
+            if( pStat == cParser.eStatus.None )
             {
                 TimeDomainView.AutoOn = isOn;
             }
@@ -286,7 +284,7 @@ namespace ZENDARO.VnaApp.SCPI
             // The frequency is stored as view text built from DataString and the unit terminator;
             // it is not a numeric value.
             string searchWord = CheckForFreqTerminator(d, out pStat);
-            if (pStat == cParser.eStatus.eOKAY)
+            if (pStat == cParser.eStatus.None)
             {
                 VVMView.Frequency.CWFreq = CommandHelper.ToViewString(d.DataString, searchWord);
             }
@@ -315,7 +313,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             GuiEnum.MeasurementFormat selection = 
                 GuiEnum.MeasurementFormat.logMag;
-            cParser.eStatus status = cParser.eStatus.eOKAY;
+            cParser.eStatus status = cParser.eStatus.None;
             // ToUpper makes the match case-insensitive. Any unmatched text leaves the format as it
             // was, because selection is written only when the status is still OK.
             switch (d.DataString.ToUpper())
@@ -336,11 +334,11 @@ namespace ZENDARO.VnaApp.SCPI
                     selection = GuiEnum.MeasurementFormat.Impedance;
                     break;
                 default:
-                    status = cParser.eStatus.ePARAMETER_ERROR;
+                    status = cParser.eStatus.ExecutionError;
                     break;
             }
 
-            if (status == cParser.eStatus.eOKAY)
+            if (status == cParser.eStatus.None)
             {
                 VVMView.Measurement.MeasurementFormat = selection;
             }
@@ -360,7 +358,7 @@ namespace ZENDARO.VnaApp.SCPI
         public void VVM_MessArt_1__SENS___VVM__TYPE_(cProgramData d)
         {
             GuiEnum.VVMMeasurementType selection = GuiEnum.VVMMeasurementType.Reflection;
-            cParser.eStatus pStatus = cParser.eStatus.eOKAY; 
+            cParser.eStatus pStatus = cParser.eStatus.None; 
             // Both short and long forms are accepted for REFL and TRAN. The ratios must be written
             // exactly as A/B or B/A.
             switch (d.DataString.ToUpper())
@@ -380,11 +378,11 @@ namespace ZENDARO.VnaApp.SCPI
                     selection = GuiEnum.VVMMeasurementType.BoverA;
                     break;
                 default:
-                    pStatus = cParser.eStatus.ePARAMETER_ERROR;
+                    pStatus = cParser.eStatus.ExecutionError;
                     break;
             }
             
-            if (pStatus == cParser.eStatus.eOKAY)
+            if (pStatus == cParser.eStatus.None)
             {
                 VVMView.Measurement.MeasurementType = selection;
             }
@@ -407,7 +405,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus pStatus;
             int aufl = CommandHelper.ToInt( d.DataString, out pStatus );
-            if( pStatus == cParser.eStatus.eOKAY )
+            if( pStatus == cParser.eStatus.None )
             {               
                 // Only the integers 1 and 2 are accepted here, so the 0.01 and 0.1 shown in the
                 // rule text do not pass; the stored value is that integer, not the decimal.
@@ -418,7 +416,7 @@ namespace ZENDARO.VnaApp.SCPI
                 }
                 else
                 {
-                    pStatus = cParser.eStatus.ePARAMETER_ERROR;
+                    pStatus = cParser.eStatus.ExecutionError;
                 }
             }
 
@@ -439,7 +437,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus pStatus;
             int imp = CommandHelper.ToInt( d.DataString, out pStatus );
-            if( pStatus == cParser.eStatus.eOKAY )
+            if( pStatus == cParser.eStatus.None )
             {               
                                 // Only 50 and 75 are accepted; text such as 50OHM passes only if
                                 // ToInt accepts the suffix.
@@ -450,7 +448,7 @@ namespace ZENDARO.VnaApp.SCPI
                 }
                 else
                 {
-                    pStatus = cParser.eStatus.ePARAMETER_ERROR;
+                    pStatus = cParser.eStatus.ExecutionError;
                 }
             }
         }
@@ -475,7 +473,7 @@ namespace ZENDARO.VnaApp.SCPI
                     break;
 
                 default:
-                    pStatus = cParser.eStatus.ePARAMETER_ERROR;
+                    pStatus = cParser.eStatus.ExecutionError;
                     return;
 
             }
@@ -486,7 +484,7 @@ namespace ZENDARO.VnaApp.SCPI
         public void VVM_Store_0__SENS___VVM__MMonitor_STOR_(cProgramData d) { 
             cParser.eStatus pStat;
             int val = CommandHelper.ToInt( d.DataString, out pStat );
-            if( pStat != cParser.eStatus.eOKAY )
+            if( pStat != cParser.eStatus.None )
             {
                 return;
             }
@@ -498,7 +496,7 @@ namespace ZENDARO.VnaApp.SCPI
             }
             else
             {
-                pStat = cParser.eStatus.ePARAMETER_ERROR;              
+                pStat = cParser.eStatus.ExecutionError;              
             }
         }
         
@@ -508,7 +506,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus pStat;
             int val = CommandHelper.ToInt( d.DataString, out pStat );
-            if( pStat != cParser.eStatus.eOKAY )
+            if( pStat != cParser.eStatus.None )
             {
                 return;
             }
@@ -521,7 +519,7 @@ namespace ZENDARO.VnaApp.SCPI
             }
             else
             {
-                pStat = cParser.eStatus.ePARAMETER_ERROR;              
+                pStat = cParser.eStatus.ExecutionError;              
             }
         }
 
@@ -532,7 +530,7 @@ namespace ZENDARO.VnaApp.SCPI
             cParser.eStatus pStat;
             VVMDataType dataType = VVMDataType.FinalAbsolute;
             int location = CommandHelper.ToInt( d.DataString, out pStat );
-            if( pStat != cParser.eStatus.eOKAY )
+            if( pStat != cParser.eStatus.None )
             {
                 return pStat.ToString().ToCharArray();
             }
@@ -541,7 +539,7 @@ namespace ZENDARO.VnaApp.SCPI
             if (location < 1 ||
                 location > VVMView.Measurement.StoredMeasurements.Count)
             {
-                pStat = cParser.eStatus.ePARAMETER_ERROR;
+                pStat = cParser.eStatus.ExecutionError;
                 return pStat.ToString().ToCharArray();
             }
             // Locations are 1-based on the command line and 0-based in StoredMeasurements, so
@@ -559,7 +557,7 @@ namespace ZENDARO.VnaApp.SCPI
             cParser.eStatus pStat;
             VVMDataType dataType = VVMDataType.FinalAbsolute;
             int location = CommandHelper.ToInt(d.DataString, out pStat);
-            if (pStat != cParser.eStatus.eOKAY)
+            if (pStat != cParser.eStatus.None)
             {
                 return;
             }
@@ -567,7 +565,7 @@ namespace ZENDARO.VnaApp.SCPI
             if (location < 1 ||
                 location > VVMView.Measurement.StoredMeasurements.Count)
             {
-                pStat = cParser.eStatus.ePARAMETER_ERROR;
+                pStat = cParser.eStatus.ExecutionError;
                 return;
             }
             
@@ -585,7 +583,7 @@ namespace ZENDARO.VnaApp.SCPI
                     dataType = VVMDataType.FinalRelative;
                     break;
                 default:
-                    pStat = cParser.eStatus.ePARAMETER_ERROR;
+                    pStat = cParser.eStatus.ExecutionError;
                     break;
                     
             }
@@ -601,7 +599,7 @@ namespace ZENDARO.VnaApp.SCPI
             // the error status. No setting is changed on either path.
             if (val != "0" )
             {
-                pStat =  cParser.eStatus.ePARAMETER_ERROR;
+                pStat =  cParser.eStatus.ExecutionError;
             }
             
         }

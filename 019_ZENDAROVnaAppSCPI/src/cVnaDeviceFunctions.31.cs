@@ -4,7 +4,6 @@ using ZENDARO.Core.Interfaces;
 using ZENDARO.PublicInterfaces;
 
 
-using ComplexMath;
 
 using ZENDARO.SCPI;
 

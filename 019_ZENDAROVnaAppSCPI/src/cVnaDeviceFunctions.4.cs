@@ -2,25 +2,12 @@ using System;
 using System.Collections.Generic;
 using ZENDARO.CommonApp.SCPI.Commands;
 using ZENDARO.CommonApp.SCPI.Parser;
-using ZENDARO.VnaApp.GlobalData;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.Views.MeasurementResults;
-using ZENDARO.VnaGui.Views.StimulusSettings;
-using VnaEnum = ZENDARO.CommonApp.GlobalData.Enums.VnaEnum;
-using Vna = ZENDARO.VnaApp.GlobalData.Vna;
-using SysIF = ZENDARO.VnaApp.SystemInterface.SysIF;
+using VnaEnum = ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.SysServices;
 using System.Linq;
 using ZENDARO.Common.Events;
-using ZENDARO.PersistentStorage.CalFactors.Interface;
-using ZENDARO.PersistentStorage.EqnEditor;
-using ZENDARO.PersistentStorage.StateStorage;
-using ZENDARO.PublicInterfaces.CalFactors;
-using ZENDARO.PublicInterfaces.StateStorage;
 using SSEnum = ZENDARO.SysServices.SSEnum;
-using ZENDARO.VnaGui.Factories;
-using ZENDARO.VnaGui.Views.DiagnosticsView;
-using ZENDARO.VnaGui.Views.FormattingView;
 
 namespace ZENDARO.VnaApp.SCPI {
     public partial class cVnaDeviceFunctions {
@@ -32,7 +19,7 @@ namespace ZENDARO.VnaApp.SCPI {
         /// </summary>
         private cParser.eStatus CALCulateLIMitSEGMentACTive(cProgramMessageUnit messageUnit, VnaEnum.LimitTestType type)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             // Without a numeric suffix on CALCulate the command applies to trace 1. For example,
             // ":CALC:LIM:UPP:SEG:ACT 2" targets trace 1.
             int traceNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
@@ -40,7 +27,7 @@ namespace ZENDARO.VnaApp.SCPI {
             CheckTraceNumber(traceNum, ref status);
             // Any failure of the trace check is reported as Parameter_Error, whatever status
             // CheckTraceNumber set.
-            if (status != cParser.eStatus.OK) return cParser.eStatus.Parameter_Error;
+            if (status != cParser.eStatus.None) return cParser.eStatus.ExecutionError;
             var trace = GetTrace(traceNum);
             ILimitLineController limitLineController = trace.LimitLineController;
             // The limit line is read here, once per command. The set handler checks the new number
@@ -57,17 +44,17 @@ namespace ZENDARO.VnaApp.SCPI {
                 ParameterHandlers = new List<ParameterHandler> {
                     new ParameterHandler {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler> {
-                            { cProgramData.eType.NUMERIC,  new TypeHandler {
+                            { cProgramData.eType.DecimalNumeric,  new TypeHandler {
                                 ImportDelegate = d => {
                                     int activeSegmentNum = CommandHelper.ToInt(d.DataString, ref status);
                                     // A value up to and including the segment count is accepted.
                                     // With 3 segments, 1 to 3 pass and 4 fails. Zero and negative
                                     // numbers are stored here and are only rejected later, when
                                     // CheckActiveSegmentNumber runs for DELete.
-                                    if (status == cParser.eStatus.OK && activeSegmentNum < limitLine.Segments.Count+1)
+                                    if (status == cParser.eStatus.None && activeSegmentNum < limitLine.Segments.Count+1)
                                         dict[traceNum] = activeSegmentNum;
                                     else
-                                        status = cParser.eStatus.Parameter_Error;
+                                        status = cParser.eStatus.ExecutionError;
                                 }
                             }}
                         }                            
@@ -110,11 +97,11 @@ namespace ZENDARO.VnaApp.SCPI {
         /// </param>
         [cCommandString(":CALCulate#:LIMit:UPPer:SEGMent:DELete", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitUPPerSEGMentDELete(cProgramMessageUnit messageUnit) {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             // Without a suffix the command applies to trace 1, as in the other CALCulate commands.
             int traceNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
             CheckTraceNumber(traceNum, ref status);
-            if (status != cParser.eStatus.OK) return cParser.eStatus.Parameter_Error;
+            if (status != cParser.eStatus.None) return cParser.eStatus.ExecutionError;
             var trace = GetTrace(traceNum);
             ILimitLineController limitController = trace.LimitLineController;
             var dict = GetUpperActiveSegmentIndexDict(traceNum);
@@ -123,7 +110,7 @@ namespace ZENDARO.VnaApp.SCPI {
             int limitIndex = CheckActiveSegmentNumber(traceNum, dict[traceNum], VnaEnum.LimitTestType.UPPER, ref status);
             // An active number outside 1 to the segment count stops the command before anything is
             // deleted.
-            if (status != cParser.eStatus.OK) return cParser.eStatus.Parameter_Error;
+            if (status != cParser.eStatus.None) return cParser.eStatus.ExecutionError;
 
             CommandBasic cmd = new CommandBasic {
                 ActionHandler = new ActionHandler {
@@ -182,11 +169,11 @@ namespace ZENDARO.VnaApp.SCPI {
         /// </param>
         [cCommandString(":CALCulate#:LIMit:LOWer:SEGMent:DELete", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitLOWerSEGMentDELete(cProgramMessageUnit messageUnit) {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             // Without a suffix the command applies to trace 1.
             int traceNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];           
             CheckTraceNumber(traceNum, ref status);
-            if (status != cParser.eStatus.OK) return cParser.eStatus.Parameter_Error;
+            if (status != cParser.eStatus.None) return cParser.eStatus.ExecutionError;
 
             var trace = GetTrace(traceNum);
             ILimitLineController limitController = trace.LimitLineController;
@@ -195,7 +182,7 @@ namespace ZENDARO.VnaApp.SCPI {
             // Same check as for the upper line, but against the lower segment count. Active 1
             // becomes index 0.
             int limitIndex = CheckActiveSegmentNumber(traceNum, dict[traceNum], VnaEnum.LimitTestType.LOWER, ref status);
-            if (status != cParser.eStatus.OK) return cParser.eStatus.Parameter_Error;
+            if (status != cParser.eStatus.None) return cParser.eStatus.ExecutionError;
 
             CommandBasic cmd = new CommandBasic {
                 ActionHandler = new ActionHandler {
@@ -222,8 +209,8 @@ namespace ZENDARO.VnaApp.SCPI {
             ITrace trace = GetTrace(traceNum);
             int limitSegments = (limitType == VnaEnum.LimitTestType.UPPER) ? trace.LimitLineController.LimitLines.Upper.Segments.Count : trace.LimitLineController.LimitLines.Lower.Segments.Count;
             // An empty line has count 0, so every number fails one of these two checks.
-            if (activeLimitIndex > limitSegments) status = cParser.eStatus.Parameter_Error;
-            if (activeLimitIndex <= 0) status = cParser.eStatus.Parameter_Error;
+            if (activeLimitIndex > limitSegments) status = cParser.eStatus.ExecutionError;
+            if (activeLimitIndex <= 0) status = cParser.eStatus.ExecutionError;
 
             return (activeLimitIndex - 1);
         }
@@ -241,7 +228,7 @@ namespace ZENDARO.VnaApp.SCPI {
                 case "SINGLE":
                     return VnaEnum.LimitLineMode.SINGLE;
                 default:
-                    status = cParser.eStatus.Parameter_Error;
+                    status = cParser.eStatus.ExecutionError;
                     return VnaEnum.LimitLineMode.SEGMENTED;
             }
         }
@@ -263,7 +250,7 @@ namespace ZENDARO.VnaApp.SCPI {
         /// </summary>
         [cCommandString("[:SENSe]:APPLication:TST", "CAA|Vna")]
         public cParser.eStatus SENSeAPPLicationTST(cProgramMessageUnit messageUnit) {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             SSEnum.SelfTestType selftestType = SSEnum.SelfTestType.NORMAL;
             // The query reply is always the text held in selfTestResult. That text is only written
             // by SelfTest_SelfTestResultEvent, so it reflects the last test that raised the event.
@@ -274,12 +261,12 @@ namespace ZENDARO.VnaApp.SCPI {
                 ParameterHandlers = new List<ParameterHandler> {
                     new ParameterHandler {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler> {
-                            { cProgramData.eType.CHARDATA, new TypeHandler {
+                            { cProgramData.eType.Character, new TypeHandler {
                                 ImportDelegate = d => selftestType = GetSelfTestType(d.DataString, ref status),
                             }},
                         },
                         IsOptional = true,
-                        DefaultValue = new cProgramData(cProgramData.eType.CHARDATA, "NORMal")
+                        DefaultValue = new cProgramData(cProgramData.eType.Character, "NORMal")
                     }
                 }
             };
@@ -380,7 +367,7 @@ namespace ZENDARO.VnaApp.SCPI {
                 case "EXT":
                     return SSEnum.SelfTestType.EXTENDED;
                 default:
-                    status = cParser.eStatus.Parameter_Error;
+                    status = cParser.eStatus.ExecutionError;
                     return SSEnum.SelfTestType.NORMAL;
             }
         }
@@ -401,7 +388,7 @@ namespace ZENDARO.VnaApp.SCPI {
         [cCommandString("[:SENSe]:BASe:SELFtest", "CAA|Vna")]
         public cParser.eStatus SENSeBASeSELFtest(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             
             QueryCommand cmd = new QueryCommand 
             { 
@@ -441,7 +428,7 @@ namespace ZENDARO.VnaApp.SCPI {
         /// <returns></returns>
         [cCommandString("[:SENSe]:BASe:REFerence[:MBTune]", "CAA|Vna")]
         public cParser.eStatus SENSeBASeREFerenceMBTune(cProgramMessageUnit messageUnit) {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandWithParam cmd = new CommandWithParam {
                 QueryHandler = new QueryCommand {
                     QueryDelegate = () => {
@@ -454,12 +441,12 @@ namespace ZENDARO.VnaApp.SCPI {
                 ParameterHandlers = new List<ParameterHandler> {
                     new ParameterHandler {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler> {
-                            { cProgramData.eType.NUMERIC,  new TypeHandler {
+                            { cProgramData.eType.DecimalNumeric,  new TypeHandler {
                                 ImportDelegate = d => {
                                     // A unit suffix on the number makes status non-OK, and the
                                     // value is then left unchanged.
                                     CheckForDataSuffix(d, ref status);
-                                    if (status == cParser.eStatus.OK) {
+                                    if (status == cParser.eStatus.None) {
                                         // The data string is parsed as a whole integer.
                                         ViewDiagnostics.FreqRefDACValue = Convert.ToInt32(d.DataString);
                                     }
@@ -521,7 +508,7 @@ namespace ZENDARO.VnaApp.SCPI {
         [cCommandString(":CALCulate#:DATA", "CAA|Vna")]
         public cParser.eStatus CALCulateDATA(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             
             // Without a suffix the data of trace 1 is returned.
             int trNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
@@ -534,7 +521,7 @@ namespace ZENDARO.VnaApp.SCPI {
                     {
                         // A bad trace number is reported as the reply text, the status name,
                         // rather than only as a parser status.
-                        if (status != cParser.eStatus.OK) 
+                        if (status != cParser.eStatus.None) 
                         {
                             return status.ToString().ToCharArray();
                         }
@@ -555,7 +542,7 @@ namespace ZENDARO.VnaApp.SCPI {
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler> 
                         {
-                            { cProgramData.eType.CHARDATA, new TypeHandler 
+                            { cProgramData.eType.Character, new TypeHandler 
                                 { 
                                 ImportDelegate = d => _dataType = GetDataType(d.DataString, ref status)
                                 }
@@ -577,7 +564,7 @@ namespace ZENDARO.VnaApp.SCPI {
         /// </summary>
         [cCommandString(":CALCulate#:FORMat", "Vna")]
         public cParser.eStatus CALCulateFORMat(cProgramMessageUnit messageUnit) {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             // Without a suffix the command applies to trace 1. The trace number is checked inside
             // each delegate, so both the query and the set see the trace state at execution time.
             int traceNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
@@ -585,7 +572,7 @@ namespace ZENDARO.VnaApp.SCPI {
                 QueryHandler = new QueryCommand {
                     QueryDelegate = () => {
                         CheckTraceNumber(traceNum, ref status);
-                        if (status != cParser.eStatus.OK) {
+                        if (status != cParser.eStatus.None) {
                             // An invalid trace number is returned as the status name in the reply
                             // text.
                             return status.ToString().ToCharArray();
@@ -596,10 +583,10 @@ namespace ZENDARO.VnaApp.SCPI {
                 ParameterHandlers = new List<ParameterHandler> {
                     new ParameterHandler {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler> {
-                            { cProgramData.eType.CHARDATA, new TypeHandler {
+                            { cProgramData.eType.Character, new TypeHandler {
                                 ImportDelegate = d => {
                                     CheckTraceNumber(traceNum, ref status); 
-                                    if (status == cParser.eStatus.OK) {
+                                    if (status == cParser.eStatus.None) {
                                         // ToGraphType reports an unknown format word through
                                         // status. The result is assigned to the trace whether or
                                         // not that status is OK.
@@ -625,13 +612,13 @@ namespace ZENDARO.VnaApp.SCPI {
         /// </summary>
         [cCommandString(":CALCulate#:SMOothing:STATe", "CAA|Vna")]
         public cParser.eStatus CALCulateSMOothingSTATe(cProgramMessageUnit messageUnit) {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             // Without a suffix the state of trace 1 is returned.
             int traceNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
             QueryCommand cmd = new QueryCommand {
                 QueryDelegate = () => {
                     CheckTraceNumber(traceNum, ref status);
-                    if (status != cParser.eStatus.OK) {
+                    if (status != cParser.eStatus.None) {
                         // An invalid trace number is returned as the status name rather than 1 or
                         // 0.
                         return status.ToString().ToCharArray();

@@ -4,23 +4,14 @@ using System.Linq;
 using System.Globalization;
 
 using ZENDARO.Core.Interfaces;
-using ZENDARO.Core.Interfaces.CGBase;
-using ZENDARO.Core.Interfaces.CGBase.Definitions;
 using static ZENDARO.Core.MTEnum;
-using ZENDARO.Core.Utilities;
 using ZENDARO.Common;
-using ZENDARO.Common.State;
-using ZENDARO.CommonApp.SCPI.Definitions;
-using ZENDARO.CommonApp.SCPI.Handler;
 using ZENDARO.CommonApp.SCPI.Parser;
-using ZENDARO.CommonApp.SCPI.Utilities;
 using ZENDARO.CommonApp.SCPI.Commands;
 using ZENDARO.VnaApp.SCPI;
 using ZENDARO.VnaGui.View;
 using ZENDARO.VnaGui;
-using ComplexMath;
 using static ZENDARO.VnaGui.View.GuiEnum;
-using ZENDARO.VnaApp.ContentSharing;
 
 namespace ZENDARO.VnaApp.SCPI
 {
@@ -28,25 +19,25 @@ namespace ZENDARO.VnaApp.SCPI
     {
         #region "CALCulate"
 
-        [cCommandString(":CALCulate:SMOothing:APERture", Models = "CAA")]
+        [cCommandString(":CALCulate:SMOothing:APERture", "CAA")]
         public cParser.eStatus CALCulateSMOothingAPERture(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
 
             return (new CommandWithParam()
             {
                 ParameterHandlers = new List<ParameterHandler>() {
                     new ParameterHandler() {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>() {
-                            { cProgramData.eType.DECIMAL, new TypeHandler() { ImportDelegate = delegate(cProgramData d) {
+                            { cProgramData.eType.DecimalNumeric, new TypeHandler() { ImportDelegate = delegate(cProgramData d) {
                                 // Only an integer aperture is accepted. A conversion failure stops
                                 // here before the suffix is checked.
                                 int valueAsInt = CommandHelper.ToInt(d.DataString, ref status);
-                                if (status != cParser.eStatus.OK) return;
+                                if (status != cParser.eStatus.None) return;
                                 // The suffix must be "%" or absent. Anything else sets an error,
                                 // and no trace is changed.
                                 string suffix = CheckForPercentageTerminator(d, ref status);
-                                if (status != cParser.eStatus.OK) return;
+                                if (status != cParser.eStatus.None) return;
 
                                 // This command has no trace suffix, so the value is applied to
                                 // every live trace.
@@ -66,10 +57,10 @@ namespace ZENDARO.VnaApp.SCPI
             }).Run(messageUnit, ref status);
         }
 
-        [cCommandString(":CALCulate#:SMOothing:APERture", Models = "Vna")]
+        [cCommandString(":CALCulate#:SMOothing:APERture", "Vna")]
         public cParser.eStatus CALCulateSMOothingAPERtureVna(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             // With no numeric suffix, the command acts on trace 1. For example, ":CALC3:SMO:APER"
             // targets trace 3.
             int traceNum = (messageUnit.NumericSuffixList.Count == 0) ? 1 : messageUnit.NumericSuffixList[0];
@@ -79,16 +70,16 @@ namespace ZENDARO.VnaApp.SCPI
                 ParameterHandlers = new List<ParameterHandler>() {
                     new ParameterHandler() {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>() {
-                            { cProgramData.eType.DECIMAL, new TypeHandler() { ImportDelegate = delegate(cProgramData d) {
+                            { cProgramData.eType.DecimalNumeric, new TypeHandler() { ImportDelegate = delegate(cProgramData d) {
                                 int valueAsInt = CommandHelper.ToInt(d.DataString, ref status);
-                                if (status != cParser.eStatus.OK) return;
+                                if (status != cParser.eStatus.None) return;
                                 string suffix = CheckForPercentageTerminator(d, ref status);
-                                if (status != cParser.eStatus.OK) return;
+                                if (status != cParser.eStatus.None) return;
 
                                 // The trace number is checked after the value is parsed. An
                                 // invalid trace leaves every trace unchanged.
                                 CheckTraceNumber(traceNum, ref status);
-                                if (status == cParser.eStatus.OK)
+                                if (status == cParser.eStatus.None)
                                     GetTrace(traceNum).SmoothingPercentage = CommandHelper.ToViewString(valueAsInt.ToString(), suffix);
                             } } }
                         }
@@ -97,7 +88,7 @@ namespace ZENDARO.VnaApp.SCPI
                 QueryHandler = new QueryCommand() { QueryDelegate = delegate()
                 {
                     CheckTraceNumber(traceNum, ref status);
-                    if (status == cParser.eStatus.OK)
+                    if (status == cParser.eStatus.None)
                     {
                         string currentValue = GetTrace(traceNum).SmoothingPercentage;
                         return Common.Utilities.TmUtilities.MSKParse(currentValue, Common.Terminator.TerminatorType.NUMERICORSTRING).ToString().ToCharArray();
@@ -129,7 +120,7 @@ namespace ZENDARO.VnaApp.SCPI
                     break;
 
                 default:
-                    status = cParser.eStatus.Error;
+                    status = cParser.eStatus.ExecutionError;
                     break;
             }
 
@@ -140,7 +131,6 @@ namespace ZENDARO.VnaApp.SCPI
 
         #region "[SENSe]:CORR"
 
-        enum DataTypeEnum { FinalData, ComplexData, MemoryData, ComplexMemoryData };
 
         /// <summary>
         /// FDATA and SDATA also accept the four-letter forms. Unknown text sets an error and
@@ -165,7 +155,7 @@ namespace ZENDARO.VnaApp.SCPI
                     return DataTypeEnum.ComplexMemoryData;
 
                 default:
-                    status = cParser.eStatus.Error;
+                    status = cParser.eStatus.ExecutionError;
                     return DataTypeEnum.FinalData;
             }
         }
@@ -237,7 +227,7 @@ namespace ZENDARO.VnaApp.SCPI
                     return delegate(IEnumerable<System.Single> r, IEnumerable<System.Single> i, double m) { return FormatDataReal32(r, i, m); };
             }
         }
-        [cCommandString("[:SENSe]:CALibration:STATe", Models = "CAA|VVM")]
+        [cCommandString("[:SENSe]:CALibration:STATe", "CAA|VVM")]
         public cParser.eStatus SENSeCALibrationSTATe(cProgramMessageUnit messageUnit)
         {
 
@@ -270,7 +260,7 @@ namespace ZENDARO.VnaApp.SCPI
 
     }
 
-        [cCommandString("[:SENSe]:CALibration:STATe", Models = "Vna")]
+        [cCommandString("[:SENSe]:CALibration:STATe", "Vna")]
         public cParser.eStatus SENSeCALibrationSTATeVna(cProgramMessageUnit messageUnit)
         {
             // The Vna model shares the handler used by CAA and VVM, so the reply format is the
@@ -278,7 +268,7 @@ namespace ZENDARO.VnaApp.SCPI
             return SENSeCALibrationSTATe(messageUnit);
         }
 
-        [cCommandString("[:SENSe]:CORRection:COLLect:INITialize", Models = "CAA|Vna")]
+        [cCommandString("[:SENSe]:CORRection:COLLect:INITialize", "CAA|Vna")]
         public cParser.eStatus SENSeCORRectionCOLLectINITialize(cProgramMessageUnit messageUnit)
         {
             InitForRFCal(false);
@@ -287,14 +277,14 @@ namespace ZENDARO.VnaApp.SCPI
             _calStatusFlag = CommandHelper.CalStatusFlag.InProcess;
             _initializeCompleted = true;
             RFCal.CalMode = CalMode.FULL1PORT;
-            return cParser.eStatus.OK;
+            return cParser.eStatus.None;
         }
 
         // this is bascially a wrapper on top of Load command
-        [cCommandString("[:SENSe]:CORRection:COLLect:LOAD", Models = "CAA|Vna|VVM")]
+        [cCommandString("[:SENSe]:CORRection:COLLect:LOAD", "CAA|Vna|VVM")]
         public cParser.eStatus SENSeCORRectionCOLLectLOAD(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             return (new CommandBasic()
             {
                 ActionHandler = new ActionHandler()
@@ -309,7 +299,7 @@ namespace ZENDARO.VnaApp.SCPI
                             RFCal.Measure(PortNumberEnum.Port1, VnaEnum.CalMeasurementType.Load);
                         }
                         else
-                            status = cParser.eStatus.Error;
+                            status = cParser.eStatus.ExecutionError;
                     }
                 },
             }).Run(messageUnit, ref status);
@@ -319,10 +309,10 @@ namespace ZENDARO.VnaApp.SCPI
         }
 
         // this is bascially a wrapper on top of OPEN command
-        [cCommandString("[:SENSe]:CORRection:COLLect:OPEN", Models = "CAA|Vna|VVM")]
+        [cCommandString("[:SENSe]:CORRection:COLLect:OPEN", "CAA|Vna|VVM")]
         public cParser.eStatus CorrectionOpen(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             return (new CommandBasic()
             {
                 ActionHandler = new ActionHandler()
@@ -335,7 +325,7 @@ namespace ZENDARO.VnaApp.SCPI
                             RFCal.Measure(PortNumberEnum.Port1, VnaEnum.CalMeasurementType.Open);
                         }
                         else
-                            status = cParser.eStatus.Error;
+                            status = cParser.eStatus.ExecutionError;
                     }
                 },
             }).Run(messageUnit, ref status);
@@ -345,10 +335,10 @@ namespace ZENDARO.VnaApp.SCPI
         }
 
         // this is bascially a wrapper on top of Short command
-        [cCommandString("[:SENSe]:CORRection:COLLect:SHORt", Models = "CAA|Vna|VVM")]
+        [cCommandString("[:SENSe]:CORRection:COLLect:SHORt", "CAA|Vna|VVM")]
         public cParser.eStatus SENSeCORRectionCOLLectSHORt(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             return (new CommandBasic()
             {
                 ActionHandler = new ActionHandler()
@@ -361,7 +351,7 @@ namespace ZENDARO.VnaApp.SCPI
                             RFCal.Measure(PortNumberEnum.Port1, VnaEnum.CalMeasurementType.Short);
                         }
                         else
-                            status = cParser.eStatus.Error;
+                            status = cParser.eStatus.ExecutionError;
                     }
                 },
             }).Run(messageUnit, ref status);
@@ -370,10 +360,10 @@ namespace ZENDARO.VnaApp.SCPI
 
         }
         // this is a wrapper on top of UpdateThrureSapramater
-        [cCommandString("[:SENSe]:CORRection:COLLect:UPDate", Models = "Vna")]
+        [cCommandString("[:SENSe]:CORRection:COLLect:UPDate", "Vna")]
         public cParser.eStatus SENSeCORRectionCOLLectUPDate(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             return (new CommandBasic()
             {
                 ActionHandler = new ActionHandler()
@@ -396,10 +386,10 @@ namespace ZENDARO.VnaApp.SCPI
                         {
                             // restore the Thruupdate status back to original if fail.
                             RFCal.IsThruUpdate = _savedThruUpdateStatus;
-                            status = cParser.eStatus.Error;
+                            status = cParser.eStatus.ExecutionError;
                         }
 
-                        if (status == cParser.eStatus.OK)
+                        if (status == cParser.eStatus.None)
                         {
                             // Preparation and the in-process flag are set only after the port is
                             // known. An error exits before any measurement starts.
@@ -413,18 +403,18 @@ namespace ZENDARO.VnaApp.SCPI
 
         }
 
-        [cCommandString("[:SENSe]:CORRection:COLLect:UPDate:STATus", Models = "Vna")]
+        [cCommandString("[:SENSe]:CORRection:COLLect:UPDate:STATus", "Vna")]
         public cParser.eStatus SENSeCORRectionCOLLectUPDateSTATus(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             return (new QueryCommand()
             {
                 QueryDelegate = delegate
                 {
                     // Status cannot have changed before this point, so the first branch only
                     // matters if the delegate runs again after a failure.
-                    if (status != cParser.eStatus.OK)
-                        return cParser.eStatus.DataError.ToString().ToCharArray();
+                    if (status != cParser.eStatus.None)
+                        return cParser.eStatus.ExecutionError.ToString().ToCharArray();
 
                     if (RFCal.MeasurementsCompletedTable != null
                         && RFCal.MeasurementsCompletedTable.ContainsKey(VnaEnum.CalMeasurementType.ThruUpdate))
@@ -436,17 +426,17 @@ namespace ZENDARO.VnaApp.SCPI
                         return Convert.ToInt32(isDone).ToString().ToCharArray();
                     }
                     else
-                        return cParser.eStatus.DataError.ToString().ToCharArray();
+                        return cParser.eStatus.ExecutionError.ToString().ToCharArray();
                 }
             }).Run(messageUnit, ref status);
 
         }
 
         // this is a wrapper on top of Another CAL Command
-        [cCommandString("[:SENSe]:CORRection:COLLect[:ACQUire]", Models = "CAA|Vna|VVM")]
+        [cCommandString("[:SENSe]:CORRection:COLLect[:ACQUire]", "CAA|Vna|VVM")]
         public cParser.eStatus SENSeCORRectionCOLLectACQUire(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             // If a port arrives without a valid step parameter, the step keeps its default of
             // Open.
             VnaEnum.CalMeasurementType calStep = VnaEnum.CalMeasurementType.Open;
@@ -466,7 +456,7 @@ namespace ZENDARO.VnaApp.SCPI
                     new ParameterHandler()
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>() {
-                            { cProgramData.eType.CHARDATA, new TypeHandler()
+                            { cProgramData.eType.Character, new TypeHandler()
                                 {ImportDelegate = delegate(cProgramData d) 
                                     {
                                         // Conversion errors are written into status and not
@@ -481,14 +471,14 @@ namespace ZENDARO.VnaApp.SCPI
                     new ParameterHandler()
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>() {
-                            { cProgramData.eType.DECIMAL, new TypeHandler()
+                            { cProgramData.eType.DecimalNumeric, new TypeHandler()
                                 {
                                     ImportDelegate = delegate(cProgramData d) 
                                     {
                                         // int.Parse throws on non-integer text rather than setting
                                         // status.
                                         PortNumberEnum portNum = GetPortNumber(int.Parse(d.DataString), ref status); 
-                                        if (status != cParser.eStatus.OK)
+                                        if (status != cParser.eStatus.None)
                                             return;
 
                                         // The measurement runs only if both the step and the port
@@ -509,10 +499,10 @@ namespace ZENDARO.VnaApp.SCPI
                                                 _portNum = portNum;
                                             }
                                             else
-                                                status = cParser.eStatus.Error;
+                                                status = cParser.eStatus.ExecutionError;
                                         }
                                         else
-                                            status = cParser.eStatus.Error;
+                                            status = cParser.eStatus.ExecutionError;
                                     }
                                     }
                                 }

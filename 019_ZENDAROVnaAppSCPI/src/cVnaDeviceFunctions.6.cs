@@ -10,9 +10,7 @@ using ZENDARO.CommonApp.SCPI.Commands;
 using System.Globalization;
 using static ZENDARO.Core.MTEnum;
 using ZENDARO.Core.View;
-using ZENDARO.VnaData.Transformers;
 using ZENDARO.VnaGui.View;
-using AsyncCore;
 
 namespace ZENDARO.VnaApp.SCPI
 {
@@ -24,15 +22,15 @@ namespace ZENDARO.VnaApp.SCPI
         /// is a port number. It returns "1" or "0" depending on whether that measurement has been
         /// taken on that port.
         /// </summary>
-        [cCommandString("[:SENSe]:CORRection:COLLect:ACQUire:STATus", SystemAreasEnum.CAA
-            | SystemAreasEnum.Vna
-            | SystemAreasEnum.VVM)]
+        [cCommandString("[:SENSe]:CORRection:COLLect:ACQUire:STATus", "CAA"
+            + "|Vna"
+            + "|VVM")]
         public cParser.eStatus SENSeCORRectionCOLLectACQUireSTATus(cProgramMessageUnit messageUnit)
         {
             // The import delegates below capture and update this status, and the query delegate
             // checks it. A parameter that fails to parse therefore turns the reply into an
             // execution-error text rather than a stale result.
-            cParser.eStatus status = cParser.eStatus.SUCCESS;
+            cParser.eStatus status = cParser.eStatus.None;
             // These defaults apply when no parameter overrides them. An eINVALID port is not
             // expected to be a key in the measurement table, so a query without a port falls
             // through to the error reply.
@@ -46,7 +44,7 @@ namespace ZENDARO.VnaApp.SCPI
                     // The error is sent back as the reply text instead of as a parser status. A
                     // caller has to compare the response string, not just the command's return
                     // code.
-                    if (status != cParser.eStatus.SUCCESS) return cParser.eStatus.EXECUTION_ERROR.ToString().ToCharArray();
+                    if (status != cParser.eStatus.None) return cParser.eStatus.ExecutionError.ToString().ToCharArray();
 
                     // The table can be null before any calibration has been set up. Without this
                     // check, indexing it would throw.
@@ -63,11 +61,11 @@ namespace ZENDARO.VnaApp.SCPI
                         }
                         // The measurement type is known but has no entry for this port, so the
                         // reply is an error rather than "0".
-                        return cParser.eStatus.EXECUTION_ERROR.ToString().ToCharArray();
+                        return cParser.eStatus.ExecutionError.ToString().ToCharArray();
                     }
                     else
                     {
-                        return cParser.eStatus.EXECUTION_ERROR.ToString().ToCharArray();
+                        return cParser.eStatus.ExecutionError.ToString().ToCharArray();
                     }
 
                 },
@@ -79,7 +77,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.CharacterProgramData,
+                                cProgramData.eType.Character,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
@@ -101,7 +99,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.DecimalNumericProgramData,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
@@ -131,9 +129,9 @@ namespace ZENDARO.VnaApp.SCPI
         /// query issued while the save runs reports "not saved / calculating" rather than the
         /// previous result.
         /// </summary>
-        [cCommandString("[:SENSe]:CORRection:COLLect:SAVe", SystemAreasEnum.CAA
-            | SystemAreasEnum.Vna
-            | SystemAreasEnum.VVM)]
+        [cCommandString("[:SENSe]:CORRection:COLLect:SAVe", "CAA"
+            + "|Vna"
+            + "|VVM")]
         public cParser.eStatus SENSeCORRectionCOLLectSAVe(cProgramMessageUnit messageUnit)
         {
             var ret = new CommandBasic()
@@ -160,12 +158,12 @@ namespace ZENDARO.VnaApp.SCPI
         /// Reports the overall calibration progress flag as its integer value. InvariantCulture
         /// keeps the digits independent of the instrument's locale.
         /// </summary>
-        [cCommandString("[:SENSe]:CORRection:COLLect:INFO:STATus", SystemAreasEnum.CAA
-            | SystemAreasEnum.Vna
-            | SystemAreasEnum.VVM)]
+        [cCommandString("[:SENSe]:CORRection:COLLect:INFO:STATus", "CAA"
+            + "|Vna"
+            + "|VVM")]
         public cParser.eStatus SENSeCORRectionCOLLectINFOrmationSTATus(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.SUCCESS;
+            cParser.eStatus status = cParser.eStatus.None;
             var ret = new QueryCommand()
             {
                 QueryDelegate = () =>
@@ -180,12 +178,12 @@ namespace ZENDARO.VnaApp.SCPI
         /// a keyword it returns "1"/"0" for that step or measurement. handleParameter tells the two
         /// cases apart.
         /// </summary>
-        [cCommandString("[:SENSe]:CORRection:COLLect:STATus", SystemAreasEnum.CAA
-            | SystemAreasEnum.Vna
-            | SystemAreasEnum.VVM)]
+        [cCommandString("[:SENSe]:CORRection:COLLect:STATus", "CAA"
+            + "|Vna"
+            + "|VVM")]
         public cParser.eStatus SENSeCORRectionCOLLectSTATusDiet(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.SUCCESS;
+            cParser.eStatus status = cParser.eStatus.None;
             bool calStepCompleted = false;
             bool handleParameter = false;
 
@@ -195,7 +193,7 @@ namespace ZENDARO.VnaApp.SCPI
                 {
                     // The parser status name itself is the reply here, not a fixed EXECUTION_ERROR
                     // string as in ACQuire:STATus.
-                    if (status != cParser.eStatus.SUCCESS) return status.ToString().ToCharArray();
+                    if (status != cParser.eStatus.None) return status.ToString().ToCharArray();
                     if (!handleParameter)
                     {
                         return Convert.ToInt32(_calStatusFlag).ToString().ToCharArray();
@@ -211,7 +209,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.CharacterProgramData,
+                                cProgramData.eType.Character,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
@@ -223,7 +221,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         bool isValid;
                                         VnaEnum.CalMeasurementType measurementType = GetCalMeasurementType((string)d.DataString, ref status, out isValid);
 
-                                        if (status != cParser.eStatus.SUCCESS) return;
+                                        if (status != cParser.eStatus.None) return;
 
                                         if (!isValid) return;
 
@@ -264,7 +262,7 @@ namespace ZENDARO.VnaApp.SCPI
                                                 if (!RFCal.MeasurementsCompletedTable.ContainsKey(measurementType)
                                                     || !RFCal.MeasurementsCompletedTable[measurementType].Measurement.ContainsKey(PortNumberEnum.ePORT1))
                                                 {
-                                                    status = cParser.eStatus.E_36_BAD_QUERY_STATE;
+                                                    status = cParser.eStatus.QueryError;
                                                 }
                                                 else
                                                 {
@@ -283,7 +281,7 @@ namespace ZENDARO.VnaApp.SCPI
                             }
                          },
                     IsOptional = true,
-                    DefaultValue = new cProgramData(cProgramData.eType.CharacterProgramData, "NoParameter"),
+                    DefaultValue = new cProgramData(cProgramData.eType.Character, "NoParameter"),
                     }
                 }
             };
@@ -295,10 +293,10 @@ namespace ZENDARO.VnaApp.SCPI
         /// Switches between standard and flexible calibration. The query maps the FlexCal on/off
         /// enum through its integer value, where nonzero means FLEX.
         /// </summary>
-        [cCommandString("[:SENSe]:CORRection:TYPE", SystemAreasEnum.CAA)]
+        [cCommandString("[:SENSe]:CORRection:TYPE", "CAA")]
         public cParser.eStatus SENSeCORRectionTYPE(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.SUCCESS;
+            var status = cParser.eStatus.None;
 
             var command = new CommandWithParam()
             {
@@ -319,7 +317,7 @@ namespace ZENDARO.VnaApp.SCPI
                              TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                              {
                                  {
-                                     cProgramData.eType.CharacterProgramData,
+                                     cProgramData.eType.Character,
                                      new TypeHandler()
                                      {
                                          ImportDelegate = (d) =>
@@ -341,7 +339,7 @@ namespace ZENDARO.VnaApp.SCPI
                                             // Reached only for unrecognised text, because every
                                             // accepted keyword returns early. FlexCal is then left
                                             // unchanged.
-                                            status = cParser.eStatus.E_36_BAD_QUERY_STATE;
+                                            status = cParser.eStatus.QueryError;
                                          }
                                      }
                                  }
@@ -358,9 +356,9 @@ namespace ZENDARO.VnaApp.SCPI
         /// Aborts the collection. The step flag is cleared outside the delegate, so it is reset
         /// even if Run rejects the message before executing the action.
         /// </summary>
-        [cCommandString("[:SENSe]:CORRection:COLLect:ABORt", SystemAreasEnum.CAA
-            | SystemAreasEnum.Vna
-            | SystemAreasEnum.VVM)]
+        [cCommandString("[:SENSe]:CORRection:COLLect:ABORt", "CAA"
+            + "|Vna"
+            + "|VVM")]
         public cParser.eStatus SENSeCORRectionCOLLectABORt(cProgramMessageUnit messageUnit)
         {
             _initializeCompleted = false;
@@ -379,7 +377,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// Starts the built-in automatic calibration. The progress flag is set to InProcess before
         /// the run begins so that a status query can see it straight away.
         /// </summary>
-        [cCommandString("[:SENSe]:CORRection:INSTacal:CALibrate", SystemAreasEnum.CAA)]
+        [cCommandString("[:SENSe]:CORRection:INSTacal:CALibrate", "CAA")]
         public cParser.eStatus SENSeCORRectionINSTacalCALibrate(cProgramMessageUnit messageUnit)
         {
             var command = new CommandBasic
@@ -407,12 +405,12 @@ namespace ZENDARO.VnaApp.SCPI
         /// Turns user calibration on or off. Both keywords and numbers are routed through
         /// CheckForOnOff, so ON/OFF and 1/0 have the same effect.
         /// </summary>
-        [cCommandString("[:SENSe]:CORRection[:STATe]", SystemAreasEnum.CAA
-            | SystemAreasEnum.Vna
-            | SystemAreasEnum.VVM)]
+        [cCommandString("[:SENSe]:CORRection[:STATe]", "CAA"
+            + "|Vna"
+            + "|VVM")]
         public cParser.eStatus SENSeCORRectionSTATe(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.SUCCESS;
+            cParser.eStatus status = cParser.eStatus.None;
 
             var command = new CommandWithParam()
             {
@@ -428,7 +426,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType,TypeHandler>()
                         {
                             {
-                                cProgramData.eType.CharacterProgramData,
+                                cProgramData.eType.Character,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
@@ -437,7 +435,7 @@ namespace ZENDARO.VnaApp.SCPI
 
                                         // The setting changes only on a valid value. A rejected
                                         // parameter leaves the current calibration state alone.
-                                        if (status == cParser.eStatus.SUCCESS)
+                                        if (status == cParser.eStatus.None)
                                         {
                                             RFCal.UserCalStatus = CommandHelper.ToOnOffStatus(onOff);
                                         }
@@ -446,14 +444,14 @@ namespace ZENDARO.VnaApp.SCPI
                             },
                             
                             {
-                                cProgramData.eType.DecimalNumericProgramData,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
                                      {
                                          bool onOff = CheckForOnOff(d, ref status);
 
-                                         if (status == cParser.eStatus.SUCCESS)
+                                         if (status == cParser.eStatus.None)
                                          {
                                             RFCal.UserCalStatus = CommandHelper.ToOnOffStatus(onOff);
                                          }
@@ -468,12 +466,12 @@ namespace ZENDARO.VnaApp.SCPI
             return command.Run(messageUnit, ref status);
         }
 
-        [cCommandString("[:SENSe]:CORRection:COLLect:CONNector#", SystemAreasEnum.CAA
-            | SystemAreasEnum.Vna
-            | SystemAreasEnum.VVM)]
+        [cCommandString("[:SENSe]:CORRection:COLLect:CONNector#", "CAA"
+            + "|Vna"
+            + "|VVM")]
         public cParser.eStatus SENSeCORRectionCOLLectCONNector(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.SUCCESS;
+            cParser.eStatus status = cParser.eStatus.None;
             // This is the numeric suffix from the header, for example CONNector2. Without a suffix
             // it defaults to port 1. Range checking happens in GetPortNumber, which runs inside
             // each delegate.
@@ -488,7 +486,7 @@ namespace ZENDARO.VnaApp.SCPI
                             PortNumberEnum portNumber = GetPortNumber(port, ref status);
                             // An invalid port gives an empty reply, and the error travels back
                             // through status.
-                            if (status != cParser.eStatus.SUCCESS) return String.Empty.ToCharArray();
+                            if (status != cParser.eStatus.None) return String.Empty.ToCharArray();
 
                             return LookupConnector(PortParams(portNumber).ConnectorType, ref status).ToCharArray();
                         }
@@ -501,13 +499,13 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
                             {
-                                cProgramData.eType.CharacterProgramData,
+                                cProgramData.eType.Character,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) => 
                                     {
                                         PortNumberEnum portNumber = GetPortNumber(port, ref status);
-                                        if (status != cParser.eStatus.SUCCESS) return;
+                                        if (status != cParser.eStatus.None) return;
 
                                         SetConnector(portNumber, (string )d.DataString, ref status); 
                                     }
@@ -515,13 +513,13 @@ namespace ZENDARO.VnaApp.SCPI
                             },
 
                             {
-                                cProgramData.eType.DecimalNumericProgramData,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
                                     { 
                                         PortNumberEnum portNumber = GetPortNumber(port, ref status);
-                                        if (status != cParser.eStatus.SUCCESS) return;
+                                        if (status != cParser.eStatus.None) return;
 
                                         // Numeric connector names are rebuilt from number plus
                                         // suffix so that SetConnector receives the same text a
@@ -543,10 +541,10 @@ namespace ZENDARO.VnaApp.SCPI
         /// Sets or queries the calibration method. The reply is the enum member name, and the
         /// conversion reports an unknown keyword through status.
         /// </summary>
-        [cCommandString("[:SENSe]:CORRection:COLLect:METHod", SystemAreasEnum.Vna)]
+        [cCommandString("[:SENSe]:CORRection:COLLect:METHod", "Vna")]
         public cParser.eStatus SENSeCORRectionCOLLectMETHod(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.SUCCESS;
+            cParser.eStatus status = cParser.eStatus.None;
 
             var command = new CommandWithParam
             {
@@ -562,7 +560,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.CharacterProgramData,
+                                cProgramData.eType.Character,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) => VnaView.RFCal.CalMethod = CommandHelper.ToCalMethod((string)d.DataString, ref status) 
@@ -580,10 +578,10 @@ namespace ZENDARO.VnaApp.SCPI
         /// The query always answers "OSL", and the set form accepts any keyword without acting on
         /// it. A set therefore never changes what the query returns.
         /// </summary>
-        [cCommandString("[:SENSe]:CORRection:COLLect:METHod:TYPe", SystemAreasEnum.CAA)]
+        [cCommandString("[:SENSe]:CORRection:COLLect:METHod:TYPe", "CAA")]
         public cParser.eStatus SENSeCORRectionCOLLectMETHodTYPE(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.SUCCESS;
+            cParser.eStatus status = cParser.eStatus.None;
 
             var command = new CommandWithParam
             {
@@ -599,7 +597,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.CharacterProgramData,
+                                cProgramData.eType.Character,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) => { return; }

@@ -7,8 +7,6 @@ using ZENDARO.CommonApp.SCPI.Parser;
 using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaApp.CalKits;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.View.Modes;
-using ComplexMath;
 using OptionManager;
 
 namespace ZENDARO.VnaApp.SCPI
@@ -28,7 +26,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// Vnaview has no singleton mode on this command, so invoke pseudo handler based on the model (VVM).
         /// </summary>
         /// <param name="messageUnit">message unit</param>
-        /// <returns>status, if no errors, eStatus.OK</returns>
+        /// <returns>status, if no errors, eStatus.None</returns>
         [cCommandString("[:SENSe]:CORRection:COLLect:TYPE", "VVM")]
         public cParser.eStatus SENSeCORRectionCOLLectTYPEVVM(cProgramMessageUnit messageUnit)
         {
@@ -49,11 +47,11 @@ namespace ZENDARO.VnaApp.SCPI
         /// external test set(Ratio & ReceiverStep active).The name of the applicable calibration kit is used as a parameter.
         /// </summary>
         /// <param name="messageUnit">message unit</param>
-        /// <returns>status, if no errors, eStatus.OK</returns>
+        /// <returns>status, if no errors, eStatus.None</returns>
         [cCommandString("[:SENSe]:CORRection:COLLect:TYPE", "CAA")]
         public cParser.eStatus SENSeCORRectionCOLLectTYPE(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             return (new CommandWithParam()
             {
                 QueryHandler = new QueryCommand()
@@ -83,7 +81,7 @@ namespace ZENDARO.VnaApp.SCPI
                             {
                                 //CHARACTER_PROGRAM_DATA
                                 {
-                                    cProgramData.eType.CharacterProgramData,
+                                    cProgramData.eType.Character,
                                     new TypeHandler()
                                     {
                                         ImportDelegate = d =>
@@ -96,7 +94,7 @@ namespace ZENDARO.VnaApp.SCPI
                                 },
                                 //DECIMAL_NUMERIC_PROGRAM_DATA (WITH DATA SUFFIX)
                                 {
-                                    cProgramData.eType.NumericProgramDataDecimal,
+                                    cProgramData.eType.DecimalNumeric,
                                     new TypeHandler()
                                     {
                                         ImportDelegate = d =>
@@ -128,7 +126,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// external test set(Ratio & ReceiverStep active).The name of the applicable calibration kit is used as a parameter.
         /// </summary>
         /// <param name="messageUnit">message unit</param>
-        /// <returns>status, if no errors, eStatus.OK</returns>
+        /// <returns>status, if no errors, eStatus.None</returns>
         [cCommandString("[:SENSe]:CORRection:COLLect:TYPE", "Vna")]
         public cParser.eStatus SENSeCORRectionCOLLectTYPEVna(cProgramMessageUnit messageUnit)
         {
@@ -150,7 +148,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString("[:SENSe]:CORRection:COLLect:MEDium", "CAA|Vna|VVM")]
         public cParser.eStatus SENSeCORRectionCOLLectMEDium(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             return (new CommandWithParam()
             {
                 QueryHandler = new QueryCommand()
@@ -172,7 +170,7 @@ namespace ZENDARO.VnaApp.SCPI
                             {
                                 //CHARACTER_PROGRAM_DATA
                                 {
-                                    cProgramData.eType.CharacterProgramData,
+                                    cProgramData.eType.Character,
                                     new TypeHandler()
                                     {
                                         ImportDelegate = d =>
@@ -201,11 +199,11 @@ namespace ZENDARO.VnaApp.SCPI
         /// by the parameter, it is not possible to perform auto calibration that uses the CalKit.
         /// </summary>
         /// <param name="messageUnit">message unit</param>
-        /// <returns>status, if no errors, eStatus.OK</returns>
+        /// <returns>status, if no errors, eStatus.None</returns>
         [cCommandString("[:SENSe]:CORRection:COLLect:METHod:MODe", "CAA|Vna|VVM")]
         public cParser.eStatus SENSeCORRectionCOLLectMETHodMODe(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             return (new CommandWithParam()
             {
                 QueryHandler = new QueryCommand()
@@ -220,7 +218,7 @@ namespace ZENDARO.VnaApp.SCPI
                             new Dictionary<cProgramData.eType, TypeHandler>()
                             {
                                 {
-                                    cProgramData.eType.CharacterProgramData,
+                                    cProgramData.eType.Character,
                                     new TypeHandler()
                                     {
                                         ImportDelegate = d =>
@@ -255,7 +253,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString("[:SENSe]:CORRection:DATA", "Vna")]
         public cParser.eStatus SENSeCORRectionDATAVna(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             VnaEnum.ErrorTerms errorTerm = VnaEnum.ErrorTerms.Directivity;
             return (new QueryCommandWithParam()
             {
@@ -284,7 +282,7 @@ namespace ZENDARO.VnaApp.SCPI
                             new Dictionary<cProgramData.eType, TypeHandler>()
                             {
                                 {
-                                    cProgramData.eType.CharacterProgramData,
+                                    cProgramData.eType.Character,
                                     new TypeHandler()
                                     {
                                         ImportDelegate = d =>
@@ -316,7 +314,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString("[:SENSe]:CORRection:CKIT:SELect#", "CAA|Vna|VVM")]
         public cParser.eStatus SENSeCORRectionCKITSELect(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
 
             // With no numeric suffix on SELect the port defaults to 1; the suffix is read once
             // here, outside the delegates, so query and set both use the same value.
@@ -335,7 +333,7 @@ namespace ZENDARO.VnaApp.SCPI
 
                             // A bad port ends the query with an empty reply and leaves the error
                             // from GetPortNumber in status.
-                            if (status != cParser.eStatus.OK)
+                            if (status != cParser.eStatus.None)
                                 return string.Empty.ToCharArray();
 
                             // The kit name is returned wrapped in double quotes as string response
@@ -352,7 +350,7 @@ namespace ZENDARO.VnaApp.SCPI
                             {
                                 //STRING_PROGRAM_DATA
                                 {
-                                    cProgramData.eType.StringProgramData,
+                                    cProgramData.eType.String,
                                     new TypeHandler()
                                     {
                                         ImportDelegate = d =>
@@ -361,13 +359,13 @@ namespace ZENDARO.VnaApp.SCPI
                                             var port = GetPortNumber(portNumber, ref status);
                                             // Port validation runs first so that no kit parsing or
                                             // lookup happens for an invalid port.
-                                            if (status != cParser.eStatus.OK)
+                                            if (status != cParser.eStatus.None)
                                                 return;
 
                                             //CHECK IF PORT EXIST
                                             if (!RFCal.PortConnectors.ContainsKey(port))
                                             {
-                                                status = cParser.eStatus.UnrecognizedData;
+                                                status = cParser.eStatus.CommandError;
                                                 return;
                                             }
 
@@ -391,7 +389,7 @@ namespace ZENDARO.VnaApp.SCPI
                                                 // ArgumentException; it is mapped to a parser status
                                                 // so the command fails without throwing out of the
                                                 // handler.
-                                                status = cParser.eStatus.UnrecognizedData;
+                                                status = cParser.eStatus.CommandError;
                                                 return;
                                             }
 
@@ -402,7 +400,7 @@ namespace ZENDARO.VnaApp.SCPI
                                             //IF REQUESTED CALKIT NOT FOUND - RETURN ERROR
                                             if (!availableCalKits.Contains(calKitID))
                                             {
-                                                status = cParser.eStatus.UnrecognizedData;
+                                                status = cParser.eStatus.CommandError;
                                                 return;
                                             }
 
@@ -430,7 +428,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString("[:SENSe]:CORRection:CKIT:DATA", "CAA|Vna|VVM")]
         public cParser.eStatus SENSeCORRectionCKITDATA(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             // Undefined is only a placeholder; the optional parameter's default of "1" is expected
             // to run the import delegate, so the query normally sees port 1 when no port is sent.
             var portNum = ZENDARO.Core.MTEnum.PortNumberEnum.Undefined;
@@ -449,7 +447,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers =
                             new Dictionary<cProgramData.eType, TypeHandler>()
                             {
-                                {cProgramData.eType.NumericProgramDataDecimal,
+                                {cProgramData.eType.DecimalNumeric,
                                     new TypeHandler()
                                     {
                                         ImportDelegate = d =>
@@ -462,7 +460,7 @@ namespace ZENDARO.VnaApp.SCPI
                                 }
                             },
                         IsOptional = true,
-                        DefaultValue = new cProgramData(cProgramData.eType.NumericProgramDataDecimal, "1")
+                        DefaultValue = new cProgramData(cProgramData.eType.DecimalNumeric, "1")
                     }
                 }
             }).Run(messageUnit, ref status);
@@ -492,7 +490,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString("[:SENSe]:CORRection:CKIT:CATalog:FULL", "CAA|Vna|VVM")]
         public cParser.eStatus SENSeCORRectionCKITCATalogFULL(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             // As with CKIT:DATA, the Undefined start value is replaced by the default port 1 when
             // no port parameter is given.
             var portNum = ZENDARO.Core.MTEnum.PortNumberEnum.Undefined;
@@ -511,7 +509,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers =
                             new Dictionary<cProgramData.eType, TypeHandler>()
                             {
-                                {cProgramData.eType.NumericProgramDataDecimal,
+                                {cProgramData.eType.DecimalNumeric,
                                     new TypeHandler()
                                     {
                                         ImportDelegate = d =>
@@ -525,7 +523,7 @@ namespace ZENDARO.VnaApp.SCPI
                                 }
                             },
                         IsOptional = true,
-                        DefaultValue = new cProgramData(cProgramData.eType.NumericProgramDataDecimal, "1")
+                        DefaultValue = new cProgramData(cProgramData.eType.DecimalNumeric, "1")
                     }
                 }
             }).Run(messageUnit, ref status);

@@ -26,7 +26,7 @@ public partial class cVnaDeviceFunctions
 
 	private cParser.eStatus HandleUserCalKitName(cProgramMessageUnit messageUnit, VnaEnum.LineType lineType, VnaEnum.CalMethod calMethod)
 	{
-		cParser.eStatus status = cParser.eStatus.OK;
+		cParser.eStatus status = cParser.eStatus.None;
 
 		// With no numeric suffix after USER the first user kit is addressed, so USER and USER1
 		// select the same kit.
@@ -39,7 +39,7 @@ public partial class cVnaDeviceFunctions
 		// The kit is looked up before the status check, so GetUserCalKitInfo runs even when
 		// GetConnectorIDForUser has already set an error; its result is used only once status is
 		// OK.
-		if (status != cParser.eStatus.OK)
+		if (status != cParser.eStatus.None)
 		{
 			return status;
 		}
@@ -58,7 +58,7 @@ public partial class cVnaDeviceFunctions
 					TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
 					{
 						{
-							cProgramData.eType.CharacterString, new TypeHandler
+							cProgramData.eType.String, new TypeHandler
 							{
 								ImportDelegate = d => 
 								{
@@ -83,7 +83,7 @@ public partial class cVnaDeviceFunctions
 	/// </summary>
 	private cParser.eStatus HandleCalKitModelParams(cProgramMessageUnit messageUnit, VnaEnum.CalMethod calMethod, VnaEnum.LineType lineType, CalKitConst.ModelType modelType)
 	{
-		cParser.eStatus status = cParser.eStatus.OK;
+		cParser.eStatus status = cParser.eStatus.None;
 
 		int index = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
 
@@ -97,7 +97,7 @@ public partial class cVnaDeviceFunctions
 
 		IUserCalKit userCalKit = RFCal.GetUserCalKitInfo(connectorId, lineType, calMethod);
 
-		if (status != cParser.eStatus.OK)
+		if (status != cParser.eStatus.None)
 		{
 			return status;
 		}
@@ -127,12 +127,12 @@ public partial class cVnaDeviceFunctions
 						}
 						else
 						{
-							status = cParser.eStatus.BadParameter;
+							status = cParser.eStatus.ExecutionError;
 						}
 					}
 					else
 					{
-						status = cParser.eStatus.BadParameter;
+						status = cParser.eStatus.ExecutionError;
 					}
 
 					return value.ToCharArray();
@@ -145,7 +145,7 @@ public partial class cVnaDeviceFunctions
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
 						{
 							{
-								cProgramData.eType.None, new TypeHandler
+								cProgramData.eType.Character, new TypeHandler
 								{
 									ImportDelegate = d => 
 									{
@@ -165,7 +165,7 @@ public partial class cVnaDeviceFunctions
 					TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
 					{
 						{
-							cProgramData.eType.None, new TypeHandler
+							cProgramData.eType.Character, new TypeHandler
 							{
 								ImportDelegate = d => 
 								{
@@ -189,7 +189,7 @@ public partial class cVnaDeviceFunctions
 									// nothing is saved.
 									if (string.IsNullOrEmpty(parameterName))
 									{
-										status = cParser.eStatus.BadParameter;
+										status = cParser.eStatus.ExecutionError;
 										return;
 									}
 									// double.Parse here uses the current culture, unlike the
@@ -240,7 +240,7 @@ public partial class cVnaDeviceFunctions
 	[cCommandString("[:SENSe]:CORRection:CKIT:USER#:WGUid:SSLT:SHORt#", "CAA|Vna|VVM")]
 	public cParser.eStatus SENSeCORRectionCKITUSERWGUSSLTSHOR(cProgramMessageUnit messageUnit)
 	{
-		cParser.eStatus status = cParser.eStatus.OK;
+		cParser.eStatus status = cParser.eStatus.None;
 		// The second numeric suffix selects the standard, for example SHORt2 in USER1:...:SHORt2.
 		// Index 1 maps to the two port short and 2 to the air line; any other index is rejected
 		// before the kit is touched.
@@ -257,10 +257,10 @@ public partial class cVnaDeviceFunctions
                 modelType = CalKitConst.ModelType.AirLine;
 				break;
 			default:
-				status = cParser.eStatus.BadParameter;
+				status = cParser.eStatus.ExecutionError;
 				break;
 		}
-		if (status != cParser.eStatus.OK)
+		if (status != cParser.eStatus.None)
 		{
 			return status;
 		}
@@ -272,7 +272,7 @@ public partial class cVnaDeviceFunctions
 	[cCommandString("[:SENSe]:CORRection:CKIT:USER#:COAX:SSLT:SHORt#", "CAA|Vna|VVM")]
 	public cParser.eStatus SENSeCORRectionCKITUSERCOAXSSLTSHOR(cProgramMessageUnit messageUnit)
 	{
-		cParser.eStatus status = cParser.eStatus.OK;
+		cParser.eStatus status = cParser.eStatus.None;
 		int shortIndex = messageUnit.NumericSuffixList[1];
 
         CalKitConst.ModelType modelType = CalKitConst.ModelType.ShortTwoPortType;
@@ -286,10 +286,10 @@ public partial class cVnaDeviceFunctions
                 modelType = CalKitConst.ModelType.AirLine;
 				break;
 			default:
-				status = cParser.eStatus.BadParameter;
+				status = cParser.eStatus.ExecutionError;
 				break;
 		}
-		if (status != cParser.eStatus.OK)
+		if (status != cParser.eStatus.None)
 		{
 			return status;
 		}
@@ -319,7 +319,7 @@ public partial class cVnaDeviceFunctions
 	/// </summary>
 	public cParser.eStatus HandleCutOffFreq(cProgramMessageUnit messageUnit, VnaEnum.LineType lineType, VnaEnum.CalMethod calMethod)
 	{
-		cParser.eStatus status = cParser.eStatus.OK;
+		cParser.eStatus status = cParser.eStatus.None;
 		int index = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
 
 		CalKitConst.ConnectorId connectorId = GetConnectorIDForUser(index, calMethod, lineType, ref status);
@@ -328,7 +328,7 @@ public partial class cVnaDeviceFunctions
 
 		IUserCalKit userCalKit = RFCal.GetUserCalKitInfo(connectorId, lineType, calMethod);
 
-		if (status != cParser.eStatus.OK)
+		if (status != cParser.eStatus.None)
 		{
 			return status;
 		}
@@ -351,7 +351,7 @@ public partial class cVnaDeviceFunctions
 					}
 					else
 					{
-						status = cParser.eStatus.BadParameter;
+						status = cParser.eStatus.ExecutionError;
 					}
 
 					return value.ToCharArray();
@@ -399,7 +399,7 @@ public partial class cVnaDeviceFunctions
 	[cCommandString("[:SENSe]:CORRection:IMPedance[:INPut][:MAGNitude]:SMCHart", "CAA|Vna")]
 	public cParser.eStatus SENSeCORRectionIMPedanceINPutMAGNitudeSMCHart(cProgramMessageUnit messageUnit)
 	{
-		cParser.eStatus status = cParser.eStatus.OK;
+		cParser.eStatus status = cParser.eStatus.None;
 
 		return new CommandWithParam
 		{
@@ -422,7 +422,7 @@ public partial class cVnaDeviceFunctions
 									// A value that cannot be converted to an integer leaves the
 									// status set by ToInt, and the current impedance is kept.
 									int refImpedance = CommandHelper.ToInt(d.DataString, ref status);
-									if (status == cParser.eStatus.OK)
+									if (status == cParser.eStatus.None)
 									{
 										VnaView.RefImpedance = refImpedance;
 									}

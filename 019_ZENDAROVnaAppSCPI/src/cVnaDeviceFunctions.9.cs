@@ -5,15 +5,11 @@ using ZENDARO.Configurable;
 using ZENDARO.Common;
 using ZENDARO.Common.Utilities;
 using ZENDARO.CommonApp.SCPI.Commands;
-using ZENDARO.CommonApp.SCPI.Common;
 using ZENDARO.CommonApp.SCPI.Parser;
-using ZENDARO.CommonApp.SCPI.Views;
 using ZENDARO.Configurable;
 using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaGui.View;
 
-using ZENDARO.VnaApp.SCPI.Common;
-using ZENDARO.VnaApp.SCPI.Views;
 
 namespace ZENDARO.VnaApp.SCPI
 {
@@ -25,7 +21,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString("[:SENSe]:CORRection:COLLect:INTerpolation[:STATe]", "CAA|Vna")]
         public cParser.eStatus SENSeCORRectionCOLLectINTerpolation(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandWithParam cmd = new CommandWithParam
                 {
                     QueryHandler = new QueryCommand 
@@ -38,8 +34,8 @@ namespace ZENDARO.VnaApp.SCPI
                         {
                             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                             {
-                                { cProgramData.eType.SUFFIX_PROGRAM, new TypeHandler ( ) { ImportDelegate = ( ( cProgramData d ) => { bool on = CheckForOnOff ( d, ref status ); if ( status == cParser.eStatus. OK ) { RFCal.Interpolation = CommandHelper.ToOnOffStatus ( on ); } } ) } },
-                                { cProgramData.eType.DECIMAL, new TypeHandler ( ) { ImportDelegate = ( ( cProgramData d ) => { bool on = CheckForOnOff ( d, ref status ); if ( status == cParser.eStatus. OK ) { RFCal.Interpolation = CommandHelper.ToOnOffStatus ( on ); } } ) } }
+                                { cProgramData.eType.Character, new TypeHandler ( ) { ImportDelegate = ( ( cProgramData d ) => { bool on = CheckForOnOff ( d, ref status ); if ( status == cParser.eStatus. None ) { RFCal.Interpolation = CommandHelper.ToOnOffStatus ( on ); } } ) } },
+                                { cProgramData.eType.DecimalNumeric, new TypeHandler ( ) { ImportDelegate = ( ( cProgramData d ) => { bool on = CheckForOnOff ( d, ref status ); if ( status == cParser.eStatus. None ) { RFCal.Interpolation = CommandHelper.ToOnOffStatus ( on ); } } ) } }
                             }
                         }
                     }
@@ -57,7 +53,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString("[:SENSe]:CORRection:COLLect:EDELay:DISTance", "Vna")]
         public cParser.eStatus SENSeCORRectionCOLLectEDELayDISTance(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandWithParam cmd = new CommandWithParam
                 {
                     QueryHandler = new QueryCommand
@@ -70,7 +66,7 @@ namespace ZENDARO.VnaApp.SCPI
                         {
                             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                             {
-                                { cProgramData.eType.DECIMAL, new TypeHandler ( ) { ImportDelegate = ( ( cProgramData d ) => { string str = CheckForMeterUnitTerminator ( d, ref status ); if ( status == cParser.eStatus. OK ) { RFCal.ThruOffset = CommandHelper.ToViewString ( d.DataString, str ); } } ) } }
+                                { cProgramData.eType.DecimalNumeric, new TypeHandler ( ) { ImportDelegate = ( ( cProgramData d ) => { string str = CheckForMeterUnitTerminator ( d, ref status ); if ( status == cParser.eStatus. None ) { RFCal.ThruOffset = CommandHelper.ToViewString ( d.DataString, str ); } } ) } }
                             }
                         }
                     }
@@ -86,7 +82,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString("[:SENSe]:CORRection:COLLect:EDELay:TIME", "Vna")]
         public cParser.eStatus SENSeCORRectionCOLLectEDELayTIME(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandWithParam cmd = new CommandWithParam
                 {
                     QueryHandler = new QueryCommand
@@ -99,7 +95,7 @@ namespace ZENDARO.VnaApp.SCPI
                         {
                             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                             {
-                                { cProgramData.eType.DECIMAL, new TypeHandler ( ) { ImportDelegate = ( ( cProgramData d ) => { string str = CheckForTimeTerminator ( d, ref status ); if ( status == cParser.eStatus. OK ) { RFCal.LineDelay = CommandHelper.ToViewString ( d.DataString, str ); } } ) } }
+                                { cProgramData.eType.DecimalNumeric, new TypeHandler ( ) { ImportDelegate = ( ( cProgramData d ) => { string str = CheckForTimeTerminator ( d, ref status ); if ( status == cParser.eStatus. None ) { RFCal.LineDelay = CommandHelper.ToViewString ( d.DataString, str ); } } ) } }
                             }
                         }
                     }
@@ -115,7 +111,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString("[:SENSe]:CORRection:COLLect:ZERO", "CAA")]
         public cParser.eStatus CorrectionZero(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandBasic cmd = new CommandBasic
             {
                 ActionHandler = new ActionHandler
@@ -134,7 +130,7 @@ namespace ZENDARO.VnaApp.SCPI
                         }
                         else // In case GUI and model does not have same number of cal buttons.
                         {
-                            status = cParser.eStatus.ENG1E_ParDataInvalid;
+                            status = cParser.eStatus.ExecutionError;
                             return;
                         }
                     }
@@ -150,7 +146,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString("[:SENSe]:CORRection:COLLect:THRU", "CAA")]
         public cParser.eStatus CorrectionTHRU(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandBasic cmd = new CommandBasic
             {
                 ActionHandler = new ActionHandler
@@ -169,7 +165,7 @@ namespace ZENDARO.VnaApp.SCPI
                         }
                         else // In case GUI and model does not have same number of cal buttons.
                         {
-                            status = cParser.eStatus.ENG1E_ParDataInvalid;
+                            status = cParser.eStatus.ExecutionError;
                             return;
                         }
                     }
@@ -212,7 +208,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // the caller checks status before using the result.
                 default:
                     prefix = Terminator.TerminatorPrefix.milli;
-                    status = cParser.eStatus.ENG1E_ParDataInvalid;
+                    status = cParser.eStatus.ExecutionError;
                     break;
             }
             // The prefix string and unit string are joined and trimmed. For "cm" this is the centi
@@ -254,7 +250,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // Only s, ms, us, ns and ps are accepted. Any other suffix sets status to invalid.
                 default:
                     prefix = Terminator.TerminatorPrefix.milli;
-                    status = cParser.eStatus.ENG1E_ParDataInvalid;
+                    status = cParser.eStatus.ExecutionError;
                     break;
             }
             string terminator = (Terminator.TerminatorPrefixString[(int)prefix] + unit).Trim();
@@ -366,7 +362,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // An unknown name returns None just like the step keywords, so callers must check
                 // status to tell the two apart.
                 default:
-                    status = cParser.eStatus.ENG1E_ParDataInvalid;
+                    status = cParser.eStatus.ExecutionError;
                     return (VnaEnum.CalMeasurementType.None);
             }
         }
@@ -388,14 +384,14 @@ namespace ZENDARO.VnaApp.SCPI
                 // An unknown step returns Initialize with status set to invalid, so callers must
                 // check status before acting on the result.
                 default:
-                    status = cParser.eStatus.ENG1E_ParDataInvalid;
+                    status = cParser.eStatus.ExecutionError;
                     return (CalStepEnum.Initialize);
             }
         }
         
         private cParser.eStatus PerformCalStep(CommandHelper.CalStep calStep, PortNumberEnum port)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             VnaEnum.CalMeasurementType tType;
 
             switch (calStep)
@@ -412,7 +408,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // invalid, and the later status check prevents a measurement.
                 default: 
                     tType = VnaEnum.CalMeasurementType.Open;    // Just in case if the pre-checking over CalStep enum type don't work.
-                    status = cParser.eStatus.ENG1E_ParDataInvalid;
+                    status = cParser.eStatus.ExecutionError;
                     break;
             }
 
@@ -428,13 +424,13 @@ namespace ZENDARO.VnaApp.SCPI
                     case GuiEnum.CalType.TRTHRU:
                     case GuiEnum.CalType.TRRESP:
                     case GuiEnum.CalType.TRONE:
-                        if (port != PortNumberEnum.Port1) { status = cParser.eStatus.ENG1E_ParDataInvalid; }
+                        if (port != PortNumberEnum.Port1) { status = cParser.eStatus.ExecutionError; }
                         break;
                     case GuiEnum.CalType.TRLTHRU:
-                        if (port != PortNumberEnum.Port2) { status = cParser.eStatus.ENG1E_ParDataInvalid; }
+                        if (port != PortNumberEnum.Port2) { status = cParser.eStatus.ExecutionError; }
                         break;
                     case GuiEnum.CalType.TRRTHRU: 
-                        if (port != PortNumberEnum.Port3) { status = cParser.eStatus.ENG1E_ParDataInvalid; }
+                        if (port != PortNumberEnum.Port3) { status = cParser.eStatus.ExecutionError; }
                         break;
                     default: break;
                 }
@@ -442,12 +438,12 @@ namespace ZENDARO.VnaApp.SCPI
             else
             {
                 // Every other step rejects port 3, which is accepted only for thru or isolation.
-                if (port == PortNumberEnum.Port3) { status = cParser.eStatus.ENG1E_ParDataInvalid; }
+                if (port == PortNumberEnum.Port3) { status = cParser.eStatus.ExecutionError; }
             }
 
             // Measure runs only when both the step mapping and the port check passed, so a
             // rejected request starts no measurement.
-            if (status == cParser.eStatus.OK) { RFCal.Measure(port, tType); }
+            if (status == cParser.eStatus.None) { RFCal.Measure(port, tType); }
             return status;
         }
 
@@ -470,7 +466,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // An unknown term name returns EDF with status set to invalid, so callers must
                 // check status before using the value.
                 default: 
-                    status = cParser.eStatus.ENG1E_ParDataInvalid; 
+                    status = cParser.eStatus.ExecutionError; 
                     return (VnaEnum.ErrorTerms.EDF);
             }
         }
@@ -488,7 +484,7 @@ namespace ZENDARO.VnaApp.SCPI
                 case 1: return (PortNumberEnum.Port1);  // 0.Port1
                 case 2: return (PortNumberEnum.Port2);  // 1.Port2
                 case 3: return (PortNumberEnum.Port3);  // 2.Port3
-                default: status = cParser.eStatus.ENG1E_ParDataInvalid; return (PortNumberEnum.PortNone); // 4.PortNone
+                default: status = cParser.eStatus.ExecutionError; return (PortNumberEnum.PortNone); // 4.PortNone
             }
         }
         #endregion

@@ -1,13 +1,8 @@
 using System;
 using System.Collections.Generic;
-using VnaDataContract;
-using VnaDataContract.Command;
 using ZENDARO.VnaGui.View;
 using ZENDARO.Core.View;
-using VnaDataContract.Common;
 using ZENDARO.CommonApp.SCPI.Commands;
-using ZENDARO.VnaGui.SCPI.ModeExecutor;
-using VnaDataContract.Common.MathOperation;
 
 namespace ZENDARO.VnaApp.SCPI
 {
@@ -39,7 +34,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             // The query and setter closures all write to this one status variable, and Run takes
             // it by ref, so a failure inside any handler becomes the return value of the command.
-            var status = CommonApp.SCPI.Parser.cParser.eStatus.Success;
+            var status = CommonApp.SCPI.Parser.cParser.eStatus.None;
             // The application type is read once when the command is built. The query and both
             // setters below use this captured value, so Classic and Advanced mode are told apart
             // the same way within one command.
@@ -66,7 +61,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<CommonApp.SCPI.Parser.cProgramData.eType, TypeHandler>()
                         {
                             {
-                                CommonApp.SCPI.Parser.cProgramData.eType.AARD, new TypeHandler()
+                                CommonApp.SCPI.Parser.cProgramData.eType.Character, new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
                                                      {
@@ -75,7 +70,7 @@ namespace ZENDARO.VnaApp.SCPI
                                                          // argument from changing the limit state.
                                                          var isOn = CheckForOnOff(d, ref status);
 
-                                                         if (status != CommonApp.SCPI.Parser.cParser.eStatus.Success) return;
+                                                         if (status != CommonApp.SCPI.Parser.cParser.eStatus.None) return;
 
                                                          if (isClassic)
                                                              ((ILimitLineClassic) ViewActiveTrace.LimitLineController).IsOn =
@@ -86,7 +81,7 @@ namespace ZENDARO.VnaApp.SCPI
                                 }
                             },
                             {
-                                CommonApp.SCPI.Parser.cProgramData.eType.ASCI, new TypeHandler()
+                                CommonApp.SCPI.Parser.cProgramData.eType.DecimalNumeric, new TypeHandler()
                                 {
                                     ImportDelegate =
                                         (d) =>
@@ -96,7 +91,7 @@ namespace ZENDARO.VnaApp.SCPI
                                             var isOn =
                                                 CheckForOnOff(d, ref status);
 
-                                            if (status != CommonApp.SCPI.Parser.cParser.eStatus.Success) return;
+                                            if (status != CommonApp.SCPI.Parser.cParser.eStatus.None) return;
 
                                             if (isClassic)
                                                 ((ILimitLineClassic) ViewActiveTrace.LimitLineController).IsOn =
@@ -122,14 +117,14 @@ namespace ZENDARO.VnaApp.SCPI
         [CommonApp.SCPI.Parser.cCommandString(":CALCulate:LIMit:TYPE", "CAA|Vna")]
         public CommonApp.SCPI.Parser.cParser.eStatus CALCulateLIMitTYPE(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
         {
-            var status = CommonApp.SCPI.Parser.cParser.eStatus.Success;
+            var status = CommonApp.SCPI.Parser.cParser.eStatus.None;
             var isClassic = VnaView.ApplicationType == CoreGuiEnum.ApplicationEnum.Classic;
             var cmd = new CommandWithParam
             {
                 QueryHandler = new QueryCommand
                 {
                     QueryDelegate = () => isClassic
-                        ? CommonApp.SCPI.Parser.cParser.eStatus.ProgramMnemonicIsUnknown.ToString().ToCharArray()
+                        ? CommonApp.SCPI.Parser.cParser.eStatus.CommandError.ToString().ToCharArray()
                         : (ViewActiveTrace.LimitLineController.ActiveLimit == VnaEnum.LimitTestType.Upper)
                             ? "0".ToCharArray()
                             : "1".ToCharArray()
@@ -143,7 +138,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<CommonApp.SCPI.Parser.cProgramData.eType, TypeHandler>()
                         {
                             {
-                                CommonApp.SCPI.Parser.cProgramData.eType.ASCI, new TypeHandler()
+                                CommonApp.SCPI.Parser.cProgramData.eType.DecimalNumeric, new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
                                     {
@@ -153,14 +148,14 @@ namespace ZENDARO.VnaApp.SCPI
                                         // not Success.
                                         if (isClassic)
                                         {
-                                            status = CommonApp.SCPI.Parser.cParser.eStatus.ProgramMnemonicIsUnknown;
+                                            status = CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
                                         }
                                         // ToInt shares the same status variable, so a non-numeric
                                         // argument leaves a failure status and the active limit is
                                         // not changed.
                                         var type = CommandHelper.ToInt(d.DataString, ref status);
 
-                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.Success) return;
+                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.None) return;
 
                                         // Any integer other than 0 selects the Lower limit, so 1,
                                         // 2 and 5 all choose Lower. This matches the query, which
@@ -197,7 +192,7 @@ namespace ZENDARO.VnaApp.SCPI
         [CommonApp.SCPI.Parser.cCommandString(":CALCulate#:LIMit:UPPer[:STATe]", "CAA|Vna")]
         public CommonApp.SCPI.Parser.cParser.eStatus CALCulateLIMitUPPerSTATeVna(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
         {
-            var status = CommonApp.SCPI.Parser.cParser.eStatus.Success;
+            var status = CommonApp.SCPI.Parser.cParser.eStatus.None;
             // With no numeric suffix the command addresses trace 1; otherwise only the first
             // suffix is used, so ":CALCulate3:LIMit:UPPer ON" sets the upper limit state of trace
             // 3.
@@ -214,7 +209,7 @@ namespace ZENDARO.VnaApp.SCPI
 
                         // For an invalid trace the reply is the name of the failure status, and
                         // the trace is not fetched.
-                        return status != CommonApp.SCPI.Parser.cParser.eStatus.Success
+                        return status != CommonApp.SCPI.Parser.cParser.eStatus.None
                             ? status.ToString().ToCharArray()
                             : ((ILimitLineAdvanced)GetTrace(traceNum).LimitLineController).UpperIsOn.ToQueryForm();
                     }
@@ -227,7 +222,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<CommonApp.SCPI.Parser.cProgramData.eType, TypeHandler>()
                         {
                             {
-                                CommonApp.SCPI.Parser.cProgramData.eType.AARD, new TypeHandler()
+                                CommonApp.SCPI.Parser.cProgramData.eType.Character, new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
                                     {
@@ -236,7 +231,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         // CheckTraceNumber.
                                         CheckTraceNumber(traceNum, ref status);
 
-                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.Success) return;
+                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.None) return;
 
                                         var trace = GetTrace(traceNum);
                                         // The on/off argument is parsed after the trace is
@@ -244,14 +239,14 @@ namespace ZENDARO.VnaApp.SCPI
                                         // written, so the trace is left unchanged.
                                         var isOn = CheckForOnOff(d, ref status);
 
-                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.Success) return;
+                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.None) return;
 
                                         ((ILimitLineAdvanced)trace.LimitLineController).UpperIsOn =  isOn.ToOnOffStatus();
                                     }
                                 }
                             },
                             {
-                                CommonApp.SCPI.Parser.cProgramData.eType.ASCI, new TypeHandler()
+                                CommonApp.SCPI.Parser.cProgramData.eType.DecimalNumeric, new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
                                     {
@@ -259,13 +254,13 @@ namespace ZENDARO.VnaApp.SCPI
                                         // order: trace number first, then the on/off argument.
                                         CheckTraceNumber(traceNum, ref status);
 
-                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.Success) return;
+                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.None) return;
 
                                         var trace = GetTrace(traceNum);
 
                                         var isOn = CheckForOnOff(d, ref status);
 
-                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.Success) return;
+                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.None) return;
 
                                         ((ILimitLineAdvanced)trace.LimitLineController).UpperIsOn = isOn.ToOnOffStatus();
                                     }
@@ -286,7 +281,7 @@ namespace ZENDARO.VnaApp.SCPI
         [CommonApp.SCPI.Parser.cCommandString(":CALCulate#:LIMit:LOWer[:STATe]", "CAA|Vna")]
         public CommonApp.SCPI.Parser.cParser.eStatus CALCulateLIMitLOWerSTATeVna(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
         {
-            var status = CommonApp.SCPI.Parser.cParser.eStatus.Success;
+            var status = CommonApp.SCPI.Parser.cParser.eStatus.None;
             // With no numeric suffix the command addresses trace 1; otherwise only the first
             // suffix is used, so ":CALCulate2:LIMit:LOWer?" reads the lower limit state of trace
             // 2.
@@ -303,7 +298,7 @@ namespace ZENDARO.VnaApp.SCPI
 
                         // For an invalid trace the reply is the name of the failure status, and
                         // the trace is not fetched.
-                        return status != CommonApp.SCPI.Parser.cParser.eStatus.Success
+                        return status != CommonApp.SCPI.Parser.cParser.eStatus.None
                             ? status.ToString().ToCharArray()
                             : ((ILimitLineAdvanced)GetTrace(traceNum).LimitLineController).LowerIsOn.ToQueryForm();
                     }
@@ -315,7 +310,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<CommonApp.SCPI.Parser.cProgramData.eType, TypeHandler>()
                         {
                             {
-                                CommonApp.SCPI.Parser.cProgramData.eType.AARD, new TypeHandler()
+                                CommonApp.SCPI.Parser.cProgramData.eType.Character, new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
                                     {
@@ -324,21 +319,21 @@ namespace ZENDARO.VnaApp.SCPI
                                         // CheckTraceNumber.
                                         CheckTraceNumber(traceNum, ref status);
 
-                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.Success) return;
+                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.None) return;
 
                                         var trace = GetTrace(traceNum);
                                         // A bad on/off argument returns before the write, so the
                                         // lower limit state stays as it was.
                                         var isOn = CheckForOnOff(d, ref status);
 
-                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.Success) return;
+                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.None) return;
 
                                         ((ILimitLineAdvanced)trace.LimitLineController).LowerIsOn = isOn.ToOnOffStatus();
                                     }
                                 }
                             },
                             {
-                                CommonApp.SCPI.Parser.cProgramData.eType.ASCI, new TypeHandler()
+                                CommonApp.SCPI.Parser.cProgramData.eType.DecimalNumeric, new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
                                     {
@@ -346,13 +341,13 @@ namespace ZENDARO.VnaApp.SCPI
                                         // order: trace number first, then the on/off argument.
                                         CheckTraceNumber(traceNum, ref status);
 
-                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.Success) return;
+                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.None) return;
 
                                         var trace = GetTrace(traceNum);
 
                                         var isOn = CheckForOnOff(d, ref status);
 
-                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.Success) return;
+                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.None) return;
 
                                         ((ILimitLineAdvanced)trace.LimitLineController).LowerIsOn = isOn.ToOnOffStatus();
                                     }
@@ -373,7 +368,7 @@ namespace ZENDARO.VnaApp.SCPI
         [CommonApp.SCPI.Parser.cCommandString(":CALCulate:LIMit:ALARm", "CAA|Vna")]
         public CommonApp.SCPI.Parser.cParser.eStatus CALCulateLIMitALARm(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
         {
-            var status = CommonApp.SCPI.Parser.cParser.eStatus.Success;
+            var status = CommonApp.SCPI.Parser.cParser.eStatus.None;
             var cmd = new CommandWithParam
             {
                 QueryHandler = new QueryCommand
@@ -387,7 +382,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<CommonApp.SCPI.Parser.cProgramData.eType, TypeHandler>()
                         {
                             {
-                                CommonApp.SCPI.Parser.cProgramData.eType.AARD, new TypeHandler()
+                                CommonApp.SCPI.Parser.cProgramData.eType.Character, new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
                                     {
@@ -395,21 +390,21 @@ namespace ZENDARO.VnaApp.SCPI
                                         // alarm setting stays as it was.
                                         var isOn = CheckForOnOff(d, ref status);
 
-                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.Success) return;
+                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.None) return;
 
                                         ViewActiveTrace.LimitLineController.HasAlarm = isOn.ToOnOffStatus();
                                     }
                                 }
                             },
                             {
-                                CommonApp.SCPI.Parser.cProgramData.eType.ASCI, new TypeHandler()
+                                CommonApp.SCPI.Parser.cProgramData.eType.DecimalNumeric, new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
                                     {
                                         // The ASCI handler behaves the same as the AARD one.
                                         var isOn =  CheckForOnOff(d, ref status);
 
-                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.Success) return;
+                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.None) return;
 
                                         ViewActiveTrace.LimitLineController.HasAlarm = isOn.ToOnOffStatus();
                                     }
@@ -430,7 +425,7 @@ namespace ZENDARO.VnaApp.SCPI
         [CommonApp.SCPI.Parser.cCommandString(":CALCulate:LIMit:MESSage", "CAA|Vna")]
         public CommonApp.SCPI.Parser.cParser.eStatus CALCulateLIMitMESSage(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
         {
-            var status = CommonApp.SCPI.Parser.cParser.eStatus.Success;
+            var status = CommonApp.SCPI.Parser.cParser.eStatus.None;
             var cmd = new CommandWithParam
             {
                 QueryHandler = new QueryCommand
@@ -444,7 +439,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<CommonApp.SCPI.Parser.cProgramData.eType, TypeHandler>()
                         {
                             {
-                                CommonApp.SCPI.Parser.cProgramData.eType.AARD, new TypeHandler()
+                                CommonApp.SCPI.Parser.cProgramData.eType.Character, new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
                                     {
@@ -452,21 +447,21 @@ namespace ZENDARO.VnaApp.SCPI
                                         // message setting stays as it was.
                                         var isOn = CheckForOnOff(d, ref status);
 
-                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.Success) return;
+                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.None) return;
 
                                         ViewActiveTrace.LimitLineController.ShowMessage = isOn.ToOnOffStatus();
                                     }
                                 }
                             },
                             {
-                                CommonApp.SCPI.Parser.cProgramData.eType.ASCI, new TypeHandler()
+                                CommonApp.SCPI.Parser.cProgramData.eType.DecimalNumeric, new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
                                     {
                                         // The ASCI handler behaves the same as the AARD one.
                                         var isOn =  CheckForOnOff(d, ref status);
 
-                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.Success) return;
+                                        if (status != CommonApp.SCPI.Parser.cParser.eStatus.None) return;
 
                                         ViewActiveTrace.LimitLineController.ShowMessage = isOn.ToOnOffStatus();
                                     }

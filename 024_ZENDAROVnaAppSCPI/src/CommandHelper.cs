@@ -55,7 +55,7 @@ namespace ZENDARO.VnaApp.SCPI
                case PowerMeterTerminator.TerminatorType.NoTerminator:
                    return Terminator.TerminatorType.NoTerminator;
                default:
-                   status = cParser.eStatus.InvalidSuffix;
+                   status = cParser.eStatus.CommandError;
                    return Terminator.TerminatorType.Power;
            }
        }
@@ -82,7 +82,7 @@ namespace ZENDARO.VnaApp.SCPI
                case "":
                    return PowerMeterTerminator.TerminatorType.NoTerminator;
                default:
-                   status = cParser.eStatus.InvalidSuffix;
+                   status = cParser.eStatus.CommandError;
                    return PowerMeterTerminator.TerminatorType.DBm;
            }
        }

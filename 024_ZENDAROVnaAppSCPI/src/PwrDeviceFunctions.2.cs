@@ -2,29 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Threading;
-using ZENDARO.VnaApp.SCPI.PublicCommands;
 using ZENDARO.CommonApp.SCPI.Commands;
 using ZENDARO.PowerMeter.View;
-using ZENDARO.PowerMeter.View.Common;
 using ZENDARO.Common.SCPI;
 using ZENDARO.CommonApp.SCPI.Parser;
-using Ivi.Driver.Interop;
-using IviSwtch;
 using ZENDARO.PublicInterfaces;
-using ZENDARO.PowerMeter.Controllers;
 using ZENDARO.Core;
 using ZENDARO.Core.Interfaces;
-using ZENDARO.CommonResources;
 using ZENDARO.Core.View;
-using ZENDARO.Core.View.CommonDialogs.UserDialog;
-using ZENDARO.Core.Interfaces.Application;
 using ZENDARO.CommonApp.SCPI;
-using ZENDARO.PowerMeter.View.Diplexer;
-using ZENDARO.PowerMeter.View.Diplexer.Characterize;
-using ZENDARO.Common.Measurement;
 using static ZENDARO.Common.Terminator;
 using ZENDARO.VnaApp.SCPI;
-using ZENDARO.Common.FixtureFileManager;
 namespace ZENDARO.VnaApp.SCPI
 {
     public partial class PwrDeviceFunctions
@@ -32,7 +20,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString("[:SENSe]:CORRection:COLLect:PMONitor:PRECaldone")]
         public cParser.eStatus SENSeCORRectionCOLLectPMONitorPRECaldone(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
 
             // The reading is taken when the command is dispatched, before Run, so a query returns
             // the value captured here, not one read at reply time.
@@ -92,7 +80,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString("[:SENSe]:CORRection:PMONitor:ZERO[:STATe]")]
         public cParser.eStatus SENSeCORRectionPMONitorZERO(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
 
             var command = new CommandWithParam();
 
@@ -115,14 +103,14 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.DECIMAL,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler()
 
                                 {
                                     ImportDelegate = (d) => 
                                         {
                                             bool isOn = CheckForOnOff(d, ref status);
-                                            if (status == cParser.eStatus.OK)
+                                            if (status == cParser.eStatus.None)
                                             {
                                                PowerMeterView.Zero = isOn;
                                             }
@@ -130,13 +118,13 @@ namespace ZENDARO.VnaApp.SCPI
                                 }
                             },
                             {
-                                cProgramData.eType.DATASTRING,
+                                cProgramData.eType.String,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
                                         {
                                             bool isOn = CheckForOnOff(d, ref status);
-                                            if (status == cParser.eStatus.OK)
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 PowerMeterView.Zero = isOn;
                                             }
@@ -152,7 +140,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":DISPlay:PMONitor:WINDow[:SCALe]:MAX")]
         public cParser.eStatus DISPlayPMONitorWINDowSCALeMAX(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
 
             // The unit is resolved once when the command is dispatched; the query and the setter
             // both convert against this same terminator, so a read and a later write share one
@@ -190,7 +178,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.DATASTRING,
+                                cProgramData.eType.String,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
@@ -198,7 +186,7 @@ namespace ZENDARO.VnaApp.SCPI
                                             // The unit suffix the caller typed is validated first;
                                             // the value is stored only while status stays OK.
                                             string enteredTerminator = CheckForScaleTerminator(d , ref status);
-                                            if (status == cParser.eStatus.OK)
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 // The entered value is converted against the display
                                                 // unit before storage, so both stored forms use the
@@ -229,7 +217,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":DISPlay:PMONitor:WINDow[:SCALe]:MIN")]
         public cParser.eStatus DISPlayPMONitorWINDowSCALeMIN(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
 
             // Resolved once per command, like the maximum-scale handler, so reads and writes of
             // the minimum agree on units.
@@ -264,13 +252,13 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.DATASTRING,
+                                cProgramData.eType.String,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
                                         {
                                             string enteredTerminator = CheckForScaleTerminator(d , ref status);
-                                            if (status == cParser.eStatus.OK)
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 // The converted string is written to the same
                                                 // location the query reads, keeping a set followed
@@ -316,7 +304,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":DISPlay:PMONitor:WINDow:FORWard[:MODe]")]
         public cParser.eStatus DISPlayPMONitorWINDowFORWardMODe(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
 
             var command = new CommandWithParam();
 
@@ -328,7 +316,7 @@ namespace ZENDARO.VnaApp.SCPI
                          // The captured status may already be ParameterNotAllowed from the
                          // inline-sensor check below; returning its name here answers the query
                          // without touching InLineSensor.
-                         if (status != cParser.eStatus.OK)
+                         if (status != cParser.eStatus.None)
                          {
                              return status.ToString().ToCharArray();
                          }
@@ -358,7 +346,7 @@ namespace ZENDARO.VnaApp.SCPI
                                  mode = "CCDF";
                                  break;
                              default:
-                                 mode = cParser.eStatus.InternalError.ToString();
+                                 mode = cParser.eStatus.DeviceSpecificError.ToString();
                                  break;
                          }
 
@@ -373,7 +361,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.DECIMAL,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
@@ -381,13 +369,13 @@ namespace ZENDARO.VnaApp.SCPI
                                             // Skips the import when the inline-sensor check has
                                             // already failed, so ForwardDisplayMode is never set
                                             // on a null sensor.
-                                            if(status != cParser.eStatus.OK)
+                                            if(status != cParser.eStatus.None)
                                             {
                                                 return;
                                             }
                                            
                                             var mode = CheckForFwdDisplayMode(d, ref status);
-                                            if (status == cParser.eStatus.OK)
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 PowerMeterView.InLineSensor.ForwardDisplayMode = mode;
                                             }
@@ -402,7 +390,7 @@ namespace ZENDARO.VnaApp.SCPI
             // status first, which keeps them from dereferencing the null sensor.
             if (PowerMeterView.InLineSensor == null)
             {
-                status = cParser.eStatus.ParameterNotAllowed;
+                status = cParser.eStatus.CommandError;
             }
 
             return command.Run(messageUnit, ref status);
@@ -411,7 +399,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":DISPlay:PMONitor:WINDow:REVerse[:MODe]")]
         public cParser.eStatus DISPlayPMONitorWINDowREVerseMODe(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
 
             var command = new CommandWithParam();
 
@@ -422,7 +410,7 @@ namespace ZENDARO.VnaApp.SCPI
                      {
                          // Returns the status name instead of a mode when no inline sensor is
                          // present, avoiding a dereference of a null sensor.
-                         if (status != cParser.eStatus.OK)
+                         if (status != cParser.eStatus.None)
                          {
                              return status.ToString().ToCharArray();
                          }
@@ -446,7 +434,7 @@ namespace ZENDARO.VnaApp.SCPI
                                  mode = "VSWR";
                                  break;
                              default:
-                                 mode = cParser.eStatus.InternalError.ToString();
+                                 mode = cParser.eStatus.DeviceSpecificError.ToString();
                                  break;
                          }
 
@@ -461,20 +449,20 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.DECIMAL,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
                                         {
                                             // Leaves ReverseDisplayMode untouched when the earlier
                                             // inline-sensor check failed.
-                                            if(status != cParser.eStatus.OK)
+                                            if(status != cParser.eStatus.None)
                                             {
                                                 return;
                                             }
                                            
                                             var mode = CheckForRevDisplayMode(d, ref status);
-                                            if (status == cParser.eStatus.OK)
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 PowerMeterView.InLineSensor.ReverseDisplayMode = mode;
                                             }
@@ -488,7 +476,7 @@ namespace ZENDARO.VnaApp.SCPI
             // delegates see the failure and skip the sensor.
             if (PowerMeterView.InLineSensor == null)
             {
-                status = cParser.eStatus.ParameterNotAllowed;
+                status = cParser.eStatus.CommandError;
             }
 
             return command.Run(messageUnit, ref status);
@@ -524,7 +512,7 @@ namespace ZENDARO.VnaApp.SCPI
                 case "CCDF":
                     return ZENDARO.Core.Interfaces.Common.Constants.MeasurementModeEnum.CCDF;
                 default:
-                    status = cParser.eStatus.ParameterNotAllowed;
+                    status = cParser.eStatus.CommandError;
                     break;
             }
 
@@ -557,7 +545,7 @@ namespace ZENDARO.VnaApp.SCPI
                 case "VSWR":
                     return ZENDARO.Core.Interfaces.Common.Constants.MeasurementModeEnum.VSWR;
                 default:
-                    status = cParser.eStatus.ParameterNotAllowed;
+                    status = cParser.eStatus.CommandError;
                     break;
             }
 

@@ -16,7 +16,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString("[:SENSe]:PMONitor:FREQuency")]
 		public cParser.eStatus SENSePMONitorFREQuency(cProgramMessageUnit messageUnit)
 		{
-			cParser.eStatus status = cParser.eStatus.OK;
+			cParser.eStatus status = cParser.eStatus.None;
 
 			// Both the query and the set path share the status variable, and Run receives it by
 			// reference.
@@ -37,7 +37,7 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
 						{
-							{ cProgramData.eType.ARB,
+							{ cProgramData.eType.DecimalNumeric,
 								new TypeHandler
 								{
 									ImportDelegate = delegate(cProgramData d)
@@ -45,7 +45,7 @@ namespace ZENDARO.VnaApp.SCPI
 										// The suffix is checked before the value is parsed, so an
 										// illegal suffix such as "DBM" never reaches the view.
 										string terminator = CheckForFreqTerminator(d, ref status);
-										if(status == cParser.eStatus.OK)
+										if(status == cParser.eStatus.None)
 										{
 											// We set the center frequency in hertz. Therefore we need to 
 											// convert this to megahertz and append the MHz to be able to 
@@ -81,7 +81,7 @@ namespace ZENDARO.VnaApp.SCPI
 			{
 				// Any suffix other than HZ, KHZ, MHZ or GHZ fails the command, and the caller then
 				// leaves the frequency unchanged.
-				status = cParser.eStatus.COMMAND_EXECUTION_ERROR;			// Illegal parameter suffix
+				status = cParser.eStatus.ExecutionError;			// Illegal parameter suffix
 			}
 			return terminator;
 		}
@@ -90,7 +90,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString(":INITiate:CONTinuous")]
 		public cParser.eStatus INITiateCONTinuous(cProgramMessageUnit messageUnit)
 		{
-			cParser.eStatus status = cParser.eStatus.OK;
+			cParser.eStatus status = cParser.eStatus.None;
 
 			// Query reports the inverse of SingleMode, so ON is returned while continuous
 			// measurement is running and OFF while in single or hold mode.
@@ -110,26 +110,26 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
 						{
-							{ cProgramData.eType.BOOLEAN,
+							{ cProgramData.eType.Character,
 								new TypeHandler
 								{
 									ImportDelegate = delegate(cProgramData d)
 									{
 										bool value = CheckForOnOff(d, ref status);
-										if(status == cParser.eStatus.OK)
+										if(status == cParser.eStatus.None)
 										{
 											PowerMeterView.SingleMode = !value;
 										}
 									}
 								}
 							},
-							{ cProgramData.eType.ARB,
+							{ cProgramData.eType.DecimalNumeric,
 								new TypeHandler
 								{
 									ImportDelegate = delegate(cProgramData d)
 									{
 										bool value = CheckForOnOff(d, ref status);
-										if(status == cParser.eStatus.OK)
+										if(status == cParser.eStatus.None)
 										{
 											// Set the single mode to the inverse
 											// of the ON/OFF value. ON == continuous,
@@ -154,7 +154,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString(":INITiate:HOLD")]
 		public cParser.eStatus INITiateHOLD(cProgramMessageUnit messageUnit)
 		{
-			cParser.eStatus status = cParser.eStatus.OK;
+			cParser.eStatus status = cParser.eStatus.None;
 
 			CommandWithParam command = new CommandWithParam()
 			{
@@ -172,26 +172,26 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
 						{
-							{ cProgramData.eType.BOOLEAN,
+							{ cProgramData.eType.Character,
 								new TypeHandler
 								{
 									ImportDelegate = delegate(cProgramData d)
 									{
 										bool value = CheckForOnOff(d, ref status);
-										if(status == cParser.eStatus.OK)
+										if(status == cParser.eStatus.None)
 										{
 											PowerMeterView.RunMode = !value;
 										}
 									}
 								}
 							},
-							{ cProgramData.eType.ARB,
+							{ cProgramData.eType.DecimalNumeric,
 								new TypeHandler
 								{
 									ImportDelegate = delegate(cProgramData d)
 									{
 										bool value = CheckForOnOff(d, ref status);
-										if(status == cParser.eStatus.OK)
+										if(status == cParser.eStatus.None)
 										{
 											// Make RunMode the inverse of value (HOLD). This
 											// is because if value == true, HOLD == will be
@@ -261,7 +261,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString(":CALCulate:PMONitor:LIMit[:STATe]")]
 		public cParser.eStatus CALCulatePMONitorLIMitSTATe(cProgramMessageUnit messageUnit)
 		{
-			cParser.eStatus status = cParser.eStatus.OK;
+			cParser.eStatus status = cParser.eStatus.None;
 
 			CommandWithParam command = new CommandWithParam()
 			{
@@ -279,26 +279,26 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
 						{
-							{ cProgramData.eType.BOOLEAN,
+							{ cProgramData.eType.Character,
 								new TypeHandler
 								{
 									ImportDelegate = delegate(cProgramData d)
 									{
 										bool value = CheckForOnOff(d, ref status);
-										if(status == cParser.eStatus.OK)
+										if(status == cParser.eStatus.None)
 										{
 											PowerMeterView.LimitOn = value;
 										}
 									}
 								}
 							},
-							{ cProgramData.eType.ARB,
+							{ cProgramData.eType.DecimalNumeric,
 								new TypeHandler
 								{
 									ImportDelegate = delegate(cProgramData d)
 									{
 										bool value = CheckForOnOff(d, ref status);
-										if(status == cParser.eStatus.OK)
+										if(status == cParser.eStatus.None)
 										{
 											PowerMeterView.LimitOn = value;
 										}
@@ -317,7 +317,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString(":CALCulate:PMONitor:LIMit:VALue:UPPer")]
 		public cParser.eStatus CALCulatePMONitorLIMitVALueUPPer(cProgramMessageUnit messageUnit)
 		{
-			cParser.eStatus status = cParser.eStatus.OK;
+			cParser.eStatus status = cParser.eStatus.None;
 			// The user's display unit is looked up once per command, and both the query and the
 			// setter convert limits to and from that unit.
 			var scaleTerminator = CommandHelper.ToTerminatorType(PowerMeterView.Unit, ref status);
@@ -339,13 +339,13 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
 						{
-							{ cProgramData.eType.ARB,
+							{ cProgramData.eType.DecimalNumeric,
 								new TypeHandler
 								{
 									ImportDelegate = delegate(cProgramData d)
 									{
 										string terminator = CheckForScaleTerminator(d, ref status);
-										if(status == cParser.eStatus.OK)
+										if(status == cParser.eStatus.None)
 										{
 											// The given value is converted into the view's string
 											// form for the current display unit before it is
@@ -368,7 +368,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString(":CALCulate:PMONitor:FORWard:LIMit:VALue:UPPer")]
 		public cParser.eStatus CALCulatePMONitorFORWardLIMitVALueUPPer(cProgramMessageUnit messageUnit)
 		{
-			cParser.eStatus status = cParser.eStatus.OK;
+			cParser.eStatus status = cParser.eStatus.None;
 			// If the display unit cannot be mapped, status is already an error here and both
 			// delegates below skip their work.
 			var scaleTerminator = CommandHelper.ToTerminatorType(PowerMeterView.Unit, ref status);
@@ -378,7 +378,7 @@ namespace ZENDARO.VnaApp.SCPI
 				{
 					QueryDelegate = delegate()
 					{
-						if(status == cParser.eStatus.OK)
+						if(status == cParser.eStatus.None)
 						{
 							return TmUtilities.MSKParse(PowerMeterView.InLineSensor.ForwardDisplaySetup.UpperLimit, scaleTerminator).ToString().ToCharArray();
 						}
@@ -397,7 +397,7 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
 						{
-							{ cProgramData.eType.ARB,
+							{ cProgramData.eType.DecimalNumeric,
 								new TypeHandler
 								{
 									ImportDelegate = delegate(cProgramData d)
@@ -405,12 +405,12 @@ namespace ZENDARO.VnaApp.SCPI
 										// An error from the unit lookup or from a missing in-line
 										// sensor blocks the write, so ForwardDisplaySetup is never
 										// reached through a null sensor.
-										if(status != cParser.eStatus.OK)
+										if(status != cParser.eStatus.None)
 										{
 											return;
 										}
 										string terminator = CheckForScaleTerminator(d, ref status);
-										if(status == cParser.eStatus.OK)
+										if(status == cParser.eStatus.None)
 										{
 											string value = VerifyUnitsAndGetViewString(d.DataString, terminator, scaleTerminator);
 											PowerMeterView.InLineSensor.ForwardDisplaySetup.UpperLimit = value;
@@ -427,7 +427,7 @@ namespace ZENDARO.VnaApp.SCPI
 			if(PowerMeterView.InLineSensor == null)
 			{
 				// This is: "Command execution error, Sensor setup error, no inLine sensor"
-				status = cParser.eStatus.COMMAND_EXECUTION_ERROR;
+				status = cParser.eStatus.ExecutionError;
 			}
 			status = command.Run(messageUnit, ref status);
 			return status;
@@ -437,7 +437,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString(":CALCulate:PMONitor:REVerse:LIMit:VALue:UPPer")]
 		public cParser.eStatus CALCulatePMONitorREVerseLIMitVALueUPPer(cProgramMessageUnit messageUnit)
 		{
-			cParser.eStatus status = cParser.eStatus.OK;
+			cParser.eStatus status = cParser.eStatus.None;
 			var scaleTerminator = CommandHelper.ToTerminatorType(PowerMeterView.Unit, ref status);
 			CommandWithParam command = new CommandWithParam()
 			{
@@ -445,7 +445,7 @@ namespace ZENDARO.VnaApp.SCPI
 				{
 					QueryDelegate = delegate()
 					{
-						if(status == cParser.eStatus.OK)
+						if(status == cParser.eStatus.None)
 						{
 							return TmUtilities.MSKParse(PowerMeterView.InLineSensor.ReverseDisplaySetup.UpperLimit, scaleTerminator).ToString().ToCharArray();
 						}
@@ -462,7 +462,7 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
 						{
-							{ cProgramData.eType.ARB,
+							{ cProgramData.eType.DecimalNumeric,
 								new TypeHandler
 								{
 									ImportDelegate = delegate(cProgramData d)
@@ -470,12 +470,12 @@ namespace ZENDARO.VnaApp.SCPI
 										// The same guard as for the forward limit; without it, a
 										// missing in-line sensor would fault on
 										// ReverseDisplaySetup.
-										if(status != cParser.eStatus.OK)
+										if(status != cParser.eStatus.None)
 										{
 											return;
 										}
 										string terminator = CheckForScaleTerminator(d, ref status);
-										if(status == cParser.eStatus.OK)
+										if(status == cParser.eStatus.None)
 										{
 											string value = VerifyUnitsAndGetViewString(d.DataString, terminator, scaleTerminator);
 											PowerMeterView.InLineSensor.ReverseDisplaySetup.UpperLimit = value;
@@ -492,7 +492,7 @@ namespace ZENDARO.VnaApp.SCPI
 			if(PowerMeterView.InLineSensor == null)
 			{
 				// This is: "Command execution error, Sensor setup error, no inLine sensor"
-				status = cParser.eStatus.COMMAND_EXECUTION_ERROR;
+				status = cParser.eStatus.ExecutionError;
 			}
 			status = command.Run(messageUnit, ref status);
 			return status;

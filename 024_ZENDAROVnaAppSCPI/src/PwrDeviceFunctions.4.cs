@@ -24,7 +24,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString(":CALCulate:PMONitor:LIMit:VALue:LOWer")]
 		public cParser.eStatus CALCulatePMONitorLIMitVALueLOWer( cProgramMessageUnit messageUnit )
 		{
-			cParser.eStatus status = cParser.eStatus.NoQueryError;
+			cParser.eStatus status = cParser.eStatus.None;
 			var scaleTerminator = CommandHelper.ToTerminatorType( this.PowerMeterView.Unit, ref status );
 
 			var lowProtectionLimitsCommand = new CommandWithParam
@@ -43,7 +43,7 @@ namespace ZENDARO.VnaApp.SCPI
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
 						{
 							{ 
-								cProgramData.eType.Dec, new TypeHandler()
+								cProgramData.eType.DecimalNumeric, new TypeHandler()
 								{
 									ImportDelegate = ( d ) =>
 									{
@@ -52,7 +52,7 @@ namespace ZENDARO.VnaApp.SCPI
 										// lookup is only caught through the status left by
 										// CheckForScaleTerminator.
 										var terminator = this.CheckForScaleTerminator( d, ref status );
-										if ( status == cParser.eStatus.NoQueryError )
+										if ( status == cParser.eStatus.None )
 										{
 											var returnValue = VerifyUnitsAndGetViewString( d.DataString, terminator, scaleTerminator );
 											PowerMeterView.LowerLimit = returnValue;
@@ -71,7 +71,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString( ":CALCulate:PMONitor:FORWard:LIMit:VALue:LOWer" )]
 		public cParser.eStatus CALCulatePMONitorFORWardLIMitVALueLOWer( cProgramMessageUnit messageUnit )
 		{
-			cParser.eStatus status = cParser.eStatus.NoQueryError;
+			cParser.eStatus status = cParser.eStatus.None;
 			var scaleTerminator = CommandHelper.ToTerminatorType( this.PowerMeterView.Unit, ref status );
 
 			var fwdThresholdCommand = new CommandWithParam
@@ -83,7 +83,7 @@ namespace ZENDARO.VnaApp.SCPI
 						// status is captured by reference in this lambda, so a failure set later
 						// in the method (unit lookup or missing in-line sensor) turns the reply
 						// into the status name instead of a value.
-						if ( status == cParser.eStatus.NoQueryError )
+						if ( status == cParser.eStatus.None )
 						{
 							return TmUtilities.MSKParse( PowerMeterView.InLineSensor.ForwardDisplaySetup.LowerLimit, scaleTerminator ).ToString().ToCharArray();
 						}
@@ -97,19 +97,19 @@ namespace ZENDARO.VnaApp.SCPI
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
 						{
 							{ 
-								cProgramData.eType.Dec, new TypeHandler()
+								cProgramData.eType.DecimalNumeric, new TypeHandler()
 								{
 									ImportDelegate = ( d ) =>
 									{
 										// Bail out early when the unit lookup failed or no in-line
 										// sensor is present, since the setter below would
 										// otherwise dereference InLineSensor.
-										if ( status != cParser.eStatus.NoQueryError )
+										if ( status != cParser.eStatus.None )
 										{
 											return;
 										}
 										var terminator = this.CheckForScaleTerminator( d, ref status );
-										if ( status == cParser.eStatus.NoQueryError )
+										if ( status == cParser.eStatus.None )
 										{
 											var returnValue = VerifyUnitsAndGetViewString( d.DataString, terminator, scaleTerminator );
 											PowerMeterView.InLineSensor.ForwardDisplaySetup.LowerLimit = returnValue;
@@ -127,7 +127,7 @@ namespace ZENDARO.VnaApp.SCPI
 			// never dereference a missing InLineSensor.
 			if ( this.PowerMeterView.InLineSensor == null )
 			{
-				status = cParser.eStatus.NoSureError;
+				status = cParser.eStatus.ExecutionError;
 			}
 
 			return fwdThresholdCommand.Run( messageUnit, ref status );
@@ -136,7 +136,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString( ":CALCulate:PMONitor:REVerse:LIMit:VALue:LOWer" )]
 		public cParser.eStatus CALCulatePMONitorREVerseLIMitVALueLOWer( cProgramMessageUnit messageUnit )
 		{
-			cParser.eStatus status = cParser.eStatus.NoQueryError;
+			cParser.eStatus status = cParser.eStatus.None;
 			var scaleTerminator = CommandHelper.ToTerminatorType( this.PowerMeterView.Unit, ref status );
 
 			var revThresholdCommand = new CommandWithParam
@@ -145,7 +145,7 @@ namespace ZENDARO.VnaApp.SCPI
 				{
 					QueryDelegate = () =>
 					{
-						if ( status == cParser.eStatus.NoQueryError )
+						if ( status == cParser.eStatus.None )
 						{
 							return TmUtilities.MSKParse( PowerMeterView.InLineSensor.ReverseDisplaySetup.LowerLimit, scaleTerminator ).ToString().ToCharArray();
 						}
@@ -159,16 +159,16 @@ namespace ZENDARO.VnaApp.SCPI
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
 						{
 							{ 
-								cProgramData.eType.Dec, new TypeHandler()
+								cProgramData.eType.DecimalNumeric, new TypeHandler()
 								{
 									ImportDelegate = ( d ) =>
 									{
-										if ( status != cParser.eStatus.NoQueryError )
+										if ( status != cParser.eStatus.None )
 										{
 											return;
 										}
 										var terminator = this.CheckForScaleTerminator( d, ref status );
-										if ( status == cParser.eStatus.NoQueryError )
+										if ( status == cParser.eStatus.None )
 										{
 											var returnValue = VerifyUnitsAndGetViewString( d.DataString, terminator, scaleTerminator );
 											PowerMeterView.InLineSensor.ReverseDisplaySetup.LowerLimit = returnValue;
@@ -183,7 +183,7 @@ namespace ZENDARO.VnaApp.SCPI
 
 			if ( this.PowerMeterView.InLineSensor == null )
 			{
-				status = cParser.eStatus.NoSureError;
+				status = cParser.eStatus.ExecutionError;
 			}
 
 			return revThresholdCommand.Run( messageUnit, ref status );
@@ -212,7 +212,7 @@ namespace ZENDARO.VnaApp.SCPI
 					}
 				default:
 					{
-						status = cParser.eStatus.NoSureError;
+						status = cParser.eStatus.ExecutionError;
 						break;
 					}
 			}
@@ -282,7 +282,7 @@ namespace ZENDARO.VnaApp.SCPI
 					}
 				default:
 					{
-						status = cParser.eStatus.NoSureError;
+						status = cParser.eStatus.ExecutionError;
 						return string.Empty;
 					}
 			}
@@ -389,7 +389,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString( "[:SENSe]:PMONitor:DATA" )]
 		public cParser.eStatus SENSePMONitorDATA( cProgramMessageUnit messageUnit )
 		{
-			cParser.eStatus status = cParser.eStatus.NoQueryError;
+			cParser.eStatus status = cParser.eStatus.None;
 			string rtnStr = string.Empty;
 			var scaleTerminator = CommandHelper.ToTerminatorType( this.PowerMeterView.Unit, ref status );
 
@@ -410,8 +410,8 @@ namespace ZENDARO.VnaApp.SCPI
                   // always FinalPowerValue whatever direction is given, with FORWard as the
                   // default.
                   IsOptional = true,
-                     DefaultValue = new cProgramData(cProgramData.eType.Str,"FORWard"),
-                     TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>(){{ cProgramData.eType.Str, new TypeHandler(){ImportDelegate =(d)=>{}}}}
+                     DefaultValue = new cProgramData(cProgramData.eType.String,"FORWard"),
+                     TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>(){{ cProgramData.eType.String, new TypeHandler(){ImportDelegate =(d)=>{}}}}
                }
             }
 			};
@@ -449,7 +449,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString( "[:SENSe]:INITiate:PMONitor:MEASurement" )]
 		public cParser.eStatus SENSeINITiatePMONitorMEASurement( cProgramMessageUnit messageUnit )
 		{
-			cParser.eStatus status = cParser.eStatus.NoQueryError;
+			cParser.eStatus status = cParser.eStatus.None;
 			var scaleTerminator = CommandHelper.ToTerminatorType( this.PowerMeterView.Unit, ref status );
 
 			// The single sweep is started as soon as the command is dispatched, before Run parses
@@ -511,7 +511,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString( ":CONFig:PMONitor:ILSensor:MODulation" )]
 		public cParser.eStatus CONFigPMONitorILSensorMODulation( cProgramMessageUnit messageUnit )
 		{
-			cParser.eStatus status = cParser.eStatus.NoQueryError;
+			cParser.eStatus status = cParser.eStatus.None;
 
 			var modulationCommand = new CommandWithParam()
 			{
@@ -521,7 +521,7 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						if ( this.PowerMeterView.InLineSensor == null )
 						{
-							return cParser.eStatus.NoSureError.ToString().ToCharArray();
+							return cParser.eStatus.ExecutionError.ToString().ToCharArray();
 						}
 
 						string returnValue;
@@ -548,7 +548,7 @@ namespace ZENDARO.VnaApp.SCPI
 							default:
 								// An unlisted modulation value is answered with the text of this
 								// error status instead of a modulation name.
-								returnValue = cParser.eStatus.QueryUnterminatedError.ToString();
+								returnValue = cParser.eStatus.QueryError.ToString();
 								break;
 						}
 
@@ -562,7 +562,7 @@ namespace ZENDARO.VnaApp.SCPI
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
 						{
 							{ 
-								cProgramData.eType.Str, new TypeHandler()
+								cProgramData.eType.String, new TypeHandler()
 								{
 									ImportDelegate = ( d ) =>
 									{
@@ -573,9 +573,9 @@ namespace ZENDARO.VnaApp.SCPI
 										// happens when both pass.
 										if ( this.PowerMeterView.InLineSensor == null )
 										{
-											status = cParser.eStatus.NoSureError;
+											status = cParser.eStatus.ExecutionError;
 										}
-										if ( status == cParser.eStatus.NoQueryError )
+										if ( status == cParser.eStatus.None )
 										{
 											this.PowerMeterView.InLineSensor.ModulationType = modulationtype;
 										}

@@ -24,7 +24,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             // This status is captured by the delegates below and also passed by ref to Run, so an
             // error set inside a handler becomes this command's result.
-            var status = cParser.eStatus.OK;
+            var status = cParser.eStatus.None;
 
             return (new CommandWithParam
             {
@@ -36,7 +36,7 @@ namespace ZENDARO.VnaApp.SCPI
                             // With no in-line sensor, the query answers with the error's name as
                             // response text rather than failing the parse.
                             if (PowerMeterView.InLineSensor == null)
-                                return cParser.eStatus.EXECUTION_ERROR.ToString().ToCharArray();
+                                return cParser.eStatus.ExecutionError.ToString().ToCharArray();
 
                             switch (PowerMeterView.InLineSensor.VBW)
                             {
@@ -52,7 +52,7 @@ namespace ZENDARO.VnaApp.SCPI
                                 default:
                                     // A VBW value with no reply text answers "INVALID_SUFFIX" as
                                     // text.
-                                    return cParser.eStatus.INVALID_SUFFIX.ToString().ToCharArray();
+                                    return cParser.eStatus.CommandError.ToString().ToCharArray();
                             }
                         }
                 },
@@ -64,7 +64,7 @@ namespace ZENDARO.VnaApp.SCPI
                             <cProgramData.eType, TypeHandler>
                         {
                             {
-                                cProgramData.eType.CHARACTER,
+                                cProgramData.eType.Character,
                                 new TypeHandler
                                 {
                                     ImportDelegate = d =>
@@ -75,15 +75,15 @@ namespace ZENDARO.VnaApp.SCPI
                                         var vbw = CheckForVBWChar(d, ref status);
 
                                         if (PowerMeterView.InLineSensor == null)
-                                            status = cParser.eStatus.EXECUTION_ERROR;
+                                            status = cParser.eStatus.ExecutionError;
 
-                                        if (status == cParser.eStatus.OK)
+                                        if (status == cParser.eStatus.None)
                                             PowerMeterView.InLineSensor.VBW = vbw;
                                     }
                                 }
                             },
                             {
-                                cProgramData.eType.NUMERIC,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler
                                 {
                                     ImportDelegate = d =>
@@ -91,11 +91,11 @@ namespace ZENDARO.VnaApp.SCPI
                                         var vbw = CheckForVBWNumeric(d, ref status);
 
                                         if (PowerMeterView.InLineSensor == null)
-                                            status = cParser.eStatus.EXECUTION_ERROR;
+                                            status = cParser.eStatus.ExecutionError;
 
                                         // Same rule as the character form: the sensor must exist
                                         // and the value must map, otherwise VBW stays unchanged.
-                                        if (status == cParser.eStatus.OK)
+                                        if (status == cParser.eStatus.None)
                                             PowerMeterView.InLineSensor.VBW = vbw;
                                     }
                                 }
@@ -113,7 +113,7 @@ namespace ZENDARO.VnaApp.SCPI
         [ZENDARO.CommonApp.SCPI.Parser.cCommandString(":CONFig:PMONitor:ILSensor:DUTYcycle")]
         public ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus CONFigPMONitorILSensorDUTYcycle(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.OK;
+            var status = cParser.eStatus.None;
 
             return (new CommandWithParam
             {
@@ -123,7 +123,7 @@ namespace ZENDARO.VnaApp.SCPI
                         () =>
                         {
                             if (PowerMeterView.InLineSensor == null)
-                                return cParser.eStatus.EXECUTION_ERROR.ToString().ToCharArray();
+                                return cParser.eStatus.ExecutionError.ToString().ToCharArray();
 
                             // The stored duty cycle is read back through MSKParse with the same
                             // Percent terminator that Format used on write. It is printed with the
@@ -141,14 +141,14 @@ namespace ZENDARO.VnaApp.SCPI
                             <cProgramData.eType, TypeHandler>
                         {
                             {
-                                cProgramData.eType.NUMERIC,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler
                                 {
                                     ImportDelegate = d =>
                                     {
                                         if (PowerMeterView.InLineSensor == null)
                                         {
-                                            status = cParser.eStatus.EXECUTION_ERROR;
+                                            status = cParser.eStatus.ExecutionError;
                                             return;
                                         }
                                         // Invariant-culture parsing accepts "50.5" on any system
@@ -172,7 +172,7 @@ namespace ZENDARO.VnaApp.SCPI
         [ZENDARO.CommonApp.SCPI.Parser.cCommandString(":CONFig:PMONitor:ILSensor:CCDFthreshold")]
         public ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus CONFigPMONitorILSensorCCDFThreshold(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.OK;
+            var status = cParser.eStatus.None;
 
             return (new CommandWithParam
             {
@@ -182,7 +182,7 @@ namespace ZENDARO.VnaApp.SCPI
                         () =>
                         {
                             if (PowerMeterView.InLineSensor == null)
-                                return cParser.eStatus.EXECUTION_ERROR.ToString().ToCharArray();
+                                return cParser.eStatus.ExecutionError.ToString().ToCharArray();
 
                             // Same read-back as the duty cycle, with the dB terminator.
                             return
@@ -198,14 +198,14 @@ namespace ZENDARO.VnaApp.SCPI
                             <cProgramData.eType, TypeHandler>
                         {
                             {
-                                cProgramData.eType.NUMERIC,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler
                                 {
                                     ImportDelegate = d =>
                                     {
                                         if (PowerMeterView.InLineSensor == null)
                                         {
-                                            status = cParser.eStatus.EXECUTION_ERROR;
+                                            status = cParser.eStatus.ExecutionError;
                                             return;
                                         }
                                         PowerMeterView.InLineSensor.CCDFThreshold = TmUtilities.Format(
@@ -232,7 +232,7 @@ namespace ZENDARO.VnaApp.SCPI
                     return VBWEnum.Full;
 
                 default:
-                    status = cParser.eStatus.EXECUTION_ERROR;
+                    status = cParser.eStatus.ExecutionError;
                     return VBWEnum.Full;
             }
         }
@@ -256,7 +256,7 @@ namespace ZENDARO.VnaApp.SCPI
 
             // Any number/suffix pair other than the two listed lands here. Full is only a return
             // placeholder, because callers skip the assignment once status is not OK.
-            status = cParser.eStatus.EXECUTION_ERROR;
+            status = cParser.eStatus.ExecutionError;
 
             return VBWEnum.Full;
         }
@@ -288,7 +288,7 @@ namespace ZENDARO.VnaApp.SCPI
                     return ModulationEnum.Cdma;
 
                 default:
-                    status = cParser.eStatus.EXECUTION_ERROR;
+                    status = cParser.eStatus.ExecutionError;
                     return ModulationEnum.None;
             }
         }
@@ -367,7 +367,7 @@ namespace ZENDARO.VnaApp.SCPI
         [ZENDARO.CommonApp.SCPI.Parser.cCommandString(":UNIT:PMONitor:POWer")]
         public ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus UNITPMONitorPOWer(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.OK;
+            var status = cParser.eStatus.None;
 
             return (new CommandWithParam
             {
@@ -384,7 +384,7 @@ namespace ZENDARO.VnaApp.SCPI
                             <cProgramData.eType, TypeHandler>
                         {
                             {
-                                cProgramData.eType.CHARACTER,
+                                cProgramData.eType.Character,
                                 new TypeHandler
                                 {
                                     ImportDelegate = 

@@ -19,7 +19,7 @@ namespace ZENDARO.VnaApp.SCPI
       // Without an in-line sensor, the reply is the status name rather than a value.
       if (PowerMeterView.InLineSensor == null)
       {
-        return eStatus.Parameter_not_exist.ToString().ToCharArray();
+        return eStatus.CommandError.ToString().ToCharArray();
       }
 
       string rtnStr;
@@ -36,7 +36,7 @@ namespace ZENDARO.VnaApp.SCPI
           break;
         default:
           // A bandwidth with no case here is reported as the undef status name.
-          rtnStr = eStatus.undef.ToString();
+          rtnStr = eStatus.ExecutionError.ToString();
           break;
       }
 
@@ -47,7 +47,7 @@ namespace ZENDARO.VnaApp.SCPI
     {
       if (PowerMeterView.InLineSensor == null)
       {
-        return eStatus.Parameter_not_exist.ToString().ToCharArray();
+        return eStatus.CommandError.ToString().ToCharArray();
       }
 
 
@@ -59,7 +59,7 @@ namespace ZENDARO.VnaApp.SCPI
     {
       if (PowerMeterView.InLineSensor == null)
       {
-        return eStatus.Parameter_not_exist.ToString().ToCharArray();
+        return eStatus.CommandError.ToString().ToCharArray();
       }
 
       // The CCDF threshold is read as a power value.
@@ -88,7 +88,7 @@ namespace ZENDARO.VnaApp.SCPI
         // The On and Off handlers are identical. The resulting state comes only from what
         // CheckForOnOff reads out of the data.
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.RelativeMode = ifOn;
         }
@@ -97,7 +97,7 @@ namespace ZENDARO.VnaApp.SCPI
       public void RelativeModeOffFunction(cProgramData d)
       {
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.RelativeMode = ifOn;
         }
@@ -113,19 +113,19 @@ namespace ZENDARO.VnaApp.SCPI
       {
         // The status is checked first. A stored failure is reported by its name instead of the
         // sensor state.
-        return status != eStatus.Success ? status.ToString().ToCharArray() : CommandHelper.ToQueryForm(owner.PowerMeterView.InLineSensor.FowardRelativeMode);
+        return status != eStatus.None ? status.ToString().ToCharArray() : CommandHelper.ToQueryForm(owner.PowerMeterView.InLineSensor.FowardRelativeMode);
       }
 
       public void SetFowardRelativeModeFunction(cProgramData d)
       {
         // status is a field kept between calls. Once a step has failed, every setter here returns
         // without action until status is set back to Success elsewhere.
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return;
         }
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.InLineSensor.FowardRelativeMode = ifOn;
         }
@@ -133,12 +133,12 @@ namespace ZENDARO.VnaApp.SCPI
 
       public void SetFowardRelativeModeAliasFunction(cProgramData d)
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return;
         }
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.InLineSensor.FowardRelativeMode = ifOn;
         }
@@ -152,17 +152,17 @@ namespace ZENDARO.VnaApp.SCPI
 
       public char[] QueryReverseRelativeModeFunction()
       {
-        return status != eStatus.Success ? status.ToString().ToCharArray() : CommandHelper.ToQueryForm(owner.PowerMeterView.InLineSensor.ReverseRelativeMode);
+        return status != eStatus.None ? status.ToString().ToCharArray() : CommandHelper.ToQueryForm(owner.PowerMeterView.InLineSensor.ReverseRelativeMode);
       }
 
       public void SetReverseRelativeModeFunction(cProgramData d)
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return;
         }
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.InLineSensor.ReverseRelativeMode = ifOn;
         }
@@ -170,12 +170,12 @@ namespace ZENDARO.VnaApp.SCPI
 
       public void SetReverseRelativeModeAliasFunction(cProgramData d)
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return;
         }
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.InLineSensor.ReverseRelativeMode = ifOn;
         }
@@ -202,7 +202,7 @@ namespace ZENDARO.VnaApp.SCPI
         // unchanged.
         string unit = owner.CheckForOffsetTerminator(d, ref status);
 
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return;
         }
@@ -221,7 +221,7 @@ namespace ZENDARO.VnaApp.SCPI
       {
         // Both max-hold handlers set MaxHold to whatever state the data gives.
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.MaxHold = ifOn;
         }
@@ -230,7 +230,7 @@ namespace ZENDARO.VnaApp.SCPI
       public void MaxHoldOnFunction(cProgramData d)
       {
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.MaxHold = ifOn;
         }
@@ -284,7 +284,7 @@ namespace ZENDARO.VnaApp.SCPI
       {
         // Both zero handlers set Zero to whatever state the data gives.
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.Zero = ifOn;
         }
@@ -293,7 +293,7 @@ namespace ZENDARO.VnaApp.SCPI
       public void ZeroOffFunction(cProgramData d)
       {
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.Zero = ifOn;
         }
@@ -327,7 +327,7 @@ namespace ZENDARO.VnaApp.SCPI
       {
         // Processing stops at a bad terminator, so the stored range is left unchanged.
         string unit = owner.CheckForScaleTerminator(d, ref status);
-        if (status != eStatus.Success)
+        if (status != eStatus.None)
         {
           return;
         }
@@ -371,7 +371,7 @@ namespace ZENDARO.VnaApp.SCPI
       public void SetForwardReferenceLevelData(cProgramData d)
       {
         string unit = owner.CheckForScaleTerminator(d, ref status);
-        if (status != eStatus.Success)
+        if (status != eStatus.None)
         {
           return;
         }
@@ -395,7 +395,7 @@ namespace ZENDARO.VnaApp.SCPI
 
       public char[] QueryForwardDisplayModeFunction()
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return status.ToString().ToCharArray();
         }
@@ -422,7 +422,7 @@ namespace ZENDARO.VnaApp.SCPI
             break;
           default:
             // A forward mode outside the listed six is reported as the undef status name.
-            mode = eStatus.undef.ToString();
+            mode = eStatus.ExecutionError.ToString();
             break;
         }
         return mode.ToCharArray();
@@ -430,13 +430,13 @@ namespace ZENDARO.VnaApp.SCPI
 
       public void SetForwardDisplayModeFunction(cProgramData d)
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return;
         }
         // The mode is assigned only if CheckForFwdDisplayMode leaves status at Success.
         Constants.MeasurementModeEnum mode = owner.CheckForFwdDisplayMode(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.InLineSensor.ForwardDisplayMode = mode;
         }
@@ -450,7 +450,7 @@ namespace ZENDARO.VnaApp.SCPI
 
       public char[] QueryReverseDataModeData()
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return status.ToString().ToCharArray();
         }
@@ -473,7 +473,7 @@ namespace ZENDARO.VnaApp.SCPI
             break;
           default:
             // A reverse mode outside the listed four is reported as the undef status name.
-            mode = eStatus.undef.ToString();
+            mode = eStatus.ExecutionError.ToString();
             break;
         }
         return mode.ToCharArray();
@@ -481,13 +481,13 @@ namespace ZENDARO.VnaApp.SCPI
 
       public void SetReverseDataModeData(cProgramData d)
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return;
         }
         // The mode is assigned only if CheckForRevDisplayMode leaves status at Success.
         Constants.MeasurementModeEnum mode = owner.CheckForRevDisplayMode(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.InLineSensor.ReverseDisplayMode = mode;
         }
@@ -503,7 +503,7 @@ namespace ZENDARO.VnaApp.SCPI
       {
         string unit = owner.CheckForFreqTerminator(d, ref status);
 
-        if (status != eStatus.Success)
+        if (status != eStatus.None)
         {
           return;
         }
@@ -525,7 +525,7 @@ namespace ZENDARO.VnaApp.SCPI
       public void SingleModeOnFunction(cProgramData d)
       {
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           // SingleMode stores the inverse of the parsed switch, so an "on" argument sets it false.
           // Both handlers take the state from the data, not from which handler was called.
@@ -536,7 +536,7 @@ namespace ZENDARO.VnaApp.SCPI
       public void SingleModeOffFunction(cProgramData d)
       {
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.SingleMode = !ifOn;
         }
@@ -551,7 +551,7 @@ namespace ZENDARO.VnaApp.SCPI
       public void HoldOnFunction(cProgramData d)
       {
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           // RunMode likewise stores the inverse of the parsed hold switch, so hold on means
           // RunMode false.
@@ -562,7 +562,7 @@ namespace ZENDARO.VnaApp.SCPI
       public void HoldOffFunction(cProgramData d)
       {
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.RunMode = !ifOn;
         }
@@ -579,7 +579,7 @@ namespace ZENDARO.VnaApp.SCPI
         // Both limit handlers take the on/off state from the data, not from which handler was
         // called.
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.LimitOn = ifOn;
         }
@@ -588,7 +588,7 @@ namespace ZENDARO.VnaApp.SCPI
       public void LimitDisableFunction(cProgramData d)
       {
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.LimitOn = ifOn;
         }
@@ -612,7 +612,7 @@ namespace ZENDARO.VnaApp.SCPI
       {
         string unit = owner.CheckForScaleTerminator(d, ref status);
 
-        if (status != eStatus.Success)
+        if (status != eStatus.None)
         {
           return;
         }
@@ -631,7 +631,7 @@ namespace ZENDARO.VnaApp.SCPI
 
       public char[] QueryForwardUpperLimitFunction()
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return status.ToString().ToCharArray();
         }
@@ -642,14 +642,14 @@ namespace ZENDARO.VnaApp.SCPI
       public void SetForwardUpperLimitFunction(cProgramData d)
       {
         // A failure from an earlier command blocks this setter before the data is examined.
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return;
         }
 
         string unit = owner.CheckForScaleTerminator(d, ref status);
 
-        if (status != eStatus.Success)
+        if (status != eStatus.None)
         {
           return;
         }
@@ -666,7 +666,7 @@ namespace ZENDARO.VnaApp.SCPI
 
       public char[] QueryReverseUpperLimitData()
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return status.ToString().ToCharArray();
         }
@@ -676,14 +676,14 @@ namespace ZENDARO.VnaApp.SCPI
 
       public void SetReverseUpperLimitData(cProgramData d)
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return;
         }
 
         string unit = owner.CheckForScaleTerminator(d, ref status);
 
-        if (status != eStatus.Success)
+        if (status != eStatus.None)
         {
           return;
         }
@@ -707,7 +707,7 @@ namespace ZENDARO.VnaApp.SCPI
       {
         string unit = owner.CheckForScaleTerminator(d, ref status);
 
-        if (status != eStatus.Success)
+        if (status != eStatus.None)
         {
           return;
         }
@@ -730,7 +730,7 @@ namespace ZENDARO.VnaApp.SCPI
       /// <returns></returns>
       public char[] QueryReceiverStartups()
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return status.ToString().ToCharArray();
         }
@@ -744,14 +744,14 @@ namespace ZENDARO.VnaApp.SCPI
       /// <param name="d"></param>
       public void ResetReceiverStartupsData(cProgramData d)
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return;
         }
 
         string unit = owner.CheckForScaleTerminator(d, ref status);
 
-        if (status != eStatus.Success)
+        if (status != eStatus.None)
         {
           return;
         }
@@ -773,7 +773,7 @@ namespace ZENDARO.VnaApp.SCPI
       /// <returns></returns>
       public char[] QueryReverseDataLimitData()
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return status.ToString().ToCharArray();
         }
@@ -787,14 +787,14 @@ namespace ZENDARO.VnaApp.SCPI
       /// <param name="d"></param>
       public void SetReverseDataLimitData(cProgramData d)
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return;
         }
 
         string unit = owner.CheckForScaleTerminator(d, ref status);
 
-        if (status != eStatus.Success)
+        if (status != eStatus.None)
         {
           return;
         }
@@ -817,7 +817,7 @@ namespace ZENDARO.VnaApp.SCPI
       /// <returns></returns>
       public char[] QueryMeasureFunction()
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return status.ToString().ToCharArray();
         }
@@ -894,7 +894,7 @@ namespace ZENDARO.VnaApp.SCPI
             default:
               // An unknown keyword sets status, so the next QueryMeasureFunction returns the
               // status name instead of a reading.
-              status = eStatus.Parameter_not_exist;
+              status = eStatus.CommandError;
               break;
           }
         }

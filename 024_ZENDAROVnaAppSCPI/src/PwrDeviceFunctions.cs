@@ -24,7 +24,7 @@ namespace ZENDARO.VnaApp.SCPI
             // Each handler below captures this local and writes the parse result back into it, and
             // Run receives the same variable by ref. A failed ON/OFF check therefore becomes the
             // command's result.
-            cParser.eStatus status = cParser.eStatus.Success;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandWithParam commandWithParam =
                 new CommandWithParam
                     {
@@ -39,7 +39,7 @@ namespace ZENDARO.VnaApp.SCPI
                                                     new Dictionary<cProgramData.eType, TypeHandler>
                                                         {
                                                             {
-                                                                cProgramData.eType.Decimal, new TypeHandler
+                                                                cProgramData.eType.DecimalNumeric, new TypeHandler
                                                                                                 {
                                                                                                     ImportDelegate =
                                                                                                         d =>
@@ -49,7 +49,7 @@ namespace ZENDARO.VnaApp.SCPI
                                                                                                                 // reach RelativeMode. Anything else leaves the mode
                                                                                                                 // unchanged and the status not Success.
                                                                                                                 bool parameter = CheckForOnOff(d, ref status);
-                                                                                                                if (status == cParser.eStatus.Success)
+                                                                                                                if (status == cParser.eStatus.None)
                                                                                                                 {
                                                                                                                     PowerMeterView.RelativeMode = parameter;
                                                                                                                 }
@@ -62,7 +62,7 @@ namespace ZENDARO.VnaApp.SCPI
                                                                                                     ImportDelegate = d =>
                                                                                                         {
                                                                                                             bool parameter = CheckForOnOff(d, ref status);
-                                                                                                            if (status == cParser.eStatus.Success)
+                                                                                                            if (status == cParser.eStatus.None)
                                                                                                             {
                                                                                                                 PowerMeterView.RelativeMode = parameter;
                                                                                                             }
@@ -81,7 +81,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:PMONitor:RELative:FORWard[:STATe]")]
         public cParser.eStatus CALCulatePMONitorRELativeFORWardSTATe(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Success;
+            cParser.eStatus status = cParser.eStatus.None;
             // The lambdas read status when Run invokes them, not when they are built. The
             // ErrorOption set further down is therefore already visible inside both the query and
             // the import handlers.
@@ -89,7 +89,7 @@ namespace ZENDARO.VnaApp.SCPI
                 new CommandWithParam
                     {
                         QueryHandler =
-                            new QueryCommand { QueryDelegate = () => (status != cParser.eStatus.Success ? status.ToString().ToCharArray() : CommandHelper.ToQueryForm(PowerMeterView.InLineSensor.FowardRelativeMode)) },
+                            new QueryCommand { QueryDelegate = () => (status != cParser.eStatus.None ? status.ToString().ToCharArray() : CommandHelper.ToQueryForm(PowerMeterView.InLineSensor.FowardRelativeMode)) },
                         ParameterHandlers =
                             new List<ParameterHandler>
                                     {
@@ -99,7 +99,7 @@ namespace ZENDARO.VnaApp.SCPI
                                                     new Dictionary<cProgramData.eType, TypeHandler>
                                                         {
                                                             {
-                                                                cProgramData.eType.Decimal, new TypeHandler
+                                                                cProgramData.eType.DecimalNumeric, new TypeHandler
                                                                                                 {
                                                                                                     ImportDelegate =
                                                                                                         d =>
@@ -108,10 +108,10 @@ namespace ZENDARO.VnaApp.SCPI
                                                                                                                 // sensor, ends the import before CheckForOnOff runs.
                                                                                                                 // No parse error can then replace ErrorOption, and
                                                                                                                 // the sensor property is never set.
-                                                                                                                if (status != cParser.eStatus.Success) { return; }
+                                                                                                                if (status != cParser.eStatus.None) { return; }
 
                                                                                                                 bool parameter = CheckForOnOff(d, ref status);
-                                                                                                                if (status == cParser.eStatus.Success)
+                                                                                                                if (status == cParser.eStatus.None)
                                                                                                                 {
                                                                                                                     PowerMeterView.InLineSensor.FowardRelativeMode = parameter;
                                                                                                                 }
@@ -123,10 +123,10 @@ namespace ZENDARO.VnaApp.SCPI
                                                                                                 {
                                                                                                     ImportDelegate = d =>
                                                                                                         {
-                                                                                                            if (status != cParser.eStatus.Success) { return; }
+                                                                                                            if (status != cParser.eStatus.None) { return; }
 
                                                                                                             bool parameter = CheckForOnOff(d, ref status);
-                                                                                                            if (status == cParser.eStatus.Success)
+                                                                                                            if (status == cParser.eStatus.None)
                                                                                                             {
                                                                                                                 PowerMeterView.InLineSensor.FowardRelativeMode = parameter;
                                                                                                             }
@@ -146,7 +146,7 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 // A missing in-line sensor is reported as ErrorOption for both the query and the
                 // set form of this command.
-                status = cParser.eStatus.ErrorOption;
+                status = cParser.eStatus.ExecutionError;
             }
 
             return commandWithParam.Run(messageUnit, ref status);
@@ -156,12 +156,12 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:PMONitor:RELative:REVerse[:STATe]")]
         public cParser.eStatus CALCulatePMONitorRELativeREVerseSTATe(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Success;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandWithParam commandWithParam =
                 new CommandWithParam
                     {
                         QueryHandler =
-                            new QueryCommand { QueryDelegate = () => (status != cParser.eStatus.Success ? status.ToString().ToCharArray() : CommandHelper.ToQueryForm(PowerMeterView.InLineSensor.ReverseRelativeMode)) },
+                            new QueryCommand { QueryDelegate = () => (status != cParser.eStatus.None ? status.ToString().ToCharArray() : CommandHelper.ToQueryForm(PowerMeterView.InLineSensor.ReverseRelativeMode)) },
                         ParameterHandlers =
                             new List<ParameterHandler>
                                     {
@@ -171,7 +171,7 @@ namespace ZENDARO.VnaApp.SCPI
                                                     new Dictionary<cProgramData.eType, TypeHandler>
                                                         {
                                                             {
-                                                                cProgramData.eType.Decimal, new TypeHandler
+                                                                cProgramData.eType.DecimalNumeric, new TypeHandler
                                                                                                 {
                                                                                                     ImportDelegate =
                                                                                                         d =>
@@ -179,10 +179,10 @@ namespace ZENDARO.VnaApp.SCPI
                                                                                                                 // Stop before parsing if ErrorOption was already set
                                                                                                                 // for a missing sensor, so the reverse mode is never
                                                                                                                 // written.
-                                                                                                                if (status != cParser.eStatus.Success) { return; }
+                                                                                                                if (status != cParser.eStatus.None) { return; }
 
                                                                                                                 bool parameter = CheckForOnOff(d, ref status);
-                                                                                                                if (status == cParser.eStatus.Success)
+                                                                                                                if (status == cParser.eStatus.None)
                                                                                                                 {
                                                                                                                     PowerMeterView.InLineSensor.ReverseRelativeMode = parameter;
                                                                                                                 }
@@ -194,10 +194,10 @@ namespace ZENDARO.VnaApp.SCPI
                                                                                                 {
                                                                                                     ImportDelegate = d =>
                                                                                                         {
-                                                                                                            if (status != cParser.eStatus.Success) { return; }
+                                                                                                            if (status != cParser.eStatus.None) { return; }
 
                                                                                                             bool parameter = CheckForOnOff(d, ref status);
-                                                                                                            if (status == cParser.eStatus.Success)
+                                                                                                            if (status == cParser.eStatus.None)
                                                                                                             {
                                                                                                                 PowerMeterView.InLineSensor.ReverseRelativeMode = parameter;
                                                                                                             }
@@ -214,7 +214,7 @@ namespace ZENDARO.VnaApp.SCPI
             // captured status gates both handlers.
             if (PowerMeterView.InLineSensor == null)
             {
-                status = cParser.eStatus.ErrorOption;
+                status = cParser.eStatus.ExecutionError;
             }
 
             return commandWithParam.Run(messageUnit, ref status);
@@ -223,7 +223,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:PMONitor:OFFSet")]
         public cParser.eStatus CALCulatePMONitorOFFSet(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Success;
+            cParser.eStatus status = cParser.eStatus.None;
             // The query always reports the offset in dB. It is the same unit that
             // CheckForOffsetTerminator enforces on input.
             TerminatorType offsetTerminator = TerminatorType.dB;
@@ -260,7 +260,7 @@ namespace ZENDARO.VnaApp.SCPI
                                                                                                             // caller's raw suffix comes back, but it is never
                                                                                                             // applied.
                                                                                                             string terminatorToUse = CheckForOffsetTerminator(d, ref status);
-                                                                                                            if (status == cParser.eStatus.Success)
+                                                                                                            if (status == cParser.eStatus.None)
                                                                                                             {
                                                                                                                 // The number text and the dB terminator are combined
                                                                                                                 // into the view's string form. For example, "3.5"
@@ -284,7 +284,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:PMONitor:AVERage:COUNt")]
         public cParser.eStatus CALCulatePMONitorAVERageCOUNt(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Success;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandWithParam commandWithParam =
                 new CommandWithParam
                     {
@@ -325,7 +325,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:PMONitor:MAXHold[:STATe]")]
         public cParser.eStatus CALCulatePMONitorMAXHoldSTATe(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Success;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandWithParam commandWithParam =
                 new CommandWithParam
                     {
@@ -343,13 +343,13 @@ namespace ZENDARO.VnaApp.SCPI
                                                     new Dictionary<cProgramData.eType, TypeHandler>
                                                         {
                                                             {
-                                                                cProgramData.eType.Decimal, new TypeHandler
+                                                                cProgramData.eType.DecimalNumeric, new TypeHandler
                                                                                                 {
                                                                                                     ImportDelegate =
                                                                                                         d =>
                                                                                                             {
                                                                                                                 bool parameter = CheckForOnOff(d, ref status);
-                                                                                                                if (status == cParser.eStatus.Success)
+                                                                                                                if (status == cParser.eStatus.None)
                                                                                                                 {
                                                                                                                     PowerMeterView.MaxHold = parameter;
                                                                                                                 }
@@ -362,7 +362,7 @@ namespace ZENDARO.VnaApp.SCPI
                                                                                                     ImportDelegate = d =>
                                                                                                         {
                                                                                                             bool parameter = CheckForOnOff(d, ref status);
-                                                                                                            if (status == cParser.eStatus.Success)
+                                                                                                            if (status == cParser.eStatus.None)
                                                                                                             {
                                                                                                                 PowerMeterView.MaxHold = parameter;
                                                                                                             }
@@ -391,7 +391,7 @@ namespace ZENDARO.VnaApp.SCPI
 
             if (sOffsetTerminator != "" && sOffsetTerminator != "DB")
             {
-                status = cParser.eStatus.ErrorOption;
+                status = cParser.eStatus.ExecutionError;
             }
             else
             {
@@ -423,7 +423,7 @@ namespace ZENDARO.VnaApp.SCPI
             refFrequency = freqPower.KeyAndValue.Key;
             refLevel = freqPower.KeyAndValue.Value;
 
-            cParser.eStatus status = cParser.eStatus.Success;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandWithParam commandWithParam =
                 new CommandWithParam
                 {
@@ -482,7 +482,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString("[:SENSe]:CORRection:COLLect:PMONitor:COMPlete")]
         public cParser.eStatus SENSeCORRectionCOLLectPMONitorCOMPlete(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.Success;
+            cParser.eStatus status = cParser.eStatus.None;
             // CalComplete runs on every invocation as soon as the command is dispatched, before
             // Run parses the message. It runs even if parsing then fails.
             PowerCal.CalComplete();
