@@ -44,19 +44,19 @@ namespace ZENDARO.VnaApp.SCPI
        {
            switch (powerMeterUnit)
            {
-               case PowerMeterTerminator.TerminatorType.DBm:
-                   return Terminator.TerminatorType.Power;
+               case PowerMeterTerminator.TerminatorType.dBm:
+                   return Terminator.TerminatorType.AbsolutePowerUnit;
                case PowerMeterTerminator.TerminatorType.Watt:
                    return Terminator.TerminatorType.Watt;
-               case PowerMeterTerminator.TerminatorType.DB:
-                   return Terminator.TerminatorType.DB;
+               case PowerMeterTerminator.TerminatorType.dB:
+                   return Terminator.TerminatorType.dB;
                case PowerMeterTerminator.TerminatorType.Percent:
                    return Terminator.TerminatorType.Percent;
-               case PowerMeterTerminator.TerminatorType.NoTerminator:
-                   return Terminator.TerminatorType.NoTerminator;
+               case PowerMeterTerminator.TerminatorType.None:
+                   return Terminator.TerminatorType.None;
                default:
                    status = cParser.eStatus.CommandError;
-                   return Terminator.TerminatorType.Power;
+                   return Terminator.TerminatorType.AbsolutePowerUnit;
            }
        }
 
@@ -71,19 +71,19 @@ namespace ZENDARO.VnaApp.SCPI
            switch (amplitudeUnit.ToUpper())
            {
                case "DBM":
-                   return PowerMeterTerminator.TerminatorType.DBm;
+                   return PowerMeterTerminator.TerminatorType.dBm;
                case "WATTS":
                case "WATT":
                    return PowerMeterTerminator.TerminatorType.Watt;
                case "DB":
-                   return PowerMeterTerminator.TerminatorType.DB;
+                   return PowerMeterTerminator.TerminatorType.dB;
                case "PCNT":
                    return PowerMeterTerminator.TerminatorType.Percent;
                case "":
-                   return PowerMeterTerminator.TerminatorType.NoTerminator;
+                   return PowerMeterTerminator.TerminatorType.None;
                default:
                    status = cParser.eStatus.CommandError;
-                   return PowerMeterTerminator.TerminatorType.DBm;
+                   return PowerMeterTerminator.TerminatorType.dBm;
            }
        }
 
@@ -97,13 +97,13 @@ namespace ZENDARO.VnaApp.SCPI
            string powerMeterUnit = string.Empty;
            switch (amplitudeUnit)
            {
-               case PowerMeterTerminator.TerminatorType.DBm:
+               case PowerMeterTerminator.TerminatorType.dBm:
                    powerMeterUnit = "DBM";
                    break;
                case PowerMeterTerminator.TerminatorType.Watt:
                    powerMeterUnit = "WATT";
                    break;
-               case PowerMeterTerminator.TerminatorType.DB:
+               case PowerMeterTerminator.TerminatorType.dB:
                    powerMeterUnit = "DB";
                    break;
 
@@ -111,7 +111,7 @@ namespace ZENDARO.VnaApp.SCPI
                    powerMeterUnit = "PCNT";
                    break;
 
-               case PowerMeterTerminator.TerminatorType.NoTerminator:
+               case PowerMeterTerminator.TerminatorType.None:
                    powerMeterUnit = "";
                    break;
 

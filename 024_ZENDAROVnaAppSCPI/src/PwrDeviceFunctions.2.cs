@@ -327,19 +327,19 @@ namespace ZENDARO.VnaApp.SCPI
                          // returns the InternalError status name rather than a mnemonic.
                          switch (PowerMeterView.InLineSensor.ForwardDisplayMode)
                          {
-                             case Core.Interfaces.Common.Constants.MeasurementModeEnum.Average:
+                             case Core.Interfaces.Common.Constants.MeasurementModeEnum.FwdAveragePower:
                                  mode = "AVGP";
                                  break;
                              case Core.Interfaces.Common.Constants.MeasurementModeEnum.CrestFactor:
                                  mode = "CRES";
                                  break;
-                             case Core.Interfaces.Common.Constants.MeasurementModeEnum.AutoBurst:
+                             case Core.Interfaces.Common.Constants.MeasurementModeEnum.BurstAverageAuto:
                                  mode = "AUTO";
                                  break;
-                             case Core.Interfaces.Common.Constants.MeasurementModeEnum.ManualBurstTrigger:
+                             case Core.Interfaces.Common.Constants.MeasurementModeEnum.BurstAverageManual:
                                  mode = "MAN";
                                  break;
-                             case Core.Interfaces.Common.Constants.MeasurementModeEnum.PeakEnvelope:
+                             case Core.Interfaces.Common.Constants.MeasurementModeEnum.PeakEnvelopePower:
                                  mode = "PKEN";
                                  break;
                              case Core.Interfaces.Common.Constants.MeasurementModeEnum.CCDF:
@@ -421,10 +421,10 @@ namespace ZENDARO.VnaApp.SCPI
                          // InternalError status name.
                          switch (PowerMeterView.InLineSensor.ReverseDisplayMode)
                          {
-                             case Core.Interfaces.Common.Constants.MeasurementModeEnum.ReverseAverage:
+                             case Core.Interfaces.Common.Constants.MeasurementModeEnum.RevAveragePower:
                                  mode = "AVGP";
                                  break;
-                             case Core.Interfaces.Common.Constants.MeasurementModeEnum.Reflection:
+                             case Core.Interfaces.Common.Constants.MeasurementModeEnum.ReflectionCoeff:
                                  mode = "REFL";
                                  break;
                              case Core.Interfaces.Common.Constants.MeasurementModeEnum.ReturnLoss:
@@ -496,19 +496,19 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 case "AVGPOWER":
                 case "AVGP":
-                    return ZENDARO.Core.Interfaces.Common.Constants.MeasurementModeEnum.Average;
+                    return ZENDARO.Core.Interfaces.Common.Constants.MeasurementModeEnum.FwdAveragePower;
                 case "CRESTFACTOR":
                 case "CRES":
                     return ZENDARO.Core.Interfaces.Common.Constants.MeasurementModeEnum.CrestFactor;
                 case "AUTOBURST":
                 case "AUTO":
-                    return ZENDARO.Core.Interfaces.Common.Constants.MeasurementModeEnum.AutoBurst;
+                    return ZENDARO.Core.Interfaces.Common.Constants.MeasurementModeEnum.BurstAverageAuto;
                 case "MANUALBURST":
                 case "MAN":
-                    return ZENDARO.Core.Interfaces.Common.Constants.MeasurementModeEnum.ManualBurstTrigger;
+                    return ZENDARO.Core.Interfaces.Common.Constants.MeasurementModeEnum.BurstAverageManual;
                 case "PKENVELOPE":
                 case "PKEN":
-                    return ZENDARO.Core.Interfaces.Common.Constants.MeasurementModeEnum.PeakEnvelope;
+                    return ZENDARO.Core.Interfaces.Common.Constants.MeasurementModeEnum.PeakEnvelopePower;
                 case "CCDF":
                     return ZENDARO.Core.Interfaces.Common.Constants.MeasurementModeEnum.CCDF;
                 default:
@@ -518,7 +518,7 @@ namespace ZENDARO.VnaApp.SCPI
 
             // Fallback reached only after status has been set to an error; the value is a
             // placeholder the callers do not apply.
-            return ZENDARO.Core.Interfaces.Common.Constants.MeasurementModeEnum.Average;
+            return ZENDARO.Core.Interfaces.Common.Constants.MeasurementModeEnum.FwdAveragePower;
         }
 
         /// <summary>
@@ -534,10 +534,10 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 case "AVGPOWER":
                 case "AVGP":
-                    return ZENDARO.Core.Interfaces.Common.Constants.MeasurementModeEnum.ReverseAverage;
+                    return ZENDARO.Core.Interfaces.Common.Constants.MeasurementModeEnum.RevAveragePower;
                 case "REFLECTIONCOEFFICIENT":
                 case "REFL":
-                    return ZENDARO.Core.Interfaces.Common.Constants.MeasurementModeEnum.Reflection;
+                    return ZENDARO.Core.Interfaces.Common.Constants.MeasurementModeEnum.ReflectionCoeff;
                 case "RETURNLOSS":
                 case "RET":
                     return ZENDARO.Core.Interfaces.Common.Constants.MeasurementModeEnum.ReturnLoss;
@@ -551,7 +551,7 @@ namespace ZENDARO.VnaApp.SCPI
 
             // Reached only when status has already been set to an error; callers skip storing this
             // value.
-            return ZENDARO.Core.Interfaces.Common.Constants.MeasurementModeEnum.ReverseAverage;
+            return ZENDARO.Core.Interfaces.Common.Constants.MeasurementModeEnum.RevAveragePower;
         }
     }
 }

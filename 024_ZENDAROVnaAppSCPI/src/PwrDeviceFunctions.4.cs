@@ -14,6 +14,7 @@ using System.Threading;
 using ZENDARO.Core.View;
 using TerminatorType = ZENDARO.Common.Terminator.TerminatorType;
 using TerminatorPrefix = ZENDARO.Common.Terminator.TerminatorPrefix;
+using Constants = ZENDARO.Core.Interfaces.Common.Constants;
 
 namespace ZENDARO.VnaApp.SCPI
 {
@@ -227,8 +228,8 @@ namespace ZENDARO.VnaApp.SCPI
 		/// </summary>
 		private string CheckForScaleTerminator( cProgramData data, ref cParser.eStatus status )
 		{
-			TerminatorType type = TerminatorType.DBM;
-			TerminatorPrefix pfx = TerminatorPrefix.NULL;
+			TerminatorType type = TerminatorType.dBm;
+			TerminatorPrefix pfx = TerminatorPrefix.none;
 			var units = data.DataSuffix;
 
 			switch ( units )
@@ -236,48 +237,48 @@ namespace ZENDARO.VnaApp.SCPI
 				case "DBM":
 				case "":
 					{
-						type = TerminatorType.DBM;
+						type = TerminatorType.dBm;
 						break;
 					}
 				case "W":
 					{
-						type = TerminatorType.WATT;
+						type = TerminatorType.Watt;
 						break;
 					}
 				case "KW":
 					{
-						pfx = TerminatorPrefix.KILO;
-						type = TerminatorType.WATT;
+						pfx = TerminatorPrefix.kilo;
+						type = TerminatorType.Watt;
 						break;
 					}
 				case "MW":
 					{
-						pfx = TerminatorPrefix.MILLI;
-						type = TerminatorType.WATT;
+						pfx = TerminatorPrefix.milli;
+						type = TerminatorType.Watt;
 						break;
 					}
 				case "UW":
 					{
-						pfx = TerminatorPrefix.MICRO;
-						type = TerminatorType.WATT;
+						pfx = TerminatorPrefix.micro;
+						type = TerminatorType.Watt;
 						break;
 					}
 				case "NW":
 					{
-						pfx = TerminatorPrefix.NANO;
-						type = TerminatorType.WATT;
+						pfx = TerminatorPrefix.nano;
+						type = TerminatorType.Watt;
 						break;
 					}
 				case "PW":
 					{
-						pfx = TerminatorPrefix.PICO;
-						type = TerminatorType.WATT;
+						pfx = TerminatorPrefix.pico;
+						type = TerminatorType.Watt;
 						break;
 					}
 				case "FW":
 					{
-						pfx = TerminatorPrefix.FEMTO;
-						type = TerminatorType.WATT;
+						pfx = TerminatorPrefix.femto;
+						type = TerminatorType.Watt;
 						break;
 					}
 				default:
@@ -287,7 +288,7 @@ namespace ZENDARO.VnaApp.SCPI
 					}
 			}
 
-			// Prefix and type strings are joined and trimmed so that TerminatorPrefix.NULL yields
+			// Prefix and type strings are joined and trimmed so that TerminatorPrefix.none yields
 			// the bare type string, e.g. "W" rather than a padded value, while MILLI with WATT
 			// yields the milliwatt form.
 			var scale = ( Terminator.TerminatorPrefixString[ (int)pfx ] + Terminator.TerminatorTypeString[ (int)type ] ).Trim();
@@ -304,19 +305,19 @@ namespace ZENDARO.VnaApp.SCPI
 			TerminatorType parameterUnits;
 			if ( terminator.ToUpper().Contains( "DBM" ) )
 			{
-				parameterUnits = TerminatorType.DBM;
+				parameterUnits = TerminatorType.dBm;
 			}
 			else
 			{
-				parameterUnits = TerminatorType.WATT;
+				parameterUnits = TerminatorType.Watt;
 			}
 
 			var val = TmUtilities.MSKParse( CommandHelper.ToViewString( parameter, terminator ), parameterUnits );
 
 			double returnValue;
-			if ( scaleTerminator == TerminatorType.DBM )
+			if ( scaleTerminator == TerminatorType.dBm )
 			{
-				if ( parameterUnits == TerminatorType.DBM )
+				if ( parameterUnits == TerminatorType.dBm )
 				{
 					returnValue = val;
 				}
@@ -329,7 +330,7 @@ namespace ZENDARO.VnaApp.SCPI
 			}
 			else
 			{
-				if ( parameterUnits == TerminatorType.DBM )
+				if ( parameterUnits == TerminatorType.dBm )
 				{
 					returnValue = ( (float)val ).ToWatt();
 				}
@@ -356,13 +357,13 @@ namespace ZENDARO.VnaApp.SCPI
 			get
 			{
 				var view = ViewController.GetController().CurrentView.ChannelCollection.ActiveChannel.ApplicationCollection;
-				if ( view.ActiveApplication.ApplicationType == CoreGuiEnum.ApplicationEnum.Power ||
-					view.ActiveApplication.ApplicationType == CoreGuiEnum.ApplicationEnum.CalibrationPower )
+				if ( view.ActiveApplication.ApplicationType == CoreGuiEnum.ApplicationEnum.PowerMeter ||
+					view.ActiveApplication.ApplicationType == CoreGuiEnum.ApplicationEnum.HiAccuracyPM )
 				{
 					return view.ActiveApplication as IPowerMeterView;
 				}
 
-				return view.Applications.Single( ( a ) => a.ApplicationType == CoreGuiEnum.ApplicationEnum.Power ) as IPowerMeterView;
+				return view.Applications.Single( ( a ) => a.ApplicationType == CoreGuiEnum.ApplicationEnum.PowerMeter ) as IPowerMeterView;
 			}
 		}
 
@@ -427,22 +428,18 @@ namespace ZENDARO.VnaApp.SCPI
 		}
 
 		/// <summary>
-		/// Any power-meter unit not listed maps to TerminatorType.NULL instead of throwing.
+		/// Any power-meter unit not listed maps to TerminatorType.None instead of throwing.
 		/// </summary>
 		private TerminatorType GetTerminatorType( ZENDARO.Common.PowerMeterTerminator.TerminatorType pmTermType )
 		{
 			switch ( pmTermType )
 			{
-				case ( PowerMeterTerminator.TerminatorType.DBM ):
-					return TerminatorType.DBM;
-				case ( PowerMeterTerminator.TerminatorType.KW ):
-					return TerminatorType.KW;
-				case ( PowerMeterTerminator.TerminatorType.DBW ):
-					return TerminatorType.DBW;
-				case ( PowerMeterTerminator.TerminatorType.W ):
-					return TerminatorType.WATT;
+				case ( PowerMeterTerminator.TerminatorType.dBm ):
+					return TerminatorType.dBm;
+				case ( PowerMeterTerminator.TerminatorType.Watt ):
+					return TerminatorType.Watt;
 				default:
-					return TerminatorType.NULL;
+					return TerminatorType.None;
 			}
 		}
 
@@ -530,19 +527,19 @@ namespace ZENDARO.VnaApp.SCPI
 							case Constants.ModulationEnum.None:
 								returnValue = "NONE";
 								break;
-							case Constants.ModulationEnum.GSM:
+							case Constants.ModulationEnum.GsmGprsEdge:
 								returnValue = "GSM";
 								break;
-							case Constants.ModulationEnum.MIEXC:
+							case Constants.ModulationEnum.WcdmaHspa_mc:
 								returnValue = "MCWC";
 								break;
-							case Constants.ModulationEnum.ScWC:
+							case Constants.ModulationEnum.WcdmaHspa_sc:
 								returnValue = "SCWC";
 								break;
-							case Constants.ModulationEnum.ISDB:
+							case Constants.ModulationEnum.Isdb_t:
 								returnValue = "ISDB";
 								break;
-							case Constants.ModulationEnum.CDMA:
+							case Constants.ModulationEnum.Cdma:
 								returnValue = "CDMA";
 								break;
 							default:

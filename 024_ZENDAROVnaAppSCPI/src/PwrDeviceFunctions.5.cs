@@ -43,10 +43,10 @@ namespace ZENDARO.VnaApp.SCPI
                                 case VBWEnum.Full:
                                     return "FULL".ToCharArray();
 
-                                case VBWEnum.OHz4k:
+                                case VBWEnum.FourKHz:
                                     return "4KHz".ToCharArray();
 
-                                case VBWEnum.Hz200k:
+                                case VBWEnum.TwoHundredsKHz:
                                     return "200KHz".ToCharArray();
 
                                 default:
@@ -248,10 +248,10 @@ namespace ZENDARO.VnaApp.SCPI
             switch (value)
             {
                 case "4KHZ":
-                    return VBWEnum.OHz4k;
+                    return VBWEnum.FourKHz;
 
                 case "200KHZ":
-                    return VBWEnum.Hz200k;
+                    return VBWEnum.TwoHundredsKHz;
             }
 
             // Any number/suffix pair other than the two listed lands here. Full is only a return
@@ -274,16 +274,16 @@ namespace ZENDARO.VnaApp.SCPI
                 case "NONE":
                     return ModulationEnum.None;
                 case "GSM":
-                    return ModulationEnum.Gsm;
+                    return ModulationEnum.GsmGprsEdge;
                 case "SCWCDMA":
                 case "SCWC":
-                    return ModulationEnum.SCWCdma;
+                    return ModulationEnum.WcdmaHspa_sc;
                 case "MCWCDMA":
                 case "MCWC":
-                    return ModulationEnum.MCWCdma;
+                    return ModulationEnum.WcdmaHspa_mc;
                 case "ISDB":
                 case "ISDBT":
-                    return ModulationEnum.IsdbT;
+                    return ModulationEnum.Isdb_t;
                 case "CDMA":
                     return ModulationEnum.Cdma;
 

@@ -9,6 +9,7 @@ using ZENDARO.PowerMeter.View;
 using eStatus = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus;
 using TerminatorType = ZENDARO.Common.Terminator.TerminatorType;
 using PowerMeterTerminatorType = ZENDARO.Common.PowerMeterTerminator.TerminatorType;
+using Constants = ZENDARO.Core.Interfaces.Common.Constants;
 
 namespace ZENDARO.VnaApp.SCPI
 {
@@ -25,13 +26,13 @@ namespace ZENDARO.VnaApp.SCPI
       string rtnStr;
       switch (PowerMeterView.InLineSensor.VBW)
       {
-        case Constants.VBWEnum.VBW_FULL:
+        case Constants.VBWEnum.Full:
           rtnStr = "FULL";
           break;
-        case Constants.VBWEnum.VBW_4K:
+        case Constants.VBWEnum.FourKHz:
           rtnStr = "4KHz";
           break;
-        case Constants.VBWEnum.VBW_200K:
+        case Constants.VBWEnum.TwoHundredsKHz:
           rtnStr = "200KHz";
           break;
         default:
@@ -52,7 +53,7 @@ namespace ZENDARO.VnaApp.SCPI
 
 
       // The duty cycle is read as a percentage value.
-      return TmUtilities.MSKParse(PowerMeterView.InLineSensor.DutyCycle, TerminatorType.TERMINATOR_PERCENTAGE).ToString().ToCharArray();
+      return TmUtilities.MSKParse(PowerMeterView.InLineSensor.DutyCycle, TerminatorType.Percent).ToString().ToCharArray();
     }
 
     private char[] QueryCCDFThresholdDataFunction()
@@ -63,7 +64,7 @@ namespace ZENDARO.VnaApp.SCPI
       }
 
       // The CCDF threshold is read as a power value.
-      return TmUtilities.MSKParse(PowerMeterView.InLineSensor.CCDFThreshold, TerminatorType.TERMINATOR_POWER).ToString().ToCharArray();
+      return TmUtilities.MSKParse(PowerMeterView.InLineSensor.CCDFThreshold, TerminatorType.AbsolutePowerUnit).ToString().ToCharArray();
     }
 
     private char[] QueryZeroDoneFunction()
@@ -310,7 +311,7 @@ namespace ZENDARO.VnaApp.SCPI
       {
         // An INLINEWAVE sensor keeps its range in the forward display setup. Other sensors use the
         // meter-level value.
-        if (owner.PowerMeterView.CurrentSensorType == SensorType.INLINEWAVE)
+        if (owner.PowerMeterView.CurrentSensorType == SensorType.InLineSensor)
         {
           var value =
           TmUtilities.MSKParse(owner.PowerMeterView.InLineSensor.ForwardDisplaySetup.MaxAmplitude, scaleTerminator);
@@ -335,7 +336,7 @@ namespace ZENDARO.VnaApp.SCPI
 
         // The set path picks its target by the same sensor-type test as the query path, so a value
         // reads back from where it was written.
-        if (owner.PowerMeterView.CurrentSensorType == SensorType.INLINEWAVE)
+        if (owner.PowerMeterView.CurrentSensorType == SensorType.InLineSensor)
         {
           owner.PowerMeterView.InLineSensor.ForwardDisplaySetup.MaxAmplitude = vs;
         }
@@ -355,7 +356,7 @@ namespace ZENDARO.VnaApp.SCPI
       public char[] QueryForwardReferenceLevelData()
       {
         // For an INLINEWAVE sensor the minimum amplitude is read from the forward display setup.
-        if (owner.PowerMeterView.CurrentSensorType == SensorType.INLINEWAVE)
+        if (owner.PowerMeterView.CurrentSensorType == SensorType.InLineSensor)
         {
           var value =
           TmUtilities.MSKParse(owner.PowerMeterView.InLineSensor.ForwardDisplaySetup.MinAmplitude, scaleTerminator);
@@ -377,7 +378,7 @@ namespace ZENDARO.VnaApp.SCPI
         }
         var vs = VerifyUnitsAndGetViewString(d.DataString, unit, scaleTerminator);
 
-        if (owner.PowerMeterView.CurrentSensorType == SensorType.INLINEWAVE)
+        if (owner.PowerMeterView.CurrentSensorType == SensorType.InLineSensor)
         {
           owner.PowerMeterView.InLineSensor.ForwardDisplaySetup.MinAmplitude = vs;
         }
@@ -402,19 +403,19 @@ namespace ZENDARO.VnaApp.SCPI
         string mode;
         switch (owner.PowerMeterView.InLineSensor.ForwardDisplayMode)
         {
-          case Constants.MeasurementModeEnum.AVGP:
+          case Constants.MeasurementModeEnum.FwdAveragePower:
             mode = "AVGP";
             break;
-          case Constants.MeasurementModeEnum.CRES:
+          case Constants.MeasurementModeEnum.CrestFactor:
             mode = "CRES";
             break;
-          case Constants.MeasurementModeEnum.AUTO:
+          case Constants.MeasurementModeEnum.BurstAverageAuto:
             mode = "AUTO";
             break;
-          case Constants.MeasurementModeEnum.MAN:
+          case Constants.MeasurementModeEnum.BurstAverageManual:
             mode = "MAN";
             break;
-          case Constants.MeasurementModeEnum.PKEN:
+          case Constants.MeasurementModeEnum.PeakEnvelopePower:
             mode = "PKEN";
             break;
           case Constants.MeasurementModeEnum.CCDF:
@@ -459,13 +460,13 @@ namespace ZENDARO.VnaApp.SCPI
         {
           // Reverse RAVGP is reported as "AVGP", the same text as forward AVGP. The query that was
           // used tells them apart.
-          case Constants.MeasurementModeEnum.RAVGP:
+          case Constants.MeasurementModeEnum.RevAveragePower:
             mode = "AVGP";
             break;
-          case Constants.MeasurementModeEnum.REFL:
+          case Constants.MeasurementModeEnum.ReflectionCoeff:
             mode = "REFL";
             break;
-          case Constants.MeasurementModeEnum.RET:
+          case Constants.MeasurementModeEnum.ReturnLoss:
             mode = "RET";
             break;
           case Constants.MeasurementModeEnum.VSWR:
@@ -509,7 +510,7 @@ namespace ZENDARO.VnaApp.SCPI
         }
 
         double value =
-          TmUtilities.MSKParse(CommandHelper.ToViewString(d.DataString, unit), TerminatorType.TERMINATOR_FREQUENCY);
+          TmUtilities.MSKParse(CommandHelper.ToViewString(d.DataString, unit), TerminatorType.FreqUnit);
 
         // The parsed frequency is divided by 1E6 and tagged as MHz. For example, 2500000000
         // becomes "2500,MHz".
@@ -823,7 +824,7 @@ namespace ZENDARO.VnaApp.SCPI
         }
         // For an INLINEWAVE sensor the reply is whatever the last QueryResultFunction stored in
         // rtnStr. If nothing has been stored yet, the null formats as an empty string.
-        if (owner.PowerMeterView.CurrentSensorType == SensorType.INLINEWAVE)
+        if (owner.PowerMeterView.CurrentSensorType == SensorType.InLineSensor)
         {
           string aa = @String.Format("{0}", rtnStr);
           return aa.ToCharArray();
@@ -840,7 +841,7 @@ namespace ZENDARO.VnaApp.SCPI
         string upCase = d.DataString.ToUpper();
         // For any sensor type other than INLINEWAVE this call does nothing: rtnStr and status keep
         // their previous values.
-        if (owner.PowerMeterView.CurrentSensorType == SensorType.INLINEWAVE)
+        if (owner.PowerMeterView.CurrentSensorType == SensorType.InLineSensor)
         {
           IInLineSensorView sensor = owner.PowerMeterView.InLineSensor;
           switch (upCase)
@@ -865,31 +866,31 @@ namespace ZENDARO.VnaApp.SCPI
               TerminatorType typeygg;
               // When the meter unit is raw, the power fields of the summary carry no terminator.
               // Otherwise they are formatted as power.
-              if (owner.PowerMeterView.Unit == PowerMeterTerminatorType.PMT_RAW)
+              if (owner.PowerMeterView.Unit == PowerMeterTerminatorType.Unitless)
               {
-                typeygg = TerminatorType.TERMINATOR_NONE;
+                typeygg = TerminatorType.None;
               }
               else
               {
-                typeygg = TerminatorType.TERMINATOR_POWER;
+                typeygg = TerminatorType.AbsolutePowerUnit;
               }
 
               // The summary is ten comma-separated fields in a fixed order: forward AVGP, CRES,
               // MAN, AUTO, PKEN and CCDF, then reverse RAVGP, REFL, RET and VSWR. Clients read the
               // fields by position, so reordering, adding or removing one changes the reply
               // format.
-              rtnStr = owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.AVGP], typeygg);
+              rtnStr = owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.FwdAveragePower], typeygg);
               // CRES and RET are formatted raw, CCDF as a percentage, and REFL and VSWR as unit
               // fields. Only the power fields follow the meter's unit setting.
-              rtnStr += "," + owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.CRES], TerminatorType.TERMINATOR_RAW);
-              rtnStr += "," + owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.MAN], typeygg);
-              rtnStr += "," + owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.AUTO], typeygg);
-              rtnStr += "," + owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.PKEN], typeygg);
-              rtnStr += "," + owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.CCDF], TerminatorType.TERMINATOR_PERCENTAGE);
-              rtnStr += "," + owner.FormatReturn(sensor.ReverseReadings[Constants.MeasurementModeEnum.RAVGP], typeygg);
-              rtnStr += "," + owner.FormatReturn(sensor.ReverseReadings[Constants.MeasurementModeEnum.REFL], TerminatorType.TERMINATOR_UNIT);
-              rtnStr += "," + owner.FormatReturn(sensor.ReverseReadings[Constants.MeasurementModeEnum.RET], TerminatorType.TERMINATOR_RAW);
-              rtnStr += "," + owner.FormatReturn(sensor.ReverseReadings[Constants.MeasurementModeEnum.VSWR], TerminatorType.TERMINATOR_UNIT);
+              rtnStr += "," + owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.CrestFactor], TerminatorType.FloatNone);
+              rtnStr += "," + owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.BurstAverageManual], typeygg);
+              rtnStr += "," + owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.BurstAverageAuto], typeygg);
+              rtnStr += "," + owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.PeakEnvelopePower], typeygg);
+              rtnStr += "," + owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.CCDF], TerminatorType.Percent);
+              rtnStr += "," + owner.FormatReturn(sensor.ReverseReadings[Constants.MeasurementModeEnum.RevAveragePower], typeygg);
+              rtnStr += "," + owner.FormatReturn(sensor.ReverseReadings[Constants.MeasurementModeEnum.ReflectionCoeff], TerminatorType.UnitLessUnit);
+              rtnStr += "," + owner.FormatReturn(sensor.ReverseReadings[Constants.MeasurementModeEnum.ReturnLoss], TerminatorType.FloatNone);
+              rtnStr += "," + owner.FormatReturn(sensor.ReverseReadings[Constants.MeasurementModeEnum.VSWR], TerminatorType.UnitLessUnit);
               break;
             default:
               // An unknown keyword sets status, so the next QueryMeasureFunction returns the

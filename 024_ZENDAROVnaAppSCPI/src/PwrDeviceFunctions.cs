@@ -397,7 +397,7 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 // Both accepted spellings are replaced by the table entry for dB, so callers
                 // always get the same terminator text.
-                sOffsetTerminator = Terminator.TerminatorTypeString[(int)offsetTerminator];
+                sOffsetTerminator = TerminatorTypeString[(int)offsetTerminator];
             }
 
             return sOffsetTerminator;

@@ -46,6 +46,23 @@ namespace ZENDARO.Core
             items[index].IsOn = isShow;
         }
 
+        /// <summary>
+        /// Where a debug line goes: the console, or the debug output.
+        /// </summary>
+        public enum OutputType
+        {
+            Console,
+            Debug
+        }
+
+        public static void WriteString(string content, OutputType output)
+        {
+            if (output == OutputType.Console)
+                System.Console.WriteLine(content);
+            else
+                System.Diagnostics.Debug.WriteLine(content);
+        }
+
         public static void Clear()
         {
             Instance();

@@ -21,7 +21,9 @@ namespace ZENDARO.PowerMeter.View
         DirectPower = HiAccuracySensor,
         Inline = InLineSensor,
         // An in-line sensor that needs no zeroing (the GUI's in-line calibration menu).
-        LP = 7
+        LP = 7,
+        // A demonstration sensor, which has no sensor information (the SCPI sensor query).
+        DEMO = 8
     }
 
     /// <summary>
