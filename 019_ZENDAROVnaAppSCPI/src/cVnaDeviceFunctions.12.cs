@@ -10,6 +10,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Common.Events;
 
 namespace ZENDARO.VnaApp.SCPI

@@ -41,7 +41,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         // parameter. The setting changes only when the token was
                                         // accepted, so a rejected value leaves the previous state
                                         // in place.
-                                        var checkOnOff = CheckForOnOff(d, out status);
+                                        var checkOnOff = CheckForOnOff(d, ref status);
                                         if (status == cParser.eStatus.None)
                                             InstaCalVerification.ApplyCharacterization = CommandHelper.ToOnOffStatus(checkOnOff);
                                     }
@@ -56,7 +56,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         // This is the numeric form of the same on/off switch. It
                                         // shares the outer status with the string branch, so
                                         // whichever branch runs decides the reported result.
-                                        var checkOnOff = CheckForOnOff(d, out status);
+                                        var checkOnOff = CheckForOnOff(d, ref status);
                                         if (status == cParser.eStatus.None)
                                             InstaCalVerification.ApplyCharacterization = CommandHelper.ToOnOffStatus(checkOnOff);
                                     }
@@ -69,7 +69,7 @@ namespace ZENDARO.VnaApp.SCPI
             };
             // Run overwrites status through its out parameter, and the method returns Run's
             // result.
-            return executableCommand.Run(messageUnit, out status);
+            return executableCommand.Run(messageUnit, ref status);
         }
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         // The value is applied only when a usable scale terminator
                                         // was found. Otherwise status carries the rejection and
                                         // Bottom is left unchanged.
-                                        var terminator =  CheckForScaleTerminator(d, out status);
+                                        var terminator =  CheckForScaleTerminator(d, ref status);
                                         if(status == cParser.eStatus.None)
                                             ViewAmplitude.SiteMasterScale.Bottom = CommandHelper.ToViewString(d.DataString, terminator);
                                     }
@@ -115,7 +115,7 @@ namespace ZENDARO.VnaApp.SCPI
                     }
                 }
             };
-            return executableCommand.Run(messageUnit, out status);
+            return executableCommand.Run(messageUnit, ref status);
         }
 
         /// <summary>
@@ -147,7 +147,7 @@ namespace ZENDARO.VnaApp.SCPI
                                     { 
                                         // Top changes only on an accepted terminator, so a bad
                                         // suffix leaves the old value in place.
-                                        var terminator = CheckForScaleTerminator(d, out status);
+                                        var terminator = CheckForScaleTerminator(d, ref status);
                                         if(status == cParser.eStatus.None)
                                             ViewAmplitude.SiteMasterScale.Top= CommandHelper.ToViewString(d.DataString, terminator);
                                     }
@@ -157,7 +157,7 @@ namespace ZENDARO.VnaApp.SCPI
                     }
                 }
             };
-            return executableCommand.Run(messageUnit, out status);
+            return executableCommand.Run(messageUnit, ref status);
         }
         
         /// <summary>
@@ -175,7 +175,7 @@ namespace ZENDARO.VnaApp.SCPI
                 QueryDelegate =
                     () => TmUtilities.MSKParse(ViewAmplitude.VnaScale.Bottom, scaleTerminator).ToString().ToCharArray(),
             };
-            return executableCommand.Run(messageUnit, out status);
+            return executableCommand.Run(messageUnit, ref status);
         }
 
         /// <summary>
@@ -192,7 +192,7 @@ namespace ZENDARO.VnaApp.SCPI
                 QueryDelegate =
                     () => TmUtilities.MSKParse(ViewAmplitude.VnaScale.Top, scaleTerminator).ToString().ToCharArray(),
             };
-            return executableCommand.Run(messageUnit, out status);
+            return executableCommand.Run(messageUnit, ref status);
         }
 
         /// <summary>
@@ -215,7 +215,7 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         // The trace number is validated before GetTrace, so an out-of-range suffix
                         // never reaches the lookup.
-                        CheckTraceNumber(traceNum, out status);
+                        CheckTraceNumber(traceNum, ref status);
                         // On failure, the query replies with the status name as text instead of a
                         // number.
                         if (status != cParser.eStatus.None)
@@ -242,13 +242,13 @@ namespace ZENDARO.VnaApp.SCPI
                                         // The order is trace check, then lookup, then terminator
                                         // check. Any failure returns early with status set, and
                                         // the scale stays untouched.
-                                        CheckTraceNumber(traceNum, out status);
+                                        CheckTraceNumber(traceNum, ref status);
                                         if (status != cParser.eStatus.None)
                                             return;
                                         var trace = GetTrace(traceNum);
                                         // This uses the Vna variant of the terminator check, not
                                         // the one used by the CAA Top and Bottom handlers.
-                                        var terminator = CheckForScaleTerminatorVna(d, out status);
+                                        var terminator = CheckForScaleTerminatorVna(d, ref status);
                                         if (status != cParser.eStatus.None)
                                             return;
                                         trace.AmplitudeCollection.ActiveAmplitude.VnaScale.Resolution = CommandHelper.ToViewString(d.DataString, terminator);
@@ -260,7 +260,7 @@ namespace ZENDARO.VnaApp.SCPI
                     }
                 }
             };
-            return executableCommand.Run(messageUnit, out status);
+            return executableCommand.Run(messageUnit, ref status);
         }
         
         /// <summary>
@@ -281,7 +281,7 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         // An invalid trace number turns the reply into the status name rather than
                         // a value.
-                        CheckTraceNumber(traceNum, out status);
+                        CheckTraceNumber(traceNum, ref status);
                         if (status != cParser.eStatus.None)
                             return status.ToString().ToCharArray();
                         
@@ -304,11 +304,11 @@ namespace ZENDARO.VnaApp.SCPI
                                         // RefValue is written only after both the trace number and
                                         // the terminator pass. Either failure returns with status
                                         // already set.
-                                        CheckTraceNumber(traceNum, out status);
+                                        CheckTraceNumber(traceNum, ref status);
                                         if (status != cParser.eStatus.None)
                                             return;
                                         var trace = GetTrace(traceNum);
-                                        var terminator = CheckForScaleTerminatorVna(d, out status);
+                                        var terminator = CheckForScaleTerminatorVna(d, ref status);
                                         if (status != cParser.eStatus.None)
                                             return;
                                         trace.AmplitudeCollection.ActiveAmplitude.VnaScale.RefValue = CommandHelper.ToViewString(d.DataString, terminator);
@@ -321,7 +321,7 @@ namespace ZENDARO.VnaApp.SCPI
                     }
                 }
             };
-            return executableCommand.Run(messageUnit, out status);
+            return executableCommand.Run(messageUnit, ref status);
         }
        
         /// <summary>
@@ -339,7 +339,7 @@ namespace ZENDARO.VnaApp.SCPI
                 {
                     QueryDelegate = () =>
                     {
-                        CheckTraceNumber(traceNum, out status);
+                        CheckTraceNumber(traceNum, ref status);
                         if (status != cParser.eStatus.None)
                             return status.ToString().ToCharArray();
                         
@@ -362,13 +362,13 @@ namespace ZENDARO.VnaApp.SCPI
                                 {
                                     ImportDelegate = (d) =>
                                     {
-                                        CheckTraceNumber(traceNum, out status);
+                                        CheckTraceNumber(traceNum, ref status);
                                         if (status != cParser.eStatus.None)
                                             return;
                                         // The argument must parse as an integer. On failure,
                                         // status is set by ToInt and the line position is not
                                         // changed.
-                                        var refLine = CommandHelper.ToInt(d.DataString, out status);
+                                        var refLine = CommandHelper.ToInt(d.DataString, ref status);
                                         if (status == cParser.eStatus.None)
                                         {
                                             var trace = GetTrace(traceNum);
@@ -382,7 +382,7 @@ namespace ZENDARO.VnaApp.SCPI
                     }
                 }
             };
-            return executableCommand.Run(messageUnit, out status);
+            return executableCommand.Run(messageUnit, ref status);
         }
 
         /// <summary>
@@ -459,14 +459,14 @@ namespace ZENDARO.VnaApp.SCPI
                                 cProgramData.eType.String,
                                 new TypeHandler()
                                 {
-                                    ImportDelegate = (d) => ViewActiveTrace.ViewTraceMode =  CommandHelper.ToTraceDisplay(d.DataString, out status),
+                                    ImportDelegate = (d) => ViewActiveTrace.ViewTraceMode =  CommandHelper.ToTraceDisplay(d.DataString, ref status),
                                 }
                             }
                         }
                     }
                 }
             };
-            return executableCommand.Run(messageUnit, out status);
+            return executableCommand.Run(messageUnit, ref status);
         }
         
     }

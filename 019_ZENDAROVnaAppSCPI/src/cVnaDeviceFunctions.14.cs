@@ -106,7 +106,7 @@ namespace ZENDARO.VnaApp.SCPI
                                                 // The value is converted with Convert.ToInt32, so a
                                                 // fractional aperture throws instead of being
                                                 // rounded.
-                                                ViewActiveTrace.AmplitudeCollection.GroupDelayAperture = TmUtilities.Format(Convert.ToInt32(d.DataString), Terminator.TerminatorType.Hz);
+                                                ViewActiveTrace.AmplitudeCollection.GroupDelayAperture = TmUtilities.Format((double)Convert.ToInt32(d.DataString), Terminator.TerminatorType.Hz);
                                             }
                                         }
                             }
@@ -280,10 +280,10 @@ namespace ZENDARO.VnaApp.SCPI
                             // sweep type the command is accepted and does nothing.
                             if (ViewSweep.SweepType == SweepType.Single)
                             {
-                                ViewSweep.PropertyChanged -= ViewSweep_PropertyChanged;
+                                ((INotifyPropertyChanged)ViewSweep).PropertyChanged -= ViewSweep_PropertyChanged;
                                 // Removing first keeps one subscription even if this command is
                                 // sent again before the previous sweep ends.
-                                ViewSweep.PropertyChanged += ViewSweep_PropertyChanged;
+                                ((INotifyPropertyChanged)ViewSweep).PropertyChanged += ViewSweep_PropertyChanged;
                                 // SweepStatus is marked Restarted before the state change, so the
                                 // Completed flag set by the handler always belongs to this new
                                 // sweep.
@@ -304,7 +304,7 @@ namespace ZENDARO.VnaApp.SCPI
             if (e.PropertyName == "SweepState" && ((ISweep)sender).SweepState == SweepState.StopEndOfMeas)
             {
                 SweepStatus = SweepStatusFlag.Completed;
-                ViewSweep.PropertyChanged -= ViewSweep_PropertyChanged;
+                ((INotifyPropertyChanged)ViewSweep).PropertyChanged -= ViewSweep_PropertyChanged;
             }
         }
 
@@ -595,10 +595,10 @@ namespace ZENDARO.VnaApp.SCPI
         private string SetAndWaitForData(ITrace trace)
         {
             // Restart the sweep
-            ViewSweep.PropertyChanged -= ViewSweepPropertyChangedTriggerDataOutput;
+            ((INotifyPropertyChanged)ViewSweep).PropertyChanged -= ViewSweepPropertyChangedTriggerDataOutput;
             // Removing before adding keeps exactly one subscription, so repeated queries never
             // attach the handler twice and never set the event or SweepStatus twice per sweep.
-            ViewSweep.PropertyChanged += ViewSweepPropertyChangedTriggerDataOutput;
+            ((INotifyPropertyChanged)ViewSweep).PropertyChanged += ViewSweepPropertyChangedTriggerDataOutput;
             SweepStatus = SweepStatusFlag.Restarted;
             // The handler is attached before the sweep is started, so an end-of-measurement that
             // arrives quickly is not missed.
@@ -608,7 +608,7 @@ namespace ZENDARO.VnaApp.SCPI
 
             // Detached after the wait so later sweeps started by other commands do not signal
             // _sweepComplete, and the event is reset so the next wait starts unsignalled.
-            ViewSweep.PropertyChanged -= ViewSweepPropertyChangedTriggerDataOutput;
+            ((INotifyPropertyChanged)ViewSweep).PropertyChanged -= ViewSweepPropertyChangedTriggerDataOutput;
             _sweepComplete.Reset();
 
             return datastr;

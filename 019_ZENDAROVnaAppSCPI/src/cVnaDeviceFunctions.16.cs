@@ -6,6 +6,7 @@ using System.Globalization;
 using OnOffStatus = ZENDARO.Core.View.CoreGuiEnum.OnOffStatus;
 using TrackingMode = ZENDARO.VnaGui.View.GuiEnum.TrackingMode;
 
+using static ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.Common;
 using ZENDARO.Common.Extensions;
 using ZENDARO.CommonApp.SCPI;
@@ -212,7 +213,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             // Markers 7 and 8 are refused only while the active channel runs the limit line
             // application. Every other application allows all marker numbers.
-            bool markerAllowed = (mkrNumber <= 6 || SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplicationType != MeasurementAppEnum.LimitLine);
+            bool markerAllowed = (mkrNumber <= 6 || SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplicationType != Core.MTEnum.ApplicationEnum.LimitLine);
 
             return markerAllowed;
         }

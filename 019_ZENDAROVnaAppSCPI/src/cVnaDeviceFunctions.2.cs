@@ -105,7 +105,7 @@ namespace ZENDARO.VnaApp.SCPI
             };
             // Run reports its final status through the out parameter. The same captured status
             // variable is also written by the delegates above.
-            return command.Run(messageUnit, out status);
+            return command.Run(messageUnit, ref status);
         }
 
         [cCommandString(":CALCulate#:LIMit:UPPer:Y", "CAA|Vna")]
@@ -127,7 +127,7 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         // The trace number is checked inside the delegate, so a query with a bad
                         // suffix still runs and produces a reply.
-                        CheckTraceNumber(traceNum, out status);
+                        CheckTraceNumber(traceNum, ref status);
                         if (status == cParser.eStatus.None)
                         {
                             var trace = GetTrace(traceNum);
@@ -155,14 +155,14 @@ namespace ZENDARO.VnaApp.SCPI
                                 {
                                     // The trace is checked before the terminator. A bad suffix is
                                     // reported and the value is never parsed.
-                                    CheckTraceNumber(traceNum, out status);
+                                    CheckTraceNumber(traceNum, ref status);
                                     if (status == cParser.eStatus.None)
                                     {
                                         var trace = GetTrace(traceNum);
                                         // The out call overwrites the status set by the trace
                                         // check. The write below happens only if both checks leave
                                         // NoError.
-                                        var terminator = CheckForScaleTerminatorVna(d, out status);
+                                        var terminator = CheckForScaleTerminatorVna(d, ref status);
                                         if (status == cParser.eStatus.None)
                                         {
                                             ((ILimitLineAdvanced) trace.LimitLineController).UpperLimitOffset = d.DataString.ToViewString(terminator);
@@ -175,7 +175,7 @@ namespace ZENDARO.VnaApp.SCPI
                     }
                 }
             };
-            return command.Run(messageUnit, out status);
+            return command.Run(messageUnit, ref status);
         }
 
         [cCommandString(":CALCulate#:LIMit:LOWer:Y", "CAA|Vna")]
@@ -194,7 +194,7 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         // The trace number is checked each time the query runs, not when the
                         // command is built.
-                        CheckTraceNumber(traceNum, out status);
+                        CheckTraceNumber(traceNum, ref status);
                         if (status == cParser.eStatus.None)
                         {
                             var trace = GetTrace(traceNum);
@@ -222,11 +222,11 @@ namespace ZENDARO.VnaApp.SCPI
                                 {
                                     // Setting the lower limit follows the same order as the upper
                                     // one: trace check first, then terminator, then the write.
-                                    CheckTraceNumber(traceNum, out status);
+                                    CheckTraceNumber(traceNum, ref status);
                                     if (status == cParser.eStatus.None)
                                     {
                                         var trace = GetTrace(traceNum);
-                                        var terminator = CheckForScaleTerminatorVna(d, out status);
+                                        var terminator = CheckForScaleTerminatorVna(d, ref status);
                                         if (status == cParser.eStatus.None)
                                         {
                                             ((ILimitLineAdvanced) trace.LimitLineController).LowerLimitOffset = d.DataString.ToViewString(terminator);
@@ -239,7 +239,7 @@ namespace ZENDARO.VnaApp.SCPI
                     }
                 }
             };
-            return command.Run(messageUnit, out status);
+            return command.Run(messageUnit, ref status);
         }
 
         [cCommandString(":CALCulate:LIMit:MESSage:RESult", "CAA|Vna")]
@@ -315,7 +315,7 @@ namespace ZENDARO.VnaApp.SCPI
                                     // CheckForLimitMode turns the character data into a mode and
                                     // sets status. The returned mode is used only when status is
                                     // NoError.
-                                    var limitLineMode = CheckForLimitMode(d, out status);
+                                    var limitLineMode = CheckForLimitMode(d, ref status);
 
                                     // The mode is changed only when the controller implements
                                     // ILimitLineAdvanced. For any other controller the set is
@@ -334,7 +334,7 @@ namespace ZENDARO.VnaApp.SCPI
                 }
             };
 
-            return command.Run(messageUnit, out status);
+            return command.Run(messageUnit, ref status);
         }
 
         [cCommandString(":CALCulate#:LIMit:UPPer:SEGMent:TOTal", "CAA|Vna")]
@@ -351,7 +351,7 @@ namespace ZENDARO.VnaApp.SCPI
             var traceNum = (messageUnit.NumericSuffixList.Count == 0) ? 1 : messageUnit.NumericSuffixList[0];
             // The suffix is checked before the command runs. Any failure is returned as
             // InvalidSuffix, whatever status CheckTraceNumber produced, and the query never runs.
-            CheckTraceNumber(traceNum, out status);
+            CheckTraceNumber(traceNum, ref status);
             if (status != cParser.eStatus.None)
             {
                 return cParser.eStatus.CommandError;
@@ -366,7 +366,7 @@ namespace ZENDARO.VnaApp.SCPI
                 QueryDelegate = () => limitLine.Segments.Count.ToString(CultureInfo.InvariantCulture).ToCharArray()
             };
 
-            return command1.Run(messageUnit, out status);
+            return command1.Run(messageUnit, ref status);
         }
 
         [cCommandString(":CALCulate#:LIMit:LOWer:SEGMent:TOTal", "CAA|Vna")]
@@ -399,7 +399,7 @@ namespace ZENDARO.VnaApp.SCPI
             var status = cParser.eStatus.None;
             // With no numeric suffix, trace 1 is used.
             var traceNum = (messageUnit.NumericSuffixList.Count == 0) ? 1 : messageUnit.NumericSuffixList[0];
-            CheckTraceNumber(traceNum, out status);
+            CheckTraceNumber(traceNum, ref status);
             if (status != cParser.eStatus.None)
             {
                 return cParser.eStatus.CommandError;
@@ -411,7 +411,7 @@ namespace ZENDARO.VnaApp.SCPI
             var segmentIndxDict = type == VnaEnum.LimitTestType.Uppper ? GetUpperActiveSegmentIndexDict(traceNum) : GetLowerActiveSegmentIndexDict(traceNum);
             // CheckActiveSegmentNumber turns the stored active segment into the index used below,
             // or sets an error status. Every error is reported as InvalidSuffix.
-            var limitIndex = CheckActiveSegmentNumber(traceNum, segmentIndxDict[traceNum], type, out status);
+            var limitIndex = CheckActiveSegmentNumber(traceNum, segmentIndxDict[traceNum], type, ref status);
 
             if (status != cParser.eStatus.None)
             {
@@ -467,7 +467,7 @@ namespace ZENDARO.VnaApp.SCPI
                 }
             };
 
-            return command1.Run(messageUnit, out status);
+            return command1.Run(messageUnit, ref status);
         }
 
         private cParser.eStatus CALCulateLIMitSEGMentSTOPY(cProgramMessageUnit messageUnit, VnaEnum.LimitTestType type)
@@ -475,7 +475,7 @@ namespace ZENDARO.VnaApp.SCPI
             var status = cParser.eStatus.None;
             // With no numeric suffix, trace 1 is used.
             var traceNum = (messageUnit.NumericSuffixList.Count == 0) ? 1 : messageUnit.NumericSuffixList[0];
-            CheckTraceNumber(traceNum, out status);
+            CheckTraceNumber(traceNum, ref status);
             if (status != cParser.eStatus.None)
             {
                 return cParser.eStatus.CommandError;
@@ -485,7 +485,7 @@ namespace ZENDARO.VnaApp.SCPI
             var segmentIndxDict = type == VnaEnum.LimitTestType.Uppper ? GetUpperActiveSegmentIndexDict(traceNum) : GetLowerActiveSegmentIndexDict(traceNum);
             // The active segment for this trace and limit type is resolved once, before the
             // command runs. Both the query and the set act on that index.
-            var limitIndex = CheckActiveSegmentNumber(traceNum, segmentIndxDict[traceNum], type, out status);
+            var limitIndex = CheckActiveSegmentNumber(traceNum, segmentIndxDict[traceNum], type, ref status);
 
             if (status != cParser.eStatus.None)
             {
@@ -535,7 +535,7 @@ namespace ZENDARO.VnaApp.SCPI
                 }
             };
 
-            return command1.Run(messageUnit, out status);
+            return command1.Run(messageUnit, ref status);
         }
 
     }

@@ -95,7 +95,7 @@ namespace ZENDARO.VnaApp.SCPI
                     }
                 }
             };
-            return query.Run(messageUnit, out status);
+            return query.Run(messageUnit, ref status);
         }
 
 
@@ -115,7 +115,7 @@ namespace ZENDARO.VnaApp.SCPI
                     QueryHandler = new QueryCommand{
                         QueryDelegate = delegate{
                             //query
-                            return CommandHelper.ToQueryForm( ViewDiagnostics.FactoryFreqSweepEnabled);
+                            return CommonApp.SCPI.Commands.CommandHelper.ToQueryForm( ViewDiagnostics.FactoryFreqSweepEnabled);
                         }
                     },
                     ParameterHandlers = new List<ParameterHandler>
@@ -130,7 +130,7 @@ namespace ZENDARO.VnaApp.SCPI
                                 // Both the Boolean form (ON/OFF) and the Numeric form (1/0) go
                                 // through CheckForOnOff, and the factory sweep is only changed
                                 // when the value is accepted.
-                                var value = CheckForOnOff(d, out status);
+                                var value = CheckForOnOff(d, ref status);
                                 if (status == cParser.eStatus.None)
                                 {
                                     ViewDiagnostics.FactoryFreqSweepEnabled = value;
@@ -140,7 +140,7 @@ namespace ZENDARO.VnaApp.SCPI
                                 {cProgramData.eType.DecimalNumeric, new TypeHandler
                                     {ImportDelegate = d =>
                             {
-                                var value = CheckForOnOff(d, out status);
+                                var value = CheckForOnOff(d, ref status);
                                 if (status == cParser.eStatus.None)
                                 {
                                     ViewDiagnostics.FactoryFreqSweepEnabled = value;
@@ -150,7 +150,7 @@ namespace ZENDARO.VnaApp.SCPI
                             }
                         }
                     }
-                }).Run(messageUnit, out status);
+                }).Run(messageUnit, ref status);
         }
 
         [cCommandStringAttribute(":TEST:INTernal:SWEep:FREQuency", "CAA|Vna")]
@@ -180,7 +180,7 @@ namespace ZENDARO.VnaApp.SCPI
                         }
                         return AddHeaderToFormattedData(returnString).ToCharArray();
                     }
-                }).Run(messageUnit, out status);
+                }).Run(messageUnit, ref status);
         }
 
 
@@ -196,7 +196,7 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         QueryHandler = new QueryCommand
                         {
-                            QueryDelegate = () => CommandHelper.ToQueryForm(ViewDiagnostics.DiscreteFreqSweepEnabled)
+                            QueryDelegate = () => CommonApp.SCPI.Commands.CommandHelper.ToQueryForm(ViewDiagnostics.DiscreteFreqSweepEnabled)
                         },
 
                         ParameterHandlers = new List<ParameterHandler>
@@ -208,7 +208,7 @@ namespace ZENDARO.VnaApp.SCPI
                                     {cProgramData.eType.DecimalNumeric, new TypeHandler
                                         {ImportDelegate = d =>
                                                 {
-                                                    var state =CheckForOnOff(d, out status);
+                                                    var state =CheckForOnOff(d, ref status);
                                                     if (status == cParser.eStatus.None)
                                                     {
                                                         discreteSweepState = state;
@@ -315,7 +315,7 @@ namespace ZENDARO.VnaApp.SCPI
                             DefaultValue = new cProgramData(cProgramData.eType.NonDecimalNumeric, "")
                         }
                     }
-                    }).Run(messageUnit, out status);
+                    }).Run(messageUnit, ref status);
         }
 
         [cCommandStringAttribute(":CONFigure:MEASure:ACTiveChan", "CAA|Vna")]
@@ -345,7 +345,7 @@ namespace ZENDARO.VnaApp.SCPI
                                     {
                                         ImportDelegate = d =>
                                         {
-                                            int traceIndex = CheckTraceIndex(d.DataString, out status);
+                                            int traceIndex = CheckTraceIndex(d.DataString, ref status);
                                             if (status == cParser.eStatus.None)
                                             {
                                                 VnaView.LiveTraces.ActiveTraceNumber = (VnaEnum.TraceEnum) traceIndex;
@@ -355,7 +355,7 @@ namespace ZENDARO.VnaApp.SCPI
                             }
                         }
                     }
-                }).Run(messageUnit, out status);
+                }).Run(messageUnit, ref status);
         }
 
         [cCommandStringAttribute(":CONFigure:MEASure:ACTive:TRACe", "CAA")]
@@ -378,7 +378,7 @@ namespace ZENDARO.VnaApp.SCPI
                                     {
                                         ImportDelegate = d =>
                                         {
-                                            int traceNumber = CheckTraceNumber(d.DataString, out status);
+                                            int traceNumber = CheckTraceNumber(d.DataString, ref status);
                                             if (status == cParser.eStatus.None)
                                             {
                                                 VnaView.LiveTraces.ActiveTraceNumber = (VnaEnum.TraceEnum)(traceNumber-1);
@@ -388,7 +388,7 @@ namespace ZENDARO.VnaApp.SCPI
                             }
                         }
                     }
-                }).Run(messageUnit, out status);
+                }).Run(messageUnit, ref status);
         }
 
         [cCommandStringAttribute(":CALCulate:REFPlane:PORT#:DISTance", "Vna")]
@@ -399,7 +399,7 @@ namespace ZENDARO.VnaApp.SCPI
             // before Run, so a bad port is reported both through the query text and through the
             // guard on the setter.
             var port = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
-            var portNum = CheckPortNumber(port, out status);
+            var portNum = CheckPortNumber(port, ref status);
 
             return (
                 new CommandWithParam
@@ -421,7 +421,7 @@ namespace ZENDARO.VnaApp.SCPI
                                     {
                                         ImportDelegate = d =>
                                         {
-                                            var data = CheckForDistUnit( d,out status);
+                                            var data = CheckForDistUnit( d,ref status);
                                             if (status == cParser.eStatus.None)
                                             {
                                                 // Setting a distance switches the reference
@@ -436,7 +436,7 @@ namespace ZENDARO.VnaApp.SCPI
                             }
                         }
                     }
-                }).Run(messageUnit, out status);
+                }).Run(messageUnit, ref status);
         }
 
         [cCommandStringAttribute(":CALCulate:REFPlane:PORT#:TIME", "Vna")]
@@ -445,7 +445,7 @@ namespace ZENDARO.VnaApp.SCPI
 
             // Uses the same port defaulting and validation as the DISTance command.
             var port = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
-            var portNum = CheckPortNumber(port, out status);
+            var portNum = CheckPortNumber(port, ref status);
 
             return (
                 new CommandWithParam
@@ -467,7 +467,7 @@ namespace ZENDARO.VnaApp.SCPI
                                     {
                                         ImportDelegate = d =>
                                         {
-                                            var data = CheckForTimeTerminator(d, out status);
+                                            var data = CheckForTimeTerminator(d, ref status);
                                             if (status == cParser.eStatus.None)
                                             {
                                                 ReferencePlaneView.IsRefExtensionInTime = true;
@@ -482,7 +482,7 @@ namespace ZENDARO.VnaApp.SCPI
                             }
                         }
                     }
-                }).Run(messageUnit, out status);
+                }).Run(messageUnit, ref status);
         }
     }
 }

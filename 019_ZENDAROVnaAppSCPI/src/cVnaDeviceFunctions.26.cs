@@ -188,7 +188,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </remarks>
         private char[] QueryCalStepAndPort()
         {
-            return (_calStep == VnaEnum.CalMeasurementType.FINISH || _portNum == PortNumberEnum.Unknown) ? "NONE, 0".ToCharArray() : (new string(CommandHelper.ToQueryForm(_calStep)) + ", " + new string(CommandHelper.ToQueryForm(_portNum))).ToCharArray();
+            return (_calStep == VnaEnum.CalMeasurementType.FINISH || _portNum == PortNumberEnum.Unknown) ? "NONE, 0".ToCharArray() : (CommandHelper.ToQueryForm(_calStep) + ", " + CommandHelper.ToQueryForm(_portNum)).ToCharArray();
         }
 
         /// <summary>
@@ -562,7 +562,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </remarks>
         private char[] QueryContinuousSweepStatus()
         {
-            return CommandHelper.ToQueryForm(GetIsContinuousStatus(ViewSweep.SweepType));
+            return CommonApp.SCPI.Commands.CommandHelper.ToQueryForm(GetIsContinuousStatus(ViewSweep.SweepType));
         }
 
         /// <summary>
@@ -576,7 +576,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </remarks>
         private char[] QueryHoldSweepStatus()
         {
-            return CommandHelper.ToQueryForm(GetIsHoldStatus(ViewSweep.SweepState));
+            return CommonApp.SCPI.Commands.CommandHelper.ToQueryForm(GetIsHoldStatus(ViewSweep.SweepState));
         }
 
         /// <summary>
@@ -667,7 +667,7 @@ namespace ZENDARO.VnaApp.SCPI
         private char[] QueryRFImmunityState()
         {
             bool isRFImmunityMode = System.Convert.ToBoolean(ViewSweep.RFImmunityState);
-            return CommandHelper.ToQueryForm(isRFImmunityMode);
+            return CommonApp.SCPI.Commands.CommandHelper.ToQueryForm(isRFImmunityMode);
         }
 
         /// <summary>
@@ -1399,7 +1399,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </remarks>
         private char[] QueryFactoryFreqSweepEnabled()
         {
-            return CommandHelper.ToQueryForm(ViewDiagnostics.FactoryFreqSweepEnabled);
+            return CommonApp.SCPI.Commands.CommandHelper.ToQueryForm(ViewDiagnostics.FactoryFreqSweepEnabled);
         }
 
         /// <summary>
@@ -1438,7 +1438,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </remarks>
         private char[] QueryDiscreteFreqSweepEnabled()
         {
-            return CommandHelper.ToQueryForm(ViewDiagnostics.DiscreteFreqSweepEnabled);
+            return CommonApp.SCPI.Commands.CommandHelper.ToQueryForm(ViewDiagnostics.DiscreteFreqSweepEnabled);
         }
 
         /// <summary>
@@ -1479,7 +1479,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </remarks>
         private char[] QueryReferencePlaneStatus()
         {
-            return CommandHelper.ToQueryForm(ReferencePlaneView.GetOnOffStatus());
+            return CommonApp.SCPI.Commands.CommandHelper.ToQueryForm(ReferencePlaneView.GetOnOffStatus());
         }
         /// <summary>
         /// Retrieves Real World Power Level

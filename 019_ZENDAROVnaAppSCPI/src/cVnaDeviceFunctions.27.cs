@@ -32,7 +32,7 @@ namespace ZENDARO.VnaApp.SCPI
 
         private char[] GetAutoOnQuery()
         {
-            return CommandHelper.ToQueryForm(this.TimeDomainView.AutoOn);
+            return CommonApp.SCPI.Commands.CommandHelper.ToQueryForm(this.TimeDomainView.AutoOn);
         }
 
         private char[] GetTimeListQuery()

@@ -843,8 +843,8 @@ namespace ZENDARO.VnaApp.SCPI
                 // CommandSpecific rather than passed to the caller.
                 try
                 {
-                    connType = GuiEnum.ToConnectorType(d.DataString, ref sex);
-                    calKitId = CalKitConst.ToCalKitId(d.DataString, connType.ToString(), ref sex);
+                    connType = GuiEnum.ToConnectorType(d.DataString, out sex);
+                    calKitId = CalKitConst.ToCalKitId(d.DataString, connType.ToString(), out sex);
                 }
                 catch (ArgumentException)
                 {

@@ -8,7 +8,9 @@ using ZENDARO.CommonApp.SCPI.Parser;
 using static ZENDARO.Common.Terminator;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Configurable;
+using ZENDARO.Core.Utilities;
 using ZENDARO.Core.View;
+using ZENDARO.VnaApp.SCPI.VnaCommandSet;
 using ZENDARO.VnaGui.View;
 using static ZENDARO.VnaGui.View.GuiEnum;
 using static ZENDARO.CommonApp.SCPI.Parser.cParser;
@@ -17,17 +19,17 @@ using static ZENDARO.CommonApp.SCPI.Parser.cParser;
 
 namespace ZENDARO.VnaApp.SCPI
 {
-    public partial class cVnaDeviceFunctions
+    public partial class cVnaDeviceFunctions : cScpi
     {
         #region HIGH/LOW IF SWEEP RESOLUTION MODE
 
         public void SweepResolutionModeProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             // Assigned even when parsing fails, so the mode may change to whatever
             // CheckForHighLowInput returns on error.
             ViewSweep.IsHighResolutionMode = CheckForHighLowInput(d.DataString, ref status);
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -39,9 +41,9 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void IFBWScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             String ifbw = CheckForFreqTerminator(d, ref status);
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 // MSKParse converts the number and its unit into a base-unit double before it is
                 // compared with the enum values.
@@ -66,7 +68,7 @@ namespace ZENDARO.VnaApp.SCPI
                 ViewSweep.IFBW = TmUtilities.Format(res, freqTerminator);
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -78,15 +80,15 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void SweepTypeProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             SweepType sweepType = CheckForSweepType(d, ref status);
 
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 ViewSweep.SweepType = sweepType;
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -98,16 +100,16 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void PointsProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
 
             int res = CommandHelper.ToInt(d.DataString.ToString(), ref status);
 
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 VnaView.Sweep.DataPoints = res;
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -119,17 +121,17 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void StartDistanceProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             // CheckForDistUnit returns the distance string including its unit, and that string is
             // stored as is.
             String unit = CheckForDistUnit(d, ref status);
 
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 ViewDist.StartDistance = unit;
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -137,15 +139,15 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void StopDistanceProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             String unit = CheckForDistUnit(d, ref status);
 
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 ViewDist.StopDistance = unit;
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -153,15 +155,15 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void TDWindowTypeProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             TDWindowType windowType = CheckForWindowType(d, ref status);
 
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 ViewDist.WindowType = windowType;
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -169,15 +171,15 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void DistLossMediaProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             String dist = CheckForDistLossUnit(d, ref status);
 
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 ViewDist.CableLoss = dist;
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -185,15 +187,15 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void DistLineLossMediaProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             String dist = CheckForDistLossUnit(d, ref status);
 
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 ViewDist.CableLoss = dist;
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -201,15 +203,15 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void CutoffFrequencyProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             String freq = CheckForFreqTerminator(d, ref status);
 
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 ViewDist.CutoffFrequency = CommandHelper.ToViewString(d.DataString, freq);
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -217,15 +219,15 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void DistWaveguideLossProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             String dist = CheckForDistLossUnit(d, ref status);
 
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 ViewDist.WaveguideLoss = dist;
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -233,12 +235,12 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void LineTypeProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
 
             //Gets the line type
             ViewDist.DutLineType = CommandHelper.ToLineType(d.DataString, ref status);
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(d.ToString(), status);
 
             _msgDisplay.DisplayCommandInMessageLog(d.ToString());
@@ -246,12 +248,12 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void DistanceUnitProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
 
             //Gets the distance measurement unit
             ViewDist.DistanceUnit = CommandHelper.ToDistanceUnit(d.DataString, ref status);
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(d.ToString(), status);
 
             _msgDisplay.DisplayCommandInMessageLog(d.ToString());
@@ -263,14 +265,14 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void StartFrequencyScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             String freq = CheckForFreqTerminator(d, ref status);
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 ViewFreq.StartFrequency = CommandHelper.ToViewString(d.DataString, freq);
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -278,14 +280,14 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void StopFrequencyScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             String freq = CheckForFreqTerminator(d, ref status);
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 ViewFreq.StopFrequency = CommandHelper.ToViewString(d.DataString, freq);
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -293,14 +295,14 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void CenterFrequencyScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             String freq = CheckForFreqTerminator(d, ref status);
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 ViewFreq.CenterFrequency = CommandHelper.ToViewString(d.DataString, freq);
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -308,14 +310,14 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void SpanFrequencyScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             String freq = CheckForFreqTerminator(d, ref status);
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 ViewFreq.SpanFrequency = CommandHelper.ToViewString(d.DataString, freq);
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -327,7 +329,7 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void CableSelectScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
 
             // Any string that contains "NONE" selects index 0, the no-cable entry.
             if (d.DataString.Contains("NONE"))
@@ -339,7 +341,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // "NONE" cannot select index 0.
                 if (retval == 0)
                 {
-                    status = eStatus.ExecutionError;    // Write the new scpi data status
+                    status = eStatus.DataOutOfRangeError;    // Write the new scpi data status
                 }
                 else
                 {
@@ -347,7 +349,7 @@ namespace ZENDARO.VnaApp.SCPI
                 }
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -362,15 +364,15 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void SetAverageFactor(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
 
             Int32 averagingFactor = CommandHelper.ToInt(d.DataString, ref status);
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 ViewSweep.SweepAveraging = averagingFactor;
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -382,23 +384,23 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void LoadCharacterizationFromFileScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             // Only the data value "1" is accepted here; any other value is reported as out of
             // range before the file name is checked.
             if (d.DataString != "1")
             {
-                status = eStatus.ExecutionError;
+                status = eStatus.DataOutOfRangeError;
             }
             else
             {
                 String file = CheckFileName(d, ref status);
-                if (status == eStatus.None)
+                if (status == eStatus.OK)
                 {
                     InstaCalVerification.LoadCharacterizationFileToEEPROM(file);
                 }
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -410,23 +412,23 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void LoadCableListFromFileScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
 
             // Same rule as the characterization load: the data must be exactly "1".
             if (d.DataString != "1")
             {
-                status = eStatus.ExecutionError;
+                status = eStatus.DataOutOfRangeError;
             }
             else
             {
                 String file = CheckFileName(d, ref status);
-                if (status == eStatus.None)
+                if (status == eStatus.OK)
                 {
                     CableList.Instance.LoadCableList(file);
                 }
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -438,23 +440,23 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void LoadWaveguideListFromFileScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
 
             // Same rule as the other list loads: the data must be exactly "1".
             if (d.DataString != "1")
             {
-                status = eStatus.ExecutionError;
+                status = eStatus.DataOutOfRangeError;
             }
             else
             {
                 String file = CheckFileName(d, ref status);
-                if (status == eStatus.None)
+                if (status == eStatus.OK)
                 {
                     WaveguideList.Instance.LoadWaveguideList(file);
                 }
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -469,7 +471,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void SingleDualDisplayFormatScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
 
             switch (d.DataString.ToUpper())
             {
@@ -482,11 +484,11 @@ namespace ZENDARO.VnaApp.SCPI
                     VnaView.LiveTraces.DisplayFormat = DisplayFormat.CHANNEL_1_AND_2;
                     break;
                 default:
-                    status = eStatus.ExecutionError;
+                    status = eStatus.DataOutOfRangeError;
                     break;
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -497,7 +499,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void TraceTypeScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
 
             TraceTypeEnum tt = CommandHelper.ToTraceType(d.DataString, ref status);
 
@@ -507,15 +509,15 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 if (tt == TraceTypeEnum.IMPEDANCE)
                 {
-                    status = eStatus.ExecutionError; // Write the new scpi data status
+                    status = eStatus.DataOutOfRangeError; // Write the new scpi data status
                 }
             }
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 ViewActiveTrace.TraceType = tt;      // Write the new trace type
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -523,10 +525,10 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void TraceData(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             ITrace trace = null;
             int num = CheckTraceNumber(d.DataString, ref status);
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 // Trace numbers above the count of displayed traces give no trace, and the
                 // response is then empty.
@@ -559,20 +561,20 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void NumOfDisplayTracesScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             // int.Parse throws on text that is not a number. Only 1 to 4 display traces are
             // accepted.
             int num = int.Parse(d.DataString);
             if (num < 1 || num > 4)
             {
-                status = eStatus.ExecutionError;
+                status = eStatus.DataOutOfRangeError;
             }
             else
             {
                 VnaView.LiveTraces.NumOfDisplayTraces = num;
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -583,17 +585,17 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void SelectedTraceScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
 
             int selectedTrace = CheckTraceNumber(d.DataString, ref status);
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 // Trace numbers start at 1 on the command line but at 0 in TraceEnum, so 1 maps to
                 // the first enum value.
                 VnaView.LiveTraces.ActiveTraceNumber = (VnaEnum.TraceEnum)(selectedTrace - 1);
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -604,13 +606,13 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void TraceSweepDomainProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
 
             // Get the sweep number
             var traceNum = CheckTraceNumber(d.DataString, ref status);
 
             // If the trace is OK to use
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 // An invalid trace number answers with the status name instead of the domain.
                 _package.Response = CommandHelper.ToQueryForm(this.GetTrace(traceNum).SweepDomain);
@@ -628,7 +630,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void TraceSweepDomainQueryProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
 
             // Get the sweep number
             var traceNum = CheckTraceNumber(d.DataString, ref status);
@@ -638,12 +640,12 @@ namespace ZENDARO.VnaApp.SCPI
             VnaEnum.SweepDomainEnum sweepDomainEnum = CommandHelper.ToSweepDomain(d.DataString, ref status);
 
             // If the trace is OK to use, assign the sweep domain enum value to the sweep domain property of the trace.
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 this.GetTrace(traceNum).SweepDomain = sweepDomainEnum;
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -654,13 +656,13 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void TraceResponseTypeProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
 
             // Get the trace number
             var traceNum = CheckTraceNumber(d.DataString, ref status);
 
             // If the trace is OK to use
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 _package.Response = CommandHelper.ToQueryForm(this.GetTrace(traceNum).ResponseType);
             }
@@ -677,20 +679,20 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void TraceResponseTypeProcQuery(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
 
             // Get the trace number
             var traceNum = CheckTraceNumber(d.DataString, ref status);
 
             // If the trace is OK to use, assign the response type enum value to the response type property of the trace.
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 // A response-type parse error is set only after the trace number passed. The
                 // property is assigned even when the parse fails.
                 this.GetTrace(traceNum).ResponseType = CommandHelper.ToResponseType(d.DataString, ref status);
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -701,17 +703,17 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void ActiveTraceScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
 
             int traceNum = CheckTraceIndex(d.DataString, ref status);
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 // CheckTraceIndex already returns a 0-based index, so no offset is subtracted
                 // here, unlike in SelectedTraceScpiProc.
                 VnaView.LiveTraces.ActiveTraceNumber = (VnaEnum.TraceEnum)traceNum;
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -722,16 +724,16 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void RawTraceDataScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
 
             int traceNum = CheckTraceNumber(d.DataString, ref status);
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 // The trace number is 1-based and is converted to the 0-based TraceEnum.
                 VnaView.LiveTraces.ActiveTraceNumber = (VnaEnum.TraceEnum)(traceNum - 1);
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -746,15 +748,15 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void SetRefPlaneExtensionInDistanceScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             // The port number is read from the whole data string, so int.Parse throws unless the
             // data is plain digits.
             var refPortNumber = int.Parse(d.DataString);
             var portNum = GetPortNumber(refPortNumber, ref status);
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 var unit = CheckForDistUnit(d, ref status);
-                if (status == eStatus.None)
+                if (status == eStatus.OK)
                 {
                     // Setting a distance switches the reference extension mode from time to
                     // distance.
@@ -763,7 +765,7 @@ namespace ZENDARO.VnaApp.SCPI
                 }
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -774,10 +776,10 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void GetRefPlaneExtensionInDistanceScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             var refPortNumber = int.Parse(d.DataString);
             var portNum = GetPortNumber(refPortNumber, ref status);
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 _package.Response = TmUtilities.MKSParseWithAppropDecimalAndTerminator(ReferencePlaneView.ReferencePorts[(int)portNum].Distance).ToCharArray();;
                 // Logs the raw stored distance plus the current distance unit, while the response
@@ -796,13 +798,13 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void SetRefPlaneExtensionInTimeScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             var refPortNumber = int.Parse(d.DataString);
             var portNum = GetPortNumber(refPortNumber, ref status);
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 string time = CheckForTimeTerminator(d, ref status);
-                if (status == eStatus.None)
+                if (status == eStatus.OK)
                 {
                     // Setting a time switches the reference extension mode from distance to time.
                     ReferencePlaneView.IsRefExtensionInTime = true;
@@ -810,7 +812,7 @@ namespace ZENDARO.VnaApp.SCPI
                 }
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -821,10 +823,10 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void GetRefPlaneExtensionInTimeScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             var refPortNumber = int.Parse(d.DataString);
             var portNumber = GetPortNumber(refPortNumber, ref status);
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 _package.Response = TmUtilities.MKSParseWithAppropDecimalAndTerminator(
                                         ReferencePlaneView.ReferencePorts[(int)portNumber].Time).ToCharArray(); ;
@@ -844,19 +846,19 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void SetRefPlaneExtensionLossScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             var refPortNumber = int.Parse(d.DataString);
             var portNum = GetPortNumber(refPortNumber, ref status);
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 string power = CheckForPowerTerminator(d, ref status);
-                if (status == eStatus.None)
+                if (status == eStatus.OK)
                 {
                     ReferencePlaneView.ReferencePorts[(int)portNum].Loss = CommandHelper.ToViewString(d.DataString, power);
                 }
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -867,10 +869,10 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void GetRefPlaneExtensionLossScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             var refPortNumber = int.Parse(d.DataString);
             var portNum = GetPortNumber(refPortNumber, ref status);
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
             {
                 _package.Response = (status.ToString().ToCharArray());
                 return;
@@ -888,7 +890,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void DoAutoRefPlaneExtCalScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
 
             int traceNum = int.Parse(d.DataString);
 
@@ -896,14 +898,14 @@ namespace ZENDARO.VnaApp.SCPI
             // The 1-based number is converted to a 0-based index for Select.
             if (traceNum > VnaView.LiveTraces.NumOfDisplayTraces || traceNum < VnaConfigurable.MinNumTraces)
             {
-                status = eStatus.ExecutionError;
+                status = eStatus.DataOutOfRangeError;
             }
             else
             {
                 ReferencePlaneView.AutoRefPlaneExtension(VnaView.LiveTraces.Traces.Select(traceNum - 1));
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -915,12 +917,12 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void SourcePowerScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             // The power level is assigned before status is checked, so a parse error still writes
             // the returned value.
             ViewSweep.SourcePower = CommandHelper.ToPowerLevel(d.DataString, ref status);
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -932,17 +934,17 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void StartTimeScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             // Despite its name, this holds the time terminator that CheckForTimeTerminator found,
             // and it is used to build the view string.
             var FrequencyIndex = CheckForTimeTerminator(d, ref status);
 
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 ViewDist.StartTime = CommandHelper.ToViewString(d.DataString, FrequencyIndex);
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -951,9 +953,9 @@ namespace ZENDARO.VnaApp.SCPI
         public void GetStartTimeProc(cProgramData d)
         {
             // status is never changed here, so the response is always the formatted start time.
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             //Gets the start time 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _package.Response = (status.ToString().ToCharArray());
             else
             {
@@ -972,9 +974,9 @@ namespace ZENDARO.VnaApp.SCPI
         public void GetStopTimeProc(cProgramData d)
         {
             // status is never changed here, so the response is always the formatted stop time.
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             //Gets the stop time 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _package.Response = (status.ToString().ToCharArray());
             else
             {
@@ -1035,7 +1037,7 @@ namespace ZENDARO.VnaApp.SCPI
         #region FACTORY CALIBRATION
         public void RfPortCalibrationStatusScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             // Only 1 (on) and 0 (off) are accepted. Text that is not a number throws in
             // Int32.Parse before the range check is reached.
             switch (Int32.Parse(d.DataString))
@@ -1047,11 +1049,11 @@ namespace ZENDARO.VnaApp.SCPI
                     VnaView.RFCal.ReadyCalStatus = CoreGuiEnum.OnOffStatus.OFF;
                     break;
                 default:
-                    status = eStatus.ExecutionError;
+                    status = eStatus.DataOutOfRangeError;
                     break;
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -1059,17 +1061,17 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void RfPortCalibrationScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
 
             // Port numbers are checked by GetPortNumber before calibration starts on that port.
             var portNo = GetPortNumber(int.Parse(d.DataString), ref status);
 
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 ViewDiagnostics.PowerCal.StartCalibration(portNo);
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -1080,15 +1082,15 @@ namespace ZENDARO.VnaApp.SCPI
         #region FACTORY CAL FREQ SWEEP
         public void FrequencySweepStatusScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             bool res = CheckForOnOff(d, ref status);
 
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 ViewDiagnostics.FactoryFreqSweepEnabled = res;
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -1096,15 +1098,15 @@ namespace ZENDARO.VnaApp.SCPI
 
         public void DiscreteFreqSweepStatusScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             bool res = CheckForOnOff(d, ref status);
 
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 ViewDiagnostics.FactoryFreqSweepEnabled = res;
             }
 
-            if (status != eStatus.None)
+            if (status != eStatus.OK)
                 _msgDisplay.DisplayCommandErrorToUser(this.GetHeader() + d.DataString, status);
 
             _msgDisplay.DisplayCommandInMessageLog(this.GetHeader() + d.DataString);
@@ -1121,10 +1123,10 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         public void Set_SensEnhDiscreteFreqSweepDataScpiProc(cProgramData d)
         {
-            eStatus status = eStatus.None;
+            eStatus status = eStatus.OK;
             bool currectDiscreetSweepState = CheckForOnOff(d, ref status);
 
-            if (status == eStatus.None)
+            if (status == eStatus.OK)
             {
                 // The state is only stored here. It takes effect on the next non-empty discrete
                 // frequency list.

@@ -3,7 +3,9 @@ using System.Linq;
 
 using ZENDARO.SCPI.Handler.Aspects;
 using ZENDARO.CommonApp.SCPI.Parser;
+using ZENDARO.SCPI.VnaCommands;
 using ZENDARO.VnaGui.View;
+using ZENDARO.VnaApp.Measure;
 
 
 
@@ -33,7 +35,7 @@ namespace ZENDARO.VnaApp.SCPI
             // The terminator found here is also passed to ToViewString, so the stored stop time
             // keeps the unit the caller used.
             string searchWord = CheckForTimeTerminator(d, out status);
-            if (status == cParser.eStatus.None) 
+            if (status == cParser.eStatus.eOKAY) 
             {
                 ViewDist.StopTime = CommandHelper.ToViewString(d.DataString, searchWord);
             }
@@ -45,7 +47,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus status;
             int traceNum = ToTraceNumber(d, 2, out status);
-            if (status != cParser.eStatus.None)
+            if (status != cParser.eStatus.eOKAY)
             {
                 // Query errors are returned as the status enum's name, so a caller gets text like
                 // ePARAMETER_ERROR in place of data.
@@ -54,7 +56,7 @@ namespace ZENDARO.VnaApp.SCPI
 
             // A bad trace number is sent back as the status name instead of a value.
             CheckTraceNumber( traceNum, out status);
-            if(status == cParser.eStatus.None) 
+            if(status == cParser.eStatus.eOKAY) 
             {
                 return CommandHelper.ToQueryForm(GetTrace(traceNum).TimeDomainTraceSetup.ResponseType);
             }
@@ -67,7 +69,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus status;
             int traceNum = ToTraceNumber(d, 2, out status);
-            if (status != cParser.eStatus.None)
+            if (status != cParser.eStatus.eOKAY)
             {
                 return;
             }
@@ -76,7 +78,7 @@ namespace ZENDARO.VnaApp.SCPI
             // trace number is caught only by whatever GetTrace does with it.
             CheckTraceNumber(traceNum, out status);
             VnaEnum.TDResponseType bpType = CommandHelper.ToBandPassResponseType(d.DataString, out status);
-            if (status == cParser.eStatus.None)
+            if (status == cParser.eStatus.eOKAY)
             {
                 GetTrace(traceNum).TimeDomainTraceSetup.ResponseType = bpType;
             }
@@ -88,13 +90,13 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus status;
             int traceNum = ToTraceNumber(d, 2, out status);
-            if (status != cParser.eStatus.None)
+            if (status != cParser.eStatus.eOKAY)
             {
                 return status.ToString().ToCharArray();
             }
 
             CheckTraceNumber(traceNum, out status);
-            if (status == cParser.eStatus.None)
+            if (status == cParser.eStatus.eOKAY)
             {
                 return CommandHelper.ToQueryForm(GetTrace(traceNum).TimeDomainTraceSetup.ResponseType);
             }
@@ -107,7 +109,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus status;
             int traceNum = ToTraceNumber(d, 2, out status);
-            if (status != cParser.eStatus.None)
+            if (status != cParser.eStatus.eOKAY)
             {
                 return;
             }
@@ -116,7 +118,7 @@ namespace ZENDARO.VnaApp.SCPI
             // before it is checked.
             CheckTraceNumber(traceNum, out status);
             VnaEnum.TDResponseType bpType = CommandHelper.ToLowPassResponseType(d.DataString, out status);
-            if (status == cParser.eStatus.None)
+            if (status == cParser.eStatus.eOKAY)
             {
                 GetTrace(traceNum).TimeDomainTraceSetup.ResponseType = bpType;
             }
@@ -134,7 +136,7 @@ namespace ZENDARO.VnaApp.SCPI
             // This handler parses the trace number with argument 2, while TimeDomain_Zoom_STAT__
             // below uses 1 under the same rule text. The two differ only in that argument.
             int traceNum = ToTraceNumber(d, 2, out pStat);
-            if (pStat == cParser.eStatus.None)
+            if (pStat == cParser.eStatus.eOKAY)
             {
                 ZENDARO.VnaGui.View.SettingsGui.Trace traceSt =
                     GetTrace(traceNum);
@@ -150,7 +152,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus pStat;
             int traceNum = ToTraceNumber(d, 2, out pStat);
-            if (pStat != cParser.eStatus.None)
+            if (pStat != cParser.eStatus.eOKAY)
             {
                 return;
             }
@@ -158,7 +160,7 @@ namespace ZENDARO.VnaApp.SCPI
             // The trace number is parsed first so that a bad trace stops the command before the
             // ON/OFF argument is read.
             bool isZoomOn = CheckForOnOff(d, out pStat);
-            if (pStat == cParser.eStatus.None)
+            if (pStat == cParser.eStatus.eOKAY)
             {
                 GetTrace(traceNum).TimeDomainTraceSetup.IsZoomStateOn = isZoomOn;
             }
@@ -172,7 +174,7 @@ namespace ZENDARO.VnaApp.SCPI
             // Same query as the 2-argument variant above, but it parses the trace number with
             // argument 1. There is no CheckTraceNumber step on this path.
             int traceNum = ToTraceNumber(d, 1, out pStat);
-            if (pStat == cParser.eStatus.None)
+            if (pStat == cParser.eStatus.eOKAY)
             {
                 ZENDARO.VnaGui.View.SettingsGui.Trace traceSt =
                     GetTrace(traceNum);
@@ -188,13 +190,13 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus pStat;
             int traceNum = ToTraceNumber(d, 1, out pStat);
-            if (pStat != cParser.eStatus.None)
+            if (pStat != cParser.eStatus.eOKAY)
             {
                 return;
             }
 
             bool isZoomOn = CheckForOnOff(d, out pStat);
-            if (pStat == cParser.eStatus.None)
+            if (pStat == cParser.eStatus.eOKAY)
             {
                 GetTrace(traceNum).TimeDomainTraceSetup.IsZoomStateOn = isZoomOn;
             }
@@ -214,7 +216,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus pStatus;
             int resValue = CommandHelper.ToInt( d.DataString, out pStatus );
-            if( pStatus != cParser.eStatus.None )
+            if( pStatus != cParser.eStatus.eOKAY )
             {
                 return;
             }
@@ -225,7 +227,7 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 // The status is a local, so this error is not reported to the caller; the call
                 // simply leaves the resolution unchanged.
-                pStatus = cParser.eStatus.ExecutionError;
+                pStatus = cParser.eStatus.ePARAMETER_ERROR;
                 return;
             }
 
@@ -248,7 +250,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus pStat;
             bool isOn = CheckForOnOff( d, out pStat );
-            if( pStat == cParser.eStatus.None )
+            if( pStat == cParser.eStatus.eOKAY )
             {
                 TimeDomainView.AutoOn = isOn;
             }
@@ -284,7 +286,7 @@ namespace ZENDARO.VnaApp.SCPI
             // The frequency is stored as view text built from DataString and the unit terminator;
             // it is not a numeric value.
             string searchWord = CheckForFreqTerminator(d, out pStat);
-            if (pStat == cParser.eStatus.None)
+            if (pStat == cParser.eStatus.eOKAY)
             {
                 VVMView.Frequency.CWFreq = CommandHelper.ToViewString(d.DataString, searchWord);
             }
@@ -313,7 +315,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             GuiEnum.MeasurementFormat selection = 
                 GuiEnum.MeasurementFormat.logMag;
-            cParser.eStatus status = cParser.eStatus.None;
+            cParser.eStatus status = cParser.eStatus.eOKAY;
             // ToUpper makes the match case-insensitive. Any unmatched text leaves the format as it
             // was, because selection is written only when the status is still OK.
             switch (d.DataString.ToUpper())
@@ -334,11 +336,11 @@ namespace ZENDARO.VnaApp.SCPI
                     selection = GuiEnum.MeasurementFormat.Impedance;
                     break;
                 default:
-                    status = cParser.eStatus.ExecutionError;
+                    status = cParser.eStatus.ePARAMETER_ERROR;
                     break;
             }
 
-            if (status == cParser.eStatus.None)
+            if (status == cParser.eStatus.eOKAY)
             {
                 VVMView.Measurement.MeasurementFormat = selection;
             }
@@ -358,7 +360,7 @@ namespace ZENDARO.VnaApp.SCPI
         public void VVM_MessArt_1__SENS___VVM__TYPE_(cProgramData d)
         {
             GuiEnum.VVMMeasurementType selection = GuiEnum.VVMMeasurementType.Reflection;
-            cParser.eStatus pStatus = cParser.eStatus.None; 
+            cParser.eStatus pStatus = cParser.eStatus.eOKAY; 
             // Both short and long forms are accepted for REFL and TRAN. The ratios must be written
             // exactly as A/B or B/A.
             switch (d.DataString.ToUpper())
@@ -378,11 +380,11 @@ namespace ZENDARO.VnaApp.SCPI
                     selection = GuiEnum.VVMMeasurementType.BoverA;
                     break;
                 default:
-                    pStatus = cParser.eStatus.ExecutionError;
+                    pStatus = cParser.eStatus.ePARAMETER_ERROR;
                     break;
             }
             
-            if (pStatus == cParser.eStatus.None)
+            if (pStatus == cParser.eStatus.eOKAY)
             {
                 VVMView.Measurement.MeasurementType = selection;
             }
@@ -405,7 +407,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus pStatus;
             int aufl = CommandHelper.ToInt( d.DataString, out pStatus );
-            if( pStatus == cParser.eStatus.None )
+            if( pStatus == cParser.eStatus.eOKAY )
             {               
                 // Only the integers 1 and 2 are accepted here, so the 0.01 and 0.1 shown in the
                 // rule text do not pass; the stored value is that integer, not the decimal.
@@ -416,7 +418,7 @@ namespace ZENDARO.VnaApp.SCPI
                 }
                 else
                 {
-                    pStatus = cParser.eStatus.ExecutionError;
+                    pStatus = cParser.eStatus.ePARAMETER_ERROR;
                 }
             }
 
@@ -437,7 +439,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus pStatus;
             int imp = CommandHelper.ToInt( d.DataString, out pStatus );
-            if( pStatus == cParser.eStatus.None )
+            if( pStatus == cParser.eStatus.eOKAY )
             {               
                                 // Only 50 and 75 are accepted; text such as 50OHM passes only if
                                 // ToInt accepts the suffix.
@@ -448,7 +450,7 @@ namespace ZENDARO.VnaApp.SCPI
                 }
                 else
                 {
-                    pStatus = cParser.eStatus.ExecutionError;
+                    pStatus = cParser.eStatus.ePARAMETER_ERROR;
                 }
             }
         }
@@ -473,7 +475,7 @@ namespace ZENDARO.VnaApp.SCPI
                     break;
 
                 default:
-                    pStatus = cParser.eStatus.ExecutionError;
+                    pStatus = cParser.eStatus.ePARAMETER_ERROR;
                     return;
 
             }
@@ -484,7 +486,7 @@ namespace ZENDARO.VnaApp.SCPI
         public void VVM_Store_0__SENS___VVM__MMonitor_STOR_(cProgramData d) { 
             cParser.eStatus pStat;
             int val = CommandHelper.ToInt( d.DataString, out pStat );
-            if( pStat != cParser.eStatus.None )
+            if( pStat != cParser.eStatus.eOKAY )
             {
                 return;
             }
@@ -496,7 +498,7 @@ namespace ZENDARO.VnaApp.SCPI
             }
             else
             {
-                pStat = cParser.eStatus.ExecutionError;              
+                pStat = cParser.eStatus.ePARAMETER_ERROR;              
             }
         }
         
@@ -506,7 +508,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus pStat;
             int val = CommandHelper.ToInt( d.DataString, out pStat );
-            if( pStat != cParser.eStatus.None )
+            if( pStat != cParser.eStatus.eOKAY )
             {
                 return;
             }
@@ -519,7 +521,7 @@ namespace ZENDARO.VnaApp.SCPI
             }
             else
             {
-                pStat = cParser.eStatus.ExecutionError;              
+                pStat = cParser.eStatus.ePARAMETER_ERROR;              
             }
         }
 
@@ -530,7 +532,7 @@ namespace ZENDARO.VnaApp.SCPI
             cParser.eStatus pStat;
             VVMDataType dataType = VVMDataType.FinalAbsolute;
             int location = CommandHelper.ToInt( d.DataString, out pStat );
-            if( pStat != cParser.eStatus.None )
+            if( pStat != cParser.eStatus.eOKAY )
             {
                 return pStat.ToString().ToCharArray();
             }
@@ -539,7 +541,7 @@ namespace ZENDARO.VnaApp.SCPI
             if (location < 1 ||
                 location > VVMView.Measurement.StoredMeasurements.Count)
             {
-                pStat = cParser.eStatus.ExecutionError;
+                pStat = cParser.eStatus.ePARAMETER_ERROR;
                 return pStat.ToString().ToCharArray();
             }
             // Locations are 1-based on the command line and 0-based in StoredMeasurements, so
@@ -557,7 +559,7 @@ namespace ZENDARO.VnaApp.SCPI
             cParser.eStatus pStat;
             VVMDataType dataType = VVMDataType.FinalAbsolute;
             int location = CommandHelper.ToInt(d.DataString, out pStat);
-            if (pStat != cParser.eStatus.None)
+            if (pStat != cParser.eStatus.eOKAY)
             {
                 return;
             }
@@ -565,7 +567,7 @@ namespace ZENDARO.VnaApp.SCPI
             if (location < 1 ||
                 location > VVMView.Measurement.StoredMeasurements.Count)
             {
-                pStat = cParser.eStatus.ExecutionError;
+                pStat = cParser.eStatus.ePARAMETER_ERROR;
                 return;
             }
             
@@ -583,7 +585,7 @@ namespace ZENDARO.VnaApp.SCPI
                     dataType = VVMDataType.FinalRelative;
                     break;
                 default:
-                    pStat = cParser.eStatus.ExecutionError;
+                    pStat = cParser.eStatus.ePARAMETER_ERROR;
                     break;
                     
             }
@@ -599,7 +601,7 @@ namespace ZENDARO.VnaApp.SCPI
             // the error status. No setting is changed on either path.
             if (val != "0" )
             {
-                pStat =  cParser.eStatus.ExecutionError;
+                pStat =  cParser.eStatus.ePARAMETER_ERROR;
             }
             
         }

@@ -378,10 +378,10 @@ namespace ZENDARO.VnaApp.SCPI
                                                 // fills connectorSex, which the kit-id parse and the
                                                 // availability lookup below both rely on.
                                                 requestedConnectorType = GuiEnum.ToConnectorType(
-                                                    d.DataString, ref connectorSex);
+                                                    d.DataString, out connectorSex);
                                                 calKitID = CalKitConst.ToCalKitId(
                                                     d.DataString, requestedConnectorType.ToString(),
-                                                    ref connectorSex);
+                                                    out connectorSex);
                                             }
                                             catch (ArgumentException)
                                             {

@@ -24,15 +24,6 @@ namespace ZENDARO.SCPI.Handler.Aspects
         {
         }
 
-        /// <summary>
-        /// A command that names the SCPI version (major, minor, sub-minor) and syntax it follows
-        /// and the kind of its parameter: these name no model or mode, so the rule applies to all.
-        /// </summary>
-        public SCPIRuleAttribute(int major, int minor, int subMinor, string syntax, EParam parameter = EParam.ALL)
-            : this(Models.All, AppModes.All)
-        {
-        }
-
         public SCPIRuleAttribute(Models applicableModels, AppModes applicableAppModes)
         {
             Models = applicableModels;
