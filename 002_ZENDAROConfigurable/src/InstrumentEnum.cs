@@ -72,6 +72,9 @@ namespace ZENDARO.Configurable
         USBSiteMaster,
         USBNoSoft,
         // A Sonic variant the VIP menus count as Sonic.
-        Skunk
+        Skunk,
+        // The cable and antenna analyzers the SCPI trace command tells apart (019).
+        CAA,
+        RRCAA
     }
 }

@@ -36,34 +36,34 @@ namespace ZENDARO.VnaApp.SCPI
                 // short form equals the text the matching ToQueryForm writes back, so a reply can
                 // be sent again as a command.
                 case "OPEN":
-                    return VnaEnum.CalMeasurementType.OPEN_CALIBRATION;
+                    return VnaEnum.CalMeasurementType.Open;
                 case "SHORT":
-                    return VnaEnum.CalMeasurementType.SHORT_CALIBRATION;
+                    return VnaEnum.CalMeasurementType.Short;
                 case "SHORT1":
-                    return VnaEnum.CalMeasurementType.SHORT1_CALIBRATION;
+                    return VnaEnum.CalMeasurementType.Short1;
                 case "SHORT2":
-                    return VnaEnum.CalMeasurementType.SHORT2_CALIBRATION;
+                    return VnaEnum.CalMeasurementType.Short2;
                 case "LOAD":
-                    return VnaEnum.CalMeasurementType.LOAD_CALIBRATION;
+                    return VnaEnum.CalMeasurementType.Load;
                 case "THR":
                 case "THRU":
-                    return VnaEnum.CalMeasurementType.THRU_CALIBRATION;
+                    return VnaEnum.CalMeasurementType.Thru;
                 case "ISOL":
                 case "ISOLATION":
-                    return VnaEnum.CalMeasurementType.ISOLATION_CALIBRATION;
+                    return VnaEnum.CalMeasurementType.Isol;
                 case "ZERO":
                 case "ZER":
-                    return VnaEnum.CalMeasurementType.ZERO_LENGTH_C_L_DEFAULT;
+                    return VnaEnum.CalMeasurementType.ZeroSensor;
                 // TRIGGERED_UPDATED_C_L can be parsed here, but ToQueryForm(CalMeasurementType)
                 // has no case for it and answers "NONE".
                 case "TUPD":
                 case "TUPDATE":
-                    return VnaEnum.CalMeasurementType.TRIGGERED_UPDATED_C_L;
+                    return VnaEnum.CalMeasurementType.ThruUpdate;
                 default:
                     // OPEN is only a placeholder after a failed parse. The caller must read
                     // status, because a genuine "OPEN" returns the same member.
                     status = cParser.eStatus.ExecutionError;
-                    return VnaEnum.CalMeasurementType.OPEN_CALIBRATION;
+                    return VnaEnum.CalMeasurementType.Open;
             }
         }
 
@@ -91,13 +91,13 @@ namespace ZENDARO.VnaApp.SCPI
             // no status is available to report it.
             switch (sparam)
             {
-                case VnaEnum.SparamSXPEnum.Sparam11:
+                case VnaEnum.SparamSXPEnum.S11:
                     return SParamFlag.S11;
-                case VnaEnum.SparamSXPEnum.Sparam12:
+                case VnaEnum.SparamSXPEnum.S12:
                     return SParamFlag.S12;
-                case VnaEnum.SparamSXPEnum.Sparam21:
+                case VnaEnum.SparamSXPEnum.S21:
                     return SParamFlag.S21;
-                case VnaEnum.SparamSXPEnum.Sparam22:
+                case VnaEnum.SparamSXPEnum.S22:
                     return SParamFlag.S22;
             }
             return SParamFlag.S11;
@@ -114,21 +114,21 @@ namespace ZENDARO.VnaApp.SCPI
             // ISOL replies are the short forms that ToCalStep also accepts.
             switch (calStep)
             {
-                case VnaEnum.CalMeasurementType.OPEN_CALIBRATION:
+                case VnaEnum.CalMeasurementType.Open:
                     return "OPEN";
-                case VnaEnum.CalMeasurementType.SHORT_CALIBRATION:
+                case VnaEnum.CalMeasurementType.Short:
                     return "SHORT";
-                case VnaEnum.CalMeasurementType.SHORT1_CALIBRATION:
+                case VnaEnum.CalMeasurementType.Short1:
                     return "SHORT1";
-                case VnaEnum.CalMeasurementType.SHORT2_CALIBRATION:
+                case VnaEnum.CalMeasurementType.Short2:
                     return "SHORT2";
-                case VnaEnum.CalMeasurementType.LOAD_CALIBRATION:
+                case VnaEnum.CalMeasurementType.Load:
                     return "LOAD";
-                case VnaEnum.CalMeasurementType.THRU_CALIBRATION:
+                case VnaEnum.CalMeasurementType.Thru:
                     return "THRU";
-                case VnaEnum.CalMeasurementType.ISOLATION_CALIBRATION:
+                case VnaEnum.CalMeasurementType.Isol:
                     return "ISOL";
-                case VnaEnum.CalMeasurementType.ZERO_LENGTH_C_L_DEFAULT:
+                case VnaEnum.CalMeasurementType.ZeroSensor:
                     return "ZER";
             }
             return "NONE";
@@ -165,38 +165,38 @@ namespace ZENDARO.VnaApp.SCPI
             // reversed to recover the original ID.
             switch (connID)
             {
-                case CalKits.CalKitConst.ConnectorId.N_MALE:
-                case CalKits.CalKitConst.ConnectorId.KT40:
-                    return GuiEnum.ConnectorType.N_MALE;
+                case CalKits.CalKitConst.ConnectorId.NConn_M:
+                case CalKits.CalKitConst.ConnectorId.KConn_M_T40:
+                    return GuiEnum.ConnectorType.NConn_M;
                 case CalKits.CalKitConst.ConnectorId.APC_3_5_MALE:
                 case CalKits.CalKitConst.ConnectorId.APC_7_MALE:
                 case CalKits.CalKitConst.ConnectorId._3_5MM_MALE:
-                case CalKits.CalKitConst.ConnectorId.SMA_MALE:
-                case CalKits.CalKitConst.ConnectorId.NT8:
-                case CalKits.CalKitConst.ConnectorId.NT18:
-                    return GuiEnum.ConnectorType.MM_3_5_MALE;
-                case CalKits.CalKitConst.ConnectorId.N_FEM:
-                case CalKits.CalKitConst.ConnectorId.KT40_FEM:
-                    return GuiEnum.ConnectorType.N_FEMALE;
+                case CalKits.CalKitConst.ConnectorId.SMA_M:
+                case CalKits.CalKitConst.ConnectorId.NConn_M_T8:
+                case CalKits.CalKitConst.ConnectorId.NConn_M_T18:
+                    return GuiEnum.ConnectorType.SMA_M;
+                case CalKits.CalKitConst.ConnectorId.NConn_F:
+                case CalKits.CalKitConst.ConnectorId.KConn_F_T40:
+                    return GuiEnum.ConnectorType.NConn_F;
                 case CalKits.CalKitConst.ConnectorId.APC_3_5_FEM:
                 case CalKits.CalKitConst.ConnectorId.APC_7_FEM:
                 case CalKits.CalKitConst.ConnectorId._3_5MM_FEMALE:
-                case CalKits.CalKitConst.ConnectorId.SMA_FEM:
-                case CalKits.CalKitConst.ConnectorId.NT8_FEM:
-                case CalKits.CalKitConst.ConnectorId.NT18_FEM:
-                    return GuiEnum.ConnectorType.MM_3_5_FEMALE;
+                case CalKits.CalKitConst.ConnectorId.SMA_F:
+                case CalKits.CalKitConst.ConnectorId.NConn_F_T8:
+                case CalKits.CalKitConst.ConnectorId.NConn_F_T18:
+                    return GuiEnum.ConnectorType.SMA_F;
                 case CalKits.CalKitConst.ConnectorId.TUNED_MALE_7_16:
                     return GuiEnum.ConnectorType.TUNED_MALE_7_16;
                 case CalKits.CalKitConst.ConnectorId.TUNED_FEM_7_16:
                     return GuiEnum.ConnectorType.TUNED_FEM_7_16;
-                case CalKits.CalKitConst.ConnectorId._7_16_MALE:
-                    return GuiEnum.ConnectorType._7_16_MALE;
-                case CalKits.CalKitConst.ConnectorId._7_16_FEM:
-                    return GuiEnum.ConnectorType._7_16_FEMALE;
-                case CalKits.CalKitConst.ConnectorId._716:
-                    return GuiEnum.ConnectorType._716_MALE;
-                case CalKits.CalKitConst.ConnectorId._716_FEM:
-                    return GuiEnum.ConnectorType._716_FEMALE;
+                case CalKits.CalKitConst.ConnectorId.SevenSixteen_M:
+                    return GuiEnum.ConnectorType.SevenSixteen_M;
+                case CalKits.CalKitConst.ConnectorId.SevenSixteen_F:
+                    return GuiEnum.ConnectorType.SevenSixteen_F;
+                case CalKits.CalKitConst.ConnectorId.SevenSixteen_M_767:
+                    return GuiEnum.ConnectorType.SevenSixteen_M;
+                case CalKits.CalKitConst.ConnectorId.SevenSixteen_F_768:
+                    return GuiEnum.ConnectorType.SevenSixteen_F;
                 case CalKits.CalKitConst.ConnectorId.TUNED_MALE_TWO_2_8MM_MALE:
                     return GuiEnum.ConnectorType.TUNED_TWO_2_8MM_MALE;
                 case CalKits.CalKitConst.ConnectorId.TUNED_MALE_TWO_2_8MM_FEM:
@@ -217,92 +217,92 @@ namespace ZENDARO.VnaApp.SCPI
                     return GuiEnum.ConnectorType.N_F_40;
                 case CalKits.CalKitConst.ConnectorId.SPEC_85050_U85033_SERIES_3_5MM_FREQ_RANGE:
                     return GuiEnum.ConnectorType._85050_U85033_SERIES;
-                case CalKits.CalKitConst.ConnectorId.USER1_MALE:
-                    return GuiEnum.ConnectorType.USER1_MALE;
-                case CalKits.CalKitConst.ConnectorId.USER2_MALE:
-                    return GuiEnum.ConnectorType.USER2_MALE;
-                case CalKits.CalKitConst.ConnectorId.USER3_MALE:
-                    return GuiEnum.ConnectorType.USER3_MALE;
-                case CalKits.CalKitConst.ConnectorId.USER4_MALE:
-                    return GuiEnum.ConnectorType.USER4_MALE;
-                case CalKits.CalKitConst.ConnectorId.USER5_MALE:
-                    return GuiEnum.ConnectorType.USER5_MALE;
-                case CalKits.CalKitConst.ConnectorId.USER6_MALE:
-                    return GuiEnum.ConnectorType.USER6_MALE;
-                case CalKits.CalKitConst.ConnectorId.USER7_MALE:
-                    return GuiEnum.ConnectorType.USER7_MALE;
-                case CalKits.CalKitConst.ConnectorId.USER8_MALE:
-                    return GuiEnum.ConnectorType.USER8_MALE;
-                case CalKits.CalKitConst.ConnectorId.USER9_MALE:
-                    return GuiEnum.ConnectorType.USER9_MALE;
-                case CalKits.CalKitConst.ConnectorId.USER10_MALE:
-                    return GuiEnum.ConnectorType.USER10_MALE;
-                case CalKits.CalKitConst.ConnectorId.USER11_FEM:
-                    return GuiEnum.ConnectorType.USER11_FEM;
-                case CalKits.CalKitConst.ConnectorId.USER12_FEM:
-                    return GuiEnum.ConnectorType.USER12_FEM;
-                case CalKits.CalKitConst.ConnectorId.USER13_FEM:
-                    return GuiEnum.ConnectorType.USER13_FEM;
-                case CalKits.CalKitConst.ConnectorId.USER14_FEM:
-                    return GuiEnum.ConnectorType.USER14_FEM;
-                case CalKits.CalKitConst.ConnectorId.USER15_FEM:
-                    return GuiEnum.ConnectorType.USER15_FEM;
-                case CalKits.CalKitConst.ConnectorId.USER16_FEM:
-                    return GuiEnum.ConnectorType.USER16_FEM;
-                case CalKits.CalKitConst.ConnectorId.USER17_FEM:
-                    return GuiEnum.ConnectorType.USER17_FEM;
-                case CalKits.CalKitConst.ConnectorId.USER18_FEM:
-                    return GuiEnum.ConnectorType.USER18_FEM;
-                case CalKits.CalKitConst.ConnectorId.USER19_FEM:
-                    return GuiEnum.ConnectorType.USER19_FEM;
-                case CalKits.CalKitConst.ConnectorId.USER20_FEM:
-                    return GuiEnum.ConnectorType.USER20_FEM;
-                case CalKits.CalKitConst.ConnectorId.USER1_FEM:
-                    return GuiEnum.ConnectorType.USER1_FEM;
-                case CalKits.CalKitConst.ConnectorId.USER2_FEM:
-                    return GuiEnum.ConnectorType.USER2_FEM;
-                case CalKits.CalKitConst.ConnectorId.USER3_FEM:
-                    return GuiEnum.ConnectorType.USER3_FEM;
-                case CalKits.CalKitConst.ConnectorId.USER4_FEM:
-                    return GuiEnum.ConnectorType.USER4_FEM;
-                case CalKits.CalKitConst.ConnectorId.USER5_FEM:
-                    return GuiEnum.ConnectorType.USER5_FEM;
-                case CalKits.CalKitConst.ConnectorId.USER6_FEM:
-                    return GuiEnum.ConnectorType.USER6_FEM;
-                case CalKits.CalKitConst.ConnectorId.USER7_FEM:
-                    return GuiEnum.ConnectorType.USER7_FEM;
-                case CalKits.CalKitConst.ConnectorId.USER8_FEM:
-                    return GuiEnum.ConnectorType.USER8_FEM;
-                case CalKits.CalKitConst.ConnectorId.USER9_FEM:
-                    return GuiEnum.ConnectorType.USER9_FEM;
-                case CalKits.CalKitConst.ConnectorId.USER10_FEM:
-                    return GuiEnum.ConnectorType.USER10_FEM;
-                case CalKits.CalKitConst.ConnectorId.USER11_MALE:
-                    return GuiEnum.ConnectorType.USER11_MALE;
-                case CalKits.CalKitConst.ConnectorId.USER12_MALE:
-                    return GuiEnum.ConnectorType.USER12_MALE;
-                case CalKits.CalKitConst.ConnectorId.USER13_MALE:
-                    return GuiEnum.ConnectorType.USER13_MALE;
-                case CalKits.CalKitConst.ConnectorId.USER14_MALE:
-                    return GuiEnum.ConnectorType.USER14_MALE;
-                case CalKits.CalKitConst.ConnectorId.USER15_MALE:
-                    return GuiEnum.ConnectorType.USER15_MALE;
-                case CalKits.CalKitConst.ConnectorId.USER16_MALE:
-                    return GuiEnum.ConnectorType.USER16_MALE;
-                case CalKits.CalKitConst.ConnectorId.USER17_MALE:
-                    return GuiEnum.ConnectorType.USER17_MALE;
-                case CalKits.CalKitConst.ConnectorId.USER18_MALE:
-                    return GuiEnum.ConnectorType.USER18_MALE;
-                case CalKits.CalKitConst.ConnectorId.USER19_MALE:
-                    return GuiEnum.ConnectorType.USER19_MALE;
-                case CalKits.CalKitConst.ConnectorId.USER20_MALE:
-                    return GuiEnum.ConnectorType.USER20_MALE;
+                case CalKits.CalKitConst.ConnectorId.CoaxSolxUserDefined1:
+                    return GuiEnum.ConnectorType.CoaxSolxUserDefined1;
+                case CalKits.CalKitConst.ConnectorId.CoaxSolxUserDefined2:
+                    return GuiEnum.ConnectorType.CoaxSolxUserDefined2;
+                case CalKits.CalKitConst.ConnectorId.CoaxSolxUserDefined3:
+                    return GuiEnum.ConnectorType.CoaxSolxUserDefined3;
+                case CalKits.CalKitConst.ConnectorId.CoaxSolxUserDefined4:
+                    return GuiEnum.ConnectorType.CoaxSolxUserDefined4;
+                case CalKits.CalKitConst.ConnectorId.CoaxSolxUserDefined5:
+                    return GuiEnum.ConnectorType.CoaxSolxUserDefined5;
+                case CalKits.CalKitConst.ConnectorId.CoaxSolxUserDefined6:
+                    return GuiEnum.ConnectorType.CoaxSolxUserDefined6;
+                case CalKits.CalKitConst.ConnectorId.CoaxSolxUserDefined7:
+                    return GuiEnum.ConnectorType.CoaxSolxUserDefined7;
+                case CalKits.CalKitConst.ConnectorId.CoaxSolxUserDefined8:
+                    return GuiEnum.ConnectorType.CoaxSolxUserDefined8;
+                case CalKits.CalKitConst.ConnectorId.CoaxSolxUserDefined9:
+                    return GuiEnum.ConnectorType.CoaxSolxUserDefined9;
+                case CalKits.CalKitConst.ConnectorId.CoaxSolxUserDefined10:
+                    return GuiEnum.ConnectorType.CoaxSolxUserDefined10;
+                case CalKits.CalKitConst.ConnectorId.WaveguideSsltUserDefined1:
+                    return GuiEnum.ConnectorType.WaveguideSsltUserDefined1;
+                case CalKits.CalKitConst.ConnectorId.WaveguideSsltUserDefined2:
+                    return GuiEnum.ConnectorType.WaveguideSsltUserDefined2;
+                case CalKits.CalKitConst.ConnectorId.WaveguideSsltUserDefined3:
+                    return GuiEnum.ConnectorType.WaveguideSsltUserDefined3;
+                case CalKits.CalKitConst.ConnectorId.WaveguideSsltUserDefined4:
+                    return GuiEnum.ConnectorType.WaveguideSsltUserDefined4;
+                case CalKits.CalKitConst.ConnectorId.WaveguideSsltUserDefined5:
+                    return GuiEnum.ConnectorType.WaveguideSsltUserDefined5;
+                case CalKits.CalKitConst.ConnectorId.WaveguideSsltUserDefined6:
+                    return GuiEnum.ConnectorType.WaveguideSsltUserDefined6;
+                case CalKits.CalKitConst.ConnectorId.WaveguideSsltUserDefined7:
+                    return GuiEnum.ConnectorType.WaveguideSsltUserDefined7;
+                case CalKits.CalKitConst.ConnectorId.WaveguideSsltUserDefined8:
+                    return GuiEnum.ConnectorType.WaveguideSsltUserDefined8;
+                case CalKits.CalKitConst.ConnectorId.WaveguideSsltUserDefined9:
+                    return GuiEnum.ConnectorType.WaveguideSsltUserDefined9;
+                case CalKits.CalKitConst.ConnectorId.WaveguideSsltUserDefined10:
+                    return GuiEnum.ConnectorType.WaveguideSsltUserDefined10;
+                case CalKits.CalKitConst.ConnectorId.CoaxSsltUserDefined1:
+                    return GuiEnum.ConnectorType.CoaxSsltUserDefined1;
+                case CalKits.CalKitConst.ConnectorId.CoaxSsltUserDefined2:
+                    return GuiEnum.ConnectorType.CoaxSsltUserDefined2;
+                case CalKits.CalKitConst.ConnectorId.CoaxSsltUserDefined3:
+                    return GuiEnum.ConnectorType.CoaxSsltUserDefined3;
+                case CalKits.CalKitConst.ConnectorId.CoaxSsltUserDefined4:
+                    return GuiEnum.ConnectorType.CoaxSsltUserDefined4;
+                case CalKits.CalKitConst.ConnectorId.CoaxSsltUserDefined5:
+                    return GuiEnum.ConnectorType.CoaxSsltUserDefined5;
+                case CalKits.CalKitConst.ConnectorId.CoaxSsltUserDefined6:
+                    return GuiEnum.ConnectorType.CoaxSsltUserDefined6;
+                case CalKits.CalKitConst.ConnectorId.CoaxSsltUserDefined7:
+                    return GuiEnum.ConnectorType.CoaxSsltUserDefined7;
+                case CalKits.CalKitConst.ConnectorId.CoaxSsltUserDefined8:
+                    return GuiEnum.ConnectorType.CoaxSsltUserDefined8;
+                case CalKits.CalKitConst.ConnectorId.CoaxSsltUserDefined9:
+                    return GuiEnum.ConnectorType.CoaxSsltUserDefined9;
+                case CalKits.CalKitConst.ConnectorId.CoaxSsltUserDefined10:
+                    return GuiEnum.ConnectorType.CoaxSsltUserDefined10;
+                case CalKits.CalKitConst.ConnectorId.WaveguideSolxUserDefined1:
+                    return GuiEnum.ConnectorType.WaveguideSolxUserDefined1;
+                case CalKits.CalKitConst.ConnectorId.WaveguideSolxUserDefined2:
+                    return GuiEnum.ConnectorType.WaveguideSolxUserDefined2;
+                case CalKits.CalKitConst.ConnectorId.WaveguideSolxUserDefined3:
+                    return GuiEnum.ConnectorType.WaveguideSolxUserDefined3;
+                case CalKits.CalKitConst.ConnectorId.WaveguideSolxUserDefined4:
+                    return GuiEnum.ConnectorType.WaveguideSolxUserDefined4;
+                case CalKits.CalKitConst.ConnectorId.WaveguideSolxUserDefined5:
+                    return GuiEnum.ConnectorType.WaveguideSolxUserDefined5;
+                case CalKits.CalKitConst.ConnectorId.WaveguideSolxUserDefined6:
+                    return GuiEnum.ConnectorType.WaveguideSolxUserDefined6;
+                case CalKits.CalKitConst.ConnectorId.WaveguideSolxUserDefined7:
+                    return GuiEnum.ConnectorType.WaveguideSolxUserDefined7;
+                case CalKits.CalKitConst.ConnectorId.WaveguideSolxUserDefined8:
+                    return GuiEnum.ConnectorType.WaveguideSolxUserDefined8;
+                case CalKits.CalKitConst.ConnectorId.WaveguideSolxUserDefined9:
+                    return GuiEnum.ConnectorType.WaveguideSolxUserDefined9;
+                case CalKits.CalKitConst.ConnectorId.WaveguideSolxUserDefined10:
+                    return GuiEnum.ConnectorType.WaveguideSolxUserDefined10;
             }
 
             // This is reached only for IDs not listed above. Status is flagged and MM_3_5_MALE is
             // returned as a placeholder.
             status = cParser.eStatus.ExecutionError;
-            return GuiEnum.ConnectorType.MM_3_5_MALE;
+            return GuiEnum.ConnectorType.SMA_M;
         }
 
         internal static VnaEnum.ConnectorSex ToConnectorSex(
@@ -315,18 +315,18 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 case "MAL":
                 case "MALE":
-                    return VnaEnum.ConnectorSex.MALE;
+                    return VnaEnum.ConnectorSex.Male;
                 case "FEM":
                 case "FEMALE":
-                    return VnaEnum.ConnectorSex.FEMALE;
+                    return VnaEnum.ConnectorSex.Female;
                 case "NONE":
-                    return VnaEnum.ConnectorSex.NONE;
+                    return VnaEnum.ConnectorSex.None;
             }
 
             // Unknown text returns NONE, which is also a valid parse of "NONE", so only status
             // tells the two apart.
             status = cParser.eStatus.ExecutionError;
-            return VnaEnum.ConnectorSex.NONE;
+            return VnaEnum.ConnectorSex.None;
         }
 
         /// <summary>
@@ -386,16 +386,16 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 case "HIGH":
                 case "0":
-                    return GuiEnum.RFImmunityState.HIGH;
+                    return GuiEnum.RFImmunityState.High;
                 case "LOW":
                 case "1":
-                    return GuiEnum.RFImmunityState.LOW;
+                    return GuiEnum.RFImmunityState.Low;
             }
 
             // An unknown value falls back to HIGH, the same member as a valid "HIGH" or "0", so
             // status must be checked.
             status = cParser.eStatus.ExecutionError;
-            return GuiEnum.RFImmunityState.HIGH;
+            return GuiEnum.RFImmunityState.High;
         }
 
         /// <summary>
@@ -414,13 +414,13 @@ namespace ZENDARO.VnaApp.SCPI
             switch (pwrLevel.ToUpper())
             {
                 case "HIGH":
-                    return VnaEnum.PowerLevel.HIGH;
+                    return VnaEnum.PowerLevel.High;
                 case "LOW":
-                    return VnaEnum.PowerLevel.LOW;
+                    return VnaEnum.PowerLevel.Low;
             }
 
             status = cParser.eStatus.ExecutionError;
-            return VnaEnum.PowerLevel.HIGH;
+            return VnaEnum.PowerLevel.High;
         }
 
         /// <summary>
@@ -484,29 +484,29 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 case "FREQ":
                 case "FREQUENCY":
-                    return VnaEnum.SweepDomainEnum.FREQ;
+                    return VnaEnum.SweepDomainEnum.Frequency;
                 case "TIME":
                     // TIME is accepted only when the DDU option is installed, and it then selects
                     // the CW domain rather than a member named after time. Without the option the
                     // status is flagged and FREQ is returned. The reply side maps CW back to
                     // "TIME", so the round trip holds only on units with the option.
-                    if (SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.DDU_OPTION))
+                    if (SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2))
                     {
-                        return VnaEnum.SweepDomainEnum.CW;
+                        return VnaEnum.SweepDomainEnum.Time;
                     }
                     else
                     {
                         status = cParser.eStatus.ExecutionError;
-                        return VnaEnum.SweepDomainEnum.FREQ;
+                        return VnaEnum.SweepDomainEnum.Frequency;
                     }
                 case "DIST":
                 case "DISTANCE":
-                    return VnaEnum.SweepDomainEnum.DIST;
+                    return VnaEnum.SweepDomainEnum.Distance;
             }
 
             // Unknown text and TIME without the option both end on FREQ with the status flagged.
             status = cParser.eStatus.ExecutionError;
-            return VnaEnum.SweepDomainEnum.FREQ;
+            return VnaEnum.SweepDomainEnum.Frequency;
         }
 
         /// <summary>
@@ -550,14 +550,14 @@ namespace ZENDARO.VnaApp.SCPI
             switch (lineType.ToUpper())
             {
                 case "COAX":
-                    return VnaEnum.LineType.COAX;
+                    return VnaEnum.LineType.Coaxial;
                 case "WGU":
                 case "WGUIDE":
-                    return VnaEnum.LineType.WAVEGUIDE;
+                    return VnaEnum.LineType.Waveguide;
             }
 
             status = cParser.eStatus.ExecutionError;
-            return VnaEnum.LineType.COAX;
+            return VnaEnum.LineType.Coaxial;
         }
 
         /// <summary>
@@ -575,10 +575,10 @@ namespace ZENDARO.VnaApp.SCPI
 
             switch (powerLevel)
             {
-                case VnaEnum.PowerLevel.HIGH:
+                case VnaEnum.PowerLevel.High:
                     tmpString = "HIGH";
                     break;
-                case VnaEnum.PowerLevel.LOW:
+                case VnaEnum.PowerLevel.Low:
                     tmpString = "LOW";
                     break;
             }
@@ -601,10 +601,10 @@ namespace ZENDARO.VnaApp.SCPI
 
             switch (connectorId)
             {
-                case CalKits.CalKitConst.ConnectorId.N_MALE:
+                case CalKits.CalKitConst.ConnectorId.NConn_M:
                 case CalKits.CalKitConst.ConnectorId.APC_3_5_MALE:
                 case CalKits.CalKitConst.ConnectorId.TUNED_MALE_7_16:
-                case CalKits.CalKitConst.ConnectorId._7_16_MALE:
+                case CalKits.CalKitConst.ConnectorId.SevenSixteen_M:
                 case CalKits.CalKitConst.ConnectorId.TUNED_MALE_TWO_2_8MM_MALE:
                 case CalKits.CalKitConst.ConnectorId.TUNED_MALE_TWO_2_8MM_FEM:
                 case CalKits.CalKitConst.ConnectorId.TUNED_MALE_TWO_4_8MM_MALE:
@@ -619,80 +619,80 @@ namespace ZENDARO.VnaApp.SCPI
                     // ToString. Renaming one of those members changes the reply text.
                     tmpString = connectorId.ToString();
                     break;
-                case CalKits.CalKitConst.ConnectorId.NT8:
+                case CalKits.CalKitConst.ConnectorId.NConn_M_T8:
                     tmpString = "NT8";
                     break;
-                case CalKits.CalKitConst.ConnectorId.NT18:
+                case CalKits.CalKitConst.ConnectorId.NConn_M_T18:
                     tmpString = "NT18";
                     break;
-                case CalKits.CalKitConst.ConnectorId.KT40:
+                case CalKits.CalKitConst.ConnectorId.KConn_M_T40:
                     tmpString = "KT40";
                     break;
                 // The leading underscore in the member name is dropped, so the reply is "716".
-                case CalKits.CalKitConst.ConnectorId._716:
+                case CalKits.CalKitConst.ConnectorId.SevenSixteen_M_767:
                     tmpString = "716";
                     break;
                 // Male and female IDs, and the USER11 to USER20 range, fold onto USER1 to USER10
                 // in the reply. For example, USER13_FEM replies "USER3". The connector sex is
                 // reported separately through ToQueryForm(ConnectorSex).
-                case CalKits.CalKitConst.ConnectorId.USER1_MALE:
-                case CalKits.CalKitConst.ConnectorId.USER1_FEM:
-                case CalKits.CalKitConst.ConnectorId.USER11_MALE:
-                case CalKits.CalKitConst.ConnectorId.USER11_FEM:
+                case CalKits.CalKitConst.ConnectorId.CoaxSolxUserDefined1:
+                case CalKits.CalKitConst.ConnectorId.CoaxSsltUserDefined1:
+                case CalKits.CalKitConst.ConnectorId.WaveguideSolxUserDefined1:
+                case CalKits.CalKitConst.ConnectorId.WaveguideSsltUserDefined1:
                     tmpString = "USER1";
                     break;
-                case CalKits.CalKitConst.ConnectorId.USER2_MALE:
-                case CalKits.CalKitConst.ConnectorId.USER2_FEM:
-                case CalKits.CalKitConst.ConnectorId.USER12_MALE:
-                case CalKits.CalKitConst.ConnectorId.USER12_FEM:
+                case CalKits.CalKitConst.ConnectorId.CoaxSolxUserDefined2:
+                case CalKits.CalKitConst.ConnectorId.CoaxSsltUserDefined2:
+                case CalKits.CalKitConst.ConnectorId.WaveguideSolxUserDefined2:
+                case CalKits.CalKitConst.ConnectorId.WaveguideSsltUserDefined2:
                     tmpString = "USER2";
                     break;
-                case CalKits.CalKitConst.ConnectorId.USER3_MALE:
-                case CalKits.CalKitConst.ConnectorId.USER3_FEM:
-                case CalKits.CalKitConst.ConnectorId.USER13_MALE:
-                case CalKits.CalKitConst.ConnectorId.USER13_FEM:
+                case CalKits.CalKitConst.ConnectorId.CoaxSolxUserDefined3:
+                case CalKits.CalKitConst.ConnectorId.CoaxSsltUserDefined3:
+                case CalKits.CalKitConst.ConnectorId.WaveguideSolxUserDefined3:
+                case CalKits.CalKitConst.ConnectorId.WaveguideSsltUserDefined3:
                     tmpString = "USER3";
                     break;
-                case CalKits.CalKitConst.ConnectorId.USER4_MALE:
-                case CalKits.CalKitConst.ConnectorId.USER4_FEM:
-                case CalKits.CalKitConst.ConnectorId.USER14_MALE:
-                case CalKits.CalKitConst.ConnectorId.USER14_FEM:
+                case CalKits.CalKitConst.ConnectorId.CoaxSolxUserDefined4:
+                case CalKits.CalKitConst.ConnectorId.CoaxSsltUserDefined4:
+                case CalKits.CalKitConst.ConnectorId.WaveguideSolxUserDefined4:
+                case CalKits.CalKitConst.ConnectorId.WaveguideSsltUserDefined4:
                     tmpString = "USER4";
                     break;
-                case CalKits.CalKitConst.ConnectorId.USER5_MALE:
-                case CalKits.CalKitConst.ConnectorId.USER5_FEM:
-                case CalKits.CalKitConst.ConnectorId.USER15_MALE:
-                case CalKits.CalKitConst.ConnectorId.USER15_FEM:
+                case CalKits.CalKitConst.ConnectorId.CoaxSolxUserDefined5:
+                case CalKits.CalKitConst.ConnectorId.CoaxSsltUserDefined5:
+                case CalKits.CalKitConst.ConnectorId.WaveguideSolxUserDefined5:
+                case CalKits.CalKitConst.ConnectorId.WaveguideSsltUserDefined5:
                     tmpString = "USER5";
                     break;
-                case CalKits.CalKitConst.ConnectorId.USER6_MALE:
-                case CalKits.CalKitConst.ConnectorId.USER6_FEM:
-                case CalKits.CalKitConst.ConnectorId.USER16_MALE:
-                case CalKits.CalKitConst.ConnectorId.USER16_FEM:
+                case CalKits.CalKitConst.ConnectorId.CoaxSolxUserDefined6:
+                case CalKits.CalKitConst.ConnectorId.CoaxSsltUserDefined6:
+                case CalKits.CalKitConst.ConnectorId.WaveguideSolxUserDefined6:
+                case CalKits.CalKitConst.ConnectorId.WaveguideSsltUserDefined6:
                     tmpString = "USER6";
                     break;
-                case CalKits.CalKitConst.ConnectorId.USER7_MALE:
-                case CalKits.CalKitConst.ConnectorId.USER7_FEM:
-                case CalKits.CalKitConst.ConnectorId.USER17_MALE:
-                case CalKits.CalKitConst.ConnectorId.USER17_FEM:
+                case CalKits.CalKitConst.ConnectorId.CoaxSolxUserDefined7:
+                case CalKits.CalKitConst.ConnectorId.CoaxSsltUserDefined7:
+                case CalKits.CalKitConst.ConnectorId.WaveguideSolxUserDefined7:
+                case CalKits.CalKitConst.ConnectorId.WaveguideSsltUserDefined7:
                     tmpString = "USER7";
                     break;
-                case CalKits.CalKitConst.ConnectorId.USER8_MALE:
-                case CalKits.CalKitConst.ConnectorId.USER8_FEM:
-                case CalKits.CalKitConst.ConnectorId.USER18_MALE:
-                case CalKits.CalKitConst.ConnectorId.USER18_FEM:
+                case CalKits.CalKitConst.ConnectorId.CoaxSolxUserDefined8:
+                case CalKits.CalKitConst.ConnectorId.CoaxSsltUserDefined8:
+                case CalKits.CalKitConst.ConnectorId.WaveguideSolxUserDefined8:
+                case CalKits.CalKitConst.ConnectorId.WaveguideSsltUserDefined8:
                     tmpString = "USER8";
                     break;
-                case CalKits.CalKitConst.ConnectorId.USER9_MALE:
-                case CalKits.CalKitConst.ConnectorId.USER9_FEM:
-                case CalKits.CalKitConst.ConnectorId.USER19_MALE:
-                case CalKits.CalKitConst.ConnectorId.USER19_FEM:
+                case CalKits.CalKitConst.ConnectorId.CoaxSolxUserDefined9:
+                case CalKits.CalKitConst.ConnectorId.CoaxSsltUserDefined9:
+                case CalKits.CalKitConst.ConnectorId.WaveguideSolxUserDefined9:
+                case CalKits.CalKitConst.ConnectorId.WaveguideSsltUserDefined9:
                     tmpString = "USER9";
                     break;
-                case CalKits.CalKitConst.ConnectorId.USER10_MALE:
-                case CalKits.CalKitConst.ConnectorId.USER10_FEM:
-                case CalKits.CalKitConst.ConnectorId.USER20_MALE:
-                case CalKits.CalKitConst.ConnectorId.USER20_FEM:
+                case CalKits.CalKitConst.ConnectorId.CoaxSolxUserDefined10:
+                case CalKits.CalKitConst.ConnectorId.CoaxSsltUserDefined10:
+                case CalKits.CalKitConst.ConnectorId.WaveguideSolxUserDefined10:
+                case CalKits.CalKitConst.ConnectorId.WaveguideSsltUserDefined10:
                     tmpString = "USER10";
                     break;
                 // Any ID not listed throws instead of returning empty text. That includes IDs that
@@ -719,13 +719,13 @@ namespace ZENDARO.VnaApp.SCPI
 
             switch (connectorSex)
             {
-                case VnaEnum.ConnectorSex.FEMALE:
+                case VnaEnum.ConnectorSex.Female:
                     tmpString = "FEM";
                     break;
-                case VnaEnum.ConnectorSex.MALE:
+                case VnaEnum.ConnectorSex.Male:
                     tmpString = "MAL";
                     break;
-                case VnaEnum.ConnectorSex.NONE:
+                case VnaEnum.ConnectorSex.None:
                     tmpString = "NONE";
                     break;
                 // A value outside the three declared members, for example one cast from an
@@ -751,10 +751,10 @@ namespace ZENDARO.VnaApp.SCPI
             // The replies are "COAX" and "WGU", which match what ToLineType accepts.
             switch (lineType)
             {
-                case VnaEnum.LineType.COAX:
+                case VnaEnum.LineType.Coaxial:
                     tmpString = "COAX";
                     break;
-                case VnaEnum.LineType.WAVEGUIDE:
+                case VnaEnum.LineType.Waveguide:
                     tmpString = "WGU";
                     break;
                 // A value outside the declared members throws here rather than replying with empty
@@ -785,29 +785,29 @@ namespace ZENDARO.VnaApp.SCPI
                 // Return Loss Frequency Domain
                 case "RLFREQ":
                 case "RLFR":
-                    return GuiEnum.TraceTypeEnum.RFREQ;
+                    return GuiEnum.TraceTypeEnum.ReturnLoss;
                 // Return Loss DTF
                 case "RLDTF":
                 case "RLDT":
-                    return GuiEnum.TraceTypeEnum.RDTF;
+                    return GuiEnum.TraceTypeEnum.DTFReturnLoss;
                 // SWR Frequency Domain
                 case "SWRFREQ":
                 case "SWRF":
-                    return GuiEnum.TraceTypeEnum.SWRFREQ;
+                    return GuiEnum.TraceTypeEnum.SWR;
                 // SWR DTF
                 case "SWRDTF":
                 case "SWRD":
-                    return GuiEnum.TraceTypeEnum.DSWR;
+                    return GuiEnum.TraceTypeEnum.DTFSwr;
                 // Cable Loss Frequency Frequency Domain
                 case "CLFREQ":
                 case "CLFR":
-                    return GuiEnum.TraceTypeEnum.CLFREQ;
+                    return GuiEnum.TraceTypeEnum.CableLoss;
                 // Two-Port Trace
                 case "TR2P":
-                    return GuiEnum.TraceTypeEnum.TR2P;
+                    return GuiEnum.TraceTypeEnum.Transmission;
                 // Two-Port cable loss Trace
                 case "TRES":
-                    return GuiEnum.TraceTypeEnum.TRES;
+                    return GuiEnum.TraceTypeEnum.ScalarCableLoss;
                 // Smith Chart
                 case "SMITH":
                 case "SMIT":
@@ -815,13 +815,13 @@ namespace ZENDARO.VnaApp.SCPI
                 // Phase
                 case "PHASE":
                 case "PHAS":
-                    return GuiEnum.TraceTypeEnum.PHASE;
+                    return GuiEnum.TraceTypeEnum.Phase;
             }
 
             // Unknown text returns RFREQ with the status flagged, which is the same member as a
             // valid "RLFR".
             status = cParser.eStatus.ExecutionError;
-            return GuiEnum.TraceTypeEnum.RFREQ;
+            return GuiEnum.TraceTypeEnum.ReturnLoss;
         }
 
         /// <summary>
@@ -840,31 +840,31 @@ namespace ZENDARO.VnaApp.SCPI
             // ToTraceType. Only ToQueryForm output parses back.
             switch (scaleType)
             {
-                case GuiEnum.TraceTypeEnum.RFREQ:   // Return Loss Frequency Domain
+                case GuiEnum.TraceTypeEnum.ReturnLoss:   // Return Loss Frequency Domain
                     tmpString = "Return Loss";
                     break;
-                case GuiEnum.TraceTypeEnum.CLFREQ:  // Cable Loss Frequency Frequency Domain
+                case GuiEnum.TraceTypeEnum.CableLoss:  // Cable Loss Frequency Frequency Domain
                     tmpString = "Cable Loss";
                     break;
-                case GuiEnum.TraceTypeEnum.SWRFREQ: // SWR Frequency Domain
+                case GuiEnum.TraceTypeEnum.SWR: // SWR Frequency Domain
                     tmpString = "VSWR";
                     break;
-                case GuiEnum.TraceTypeEnum.TRES:    // Two-Port cable loss Trace
+                case GuiEnum.TraceTypeEnum.ScalarCableLoss:    // Two-Port cable loss Trace
                     tmpString = "Two-Port Cable Loss";
                     break;
-                case GuiEnum.TraceTypeEnum.RDTF:    // Return Loss DTF
+                case GuiEnum.TraceTypeEnum.DTFReturnLoss:    // Return Loss DTF
                     tmpString = "DTF Return Loss";
                     break;
-                case GuiEnum.TraceTypeEnum.DSWR:    // SWR DTF
+                case GuiEnum.TraceTypeEnum.DTFSwr:    // SWR DTF
                     tmpString = "DTF VSWR";
                     break;
-                case GuiEnum.TraceTypeEnum.TR2P:    // Two-Port Trace
+                case GuiEnum.TraceTypeEnum.Transmission:    // Two-Port Trace
                     tmpString = "Transmission 2-port";
                     break;
                 case GuiEnum.TraceTypeEnum.SMITH:   // Smith Chart
                     tmpString = "Smith Chart";
                     break;
-                case GuiEnum.TraceTypeEnum.PHASE:   // Phase
+                case GuiEnum.TraceTypeEnum.Phase:   // Phase
                     tmpString = "Phase 1-port";
                     break;
             }
@@ -887,31 +887,31 @@ namespace ZENDARO.VnaApp.SCPI
             // back as a command.
             switch (scaleType)
             {
-                case GuiEnum.TraceTypeEnum.RFREQ:   // Return Loss Frequency Domain
+                case GuiEnum.TraceTypeEnum.ReturnLoss:   // Return Loss Frequency Domain
                     tmpString = "RLFR";
                     break;
-                case GuiEnum.TraceTypeEnum.CLFREQ:  // Cable Loss Frequency Frequency Domain
+                case GuiEnum.TraceTypeEnum.CableLoss:  // Cable Loss Frequency Frequency Domain
                     tmpString = "CLFR";
                     break;
-                case GuiEnum.TraceTypeEnum.SWRFREQ: // SWR Frequency Domain
+                case GuiEnum.TraceTypeEnum.SWR: // SWR Frequency Domain
                     tmpString = "SWRF";
                     break;
-                case GuiEnum.TraceTypeEnum.TRES:    // Two-port cable loss Trace
+                case GuiEnum.TraceTypeEnum.ScalarCableLoss:    // Two-port cable loss Trace
                     tmpString = "TRES";
                     break;
-                case GuiEnum.TraceTypeEnum.RDTF:    // Return Loss DTF
+                case GuiEnum.TraceTypeEnum.DTFReturnLoss:    // Return Loss DTF
                     tmpString = "RLDT";
                     break;
-                case GuiEnum.TraceTypeEnum.DSWR:    // SWR DTF
+                case GuiEnum.TraceTypeEnum.DTFSwr:    // SWR DTF
                     tmpString = "SWRD";
                     break;
-                case GuiEnum.TraceTypeEnum.TR2P:    // Two-Port Trace
+                case GuiEnum.TraceTypeEnum.Transmission:    // Two-Port Trace
                     tmpString = "TR2P";
                     break;
                 case GuiEnum.TraceTypeEnum.SMITH:   // Smith Chart
                     tmpString = "SMIT";
                     break;
-                case GuiEnum.TraceTypeEnum.PHASE:   // Phase
+                case GuiEnum.TraceTypeEnum.Phase:   // Phase
                     tmpString = "PHAS";
                     break;
             }
@@ -932,14 +932,14 @@ namespace ZENDARO.VnaApp.SCPI
 
             switch (sweepDomain)
             {
-                case VnaEnum.SweepDomainEnum.FREQ:
+                case VnaEnum.SweepDomainEnum.Frequency:
                     tmpString = "FREQ";
                     break;
                 // CW is reported as "TIME" to mirror ToSweepDomain, which maps TIME to CW.
-                case VnaEnum.SweepDomainEnum.CW:
+                case VnaEnum.SweepDomainEnum.Time:
                     tmpString = "TIME";
                     break;
-                case VnaEnum.SweepDomainEnum.DIST:
+                case VnaEnum.SweepDomainEnum.Distance:
                     tmpString = "DIST";
                     break;
             }
@@ -963,18 +963,18 @@ namespace ZENDARO.VnaApp.SCPI
             switch (parameter.ToUpper())
             {
                 case "S11":
-                    return VnaEnum.ResponseEnum.SPARAM11;
+                    return VnaEnum.ResponseEnum.S11;
                 case "S12":
-                    return VnaEnum.ResponseEnum.SPARAM12;
+                    return VnaEnum.ResponseEnum.S12;
                 case "S21":
-                    return VnaEnum.ResponseEnum.SPARAM21;
+                    return VnaEnum.ResponseEnum.S21;
                 case "S22":
-                    return VnaEnum.ResponseEnum.SPARAM22;
+                    return VnaEnum.ResponseEnum.S22;
             }
 
             // S11 doubles as the failure placeholder, so status must be checked.
             status = cParser.eStatus.ExecutionError;
-            return VnaEnum.ResponseEnum.SPARAM11;
+            return VnaEnum.ResponseEnum.S11;
         }
 
         /// <summary>
@@ -989,16 +989,16 @@ namespace ZENDARO.VnaApp.SCPI
 
             switch (response)
             {
-                case VnaEnum.ResponseEnum.SPARAM11:
+                case VnaEnum.ResponseEnum.S11:
                     tmpString = "S11";
                     break;
-                case VnaEnum.ResponseEnum.SPARAM12:
+                case VnaEnum.ResponseEnum.S12:
                     tmpString = "S12";
                     break;
-                case VnaEnum.ResponseEnum.SPARAM21:
+                case VnaEnum.ResponseEnum.S21:
                     tmpString = "S21";
                     break;
-                case VnaEnum.ResponseEnum.SPARAM22:
+                case VnaEnum.ResponseEnum.S22:
                     tmpString = "S22";
                     break;
             }
@@ -1023,13 +1023,13 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 case "METERS":
                 case "MET":
-                    return SysServices.SSEnum.DistanceUnit.METERS;
+                    return SysServices.SSEnum.DistanceUnit.Meter;
                 case "FEET":
-                    return SysServices.SSEnum.DistanceUnit.FEET;
+                    return SysServices.SSEnum.DistanceUnit.Ft;
             }
 
             status = cParser.eStatus.ExecutionError;
-            return SysServices.SSEnum.DistanceUnit.METERS;
+            return SysServices.SSEnum.DistanceUnit.Meter;
         }
 
         /// <summary>
@@ -1046,10 +1046,10 @@ namespace ZENDARO.VnaApp.SCPI
             switch (distanceUnit)
             {
                 // The reply is the short form "MET", which ToDistanceUnit accepts.
-                case SysServices.SSEnum.DistanceUnit.METERS:
+                case SysServices.SSEnum.DistanceUnit.Meter:
                     tmpString = "MET";
                     break;
-                case SysServices.SSEnum.DistanceUnit.FEET:
+                case SysServices.SSEnum.DistanceUnit.Ft:
                     tmpString = "FEET";
                     break;
             }
@@ -1123,16 +1123,16 @@ namespace ZENDARO.VnaApp.SCPI
             switch (tmp - 1)
             {
                 case 4:
-                    return VnaEnum.MarkerEnum.MARKER4;
+                    return VnaEnum.MarkerEnum.Mkr4;
                 case 5:
-                    return VnaEnum.MarkerEnum.MARKER5;
+                    return VnaEnum.MarkerEnum.Mkr5;
                 case 6:
-                    return VnaEnum.MarkerEnum.MARKER6;
+                    return VnaEnum.MarkerEnum.Mkr6;
                 case 7:
-                    return VnaEnum.MarkerEnum.MARKER7;
+                    return VnaEnum.MarkerEnum.Mkr7;
                 default:
                     status = cParser.eStatus.ExecutionError;
-                    return VnaEnum.MarkerEnum.MARKER4;
+                    return VnaEnum.MarkerEnum.Mkr4;
             }
         }
 
@@ -1153,15 +1153,15 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 case "REFERENCE":
                 case "REF":
-                    return GuiEnum.MarkerType.REF;
+                    return GuiEnum.MarkerType.Reference;
                 case "DELTA":
                 case "DELT":
-                    return GuiEnum.MarkerType.DELTA;
+                    return GuiEnum.MarkerType.Delta;
             }
 
             // Unknown text returns REF with the status flagged.
             status = cParser.eStatus.ExecutionError;
-            return GuiEnum.MarkerType.REF;
+            return GuiEnum.MarkerType.Reference;
         }
 
         /// <summary>
@@ -1176,10 +1176,10 @@ namespace ZENDARO.VnaApp.SCPI
 
             switch (markerType)
             {
-                case GuiEnum.MarkerType.REF:
+                case GuiEnum.MarkerType.Reference:
                     tmpString = "REF";
                     break;
-                case GuiEnum.MarkerType.DELTA:
+                case GuiEnum.MarkerType.Delta:
                     tmpString = "DELT";
                     break;
             }
@@ -1204,20 +1204,20 @@ namespace ZENDARO.VnaApp.SCPI
             switch (trackingMode.ToUpper())
             {
                 case "PEAK":
-                    return GuiEnum.TrackingMode.PEAK;
+                    return GuiEnum.TrackingMode.Peak;
                 case "BNDP":
                 case "BNDPEAK":
-                    return GuiEnum.TrackingMode.BANDPASS;
+                    return GuiEnum.TrackingMode.PeakBetweenMarkers;
                 case "VALL":
                 case "VALLEY":
-                    return GuiEnum.TrackingMode.VALLEY;
+                    return GuiEnum.TrackingMode.Valley;
                 case "BNDV":
                 case "BNDVALLEY":
-                    return GuiEnum.TrackingMode.BANDREJECT;
+                    return GuiEnum.TrackingMode.ValleyBetweenMarkers;
             }
 
             status = cParser.eStatus.ExecutionError;
-            return GuiEnum.TrackingMode.PEAK;
+            return GuiEnum.TrackingMode.Peak;
         }
 
         /// <summary>
@@ -1231,13 +1231,13 @@ namespace ZENDARO.VnaApp.SCPI
             // The replies are the short forms, which ToTrackingMode accepts.
             switch (trackingMode)
             {
-                case GuiEnum.TrackingMode.PEAK:
+                case GuiEnum.TrackingMode.Peak:
                     return "PEAK".ToCharArray();
-                case GuiEnum.TrackingMode.BANDPASS:
+                case GuiEnum.TrackingMode.PeakBetweenMarkers:
                     return "BNDP".ToCharArray();
-                case GuiEnum.TrackingMode.VALLEY:
+                case GuiEnum.TrackingMode.Valley:
                     return "VALL".ToCharArray();
-                case GuiEnum.TrackingMode.BANDREJECT:
+                case GuiEnum.TrackingMode.ValleyBetweenMarkers:
                     return "BNDV".ToCharArray();
             }
 
@@ -1252,7 +1252,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>        
         /// <param name="parameter">Parameter string to be parsed.</param>
         /// <param name="status">Status of the parsing process.</param>
-        /// <returns>VnaEnum.GraphTypeEnum.LOGMAG by default, or
+        /// <returns>VnaEnum.GraphTypeEnum.LogMag by default, or
         /// the corresponding member of <see cref="VnaEnum.GraphTypeEnum"/>.</returns>
         internal static VnaEnum.GraphTypeEnum ToGraphType(
             this string parameter, 
@@ -1264,45 +1264,45 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 case "LMAG":
                 case "LMAGNITUDE":
-                    return VnaEnum.GraphTypeEnum.LOGMAG;
+                    return VnaEnum.GraphTypeEnum.LogMag;
                 case "SWR":
                     return VnaEnum.GraphTypeEnum.SWR;
                 case "PHASE":
                 case "PHAS":
-                    return VnaEnum.GraphTypeEnum.PHASE;
+                    return VnaEnum.GraphTypeEnum.Phase;
                 case "UWPHASE":
                 case "UWPH":
-                    return VnaEnum.GraphTypeEnum.UNWRAP_PHASE;
+                    return VnaEnum.GraphTypeEnum.UnwrapPhase;
                 case "SMIT":
                 case "SMITH":
-                    return VnaEnum.GraphTypeEnum.SMITH;
+                    return VnaEnum.GraphTypeEnum.SmithChartImpedance;
                 case "GDEL":
                 case "GDELAY":
-                    return VnaEnum.GraphTypeEnum.GRP_DELAY;
+                    return VnaEnum.GraphTypeEnum.GroupDelay;
                 case "REAL":
-                    return VnaEnum.GraphTypeEnum.REAL;
+                    return VnaEnum.GraphTypeEnum.Real;
                 case "IMAGINARY":
                 case "IMAG":
-                    return VnaEnum.GraphTypeEnum.IMAG;
+                    return VnaEnum.GraphTypeEnum.Imaginary;
                 case "RIMPEDANCE":
                 case "RIMP":
-                    return VnaEnum.GraphTypeEnum.RESISTIVE;
+                    return VnaEnum.GraphTypeEnum.RealImpedance;
                 case "IIMPEDANCE":
                 case "IIMP":
-                    return VnaEnum.GraphTypeEnum.REACTIVE;
+                    return VnaEnum.GraphTypeEnum.ImaginaryImpedance;
                 // The slash is part of the command word and must be sent literally, with no long
                 // form.
                 case "LM/2":
-                    return VnaEnum.GraphTypeEnum.LOGMAG_AND_PHASE;
+                    return VnaEnum.GraphTypeEnum.LogMagAndPhase;
                 // "ISM" is also the reply text, so it parses back to INVERTED_SMITH_CHART.
                 case "ISMITH":
                 case "ISM":
-                    return VnaEnum.GraphTypeEnum.INVERTED_SMITH_CHART;
+                    return VnaEnum.GraphTypeEnum.SmithChartAdmitance;
             }
 
             // Unknown text returns LOGMAG, the same member as a valid "LMAG".
             status = cParser.eStatus.ExecutionError;
-            return VnaEnum.GraphTypeEnum.LOGMAG;
+            return VnaEnum.GraphTypeEnum.LogMag;
         }
 
         /// <summary>
@@ -1317,40 +1317,40 @@ namespace ZENDARO.VnaApp.SCPI
             // A graph type without a case gives an empty char array.
             switch (graphType)
             {
-                case VnaEnum.GraphTypeEnum.LOGMAG:
+                case VnaEnum.GraphTypeEnum.LogMag:
                     tmpString = "LMAG";
                     break;
                 case VnaEnum.GraphTypeEnum.SWR:
                     tmpString = "SWR";
                     break;
-                case VnaEnum.GraphTypeEnum.PHASE:
+                case VnaEnum.GraphTypeEnum.Phase:
                     tmpString = "PHAS";
                     break;
-                case VnaEnum.GraphTypeEnum.UNWRAP_PHASE:
+                case VnaEnum.GraphTypeEnum.UnwrapPhase:
                     tmpString = "UWPH";
                     break;
-                case VnaEnum.GraphTypeEnum.SMITH:
+                case VnaEnum.GraphTypeEnum.SmithChartImpedance:
                     tmpString = "SMIT";
                     break;
-                case VnaEnum.GraphTypeEnum.GRP_DELAY:
+                case VnaEnum.GraphTypeEnum.GroupDelay:
                     tmpString = "GDEL";
                     break;
-                case VnaEnum.GraphTypeEnum.REAL:
+                case VnaEnum.GraphTypeEnum.Real:
                     tmpString = "REAL";
                     break;
-                case VnaEnum.GraphTypeEnum.IMAG:
+                case VnaEnum.GraphTypeEnum.Imaginary:
                     tmpString = "IMAG";
                     break;
-                case VnaEnum.GraphTypeEnum.RESISTIVE:
+                case VnaEnum.GraphTypeEnum.RealImpedance:
                     tmpString = "RIMP";
                     break;
-                case VnaEnum.GraphTypeEnum.REACTIVE:
+                case VnaEnum.GraphTypeEnum.ImaginaryImpedance:
                     tmpString = "IIMP";
                     break;
-                case VnaEnum.GraphTypeEnum.LOGMAG_AND_PHASE:
+                case VnaEnum.GraphTypeEnum.LogMagAndPhase:
                     tmpString = "LM/2";
                     break;
-                case VnaEnum.GraphTypeEnum.INVERTED_SMITH_CHART:
+                case VnaEnum.GraphTypeEnum.SmithChartAdmitance:
                     tmpString = "ISM";
                     break;
             }
@@ -1375,18 +1375,18 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 case "SING":
                 case "SINGLE":
-                    return Core.View.CoreGuiEnum.DisplayLayout.SINGLE;
+                    return Core.View.CoreGuiEnum.DisplayLayout.R1C1;
                 case "DUAL":
-                    return Core.View.CoreGuiEnum.DisplayLayout.DUAL;
+                    return Core.View.CoreGuiEnum.DisplayLayout.R2C1;
                 case "TRI":
-                    return Core.View.CoreGuiEnum.DisplayLayout.TRIPLET;
+                    return Core.View.CoreGuiEnum.DisplayLayout.R2C2C1;
                 case "QUAD":
-                    return Core.View.CoreGuiEnum.DisplayLayout.QUAD;
+                    return Core.View.CoreGuiEnum.DisplayLayout.R2C2;
             }
 
             // Unknown text returns SINGLE with the status flagged.
             status = cParser.eStatus.ExecutionError;
-            return Core.View.CoreGuiEnum.DisplayLayout.SINGLE;
+            return Core.View.CoreGuiEnum.DisplayLayout.R1C1;
         }
 
         /// <summary>
@@ -1402,16 +1402,16 @@ namespace ZENDARO.VnaApp.SCPI
             // The replies match the short forms that ToDisplayFormat accepts.
             switch (displayFormat)
             {
-                case Core.View.CoreGuiEnum.DisplayLayout.SINGLE:
+                case Core.View.CoreGuiEnum.DisplayLayout.R1C1:
                     tmpString = "SING";
                     break;
-                case Core.View.CoreGuiEnum.DisplayLayout.DUAL:
+                case Core.View.CoreGuiEnum.DisplayLayout.R2C1:
                     tmpString = "DUAL";
                     break;
-                case Core.View.CoreGuiEnum.DisplayLayout.TRIPLET:
+                case Core.View.CoreGuiEnum.DisplayLayout.R2C2C1:
                     tmpString = "TRI";
                     break;
-                case Core.View.CoreGuiEnum.DisplayLayout.QUAD:
+                case Core.View.CoreGuiEnum.DisplayLayout.R2C2:
                     tmpString = "QUAD";
                     break;
             }
@@ -1436,17 +1436,17 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 case "MKRTABLE":
                 case "MKRT":
-                    return VnaGui.View.GuiEnum.MarkerDisplayMode.MKRTABLE;
+                    return VnaGui.View.GuiEnum.MarkerDisplayMode.MarkerAndTableOn;
                 case "MKRONLY":
                 case "MKR":
-                    return VnaGui.View.GuiEnum.MarkerDisplayMode.MKRONLY;
+                    return VnaGui.View.GuiEnum.MarkerDisplayMode.MakerOnOnly;
                 case "AOFF":
-                    return VnaGui.View.GuiEnum.MarkerDisplayMode.ALLOFF;
+                    return VnaGui.View.GuiEnum.MarkerDisplayMode.MarkerAndTableOff;
             }
 
             // Unknown text returns ALLOFF, the same member as a valid "AOFF".
             status = cParser.eStatus.ExecutionError;
-            return VnaGui.View.GuiEnum.MarkerDisplayMode.ALLOFF;
+            return VnaGui.View.GuiEnum.MarkerDisplayMode.MarkerAndTableOff;
         }
 
         /// <summary>
@@ -1461,13 +1461,13 @@ namespace ZENDARO.VnaApp.SCPI
 
             switch (markerType)
             {
-                case VnaGui.View.GuiEnum.MarkerDisplayMode.MKRTABLE:
+                case VnaGui.View.GuiEnum.MarkerDisplayMode.MarkerAndTableOn:
                     tmpString = "MKRT";
                     break;
-                case VnaGui.View.GuiEnum.MarkerDisplayMode.MKRONLY:
+                case VnaGui.View.GuiEnum.MarkerDisplayMode.MakerOnOnly:
                     tmpString = "MKR";
                     break;
-                case VnaGui.View.GuiEnum.MarkerDisplayMode.ALLOFF:
+                case VnaGui.View.GuiEnum.MarkerDisplayMode.MarkerAndTableOff:
                     tmpString = "AOFF";
                     break;
             }
@@ -1492,17 +1492,17 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 case "TRACE":
                 case "TRAC":
-                    return VnaGui.View.GuiEnum.TracesShown.TRACE;
+                    return VnaGui.View.GuiEnum.TracesShown.TraceOnly;
                 case "MEMORY":
                 case "MEM":
-                    return VnaGui.View.GuiEnum.TracesShown.MEMORY;
+                    return VnaGui.View.GuiEnum.TracesShown.MemoryOnly;
                 case "BOTH":
-                    return VnaGui.View.GuiEnum.TracesShown.BOTH;
+                    return VnaGui.View.GuiEnum.TracesShown.TraceAndMemory;
             }
 
             // Unknown text returns TRACE with the status flagged.
             status = cParser.eStatus.ExecutionError;
-            return VnaGui.View.GuiEnum.TracesShown.TRACE;
+            return VnaGui.View.GuiEnum.TracesShown.TraceOnly;
         }
 
         /// <summary>
@@ -1517,13 +1517,13 @@ namespace ZENDARO.VnaApp.SCPI
 
             switch (traceDisplay)
             {
-                case VnaGui.View.GuiEnum.TracesShown.TRACE:
+                case VnaGui.View.GuiEnum.TracesShown.TraceOnly:
                     tmpString = "TRAC";
                     break;
-                case VnaGui.View.GuiEnum.TracesShown.MEMORY:
+                case VnaGui.View.GuiEnum.TracesShown.MemoryOnly:
                     tmpString = "MEM";
                     break;
-                case VnaGui.View.GuiEnum.TracesShown.BOTH:
+                case VnaGui.View.GuiEnum.TracesShown.TraceAndMemory:
                     tmpString = "BOTH";
                     break;
             }
@@ -1581,16 +1581,16 @@ namespace ZENDARO.VnaApp.SCPI
                 case "NORM":
                     return VnaGui.View.GuiEnum.DataMathOperation.Normal;
                 case "ADD":
-                    return VnaGui.View.GuiEnum.DataMathOperation.Add;
+                    return VnaGui.View.GuiEnum.DataMathOperation.Addition;
                 case "SUBTRACT":
                 case "SUB":
-                    return VnaGui.View.GuiEnum.DataMathOperation.Subtract;
+                    return VnaGui.View.GuiEnum.DataMathOperation.Subtraction;
                 case "MULTIPLY":
                 case "MULT":
-                    return VnaGui.View.GuiEnum.DataMathOperation.Multiply;
+                    return VnaGui.View.GuiEnum.DataMathOperation.Multiplication;
                 case "DIVIDE":
                 case "DIV":
-                    return VnaGui.View.GuiEnum.DataMathOperation.Divide;
+                    return VnaGui.View.GuiEnum.DataMathOperation.Division;
             }
 
             // Unknown text returns Normal, the same member as a valid "NORM".
@@ -1644,16 +1644,16 @@ namespace ZENDARO.VnaApp.SCPI
                 case VnaGui.View.GuiEnum.DataMathOperation.Normal:
                     tmpString = "NORM";
                     break;
-                case VnaGui.View.GuiEnum.DataMathOperation.Add:
+                case VnaGui.View.GuiEnum.DataMathOperation.Addition:
                     tmpString = "ADD";
                     break;
-                case VnaGui.View.GuiEnum.DataMathOperation.Subtract:
+                case VnaGui.View.GuiEnum.DataMathOperation.Subtraction:
                     tmpString = "SUB";
                     break;
-                case VnaGui.View.GuiEnum.DataMathOperation.Multiply:
+                case VnaGui.View.GuiEnum.DataMathOperation.Multiplication:
                     tmpString = "MULT";
                     break;
-                case VnaGui.View.GuiEnum.DataMathOperation.Divide:
+                case VnaGui.View.GuiEnum.DataMathOperation.Division:
                     tmpString = "DIV";
                     break;
             }
@@ -1673,13 +1673,13 @@ namespace ZENDARO.VnaApp.SCPI
             // A sweep type without a case gives an empty char array.
             switch (sweepType)
             {
-                case VnaGui.View.GuiEnum.SweepType.CONTINUOUS:
+                case VnaGui.View.GuiEnum.SweepType.Continuous:
                     tmpString = "CONT";
                     break;
-                case VnaGui.View.GuiEnum.SweepType.SINGLE:
+                case VnaGui.View.GuiEnum.SweepType.Single:
                     tmpString = "SING";
                     break;
-                case VnaGui.View.GuiEnum.SweepType.EXTERNAL_TRIGGER:
+                case VnaGui.View.GuiEnum.SweepType.ExternalTrigger:
                     tmpString = "EXT";
                     break;
             }
@@ -1700,16 +1700,16 @@ namespace ZENDARO.VnaApp.SCPI
             // only two of them.
             switch (response)
             {
-                case VnaEnum.TDResponseType.PHASOR:
+                case VnaEnum.TDResponseType.BPPhasor:
                     tmpString = "PHAS";
                     break;
-                case VnaEnum.TDResponseType.STANDARD:
+                case VnaEnum.TDResponseType.Bandpass:
                     tmpString = "STAN";
                     break;
-                case VnaEnum.TDResponseType.STEP:
+                case VnaEnum.TDResponseType.LPStep:
                     tmpString = "STEP";
                     break;
-                case VnaEnum.TDResponseType.IMPULSE:
+                case VnaEnum.TDResponseType.Lowpass:
                     tmpString = "IMP";
                     break;
             }
@@ -1734,14 +1734,14 @@ namespace ZENDARO.VnaApp.SCPI
             switch (parameter.ToUpper())
             {
                 case "STEP":
-                    return VnaEnum.TDResponseType.STEP;
+                    return VnaEnum.TDResponseType.LPStep;
                 case "IMP":
                 case "IMPULSE":
-                    return VnaEnum.TDResponseType.IMPULSE;
+                    return VnaEnum.TDResponseType.Lowpass;
             }
 
             status = cParser.eStatus.ExecutionError;
-            return VnaEnum.TDResponseType.IMPULSE;
+            return VnaEnum.TDResponseType.Lowpass;
         }
 
         /// <summary>
@@ -1762,14 +1762,14 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 case "PHAS":
                 case "PHASOR":
-                    return VnaEnum.TDResponseType.PHASOR;
+                    return VnaEnum.TDResponseType.BPPhasor;
                 case "STAN":
                 case "STANDARD":
-                    return VnaEnum.TDResponseType.STANDARD;
+                    return VnaEnum.TDResponseType.Bandpass;
             }
 
             status = cParser.eStatus.ExecutionError;
-            return VnaEnum.TDResponseType.STANDARD;
+            return VnaEnum.TDResponseType.Bandpass;
         }
 
         /// <summary>

@@ -136,12 +136,12 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 // The Line measurement is only started when the completed-measurements table
                 // already has an entry for Line. Otherwise the command reports Parameter_Error.
-                if (deviceFunctions.RFCal.MeasurementsCompletedTable.ContainsKey(VnaEnum.CalMeasurementType.Line))
+                if (deviceFunctions.RFCal.MeasurementsCompletedTable.ContainsKey(VnaEnum.CalMeasurementType.Thru_LineSweep))
                 {
                     // The calibration flag is set to InProcess before Measure is called, so a
                     // status poll during the measurement sees it as running.
                     deviceFunctions._calStatusFlag = CommandHelper.CalStatusFlag.InProcess;
-                    deviceFunctions.RFCal.Measure(PortNumberEnum.Port1, VnaEnum.CalMeasurementType.Line);
+                    deviceFunctions.RFCal.Measure(PortNumberEnum.Port1, VnaEnum.CalMeasurementType.Thru_LineSweep);
                     return;
                 }
                 status = cParser.eStatus.ExecutionError;
@@ -680,7 +680,7 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 GuiEnum.MarkerType markerType = CommandHelper.ToMarkerType(programData.DataString, ref status);
                 if (markerType == GuiEnum.MarkerType.Delta &&
-                    deviceFunctions.SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplicationType == CoreGuiEnum.ApplicationType.Caa)
+                    deviceFunctions.SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplicationType == CoreGuiEnum.ApplicationEnum.TransmissionReflection)
                 {
                     // In the Caa application, markers 1, 5 and 6 cannot be Delta markers. Asking
                     // for one reports Parameter_Error and falls back to Normal. The rule tests
@@ -688,7 +688,7 @@ namespace ZENDARO.VnaApp.SCPI
                     if (markerNum == 1 || markerNum == 5 || markerNum == 6)
                     {
                         status = cParser.eStatus.ExecutionError;
-                        markerType = GuiEnum.MarkerType.Normal;
+                        markerType = GuiEnum.MarkerType.Reference;
                     }
                 }
                 // This runs even when status is not Ok, so a rejected Delta request still leaves
@@ -829,7 +829,7 @@ namespace ZENDARO.VnaApp.SCPI
                     case GuiEnum.TrackingMode.Valley:
                         marker.SetMarkerToValley();
                         break;
-                    case GuiEnum.TrackingMode.BoundedPeak:
+                    case GuiEnum.TrackingMode.PeakBetweenMarkers:
                         // The bounded peak or valley search only runs once SetBoundaryMarker
                         // reports success.
                         if (deviceFunctions.SetBoundaryMarker(marker))
@@ -839,7 +839,7 @@ namespace ZENDARO.VnaApp.SCPI
                         }
                         status = cParser.eStatus.ExecutionError;
                         break;
-                    case GuiEnum.TrackingMode.BoundedValley:
+                    case GuiEnum.TrackingMode.ValleyBetweenMarkers:
                         if (deviceFunctions.SetBoundaryMarker(marker))
                         {
                             deviceFunctions.ViewActiveTrace.Markers.SetBoundedMarkerToVally(marker.MarkerNum);

@@ -26,48 +26,48 @@ namespace ZENDARO.VnaApp.SCPI
     {
       switch (connID)
       {
-      case CalKitConst.ConnectorId.KMale:
-      case CalKitConst.ConnectorId.KUserMale:
+      case CalKitConst.ConnectorId.KConn_M:
+      case CalKitConst.ConnectorId.KConn_M_T40:
         return "KMAL";
 
-      case CalKitConst.ConnectorId.KFemale:
-      case CalKitConst.ConnectorId.KUserFemale:
+      case CalKitConst.ConnectorId.KConn_F:
+      case CalKitConst.ConnectorId.KConn_F_T40:
         return "KFEM";
 
-      case CalKitConst.ConnectorId.NMale:
-      case CalKitConst.ConnectorId.N50Male:
-      case CalKitConst.ConnectorId.N75Male:
-      case CalKitConst.ConnectorId.NConnectorMale:
-      case CalKitConst.ConnectorId.NUser1Male:
-      case CalKitConst.ConnectorId.NUser2Male:
+      case CalKitConst.ConnectorId.NConn_M:
+      case CalKitConst.ConnectorId.NConn_M_1:
+      case CalKitConst.ConnectorId.NConn_M_8:
+      case CalKitConst.ConnectorId.NConn_M_18:
+      case CalKitConst.ConnectorId.NConn_M_T8:
+      case CalKitConst.ConnectorId.NConn_M_T18:
         return "NMAL";
 
-      case CalKitConst.ConnectorId.NFemale:
-      case CalKitConst.ConnectorId.N50Female:
-      case CalKitConst.ConnectorId.N75Female:
-      case CalKitConst.ConnectorId.NConnectorFemale:
-      case CalKitConst.ConnectorId.NUser1Female:
-      case CalKitConst.ConnectorId.NUser2Female:
+      case CalKitConst.ConnectorId.NConn_F:
+      case CalKitConst.ConnectorId.NConn_F_1:
+      case CalKitConst.ConnectorId.NConn_F_8:
+      case CalKitConst.ConnectorId.NConn_F_18:
+      case CalKitConst.ConnectorId.NConn_F_T8:
+      case CalKitConst.ConnectorId.NConn_F_T18:
         return "NFEM";
 
-      case CalKitConst.ConnectorId.SMaleMale:
+      case CalKitConst.ConnectorId.SMA_M:
         return "SMAM";
 
-      case CalKitConst.ConnectorId.SFemaleFemale:
+      case CalKitConst.ConnectorId.SMA_F:
         return "SMAF";
 
-      case CalKitConst.ConnectorId.TNCMale:
+      case CalKitConst.ConnectorId.TNC_M:
         return "TNCM";
 
-      case CalKitConst.ConnectorId.TNCFemale:
+      case CalKitConst.ConnectorId.TNC_F:
         return "TNCF";
 
-      case CalKitConst.ConnectorId.Style7and16_MaleMale:
-      case CalKitConst.ConnectorId.Style7and16_UserMale:
+      case CalKitConst.ConnectorId.SevenSixteen_M:
+      case CalKitConst.ConnectorId.SevenSixteen_M_767:
         return "716M";
 
-      case CalKitConst.ConnectorId.Style7and16_FemaleFemale:
-      case CalKitConst.ConnectorId.Style7and16_UserFemale:
+      case CalKitConst.ConnectorId.SevenSixteen_F:
+      case CalKitConst.ConnectorId.SevenSixteen_F_768:
         return "716F";
 
       case CalKitConst.ConnectorId.WG11:
@@ -85,64 +85,64 @@ namespace ZENDARO.VnaApp.SCPI
         // exactly like these names.
         return connID.ToString();
 
-      case CalKitConst.ConnectorId.User1Unknown:
-      case CalKitConst.ConnectorId.User1:
-      case CalKitConst.ConnectorId.User1WaveguideUnknown:
-      case CalKitConst.ConnectorId.User1Waveguide:
+      case CalKitConst.ConnectorId.CoaxSsltUserDefined1:
+      case CalKitConst.ConnectorId.CoaxSolxUserDefined1:
+      case CalKitConst.ConnectorId.WaveguideSsltUserDefined1:
+      case CalKitConst.ConnectorId.WaveguideSolxUserDefined1:
         return "USR1";
       
-      case CalKitConst.ConnectorId.User2Unknown:
-      case CalKitConst.ConnectorId.User2:
-      case CalKitConst.ConnectorId.User2WaveguideUnknown:
-      case CalKitConst.ConnectorId.User2Waveguide:
+      case CalKitConst.ConnectorId.CoaxSsltUserDefined2:
+      case CalKitConst.ConnectorId.CoaxSolxUserDefined2:
+      case CalKitConst.ConnectorId.WaveguideSsltUserDefined2:
+      case CalKitConst.ConnectorId.WaveguideSolxUserDefined2:
         return "USR2";
       
-      case CalKitConst.ConnectorId.User3Unknown:
-      case CalKitConst.ConnectorId.User3:
-      case CalKitConst.ConnectorId.User3WaveguideUnknown:
-      case CalKitConst.ConnectorId.User3Waveguide:
+      case CalKitConst.ConnectorId.CoaxSsltUserDefined3:
+      case CalKitConst.ConnectorId.CoaxSolxUserDefined3:
+      case CalKitConst.ConnectorId.WaveguideSsltUserDefined3:
+      case CalKitConst.ConnectorId.WaveguideSolxUserDefined3:
         return "USR3";
       
-      case CalKitConst.ConnectorId.User4Unknown:
-      case CalKitConst.ConnectorId.User4:
-      case CalKitConst.ConnectorId.User4WaveguideUnknown:
-      case CalKitConst.ConnectorId.User4Waveguide:
+      case CalKitConst.ConnectorId.CoaxSsltUserDefined4:
+      case CalKitConst.ConnectorId.CoaxSolxUserDefined4:
+      case CalKitConst.ConnectorId.WaveguideSsltUserDefined4:
+      case CalKitConst.ConnectorId.WaveguideSolxUserDefined4:
         return "USR4";
       
-      case CalKitConst.ConnectorId.User5Unknown:
-      case CalKitConst.ConnectorId.User5:
-      case CalKitConst.ConnectorId.User5WaveguideUnknown:
-      case CalKitConst.ConnectorId.User5Waveguide:
+      case CalKitConst.ConnectorId.CoaxSsltUserDefined5:
+      case CalKitConst.ConnectorId.CoaxSolxUserDefined5:
+      case CalKitConst.ConnectorId.WaveguideSsltUserDefined5:
+      case CalKitConst.ConnectorId.WaveguideSolxUserDefined5:
         return "USR5";
       
-      case CalKitConst.ConnectorId.User6Unknown:
-      case CalKitConst.ConnectorId.User6:
-      case CalKitConst.ConnectorId.User6WaveguideUnknown:
-      case CalKitConst.ConnectorId.User6Waveguide:
+      case CalKitConst.ConnectorId.CoaxSsltUserDefined6:
+      case CalKitConst.ConnectorId.CoaxSolxUserDefined6:
+      case CalKitConst.ConnectorId.WaveguideSsltUserDefined6:
+      case CalKitConst.ConnectorId.WaveguideSolxUserDefined6:
         return "USR6";
       
-      case CalKitConst.ConnectorId.User7Unknown:
-      case CalKitConst.ConnectorId.User7:
-      case CalKitConst.ConnectorId.User7WaveguideUnknown:
-      case CalKitConst.ConnectorId.User7Waveguide:
+      case CalKitConst.ConnectorId.CoaxSsltUserDefined7:
+      case CalKitConst.ConnectorId.CoaxSolxUserDefined7:
+      case CalKitConst.ConnectorId.WaveguideSsltUserDefined7:
+      case CalKitConst.ConnectorId.WaveguideSolxUserDefined7:
         return "USR7";
       
-      case CalKitConst.ConnectorId.User8Unknown:
-      case CalKitConst.ConnectorId.User8:
-      case CalKitConst.ConnectorId.User8WaveguideUnknown:
-      case CalKitConst.ConnectorId.User8Waveguide:
+      case CalKitConst.ConnectorId.CoaxSsltUserDefined8:
+      case CalKitConst.ConnectorId.CoaxSolxUserDefined8:
+      case CalKitConst.ConnectorId.WaveguideSsltUserDefined8:
+      case CalKitConst.ConnectorId.WaveguideSolxUserDefined8:
         return "USR8";
       
-      case CalKitConst.ConnectorId.User9Unknown:
-      case CalKitConst.ConnectorId.User9:
-      case CalKitConst.ConnectorId.User9WaveguideUnknown:
-      case CalKitConst.ConnectorId.User9Waveguide:
+      case CalKitConst.ConnectorId.CoaxSsltUserDefined9:
+      case CalKitConst.ConnectorId.CoaxSolxUserDefined9:
+      case CalKitConst.ConnectorId.WaveguideSsltUserDefined9:
+      case CalKitConst.ConnectorId.WaveguideSolxUserDefined9:
         return "USR9";
       
-      case CalKitConst.ConnectorId.User10Unknown:
-      case CalKitConst.ConnectorId.User10:
-      case CalKitConst.ConnectorId.User10WaveguideUnknown:
-      case CalKitConst.ConnectorId.User10Waveguide:
+      case CalKitConst.ConnectorId.CoaxSsltUserDefined10:
+      case CalKitConst.ConnectorId.CoaxSolxUserDefined10:
+      case CalKitConst.ConnectorId.WaveguideSsltUserDefined10:
+      case CalKitConst.ConnectorId.WaveguideSolxUserDefined10:
         return "USR10";
       
       // Any id not listed here, including new enum members, reports "NONE" and flags a syntax
@@ -165,73 +165,73 @@ namespace ZENDARO.VnaApp.SCPI
       {
       case "KMAL": 
       case "KMALE": 
-        connId = GuiEnum.ConnectorType.N7KFemale;
+        connId = GuiEnum.ConnectorType.KConn_M;
         break;
       case "KFEM":
       case "KFEMALE": 
-        connId = GuiEnum.ConnectorType.N7KMale;
+        connId = GuiEnum.ConnectorType.KConn_F;
         break;
       case "NMAL": 
       case "NMALE": 
-        connId = GuiEnum.ConnectorType.NMale;
+        connId = GuiEnum.ConnectorType.NConn_M;
         break;
       case "NFEM": 
       case "NFEMALE": 
-        connId = GuiEnum.ConnectorType.NFemale;
+        connId = GuiEnum.ConnectorType.NConn_F;
         break;
       case "SMAM": 
       case "SMAMALE": 
-        connId = GuiEnum.ConnectorType.SMale;
+        connId = GuiEnum.ConnectorType.SMA_M;
         break;
       case "SMAF": 
       case "SMAFEMALE": 
-        connId = GuiEnum.ConnectorType.SFemale;
+        connId = GuiEnum.ConnectorType.SMA_F;
         break;
       case "TNCM": 
       case "TNCMALE": 
-        connId = GuiEnum.ConnectorType.TNCMale;
+        connId = GuiEnum.ConnectorType.TNC_M;
         break;
       case "TNCF":
       case "TNCFEMALE": 
-        connId = GuiEnum.ConnectorType.TNCFemale;
+        connId = GuiEnum.ConnectorType.TNC_F;
         break;
       case "716M": 
       case "716MALE": 
-        connId = GuiEnum.ConnectorType.Style7and16M;
+        connId = GuiEnum.ConnectorType.SevenSixteen_M;
         break;
       case "716F":
       case "716FEMALE": 
-        connId = GuiEnum.ConnectorType.Style7and16F;
+        connId = GuiEnum.ConnectorType.SevenSixteen_F;
         break;
       case "WG11": 
-        connId = GuiEnum.ConnectorType.WRD180_J_PO750;
+        connId = GuiEnum.ConnectorType.WG11;
         break;
       case "WG12": 
-        connId = GuiEnum.ConnectorType.WRD650_84B_R2000;
+        connId = GuiEnum.ConnectorType.WG12;
         break;
       case "WG13": 
-        connId = GuiEnum.ConnectorType.WRD500_90B_R1500;
+        connId = GuiEnum.ConnectorType.WG13;
         break;
       case "WG14":
-        connId = GuiEnum.ConnectorType.WRD400_R_L_R1800;
+        connId = GuiEnum.ConnectorType.WG14;
         break;
       case "WG15": 
-        connId = GuiEnum.ConnectorType.WRD400_P_M_R1800;
+        connId = GuiEnum.ConnectorType.WG15;
         break;
       case "WG16": 
-        connId = GuiEnum.ConnectorType.WRD975_R_320_R1400;
+        connId = GuiEnum.ConnectorType.WG16;
         break;
       case "WG17": 
-        connId = GuiEnum.ConnectorType.WRD975_P_320_R1400;
+        connId = GuiEnum.ConnectorType.WG17;
         break;
       case "WG18": 
-        connId = GuiEnum.ConnectorType.WRD975_P_440_R1400;
+        connId = GuiEnum.ConnectorType.WG18;
         break;
       case "WG20": 
-        connId = GuiEnum.ConnectorType.WRD_16_5_R_500_R1600;
+        connId = GuiEnum.ConnectorType.WG20;
         break;
       case "WG22": 
-        connId = GuiEnum.ConnectorType.WRD_16_5_P_550_R1600;
+        connId = GuiEnum.ConnectorType.WG22;
         break;
       // The user connector chosen depends on the current line type and cal method. TSD selects the
       // Unknown variant, and other methods select a fixed variant. The same token can therefore
@@ -239,113 +239,113 @@ namespace ZENDARO.VnaApp.SCPI
       case "USR1":
         switch (RFCal.LineType)
         {
-        case VnaEnum.LineType.Line: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User1Unknown : GuiEnum.ConnectorType.User1FemaleM; break;
-        case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User1UnknownWaveguide : GuiEnum.ConnectorType.User1WaveguideFemale; break;
+        case VnaEnum.LineType.Coaxial: connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.CoaxSsltUserDefined1 : GuiEnum.ConnectorType.CoaxSolxUserDefined1; break;
+        case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.WaveguideSsltUserDefined1 : GuiEnum.ConnectorType.WaveguideSolxUserDefined1; break;
         // For any other line type the error status is set, but a connector is still chosen.
         // Execution then falls through to the availability check and SetCalKit below. The status
         // stays flagged, because nothing later resets it to success.
         default:
           status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
-          connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User1Unknown : GuiEnum.ConnectorType.User1WaveguideFemale;
+          connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.CoaxSsltUserDefined1 : GuiEnum.ConnectorType.WaveguideSolxUserDefined1;
           break;
         }
         break;
       case "USR2":
         switch (RFCal.LineType)
         {
-        case VnaEnum.LineType.Line: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User2Unknown : GuiEnum.ConnectorType.User2FemaleM; break;
-        case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User2UnknownWaveguide : GuiEnum.ConnectorType.User2WaveguideFemale; break;
+        case VnaEnum.LineType.Coaxial: connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.CoaxSsltUserDefined2 : GuiEnum.ConnectorType.CoaxSolxUserDefined2; break;
+        case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.WaveguideSsltUserDefined2 : GuiEnum.ConnectorType.WaveguideSolxUserDefined2; break;
         default:
           status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
-          connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User2Unknown : GuiEnum.ConnectorType.User2WaveguideFemale;
+          connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.CoaxSsltUserDefined2 : GuiEnum.ConnectorType.WaveguideSolxUserDefined2;
           break;
         }
         break;
       case "USR3":
         switch (RFCal.LineType)
         {
-        case VnaEnum.LineType.Line: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User3Unknown : GuiEnum.ConnectorType.User3FemaleM; break;
-        case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User3UnknownWaveguide : GuiEnum.ConnectorType.User3WaveguideFemale; break;
+        case VnaEnum.LineType.Coaxial: connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.CoaxSsltUserDefined3 : GuiEnum.ConnectorType.CoaxSolxUserDefined3; break;
+        case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.WaveguideSsltUserDefined3 : GuiEnum.ConnectorType.WaveguideSolxUserDefined3; break;
         default:
           status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
-          connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User3Unknown : GuiEnum.ConnectorType.User3WaveguideFemale;
+          connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.CoaxSsltUserDefined3 : GuiEnum.ConnectorType.WaveguideSolxUserDefined3;
           break;
         }
         break;
       case "USR4":
         switch (RFCal.LineType)
         {
-        case VnaEnum.LineType.Line: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User4Unknown : GuiEnum.ConnectorType.User4FemaleM; break;
-        case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User4UnknownWaveguide : GuiEnum.ConnectorType.User4WaveguideFemale; break;
+        case VnaEnum.LineType.Coaxial: connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.CoaxSsltUserDefined4 : GuiEnum.ConnectorType.CoaxSolxUserDefined4; break;
+        case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.WaveguideSsltUserDefined4 : GuiEnum.ConnectorType.WaveguideSolxUserDefined4; break;
         default:
           status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
-          connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User4Unknown : GuiEnum.ConnectorType.User4WaveguideFemale;
+          connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.CoaxSsltUserDefined4 : GuiEnum.ConnectorType.WaveguideSolxUserDefined4;
           break;
         }
         break;
       case "USR5":
         switch (RFCal.LineType)
         {
-        case VnaEnum.LineType.Line: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User5Unknown : GuiEnum.ConnectorType.User5FemaleM; break;
-        case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User5UnknownWaveguide : GuiEnum.ConnectorType.User5WaveguideFemale; break;
+        case VnaEnum.LineType.Coaxial: connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.CoaxSsltUserDefined5 : GuiEnum.ConnectorType.CoaxSolxUserDefined5; break;
+        case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.WaveguideSsltUserDefined5 : GuiEnum.ConnectorType.WaveguideSolxUserDefined5; break;
         default:
           status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
-          connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User5Unknown : GuiEnum.ConnectorType.User5WaveguideFemale;
+          connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.CoaxSsltUserDefined5 : GuiEnum.ConnectorType.WaveguideSolxUserDefined5;
           break;
         }
         break;
       case "USR6":
         switch (RFCal.LineType)
         {
-        case VnaEnum.LineType.Line: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User6Unknown : GuiEnum.ConnectorType.User6FemaleM; break;
-        case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User6UnknownWaveguide : GuiEnum.ConnectorType.User6WaveguideFemale; break;
+        case VnaEnum.LineType.Coaxial: connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.CoaxSsltUserDefined6 : GuiEnum.ConnectorType.CoaxSolxUserDefined6; break;
+        case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.WaveguideSsltUserDefined6 : GuiEnum.ConnectorType.WaveguideSolxUserDefined6; break;
         default:
           status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
-          connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User6Unknown : GuiEnum.ConnectorType.User6WaveguideFemale;
+          connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.CoaxSsltUserDefined6 : GuiEnum.ConnectorType.WaveguideSolxUserDefined6;
           break;
         }
         break;
       case "USR7":
         switch (RFCal.LineType)
         {
-        case VnaEnum.LineType.Line: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User7Unknown : GuiEnum.ConnectorType.User7FemaleM; break;
-        case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User7UnknownWaveguide : GuiEnum.ConnectorType.User7WaveguideFemale; break;
+        case VnaEnum.LineType.Coaxial: connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.CoaxSsltUserDefined7 : GuiEnum.ConnectorType.CoaxSolxUserDefined7; break;
+        case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.WaveguideSsltUserDefined7 : GuiEnum.ConnectorType.WaveguideSolxUserDefined7; break;
         default:
           status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
-          connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User7Unknown : GuiEnum.ConnectorType.User7WaveguideFemale;
+          connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.CoaxSsltUserDefined7 : GuiEnum.ConnectorType.WaveguideSolxUserDefined7;
           break;
         }
         break;
       case "USR8":
         switch (RFCal.LineType)
         {
-        case VnaEnum.LineType.Line: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User8Unknown : GuiEnum.ConnectorType.User8FemaleM; break;
-        case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User8UnknownWaveguide : GuiEnum.ConnectorType.User8WaveguideFemale; break;
+        case VnaEnum.LineType.Coaxial: connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.CoaxSsltUserDefined8 : GuiEnum.ConnectorType.CoaxSolxUserDefined8; break;
+        case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.WaveguideSsltUserDefined8 : GuiEnum.ConnectorType.WaveguideSolxUserDefined8; break;
         default:
           status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
-          connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User8Unknown : GuiEnum.ConnectorType.User8WaveguideFemale;
+          connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.CoaxSsltUserDefined8 : GuiEnum.ConnectorType.WaveguideSolxUserDefined8;
           break;
         }
         break;
       case "USR9":
         switch (RFCal.LineType)
         {
-        case VnaEnum.LineType.Line: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User9Unknown : GuiEnum.ConnectorType.User9FemaleM; break;
-        case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User9UnknownWaveguide : GuiEnum.ConnectorType.User9WaveguideFemale; break;
+        case VnaEnum.LineType.Coaxial: connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.CoaxSsltUserDefined9 : GuiEnum.ConnectorType.CoaxSolxUserDefined9; break;
+        case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.WaveguideSsltUserDefined9 : GuiEnum.ConnectorType.WaveguideSolxUserDefined9; break;
         default:
           status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
-          connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User9Unknown : GuiEnum.ConnectorType.User9WaveguideFemale;
+          connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.CoaxSsltUserDefined9 : GuiEnum.ConnectorType.WaveguideSolxUserDefined9;
           break;
         }
         break;
       case "USR10":
         switch (RFCal.LineType)
         {
-        case VnaEnum.LineType.Line: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User10Unknown : GuiEnum.ConnectorType.User10FemaleM; break;
-        case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User10UnknownWaveguide : GuiEnum.ConnectorType.User10WaveguideFemale; break;
+        case VnaEnum.LineType.Coaxial: connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.CoaxSsltUserDefined10 : GuiEnum.ConnectorType.CoaxSolxUserDefined10; break;
+        case VnaEnum.LineType.Waveguide: connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.WaveguideSsltUserDefined10 : GuiEnum.ConnectorType.WaveguideSolxUserDefined10; break;
         default:
           status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
-          connId = (RFCal.CalMethod == VnaEnum.CalMethod.TSD) ? GuiEnum.ConnectorType.User10Unknown : GuiEnum.ConnectorType.User10WaveguideFemale;
+          connId = (RFCal.CalMethod == VnaEnum.CalMethod.SSLT) ? GuiEnum.ConnectorType.CoaxSsltUserDefined10 : GuiEnum.ConnectorType.WaveguideSolxUserDefined10;
           break;
         }
         break;

@@ -29,7 +29,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// This starts at 0xFF rather than 0, so the initial state is not the same as "no error".
         /// </summary>
         private uint _errorDetected = 0xFF;
-        private VnaEnum.CalMeasurementType _calStep = VnaEnum.CalMeasurementType.CalStepUnDefined;
+        private VnaEnum.CalMeasurementType _calStep = VnaEnum.CalMeasurementType.CalTypeNotSet;
         private int _formatBitValue = 32;
         private StringBuilder _outputStringBuilder = new StringBuilder();
 
@@ -143,7 +143,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // When the VVM application is active, the RF calibration comes from the VVM view;
                 // otherwise it comes from the VNA view.
                 return (SystemView.ChannelCollection.ActiveChannel
-                        .ApplicationCollection.ActiveApplication.ApplicationType == ApplicationEnum.VvmApplication)
+                        .ApplicationCollection.ActiveApplication.ApplicationType == ApplicationEnum.VVM)
                                                                    ? VVMView.RFCal : VnaView.RFCal;
             }
         }
@@ -248,7 +248,7 @@ namespace ZENDARO.VnaApp.SCPI
                     // below follow the same mapping.
                     switch (modelID)
                     {
-                        case CalKitConst.ModelType.LOpen:
+                        case CalKitConst.ModelType.Short:
                         default:
                             if (string.IsNullOrEmpty(userCalKit.L0))
                             {
@@ -256,14 +256,14 @@ namespace ZENDARO.VnaApp.SCPI
                             }
                             userCalKit.L0 = valueStr;
                             break;
-                        case CalKitConst.ModelType.LShort:
+                        case CalKitConst.ModelType.Short1:
                             if (string.IsNullOrEmpty(userCalKit.LL0))
                             {
                                 return;
                             }
                             userCalKit.LL0 = valueStr;
                             break;
-                        case CalKitConst.ModelType.LLoad:
+                        case CalKitConst.ModelType.Short2:
                             if (string.IsNullOrEmpty(userCalKit.LLL0))
                             {
                                 return;
@@ -275,7 +275,7 @@ namespace ZENDARO.VnaApp.SCPI
                 case ("L1"):
                     switch (modelID)
                     {
-                        case CalKitConst.ModelType.LOpen:
+                        case CalKitConst.ModelType.Short:
                         default:
                             if (string.IsNullOrEmpty(userCalKit.L1))
                             {
@@ -283,14 +283,14 @@ namespace ZENDARO.VnaApp.SCPI
                             }
                             userCalKit.L1 = valueStr;
                             break;
-                        case CalKitConst.ModelType.LShort:
+                        case CalKitConst.ModelType.Short1:
                             if (string.IsNullOrEmpty(userCalKit.LL1))
                             {
                                 return;
                             }
                             userCalKit.LL1 = valueStr;
                             break;
-                        case CalKitConst.ModelType.LLoad:
+                        case CalKitConst.ModelType.Short2:
                             if (string.IsNullOrEmpty(userCalKit.LLL1))
                             {
                                 return;
@@ -302,7 +302,7 @@ namespace ZENDARO.VnaApp.SCPI
                 case ("L2"):
                      switch (modelID)
                     {
-                        case CalKitConst.ModelType.LOpen:
+                        case CalKitConst.ModelType.Short:
                         default:
                             if (string.IsNullOrEmpty(userCalKit.L2))
                             {
@@ -310,14 +310,14 @@ namespace ZENDARO.VnaApp.SCPI
                             }
                             userCalKit.L2 = valueStr;
                             break;
-                        case CalKitConst.ModelType.LShort:
+                        case CalKitConst.ModelType.Short1:
                             if (string.IsNullOrEmpty(userCalKit.LL2))
                             {
                                 return;
                             }
                             userCalKit.LL2 = valueStr;
                             break;
-                        case CalKitConst.ModelType.LLoad:
+                        case CalKitConst.ModelType.Short2:
                             if (string.IsNullOrEmpty(userCalKit.LLL2))
                             {
                                 return;
@@ -329,7 +329,7 @@ namespace ZENDARO.VnaApp.SCPI
                 case ("L3"):
                      switch (modelID)
                     {
-                        case CalKitConst.ModelType.LOpen:
+                        case CalKitConst.ModelType.Short:
                         default:
                             if (string.IsNullOrEmpty(userCalKit.L3))
                             {
@@ -337,14 +337,14 @@ namespace ZENDARO.VnaApp.SCPI
                             }
                             userCalKit.L3 = valueStr;
                             break;
-                        case CalKitConst.ModelType.LShort:
+                        case CalKitConst.ModelType.Short1:
                             if (string.IsNullOrEmpty(userCalKit.LL3))
                             {
                                 return;
                             }
                             userCalKit.LL3 = valueStr;
                             break;
-                        case CalKitConst.ModelType.LLoad:
+                        case CalKitConst.ModelType.Short2:
                             if (string.IsNullOrEmpty(userCalKit.LLL3))
                             {
                                 return;
@@ -360,7 +360,7 @@ namespace ZENDARO.VnaApp.SCPI
                     // and Short2Length. GetCalKitParameter reads the same fields back.
                     switch (modelID)
                     {
-                        case CalKitConst.ModelType.Standard:
+                        case CalKitConst.ModelType.Open:
                         default:
                             if (string.IsNullOrEmpty(userCalKit.OpenLength))
                             {
@@ -368,19 +368,19 @@ namespace ZENDARO.VnaApp.SCPI
                             }
                             userCalKit.OpenLength = valueStr;
                             break;
-                        case CalKitConst.ModelType.LOpen:
-                        case CalKitConst.ModelType.LShort:
-                        case CalKitConst.ModelType.LLoad:
+                        case CalKitConst.ModelType.Short:
+                        case CalKitConst.ModelType.Short1:
+                        case CalKitConst.ModelType.Short2:
                             switch (modelID)
                             {
-                                case CalKitConst.ModelType.LShort:
+                                case CalKitConst.ModelType.Short1:
                                     if (string.IsNullOrEmpty(userCalKit.Short1Length))
                                     {
                                         return;
                                     }
                                     userCalKit.Short1Length = valueStr;
                                     break;
-                                case CalKitConst.ModelType.LLoad:
+                                case CalKitConst.ModelType.Short2:
                                     if (string.IsNullOrEmpty(userCalKit.Short2Length))
                                     {
                                         return;
@@ -468,14 +468,14 @@ namespace ZENDARO.VnaApp.SCPI
                 case ("L0"):
                     switch (modelID)
                     {
-                        case CalKitConst.ModelType.LOpen:
+                        case CalKitConst.ModelType.Short:
                         default:
                             resultStr = (TmUtilities.MSKParse(userCalKit.L0, Common.Terminator.TerminatorType.CoeffL0_H) / 1E-12).ToString();
                             break;
-                        case CalKitConst.ModelType.LShort:
+                        case CalKitConst.ModelType.Short1:
                             resultStr = (TmUtilities.MSKParse(userCalKit.LL0, Common.Terminator.TerminatorType.CoeffL0_H) / 1E-12).ToString();
                             break;
-                        case CalKitConst.ModelType.LLoad:
+                        case CalKitConst.ModelType.Short2:
                             resultStr = (TmUtilities.MSKParse(userCalKit.LLL0, Common.Terminator.TerminatorType.CoeffL0_H) / 1E-12).ToString();
                             break;
                     }
@@ -483,14 +483,14 @@ namespace ZENDARO.VnaApp.SCPI
                 case ("L1"):
                     switch (modelID)
                     {
-                        case CalKitConst.ModelType.LOpen:
+                        case CalKitConst.ModelType.Short:
                         default:
                             resultStr = (TmUtilities.MSKParse(userCalKit.L1, Common.Terminator.TerminatorType.CoeffL1_H_Hz) / 1E-24).ToString();
                             break;
-                        case CalKitConst.ModelType.LShort:
+                        case CalKitConst.ModelType.Short1:
                             resultStr = (TmUtilities.MSKParse(userCalKit.LL1, Common.Terminator.TerminatorType.CoeffL1_H_Hz) / 1E-24).ToString();
                             break;
-                        case CalKitConst.ModelType.LLoad:
+                        case CalKitConst.ModelType.Short2:
                             resultStr = (TmUtilities.MSKParse(userCalKit.LLL1, Common.Terminator.TerminatorType.CoeffL1_H_Hz) / 1E-24).ToString();
                             break;
                     }
@@ -498,14 +498,14 @@ namespace ZENDARO.VnaApp.SCPI
                 case ("L2"):
                     switch (modelID)
                     {
-                        case CalKitConst.ModelType.LOpen:
+                        case CalKitConst.ModelType.Short:
                         default:
                             resultStr = (TmUtilities.MSKParse(userCalKit.L2, Common.Terminator.TerminatorType.CoeffL2_H_Hz2) / 1E-33).ToString();
                             break;
-                        case CalKitConst.ModelType.LShort:
+                        case CalKitConst.ModelType.Short1:
                             resultStr = (TmUtilities.MSKParse(userCalKit.LL2, Common.Terminator.TerminatorType.CoeffL2_H_Hz2) / 1E-33).ToString();
                             break;
-                        case CalKitConst.ModelType.LLoad:
+                        case CalKitConst.ModelType.Short2:
                             resultStr = (TmUtilities.MSKParse(userCalKit.LLL2, Common.Terminator.TerminatorType.CoeffL2_H_Hz2) / 1E-33).ToString();
                             break;
                     }
@@ -513,14 +513,14 @@ namespace ZENDARO.VnaApp.SCPI
                 case ("L3"):
                     switch (modelID)
                     {
-                        case CalKitConst.ModelType.LOpen:
+                        case CalKitConst.ModelType.Short:
                         default:
                             resultStr = (TmUtilities.MSKParse(userCalKit.L3, Common.Terminator.TerminatorType.CoeffL3_H_Hz3) / 1E-42).ToString();
                             break;
-                        case CalKitConst.ModelType.LShort:
+                        case CalKitConst.ModelType.Short1:
                             resultStr = (TmUtilities.MSKParse(userCalKit.LL3, Common.Terminator.TerminatorType.CoeffL3_H_Hz3) / 1E-42).ToString();
                             break;
-                        case CalKitConst.ModelType.LLoad:
+                        case CalKitConst.ModelType.Short2:
                             resultStr = (TmUtilities.MSKParse(userCalKit.LLL3, Common.Terminator.TerminatorType.CoeffL3_H_Hz3) / 1E-42).ToString();
                             break;
                     }
@@ -529,19 +529,19 @@ namespace ZENDARO.VnaApp.SCPI
                 case ("OFFSET"):
                     switch (modelID)
                     {
-                        case CalKitConst.ModelType.Standard:
+                        case CalKitConst.ModelType.Open:
                         default:
                             // Lengths are returned in millimetres. For example, a stored 0.0125 m
                             // is returned as 12.5.
                             resultStr = (TmUtilities.MSKParse(userCalKit.OpenLength, Common.Terminator.TerminatorType.DISTANCE_M) / 0.001).ToString();
                             break;
-                        case CalKitConst.ModelType.LOpen:
+                        case CalKitConst.ModelType.Short:
                             resultStr = (TmUtilities.MSKParse(userCalKit.ShortLength, Common.Terminator.TerminatorType.DISTANCE_M) / 0.001).ToString();
                             break;
-                        case CalKitConst.ModelType.LShort:
+                        case CalKitConst.ModelType.Short1:
                             resultStr = (TmUtilities.MSKParse(userCalKit.Short1Length, Common.Terminator.TerminatorType.DISTANCE_M) / 0.001).ToString();
                             break;
-                        case CalKitConst.ModelType.LLoad:
+                        case CalKitConst.ModelType.Short2:
                             resultStr = (TmUtilities.MSKParse(userCalKit.Short2Length, Common.Terminator.TerminatorType.DISTANCE_M) / 0.001).ToString();
                             break;
                     }
@@ -594,7 +594,7 @@ namespace ZENDARO.VnaApp.SCPI
         private cParser.eStatus ValidateCalKitParameter(string dataString, out string paramName, out Common.Terminator.TerminatorType termType,
              CalKitConst.ModelType modelType)
         {
-            termType = Common.Terminator.TerminatorType.INVALID;
+            termType = Common.Terminator.TerminatorType.None;
             paramName = string.Empty;
             // Matching is case-insensitive, and the upper-cased name is what GetCalKitParameter
             // and SetCalKitParameter switch on. paramName stays empty on any rejection.
@@ -607,7 +607,7 @@ namespace ZENDARO.VnaApp.SCPI
                     // C0 to C3 are accepted only for the Standard model. L0 to L3 are accepted
                     // only for LOpen, LShort and LLoad. OFFS and OFFSET are accepted for every
                     // model.
-                    if (modelType != CalKitConst.ModelType.Standard)
+                    if (modelType != CalKitConst.ModelType.Open)
                     {
                         return cParser.eStatus.ExecutionError;
                     }
@@ -619,9 +619,9 @@ namespace ZENDARO.VnaApp.SCPI
                 case ("L3"):
                     switch (modelType)
                     {
-                        case CalKitConst.ModelType.LOpen:
-                        case CalKitConst.ModelType.LShort:
-                        case CalKitConst.ModelType.LLoad:
+                        case CalKitConst.ModelType.Short:
+                        case CalKitConst.ModelType.Short1:
+                        case CalKitConst.ModelType.Short2:
                             termType = Common.Terminator.TerminatorType.INDUCTANCE_H;
                             break;
                         default:
@@ -670,94 +670,94 @@ namespace ZENDARO.VnaApp.SCPI
             // only on failure, so callers must set it to OK before the call.
             switch (calMethod)
             {
-                case VnaEnum.CalMethod.OnePortFull:
+                case VnaEnum.CalMethod.SOLT:
                     switch (userNum)
                     {
                         case (1):
-                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit1Group1port1
-                                : CalKitConst.ConnectorId.UserKit1Group3port1;
+                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.WaveguideSolxUserDefined1
+                                : CalKitConst.ConnectorId.CoaxSolxUserDefined1;
                         case (2):
-                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit2Group1port1
-                                : CalKitConst.ConnectorId.UserKit2Group3port1;
+                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.WaveguideSolxUserDefined2
+                                : CalKitConst.ConnectorId.CoaxSolxUserDefined2;
                         case (3):
-                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit3Group1port1
-                                : CalKitConst.ConnectorId.UserKit3Group3port1;
+                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.WaveguideSolxUserDefined3
+                                : CalKitConst.ConnectorId.CoaxSolxUserDefined3;
                         case (4):
-                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit4Group1port1
-                                : CalKitConst.ConnectorId.UserKit4Group3port1;
+                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.WaveguideSolxUserDefined4
+                                : CalKitConst.ConnectorId.CoaxSolxUserDefined4;
                         case (5):
-                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit5Group1port1
-                                : CalKitConst.ConnectorId.UserKit5Group3port1;
+                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.WaveguideSolxUserDefined5
+                                : CalKitConst.ConnectorId.CoaxSolxUserDefined5;
                         case (6):
-                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit6Group1port1
-                                : CalKitConst.ConnectorId.UserKit6Group3port1;
+                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.WaveguideSolxUserDefined6
+                                : CalKitConst.ConnectorId.CoaxSolxUserDefined6;
                         case (7):
-                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit7Group1port1
-                                : CalKitConst.ConnectorId.UserKit7Group3port1;
+                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.WaveguideSolxUserDefined7
+                                : CalKitConst.ConnectorId.CoaxSolxUserDefined7;
                         case (8):
-                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit8Group1port1
-                                : CalKitConst.ConnectorId.UserKit8Group3port1;
+                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.WaveguideSolxUserDefined8
+                                : CalKitConst.ConnectorId.CoaxSolxUserDefined8;
                         case (9):
-                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit9Group1port1
-                                : CalKitConst.ConnectorId.UserKit9Group3port1;
+                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.WaveguideSolxUserDefined9
+                                : CalKitConst.ConnectorId.CoaxSolxUserDefined9;
                         case (10):
-                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit10Group1port1
-                                : CalKitConst.ConnectorId.UserKit10Group3port1;
+                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.WaveguideSolxUserDefined10
+                                : CalKitConst.ConnectorId.CoaxSolxUserDefined10;
                         default:
                             status = cParser.eStatus.ExecutionError;
                             // An out-of-range user number still returns a real slot, user kit 1 in
                             // the same group, so callers must check status before using the
                             // result; the returned id is only a placeholder that keeps the return
                             // type non-nullable.
-                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit1Group1port1
-                                : CalKitConst.ConnectorId.UserKit1Group3port1;
+                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.WaveguideSolxUserDefined1
+                                : CalKitConst.ConnectorId.CoaxSolxUserDefined1;
                     }
 
-                case VnaEnum.CalMethod.TwoThruCal:
+                case VnaEnum.CalMethod.SSLT:
                     switch (userNum)
                     {
                         case (1):
-                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit1Group2port1
-                                : CalKitConst.ConnectorId.UserKit1Group4port1;
+                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.WaveguideSsltUserDefined1
+                                : CalKitConst.ConnectorId.CoaxSsltUserDefined1;
                         case (2):
-                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit2Group2port1
-                                : CalKitConst.ConnectorId.UserKit2Group4port1;
+                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.WaveguideSsltUserDefined2
+                                : CalKitConst.ConnectorId.CoaxSsltUserDefined2;
                         case (3):
-                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit3Group2port1
-                                : CalKitConst.ConnectorId.UserKit3Group4port1;
+                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.WaveguideSsltUserDefined3
+                                : CalKitConst.ConnectorId.CoaxSsltUserDefined3;
                         case (4):
-                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit4Group2port1
-                                : CalKitConst.ConnectorId.UserKit4Group4port1;
+                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.WaveguideSsltUserDefined4
+                                : CalKitConst.ConnectorId.CoaxSsltUserDefined4;
                         case (5):
-                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit5Group2port1
-                                : CalKitConst.ConnectorId.UserKit5Group4port1;
+                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.WaveguideSsltUserDefined5
+                                : CalKitConst.ConnectorId.CoaxSsltUserDefined5;
                         case (6):
-                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit6Group2port1
-                                : CalKitConst.ConnectorId.UserKit6Group4port1;
+                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.WaveguideSsltUserDefined6
+                                : CalKitConst.ConnectorId.CoaxSsltUserDefined6;
                         case (7):
-                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit7Group2port1
-                                : CalKitConst.ConnectorId.UserKit7Group4port1;
+                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.WaveguideSsltUserDefined7
+                                : CalKitConst.ConnectorId.CoaxSsltUserDefined7;
                         case (8):
-                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit8Group2port1
-                                : CalKitConst.ConnectorId.UserKit8Group4port1;
+                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.WaveguideSsltUserDefined8
+                                : CalKitConst.ConnectorId.CoaxSsltUserDefined8;
                         case (9):
-                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit9Group2port1
-                                : CalKitConst.ConnectorId.UserKit9Group4port1;
+                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.WaveguideSsltUserDefined9
+                                : CalKitConst.ConnectorId.CoaxSsltUserDefined9;
                         case (10):
-                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit10Group2port1
-                                : CalKitConst.ConnectorId.UserKit10Group4port1;
+                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.WaveguideSsltUserDefined10
+                                : CalKitConst.ConnectorId.CoaxSsltUserDefined10;
                         default:
                             status = cParser.eStatus.ExecutionError;
-                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit1Group2port1
-                                : CalKitConst.ConnectorId.UserKit1Group4port1;
+                            return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.WaveguideSsltUserDefined1
+                                : CalKitConst.ConnectorId.CoaxSsltUserDefined1;
                     }
                 default:
                     status = cParser.eStatus.ExecutionError;
                     // Any method other than OnePortFull or TwoThruCal sets EXECUTION_ERROR rather
                     // than INVALID_PARAMETER, and the slot returned here is not used for a valid
                     // request.
-                    return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.UserKit1Group1port1
-                       : CalKitConst.ConnectorId.UserKit1Group2port1;
+                    return calLineType == VnaEnum.LineType.Waveguide ? CalKitConst.ConnectorId.WaveguideSolxUserDefined1
+                       : CalKitConst.ConnectorId.WaveguideSsltUserDefined1;
             }
         }
 

@@ -409,19 +409,19 @@ namespace ZENDARO.VnaApp.SCPI
             switch (suffix)
             {
                 case "G":
-                    prefix = TerminatorPrefix.GIGA;
+                    prefix = TerminatorPrefix.Giga;
                     break;
                 case "M":
-                    prefix = TerminatorPrefix.MEGA;
+                    prefix = TerminatorPrefix.Mega;
                     break;
                 case "K":
-                    prefix = TerminatorPrefix.KILO;
+                    prefix = TerminatorPrefix.kilo;
                     break;
                 case "":
-                    prefix = TerminatorPrefix.NONE;
+                    prefix = TerminatorPrefix.none;
                     break;
                 default:
-                    prefix = TerminatorPrefix.NONE;
+                    prefix = TerminatorPrefix.none;
                     status = cParser.eStatus.ExecutionError;
                     break;
             }
@@ -462,7 +462,7 @@ namespace ZENDARO.VnaApp.SCPI
             // Assumes the event always carries OneParamEventArg<CalStatus>. Any other EventArgs
             // type throws InvalidCastException.
             var arg = ((OneParamEventArg<CalStatus>)e).Arg1;
-            calPass = (arg == CalStatus.PASS) ? 1 : 0;
+            calPass = (arg == CalStatus.CalPass) ? 1 : 0;
 
             // This flag ends the wait started in TimedWaitTillOperationCompletes.
             _isExpectedEventReceived = true;

@@ -237,13 +237,13 @@ namespace ZENDARO.VnaApp.SCPI
                     // Time prefixes only change the prefix; the unit stays that of the active
                     // axis, so "NS" on a dB axis gives the nano prefix plus the dB unit without an
                     // error.
-                    terminatorprefix = Terminator.TerminatorPrefix.Pico;
+                    terminatorprefix = Terminator.TerminatorPrefix.pico;
                     break;
                 case "NS":
-                    terminatorprefix = Terminator.TerminatorPrefix.Nano;
+                    terminatorprefix = Terminator.TerminatorPrefix.nano;
                     break;
                 case "MS":
-                    terminatorprefix = Terminator.TerminatorPrefix.Milli;
+                    terminatorprefix = Terminator.TerminatorPrefix.milli;
                     break;
                 case "S":
                     if (terminatortype == Terminator.TerminatorType.s) break;
@@ -288,7 +288,7 @@ namespace ZENDARO.VnaApp.SCPI
                                 // Completed flag set by the handler always belongs to this new
                                 // sweep.
                                 SweepStatus = SweepStatusFlag.Restarted;
-                                ViewSweep.SweepState = SweepState.Start;
+                                ViewSweep.SweepState = SweepState.Run;
                             }
                         }
                     }
@@ -301,7 +301,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             // The handler unsubscribes itself after the first end-of-measurement, so it reports
             // completion once per INITiate.
-            if (e.PropertyName == "SweepState" && ((ISweep)sender).SweepState == SweepState.StopEndOfMeas)
+            if (e.PropertyName == "SweepState" && ((ISweep)sender).SweepState == SweepState.Hold)
             {
                 SweepStatus = SweepStatusFlag.Completed;
                 ((INotifyPropertyChanged)ViewSweep).PropertyChanged -= ViewSweep_PropertyChanged;
@@ -373,7 +373,7 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         // Hold is rejected while the sweep type is External; the status is set and
                         // the on/off value is not parsed.
-                        if (ViewSweep.SweepType == SweepType.External)
+                        if (ViewSweep.SweepType == SweepType.ExternalTrigger)
                         {
                             status = cParser.eStatus.CommandError;
                             return;
@@ -602,7 +602,7 @@ namespace ZENDARO.VnaApp.SCPI
             SweepStatus = SweepStatusFlag.Restarted;
             // The handler is attached before the sweep is started, so an end-of-measurement that
             // arrives quickly is not missed.
-            ViewSweep.SweepState = SweepState.Start;
+            ViewSweep.SweepState = SweepState.Run;
 
             var datastr = WaitForEndOfSweepData(trace);
 
@@ -632,7 +632,7 @@ namespace ZENDARO.VnaApp.SCPI
             // Only SweepState changes matter; every other property notification is ignored.
             if (e.PropertyName != "SweepState") return;
 
-            if (((ISweep) sender).SweepState == SweepState.StopEndOfMeas)
+            if (((ISweep) sender).SweepState == SweepState.Hold)
             {
                 SweepStatus = SweepStatusFlag.Completed;
                 _sweepComplete.Set();

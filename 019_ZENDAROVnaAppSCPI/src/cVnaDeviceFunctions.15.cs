@@ -144,13 +144,13 @@ namespace ZENDARO.VnaApp.SCPI
             }
             else
             {
-                ViewSweep.SweepState = GuiEnum.SweepState.Running;
+                ViewSweep.SweepState = GuiEnum.SweepState.Run;
             }
         }
 
         private void SetSweepType(bool isContinuous)
         {
-            ViewSweep.SweepType = isContinuous ? GuiEnum.SweepType.Continuous : GuiEnum.SweepType.SingleSweep;
+            ViewSweep.SweepType = isContinuous ? GuiEnum.SweepType.Continuous : GuiEnum.SweepType.Single;
         }
 
         /// <summary>
@@ -161,7 +161,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             switch (sweepType)
             {
-                case GuiEnum.SweepType.SingleSweep:
+                case GuiEnum.SweepType.Single:
                     return false;
                 case GuiEnum.SweepType.Continuous:
                 default:
@@ -178,7 +178,7 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 case GuiEnum.SweepState.Hold:
                     return true;
-                case GuiEnum.SweepState.Running:
+                case GuiEnum.SweepState.Run:
                 default:
                     return false;
             }
@@ -314,13 +314,13 @@ namespace ZENDARO.VnaApp.SCPI
                                 // The requested type is still written below even after the error,
                                 // so a rejected delta request on markers 1, 5 or 6 in power mode
                                 // forces those markers to Normal.
-                                if (markerType == GuiEnum.MarkerType.Delta && SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplicationType == VnaEnum.ApplicationType.Power)
+                                if (markerType == GuiEnum.MarkerType.Delta && SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplicationType == CoreGuiEnum.ApplicationEnum.PowerMeter)
                                 {
                                     // Markers 1, 5 and 6 cannot be delta markers in power mode, set them to normal, and return error.
                                     if (markerNum == 1 || markerNum == 5 || markerNum == 6)
                                     {
                                         status = cParser.eStatus.ExecutionError;
-                                        markerType = GuiEnum.MarkerType.Normal;
+                                        markerType = GuiEnum.MarkerType.Reference;
                                     }
                                 }
                                 ViewActiveTrace.Markers.Markers.Select(markerNumber).MarkerType = markerType;
@@ -432,7 +432,7 @@ namespace ZENDARO.VnaApp.SCPI
 
                                             break;
                                         }
-                                    case TerminatorType.Distance:
+                                    case TerminatorType.DistanceFtUnit:
                                     case TerminatorType.DistanceMeter:
                                         {
                                             var distUnit = CheckForDistUnit(d, ref status);
@@ -445,7 +445,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         }
                                     // On power and unitless axes the value is accepted but
                                     // ignored, and the status stays OK.
-                                    case TerminatorType.Power:
+                                    case TerminatorType.AbsolutePowerUnit:
                                     case TerminatorType.None:
                                         {
                                             break;
@@ -593,10 +593,10 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 // Only the four bound markers can search within bounds; other numbers pass the
                 // allowed check but fail here with an execution error.
-                if( markerNumber == VnaEnum.MarkerEnum.Bound1 ||
-                    markerNumber == VnaEnum.MarkerEnum.Bound2 ||
-                    markerNumber == VnaEnum.MarkerEnum.Bound3 ||
-                    markerNumber == VnaEnum.MarkerEnum.Bound4
+                if( markerNumber == VnaEnum.MarkerEnum.Mkr3 ||
+                    markerNumber == VnaEnum.MarkerEnum.Mkr4 ||
+                    markerNumber == VnaEnum.MarkerEnum.Mkr5 ||
+                    markerNumber == VnaEnum.MarkerEnum.Mkr6
                     )
                 {
                     // The marker is made active and switched on before the search so the result is
@@ -629,10 +629,10 @@ namespace ZENDARO.VnaApp.SCPI
 
             return new CommandBasic { ActionHandler = new ActionHandler { ExecuteDelegate = () =>
             {
-                if (markerNumber == VnaEnum.MarkerEnum.Bound1 ||
-                    markerNumber == VnaEnum.MarkerEnum.Bound2 ||
-                    markerNumber == VnaEnum.MarkerEnum.Bound3 ||
-                    markerNumber == VnaEnum.MarkerEnum.Bound4
+                if (markerNumber == VnaEnum.MarkerEnum.Mkr3 ||
+                    markerNumber == VnaEnum.MarkerEnum.Mkr4 ||
+                    markerNumber == VnaEnum.MarkerEnum.Mkr5 ||
+                    markerNumber == VnaEnum.MarkerEnum.Mkr6
                     )
                 {
                     // Same order as the bounded peak search: activate, switch on, then search.

@@ -155,19 +155,19 @@ namespace ZENDARO.VnaApp.SCPI
                                         // turn the appropriate boundary on if needed
                                         switch((TrackingMode)temp)
                                         {
-                                            case TrackingMode.PeakTracking:
+                                            case TrackingMode.Peak:
                                                 activeMarker.SetMarkerToPeak();
                                                 break;
-                                            case TrackingMode.ValleyTracking:
+                                            case TrackingMode.Valley:
                                                 activeMarker.SetMarkerToValley();
                                                 break;
-                                            case TrackingMode.CompressionTracking:
+                                            case TrackingMode.PeakBetweenMarkers:
                                                 if (SetBoundaryMarker(activeMarker))
                                                     ViewActiveTrace.Markers.SetBoundedMarkerToPeak(activeMarker.MarkerNum);
                                                 else
                                                     status = cParser.eStatus.ExecutionError;
                                                 break;
-                                            case TrackingMode.ExpansionTracking:
+                                            case TrackingMode.ValleyBetweenMarkers:
                                                 if (SetBoundaryMarker(activeMarker))
                                                     ViewActiveTrace.Markers.SetBoundedMarkerToVally(activeMarker.MarkerNum);
                                                 else
@@ -213,7 +213,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             // Markers 7 and 8 are refused only while the active channel runs the limit line
             // application. Every other application allows all marker numbers.
-            bool markerAllowed = (mkrNumber <= 6 || SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplicationType != Core.MTEnum.ApplicationEnum.LimitLine);
+            bool markerAllowed = (mkrNumber <= 6 || SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplicationType != CoreGuiEnum.ApplicationEnum.LimitLine);
 
             return markerAllowed;
         }

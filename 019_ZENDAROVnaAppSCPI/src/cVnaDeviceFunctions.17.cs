@@ -223,22 +223,22 @@ namespace ZENDARO.VnaApp.SCPI
         {
             // CONTINUOUS is only a placeholder return for the error path; callers must check
             // status before using the result.
-            GuiEnum.SweepType sweepType = GuiEnum.SweepType.CONTINUOUS;
+            GuiEnum.SweepType sweepType = GuiEnum.SweepType.Continuous;
             // Both the long and the short forms are accepted, e.g. "sing" and "SINGLE" both map to
             // SINGLE after uppercasing.
             switch (data.DataString.ToUpper())
             {
                 case "CONTINUOUS":
                 case "CONT":
-                    sweepType = GuiEnum.SweepType.CONTINUOUS;
+                    sweepType = GuiEnum.SweepType.Continuous;
                     break;
                 case "SINGLE":
                 case "SING":
-                    sweepType = GuiEnum.SweepType.SINGLE;
+                    sweepType = GuiEnum.SweepType.Single;
                     break;
                 case "EXTERNAL":
                 case "EXT":
-                    sweepType = GuiEnum.SweepType.EXTERNAL;
+                    sweepType = GuiEnum.SweepType.ExternalTrigger;
                     break;
                 default:
                     status = cParser.eStatus.ExecutionError;
@@ -393,13 +393,13 @@ namespace ZENDARO.VnaApp.SCPI
                         // including one added later, is reported as NSL.
                         switch(ViewDist.WindowType)
                         {
-                            case GuiEnum.TDWindowType.RECT:
+                            case GuiEnum.TDWindowType.Rectangluar:
                                 strWindowType = "RECT";
                                 break;    
-                            case GuiEnum.TDWindowType.LOW_DEFINE:
+                            case GuiEnum.TDWindowType.LowSideLobe:
                                 strWindowType = "LSL";
                                 break;
-                            case GuiEnum.TDWindowType.MED_DEFINE:
+                            case GuiEnum.TDWindowType.MinSideLobe:
                                 strWindowType = "MSL";
                                 break;
                             default:

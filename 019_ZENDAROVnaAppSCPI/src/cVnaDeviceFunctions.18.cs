@@ -315,7 +315,7 @@ namespace ZENDARO.VnaApp.SCPI
                 {
                     // Average cable loss has meaning only for a distance-to-fault trace; any other
                     // trace type answers "--" in place of a number.
-                    if (ViewActiveTrace.TraceType == TraceTypeEnum.tDistanceToFault)
+                    if (ViewActiveTrace.TraceType == TraceTypeEnum.DTFReturnLoss)
                         return ViewActiveTrace.AverageCableLoss.MSKParse(scaleTerminator).ToString(CultureInfo.InvariantCulture).ToCharArray();
                     else
                         return "--".ToCharArray();
@@ -343,32 +343,32 @@ namespace ZENDARO.VnaApp.SCPI
                 case "RECTANGULAR":
                 case "RECT":
                     {
-                        tempWindow = TDWindowType.tRECT;
+                        tempWindow = TDWindowType.Rectangluar;
                     }
                     break;
                 case "MSLOBE":
                 case "MSL":
                     {
-                        tempWindow = TDWindowType.tMSL;
+                        tempWindow = TDWindowType.MinSideLobe;
                     }
                     break;
                 case "NSLOBE":
                 case "NSL":
                     {
-                        tempWindow = TDWindowType.tNSL;
+                        tempWindow = TDWindowType.Nominal;
                     }
                     break;
                 case "LSLOBE":
                 case "LSL":
                     {
-                        tempWindow = TDWindowType.tLSL;
+                        tempWindow = TDWindowType.LowSideLobe;
                     }
                     break;
                 // An unknown name sets ERROR and falls back to tNSL only so that a value is
                 // returned; callers should check status.
                 default:
                     {
-                        tempWindow = TDWindowType.tNSL;
+                        tempWindow = TDWindowType.Nominal;
                         status = cParser.eStatus.ExecutionError;
                     }
                     break;
@@ -472,25 +472,25 @@ namespace ZENDARO.VnaApp.SCPI
                 // Metre and its sub-units map to TerminatorType.None with a prefix, because None
                 // stands for metres here, as GetDistanceTerminator shows.
                 case "M":
-                    prefix = TerminatorPrefix.UnitPrefix;
+                    prefix = TerminatorPrefix.none;
                     tempTerminator = TerminatorType.None;
                     break;
                 case "MM":
-                    prefix = TerminatorPrefix.Milli;
+                    prefix = TerminatorPrefix.milli;
                     tempTerminator = TerminatorType.None;
                     break;
                 case "CM":
-                    prefix = TerminatorPrefix.Centi;
+                    prefix = TerminatorPrefix.centi;
                     tempTerminator = TerminatorType.None;
                     break;
                 case "FT":
-                    prefix = TerminatorPrefix.UnitPrefix;
+                    prefix = TerminatorPrefix.none;
                     tempTerminator = TerminatorType.FOOT;
                     break;
                 // No suffix takes the active distance unit, so the value is used without
                 // conversion.
                 case "":
-                    prefix = TerminatorPrefix.UnitPrefix;
+                    prefix = TerminatorPrefix.none;
                     tempTerminator = GetDistanceTerminator();
                     break;
                 // On an unknown suffix the prefix is left as the caller set it and only status
@@ -519,25 +519,25 @@ namespace ZENDARO.VnaApp.SCPI
             switch (terminator)
             {
                 case "MS":
-                    prefix = TerminatorPrefix.Milli;
+                    prefix = TerminatorPrefix.milli;
                     break;
                 case "S":
                 case "":
-                    prefix = TerminatorPrefix.UnitPrefix;
+                    prefix = TerminatorPrefix.none;
                     break;
                 case "US":
-                    prefix = TerminatorPrefix.Micro;
+                    prefix = TerminatorPrefix.micro;
                     break;
                 case "NS":
-                    prefix = TerminatorPrefix.Nano;
+                    prefix = TerminatorPrefix.nano;
                     break;
                 case "PS":
-                    prefix = TerminatorPrefix.Pico;
+                    prefix = TerminatorPrefix.pico;
                     break;
                 // An unknown suffix still sets a prefix, but ERROR in status is what callers must
                 // check.
                 default:
-                    prefix = TerminatorPrefix.Milli;
+                    prefix = TerminatorPrefix.milli;
                     status = cParser.eStatus.ExecutionError;
                     break;
             }
@@ -553,7 +553,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             double dataStr = Convert.ToDouble(data.DataString, CultureInfo.InvariantCulture.NumberFormat);
             string tmDataSuffix = data.DataSuffix.Trim().ToUpper();
-            TerminatorPrefix prefix = TerminatorPrefix.UnitPrefix;
+            TerminatorPrefix prefix = TerminatorPrefix.none;
             //check for terminator bot user string and map it to TerminatorType.
             TerminatorType settingTerminator = CheckForDistTerminator(tmDataSuffix, ref prefix, ref status);
             if (status != cParser.eStatus.None)
@@ -589,7 +589,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         TerminatorType GetDistanceTerminator()
         {
-            if (ViewDist.DistanceUnit == DistanceUnit.FEET)
+            if (ViewDist.DistanceUnit == DistanceUnit.Ft)
                 return TerminatorType.FOOT;
             else
                 return TerminatorType.None;
@@ -600,7 +600,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         TerminatorType GetLossTerminator()
         {
-            if (ViewDist.DistanceUnit == DistanceUnit.FEET)
+            if (ViewDist.DistanceUnit == DistanceUnit.Ft)
                 return TerminatorType.DB_PER_FOOT;
             else
                 return TerminatorType.DB_PER_METER;

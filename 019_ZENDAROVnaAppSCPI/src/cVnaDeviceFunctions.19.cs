@@ -300,25 +300,25 @@ namespace ZENDARO.VnaApp.SCPI
             switch (suffix)
             {
                 case "GHZ":
-                    prefix = Terminator.TerminatorPrefix.GHz;
+                    prefix = Terminator.TerminatorPrefix.Giga;
                     break;
                 case "MHZ":
-                    prefix = Terminator.TerminatorPrefix.MHz;
+                    prefix = Terminator.TerminatorPrefix.Mega;
                     break;
                 case "KHZ":
-                    prefix = Terminator.TerminatorPrefix.KHz;
+                    prefix = Terminator.TerminatorPrefix.kilo;
                     break;
                 case "HZ":
                 // A number sent with no suffix is taken as Hz, so 1500000 and 1.5MHZ select the
                 // same frequency.
                 case "":
-                    prefix = Terminator.TerminatorPrefix.Hz;
+                    prefix = Terminator.TerminatorPrefix.none;
                     break;
                 // An unknown suffix flags an execution error but still returns a Hz unit; callers
                 // must check status before using the result, as the frequency setters do.
                 default:
                     status = cParser.eStatus.ExecutionError;
-                    prefix = Terminator.TerminatorPrefix.Hz;
+                    prefix = Terminator.TerminatorPrefix.none;
                     break;
             }
 
@@ -370,7 +370,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
           ExecuteDelegate = () =>
           {
-            ViewActiveTrace.TraceType = TraceTypeEnum.RL_DTF;
+            ViewActiveTrace.TraceType = TraceTypeEnum.DTFReturnLoss;
           }
         }
       };
@@ -393,7 +393,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
           ExecuteDelegate = () =>
           {
-            ViewActiveTrace.TraceType = TraceTypeEnum.RL_FREQ;
+            ViewActiveTrace.TraceType = TraceTypeEnum.ReturnLoss;
           }
         }
       };
@@ -416,7 +416,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
           ExecuteDelegate = () =>
           {
-            ViewActiveTrace.TraceType = TraceTypeEnum.SWR_DTF;
+            ViewActiveTrace.TraceType = TraceTypeEnum.DTFSwr;
           }
         }
       };
@@ -439,7 +439,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
           ExecuteDelegate = () =>
           {
-            ViewActiveTrace.TraceType = TraceTypeEnum.SWR_FREQ;
+            ViewActiveTrace.TraceType = TraceTypeEnum.SWR;
           }
         }
       };
@@ -462,7 +462,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
           ExecuteDelegate = () =>
           {
-            ViewActiveTrace.TraceType = TraceTypeEnum.CABLE_LOSS;
+            ViewActiveTrace.TraceType = TraceTypeEnum.CableLoss;
           }
         }
       };
@@ -555,7 +555,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
           ExecuteDelegate = () =>
           {
-            ViewActiveTrace.TraceType = TraceTypeEnum.A_WAVE;
+            ViewActiveTrace.TraceType = TraceTypeEnum.LogMagA1;
           }
         },
       };
@@ -578,7 +578,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
           ExecuteDelegate = () =>
           {
-            ViewActiveTrace.TraceType = TraceTypeEnum.B_WAVE;
+            ViewActiveTrace.TraceType = TraceTypeEnum.LogMagB1;
           }
         },
       };

@@ -21,7 +21,7 @@ namespace ZENDARO.VnaApp.SCPI
             // set up. Both the query and the set path use it.
             var scaleTerminator = VnaView.LiveTraces.ActiveTrace.GraphObject.YAxisUnit;
             var isClassic = false;
-            if (VnaView.ApplicationType == CoreGuiEnum.ApplicationEnum.ClassicMode)
+            if (VnaView.ApplicationType == CoreGuiEnum.ApplicationEnum.TRClassic)
             {
                 isClassic = true;
             }
@@ -45,7 +45,7 @@ namespace ZENDARO.VnaApp.SCPI
                             var limitType = isClassic ? scaleType.ToClassicModeActiveLimitType() : ViewActiveTrace.LimitLineController.ActiveLimit;
                             // Any limit type other than Uppper reads the lower offset, so the
                             // lower offset is the default branch.
-                            if (limitType == VnaEnum.LimitTestType.Uppper)
+                            if (limitType == VnaEnum.LimitTestType.Upper)
                             {
                                 double upperLimit = ((ILimitLineAdvanced) ViewActiveTrace.LimitLineController).UpperLimitOffset.MSKParse(scaleTerminator);
                                 return upperLimit.ToString(CultureInfo.InvariantCulture).ToCharArray();
@@ -86,7 +86,7 @@ namespace ZENDARO.VnaApp.SCPI
                                             {
                                                 ViewActiveTrace.LimitLineController.ActiveLimit = limitType;
                                             }
-                                            if (limitType == VnaEnum.LimitTestType.Uppper)
+                                            if (limitType == VnaEnum.LimitTestType.Upper)
                                             {
                                                 ((ILimitLineAdvanced) ViewActiveTrace.LimitLineController).UpperLimitOffset = d.DataString.ToViewString(terminator);
                                             }
@@ -290,7 +290,7 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         switch (ViewActiveTrace.LimitLineController.LimitLineMode)
                         {
-                            case VnaEnum.LimitLineMode.Segment:
+                            case VnaEnum.LimitLineMode.Segmented:
                                 stringMode = "SEGM";
                                 break;
                             case VnaEnum.LimitLineMode.Single:
@@ -342,7 +342,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             // Upper and lower totals share one implementation and differ only in the limit line
             // they count.
-            return CALCulateLIMitSEGMentTOTal(messageUnit, VnaEnum.LimitTestType.Uppper);
+            return CALCulateLIMitSEGMentTOTal(messageUnit, VnaEnum.LimitTestType.Upper);
         }
 
         private cParser.eStatus CALCulateLIMitSEGMentTOTal(cProgramMessageUnit messageUnit, VnaEnum.LimitTestType type)
@@ -360,7 +360,7 @@ namespace ZENDARO.VnaApp.SCPI
             // The limit line is chosen once here. The count is read from its Segments list when
             // the query runs, so segments added before that point are counted. An empty line
             // answers "0".
-            var limitLine = type == VnaEnum.LimitTestType.Uppper ? trace.LimitLineController.LimitLines.Upper : trace.LimitLineController.LimitLines.Lower;
+            var limitLine = type == VnaEnum.LimitTestType.Upper ? trace.LimitLineController.LimitLines.Upper : trace.LimitLineController.LimitLines.Lower;
             var command1 = new QueryCommand()
             {
                 QueryDelegate = () => limitLine.Segments.Count.ToString(CultureInfo.InvariantCulture).ToCharArray()
@@ -408,7 +408,7 @@ namespace ZENDARO.VnaApp.SCPI
             var limitController = trace.LimitLineController;
             // The dictionary returned here is indexed by trace number. It gives the active segment
             // for that trace on the chosen limit line.
-            var segmentIndxDict = type == VnaEnum.LimitTestType.Uppper ? GetUpperActiveSegmentIndexDict(traceNum) : GetLowerActiveSegmentIndexDict(traceNum);
+            var segmentIndxDict = type == VnaEnum.LimitTestType.Upper ? GetUpperActiveSegmentIndexDict(traceNum) : GetLowerActiveSegmentIndexDict(traceNum);
             // CheckActiveSegmentNumber turns the stored active segment into the index used below,
             // or sets an error status. Every error is reported as InvalidSuffix.
             var limitIndex = CheckActiveSegmentNumber(traceNum, segmentIndxDict[traceNum], type, ref status);
@@ -482,7 +482,7 @@ namespace ZENDARO.VnaApp.SCPI
             }
             var trace = GetTrace(traceNum);
             var limitController = trace.LimitLineController;
-            var segmentIndxDict = type == VnaEnum.LimitTestType.Uppper ? GetUpperActiveSegmentIndexDict(traceNum) : GetLowerActiveSegmentIndexDict(traceNum);
+            var segmentIndxDict = type == VnaEnum.LimitTestType.Upper ? GetUpperActiveSegmentIndexDict(traceNum) : GetLowerActiveSegmentIndexDict(traceNum);
             // The active segment for this trace and limit type is resolved once, before the
             // command runs. Both the query and the set act on that index.
             var limitIndex = CheckActiveSegmentNumber(traceNum, segmentIndxDict[traceNum], type, ref status);

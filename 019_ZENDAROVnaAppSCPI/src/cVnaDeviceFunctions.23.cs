@@ -272,7 +272,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus status = cParser.eStatus.None;
             //':CALCulate:TRANsform:TIME:STARt?'
-            if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain))
+            if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2))
             {
                 // Without the time-domain option, the command returns Error before any handler is
                 // built. Neither the query nor the set is attempted.
@@ -326,7 +326,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus status = cParser.eStatus.None;
             //':CALCulate:TRANsform:TIME:STOP?'
-            if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain))
+            if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2))
             {
                 // This is the same option gate as for STARt, so a stop time can never be queried
                 // or set without the time-domain option.
@@ -375,7 +375,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus status = cParser.eStatus.None;
             //':CALCulate:TRANsform:TIME:TYPE'
-            if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain))
+            if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2))
             {
                 // This command is query-only. Any processing type other than Lowpass is reported
                 // as BPAS.
@@ -398,7 +398,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             cParser.eStatus status = cParser.eStatus.None;
             //	':CALCulate#: TRANsform:TIME:BPASs:STIMulus?'
-            if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain))
+            if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2))
             {
                 return cParser.eStatus.ExecutionError;
             }

@@ -22,7 +22,7 @@ namespace ZENDARO.VnaApp.SCPI
 			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.None;
 			// Every time-domain command is rejected with a command error, before any parsing, when
 			// the time-domain option is not installed; queries and sets are gated alike.
-			if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain))
+			if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2))
 			{
 				return CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 			}
@@ -76,7 +76,7 @@ namespace ZENDARO.VnaApp.SCPI
 		public CommonApp.SCPI.Parser.cParser.eStatus CALCulateTRANsformTIMETYPEAUTO(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
 		{
 			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.None;
-			if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain))
+			if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2))
 			{
 				return CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 			}
@@ -132,7 +132,7 @@ namespace ZENDARO.VnaApp.SCPI
 		public CommonApp.SCPI.Parser.cParser.eStatus CALCulateTRANsformTIMEDATA(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
 		{
 			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.None;
-			return (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain)) ? CommonApp.SCPI.Parser.cParser.eStatus.CommandError : new CommonApp.SCPI.Commands.QueryCommand
+			return (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2)) ? CommonApp.SCPI.Parser.cParser.eStatus.CommandError : new CommonApp.SCPI.Commands.QueryCommand
 			{
 				QueryDelegate = delegate
 				{
@@ -164,13 +164,13 @@ namespace ZENDARO.VnaApp.SCPI
 		{
 			// The window setting is shared with the distance transform, so this command only adds
 			// the option gate and forwards to the distance handler.
-			return (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain)) ? CommonApp.SCPI.Parser.cParser.eStatus.CommandError : CALCulateTRANsformDISTanceWINDow(messageUnit);
+			return (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2)) ? CommonApp.SCPI.Parser.cParser.eStatus.CommandError : CALCulateTRANsformDISTanceWINDow(messageUnit);
 		}
 
 		[CommonApp.SCPI.Parser.cCommandString(":CALCulate:TRANsform:TIME:TMAX", "Vna")]
 		public CommonApp.SCPI.Parser.cParser.eStatus CALCulateTRANsformTIMETMAX(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
 		{
-			return (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain)) ? CommonApp.SCPI.Parser.cParser.eStatus.CommandError : new CommonApp.SCPI.Commands.QueryCommand
+			return (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2)) ? CommonApp.SCPI.Parser.cParser.eStatus.CommandError : new CommonApp.SCPI.Commands.QueryCommand
 			{
 				QueryDelegate = delegate
 				{
@@ -185,7 +185,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[CommonApp.SCPI.Parser.cCommandString(":CALCulate:TRANsform:TIME:RESolution", "Vna")]
 		public CommonApp.SCPI.Parser.cParser.eStatus CALCulateTRANsformTIMERESolution(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
 		{
-			return (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain)) ? CommonApp.SCPI.Parser.cParser.eStatus.CommandError : new CommonApp.SCPI.Commands.QueryCommand
+			return (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2)) ? CommonApp.SCPI.Parser.cParser.eStatus.CommandError : new CommonApp.SCPI.Commands.QueryCommand
 			{
 				QueryDelegate = delegate
 				{
@@ -253,9 +253,9 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						switch (VVMView.Measurement.MeasurementFormat)
 						{
-						case MeasurementFormat.LMPhase:
+						case MeasurementFormat.LogMagAndPhase:
 							return "LMP".ToCharArray();
-						case MeasurementFormat.LNMPhase:
+						case MeasurementFormat.LinMagAndPhase:
 							return "LNMP".ToCharArray();
 						case MeasurementFormat.VSWR:
 							return "VSWR".ToCharArray();
@@ -283,17 +283,17 @@ namespace ZENDARO.VnaApp.SCPI
 										// The preset value is only a placeholder; an unknown
 										// mnemonic sets CommandError and the format is not
 										// written.
-										MeasurementFormat measurementFormat = MeasurementFormat.LMPhase;
+										MeasurementFormat measurementFormat = MeasurementFormat.LogMagAndPhase;
 										// Matching is case-insensitive; IMP and IMPEDANCE both
 										// select impedance, while the query always returns the
 										// short form.
 										switch (d.DataString.ToUpper())
 										{
 										case "LMP":
-											measurementFormat = MeasurementFormat.LMPhase;
+											measurementFormat = MeasurementFormat.LogMagAndPhase;
 											break;
 										case "LNMP":
-											measurementFormat = MeasurementFormat.LNMPhase;
+											measurementFormat = MeasurementFormat.LinMagAndPhase;
 											break;
 										case "VSWR":
 											measurementFormat = MeasurementFormat.VSWR;
@@ -335,9 +335,9 @@ namespace ZENDARO.VnaApp.SCPI
 							return "REFL".ToCharArray();
 						case VVMMeasurementType.Transmission:
 							return "TRAN".ToCharArray();
-						case VVMMeasurementType.Match:
+						case VVMMeasurementType.AOverB:
 							return "A/B".ToCharArray();
-						case VVMMeasurementType.RMatch:
+						case VVMMeasurementType.BOverA:
 							return "B/A".ToCharArray();
 						default:
 							// Types outside the four mapped ones are reported as the
@@ -373,10 +373,10 @@ namespace ZENDARO.VnaApp.SCPI
 											measurementType = VVMMeasurementType.Transmission;
 											break;
 										case "A/B":
-											measurementType = VVMMeasurementType.Match;
+											measurementType = VVMMeasurementType.AOverB;
 											break;
 										case "B/A":
-											measurementType = VVMMeasurementType.RMatch;
+											measurementType = VVMMeasurementType.BOverA;
 											break;
 										default:
 											status = CommonApp.SCPI.Parser.cParser.eStatus.CommandError;

@@ -78,7 +78,7 @@ namespace ZENDARO.VnaApp.SCPI
 
             switch (dataType)
             {
-                case VVMDataType.RawData:
+                case VVMDataType.Raw:
                 default:
                     data = measData.Raw;
                     break;
@@ -109,7 +109,7 @@ namespace ZENDARO.VnaApp.SCPI
 
             switch (dataType)
             {
-                case VVMDataType.RawData:
+                case VVMDataType.Raw:
                 default:
                     data = measData.Raw;
                     break;

@@ -188,7 +188,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </remarks>
         private char[] QueryCalStepAndPort()
         {
-            return (_calStep == VnaEnum.CalMeasurementType.FINISH || _portNum == PortNumberEnum.Unknown) ? "NONE, 0".ToCharArray() : (CommandHelper.ToQueryForm(_calStep) + ", " + CommandHelper.ToQueryForm(_portNum)).ToCharArray();
+            return (_calStep == VnaEnum.CalMeasurementType.CalTypeNotSet || _portNum == PortNumberEnum.None) ? "NONE, 0".ToCharArray() : (CommandHelper.ToQueryForm(_calStep) + ", " + CommandHelper.ToQueryForm(_portNum)).ToCharArray();
         }
 
         /// <summary>
@@ -230,7 +230,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             InitForRFCal(true);
             _calStatusFlag = CommandHelper.CalStatusFlag.InProcess;
-            RFCal.CalMode = GuiEnum.CalMode.CalImmediate;
+            RFCal.CalMode = GuiEnum.CalMode.Automatic;
             RFCal.BeginInstaCal();
         }
         /// <summary>
@@ -366,7 +366,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </remarks>
         private char[] QueryThruOffset()
         {
-            return TmUtilities.MSKParse(RFCal.ThruOffset, Terminator.TerminatorType.P).ToString().ToCharArray();
+            return TmUtilities.MSKParse(RFCal.ThruOffset, Terminator.TerminatorType.HighResolutionTimeUnit).ToString().ToCharArray();
         }
 
         /// <summary>
@@ -381,7 +381,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </remarks>
         private char[] QueryLineDelay()
         {
-            return TmUtilities.MSKParse(RFCal.LineDelay, Terminator.TerminatorType.NS).ToString().ToCharArray();
+            return TmUtilities.MSKParse(RFCal.LineDelay, Terminator.TerminatorType.TimeUnit).ToString().ToCharArray();
         }
 
 
@@ -396,7 +396,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </remarks>        
         private char[] QueryDataFormat()
         {
-            if (_dataFormat == DataFormatEnum.Ascii)
+            if (_dataFormat == DataFormatEnum.ASC)
                 return _dataFormat.ToString().ToCharArray();
             return (_dataFormat + "," + _formatBitValue).ToCharArray();
         }
@@ -797,13 +797,13 @@ namespace ZENDARO.VnaApp.SCPI
 
             switch (ViewDist.WindowType)
             {
-                case GuiEnum.TDWindowType.Rect:
+                case GuiEnum.TDWindowType.Rectangluar:
                     winType = "RECT";
                     break;
-                case GuiEnum.TDWindowType.LowSidelobe:
+                case GuiEnum.TDWindowType.LowSideLobe:
                     winType = "LSL";
                     break;
-                case GuiEnum.TDWindowType.MaxSidelobe:
+                case GuiEnum.TDWindowType.MinSideLobe:
                     winType = "MSL";
                     break;
                 default:

@@ -79,11 +79,11 @@ namespace ZENDARO.VnaApp.SCPI
         {
             switch (VVMView.Measurement.MeasurementFormat)
             {
-                case VnaGuiEnum.MeasurementFormat.Phase:
+                case VnaGuiEnum.MeasurementFormat.LogMagAndPhase:
                     return "LMP".ToCharArray();
-                case VnaGuiEnum.MeasurementFormat.Imaginary:
+                case VnaGuiEnum.MeasurementFormat.LinMagAndPhase:
                     return "LNMP".ToCharArray();
-                case VnaGuiEnum.MeasurementFormat.Vswr:
+                case VnaGuiEnum.MeasurementFormat.VSWR:
                     return "VSWR".ToCharArray();
                 case VnaGuiEnum.MeasurementFormat.Impedance:
                     return "IMP".ToCharArray();
@@ -100,9 +100,9 @@ namespace ZENDARO.VnaApp.SCPI
                     return "REFL".ToCharArray();
                 case VnaGuiEnum.VVMMeasurementType.Transmission:
                     return "TRAN".ToCharArray();
-                case VnaGuiEnum.VVMMeasurementType.AB:
+                case VnaGuiEnum.VVMMeasurementType.AOverB:
                     return "A/B".ToCharArray();
-                case VnaGuiEnum.VVMMeasurementType.BA:
+                case VnaGuiEnum.VVMMeasurementType.BOverA:
                     return "B/A".ToCharArray();
                 default:
                     return cParser.eStatus.ExecutionError.ToString().ToCharArray();
@@ -253,7 +253,7 @@ namespace ZENDARO.VnaApp.SCPI
                     return;
                 }
 
-                this.Device.ViewActiveTrace.LimitLineController.ActiveLimit = num == 0 ? VnaEnum.LimitTestType.UpperLimit : VnaEnum.LimitTestType.LowerLimit;
+                this.Device.ViewActiveTrace.LimitLineController.ActiveLimit = num == 0 ? VnaEnum.LimitTestType.UpperLimit : VnaEnum.LimitTestType.Lower;
             }
         }
 
@@ -575,11 +575,11 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 switch (this.Device.ViewActiveTrace.LimitLineController.LimitLineMode)
                 {
-                    case VnaEnum.LimitLineMode.Segment:
+                    case VnaEnum.LimitLineMode.Segmented:
                         this.stringMode = "SEGM";
                         break;
 
-                    case VnaEnum.LimitLineMode.PerTraceSingle:
+                    case VnaEnum.LimitLineMode.Single:
                         this.stringMode = "SING";
                         break;
                 }

@@ -78,7 +78,7 @@ namespace ZENDARO.VnaApp.SCPI
                 {
                     return;
                 }
-                limitController.DeleteLimitSegment(limitIndex, VnaEnum.LimitTestType.High);
+                limitController.DeleteLimitSegment(limitIndex, VnaEnum.LimitTestType.Upper);
             }
         }
 
@@ -95,7 +95,7 @@ namespace ZENDARO.VnaApp.SCPI
                 {
                     return;
                 }
-                limitController.DeleteLimitSegment(limitIndex, VnaEnum.LimitTestType.Low);
+                limitController.DeleteLimitSegment(limitIndex, VnaEnum.LimitTestType.Lower);
             }
         }
         #endregion // "Limit Line Functions (7.1.7.1)"
@@ -399,11 +399,11 @@ namespace ZENDARO.VnaApp.SCPI
                 Device.RFCal.IsThruUpdate = true;
 
                 var portNum = ZENDARO.Core.MTEnum.PortNumberEnum.None;
-                if (Device.RFCal.MeasurementsCompletedTable.ContainsKey(VnaEnum.CalMeasurementType.ThruNormalization))
+                if (Device.RFCal.MeasurementsCompletedTable.ContainsKey(VnaEnum.CalMeasurementType.ThruUpdate))
                 {
                     // Only the first port key of the thru-normalization entry is used. If that
                     // entry held several ports, the rest would be ignored here.
-                    portNum = Device.RFCal.MeasurementsCompletedTable[VnaEnum.CalMeasurementType.ThruNormalization].Measurement.Keys.First();
+                    portNum = Device.RFCal.MeasurementsCompletedTable[VnaEnum.CalMeasurementType.ThruUpdate].Measurement.Keys.First();
                 }
                 else
                 {
@@ -421,7 +421,7 @@ namespace ZENDARO.VnaApp.SCPI
                     // matching the order used in RunCalStep.
                     Device.InitForRFCal(false);
                     Device._calStatusFlag = CommandHelper.CalStatusFlag.InProcess;
-                    Device.RFCal.Measure(portNum, VnaEnum.CalMeasurementType.ThruNormalization);
+                    Device.RFCal.Measure(portNum, VnaEnum.CalMeasurementType.ThruUpdate);
                 }
             }
         }
@@ -438,7 +438,7 @@ namespace ZENDARO.VnaApp.SCPI
                     return cParser.eStatus.ExecutionError.ToString().ToCharArray();
                 }
 
-                var key = VnaEnum.CalMeasurementType.ThruNormalization;
+                var key = VnaEnum.CalMeasurementType.ThruUpdate;
                 if (Device.RFCal.MeasurementsCompletedTable != null && Device.RFCal.MeasurementsCompletedTable.ContainsKey(key))
                 {
                     // Reports IsDone for the first port key only, as 1 or 0. A missing table or
@@ -569,7 +569,7 @@ namespace ZENDARO.VnaApp.SCPI
                 {
                     if (isAllParamProcessed)
                     {
-                        if (calStep != VnaEnum.CalMeasurementType.None)
+                        if (calStep != VnaEnum.CalMeasurementType.CalTypeNotSet)
                         {
                             // If the table is null, the step check is skipped and calStepCompleted
                             // keeps its previous value, while status stays Success.

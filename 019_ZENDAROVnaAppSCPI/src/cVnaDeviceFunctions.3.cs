@@ -218,7 +218,7 @@ namespace ZENDARO.VnaApp.SCPI
         private bool IsCircularGraphType(ITrace trace)
         {
             bool returnValue = false;
-            if (trace.GraphType == VnaEnum.GraphTypeEnum.Polar || trace.GraphType == VnaEnum.GraphTypeEnum.Smith)
+            if (trace.GraphType == VnaEnum.GraphTypeEnum.Polar || trace.GraphType == VnaEnum.GraphTypeEnum.SmithChartImpedance)
             {
                 returnValue = true;
             }

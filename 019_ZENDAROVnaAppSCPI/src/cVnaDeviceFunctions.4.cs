@@ -32,8 +32,8 @@ namespace ZENDARO.VnaApp.SCPI {
             ILimitLineController limitLineController = trace.LimitLineController;
             // The limit line is read here, once per command. The set handler checks the new number
             // against this line's current segment count.
-            IViewLimitLine limitLine = (type == VnaEnum.LimitTestType.UPPER) ? limitLineController.LimitLines.Upper : limitLineController.LimitLines.Lower;
-            var dict = type == VnaEnum.LimitTestType.UPPER
+            IViewLimitLine limitLine = (type == VnaEnum.LimitTestType.Upper) ? limitLineController.LimitLines.Upper : limitLineController.LimitLines.Lower;
+            var dict = type == VnaEnum.LimitTestType.Upper
                         ? GetUpperActiveSegmentIndexDict(traceNum)
                         : GetLowerActiveSegmentIndexDict(traceNum);
 
@@ -71,7 +71,7 @@ namespace ZENDARO.VnaApp.SCPI {
         /// <returns></returns>
         [cCommandString(":CALCulate#:LIMit:UPPer:SEGMent:ACTive", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitUPPerSEGMentACTive(cProgramMessageUnit messageUnit) {
-            return CALCulateLIMitSEGMentACTive(messageUnit, VnaEnum.LimitTestType.UPPER);
+            return CALCulateLIMitSEGMentACTive(messageUnit, VnaEnum.LimitTestType.Upper);
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace ZENDARO.VnaApp.SCPI {
         /// <returns></returns>
         [cCommandString(":CALCulate#:LIMit:UPPer:SEGMent:EDIT", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitUPPerSEGMentEDIT(cProgramMessageUnit messageUnit) {
-            return CALCulateLIMitSEGMentEDIT(messageUnit, VnaEnum.LimitTestType.UPPER);
+            return CALCulateLIMitSEGMentEDIT(messageUnit, VnaEnum.LimitTestType.Upper);
         }
 
         /// <summary>
@@ -107,7 +107,7 @@ namespace ZENDARO.VnaApp.SCPI {
             var dict = GetUpperActiveSegmentIndexDict(traceNum);
             // The stored 1-based active number is validated against the current upper segment
             // count and turned into a 0-based index. For example, active 2 becomes index 1.
-            int limitIndex = CheckActiveSegmentNumber(traceNum, dict[traceNum], VnaEnum.LimitTestType.UPPER, ref status);
+            int limitIndex = CheckActiveSegmentNumber(traceNum, dict[traceNum], VnaEnum.LimitTestType.Upper, ref status);
             // An active number outside 1 to the segment count stops the command before anything is
             // deleted.
             if (status != cParser.eStatus.None) return cParser.eStatus.ExecutionError;
@@ -121,7 +121,7 @@ namespace ZENDARO.VnaApp.SCPI {
                                     int limSegNum = limitController.LimitLines.Upper.Segments.Count;
                                     //if atleast 1 limit segment is there only allow deletion
                                     if (limSegNum == 0) return;
-                                    limitController.DeleteLimitSegment(limitIndex, VnaEnum.LimitTestType.UPPER);
+                                    limitController.DeleteLimitSegment(limitIndex, VnaEnum.LimitTestType.Upper);
                     }
                 }
             };
@@ -133,7 +133,7 @@ namespace ZENDARO.VnaApp.SCPI {
         /// </summary>
         [cCommandString(":CALCulate#:LIMit:LOWer:SEGMent:ADD", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitLOWerSEGMentADD(cProgramMessageUnit messageUnit) {
-            return CALCulateLIMitSEGMentADD(messageUnit, VnaEnum.LimitTestType.LOWER);
+            return CALCulateLIMitSEGMentADD(messageUnit, VnaEnum.LimitTestType.Lower);
         }
 
         /// <summary>
@@ -143,7 +143,7 @@ namespace ZENDARO.VnaApp.SCPI {
         /// <returns></returns>
         [cCommandString(":CALCulate#:LIMit:LOWer:SEGMent:ACTive", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitLOWerSEGMentACTive(cProgramMessageUnit messageUnit) {
-            return CALCulateLIMitSEGMentACTive(messageUnit, VnaEnum.LimitTestType.LOWER);
+            return CALCulateLIMitSEGMentACTive(messageUnit, VnaEnum.LimitTestType.Lower);
         }
 
         /// <summary>
@@ -158,7 +158,7 @@ namespace ZENDARO.VnaApp.SCPI {
         /// <returns></returns>
         [cCommandString(":CALCulate#:LIMit:LOWer:SEGMent:EDIT", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitLOWerSEGMentEDIT(cProgramMessageUnit messageUnit) {
-            return CALCulateLIMitSEGMentEDIT(messageUnit, VnaEnum.LimitTestType.LOWER);
+            return CALCulateLIMitSEGMentEDIT(messageUnit, VnaEnum.LimitTestType.Lower);
         }
 
         /// <summary>
@@ -181,7 +181,7 @@ namespace ZENDARO.VnaApp.SCPI {
             var dict = GetLowerActiveSegmentIndexDict(traceNum);
             // Same check as for the upper line, but against the lower segment count. Active 1
             // becomes index 0.
-            int limitIndex = CheckActiveSegmentNumber(traceNum, dict[traceNum], VnaEnum.LimitTestType.LOWER, ref status);
+            int limitIndex = CheckActiveSegmentNumber(traceNum, dict[traceNum], VnaEnum.LimitTestType.Lower, ref status);
             if (status != cParser.eStatus.None) return cParser.eStatus.ExecutionError;
 
             CommandBasic cmd = new CommandBasic {
@@ -192,7 +192,7 @@ namespace ZENDARO.VnaApp.SCPI {
                                     int limSegNum = limitController.LimitLines.Lower.Segments.Count;
                                     //if atleast 1 limit segment is there only allow deletion
                                     if (limSegNum == 0) return;
-                                    limitController.DeleteLimitSegment(limitIndex, VnaEnum.LimitTestType.LOWER);
+                                    limitController.DeleteLimitSegment(limitIndex, VnaEnum.LimitTestType.Lower);
                     }
                 }
             };
@@ -207,7 +207,7 @@ namespace ZENDARO.VnaApp.SCPI {
         /// </summary>
         int CheckActiveSegmentNumber(int traceNum, int activeLimitIndex, VnaEnum.LimitTestType limitType, ref cParser.eStatus status) {
             ITrace trace = GetTrace(traceNum);
-            int limitSegments = (limitType == VnaEnum.LimitTestType.UPPER) ? trace.LimitLineController.LimitLines.Upper.Segments.Count : trace.LimitLineController.LimitLines.Lower.Segments.Count;
+            int limitSegments = (limitType == VnaEnum.LimitTestType.Upper) ? trace.LimitLineController.LimitLines.Upper.Segments.Count : trace.LimitLineController.LimitLines.Lower.Segments.Count;
             // An empty line has count 0, so every number fails one of these two checks.
             if (activeLimitIndex > limitSegments) status = cParser.eStatus.ExecutionError;
             if (activeLimitIndex <= 0) status = cParser.eStatus.ExecutionError;
@@ -223,13 +223,13 @@ namespace ZENDARO.VnaApp.SCPI {
             switch (data.DataString.ToUpper()) {
                 case "SEGM":
                 case "SEGMENTED":
-                    return VnaEnum.LimitLineMode.SEGMENTED;
+                    return VnaEnum.LimitLineMode.Segmented;
                 case "SING":
                 case "SINGLE":
-                    return VnaEnum.LimitLineMode.SINGLE;
+                    return VnaEnum.LimitLineMode.Single;
                 default:
                     status = cParser.eStatus.ExecutionError;
-                    return VnaEnum.LimitLineMode.SEGMENTED;
+                    return VnaEnum.LimitLineMode.Segmented;
             }
         }
 
@@ -251,7 +251,7 @@ namespace ZENDARO.VnaApp.SCPI {
         [cCommandString("[:SENSe]:APPLication:TST", "CAA|Vna")]
         public cParser.eStatus SENSeAPPLicationTST(cProgramMessageUnit messageUnit) {
             cParser.eStatus status = cParser.eStatus.None;
-            SSEnum.SelfTestType selftestType = SSEnum.SelfTestType.NORMAL;
+            SSEnum.SelfTestType selftestType = SSEnum.SelfTestType.Normal;
             // The query reply is always the text held in selfTestResult. That text is only written
             // by SelfTest_SelfTestResultEvent, so it reflects the last test that raised the event.
             QueryCommandWithOptionalParam cmd = new QueryCommandWithOptionalParam {
@@ -359,16 +359,16 @@ namespace ZENDARO.VnaApp.SCPI {
             switch (dataStr.ToUpper()) {
                 case "NORMAL":
                 case "NORM":
-                    return SSEnum.SelfTestType.NORMAL;
+                    return SSEnum.SelfTestType.Normal;
                 case "PWRON":
                 case "PWR":
-                    return SSEnum.SelfTestType.PWRON;
+                    return SSEnum.SelfTestType.PowerOn;
                 case "EXTENDED":
                 case "EXT":
-                    return SSEnum.SelfTestType.EXTENDED;
+                    return SSEnum.SelfTestType.Extended;
                 default:
                     status = cParser.eStatus.ExecutionError;
-                    return SSEnum.SelfTestType.NORMAL;
+                    return SSEnum.SelfTestType.Normal;
             }
         }
 
@@ -402,7 +402,7 @@ namespace ZENDARO.VnaApp.SCPI {
                             SelfTest.SelfTestResultEvent += SelfTest_SelfTestResultEvent;
                             // This always runs the EXTENDED test, whatever was last chosen for
                             // APPLication:TST.
-                            TimedWaitTillOperationCompletes (() => { SelfTest.StartSelfTest(SSEnum.SelfTestType.EXTENDED); }, 120);
+                            TimedWaitTillOperationCompletes (() => { SelfTest.StartSelfTest(SSEnum.SelfTestType.Extended); }, 120);
                             // The reply is the decimal result code, not the formatted text. The
                             // formatted text is stored in selfTestResult for TST:RESult.
                             return _errorDetected.ToString().ToCharArray();

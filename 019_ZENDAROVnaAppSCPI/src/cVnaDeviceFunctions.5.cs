@@ -52,7 +52,7 @@ namespace ZENDARO.VnaApp.SCPI
                     // The query reads trace 1 only, so if traces hold different values only trace
                     // 1's value is reported.
                     string currentValue = GetTrace(1).SmoothingPercentage;
-                    return Common.Utilities.TmUtilities.MSKParse(currentValue, Common.Terminator.TerminatorType.NUMERICORSTRING).ToString().ToCharArray();
+                    return Common.Utilities.TmUtilities.MSKParse(currentValue, Common.Terminator.TerminatorType.None).ToString().ToCharArray();
                 } },
             }).Run(messageUnit, ref status);
         }
@@ -91,7 +91,7 @@ namespace ZENDARO.VnaApp.SCPI
                     if (status == cParser.eStatus.None)
                     {
                         string currentValue = GetTrace(traceNum).SmoothingPercentage;
-                        return Common.Utilities.TmUtilities.MSKParse(currentValue, Common.Terminator.TerminatorType.NUMERICORSTRING).ToString().ToCharArray();
+                        return Common.Utilities.TmUtilities.MSKParse(currentValue, Common.Terminator.TerminatorType.None).ToString().ToCharArray();
                     }
                     else return status.ToString().ToCharArray();
                 } },
@@ -111,7 +111,7 @@ namespace ZENDARO.VnaApp.SCPI
             string suffix = data.DataSuffix.ToUpper();
             // The returned terminator is always the NUMERICORSTRING string, whatever the suffix.
             // Callers must read status to tell success from error.
-            string terminator = Common.Terminator.TerminatorTypeString[(int)Common.Terminator.TerminatorType.NUMERICORSTRING];         
+            string terminator = Common.Terminator.TerminatorTypeString[(int)Common.Terminator.TerminatorType.None];         
 
             switch (suffix)
             {
@@ -174,16 +174,16 @@ namespace ZENDARO.VnaApp.SCPI
             // Graph groups not listed here fall through and return an empty string.
             switch (graphTypeG)
             {
-                case VnaEnum.GraphTypeGroup.Amplitude:
-                case VnaEnum.GraphTypeGroup.PPhase:
+                case VnaEnum.GraphTypeGroup.RectilinearTopGreaterThanBottom:
+                case VnaEnum.GraphTypeGroup.RectilinearBottomGreaterThanTop:
                     // Amplitude and polar-phase groups send only the real values. The imaginary
                     // values are ignored.
                     Func<IEnumerable<System.Single>, double, string> formatDataDelegateForReal = GetFormatDataDelegateForReal(_dataFormat);
                     dataStr = formatDataDelegateForReal(realValues, VnaView.LiveTraces.SCPIDataMultiplier * multiplier);
                     break;
 
-                case VnaEnum.GraphTypeGroup.Real:
-                case VnaEnum.GraphTypeGroup.Imaginary:
+                case VnaEnum.GraphTypeGroup.SmithChartImpedance:
+                case VnaEnum.GraphTypeGroup.Polar:
                     // Real and imaginary groups send both value sequences to the formatter, with
                     // the same multiplier for each.
                     Func<IEnumerable<System.Single>, IEnumerable<System.Single>, double, string> formatDataDelegateForRealImag = GetFormatDataDelegateForRealImag(_dataFormat);
@@ -276,7 +276,7 @@ namespace ZENDARO.VnaApp.SCPI
             // initialized marker are set before the mode is chosen.
             _calStatusFlag = CommandHelper.CalStatusFlag.InProcess;
             _initializeCompleted = true;
-            RFCal.CalMode = CalMode.FULL1PORT;
+            RFCal.CalMode = CalMode.Manual;
             return cParser.eStatus.None;
         }
 
@@ -447,7 +447,7 @@ namespace ZENDARO.VnaApp.SCPI
                     QueryDelegate = delegate
                     {
                         // Until a measurement has been accepted, the query answers "NONE, 0".
-                        return (_calStep != VnaEnum.CalMeasurementType.None && _portNum != PortNumberEnum.None) ? 
+                        return (_calStep != VnaEnum.CalMeasurementType.CalTypeNotSet && _portNum != PortNumberEnum.None) ? 
                         (CommandHelper.ToQueryForm(_calStep) + ", " + CommandHelper.ToQueryForm(_portNum)).ToCharArray() : "NONE, 0".ToCharArray();
                     }
                 },

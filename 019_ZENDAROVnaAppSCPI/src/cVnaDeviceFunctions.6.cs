@@ -34,8 +34,8 @@ namespace ZENDARO.VnaApp.SCPI
             // These defaults apply when no parameter overrides them. An eINVALID port is not
             // expected to be a key in the measurement table, so a query without a port falls
             // through to the error reply.
-            var calStep = VnaEnum.CalMeasurementType.eSTEP;
-            var portNumber = PortNumberEnum.eINVALID;
+            var calStep = VnaEnum.CalMeasurementType.CalTypeNotSet;
+            var portNumber = PortNumberEnum.None;
 
             var ret = new QueryCommandWithOptionalParam()
             {
@@ -228,7 +228,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         // Keywords for procedure steps are answered from local
                                         // flags instead of the measurement table, because they are
                                         // not measurements.
-                                        if (measurementType == VnaEnum.CalMeasurementType.eSTEP)
+                                        if (measurementType == VnaEnum.CalMeasurementType.CalTypeNotSet)
                                         {
                                             CalStepEnum detailedCalStep = GetCalStep((string)d.DataString, ref status);
 
@@ -260,13 +260,13 @@ namespace ZENDARO.VnaApp.SCPI
                                                 // query. Use ACQuire:STATus when the answer for a
                                                 // specific port is needed.
                                                 if (!RFCal.MeasurementsCompletedTable.ContainsKey(measurementType)
-                                                    || !RFCal.MeasurementsCompletedTable[measurementType].Measurement.ContainsKey(PortNumberEnum.ePORT1))
+                                                    || !RFCal.MeasurementsCompletedTable[measurementType].Measurement.ContainsKey(PortNumberEnum.Port1))
                                                 {
                                                     status = cParser.eStatus.QueryError;
                                                 }
                                                 else
                                                 {
-                                                    calStepCompleted = RFCal.MeasurementsCompletedTable[measurementType].Measurement[PortNumberEnum.ePORT1].IsDone;
+                                                    calStepCompleted = RFCal.MeasurementsCompletedTable[measurementType].Measurement[PortNumberEnum.Port1].IsDone;
                                                 }
                                             }
                                         }
@@ -392,7 +392,7 @@ namespace ZENDARO.VnaApp.SCPI
 
                         _calStatusFlag = CommandHelper.CalStatusFlag.InProcess;
 
-                        RFCal.CalMode = GuiEnum.CalMode.USER;
+                        RFCal.CalMode = GuiEnum.CalMode.Automatic;
                         RFCal.BeginInstaCal();
                     }
                 }

@@ -254,7 +254,7 @@ namespace ZENDARO.VnaApp.SCPI
         public cParser.eStatus SENSeCORRectionDATAVna(cProgramMessageUnit messageUnit)
         {
             cParser.eStatus status = cParser.eStatus.None;
-            VnaEnum.ErrorTerms errorTerm = VnaEnum.ErrorTerms.Directivity;
+            VnaEnum.ErrorTerms errorTerm = VnaEnum.ErrorTerms.ED1;
             return (new QueryCommandWithParam()
             {
                 QueryDelegate =
@@ -431,7 +431,7 @@ namespace ZENDARO.VnaApp.SCPI
             cParser.eStatus status = cParser.eStatus.None;
             // Undefined is only a placeholder; the optional parameter's default of "1" is expected
             // to run the import delegate, so the query normally sees port 1 when no port is sent.
-            var portNum = ZENDARO.Core.MTEnum.PortNumberEnum.Undefined;
+            var portNum = ZENDARO.Core.MTEnum.PortNumberEnum.None;
 
             return (new QueryCommandWithOptionalParam()
             {
@@ -493,7 +493,7 @@ namespace ZENDARO.VnaApp.SCPI
             cParser.eStatus status = cParser.eStatus.None;
             // As with CKIT:DATA, the Undefined start value is replaced by the default port 1 when
             // no port parameter is given.
-            var portNum = ZENDARO.Core.MTEnum.PortNumberEnum.Undefined;
+            var portNum = ZENDARO.Core.MTEnum.PortNumberEnum.None;
 
             return (new QueryCommandWithOptionalParam()
             {

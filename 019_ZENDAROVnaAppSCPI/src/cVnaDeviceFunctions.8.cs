@@ -21,7 +21,7 @@ public partial class cVnaDeviceFunctions
 	[cCommandString("[:SENSe]:CORRection:CKIT:USER#:WGUid:SSLT:NAMe", "CAA|Vna|VVM")]
 	public cParser.eStatus SENSeCORRectionCKITUSERWGUidSSLTNAMe(cProgramMessageUnit messageUnit)
 	{
-		return HandleUserCalKitName(messageUnit, VnaEnum.LineType.WAVEGUIDE, VnaEnum.CalMethod.UCAL);
+		return HandleUserCalKitName(messageUnit, VnaEnum.LineType.Waveguide, VnaEnum.CalMethod.SSLT);
 	}
 
 	private cParser.eStatus HandleUserCalKitName(cProgramMessageUnit messageUnit, VnaEnum.LineType lineType, VnaEnum.CalMethod calMethod)
@@ -93,7 +93,7 @@ public partial class cVnaDeviceFunctions
 		// and set handlers read them afterwards, so the name parameter must be handled first.
 		string parameterName = string.Empty;
 
-		TerminatorType terminatorType = TerminatorType.LeftShift; 
+		TerminatorType terminatorType = TerminatorType.None; 
 
 		IUserCalKit userCalKit = RFCal.GetUserCalKitInfo(connectorId, lineType, calMethod);
 
@@ -210,31 +210,31 @@ public partial class cVnaDeviceFunctions
 	[cCommandString("[:SENSe]:CORRection:CKIT:USER#:WGUid:SOLT:OPEN", "CAA|Vna|VVM")]
 	public cParser.eStatus SENSeCORRectionCKITUSERWGUSOLTOPEN(cProgramMessageUnit messageUnit)
 	{
-		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.UCALED, VnaEnum.LineType.WAVEGUIDE, CalKitConst.ModelType.Open);
+		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.SOLT, VnaEnum.LineType.Waveguide, CalKitConst.ModelType.Open);
 	}
 
 	[cCommandString("[:SENSe]:CORRection:CKIT:USER#:COAX:SOLT:OPEN", "CAA|Vna|VVM")]
 	public cParser.eStatus SENSeCORRectionCKITUSERCOAXSOLTOPEN(cProgramMessageUnit messageUnit)
 	{
-		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.UCALED, VnaEnum.LineType.SEGMENTED, CalKitConst.ModelType.Open);
+		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.SOLT, VnaEnum.LineType.Coaxial, CalKitConst.ModelType.Open);
 	}
 
 	[cCommandString("[:SENSe]:CORRection:CKIT:USER#:COAX:SOLT:THRU:OFFSet", "CAA|Vna|VVM")]
 	public cParser.eStatus SENSeCORRectionCKITUSERCOAXSOLTTHRUOFFS(cProgramMessageUnit messageUnit)
 	{
-		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.UCALED, VnaEnum.LineType.SEGMENTED, CalKitConst.ModelType.ThruOffset);
+		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.SOLT, VnaEnum.LineType.Coaxial, CalKitConst.ModelType.Thru);
 	}
 
 	[cCommandString("[:SENSe]:CORRection:CKIT:USER#:WGUid:SOLT:SHORt", "CAA|Vna|VVM")]
 	public cParser.eStatus SENSeCORRectionCKITUSERWGUSOLTSHORT(cProgramMessageUnit messageUnit)
 	{
-		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.UCALED, VnaEnum.LineType.WAVEGUIDE, CalKitConst.ModelType.Short);
+		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.SOLT, VnaEnum.LineType.Waveguide, CalKitConst.ModelType.Short);
 	}
     
 	[cCommandString("[:SENSe]:CORRection:CKIT:USER#:COAX:SOLT:SHORt", "CAA|Vna|VVM")]
 	public cParser.eStatus SENSeCORRectionCKITUSERCOAXSOLTSHOR(cProgramMessageUnit messageUnit)
 	{
-		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.UCALED, VnaEnum.LineType.SEGMENTED, CalKitConst.ModelType.Short);
+		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.SOLT, VnaEnum.LineType.Coaxial, CalKitConst.ModelType.Short);
 	}
 
 	[cCommandString("[:SENSe]:CORRection:CKIT:USER#:WGUid:SSLT:SHORt#", "CAA|Vna|VVM")]
@@ -246,15 +246,15 @@ public partial class cVnaDeviceFunctions
 		// before the kit is touched.
 		int shortIndex = messageUnit.NumericSuffixList[1];
 
-        CalKitConst.ModelType modelType = CalKitConst.ModelType.ShortTwoPortType;
+        CalKitConst.ModelType modelType = CalKitConst.ModelType.Short1;
 
 		switch (shortIndex)
 		{
 			case 1:
-                modelType = CalKitConst.ModelType.ShortTwoPortType;
+                modelType = CalKitConst.ModelType.Short1;
 				break;
 			case 2:
-                modelType = CalKitConst.ModelType.AirLine;
+                modelType = CalKitConst.ModelType.Short2;
 				break;
 			default:
 				status = cParser.eStatus.ExecutionError;
@@ -266,7 +266,7 @@ public partial class cVnaDeviceFunctions
 		}
 
 		// SSLT commands use UCAL, whereas the SOLT commands above use UCALED.
-		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.UCAL, VnaEnum.LineType.WAVEGUIDE, modelType);
+		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.SSLT, VnaEnum.LineType.Waveguide, modelType);
 	}
 
 	[cCommandString("[:SENSe]:CORRection:CKIT:USER#:COAX:SSLT:SHORt#", "CAA|Vna|VVM")]
@@ -275,15 +275,15 @@ public partial class cVnaDeviceFunctions
 		cParser.eStatus status = cParser.eStatus.None;
 		int shortIndex = messageUnit.NumericSuffixList[1];
 
-        CalKitConst.ModelType modelType = CalKitConst.ModelType.ShortTwoPortType;
+        CalKitConst.ModelType modelType = CalKitConst.ModelType.Short1;
 
 		switch (shortIndex)
 		{
 			case 1:
-                modelType = CalKitConst.ModelType.ShortTwoPortType;
+                modelType = CalKitConst.ModelType.Short1;
 				break;
 			case 2:
-                modelType = CalKitConst.ModelType.AirLine;
+                modelType = CalKitConst.ModelType.Short2;
 				break;
 			default:
 				status = cParser.eStatus.ExecutionError;
@@ -294,7 +294,7 @@ public partial class cVnaDeviceFunctions
 			return status;
 		}
 
-		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.UCAL, VnaEnum.LineType.SEGMENTED, modelType);
+		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.SSLT, VnaEnum.LineType.Coaxial, modelType);
 	}
 
 	#endregion Public Methods
@@ -302,13 +302,13 @@ public partial class cVnaDeviceFunctions
 	[cCommandString("[:SENSe]:CORRection:CKIT:USER#:WGUid:SOLT:FCUToff", "CAA|Vna|VVM")]
 	public cParser.eStatus SENSeCORRectionCKITUSERWGUSOLTFCUT(cProgramMessageUnit messageUnit)
 	{
-		return HandleCutOffFreq(messageUnit, VnaEnum.LineType.WAVEGUIDE, VnaEnum.CalMethod.UCALED);
+		return HandleCutOffFreq(messageUnit, VnaEnum.LineType.Waveguide, VnaEnum.CalMethod.SOLT);
 	}
 
 	[cCommandString("[:SENSe]:CORRection:CKIT:USER#:WGUid:SSLT:FCUToff", "CAA|Vna|VVM")]
 	public cParser.eStatus SENSeCORRectionCKITUSERWGUSSLTFCUT(cProgramMessageUnit messageUnit)
 	{
-		return HandleCutOffFreq(messageUnit, VnaEnum.LineType.WAVEGUIDE, VnaEnum.CalMethod.UCAL);
+		return HandleCutOffFreq(messageUnit, VnaEnum.LineType.Waveguide, VnaEnum.CalMethod.SSLT);
 	}
 
 	#region Helper Methods

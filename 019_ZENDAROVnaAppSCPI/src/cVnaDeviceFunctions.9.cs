@@ -121,12 +121,12 @@ namespace ZENDARO.VnaApp.SCPI
                         // Measurement starts only if the model's completed-measurement table has
                         // an entry for this step. Otherwise the command is rejected and no state
                         // changes.
-                        if (RFCal.MeasurementsCompletedTable.ContainsKey(VnaEnum.CalMeasurementType.Zero))
+                        if (RFCal.MeasurementsCompletedTable.ContainsKey(VnaEnum.CalMeasurementType.ZeroSensor))
                         {
                             // The flag is set to InProcess before Measure starts, so InitForRFCal
                             // ignores re-entry while this measurement runs.
                             _calStatusFlag = CommandHelper.CalStatusFlag.InProcess;
-                            RFCal.Measure(PortNumberEnum.Port1, VnaEnum.CalMeasurementType.Zero);
+                            RFCal.Measure(PortNumberEnum.Port1, VnaEnum.CalMeasurementType.ZeroSensor);
                         }
                         else // In case GUI and model does not have same number of cal buttons.
                         {
@@ -265,8 +265,8 @@ namespace ZENDARO.VnaApp.SCPI
             // handlers from being subscribed a second time and leaves the current step, port and
             // abort action untouched.
             if (_calStatusFlag == CommandHelper.CalStatusFlag.InProcess) { return; }
-            _calStep = VnaEnum.CalMeasurementType.None;
-            _portNum = PortNumberEnum.PortNone; // 4.PortNone
+            _calStep = VnaEnum.CalMeasurementType.CalTypeNotSet;
+            _portNum = PortNumberEnum.None; // 4.PortNone
             // These subscriptions are removed only in DeinitForRFCal, which runs when the
             // calibration completes or aborts.
             RFCal.CalCompletedEvent += RFCal_CalCompletedEvent;
@@ -286,8 +286,8 @@ namespace ZENDARO.VnaApp.SCPI
 
         private void DeinitForRFCal()
         {
-            _calStep = VnaEnum.CalMeasurementType.None;
-            _portNum = PortNumberEnum.PortNone; // 4.PortNone
+            _calStep = VnaEnum.CalMeasurementType.CalTypeNotSet;
+            _portNum = PortNumberEnum.None; // 4.PortNone
             RFCal.CalCompletedEvent -= RFCal_CalCompletedEvent;
             RFCal.CalAbortedEvent -= RFCal_CalAbortedEvent;
             // This restores the saved thru-update setting only when thru update is currently on;
@@ -334,7 +334,7 @@ namespace ZENDARO.VnaApp.SCPI
 
                 case "UPDATE":
                 case "UPDA":
-                    return (VnaEnum.CalMeasurementType.AntiResonance);
+                    return (VnaEnum.CalMeasurementType.ThruUpdate);
 
                 case "LOAD":
                     return (VnaEnum.CalMeasurementType.Load);
@@ -343,7 +343,7 @@ namespace ZENDARO.VnaApp.SCPI
                     return (VnaEnum.CalMeasurementType.Thru);
 
                 case "ZERO":
-                    return (VnaEnum.CalMeasurementType.Zero);
+                    return (VnaEnum.CalMeasurementType.ZeroSensor);
 
                 // Step keywords are valid here but name no measurement, so they return None while
                 // leaving status OK.
@@ -351,19 +351,19 @@ namespace ZENDARO.VnaApp.SCPI
                 case "INIT":
                 case "SAVE":
                 case "ALL":
-                    return (VnaEnum.CalMeasurementType.None);
+                    return (VnaEnum.CalMeasurementType.CalTypeNotSet);
 
                 // NOPARAMETER is the only input that clears hasParameter. Every other path leaves
                 // it true.
                 case "NOPARAMETER":
                     hasParameter = false;
-                    return (VnaEnum.CalMeasurementType.None);
+                    return (VnaEnum.CalMeasurementType.CalTypeNotSet);
 
                 // An unknown name returns None just like the step keywords, so callers must check
                 // status to tell the two apart.
                 default:
                     status = cParser.eStatus.ExecutionError;
-                    return (VnaEnum.CalMeasurementType.None);
+                    return (VnaEnum.CalMeasurementType.CalTypeNotSet);
             }
         }
 
@@ -402,8 +402,8 @@ namespace ZENDARO.VnaApp.SCPI
                 case CommandHelper.CalStep.Short2: tType = VnaEnum.CalMeasurementType.Short2; break;
                 case CommandHelper.CalStep.Load: tType = VnaEnum.CalMeasurementType.Load; break;
                 case CommandHelper.CalStep.Thru: tType = VnaEnum.CalMeasurementType.Thru; break;
-                case CommandHelper.CalStep.Isolation: tType = VnaEnum.CalMeasurementType.Isolation; break;
-                case CommandHelper.CalStep.Zero: tType = VnaEnum.CalMeasurementType.Zero; break;
+                case CommandHelper.CalStep.Isolation: tType = VnaEnum.CalMeasurementType.Isol; break;
+                case CommandHelper.CalStep.Zero: tType = VnaEnum.CalMeasurementType.ZeroSensor; break;
                 // Any step without a measurement type falls back to Open with status set to
                 // invalid, and the later status check prevents a measurement.
                 default: 
@@ -415,21 +415,21 @@ namespace ZENDARO.VnaApp.SCPI
             // Thru and isolation are the only steps whose allowed port depends on the calibration
             // type. TRTHRU, TRRESP and TRONE allow only port 1, TRLTHRU only port 2, TRRTHRU only
             // port 3, and the FULL types accept any port.
-            if ((tType == VnaEnum.CalMeasurementType.Thru) || (tType == VnaEnum.CalMeasurementType.Isolation))
+            if ((tType == VnaEnum.CalMeasurementType.Thru) || (tType == VnaEnum.CalMeasurementType.Isol))
             { 
                 switch (RFCal.CalType)
                 {
-                    case GuiEnum.CalType.FULLONE: break;
-                    case GuiEnum.CalType.FULLTHRU: break;
-                    case GuiEnum.CalType.TRTHRU:
-                    case GuiEnum.CalType.TRRESP:
-                    case GuiEnum.CalType.TRONE:
+                    case GuiEnum.CalType.FullReflPort1: break;
+                    case GuiEnum.CalType.FullTwoPort: break;
+                    case GuiEnum.CalType.TFRForwardPath:
+                    case GuiEnum.CalType.ResponsePort1:
+                    case GuiEnum.CalType.OnePathTwoPortForward:
                         if (port != PortNumberEnum.Port1) { status = cParser.eStatus.ExecutionError; }
                         break;
-                    case GuiEnum.CalType.TRLTHRU:
+                    case GuiEnum.CalType.TFRReversePath:
                         if (port != PortNumberEnum.Port2) { status = cParser.eStatus.ExecutionError; }
                         break;
-                    case GuiEnum.CalType.TRRTHRU: 
+                    case GuiEnum.CalType.TFRBothPaths: 
                         if (port != PortNumberEnum.Port3) { status = cParser.eStatus.ExecutionError; }
                         break;
                     default: break;
@@ -451,23 +451,23 @@ namespace ZENDARO.VnaApp.SCPI
         {
             switch (parameter.ToUpper())
             {
-                case "ERF": return (VnaEnum.ErrorTerms.ERF);
-                case "EDF": return (VnaEnum.ErrorTerms.EDF);
-                case "ESF": return (VnaEnum.ErrorTerms.ESF);
-                case "ETF": return (VnaEnum.ErrorTerms.ETF);
-                case "ELF": return (VnaEnum.ErrorTerms.ELF);
-                case "EXF": return (VnaEnum.ErrorTerms.EXF);
-                case "ERR": return (VnaEnum.ErrorTerms.ERR);
-                case "EDR": return (VnaEnum.ErrorTerms.EDR);
-                case "ESR": return (VnaEnum.ErrorTerms.ESR);
-                case "ETR": return (VnaEnum.ErrorTerms.ETR);
-                case "ELR": return (VnaEnum.ErrorTerms.ELR);
-                case "EXR": return (VnaEnum.ErrorTerms.EXR);
+                case "ERF": return (VnaEnum.ErrorTerms.ET11);
+                case "EDF": return (VnaEnum.ErrorTerms.ED1);
+                case "ESF": return (VnaEnum.ErrorTerms.EP1S);
+                case "ETF": return (VnaEnum.ErrorTerms.ET21);
+                case "ELF": return (VnaEnum.ErrorTerms.EP2L);
+                case "EXF": return (VnaEnum.ErrorTerms.EX21);
+                case "ERR": return (VnaEnum.ErrorTerms.ET22);
+                case "EDR": return (VnaEnum.ErrorTerms.ED2);
+                case "ESR": return (VnaEnum.ErrorTerms.EP2S);
+                case "ETR": return (VnaEnum.ErrorTerms.ET12);
+                case "ELR": return (VnaEnum.ErrorTerms.EP1L);
+                case "EXR": return (VnaEnum.ErrorTerms.EX12);
                 // An unknown term name returns EDF with status set to invalid, so callers must
                 // check status before using the value.
                 default: 
                     status = cParser.eStatus.ExecutionError; 
-                    return (VnaEnum.ErrorTerms.EDF);
+                    return (VnaEnum.ErrorTerms.ED1);
             }
         }
         #endregion
@@ -484,7 +484,7 @@ namespace ZENDARO.VnaApp.SCPI
                 case 1: return (PortNumberEnum.Port1);  // 0.Port1
                 case 2: return (PortNumberEnum.Port2);  // 1.Port2
                 case 3: return (PortNumberEnum.Port3);  // 2.Port3
-                default: status = cParser.eStatus.ExecutionError; return (PortNumberEnum.PortNone); // 4.PortNone
+                default: status = cParser.eStatus.ExecutionError; return (PortNumberEnum.None); // 4.PortNone
             }
         }
         #endregion

@@ -38,7 +38,7 @@ namespace ZENDARO.VnaApp.SCPI
             // The application type is read once when the command is built. The query and both
             // setters below use this captured value, so Classic and Advanced mode are told apart
             // the same way within one command.
-            var isClassic = VnaView.ApplicationType == CoreGuiEnum.ApplicationEnum.Classic;
+            var isClassic = VnaView.ApplicationType == CoreGuiEnum.ApplicationEnum.TRClassic;
             // In Classic mode there is one limit on/off state. In Advanced mode there are separate
             // upper and lower states, and this command reads or writes whichever one ActiveLimit
             // selects.
@@ -118,7 +118,7 @@ namespace ZENDARO.VnaApp.SCPI
         public CommonApp.SCPI.Parser.cParser.eStatus CALCulateLIMitTYPE(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
         {
             var status = CommonApp.SCPI.Parser.cParser.eStatus.None;
-            var isClassic = VnaView.ApplicationType == CoreGuiEnum.ApplicationEnum.Classic;
+            var isClassic = VnaView.ApplicationType == CoreGuiEnum.ApplicationEnum.TRClassic;
             var cmd = new CommandWithParam
             {
                 QueryHandler = new QueryCommand

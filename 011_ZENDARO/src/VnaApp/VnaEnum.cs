@@ -128,7 +128,12 @@ namespace ZENDARO.VnaApp
 			CalPowerSensor1 = 0x44,
 			NoCalPowerSensor1 = 0x45,
 			CalPowerSensor2 = 0x46,
-			NoCalPowerSensor2 = 0x47
+			NoCalPowerSensor2 = 0x47,
+			// Procedure steps of the SCPI calibration commands (019), measured with no port when
+			// the completed-measurements table lists them.
+			Initialization = 0x48,
+			InitialOpen = 0x49,
+			Save = 0x4A
 		};
 
 		/// <summary>
@@ -770,6 +775,8 @@ namespace ZENDARO.VnaApp
 			S12 = 0x01,
 			S21 = 0x02,
 			S22 = 0x03,
+			// A calibrated term that is no S-parameter; the SCPI calibrated-terms mask skips it (019).
+			Q = 0x04,
 			ctForwardReflection = S11,
 			ctForwardTransmittation = S21
 		}

@@ -175,7 +175,32 @@ namespace ZENDARO.Common
             H = Henry,
             F = Farad,
             PICO = HighResolutionTimeUnit,
-            NONE = None
+            NONE = None,
+            // Names the SCPI VNA commands use (019).
+            Frequency = FreqUnit,
+            TIME = TimeUnit,
+            TIME_S = TimeUnit,
+            Time = TimeUnit,
+            s = TimeUnit,
+            DISTANCE = DistanceMeterUnit,
+            DISTANCE_M = DistanceMeterUnit,
+            DistanceMeter = DistanceMeterUnit,
+            FOOT = DistanceFtUnit,
+            DB_PER_METER = LossPerMeter,
+            DB_PER_FOOT = LossPerFt,
+            DB = PowerUnit,
+            PERC = Percent,
+            Percentage = Percent,
+            Points = UnitLessUnit,
+            CAPACITANCE_F = Farad,
+            CoeffC1_F_Hz = Farad,
+            CoeffC2_F_Hz2 = Farad,
+            CoeffC3_F_Hz3 = Farad,
+            INDUCTANCE_H = Henry,
+            CoeffL0_H = Henry,
+            CoeffL1_H_Hz = Henry,
+            CoeffL2_H_Hz2 = Henry,
+            CoeffL3_H_Hz3 = Henry
         };
 
         /// <summary>

@@ -44,8 +44,6 @@ namespace ZENDARO.Core
             PnaMain = 303,
             FOM = 304,
             NDinsarHighLevel = 305,
-            // The limit line application that the SCPI marker commands tell apart (markers 7 and 8).
-            LimitLine = 306,
         }
         //Identifies the data source for acquiring measurement results in terms of port number
         public enum PortNumberEnum

@@ -119,6 +119,27 @@ namespace ZENDARO.VnaApp.CalKits
             /// Used as the "no connector" entry and shown as "--".
             /// </summary>
             None,
+
+            // Connectors of other instruments that the SCPI connector replies name (019
+            // CommandHelper); no kit of this instrument has them.
+            APC_3_5_MALE,
+            APC_3_5_FEM,
+            APC_7_MALE,
+            APC_7_FEM,
+            _3_5MM_MALE,
+            _3_5MM_FEMALE,
+            TUNED_MALE_7_16,
+            TUNED_FEM_7_16,
+            TUNED_MALE_TWO_2_8MM_MALE,
+            TUNED_MALE_TWO_2_8MM_FEM,
+            TUNED_MALE_TWO_4_8MM_MALE,
+            TUNED_MALE_TWO_4_8MM_FEM,
+            N_A_50_N_FEM_NO_CUTOFF_SPEC,
+            N_C_24_N_MALE_TO_N_FEM_NO_CUTOFF_SPEC,
+            N_C_40_N_FEM_NO_CUTOFF_SPEC,
+            N_D_50_N_FEM_NO_CUTOFF_SPEC,
+            N_F_40_N_FEM_NO_CUTOFF_SPEC,
+            SPEC_85050_U85033_SERIES_3_5MM_FREQ_RANGE,
         };
         /// <summary>
         /// Short1 to Short3 sit alongside plain Short.

@@ -187,6 +187,8 @@ namespace ZENDARO.VnaGui.View
             LogMagA2,
             LogMagB2,
             UnwrapPhase,
+            // The real/imaginary trace that the SCPI trace command refuses on CAA instruments (019).
+            REAL_IMAG,
         }
 
         public enum CalValidStatus
@@ -331,7 +333,22 @@ namespace ZENDARO.VnaGui.View
             WaveguideSsltUserDefined8,
             WaveguideSsltUserDefined9,
             WaveguideSsltUserDefined10,
-            None
+            None,
+
+            // Connector types of other instruments that the SCPI connector mapping names (019
+            // CommandHelper); none of this instrument's kits has them.
+            TUNED_MALE_7_16,
+            TUNED_FEM_7_16,
+            TUNED_TWO_2_8MM_MALE,
+            TUNED_TWO_2_8MM_FEMALE,
+            TUNED_TWO_4_8MM_MALE,
+            TUNED_TWO_4_8MM_FEMALE,
+            N_A_50,
+            N_C_24,
+            N_C_40,
+            N_D_50,
+            N_F_40,
+            _85050_U85033_SERIES
         }
 
         public enum GraphTypeEnum
@@ -445,7 +462,9 @@ namespace ZENDARO.VnaGui.View
         {
             Single,
             Continuous,
-            ExternalTrigger
+            ExternalTrigger,
+            // A sweep type the SCPI sweep state command refuses to change (019); nothing sets it.
+            Hold
         }
 
         /// <summary>

@@ -79,6 +79,8 @@ namespace ZENDARO.Core.View
             ImpedanceConverter = 218,
             Ifbw = 219,
             ParameterEx = 220,
+            // The limit line application that the SCPI marker commands tell apart (markers 7 and 8).
+            LimitLine = 221,
             VNA = Vna,
             RFEquipmentCal = TransmissionReflection,
             CA_CLASSIC = TRClassic
