@@ -88,7 +88,6 @@ namespace ZENDARO.VnaApp
 			Orange  = 0x04,
 			NA      = 0x05,
 			Black = 0x6,
-			ColorNotAvailable = NA
 		};
 
 		/// <summary>
@@ -114,7 +113,6 @@ namespace ZENDARO.VnaApp
 			SIGLE_SOURCE_ACQ = 0x26,
 			RECEIVER_LEVELING = 0x27,
 			Normal = 0x28,
-			NoiseTemperature = Recip,
 			// Responses of the reflection and reference plane cal steps.
 			Reflection = 0x30,
 			RefPlane = 0x31,
@@ -233,9 +231,6 @@ namespace ZENDARO.VnaApp
 			MeasureState = 0x02,
 			TroubleShootingState = 0x03,
 			CalState = 0x04,
-			IN_RFCAL_STATE = RFCalState,
-			ACTIVE = RFCalState,
-			IN_SWEEP_STATE = MeasureState
 		}
 
 		/// <summary>
@@ -579,11 +574,6 @@ namespace ZENDARO.VnaApp
 			AddDivByTwo     = 0x05,
 			MulDivByTwo     = 0x06,
 			Inverted = 0x7,
-			Plus = Add,
-			Minus = Subtract,
-			Substract = Subtract,
-			Average = AddDivByTwo,
-			GeoMean = MulDivByTwo
 		}
 
 		/// <summary>
@@ -595,9 +585,6 @@ namespace ZENDARO.VnaApp
 			PM      = 0x01,
 			ExtVVM  = 0x02,
 			IntVVM  = 0x03,
-			VectorMeasurementNonRatio = 0x4,
-			VectorMeasumrentRatio = Vna,
-			ScalarMeasurement = PM,
 			ADC = ExtVVM,
 			TwoRcvrNA = IntVVM
 		}
@@ -690,8 +677,6 @@ namespace ZENDARO.VnaApp
 			UserDefined4            = 0x0a,
 			LOGMAG                  = 0x0b,
 			None = 0xc,
-			Ratio = 0xd,
-			ScalarRatio = 0xe,
 			EXTERN = 0xf,
 			Sparameter = 0x10,
 			// Responses of other instruments that the presenters name.
@@ -866,9 +851,6 @@ namespace ZENDARO.VnaApp
 			Load                = 0x02,
 			ThruRecip           = 0x03,
 			None                = 0x04,
-			CKO_Short = Short1,
-			Match = Load,
-			Undef = None
 		}
 		public enum SubCalType
 		{
@@ -899,8 +881,6 @@ namespace ZENDARO.VnaApp
 			Forward     = 0x00,
 			Reverse     = 0x01,
 			Both        = 0x02,
-			BOTH = Both,
-			BiDirectional = Both
 		}
 		/// <summary>
 		/// sweep domain
@@ -914,8 +894,6 @@ namespace ZENDARO.VnaApp
 			Frequency   =	0x00,
 			Time        =	0x02,
 			Distance	=	0x03,
-			TransmissiveLength = 0x4,
-			TimeDomainPlayBack = 0x5,
 		}
 
 		/// <summary>
@@ -924,11 +902,6 @@ namespace ZENDARO.VnaApp
 		public enum SweepTypeEnum
 		{
 			LinearFrequencySweep= 0x00,
-			FrequencySweep = LinearFrequencySweep,
-			LINEAR_FREQUENCY = LinearFrequencySweep,
-			LinFrequency = LinearFrequencySweep,
-			LinearFrequency = LinearFrequencySweep,
-			Sweep = LinearFrequencySweep
 		}
 
 		/// <summary>
@@ -1066,9 +1039,6 @@ namespace ZENDARO.VnaApp
 			FirstPortThru   = 0x01,
 			SecondPortThru  = 0x02,
 			None = 0x3,
-			UseUserThru = UserThru,
-			UsePort1AsThru = FirstPortThru,
-			UsePort2AsThru = SecondPortThru
 		}
 
 		/// <summary>

@@ -23,13 +23,13 @@ namespace ZENDARO.VnaGui.View
         public static IVnaView GetView()
         {
             // Created once on first call and cached, the same way as the RF equipment view.
-            return _view ?? (_view = VnaViewHelper.CreateVnaView(ParameterFactory.GetParameters(), ApplicationEnum.CA_CLASSIC));
+            return _view ?? (_view = VnaViewHelper.CreateVnaView(ParameterFactory.GetParameters(), ApplicationEnum.TRClassic));
         }
 
         public static IVnaView GetNewInstance()
         {
 			var pc = ParameterFactory.GetParameters();
-            var cs2Default = VnaViewHelper.CreateVnaView(pc, ApplicationEnum.CA_CLASSIC);
+            var cs2Default = VnaViewHelper.CreateVnaView(pc, ApplicationEnum.TRClassic);
 			cs2Default.RFCal.CalType = pc.GetEnum<CalType>("CAACalType").DefaultVal;
 			cs2Default.RFCal.CalMethod = pc.GetEnum<CalMethod>("CalMethod").DefaultVal;
 			cs2Default.RFCal.LineType = pc.GetEnum<LineType>("DUTLineType").DefaultVal;
@@ -44,12 +44,12 @@ namespace ZENDARO.VnaGui.View
 			};
 
 			cs2Default.RFCal.AvailableCalMethods = new List<CalMethod>() { CalMethod.FullRefl_80_WidenOpen, CalMethod.Refl_FixedShort_WidenOpen };
-			cs2Default.RFCal.AvailableCalPorts = new List<PortNumberEnum>() { PortNumberEnum.Empty };
+			cs2Default.RFCal.AvailableCalPorts = new List<PortNumberEnum>() { PortNumberEnum.None };
 			
 			cs2Default.RFCal.ReadyCalStatus = SystemConfigurable.InstrumentName == InstrumentEnum.HP8720 ? OnOffStatus.Off : OnOffStatus.On;
 			// Needs CalMethod and LineType set first, because the default connector depends on
 			// both.
-			cs2Default.RFCal.PortConnectors.Add(PortNumberEnum.Empty, VnaViewHelper.GetDefaultConnectorType(cs2Default.RFCal.CalMethod, cs2Default.RFCal.LineType));
+			cs2Default.RFCal.PortConnectors.Add(PortNumberEnum.None, VnaViewHelper.GetDefaultConnectorType(cs2Default.RFCal.CalMethod, cs2Default.RFCal.LineType));
 
 			cs2Default.RFCal.ExistingCal.CalType = pc.GetEnum<CalType>("CAACalType").DefaultVal;
 			cs2Default.RFCal.ExistingCal.CalMethod = pc.GetEnum<CalMethod>("CalMethod").DefaultVal;

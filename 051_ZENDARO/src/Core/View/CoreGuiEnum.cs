@@ -55,7 +55,6 @@ namespace ZENDARO.Core.View
 
             PowerMeter = 6, //Power meter (old)
             HiAccuracyPM = 10, //Hi Accuracy Power Meter (old)
-            HiAccuracyPowerMeter = HiAccuracyPM,
 
             VVM = 102,
             VIP = 202,
@@ -80,10 +79,7 @@ namespace ZENDARO.Core.View
             Ifbw = 219,
             ParameterEx = 220,
             // The limit line application that the SCPI marker commands tell apart (markers 7 and 8).
-            LimitLine = 221,
-            VNA = Vna,
-            RFEquipmentCal = TransmissionReflection,
-            CA_CLASSIC = TRClassic
+            LimitLine = 221
         }
 
         public enum FileGroup
