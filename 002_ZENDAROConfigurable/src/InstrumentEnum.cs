@@ -75,6 +75,9 @@ namespace ZENDARO.Configurable
         Skunk,
         // Instruments whose file names and outputs the base SCPI commands (010) treat apart.
         NA123xA_N6830A,
-        NA190A
+        NA190A,
+        // The cable and antenna analyzers the SCPI trace command tells apart (019).
+        CAA,
+        RRCAA
     }
 }

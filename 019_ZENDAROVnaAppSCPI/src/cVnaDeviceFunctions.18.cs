@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.CommonApp.SCPI.Commands;
 using ZENDARO.Common;
-using ZENDARO.Common.XmlLib;
 using ZENDARO.Common.Utilities;
 using ZENDARO.VnaGui.View;
 using ZENDARO.SysServices;
@@ -31,7 +30,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":SOURce:CORRection:RVELocity:CABLoss", "CAA|Vna")]
         public cParser.eStatus SOURceCORRectionRVELocityCABLoss(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             var testCommand = new CommandWithParam
             {
 
@@ -47,7 +46,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
                             {
-                               cProgramData.eType.NUMERIC,
+                               cProgramData.eType.DecimalNumeric,
                                new TypeHandler
                                {
                                     ImportDelegate = d =>
@@ -58,7 +57,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         string tempDist = CheckForDistLossUnit(d, ref status);
                                         // The view is left unchanged when the value or its suffix
                                         // is rejected.
-                                        if (status == cParser.eStatus.OK)
+                                        if (status == cParser.eStatus.None)
                                             ViewDist.CableLoss = tempDist;
                                     }
                                }
@@ -80,7 +79,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":SOURce:CORRection:RVELocity:FCUToff", "CAA|Vna")]
         public cParser.eStatus SOURceCORRectionRVELocityFCUToff(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             var testCommand = new CommandWithParam
             {
 
@@ -96,7 +95,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
                             {
-                               cProgramData.eType.NUMERIC,
+                               cProgramData.eType.DecimalNumeric,
                                new TypeHandler
                                {
                                     ImportDelegate = d =>
@@ -104,7 +103,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         // The suffix is checked first; only on success is the raw
                                         // number written with that frequency unit.
                                         string freqTerm = CheckForFreqTerminator(d, ref status);
-                                        if (status == cParser.eStatus.OK)
+                                        if (status == cParser.eStatus.None)
                                             ViewDist.CutoffFrequency = CommandHelper.ToViewString(d.DataString, freqTerm);
 
                                     }
@@ -126,7 +125,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":SOURce:CORRection:RVELocity:WGLoss", "CAA|Vna")]
         public cParser.eStatus SOURceCORRectionRVELocityWGLoss(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             var testCommand = new CommandWithParam
             {
 
@@ -142,13 +141,13 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
                             {
-                               cProgramData.eType.NUMERIC,
+                               cProgramData.eType.DecimalNumeric,
                                new TypeHandler
                                {
                                     ImportDelegate = d =>
                                     {
                                         string tempDist = CheckForDistLossUnit(d, ref status);
-                                        if (status == cParser.eStatus.OK)
+                                        if (status == cParser.eStatus.None)
                                             ViewDist.WaveguideLoss = tempDist;
 
                                     }
@@ -170,7 +169,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":SOURce:CORRection:RVELocity:MEDium", "CAA|Vna")]
         public cParser.eStatus SOURceCORRectionRVELocityMEDium(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             var testCommand = new CommandWithParam
             {
 
@@ -188,7 +187,7 @@ namespace ZENDARO.VnaApp.SCPI
                         {
                             {
 
-                               cProgramData.eType.STRING,
+                               cProgramData.eType.String,
                                new TypeHandler
                                {
                                     ImportDelegate = d =>
@@ -220,7 +219,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(":CALCulate:TRANsform:DISTance:UNIT", "CAA|Vna")]
         public cParser.eStatus CALCulateTRANsformDISTanceUNIT(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             var testCommand = new CommandWithParam
             {
 
@@ -238,7 +237,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
                             {
-                               cProgramData.eType.STRING,
+                               cProgramData.eType.String,
                                new TypeHandler
                                {
                                     ImportDelegate = d =>
@@ -316,7 +315,7 @@ namespace ZENDARO.VnaApp.SCPI
                 {
                     // Average cable loss has meaning only for a distance-to-fault trace; any other
                     // trace type answers "--" in place of a number.
-                    if (ViewActiveTrace.TraceType == TraceTypeEnum.tDistanceToFault)
+                    if (ViewActiveTrace.TraceType == TraceTypeEnum.DTFReturnLoss)
                         return ViewActiveTrace.AverageCableLoss.MSKParse(scaleTerminator).ToString(CultureInfo.InvariantCulture).ToCharArray();
                     else
                         return "--".ToCharArray();
@@ -344,33 +343,33 @@ namespace ZENDARO.VnaApp.SCPI
                 case "RECTANGULAR":
                 case "RECT":
                     {
-                        tempWindow = TDWindowType.tRECT;
+                        tempWindow = TDWindowType.Rectangluar;
                     }
                     break;
                 case "MSLOBE":
                 case "MSL":
                     {
-                        tempWindow = TDWindowType.tMSL;
+                        tempWindow = TDWindowType.MinSideLobe;
                     }
                     break;
                 case "NSLOBE":
                 case "NSL":
                     {
-                        tempWindow = TDWindowType.tNSL;
+                        tempWindow = TDWindowType.Nominal;
                     }
                     break;
                 case "LSLOBE":
                 case "LSL":
                     {
-                        tempWindow = TDWindowType.tLSL;
+                        tempWindow = TDWindowType.LowSideLobe;
                     }
                     break;
                 // An unknown name sets ERROR and falls back to tNSL only so that a value is
                 // returned; callers should check status.
                 default:
                     {
-                        tempWindow = TDWindowType.tNSL;
-                        status = cParser.eStatus.ERROR;
+                        tempWindow = TDWindowType.Nominal;
+                        status = cParser.eStatus.ExecutionError;
                     }
                     break;
             }
@@ -391,7 +390,7 @@ namespace ZENDARO.VnaApp.SCPI
             TerminatorType settingTerminator = CheckForDistLossTerminator(tmDataSuffix, ref status);
             // On an unknown suffix the raw text is returned, but every caller checks status and
             // drops it, so nothing is written to the view.
-            if (status != cParser.eStatus.OK)
+            if (status != cParser.eStatus.None)
                 return data.DataString;
 
             TerminatorType loss = GetLossTerminator();
@@ -450,7 +449,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // callers return before using it.
                 default:
                     tempTerminator = TerminatorType.DB_PER_METER;
-                    status = cParser.eStatus.ERROR;
+                    status = cParser.eStatus.ExecutionError;
                     break;
             }
             return tempTerminator;
@@ -473,32 +472,32 @@ namespace ZENDARO.VnaApp.SCPI
                 // Metre and its sub-units map to TerminatorType.None with a prefix, because None
                 // stands for metres here, as GetDistanceTerminator shows.
                 case "M":
-                    prefix = TerminatorPrefix.UnitPrefix;
+                    prefix = TerminatorPrefix.none;
                     tempTerminator = TerminatorType.None;
                     break;
                 case "MM":
-                    prefix = TerminatorPrefix.Milli;
+                    prefix = TerminatorPrefix.milli;
                     tempTerminator = TerminatorType.None;
                     break;
                 case "CM":
-                    prefix = TerminatorPrefix.Centi;
+                    prefix = TerminatorPrefix.centi;
                     tempTerminator = TerminatorType.None;
                     break;
                 case "FT":
-                    prefix = TerminatorPrefix.UnitPrefix;
+                    prefix = TerminatorPrefix.none;
                     tempTerminator = TerminatorType.FOOT;
                     break;
                 // No suffix takes the active distance unit, so the value is used without
                 // conversion.
                 case "":
-                    prefix = TerminatorPrefix.UnitPrefix;
+                    prefix = TerminatorPrefix.none;
                     tempTerminator = GetDistanceTerminator();
                     break;
                 // On an unknown suffix the prefix is left as the caller set it and only status
                 // signals the failure.
                 default:
                     tempTerminator = TerminatorType.None;
-                    status = cParser.eStatus.ERROR;
+                    status = cParser.eStatus.ExecutionError;
                     break;
             }
             return tempTerminator;
@@ -520,26 +519,26 @@ namespace ZENDARO.VnaApp.SCPI
             switch (terminator)
             {
                 case "MS":
-                    prefix = TerminatorPrefix.Milli;
+                    prefix = TerminatorPrefix.milli;
                     break;
                 case "S":
                 case "":
-                    prefix = TerminatorPrefix.UnitPrefix;
+                    prefix = TerminatorPrefix.none;
                     break;
                 case "US":
-                    prefix = TerminatorPrefix.Micro;
+                    prefix = TerminatorPrefix.micro;
                     break;
                 case "NS":
-                    prefix = TerminatorPrefix.Nano;
+                    prefix = TerminatorPrefix.nano;
                     break;
                 case "PS":
-                    prefix = TerminatorPrefix.Pico;
+                    prefix = TerminatorPrefix.pico;
                     break;
                 // An unknown suffix still sets a prefix, but ERROR in status is what callers must
                 // check.
                 default:
-                    prefix = TerminatorPrefix.Milli;
-                    status = cParser.eStatus.ERROR;
+                    prefix = TerminatorPrefix.milli;
+                    status = cParser.eStatus.ExecutionError;
                     break;
             }
             return tempTerminator;
@@ -554,10 +553,10 @@ namespace ZENDARO.VnaApp.SCPI
         {
             double dataStr = Convert.ToDouble(data.DataString, CultureInfo.InvariantCulture.NumberFormat);
             string tmDataSuffix = data.DataSuffix.Trim().ToUpper();
-            TerminatorPrefix prefix = TerminatorPrefix.UnitPrefix;
+            TerminatorPrefix prefix = TerminatorPrefix.none;
             //check for terminator bot user string and map it to TerminatorType.
             TerminatorType settingTerminator = CheckForDistTerminator(tmDataSuffix, ref prefix, ref status);
-            if (status != cParser.eStatus.OK)
+            if (status != cParser.eStatus.None)
                 return data.DataString;
 
             TerminatorType distance = GetDistanceTerminator();
@@ -590,7 +589,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         TerminatorType GetDistanceTerminator()
         {
-            if (ViewDist.DistanceUnit == DistanceUnit.FEET)
+            if (ViewDist.DistanceUnit == DistanceUnit.Ft)
                 return TerminatorType.FOOT;
             else
                 return TerminatorType.None;
@@ -601,7 +600,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </summary>
         TerminatorType GetLossTerminator()
         {
-            if (ViewDist.DistanceUnit == DistanceUnit.FEET)
+            if (ViewDist.DistanceUnit == DistanceUnit.Ft)
                 return TerminatorType.DB_PER_FOOT;
             else
                 return TerminatorType.DB_PER_METER;
@@ -617,7 +616,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString(@"[:SENSe]:FREQuency:STARt", "CAA|Vna")]
         public cParser.eStatus SENSeFREQuencySTARt(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             var testCommand = new CommandWithParam
             {
 
@@ -635,7 +634,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
                             {
-                               cProgramData.eType.NUMERIC,
+                               cProgramData.eType.DecimalNumeric,
                                new TypeHandler
                                {
                                     ImportDelegate = d =>
@@ -643,7 +642,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         // A new start frequency is stored only when its unit
                                         // suffix is valid.
                                         string freqTerm = CheckForFreqTerminator(d, ref status);
-                                        if (status == cParser.eStatus.OK)
+                                        if (status == cParser.eStatus.None)
                                             ViewFreq.StartFrequency = CommandHelper.ToViewString(d.DataString, freqTerm);
 
                                     }

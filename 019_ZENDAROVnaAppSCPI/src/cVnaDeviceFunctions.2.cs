@@ -7,22 +7,21 @@ using ZENDARO.CommonApp.SCPI.Commands;
 using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.Core.View;
 using ZENDARO.Vna.Extensions;
-using ZENDARO.VnaApp.Interfaces;
 using ZENDARO.VnaGui.View;
 
 namespace ZENDARO.VnaApp.SCPI
 {
     public partial class cVnaDeviceFunctions
     {
-        [cCommandString(":CALCulate:LIMit:VALue", cApplications.CAA | cApplications.Vna)]
+        [cCommandString(":CALCulate:LIMit:VALue", "CAA|Vna")]
         public cParser.eStatus CALCulateAdvanceLIMitVALue(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.NoError;
+            var status = cParser.eStatus.None;
             // The unit is taken from the active trace's Y axis and read once, when this command is
             // set up. Both the query and the set path use it.
             var scaleTerminator = VnaView.LiveTraces.ActiveTrace.GraphObject.YAxisUnit;
             var isClassic = false;
-            if (VnaView.ApplicationType == CoreGuiEnum.ApplicationEnum.ClassicMode)
+            if (VnaView.ApplicationType == CoreGuiEnum.ApplicationEnum.TRClassic)
             {
                 isClassic = true;
             }
@@ -46,7 +45,7 @@ namespace ZENDARO.VnaApp.SCPI
                             var limitType = isClassic ? scaleType.ToClassicModeActiveLimitType() : ViewActiveTrace.LimitLineController.ActiveLimit;
                             // Any limit type other than Uppper reads the lower offset, so the
                             // lower offset is the default branch.
-                            if (limitType == VnaEnum.LimitTestType.Uppper)
+                            if (limitType == VnaEnum.LimitTestType.Upper)
                             {
                                 double upperLimit = ((ILimitLineAdvanced) ViewActiveTrace.LimitLineController).UpperLimitOffset.MSKParse(scaleTerminator);
                                 return upperLimit.ToString(CultureInfo.InvariantCulture).ToCharArray();
@@ -65,7 +64,7 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.Decimal, new TypeHandler()
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler()
                             {
                                 ImportDelegate = d =>
                                 {
@@ -73,7 +72,7 @@ namespace ZENDARO.VnaApp.SCPI
                                     // through ref. Nothing is changed unless it leaves status at
                                     // NoError.
                                     var terminator = CheckForScaleTerminator(d, ref status);
-                                    if (status == cParser.eStatus.NoError)
+                                    if (status == cParser.eStatus.None)
                                     {
                                         if (isClassic)
                                         {
@@ -87,7 +86,7 @@ namespace ZENDARO.VnaApp.SCPI
                                             {
                                                 ViewActiveTrace.LimitLineController.ActiveLimit = limitType;
                                             }
-                                            if (limitType == VnaEnum.LimitTestType.Uppper)
+                                            if (limitType == VnaEnum.LimitTestType.Upper)
                                             {
                                                 ((ILimitLineAdvanced) ViewActiveTrace.LimitLineController).UpperLimitOffset = d.DataString.ToViewString(terminator);
                                             }
@@ -106,13 +105,13 @@ namespace ZENDARO.VnaApp.SCPI
             };
             // Run reports its final status through the out parameter. The same captured status
             // variable is also written by the delegates above.
-            return command.Run(messageUnit, out status);
+            return command.Run(messageUnit, ref status);
         }
 
-        [cCommandString(":CALCulate#:LIMit:UPPer:Y", cApplications.CAA | cApplications.Vna)]
+        [cCommandString(":CALCulate#:LIMit:UPPer:Y", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitUPPerVALueVna(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.NoError;
+            var status = cParser.eStatus.None;
             // The unit comes from the active trace, not from the trace named by the suffix, and it
             // is read before the suffix is checked.
             var scaleTerminator = VnaView.LiveTraces.ActiveTrace.GraphObject.YAxisUnit;
@@ -128,8 +127,8 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         // The trace number is checked inside the delegate, so a query with a bad
                         // suffix still runs and produces a reply.
-                        CheckTraceNumber(traceNum, out status);
-                        if (status == cParser.eStatus.NoError)
+                        CheckTraceNumber(traceNum, ref status);
+                        if (status == cParser.eStatus.None)
                         {
                             var trace = GetTrace(traceNum);
                             double y = ((ILimitLineAdvanced) trace.LimitLineController).UpperLimitOffset.MSKParse(scaleTerminator);
@@ -150,21 +149,21 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.Decimal, new TypeHandler()
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler()
                             {
                                 ImportDelegate = d =>
                                 {
                                     // The trace is checked before the terminator. A bad suffix is
                                     // reported and the value is never parsed.
-                                    CheckTraceNumber(traceNum, out status);
-                                    if (status == cParser.eStatus.NoError)
+                                    CheckTraceNumber(traceNum, ref status);
+                                    if (status == cParser.eStatus.None)
                                     {
                                         var trace = GetTrace(traceNum);
                                         // The out call overwrites the status set by the trace
                                         // check. The write below happens only if both checks leave
                                         // NoError.
-                                        var terminator = CheckForScaleTerminatorVna(d, out status);
-                                        if (status == cParser.eStatus.NoError)
+                                        var terminator = CheckForScaleTerminatorVna(d, ref status);
+                                        if (status == cParser.eStatus.None)
                                         {
                                             ((ILimitLineAdvanced) trace.LimitLineController).UpperLimitOffset = d.DataString.ToViewString(terminator);
                                         }
@@ -176,13 +175,13 @@ namespace ZENDARO.VnaApp.SCPI
                     }
                 }
             };
-            return command.Run(messageUnit, out status);
+            return command.Run(messageUnit, ref status);
         }
 
-        [cCommandString(":CALCulate#:LIMit:LOWer:Y", cApplications.CAA | cApplications.Vna)]
+        [cCommandString(":CALCulate#:LIMit:LOWer:Y", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitLOWerVALueVna(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.NoError;
+            var status = cParser.eStatus.None;
             var scaleTerminator = VnaView.LiveTraces.ActiveTrace.GraphObject.YAxisUnit;
             // If the header has no numeric suffix, trace 1 is used, the same as for the upper
             // limit.
@@ -195,8 +194,8 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         // The trace number is checked each time the query runs, not when the
                         // command is built.
-                        CheckTraceNumber(traceNum, out status);
-                        if (status == cParser.eStatus.NoError)
+                        CheckTraceNumber(traceNum, ref status);
+                        if (status == cParser.eStatus.None)
                         {
                             var trace = GetTrace(traceNum);
                             double y = ((ILimitLineAdvanced) trace.LimitLineController).LowerLimitOffset.MSKParse(scaleTerminator);
@@ -217,18 +216,18 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.Decimal, new TypeHandler()
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler()
                             {
                                 ImportDelegate = d =>
                                 {
                                     // Setting the lower limit follows the same order as the upper
                                     // one: trace check first, then terminator, then the write.
-                                    CheckTraceNumber(traceNum, out status);
-                                    if (status == cParser.eStatus.NoError)
+                                    CheckTraceNumber(traceNum, ref status);
+                                    if (status == cParser.eStatus.None)
                                     {
                                         var trace = GetTrace(traceNum);
-                                        var terminator = CheckForScaleTerminatorVna(d, out status);
-                                        if (status == cParser.eStatus.NoError)
+                                        var terminator = CheckForScaleTerminatorVna(d, ref status);
+                                        if (status == cParser.eStatus.None)
                                         {
                                             ((ILimitLineAdvanced) trace.LimitLineController).LowerLimitOffset = d.DataString.ToViewString(terminator);
                                         }
@@ -240,10 +239,10 @@ namespace ZENDARO.VnaApp.SCPI
                     }
                 }
             };
-            return command.Run(messageUnit, out status);
+            return command.Run(messageUnit, ref status);
         }
 
-        [cCommandString(":CALCulate:LIMit:MESSage:RESult", cApplications.CAA | cApplications.Vna)]
+        [cCommandString(":CALCulate:LIMit:MESSage:RESult", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitMESSageRESult(cProgramMessageUnit messageUnit)
         {
             var command = new QueryCommand()
@@ -259,7 +258,7 @@ namespace ZENDARO.VnaApp.SCPI
             return command.Run(messageUnit);
         }
 
-        [cCommandString(":CALCulate:LIMit:PRESet", cApplications.CAA | cApplications.Vna)]
+        [cCommandString(":CALCulate:LIMit:PRESet", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitPRESet(cProgramMessageUnit messageUnit)
         {
             var command = new CommandBasic()
@@ -275,10 +274,10 @@ namespace ZENDARO.VnaApp.SCPI
             return command.Run(messageUnit);
         }
 
-        [cCommandString(":CALCulate:LIMit:MODe", cApplications.CAA | cApplications.Vna)]
+        [cCommandString(":CALCulate:LIMit:MODe", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitLIneMode(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.NoError;
+            var status = cParser.eStatus.None;
             // This is also the default reply. Any mode other than Segment or Single is reported as
             // "SEGM".
             var stringMode = "SEGM";
@@ -291,7 +290,7 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         switch (ViewActiveTrace.LimitLineController.LimitLineMode)
                         {
-                            case VnaEnum.LimitLineMode.Segment:
+                            case VnaEnum.LimitLineMode.Segmented:
                                 stringMode = "SEGM";
                                 break;
                             case VnaEnum.LimitLineMode.Single:
@@ -316,14 +315,14 @@ namespace ZENDARO.VnaApp.SCPI
                                     // CheckForLimitMode turns the character data into a mode and
                                     // sets status. The returned mode is used only when status is
                                     // NoError.
-                                    var limitLineMode = CheckForLimitMode(d, out status);
+                                    var limitLineMode = CheckForLimitMode(d, ref status);
 
                                     // The mode is changed only when the controller implements
                                     // ILimitLineAdvanced. For any other controller the set is
                                     // ignored and no error status is raised for that reason.
                                     var classicLineController = ViewActiveTrace.LimitLineController as ILimitLineAdvanced;
 
-                                    if(status == cParser.eStatus.NoError && classicLineController != null)
+                                    if(status == cParser.eStatus.None && classicLineController != null)
                                     {
                                         ViewActiveTrace.LimitLineController.LimitLineMode = limitLineMode;
                                     }
@@ -335,42 +334,42 @@ namespace ZENDARO.VnaApp.SCPI
                 }
             };
 
-            return command.Run(messageUnit, out status);
+            return command.Run(messageUnit, ref status);
         }
 
-        [cCommandString(":CALCulate#:LIMit:UPPer:SEGMent:TOTal", cApplications.CAA | cApplications.Vna)]
+        [cCommandString(":CALCulate#:LIMit:UPPer:SEGMent:TOTal", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitUPPerSEGMentTOTal(cProgramMessageUnit messageUnit)
         {
             // Upper and lower totals share one implementation and differ only in the limit line
             // they count.
-            return CALCulateLIMitSEGMentTOTal(messageUnit, VnaEnum.LimitTestType.Uppper);
+            return CALCulateLIMitSEGMentTOTal(messageUnit, VnaEnum.LimitTestType.Upper);
         }
 
         private cParser.eStatus CALCulateLIMitSEGMentTOTal(cProgramMessageUnit messageUnit, VnaEnum.LimitTestType type)
         {
-            var status = cParser.eStatus.NoError;
+            var status = cParser.eStatus.None;
             var traceNum = (messageUnit.NumericSuffixList.Count == 0) ? 1 : messageUnit.NumericSuffixList[0];
             // The suffix is checked before the command runs. Any failure is returned as
             // InvalidSuffix, whatever status CheckTraceNumber produced, and the query never runs.
-            CheckTraceNumber(traceNum, out status);
-            if (status != cParser.eStatus.NoError)
+            CheckTraceNumber(traceNum, ref status);
+            if (status != cParser.eStatus.None)
             {
-                return cParser.eStatus.InvalidSuffix;
+                return cParser.eStatus.CommandError;
             }
             var trace = GetTrace(traceNum);
             // The limit line is chosen once here. The count is read from its Segments list when
             // the query runs, so segments added before that point are counted. An empty line
             // answers "0".
-            var limitLine = type == VnaEnum.LimitTestType.Uppper ? trace.LimitLineController.LimitLines.Upper : trace.LimitLineController.LimitLines.Lower;
+            var limitLine = type == VnaEnum.LimitTestType.Upper ? trace.LimitLineController.LimitLines.Upper : trace.LimitLineController.LimitLines.Lower;
             var command1 = new QueryCommand()
             {
                 QueryDelegate = () => limitLine.Segments.Count.ToString(CultureInfo.InvariantCulture).ToCharArray()
             };
 
-            return command1.Run(messageUnit, out status);
+            return command1.Run(messageUnit, ref status);
         }
 
-        [cCommandString(":CALCulate#:LIMit:LOWer:SEGMent:TOTal", cApplications.CAA | cApplications.Vna)]
+        [cCommandString(":CALCulate#:LIMit:LOWer:SEGMent:TOTal", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitLOWerSEGMentTOTal(cProgramMessageUnit messageUnit)
         {
             return CALCulateLIMitSEGMentTOTal(messageUnit, VnaEnum.LimitTestType.Lower);
@@ -397,26 +396,26 @@ namespace ZENDARO.VnaApp.SCPI
 
         private cParser.eStatus CALCulateLIMitSEGMentSTARtY(cProgramMessageUnit messageUnit, VnaEnum.LimitTestType type)
         {
-            var status = cParser.eStatus.NoError;
+            var status = cParser.eStatus.None;
             // With no numeric suffix, trace 1 is used.
             var traceNum = (messageUnit.NumericSuffixList.Count == 0) ? 1 : messageUnit.NumericSuffixList[0];
-            CheckTraceNumber(traceNum, out status);
-            if (status != cParser.eStatus.NoError)
+            CheckTraceNumber(traceNum, ref status);
+            if (status != cParser.eStatus.None)
             {
-                return cParser.eStatus.InvalidSuffix;
+                return cParser.eStatus.CommandError;
             }
             var trace = GetTrace(traceNum);
             var limitController = trace.LimitLineController;
             // The dictionary returned here is indexed by trace number. It gives the active segment
             // for that trace on the chosen limit line.
-            var segmentIndxDict = type == VnaEnum.LimitTestType.Uppper ? GetUpperActiveSegmentIndexDict(traceNum) : GetLowerActiveSegmentIndexDict(traceNum);
+            var segmentIndxDict = type == VnaEnum.LimitTestType.Upper ? GetUpperActiveSegmentIndexDict(traceNum) : GetLowerActiveSegmentIndexDict(traceNum);
             // CheckActiveSegmentNumber turns the stored active segment into the index used below,
             // or sets an error status. Every error is reported as InvalidSuffix.
-            var limitIndex = CheckActiveSegmentNumber(traceNum, segmentIndxDict[traceNum], type, out status);
+            var limitIndex = CheckActiveSegmentNumber(traceNum, segmentIndxDict[traceNum], type, ref status);
 
-            if (status != cParser.eStatus.NoError)
+            if (status != cParser.eStatus.None)
             {
-                return cParser.eStatus.InvalidSuffix;
+                return cParser.eStatus.CommandError;
             }
 
             var command1 = new CommandWithParam()
@@ -438,7 +437,7 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.Decimal, new TypeHandler()
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler()
                             {
                                 ImportDelegate = d =>
                                 {
@@ -468,29 +467,29 @@ namespace ZENDARO.VnaApp.SCPI
                 }
             };
 
-            return command1.Run(messageUnit, out status);
+            return command1.Run(messageUnit, ref status);
         }
 
         private cParser.eStatus CALCulateLIMitSEGMentSTOPY(cProgramMessageUnit messageUnit, VnaEnum.LimitTestType type)
         {
-            var status = cParser.eStatus.NoError;
+            var status = cParser.eStatus.None;
             // With no numeric suffix, trace 1 is used.
             var traceNum = (messageUnit.NumericSuffixList.Count == 0) ? 1 : messageUnit.NumericSuffixList[0];
-            CheckTraceNumber(traceNum, out status);
-            if (status != cParser.eStatus.NoError)
+            CheckTraceNumber(traceNum, ref status);
+            if (status != cParser.eStatus.None)
             {
-                return cParser.eStatus.InvalidSuffix;
+                return cParser.eStatus.CommandError;
             }
             var trace = GetTrace(traceNum);
             var limitController = trace.LimitLineController;
-            var segmentIndxDict = type == VnaEnum.LimitTestType.Uppper ? GetUpperActiveSegmentIndexDict(traceNum) : GetLowerActiveSegmentIndexDict(traceNum);
+            var segmentIndxDict = type == VnaEnum.LimitTestType.Upper ? GetUpperActiveSegmentIndexDict(traceNum) : GetLowerActiveSegmentIndexDict(traceNum);
             // The active segment for this trace and limit type is resolved once, before the
             // command runs. Both the query and the set act on that index.
-            var limitIndex = CheckActiveSegmentNumber(traceNum, segmentIndxDict[traceNum], type, out status);
+            var limitIndex = CheckActiveSegmentNumber(traceNum, segmentIndxDict[traceNum], type, ref status);
 
-            if (status != cParser.eStatus.NoError)
+            if (status != cParser.eStatus.None)
             {
-                return cParser.eStatus.InvalidSuffix;
+                return cParser.eStatus.CommandError;
             }
 
             var command1 = new CommandWithParam()
@@ -510,7 +509,7 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
-                            {cProgramData.eType.Decimal, new TypeHandler()
+                            {cProgramData.eType.DecimalNumeric, new TypeHandler()
                             {
                                 ImportDelegate = d =>
                                 {
@@ -536,7 +535,7 @@ namespace ZENDARO.VnaApp.SCPI
                 }
             };
 
-            return command1.Run(messageUnit, out status);
+            return command1.Run(messageUnit, ref status);
         }
 
     }

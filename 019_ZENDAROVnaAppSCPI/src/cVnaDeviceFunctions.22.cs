@@ -7,7 +7,6 @@ using ZENDARO.VnaGui.View;
 using ZENDARO.Core.View;
 using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.CommonApp.SCPI.Commands;
-using ZENDARO.Common.BusinessInterfaces;
 using ZENDARO.Common.Utilities;
 
 
@@ -51,7 +50,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandStringAttribute("[:SENSe]:DEBug:FRFCal")]
         public cParser.eStatus SetReadyCalStatus(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Success;
+            var status = cParser.eStatus.None;
             var query = new CommandWithParam
             {
                 QueryHandler = new QueryCommand
@@ -67,7 +66,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
                             {
-                                cProgramData.eType.Numeric, new TypeHandler
+                                cProgramData.eType.DecimalNumeric, new TypeHandler
                                 {
                                     ImportDelegate = d =>
                                     {
@@ -86,7 +85,7 @@ namespace ZENDARO.VnaApp.SCPI
                                             // readiness state is left unchanged. This status is
                                             // overwritten by the out argument of Run below.
                                             default:
-                                                status = cParser.eStatus.NumericTypeRequired;
+                                                status = cParser.eStatus.CommandError;
                                                 break;
                                         }
                                     }
@@ -96,7 +95,7 @@ namespace ZENDARO.VnaApp.SCPI
                     }
                 }
             };
-            return query.Run(messageUnit, out status);
+            return query.Run(messageUnit, ref status);
         }
 
 
@@ -110,13 +109,13 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandStringAttribute(":TEST:INTernal:SWEep:FACTory[:STATe]", "CAA|Vna")]
         public cParser.eStatus TESTINTernalSWEepFACTorySTATe(cProgramMessageUnit messageUnit)
         {
-            var status = cParser.eStatus.Success;
+            var status = cParser.eStatus.None;
             return (
                 new CommandWithParam{
                     QueryHandler = new QueryCommand{
                         QueryDelegate = delegate{
                             //query
-                            return CommandHelper.ToQueryForm( ViewDiagnostics.FactoryFreqSweepEnabled);
+                            return CommonApp.SCPI.Commands.CommandHelper.ToQueryForm( ViewDiagnostics.FactoryFreqSweepEnabled);
                         }
                     },
                     ParameterHandlers = new List<ParameterHandler>
@@ -125,24 +124,24 @@ namespace ZENDARO.VnaApp.SCPI
                         {
                             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                             {
-                                {cProgramData.eType.Boolean, new TypeHandler
+                                {cProgramData.eType.Character, new TypeHandler
                                     {ImportDelegate = d =>
                             {
                                 // Both the Boolean form (ON/OFF) and the Numeric form (1/0) go
                                 // through CheckForOnOff, and the factory sweep is only changed
                                 // when the value is accepted.
-                                var value = CheckForOnOff(d, out status);
-                                if (status == cParser.eStatus.Success)
+                                var value = CheckForOnOff(d, ref status);
+                                if (status == cParser.eStatus.None)
                                 {
                                     ViewDiagnostics.FactoryFreqSweepEnabled = value;
                                 }
                             }
                                     }},
-                                {cProgramData.eType.Numeric, new TypeHandler
+                                {cProgramData.eType.DecimalNumeric, new TypeHandler
                                     {ImportDelegate = d =>
                             {
-                                var value = CheckForOnOff(d, out status);
-                                if (status == cParser.eStatus.Success)
+                                var value = CheckForOnOff(d, ref status);
+                                if (status == cParser.eStatus.None)
                                 {
                                     ViewDiagnostics.FactoryFreqSweepEnabled = value;
                                 }
@@ -151,12 +150,12 @@ namespace ZENDARO.VnaApp.SCPI
                             }
                         }
                     }
-                }).Run(messageUnit, out status);
+                }).Run(messageUnit, ref status);
         }
 
         [cCommandStringAttribute(":TEST:INTernal:SWEep:FREQuency", "CAA|Vna")]
         public cParser.eStatus TESTINTernalSWEepFREQuency(cProgramMessageUnit messageUnit){
-            var status = cParser.eStatus.Success;
+            var status = cParser.eStatus.None;
             return
                 (new QueryCommand
                 {
@@ -181,13 +180,13 @@ namespace ZENDARO.VnaApp.SCPI
                         }
                         return AddHeaderToFormattedData(returnString).ToCharArray();
                     }
-                }).Run(messageUnit, out status);
+                }).Run(messageUnit, ref status);
         }
 
 
         [cCommandStringAttribute(":TEST:INTernal:SWEep:DISCrete", "CAA|Vna")]
         public cParser.eStatus TESTINTernalSWEepDISCreteSTATe(cProgramMessageUnit messageUnit){
-            var status = cParser.eStatus.Success;
+            var status = cParser.eStatus.None;
             // Shared by the two parameter handlers: the first records the requested state and the
             // second applies it together with the frequency list.
             var discreteSweepState = false;
@@ -197,7 +196,7 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         QueryHandler = new QueryCommand
                         {
-                            QueryDelegate = () => CommandHelper.ToQueryForm(ViewDiagnostics.DiscreteFreqSweepEnabled)
+                            QueryDelegate = () => CommonApp.SCPI.Commands.CommandHelper.ToQueryForm(ViewDiagnostics.DiscreteFreqSweepEnabled)
                         },
 
                         ParameterHandlers = new List<ParameterHandler>
@@ -206,11 +205,11 @@ namespace ZENDARO.VnaApp.SCPI
                             {
                                 TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                                 {
-                                    {cProgramData.eType.Numeric, new TypeHandler
+                                    {cProgramData.eType.DecimalNumeric, new TypeHandler
                                         {ImportDelegate = d =>
                                                 {
-                                                    var state =CheckForOnOff(d, out status);
-                                                    if (status == cParser.eStatus.Success)
+                                                    var state =CheckForOnOff(d, ref status);
+                                                    if (status == cParser.eStatus.None)
                                                     {
                                                         discreteSweepState = state;
                                                     }
@@ -316,7 +315,7 @@ namespace ZENDARO.VnaApp.SCPI
                             DefaultValue = new cProgramData(cProgramData.eType.NonDecimalNumeric, "")
                         }
                     }
-                    }).Run(messageUnit, out status);
+                    }).Run(messageUnit, ref status);
         }
 
         [cCommandStringAttribute(":CONFigure:MEASure:ACTiveChan", "CAA|Vna")]
@@ -328,7 +327,7 @@ namespace ZENDARO.VnaApp.SCPI
 
         [cCommandStringAttribute(":CONFigure:MEASure:TRACe", "CAA|Vna")]
        public cParser.eStatus CONFigureMEASureTRACe(cProgramMessageUnit messageUnit){
-            var status = cParser.eStatus.Success;
+            var status = cParser.eStatus.None;
             return
                 (new CommandWithParam
                 {
@@ -342,12 +341,12 @@ namespace ZENDARO.VnaApp.SCPI
                         {
                             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                             {
-                                {cProgramData.eType.Numeric, new TypeHandler
+                                {cProgramData.eType.DecimalNumeric, new TypeHandler
                                     {
                                         ImportDelegate = d =>
                                         {
-                                            int traceIndex = CheckTraceIndex(d.DataString, out status);
-                                            if (status == cParser.eStatus.Success)
+                                            int traceIndex = CheckTraceIndex(d.DataString, ref status);
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 VnaView.LiveTraces.ActiveTraceNumber = (VnaEnum.TraceEnum) traceIndex;
                                             }
@@ -356,12 +355,12 @@ namespace ZENDARO.VnaApp.SCPI
                             }
                         }
                     }
-                }).Run(messageUnit, out status);
+                }).Run(messageUnit, ref status);
         }
 
         [cCommandStringAttribute(":CONFigure:MEASure:ACTive:TRACe", "CAA")]
         public cParser.eStatus CONFigureMEASureACTiveTRACe(cProgramMessageUnit messageUnit){
-            var status = cParser.eStatus.Success;
+            var status = cParser.eStatus.None;
             return
                 (new CommandWithParam
                 {
@@ -375,12 +374,12 @@ namespace ZENDARO.VnaApp.SCPI
                         {
                             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                             {
-                                {cProgramData.eType.Numeric, new TypeHandler
+                                {cProgramData.eType.DecimalNumeric, new TypeHandler
                                     {
                                         ImportDelegate = d =>
                                         {
-                                            int traceNumber = CheckTraceNumber(d.DataString, out status);
-                                            if (status == cParser.eStatus.Success)
+                                            int traceNumber = CheckTraceNumber(d.DataString, ref status);
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 VnaView.LiveTraces.ActiveTraceNumber = (VnaEnum.TraceEnum)(traceNumber-1);
                                             }
@@ -389,25 +388,25 @@ namespace ZENDARO.VnaApp.SCPI
                             }
                         }
                     }
-                }).Run(messageUnit, out status);
+                }).Run(messageUnit, ref status);
         }
 
         [cCommandStringAttribute(":CALCulate:REFPlane:PORT#:DISTance", "Vna")]
         public cParser.eStatus CALCulateREFPlanePORTDISTance(cProgramMessageUnit messageUnit){
-            var status = cParser.eStatus.Success;
+            var status = cParser.eStatus.None;
 
             // With no numeric suffix on PORT the command acts on port 1. The port check runs
             // before Run, so a bad port is reported both through the query text and through the
             // guard on the setter.
             var port = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
-            var portNum = CheckPortNumber(port, out status);
+            var portNum = CheckPortNumber(port, ref status);
 
             return (
                 new CommandWithParam
                 {
                     QueryHandler = new QueryCommand
                     {
-                        QueryDelegate = () => (status == cParser.eStatus.Success) ? 
+                        QueryDelegate = () => (status == cParser.eStatus.None) ? 
                                             TmUtilities.MKSParseWithAppropDecimalAndTerminator(ReferencePlaneView.ReferencePorts[portNum].Distance).ToCharArray() :
                                             status.ToString().ToCharArray()
                     },
@@ -418,12 +417,12 @@ namespace ZENDARO.VnaApp.SCPI
                         {
                             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                             {
-                                {cProgramData.eType.Numeric, new TypeHandler
+                                {cProgramData.eType.DecimalNumeric, new TypeHandler
                                     {
                                         ImportDelegate = d =>
                                         {
-                                            var data = CheckForDistUnit( d,out status);
-                                            if (status == cParser.eStatus.Success)
+                                            var data = CheckForDistUnit( d,ref status);
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 // Setting a distance switches the reference
                                                 // extension to distance mode, and the TIME command
@@ -437,23 +436,23 @@ namespace ZENDARO.VnaApp.SCPI
                             }
                         }
                     }
-                }).Run(messageUnit, out status);
+                }).Run(messageUnit, ref status);
         }
 
         [cCommandStringAttribute(":CALCulate:REFPlane:PORT#:TIME", "Vna")]
         public cParser.eStatus CALCulateREFPlanePORTTIME(cProgramMessageUnit messageUnit){
-            var status = cParser.eStatus.Success;
+            var status = cParser.eStatus.None;
 
             // Uses the same port defaulting and validation as the DISTance command.
             var port = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
-            var portNum = CheckPortNumber(port, out status);
+            var portNum = CheckPortNumber(port, ref status);
 
             return (
                 new CommandWithParam
                 {
                     QueryHandler = new QueryCommand
                     {
-                        QueryDelegate = () => (status == cParser.eStatus.Success) ? 
+                        QueryDelegate = () => (status == cParser.eStatus.None) ? 
                                             TmUtilities.MKSParseWithAppropDecimalAndTerminator(ReferencePlaneView.ReferencePorts[portNum].Time).ToCharArray() :
                                             status.ToString().ToCharArray()
                     },
@@ -464,12 +463,12 @@ namespace ZENDARO.VnaApp.SCPI
                         {
                             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                             {
-                                {cProgramData.eType.Numeric, new TypeHandler
+                                {cProgramData.eType.DecimalNumeric, new TypeHandler
                                     {
                                         ImportDelegate = d =>
                                         {
-                                            var data = CheckForTimeTerminator(d, out status);
-                                            if (status == cParser.eStatus.Success)
+                                            var data = CheckForTimeTerminator(d, ref status);
+                                            if (status == cParser.eStatus.None)
                                             {
                                                 ReferencePlaneView.IsRefExtensionInTime = true;
                                                 // The stored time string is built from the raw data
@@ -483,7 +482,7 @@ namespace ZENDARO.VnaApp.SCPI
                             }
                         }
                     }
-                }).Run(messageUnit, out status);
+                }).Run(messageUnit, ref status);
         }
     }
 }

@@ -19,10 +19,10 @@ namespace ZENDARO.VnaApp.SCPI
 		[CommonApp.SCPI.Parser.cCommandString(":CALCulate#:TRANsform:TIME:LPASs:STIMulus", "Vna")]
 		public CommonApp.SCPI.Parser.cParser.eStatus CALCulateTRANsformTIMELPASsSTIMulus(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
 		{
-			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.Success;
+			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.None;
 			// Every time-domain command is rejected with a command error, before any parsing, when
 			// the time-domain option is not installed; queries and sets are gated alike.
-			if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain))
+			if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2))
 			{
 				return CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 			}
@@ -38,7 +38,7 @@ namespace ZENDARO.VnaApp.SCPI
 						// The trace number is validated on every query, so an out-of-range suffix
 						// returns the status name as the reply text instead of a response type.
 						CheckTraceNumber(traceNum, ref status);
-						return (status != CommonApp.SCPI.Parser.cParser.eStatus.Success) ? status.ToString().ToCharArray() : CommandHelper.ToQueryForm(GetTrace(traceNum).TimeDomainTraceSetup.ResponseType);
+						return (status != CommonApp.SCPI.Parser.cParser.eStatus.None) ? status.ToString().ToCharArray() : CommandHelper.ToQueryForm(GetTrace(traceNum).TimeDomainTraceSetup.ResponseType);
 					}
 				},
 				ParameterHandlers = new List<CommonApp.SCPI.Commands.ParameterHandler>
@@ -48,7 +48,7 @@ namespace ZENDARO.VnaApp.SCPI
 						TypeHandlers = new Dictionary<CommonApp.SCPI.Parser.cProgramData.eType, CommonApp.SCPI.Commands.TypeHandler>
 						{
 							{
-								CommonApp.SCPI.Parser.cProgramData.eType.CharacterProgramData,
+								CommonApp.SCPI.Parser.cProgramData.eType.Character,
 								new CommonApp.SCPI.Commands.TypeHandler
 								{
 									ImportDelegate = delegate(CommonApp.SCPI.Parser.cProgramData d)
@@ -59,7 +59,7 @@ namespace ZENDARO.VnaApp.SCPI
 										// succeeded.
 										CheckTraceNumber(traceNum, ref status);
 										VnaEnum.TDResponseType stimulus = CommandHelper.ToLowPassResponseType(d.DataString, ref status);
-										if (status == CommonApp.SCPI.Parser.cParser.eStatus.Success)
+										if (status == CommonApp.SCPI.Parser.cParser.eStatus.None)
 										{
 											GetTrace(traceNum).TimeDomainTraceSetup.ResponseType = stimulus;
 										}
@@ -75,8 +75,8 @@ namespace ZENDARO.VnaApp.SCPI
 		[CommonApp.SCPI.Parser.cCommandString(":CALCulate:TRANsform:TIME:TYPE:AUTO", "Vna")]
 		public CommonApp.SCPI.Parser.cParser.eStatus CALCulateTRANsformTIMETYPEAUTO(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
 		{
-			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.Success;
-			if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain))
+			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.None;
+			if (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2))
 			{
 				return CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 			}
@@ -95,13 +95,13 @@ namespace ZENDARO.VnaApp.SCPI
 						TypeHandlers = new Dictionary<CommonApp.SCPI.Parser.cProgramData.eType, CommonApp.SCPI.Commands.TypeHandler>
 						{
 							{
-								CommonApp.SCPI.Parser.cProgramData.eType.CharacterProgramData,
+								CommonApp.SCPI.Parser.cProgramData.eType.Character,
 								new CommonApp.SCPI.Commands.TypeHandler
 								{
 									ImportDelegate = delegate(CommonApp.SCPI.Parser.cProgramData d)
 									{
 										bool autoOn = CheckForOnOff(d, ref status);
-										if (status == CommonApp.SCPI.Parser.cParser.eStatus.Success)
+										if (status == CommonApp.SCPI.Parser.cParser.eStatus.None)
 										{
 											TimeDomainView.AutoOn = autoOn;
 										}
@@ -109,13 +109,13 @@ namespace ZENDARO.VnaApp.SCPI
 								}
 							},
 							{
-								CommonApp.SCPI.Parser.cProgramData.eType.DecimalNumericProgramData,
+								CommonApp.SCPI.Parser.cProgramData.eType.DecimalNumeric,
 								new CommonApp.SCPI.Commands.TypeHandler
 								{
 									ImportDelegate = delegate(CommonApp.SCPI.Parser.cProgramData d)
 									{
 										bool autoOn = CheckForOnOff(d, ref status);
-										if (status == CommonApp.SCPI.Parser.cParser.eStatus.Success)
+										if (status == CommonApp.SCPI.Parser.cParser.eStatus.None)
 										{
 											TimeDomainView.AutoOn = autoOn;
 										}
@@ -131,8 +131,8 @@ namespace ZENDARO.VnaApp.SCPI
 		[CommonApp.SCPI.Parser.cCommandString(":CALCulate:TRANsform:TIME:DATA", "Vna")]
 		public CommonApp.SCPI.Parser.cParser.eStatus CALCulateTRANsformTIMEDATA(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
 		{
-			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.Success;
-			return (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain)) ? CommonApp.SCPI.Parser.cParser.eStatus.CommandError : new CommonApp.SCPI.Commands.QueryCommand
+			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.None;
+			return (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2)) ? CommonApp.SCPI.Parser.cParser.eStatus.CommandError : new CommonApp.SCPI.Commands.QueryCommand
 			{
 				QueryDelegate = delegate
 				{
@@ -164,13 +164,13 @@ namespace ZENDARO.VnaApp.SCPI
 		{
 			// The window setting is shared with the distance transform, so this command only adds
 			// the option gate and forwards to the distance handler.
-			return (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain)) ? CommonApp.SCPI.Parser.cParser.eStatus.CommandError : CALCulateTRANsformDISTanceWINDow(messageUnit);
+			return (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2)) ? CommonApp.SCPI.Parser.cParser.eStatus.CommandError : CALCulateTRANsformDISTanceWINDow(messageUnit);
 		}
 
 		[CommonApp.SCPI.Parser.cCommandString(":CALCulate:TRANsform:TIME:TMAX", "Vna")]
 		public CommonApp.SCPI.Parser.cParser.eStatus CALCulateTRANsformTIMETMAX(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
 		{
-			return (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain)) ? CommonApp.SCPI.Parser.cParser.eStatus.CommandError : new CommonApp.SCPI.Commands.QueryCommand
+			return (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2)) ? CommonApp.SCPI.Parser.cParser.eStatus.CommandError : new CommonApp.SCPI.Commands.QueryCommand
 			{
 				QueryDelegate = delegate
 				{
@@ -185,7 +185,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[CommonApp.SCPI.Parser.cCommandString(":CALCulate:TRANsform:TIME:RESolution", "Vna")]
 		public CommonApp.SCPI.Parser.cParser.eStatus CALCulateTRANsformTIMERESolution(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
 		{
-			return (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain)) ? CommonApp.SCPI.Parser.cParser.eStatus.CommandError : new CommonApp.SCPI.Commands.QueryCommand
+			return (!SystemConfigurable.IsOptionInstalled(OptionManager.SystemOptionBit.TimeDomain_2)) ? CommonApp.SCPI.Parser.cParser.eStatus.CommandError : new CommonApp.SCPI.Commands.QueryCommand
 			{
 				QueryDelegate = delegate
 				{
@@ -202,7 +202,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[CommonApp.SCPI.Parser.cCommandString("[:SENSe]:VVM:FREQuency:CW", "VVM")]
 		public CommonApp.SCPI.Parser.cParser.eStatus SENSeVVMFREQuencyCW(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
 		{
-			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.Success;
+			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.None;
 			return new CommonApp.SCPI.Commands.CommandWithParam
 			{
 				QueryHandler = new CommonApp.SCPI.Commands.QueryCommand
@@ -216,7 +216,7 @@ namespace ZENDARO.VnaApp.SCPI
 						TypeHandlers = new Dictionary<CommonApp.SCPI.Parser.cProgramData.eType, CommonApp.SCPI.Commands.TypeHandler>
 						{
 							{
-								CommonApp.SCPI.Parser.cProgramData.eType.DecimalNumericProgramData,
+								CommonApp.SCPI.Parser.cProgramData.eType.DecimalNumeric,
 								new CommonApp.SCPI.Commands.TypeHandler
 								{
 									ImportDelegate = delegate(CommonApp.SCPI.Parser.cProgramData d)
@@ -225,7 +225,7 @@ namespace ZENDARO.VnaApp.SCPI
 										// written, so a number with an unsupported unit leaves
 										// CWFreq unchanged.
 										string terminator = CheckForFreqTerminator(d, ref status);
-										if (status == CommonApp.SCPI.Parser.cParser.eStatus.Success)
+										if (status == CommonApp.SCPI.Parser.cParser.eStatus.None)
 										{
 											// CWFreq is held as a view string combining the
 											// numeric text with its terminator rather than as a
@@ -244,7 +244,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[CommonApp.SCPI.Parser.cCommandString("[:SENSe]:VVM:FORMat", "VVM")]
 		public CommonApp.SCPI.Parser.cParser.eStatus SetVvmFormat(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
 		{
-			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.Success;
+			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.None;
 			return new CommonApp.SCPI.Commands.CommandWithParam
 			{
 				QueryHandler = new CommonApp.SCPI.Commands.QueryCommand
@@ -253,9 +253,9 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						switch (VVMView.Measurement.MeasurementFormat)
 						{
-						case MeasurementFormat.LMPhase:
+						case MeasurementFormat.LogMagAndPhase:
 							return "LMP".ToCharArray();
-						case MeasurementFormat.LNMPhase:
+						case MeasurementFormat.LinMagAndPhase:
 							return "LNMP".ToCharArray();
 						case MeasurementFormat.VSWR:
 							return "VSWR".ToCharArray();
@@ -275,7 +275,7 @@ namespace ZENDARO.VnaApp.SCPI
 						TypeHandlers = new Dictionary<CommonApp.SCPI.Parser.cProgramData.eType, CommonApp.SCPI.Commands.TypeHandler>
 						{
 							{
-								CommonApp.SCPI.Parser.cProgramData.eType.CharacterProgramData,
+								CommonApp.SCPI.Parser.cProgramData.eType.Character,
 								new CommonApp.SCPI.Commands.TypeHandler
 								{
 									ImportDelegate = delegate(CommonApp.SCPI.Parser.cProgramData d)
@@ -283,17 +283,17 @@ namespace ZENDARO.VnaApp.SCPI
 										// The preset value is only a placeholder; an unknown
 										// mnemonic sets CommandError and the format is not
 										// written.
-										MeasurementFormat measurementFormat = MeasurementFormat.LMPhase;
+										MeasurementFormat measurementFormat = MeasurementFormat.LogMagAndPhase;
 										// Matching is case-insensitive; IMP and IMPEDANCE both
 										// select impedance, while the query always returns the
 										// short form.
 										switch (d.DataString.ToUpper())
 										{
 										case "LMP":
-											measurementFormat = MeasurementFormat.LMPhase;
+											measurementFormat = MeasurementFormat.LogMagAndPhase;
 											break;
 										case "LNMP":
-											measurementFormat = MeasurementFormat.LNMPhase;
+											measurementFormat = MeasurementFormat.LinMagAndPhase;
 											break;
 										case "VSWR":
 											measurementFormat = MeasurementFormat.VSWR;
@@ -306,7 +306,7 @@ namespace ZENDARO.VnaApp.SCPI
 											status = CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 											break;
 										}
-										if (status == CommonApp.SCPI.Parser.cParser.eStatus.Success)
+										if (status == CommonApp.SCPI.Parser.cParser.eStatus.None)
 										{
 											VVMView.Measurement.MeasurementFormat = measurementFormat;
 										}
@@ -322,7 +322,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[CommonApp.SCPI.Parser.cCommandString("[:SENSe]:VVM:TYPe", "VVM")]
 		public CommonApp.SCPI.Parser.cParser.eStatus SetVvmMeasurementType(CommonApp.SCPI.Parser.cProgramMessageUnit messageUnit)
 		{
-			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.Success;
+			CommonApp.SCPI.Parser.cParser.eStatus status = CommonApp.SCPI.Parser.cParser.eStatus.None;
 			return new CommonApp.SCPI.Commands.CommandWithParam
 			{
 				QueryHandler = new CommonApp.SCPI.Commands.QueryCommand
@@ -335,9 +335,9 @@ namespace ZENDARO.VnaApp.SCPI
 							return "REFL".ToCharArray();
 						case VVMMeasurementType.Transmission:
 							return "TRAN".ToCharArray();
-						case VVMMeasurementType.Match:
+						case VVMMeasurementType.AOverB:
 							return "A/B".ToCharArray();
-						case VVMMeasurementType.RMatch:
+						case VVMMeasurementType.BOverA:
 							return "B/A".ToCharArray();
 						default:
 							// Types outside the four mapped ones are reported as the
@@ -353,7 +353,7 @@ namespace ZENDARO.VnaApp.SCPI
 						TypeHandlers = new Dictionary<CommonApp.SCPI.Parser.cProgramData.eType, CommonApp.SCPI.Commands.TypeHandler>
 						{
 							{
-								CommonApp.SCPI.Parser.cProgramData.eType.CharacterProgramData,
+								CommonApp.SCPI.Parser.cProgramData.eType.Character,
 								new CommonApp.SCPI.Commands.TypeHandler
 								{
 									ImportDelegate = delegate(CommonApp.SCPI.Parser.cProgramData d)
@@ -373,16 +373,16 @@ namespace ZENDARO.VnaApp.SCPI
 											measurementType = VVMMeasurementType.Transmission;
 											break;
 										case "A/B":
-											measurementType = VVMMeasurementType.Match;
+											measurementType = VVMMeasurementType.AOverB;
 											break;
 										case "B/A":
-											measurementType = VVMMeasurementType.RMatch;
+											measurementType = VVMMeasurementType.BOverA;
 											break;
 										default:
 											status = CommonApp.SCPI.Parser.cParser.eStatus.CommandError;
 											break;
 										}
-										if (status == CommonApp.SCPI.Parser.cParser.eStatus.Success)
+										if (status == CommonApp.SCPI.Parser.cParser.eStatus.None)
 										{
 											VVMView.Measurement.MeasurementType = measurementType;
 										}

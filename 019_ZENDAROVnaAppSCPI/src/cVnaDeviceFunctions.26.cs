@@ -8,23 +8,15 @@ using ZENDARO.CommonApp.SCPI;
 using ZENDARO.CommonApp.SCPI.Commands;
 using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.Common;
-using ZENDARO.Core.Interfaces.Program;
 using static ZENDARO.Core.MTEnum;
 using ZENDARO.Common.Extensions;
 using ZENDARO.Common.Utilities;
-using ZENDARO.Core.Interfaces.View;
 using ZENDARO.Ham.PowerSensor;
 using static ZENDARO.SysServices.SSEnum;
-using ZENDARO.Vna.Common;
-using ZENDARO.Vna.VVM.Common;
 using ZENDARO.Vna.View.VVM;
-using ZENDARO.VnaApp.Common;
 using ZENDARO.VnaApp.RFCalibration.Characterization;
-using ZENDARO.VnaApp.RFCalibration.Data;
 using ZENDARO.VnaApp.SCPI;
 using ZENDARO.VnaGui.View;
-using Common;
-using ComplexMath;
 using ZENDARO.Core.View;
 #endregion
 
@@ -48,7 +40,7 @@ namespace ZENDARO.VnaApp.SCPI
         public cParser.eStatus MMEMoryVVMSTOReTABLe(cProgramMessageUnit messageUnit)
         {
 
-                        cParser.eStatus status = cParser.eStatus.cIncomplete;
+                        cParser.eStatus status = cParser.eStatus.None;
                         CommandWithParam command = new CommandWithParam
                                                        {
                                                            ParameterHandlers =
@@ -61,12 +53,12 @@ namespace ZENDARO.VnaApp.SCPI
                                                                                     new Dictionary<cProgramData.eType, TypeHandler>()
                                                                                         {
                                                                                                                                 {
-                                                                                                                                    cProgramData.eType.cDecimalNumeric,new TypeHandler()
+                                                                                                                                    cProgramData.eType.DecimalNumeric,new TypeHandler()
                             {
                                 ImportDelegate = d =>
                                 {
                                     if (d.DataString != "0")
-                                        status = cParser.eStatus.cError;
+                                        status = cParser.eStatus.CommandError;
                                 }
                             }
                         }
@@ -77,7 +69,7 @@ namespace ZENDARO.VnaApp.SCPI
                 TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                 {
                     {
-                        cProgramData.eType.cString,
+                        cProgramData.eType.String,
                         new TypeHandler()
                         {
                             ImportDelegate = d =>
@@ -196,7 +188,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </remarks>
         private char[] QueryCalStepAndPort()
         {
-            return (_calStep == VnaEnum.CalMeasurementType.FINISH || _portNum == PortNumberEnum.Unknown) ? "NONE, 0".ToCharArray() : (new string(CommandHelper.ToQueryForm(_calStep)) + ", " + new string(CommandHelper.ToQueryForm(_portNum))).ToCharArray();
+            return (_calStep == VnaEnum.CalMeasurementType.CalTypeNotSet || _portNum == PortNumberEnum.None) ? "NONE, 0".ToCharArray() : (CommandHelper.ToQueryForm(_calStep) + ", " + CommandHelper.ToQueryForm(_portNum)).ToCharArray();
         }
 
         /// <summary>
@@ -238,7 +230,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             InitForRFCal(true);
             _calStatusFlag = CommandHelper.CalStatusFlag.InProcess;
-            RFCal.CalMode = GuiEnum.CalMode.CalImmediate;
+            RFCal.CalMode = GuiEnum.CalMode.Automatic;
             RFCal.BeginInstaCal();
         }
         /// <summary>
@@ -374,7 +366,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </remarks>
         private char[] QueryThruOffset()
         {
-            return TmUtilities.MSKParse(RFCal.ThruOffset, Terminator.TerminatorType.P).ToString().ToCharArray();
+            return TmUtilities.MSKParse(RFCal.ThruOffset, Terminator.TerminatorType.HighResolutionTimeUnit).ToString().ToCharArray();
         }
 
         /// <summary>
@@ -389,7 +381,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </remarks>
         private char[] QueryLineDelay()
         {
-            return TmUtilities.MSKParse(RFCal.LineDelay, Terminator.TerminatorType.NS).ToString().ToCharArray();
+            return TmUtilities.MSKParse(RFCal.LineDelay, Terminator.TerminatorType.TimeUnit).ToString().ToCharArray();
         }
 
 
@@ -404,7 +396,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </remarks>        
         private char[] QueryDataFormat()
         {
-            if (_dataFormat == DataFormatEnum.Ascii)
+            if (_dataFormat == DataFormatEnum.ASC)
                 return _dataFormat.ToString().ToCharArray();
             return (_dataFormat + "," + _formatBitValue).ToCharArray();
         }
@@ -570,7 +562,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </remarks>
         private char[] QueryContinuousSweepStatus()
         {
-            return CommandHelper.ToQueryForm(GetIsContinuousStatus(ViewSweep.SweepType));
+            return CommonApp.SCPI.Commands.CommandHelper.ToQueryForm(GetIsContinuousStatus(ViewSweep.SweepType));
         }
 
         /// <summary>
@@ -584,7 +576,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </remarks>
         private char[] QueryHoldSweepStatus()
         {
-            return CommandHelper.ToQueryForm(GetIsHoldStatus(ViewSweep.SweepState));
+            return CommonApp.SCPI.Commands.CommandHelper.ToQueryForm(GetIsHoldStatus(ViewSweep.SweepState));
         }
 
         /// <summary>
@@ -675,7 +667,7 @@ namespace ZENDARO.VnaApp.SCPI
         private char[] QueryRFImmunityState()
         {
             bool isRFImmunityMode = System.Convert.ToBoolean(ViewSweep.RFImmunityState);
-            return CommandHelper.ToQueryForm(isRFImmunityMode);
+            return CommonApp.SCPI.Commands.CommandHelper.ToQueryForm(isRFImmunityMode);
         }
 
         /// <summary>
@@ -805,13 +797,13 @@ namespace ZENDARO.VnaApp.SCPI
 
             switch (ViewDist.WindowType)
             {
-                case GuiEnum.TDWindowType.Rect:
+                case GuiEnum.TDWindowType.Rectangluar:
                     winType = "RECT";
                     break;
-                case GuiEnum.TDWindowType.LowSidelobe:
+                case GuiEnum.TDWindowType.LowSideLobe:
                     winType = "LSL";
                     break;
-                case GuiEnum.TDWindowType.MaxSidelobe:
+                case GuiEnum.TDWindowType.MinSideLobe:
                     winType = "MSL";
                     break;
                 default:
@@ -1407,7 +1399,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </remarks>
         private char[] QueryFactoryFreqSweepEnabled()
         {
-            return CommandHelper.ToQueryForm(ViewDiagnostics.FactoryFreqSweepEnabled);
+            return CommonApp.SCPI.Commands.CommandHelper.ToQueryForm(ViewDiagnostics.FactoryFreqSweepEnabled);
         }
 
         /// <summary>
@@ -1446,7 +1438,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </remarks>
         private char[] QueryDiscreteFreqSweepEnabled()
         {
-            return CommandHelper.ToQueryForm(ViewDiagnostics.DiscreteFreqSweepEnabled);
+            return CommonApp.SCPI.Commands.CommandHelper.ToQueryForm(ViewDiagnostics.DiscreteFreqSweepEnabled);
         }
 
         /// <summary>
@@ -1487,7 +1479,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </remarks>
         private char[] QueryReferencePlaneStatus()
         {
-            return CommandHelper.ToQueryForm(ReferencePlaneView.GetOnOffStatus());
+            return CommonApp.SCPI.Commands.CommandHelper.ToQueryForm(ReferencePlaneView.GetOnOffStatus());
         }
         /// <summary>
         /// Retrieves Real World Power Level

@@ -2,25 +2,12 @@ using System;
 using System.Collections.Generic;
 using ZENDARO.CommonApp.SCPI.Commands;
 using ZENDARO.CommonApp.SCPI.Parser;
-using ZENDARO.VnaApp.GlobalData;
 using ZENDARO.VnaGui.View;
-using ZENDARO.VnaGui.Views.MeasurementResults;
-using ZENDARO.VnaGui.Views.StimulusSettings;
-using VnaEnum = ZENDARO.CommonApp.GlobalData.Enums.VnaEnum;
-using Vna = ZENDARO.VnaApp.GlobalData.Vna;
-using SysIF = ZENDARO.VnaApp.SystemInterface.SysIF;
+using VnaEnum = ZENDARO.VnaApp.VnaEnum;
 using ZENDARO.SysServices;
 using System.Linq;
 using ZENDARO.Common.Events;
-using ZENDARO.PersistentStorage.CalFactors.Interface;
-using ZENDARO.PersistentStorage.EqnEditor;
-using ZENDARO.PersistentStorage.StateStorage;
-using ZENDARO.PublicInterfaces.CalFactors;
-using ZENDARO.PublicInterfaces.StateStorage;
 using SSEnum = ZENDARO.SysServices.SSEnum;
-using ZENDARO.VnaGui.Factories;
-using ZENDARO.VnaGui.Views.DiagnosticsView;
-using ZENDARO.VnaGui.Views.FormattingView;
 
 namespace ZENDARO.VnaApp.SCPI {
     public partial class cVnaDeviceFunctions {
@@ -32,7 +19,7 @@ namespace ZENDARO.VnaApp.SCPI {
         /// </summary>
         private cParser.eStatus CALCulateLIMitSEGMentACTive(cProgramMessageUnit messageUnit, VnaEnum.LimitTestType type)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             // Without a numeric suffix on CALCulate the command applies to trace 1. For example,
             // ":CALC:LIM:UPP:SEG:ACT 2" targets trace 1.
             int traceNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
@@ -40,13 +27,13 @@ namespace ZENDARO.VnaApp.SCPI {
             CheckTraceNumber(traceNum, ref status);
             // Any failure of the trace check is reported as Parameter_Error, whatever status
             // CheckTraceNumber set.
-            if (status != cParser.eStatus.OK) return cParser.eStatus.Parameter_Error;
+            if (status != cParser.eStatus.None) return cParser.eStatus.ExecutionError;
             var trace = GetTrace(traceNum);
             ILimitLineController limitLineController = trace.LimitLineController;
             // The limit line is read here, once per command. The set handler checks the new number
             // against this line's current segment count.
-            IViewLimitLine limitLine = (type == VnaEnum.LimitTestType.UPPER) ? limitLineController.LimitLines.Upper : limitLineController.LimitLines.Lower;
-            var dict = type == VnaEnum.LimitTestType.UPPER
+            IViewLimitLine limitLine = (type == VnaEnum.LimitTestType.Upper) ? limitLineController.LimitLines.Upper : limitLineController.LimitLines.Lower;
+            var dict = type == VnaEnum.LimitTestType.Upper
                         ? GetUpperActiveSegmentIndexDict(traceNum)
                         : GetLowerActiveSegmentIndexDict(traceNum);
 
@@ -57,17 +44,17 @@ namespace ZENDARO.VnaApp.SCPI {
                 ParameterHandlers = new List<ParameterHandler> {
                     new ParameterHandler {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler> {
-                            { cProgramData.eType.NUMERIC,  new TypeHandler {
+                            { cProgramData.eType.DecimalNumeric,  new TypeHandler {
                                 ImportDelegate = d => {
                                     int activeSegmentNum = CommandHelper.ToInt(d.DataString, ref status);
                                     // A value up to and including the segment count is accepted.
                                     // With 3 segments, 1 to 3 pass and 4 fails. Zero and negative
                                     // numbers are stored here and are only rejected later, when
                                     // CheckActiveSegmentNumber runs for DELete.
-                                    if (status == cParser.eStatus.OK && activeSegmentNum < limitLine.Segments.Count+1)
+                                    if (status == cParser.eStatus.None && activeSegmentNum < limitLine.Segments.Count+1)
                                         dict[traceNum] = activeSegmentNum;
                                     else
-                                        status = cParser.eStatus.Parameter_Error;
+                                        status = cParser.eStatus.ExecutionError;
                                 }
                             }}
                         }                            
@@ -84,7 +71,7 @@ namespace ZENDARO.VnaApp.SCPI {
         /// <returns></returns>
         [cCommandString(":CALCulate#:LIMit:UPPer:SEGMent:ACTive", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitUPPerSEGMentACTive(cProgramMessageUnit messageUnit) {
-            return CALCulateLIMitSEGMentACTive(messageUnit, VnaEnum.LimitTestType.UPPER);
+            return CALCulateLIMitSEGMentACTive(messageUnit, VnaEnum.LimitTestType.Upper);
         }
 
         /// <summary>
@@ -99,7 +86,7 @@ namespace ZENDARO.VnaApp.SCPI {
         /// <returns></returns>
         [cCommandString(":CALCulate#:LIMit:UPPer:SEGMent:EDIT", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitUPPerSEGMentEDIT(cProgramMessageUnit messageUnit) {
-            return CALCulateLIMitSEGMentEDIT(messageUnit, VnaEnum.LimitTestType.UPPER);
+            return CALCulateLIMitSEGMentEDIT(messageUnit, VnaEnum.LimitTestType.Upper);
         }
 
         /// <summary>
@@ -110,20 +97,20 @@ namespace ZENDARO.VnaApp.SCPI {
         /// </param>
         [cCommandString(":CALCulate#:LIMit:UPPer:SEGMent:DELete", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitUPPerSEGMentDELete(cProgramMessageUnit messageUnit) {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             // Without a suffix the command applies to trace 1, as in the other CALCulate commands.
             int traceNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
             CheckTraceNumber(traceNum, ref status);
-            if (status != cParser.eStatus.OK) return cParser.eStatus.Parameter_Error;
+            if (status != cParser.eStatus.None) return cParser.eStatus.ExecutionError;
             var trace = GetTrace(traceNum);
             ILimitLineController limitController = trace.LimitLineController;
             var dict = GetUpperActiveSegmentIndexDict(traceNum);
             // The stored 1-based active number is validated against the current upper segment
             // count and turned into a 0-based index. For example, active 2 becomes index 1.
-            int limitIndex = CheckActiveSegmentNumber(traceNum, dict[traceNum], VnaEnum.LimitTestType.UPPER, ref status);
+            int limitIndex = CheckActiveSegmentNumber(traceNum, dict[traceNum], VnaEnum.LimitTestType.Upper, ref status);
             // An active number outside 1 to the segment count stops the command before anything is
             // deleted.
-            if (status != cParser.eStatus.OK) return cParser.eStatus.Parameter_Error;
+            if (status != cParser.eStatus.None) return cParser.eStatus.ExecutionError;
 
             CommandBasic cmd = new CommandBasic {
                 ActionHandler = new ActionHandler {
@@ -134,7 +121,7 @@ namespace ZENDARO.VnaApp.SCPI {
                                     int limSegNum = limitController.LimitLines.Upper.Segments.Count;
                                     //if atleast 1 limit segment is there only allow deletion
                                     if (limSegNum == 0) return;
-                                    limitController.DeleteLimitSegment(limitIndex, VnaEnum.LimitTestType.UPPER);
+                                    limitController.DeleteLimitSegment(limitIndex, VnaEnum.LimitTestType.Upper);
                     }
                 }
             };
@@ -146,7 +133,7 @@ namespace ZENDARO.VnaApp.SCPI {
         /// </summary>
         [cCommandString(":CALCulate#:LIMit:LOWer:SEGMent:ADD", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitLOWerSEGMentADD(cProgramMessageUnit messageUnit) {
-            return CALCulateLIMitSEGMentADD(messageUnit, VnaEnum.LimitTestType.LOWER);
+            return CALCulateLIMitSEGMentADD(messageUnit, VnaEnum.LimitTestType.Lower);
         }
 
         /// <summary>
@@ -156,7 +143,7 @@ namespace ZENDARO.VnaApp.SCPI {
         /// <returns></returns>
         [cCommandString(":CALCulate#:LIMit:LOWer:SEGMent:ACTive", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitLOWerSEGMentACTive(cProgramMessageUnit messageUnit) {
-            return CALCulateLIMitSEGMentACTive(messageUnit, VnaEnum.LimitTestType.LOWER);
+            return CALCulateLIMitSEGMentACTive(messageUnit, VnaEnum.LimitTestType.Lower);
         }
 
         /// <summary>
@@ -171,7 +158,7 @@ namespace ZENDARO.VnaApp.SCPI {
         /// <returns></returns>
         [cCommandString(":CALCulate#:LIMit:LOWer:SEGMent:EDIT", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitLOWerSEGMentEDIT(cProgramMessageUnit messageUnit) {
-            return CALCulateLIMitSEGMentEDIT(messageUnit, VnaEnum.LimitTestType.LOWER);
+            return CALCulateLIMitSEGMentEDIT(messageUnit, VnaEnum.LimitTestType.Lower);
         }
 
         /// <summary>
@@ -182,11 +169,11 @@ namespace ZENDARO.VnaApp.SCPI {
         /// </param>
         [cCommandString(":CALCulate#:LIMit:LOWer:SEGMent:DELete", "CAA|Vna")]
         public cParser.eStatus CALCulateLIMitLOWerSEGMentDELete(cProgramMessageUnit messageUnit) {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             // Without a suffix the command applies to trace 1.
             int traceNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];           
             CheckTraceNumber(traceNum, ref status);
-            if (status != cParser.eStatus.OK) return cParser.eStatus.Parameter_Error;
+            if (status != cParser.eStatus.None) return cParser.eStatus.ExecutionError;
 
             var trace = GetTrace(traceNum);
             ILimitLineController limitController = trace.LimitLineController;
@@ -194,8 +181,8 @@ namespace ZENDARO.VnaApp.SCPI {
             var dict = GetLowerActiveSegmentIndexDict(traceNum);
             // Same check as for the upper line, but against the lower segment count. Active 1
             // becomes index 0.
-            int limitIndex = CheckActiveSegmentNumber(traceNum, dict[traceNum], VnaEnum.LimitTestType.LOWER, ref status);
-            if (status != cParser.eStatus.OK) return cParser.eStatus.Parameter_Error;
+            int limitIndex = CheckActiveSegmentNumber(traceNum, dict[traceNum], VnaEnum.LimitTestType.Lower, ref status);
+            if (status != cParser.eStatus.None) return cParser.eStatus.ExecutionError;
 
             CommandBasic cmd = new CommandBasic {
                 ActionHandler = new ActionHandler {
@@ -205,7 +192,7 @@ namespace ZENDARO.VnaApp.SCPI {
                                     int limSegNum = limitController.LimitLines.Lower.Segments.Count;
                                     //if atleast 1 limit segment is there only allow deletion
                                     if (limSegNum == 0) return;
-                                    limitController.DeleteLimitSegment(limitIndex, VnaEnum.LimitTestType.LOWER);
+                                    limitController.DeleteLimitSegment(limitIndex, VnaEnum.LimitTestType.Lower);
                     }
                 }
             };
@@ -220,10 +207,10 @@ namespace ZENDARO.VnaApp.SCPI {
         /// </summary>
         int CheckActiveSegmentNumber(int traceNum, int activeLimitIndex, VnaEnum.LimitTestType limitType, ref cParser.eStatus status) {
             ITrace trace = GetTrace(traceNum);
-            int limitSegments = (limitType == VnaEnum.LimitTestType.UPPER) ? trace.LimitLineController.LimitLines.Upper.Segments.Count : trace.LimitLineController.LimitLines.Lower.Segments.Count;
+            int limitSegments = (limitType == VnaEnum.LimitTestType.Upper) ? trace.LimitLineController.LimitLines.Upper.Segments.Count : trace.LimitLineController.LimitLines.Lower.Segments.Count;
             // An empty line has count 0, so every number fails one of these two checks.
-            if (activeLimitIndex > limitSegments) status = cParser.eStatus.Parameter_Error;
-            if (activeLimitIndex <= 0) status = cParser.eStatus.Parameter_Error;
+            if (activeLimitIndex > limitSegments) status = cParser.eStatus.ExecutionError;
+            if (activeLimitIndex <= 0) status = cParser.eStatus.ExecutionError;
 
             return (activeLimitIndex - 1);
         }
@@ -236,13 +223,13 @@ namespace ZENDARO.VnaApp.SCPI {
             switch (data.DataString.ToUpper()) {
                 case "SEGM":
                 case "SEGMENTED":
-                    return VnaEnum.LimitLineMode.SEGMENTED;
+                    return VnaEnum.LimitLineMode.Segmented;
                 case "SING":
                 case "SINGLE":
-                    return VnaEnum.LimitLineMode.SINGLE;
+                    return VnaEnum.LimitLineMode.Single;
                 default:
-                    status = cParser.eStatus.Parameter_Error;
-                    return VnaEnum.LimitLineMode.SEGMENTED;
+                    status = cParser.eStatus.ExecutionError;
+                    return VnaEnum.LimitLineMode.Segmented;
             }
         }
 
@@ -263,8 +250,8 @@ namespace ZENDARO.VnaApp.SCPI {
         /// </summary>
         [cCommandString("[:SENSe]:APPLication:TST", "CAA|Vna")]
         public cParser.eStatus SENSeAPPLicationTST(cProgramMessageUnit messageUnit) {
-            cParser.eStatus status = cParser.eStatus.OK;
-            SSEnum.SelfTestType selftestType = SSEnum.SelfTestType.NORMAL;
+            cParser.eStatus status = cParser.eStatus.None;
+            SSEnum.SelfTestType selftestType = SSEnum.SelfTestType.Normal;
             // The query reply is always the text held in selfTestResult. That text is only written
             // by SelfTest_SelfTestResultEvent, so it reflects the last test that raised the event.
             QueryCommandWithOptionalParam cmd = new QueryCommandWithOptionalParam {
@@ -274,12 +261,12 @@ namespace ZENDARO.VnaApp.SCPI {
                 ParameterHandlers = new List<ParameterHandler> {
                     new ParameterHandler {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler> {
-                            { cProgramData.eType.CHARDATA, new TypeHandler {
+                            { cProgramData.eType.Character, new TypeHandler {
                                 ImportDelegate = d => selftestType = GetSelfTestType(d.DataString, ref status),
                             }},
                         },
                         IsOptional = true,
-                        DefaultValue = new cProgramData(cProgramData.eType.CHARDATA, "NORMal")
+                        DefaultValue = new cProgramData(cProgramData.eType.Character, "NORMal")
                     }
                 }
             };
@@ -372,16 +359,16 @@ namespace ZENDARO.VnaApp.SCPI {
             switch (dataStr.ToUpper()) {
                 case "NORMAL":
                 case "NORM":
-                    return SSEnum.SelfTestType.NORMAL;
+                    return SSEnum.SelfTestType.Normal;
                 case "PWRON":
                 case "PWR":
-                    return SSEnum.SelfTestType.PWRON;
+                    return SSEnum.SelfTestType.PowerOn;
                 case "EXTENDED":
                 case "EXT":
-                    return SSEnum.SelfTestType.EXTENDED;
+                    return SSEnum.SelfTestType.Extended;
                 default:
-                    status = cParser.eStatus.Parameter_Error;
-                    return SSEnum.SelfTestType.NORMAL;
+                    status = cParser.eStatus.ExecutionError;
+                    return SSEnum.SelfTestType.Normal;
             }
         }
 
@@ -401,7 +388,7 @@ namespace ZENDARO.VnaApp.SCPI {
         [cCommandString("[:SENSe]:BASe:SELFtest", "CAA|Vna")]
         public cParser.eStatus SENSeBASeSELFtest(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             
             QueryCommand cmd = new QueryCommand 
             { 
@@ -415,7 +402,7 @@ namespace ZENDARO.VnaApp.SCPI {
                             SelfTest.SelfTestResultEvent += SelfTest_SelfTestResultEvent;
                             // This always runs the EXTENDED test, whatever was last chosen for
                             // APPLication:TST.
-                            TimedWaitTillOperationCompletes (() => { SelfTest.StartSelfTest(SSEnum.SelfTestType.EXTENDED); }, 120);
+                            TimedWaitTillOperationCompletes (() => { SelfTest.StartSelfTest(SSEnum.SelfTestType.Extended); }, 120);
                             // The reply is the decimal result code, not the formatted text. The
                             // formatted text is stored in selfTestResult for TST:RESult.
                             return _errorDetected.ToString().ToCharArray();
@@ -441,7 +428,7 @@ namespace ZENDARO.VnaApp.SCPI {
         /// <returns></returns>
         [cCommandString("[:SENSe]:BASe:REFerence[:MBTune]", "CAA|Vna")]
         public cParser.eStatus SENSeBASeREFerenceMBTune(cProgramMessageUnit messageUnit) {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandWithParam cmd = new CommandWithParam {
                 QueryHandler = new QueryCommand {
                     QueryDelegate = () => {
@@ -454,12 +441,12 @@ namespace ZENDARO.VnaApp.SCPI {
                 ParameterHandlers = new List<ParameterHandler> {
                     new ParameterHandler {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler> {
-                            { cProgramData.eType.NUMERIC,  new TypeHandler {
+                            { cProgramData.eType.DecimalNumeric,  new TypeHandler {
                                 ImportDelegate = d => {
                                     // A unit suffix on the number makes status non-OK, and the
                                     // value is then left unchanged.
                                     CheckForDataSuffix(d, ref status);
-                                    if (status == cParser.eStatus.OK) {
+                                    if (status == cParser.eStatus.None) {
                                         // The data string is parsed as a whole integer.
                                         ViewDiagnostics.FreqRefDACValue = Convert.ToInt32(d.DataString);
                                     }
@@ -521,7 +508,7 @@ namespace ZENDARO.VnaApp.SCPI {
         [cCommandString(":CALCulate#:DATA", "CAA|Vna")]
         public cParser.eStatus CALCulateDATA(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             
             // Without a suffix the data of trace 1 is returned.
             int trNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
@@ -534,7 +521,7 @@ namespace ZENDARO.VnaApp.SCPI {
                     {
                         // A bad trace number is reported as the reply text, the status name,
                         // rather than only as a parser status.
-                        if (status != cParser.eStatus.OK) 
+                        if (status != cParser.eStatus.None) 
                         {
                             return status.ToString().ToCharArray();
                         }
@@ -555,7 +542,7 @@ namespace ZENDARO.VnaApp.SCPI {
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler> 
                         {
-                            { cProgramData.eType.CHARDATA, new TypeHandler 
+                            { cProgramData.eType.Character, new TypeHandler 
                                 { 
                                 ImportDelegate = d => _dataType = GetDataType(d.DataString, ref status)
                                 }
@@ -577,7 +564,7 @@ namespace ZENDARO.VnaApp.SCPI {
         /// </summary>
         [cCommandString(":CALCulate#:FORMat", "Vna")]
         public cParser.eStatus CALCulateFORMat(cProgramMessageUnit messageUnit) {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             // Without a suffix the command applies to trace 1. The trace number is checked inside
             // each delegate, so both the query and the set see the trace state at execution time.
             int traceNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
@@ -585,7 +572,7 @@ namespace ZENDARO.VnaApp.SCPI {
                 QueryHandler = new QueryCommand {
                     QueryDelegate = () => {
                         CheckTraceNumber(traceNum, ref status);
-                        if (status != cParser.eStatus.OK) {
+                        if (status != cParser.eStatus.None) {
                             // An invalid trace number is returned as the status name in the reply
                             // text.
                             return status.ToString().ToCharArray();
@@ -596,10 +583,10 @@ namespace ZENDARO.VnaApp.SCPI {
                 ParameterHandlers = new List<ParameterHandler> {
                     new ParameterHandler {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler> {
-                            { cProgramData.eType.CHARDATA, new TypeHandler {
+                            { cProgramData.eType.Character, new TypeHandler {
                                 ImportDelegate = d => {
                                     CheckTraceNumber(traceNum, ref status); 
-                                    if (status == cParser.eStatus.OK) {
+                                    if (status == cParser.eStatus.None) {
                                         // ToGraphType reports an unknown format word through
                                         // status. The result is assigned to the trace whether or
                                         // not that status is OK.
@@ -625,13 +612,13 @@ namespace ZENDARO.VnaApp.SCPI {
         /// </summary>
         [cCommandString(":CALCulate#:SMOothing:STATe", "CAA|Vna")]
         public cParser.eStatus CALCulateSMOothingSTATe(cProgramMessageUnit messageUnit) {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             // Without a suffix the state of trace 1 is returned.
             int traceNum = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
             QueryCommand cmd = new QueryCommand {
                 QueryDelegate = () => {
                     CheckTraceNumber(traceNum, ref status);
-                    if (status != cParser.eStatus.OK) {
+                    if (status != cParser.eStatus.None) {
                         // An invalid trace number is returned as the status name rather than 1 or
                         // 0.
                         return status.ToString().ToCharArray();

@@ -21,12 +21,12 @@ public partial class cVnaDeviceFunctions
 	[cCommandString("[:SENSe]:CORRection:CKIT:USER#:WGUid:SSLT:NAMe", "CAA|Vna|VVM")]
 	public cParser.eStatus SENSeCORRectionCKITUSERWGUidSSLTNAMe(cProgramMessageUnit messageUnit)
 	{
-		return HandleUserCalKitName(messageUnit, VnaEnum.LineType.WAVEGUIDE, VnaEnum.CalMethod.UCAL);
+		return HandleUserCalKitName(messageUnit, VnaEnum.LineType.Waveguide, VnaEnum.CalMethod.SSLT);
 	}
 
 	private cParser.eStatus HandleUserCalKitName(cProgramMessageUnit messageUnit, VnaEnum.LineType lineType, VnaEnum.CalMethod calMethod)
 	{
-		cParser.eStatus status = cParser.eStatus.OK;
+		cParser.eStatus status = cParser.eStatus.None;
 
 		// With no numeric suffix after USER the first user kit is addressed, so USER and USER1
 		// select the same kit.
@@ -39,7 +39,7 @@ public partial class cVnaDeviceFunctions
 		// The kit is looked up before the status check, so GetUserCalKitInfo runs even when
 		// GetConnectorIDForUser has already set an error; its result is used only once status is
 		// OK.
-		if (status != cParser.eStatus.OK)
+		if (status != cParser.eStatus.None)
 		{
 			return status;
 		}
@@ -58,7 +58,7 @@ public partial class cVnaDeviceFunctions
 					TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
 					{
 						{
-							cProgramData.eType.CharacterString, new TypeHandler
+							cProgramData.eType.String, new TypeHandler
 							{
 								ImportDelegate = d => 
 								{
@@ -83,7 +83,7 @@ public partial class cVnaDeviceFunctions
 	/// </summary>
 	private cParser.eStatus HandleCalKitModelParams(cProgramMessageUnit messageUnit, VnaEnum.CalMethod calMethod, VnaEnum.LineType lineType, CalKitConst.ModelType modelType)
 	{
-		cParser.eStatus status = cParser.eStatus.OK;
+		cParser.eStatus status = cParser.eStatus.None;
 
 		int index = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
 
@@ -93,11 +93,11 @@ public partial class cVnaDeviceFunctions
 		// and set handlers read them afterwards, so the name parameter must be handled first.
 		string parameterName = string.Empty;
 
-		TerminatorType terminatorType = TerminatorType.LeftShift; 
+		TerminatorType terminatorType = TerminatorType.None; 
 
 		IUserCalKit userCalKit = RFCal.GetUserCalKitInfo(connectorId, lineType, calMethod);
 
-		if (status != cParser.eStatus.OK)
+		if (status != cParser.eStatus.None)
 		{
 			return status;
 		}
@@ -127,12 +127,12 @@ public partial class cVnaDeviceFunctions
 						}
 						else
 						{
-							status = cParser.eStatus.BadParameter;
+							status = cParser.eStatus.ExecutionError;
 						}
 					}
 					else
 					{
-						status = cParser.eStatus.BadParameter;
+						status = cParser.eStatus.ExecutionError;
 					}
 
 					return value.ToCharArray();
@@ -145,7 +145,7 @@ public partial class cVnaDeviceFunctions
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
 						{
 							{
-								cProgramData.eType.None, new TypeHandler
+								cProgramData.eType.Character, new TypeHandler
 								{
 									ImportDelegate = d => 
 									{
@@ -165,7 +165,7 @@ public partial class cVnaDeviceFunctions
 					TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
 					{
 						{
-							cProgramData.eType.None, new TypeHandler
+							cProgramData.eType.Character, new TypeHandler
 							{
 								ImportDelegate = d => 
 								{
@@ -189,7 +189,7 @@ public partial class cVnaDeviceFunctions
 									// nothing is saved.
 									if (string.IsNullOrEmpty(parameterName))
 									{
-										status = cParser.eStatus.BadParameter;
+										status = cParser.eStatus.ExecutionError;
 										return;
 									}
 									// double.Parse here uses the current culture, unlike the
@@ -210,91 +210,91 @@ public partial class cVnaDeviceFunctions
 	[cCommandString("[:SENSe]:CORRection:CKIT:USER#:WGUid:SOLT:OPEN", "CAA|Vna|VVM")]
 	public cParser.eStatus SENSeCORRectionCKITUSERWGUSOLTOPEN(cProgramMessageUnit messageUnit)
 	{
-		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.UCALED, VnaEnum.LineType.WAVEGUIDE, CalKitConst.ModelType.Open);
+		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.SOLT, VnaEnum.LineType.Waveguide, CalKitConst.ModelType.Open);
 	}
 
 	[cCommandString("[:SENSe]:CORRection:CKIT:USER#:COAX:SOLT:OPEN", "CAA|Vna|VVM")]
 	public cParser.eStatus SENSeCORRectionCKITUSERCOAXSOLTOPEN(cProgramMessageUnit messageUnit)
 	{
-		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.UCALED, VnaEnum.LineType.SEGMENTED, CalKitConst.ModelType.Open);
+		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.SOLT, VnaEnum.LineType.Coaxial, CalKitConst.ModelType.Open);
 	}
 
 	[cCommandString("[:SENSe]:CORRection:CKIT:USER#:COAX:SOLT:THRU:OFFSet", "CAA|Vna|VVM")]
 	public cParser.eStatus SENSeCORRectionCKITUSERCOAXSOLTTHRUOFFS(cProgramMessageUnit messageUnit)
 	{
-		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.UCALED, VnaEnum.LineType.SEGMENTED, CalKitConst.ModelType.ThruOffset);
+		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.SOLT, VnaEnum.LineType.Coaxial, CalKitConst.ModelType.Thru);
 	}
 
 	[cCommandString("[:SENSe]:CORRection:CKIT:USER#:WGUid:SOLT:SHORt", "CAA|Vna|VVM")]
 	public cParser.eStatus SENSeCORRectionCKITUSERWGUSOLTSHORT(cProgramMessageUnit messageUnit)
 	{
-		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.UCALED, VnaEnum.LineType.WAVEGUIDE, CalKitConst.ModelType.Short);
+		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.SOLT, VnaEnum.LineType.Waveguide, CalKitConst.ModelType.Short);
 	}
     
 	[cCommandString("[:SENSe]:CORRection:CKIT:USER#:COAX:SOLT:SHORt", "CAA|Vna|VVM")]
 	public cParser.eStatus SENSeCORRectionCKITUSERCOAXSOLTSHOR(cProgramMessageUnit messageUnit)
 	{
-		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.UCALED, VnaEnum.LineType.SEGMENTED, CalKitConst.ModelType.Short);
+		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.SOLT, VnaEnum.LineType.Coaxial, CalKitConst.ModelType.Short);
 	}
 
 	[cCommandString("[:SENSe]:CORRection:CKIT:USER#:WGUid:SSLT:SHORt#", "CAA|Vna|VVM")]
 	public cParser.eStatus SENSeCORRectionCKITUSERWGUSSLTSHOR(cProgramMessageUnit messageUnit)
 	{
-		cParser.eStatus status = cParser.eStatus.OK;
+		cParser.eStatus status = cParser.eStatus.None;
 		// The second numeric suffix selects the standard, for example SHORt2 in USER1:...:SHORt2.
 		// Index 1 maps to the two port short and 2 to the air line; any other index is rejected
 		// before the kit is touched.
 		int shortIndex = messageUnit.NumericSuffixList[1];
 
-        CalKitConst.ModelType modelType = CalKitConst.ModelType.ShortTwoPortType;
+        CalKitConst.ModelType modelType = CalKitConst.ModelType.Short1;
 
 		switch (shortIndex)
 		{
 			case 1:
-                modelType = CalKitConst.ModelType.ShortTwoPortType;
+                modelType = CalKitConst.ModelType.Short1;
 				break;
 			case 2:
-                modelType = CalKitConst.ModelType.AirLine;
+                modelType = CalKitConst.ModelType.Short2;
 				break;
 			default:
-				status = cParser.eStatus.BadParameter;
+				status = cParser.eStatus.ExecutionError;
 				break;
 		}
-		if (status != cParser.eStatus.OK)
+		if (status != cParser.eStatus.None)
 		{
 			return status;
 		}
 
 		// SSLT commands use UCAL, whereas the SOLT commands above use UCALED.
-		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.UCAL, VnaEnum.LineType.WAVEGUIDE, modelType);
+		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.SSLT, VnaEnum.LineType.Waveguide, modelType);
 	}
 
 	[cCommandString("[:SENSe]:CORRection:CKIT:USER#:COAX:SSLT:SHORt#", "CAA|Vna|VVM")]
 	public cParser.eStatus SENSeCORRectionCKITUSERCOAXSSLTSHOR(cProgramMessageUnit messageUnit)
 	{
-		cParser.eStatus status = cParser.eStatus.OK;
+		cParser.eStatus status = cParser.eStatus.None;
 		int shortIndex = messageUnit.NumericSuffixList[1];
 
-        CalKitConst.ModelType modelType = CalKitConst.ModelType.ShortTwoPortType;
+        CalKitConst.ModelType modelType = CalKitConst.ModelType.Short1;
 
 		switch (shortIndex)
 		{
 			case 1:
-                modelType = CalKitConst.ModelType.ShortTwoPortType;
+                modelType = CalKitConst.ModelType.Short1;
 				break;
 			case 2:
-                modelType = CalKitConst.ModelType.AirLine;
+                modelType = CalKitConst.ModelType.Short2;
 				break;
 			default:
-				status = cParser.eStatus.BadParameter;
+				status = cParser.eStatus.ExecutionError;
 				break;
 		}
-		if (status != cParser.eStatus.OK)
+		if (status != cParser.eStatus.None)
 		{
 			return status;
 		}
 
-		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.UCAL, VnaEnum.LineType.SEGMENTED, modelType);
+		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.SSLT, VnaEnum.LineType.Coaxial, modelType);
 	}
 
 	#endregion Public Methods
@@ -302,13 +302,13 @@ public partial class cVnaDeviceFunctions
 	[cCommandString("[:SENSe]:CORRection:CKIT:USER#:WGUid:SOLT:FCUToff", "CAA|Vna|VVM")]
 	public cParser.eStatus SENSeCORRectionCKITUSERWGUSOLTFCUT(cProgramMessageUnit messageUnit)
 	{
-		return HandleCutOffFreq(messageUnit, VnaEnum.LineType.WAVEGUIDE, VnaEnum.CalMethod.UCALED);
+		return HandleCutOffFreq(messageUnit, VnaEnum.LineType.Waveguide, VnaEnum.CalMethod.SOLT);
 	}
 
 	[cCommandString("[:SENSe]:CORRection:CKIT:USER#:WGUid:SSLT:FCUToff", "CAA|Vna|VVM")]
 	public cParser.eStatus SENSeCORRectionCKITUSERWGUSSLTFCUT(cProgramMessageUnit messageUnit)
 	{
-		return HandleCutOffFreq(messageUnit, VnaEnum.LineType.WAVEGUIDE, VnaEnum.CalMethod.UCAL);
+		return HandleCutOffFreq(messageUnit, VnaEnum.LineType.Waveguide, VnaEnum.CalMethod.SSLT);
 	}
 
 	#region Helper Methods
@@ -319,7 +319,7 @@ public partial class cVnaDeviceFunctions
 	/// </summary>
 	public cParser.eStatus HandleCutOffFreq(cProgramMessageUnit messageUnit, VnaEnum.LineType lineType, VnaEnum.CalMethod calMethod)
 	{
-		cParser.eStatus status = cParser.eStatus.OK;
+		cParser.eStatus status = cParser.eStatus.None;
 		int index = messageUnit.NumericSuffixList.Count == 0 ? 1 : messageUnit.NumericSuffixList[0];
 
 		CalKitConst.ConnectorId connectorId = GetConnectorIDForUser(index, calMethod, lineType, ref status);
@@ -328,7 +328,7 @@ public partial class cVnaDeviceFunctions
 
 		IUserCalKit userCalKit = RFCal.GetUserCalKitInfo(connectorId, lineType, calMethod);
 
-		if (status != cParser.eStatus.OK)
+		if (status != cParser.eStatus.None)
 		{
 			return status;
 		}
@@ -351,7 +351,7 @@ public partial class cVnaDeviceFunctions
 					}
 					else
 					{
-						status = cParser.eStatus.BadParameter;
+						status = cParser.eStatus.ExecutionError;
 					}
 
 					return value.ToCharArray();
@@ -399,7 +399,7 @@ public partial class cVnaDeviceFunctions
 	[cCommandString("[:SENSe]:CORRection:IMPedance[:INPut][:MAGNitude]:SMCHart", "CAA|Vna")]
 	public cParser.eStatus SENSeCORRectionIMPedanceINPutMAGNitudeSMCHart(cProgramMessageUnit messageUnit)
 	{
-		cParser.eStatus status = cParser.eStatus.OK;
+		cParser.eStatus status = cParser.eStatus.None;
 
 		return new CommandWithParam
 		{
@@ -422,7 +422,7 @@ public partial class cVnaDeviceFunctions
 									// A value that cannot be converted to an integer leaves the
 									// status set by ToInt, and the current impedance is kept.
 									int refImpedance = CommandHelper.ToInt(d.DataString, ref status);
-									if (status == cParser.eStatus.OK)
+									if (status == cParser.eStatus.None)
 									{
 										VnaView.RefImpedance = refImpedance;
 									}

@@ -5,15 +5,11 @@ using ZENDARO.Configurable;
 using ZENDARO.Common;
 using ZENDARO.Common.Utilities;
 using ZENDARO.CommonApp.SCPI.Commands;
-using ZENDARO.CommonApp.SCPI.Common;
 using ZENDARO.CommonApp.SCPI.Parser;
-using ZENDARO.CommonApp.SCPI.Views;
 using ZENDARO.Configurable;
 using static ZENDARO.Core.MTEnum;
 using ZENDARO.VnaGui.View;
 
-using ZENDARO.VnaApp.SCPI.Common;
-using ZENDARO.VnaApp.SCPI.Views;
 
 namespace ZENDARO.VnaApp.SCPI
 {
@@ -25,7 +21,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString("[:SENSe]:CORRection:COLLect:INTerpolation[:STATe]", "CAA|Vna")]
         public cParser.eStatus SENSeCORRectionCOLLectINTerpolation(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandWithParam cmd = new CommandWithParam
                 {
                     QueryHandler = new QueryCommand 
@@ -38,8 +34,8 @@ namespace ZENDARO.VnaApp.SCPI
                         {
                             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                             {
-                                { cProgramData.eType.SUFFIX_PROGRAM, new TypeHandler ( ) { ImportDelegate = ( ( cProgramData d ) => { bool on = CheckForOnOff ( d, ref status ); if ( status == cParser.eStatus. OK ) { RFCal.Interpolation = CommandHelper.ToOnOffStatus ( on ); } } ) } },
-                                { cProgramData.eType.DECIMAL, new TypeHandler ( ) { ImportDelegate = ( ( cProgramData d ) => { bool on = CheckForOnOff ( d, ref status ); if ( status == cParser.eStatus. OK ) { RFCal.Interpolation = CommandHelper.ToOnOffStatus ( on ); } } ) } }
+                                { cProgramData.eType.Character, new TypeHandler ( ) { ImportDelegate = ( ( cProgramData d ) => { bool on = CheckForOnOff ( d, ref status ); if ( status == cParser.eStatus. None ) { RFCal.Interpolation = CommandHelper.ToOnOffStatus ( on ); } } ) } },
+                                { cProgramData.eType.DecimalNumeric, new TypeHandler ( ) { ImportDelegate = ( ( cProgramData d ) => { bool on = CheckForOnOff ( d, ref status ); if ( status == cParser.eStatus. None ) { RFCal.Interpolation = CommandHelper.ToOnOffStatus ( on ); } } ) } }
                             }
                         }
                     }
@@ -57,7 +53,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString("[:SENSe]:CORRection:COLLect:EDELay:DISTance", "Vna")]
         public cParser.eStatus SENSeCORRectionCOLLectEDELayDISTance(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandWithParam cmd = new CommandWithParam
                 {
                     QueryHandler = new QueryCommand
@@ -70,7 +66,7 @@ namespace ZENDARO.VnaApp.SCPI
                         {
                             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                             {
-                                { cProgramData.eType.DECIMAL, new TypeHandler ( ) { ImportDelegate = ( ( cProgramData d ) => { string str = CheckForMeterUnitTerminator ( d, ref status ); if ( status == cParser.eStatus. OK ) { RFCal.ThruOffset = CommandHelper.ToViewString ( d.DataString, str ); } } ) } }
+                                { cProgramData.eType.DecimalNumeric, new TypeHandler ( ) { ImportDelegate = ( ( cProgramData d ) => { string str = CheckForMeterUnitTerminator ( d, ref status ); if ( status == cParser.eStatus. None ) { RFCal.ThruOffset = CommandHelper.ToViewString ( d.DataString, str ); } } ) } }
                             }
                         }
                     }
@@ -86,7 +82,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString("[:SENSe]:CORRection:COLLect:EDELay:TIME", "Vna")]
         public cParser.eStatus SENSeCORRectionCOLLectEDELayTIME(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandWithParam cmd = new CommandWithParam
                 {
                     QueryHandler = new QueryCommand
@@ -99,7 +95,7 @@ namespace ZENDARO.VnaApp.SCPI
                         {
                             TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                             {
-                                { cProgramData.eType.DECIMAL, new TypeHandler ( ) { ImportDelegate = ( ( cProgramData d ) => { string str = CheckForTimeTerminator ( d, ref status ); if ( status == cParser.eStatus. OK ) { RFCal.LineDelay = CommandHelper.ToViewString ( d.DataString, str ); } } ) } }
+                                { cProgramData.eType.DecimalNumeric, new TypeHandler ( ) { ImportDelegate = ( ( cProgramData d ) => { string str = CheckForTimeTerminator ( d, ref status ); if ( status == cParser.eStatus. None ) { RFCal.LineDelay = CommandHelper.ToViewString ( d.DataString, str ); } } ) } }
                             }
                         }
                     }
@@ -115,7 +111,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString("[:SENSe]:CORRection:COLLect:ZERO", "CAA")]
         public cParser.eStatus CorrectionZero(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandBasic cmd = new CommandBasic
             {
                 ActionHandler = new ActionHandler
@@ -125,16 +121,16 @@ namespace ZENDARO.VnaApp.SCPI
                         // Measurement starts only if the model's completed-measurement table has
                         // an entry for this step. Otherwise the command is rejected and no state
                         // changes.
-                        if (RFCal.MeasurementsCompletedTable.ContainsKey(VnaEnum.CalMeasurementType.Zero))
+                        if (RFCal.MeasurementsCompletedTable.ContainsKey(VnaEnum.CalMeasurementType.ZeroSensor))
                         {
                             // The flag is set to InProcess before Measure starts, so InitForRFCal
                             // ignores re-entry while this measurement runs.
                             _calStatusFlag = CommandHelper.CalStatusFlag.InProcess;
-                            RFCal.Measure(PortNumberEnum.Port1, VnaEnum.CalMeasurementType.Zero);
+                            RFCal.Measure(PortNumberEnum.Port1, VnaEnum.CalMeasurementType.ZeroSensor);
                         }
                         else // In case GUI and model does not have same number of cal buttons.
                         {
-                            status = cParser.eStatus.ENG1E_ParDataInvalid;
+                            status = cParser.eStatus.ExecutionError;
                             return;
                         }
                     }
@@ -150,7 +146,7 @@ namespace ZENDARO.VnaApp.SCPI
         [cCommandString("[:SENSe]:CORRection:COLLect:THRU", "CAA")]
         public cParser.eStatus CorrectionTHRU(cProgramMessageUnit messageUnit)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             CommandBasic cmd = new CommandBasic
             {
                 ActionHandler = new ActionHandler
@@ -169,7 +165,7 @@ namespace ZENDARO.VnaApp.SCPI
                         }
                         else // In case GUI and model does not have same number of cal buttons.
                         {
-                            status = cParser.eStatus.ENG1E_ParDataInvalid;
+                            status = cParser.eStatus.ExecutionError;
                             return;
                         }
                     }
@@ -212,7 +208,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // the caller checks status before using the result.
                 default:
                     prefix = Terminator.TerminatorPrefix.milli;
-                    status = cParser.eStatus.ENG1E_ParDataInvalid;
+                    status = cParser.eStatus.ExecutionError;
                     break;
             }
             // The prefix string and unit string are joined and trimmed. For "cm" this is the centi
@@ -254,7 +250,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // Only s, ms, us, ns and ps are accepted. Any other suffix sets status to invalid.
                 default:
                     prefix = Terminator.TerminatorPrefix.milli;
-                    status = cParser.eStatus.ENG1E_ParDataInvalid;
+                    status = cParser.eStatus.ExecutionError;
                     break;
             }
             string terminator = (Terminator.TerminatorPrefixString[(int)prefix] + unit).Trim();
@@ -269,8 +265,8 @@ namespace ZENDARO.VnaApp.SCPI
             // handlers from being subscribed a second time and leaves the current step, port and
             // abort action untouched.
             if (_calStatusFlag == CommandHelper.CalStatusFlag.InProcess) { return; }
-            _calStep = VnaEnum.CalMeasurementType.None;
-            _portNum = PortNumberEnum.PortNone; // 4.PortNone
+            _calStep = VnaEnum.CalMeasurementType.CalTypeNotSet;
+            _portNum = PortNumberEnum.None; // 4.PortNone
             // These subscriptions are removed only in DeinitForRFCal, which runs when the
             // calibration completes or aborts.
             RFCal.CalCompletedEvent += RFCal_CalCompletedEvent;
@@ -290,8 +286,8 @@ namespace ZENDARO.VnaApp.SCPI
 
         private void DeinitForRFCal()
         {
-            _calStep = VnaEnum.CalMeasurementType.None;
-            _portNum = PortNumberEnum.PortNone; // 4.PortNone
+            _calStep = VnaEnum.CalMeasurementType.CalTypeNotSet;
+            _portNum = PortNumberEnum.None; // 4.PortNone
             RFCal.CalCompletedEvent -= RFCal_CalCompletedEvent;
             RFCal.CalAbortedEvent -= RFCal_CalAbortedEvent;
             // This restores the saved thru-update setting only when thru update is currently on;
@@ -338,7 +334,7 @@ namespace ZENDARO.VnaApp.SCPI
 
                 case "UPDATE":
                 case "UPDA":
-                    return (VnaEnum.CalMeasurementType.AntiResonance);
+                    return (VnaEnum.CalMeasurementType.ThruUpdate);
 
                 case "LOAD":
                     return (VnaEnum.CalMeasurementType.Load);
@@ -347,7 +343,7 @@ namespace ZENDARO.VnaApp.SCPI
                     return (VnaEnum.CalMeasurementType.Thru);
 
                 case "ZERO":
-                    return (VnaEnum.CalMeasurementType.Zero);
+                    return (VnaEnum.CalMeasurementType.ZeroSensor);
 
                 // Step keywords are valid here but name no measurement, so they return None while
                 // leaving status OK.
@@ -355,19 +351,19 @@ namespace ZENDARO.VnaApp.SCPI
                 case "INIT":
                 case "SAVE":
                 case "ALL":
-                    return (VnaEnum.CalMeasurementType.None);
+                    return (VnaEnum.CalMeasurementType.CalTypeNotSet);
 
                 // NOPARAMETER is the only input that clears hasParameter. Every other path leaves
                 // it true.
                 case "NOPARAMETER":
                     hasParameter = false;
-                    return (VnaEnum.CalMeasurementType.None);
+                    return (VnaEnum.CalMeasurementType.CalTypeNotSet);
 
                 // An unknown name returns None just like the step keywords, so callers must check
                 // status to tell the two apart.
                 default:
-                    status = cParser.eStatus.ENG1E_ParDataInvalid;
-                    return (VnaEnum.CalMeasurementType.None);
+                    status = cParser.eStatus.ExecutionError;
+                    return (VnaEnum.CalMeasurementType.CalTypeNotSet);
             }
         }
 
@@ -388,14 +384,14 @@ namespace ZENDARO.VnaApp.SCPI
                 // An unknown step returns Initialize with status set to invalid, so callers must
                 // check status before acting on the result.
                 default:
-                    status = cParser.eStatus.ENG1E_ParDataInvalid;
+                    status = cParser.eStatus.ExecutionError;
                     return (CalStepEnum.Initialize);
             }
         }
         
         private cParser.eStatus PerformCalStep(CommandHelper.CalStep calStep, PortNumberEnum port)
         {
-            cParser.eStatus status = cParser.eStatus.OK;
+            cParser.eStatus status = cParser.eStatus.None;
             VnaEnum.CalMeasurementType tType;
 
             switch (calStep)
@@ -406,35 +402,35 @@ namespace ZENDARO.VnaApp.SCPI
                 case CommandHelper.CalStep.Short2: tType = VnaEnum.CalMeasurementType.Short2; break;
                 case CommandHelper.CalStep.Load: tType = VnaEnum.CalMeasurementType.Load; break;
                 case CommandHelper.CalStep.Thru: tType = VnaEnum.CalMeasurementType.Thru; break;
-                case CommandHelper.CalStep.Isolation: tType = VnaEnum.CalMeasurementType.Isolation; break;
-                case CommandHelper.CalStep.Zero: tType = VnaEnum.CalMeasurementType.Zero; break;
+                case CommandHelper.CalStep.Isolation: tType = VnaEnum.CalMeasurementType.Isol; break;
+                case CommandHelper.CalStep.Zero: tType = VnaEnum.CalMeasurementType.ZeroSensor; break;
                 // Any step without a measurement type falls back to Open with status set to
                 // invalid, and the later status check prevents a measurement.
                 default: 
                     tType = VnaEnum.CalMeasurementType.Open;    // Just in case if the pre-checking over CalStep enum type don't work.
-                    status = cParser.eStatus.ENG1E_ParDataInvalid;
+                    status = cParser.eStatus.ExecutionError;
                     break;
             }
 
             // Thru and isolation are the only steps whose allowed port depends on the calibration
             // type. TRTHRU, TRRESP and TRONE allow only port 1, TRLTHRU only port 2, TRRTHRU only
             // port 3, and the FULL types accept any port.
-            if ((tType == VnaEnum.CalMeasurementType.Thru) || (tType == VnaEnum.CalMeasurementType.Isolation))
+            if ((tType == VnaEnum.CalMeasurementType.Thru) || (tType == VnaEnum.CalMeasurementType.Isol))
             { 
                 switch (RFCal.CalType)
                 {
-                    case GuiEnum.CalType.FULLONE: break;
-                    case GuiEnum.CalType.FULLTHRU: break;
-                    case GuiEnum.CalType.TRTHRU:
-                    case GuiEnum.CalType.TRRESP:
-                    case GuiEnum.CalType.TRONE:
-                        if (port != PortNumberEnum.Port1) { status = cParser.eStatus.ENG1E_ParDataInvalid; }
+                    case GuiEnum.CalType.FullReflPort1: break;
+                    case GuiEnum.CalType.FullTwoPort: break;
+                    case GuiEnum.CalType.TFRForwardPath:
+                    case GuiEnum.CalType.ResponsePort1:
+                    case GuiEnum.CalType.OnePathTwoPortForward:
+                        if (port != PortNumberEnum.Port1) { status = cParser.eStatus.ExecutionError; }
                         break;
-                    case GuiEnum.CalType.TRLTHRU:
-                        if (port != PortNumberEnum.Port2) { status = cParser.eStatus.ENG1E_ParDataInvalid; }
+                    case GuiEnum.CalType.TFRReversePath:
+                        if (port != PortNumberEnum.Port2) { status = cParser.eStatus.ExecutionError; }
                         break;
-                    case GuiEnum.CalType.TRRTHRU: 
-                        if (port != PortNumberEnum.Port3) { status = cParser.eStatus.ENG1E_ParDataInvalid; }
+                    case GuiEnum.CalType.TFRBothPaths: 
+                        if (port != PortNumberEnum.Port3) { status = cParser.eStatus.ExecutionError; }
                         break;
                     default: break;
                 }
@@ -442,12 +438,12 @@ namespace ZENDARO.VnaApp.SCPI
             else
             {
                 // Every other step rejects port 3, which is accepted only for thru or isolation.
-                if (port == PortNumberEnum.Port3) { status = cParser.eStatus.ENG1E_ParDataInvalid; }
+                if (port == PortNumberEnum.Port3) { status = cParser.eStatus.ExecutionError; }
             }
 
             // Measure runs only when both the step mapping and the port check passed, so a
             // rejected request starts no measurement.
-            if (status == cParser.eStatus.OK) { RFCal.Measure(port, tType); }
+            if (status == cParser.eStatus.None) { RFCal.Measure(port, tType); }
             return status;
         }
 
@@ -455,23 +451,23 @@ namespace ZENDARO.VnaApp.SCPI
         {
             switch (parameter.ToUpper())
             {
-                case "ERF": return (VnaEnum.ErrorTerms.ERF);
-                case "EDF": return (VnaEnum.ErrorTerms.EDF);
-                case "ESF": return (VnaEnum.ErrorTerms.ESF);
-                case "ETF": return (VnaEnum.ErrorTerms.ETF);
-                case "ELF": return (VnaEnum.ErrorTerms.ELF);
-                case "EXF": return (VnaEnum.ErrorTerms.EXF);
-                case "ERR": return (VnaEnum.ErrorTerms.ERR);
-                case "EDR": return (VnaEnum.ErrorTerms.EDR);
-                case "ESR": return (VnaEnum.ErrorTerms.ESR);
-                case "ETR": return (VnaEnum.ErrorTerms.ETR);
-                case "ELR": return (VnaEnum.ErrorTerms.ELR);
-                case "EXR": return (VnaEnum.ErrorTerms.EXR);
+                case "ERF": return (VnaEnum.ErrorTerms.ET11);
+                case "EDF": return (VnaEnum.ErrorTerms.ED1);
+                case "ESF": return (VnaEnum.ErrorTerms.EP1S);
+                case "ETF": return (VnaEnum.ErrorTerms.ET21);
+                case "ELF": return (VnaEnum.ErrorTerms.EP2L);
+                case "EXF": return (VnaEnum.ErrorTerms.EX21);
+                case "ERR": return (VnaEnum.ErrorTerms.ET22);
+                case "EDR": return (VnaEnum.ErrorTerms.ED2);
+                case "ESR": return (VnaEnum.ErrorTerms.EP2S);
+                case "ETR": return (VnaEnum.ErrorTerms.ET12);
+                case "ELR": return (VnaEnum.ErrorTerms.EP1L);
+                case "EXR": return (VnaEnum.ErrorTerms.EX12);
                 // An unknown term name returns EDF with status set to invalid, so callers must
                 // check status before using the value.
                 default: 
-                    status = cParser.eStatus.ENG1E_ParDataInvalid; 
-                    return (VnaEnum.ErrorTerms.EDF);
+                    status = cParser.eStatus.ExecutionError; 
+                    return (VnaEnum.ErrorTerms.ED1);
             }
         }
         #endregion
@@ -488,7 +484,7 @@ namespace ZENDARO.VnaApp.SCPI
                 case 1: return (PortNumberEnum.Port1);  // 0.Port1
                 case 2: return (PortNumberEnum.Port2);  // 1.Port2
                 case 3: return (PortNumberEnum.Port3);  // 2.Port3
-                default: status = cParser.eStatus.ENG1E_ParDataInvalid; return (PortNumberEnum.PortNone); // 4.PortNone
+                default: status = cParser.eStatus.ExecutionError; return (PortNumberEnum.None); // 4.PortNone
             }
         }
         #endregion

@@ -14,6 +14,7 @@ using System.Threading;
 using ZENDARO.Core.View;
 using TerminatorType = ZENDARO.Common.Terminator.TerminatorType;
 using TerminatorPrefix = ZENDARO.Common.Terminator.TerminatorPrefix;
+using Constants = ZENDARO.Core.Interfaces.Common.Constants;
 
 namespace ZENDARO.VnaApp.SCPI
 {
@@ -24,7 +25,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString(":CALCulate:PMONitor:LIMit:VALue:LOWer")]
 		public cParser.eStatus CALCulatePMONitorLIMitVALueLOWer( cProgramMessageUnit messageUnit )
 		{
-			cParser.eStatus status = cParser.eStatus.NoQueryError;
+			cParser.eStatus status = cParser.eStatus.None;
 			var scaleTerminator = CommandHelper.ToTerminatorType( this.PowerMeterView.Unit, ref status );
 
 			var lowProtectionLimitsCommand = new CommandWithParam
@@ -43,7 +44,7 @@ namespace ZENDARO.VnaApp.SCPI
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
 						{
 							{ 
-								cProgramData.eType.Dec, new TypeHandler()
+								cProgramData.eType.DecimalNumeric, new TypeHandler()
 								{
 									ImportDelegate = ( d ) =>
 									{
@@ -52,7 +53,7 @@ namespace ZENDARO.VnaApp.SCPI
 										// lookup is only caught through the status left by
 										// CheckForScaleTerminator.
 										var terminator = this.CheckForScaleTerminator( d, ref status );
-										if ( status == cParser.eStatus.NoQueryError )
+										if ( status == cParser.eStatus.None )
 										{
 											var returnValue = VerifyUnitsAndGetViewString( d.DataString, terminator, scaleTerminator );
 											PowerMeterView.LowerLimit = returnValue;
@@ -71,7 +72,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString( ":CALCulate:PMONitor:FORWard:LIMit:VALue:LOWer" )]
 		public cParser.eStatus CALCulatePMONitorFORWardLIMitVALueLOWer( cProgramMessageUnit messageUnit )
 		{
-			cParser.eStatus status = cParser.eStatus.NoQueryError;
+			cParser.eStatus status = cParser.eStatus.None;
 			var scaleTerminator = CommandHelper.ToTerminatorType( this.PowerMeterView.Unit, ref status );
 
 			var fwdThresholdCommand = new CommandWithParam
@@ -83,7 +84,7 @@ namespace ZENDARO.VnaApp.SCPI
 						// status is captured by reference in this lambda, so a failure set later
 						// in the method (unit lookup or missing in-line sensor) turns the reply
 						// into the status name instead of a value.
-						if ( status == cParser.eStatus.NoQueryError )
+						if ( status == cParser.eStatus.None )
 						{
 							return TmUtilities.MSKParse( PowerMeterView.InLineSensor.ForwardDisplaySetup.LowerLimit, scaleTerminator ).ToString().ToCharArray();
 						}
@@ -97,19 +98,19 @@ namespace ZENDARO.VnaApp.SCPI
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
 						{
 							{ 
-								cProgramData.eType.Dec, new TypeHandler()
+								cProgramData.eType.DecimalNumeric, new TypeHandler()
 								{
 									ImportDelegate = ( d ) =>
 									{
 										// Bail out early when the unit lookup failed or no in-line
 										// sensor is present, since the setter below would
 										// otherwise dereference InLineSensor.
-										if ( status != cParser.eStatus.NoQueryError )
+										if ( status != cParser.eStatus.None )
 										{
 											return;
 										}
 										var terminator = this.CheckForScaleTerminator( d, ref status );
-										if ( status == cParser.eStatus.NoQueryError )
+										if ( status == cParser.eStatus.None )
 										{
 											var returnValue = VerifyUnitsAndGetViewString( d.DataString, terminator, scaleTerminator );
 											PowerMeterView.InLineSensor.ForwardDisplaySetup.LowerLimit = returnValue;
@@ -127,7 +128,7 @@ namespace ZENDARO.VnaApp.SCPI
 			// never dereference a missing InLineSensor.
 			if ( this.PowerMeterView.InLineSensor == null )
 			{
-				status = cParser.eStatus.NoSureError;
+				status = cParser.eStatus.ExecutionError;
 			}
 
 			return fwdThresholdCommand.Run( messageUnit, ref status );
@@ -136,7 +137,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString( ":CALCulate:PMONitor:REVerse:LIMit:VALue:LOWer" )]
 		public cParser.eStatus CALCulatePMONitorREVerseLIMitVALueLOWer( cProgramMessageUnit messageUnit )
 		{
-			cParser.eStatus status = cParser.eStatus.NoQueryError;
+			cParser.eStatus status = cParser.eStatus.None;
 			var scaleTerminator = CommandHelper.ToTerminatorType( this.PowerMeterView.Unit, ref status );
 
 			var revThresholdCommand = new CommandWithParam
@@ -145,7 +146,7 @@ namespace ZENDARO.VnaApp.SCPI
 				{
 					QueryDelegate = () =>
 					{
-						if ( status == cParser.eStatus.NoQueryError )
+						if ( status == cParser.eStatus.None )
 						{
 							return TmUtilities.MSKParse( PowerMeterView.InLineSensor.ReverseDisplaySetup.LowerLimit, scaleTerminator ).ToString().ToCharArray();
 						}
@@ -159,16 +160,16 @@ namespace ZENDARO.VnaApp.SCPI
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
 						{
 							{ 
-								cProgramData.eType.Dec, new TypeHandler()
+								cProgramData.eType.DecimalNumeric, new TypeHandler()
 								{
 									ImportDelegate = ( d ) =>
 									{
-										if ( status != cParser.eStatus.NoQueryError )
+										if ( status != cParser.eStatus.None )
 										{
 											return;
 										}
 										var terminator = this.CheckForScaleTerminator( d, ref status );
-										if ( status == cParser.eStatus.NoQueryError )
+										if ( status == cParser.eStatus.None )
 										{
 											var returnValue = VerifyUnitsAndGetViewString( d.DataString, terminator, scaleTerminator );
 											PowerMeterView.InLineSensor.ReverseDisplaySetup.LowerLimit = returnValue;
@@ -183,7 +184,7 @@ namespace ZENDARO.VnaApp.SCPI
 
 			if ( this.PowerMeterView.InLineSensor == null )
 			{
-				status = cParser.eStatus.NoSureError;
+				status = cParser.eStatus.ExecutionError;
 			}
 
 			return revThresholdCommand.Run( messageUnit, ref status );
@@ -212,7 +213,7 @@ namespace ZENDARO.VnaApp.SCPI
 					}
 				default:
 					{
-						status = cParser.eStatus.NoSureError;
+						status = cParser.eStatus.ExecutionError;
 						break;
 					}
 			}
@@ -227,8 +228,8 @@ namespace ZENDARO.VnaApp.SCPI
 		/// </summary>
 		private string CheckForScaleTerminator( cProgramData data, ref cParser.eStatus status )
 		{
-			TerminatorType type = TerminatorType.DBM;
-			TerminatorPrefix pfx = TerminatorPrefix.NULL;
+			TerminatorType type = TerminatorType.dBm;
+			TerminatorPrefix pfx = TerminatorPrefix.none;
 			var units = data.DataSuffix;
 
 			switch ( units )
@@ -236,58 +237,58 @@ namespace ZENDARO.VnaApp.SCPI
 				case "DBM":
 				case "":
 					{
-						type = TerminatorType.DBM;
+						type = TerminatorType.dBm;
 						break;
 					}
 				case "W":
 					{
-						type = TerminatorType.WATT;
+						type = TerminatorType.Watt;
 						break;
 					}
 				case "KW":
 					{
-						pfx = TerminatorPrefix.KILO;
-						type = TerminatorType.WATT;
+						pfx = TerminatorPrefix.kilo;
+						type = TerminatorType.Watt;
 						break;
 					}
 				case "MW":
 					{
-						pfx = TerminatorPrefix.MILLI;
-						type = TerminatorType.WATT;
+						pfx = TerminatorPrefix.milli;
+						type = TerminatorType.Watt;
 						break;
 					}
 				case "UW":
 					{
-						pfx = TerminatorPrefix.MICRO;
-						type = TerminatorType.WATT;
+						pfx = TerminatorPrefix.micro;
+						type = TerminatorType.Watt;
 						break;
 					}
 				case "NW":
 					{
-						pfx = TerminatorPrefix.NANO;
-						type = TerminatorType.WATT;
+						pfx = TerminatorPrefix.nano;
+						type = TerminatorType.Watt;
 						break;
 					}
 				case "PW":
 					{
-						pfx = TerminatorPrefix.PICO;
-						type = TerminatorType.WATT;
+						pfx = TerminatorPrefix.pico;
+						type = TerminatorType.Watt;
 						break;
 					}
 				case "FW":
 					{
-						pfx = TerminatorPrefix.FEMTO;
-						type = TerminatorType.WATT;
+						pfx = TerminatorPrefix.femto;
+						type = TerminatorType.Watt;
 						break;
 					}
 				default:
 					{
-						status = cParser.eStatus.NoSureError;
+						status = cParser.eStatus.ExecutionError;
 						return string.Empty;
 					}
 			}
 
-			// Prefix and type strings are joined and trimmed so that TerminatorPrefix.NULL yields
+			// Prefix and type strings are joined and trimmed so that TerminatorPrefix.none yields
 			// the bare type string, e.g. "W" rather than a padded value, while MILLI with WATT
 			// yields the milliwatt form.
 			var scale = ( Terminator.TerminatorPrefixString[ (int)pfx ] + Terminator.TerminatorTypeString[ (int)type ] ).Trim();
@@ -304,19 +305,19 @@ namespace ZENDARO.VnaApp.SCPI
 			TerminatorType parameterUnits;
 			if ( terminator.ToUpper().Contains( "DBM" ) )
 			{
-				parameterUnits = TerminatorType.DBM;
+				parameterUnits = TerminatorType.dBm;
 			}
 			else
 			{
-				parameterUnits = TerminatorType.WATT;
+				parameterUnits = TerminatorType.Watt;
 			}
 
 			var val = TmUtilities.MSKParse( CommandHelper.ToViewString( parameter, terminator ), parameterUnits );
 
 			double returnValue;
-			if ( scaleTerminator == TerminatorType.DBM )
+			if ( scaleTerminator == TerminatorType.dBm )
 			{
-				if ( parameterUnits == TerminatorType.DBM )
+				if ( parameterUnits == TerminatorType.dBm )
 				{
 					returnValue = val;
 				}
@@ -329,7 +330,7 @@ namespace ZENDARO.VnaApp.SCPI
 			}
 			else
 			{
-				if ( parameterUnits == TerminatorType.DBM )
+				if ( parameterUnits == TerminatorType.dBm )
 				{
 					returnValue = ( (float)val ).ToWatt();
 				}
@@ -356,13 +357,13 @@ namespace ZENDARO.VnaApp.SCPI
 			get
 			{
 				var view = ViewController.GetController().CurrentView.ChannelCollection.ActiveChannel.ApplicationCollection;
-				if ( view.ActiveApplication.ApplicationType == CoreGuiEnum.ApplicationEnum.Power ||
-					view.ActiveApplication.ApplicationType == CoreGuiEnum.ApplicationEnum.CalibrationPower )
+				if ( view.ActiveApplication.ApplicationType == CoreGuiEnum.ApplicationEnum.PowerMeter ||
+					view.ActiveApplication.ApplicationType == CoreGuiEnum.ApplicationEnum.HiAccuracyPM )
 				{
 					return view.ActiveApplication as IPowerMeterView;
 				}
 
-				return view.Applications.Single( ( a ) => a.ApplicationType == CoreGuiEnum.ApplicationEnum.Power ) as IPowerMeterView;
+				return view.Applications.Single( ( a ) => a.ApplicationType == CoreGuiEnum.ApplicationEnum.PowerMeter ) as IPowerMeterView;
 			}
 		}
 
@@ -389,7 +390,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString( "[:SENSe]:PMONitor:DATA" )]
 		public cParser.eStatus SENSePMONitorDATA( cProgramMessageUnit messageUnit )
 		{
-			cParser.eStatus status = cParser.eStatus.NoQueryError;
+			cParser.eStatus status = cParser.eStatus.None;
 			string rtnStr = string.Empty;
 			var scaleTerminator = CommandHelper.ToTerminatorType( this.PowerMeterView.Unit, ref status );
 
@@ -410,8 +411,8 @@ namespace ZENDARO.VnaApp.SCPI
                   // always FinalPowerValue whatever direction is given, with FORWard as the
                   // default.
                   IsOptional = true,
-                     DefaultValue = new cProgramData(cProgramData.eType.Str,"FORWard"),
-                     TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>(){{ cProgramData.eType.Str, new TypeHandler(){ImportDelegate =(d)=>{}}}}
+                     DefaultValue = new cProgramData(cProgramData.eType.String,"FORWard"),
+                     TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>(){{ cProgramData.eType.String, new TypeHandler(){ImportDelegate =(d)=>{}}}}
                }
             }
 			};
@@ -427,29 +428,25 @@ namespace ZENDARO.VnaApp.SCPI
 		}
 
 		/// <summary>
-		/// Any power-meter unit not listed maps to TerminatorType.NULL instead of throwing.
+		/// Any power-meter unit not listed maps to TerminatorType.None instead of throwing.
 		/// </summary>
 		private TerminatorType GetTerminatorType( ZENDARO.Common.PowerMeterTerminator.TerminatorType pmTermType )
 		{
 			switch ( pmTermType )
 			{
-				case ( PowerMeterTerminator.TerminatorType.DBM ):
-					return TerminatorType.DBM;
-				case ( PowerMeterTerminator.TerminatorType.KW ):
-					return TerminatorType.KW;
-				case ( PowerMeterTerminator.TerminatorType.DBW ):
-					return TerminatorType.DBW;
-				case ( PowerMeterTerminator.TerminatorType.W ):
-					return TerminatorType.WATT;
+				case ( PowerMeterTerminator.TerminatorType.dBm ):
+					return TerminatorType.dBm;
+				case ( PowerMeterTerminator.TerminatorType.Watt ):
+					return TerminatorType.Watt;
 				default:
-					return TerminatorType.NULL;
+					return TerminatorType.None;
 			}
 		}
 
 		[cCommandString( "[:SENSe]:INITiate:PMONitor:MEASurement" )]
 		public cParser.eStatus SENSeINITiatePMONitorMEASurement( cProgramMessageUnit messageUnit )
 		{
-			cParser.eStatus status = cParser.eStatus.NoQueryError;
+			cParser.eStatus status = cParser.eStatus.None;
 			var scaleTerminator = CommandHelper.ToTerminatorType( this.PowerMeterView.Unit, ref status );
 
 			// The single sweep is started as soon as the command is dispatched, before Run parses
@@ -511,7 +508,7 @@ namespace ZENDARO.VnaApp.SCPI
 		[cCommandString( ":CONFig:PMONitor:ILSensor:MODulation" )]
 		public cParser.eStatus CONFigPMONitorILSensorMODulation( cProgramMessageUnit messageUnit )
 		{
-			cParser.eStatus status = cParser.eStatus.NoQueryError;
+			cParser.eStatus status = cParser.eStatus.None;
 
 			var modulationCommand = new CommandWithParam()
 			{
@@ -521,7 +518,7 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						if ( this.PowerMeterView.InLineSensor == null )
 						{
-							return cParser.eStatus.NoSureError.ToString().ToCharArray();
+							return cParser.eStatus.ExecutionError.ToString().ToCharArray();
 						}
 
 						string returnValue;
@@ -530,25 +527,25 @@ namespace ZENDARO.VnaApp.SCPI
 							case Constants.ModulationEnum.None:
 								returnValue = "NONE";
 								break;
-							case Constants.ModulationEnum.GSM:
+							case Constants.ModulationEnum.GsmGprsEdge:
 								returnValue = "GSM";
 								break;
-							case Constants.ModulationEnum.MIEXC:
+							case Constants.ModulationEnum.WcdmaHspa_mc:
 								returnValue = "MCWC";
 								break;
-							case Constants.ModulationEnum.ScWC:
+							case Constants.ModulationEnum.WcdmaHspa_sc:
 								returnValue = "SCWC";
 								break;
-							case Constants.ModulationEnum.ISDB:
+							case Constants.ModulationEnum.Isdb_t:
 								returnValue = "ISDB";
 								break;
-							case Constants.ModulationEnum.CDMA:
+							case Constants.ModulationEnum.Cdma:
 								returnValue = "CDMA";
 								break;
 							default:
 								// An unlisted modulation value is answered with the text of this
 								// error status instead of a modulation name.
-								returnValue = cParser.eStatus.QueryUnterminatedError.ToString();
+								returnValue = cParser.eStatus.QueryError.ToString();
 								break;
 						}
 
@@ -562,7 +559,7 @@ namespace ZENDARO.VnaApp.SCPI
 						TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
 						{
 							{ 
-								cProgramData.eType.Str, new TypeHandler()
+								cProgramData.eType.String, new TypeHandler()
 								{
 									ImportDelegate = ( d ) =>
 									{
@@ -573,9 +570,9 @@ namespace ZENDARO.VnaApp.SCPI
 										// happens when both pass.
 										if ( this.PowerMeterView.InLineSensor == null )
 										{
-											status = cParser.eStatus.NoSureError;
+											status = cParser.eStatus.ExecutionError;
 										}
-										if ( status == cParser.eStatus.NoQueryError )
+										if ( status == cParser.eStatus.None )
 										{
 											this.PowerMeterView.InLineSensor.ModulationType = modulationtype;
 										}

@@ -9,6 +9,7 @@ using ZENDARO.PowerMeter.View;
 using eStatus = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus;
 using TerminatorType = ZENDARO.Common.Terminator.TerminatorType;
 using PowerMeterTerminatorType = ZENDARO.Common.PowerMeterTerminator.TerminatorType;
+using Constants = ZENDARO.Core.Interfaces.Common.Constants;
 
 namespace ZENDARO.VnaApp.SCPI
 {
@@ -19,24 +20,24 @@ namespace ZENDARO.VnaApp.SCPI
       // Without an in-line sensor, the reply is the status name rather than a value.
       if (PowerMeterView.InLineSensor == null)
       {
-        return eStatus.Parameter_not_exist.ToString().ToCharArray();
+        return eStatus.CommandError.ToString().ToCharArray();
       }
 
       string rtnStr;
       switch (PowerMeterView.InLineSensor.VBW)
       {
-        case Constants.VBWEnum.VBW_FULL:
+        case Constants.VBWEnum.Full:
           rtnStr = "FULL";
           break;
-        case Constants.VBWEnum.VBW_4K:
+        case Constants.VBWEnum.FourKHz:
           rtnStr = "4KHz";
           break;
-        case Constants.VBWEnum.VBW_200K:
+        case Constants.VBWEnum.TwoHundredsKHz:
           rtnStr = "200KHz";
           break;
         default:
           // A bandwidth with no case here is reported as the undef status name.
-          rtnStr = eStatus.undef.ToString();
+          rtnStr = eStatus.ExecutionError.ToString();
           break;
       }
 
@@ -47,23 +48,23 @@ namespace ZENDARO.VnaApp.SCPI
     {
       if (PowerMeterView.InLineSensor == null)
       {
-        return eStatus.Parameter_not_exist.ToString().ToCharArray();
+        return eStatus.CommandError.ToString().ToCharArray();
       }
 
 
       // The duty cycle is read as a percentage value.
-      return TmUtilities.MSKParse(PowerMeterView.InLineSensor.DutyCycle, TerminatorType.TERMINATOR_PERCENTAGE).ToString().ToCharArray();
+      return TmUtilities.MSKParse(PowerMeterView.InLineSensor.DutyCycle, TerminatorType.Percent).ToString().ToCharArray();
     }
 
     private char[] QueryCCDFThresholdDataFunction()
     {
       if (PowerMeterView.InLineSensor == null)
       {
-        return eStatus.Parameter_not_exist.ToString().ToCharArray();
+        return eStatus.CommandError.ToString().ToCharArray();
       }
 
       // The CCDF threshold is read as a power value.
-      return TmUtilities.MSKParse(PowerMeterView.InLineSensor.CCDFThreshold, TerminatorType.TERMINATOR_POWER).ToString().ToCharArray();
+      return TmUtilities.MSKParse(PowerMeterView.InLineSensor.CCDFThreshold, TerminatorType.AbsolutePowerUnit).ToString().ToCharArray();
     }
 
     private char[] QueryZeroDoneFunction()
@@ -88,7 +89,7 @@ namespace ZENDARO.VnaApp.SCPI
         // The On and Off handlers are identical. The resulting state comes only from what
         // CheckForOnOff reads out of the data.
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.RelativeMode = ifOn;
         }
@@ -97,7 +98,7 @@ namespace ZENDARO.VnaApp.SCPI
       public void RelativeModeOffFunction(cProgramData d)
       {
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.RelativeMode = ifOn;
         }
@@ -113,19 +114,19 @@ namespace ZENDARO.VnaApp.SCPI
       {
         // The status is checked first. A stored failure is reported by its name instead of the
         // sensor state.
-        return status != eStatus.Success ? status.ToString().ToCharArray() : CommandHelper.ToQueryForm(owner.PowerMeterView.InLineSensor.FowardRelativeMode);
+        return status != eStatus.None ? status.ToString().ToCharArray() : CommandHelper.ToQueryForm(owner.PowerMeterView.InLineSensor.FowardRelativeMode);
       }
 
       public void SetFowardRelativeModeFunction(cProgramData d)
       {
         // status is a field kept between calls. Once a step has failed, every setter here returns
         // without action until status is set back to Success elsewhere.
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return;
         }
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.InLineSensor.FowardRelativeMode = ifOn;
         }
@@ -133,12 +134,12 @@ namespace ZENDARO.VnaApp.SCPI
 
       public void SetFowardRelativeModeAliasFunction(cProgramData d)
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return;
         }
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.InLineSensor.FowardRelativeMode = ifOn;
         }
@@ -152,17 +153,17 @@ namespace ZENDARO.VnaApp.SCPI
 
       public char[] QueryReverseRelativeModeFunction()
       {
-        return status != eStatus.Success ? status.ToString().ToCharArray() : CommandHelper.ToQueryForm(owner.PowerMeterView.InLineSensor.ReverseRelativeMode);
+        return status != eStatus.None ? status.ToString().ToCharArray() : CommandHelper.ToQueryForm(owner.PowerMeterView.InLineSensor.ReverseRelativeMode);
       }
 
       public void SetReverseRelativeModeFunction(cProgramData d)
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return;
         }
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.InLineSensor.ReverseRelativeMode = ifOn;
         }
@@ -170,12 +171,12 @@ namespace ZENDARO.VnaApp.SCPI
 
       public void SetReverseRelativeModeAliasFunction(cProgramData d)
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return;
         }
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.InLineSensor.ReverseRelativeMode = ifOn;
         }
@@ -202,7 +203,7 @@ namespace ZENDARO.VnaApp.SCPI
         // unchanged.
         string unit = owner.CheckForOffsetTerminator(d, ref status);
 
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return;
         }
@@ -221,7 +222,7 @@ namespace ZENDARO.VnaApp.SCPI
       {
         // Both max-hold handlers set MaxHold to whatever state the data gives.
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.MaxHold = ifOn;
         }
@@ -230,7 +231,7 @@ namespace ZENDARO.VnaApp.SCPI
       public void MaxHoldOnFunction(cProgramData d)
       {
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.MaxHold = ifOn;
         }
@@ -284,7 +285,7 @@ namespace ZENDARO.VnaApp.SCPI
       {
         // Both zero handlers set Zero to whatever state the data gives.
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.Zero = ifOn;
         }
@@ -293,7 +294,7 @@ namespace ZENDARO.VnaApp.SCPI
       public void ZeroOffFunction(cProgramData d)
       {
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.Zero = ifOn;
         }
@@ -310,7 +311,7 @@ namespace ZENDARO.VnaApp.SCPI
       {
         // An INLINEWAVE sensor keeps its range in the forward display setup. Other sensors use the
         // meter-level value.
-        if (owner.PowerMeterView.CurrentSensorType == SensorType.INLINEWAVE)
+        if (owner.PowerMeterView.CurrentSensorType == SensorType.InLineSensor)
         {
           var value =
           TmUtilities.MSKParse(owner.PowerMeterView.InLineSensor.ForwardDisplaySetup.MaxAmplitude, scaleTerminator);
@@ -327,7 +328,7 @@ namespace ZENDARO.VnaApp.SCPI
       {
         // Processing stops at a bad terminator, so the stored range is left unchanged.
         string unit = owner.CheckForScaleTerminator(d, ref status);
-        if (status != eStatus.Success)
+        if (status != eStatus.None)
         {
           return;
         }
@@ -335,7 +336,7 @@ namespace ZENDARO.VnaApp.SCPI
 
         // The set path picks its target by the same sensor-type test as the query path, so a value
         // reads back from where it was written.
-        if (owner.PowerMeterView.CurrentSensorType == SensorType.INLINEWAVE)
+        if (owner.PowerMeterView.CurrentSensorType == SensorType.InLineSensor)
         {
           owner.PowerMeterView.InLineSensor.ForwardDisplaySetup.MaxAmplitude = vs;
         }
@@ -355,7 +356,7 @@ namespace ZENDARO.VnaApp.SCPI
       public char[] QueryForwardReferenceLevelData()
       {
         // For an INLINEWAVE sensor the minimum amplitude is read from the forward display setup.
-        if (owner.PowerMeterView.CurrentSensorType == SensorType.INLINEWAVE)
+        if (owner.PowerMeterView.CurrentSensorType == SensorType.InLineSensor)
         {
           var value =
           TmUtilities.MSKParse(owner.PowerMeterView.InLineSensor.ForwardDisplaySetup.MinAmplitude, scaleTerminator);
@@ -371,13 +372,13 @@ namespace ZENDARO.VnaApp.SCPI
       public void SetForwardReferenceLevelData(cProgramData d)
       {
         string unit = owner.CheckForScaleTerminator(d, ref status);
-        if (status != eStatus.Success)
+        if (status != eStatus.None)
         {
           return;
         }
         var vs = VerifyUnitsAndGetViewString(d.DataString, unit, scaleTerminator);
 
-        if (owner.PowerMeterView.CurrentSensorType == SensorType.INLINEWAVE)
+        if (owner.PowerMeterView.CurrentSensorType == SensorType.InLineSensor)
         {
           owner.PowerMeterView.InLineSensor.ForwardDisplaySetup.MinAmplitude = vs;
         }
@@ -395,26 +396,26 @@ namespace ZENDARO.VnaApp.SCPI
 
       public char[] QueryForwardDisplayModeFunction()
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return status.ToString().ToCharArray();
         }
         string mode;
         switch (owner.PowerMeterView.InLineSensor.ForwardDisplayMode)
         {
-          case Constants.MeasurementModeEnum.AVGP:
+          case Constants.MeasurementModeEnum.FwdAveragePower:
             mode = "AVGP";
             break;
-          case Constants.MeasurementModeEnum.CRES:
+          case Constants.MeasurementModeEnum.CrestFactor:
             mode = "CRES";
             break;
-          case Constants.MeasurementModeEnum.AUTO:
+          case Constants.MeasurementModeEnum.BurstAverageAuto:
             mode = "AUTO";
             break;
-          case Constants.MeasurementModeEnum.MAN:
+          case Constants.MeasurementModeEnum.BurstAverageManual:
             mode = "MAN";
             break;
-          case Constants.MeasurementModeEnum.PKEN:
+          case Constants.MeasurementModeEnum.PeakEnvelopePower:
             mode = "PKEN";
             break;
           case Constants.MeasurementModeEnum.CCDF:
@@ -422,7 +423,7 @@ namespace ZENDARO.VnaApp.SCPI
             break;
           default:
             // A forward mode outside the listed six is reported as the undef status name.
-            mode = eStatus.undef.ToString();
+            mode = eStatus.ExecutionError.ToString();
             break;
         }
         return mode.ToCharArray();
@@ -430,13 +431,13 @@ namespace ZENDARO.VnaApp.SCPI
 
       public void SetForwardDisplayModeFunction(cProgramData d)
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return;
         }
         // The mode is assigned only if CheckForFwdDisplayMode leaves status at Success.
         Constants.MeasurementModeEnum mode = owner.CheckForFwdDisplayMode(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.InLineSensor.ForwardDisplayMode = mode;
         }
@@ -450,7 +451,7 @@ namespace ZENDARO.VnaApp.SCPI
 
       public char[] QueryReverseDataModeData()
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return status.ToString().ToCharArray();
         }
@@ -459,13 +460,13 @@ namespace ZENDARO.VnaApp.SCPI
         {
           // Reverse RAVGP is reported as "AVGP", the same text as forward AVGP. The query that was
           // used tells them apart.
-          case Constants.MeasurementModeEnum.RAVGP:
+          case Constants.MeasurementModeEnum.RevAveragePower:
             mode = "AVGP";
             break;
-          case Constants.MeasurementModeEnum.REFL:
+          case Constants.MeasurementModeEnum.ReflectionCoeff:
             mode = "REFL";
             break;
-          case Constants.MeasurementModeEnum.RET:
+          case Constants.MeasurementModeEnum.ReturnLoss:
             mode = "RET";
             break;
           case Constants.MeasurementModeEnum.VSWR:
@@ -473,7 +474,7 @@ namespace ZENDARO.VnaApp.SCPI
             break;
           default:
             // A reverse mode outside the listed four is reported as the undef status name.
-            mode = eStatus.undef.ToString();
+            mode = eStatus.ExecutionError.ToString();
             break;
         }
         return mode.ToCharArray();
@@ -481,13 +482,13 @@ namespace ZENDARO.VnaApp.SCPI
 
       public void SetReverseDataModeData(cProgramData d)
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return;
         }
         // The mode is assigned only if CheckForRevDisplayMode leaves status at Success.
         Constants.MeasurementModeEnum mode = owner.CheckForRevDisplayMode(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.InLineSensor.ReverseDisplayMode = mode;
         }
@@ -503,13 +504,13 @@ namespace ZENDARO.VnaApp.SCPI
       {
         string unit = owner.CheckForFreqTerminator(d, ref status);
 
-        if (status != eStatus.Success)
+        if (status != eStatus.None)
         {
           return;
         }
 
         double value =
-          TmUtilities.MSKParse(CommandHelper.ToViewString(d.DataString, unit), TerminatorType.TERMINATOR_FREQUENCY);
+          TmUtilities.MSKParse(CommandHelper.ToViewString(d.DataString, unit), TerminatorType.FreqUnit);
 
         // The parsed frequency is divided by 1E6 and tagged as MHz. For example, 2500000000
         // becomes "2500,MHz".
@@ -525,7 +526,7 @@ namespace ZENDARO.VnaApp.SCPI
       public void SingleModeOnFunction(cProgramData d)
       {
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           // SingleMode stores the inverse of the parsed switch, so an "on" argument sets it false.
           // Both handlers take the state from the data, not from which handler was called.
@@ -536,7 +537,7 @@ namespace ZENDARO.VnaApp.SCPI
       public void SingleModeOffFunction(cProgramData d)
       {
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.SingleMode = !ifOn;
         }
@@ -551,7 +552,7 @@ namespace ZENDARO.VnaApp.SCPI
       public void HoldOnFunction(cProgramData d)
       {
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           // RunMode likewise stores the inverse of the parsed hold switch, so hold on means
           // RunMode false.
@@ -562,7 +563,7 @@ namespace ZENDARO.VnaApp.SCPI
       public void HoldOffFunction(cProgramData d)
       {
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.RunMode = !ifOn;
         }
@@ -579,7 +580,7 @@ namespace ZENDARO.VnaApp.SCPI
         // Both limit handlers take the on/off state from the data, not from which handler was
         // called.
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.LimitOn = ifOn;
         }
@@ -588,7 +589,7 @@ namespace ZENDARO.VnaApp.SCPI
       public void LimitDisableFunction(cProgramData d)
       {
         bool ifOn = owner.CheckForOnOff(d, ref status);
-        if (eStatus.Success == status)
+        if (eStatus.None == status)
         {
           owner.PowerMeterView.LimitOn = ifOn;
         }
@@ -612,7 +613,7 @@ namespace ZENDARO.VnaApp.SCPI
       {
         string unit = owner.CheckForScaleTerminator(d, ref status);
 
-        if (status != eStatus.Success)
+        if (status != eStatus.None)
         {
           return;
         }
@@ -631,7 +632,7 @@ namespace ZENDARO.VnaApp.SCPI
 
       public char[] QueryForwardUpperLimitFunction()
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return status.ToString().ToCharArray();
         }
@@ -642,14 +643,14 @@ namespace ZENDARO.VnaApp.SCPI
       public void SetForwardUpperLimitFunction(cProgramData d)
       {
         // A failure from an earlier command blocks this setter before the data is examined.
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return;
         }
 
         string unit = owner.CheckForScaleTerminator(d, ref status);
 
-        if (status != eStatus.Success)
+        if (status != eStatus.None)
         {
           return;
         }
@@ -666,7 +667,7 @@ namespace ZENDARO.VnaApp.SCPI
 
       public char[] QueryReverseUpperLimitData()
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return status.ToString().ToCharArray();
         }
@@ -676,14 +677,14 @@ namespace ZENDARO.VnaApp.SCPI
 
       public void SetReverseUpperLimitData(cProgramData d)
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return;
         }
 
         string unit = owner.CheckForScaleTerminator(d, ref status);
 
-        if (status != eStatus.Success)
+        if (status != eStatus.None)
         {
           return;
         }
@@ -707,7 +708,7 @@ namespace ZENDARO.VnaApp.SCPI
       {
         string unit = owner.CheckForScaleTerminator(d, ref status);
 
-        if (status != eStatus.Success)
+        if (status != eStatus.None)
         {
           return;
         }
@@ -730,7 +731,7 @@ namespace ZENDARO.VnaApp.SCPI
       /// <returns></returns>
       public char[] QueryReceiverStartups()
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return status.ToString().ToCharArray();
         }
@@ -744,14 +745,14 @@ namespace ZENDARO.VnaApp.SCPI
       /// <param name="d"></param>
       public void ResetReceiverStartupsData(cProgramData d)
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return;
         }
 
         string unit = owner.CheckForScaleTerminator(d, ref status);
 
-        if (status != eStatus.Success)
+        if (status != eStatus.None)
         {
           return;
         }
@@ -773,7 +774,7 @@ namespace ZENDARO.VnaApp.SCPI
       /// <returns></returns>
       public char[] QueryReverseDataLimitData()
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return status.ToString().ToCharArray();
         }
@@ -787,14 +788,14 @@ namespace ZENDARO.VnaApp.SCPI
       /// <param name="d"></param>
       public void SetReverseDataLimitData(cProgramData d)
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return;
         }
 
         string unit = owner.CheckForScaleTerminator(d, ref status);
 
-        if (status != eStatus.Success)
+        if (status != eStatus.None)
         {
           return;
         }
@@ -817,13 +818,13 @@ namespace ZENDARO.VnaApp.SCPI
       /// <returns></returns>
       public char[] QueryMeasureFunction()
       {
-        if (eStatus.Success != status)
+        if (eStatus.None != status)
         {
           return status.ToString().ToCharArray();
         }
         // For an INLINEWAVE sensor the reply is whatever the last QueryResultFunction stored in
         // rtnStr. If nothing has been stored yet, the null formats as an empty string.
-        if (owner.PowerMeterView.CurrentSensorType == SensorType.INLINEWAVE)
+        if (owner.PowerMeterView.CurrentSensorType == SensorType.InLineSensor)
         {
           string aa = @String.Format("{0}", rtnStr);
           return aa.ToCharArray();
@@ -840,7 +841,7 @@ namespace ZENDARO.VnaApp.SCPI
         string upCase = d.DataString.ToUpper();
         // For any sensor type other than INLINEWAVE this call does nothing: rtnStr and status keep
         // their previous values.
-        if (owner.PowerMeterView.CurrentSensorType == SensorType.INLINEWAVE)
+        if (owner.PowerMeterView.CurrentSensorType == SensorType.InLineSensor)
         {
           IInLineSensorView sensor = owner.PowerMeterView.InLineSensor;
           switch (upCase)
@@ -865,36 +866,36 @@ namespace ZENDARO.VnaApp.SCPI
               TerminatorType typeygg;
               // When the meter unit is raw, the power fields of the summary carry no terminator.
               // Otherwise they are formatted as power.
-              if (owner.PowerMeterView.Unit == PowerMeterTerminatorType.PMT_RAW)
+              if (owner.PowerMeterView.Unit == PowerMeterTerminatorType.Unitless)
               {
-                typeygg = TerminatorType.TERMINATOR_NONE;
+                typeygg = TerminatorType.None;
               }
               else
               {
-                typeygg = TerminatorType.TERMINATOR_POWER;
+                typeygg = TerminatorType.AbsolutePowerUnit;
               }
 
               // The summary is ten comma-separated fields in a fixed order: forward AVGP, CRES,
               // MAN, AUTO, PKEN and CCDF, then reverse RAVGP, REFL, RET and VSWR. Clients read the
               // fields by position, so reordering, adding or removing one changes the reply
               // format.
-              rtnStr = owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.AVGP], typeygg);
+              rtnStr = owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.FwdAveragePower], typeygg);
               // CRES and RET are formatted raw, CCDF as a percentage, and REFL and VSWR as unit
               // fields. Only the power fields follow the meter's unit setting.
-              rtnStr += "," + owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.CRES], TerminatorType.TERMINATOR_RAW);
-              rtnStr += "," + owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.MAN], typeygg);
-              rtnStr += "," + owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.AUTO], typeygg);
-              rtnStr += "," + owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.PKEN], typeygg);
-              rtnStr += "," + owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.CCDF], TerminatorType.TERMINATOR_PERCENTAGE);
-              rtnStr += "," + owner.FormatReturn(sensor.ReverseReadings[Constants.MeasurementModeEnum.RAVGP], typeygg);
-              rtnStr += "," + owner.FormatReturn(sensor.ReverseReadings[Constants.MeasurementModeEnum.REFL], TerminatorType.TERMINATOR_UNIT);
-              rtnStr += "," + owner.FormatReturn(sensor.ReverseReadings[Constants.MeasurementModeEnum.RET], TerminatorType.TERMINATOR_RAW);
-              rtnStr += "," + owner.FormatReturn(sensor.ReverseReadings[Constants.MeasurementModeEnum.VSWR], TerminatorType.TERMINATOR_UNIT);
+              rtnStr += "," + owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.CrestFactor], TerminatorType.FloatNone);
+              rtnStr += "," + owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.BurstAverageManual], typeygg);
+              rtnStr += "," + owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.BurstAverageAuto], typeygg);
+              rtnStr += "," + owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.PeakEnvelopePower], typeygg);
+              rtnStr += "," + owner.FormatReturn(sensor.ForwardReadings[Constants.MeasurementModeEnum.CCDF], TerminatorType.Percent);
+              rtnStr += "," + owner.FormatReturn(sensor.ReverseReadings[Constants.MeasurementModeEnum.RevAveragePower], typeygg);
+              rtnStr += "," + owner.FormatReturn(sensor.ReverseReadings[Constants.MeasurementModeEnum.ReflectionCoeff], TerminatorType.UnitLessUnit);
+              rtnStr += "," + owner.FormatReturn(sensor.ReverseReadings[Constants.MeasurementModeEnum.ReturnLoss], TerminatorType.FloatNone);
+              rtnStr += "," + owner.FormatReturn(sensor.ReverseReadings[Constants.MeasurementModeEnum.VSWR], TerminatorType.UnitLessUnit);
               break;
             default:
               // An unknown keyword sets status, so the next QueryMeasureFunction returns the
               // status name instead of a reading.
-              status = eStatus.Parameter_not_exist;
+              status = eStatus.CommandError;
               break;
           }
         }

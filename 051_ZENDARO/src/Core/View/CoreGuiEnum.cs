@@ -87,7 +87,9 @@ namespace ZENDARO.Core.View
             TOI = 226,
             HDR_Application = 227,
             Macros = 228,
-            Parallel_Sweep = 229
+            Parallel_Sweep = 229,
+            // The limit line application that the SCPI marker commands tell apart (markers 7 and 8).
+            LimitLine = 230
         }
 
         public enum FileGroup
