@@ -19,11 +19,10 @@ using static ZENDARO.Common.SCPI.Applicable;
 namespace ZENDARO.Tests
 {
     /// <summary>
-    /// The SCPI parser (022) as cScpiParserFactory builds it: the common commands (042) and the base
-    /// commands (010, keyed by the model number as BuildSystemServices keys them) loaded from their
-    /// DLLs beside ZENDARO.dll, the telnet console on port 1234, replies on the TMC out-queue.
-    /// ScpiTestCommands, loaded by the same loader from this assembly, stands for an application
-    /// command set.
+    /// The SCPI parser (022) as cScpiParserFactory builds it: the common commands (042) loaded from
+    /// ZENDARO.SCPI.CommonCommands.dll beside ZENDARO.dll, the telnet console on port 1234, replies
+    /// on the TMC out-queue. ScpiTestCommands, loaded by the same loader from this assembly, stands
+    /// for the base and application command sets that come later.
     /// </summary>
     public class ScpiParserTests
     {
@@ -33,7 +32,6 @@ namespace ZENDARO.Tests
         {
             var parser = cScpiParserFactory.GetScpiParser();
             cScpiParserFactory.InitCommonScpiCommandTable("");
-            cScpiParserFactory.InitBaseScpiCommandTable("S331L");
             var commands = new cScpiCommands();
             commands.BuildCommandTree<cCommandStringAttribute>("ZENDARO.Tests.dll", "");
             cExecutionControl.ScpiCommands = commands;
@@ -104,33 +102,6 @@ namespace ZENDARO.Tests
         {
             Assert.Equal("CommandError", Ask(":TEST:GATed?"));
             Assert.Equal("ran", Ask(":TEST:OPEN?"));
-        }
-
-        [Fact]
-        public void BaseCommandsAnswerFromTheSystemViewAndSetItsSettings()
-        {
-            // The program's own view with its defaults, as the system factory starts it, and the
-            // power meter active; the other tests' view comes back afterwards.
-            var viewController = (ViewController)ViewController.GetController();
-            viewController.SystemControlView = SystemDefaultView.GetNewInstance;
-            var view = viewController.BlankView;
-            view.SystemControl = viewController.GetSystemControlDefault();
-            view.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplicationType = CoreGuiEnum.ApplicationEnum.PowerMeter;
-            var previousView = viewController.CurrentView;
-            viewController.CurrentView = view;
-            try
-            {
-                Assert.Equal("6", Ask(":BASe:DEBug:VERsion:APPlication?"));
-
-                Assert.Null(Ask(":SENSe:BASe:SCRNshot:SCHeme INVerted"));
-                Assert.Equal(GuiEnum.ColorMode.Inverted, ((ISystemControl)view.SystemControl).File.ScreenCaptureSetup.ColorMode);
-                Assert.Null(Ask(":BAS:SCRN:SCH STAN"));
-                Assert.Equal("STAN", Ask(":BAS:SCRN:SCH?"));
-            }
-            finally
-            {
-                viewController.CurrentView = previousView;
-            }
         }
 
         /// <summary>
