@@ -84,6 +84,23 @@ void GetSystemTime(SYSTEMTIME *st)
     st->wMilliseconds = (uint16_t)(now.tv_nsec / 1000000);
 }
 
+/* Local time from the host clock and time zone. */
+void GetLocalTime(SYSTEMTIME *st)
+{
+    struct timespec now;
+    struct tm local;
+    clock_gettime(CLOCK_REALTIME, &now);
+    localtime_r(&now.tv_sec, &local);
+    st->wYear = (uint16_t)(local.tm_year + 1900);
+    st->wMonth = (uint16_t)(local.tm_mon + 1);
+    st->wDayOfWeek = (uint16_t)local.tm_wday;
+    st->wDay = (uint16_t)local.tm_mday;
+    st->wHour = (uint16_t)local.tm_hour;
+    st->wMinute = (uint16_t)local.tm_min;
+    st->wSecond = (uint16_t)local.tm_sec;
+    st->wMilliseconds = (uint16_t)(now.tv_nsec / 1000000);
+}
+
 /* The host clock is not the program's to set. */
 int SetSystemTime(const SYSTEMTIME *st) { (void)st; return 1; }
 

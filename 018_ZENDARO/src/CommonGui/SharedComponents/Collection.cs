@@ -17,7 +17,7 @@ namespace ZENDARO.CommonGui.SharedComponents {
 	/// Holds the display markers in enum order, so the indexer works by position and expects marker
 	/// m1 at index 0.
 	/// </summary>
-	internal class Collection : IDisplayMarkerCollection, IEnumerable<IDisplayMarker> {
+	internal class Collection : IDisplayMarkerCollection, IEnumerable<IDisplayMarker>, ITouchControl {
 		#region members
 
 		private List<IDisplayMarker> _markers = new List<IDisplayMarker>();

@@ -132,6 +132,7 @@ namespace ZENDARO.CommonGui.DisplayControl
             _currValueInDBM = 0.0;
             _scaleDivisions = 10;
             _scaleSubDivisions = 10;
+            SetStyle(ControlStyles.SupportsTransparentBackColor, true);
             BackColor = Color.Transparent;
             CalculateDimensions();
             _domainTextList = new List<IDomainTextLabel>
