@@ -19,13 +19,13 @@ namespace ZENDARO.Gui.MenuShortcutFactory
         /// <summary>
         /// The arrangement of the dialog
         /// </summary>
-        [XmlElement("ShortcutIconSideList")]
+        [XmlArray("ShortcutIconSideList")]
         public List<List<ShortcutIcon>> ShortcutIconSideList { get; set; }
 
         /// <summary>
         /// The arrangement of the dialog
         /// </summary>
-        [XmlElement("shortcutIconMainList")]
+        [XmlArray("shortcutIconMainList")]
         public List<List<ShortcutIcon>> ShortcutIconMainList { get; set; }
         /// <summary>
         /// Void ctor
