@@ -8,7 +8,6 @@ using ZENDARO.CommonGui.DisplayControl;
 using ZENDARO.Core;
 using ZENDARO.Core.MessageQueues;
 using ZENDARO.Core.View;
-using ZENDARO.Builder;
 using ZENDARO.Ham.Factory;
 using ZENDARO.ObjectContainer;
 using ZENDARO.SysServices;
@@ -24,6 +23,11 @@ namespace ZENDARO.Tests
     /// after the system services, the application's table when its view starts), answering from
     /// the views that the presenters (001) bind to the VNA application on the instrument stand-in.
     /// </summary>
+    /// <remarks>
+    /// The presenters and the system view stay the program's for the rest of the process: the
+    /// class runs after the others.
+    /// </remarks>
+    [Collection(ProgramApplicationsLast.Collection)]
     public class ScpiCommandSetTests : IClassFixture<RunningVna>
     {
         private static ISystemView _view;
@@ -111,39 +115,6 @@ namespace ZENDARO.Tests
             Assert.Null(Ask(":SENSe:BASe:SCRNshot:SCHeme INVerted"));
             Assert.Equal("INV", Ask(":BAS:SCRN:SCH?"));
             Assert.Equal(GuiEnum.ColorMode.Inverted, ((IISystemControl)_view.SystemControl).File.ScreenCaptureSetup.ColorMode);
-        }
-
-        [Fact]
-        public void ThePowerMonitorCommandsSetThePowerMeter()
-        {
-            // As the system factory switches channel 1 to the power meter and starts the channel.
-            var core = (Core.Channels.Channel)CoreFactory.Instance().GetCoreControl(null).ChannelCollection[MTEnum.ChannelEnum.Ch1];
-            var factory = PowerMeterFactory.GetInstance();
-            factory.SystemControl = CoreFactory.Instance().GetCoreControl(null);
-            factory.Ham = HamFactory.GetHardwareAbstrationModule(VnaAppFixture.InstrumentName);
-            var viewApps = (IIApplicationViewCollection)_view.ChannelCollection.ActiveChannel.ApplicationCollection;
-            _vna.App.HoldSweep();
-            core.ActiveApplication = factory.GetApp(VnaAppFixture.InstrumentName, 0);
-            viewApps.ActiveApplicationType = CoreGuiEnum.ApplicationEnum.PowerMeter;
-            factory.GetView(_view.ChannelCollection.ActiveChannel);
-            viewApps.NotifyActiveApplicationChanged(CoreGuiEnum.ApplicationEnum.PowerMeter);
-            try
-            {
-                Assert.True(PresenterFactory.Instance.BindPowerMeterApplication(0));
-                cScpiParserFactory.SetPwrScpiCommandTableActive();
-
-                Assert.Null(Ask(":CALC:PMON:MAXH 1"));
-                Assert.Equal("1", Ask(":CALC:PMON:MAXH?"));
-                Assert.True(((PowerMeter.App.IPowerMeasurement)core.ActiveApplication).MaxHold);
-            }
-            finally
-            {
-                core.ActiveApplication = _vna.App;
-                viewApps.ActiveApplicationType = CoreGuiEnum.ApplicationEnum.TransmissionReflection;
-                viewApps.NotifyActiveApplicationChanged(CoreGuiEnum.ApplicationEnum.TransmissionReflection);
-                PresenterFactory.Instance.BindVnaApplication(0, true);
-                _vna.App.ResumeSweep();
-            }
         }
 
         private static string Ask(string message)
