@@ -612,9 +612,9 @@ namespace ZENDARO.VnaGui.View
             limitLinecontroller.HasAlarm = paramColl.GetEnum<OnOffStatus>("LimitHasAlarm").DefaultVal;
             limitLinecontroller.ShowMessage = paramColl.GetEnum<OnOffStatus>("LimitShowMessage").DefaultVal;
             limitLinecontroller.SingleLimitValue = TmUtilities.Format(paramColl.GetFloat("SingleLimitLineValue").DefaultVal, Terminator.TerminatorType.dB);
-            // The single limit test is active, and the upper and lower limits share its default
-            // value and the LimitOnOff state.
-            limitLinecontroller.ActiveLimit = LimitTestType.Single;
+            // The upper limit is active, as after a limit preset, and the upper and lower limits
+            // share the single limit's default value and the LimitOnOff state.
+            limitLinecontroller.ActiveLimit = LimitTestType.Upper;
             limitLinecontroller.UpperIsOn = paramColl.GetEnum<OnOffStatus>("LimitOnOff").DefaultVal;
             limitLinecontroller.UpperLimitOffset = TmUtilities.Format(paramColl.GetFloat("SingleLimitLineValue").DefaultVal, Terminator.TerminatorType.dB);
             limitLinecontroller.LowerIsOn = paramColl.GetEnum<OnOffStatus>("LimitOnOff").DefaultVal;

@@ -1,0 +1,129 @@
+using System;
+using System.Linq;
+using Xunit;
+using ZENDARO.Builder;
+using ZENDARO.CommonGui.DisplayControl;
+using ZENDARO.Configurable;
+using ZENDARO.VnaApp.Channels;
+using ZENDARO.VnaGui.View;
+using static ZENDARO.Core.View.CoreGuiEnum;
+using static ZENDARO.VnaApp.VnaEnum;
+
+namespace ZENDARO.Tests
+{
+    /// <summary>
+    /// The program as Main_Gui builds it, without its form: SystemFactory (006) builds the
+    /// hardware modules, the core, the system services and the SCPI parser, takes the display
+    /// control (037) and starts the application, whose presenters (001) PresenterFactory joins to
+    /// the default views (015/033) and to the VNA application (005/013) sweeping the instrument
+    /// stand-in. The tests work the views as the menus do and read the application and the display.
+    /// </summary>
+    public sealed class ProgramGui : IDisposable
+    {
+        public ProgramGui()
+        {
+            var factory = SystemFactory.GetInstance();
+            factory.BuildSystemServices();
+            factory.BuildMessageCenter();
+            Display = DisplayControlFactory.GetGraphWindow();
+            factory.WithDisplayControl(Display).WithRenderControl(new ZENDARO.Gui.RenderControl { StopRender = () => { }, StartRender = () => { } }).Build();
+            factory.StartApplication();
+            View = (IVnaView)factory.SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplication;
+            App = (IVnaApplication)factory.CoreControl.ChannelCollection.ActiveChannel.ActiveApplication;
+        }
+
+        internal MainWindow Display { get; private set; }
+        internal IVnaView View { get; private set; }
+        internal IVnaApplication App { get; private set; }
+
+        internal ZENDARO.VnaApp.Traces.IITrace AppTrace
+        {
+            get { return (ZENDARO.VnaApp.Traces.IITrace)App.TraceCollection[0]; }
+        }
+
+        internal IDisplayTrace DisplayTrace
+        {
+            get { return ((IDisplayControlView)Display).ChannelCollection[0].LiveTrace[0]; }
+        }
+
+        public void Dispose()
+        {
+            App.EnterIdleState();
+        }
+    }
+
+    [Collection(ProgramApplicationsLast.Collection)]
+    public class PresenterTests : IClassFixture<ProgramGui>
+    {
+        private readonly ProgramGui _gui;
+
+        public PresenterTests(ProgramGui gui)
+        {
+            _gui = gui;
+        }
+
+        private string Label(PlacementEnum placement)
+        {
+            return _gui.DisplayTrace.TraceLabelManager.TraceLabels.Single(l => l.Placement == placement).Text;
+        }
+
+        [Fact]
+        public void AStopFrequencyEnteredReachesTheSweepAndOneAboveTheInstrumentsRangeIsHeldAtItsMaximum()
+        {
+            var frequency = _gui.View.Frequency;
+            var sweep = _gui.App.LinearFrequencySweep;
+
+            frequency.StopFrequency = "3,GHz";
+            Assert.Equal(3e9, sweep.Stop);
+
+            frequency.StopFrequency = "90,GHz";
+            Assert.Equal(SystemConfigurable.MaxSystemFreq, sweep.Stop);
+            Assert.Equal(4e9, sweep.Stop);
+            // The view shows the value the sweep kept.
+            Assert.Equal("4000000000,Hz", frequency.StopFrequency);
+        }
+
+        [Fact]
+        public void AMarkerMovedInTheViewReadsTheTraceAtItsNewFrequency()
+        {
+            var marker = _gui.View.LiveTraces.Traces.First().FreqMarkers.Markers.Single(m => m.MarkerNum == MarkerEnum.Mkr1);
+            marker.MarkerState = OnOffStatus.On;
+            marker.MarkerPosition = "1,GHz";
+
+            var appMarker = _gui.AppTrace.MarkerCollection[MarkerEnum.Mkr1];
+            Assert.True(appMarker.IsOn);
+            float[] values = VnaApplicationTests.NextSweep(_gui.AppTrace, 2);
+            int index = appMarker.MarkerDataPointValue;
+            var frequencies = _gui.AppTrace.DisplayMode.ActiveSweepList;
+            double step = frequencies[1] - frequencies[0];
+            Assert.InRange(frequencies[index], 1e9 - step / 2, 1e9 + step / 2);
+            Console.WriteLine(appMarker.MarkerPosition + " " + frequencies[index] + " " + marker.PositionReadout + " " + marker.ValueReadout + " " + values[index] + " " + _gui.DisplayTrace.MarkerCollection[MarkerEnum.Mkr1].ReadoutString);
+
+            // The view's readouts and the display's marker take the trace's value at that point.
+            float value = values[index];
+            Assert.Equal("1000.000,MHz", marker.PositionReadout);
+            Assert.Equal(value.ToString("0.00") + ",dB", marker.ValueReadout);
+            var shown = _gui.DisplayTrace.MarkerCollection[MarkerEnum.Mkr1];
+            Assert.True(shown.IsOn);
+            Assert.Equal(value, shown.MarkerRealValue, 2);
+            Assert.Equal("M1 1000.000 MHz " + value.ToString("0.00") + " dB", shown.ReadoutString);
+        }
+
+        [Fact]
+        public void TheTraceLabelsNameTheSweepRangeTheMeasurementAndTheCalibration()
+        {
+            // The span is kept about the center and the center about the span.
+            _gui.View.Frequency.SpanFrequency = "2,GHz";
+            _gui.View.Frequency.CenterFrequency = "1.5,GHz";
+            Assert.Equal("500 MHz", Label(PlacementEnum.BottomLeft));
+            Assert.Equal("2500 MHz", Label(PlacementEnum.BottomRight));
+            Assert.Equal("Return Loss", Label(PlacementEnum.TopRight));
+            Assert.Equal("CALIBRATION OFF", Label(PlacementEnum.TopLeft));
+
+            _gui.View.LiveTraces.Traces.First().GraphType = GraphTypeEnum.SWR;
+            Assert.Equal("VSWR", Label(PlacementEnum.TopRight));
+            _gui.View.LiveTraces.Traces.First().GraphType = GraphTypeEnum.ReturnLoss;
+            Assert.Equal("Return Loss", Label(PlacementEnum.TopRight));
+        }
+    }
+}
