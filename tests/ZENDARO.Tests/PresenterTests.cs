@@ -22,6 +22,9 @@ namespace ZENDARO.Tests
     {
         public ProgramGui()
         {
+            // The factory registers the application views' defaults as at the program's start
+            // (another test class registers the power meter's on the same view controller).
+            ((ZENDARO.Core.View.ViewController)ZENDARO.Core.View.ViewController.GetController()).ApplicationDefaults.Clear();
             var factory = SystemFactory.GetInstance();
             factory.BuildSystemServices();
             factory.BuildMessageCenter();
@@ -30,6 +33,10 @@ namespace ZENDARO.Tests
             factory.StartApplication();
             View = (IVnaView)factory.SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplication;
             App = (IVnaApplication)factory.CoreControl.ChannelCollection.ActiveChannel.ActiveApplication;
+            // Where the VNA application tests made the application first (on a core of their own,
+            // idle when they end), the program's core finds it made and does not list it among
+            // the channel's applications it takes out of idle.
+            App.ExitIdleState();
         }
 
         internal MainWindow Display { get; private set; }
@@ -97,7 +104,6 @@ namespace ZENDARO.Tests
             var frequencies = _gui.AppTrace.DisplayMode.ActiveSweepList;
             double step = frequencies[1] - frequencies[0];
             Assert.InRange(frequencies[index], 1e9 - step / 2, 1e9 + step / 2);
-            Console.WriteLine(appMarker.MarkerPosition + " " + frequencies[index] + " " + marker.PositionReadout + " " + marker.ValueReadout + " " + values[index] + " " + _gui.DisplayTrace.MarkerCollection[MarkerEnum.Mkr1].ReadoutString);
 
             // The view's readouts and the display's marker take the trace's value at that point.
             float value = values[index];
