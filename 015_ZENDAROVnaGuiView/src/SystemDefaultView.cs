@@ -159,7 +159,7 @@ namespace ZENDARO.VnaGui.View
 									StaticIPAddress = "000.000.000.000",
 									StaticSubnetMask = "000.000.000.000",
 									StaticGateway = "000.000.000.000",
-									IPAddressType = GuiEnum.IPAddressType.DynamicallyAssigned
+									IPAddressType = GuiEnum.IPAddressType.Dynamic
 								},
 						SuperTest =
 							new SuperTest

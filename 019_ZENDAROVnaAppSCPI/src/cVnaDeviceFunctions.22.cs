@@ -76,10 +76,10 @@ namespace ZENDARO.VnaApp.SCPI
                                         switch (value)
                                         {
                                             case 1:
-                                                VnaView.RFCal.ReadyCalStatus = CoreGuiEnum.OnOffStatus.ON;
+                                                VnaView.RFCal.ReadyCalStatus = CoreGuiEnum.OnOffStatus.On;
                                                 break;
                                             case 0:
-                                                VnaView.RFCal.ReadyCalStatus = CoreGuiEnum.OnOffStatus.OFF;
+                                                VnaView.RFCal.ReadyCalStatus = CoreGuiEnum.OnOffStatus.Off;
                                                 break;
                                             // Any integer other than 0 or 1 is rejected and the
                                             // readiness state is left unchanged. This status is

@@ -606,7 +606,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </remarks>
         private char[] QueryActiveMarkerNumber()
         {
-            if (ViewActiveTrace.Markers.ActiveMarker.MarkerState == CoreGuiEnum.OnOffStatus.OFF)
+            if (ViewActiveTrace.Markers.ActiveMarker.MarkerState == CoreGuiEnum.OnOffStatus.Off)
                 return "NONE".ToCharArray();
 
             return ViewActiveTrace.Markers.ActiveMarkerNumber.ToInt<VnaEnum.MarkerEnum>("Mkr").ToString(CultureInfo.InvariantCulture).ToCharArray();
@@ -1201,7 +1201,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </remarks>        
         private char[] QueryAveragingStatus()
         {
-            return ViewSweep.AveragingStatus == CoreGuiEnum.OnOffStatus.ON ? "1".ToCharArray() : "0".ToCharArray();
+            return ViewSweep.AveragingStatus == CoreGuiEnum.OnOffStatus.On ? "1".ToCharArray() : "0".ToCharArray();
         }
 
         /// <summary>

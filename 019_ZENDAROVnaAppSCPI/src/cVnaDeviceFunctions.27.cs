@@ -187,7 +187,7 @@ namespace ZENDARO.VnaApp.SCPI
 
             public char[] QueryLimitState()
             {
-                return !this.isClassic ? this.Device.ViewActiveTrace.LimitLineController.ActiveLimit == VnaEnum.LimitTestType.UpperLimit ? CommandHelper.ToQueryForm(((ILimitLineAdvanced)this.Device.ViewActiveTrace.LimitLineController).UpperIsOn) : CommandHelper.ToQueryForm(((ILimitLineAdvanced)this.Device.ViewActiveTrace.LimitLineController).LowerIsOn) : CommandHelper.ToQueryForm(((ILimitLineClassic)this.Device.ViewActiveTrace.LimitLineController).IsOn);
+                return !this.isClassic ? this.Device.ViewActiveTrace.LimitLineController.ActiveLimit == VnaEnum.LimitTestType.Upper ? CommandHelper.ToQueryForm(((ILimitLineAdvanced)this.Device.ViewActiveTrace.LimitLineController).UpperIsOn) : CommandHelper.ToQueryForm(((ILimitLineAdvanced)this.Device.ViewActiveTrace.LimitLineController).LowerIsOn) : CommandHelper.ToQueryForm(((ILimitLineClassic)this.Device.ViewActiveTrace.LimitLineController).IsOn);
             }
 
             public void SetLimitState(cProgramData d)
@@ -237,7 +237,7 @@ namespace ZENDARO.VnaApp.SCPI
 
             public char[] QueryLimitType()
             {
-                return !this.isClassic ? this.Device.ViewActiveTrace.LimitLineController.ActiveLimit == VnaEnum.LimitTestType.UpperLimit ? "0".ToCharArray() : "1".ToCharArray() : CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError.ToString().ToCharArray();
+                return !this.isClassic ? this.Device.ViewActiveTrace.LimitLineController.ActiveLimit == VnaEnum.LimitTestType.Upper ? "0".ToCharArray() : "1".ToCharArray() : CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError.ToString().ToCharArray();
             }
 
             public void SetLimitType(cProgramData d)
@@ -253,7 +253,7 @@ namespace ZENDARO.VnaApp.SCPI
                     return;
                 }
 
-                this.Device.ViewActiveTrace.LimitLineController.ActiveLimit = num == 0 ? VnaEnum.LimitTestType.UpperLimit : VnaEnum.LimitTestType.Lower;
+                this.Device.ViewActiveTrace.LimitLineController.ActiveLimit = num == 0 ? VnaEnum.LimitTestType.Upper : VnaEnum.LimitTestType.Lower;
             }
         }
 
@@ -438,7 +438,7 @@ namespace ZENDARO.VnaApp.SCPI
                 {
                     amplitudeType = this.Device.ViewActiveTrace.AmplitudeCollection.ActiveAmplitude.AmplitudeType;
                     newLimitTestType = this.isClassic ? amplitudeType.ToClassicModeActiveLimitType() : this.Device.ViewActiveTrace.LimitLineController.ActiveLimit;
-                    if (newLimitTestType == VnaEnum.LimitTestType.UpperLimit)
+                    if (newLimitTestType == VnaEnum.LimitTestType.Upper)
                     {
                         var offset = TmUtilities.MSKParse(((ILimitLineAdvanced)this.Device.ViewActiveTrace.LimitLineController).UpperLimitOffset, this.scaleTerminator);
                         return offset.ToString(CultureInfo.InvariantCulture).ToCharArray();
@@ -469,7 +469,7 @@ namespace ZENDARO.VnaApp.SCPI
                          this.Device.ViewActiveTrace.LimitLineController.ActiveLimit = newLimitTestType;
                      }
 
-                     if (newLimitTestType == VnaEnum.LimitTestType.UpperLimit)
+                     if (newLimitTestType == VnaEnum.LimitTestType.Upper)
                      {
                         ((ILimitLineAdvanced)this.Device.ViewActiveTrace.LimitLineController).UpperLimitOffset = CommandHelper.ToViewString(d.DataString, enteredTerminator);
                      }

@@ -329,10 +329,10 @@ namespace ZENDARO.VnaApp.SCPI
                                             {
                                             case "STANDARD":
                                             case "STAN":
-                                                RFCal.FlexCal = CoreGuiEnum.OnOffStatus.OFF;
+                                                RFCal.FlexCal = CoreGuiEnum.OnOffStatus.Off;
                                                 return;
                                             case "FLEX":
-                                                RFCal.FlexCal = CoreGuiEnum.OnOffStatus.ON;
+                                                RFCal.FlexCal = CoreGuiEnum.OnOffStatus.On;
                                                 return;
                                             }
 

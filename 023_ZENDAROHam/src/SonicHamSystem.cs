@@ -439,13 +439,13 @@ namespace ZENDARO.Ham
             switch (state)
             {
                 case DspConst.LEDState.On:
-                    return _peripheralControl.SetKeypadLedValue(KeypadLEDBacklightValues.PWR_LED_AMBER);
+                    return _peripheralControl.SetKeypadLedValue(KeypadLEDBacklightValues.Power_On__Charge_Off);
                 // Any state other than ON or PULSING turns all keypad LEDs off.
                 default:
                 case DspConst.LEDState.Off:
-                    return _peripheralControl.SetKeypadLedValue(KeypadLEDBacklightValues.ALL_OFF);
+                    return _peripheralControl.SetKeypadLedValue(KeypadLEDBacklightValues.AllOff);
                 case DspConst.LEDState.Blinking:
-                    return _peripheralControl.SetKeypadLedValue(KeypadLEDBacklightValues.PWR_LED_PULSING);
+                    return _peripheralControl.SetKeypadLedValue(KeypadLEDBacklightValues.Power_Blink__Charge_Off);
             }
         }
 
@@ -459,12 +459,12 @@ namespace ZENDARO.Ham
             switch (color)
             {
                 case DspConst.LEDColor.Yellow:
-                    return _peripheralControl.SetKeypadLedValue(KeypadLEDBacklightValues.CHGNG_LED_AMBER);
+                    return _peripheralControl.SetKeypadLedValue(KeypadLEDBacklightValues.Power_On__Charge_Yellow);
                 case DspConst.LEDColor.Green:
-                    return _peripheralControl.SetKeypadLedValue(KeypadLEDBacklightValues.CHGNG_LED_BLUE);
+                    return _peripheralControl.SetKeypadLedValue(KeypadLEDBacklightValues.Power_On__Charge_Green);
                 // Colours other than Amber and Blue turn all keypad LEDs off.
                 default:
-                    return _peripheralControl.SetKeypadLedValue(KeypadLEDBacklightValues.ALL_OFF);
+                    return _peripheralControl.SetKeypadLedValue(KeypadLEDBacklightValues.AllOff);
             }
         }
 
@@ -479,12 +479,12 @@ namespace ZENDARO.Ham
             // call is returned.
             if (state == DspConst.LEDState.On)
             {
-                _peripheralControl.SetKeypadLedValue(KeypadLEDBacklightValues.ALL_OFF);
+                _peripheralControl.SetKeypadLedValue(KeypadLEDBacklightValues.AllOff);
                 return _peripheralControl.SetKeypadBacklight_ON();
             }
             else
             {
-                _peripheralControl.SetKeypadLedValue(KeypadLEDBacklightValues.ALL_OFF);
+                _peripheralControl.SetKeypadLedValue(KeypadLEDBacklightValues.AllOff);
                 return _peripheralControl.SetKeypadBacklight_OFF();
             }
         }

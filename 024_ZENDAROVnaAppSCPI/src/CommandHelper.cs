@@ -44,11 +44,11 @@ namespace ZENDARO.VnaApp.SCPI
        {
            switch (powerMeterUnit)
            {
-               case PowerMeterTerminator.TerminatorType.dBm:
+               case PowerMeterTerminator.TerminatorType.AbsolutePower:
                    return Terminator.TerminatorType.AbsolutePowerUnit;
-               case PowerMeterTerminator.TerminatorType.Watt:
+               case PowerMeterTerminator.TerminatorType.Watts:
                    return Terminator.TerminatorType.Watt;
-               case PowerMeterTerminator.TerminatorType.dB:
+               case PowerMeterTerminator.TerminatorType.Power:
                    return Terminator.TerminatorType.dB;
                case PowerMeterTerminator.TerminatorType.Percent:
                    return Terminator.TerminatorType.Percent;
@@ -71,19 +71,19 @@ namespace ZENDARO.VnaApp.SCPI
            switch (amplitudeUnit.ToUpper())
            {
                case "DBM":
-                   return PowerMeterTerminator.TerminatorType.dBm;
+                   return PowerMeterTerminator.TerminatorType.AbsolutePower;
                case "WATTS":
                case "WATT":
-                   return PowerMeterTerminator.TerminatorType.Watt;
+                   return PowerMeterTerminator.TerminatorType.Watts;
                case "DB":
-                   return PowerMeterTerminator.TerminatorType.dB;
+                   return PowerMeterTerminator.TerminatorType.Power;
                case "PCNT":
                    return PowerMeterTerminator.TerminatorType.Percent;
                case "":
                    return PowerMeterTerminator.TerminatorType.None;
                default:
                    status = cParser.eStatus.CommandError;
-                   return PowerMeterTerminator.TerminatorType.dBm;
+                   return PowerMeterTerminator.TerminatorType.AbsolutePower;
            }
        }
 
@@ -97,13 +97,13 @@ namespace ZENDARO.VnaApp.SCPI
            string powerMeterUnit = string.Empty;
            switch (amplitudeUnit)
            {
-               case PowerMeterTerminator.TerminatorType.dBm:
+               case PowerMeterTerminator.TerminatorType.AbsolutePower:
                    powerMeterUnit = "DBM";
                    break;
-               case PowerMeterTerminator.TerminatorType.Watt:
+               case PowerMeterTerminator.TerminatorType.Watts:
                    powerMeterUnit = "WATT";
                    break;
-               case PowerMeterTerminator.TerminatorType.dB:
+               case PowerMeterTerminator.TerminatorType.Power:
                    powerMeterUnit = "DB";
                    break;
 

@@ -156,7 +156,7 @@ namespace ZENDARO.VnaApp.SCPI
                      {
                          // An inline sensor keeps its own forward display limits, so the scale is
                          // read from ForwardDisplaySetup rather than from the view-wide value.
-                         if (PowerMeterView.CurrentSensorType == SensorType.Inline)
+                         if (PowerMeterView.CurrentSensorType == SensorType.InLineSensor)
                          {
                              double value = ZENDARO.Common.Utilities.TmUtilities.MSKParse(PowerMeterView.InLineSensor.ForwardDisplaySetup.MaxAmplitude, scaleTerminator);
                              // ToString without a culture uses the current culture, so the decimal
@@ -195,7 +195,7 @@ namespace ZENDARO.VnaApp.SCPI
                                                 // Setting the limit follows the same inline-or-view
                                                 // split as the query, so a write is read back from
                                                 // the same place.
-                                                if(PowerMeterView.CurrentSensorType == SensorType.Inline)
+                                                if(PowerMeterView.CurrentSensorType == SensorType.InLineSensor)
                                                 {
                                                     PowerMeterView.InLineSensor.ForwardDisplaySetup.MaxAmplitude = value;
                                                 }
@@ -232,7 +232,7 @@ namespace ZENDARO.VnaApp.SCPI
                      {
                          // Inline sensors keep the minimum in their forward display setup; other
                          // sensors use the view-wide value.
-                         if (PowerMeterView.CurrentSensorType == SensorType.Inline)
+                         if (PowerMeterView.CurrentSensorType == SensorType.InLineSensor)
                          {
                              double value = ZENDARO.Common.Utilities.TmUtilities.MSKParse(PowerMeterView.InLineSensor.ForwardDisplaySetup.MinAmplitude, scaleTerminator);
                              return value.ToString().ToCharArray();
@@ -264,7 +264,7 @@ namespace ZENDARO.VnaApp.SCPI
                                                 // location the query reads, keeping a set followed
                                                 // by a query consistent.
                                                 var value = VerifyUnitsAndGetViewString(d.DataString, enteredTerminator, scaleTerminator);
-                                                if (PowerMeterView.CurrentSensorType == SensorType.Inline)
+                                                if (PowerMeterView.CurrentSensorType == SensorType.InLineSensor)
                                                 {
                                                     PowerMeterView.InLineSensor.ForwardDisplaySetup.MinAmplitude = value;
                                                 }

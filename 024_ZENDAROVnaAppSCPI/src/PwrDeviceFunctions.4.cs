@@ -434,9 +434,9 @@ namespace ZENDARO.VnaApp.SCPI
 		{
 			switch ( pmTermType )
 			{
-				case ( PowerMeterTerminator.TerminatorType.dBm ):
+				case ( PowerMeterTerminator.TerminatorType.AbsolutePower ):
 					return TerminatorType.dBm;
-				case ( PowerMeterTerminator.TerminatorType.Watt ):
+				case ( PowerMeterTerminator.TerminatorType.Watts ):
 					return TerminatorType.Watt;
 				default:
 					return TerminatorType.None;

@@ -19,12 +19,6 @@ namespace SonicHWLib
         Power_Blink__Charge_Yellow = 20,
         Keypad_Backlight_PWM_ON = 245,
         Keypad_Backlight_PWM_OFF = 246,
-        // The names the system ham gives the LED settings; the power LED stays on while it runs.
-        ALL_OFF = AllOff,
-        PWR_LED_AMBER = Power_On__Charge_Off,
-        PWR_LED_PULSING = Power_Blink__Charge_Off,
-        CHGNG_LED_AMBER = Power_On__Charge_Yellow,
-        CHGNG_LED_BLUE = Power_On__Charge_Green,
         // The two-colour settings the control panel's LED test steps through.
         GREEN_RED = 21,
         YELLOW_BLUE = 22,

@@ -482,12 +482,12 @@ namespace ZENDARO.PowerMeter
             if (testFreq < HiPMHam.MinSensorFrequency)
             {
                 testFreq = HiPMHam.MinSensorFrequency;
-                MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.TargetFrequency, MessageEnum.ParamValueAdjustedToClosestAllowableValue);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.TARGET_FREQUENCY, MessageEnum.ParamValueAdjustedToClosestAllowableValue);
             }
             else if (testFreq > HiPMHam.MaxSensorFrequency)
             {
                 testFreq = HiPMHam.MaxSensorFrequency;
-                MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.TargetFrequency, MessageEnum.ParamValueAdjustedToClosestAllowableValue);
+                MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.TARGET_FREQUENCY, MessageEnum.ParamValueAdjustedToClosestAllowableValue);
             }
             return  testFreq;
         }

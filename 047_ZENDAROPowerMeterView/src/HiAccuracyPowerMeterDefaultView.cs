@@ -49,7 +49,7 @@ namespace ZENDARO.PowerMeter.View
             // sensor state with forward and reverse display modes.
             var pmView = new PowerMeterView(Core.View.CoreGuiEnum.ApplicationEnum.HiAccuracyPM)
             {
-                Unit = Common.PowerMeterTerminator.TerminatorType.DBM,
+                Unit = Common.PowerMeterTerminator.TerminatorType.AbsolutePower,
                 TargetFrequency = paramColl.GetDouble("PM_TargetFreq").ToDefaultString(),
                 MaxAmplitude = paramColl.GetFloat("PM_AbsolutePowerTop").ToDefaultString(),
                 MinAmplitude = paramColl.GetFloat("PM_AbsolutePowerBottom").ToDefaultString(),
@@ -61,8 +61,8 @@ namespace ZENDARO.PowerMeter.View
                 RelativeMode = paramColl.GetBoolean("PM_RelativeMode").DefaultVal,
                 RunningAverage = paramColl.GetInt("PM_RunningAverage").DefaultVal.ToString(),
                 PowerOffsetUnit = paramColl.GetEnum<OffsetUnitEnum>("PM_PowerOffsetUnit").DefaultVal,
-                CurrentSensorType = SensorType.DirectPower,
-                ZeroState = ZeroStateEnum.NeverZeroed,
+                CurrentSensorType = SensorType.HiAccuracySensor,
+                ZeroState = ZeroStateEnum.Off,
                 SensorInfo = new SensorInfoView
                 {
                     Model = "--",
@@ -100,7 +100,7 @@ namespace ZENDARO.PowerMeter.View
                     ReverseDisplayMode = MeasurementModeEnum.RevAveragePower,
                     ForwardRelativeValue = paramColl.GetFloat("PM_RelativeValue").ToDefaultString(),
                     ReverseRelativeValue = paramColl.GetFloat("PM_RelativeValue").ToDefaultString(),
-                    Unit = Common.PowerMeterTerminator.TerminatorType.DBM
+                    Unit = Common.PowerMeterTerminator.TerminatorType.AbsolutePower
                 },
             };
             // The starting reading is the bottom of the absolute power scale, so the display
@@ -113,12 +113,12 @@ namespace ZENDARO.PowerMeter.View
 
             if (info.HasValue)
             {
-                pmView.CurrentSensorType = SensorType.DirectPower;
+                pmView.CurrentSensorType = SensorType.HiAccuracySensor;
                 pmView.SensorInfo.Model = info.Value.DeviceID;
             }
             else
             {
-                pmView.CurrentSensorType = SensorType.Inline;
+                pmView.CurrentSensorType = SensorType.InLineSensor;
                 pmView.SensorInfo.Model = "--";
             }
             pmView.SensorInfo.SerialNumber = "--";

@@ -81,7 +81,7 @@ namespace ZENDARO.PowerMeter.View
             // serial number and firmware are reset to "--", and the sensor type is forced to
             // direct power whatever the source held.
             var info = RegistryHelper.GetComPortInfoFromRegistry(DeviceType.PowerMeter);
-            pmViewCopy.CurrentSensorType = SensorType.DirectPower;
+            pmViewCopy.CurrentSensorType = SensorType.HiAccuracySensor;
 
             if (info.HasValue)
             {

@@ -351,10 +351,10 @@ namespace ZENDARO.PowerMeter.View
                     FwdUnitType = TerminatorType.None;
                     break;
                 case MeasurementModeEnum.CCDF:
-                    FwdUnitType = TerminatorType.PercentageUnit;
+                    FwdUnitType = TerminatorType.Percent;
                     break;
                 case MeasurementModeEnum.Duty:
-                    FwdUnitType = TerminatorType.Ratio;
+                    FwdUnitType = TerminatorType.Unitless;
                     break;
 //check reverse mode
                 case MeasurementModeEnum.RevAveragePower:
@@ -363,10 +363,10 @@ namespace ZENDARO.PowerMeter.View
                     break;
                 case MeasurementModeEnum.RevPeakPower:
                 case MeasurementModeEnum.ReversePeakRatio:                
-                    RevUnitType = TerminatorType.Decibels;
+                    RevUnitType = TerminatorType.Power;
                     break;
                 case MeasurementModeEnum.VSWR:
-                    RevUnitType = TerminatorType.PercentageUnit;
+                    RevUnitType = TerminatorType.Percent;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException("mode");

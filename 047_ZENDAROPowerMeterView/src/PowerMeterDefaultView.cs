@@ -47,7 +47,7 @@ namespace ZENDARO.PowerMeter.View
             // from a user-set value.
             var pmView = new PowerMeterView(Core.View.CoreGuiEnum.ApplicationEnum.PowerMeter)
             {
-                Unit = Common.PowerMeterTerminator.TerminatorType.DBM,
+                Unit = Common.PowerMeterTerminator.TerminatorType.AbsolutePower,
                 TargetFrequency = paramColl.GetDouble("PM_TargetFreq").ToDefaultString(),
                 MaxAmplitude = paramColl.GetFloat("PM_AbsolutePowerTop").ToDefaultString(),
                 MinAmplitude = paramColl.GetFloat("PM_AbsolutePowerBottom").ToDefaultString(),

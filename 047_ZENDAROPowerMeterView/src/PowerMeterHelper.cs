@@ -28,19 +28,19 @@ namespace ZENDARO.PowerMeter.View
 			// KeyNotFoundException at lookup.
 			StringToFloatRepo = new Dictionary<TerminatorType, Func<string, float>>()
 			{
-				{ TerminatorType.dBm, StringTodBm },
-				{ TerminatorType.Watt, StringToWatt },
-				{ TerminatorType.dB, StringTodB },
+				{ TerminatorType.AbsolutePower, StringTodBm },
+				{ TerminatorType.Watts, StringToWatt },
+				{ TerminatorType.Power, StringTodB },
 				{ TerminatorType.Percent, StringToPercent },
-				{ TerminatorType.WithoutUnits, StringWithoutUnits }
+				{ TerminatorType.Unitless, StringWithoutUnits }
 			};
 			FloatToStringRepo = new Dictionary<TerminatorType, Func<float, string>>()
 			{
-				{ TerminatorType.dBm, ToViewIndBm },
-				{ TerminatorType.Watt, ToViewInWatt },
-				{ TerminatorType.dB, ToViewIndB },
+				{ TerminatorType.AbsolutePower, ToViewIndBm },
+				{ TerminatorType.Watts, ToViewInWatt },
+				{ TerminatorType.Power, ToViewIndB },
 				{ TerminatorType.Percent, ToViewInPercent },
-				{ TerminatorType.WithoutUnits, ToViewWithoutUnits }
+				{ TerminatorType.Unitless, ToViewWithoutUnits }
 			};
 		}
 
@@ -249,16 +249,16 @@ namespace ZENDARO.PowerMeter.View
 			// Text already in dBm going to Watt is parsed as a plain number and converted; text in
 			// Watt going to dBm likewise. Any other pairing, including same-unit requests, returns
 			// the input unchanged.
-			if (value.Contains(ZENDARO.Common.PowerMeterTerminator.TerminatorTypeString[(int)TerminatorType.dBm]) && convertToUnits == TerminatorType.Watt)
+			if (value.Contains(ZENDARO.Common.PowerMeterTerminator.TerminatorTypeString[(int)TerminatorType.AbsolutePower]) && convertToUnits == TerminatorType.Watts)
 			{
 				var prefix = TerminatorPrefix.E00;
 				var expectedValue = value.ParseWOConversion(TmTerminatorType.dB, ref prefix);
-				return TerminatorType.Watt.ToViewFormat(((float)expectedValue).ToWatt<float>());
+				return TerminatorType.Watts.ToViewFormat(((float)expectedValue).ToWatt<float>());
 			}
-			if (value.Contains(ZENDARO.Common.PowerMeterTerminator.TerminatorTypeString[(int)TerminatorType.Watt]) && convertToUnits == TerminatorType.dBm)
+			if (value.Contains(ZENDARO.Common.PowerMeterTerminator.TerminatorTypeString[(int)TerminatorType.Watts]) && convertToUnits == TerminatorType.AbsolutePower)
 			{
 				var expectedValue = value.MSKParse(TmTerminatorType.W);
-				return TerminatorType.dBm.ToViewFormat(((float)expectedValue).ToDBm<float>());
+				return TerminatorType.AbsolutePower.ToViewFormat(((float)expectedValue).ToDBm<float>());
 			}
 			return value;
 		}

@@ -420,7 +420,6 @@ namespace ZENDARO.VnaApp
 		{
 			Upper = 0x01,
 			Lower = 0x02,
-			UpperLimit = Upper,
 			// The limit test that checks one single limit, and the limit shown without a test.
 			Single = 0x10,
 			LimitOnly = 0x11
@@ -715,17 +714,6 @@ namespace ZENDARO.VnaApp
 			LogMagDivByTwo		= 0x0f,
 			InvertedSmithChart  = 0x10,
 			UnwrapPhase			= 0x11,
-			// Other names the views use for the scales above.
-			Custom = LogMag,
-			Mag = LogMag,
-			RL = ReturnLoss,
-			CL = CableLoss,
-			SWR = Swr,
-			DTFRL = DTFReturnLoss,
-			DTFSWR = DTFSwr,
-			NonRatio = ScalarCableLoss,
-			CATRatio = Transmission,
-			UnwrappedPhase = UnwrapPhase,
 			// Scales of the views with no counterpart above.
 			Linear = 0x20,
 			Log = 0x21,
@@ -762,8 +750,6 @@ namespace ZENDARO.VnaApp
 			S22 = 0x03,
 			// A calibrated term that is no S-parameter; the SCPI calibrated-terms mask skips it (019).
 			Q = 0x04,
-			ctForwardReflection = S11,
-			ctForwardTransmittation = S21
 		}
 
 		/// <summary>

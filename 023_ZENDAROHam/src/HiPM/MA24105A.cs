@@ -522,9 +522,9 @@ namespace ZENDARO.Ham.HiPM
             //Switch the meas mode if it is in average mode
             MeasurementModeEnum currFwdMode = _currFwdMode;
 
-            if (_currFwdMode == MeasurementModeEnum.AverageMode)
+            if (_currFwdMode == MeasurementModeEnum.FwdAveragePower)
             {
-                if (!SetForwardMode(MeasurementModeEnum.CrestFactorMode))
+                if (!SetForwardMode(MeasurementModeEnum.CrestFactor))
                 {
                     return false;
                 }
@@ -558,9 +558,9 @@ namespace ZENDARO.Ham.HiPM
 
             // A duty cycle only applies in BurstAvgManualMode. The same save, switch and restore
             // pattern is used as for bandwidth, CCDF threshold and modulation.
-            if (_currFwdMode != MeasurementModeEnum.BurstAvgManualMode)
+            if (_currFwdMode != MeasurementModeEnum.BurstAverageManual)
             {
-                if (!SetForwardMode(MeasurementModeEnum.BurstAvgManualMode))
+                if (!SetForwardMode(MeasurementModeEnum.BurstAverageManual))
                 {
                     return false;
                 }
@@ -592,9 +592,9 @@ namespace ZENDARO.Ham.HiPM
             //Switch the meas mode if it is not in the CCDF mode
             MeasurementModeEnum currFwdMode = _currFwdMode;
 
-            if (_currFwdMode != MeasurementModeEnum.CCDFMode)
+            if (_currFwdMode != MeasurementModeEnum.CCDF)
             {
-                if (!SetForwardMode(MeasurementModeEnum.CCDFMode))
+                if (!SetForwardMode(MeasurementModeEnum.CCDF))
                 {
                     return false;
                 }
@@ -628,10 +628,10 @@ namespace ZENDARO.Ham.HiPM
 
             // Modulation is accepted in either CrestFactorMode or PeakEnvelopeMode. Only other
             // modes are switched, to CrestFactorMode.
-            if (_currFwdMode != MeasurementModeEnum.CrestFactorMode
-                && _currFwdMode != MeasurementModeEnum.PeakEnvelopeMode)
+            if (_currFwdMode != MeasurementModeEnum.CrestFactor
+                && _currFwdMode != MeasurementModeEnum.PeakEnvelopePower)
             {
-                if (!SetForwardMode(MeasurementModeEnum.CrestFactorMode))
+                if (!SetForwardMode(MeasurementModeEnum.CrestFactor))
                 {
                     return false;
                 }
@@ -683,27 +683,27 @@ namespace ZENDARO.Ham.HiPM
                 // assign forward measurement
                 switch (_currFwdMode)
                 {
-                    case MeasurementModeEnum.AverageMode:
+                    case MeasurementModeEnum.FwdAveragePower:
                         measurements.ForwardAveragePower = Single.Parse(powers[0]);
                         break;
 
-                    case MeasurementModeEnum.CrestFactorMode:
+                    case MeasurementModeEnum.CrestFactor:
                         measurements.CrestFactor = Single.Parse(powers[0]);
                         break;
 
-                    case MeasurementModeEnum.BurstAvgManualMode:
+                    case MeasurementModeEnum.BurstAverageManual:
                         measurements.BurstAverageManual = Single.Parse(powers[0]);
                         break;
 
-                    case MeasurementModeEnum.PeakEnvelopeMode:
+                    case MeasurementModeEnum.PeakEnvelopePower:
                         measurements.PeakEnvelopePower = Single.Parse(powers[0]);
                         break;
 
-                    case MeasurementModeEnum.BurstAvgAutoMode:
+                    case MeasurementModeEnum.BurstAverageAuto:
                         measurements.BurstAverageAuto = Single.Parse(powers[0]);
                         break;
 
-                    case MeasurementModeEnum.CCDFMode:
+                    case MeasurementModeEnum.CCDF:
                         measurements.CCDF = Single.Parse(powers[0]);
                         break;
 
@@ -716,19 +716,19 @@ namespace ZENDARO.Ham.HiPM
                 // now parse the reverse measurement
                 switch (_currRevMode)
                 {
-                    case MeasurementModeEnum.ReverseAverageMode:
+                    case MeasurementModeEnum.RevAveragePower:
                         measurements.ReverseAveragePower = Single.Parse(powers[1]);
                         break;
 
-                    case MeasurementModeEnum.ReflectionCoefficientMode:
+                    case MeasurementModeEnum.ReflectionCoeff:
                         measurements.ReflectionCoefficient = Single.Parse(powers[1]);
                         break;
 
-                    case MeasurementModeEnum.ReturnLossMode:
+                    case MeasurementModeEnum.ReturnLoss:
                         measurements.ReturnLoss = Single.Parse(powers[1]);
                         break;
 
-                    case MeasurementModeEnum.StandingWaveRatioMode:
+                    case MeasurementModeEnum.VSWR:
                         measurements.StandingWaveRatio = Single.Parse(powers[1]);
                         break;
 
@@ -802,7 +802,7 @@ namespace ZENDARO.Ham.HiPM
             MeasurementModeEnum currFwdMode = _currFwdMode;
 
             // burst avg auto result
-            if (SetForwardMode(MeasurementModeEnum.BurstAvgAutoMode) == false)
+            if (SetForwardMode(MeasurementModeEnum.BurstAverageAuto) == false)
             {
                 return HIPMCmdStatusEnum.CMD_INVALID_DATA;
             }
@@ -820,7 +820,7 @@ namespace ZENDARO.Ham.HiPM
             }
 
             // ccdf result
-            if (SetForwardMode(MeasurementModeEnum.CCDFMode) == false)
+            if (SetForwardMode(MeasurementModeEnum.CCDF) == false)
             {
                 return HIPMCmdStatusEnum.CMD_INVALID_DATA;
             }

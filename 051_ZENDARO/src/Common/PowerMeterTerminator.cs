@@ -41,16 +41,6 @@ namespace ZENDARO.Common
             /// no unit chosen (a view's unit override that is not set)
             /// </summary>
             None,
-
-            // Other names the code uses for the units above.
-            dBm = AbsolutePower,
-            DBM = AbsolutePower,
-            Watt = Watts,
-            dB = Power,
-            Decibels = Power,
-            PercentageUnit = Percent,
-            WithoutUnits = Unitless,
-            Ratio = Unitless
         }
 
         /// <summary>

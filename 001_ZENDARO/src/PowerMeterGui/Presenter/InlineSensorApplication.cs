@@ -147,7 +147,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                         // The view text is parsed with a watt terminator and passed through ToWatt
                         // before the step is applied. The step is therefore in the same unit as
                         // that converted value.
-                        var thresholdFieldVal = ((IInLineSensorView) View).CCDFThreshold.ToFloat(TerminatorType.Watt).ToWatt();
+                        var thresholdFieldVal = ((IInLineSensorView) View).CCDFThreshold.ToFloat(TerminatorType.Watts).ToWatt();
                         thresholdFieldVal -= (float) twiddleValue;
                         
                         // The field's registration is removed while the view is written and added
@@ -192,7 +192,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
             {
                 case "CCDFThreshold":
                     {
-                        var thresholdFieldVal = ((IInLineSensorView)View).CCDFThreshold.ToFloat(TerminatorType.Watt).ToWatt();
+                        var thresholdFieldVal = ((IInLineSensorView)View).CCDFThreshold.ToFloat(TerminatorType.Watts).ToWatt();
                         thresholdFieldVal += (float)twiddleValue;
 
                         // Unregistering around the write keeps the view update from running the
@@ -219,12 +219,12 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
         private void App_ForwardRelativeValueChanged(object sender, EventArgs e)
         {
-            ((IInLineSensorView) View).ForwardRelativeValue = ((IPowerSensorInlineConfig) App).ForwardRelativeValue.ToViewFormat(TerminatorType.dBm);
+            ((IInLineSensorView) View).ForwardRelativeValue = ((IPowerSensorInlineConfig) App).ForwardRelativeValue.ToViewFormat(TerminatorType.AbsolutePower);
         }
 
         private void App_ReverseRelativeValueChanged(object sender, EventArgs e)
         {
-            ((IInLineSensorView)View).ReverseRelativeValue = ((IPowerSensorInlineConfig)App).ReverseRelativeValue.ToViewFormat(TerminatorType.dBm);
+            ((IInLineSensorView)View).ReverseRelativeValue = ((IPowerSensorInlineConfig)App).ReverseRelativeValue.ToViewFormat(TerminatorType.AbsolutePower);
         }
 
         /// <summary>
@@ -342,7 +342,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
             {
                 float refOffset = ((IPowerSensorInlineConfig)App).ForwardRelativeValue;
 
-                if (View.FwdUnitType == TerminatorType.Watt)
+                if (View.FwdUnitType == TerminatorType.Watts)
                 {
                     float dBmVal = fwdAbsReading.ToDBm();
                     result = dBmVal + refOffset;
@@ -358,7 +358,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                     // receives. The shown text is the absolute reading labelled in dB.
                     result = dBmVal + refOffset;
 
-                    updatedViewFormFwdUnitType = TerminatorType.dB;
+                    updatedViewFormFwdUnitType = TerminatorType.Power;
                     View.SetFinalForwardReading(fwdAbsReading.ToViewFormat(updatedViewFormFwdUnitType));
                 }
 
@@ -372,7 +372,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                 // Without relative mode, the shown reading is converted back to dBm and parsed.
                 // The power value passed on is therefore always in dBm, whatever unit is
                 // displayed.
-                result = (float)TmUtilities.MSKParse(View.FinalForwardReading.View_ConvertPowerString(TerminatorType.dBm), MskTerminatorType.dB);
+                result = (float)TmUtilities.MSKParse(View.FinalForwardReading.View_ConvertPowerString(TerminatorType.AbsolutePower), MskTerminatorType.dB);
             }
             
 
@@ -383,7 +383,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
             {
                 float refOffset = ((IPowerSensorInlineConfig)App).ReverseRelativeValue;
 
-                if (View.RevUnitType == TerminatorType.Watt)
+                if (View.RevUnitType == TerminatorType.Watts)
                 {
                     float dBmVal = revAbsReading.ToDBm();
                     result2 = dBmVal + refOffset;
@@ -393,11 +393,11 @@ namespace ZENDARO.PowerMeterGui.Presenter
                 }
                 else
                 {
-                    updatedViewFormRevUnitType = TerminatorType.dB;
+                    updatedViewFormRevUnitType = TerminatorType.Power;
                     View.SetFinalReverseReading(revAbsReading.ToViewFormat(updatedViewFormRevUnitType));
                 }
 
-                var refOffsetString = refOffset.ToViewFormat(TerminatorType.dBm).View_ConvertPowerString(View.RevUnitType);
+                var refOffsetString = refOffset.ToViewFormat(TerminatorType.AbsolutePower).View_ConvertPowerString(View.RevUnitType);
                 revRefString = "Reference Level: " + GetReadingForDisplay(refOffsetString, View.RevUnitType);
 
             }
@@ -642,7 +642,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                 case MeasurementModeEnum.CrestFactor:
                     {
                         var reading = GetForwardReadingFromFinalData(measMode, readings);
-                        View.ForwardReadings[measMode] = reading.ToViewFormat(TerminatorType.dB);
+                        View.ForwardReadings[measMode] = reading.ToViewFormat(TerminatorType.Power);
                     }
                     break;
                 case MeasurementModeEnum.CCDF:
@@ -668,7 +668,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                 case MeasurementModeEnum.ReturnLoss:
                     {
                         var reading = GetReverseReadingFromFinalData(measMode, readings);
-                        View.ReverseReadings[measMode] = reading.ToViewFormat(TerminatorType.dB);
+                        View.ReverseReadings[measMode] = reading.ToViewFormat(TerminatorType.Power);
                     }
                     break;
                 default:
@@ -684,9 +684,9 @@ namespace ZENDARO.PowerMeterGui.Presenter
         {
             switch (termType)
             {
-                case TerminatorType.Watt:
-                case TerminatorType.dBm:
-                case TerminatorType.dB:
+                case TerminatorType.Watts:
+                case TerminatorType.AbsolutePower:
+                case TerminatorType.Power:
                 case TerminatorType.Unitless:
                     return viewReading.Replace(",", " ");
                 case TerminatorType.Percent:
@@ -708,19 +708,19 @@ namespace ZENDARO.PowerMeterGui.Presenter
             switch (forwardMeasMode)
             {
                 case MeasurementModeEnum.FwdAveragePower:
-                    reading = View.FwdUnitType == TerminatorType.Watt ? sensorData.ForwardAveragePower.ToWatt() : sensorData.ForwardAveragePower;
+                    reading = View.FwdUnitType == TerminatorType.Watts ? sensorData.ForwardAveragePower.ToWatt() : sensorData.ForwardAveragePower;
                     break;
                 case MeasurementModeEnum.CrestFactor:
                     reading = sensorData.CrestFactor;
                     break;
                 case MeasurementModeEnum.BurstAverageManual:
-                    reading = View.FwdUnitType == TerminatorType.Watt ? sensorData.BurstAverageManual.ToWatt() : sensorData.BurstAverageManual;
+                    reading = View.FwdUnitType == TerminatorType.Watts ? sensorData.BurstAverageManual.ToWatt() : sensorData.BurstAverageManual;
                     break;
                 case MeasurementModeEnum.BurstAverageAuto:
-                    reading = View.FwdUnitType == TerminatorType.Watt ? sensorData.BurstAverageAuto.ToWatt() : sensorData.BurstAverageAuto;
+                    reading = View.FwdUnitType == TerminatorType.Watts ? sensorData.BurstAverageAuto.ToWatt() : sensorData.BurstAverageAuto;
                     break;
                 case MeasurementModeEnum.PeakEnvelopePower:
-                    reading = View.FwdUnitType == TerminatorType.Watt ? sensorData.PeakEnvelopePower.ToWatt() : sensorData.PeakEnvelopePower;
+                    reading = View.FwdUnitType == TerminatorType.Watts ? sensorData.PeakEnvelopePower.ToWatt() : sensorData.PeakEnvelopePower;
                     break;
                 case MeasurementModeEnum.CCDF:
                     reading = sensorData.CCDF;
@@ -742,7 +742,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
             switch (reverseMeasMode)
             {
                 case MeasurementModeEnum.RevAveragePower:
-                    reading = View.RevUnitType == TerminatorType.Watt ? sensorData.ReverseAveragePower.ToWatt() : sensorData.ReverseAveragePower;
+                    reading = View.RevUnitType == TerminatorType.Watts ? sensorData.ReverseAveragePower.ToWatt() : sensorData.ReverseAveragePower;
                     break;
                 case MeasurementModeEnum.ReflectionCoeff:
                     reading = sensorData.ReflectionCoefficient;
@@ -801,7 +801,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
         /// Formats a number as dBm text and then converts it to the current forward unit. It reads
         /// FwdUnitType on every call.
         /// </summary>
-        private Func<float, string> ToViewFormFwd { get { return (p => p.ToViewFormat(TerminatorType.dBm).View_ConvertPowerString(View.FwdUnitType)); } }
+        private Func<float, string> ToViewFormFwd { get { return (p => p.ToViewFormat(TerminatorType.AbsolutePower).View_ConvertPowerString(View.FwdUnitType)); } }
 
         #endregion
 
@@ -825,7 +825,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                     {
                         // The threshold is parsed with the watt terminator and clamped before it
                         // reaches the app. Unlike the twiddle path, ToWatt is not applied here.
-                        var threshold = ValidateCCDFThreshold(((IInLineSensorView)v).CCDFThreshold.ToFloat(TerminatorType.Watt));
+                        var threshold = ValidateCCDFThreshold(((IInLineSensorView)v).CCDFThreshold.ToFloat(TerminatorType.Watts));
                         a.Threshold = threshold;
                     });
 

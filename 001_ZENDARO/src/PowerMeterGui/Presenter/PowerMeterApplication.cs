@@ -115,7 +115,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                         // watts.
                         var rslt = p;
 
-                        rslt = View.Unit == PowerMeterTerminator.TerminatorType.Watt
+                        rslt = View.Unit == PowerMeterTerminator.TerminatorType.Watts
                                    ? rslt.ToWatt()
                                    : rslt;
 
@@ -218,13 +218,13 @@ namespace ZENDARO.PowerMeterGui.Presenter
                 TerminatorType parsedType;
                 if (view.RelativeMode)
                 {
-                    parsedType = view.Unit == PowerMeterTerminator.TerminatorType.Watt
+                    parsedType = view.Unit == PowerMeterTerminator.TerminatorType.Watts
                                             ? TerminatorType.PowerUnit
                                             : TerminatorType.PowerUnit;
                 }
                 else
                 {
-                    parsedType = view.Unit == PowerMeterTerminator.TerminatorType.Watt
+                    parsedType = view.Unit == PowerMeterTerminator.TerminatorType.Watts
                                             ? TerminatorType.WattUnit
                                             : TerminatorType.AbsolutePowerUnit;
                 }
@@ -357,7 +357,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                         if (!_initialization)
                         {
                             v.OffsetValue = PowerMeterHelper.ToViewFormat(
-                                PowerMeterTerminator.TerminatorType.dB, 
+                                PowerMeterTerminator.TerminatorType.Power, 
                                 a.OffsetValue);
                         }
 
@@ -474,9 +474,9 @@ namespace ZENDARO.PowerMeterGui.Presenter
         {
             switch (termType)
             {
-                case PowerMeterTerminator.TerminatorType.dBm:
-                case PowerMeterTerminator.TerminatorType.Watt:
-                case PowerMeterTerminator.TerminatorType.dB:
+                case PowerMeterTerminator.TerminatorType.AbsolutePower:
+                case PowerMeterTerminator.TerminatorType.Watts:
+                case PowerMeterTerminator.TerminatorType.Power:
                 case PowerMeterTerminator.TerminatorType.Unitless:
                     // Thousands separators become spaces; a percent value also has its spaces
                     // removed so it stays in one piece.
@@ -1024,7 +1024,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
             {
               this._dcPowerMeter.Display = TextDisplayEnum.NoSignal;
                 _dcPowerMeter.SetPowerValue(_rawPowerValue);
-                View.SetFinalPowerValue(PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.dBm, _rawPowerValue));
+                View.SetFinalPowerValue(PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.AbsolutePower, _rawPowerValue));
                 return;
             }
 
@@ -1149,15 +1149,15 @@ namespace ZENDARO.PowerMeterGui.Presenter
             // Any view unit other than dBm counts as watts for the primary reading, so the
             // secondary unit is always the other one of dBm and watts.
             PowerMeterTerminator.TerminatorType secondaryTermType = 
-                View.Unit == PowerMeterTerminator.TerminatorType.dBm ? PowerMeterTerminator.TerminatorType.Watt : PowerMeterTerminator.TerminatorType.dBm;
+                View.Unit == PowerMeterTerminator.TerminatorType.AbsolutePower ? PowerMeterTerminator.TerminatorType.Watts : PowerMeterTerminator.TerminatorType.AbsolutePower;
 
             var readingWatts = readingIndBm.ToWatt();
 
             var primaryReading = View.Unit
-                                        == PowerMeterTerminator.TerminatorType.dBm ? readingIndBm : readingWatts;
+                                        == PowerMeterTerminator.TerminatorType.AbsolutePower ? readingIndBm : readingWatts;
 
             var secondaryReading = View.Unit
-                                      == PowerMeterTerminator.TerminatorType.dBm ? readingWatts : readingIndBm;
+                                      == PowerMeterTerminator.TerminatorType.AbsolutePower ? readingWatts : readingIndBm;
 
             var viewFormatForPrimaryReading = PowerMeterHelper.ToViewFormat(primaryTermType, primaryReading);
             var viewFormatForSecondaryReading = PowerMeterHelper.ToViewFormat(secondaryTermType, secondaryReading);
@@ -1172,9 +1172,9 @@ namespace ZENDARO.PowerMeterGui.Presenter
             {
                 var fromDependentPower = readingIndBm;
 
-                var viewFormatForFromDependent = PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.dB, fromDependentPower);
+                var viewFormatForFromDependent = PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.Power, fromDependentPower);
 
-                var plainForFromDependent = GetReadingForDisplay(viewFormatForFromDependent, PowerMeterTerminator.TerminatorType.dB);
+                var plainForFromDependent = GetReadingForDisplay(viewFormatForFromDependent, PowerMeterTerminator.TerminatorType.Power);
 
                 var refLvl = App.RelativeValue;
 
@@ -1192,7 +1192,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
                 var plainForInputDisplay = GetReadingForDisplay(viewFormatForInputDisplay, PowerMeterTerminator.TerminatorType.Percent);
           
-                if (this.View.Unit == PowerMeterTerminator.TerminatorType.Watt)
+                if (this.View.Unit == PowerMeterTerminator.TerminatorType.Watts)
                 {
                     primaryDisplaySensorReading = plainForInputDisplay;
                     secondaryDisplaySensorReading = plainForFromDependent;
@@ -1205,7 +1205,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                     View.SetFinalPowerValue(viewFormatForFromDependent);
                 }
 
-                var formattedReferenceLevel = PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.dBm, App.RelativeValue);
+                var formattedReferenceLevel = PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.AbsolutePower, App.RelativeValue);
                 var viewReference = PowerMeterHelper.View_ConvertPowerString(formattedReferenceLevel, this.View.Unit);
 
               
@@ -1423,7 +1423,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                     this.View.InLineSensor.ReverseDisplayMode = inlineApp.ReverseMode;
                     this.View.InLineSensor.VBW = inlineApp.VBW;
                     this.View.InLineSensor.DutyCycle = PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.Percent, inlineApp.DutyCycle);
-                    this.View.InLineSensor.CCDFThreshold = PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.Watt, inlineApp.Threshold.ToWatt());
+                    this.View.InLineSensor.CCDFThreshold = PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.Watts, inlineApp.Threshold.ToWatt());
                     this.View.InLineSensor.ModulationType = inlineApp.Modulation;
                 }
             }
@@ -1603,7 +1603,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                       this._dcPowerMeter.Unit = AnalogMeterUnitEnum.Percent;
                         return;
 
-                    case PowerMeterTerminator.TerminatorType.dB:
+                    case PowerMeterTerminator.TerminatorType.Power:
                       this._dcPowerMeter.Unit = AnalogMeterUnitEnum.Decibels;
                         return;
                 }
@@ -1611,13 +1611,13 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
             switch (View.Unit)
             {
-                case PowerMeterTerminator.TerminatorType.dBm:
+                case PowerMeterTerminator.TerminatorType.AbsolutePower:
                   this._dcPowerMeter.Unit = AnalogMeterUnitEnum.DecibelsPerMilliWatt;
                     break;
-                case PowerMeterTerminator.TerminatorType.Watt:
+                case PowerMeterTerminator.TerminatorType.Watts:
                   this._dcPowerMeter.Unit = AnalogMeterUnitEnum.Watts;
                     break;
-                case PowerMeterTerminator.TerminatorType.dB:
+                case PowerMeterTerminator.TerminatorType.Power:
                   this._dcPowerMeter.Unit = AnalogMeterUnitEnum.Decibels;
                     break;
                 case PowerMeterTerminator.TerminatorType.Percent:
@@ -1918,7 +1918,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
             App.OffsetValue = validatedVal;
 
-            View.OffsetValue = PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.dB, validatedVal);
+            View.OffsetValue = PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.Power, validatedVal);
 
 
             if (_dcPowerMeter.PowerSensorLimit != null)
@@ -2049,10 +2049,10 @@ namespace ZENDARO.PowerMeterGui.Presenter
         {
             // Values are held in dBm and turned into watts only for display when the view unit is
             // watts.
-            if (this.View.Unit == PowerMeterTerminator.TerminatorType.Watt)
+            if (this.View.Unit == PowerMeterTerminator.TerminatorType.Watts)
             {
                 var convertedResults = result.ToWatt();
-                return PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.Watt, convertedResults);
+                return PowerMeterHelper.ToViewFormat(PowerMeterTerminator.TerminatorType.Watts, convertedResults);
             }
 
             return PowerMeterHelper.ToViewFormat(View.Unit, result);

@@ -998,7 +998,7 @@ namespace ZENDARO.VnaGui.Presenter
         /// </summary>
         private void DataMathDataMemOperationTypeEvent(object sender, OneParamEventArg<TraceMathEnum> e)
         {
-            GuiEnum.DataMathOperation dataMathOperation = GuiEnum.DataMathOperation.None;
+            GuiEnum.DataMathOperation dataMathOperation = GuiEnum.DataMathOperation.Normal;
             switch (e.Arg1)
             {
                 case TraceMathEnum.Addition:

@@ -18,8 +18,6 @@ namespace ZENDARO.PowerMeter.View
         NrpIn1 = 4,
         NrpdxIn1 = 5,
         Peak = 6,
-        DirectPower = HiAccuracySensor,
-        Inline = InLineSensor,
         // An in-line sensor that needs no zeroing (the GUI's in-line calibration menu).
         LP = 7,
         // A demonstration sensor, which has no sensor information (the SCPI sensor query).
@@ -32,7 +30,6 @@ namespace ZENDARO.PowerMeter.View
     public enum ZeroStateEnum
     {
         Off, On, Unknown, Zeroed, Error,
-        NeverZeroed = Off
     }
 
     public interface IPowerMeterViewController

@@ -69,7 +69,6 @@ namespace ZENDARO.VnaGui.View
             Subtraction,
             Multiplication,
             Division,
-            None = Normal
         }
 
         public enum DataState
@@ -99,7 +98,6 @@ namespace ZENDARO.VnaGui.View
         { 
             Single,
             Dual,
-            Default = Single
         }
 
         public enum TracesShown
@@ -154,7 +152,6 @@ namespace ZENDARO.VnaGui.View
             MarkerAndTableOff,
             MaxPeak,
             Bar,
-            Cascade = MarkerAndTableOn
         }
 
         public enum DomainEnum
@@ -196,7 +193,6 @@ namespace ZENDARO.VnaGui.View
             NotOk,
             Ok,
             NA,
-            Valid = Ok
         }
 
         public enum CalType
@@ -216,12 +212,6 @@ namespace ZENDARO.VnaGui.View
             OnePathTwoPortForwardSensor,
             TFRForwardSensor,
             ThruUpdate,
-            // Other names the views use for the cal types above.
-            FullTwoPortCal = FullTwoPort,
-            OnePortRefl = FullReflPort1,
-            OnePort = FullReflPort1,
-            TwoPortTrans = TFRForwardPath,
-            FreqRespTransOnly = TFRForwardPath,
             // Cal types of the VNA and cable-and-antenna views with no counterpart above.
             None = 100,
             FullSOLT_1_2,
@@ -402,7 +392,6 @@ namespace ZENDARO.VnaGui.View
             LinMagAndPhase,
             VSWR,
             Impedance,
-            Lin = LinMagAndPhase,
             Polar = 4
         }
 
@@ -492,7 +481,6 @@ namespace ZENDARO.VnaGui.View
         {
             Static,
             Dynamic,
-            DynamicallyAssigned = Dynamic
         }
 
         public enum RFImmunityState

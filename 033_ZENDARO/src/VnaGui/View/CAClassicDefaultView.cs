@@ -35,7 +35,7 @@ namespace ZENDARO.VnaGui.View
 			cs2Default.RFCal.LineType = pc.GetEnum<LineType>("DUTLineType").DefaultVal;
             // The HP8720 and AV3629A allow only one-port cal here.
             cs2Default.RFCal.AvailableCalTypes = (SystemConfigurable.InstrumentName == InstrumentEnum.HP8720 || SystemConfigurable.InstrumentName == InstrumentEnum.AV3629A) ?
-                                                    new List<CalType>() { CalType.OnePort } : new List<CalType>() { CalType.OnePort, CalType.NPort_Cascade_1_Port_and_Line };
+                                                    new List<CalType>() { CalType.FullReflPort1 } : new List<CalType>() { CalType.FullReflPort1, CalType.NPort_Cascade_1_Port_and_Line };
 
 			cs2Default.RFCal.AvailableLineTypes = new List<LineType>()
 			{ 

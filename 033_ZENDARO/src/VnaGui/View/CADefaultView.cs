@@ -59,13 +59,13 @@ namespace ZENDARO.VnaGui.View
             if (SystemConfigurable.InstrumentName == InstrumentEnum.HP8720 || 
 					SystemConfigurable.InstrumentName == InstrumentEnum.AV3629A)
 				{
-					calView.AvailableCalTypes = new System.Collections.Generic.List<CalType>() { CalType.OnePort, CalType.NPort_Cascade_1_Port_and_Line, CalType.NPort_Cascade_2_Ports_and_Lines };
+					calView.AvailableCalTypes = new System.Collections.Generic.List<CalType>() { CalType.FullReflPort1, CalType.NPort_Cascade_1_Port_and_Line, CalType.NPort_Cascade_2_Ports_and_Lines };
 				}
                 else
 				{
 					calView.AvailableCalTypes = new System.Collections.Generic.List<CalType>(){ 
-                                                                                                    CalType.OnePort,   
-                                                                                                    CalType.FreqRespTransOnly, 
+                                                                                                    CalType.FullReflPort1,   
+                                                                                                    CalType.TFRForwardPath, 
                                                                                                     CalType.NPort_Cascade_1_Port, 
                                                                                                     CalType.NPort_Cascade_2_Ports,
                                                                                                     CalType.NPort_Cascade_2_Ports_and_Lines,

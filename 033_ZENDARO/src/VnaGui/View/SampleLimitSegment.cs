@@ -241,7 +241,7 @@ namespace ZENDARO.VnaGui.View
 		{
 			overlapSegment = null;
 			List<IViewLimitLineSegment> appSegments;
-			if (limitType == LimitTestType.UpperLimit)
+			if (limitType == LimitTestType.Upper)
 				appSegments = _limitColl.Upper.Segments;
 			else
 				appSegments = _limitColl.Lower.Segments;

@@ -66,7 +66,7 @@ namespace ZENDARO.VnaGui.View
 		/// </summary>
 		public void SetAveragingStatus(bool isAveragingOn)
 		{
-			AveragingStatus = (isAveragingOn) ? CoreGuiEnum.OnOffStatus.ON : CoreGuiEnum.OnOffStatus.OFF;
+			AveragingStatus = (isAveragingOn) ? CoreGuiEnum.OnOffStatus.On : CoreGuiEnum.OnOffStatus.Off;
 		}
 
 		#region Events

@@ -34,7 +34,7 @@ namespace ZENDARO.VnaGui.View
             // below need at least four entries or the indexer throws.
             List<ITrace> traces = view.LiveTraces.Traces.ToList();
             view.LiveTraces.NumOfDisplayTraces = 4;
-            view.LiveTraces.TraceLayout = CoreGuiEnum.DisplayLayout.Layout2X2;
+            view.LiveTraces.TraceLayout = CoreGuiEnum.DisplayLayout.R2C2;
 
             // setup the defaults and default of the traces
             foreach (ITrace trace in traces)
@@ -46,7 +46,7 @@ namespace ZENDARO.VnaGui.View
             // This repeats the domain already set in the loop above, so each trace block sets all
             // of its fields on its own.
             traces[0].SweepDomain = paramColl.GetEnum<SweepDomainEnum>("SweepDomain").DefaultVal;
-            traces[0].AmplitudeCollection.ActiveAmplitudeType = ScaleTypeEnum.SWR;
+            traces[0].AmplitudeCollection.ActiveAmplitudeType = ScaleTypeEnum.Swr;
             traces[0].ResponseType = ResponseEnum.S11;
             traces[0].Numerator = ParamDefEnum.SmallS11;
             traces[0].Denominator = ParamDefEnum.A1;
@@ -55,7 +55,7 @@ namespace ZENDARO.VnaGui.View
 
             traces[1].GraphType = GraphTypeEnum.LogMag;
             traces[1].SweepDomain = paramColl.GetEnum<SweepDomainEnum>("SweepDomain").DefaultVal;
-            traces[1].AmplitudeCollection.ActiveAmplitudeType = ScaleTypeEnum.Mag;
+            traces[1].AmplitudeCollection.ActiveAmplitudeType = ScaleTypeEnum.LogMag;
             traces[1].ResponseType = ResponseEnum.S21;
             traces[1].Numerator = ParamDefEnum.SmallS21;
             traces[1].Denominator = ParamDefEnum.A1;
@@ -64,7 +64,7 @@ namespace ZENDARO.VnaGui.View
 
             traces[2].GraphType = GraphTypeEnum.LogMag;
             traces[2].SweepDomain = paramColl.GetEnum<SweepDomainEnum>("SweepDomain").DefaultVal;
-            traces[2].AmplitudeCollection.ActiveAmplitudeType = ScaleTypeEnum.Mag;
+            traces[2].AmplitudeCollection.ActiveAmplitudeType = ScaleTypeEnum.LogMag;
             traces[2].ResponseType = ResponseEnum.S12;
             traces[2].Numerator = ParamDefEnum.SmallS11;
             traces[2].Denominator = ParamDefEnum.A2;
@@ -72,7 +72,7 @@ namespace ZENDARO.VnaGui.View
 
             traces[3].GraphType = GraphTypeEnum.SWR;
             traces[3].SweepDomain = paramColl.GetEnum<SweepDomainEnum>("SweepDomain").DefaultVal;
-            traces[3].AmplitudeCollection.ActiveAmplitudeType = ScaleTypeEnum.SWR;
+            traces[3].AmplitudeCollection.ActiveAmplitudeType = ScaleTypeEnum.Swr;
             traces[3].ResponseType = ResponseEnum.S22;
             traces[3].Numerator = ParamDefEnum.SmallS21;
             traces[3].Denominator = ParamDefEnum.A2;

@@ -310,7 +310,7 @@ namespace ZENDARO.VnaGui.View
                                        RawData = new RawData(),
                                        MemoryRawData = new RawData(),
                                        TraceMathOperation = paramColl.GetEnum<GuiEnum.TraceMathOperation>("TraceMathOperation").DefaultVal,
-                                       DataMathOperation = GuiEnum.DataMathOperation.None,
+                                       DataMathOperation = GuiEnum.DataMathOperation.Normal,
                                        ViewTraceMode = paramColl.GetEnum<GuiEnum.TracesShown>("ViewTraceMode").DefaultVal,
                                        AverageCableLoss = "",
                                        ResponseType = ResponseEnum.S11,
@@ -351,7 +351,7 @@ namespace ZENDARO.VnaGui.View
             collection.NotifyActiveTraceChanged(collection.ActiveTraceNumber);
             collection.NumOfDisplayTraces = paramColl.GetInt("NumOfDisplayTraces").DefaultVal;
             collection.TraceLayout = paramColl.GetEnum<DisplayLayout>("TraceLayout").DefaultVal;
-            collection.DisplayFormat = GuiEnum.DisplayFormat.Default;
+            collection.DisplayFormat = GuiEnum.DisplayFormat.Single;
             application.LiveTraces = collection;
             
             return application;
@@ -375,16 +375,16 @@ namespace ZENDARO.VnaGui.View
             var amplitudes = new List<IAmplitude>((int)scaleSize);
             var scales = new Dictionary<ScaleTypeEnum, string>
                              {
-                                 {ScaleTypeEnum.Custom, "Non Ratio"},
-                                 {ScaleTypeEnum.RL, "RL mag"},
-                                 {ScaleTypeEnum.CL, "CL mag"},
-                                 {ScaleTypeEnum.SWR, "SWR mag"},
-                                 {ScaleTypeEnum.DTFRL, "DTF RL mag"},
-                                 {ScaleTypeEnum.DTFSWR, "DTF SWR mag"},
-                                 {ScaleTypeEnum.NonRatio, "Non Ratio"},
+                                 {ScaleTypeEnum.LogMag, "Non Ratio"},
+                                 {ScaleTypeEnum.ReturnLoss, "RL mag"},
+                                 {ScaleTypeEnum.CableLoss, "CL mag"},
+                                 {ScaleTypeEnum.Swr, "SWR mag"},
+                                 {ScaleTypeEnum.DTFReturnLoss, "DTF RL mag"},
+                                 {ScaleTypeEnum.DTFSwr, "DTF SWR mag"},
+                                 {ScaleTypeEnum.ScalarCableLoss, "Non Ratio"},
                                  {ScaleTypeEnum.Phase, "Phase"},
                                  {ScaleTypeEnum.BC, "Non Ratio"},
-                                 {ScaleTypeEnum.CATRatio, "Non Ratio"}
+                                 {ScaleTypeEnum.Transmission, "Non Ratio"}
                              };
             
             var refLineSpec = new ValidationSpec<int>(0, 10, 1, 0);
@@ -394,7 +394,7 @@ namespace ZENDARO.VnaGui.View
 
             // The bound is exclusive, so GroupDelay and every scale after it are never built here.
             // Scales absent from the dictionary are skipped as well.
-            for (var scale = ScaleTypeEnum.Custom; scale < scaleSize; scale++)
+            for (var scale = ScaleTypeEnum.LogMag; scale < scaleSize; scale++)
             {
                 if (scales.ContainsKey(scale))
                 {
@@ -416,8 +416,8 @@ namespace ZENDARO.VnaGui.View
 
             // CAA traces start on the RL scale, which is among the scales built above. The notify
             // call announces the starting type once the collection exists.
-            trace.AmplitudeCollection = new AmplitudeCollection(amplitudes) { ActiveAmplitudeType = ScaleTypeEnum.RL };
-            trace.AmplitudeCollection.NotifyAmplitudeTypeChanged(ScaleTypeEnum.RL);  
+            trace.AmplitudeCollection = new AmplitudeCollection(amplitudes) { ActiveAmplitudeType = ScaleTypeEnum.ReturnLoss };
+            trace.AmplitudeCollection.NotifyAmplitudeTypeChanged(ScaleTypeEnum.ReturnLoss);  
             return trace;
         }
 
@@ -426,12 +426,12 @@ namespace ZENDARO.VnaGui.View
             // This one value sizes the reference line range, the division spec and the top/bottom
             // calculation, so they change together.
             const int numDivision = 10;
-            const ScaleTypeEnum lastScale = ScaleTypeEnum.UnwrappedPhase;
+            const ScaleTypeEnum lastScale = ScaleTypeEnum.UnwrapPhase;
             var amplitudes = new List<IAmplitude>((int)lastScale + 1);
             var scales = new Dictionary<ScaleTypeEnum, string>
                              {
-                                 {ScaleTypeEnum.Custom, "Non Ratio"},
-                                 {ScaleTypeEnum.SWR, "SWR"},
+                                 {ScaleTypeEnum.LogMag, "Non Ratio"},
+                                 {ScaleTypeEnum.Swr, "SWR"},
                                  {ScaleTypeEnum.Phase, "Phase"},
                                  {ScaleTypeEnum.BC, "Non Ratio"},
                                  {ScaleTypeEnum.GroupDelay, "GroupDelay"},
@@ -441,7 +441,7 @@ namespace ZENDARO.VnaGui.View
                                  {ScaleTypeEnum.ImaginaryImpedance, "Real Imped"},
                                  {ScaleTypeEnum.Linear, "Non Ratio"},
                                  {ScaleTypeEnum.Log, "Non Ratio"},
-                                 {ScaleTypeEnum.UnwrappedPhase, "UnwrapPhase"}
+                                 {ScaleTypeEnum.UnwrapPhase, "UnwrapPhase"}
                              };
 
             // Minimum and maximum both equal numDivision, so the division count cannot move from
@@ -449,7 +449,7 @@ namespace ZENDARO.VnaGui.View
             var numOfDivSpec = new ValidationSpec<int>(numDivision, numDivision, 2, numDivision);
             // The bound is inclusive, so UnwrappedPhase is built, and the capacity above adds one
             // to match.
-            for (var scale = ScaleTypeEnum.Custom; scale <= lastScale; scale++)
+            for (var scale = ScaleTypeEnum.LogMag; scale <= lastScale; scale++)
             {
                 if (scales.ContainsKey(scale))
                 {
@@ -487,10 +487,10 @@ namespace ZENDARO.VnaGui.View
             // VNA traces start on the Custom scale, which the loop above always builds.
             trace.AmplitudeCollection = new AmplitudeCollection(amplitudes)
                                             {
-                                                ActiveAmplitudeType = ScaleTypeEnum.Custom,
+                                                ActiveAmplitudeType = ScaleTypeEnum.LogMag,
                                                 GroupDelayAperture = paramColl.GetDouble("GroupDelayAperture").ToDefaultString()
                                             };
-            trace.AmplitudeCollection.NotifyAmplitudeTypeChanged(ScaleTypeEnum.Custom);
+            trace.AmplitudeCollection.NotifyAmplitudeTypeChanged(ScaleTypeEnum.LogMag);
             return trace;
         }
 
@@ -502,11 +502,11 @@ namespace ZENDARO.VnaGui.View
         {
             switch (scaleType)
             {
-                case ScaleTypeEnum.Custom:
+                case ScaleTypeEnum.LogMag:
                 case ScaleTypeEnum.Linear:
-                case ScaleTypeEnum.UnwrappedPhase:
+                case ScaleTypeEnum.UnwrapPhase:
                     return 9;
-                case ScaleTypeEnum.SWR:
+                case ScaleTypeEnum.Swr:
                     return 1;
                 default:
                     return 5;
@@ -540,7 +540,7 @@ namespace ZENDARO.VnaGui.View
 
             trace.FreqMarkers = markersCollection;
             trace.FreqMarkers.LazyMarkers = new List<IMarker>();    // Empty collection
-            trace.FreqMarkers.MarkerDisplayMode = GuiEnum.MarkerDisplayMode.Cascade;
+            trace.FreqMarkers.MarkerDisplayMode = GuiEnum.MarkerDisplayMode.MarkerAndTableOn;
             // Frequency markers read in Hz, while the DTF markers below use picoseconds.
             trace.FreqMarkers.XTerminator = Terminator.TerminatorType.Hz;
 
@@ -570,7 +570,7 @@ namespace ZENDARO.VnaGui.View
 
             trace.DTFMarkers = markersCollection;
             trace.DTFMarkers.LazyMarkers = new List<IMarker>();    // Empty collection
-            trace.DTFMarkers.MarkerDisplayMode = GuiEnum.MarkerDisplayMode.Cascade;
+            trace.DTFMarkers.MarkerDisplayMode = GuiEnum.MarkerDisplayMode.MarkerAndTableOn;
             trace.DTFMarkers.XTerminator = Terminator.TerminatorType.PSeconds;
 
             return trace;

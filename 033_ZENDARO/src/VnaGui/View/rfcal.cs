@@ -267,7 +267,7 @@ namespace ZENDARO.VnaGui.View
                 // exists and the user cal is on and valid. It reads ExistingCal, which must be set
                 // by then.
                 if (MeasurementsCompletedTable != null && UserCalStatus == CoreGuiEnum.OnOffStatus.On
-                    && CalValidStatus == GuiEnum.CalValidStatus.Valid
+                    && CalValidStatus == GuiEnum.CalValidStatus.Ok
                     && ThruTermCalibrated())
                 {
                     available = true;
@@ -281,8 +281,8 @@ namespace ZENDARO.VnaGui.View
         {
             // A thru update is offered when either the forward transmission or the forward
             // reflection term has been calibrated.
-            return (ExistingCal.CalibratedTerms.Contains(SparamSXPEnum.ctForwardTransmittation)
-                        || ExistingCal.CalibratedTerms.Contains(SparamSXPEnum.ctForwardReflection));
+            return (ExistingCal.CalibratedTerms.Contains(SparamSXPEnum.S21)
+                        || ExistingCal.CalibratedTerms.Contains(SparamSXPEnum.S11));
         }
 
         /// <summary>

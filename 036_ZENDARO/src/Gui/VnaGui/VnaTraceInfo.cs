@@ -357,7 +357,7 @@ namespace ZENDARO.Gui.VnaGui
 			}
 			string label = "CAL: ";
 			// With interpolation on and a valid matching calibration the field reads "iCAL: OK".
-			if (_rfCalView.Interpolation == CoreGuiEnum.OnOffStatus.ON)
+			if (_rfCalView.Interpolation == CoreGuiEnum.OnOffStatus.On)
 			{
 				label = "iCAL: ";
 			}
@@ -460,7 +460,7 @@ namespace ZENDARO.Gui.VnaGui
 			// A math operation appends the memory name, for example "TR1: S21 / M1".
 			switch (TraceView.DataMathOperation)
 			{
-				case GuiEnum.DataMathOperation.None:
+				case GuiEnum.DataMathOperation.Normal:
 					break;
 				case GuiEnum.DataMathOperation.Addition:
 					strTrace += " + " + MemoryName;

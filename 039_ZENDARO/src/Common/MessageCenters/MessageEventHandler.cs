@@ -99,7 +99,7 @@ namespace ZENDARO.Common.MessageCenters
             if (MessageShowEvent != null && loc == DisplayLocationEnum.MessageBox)
                 MessageShowEvent(this, new MessageWindowEventArg(title, text, type));
             else if (SystemMessageEvent != null)
-                SystemMessageEvent(this, new MessageEventArg(default(MessageEnum), title + text, MessageTypeEnum.Info, DisplayModeEnum.Once, new List<DisplayLocationEnum>() { loc }, EventLogNameEnum.Operation, MessageEnum.None));
+                SystemMessageEvent(this, new MessageEventArg(default(MessageEnum), title + text, MessageTypeEnum.Info, DisplayModeEnum.Transient, new List<DisplayLocationEnum>() { loc }, EventLogNameEnum.Operation, MessageEnum.None));
         }
 
         public void ShowWaitBar(string message)

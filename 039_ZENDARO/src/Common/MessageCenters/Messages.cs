@@ -294,7 +294,6 @@ namespace ZENDARO.Common.MessageCenters
         FrequencyRangeLimited,
         DisplayMarkerSettings,
         InvalidValue,
-        TargetFrequency = TARGET_FREQUENCY
     }
 
     /// <summary>
@@ -336,7 +335,6 @@ namespace ZENDARO.Common.MessageCenters
         FiveSecMessageBox,
         ThreeSecMessageBox,
         ZeroSecMessageBox,
-        Once = Transient
     }
 
     /// <summary>

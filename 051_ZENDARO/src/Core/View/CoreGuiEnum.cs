@@ -14,7 +14,6 @@ namespace ZENDARO.Core.View
             R2C1,
             R2C2C1,
             R2C2,
-            Layout2X2 = R2C2,
             R1C2 = 4
         }
 
@@ -28,8 +27,6 @@ namespace ZENDARO.Core.View
         {
             Off=0,
             On=1,
-            OFF = Off,
-            ON = On
         }
 
         public enum UserCalStatus

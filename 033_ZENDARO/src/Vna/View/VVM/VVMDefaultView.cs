@@ -32,7 +32,7 @@ namespace ZENDARO.Vna.View.VVM
                 Measurement = new Measurement
                 {
                     MeasurementType = VVMMeasurementType.Amplitude,
-                    MeasurementFormat = MeasurementFormat.Lin,
+                    MeasurementFormat = MeasurementFormat.LinMagAndPhase,
                     MeasurementCollection = new Dictionary<VVMMeasurementType, IMeasurementObject>(4)
                     {
                         { VVMMeasurementType.Amplitude, CreateMeasurementObject(VVMMeasurementType.Amplitude) },
@@ -66,12 +66,12 @@ namespace ZENDARO.Vna.View.VVM
             // Only these four calibration types are offered, and the default is full two-port.
             view.RFCal.AvailableCalTypes = new List<CalType>
                 {
-                    CalType.FullTwoPortCal,
-                    CalType.OnePortRefl,
+                    CalType.FullTwoPort,
+                    CalType.FullReflPort1,
                     CalType.None,
-                    CalType.TwoPortTrans
+                    CalType.TFRForwardPath
                 };
-            view.RFCal.CalType = CalType.FullTwoPortCal;
+            view.RFCal.CalType = CalType.FullTwoPort;
 
             // One data point matches the zero-span single-frequency setup.
             view.Sweep.DataPoints = 1;

@@ -234,7 +234,7 @@ namespace ZENDARO.Gui.PowerMeter.Menus
                 // The terminator follows the current unit. In dBm, negative entries such as -30
                 // are enabled. In Watts, only positive entries are allowed.
                 var tt = TerminatorType.WattUnit;
-                if (_powerMeterView.Unit == PowerMeterUnitTerminatorType.dBm)
+                if (_powerMeterView.Unit == PowerMeterUnitTerminatorType.AbsolutePower)
                 {
                     tt = TerminatorType.AbsolutePowerUnit;
                 }
@@ -255,7 +255,7 @@ namespace ZENDARO.Gui.PowerMeter.Menus
                 // dBm.
                 _menuMax.BindingData = new Binding("DataValue", _powerMeterView, "MaxAmplitude");
                 var tt = TerminatorType.WattUnit;
-                if (_powerMeterView.Unit == PowerMeterUnitTerminatorType.dBm)
+                if (_powerMeterView.Unit == PowerMeterUnitTerminatorType.AbsolutePower)
                 {
                     tt = TerminatorType.AbsolutePowerUnit;
                 }

@@ -107,7 +107,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
             int state = -1;
 
             // Only the active line, upper or lower, decides what is shown.
-            OnOffStatus on_off = (LimitLineController.ActiveLimit == LimitTestType.UpperLimit)
+            OnOffStatus on_off = (LimitLineController.ActiveLimit == LimitTestType.Upper)
                                 ? AdvanceLimitLine.UpperIsOn
                                 : AdvanceLimitLine.LowerIsOn;
             if (on_off == OnOffStatus.Off)
@@ -150,7 +150,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
             switch (e.Arg1)
             {
                 case 0:
-                    if (LimitLineController.ActiveLimit == LimitTestType.UpperLimit)
+                    if (LimitLineController.ActiveLimit == LimitTestType.Upper)
                     {
                         mlli.UpperIsOn = OnOffStatus.Off;
                     }
@@ -160,7 +160,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
                     }
                     break;
                 case 1:
-                    if (LimitLineController.ActiveLimit == LimitTestType.UpperLimit)
+                    if (LimitLineController.ActiveLimit == LimitTestType.Upper)
                     {
                         mlli.UpperIsOn = OnOffStatus.On;
                         // A mismatch is raised only when the change followed a press, the other
@@ -194,7 +194,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
                     }
                     break;
                 case 2:
-                    if (LimitLineController.ActiveLimit == LimitTestType.UpperLimit)
+                    if (LimitLineController.ActiveLimit == LimitTestType.Upper)
                     {
                         if ((_buttonIsPressed)
                             && (mlli.LowerIsOn == OnOffStatus.On)
@@ -247,7 +247,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
                     case 0:
                         {
                             LimitLineController.LimitLineMode = LimitLineMode.Single;
-                            if (LimitLineController.ActiveLimit == LimitTestType.UpperLimit)
+                            if (LimitLineController.ActiveLimit == LimitTestType.Upper)
                             {
                                 mlli.UpperIsOn = OnOffStatus.On;
                             }
@@ -260,7 +260,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
                     case 1:
                         {
                             LimitLineController.LimitLineMode = LimitLineMode.Segmented;
-                            if (LimitLineController.ActiveLimit == LimitTestType.UpperLimit)
+                            if (LimitLineController.ActiveLimit == LimitTestType.Upper)
                             {
                                 mlli.UpperIsOn = OnOffStatus.On;
                             }
@@ -287,7 +287,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
             {
                 case "UpperIsOn":
                 {
-                    if (LimitLineController.ActiveLimit == LimitTestType.UpperLimit)
+                    if (LimitLineController.ActiveLimit == LimitTestType.Upper)
                     {
                             HandleGuiUpdate();                       
                     }

@@ -30,7 +30,7 @@ namespace ZENDARO.Gui.VnaGui.SegmentLimit
             Id = id;
             Type = type;
 
-            if (type == VnaEnum.LimitTestType.UpperLimit)
+            if (type == VnaEnum.LimitTestType.Upper)
             {
                 KeyId = "U-" + id;
             }

@@ -335,7 +335,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
             }
             else if (_rfCalView.UserCalStatus == CoreGuiEnum.OnOffStatus.On)
             {
-                activeStatus = (_rfCalView.CalValidStatus == GuiEnum.CalValidStatus.Valid) ? "  OK" : "  X";
+                activeStatus = (_rfCalView.CalValidStatus == GuiEnum.CalValidStatus.Ok) ? "  OK" : "  X";
             }
             else
             {

@@ -127,8 +127,8 @@ namespace ZENDARO.VnaGui.Components.Menus {
                     foreach (IMarker marker in _markerView.Markers) {
                         // Only markers that are on are written, so markers already off are left
                         // untouched.
-                        if (marker.MarkerState == CoreGuiEnum.OnOffStatus.ON) {
-                            marker.MarkerState = CoreGuiEnum.OnOffStatus.OFF;
+                        if (marker.MarkerState == CoreGuiEnum.OnOffStatus.On) {
+                            marker.MarkerState = CoreGuiEnum.OnOffStatus.Off;
                         }
                     }
                 }
@@ -202,7 +202,7 @@ namespace ZENDARO.VnaGui.Components.Menus {
                     }
 
                     int i = arrayIndex + 1;
-                    if (thisMarker.MarkerState == CoreGuiEnum.OnOffStatus.OFF) {
+                    if (thisMarker.MarkerState == CoreGuiEnum.OnOffStatus.Off) {
                         _selArr[arrayIndex] = "M" + i + " (" + strOff.ToUpper() + ")";
                     }
                     else {

@@ -414,8 +414,8 @@ namespace ZENDARO.VnaGui.Components.Menus {
         private void EditMenuStateChanged(TwoParamEventArgs<Enumerations.ButtonType, Enumerations.ButtonState> e) {
             if (e.Arg2 == Enumerations.ButtonState.Activated) {
                 // Ensure the marker is turn ON; otherwise a wave-line will be displayed.
-                if (ActiveMarkerView.MarkerState == CoreGuiEnum.OnOffStatus.OFF) {
-                    ActiveMarkerView.MarkerState = CoreGuiEnum.OnOffStatus.ON;
+                if (ActiveMarkerView.MarkerState == CoreGuiEnum.OnOffStatus.Off) {
+                    ActiveMarkerView.MarkerState = CoreGuiEnum.OnOffStatus.On;
                 }
 
                 // The State toggle stays inactive while the position entry is open. It is

@@ -22,17 +22,6 @@ namespace ZENDARO.Core.Interfaces.Common.Constants
         PeakDelta = 14,
         Duty = 15,
         ReversePeakRatio = 16,
-        // The names the sensor hams use.
-        AverageMode = FwdAveragePower,
-        CrestFactorMode = CrestFactor,
-        BurstAvgManualMode = BurstAverageManual,
-        BurstAvgAutoMode = BurstAverageAuto,
-        PeakEnvelopeMode = PeakEnvelopePower,
-        CCDFMode = CCDF,
-        ReverseAverageMode = RevAveragePower,
-        ReflectionCoefficientMode = ReflectionCoeff,
-        ReturnLossMode = ReturnLoss,
-        StandingWaveRatioMode = VSWR,
         /// <summary>
         /// Burst measurement before the sensor is given a mode.
         /// </summary>
