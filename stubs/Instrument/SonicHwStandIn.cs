@@ -239,6 +239,7 @@ namespace SonicHWLib
                 case TemperatureMonitorLocation.MainBoard: Temperature = 38.5f; return true;
                 case TemperatureMonitorLocation.ModuleBoard: Temperature = 35.0f; return true;
                 case TemperatureMonitorLocation.OMAP_SOM: Temperature = 45.0f; return true;
+                case TemperatureMonitorLocation.HW_DIODE_ADC: Temperature = 35.0f; return true;
                 default: return false;
             }
         }
@@ -816,7 +817,7 @@ namespace SonicHWLib
 
         public bool TriggerOSShutdown(OS_ShutdownExtent extent)
         {
-            LogMessage("OS shutdown requested: " + extent);
+            LogMessage("OS shutdown requested: " + (int)extent);
             return true;
         }
 

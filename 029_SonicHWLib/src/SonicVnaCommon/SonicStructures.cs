@@ -608,7 +608,7 @@ namespace SonicHWLib
             OMAP_SOM,
             OMAP = OMAP_SOM,
             OptionBoard = ModuleBoard,
-            HW_DIODE_ADC,
+            HW_DIODE_ADC = 5,
             Chamber,
             PowerAmp
         };

@@ -164,7 +164,7 @@ namespace ZENDARO.SysServices
             DeviceSettingsFile = ActiveAppSetup,
             ZENDAROStates = ActiveAppSetup,
             // File types of other instruments that the application factories leave out.
-            Cal = 6,
+            Cal = 9,
             Cst = 7,
             Demofile = 8
         }
