@@ -59,8 +59,14 @@ namespace ZENDARO.Tests
         }
     }
 
+    /// <summary>The one program the classes of the collection share.</summary>
+    [CollectionDefinition(ProgramApplicationsLast.Collection)]
+    public class ProgramCollection : ICollectionFixture<ProgramGui>
+    {
+    }
+
     [Collection(ProgramApplicationsLast.Collection)]
-    public class PresenterTests : IClassFixture<ProgramGui>
+    public class PresenterTests
     {
         private readonly ProgramGui _gui;
 

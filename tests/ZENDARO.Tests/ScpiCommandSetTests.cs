@@ -4,68 +4,26 @@ using SonicMsgQueues;
 using Xunit;
 using ZENDARO.CommonApp.SCPI.ExecutionControl;
 using ZENDARO.CommonApp.SCPI.Parser;
-using ZENDARO.CommonGui.DisplayControl;
-using ZENDARO.Core;
-using ZENDARO.Core.MessageQueues;
 using ZENDARO.Core.View;
-using ZENDARO.Ham.Factory;
-using ZENDARO.ObjectContainer;
-using ZENDARO.SysServices;
-using ZENDARO.SysServices.Factory;
-using ZENDARO.VIP.App;
-using ZENDARO.VnaGui.Presenter.Factory;
 using ZENDARO.VnaGui.View;
 
 namespace ZENDARO.Tests
 {
     /// <summary>
     /// The SCPI command sets (042, 010, 019) as the program loads them (the common and base tables
-    /// after the system services, the application's table when its view starts), answering from
+    /// with the system services, the application's table when its view starts), answering from
     /// the views that the presenters (001) bind to the VNA application on the instrument stand-in.
     /// </summary>
-    /// <remarks>
-    /// The presenters and the system view stay the program's for the rest of the process: the
-    /// class runs after the others.
-    /// </remarks>
     [Collection(ProgramApplicationsLast.Collection)]
-    public class ScpiCommandSetTests : IClassFixture<RunningVna>
+    public class ScpiCommandSetTests
     {
-        private static ISystemView _view;
-        private readonly RunningVna _vna;
-        private static cParser _parser;
+        private readonly ProgramGui _gui;
+        private readonly cParser _parser = cScpiParserFactory.GetScpiParser();
 
-        public ScpiCommandSetTests(RunningVna vna)
+        public ScpiCommandSetTests(ProgramGui gui)
         {
-            _vna = vna;
-            if (_view == null)
-                Build(vna);
-            ((ViewController)ViewController.GetController()).CurrentView = _view;
+            _gui = gui;
             cScpiParserFactory.SetVnaScpiCommandTableActive();
-        }
-
-        private static void Build(RunningVna vna)
-        {
-            var core = ObjectRepository.GetAppObjectStoreContainer().TryResolveNamed<Core.ISystemControl>("CORE_APP") ?? CoreFactory.Instance().GetCoreControl(null);
-            var ham = HamFactory.GetHardwareAbstrationModule(VnaAppFixture.InstrumentName);
-            ((Core.Channels.Channel)core.ChannelCollection[MTEnum.ChannelEnum.Ch1]).ActiveApplication = vna.App;
-            var services = SysServicesFactory.GetSystemServices(VnaAppFixture.InstrumentName, (ZENDARO.Ham.ISonicHamSystem)ham.SystemControl,
-                new RawMessageQueue(new SysServices.MessageQueues.SystemMessageHandler()), core);
-            _parser = cScpiParserFactory.GetScpiParser();
-            cScpiParserFactory.InitCommonScpiCommandTable(string.Empty);
-            cScpiParserFactory.InitBaseScpiCommandTable(services.SystemLog.ModelNumberProperty);
-
-            var viewController = (ViewController)ViewController.GetController();
-            viewController.SystemControlView = SystemDefaultView.GetNewInstance;
-            viewController.ApplicationDefaults[CoreGuiEnum.ApplicationEnum.TransmissionReflection] = CADefaultView.GetNewInstance;
-            var view = viewController.BlankView;
-            view.SystemControl = SystemDefaultView.GetNewInstance();
-            var channel = view.ChannelCollection.ActiveChannel;
-            channel.ApplicationCollection.ActiveApplicationType = CoreGuiEnum.ApplicationEnum.TransmissionReflection;
-            viewController.AddApplication(channel, CADefaultView.GetNewInstance());
-            viewController.CurrentView = view;
-            _view = view;
-            PresenterFactory.Instance.WithViewController(viewController).WithAppAccess(core).WithSystemServices(services)
-                .WithDisplayControl(DisplayControlFactory.GetGraphWindow()).WithVIPManager(VipManager.GetInstance()).Build(b => { });
         }
 
         [Fact]
@@ -75,9 +33,9 @@ namespace ZENDARO.Tests
             {
                 Assert.Null(Ask(":SENS:FREQ:STAR 100 MHZ;:SENS:FREQ:STOP 1 GHZ"));
                 Assert.Equal("100000000;1000000000;517", Ask(":SENS:FREQ:STAR?;:SENS:FREQ:STOP?;:SENS:SWE:POIN?"));
-                Assert.Equal(100e6, _vna.App.LinearFrequencySweep.Start);
-                Assert.Equal(1e9, _vna.App.LinearFrequencySweep.Stop);
-                VnaApplicationTests.NextSweep(_vna.Trace);
+                Assert.Equal(100e6, _gui.App.LinearFrequencySweep.Start);
+                Assert.Equal(1e9, _gui.App.LinearFrequencySweep.Stop);
+                VnaApplicationTests.NextSweep(_gui.AppTrace);
 
                 // A definite-length block of real,imaginary pairs (times the view's multiplier of
                 // a million): the stand-in's 75-ohm load reflects 0.2, less the 3 m cable's loss
@@ -114,10 +72,10 @@ namespace ZENDARO.Tests
         {
             Assert.Null(Ask(":SENSe:BASe:SCRNshot:SCHeme INVerted"));
             Assert.Equal("INV", Ask(":BAS:SCRN:SCH?"));
-            Assert.Equal(GuiEnum.ColorMode.Inverted, ((IISystemControl)_view.SystemControl).File.ScreenCaptureSetup.ColorMode);
+            Assert.Equal(GuiEnum.ColorMode.Inverted, ((IISystemControl)ViewController.GetController().CurrentView.SystemControl).File.ScreenCaptureSetup.ColorMode);
         }
 
-        private static string Ask(string message)
+        private string Ask(string message)
         {
             TmcMessageQueue.Instance.Purge_MsgOutQueue();
             _parser.ParseInputMessage((message + "\n\0").ToCharArray());
