@@ -178,7 +178,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.String,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
@@ -252,7 +252,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>()
                         {
                             {
-                                cProgramData.eType.String,
+                                cProgramData.eType.DecimalNumeric,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>

@@ -243,14 +243,13 @@ namespace ZENDARO.VnaApp.SCPI
                                 {
                                     new ParameterHandler
                                         {
-                                            // Only the String data type has a handler, so the
-                                            // offset arrives as text with an optional suffix. A
-                                            // bare numeric type has no entry here.
+                                            // The offset arrives as a number with an optional
+                                            // suffix.
                                             TypeHandlers =
                                                 new Dictionary<cProgramData.eType, TypeHandler>
                                                     {
                                                         {
-                                                            cProgramData.eType.String, new TypeHandler
+                                                            cProgramData.eType.DecimalNumeric, new TypeHandler
                                                                                             {
                                                                                                 ImportDelegate =
                                                                                                     d =>
@@ -294,14 +293,13 @@ namespace ZENDARO.VnaApp.SCPI
                                 {
                                     new ParameterHandler
                                         {
-                                            // Only String data is handled. The count is not
-                                            // range-checked here, and the text goes to the view as
-                                            // received.
+                                            // The count is not range-checked here, and its text
+                                            // goes to the view as received.
                                             TypeHandlers =
                                                 new Dictionary<cProgramData.eType, TypeHandler>
                                                     {
                                                         {
-                                                            cProgramData.eType.String, new TypeHandler
+                                                            cProgramData.eType.DecimalNumeric, new TypeHandler
                                                                                             {
                                                                                                 ImportDelegate =
                                                                                                     d =>

@@ -24,6 +24,7 @@ namespace ZENDARO.Tests
     /// measures the standards through a known error box, as the hardware would, computes the
     /// calibration, and corrects a known device seen through the same box.
     /// </summary>
+    [Collection(ProgramApplicationsLast.Collection)]
     public class CalibrationTests : IDisposable
     {
         private sealed class CalInput : ICalCoreInput

@@ -30,6 +30,10 @@ namespace ZENDARO.Tests
         // As ServiceFactory.Build does on the start path.
         private static readonly ISystemControl Core = CoreFactory.Instance().GetCoreControl(null);
 
+        // One application on channel 1's controllers for the class (each application made on
+        // them also post-processes their data); the program's VNA application takes them later.
+        private static readonly Lazy<Application> Channel1 = new Lazy<Application>(() => CoreApplication(MTEnum.ChannelEnum.Ch1));
+
         private static Application CoreApplication(MTEnum.ChannelEnum channel)
         {
             var store = ObjectRepository.GetAppObjectStoreContainer();
@@ -49,19 +53,24 @@ namespace ZENDARO.Tests
         [Fact]
         public void SweepDataIsPostProcessedOnlyWhileTheApplicationRuns()
         {
-            var app = CoreApplication(MTEnum.ChannelEnum.Ch2);
+            // What the test sets on channel 1's controllers is put back at the end.
+            var app = Channel1.Value;
+            var processing = (ApplicationProcessingController)app.ProcessingController;
+            var programsRun = processing.OnRunDelegate;
             var processed = new List<float>();
-            ((ApplicationProcessingController)app.ProcessingController).OnRunDelegate = c => processed.Add((float)c.Context);
+            processing.OnRunDelegate = c => processed.Add((float)c.Context);
             var streamed = 0;
-            app.StateController.DataQueue.OnChannelTraceData += (s, e) => streamed++;
+            EventHandler count = (s, e) => streamed++;
+            app.StateController.DataQueue.OnChannelTraceData += count;
             var ham = new MockHamChannel();
             ham.OnRawMeasurementData += app.StateController.DataQueue.InjectRawTraceData;
             app.InitApplication();
+            app.EnterIdleState();
             app.StartSweep();
             ham.StartSweep();
             try
             {
-                // Idle at first: the sweep's points are streamed but not processed.
+                // Idle: the sweep's points are streamed but not processed.
                 WaitFor(() => streamed >= 10);
                 Assert.Empty(processed);
 
@@ -77,6 +86,8 @@ namespace ZENDARO.Tests
             finally
             {
                 ham.StopSweep();
+                app.StateController.DataQueue.OnChannelTraceData -= count;
+                processing.OnRunDelegate = programsRun;
             }
         }
 
@@ -119,7 +130,7 @@ namespace ZENDARO.Tests
         [Fact]
         public void SettingChangesWaitForTheCommitAndRunOnceEachInActionTypeOrder()
         {
-            var app = CoreApplication(MTEnum.ChannelEnum.Ch1);
+            var app = Channel1.Value;
             var executed = new List<string>();
             var done = new ManualResetEvent(false);
             var postAction = new ActionItem<int>(1, IntMTConstants.ActionType.PostAction, () => { executed.Add("post"); done.Set(); });

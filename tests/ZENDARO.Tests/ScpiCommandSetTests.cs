@@ -8,6 +8,7 @@ using ZENDARO.CommonGui.DisplayControl;
 using ZENDARO.Core;
 using ZENDARO.Core.MessageQueues;
 using ZENDARO.Core.View;
+using ZENDARO.Builder;
 using ZENDARO.Ham.Factory;
 using ZENDARO.ObjectContainer;
 using ZENDARO.SysServices;
@@ -19,7 +20,7 @@ using ZENDARO.VnaGui.View;
 namespace ZENDARO.Tests
 {
     /// <summary>
-    /// The SCPI command sets (042, 010, 019) as the program loads them (the common and base tables
+    /// The SCPI command sets (042, 010, 019, 024) as the program loads them (the common and base tables
     /// after the system services, the application's table when its view starts), answering from
     /// the views that the presenters (001) bind to the VNA application on the instrument stand-in.
     /// </summary>
@@ -27,7 +28,7 @@ namespace ZENDARO.Tests
     /// The presenters and the system view stay the program's for the rest of the process: the
     /// class runs after the others.
     /// </remarks>
-    [Collection(ProgramApplicationsLast.Collection)]
+    [Collection(ProgramApplicationsLast.Presenters)]
     public class ScpiCommandSetTests : IClassFixture<RunningVna>
     {
         private static ISystemView _view;
@@ -115,6 +116,40 @@ namespace ZENDARO.Tests
             Assert.Null(Ask(":SENSe:BASe:SCRNshot:SCHeme INVerted"));
             Assert.Equal("INV", Ask(":BAS:SCRN:SCH?"));
             Assert.Equal(GuiEnum.ColorMode.Inverted, ((IISystemControl)_view.SystemControl).File.ScreenCaptureSetup.ColorMode);
+        }
+
+        [Fact]
+        public void ThePowerMonitorCommandsSetThePowerMeter()
+        {
+            // As the system factory switches channel 1 to the power meter and starts the channel,
+            // on the core control the program builds once (the presenters take that one).
+            var coreControl = ObjectRepository.GetAppObjectStoreContainer().ResolveNamed<Core.ISystemControl>("CORE_APP");
+            var core = (Core.Channels.Channel)coreControl.ChannelCollection[MTEnum.ChannelEnum.Ch1];
+            var factory = PowerMeterFactory.GetInstance();
+            factory.SystemControl = coreControl;
+            factory.Ham = HamFactory.GetHardwareAbstrationModule(VnaAppFixture.InstrumentName);
+            var viewApps = (IIApplicationViewCollection)_view.ChannelCollection.ActiveChannel.ApplicationCollection;
+            _vna.App.HoldSweep();
+            core.ActiveApplication = factory.GetApp(VnaAppFixture.InstrumentName, 0);
+            viewApps.ActiveApplicationType = CoreGuiEnum.ApplicationEnum.PowerMeter;
+            factory.GetView(_view.ChannelCollection.ActiveChannel);
+            viewApps.NotifyActiveApplicationChanged(CoreGuiEnum.ApplicationEnum.PowerMeter);
+            try
+            {
+                Assert.True(PresenterFactory.Instance.BindPowerMeterApplication(0));
+                cScpiParserFactory.SetPwrScpiCommandTableActive();
+
+                Assert.Null(Ask(":CALC:PMON:AVER:COUN 4;:CALC:PMON:OFFS 3 DB"));
+                Assert.Equal("4;3", Ask(":CALC:PMON:AVER:COUN?;:CALC:PMON:OFFS?"));
+            }
+            finally
+            {
+                core.ActiveApplication = _vna.App;
+                viewApps.ActiveApplicationType = CoreGuiEnum.ApplicationEnum.TransmissionReflection;
+                viewApps.NotifyActiveApplicationChanged(CoreGuiEnum.ApplicationEnum.TransmissionReflection);
+                PresenterFactory.Instance.BindVnaApplication(0, true);
+                _vna.App.ResumeSweep();
+            }
         }
 
         private static string Ask(string message)

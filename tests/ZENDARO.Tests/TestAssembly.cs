@@ -14,15 +14,18 @@ namespace ZENDARO.Tests
     /// The VNA application the program builds takes the core's channel 1 controllers and sweeps
     /// the instrument stand-in for the rest of the process, as it does in the program. The tests
     /// that build it are in the collection named here and run after the others, which make their
-    /// own applications on those controllers or sweep the stand-in themselves.
+    /// own applications on those controllers or sweep the stand-in themselves. The tests that
+    /// bind the program's presenters to it run last of all.
     /// </summary>
     public class ProgramApplicationsLast : ITestCollectionOrderer
     {
         public const string Collection = "The program's VNA application on channel 1";
 
+        public const string Presenters = "The program's presenters on the VNA application on channel 1";
+
         public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
         {
-            return testCollections.OrderBy(c => c.DisplayName.EndsWith(Collection) ? 1 : 0);
+            return testCollections.OrderBy(c => c.DisplayName.EndsWith(Presenters) ? 2 : c.DisplayName.EndsWith(Collection) ? 1 : 0);
         }
     }
 }

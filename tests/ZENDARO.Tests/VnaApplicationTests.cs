@@ -17,6 +17,7 @@ namespace ZENDARO.Tests
     /// stand-in, started as the program starts it (bound, StartApplication, out of idle): its
     /// device under test is a 3 m cable (velocity factor 0.66) ending in a 75-ohm load.
     /// </summary>
+    [Collection(ProgramApplicationsLast.Collection)]
     public class VnaApplicationTests : IClassFixture<RunningVna>
     {
         private const double SpeedOfLight = 299792458.0;
