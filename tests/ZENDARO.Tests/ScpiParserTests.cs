@@ -98,10 +98,13 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
-        public void ACommandThatItsRuleGatesOffInTheActiveApplicationDoesNotRun()
+        public void ACommandThatItsRuleGatesOffInTheActiveApplicationOrOnThisModelDoesNotRun()
         {
             Assert.Equal("CommandError", Ask(":TEST:GATed?"));
             Assert.Equal("ran", Ask(":TEST:OPEN?"));
+            // The instrument here is the Sonic, model S331L.
+            Assert.Equal("ran", Ask(":TEST:SON?"));
+            Assert.Equal("CommandError", Ask(":TEST:KITT?"));
         }
 
         /// <summary>
@@ -232,6 +235,20 @@ namespace ZENDARO.Tests
         [cCommandString(":TEST:GATed")]
         [SCPIRule(AppModes.HD)]
         public cParser.eStatus Gated(cProgramMessageUnit messageUnit)
+        {
+            return new QueryCommand { QueryDelegate = () => "ran".ToCharArray() }.Run(messageUnit);
+        }
+
+        [cCommandString(":TEST:SONic")]
+        [SCPIRule(Models.S331L)]
+        public cParser.eStatus ForTheS331L(cProgramMessageUnit messageUnit)
+        {
+            return new QueryCommand { QueryDelegate = () => "ran".ToCharArray() }.Run(messageUnit);
+        }
+
+        [cCommandString(":TEST:KITTyhawk")]
+        [SCPIRule(Models.S820E)]
+        public cParser.eStatus ForTheS820E(cProgramMessageUnit messageUnit)
         {
             return new QueryCommand { QueryDelegate = () => "ran".ToCharArray() }.Run(messageUnit);
         }

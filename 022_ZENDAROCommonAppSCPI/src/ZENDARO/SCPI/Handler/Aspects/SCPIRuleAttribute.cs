@@ -71,6 +71,15 @@ namespace ZENDARO.SCPI.Handler.Aspects
             {
                 return (((int)(Models & Models.GX)) != 0x00);
             }
+            // This program's instruments, by the model numbers the system log gives them.
+            if (SystemConfigurable.InstrumentName == InstrumentEnum.Sonic)
+            {
+                return (((int)(Models & Models.S331L)) != 0x00);
+            }
+            if (SystemConfigurable.InstrumentName == InstrumentEnum.KittyHawk)
+            {
+                return (((int)(Models & Models.S820E)) != 0x00);
+            }
 
             // An instrument not listed here fails every rule that isn't Models.All.
             return false;
