@@ -91,24 +91,24 @@ namespace ZENDARO.Ham
 
         private void SubscribeUSBDeviceEvents()
         {
-            // Each USB port forwards attach and detach through one handler, so subscribers tell
-            // them apart by the event args. Ports for which GetUSBDevice returns no IUSBSetup are
+            // Each USB device forwards attach and detach through one handler, so subscribers tell
+            // them apart by the event args. Devices for which GetUSBDevice returns no IUSBSetup are
             // skipped.
-            IUSBSetup d = GetUSBDevice(USBDeviceType.FrontPanelHost) as IUSBSetup;
+            IUSBSetup d = GetUSBDevice(USBDeviceType.GPSReceiver) as IUSBSetup;
             if (d != null)
             {
                 d.DeviceAttachedEvent += USBDeviceConnectivityChangedEvent;
                 d.DeviceDetachedEvent += USBDeviceConnectivityChangedEvent;
             }
 
-            d = GetUSBDevice(USBDeviceType.RearPanelHost) as IUSBSetup;
+            d = GetUSBDevice(USBDeviceType.PowerSensor) as IUSBSetup;
             if (d != null)
             {
                 d.DeviceAttachedEvent += USBDeviceConnectivityChangedEvent;
                 d.DeviceDetachedEvent += USBDeviceConnectivityChangedEvent;
             }
 
-            d = GetUSBDevice(USBDeviceType.RearPanelDevice) as IUSBSetup;
+            d = GetUSBDevice(USBDeviceType.FlashDrive) as IUSBSetup;
             if (d != null)
             {
                 d.DeviceAttachedEvent += USBDeviceConnectivityChangedEvent;

@@ -499,24 +499,19 @@ namespace ZENDARO.Ham.USBDevices
         #endregion
         
         /// <summary>
-        /// Opens the port on demand; returns an empty string when the port still cannot be opened.
+        /// Opens the registry's port on demand; returns an empty string when the port still cannot be
+        /// opened.
         /// </summary>
         public string GetSerialData()
         {
-            if (!comPort.IsOpen)
-            {
-                comPort.Open();
-            }
+            OpenComPort();
 
             return comPort.IsOpen ? comPort.ReadLine() : String.Empty;
         }
 
         public bool WriteSerialData(string data)
         {
-            if (!comPort.IsOpen)
-            {
-                comPort.Open();
-            }
+            OpenComPort();
 
             return comPort.IsOpen && comPort.WriteData(data);
         }

@@ -13,10 +13,7 @@ namespace ZENDARO.Core.Ham
         PowerSensor,
         FlashDrive,
         VnaDevice,
-        // The USB ports the system ham listens on.
-        FrontPanelHost,
-        RearPanelHost,
-        RearPanelDevice,
+        // The smart battery's port, which the system ham also listens on.
         SmartBattery
     }
 }
