@@ -28,7 +28,7 @@ namespace OpenNETCF.Net.NetworkInformation
         IPAddress CurrentIpAddress { get; set; }
         IPAddress CurrentSubnetMask { get; set; }
         IPInterfaceProperties GetIPProperties();
-        Sys.PhysicalAddress GetPhysicalAddress();
+        PhysicalAddress GetPhysicalAddress();
         void Rebind();
         void Refresh();
         void DhcpRelease();
@@ -82,9 +82,9 @@ namespace OpenNETCF.Net.NetworkInformation
             return _properties;
         }
 
-        public Sys.PhysicalAddress GetPhysicalAddress()
+        public PhysicalAddress GetPhysicalAddress()
         {
-            return _adapter.GetPhysicalAddress();
+            return new PhysicalAddress(_adapter.GetPhysicalAddress().GetAddressBytes());
         }
 
         public void Rebind()
@@ -106,6 +106,30 @@ namespace OpenNETCF.Net.NetworkInformation
 
         public void DhcpRenew()
         {
+        }
+    }
+
+    /// <summary>
+    /// The adapter's hardware address; its text is the bytes in hex joined by colons
+    /// ("0A:1B:2C:3D:4E:5F"), the form the MAC address is shown, set and kept in the registry in.
+    /// </summary>
+    public class PhysicalAddress
+    {
+        private readonly byte[] _address;
+
+        public PhysicalAddress(byte[] address)
+        {
+            _address = address;
+        }
+
+        public byte[] GetAddressBytes()
+        {
+            return (byte[])_address.Clone();
+        }
+
+        public override string ToString()
+        {
+            return string.Join(":", _address.Select(b => b.ToString("X2")).ToArray());
         }
     }
 

@@ -1,0 +1,134 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Microsoft.Win32;
+using SonicMsgQueues;
+using Xunit;
+using File = System.IO.File;
+using ZENDARO.CommonApp.SCPI.Parser;
+using ZENDARO.Core.View;
+using ZENDARO.VnaGui.View;
+
+namespace ZENDARO.Tests
+{
+    /// <summary>
+    /// The program's connectivity: a GPS receiver plugged into its USB port (a pseudo-terminal from
+    /// socat, named in the registry's active drivers as on the instrument) reaches the GPS view
+    /// through the system ham, the GPS monitor and the presenter, and SCPI reads its fix; the
+    /// Ethernet settings answer this machine's interface.
+    /// </summary>
+    [Collection(ProgramApplicationsLast.Collection)]
+    public class ConnectivityTests
+    {
+        private const string PortLink = "/tmp/zendaro-gps";
+        private const string PeerLink = "/tmp/zendaro-gps-peer";
+        private const string ActiveDriver = @"Drivers\Active\99";
+
+        private readonly cParser _parser = cScpiParserFactory.GetScpiParser();
+
+        public ConnectivityTests(ProgramGui gui)
+        {
+        }
+
+        [Fact]
+        public void AnAttachedGpsReceiversFixIsShownAndReadBySCPI()
+        {
+            var gps = ((IISystemControl)ViewController.GetController().CurrentView.SystemControl).GPSView;
+            File.Delete(PortLink);
+            File.Delete(PeerLink);
+            using (var socat = Process.Start(new ProcessStartInfo("socat",
+                $"pty,raw,echo=0,link={PortLink} pty,raw,echo=0,link={PeerLink}") { UseShellExecute = false }))
+            {
+                bool sending = true;
+                try
+                {
+                    WaitFor(() => File.Exists(PortLink) && File.Exists(PeerLink));
+                    // The receiver sends its fix once a second, as at 4800 baud.
+                    new Thread(() =>
+                    {
+                        using (var peer = new FileStream(PeerLink, FileMode.Open, FileAccess.Write))
+                            while (sending)
+                            {
+                                var burst = Encoding.ASCII.GetBytes(
+                                    Nmea("GPGGA,123519,4807.038,N,01131.000,E,1,08,0.9,545.4,M,46.9,M,,") +
+                                    Nmea("GPRMC,123519,A,4807.038,N,01131.000,E,022.4,084.4,150624,003.1,W"));
+                                peer.Write(burst, 0, burst.Length);
+                                peer.Flush();
+                                Thread.Sleep(1000);
+                            }
+                    }) { IsBackground = true }.Start();
+
+                    // The USB driver lists the receiver's port and signals its attach event.
+                    using (var entry = Registry.LocalMachine.CreateSubKey(ActiveDriver))
+                    {
+                        entry.SetValue("Key", @"Drivers\USB\ClientDrivers\GPS");
+                        entry.SetValue("Name", PortLink);
+                    }
+                    PInvoke.cPInvoke.SetCoreEvent(PInvoke.cPInvoke.CreateEvent(IntPtr.Zero, false, false, "GPS-ATTACHED"));
+
+                    WaitFor(() => gps.GPSState == GuiEnum.GPSState.Connected && gps.DataState == GuiEnum.DataState.CurrentData);
+                    Assert.Equal(545.4f, gps.CurrentInfo.Altitude);
+
+                    var fix = Ask(":FETC:GPS?").Split(',');
+                    Assert.Equal("GOOD FIX", fix[0]);
+                    Assert.Equal(new DateTime(2024, 6, 15, 12, 35, 19).ToString("ddd MMM dd HH:mm:ss yyyy"), fix[1]);
+                    Assert.Equal((48 + 7 / 60.0 + 0.038 * 60 / 3600) * Math.PI / 180, double.Parse(fix[2]), 6);
+                    Assert.Equal((11 + 31 / 60.0) * Math.PI / 180, double.Parse(fix[3]), 6);
+                }
+                finally
+                {
+                    Registry.LocalMachine.DeleteSubKey(ActiveDriver, false);
+                    PInvoke.cPInvoke.SetCoreEvent(PInvoke.cPInvoke.CreateEvent(IntPtr.Zero, false, false, "GPS-DETACHED"));
+                    WaitFor(() => gps.GPSState == GuiEnum.GPSState.NotConnected);
+                    gps.ResetGPSInfo();
+                    sending = false;
+                    if (!socat.HasExited) socat.Kill();
+                    File.Delete(PortLink);
+                    File.Delete(PeerLink);
+                }
+            }
+        }
+
+        [Fact]
+        public void TheIPAndMACAddressesAreThoseOfThisMachinesInterface()
+        {
+            var adapters = NetworkInterface.GetAllNetworkInterfaces().Where(a => a.NetworkInterfaceType != NetworkInterfaceType.Loopback).ToArray();
+            var adapter = adapters.FirstOrDefault(a => a.OperationalStatus == OperationalStatus.Up) ?? adapters.First();
+            var address = adapter.GetIPProperties().UnicastAddresses.First(a => a.Address.AddressFamily == AddressFamily.InterNetwork).Address;
+
+            Assert.Equal(address.GetAddressBytes().Aggregate(0L, (n, b) => n * 256 + b).ToString(), Ask(":SENS:BAS:IP?"));
+            // The MAC as the Ethernet dialog shows it (its SCPI query is for other models).
+            var network = ((IISystemControl)ViewController.GetController().CurrentView.SystemControl).NetworkConnectivity;
+            Assert.Equal(string.Join(":", adapters[0].GetPhysicalAddress().GetAddressBytes().Select(b => b.ToString("X2"))), network.MacAddress);
+        }
+
+        private static string Nmea(string body)
+        {
+            return "$" + body + "*" + body.Aggregate(0, (sum, c) => sum ^ c).ToString("X2") + "\r\n";
+        }
+
+        private string Ask(string message)
+        {
+            TmcMessageQueue.Instance.Purge_MsgOutQueue();
+            _parser.ParseInputMessage((message + "\n\0").ToCharArray());
+            tmcMessage reply = null;
+            Assert.Equal(OpenNETCF.WindowsCE.Messaging.ReadWriteResult.Success, TmcMessageQueue.Instance.Read_MsgOutQueue(ref reply));
+            return new string(reply.msgChars);
+        }
+
+        private static void WaitFor(Func<bool> condition)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(watch.ElapsedMilliseconds < 10000, "timed out");
+                Thread.Sleep(20);
+            }
+        }
+    }
+}
