@@ -45,23 +45,25 @@ namespace ZENDARO.Tests
                 $"pty,raw,echo=0,link={PortLink} pty,raw,echo=0,link={PeerLink}") { UseShellExecute = false }))
             {
                 bool sending = true;
+                Thread receiver = null;
                 try
                 {
                     WaitFor(() => File.Exists(PortLink) && File.Exists(PeerLink));
                     // The receiver sends its fix once a second, as at 4800 baud.
-                    new Thread(() =>
+                    var burst = Encoding.ASCII.GetBytes(
+                        Nmea("GPGGA,123519,4807.038,N,01131.000,E,1,08,0.9,545.4,M,46.9,M,,") +
+                        Nmea("GPRMC,123519,A,4807.038,N,01131.000,E,022.4,084.4,150624,003.1,W"));
+                    receiver = new Thread(() =>
                     {
                         using (var peer = new FileStream(PeerLink, FileMode.Open, FileAccess.Write))
                             while (sending)
                             {
-                                var burst = Encoding.ASCII.GetBytes(
-                                    Nmea("GPGGA,123519,4807.038,N,01131.000,E,1,08,0.9,545.4,M,46.9,M,,") +
-                                    Nmea("GPRMC,123519,A,4807.038,N,01131.000,E,022.4,084.4,150624,003.1,W"));
                                 peer.Write(burst, 0, burst.Length);
                                 peer.Flush();
                                 Thread.Sleep(1000);
                             }
-                    }) { IsBackground = true }.Start();
+                    }) { IsBackground = true };
+                    receiver.Start();
 
                     // The USB driver lists the receiver's port and signals its attach event.
                     using (var entry = Registry.LocalMachine.CreateSubKey(ActiveDriver))
@@ -84,9 +86,10 @@ namespace ZENDARO.Tests
                 {
                     Registry.LocalMachine.DeleteSubKey(ActiveDriver, false);
                     PInvoke.cPInvoke.SetCoreEvent(PInvoke.cPInvoke.CreateEvent(IntPtr.Zero, false, false, "GPS-DETACHED"));
-                    WaitFor(() => gps.GPSState == GuiEnum.GPSState.NotConnected);
+                    SpinWait.SpinUntil(() => gps.GPSState == GuiEnum.GPSState.NotConnected, 10000);
                     gps.ResetGPSInfo();
                     sending = false;
+                    receiver?.Join();
                     if (!socat.HasExited) socat.Kill();
                     File.Delete(PortLink);
                     File.Delete(PeerLink);
