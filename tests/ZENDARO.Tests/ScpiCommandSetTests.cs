@@ -4,13 +4,16 @@ using SonicMsgQueues;
 using Xunit;
 using ZENDARO.CommonApp.SCPI.ExecutionControl;
 using ZENDARO.CommonApp.SCPI.Parser;
+using ZENDARO.Core;
 using ZENDARO.Core.View;
+using ZENDARO.Builder;
+using ZENDARO.VnaGui.Presenter.Factory;
 using ZENDARO.VnaGui.View;
 
 namespace ZENDARO.Tests
 {
     /// <summary>
-    /// The SCPI command sets (042, 010, 019) as the program loads them (the common and base tables
+    /// The SCPI command sets (042, 010, 019, 024) as the program loads them (the common and base tables
     /// with the system services, the application's table when its view starts), answering from
     /// the views that the presenters (001) bind to the VNA application on the instrument stand-in.
     /// </summary>
@@ -73,6 +76,36 @@ namespace ZENDARO.Tests
             Assert.Null(Ask(":SENSe:BASe:SCRNshot:SCHeme INVerted"));
             Assert.Equal("INV", Ask(":BAS:SCRN:SCH?"));
             Assert.Equal(GuiEnum.ColorMode.Inverted, ((IISystemControl)ViewController.GetController().CurrentView.SystemControl).File.ScreenCaptureSetup.ColorMode);
+        }
+
+        [Fact]
+        public void ThePowerMonitorCommandsSetThePowerMeter()
+        {
+            // As the system factory switches channel 1 to the power meter and starts the channel.
+            var core = (Core.Channels.Channel)SystemFactory.GetInstance().CoreControl.ChannelCollection[MTEnum.ChannelEnum.Ch1];
+            var factory = PowerMeterFactory.GetInstance();
+            var viewApps = (IIApplicationViewCollection)ViewController.GetController().CurrentView.ChannelCollection.ActiveChannel.ApplicationCollection;
+            _gui.App.HoldSweep();
+            core.ActiveApplication = factory.GetApp(VnaAppFixture.InstrumentName, 0);
+            viewApps.ActiveApplicationType = CoreGuiEnum.ApplicationEnum.PowerMeter;
+            factory.GetView(ViewController.GetController().CurrentView.ChannelCollection.ActiveChannel);
+            viewApps.NotifyActiveApplicationChanged(CoreGuiEnum.ApplicationEnum.PowerMeter);
+            try
+            {
+                Assert.True(PresenterFactory.Instance.BindPowerMeterApplication(0));
+                cScpiParserFactory.SetPwrScpiCommandTableActive();
+
+                Assert.Null(Ask(":CALC:PMON:AVER:COUN 4;:CALC:PMON:OFFS 3 DB"));
+                Assert.Equal("4;3", Ask(":CALC:PMON:AVER:COUN?;:CALC:PMON:OFFS?"));
+            }
+            finally
+            {
+                core.ActiveApplication = _gui.App;
+                viewApps.ActiveApplicationType = CoreGuiEnum.ApplicationEnum.TransmissionReflection;
+                viewApps.NotifyActiveApplicationChanged(CoreGuiEnum.ApplicationEnum.TransmissionReflection);
+                PresenterFactory.Instance.BindVnaApplication(0, true);
+                _gui.App.ResumeSweep();
+            }
         }
 
         private string Ask(string message)
