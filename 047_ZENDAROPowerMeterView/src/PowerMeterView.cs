@@ -10,7 +10,7 @@ using System.ComponentModel;
 namespace ZENDARO.PowerMeter.View
 {
     [NotifyPropertyChanged]
-    internal class PowerMeterView : PropertyChangedInStep, IPresenterPowerMeter, IPowerMeterView
+    internal class PowerMeterView : PropertyChangedInStep, IPresenterPowerMeter, IPowerMeterView, INotifyPropertyChanged
     {
         //this is for storing the raw detector value for the offline calibration, don't want to mess with the RunningAverage.
         private float _rawCalValue=float.MaxValue;
