@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using SonicMsgQueues;
 using Xunit;
 using ZENDARO.CommonApp.SCPI.ExecutionControl;
@@ -97,9 +98,20 @@ namespace ZENDARO.Tests
 
                 Assert.Null(Ask(":CALC:PMON:AVER:COUN 4;:CALC:PMON:OFFS 3 DB"));
                 Assert.Equal("4;3", Ask(":CALC:PMON:AVER:COUN?;:CALC:PMON:OFFS?"));
+                var app = (ZENDARO.PowerMeter.App.IPowerMeasurement)core.ActiveApplication;
+                Assert.Equal(4, app.RunningAverage);
+                Assert.Equal(3f, app.OffsetValue);
+
+                // The channel leaves idle as StartChannel ends: the internal detector reads the
+                // stand-in's source level, 0 dBm, shown less the 3 dB offset.
+                core.ActiveApplication.ExitIdleState();
+                Assert.True(SpinWait.SpinUntil(() => Ask(":PMON:DATA?") != "-80", 5000));
+                Assert.Equal("-3", Ask(":PMON:DATA?"));
             }
             finally
             {
+                core.ActiveApplication.HoldSweep();
+                core.ActiveApplication.EnterIdleState();
                 core.ActiveApplication = _gui.App;
                 viewApps.ActiveApplicationType = CoreGuiEnum.ApplicationEnum.TransmissionReflection;
                 viewApps.NotifyActiveApplicationChanged(CoreGuiEnum.ApplicationEnum.TransmissionReflection);
