@@ -102,11 +102,11 @@ namespace ZENDARO.Tests
                 Assert.Equal(4, app.RunningAverage);
                 Assert.Equal(3f, app.OffsetValue);
 
-                // The channel leaves idle as StartChannel ends: the internal detector reads the
-                // stand-in's source level, 0 dBm, shown less the 3 dB offset.
+                // The channel leaves idle as StartChannel ends: the internal detector's reading
+                // (the stand-in's source level) is shown less the 3 dB offset.
                 core.ActiveApplication.ExitIdleState();
                 Assert.True(SpinWait.SpinUntil(() => Ask(":PMON:DATA?") != "-80", 5000));
-                Assert.Equal("-3", Ask(":PMON:DATA?"));
+                Assert.Equal(SonicHWLib.SonicFpga.Instance.GetPowerMonitorReading() - 3, double.Parse(Ask(":PMON:DATA?"), System.Globalization.CultureInfo.InvariantCulture), 2);
             }
             finally
             {
