@@ -385,7 +385,7 @@ namespace EvreRex.Common
             {
                 (Parent as IControlBitmap).GetMyBackground(gfx, Bounds);
             }
-            else
+            else if (Parent != null) // Mono: a control just removed from its parent may still get a queued paint message
             {
                 gfx.Clear(Parent.BackColor);
             }

@@ -84,13 +84,13 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.MenuPage
             {
                 _modeSelection.Add(MenuModeImages.CableAntennaAnalyzer);
                 _modeSelection.Add(MenuModeImages.CableAntennaAnalyzerClassic);
-                // Vna and VVM are only added when licensed here, but the switch below checks every
-                // mode's licence again.
-                if (SystemConfigurable.AvailableApplications[ApplicationBitMask.uWaveVnaApp].IsEnabled)
+                // Vna and VVM are only added when this instrument offers them and they are licensed
+                // here, but the switch below checks every mode's licence again.
+                if (SystemConfigurable.AvailableApplications.ContainsKey(ApplicationBitMask.uWaveVnaApp) && SystemConfigurable.AvailableApplications[ApplicationBitMask.uWaveVnaApp].IsEnabled)
                 {
                     _modeSelection.Add(MenuModeImages.Vna);
                 }
-                if (SystemConfigurable.AvailableApplications[ApplicationBitMask.VVM].IsEnabled)
+                if (SystemConfigurable.AvailableApplications.ContainsKey(ApplicationBitMask.VVM) && SystemConfigurable.AvailableApplications[ApplicationBitMask.VVM].IsEnabled)
                 {
                     _modeSelection.Add(MenuModeImages.VVM);
                 }
