@@ -46,12 +46,13 @@ namespace ZENDARO.Gui.Common
 
         /// <summary>
         /// The string of that name in the current culture (falling back to the neutral one); the
-        /// name itself where the resource set has no such string.
+        /// name itself where the resource set has no such string (null for no name: menus ask
+        /// before their name is set).
         /// </summary>
         public string GetString(string name)
         {
             var set = Resources;
-            var text = set == null ? null : set.GetString(name, culture);
+            var text = set == null || name == null ? null : set.GetString(name, culture);
             return text ?? name;
         }
 
