@@ -321,8 +321,8 @@ namespace ZENDARO.Gui.VnaGui.Components
             // The sweep setup menu gets the data points menu's button, not one of its own.
             _menuSweepSetup.DataPointsSelectionButton = _menuDataPointsSelection.DataPointIButton;
             
-            // In this method only E5071B gets a sweep trigger type selection.
-            if (SystemConfigurable.InstrumentName == InstrumentEnum.E5071B)
+            // In this method only KittyHawk gets a sweep trigger type selection.
+            if (SystemConfigurable.InstrumentName == InstrumentEnum.KittyHawk)
             {
                 if (_menuSweepStateSelection == null)
                 {
@@ -366,10 +366,10 @@ namespace ZENDARO.Gui.VnaGui.Components
             ComposeMenu(VnaMenusPanel.CM_SweepSetup.ToString(), _menuVnaSweepSetup);
 
             // create sweep trigger selection.
-            if (SystemConfigurable.InstrumentName == InstrumentEnum.E5071B)
+            if (SystemConfigurable.InstrumentName == InstrumentEnum.KittyHawk)
             {
                 // The trigger type selection is shared with CreateSweepMenus; whichever method
-                // runs first for E5071B creates it.
+                // runs first for KittyHawk creates it.
                 if (_menuSweepStateSelection == null)
                 {
                     _menuSweepStateSelection = new SelectionMenuWithNotification
@@ -496,13 +496,13 @@ namespace ZENDARO.Gui.VnaGui.Components
         {
             // The map is rebuilt from scratch on each call, so calling this again replaces the
             // lists rather than adding a second copy of every handler. The outer key is the
-            // instrument model and the inner key is the application mode. Only E5071B has a
-            // MenuVna entry, so indexing E5063A or E5080A with MenuVna throws
+            // instrument model and the inner key is the application mode. Only KittyHawk has a
+            // MenuVna entry, so indexing Sonic or SonicUSB with MenuVna throws
             // KeyNotFoundException.
             _activeTraceViewMap = new Dictionary<InstrumentEnum, Dictionary<ApplicationMenus, List<Action<ITrace>>>>
                                       {
                                           {
-                                              InstrumentEnum.E5063A, new Dictionary<ApplicationMenus, List<Action<ITrace>>>
+                                              InstrumentEnum.Sonic, new Dictionary<ApplicationMenus, List<Action<ITrace>>>
                                                                          {
                                                                              {
                                                                                  ApplicationMenus.MenuCAAdvance, 
@@ -515,7 +515,7 @@ namespace ZENDARO.Gui.VnaGui.Components
                                                                          }
                                           }, 
                                           {
-                                              InstrumentEnum.E5071B, new Dictionary<ApplicationMenus, List<Action<ITrace>>>
+                                              InstrumentEnum.KittyHawk, new Dictionary<ApplicationMenus, List<Action<ITrace>>>
                                                                          {
                                                                              {
                                                                                  ApplicationMenus.MenuCAAdvance, 
@@ -532,7 +532,7 @@ namespace ZENDARO.Gui.VnaGui.Components
                                                                          }
                                           }, 
                                           {
-                                              InstrumentEnum.E5080A, new Dictionary<ApplicationMenus, List<Action<ITrace>>>
+                                              InstrumentEnum.SonicUSB, new Dictionary<ApplicationMenus, List<Action<ITrace>>>
                                                                          {
                                                                              {
                                                                                  ApplicationMenus.MenuCAAdvance, 
@@ -548,45 +548,45 @@ namespace ZENDARO.Gui.VnaGui.Components
 
             // For each mode the handlers go in as amplitude, marker, limit, then trace. Classic
             // mode takes the classic marker and limit variants in place of the advanced ones.
-            _activeTraceViewMap[InstrumentEnum.E5063A][ApplicationMenus.MenuCAAdvance].Add(UpdateAmplitudeActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5063A][ApplicationMenus.MenuCAClassic].Add(UpdateAmplitudeActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5063A][ApplicationMenus.MenuCAAdvance].Add(UpdateMarkerActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5063A][ApplicationMenus.MenuCAClassic].Add(
+            _activeTraceViewMap[InstrumentEnum.Sonic][ApplicationMenus.MenuCAAdvance].Add(UpdateAmplitudeActiveView);
+            _activeTraceViewMap[InstrumentEnum.Sonic][ApplicationMenus.MenuCAClassic].Add(UpdateAmplitudeActiveView);
+            _activeTraceViewMap[InstrumentEnum.Sonic][ApplicationMenus.MenuCAAdvance].Add(UpdateMarkerActiveView);
+            _activeTraceViewMap[InstrumentEnum.Sonic][ApplicationMenus.MenuCAClassic].Add(
                 UpdateClassicModeMarkerActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5063A][ApplicationMenus.MenuCAAdvance].Add(UpdateLimitActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5063A][ApplicationMenus.MenuCAClassic].Add(
+            _activeTraceViewMap[InstrumentEnum.Sonic][ApplicationMenus.MenuCAAdvance].Add(UpdateLimitActiveView);
+            _activeTraceViewMap[InstrumentEnum.Sonic][ApplicationMenus.MenuCAClassic].Add(
                 UpdateClassicModeLimitActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5063A][ApplicationMenus.MenuCAAdvance].Add(UpdateTraceActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5063A][ApplicationMenus.MenuCAClassic].Add(UpdateTraceActiveView);
+            _activeTraceViewMap[InstrumentEnum.Sonic][ApplicationMenus.MenuCAAdvance].Add(UpdateTraceActiveView);
+            _activeTraceViewMap[InstrumentEnum.Sonic][ApplicationMenus.MenuCAClassic].Add(UpdateTraceActiveView);
 
-            // E5071B in VNA mode uses the VNA amplitude handler instead of the common one. Unlike
+            // KittyHawk in VNA mode uses the VNA amplitude handler instead of the common one. Unlike
             // any other list, it ends with the VNA measurement handler added below.
-            _activeTraceViewMap[InstrumentEnum.E5071B][ApplicationMenus.MenuCAAdvance].Add(UpdateAmplitudeActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5071B][ApplicationMenus.MenuVna].Add(UpdateVnaAmplitudeActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5071B][ApplicationMenus.MenuCAClassic].Add(
+            _activeTraceViewMap[InstrumentEnum.KittyHawk][ApplicationMenus.MenuCAAdvance].Add(UpdateAmplitudeActiveView);
+            _activeTraceViewMap[InstrumentEnum.KittyHawk][ApplicationMenus.MenuVna].Add(UpdateVnaAmplitudeActiveView);
+            _activeTraceViewMap[InstrumentEnum.KittyHawk][ApplicationMenus.MenuCAClassic].Add(
                 UpdateAmplitudeActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5071B][ApplicationMenus.MenuCAAdvance].Add(UpdateMarkerActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5071B][ApplicationMenus.MenuVna].Add(UpdateMarkerActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5071B][ApplicationMenus.MenuCAClassic].Add(
+            _activeTraceViewMap[InstrumentEnum.KittyHawk][ApplicationMenus.MenuCAAdvance].Add(UpdateMarkerActiveView);
+            _activeTraceViewMap[InstrumentEnum.KittyHawk][ApplicationMenus.MenuVna].Add(UpdateMarkerActiveView);
+            _activeTraceViewMap[InstrumentEnum.KittyHawk][ApplicationMenus.MenuCAClassic].Add(
                 UpdateClassicModeMarkerActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5071B][ApplicationMenus.MenuCAAdvance].Add(UpdateLimitActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5071B][ApplicationMenus.MenuVna].Add(UpdateLimitActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5071B][ApplicationMenus.MenuCAClassic].Add(UpdateClassicModeLimitActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5071B][ApplicationMenus.MenuCAAdvance].Add(UpdateTraceActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5071B][ApplicationMenus.MenuVna].Add(UpdateTraceActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5071B][ApplicationMenus.MenuCAClassic].Add(UpdateTraceActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5071B][ApplicationMenus.MenuVna].Add(UpdateVnaMeasurementActiveView);
+            _activeTraceViewMap[InstrumentEnum.KittyHawk][ApplicationMenus.MenuCAAdvance].Add(UpdateLimitActiveView);
+            _activeTraceViewMap[InstrumentEnum.KittyHawk][ApplicationMenus.MenuVna].Add(UpdateLimitActiveView);
+            _activeTraceViewMap[InstrumentEnum.KittyHawk][ApplicationMenus.MenuCAClassic].Add(UpdateClassicModeLimitActiveView);
+            _activeTraceViewMap[InstrumentEnum.KittyHawk][ApplicationMenus.MenuCAAdvance].Add(UpdateTraceActiveView);
+            _activeTraceViewMap[InstrumentEnum.KittyHawk][ApplicationMenus.MenuVna].Add(UpdateTraceActiveView);
+            _activeTraceViewMap[InstrumentEnum.KittyHawk][ApplicationMenus.MenuCAClassic].Add(UpdateTraceActiveView);
+            _activeTraceViewMap[InstrumentEnum.KittyHawk][ApplicationMenus.MenuVna].Add(UpdateVnaMeasurementActiveView);
 
-            _activeTraceViewMap[InstrumentEnum.E5080A][ApplicationMenus.MenuCAAdvance].Add(UpdateAmplitudeActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5080A][ApplicationMenus.MenuCAClassic].Add(UpdateAmplitudeActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5080A][ApplicationMenus.MenuCAAdvance].Add(UpdateMarkerActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5080A][ApplicationMenus.MenuCAClassic].Add(
+            _activeTraceViewMap[InstrumentEnum.SonicUSB][ApplicationMenus.MenuCAAdvance].Add(UpdateAmplitudeActiveView);
+            _activeTraceViewMap[InstrumentEnum.SonicUSB][ApplicationMenus.MenuCAClassic].Add(UpdateAmplitudeActiveView);
+            _activeTraceViewMap[InstrumentEnum.SonicUSB][ApplicationMenus.MenuCAAdvance].Add(UpdateMarkerActiveView);
+            _activeTraceViewMap[InstrumentEnum.SonicUSB][ApplicationMenus.MenuCAClassic].Add(
                 UpdateClassicModeMarkerActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5080A][ApplicationMenus.MenuCAAdvance].Add(UpdateLimitActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5080A][ApplicationMenus.MenuCAClassic].Add(
+            _activeTraceViewMap[InstrumentEnum.SonicUSB][ApplicationMenus.MenuCAAdvance].Add(UpdateLimitActiveView);
+            _activeTraceViewMap[InstrumentEnum.SonicUSB][ApplicationMenus.MenuCAClassic].Add(
                 UpdateClassicModeLimitActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5080A][ApplicationMenus.MenuCAAdvance].Add(UpdateTraceActiveView);
-            _activeTraceViewMap[InstrumentEnum.E5080A][ApplicationMenus.MenuCAClassic].Add(UpdateTraceActiveView);
+            _activeTraceViewMap[InstrumentEnum.SonicUSB][ApplicationMenus.MenuCAAdvance].Add(UpdateTraceActiveView);
+            _activeTraceViewMap[InstrumentEnum.SonicUSB][ApplicationMenus.MenuCAClassic].Add(UpdateTraceActiveView);
         }
 
         #endregion
