@@ -118,8 +118,10 @@ namespace ZENDARO.Gui.Common.Menus
             {
                Tool tool = new Tool
                {
-                  Font = this.Font,
-                  FontSelected = this.Font,
+                  // Mono: this.Font is the one shared Control.DefaultFont, and a tool disposes its
+                  // fonts when they are replaced, so each tool gets its own copy.
+                  Font = (Font)this.Font.Clone(),
+                  FontSelected = (Font)this.Font.Clone(),
                   ImageMargins = { Bottom = 0, Left = 2, Right = 2, Top = 2 },
                   ImageIndex = 0, 
                   ImageSelectedIndex = 1, 
