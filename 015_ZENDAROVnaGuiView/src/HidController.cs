@@ -138,7 +138,8 @@ namespace ZENDARO.VnaGui.View
         #region IReverseControl
         protected virtual void InitializeAspects()
         {
-            _propertyChanged = new NotifyPropertyChangedAttribute();
+            // Created for this object (as Battery does), so PropertyChanged is raised with this view as sender.
+            _propertyChanged = (NotifyPropertyChangedAttribute)new NotifyPropertyChangedAttribute().CreateInstance(new PostSharp.Aspects.AdviceArgs(this));
             _propertyChanged.OnPropertyChangedMethod = OnPropertyChanged;
             _propertyChanged.RuntimeInitializeInstance();
         }
