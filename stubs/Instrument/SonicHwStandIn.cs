@@ -6,7 +6,8 @@
 // installed options: the option fields written to it are not kept and the option register reads 0.
 // The detector debug access (IKittyhawkHWDebug, which the diagnostics module asks every model for)
 // reads back the thresholds and gain-ranging override that were written.
-// Power-down, shutdown and FPGA programming calls change nothing on this machine.
+// Power-down, shutdown and FPGA programming calls change nothing on this machine. Its touch panel
+// is calibrated (the registry says so once the hardware is opened).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -96,6 +97,9 @@ namespace SonicHWLib
         protected SonicHwStandIn()
         {
             Port1IsOnLeft = true;
+            // The touch panel comes calibrated from the factory; as the Windows CE touch driver does,
+            // the instrument reports that in the registry (HKLM\HARDWARE\DEVICEMAP\TOUCH CalDataValid).
+            PInvoke.cPInvoke.SetRegistry(2, @"HARDWARE\DEVICEMAP\TOUCH", "CalDataValid", 1);
         }
 
         internal static InstrumentModel Model
