@@ -86,8 +86,8 @@ namespace ZENDARO.CommonGui.DisplayControl
                 chanWnd.DisplayWindows[0].Add(traces[0]);
 
                 // Each channel gets its own TraceManager over its own traces and windows. The
-                // manager's static repository, however, holds only the list from the most recently
-                // built channel.
+                // managers' static repository, which the UI composer reads, holds the first
+                // channel's list (the channel shown by default).
                 var traceManager = new TraceManager(traces, chanWnd.DisplayWindows);
                 chanWnd.TraceReallocationNeeded += traceManager.NotifyTraceReallocation;
                 chanWnd.ShowActiveTraceOnly += traceManager.NotifyShowActiveTraceOnly;
@@ -340,11 +340,13 @@ namespace ZENDARO.CommonGui.DisplayControl
     public class TraceManager
     {
         public static List<ITrace> _traceRepositry;
+        private readonly List<ITrace> _traces;
         private readonly List<DisplayWindow> _traceWindows;
 
         internal TraceManager(List<ITrace> traceRepositry, List<DisplayWindow> traceWindows)
         {
-            _traceRepositry = traceRepositry;
+            _traces = traceRepositry;
+            _traceRepositry = _traceRepositry ?? traceRepositry;
             _traceWindows = traceWindows;
             NotifyTraceReallocation = (s, e) => DistributeTraces();
             NotifyShowActiveTraceOnly = (s, e) =>
@@ -404,7 +406,7 @@ namespace ZENDARO.CommonGui.DisplayControl
 
         internal List<ITrace> VisibleTraces
         {
-            get { return _traceRepositry.Where(tw => tw.Visible).ToList(); }
+            get { return _traces.Where(tw => tw.Visible).ToList(); }
         }
 
         /// <summary>
