@@ -1,0 +1,122 @@
+using System;
+using System.Linq;
+using SonicMsgQueues;
+using Xunit;
+using ZENDARO.CommonApp.SCPI.ExecutionControl;
+using ZENDARO.CommonApp.SCPI.Parser;
+using ZENDARO.Core;
+using ZENDARO.Core.View;
+using ZENDARO.Builder;
+using ZENDARO.VnaGui.Presenter.Factory;
+using ZENDARO.VnaGui.View;
+
+namespace ZENDARO.Tests
+{
+    /// <summary>
+    /// The SCPI command sets (042, 010, 019, 024) as the program loads them (the common and base tables
+    /// with the system services, the application's table when its view starts), answering from
+    /// the views that the presenters (001) bind to the VNA application on the instrument stand-in.
+    /// </summary>
+    [Collection(ProgramApplicationsLast.Collection)]
+    public class ScpiCommandSetTests
+    {
+        private readonly ProgramGui _gui;
+        private readonly cParser _parser = cScpiParserFactory.GetScpiParser();
+
+        public ScpiCommandSetTests(ProgramGui gui)
+        {
+            _gui = gui;
+            cScpiParserFactory.SetVnaScpiCommandTableActive();
+        }
+
+        [Fact]
+        public void TheSweepIsSetAndItsTraceReadBySCPI()
+        {
+            try
+            {
+                Assert.Null(Ask(":SENS:FREQ:STAR 100 MHZ;:SENS:FREQ:STOP 1 GHZ"));
+                Assert.Equal("100000000;1000000000;517", Ask(":SENS:FREQ:STAR?;:SENS:FREQ:STOP?;:SENS:SWE:POIN?"));
+                Assert.Equal(100e6, _gui.App.LinearFrequencySweep.Start);
+                Assert.Equal(1e9, _gui.App.LinearFrequencySweep.Stop);
+                VnaApplicationTests.NextSweep(_gui.AppTrace);
+
+                // A definite-length block of real,imaginary pairs (times the view's multiplier of
+                // a million): the stand-in's 75-ohm load reflects 0.2, less the 3 m cable's loss
+                // there and back (0.40 dB/m at 1 GHz, with the square root of the frequency, and
+                // 0.02 dB/m with the frequency).
+                var data = Ask(":TRAC:DATA?");
+                int digits = data[1] - '0';
+                Assert.Equal(data.Length - 2 - digits, int.Parse(data.Substring(2, digits)));
+                var values = data.Substring(2 + digits).TrimEnd(',').Split(',').Select(double.Parse).ToArray();
+                Assert.Equal(2 * 517, values.Length);
+                Func<int, double> reflection = i => Math.Sqrt(values[2 * i] * values[2 * i] + values[2 * i + 1] * values[2 * i + 1]) / 1e6;
+                Func<double, double> model = ghz => 0.2 * Math.Pow(10, -2 * 3 * (0.40 * Math.Sqrt(ghz) + 0.02 * ghz) / 20);
+                Assert.Equal(model(0.1), reflection(0), 3);
+                Assert.Equal(model(1), reflection(516), 3);
+            }
+            finally
+            {
+                Ask(":SENS:FREQ:STAR 2 MHZ;:SENS:FREQ:STOP 4 GHZ");
+            }
+        }
+
+        [Fact]
+        public void ATimeDomainCommandIsRefusedWithoutTheOption()
+        {
+            // The uWave VNA's table, as the program makes it active for that application.
+            cScpiParserFactory.SetuWVnaScpiCommandTableActive();
+            Ask("OEL?");
+            Assert.Equal("ExecutionError", Ask(":CALC:TRAN:TIME:STAR?"));
+            Assert.Equal("ExecutionError::CALC:TRAN:TIME:STAR?;", Ask("OEL?"));
+        }
+
+        [Fact]
+        public void TheBaseCommandsAnswerFromTheSystemView()
+        {
+            Assert.Null(Ask(":SENSe:BASe:SCRNshot:SCHeme INVerted"));
+            Assert.Equal("INV", Ask(":BAS:SCRN:SCH?"));
+            Assert.Equal(GuiEnum.ColorMode.Inverted, ((IISystemControl)ViewController.GetController().CurrentView.SystemControl).File.ScreenCaptureSetup.ColorMode);
+        }
+
+        [Fact]
+        public void ThePowerMonitorCommandsSetThePowerMeter()
+        {
+            // As the system factory switches channel 1 to the power meter and starts the channel.
+            var core = (Core.Channels.Channel)SystemFactory.GetInstance().CoreControl.ChannelCollection[MTEnum.ChannelEnum.Ch1];
+            var factory = PowerMeterFactory.GetInstance();
+            var viewApps = (IIApplicationViewCollection)ViewController.GetController().CurrentView.ChannelCollection.ActiveChannel.ApplicationCollection;
+            _gui.App.HoldSweep();
+            core.ActiveApplication = factory.GetApp(VnaAppFixture.InstrumentName, 0);
+            viewApps.ActiveApplicationType = CoreGuiEnum.ApplicationEnum.PowerMeter;
+            factory.GetView(ViewController.GetController().CurrentView.ChannelCollection.ActiveChannel);
+            viewApps.NotifyActiveApplicationChanged(CoreGuiEnum.ApplicationEnum.PowerMeter);
+            try
+            {
+                Assert.True(PresenterFactory.Instance.BindPowerMeterApplication(0));
+                cScpiParserFactory.SetPwrScpiCommandTableActive();
+
+                Assert.Null(Ask(":CALC:PMON:AVER:COUN 4;:CALC:PMON:OFFS 3 DB"));
+                Assert.Equal("4;3", Ask(":CALC:PMON:AVER:COUN?;:CALC:PMON:OFFS?"));
+            }
+            finally
+            {
+                core.ActiveApplication = _gui.App;
+                viewApps.ActiveApplicationType = CoreGuiEnum.ApplicationEnum.TransmissionReflection;
+                viewApps.NotifyActiveApplicationChanged(CoreGuiEnum.ApplicationEnum.TransmissionReflection);
+                PresenterFactory.Instance.BindVnaApplication(0, true);
+                _gui.App.ResumeSweep();
+            }
+        }
+
+        private string Ask(string message)
+        {
+            TmcMessageQueue.Instance.Purge_MsgOutQueue();
+            _parser.ParseInputMessage((message + "\n\0").ToCharArray());
+            if (TmcMessageQueue.Instance.MessagesCurrentlyOnOutQue() == 0)
+                return null;
+            tmcMessage reply = null;
+            Assert.Equal(OpenNETCF.WindowsCE.Messaging.ReadWriteResult.Success, TmcMessageQueue.Instance.Read_MsgOutQueue(ref reply));
+            return new string(reply.msgChars);
+        }
+    }
+}
