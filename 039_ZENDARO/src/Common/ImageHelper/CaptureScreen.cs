@@ -6,7 +6,7 @@ using ZENDARO.Common.Extensions;
 namespace ZENDARO.Common.ImageHelper
 {
     /// <summary>
-    /// Copies part of the screen into a bitmap through GDI calls in coredll.
+    /// Copies part of the screen into a bitmap.
     /// </summary>
     public class CaptureScreen
     {
@@ -29,18 +29,14 @@ namespace ZENDARO.Common.ImageHelper
 
         public static Bitmap Snapshot(Rectangle rectangle)
         {
-            // A null window handle gives the DC of the whole screen, so rectangle is in screen
-            // coordinates.
-            IntPtr dcSrc = GetDC(IntPtr.Zero);
+            // rectangle is in screen coordinates.
             var bitmap = new Bitmap(rectangle.Width, rectangle.Height);
             using (var g = Graphics.FromImage(bitmap))
             {
-                IntPtr hdcDest = g.GetHdc();
-                BitBlt(hdcDest, 0, 0, rectangle.Width, rectangle.Height, dcSrc, rectangle.Left, rectangle.Top, SRCCOPY);
-                // The HDC must be released before the bitmap is saved or drawn again.
-                g.ReleaseHdc(hdcDest);
+                // Mono: a bitmap's Graphics has no GDI device context to blit the screen DC into;
+                // the screen is copied through the display server instead.
+                g.CopyFromScreen(rectangle.Left, rectangle.Top, 0, 0, rectangle.Size);
             }
-            ReleaseDC(dcSrc);
             return bitmap;
         }
 
