@@ -1,11 +1,13 @@
 /* Stand-in for coredll, the Windows CE system library, for the entry points the program calls on
  * the GUI's start path and in the system services (031 HidController, Volume, SystemClock.Time;
- * 039 CaptureScreen). Mono finds it through the dllmap in ZENDARO.dll.config. There is no cursor,
+ * 039 CaptureScreen; the entry boxes' caret, the window calls, 064's disk space). Mono finds it
+ * through the dllmap in ZENDARO.dll.config. There is no cursor,
  * touch panel, HID device, display driver or sound device behind it: their calls succeed and do
  * nothing, "HID1:" is never found, the wave-out volume is kept here, and the system time is the
  * host's clock, which is not set. */
 #include <stdint.h>
 #include <time.h>
+#include <sys/statvfs.h>
 
 typedef struct {
     uint16_t wYear, wMonth, wDayOfWeek, wDay, wHour, wMinute, wSecond, wMilliseconds;
@@ -112,3 +114,27 @@ void *GetCapture(void) { return 0; }
 int GetWindowLong(void *hwnd, int index) { (void)hwnd; (void)index; return 0; }
 
 int SetWindowLong(void *hwnd, int index, int new_long) { (void)hwnd; (void)index; (void)new_long; return 0; }
+
+/* The GUI hides the caret of its entry boxes while they have the focus and shows it again after;
+ * Mono's text boxes draw their own caret, so there is none here to hide. */
+int HideCaret(void *hwnd) { (void)hwnd; return 1; }
+
+int ShowCaret(void *hwnd) { (void)hwnd; return 1; }
+
+/* Mono's windows are not the window manager's native windows: none is the foreground window, and
+ * showing or minimizing one through its handle changes nothing. */
+void *GetForegroundWindow(void) { return 0; }
+
+int ShowWindow(void *hwnd, int command) { (void)hwnd; (void)command; return 1; }
+
+/* Free and total bytes of the file system that holds the folder (064's image copy checks room). */
+int GetDiskFreeSpaceEx(const char *directory, uint64_t *free_available, uint64_t *total, uint64_t *total_free)
+{
+    struct statvfs fs;
+    if (statvfs(directory, &fs) != 0)
+        return 0;
+    *free_available = (uint64_t)fs.f_bavail * fs.f_frsize;
+    *total = (uint64_t)fs.f_blocks * fs.f_frsize;
+    *total_free = (uint64_t)fs.f_bfree * fs.f_frsize;
+    return 1;
+}
