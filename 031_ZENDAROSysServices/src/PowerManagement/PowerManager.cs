@@ -404,7 +404,7 @@ namespace ZENDARO.SysServices.PowerManagement
             // The save goes to LastSetup with the second registered file extension in the settings
             // directory.
             return _saveRecallHandler.Save(
-                 Constants.SaveSettingDirectory + "LastSetup" + SSConstants.FileExtensionStrings[1], FileType.Setup);
+                 Constants.SaveSettingDirectory + "LastSetup" + SSConstants.FileExtensionStrings[1], FileType.AllSetup);
         }
 
         protected void SaveLastImage()
@@ -414,7 +414,7 @@ namespace ZENDARO.SysServices.PowerManagement
                                                               Screen.PrimaryScreen.Bounds.Height));
             var format = ImageFormat.Png;
             string pngPath = Constants.SaveSettingDirectory + "LAST_IMAGE.png";
-            rightNow.Save(pngPath, format);
+            using (var file = System.IO.File.Create(pngPath)) rightNow.Save(file, format);
             rightNow.Dispose();
         }
 

@@ -54,7 +54,7 @@ namespace ZENDARO.SysServices.SaveRecall
                 }
                 if (DoImageFitAvaliableSpace(freeSpace, fBitmap.Image, _format))
                 {
-                    fBitmap.Image.Save(fileName, _format);
+                    using (var file = File.Create(fileName)) fBitmap.Image.Save(file, _format);
                     success = true;
                 }
             }
@@ -109,7 +109,7 @@ namespace ZENDARO.SysServices.SaveRecall
                                 ImageExtension.InvertImageColor(fastBitmapImage);
                                 if (DoImageFitAvaliableSpace(freeSpace, fastBitmapImage.Image, _format))
                                 {
-                                    fastBitmapImage.Image.Save(fileName, _format);
+                                    using (var file = File.Create(fileName)) fastBitmapImage.Image.Save(file, _format);
                                     success = true;
                                 }
                             }
@@ -117,7 +117,7 @@ namespace ZENDARO.SysServices.SaveRecall
                             {
                                 if (DoImageFitAvaliableSpace(freeSpace, newBitmapImage, _format))
                                 {
-                                    newBitmapImage.Save(fileName, _format);
+                                    using (var file = File.Create(fileName)) newBitmapImage.Save(file, _format);
                                     success = true;
                                 }
                             }
@@ -195,7 +195,7 @@ namespace ZENDARO.SysServices.SaveRecall
                 {
                     throw new ArgumentException("Recalling file failed because " + path + " doesn't exist.");
                 }
-                using (Image img = new Bitmap(path))
+                using (Image img = new Bitmap(new MemoryStream(File.ReadAllBytes(path))))
                 {
                     var value = img.ImageToByteArray(_format);
                     img.Dispose();

@@ -359,7 +359,7 @@ namespace ZENDARO.Vna.App.SaveRecall
 
         /// <summary>
         /// Writes one line for the active mode together with the same line in the other mode.
-        /// Standard pairs with Delta, and Delta pairs with Standard.
+        /// Single pairs with Segmented, and Segmented pairs with Single.
         /// </summary>
         public static XElement ToXElement(this ILimitLineController source, LimitTestType limitType)
         {
@@ -367,7 +367,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             OnOffStatus state;
 
             var activeMode = source.LimitLineMode;
-            var inactiveMode = source.LimitLineMode == LimitLineMode.Delta ? LimitLineMode.Single : LimitLineMode.Delta;
+            var inactiveMode = source.LimitLineMode == LimitLineMode.Segmented ? LimitLineMode.Single : LimitLineMode.Segmented;
             int addThis = 0;
             var clonedLines = ((ILimitLineAdvanced)source).CloneLimitLines();
             var inActiveLimits = clonedLines[inactiveMode];
