@@ -724,8 +724,9 @@ namespace ZENDARO.Vna.App.SaveRecall
             var graphTypeData = "--";
             switch (trace.GraphObject.GraphTypeGroup)
             {
-                case GraphTypeGroup.RealImg:
-                case GraphTypeGroup.RealImgOhm:
+                case GraphTypeGroup.Polar:
+                case GraphTypeGroup.SmithChartImpedance:
+                case GraphTypeGroup.SmithChartAdmitance:
                     // Zero imaginary parts take this branch, so they print as "-0.000000E+000i"
                     // rather than with a plus sign.
                     if (finalData.Imag > 0)
@@ -742,8 +743,8 @@ namespace ZENDARO.Vna.App.SaveRecall
                     // this trace adds two value columns. The header declares only one.
                     graphTypeData = FormatFloat(finalData.Real, 1, "E") + delim + FormatFloat(finalData.Imag, 1, "E");
                     break;
-                case GraphTypeGroup.Log:
-                case GraphTypeGroup.Linear:
+                case GraphTypeGroup.RectilinearTopGreaterThanBottom:
+                case GraphTypeGroup.RectilinearBottomGreaterThanTop:
                     graphTypeData = FormatFloat(finalData.Real, 1, "E");
                     break;
             }
