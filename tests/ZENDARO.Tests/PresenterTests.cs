@@ -1,12 +1,17 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 using ZENDARO.Builder;
 using ZENDARO.CommonGui.DisplayControl;
+using ZENDARO.Common.Utilities;
 using ZENDARO.Configurable;
+using ZENDARO.Core.View;
+using ZENDARO.SysServices.SaveRecall;
 using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaGui.View;
 using static ZENDARO.Core.View.CoreGuiEnum;
+using static ZENDARO.SysServices.SSEnum;
 using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.Tests
@@ -130,6 +135,45 @@ namespace ZENDARO.Tests
             Assert.Equal("VSWR", Label(PlacementEnum.TopRight));
             _gui.View.LiveTraces.Traces.First().GraphType = GraphTypeEnum.ReturnLoss;
             Assert.Equal("Return Loss", Label(PlacementEnum.TopRight));
+        }
+
+        [Fact]
+        public void TheSetupSavedWithTheVnaViewRecallsItsSweep()
+        {
+            var handler = SystemFactory.GetInstance().SystemServices.SaveRecallHandler;
+            var path = Constants.SaveSettingDirectory + "VnaSetup";
+            _gui.View.Frequency.StopFrequency = "3,GHz";
+            Assert.True(handler.Save(path + ".txt", FileType.AllSetup));
+            _gui.View.Frequency.StopFrequency = "2,GHz";
+
+            SaveRecallMessage message;
+            var recalled = (ISystemView)handler.Recall(path + ".stp", FileType.AllSetup, out message);
+            Assert.Equal(SaveRecallMessage.None, message);
+            var apps = recalled.ChannelCollection.ActiveChannel.ApplicationCollection;
+            Assert.Equal(ApplicationEnum.TransmissionReflection, apps.ActiveApplicationType);
+            var vna = (IVnaView)apps.Applications.Single();
+            Assert.Equal("3000000000,Hz", vna.Frequency.StopFrequency);
+        }
+
+        [Fact]
+        public void TheTextExportHoldsTheSweepsPointsForTheSetFrequencies()
+        {
+            _gui.View.Frequency.StartFrequency = "1,GHz";
+            _gui.View.Frequency.StopFrequency = "3,GHz";
+            float[] values = VnaApplicationTests.NextSweep(_gui.AppTrace, 2);
+            var path = Constants.SaveSettingDirectory + "VnaText";
+            Assert.True(SystemFactory.GetInstance().SystemServices.SaveRecallHandler.Save(path + ".dat", FileType.Text));
+
+            var lines = System.IO.File.ReadAllLines(path + ".txt");
+            Assert.Contains("! START FREQ:\t1000 MHz\t--", lines);
+            Assert.Contains("! STOP FREQ:\t3000 MHz\t--", lines);
+            var rows = lines.SkipWhile(l => !l.StartsWith("PNT")).Skip(1).Select(l => l.Split('\t')).ToArray();
+            Assert.Equal(values.Length, rows.Length);
+            for (int i = 0; i < rows.Length; i++)
+            {
+                Assert.Equal((i + 1).ToString(), rows[i][0]);
+                Assert.Equal(values[i], float.Parse(rows[i][1], CultureInfo.InvariantCulture), 3);
+            }
         }
     }
 }
