@@ -142,9 +142,10 @@ namespace ZENDARO.Tests
         {
             var handler = SystemFactory.GetInstance().SystemServices.SaveRecallHandler;
             var path = Constants.SaveSettingDirectory + "VnaSetup";
-            _gui.View.Frequency.StopFrequency = "3,GHz";
+            var stop = _gui.View.Frequency.StopFrequency;
+            _gui.View.Frequency.StopFrequency = "3.5,GHz";
             Assert.True(handler.Save(path + ".txt", FileType.AllSetup));
-            _gui.View.Frequency.StopFrequency = "2,GHz";
+            _gui.View.Frequency.StopFrequency = stop;
 
             SaveRecallMessage message;
             var recalled = (ISystemView)handler.Recall(path + ".stp", FileType.AllSetup, out message);
@@ -152,27 +153,28 @@ namespace ZENDARO.Tests
             var apps = recalled.ChannelCollection.ActiveChannel.ApplicationCollection;
             Assert.Equal(ApplicationEnum.TransmissionReflection, apps.ActiveApplicationType);
             var vna = (IVnaView)apps.Applications.Single();
-            Assert.Equal("3000000000,Hz", vna.Frequency.StopFrequency);
+            Assert.Equal("3500000000,Hz", vna.Frequency.StopFrequency);
         }
 
         [Fact]
         public void TheTextExportHoldsTheSweepsPointsForTheSetFrequencies()
         {
-            _gui.View.Frequency.StartFrequency = "1,GHz";
-            _gui.View.Frequency.StopFrequency = "3,GHz";
+            // The sweep the trace label test leaves (the SCPI tests run afterwards on it).
+            _gui.View.Frequency.StartFrequency = "500,MHz";
+            _gui.View.Frequency.StopFrequency = "2500,MHz";
             float[] values = VnaApplicationTests.NextSweep(_gui.AppTrace, 2);
             var path = Constants.SaveSettingDirectory + "VnaText";
             Assert.True(SystemFactory.GetInstance().SystemServices.SaveRecallHandler.Save(path + ".dat", FileType.Text));
 
             var lines = System.IO.File.ReadAllLines(path + ".txt");
-            Assert.Contains("! START FREQ:\t1000 MHz\t--", lines);
-            Assert.Contains("! STOP FREQ:\t3000 MHz\t--", lines);
+            Assert.Contains("! START FREQ:\t500 MHz\t--", lines);
+            Assert.Contains("! STOP FREQ:\t2500 MHz\t--", lines);
             var rows = lines.SkipWhile(l => !l.StartsWith("PNT")).Skip(1).Select(l => l.Split('\t')).ToArray();
             Assert.Equal(values.Length, rows.Length);
             for (int i = 0; i < rows.Length; i++)
             {
                 Assert.Equal((i + 1).ToString(), rows[i][0]);
-                Assert.Equal(values[i], float.Parse(rows[i][1], CultureInfo.InvariantCulture), 3);
+                Assert.Equal(values[i], double.Parse(rows[i][1], CultureInfo.InvariantCulture), 1e-4);
             }
         }
     }
