@@ -1,12 +1,17 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 using ZENDARO.Builder;
 using ZENDARO.CommonGui.DisplayControl;
+using ZENDARO.Common.Utilities;
 using ZENDARO.Configurable;
+using ZENDARO.Core.View;
+using ZENDARO.SysServices.SaveRecall;
 using ZENDARO.VnaApp.Channels;
 using ZENDARO.VnaGui.View;
 using static ZENDARO.Core.View.CoreGuiEnum;
+using static ZENDARO.SysServices.SSEnum;
 using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.Tests
@@ -136,6 +141,47 @@ namespace ZENDARO.Tests
             Assert.Equal("VSWR", Label(PlacementEnum.TopRight));
             _gui.View.LiveTraces.Traces.First().GraphType = GraphTypeEnum.ReturnLoss;
             Assert.Equal("Return Loss", Label(PlacementEnum.TopRight));
+        }
+
+        [Fact]
+        public void TheSetupSavedWithTheVnaViewRecallsItsSweep()
+        {
+            var handler = SystemFactory.GetInstance().SystemServices.SaveRecallHandler;
+            var path = Constants.SaveSettingDirectory + "VnaSetup";
+            var stop = _gui.View.Frequency.StopFrequency;
+            _gui.View.Frequency.StopFrequency = "3.5,GHz";
+            Assert.True(handler.Save(path + ".txt", FileType.AllSetup));
+            _gui.View.Frequency.StopFrequency = stop;
+
+            SaveRecallMessage message;
+            var recalled = (ISystemView)handler.Recall(path + ".stp", FileType.AllSetup, out message);
+            Assert.Equal(SaveRecallMessage.None, message);
+            var apps = recalled.ChannelCollection.ActiveChannel.ApplicationCollection;
+            Assert.Equal(ApplicationEnum.TransmissionReflection, apps.ActiveApplicationType);
+            var vna = (IVnaView)apps.Applications.Single();
+            Assert.Equal("3500000000,Hz", vna.Frequency.StopFrequency);
+        }
+
+        [Fact]
+        public void TheTextExportHoldsTheSweepsPointsForTheSetFrequencies()
+        {
+            // The sweep the trace label test leaves (the SCPI tests run afterwards on it).
+            _gui.View.Frequency.StartFrequency = "500,MHz";
+            _gui.View.Frequency.StopFrequency = "2500,MHz";
+            float[] values = VnaApplicationTests.NextSweep(_gui.AppTrace, 2);
+            var path = Constants.SaveSettingDirectory + "VnaText";
+            Assert.True(SystemFactory.GetInstance().SystemServices.SaveRecallHandler.Save(path + ".dat", FileType.Text));
+
+            var lines = System.IO.File.ReadAllLines(path + ".txt");
+            Assert.Contains("! START FREQ:\t500 MHz\t--", lines);
+            Assert.Contains("! STOP FREQ:\t2500 MHz\t--", lines);
+            var rows = lines.SkipWhile(l => !l.StartsWith("PNT")).Skip(1).Select(l => l.Split('\t')).ToArray();
+            Assert.Equal(values.Length, rows.Length);
+            for (int i = 0; i < rows.Length; i++)
+            {
+                Assert.Equal((i + 1).ToString(), rows[i][0]);
+                Assert.Equal(values[i], double.Parse(rows[i][1], CultureInfo.InvariantCulture), 1e-4);
+            }
         }
     }
 }
