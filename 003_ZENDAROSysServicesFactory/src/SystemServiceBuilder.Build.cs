@@ -57,6 +57,13 @@ namespace ZENDARO.SysServices.Factory
                     { SSEnum.FileType.S2P, SaveRecallFactory.GetSaveRecallS2P(viewController) },
                     { SSEnum.FileType.Text, SaveRecallFactory.GetSaveRecallText(viewController) }
                 });
+            // The presenters set each format's options (image, the measurement's embedded image,
+            // S2P, text) on the handler's setups, which are the registered handlers' own.
+            var handlers = ((SaveRecallHandler)services.SaveRecallHandler).Handlers;
+            services.SaveRecallHandler.ImageSetup = (Core.Interfaces.SysServices.SaveRecall.IImageFile)handlers[SSEnum.FileType.Image];
+            services.SaveRecallHandler.MeasurementSetup = ((SaveRecallMeasurement)handlers[SSEnum.FileType.Measurement]).ImageSetup;
+            services.SaveRecallHandler.S2PSetup = (Core.Interfaces.SysServices.SaveRecall.IS2PFile)handlers[SSEnum.FileType.S2P];
+            services.SaveRecallHandler.TextSetup = (Core.Interfaces.SysServices.SaveRecall.ITextFile)handlers[SSEnum.FileType.Text];
 
             services.SelfTest = new SelfTest(_messageQueue, _sysHam.SelfTest);
             var fanManager = new FanControlManager(_sysHam, services.MBTemperatureAccess.GetTemperature)

@@ -199,10 +199,10 @@ namespace ZENDARO.Common
             }
             bool opData1Exists;
             var opData1 = element.AttributeToEnum<MemoryLocation>(Constants.OPDATA1, out opData1Exists);
-            command.OpData1 = opData1Exists ? opData1 : MemoryLocation.None;
+            command.OpData1 = opData1Exists ? opData1 : MemoryLocation.none;
             bool operation1Exists;
             var operation1 = element.AttributeToEnum<OperationEnum>(Constants.OPERATION1, out operation1Exists);
-            command.Operation1 = operation1Exists ? operation1 : OperationEnum.None;
+            command.Operation1 = operation1Exists ? operation1 : OperationEnum.none;
             bool resultExists;
             var result = element.AttributeToEnum<MemoryLocation>(Constants.RESULT, out resultExists);
             if (resultExists)
@@ -213,7 +213,7 @@ namespace ZENDARO.Common
             else
             {
                 command.IsQuery = false;
-                command.Result = MemoryLocation.None;
+                command.Result = MemoryLocation.none;
             }
             status = true;
             return command;

@@ -15,7 +15,6 @@ namespace ZENDARO.Common
         /// to read or write.
         /// </summary>
         none,
-        None = none,
         memory1,
         memory2,
         memory3,
@@ -42,7 +41,6 @@ namespace ZENDARO.Common
         /// This is the default value, meaning no operation is applied.
         /// </summary>
         none,
-        None = none,
         add,
         subtract,
         multiply,

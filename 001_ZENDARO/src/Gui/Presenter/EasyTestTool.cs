@@ -176,11 +176,11 @@ namespace ZENDARO.Gui.Presenter
             
             // A step without a file name saves to default.ett.
             _file.FileName = saveStep.FileName == string.Empty ? DefaultFileName : saveStep.FileName;
-            // Manual saves only set up the path and name; data saves take a snapshot, and other
+            // Manual saves only set up the path and name; screenshots take a snapshot, and other
             // types go through Save.
             if (!saveStep.IsManual)
             {
-                if (saveStep.FileType == FileType.Measurement)
+                if (saveStep.FileType == FileType.Screenshot)
                 {
                     _file.QuickSnapShot(_file.DirectoryPath + _file.FileName);
                 }
@@ -217,7 +217,7 @@ namespace ZENDARO.Gui.Presenter
             var eol = "\n\0";
             foreach (var cmd in cmds)
             {
-                if (cmd.IsQuery && cmd.Result != MemoryLocation.None)
+                if (cmd.IsQuery && cmd.Result != MemoryLocation.none)
                 {
                     // The result location is set before sending, so the reply event stores the
                     // value in the right slot.
@@ -227,7 +227,7 @@ namespace ZENDARO.Gui.Presenter
                 {
                     // The invariant culture makes "1.5" parse the same on any system locale.
                     double val1 = Convert.ToDouble(cmd.Param1, CultureInfo.InvariantCulture.NumberFormat);
-                    if (cmd.OpData1 != MemoryLocation.None && cmd.Operation1 != OperationEnum.None)
+                    if (cmd.OpData1 != MemoryLocation.none && cmd.Operation1 != OperationEnum.none)
                     {
                         double val2 = Convert.ToDouble(EttFileParser.Instance.GetMemoryValue(cmd.OpData1), CultureInfo.InvariantCulture.NumberFormat);
                         switch (cmd.Operation1)

@@ -1,0 +1,112 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Xunit;
+using ZENDARO.Common;
+using ZENDARO.CommonApp.SCPI.Parser;
+using ZENDARO.Core.View;
+using ZENDARO.VnaGui.View;
+
+namespace ZENDARO.Tests
+{
+    /// <summary>
+    /// An easyTest file run by the system control's easy test tool: the presenter (001) checks and
+    /// loads the file, sends the SCPI steps through the system services' SCPI service to the
+    /// parser, keeps the query replies in the file's memory slots and saves the results beside
+    /// the file; the test answers the tool's events as the GUI's EttManager does.
+    /// </summary>
+    [Collection(ProgramApplicationsLast.Collection)]
+    public class EasyTestToolTests
+    {
+        private readonly ProgramGui _gui;
+
+        public EasyTestToolTests(ProgramGui gui)
+        {
+            _gui = gui;
+            cScpiParserFactory.SetVnaScpiCommandTableActive();
+        }
+
+        private const string Body = @"
+  <Header>
+    <FileType value=""easyTest"" />
+    <Description value=""Stop frequency"" />
+    <TimeStamp value=""2024-1-2-3-4-5-0"" />
+    <EasyTestCompatibility version=""1.0.0"">
+      <FirmwareFamily value=""Sonic"" />
+      <FrequencyRange><Start value=""2"" unit=""MHz"" /><Stop value=""4"" unit=""GHz"" /></FrequencyRange>
+      <Modes><Mode value=""TransmissionReflection"" /></Modes>
+      <ETTClass value=""1"" />
+    </EasyTestCompatibility>
+  </Header>
+  <Steps numberOfSteps=""3"">
+    <Step type=""SCPI"" autoAdvance=""true"">
+      <Title value=""Set"" /><Step_Number value=""1"" />
+      <Command cmd="":SENS:FREQ:STOP"" param1=""1500000000"" />
+    </Step>
+    <Step type=""SCPI"" autoAdvance=""true"">
+      <Title value=""Measure"" /><Step_Number value=""2"" />
+      <Command cmd="":SENS:FREQ:STOP?"" result=""memory1"" />
+      <Command cmd="":SENS:FREQ:STAR"" param1=""0.1"" opData1=""memory1"" operation1=""multiply"" />
+    </Step>
+    <Step type=""Save"" autoAdvance=""true"">
+      <Title value=""Save"" /><Step_Number value=""3"" />
+      <Format value=""DefaultMeasurement"" /><Base_Filename value=""result"" />
+    </Step>
+  </Steps>
+</EasyTest>
+";
+
+        [Fact]
+        public void AnEasyTestFileSetsTheSweepBySCPIKeepsTheQueryReplyAndSavesTheResult()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "ett" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var path = Path.Combine(folder, "stop.ettx");
+            // The checksum is the sum of the UTF-8 bytes after the checksum's line.
+            var checksum = Encoding.UTF8.GetBytes(Body.Substring(1)).Sum(b => (long)b);
+            System.IO.File.WriteAllText(path, "<EasyTest>\n  <Checksum>" + checksum + "</Checksum>" + Body);
+
+            var ett = ((ISystemControl)ViewController.GetController().CurrentView.SystemControl).EasyTestTool;
+            bool? completed = null;
+            EventHandler entered = (s, e) => ett.MoveToNextStep();
+            EventHandler<ZENDARO.Common.Events.OneParamEventArg<EttStep>> next = (s, e) =>
+            {
+                if (e.Arg1 == null)
+                {
+                    ett.CompletedEttMode();
+                    return;
+                }
+                e.Arg1.Invoke();
+                if (e.Arg1.AutoAdvance && ett.InEttState)
+                    ett.MoveToNextStep();
+            };
+            EventHandler<ZENDARO.Common.Events.OneParamEventArg<bool>> exited = (s, e) => completed = e.Arg1;
+            ett.EnteredEttModeEvent += entered;
+            ett.NextStepEvent += next;
+            ett.ExitedEttModeEvent += exited;
+            try
+            {
+                ett.EnterEttMode(path);
+
+                Assert.True(completed);
+                Assert.False(ett.InEttState);
+                Assert.Equal(1.5e9, _gui.App.LinearFrequencySweep.Stop);
+                Assert.Equal(150e6, _gui.App.LinearFrequencySweep.Start);
+                Assert.Equal("1500000000", EttFileParser.Instance.GetMemoryValue(MemoryLocation.memory1));
+                // The results go to a folder of the run beside the file.
+                var session = Directory.GetDirectories(Path.Combine(folder, "stop")).Single();
+                Assert.NotEmpty(Directory.GetFiles(session, "result*"));
+            }
+            finally
+            {
+                ett.EnteredEttModeEvent -= entered;
+                ett.NextStepEvent -= next;
+                ett.ExitedEttModeEvent -= exited;
+                ett.SaveResultPath = string.Empty;
+                cScpiParserFactory.GetScpiParser().ParseInputMessage(":SENS:FREQ:STAR 2 MHZ;:SENS:FREQ:STOP 4 GHZ\n\0".ToCharArray());
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+}
