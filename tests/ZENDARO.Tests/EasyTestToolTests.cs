@@ -103,7 +103,6 @@ namespace ZENDARO.Tests
                 ett.EnteredEttModeEvent -= entered;
                 ett.NextStepEvent -= next;
                 ett.ExitedEttModeEvent -= exited;
-                ett.SaveResultPath = string.Empty;
                 cScpiParserFactory.GetScpiParser().ParseInputMessage(":SENS:FREQ:STAR 2 MHZ;:SENS:FREQ:STOP 4 GHZ\n\0".ToCharArray());
                 Directory.Delete(folder, true);
             }
