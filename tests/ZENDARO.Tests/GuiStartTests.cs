@@ -47,7 +47,7 @@ namespace ZENDARO.Tests
 
                     // Started, the program identifies the instrument.
                     writer.WriteLine("-w *IDN?");
-                    Assert.Equal("Rendalor,S331L,0,", ReadUntil(reader, l => l.StartsWith(" Rendalor,")).Trim());
+                    Assert.Equal("Rendalor,S331L,0,V0.0.0", ReadUntil(reader, l => l.StartsWith(" Rendalor,")).Trim());
                 }
                 Assert.False(gui.HasExited);
             }

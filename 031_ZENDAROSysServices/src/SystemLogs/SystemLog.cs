@@ -140,7 +140,8 @@ namespace ZENDARO.SysServices.SystemLogs
 
         /// <summary>
         /// The version attribute of the package element, with a leading "V" as the package is
-        /// named on the instrument, e.g. "V1.2.3"; empty without the package file.
+        /// named on the instrument, e.g. "V1.2.3"; without the package file, version 0.0.0, the
+        /// numbers the SCPI version commands give then.
         /// </summary>
         public string PackageInfoProperty
         {
@@ -149,10 +150,10 @@ namespace ZENDARO.SysServices.SystemLogs
                 var path = Common.Utilities.Constants.PackageInfoDir + PackageVersionFile;
                 if (!File.Exists(path))
                 {
-                    return string.Empty;
+                    return "V0.0.0";
                 }
                 var version = XDocument.Load(path).Descendants("package").First().Attribute("version");
-                return version == null ? string.Empty : "V" + version.Value;
+                return version == null ? "V0.0.0" : "V" + version.Value;
             }
         }
 

@@ -160,7 +160,7 @@ namespace ZENDARO.SysServices
             DefaultMeasurement = Measurement,
             Screenshot = Image,
             State = Measurement,
-            Setup = ActiveAppSetup,
+            Setup = AllSetup,
             DeviceSettingsFile = ActiveAppSetup,
             ZENDAROStates = ActiveAppSetup,
             // File types of other instruments that the application factories leave out.

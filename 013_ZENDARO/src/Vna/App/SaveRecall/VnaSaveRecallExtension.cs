@@ -1797,9 +1797,8 @@ namespace ZENDARO.Vna.App.SaveRecall
             sTempString = systemLogger.ModelNumberProperty;
             strdata = strdata + "\"" + sTempString.PadRight(10, ' ') + "\"" + ",";
             sTempString = systemLogger.PackageInfoProperty;
-            // Drops the first character (the "V") of the package info, which is empty without the
-            // package file.
-            sTempString = sTempString.Substring(Math.Min(1, sTempString.Length));
+            // Drops the first character (the "V") of the package info.
+            sTempString = sTempString.Substring(1);
             strdata = strdata + "\"" + sTempString.PadRight(10, ' ') + "\"" + ",";
             sTempString = systemLogger.ExternalSerialNumberProperty.ToString();
             strdata = strdata + sTempString + ",17,\"-\"\r\n";
@@ -2026,7 +2025,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             strdata += "0\r\n";
             strdata += "0,0,0\r\n";
             sTempString = systemLogger.PackageInfoProperty;
-            sTempString = sTempString.Substring(Math.Min(1, sTempString.Length));
+            sTempString = sTempString.Substring(1);
             // These are text comparisons of the version string after its first character, not
             // numeric ones: "4.10" sorts before "4.2". The two "4.2" checks must stay together
             // because each adds one line.
