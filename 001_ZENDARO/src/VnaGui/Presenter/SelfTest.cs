@@ -38,9 +38,9 @@ namespace ZENDARO.VnaGui.Presenter
             {
                 msg = MessageEnum.RunningPowerOnSelfTest;
             }
-            else if (e.Arg1 == SelfTestType.PowerOn)
+            else if (e.Arg1 == SelfTestType.Extended)
             {
-                msg = MessageEnum.RunningPowerOnSelfTest;
+                msg = MessageEnum.RunningExtendedSelfTest;
             }
 
             MessageCenter.Instance.LogMessage(SourceEnum.SysService, msg);
