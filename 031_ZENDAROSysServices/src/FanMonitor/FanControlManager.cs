@@ -55,9 +55,9 @@ namespace ZENDARO.SysServices.FanMonitor
 
         public void SetFanSpeed(uint value)
         {
-            // The return value is stored as the fault flag; only a call that reports no fault
-            // records the speed, so FanSpeed keeps the last speed that was applied.
-            _faultState = _sysHam.SetFanControlValue(value);
+            // A failed write is the fault flag; only a call that reports no fault records the
+            // speed, so FanSpeed keeps the last speed that was applied.
+            _faultState = !_sysHam.SetFanControlValue(value);
 
             if (!_faultState)
             {
@@ -76,7 +76,7 @@ namespace ZENDARO.SysServices.FanMonitor
 
             _sysHam.SetFanControlValue((uint)speed);
             Thread.Sleep(2000);
-            _faultState = _sysHam.SetFanControlValue((uint)speed);
+            _faultState = !_sysHam.SetFanControlValue((uint)speed);
             Thread.Sleep(100);
             _sysHam.SetFanControlValue(_fanSpeed);
         }

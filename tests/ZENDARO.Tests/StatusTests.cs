@@ -1,0 +1,70 @@
+using System.Globalization;
+using SonicHWLib;
+using SonicHWLib.SonicVnaCommon;
+using SonicMsgQueues;
+using Xunit;
+using ZENDARO.CommonApp.SCPI.Parser;
+using ZENDARO.Core.View;
+using ZENDARO.VnaGui.View;
+
+namespace ZENDARO.Tests
+{
+    /// <summary>
+    /// Instrument status and health as the program shows them: the system info page and the
+    /// battery the presenters (001 SystemLog, Battery, SystemControl) fill from the system
+    /// services reading the instrument stand-in.
+    /// </summary>
+    [Collection(ProgramApplicationsLast.Collection)]
+    public class StatusTests
+    {
+        private readonly ProgramGui _gui;
+
+        public StatusTests(ProgramGui gui)
+        {
+            _gui = gui;
+        }
+
+        [Fact]
+        public void TheSystemInfoShowsTheInstrumentsTemperatureBatteryAndFan()
+        {
+            var sys = (IISystemControl)ViewController.GetController().CurrentView.SystemControl;
+            var hw = SonicFpga.Instance;
+            float boardTemperature = 0;
+            hw.GetTemperatureReading(TemperatureMonitorLocation.MainBoard, ref boardTemperature);
+            var power = new PowerMonitorStruct();
+            hw.GetPowerMonitorStatus(ref power);
+
+            // As the status window queries its page.
+            sys.SystemLog.QuerySystemLog();
+            Assert.Equal(boardTemperature, float.Parse(sys.SystemLog.TemperatureProperty.Split(',')[0], CultureInfo.InvariantCulture));
+            Assert.Equal(power.PercentChargeRemaining1 + " %", sys.SystemLog.BatteryStatusProperty);
+            Assert.Equal(power.PercentChargeRemaining1 + "%", sys.BatteryStatus.BatteryLevel);
+            Assert.Equal(power.ExtSupplyPresent != 0, sys.BatteryStatus.PowerConnected);
+
+            // The fan takes the speed it is set to and, answering, is not faulted.
+            var speed = sys.FanControl.Speed;
+            try
+            {
+                sys.FanControl.SetFanSpeed(50);
+                Assert.Equal("50", sys.FanControl.Speed);
+                Assert.False(sys.FanControl.IsFaulted);
+            }
+            finally
+            {
+                sys.FanControl.SetFanSpeed(int.Parse(speed));
+            }
+
+            // The board temperature query names only the field service model: refused here.
+            Assert.Equal("CommandError", Ask(":SYST:MBT?"));
+        }
+
+        private static string Ask(string message)
+        {
+            TmcMessageQueue.Instance.Purge_MsgOutQueue();
+            cScpiParserFactory.GetScpiParser().ParseInputMessage((message + "\n\0").ToCharArray());
+            tmcMessage reply = null;
+            Assert.Equal(OpenNETCF.WindowsCE.Messaging.ReadWriteResult.Success, TmcMessageQueue.Instance.Read_MsgOutQueue(ref reply));
+            return new string(reply.msgChars);
+        }
+    }
+}
