@@ -74,8 +74,9 @@ namespace SonicHWLib
         private bool _connected;
         private Int16 _lcdBrightness = 200;
         private UInt16 _fosDac = 2048;
-        private UInt16 _frefDac = 2048;
-        private UInt16 _frefCalDac = 2048;
+        // The frequency reference DAC takes 0 to 1023 (the application's and the control panel's range); it starts at mid-scale.
+        private UInt16 _frefDac = 512;
+        private UInt16 _frefCalDac = 512;
         private ReferenceSelectEnum _referenceSelect = ReferenceSelectEnum.Internal;
         private IoConfiguration _bus = IoConfiguration.GpmcConfigured;
         private bool _powerCalValid;

@@ -1,0 +1,77 @@
+using System;
+using System.Threading;
+using Xunit;
+using ZENDARO.Common.Events;
+using static ZENDARO.VnaApp.VnaEnum;
+
+namespace ZENDARO.Tests
+{
+    /// <summary>
+    /// The VNA application's service calibrations (debug & service windows), as their menus start
+    /// them through the diagnostics view and its presenter (001) on the instrument stand-in. The
+    /// source power calibration has a controller only on the KittyHawk model (PowerCalFactory);
+    /// the program runs as the Sonic model, so the IF gain calibration is the one run here, and the
+    /// frequency reference DAC is set and recalled.
+    /// </summary>
+    [Collection(ProgramApplicationsLast.Collection)]
+    public class PowerCalibrationTests
+    {
+        private readonly ProgramGui _gui;
+
+        public PowerCalibrationTests(ProgramGui gui)
+        {
+            _gui = gui;
+        }
+
+        [Fact]
+        public void TheFactoryIFGainCalibrationRunsBetweenSweepsAndItsPassReachesTheMenu()
+        {
+            var view = _gui.View.Diagnostics;
+            var done = new ManualResetEvent(false);
+            var status = CalStatus.CalNotExist;
+            EventHandler handler = (s, e) => { status = ((OneParamEventArg<CalStatus>)e).Arg1; done.Set(); };
+            view.FactoryIFCalCompletedEvent += handler;
+            try
+            {
+                // As the IF gain calibration menu does (IFGainCalMenu.PerformFactoryIFGainCal).
+                view.StartFactoryIFCal();
+                Assert.True(done.WaitOne(20000), "the calibration did not complete");
+                Assert.Equal(CalStatus.CalPass, status);
+                Assert.Equal(CalStatus.CalPass, _gui.App.Diagnostics.FactoryIFCal.ExistingCalInfo.CalStatus);
+                // The action stops the sweep for the calibration and starts it again after.
+                VnaApplicationTests.NextSweep(_gui.AppTrace);
+            }
+            finally
+            {
+                view.FactoryIFCalCompletedEvent -= handler;
+            }
+        }
+
+        [Fact]
+        public void AReferenceDacValueEnteredReachesTheInstrumentAndIsRecalledFromIt()
+        {
+            var view = _gui.View.Diagnostics;
+            var app = _gui.App.Diagnostics;
+            int old = view.FreqRefDACValue;
+            try
+            {
+                // As the DAC settings menu's entry box does (bound to FreqRefDACValue).
+                view.FreqRefDACValue = old + 100;
+                Assert.Equal(old + 100, app.FreqRefDACValue);
+                // The recall reads the value the instrument saved (the write is an action of the
+                // application's queue).
+                var deadline = DateTime.Now.AddSeconds(10);
+                do
+                {
+                    Thread.Sleep(50);
+                    view.RecallFreqRefDACValue();
+                } while (app.FreqRefDACValue != old + 100 && DateTime.Now < deadline);
+                Assert.Equal(old + 100, app.FreqRefDACValue);
+            }
+            finally
+            {
+                view.FreqRefDACValue = old;
+            }
+        }
+    }
+}
