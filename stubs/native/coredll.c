@@ -69,39 +69,29 @@ uint32_t waveOutGetVolume(void *wave_out, uint32_t *volume)
     return 0;
 }
 
-/* UTC from the host clock. */
-void GetSystemTime(SYSTEMTIME *st)
+/* The host clock, in UTC or in the host's time zone. */
+static void host_time(SYSTEMTIME *st, int local)
 {
     struct timespec now;
-    struct tm utc;
+    struct tm t;
     clock_gettime(CLOCK_REALTIME, &now);
-    gmtime_r(&now.tv_sec, &utc);
-    st->wYear = (uint16_t)(utc.tm_year + 1900);
-    st->wMonth = (uint16_t)(utc.tm_mon + 1);
-    st->wDayOfWeek = (uint16_t)utc.tm_wday;
-    st->wDay = (uint16_t)utc.tm_mday;
-    st->wHour = (uint16_t)utc.tm_hour;
-    st->wMinute = (uint16_t)utc.tm_min;
-    st->wSecond = (uint16_t)utc.tm_sec;
+    if (local)
+        localtime_r(&now.tv_sec, &t);
+    else
+        gmtime_r(&now.tv_sec, &t);
+    st->wYear = (uint16_t)(t.tm_year + 1900);
+    st->wMonth = (uint16_t)(t.tm_mon + 1);
+    st->wDayOfWeek = (uint16_t)t.tm_wday;
+    st->wDay = (uint16_t)t.tm_mday;
+    st->wHour = (uint16_t)t.tm_hour;
+    st->wMinute = (uint16_t)t.tm_min;
+    st->wSecond = (uint16_t)t.tm_sec;
     st->wMilliseconds = (uint16_t)(now.tv_nsec / 1000000);
 }
 
-/* Local time from the host clock and time zone. */
-void GetLocalTime(SYSTEMTIME *st)
-{
-    struct timespec now;
-    struct tm local;
-    clock_gettime(CLOCK_REALTIME, &now);
-    localtime_r(&now.tv_sec, &local);
-    st->wYear = (uint16_t)(local.tm_year + 1900);
-    st->wMonth = (uint16_t)(local.tm_mon + 1);
-    st->wDayOfWeek = (uint16_t)local.tm_wday;
-    st->wDay = (uint16_t)local.tm_mday;
-    st->wHour = (uint16_t)local.tm_hour;
-    st->wMinute = (uint16_t)local.tm_min;
-    st->wSecond = (uint16_t)local.tm_sec;
-    st->wMilliseconds = (uint16_t)(now.tv_nsec / 1000000);
-}
+void GetSystemTime(SYSTEMTIME *st) { host_time(st, 0); }
+
+void GetLocalTime(SYSTEMTIME *st) { host_time(st, 1); }
 
 /* The host clock is not the program's to set. */
 int SetSystemTime(const SYSTEMTIME *st) { (void)st; return 1; }
