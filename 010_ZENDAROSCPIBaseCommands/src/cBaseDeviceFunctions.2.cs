@@ -204,7 +204,7 @@ namespace ZENDARO.SCPI.BaseCommands
         /// <param name="messageUnit"></param>
         /// <returns></returns>
         [cCommandString(":INSTrument:CATalog:FULL", "S820E")]
-        [SCPIRuleAttribute(Models.S820E)]
+        [SCPIRuleAttribute(Models.S331L | Models.S820E)]
         public cParser.eStatus INSTrumentCATalogFULL(cProgramMessageUnit messageUnit)
         {
             // Build the command to process parameters
@@ -261,7 +261,7 @@ namespace ZENDARO.SCPI.BaseCommands
         /// <param name="messageUnit"></param>
         /// <returns></returns>
         [cCommandString(":INSTrument:NSELect", "S820E")]
-        [SCPIRuleAttribute(Models.S820E)]
+        [SCPIRuleAttribute(Models.S331L | Models.S820E)]
         public cParser.eStatus INSTrumentNSELect(cProgramMessageUnit messageUnit)
         {
             // default return status
@@ -345,7 +345,7 @@ namespace ZENDARO.SCPI.BaseCommands
         /// <param name="messageUnit"></param>
         /// <returns></returns>
         [cCommandString(":INSTrument[:SELect]", "S820E")]
-        [SCPIRuleAttribute(Models.S820E)]
+        [SCPIRuleAttribute(Models.S331L | Models.S820E)]
         public cParser.eStatus INSTrumentSELect(cProgramMessageUnit messageUnit)
         {
             // default return status

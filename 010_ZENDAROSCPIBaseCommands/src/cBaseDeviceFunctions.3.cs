@@ -177,7 +177,7 @@ namespace ZENDARO.SCPI.BaseCommands
             return MMEMorySTOReTRACe(messageUnit);
         }
 
-        [SCPIRule( Models.S820E )]
+        [SCPIRule( Models.S331L | Models.S820E )]
         [cCS(":MMEMory:STORe:TRACe", "S820E")]
         public cParser.eStatus MMEMorySTOReTRACe(PMU messageUnit)
         {
