@@ -863,12 +863,14 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs
             AutoScaleMode = AutoScaleMode.Dpi;
             AutoScroll = true;
             BackColor = Color.FromArgb(201, 201, 201);
+            ClientSize = new Size(640, 480);
             ControlBox = false;
             Controls.Add(TBackgroundImage);
             FormBorderStyle = FormBorderStyle.None;
             WindowState = FormWindowState.Maximized;
             Deactivate += DialogBaseFormDeactivate;
             Activated += DialogBaseFormActivated;
+            VisibleChanged += DialogBaseFormVisibleChanged;
             KeyPreview = true;
             Name = "DialogBaseForm";
             Text = "DialogBaseForm";
