@@ -18,6 +18,9 @@ namespace ZENDARO.Core.CrossCutting
 		{
 			if (c == null) throw new ArgumentNullException();
 			_guiMarshaller = c;
+			// Its window is made now, on the creating thread, as Windows CE makes it with the
+			// control; without one InvokeRequired is false on every thread.
+			_guiMarshaller.CreateControl();
 		}
 
 		/// <summary>
