@@ -1,7 +1,7 @@
 // Stand-in for the instrument hardware: SonicFpga, the hardware interface the factory hands out
 // for every model but KittyHawk. Besides what SonicHwStandIn answers it carries the InstaCal
-// module (option board) and the debug access. The module's EEPROM keeps what is written to it;
-// once a standard is selected on the powered module, port 1 measures it (see InstrumentModel). Its power
+// module (option board) and the debug access. The module's EEPROM keeps what is written to it
+// (its detector table starts calibrated); once a standard is selected on the powered module, port 1 measures it (see InstrumentModel). Its power
 // detector reads the source level that was set, and the debug memory, registers, EEPROM and PLL
 // overrides read back what was written.
 using System;
@@ -21,7 +21,7 @@ namespace SonicHWLib
         private ConfigInfo _optionConfig = BlankConfig();
         private OSLCalHeader _oslHeader = new OSLCalHeader { DateTimeStamp = new char[32] };
         private List<OptionBoardOSLCalStruct> _oslCal = new List<OptionBoardOSLCalStruct>();
-        private List<OptionBoardDetectorCalStruct> _detectorCal = new List<OptionBoardDetectorCalStruct>();
+        private List<OptionBoardDetectorCalStruct> _detectorCal = PlainDetectorCal();
         private readonly Dictionary<UInt32, UInt32> _memory = new Dictionary<UInt32, UInt32>();
         private readonly Dictionary<PLL_IDs, structPLLRegisters> _pllOverrides = new Dictionary<PLL_IDs, structPLLRegisters>();
         private readonly byte[] _mainboardEeprom = new byte[MainboardEepromSize];
@@ -177,6 +177,26 @@ namespace SonicHWLib
         public float GetPowerMonitorReading()
         {
             return (float)Model.OutputDbm;
+        }
+
+        /// <summary>
+        /// The module's detector table as calibrated: row 0 holds five reference levels across the
+        /// meter's -80..+20 dBm, each later row a frequency in MHz (50 MHz and every GHz to 4 GHz)
+        /// with the detector's readings at those levels, which are the levels themselves.
+        /// </summary>
+        private static List<OptionBoardDetectorCalStruct> PlainDetectorCal()
+        {
+            double[] frequencies = { 0, 50, 1000, 2000, 3000, 4000 };
+            var table = new List<OptionBoardDetectorCalStruct>();
+            for (uint i = 0; i < frequencies.Length; i++)
+            {
+                table.Add(new OptionBoardDetectorCalStruct
+                {
+                    Index = i, Frequency = frequencies[i],
+                    PowerLevel1 = -80, PowerLevel2 = -55, PowerLevel3 = -30, PowerLevel4 = -5, PowerLevel5 = 20
+                });
+            }
+            return table;
         }
 
         public bool VerifyDetectorCalState()
