@@ -1,9 +1,8 @@
-using SonicMsgQueues;
 using Xunit;
 using ZENDARO.Builder;
-using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.Configurable;
 using static ZENDARO.Core.View.CoreGuiEnum;
+using static ZENDARO.Tests.Scpi;
 
 namespace ZENDARO.Tests
 {
@@ -18,17 +17,6 @@ namespace ZENDARO.Tests
     {
         public ApplicationSwitchTests(ProgramGui gui)
         {
-        }
-
-        private static string Ask(string message)
-        {
-            TmcMessageQueue.Instance.Purge_MsgOutQueue();
-            cScpiParserFactory.GetScpiParser().ParseInputMessage((message + "\n\0").ToCharArray());
-            if (TmcMessageQueue.Instance.MessagesCurrentlyOnOutQue() == 0)
-                return null;
-            tmcMessage reply = null;
-            TmcMessageQueue.Instance.Read_MsgOutQueue(ref reply);
-            return new string(reply.msgChars);
         }
 
         [Fact]

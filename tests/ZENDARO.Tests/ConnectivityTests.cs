@@ -7,12 +7,11 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Microsoft.Win32;
-using SonicMsgQueues;
 using Xunit;
 using File = System.IO.File;
-using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.Core.View;
 using ZENDARO.VnaGui.View;
+using static ZENDARO.Tests.Scpi;
 
 namespace ZENDARO.Tests
 {
@@ -28,8 +27,6 @@ namespace ZENDARO.Tests
         private const string PortLink = "/tmp/zendaro-gps";
         private const string PeerLink = "/tmp/zendaro-gps-peer";
         private const string ActiveDriver = @"Drivers\Active\99";
-
-        private readonly cParser _parser = cScpiParserFactory.GetScpiParser();
 
         public ConnectivityTests(ProgramGui gui)
         {
@@ -113,15 +110,6 @@ namespace ZENDARO.Tests
         private static string Nmea(string body)
         {
             return "$" + body + "*" + body.Aggregate(0, (sum, c) => sum ^ c).ToString("X2") + "\r\n";
-        }
-
-        private string Ask(string message)
-        {
-            TmcMessageQueue.Instance.Purge_MsgOutQueue();
-            _parser.ParseInputMessage((message + "\n\0").ToCharArray());
-            tmcMessage reply = null;
-            Assert.Equal(OpenNETCF.WindowsCE.Messaging.ReadWriteResult.Success, TmcMessageQueue.Instance.Read_MsgOutQueue(ref reply));
-            return new string(reply.msgChars);
         }
 
         private static void WaitFor(Func<bool> condition)

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading;
-using SonicMsgQueues;
 using Xunit;
 using ZENDARO.CommonApp.SCPI.ExecutionControl;
 using ZENDARO.CommonApp.SCPI.Parser;
@@ -10,6 +9,7 @@ using ZENDARO.Core.View;
 using ZENDARO.Builder;
 using ZENDARO.VnaGui.Presenter.Factory;
 using ZENDARO.VnaGui.View;
+using static ZENDARO.Tests.Scpi;
 
 namespace ZENDARO.Tests
 {
@@ -22,7 +22,6 @@ namespace ZENDARO.Tests
     public class ScpiCommandSetTests
     {
         private readonly ProgramGui _gui;
-        private readonly cParser _parser = cScpiParserFactory.GetScpiParser();
 
         public ScpiCommandSetTests(ProgramGui gui)
         {
@@ -118,17 +117,6 @@ namespace ZENDARO.Tests
                 PresenterFactory.Instance.BindVnaApplication(0, true);
                 _gui.App.ResumeSweep();
             }
-        }
-
-        private string Ask(string message)
-        {
-            TmcMessageQueue.Instance.Purge_MsgOutQueue();
-            _parser.ParseInputMessage((message + "\n\0").ToCharArray());
-            if (TmcMessageQueue.Instance.MessagesCurrentlyOnOutQue() == 0)
-                return null;
-            tmcMessage reply = null;
-            Assert.Equal(OpenNETCF.WindowsCE.Messaging.ReadWriteResult.Success, TmcMessageQueue.Instance.Read_MsgOutQueue(ref reply));
-            return new string(reply.msgChars);
         }
     }
 }

@@ -1,11 +1,10 @@
 using System.Globalization;
 using SonicHWLib;
 using SonicHWLib.SonicVnaCommon;
-using SonicMsgQueues;
 using Xunit;
-using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.Core.View;
 using ZENDARO.VnaGui.View;
+using static ZENDARO.Tests.Scpi;
 
 namespace ZENDARO.Tests
 {
@@ -56,15 +55,6 @@ namespace ZENDARO.Tests
 
             // The board temperature query names only the field service model: refused here.
             Assert.Equal("CommandError", Ask(":SYST:MBT?"));
-        }
-
-        private static string Ask(string message)
-        {
-            TmcMessageQueue.Instance.Purge_MsgOutQueue();
-            cScpiParserFactory.GetScpiParser().ParseInputMessage((message + "\n\0").ToCharArray());
-            tmcMessage reply = null;
-            Assert.Equal(OpenNETCF.WindowsCE.Messaging.ReadWriteResult.Success, TmcMessageQueue.Instance.Read_MsgOutQueue(ref reply));
-            return new string(reply.msgChars);
         }
     }
 }
