@@ -1,9 +1,9 @@
 // Stand-in for the instrument hardware: SonicFpga, the hardware interface the factory hands out
 // for every model but KittyHawk. Besides what SonicHwStandIn answers it carries the InstaCal
 // module (option board) and the debug access. The module's EEPROM keeps what is written to it
-// (its detector table starts calibrated); once a standard is selected on the powered module, port 1 measures it (see InstrumentModel). Its power
-// detector reads the source level that was set, and the debug memory, registers, EEPROM and PLL
-// overrides read back what was written.
+// (its detector table starts calibrated); once a standard is selected on the powered module,
+// port 1 measures it (see InstrumentModel). Its power detector reads the source level that was
+// set, and the debug memory, registers, EEPROM and PLL overrides read back what was written.
 using System;
 using System.Collections.Generic;
 using SonicHWLib.SonicVnaCommon;
