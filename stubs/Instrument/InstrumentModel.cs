@@ -11,9 +11,9 @@
 // +13 dBm fills the ADC. The source takes a level code: 0 off, 1 or 3 low (-25 dBm), 2 high
 // (0 dBm, the level it starts on), 4 maximum (+5 dBm). Each receiver value is the sum over the
 // samples per point, as the hardware delivers it. The program powers the InstaCal module at
-// start-up; port 1 sees the module's open, short or load standard (behind a 50 ps line) instead
-// of the cable once a standard has been selected on the powered module, and keeps seeing it (an
-// InstaCal leaves the module on its load) until the module is powered off.
+// start-up; a standard selected on the powered module (open, short or load, behind a 50 ps line)
+// waits for the next sweep start and is on port 1 instead of the cable for that sweep's first pass,
+// the pass a calibration step measures; then port 1 sees the cable again.
 using System;
 using System.Collections.Generic;
 using SonicHWLib.SonicVnaCommon;
@@ -81,6 +81,7 @@ namespace SonicHWLib
         public VnaMeasurementMode MeasurementMode { get; set; }
         public bool OptionBoardEnabled { get; set; }
         public CalComponent? CalStandard { get; set; }
+        private CalComponent? _standardOnPort;
         #endregion Settings kept for read-back
 
         #region Sweep engine
@@ -142,6 +143,11 @@ namespace SonicHWLib
                 _holding = false;
                 _pointIndex = 0;
                 _pass = 0;
+                if (CalStandard.HasValue)
+                {
+                    _standardOnPort = CalStandard;
+                    CalStandard = null;
+                }
             }
         }
 
@@ -192,6 +198,7 @@ namespace SonicHWLib
                 {
                     _pointIndex = 0;
                     _pass++;
+                    _standardOnPort = null;
                 }
                 return true;
             }
@@ -233,9 +240,9 @@ namespace SonicHWLib
             {
                 reflection = new NComplex(-LoadReflection, 0.0);
             }
-            else if (OptionBoardEnabled && CalStandard.HasValue)
+            else if (OptionBoardEnabled && _standardOnPort.HasValue)
             {
-                reflection = StandardReflection(frequency);
+                reflection = StandardReflection(_standardOnPort.Value, frequency);
                 transmission = NComplex.Zero;
             }
             else
@@ -285,9 +292,9 @@ namespace SonicHWLib
             return Math.Sqrt(1.0 - LoadReflection * LoadReflection) * CablePropagation(frequency);
         }
 
-        private NComplex StandardReflection(double frequency)
+        public static NComplex StandardReflection(CalComponent standard, double frequency)
         {
-            double gamma = CalStandard == CalComponent.Open ? 1.0 : CalStandard == CalComponent.Short ? -1.0 : 0.0;
+            double gamma = standard == CalComponent.Open ? 1.0 : standard == CalComponent.Short ? -1.0 : 0.0;
             return NComplex.FromPolarCoordinates(gamma, -4.0 * Math.PI * frequency * StandardDelay);
         }
 

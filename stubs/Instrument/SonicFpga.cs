@@ -1,8 +1,9 @@
 // Stand-in for the instrument hardware: SonicFpga, the hardware interface the factory hands out
 // for every model but KittyHawk. Besides what SonicHwStandIn answers it carries the InstaCal
 // module (option board) and the debug access. The module's EEPROM keeps what is written to it
-// (its detector table starts calibrated); once a standard is selected on the powered module,
-// port 1 measures it (see InstrumentModel). Its power detector reads the source level that was
+// (its detector table starts calibrated, its OSL characterization holds its standards as
+// InstrumentModel gives them); a standard selected on the powered module is measured on port 1
+// (see InstrumentModel). Its power detector reads the source level that was
 // set, and the debug memory, registers, EEPROM and PLL overrides read back what was written.
 using System;
 using System.Collections.Generic;
@@ -19,8 +20,8 @@ namespace SonicHWLib
         private static readonly object instanceLock = new object();
 
         private ConfigInfo _optionConfig = BlankConfig();
-        private OSLCalHeader _oslHeader = new OSLCalHeader { DateTimeStamp = new char[32] };
-        private List<OptionBoardOSLCalStruct> _oslCal = new List<OptionBoardOSLCalStruct>();
+        private OSLCalHeader _oslHeader = new OSLCalHeader { DateTimeStamp = "2000-01-01,00:00".PadRight(32, '\0').ToCharArray(), TemperatureMB = 25, TemperatureOPT = 25 };
+        private List<OptionBoardOSLCalStruct> _oslCal = PlainOslCal();
         private List<OptionBoardDetectorCalStruct> _detectorCal = PlainDetectorCal();
         private readonly Dictionary<UInt32, UInt32> _memory = new Dictionary<UInt32, UInt32>();
         private readonly Dictionary<PLL_IDs, structPLLRegisters> _pllOverrides = new Dictionary<PLL_IDs, structPLLRegisters>();
@@ -160,6 +161,28 @@ namespace SonicHWLib
             {
                 return _oslCal.Count > 0;
             }
+        }
+
+        /// <summary>
+        /// The module's OSL characterization as measured at the factory: the reflection of each of
+        /// its standards at 41 frequencies from 2 MHz to 4 GHz.
+        /// </summary>
+        private static List<OptionBoardOSLCalStruct> PlainOslCal()
+        {
+            var table = new List<OptionBoardOSLCalStruct>();
+            for (int i = 0; i <= 40; i++)
+            {
+                double frequency = 2e6 + i * (4e9 - 2e6) / 40;
+                var open = InstrumentModel.StandardReflection(CalComponent.Open, frequency);
+                var shortStandard = InstrumentModel.StandardReflection(CalComponent.Short, frequency);
+                var load = InstrumentModel.StandardReflection(CalComponent.Load, frequency);
+                table.Add(new OptionBoardOSLCalStruct
+                {
+                    Frequency = frequency, OpenReal = open.Real, OpenImag = open.Imaginary,
+                    ShortReal = shortStandard.Real, ShortImag = shortStandard.Imaginary, LoadReal = load.Real, LoadImag = load.Imaginary
+                });
+            }
+            return table;
         }
         #endregion InstaCal module
 

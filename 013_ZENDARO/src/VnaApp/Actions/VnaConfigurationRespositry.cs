@@ -150,7 +150,7 @@ namespace ZENDARO.VnaApp.Actions
             _postProcessingContext.ApplicationData.NumPoints = (UInt32) DataPoints;
             // The S-parameter buffer exists only for the NA application, so other applications
             // resize only the application and trace buffers.
-            if (AppName == ZENDARO.Core.MTEnum.ApplicationEnum.CoreTemplate)
+            if (AppName == ZENDARO.Core.MTEnum.ApplicationEnum.VnaTR)
                 _postProcessingContext.SparamData.NumPoints = DataPoints;
 
             foreach (var eachTraceContext in _traceContextColl)
