@@ -252,7 +252,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType,TypeHandler> 
                         {
                             {
-                                cProgramData.eType.NonDecimalNumeric,
+                                cProgramData.eType.Character,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
@@ -295,7 +295,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType,TypeHandler> 
                         {
                             {
-                                cProgramData.eType.NonDecimalNumeric,
+                                cProgramData.eType.Character,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) =>
