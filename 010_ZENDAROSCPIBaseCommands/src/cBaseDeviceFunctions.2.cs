@@ -799,7 +799,9 @@ namespace ZENDARO.SCPI.BaseCommands
                                                     TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                                                                        {
                                                                            {
-                                                                               cProgramData.eType.Character,
+                                                                               // The name is string data in quotes, as for :MMEMory:LOAD:TRACe: character
+                                                                               // data cannot hold the extension's '.'.
+                                                                               cProgramData.eType.String,
                                                                                new TypeHandler
                                                                                    {
                                                                                        ImportDelegate = (d) =>
@@ -816,11 +818,11 @@ namespace ZENDARO.SCPI.BaseCommands
                                                                                                string filename = CheckFileNameExists(d.DataString, ref status);
                                                                                                if (status == cParser.eStatus.None)
                                                                                                {
-                                                                                                   // The view file must be set up as a STATE file
-                                                                                                   // before Recall, because Recall acts on whatever
-                                                                                                   // file was set up last.
+                                                                                                   // The view file must be set up as the setup file that
+                                                                                                   // :MMEMory:STORe:STATe saves before Recall, because
+                                                                                                   // Recall acts on whatever file was set up last.
                                                                                                    SetupViewFile(filename,
-                                                                                                                 SSEnum.FileType.State);
+                                                                                                                 SSEnum.FileType.Setup);
                                                                                                    ViewFile.Recall();
                                                                                                }
                                                                                            }

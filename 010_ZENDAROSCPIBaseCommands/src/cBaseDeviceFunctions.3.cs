@@ -425,12 +425,12 @@ namespace ZENDARO.SCPI.BaseCommands
         {
             var path = inputFilename;
             // Names starting with "internal/" or "/internal/" are rewritten under
-            // "/user/internal/", so "internal/a.dat" becomes "/user/internal/a.dat". The match
+            // "/User/Internal/", so "internal/a.dat" becomes "/User/Internal/a.dat". The match
             // ignores case and keeps the rest of the name unchanged.
             var match = Regex.Match(path, @"^/?internal/(.*)", RegexOptions.IgnoreCase);
             if (match.Success)
             {
-                path = "/user/internal/" + match.Groups[1].Value;
+                path = "/User/Internal/" + match.Groups[1].Value;
             }
 
             // Relative names get a leading "/" on every instrument except NA123xA_N6830A, where a
@@ -444,7 +444,7 @@ namespace ZENDARO.SCPI.BaseCommands
             // GetFullPath turns forward slashes into backslashes, so later prefix checks compare
             // against names like "\User\Internal\". It throws on an empty name or one with invalid
             // characters.
-            filepath = Path.GetFullPath(path);
+            filepath = MatchExistingCase(Path.GetFullPath(path));
             if (string.IsNullOrEmpty(filepath))
             {
                 filepath = string.Empty;
@@ -478,11 +478,11 @@ namespace ZENDARO.SCPI.BaseCommands
         {
             var path = inputDir;
             // Same rewrite as for file names, but the result always ends in "/", so
-            // "internal/traces" becomes "/user/internal/traces/".
+            // "internal/traces" becomes "/User/Internal/traces/".
             var match = Regex.Match(path, @"^/?internal/(.*)/?$", RegexOptions.IgnoreCase);
             if (match.Success)
             {
-                path = "/user/internal/" + match.Groups[1].Value + "/";
+                path = "/User/Internal/" + match.Groups[1].Value + "/";
             }
 
             if (!path.StartsWith("/") && SystemConfigurable.InstrumentName != InstrumentEnum.NA123xA_N6830A)
@@ -497,7 +497,7 @@ namespace ZENDARO.SCPI.BaseCommands
                 path += "/";
             }
 
-            directory = Path.GetDirectoryName(path); 
+            directory = MatchExistingCase(Path.GetDirectoryName(path));
             if (string.IsNullOrEmpty(directory))
             {
                 directory = string.Empty;
@@ -509,6 +509,40 @@ namespace ZENDARO.SCPI.BaseCommands
                 // match the top folder itself.
                 directory = directory + "\\";
             }
+        }
+
+        /// <summary>
+        /// The instrument's file system ignores case, and the parser hands string data over in
+        /// upper case. Under Mono the names hold '/' and case counts: each part of the name takes
+        /// the case of the file or folder that is there ("/USER/CUSTOM/A.STP" names
+        /// /User/Custom/A.stp). Names with '\' (the instrument's) are left as they are.
+        /// </summary>
+        private static string MatchExistingCase(string name)
+        {
+            if (string.IsNullOrEmpty(name) || !name.StartsWith("/"))
+            {
+                return name;
+            }
+
+            var path = string.Empty;
+            foreach (var part in name.Substring(1).Split('/'))
+            {
+                var folder = path.Length == 0 ? "/" : path;
+                var next = path + "/" + part;
+                if (part.Length > 0 && !File.Exists(next) && !Directory.Exists(next) && Directory.Exists(folder))
+                {
+                    foreach (var entry in Directory.GetFileSystemEntries(folder))
+                    {
+                        if (string.Equals(Path.GetFileName(entry), part, StringComparison.OrdinalIgnoreCase))
+                        {
+                            next = path + "/" + Path.GetFileName(entry);
+                            break;
+                        }
+                    }
+                }
+                path = next;
+            }
+            return path;
         }
 
         private string CheckDirectoryExists(string inputDir, ref cParser.eStatus status)
@@ -563,7 +597,9 @@ namespace ZENDARO.SCPI.BaseCommands
         {
             // Only names under internal storage, the custom folder or a connected USB drive are
             // accepted. Anything else, including a relative name, is refused before any file or
-            // folder is touched.
+            // folder is touched. Under Mono the full names hold '/' where the instrument's hold
+            // '\', so they are compared in the instrument's form.
+            directory = directory.Replace('/', '\\');
             if (directory.StartsWith(@"\User\Internal\", StringComparison.OrdinalIgnoreCase))
             {
                 return true;
