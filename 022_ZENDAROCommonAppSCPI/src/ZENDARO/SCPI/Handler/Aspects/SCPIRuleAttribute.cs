@@ -71,18 +71,30 @@ namespace ZENDARO.SCPI.Handler.Aspects
             {
                 return (((int)(Models & Models.GX)) != 0x00);
             }
-            // This program's instruments, by the model numbers the system log gives them.
+            // This program's instruments, by the model numbers the system log gives them. Both run
+            // the VIP application, whose command set (030) names VIP as its model.
             if (SystemConfigurable.InstrumentName == InstrumentEnum.Sonic)
             {
-                return (((int)(Models & Models.S331L)) != 0x00);
+                return (((int)(Models & Models.S331L)) != 0x00) || IsVipRuleMet();
             }
             if (SystemConfigurable.InstrumentName == InstrumentEnum.KittyHawk)
             {
-                return (((int)(Models & Models.S820E)) != 0x00);
+                return (((int)(Models & Models.S820E)) != 0x00) || IsVipRuleMet();
             }
 
             // An instrument not listed here fails every rule that isn't Models.All.
             return false;
+        }
+
+        /// <summary>
+        /// A VIP rule passes while the VIP application is the active one.
+        /// </summary>
+        private bool IsVipRuleMet()
+        {
+            if (((int)(Models & Models.VIP)) == 0x00) return false;
+
+            var activeChannel = ViewController.GetController().CurrentView.ChannelCollection.ActiveChannel;
+            return activeChannel.ApplicationCollection.ActiveApplication.ApplicationType == CoreGuiEnum.ApplicationEnum.VIP;
         }
 
         private bool VerifyApplicableAppModes()
