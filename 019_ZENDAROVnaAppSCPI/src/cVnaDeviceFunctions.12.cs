@@ -44,7 +44,7 @@ namespace ZENDARO.VnaApp.SCPI
                         {
                             {cProgramData.eType.Character, new TypeHandler
                             {
-                                ImportDelegate = d => _dataFormat = GetDataFormatType(d.DataString, ref status)
+                                ImportDelegate = d => { var format = GetDataFormatType(d.DataString, ref status); if (status == cParser.eStatus.None) _dataFormat = format; }
                             }}
                         }
                     },
@@ -54,7 +54,7 @@ namespace ZENDARO.VnaApp.SCPI
                         {
                             {cProgramData.eType.DecimalNumeric, new TypeHandler
                             {
-                                ImportDelegate = d => _formatBitValue = GetFormatBitValue(d.DataString, ref status)
+                                ImportDelegate = d => { var bits = GetFormatBitValue(d.DataString, ref status); if (status == cParser.eStatus.None) _formatBitValue = bits; }
                             }}
                         },
                         IsOptional = true,

@@ -459,7 +459,7 @@ namespace ZENDARO.VnaApp.SCPI
                                 cProgramData.eType.String,
                                 new TypeHandler()
                                 {
-                                    ImportDelegate = (d) => ViewActiveTrace.ViewTraceMode =  CommandHelper.ToTraceDisplay(d.DataString, ref status),
+                                    ImportDelegate = (d) => { var mode = CommandHelper.ToTraceDisplay(d.DataString, ref status); if (status == cParser.eStatus.None) ViewActiveTrace.ViewTraceMode = mode; },
                                 }
                             }
                         }

@@ -60,9 +60,11 @@ namespace ZENDARO.VnaApp.SCPI
                                     ImportDelegate = d =>
                                         {
                                             // An unknown layout mnemonic is reported through
-                                            // status by ToDisplayFormat; the result is assigned to
-                                            // TraceLayout either way.
-                                            VnaView.LiveTraces.TraceLayout = CommandHelper.ToDisplayFormat(d.DataString, ref status);
+                                            // status by ToDisplayFormat and leaves TraceLayout as
+                                            // it was.
+                                            var layout = CommandHelper.ToDisplayFormat(d.DataString, ref status);
+                                            if (status == cParser.eStatus.None)
+                                                VnaView.LiveTraces.TraceLayout = layout;
                                         }
                                 }
                             }

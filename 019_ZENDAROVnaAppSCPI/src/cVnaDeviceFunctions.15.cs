@@ -311,9 +311,11 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
                             { cProgramData.eType.Character, new TypeHandler { ImportDelegate = (d) => { var markerType = CommandHelper.ToMarkerType (d.DataString, ref status);
-                                // The requested type is still written below even after the error,
-                                // so a rejected delta request on markers 1, 5 or 6 in power mode
-                                // forces those markers to Normal.
+                                if (status != cParser.eStatus.None)
+                                    return;
+                                // An unknown type changes nothing; a rejected delta request on
+                                // markers 1, 5 or 6 in power mode still forces those markers to
+                                // Normal.
                                 if (markerType == GuiEnum.MarkerType.Delta && SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplicationType == CoreGuiEnum.ApplicationEnum.PowerMeter)
                                 {
                                     // Markers 1, 5 and 6 cannot be delta markers in power mode, set them to normal, and return error.
@@ -350,7 +352,7 @@ namespace ZENDARO.VnaApp.SCPI
                     {
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                         {
-                            { cProgramData.eType.Character, new TypeHandler { ImportDelegate = (d) => { ViewActiveTrace.Markers.MarkerDisplayMode = CommandHelper.ToMarkerDisplayMode (d.DataString, ref status); 
+                            { cProgramData.eType.Character, new TypeHandler { ImportDelegate = (d) => { var mode = CommandHelper.ToMarkerDisplayMode (d.DataString, ref status); if (status == cParser.eStatus.None) ViewActiveTrace.Markers.MarkerDisplayMode = mode; 
                             }}},
                         }
                     }

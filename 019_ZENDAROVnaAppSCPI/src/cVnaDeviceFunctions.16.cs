@@ -369,7 +369,7 @@ namespace ZENDARO.VnaApp.SCPI
             cParser.eStatus status = cParser.eStatus.None;
             // The same delegate serves both the mnemonic and the numeric forms, so "0301" and 301
             // both go through ToDataPoints.
-            Action<cProgramData> dataPointsDelegate = (cProgramData d) => { ViewSweep.DataPoints = CommandHelper.ToDataPoints(d.DataString, ref status); };
+            Action<cProgramData> dataPointsDelegate = (cProgramData d) => { var points = CommandHelper.ToDataPoints(d.DataString, ref status); if (status == cParser.eStatus.None) ViewSweep.DataPoints = points; };
 
             CommandWithParam dataPointsCommand = new CommandWithParam()
             {
@@ -427,14 +427,14 @@ namespace ZENDARO.VnaApp.SCPI
                                 cProgramData.eType.NonDecimalNumeric,
                                 new TypeHandler()
                                 {
-                                    ImportDelegate = (d) => { ViewSweep.RFImmunityState = CommandHelper.ToRFImmunityState(d.DataString, ref status); }
+                                    ImportDelegate = (d) => { var state = CommandHelper.ToRFImmunityState(d.DataString, ref status); if (status == cParser.eStatus.None) ViewSweep.RFImmunityState = state; }
                                 }
                             },
                             {
                                 cProgramData.eType.DecimalNumeric,
                                 new TypeHandler()
                                 {
-                                    ImportDelegate = (d) => { ViewSweep.RFImmunityState = CommandHelper.ToRFImmunityState(d.DataString, ref status); }
+                                    ImportDelegate = (d) => { var state = CommandHelper.ToRFImmunityState(d.DataString, ref status); if (status == cParser.eStatus.None) ViewSweep.RFImmunityState = state; }
                                 }
                             }
                         },
@@ -480,7 +480,7 @@ namespace ZENDARO.VnaApp.SCPI
                             {
                                 cProgramData.eType.NonDecimalNumeric,
                                 new TypeHandler() { 
-                                    ImportDelegate = (d) => { ((ISweepControl)ViewSweep).IsHighResolutionMode = CheckForHighLowInput(d.DataString, ref status); }
+                                    ImportDelegate = (d) => { var high = CheckForHighLowInput(d.DataString, ref status); if (status == cParser.eStatus.None) ((ISweepControl)ViewSweep).IsHighResolutionMode = high; }
                                 }
                             }
                         }, // Type Handlers

@@ -193,8 +193,10 @@ namespace ZENDARO.VnaApp.SCPI
                                     ImportDelegate = d =>
                                     {
                                         // Only a STRING argument is handled; ToLineType reports an
-                                        // unknown medium through status.
-                                        ViewDist.DutLineType = CommandHelper.ToLineType(d.DataString , ref status);
+                                        // unknown medium through status, and the line type stays.
+                                        var lineType = CommandHelper.ToLineType(d.DataString , ref status);
+                                        if (status == cParser.eStatus.None)
+                                            ViewDist.DutLineType = lineType;
                                       
                                     }
                                }
@@ -243,7 +245,9 @@ namespace ZENDARO.VnaApp.SCPI
                                     ImportDelegate = d =>
                                     {
                                         //Sets the distance unit to Feet or Meters 
-                                        ViewDist.DistanceUnit = CommandHelper.ToDistanceUnit(d.DataString, ref status);
+                                        var unit = CommandHelper.ToDistanceUnit(d.DataString, ref status);
+                                        if (status == cParser.eStatus.None)
+                                            ViewDist.DistanceUnit = unit;
                                       
                                     }
                                }

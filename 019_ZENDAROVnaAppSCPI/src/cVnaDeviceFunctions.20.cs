@@ -291,12 +291,13 @@ namespace ZENDARO.VnaApp.SCPI
                             {
                                 ImportDelegate = (d) => {
                                       // The response type is only converted once the trace number
-                                      // is valid; a failed conversion sets status, but the
-                                      // returned value is still assigned.
+                                      // is valid, and assigned only when the conversion succeeds.
                                       CheckTraceNumber(traceNum, ref status);
                                       if(status == cParser.eStatus.None)
                                       {
-                                        GetTrace(traceNum).ResponseType = CommandHelper.ToResponseType(d.DataString, ref status);
+                                        var response = CommandHelper.ToResponseType(d.DataString, ref status);
+                                        if (status == cParser.eStatus.None)
+                                            GetTrace(traceNum).ResponseType = response;
                                        }
                                    }
                               }

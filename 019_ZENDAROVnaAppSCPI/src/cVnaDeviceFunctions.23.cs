@@ -213,9 +213,11 @@ namespace ZENDARO.VnaApp.SCPI
                                             {
                                                 // Power arrives as string data such as "15dbm".
                                                 // ToPowerLevel parses it and reports bad input
-                                                // through status. The result is assigned to
-                                                // SourcePower whatever the status.
-                                                ViewSweep.SourcePower = CommandHelper.ToPowerLevel(d.DataString, ref status);
+                                                // through status, which leaves SourcePower as it
+                                                // was.
+                                                var level = CommandHelper.ToPowerLevel(d.DataString, ref status);
+                                                if (status == cParser.eStatus.None)
+                                                    ViewSweep.SourcePower = level;
                                             }
                                         }
                             }

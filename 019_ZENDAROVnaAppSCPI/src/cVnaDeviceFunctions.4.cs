@@ -588,9 +588,10 @@ namespace ZENDARO.VnaApp.SCPI {
                                     CheckTraceNumber(traceNum, ref status); 
                                     if (status == cParser.eStatus.None) {
                                         // ToGraphType reports an unknown format word through
-                                        // status. The result is assigned to the trace whether or
-                                        // not that status is OK.
-                                        GetTrace(traceNum).GraphType = CommandHelper.ToGraphType(d.DataString, ref status); 
+                                        // status, which leaves the trace's format as it was.
+                                        var graphType = CommandHelper.ToGraphType(d.DataString, ref status);
+                                        if (status == cParser.eStatus.None)
+                                            GetTrace(traceNum).GraphType = graphType;
                                     }
                                 }
                             }

@@ -388,7 +388,7 @@ namespace ZENDARO.VnaApp.SCPI
                                 new TypeHandler
                                 {
                                     ImportDelegate = 
-                                        d => {PowerMeterView.Unit = CommandHelper.ToAmplitudeUnit(d.DataString, ref status);}
+                                        d => {var unit = CommandHelper.ToAmplitudeUnit(d.DataString, ref status); if (status == cParser.eStatus.None) PowerMeterView.Unit = unit;}
                                 }
                             }
                         }
