@@ -36,7 +36,6 @@ namespace ZENDARO.Tests
             Display = DisplayControlFactory.GetGraphWindow();
             factory.WithDisplayControl(Display).WithRenderControl(new ZENDARO.Gui.RenderControl { StopRender = () => { }, StartRender = () => { } }).Build();
             factory.StartApplication();
-            View = (IVnaView)factory.SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplication;
             App = (IVnaApplication)factory.CoreControl.ChannelCollection.ActiveChannel.ActiveApplication;
             // Where the VNA application tests made the application first (on a core of their own,
             // idle when they end), the program's core finds it made and does not list it among
@@ -45,7 +44,11 @@ namespace ZENDARO.Tests
         }
 
         internal MainWindow Display { get; private set; }
-        internal IVnaView View { get; private set; }
+        // The program's view: a recalled setup takes its place.
+        internal IVnaView View
+        {
+            get { return (IVnaView)SystemFactory.GetInstance().SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplication; }
+        }
         internal IVnaApplication App { get; private set; }
 
         internal ZENDARO.VnaApp.Traces.IITrace AppTrace

@@ -2,19 +2,22 @@ using System;
 using System.Linq;
 using System.Threading;
 using Xunit;
+using ZENDARO.Common.Utilities;
 using ZENDARO.CommonApp.SCPI.ExecutionControl;
 using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.Core;
 using ZENDARO.Core.View;
 using ZENDARO.Builder;
 using ZENDARO.VnaGui.Presenter.Factory;
+using ZENDARO.VIP.App;
+using ZENDARO.VIP.View;
 using ZENDARO.VnaGui.View;
 using static ZENDARO.Tests.Scpi;
 
 namespace ZENDARO.Tests
 {
     /// <summary>
-    /// The SCPI command sets (042, 010, 019, 024) as the program loads them (the common and base tables
+    /// The SCPI command sets (042, 010, 019, 024, 030) as the program loads them (the common and base tables
     /// with the system services, the application's table when its view starts), answering from
     /// the views that the presenters (001) bind to the VNA application on the instrument stand-in.
     /// </summary>
@@ -117,6 +120,60 @@ namespace ZENDARO.Tests
                 PresenterFactory.Instance.BindVnaApplication(0, true);
                 _gui.App.ResumeSweep();
             }
+        }
+
+        [Fact]
+        public void TheFileCommandsStoreASetupAndATraceAndLoadTheSetupBack()
+        {
+            try
+            {
+                Assert.Null(Ask(":SENS:FREQ:STAR 100 MHZ;:MMEM:STOR:STAT 0,\"internal/scpiSetup\";:MMEM:STOR:TRAC 0,\"internal/scpiTrace\""));
+                // The parser hands string data over in upper case; the extensions are the files'.
+                Assert.True(System.IO.File.Exists(Constants.InternalDir + "SCPISETUP.stp"));
+                Assert.True(System.IO.File.Exists(Constants.InternalDir + "SCPITRACE.dat"));
+
+                Assert.Null(Ask(":SENS:FREQ:STAR 300 MHZ;:MMEM:LOAD:STAT 1,\"internal/scpiSetup.stp\""));
+                // The recalled setup is the program's view now, whose change starts the
+                // application on it (Main_Gui).
+                SystemFactory.GetInstance().StartApplication();
+                _gui.App.ExitIdleState();
+                Assert.Equal("100000000", Ask(":SENS:FREQ:STAR?"));
+                Assert.Equal(100e6, _gui.App.LinearFrequencySweep.Start);
+            }
+            finally
+            {
+                Ask(":SENS:FREQ:STAR 2 MHZ");
+            }
+        }
+
+        [Fact]
+        public void AVipCommandAnswersWhileVipIsTheActiveApplication()
+        {
+            var viewApps = (IIApplicationViewCollection)ViewController.GetController().CurrentView.ChannelCollection.ActiveChannel.ApplicationCollection;
+            _gui.App.HoldSweep();
+            viewApps.ActiveApplicationType = CoreGuiEnum.ApplicationEnum.VIP;
+            try
+            {
+                cScpiParserFactory.SetVIPCommandTableActive();
+                var vip = (IVIPView)viewApps.ActiveApplication;
+                Assert.Equal(VIPConstants.TipTypeName[vip.Setup.TipType], Ask(":CONF:VIP:TIP?"));
+            }
+            finally
+            {
+                viewApps.ActiveApplicationType = CoreGuiEnum.ApplicationEnum.TransmissionReflection;
+                viewApps.NotifyActiveApplicationChanged(CoreGuiEnum.ApplicationEnum.TransmissionReflection);
+                PresenterFactory.Instance.BindVnaApplication(0, true);
+                _gui.App.ResumeSweep();
+            }
+        }
+
+        [Fact]
+        public void ARefusedValueLeavesTheSetting()
+        {
+            Ask("OEL?");
+            Assert.Null(Ask(":SENS:SWE:RES 3"));
+            Assert.Equal("ExecutionError::SENS:SWE:RES 3;", Ask("OEL?"));
+            Assert.Equal("517", Ask(":SENS:SWE:RES?"));
         }
     }
 }
