@@ -80,7 +80,7 @@ namespace ZENDARO.Common.Utilities
                     {
                         string destFile = srcFile.Replace(srcFolderPath, destinationFolder);
 
-                        string folderName = destFile.Substring(0, destFile.LastIndexOf("\\", StringComparison.Ordinal));
+                        string folderName = Path.GetDirectoryName(destFile);
                         if (!Directory.Exists(folderName)) Directory.CreateDirectory(folderName);
 
                         if (File.Exists(destFile))
