@@ -1,10 +1,12 @@
 // Stand-in for the instrument hardware: the device drivers cPInvoke.CreateFile opens by name.
 // The instrument stand-in owns two: the flash file system driver "YAF1:", which the hardware
-// library's YaffsIO drives through WinCE_IO; it accepts mount, unmount and erase of a partition
-// and changes nothing on this machine; and the USB function controller "UFN1:", which keeps the
-// name of the USB function client (USB-TMC, serial, modem or none) that the UsbFunctionDriver
-// switches to and reports it back. Every other device name has no driver.
+// library's YaffsIO drives through WinCE_IO; it accepts mount, unmount and erase of a partition,
+// and an erase empties the partition's folder (the folder of its name at the root, e.g. \User);
+// and the USB function controller "UFN1:", which keeps the name of the USB function client
+// (USB-TMC, serial, modem or none) that the UsbFunctionDriver switches to and reports it back.
+// Every other device name has no driver.
 using System;
+using ZENDARO.Common.Extensions;
 
 namespace PInvoke
 {
@@ -71,6 +73,13 @@ namespace PInvoke
             public bool IoControl(uint ioControlCode, byte[] input, byte[] output, out int bytesReturned)
             {
                 bytesReturned = 0;
+                // The erase argument starts with the volume's name, UTF-16 and NUL-ended.
+                var partition = ioControlCode == EraseVolume && input != null
+                    ? new System.IO.DirectoryInfo("/" + System.Text.Encoding.Unicode.GetString(input).Split('\0')[0]) : null;
+                if (partition != null && partition.Exists)
+                {
+                    partition.Clear();
+                }
                 return ioControlCode == MountVolume || ioControlCode == UnmountVolume || ioControlCode == EraseVolume;
             }
 

@@ -6,8 +6,9 @@
 // installed options: the option fields written to it are not kept and the option register reads 0.
 // The detector debug access (IKittyhawkHWDebug, which the diagnostics module asks every model for)
 // reads back the thresholds and gain-ranging override that were written.
-// Power-down, shutdown and FPGA programming calls change nothing on this machine. Its touch panel
-// is calibrated (the registry says so once the hardware is opened).
+// Power-down, shutdown and FPGA programming calls change nothing on this machine; an OS restart
+// ends the program, after asking the launcher for a warm restart (which starts it again). Its
+// touch panel is calibrated (the registry says so once the hardware is opened).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -823,6 +824,12 @@ namespace SonicHWLib
         public bool TriggerOSShutdown(OS_ShutdownExtent extent)
         {
             LogMessage("OS shutdown requested: " + (int)extent);
+            if (extent == OS_ShutdownExtent.Restart_OS)
+            {
+                // The restart ends the program unsaved; the launcher starts it again.
+                ZENDARO.Common.Threading.LauncherProxy.NotifyWarmRestart();
+                Environment.Exit(0);
+            }
             return true;
         }
 
