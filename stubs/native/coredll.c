@@ -1,10 +1,12 @@
 /* Stand-in for coredll, the Windows CE system library, for the entry points the program calls on
  * the GUI's start path and in the system services (031 HidController, Volume, SystemClock.Time;
- * 039 CaptureScreen; the entry boxes' caret, the window calls, 064's disk space). Mono finds it
- * through the dllmap in ZENDARO.dll.config. There is no cursor,
+ * 036's clock and date/time dialog; 039 CaptureScreen; the entry boxes' caret, the window calls,
+ * 064's disk space). Mono finds it through the dllmap in ZENDARO.dll.config. There is no cursor,
  * touch panel, HID device, display driver or sound device behind it: their calls succeed and do
  * nothing, "HID1:" is never found, the wave-out volume is kept here, and the system time is the
- * host's clock, which is not set. */
+ * host's clock moved by the difference to the last time set (kept here; the host's clock itself
+ * is not set). */
+#define _DEFAULT_SOURCE /* timegm */
 #include <stdint.h>
 #include <time.h>
 #include <sys/statvfs.h>
@@ -69,16 +71,25 @@ uint32_t waveOutGetVolume(void *wave_out, uint32_t *volume)
     return 0;
 }
 
-/* The host clock, in UTC or in the host's time zone. */
-static void host_time(SYSTEMTIME *st, int local)
+static int64_t time_set_offset_ms; /* the time set less the host clock's time then */
+
+static int64_t host_ms(void)
 {
     struct timespec now;
-    struct tm t;
     clock_gettime(CLOCK_REALTIME, &now);
+    return (int64_t)now.tv_sec * 1000 + now.tv_nsec / 1000000;
+}
+
+/* The host clock moved by the time set, in UTC or in the host's time zone. */
+static void host_time(SYSTEMTIME *st, int local)
+{
+    int64_t ms = host_ms() + time_set_offset_ms;
+    time_t seconds = (time_t)(ms / 1000);
+    struct tm t;
     if (local)
-        localtime_r(&now.tv_sec, &t);
+        localtime_r(&seconds, &t);
     else
-        gmtime_r(&now.tv_sec, &t);
+        gmtime_r(&seconds, &t);
     st->wYear = (uint16_t)(t.tm_year + 1900);
     st->wMonth = (uint16_t)(t.tm_mon + 1);
     st->wDayOfWeek = (uint16_t)t.tm_wday;
@@ -86,15 +97,35 @@ static void host_time(SYSTEMTIME *st, int local)
     st->wHour = (uint16_t)t.tm_hour;
     st->wMinute = (uint16_t)t.tm_min;
     st->wSecond = (uint16_t)t.tm_sec;
-    st->wMilliseconds = (uint16_t)(now.tv_nsec / 1000000);
+    st->wMilliseconds = (uint16_t)(ms % 1000);
+}
+
+/* Keeps the time set (UTC or local) as its difference to the host clock. */
+static int set_time(const SYSTEMTIME *st, int local)
+{
+    struct tm t = {0};
+    time_t seconds;
+    t.tm_year = st->wYear - 1900;
+    t.tm_mon = st->wMonth - 1;
+    t.tm_mday = st->wDay;
+    t.tm_hour = st->wHour;
+    t.tm_min = st->wMinute;
+    t.tm_sec = st->wSecond;
+    t.tm_isdst = -1;
+    seconds = local ? mktime(&t) : timegm(&t);
+    if (seconds == (time_t)-1)
+        return 0;
+    time_set_offset_ms = (int64_t)seconds * 1000 + st->wMilliseconds - host_ms();
+    return 1;
 }
 
 void GetSystemTime(SYSTEMTIME *st) { host_time(st, 0); }
 
 void GetLocalTime(SYSTEMTIME *st) { host_time(st, 1); }
 
-/* The host clock is not the program's to set. */
-int SetSystemTime(const SYSTEMTIME *st) { (void)st; return 1; }
+int SetSystemTime(const SYSTEMTIME *st) { return set_time(st, 0); }
+
+int SetLocalTime(const SYSTEMTIME *st) { return set_time(st, 1); }
 
 /* The control panel's sweep window (064) reads the window of a button from the mouse capture and
  * sets its multiline style. Mono keeps the capture and the controls' styles itself: no native

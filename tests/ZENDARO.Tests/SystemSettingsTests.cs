@@ -10,9 +10,11 @@ using ZENDARO.CommonGui.DisplayControl;
 using ZENDARO.Common.Events;
 using ZENDARO.Gui;
 using ZENDARO.Gui.Common.Components.TextBoxControl;
+using ZENDARO.Gui.Common.Components.Systems;
 using ZENDARO.Gui.Common.Components.TextViewer;
 using ZENDARO.Gui.Common.Forms.Dialogs.DisplayAudioSettings;
 using ZENDARO.Gui.Common.Forms.Dialogs.OptionSettings;
+using ZENDARO.Gui.Common.Utilities;
 using ZENDARO.Gui.Component.Menus;
 using ZENDARO.VnaGui.View;
 
@@ -22,7 +24,8 @@ namespace ZENDARO.Tests
     /// System settings as the menus make them: the display dialog's pages write the system view,
     /// whose presenter (001 SystemControl) hands the brightness to the service and the hardware
     /// and the colour scheme to the display; the option window checks a key typed in its editor
-    /// (036 OptionDecodeGenerator) and refuses it, leaving the options (062) as they were.
+    /// (036 OptionDecodeGenerator) and refuses it, leaving the options (062) as they were; the date
+    /// and time dialog sets the clock that it and the screen read (coredll).
     /// </summary>
     [Collection(ProgramApplicationsLast.Collection)]
     public class SystemSettingsTests
@@ -123,6 +126,27 @@ namespace ZENDARO.Tests
             var after = new ulong[4];
             OptionFactory.Instance().AvailableOptions.ToUInt64Array(after);
             Assert.Equal(options, after);
+        }
+
+        [Fact]
+        public void ADatePickedInTheDateAndTimeDialogIsShownOnReopening()
+        {
+            var picked = Time.LocalTime().Date.AddDays(-40).AddHours(9);
+            try
+            {
+                // A day picked and Enter; then the dialog reopened.
+                using (var calendar = new CalendarControl())
+                {
+                    Descendants(calendar).OfType<DateTimePicker>().Single().Value = picked;
+                    calendar.HandleUpdate(this);
+                }
+                using (var reopened = new CalendarControl())
+                    Assert.InRange(Descendants(reopened).OfType<DateTimePicker>().Single().Value, picked, picked.AddSeconds(10));
+            }
+            finally
+            {
+                Time.UpdateSystemTime(DateTime.UtcNow);
+            }
         }
 
         private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
