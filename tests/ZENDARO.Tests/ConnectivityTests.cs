@@ -19,7 +19,7 @@ namespace ZENDARO.Tests
     /// The program's connectivity: a GPS receiver plugged into its USB port (a pseudo-terminal from
     /// socat, named in the registry's active drivers as on the instrument) reaches the GPS view
     /// through the system ham, the GPS monitor and the presenter, and SCPI reads its fix; the
-    /// Ethernet settings answer this machine's interface.
+    /// Ethernet settings answer this machine's interface, and those entered are read back.
     /// </summary>
     [Collection(ProgramApplicationsLast.Collection)]
     public class ConnectivityTests
@@ -105,6 +105,31 @@ namespace ZENDARO.Tests
             // The MAC as the Ethernet dialog shows it (its SCPI query is for other models).
             var network = ((IISystemControl)ViewController.GetController().CurrentView.SystemControl).NetworkConnectivity;
             Assert.Equal(string.Join(":", adapters[0].GetPhysicalAddress().GetAddressBytes().Select(b => b.ToString("X2"))), network.MacAddress);
+        }
+
+        [Fact]
+        public void EthernetSettingsEnteredAreReadBackOnReopening()
+        {
+            var network = ((IISystemControl)ViewController.GetController().CurrentView.SystemControl).NetworkConnectivity;
+            try
+            {
+                // As the Ethernet window applies a static address, then DHCP, and reads them back.
+                network.IPAddressType = GuiEnum.IPAddressType.Static;
+                network.StaticIPAddress = "192.0.2.50";
+                network.ApplyNetworkSetting();
+                network.UpdateNetworkInterface();
+                Assert.Equal(GuiEnum.IPAddressType.Static, network.IPAddressType);
+                Assert.Equal("192.0.2.50", network.StaticIPAddress);
+
+                network.IPAddressType = GuiEnum.IPAddressType.Dynamic;
+                network.ApplyNetworkSetting();
+                network.UpdateNetworkInterface();
+                Assert.Equal(GuiEnum.IPAddressType.Dynamic, network.IPAddressType);
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree("Comm", false);
+            }
         }
 
         private static string Nmea(string body)

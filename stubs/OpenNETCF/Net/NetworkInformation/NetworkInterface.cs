@@ -2,7 +2,8 @@
 // (loopback left out) as System.Net.NetworkInformation reports them. The adapters belong to the
 // host, so what the program sets (addresses, gateway, DHCP) is kept in the object for it to read
 // back but not applied, and Rebind, DhcpRelease and DhcpRenew do nothing; Refresh reads the
-// adapter again.
+// adapter again. As on Windows CE, each adapter has its TCP/IP settings key in the registry,
+// HKLM\Comm\<name>\Parms\TcpIp, whose EnableDHCP value (where set) is its DHCP state.
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -97,7 +98,10 @@ namespace OpenNETCF.Net.NetworkInformation
             var address = properties.UnicastAddresses.FirstOrDefault(a => a.Address.AddressFamily == AddressFamily.InterNetwork);
             CurrentIpAddress = address == null ? IPAddress.Any : address.Address;
             CurrentSubnetMask = address == null ? IPAddress.Any : address.IPv4Mask;
-            _properties = new IPInterfaceProperties(properties);
+            using (var tcpip = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"Comm\" + Name + @"\Parms\TcpIp"))
+            {
+                _properties = new IPInterfaceProperties(properties, tcpip.GetValue("EnableDHCP") as int?);
+            }
         }
 
         public void DhcpRelease()
@@ -137,13 +141,13 @@ namespace OpenNETCF.Net.NetworkInformation
     {
         private readonly IPv4InterfaceProperties _ipv4;
 
-        internal IPInterfaceProperties(Sys.IPInterfaceProperties properties)
+        internal IPInterfaceProperties(Sys.IPInterfaceProperties properties, int? enableDhcp)
         {
             GatewayAddresses = new GatewayIPAddressInformationCollection();
             foreach (var gateway in properties.GatewayAddresses)
                 GatewayAddresses.Add(gateway.Address);
             var ipv4 = properties.GetIPv4Properties();
-            _ipv4 = new IPv4InterfaceProperties { IsDhcpEnabled = ipv4 != null && ipv4.IsDhcpEnabled };
+            _ipv4 = new IPv4InterfaceProperties { IsDhcpEnabled = enableDhcp.HasValue ? enableDhcp != 0 : ipv4 != null && ipv4.IsDhcpEnabled };
         }
 
         public GatewayIPAddressInformationCollection GatewayAddresses { get; private set; }
