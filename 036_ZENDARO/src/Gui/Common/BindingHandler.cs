@@ -19,6 +19,8 @@ namespace ZENDARO.Gui.Common
 
         public event PropertyChangedEventHandler PropertyChanged;
         public event EventHandler Disposed;
+        // Mono's Binding follows a "<property>Changed" event, not INotifyPropertyChanged.
+        public event EventHandler SelectedValueChanged;
 
         public BindingHandler(WindowsFormsSynchronizationContext context)
         {
@@ -95,6 +97,22 @@ namespace ZENDARO.Gui.Common
                 // see the change.
                 PropertyChanged(this, new PropertyChangedEventArgs("SelectedValue"));
             }
+            if (SelectedValueChanged != null)
+            {
+                SelectedValueChanged(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Mono's Binding does not follow the data source's INotifyPropertyChanged either, so a
+        /// change of the bound property is read here.
+        /// </summary>
+        private void DataSourcePropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (_data != null && e.PropertyName == _data.BindingMemberInfo.BindingField)
+            {
+                _data.ReadValue();
+            }
         }
 
         private void AddBinding()
@@ -107,6 +125,11 @@ namespace ZENDARO.Gui.Common
                 // on validation.
                 _data.DataSourceUpdateMode = DataSourceUpdateMode.OnPropertyChanged;
                 DataBindings.Add(_data);
+                var source = _data.DataSource as INotifyPropertyChanged;
+                if (source != null)
+                {
+                    source.PropertyChanged += DataSourcePropertyChanged;
+                }
                 // Buttons are wired only after the binding is in DataBindings.
                 BindingButtons();
             }
@@ -134,6 +157,11 @@ namespace ZENDARO.Gui.Common
             {
                 _data.Format -= DataFormat;
                 _data.Parse -= DataParse;
+                var source = _data.DataSource as INotifyPropertyChanged;
+                if (source != null)
+                {
+                    source.PropertyChanged -= DataSourcePropertyChanged;
+                }
                 DataBindings.Remove(_data);
                 // _data is cleared before UnbindingButtons runs, so overrides see a null
                 // DataBinding there.

@@ -24,6 +24,8 @@ namespace ZENDARO.Gui.Common
         private readonly WindowsFormsSynchronizationContext _syncContext;
 
         public event PropertyChangedEventHandler PropertyChanged;
+        // Mono's Binding follows a "<property>Changed" event, not INotifyPropertyChanged.
+        public event EventHandler SelectedValueChanged;
 
         public GuiToViewBindingHandler(WindowsFormsSynchronizationContext context, Dictionary<IButton, Dictionary<int, T>> buttonList, int defaultValue)
         {
@@ -112,6 +114,22 @@ namespace ZENDARO.Gui.Common
                 // for button changes to reach the source.
                 PropertyChanged(this, new PropertyChangedEventArgs("SelectedValue"));
             }
+            if (SelectedValueChanged != null)
+            {
+                SelectedValueChanged(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Mono's Binding does not follow the data source's INotifyPropertyChanged either, so a
+        /// change of the bound property is read here.
+        /// </summary>
+        private void DataSourcePropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (_data != null && e.PropertyName == _data.BindingMemberInfo.BindingField)
+            {
+                _data.ReadValue();
+            }
         }
 
         private void AddBinding()
@@ -125,6 +143,11 @@ namespace ZENDARO.Gui.Common
             _data.Parse += DataParse;
             _data.DataSourceUpdateMode = DataSourceUpdateMode.OnPropertyChanged;
             DataBindings.Add(_data);
+            var source = _data.DataSource as INotifyPropertyChanged;
+            if (source != null)
+            {
+                source.PropertyChanged += DataSourcePropertyChanged;
+            }
             BindingButtons();
         }
 
@@ -235,6 +258,11 @@ namespace ZENDARO.Gui.Common
 
             _data.Format -= DataFormat;
             _data.Parse -= DataParse;
+            var source = _data.DataSource as INotifyPropertyChanged;
+            if (source != null)
+            {
+                source.PropertyChanged -= DataSourcePropertyChanged;
+            }
             DataBindings.Remove(_data);
             _data = null;
             UnbindingButtons();

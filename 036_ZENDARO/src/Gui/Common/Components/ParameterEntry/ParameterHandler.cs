@@ -187,6 +187,11 @@ namespace ZENDARO.Gui.Common.Components.ParameterEntry
                 // announced.
                 _data.DataSourceUpdateMode = DataSourceUpdateMode.OnPropertyChanged;
                 DataBindings.Add(_data);
+                var source = _data.DataSource as INotifyPropertyChanged;
+                if (source != null)
+                {
+                    source.PropertyChanged += DataSourcePropertyChanged;
+                }
                 _isBounded = true;
                 if (OnBounded != null)
                 {
@@ -217,6 +222,11 @@ namespace ZENDARO.Gui.Common.Components.ParameterEntry
 
             _data.Format -= DataFormat;
             _data.Parse -= DataParse;
+            var source = _data.DataSource as INotifyPropertyChanged;
+            if (source != null)
+            {
+                source.PropertyChanged -= DataSourcePropertyChanged;
+            }
             DataBindings.Remove(_data);
             _data = null;
             _isBounded = false;
@@ -335,6 +345,8 @@ namespace ZENDARO.Gui.Common.Components.ParameterEntry
         #region INotifyPropertyChanged
 
         public event PropertyChangedEventHandler PropertyChanged;
+        // Mono's Binding follows a "<property>Changed" event, not INotifyPropertyChanged.
+        public event EventHandler DataValueChanged;
 
         private void OnPropertyChanged()
         {
@@ -345,6 +357,22 @@ namespace ZENDARO.Gui.Common.Components.ParameterEntry
                 {
                     PropertyChanged(this, new PropertyChangedEventArgs("DataValue"));
                 }
+            }
+            if (DataValueChanged != null && _data != null)
+            {
+                DataValueChanged(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Mono's Binding does not follow the data source's INotifyPropertyChanged either, so a
+        /// change of the bound property is read here.
+        /// </summary>
+        private void DataSourcePropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (_data != null && e.PropertyName == _data.BindingMemberInfo.BindingField)
+            {
+                _data.ReadValue();
             }
         }
 
