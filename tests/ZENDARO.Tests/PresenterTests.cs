@@ -144,6 +144,30 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void TheDisplayFormatChosenInTheMenuReachesTheApplicationAndOneSetByScpiReachesTheMenu()
+        {
+            // The measurement menu's display format toggle, bound by the menu to the trace view and
+            // pressed as a shortcut presses it (by its key name).
+            var menu = new ZENDARO.Gui.VnaGui.Components.Menus.DisplayMenu(ZENDARO.Configurable.InstrumentEnum.Sonic) { TraceView = _gui.View.LiveTraces };
+            var button = menu.GetMenuButton("DisplayMenu#DisplayFormat#0");
+            try
+            {
+                menu.BindingButtons(new ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext());
+                Assert.Equal(0, button.IValue);
+                button.ActivateButtonClicked(1);
+                Assert.Equal("DUAL", Scpi.Ask(":CONF:MEAS:DISP?"));
+                Scpi.Ask(":CONF:MEAS:DISP SING");
+                Assert.Equal(0, button.IValue);
+            }
+            finally
+            {
+                _gui.View.LiveTraces.DisplayFormat = GuiEnum.DisplayFormat.Single;
+                menu.UnbindingButtons();
+                menu.Dispose();
+            }
+        }
+
+        [Fact]
         public void TheSetupSavedWithTheVnaViewRecallsItsSweep()
         {
             var handler = SystemFactory.GetInstance().SystemServices.SaveRecallHandler;
