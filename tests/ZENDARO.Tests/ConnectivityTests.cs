@@ -18,8 +18,9 @@ namespace ZENDARO.Tests
     /// <summary>
     /// The program's connectivity: a GPS receiver plugged into its USB port (a pseudo-terminal from
     /// socat, named in the registry's active drivers as on the instrument) reaches the GPS view
-    /// through the system ham, the GPS monitor and the presenter, and SCPI reads its fix; the
-    /// Ethernet settings answer this machine's interface.
+    /// through the system ham, the GPS monitor and the presenter, and SCPI reads its fix; a USB
+    /// power sensor (the stand-in sensor program behind socat) is read by the program's
+    /// high-accuracy power meter ham; the Ethernet settings answer this machine's interface.
     /// </summary>
     [Collection(ProgramApplicationsLast.Collection)]
     public class ConnectivityTests
@@ -27,6 +28,7 @@ namespace ZENDARO.Tests
         private const string PortLink = "/tmp/zendaro-gps";
         private const string PeerLink = "/tmp/zendaro-gps-peer";
         private const string ActiveDriver = @"Drivers\Active\99";
+        private const string SensorDriver = @"Drivers\Active\98";
 
         public ConnectivityTests(ProgramGui gui)
         {
@@ -95,6 +97,50 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void AnAttachedUsbPowerSensorIsReadByTheHighAccuracyPowerMeter()
+        {
+            const string sensorLink = "/tmp/zendaro-psensor";
+            var ham = (ZENDARO.Ham.HiPM.HiPMHam)ZENDARO.Ham.Factory.PowerMeterHamFactory.Instance.HiPowerMeterHamChannels[0];
+            string sensor = Path.Combine(Path.GetDirectoryName(typeof(ConnectivityTests).Assembly.Location), "PowerSensor.exe");
+            bool attached = false;
+            EventHandler onAttached = (o, e) => attached = true;
+            ham.DeviceAttachedEvent += onAttached;
+            File.Delete(sensorLink);
+            // The stand-in sensor behind a pseudo-terminal, with -12.5 dBm applied to it.
+            using (var socat = Process.Start(new ProcessStartInfo("socat",
+                $"pty,raw,echo=0,link={sensorLink} \"EXEC:mono {sensor} MA24106A -12.5 4711\"") { UseShellExecute = false }))
+            {
+                try
+                {
+                    WaitFor(() => File.Exists(sensorLink));
+                    using (var entry = Registry.LocalMachine.CreateSubKey(SensorDriver))
+                    {
+                        entry.SetValue("Key", @"Drivers\USB\ClientDrivers\PowerSensor");
+                        entry.SetValue("Name", sensorLink);
+                        entry.SetValue("DeviceID", "MA24106A");
+                    }
+                    PInvoke.cPInvoke.SetCoreEvent(PInvoke.cPInvoke.CreateEvent(IntPtr.Zero, false, false, "PSENSOR-ATTACHED"));
+
+                    WaitFor(() => attached, 30000);
+                    Assert.Equal("MA24106A", ham.SensorModelNumber);
+                    Assert.Equal("4711", ham.SensorSerialNumber);
+                    Assert.Equal(-12.5f, ham.GetReading());
+                    ham.TargetFrequency = 2.5e9;
+                    Assert.Equal(2.5e9, ham.TargetFrequency);
+                }
+                finally
+                {
+                    ham.DeviceAttachedEvent -= onAttached;
+                    Registry.LocalMachine.DeleteSubKey(SensorDriver, false);
+                    PInvoke.cPInvoke.SetCoreEvent(PInvoke.cPInvoke.CreateEvent(IntPtr.Zero, false, false, "PSENSOR-DETACHED"));
+                    SpinWait.SpinUntil(() => ham.SensorModelNumber == string.Empty, 10000);
+                    if (!socat.HasExited) socat.Kill();
+                    File.Delete(sensorLink);
+                }
+            }
+        }
+
+        [Fact]
         public void TheIPAndMACAddressesAreThoseOfThisMachinesInterface()
         {
             var adapters = NetworkInterface.GetAllNetworkInterfaces().Where(a => a.NetworkInterfaceType != NetworkInterfaceType.Loopback).ToArray();
@@ -112,12 +158,12 @@ namespace ZENDARO.Tests
             return "$" + body + "*" + body.Aggregate(0, (sum, c) => sum ^ c).ToString("X2") + "\r\n";
         }
 
-        private static void WaitFor(Func<bool> condition)
+        private static void WaitFor(Func<bool> condition, int milliseconds = 10000)
         {
             var watch = Stopwatch.StartNew();
             while (!condition())
             {
-                Assert.True(watch.ElapsedMilliseconds < 10000, "timed out");
+                Assert.True(watch.ElapsedMilliseconds < milliseconds, "timed out");
                 Thread.Sleep(20);
             }
         }
