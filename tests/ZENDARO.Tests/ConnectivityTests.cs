@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -20,7 +21,8 @@ namespace ZENDARO.Tests
     /// socat, named in the registry's active drivers as on the instrument) reaches the GPS view
     /// through the system ham, the GPS monitor and the presenter, and SCPI reads its fix; a USB
     /// power sensor (the stand-in sensor program behind socat) is read by the program's
-    /// high-accuracy power meter ham; the Ethernet settings answer this machine's interface.
+    /// high-accuracy power meter ham; the USB stick is the \USB folder; the Ethernet settings
+    /// answer this machine's interface.
     /// </summary>
     [Collection(ProgramApplicationsLast.Collection)]
     public class ConnectivityTests
@@ -137,6 +139,23 @@ namespace ZENDARO.Tests
                     if (!socat.HasExited) socat.Kill();
                     File.Delete(sensorLink);
                 }
+            }
+        }
+
+        [Fact]
+        public void TheUsbFolderIsTheStickWhereverItExists()
+        {
+            bool made = !Directory.Exists("/USB");
+            Directory.CreateDirectory("/USB");
+            try
+            {
+                List<string> folders;
+                ZENDARO.Common.Utilities.FileManager.IsUsbDriveConnected(out folders);
+                Assert.Contains(@"\USB", folders);
+            }
+            finally
+            {
+                if (made) Directory.Delete("/USB");
             }
         }
 

@@ -30,10 +30,11 @@ namespace OpenNETCF.IO
             get { return _volume.AvailableFreeSpace; }
         }
 
-        // The mounted file systems, each as the drive at its mount point.
+        // The stores: each folder at the root (a stick plugged in is "\USB" whether or not a
+        // device is mounted there).
         public static DriveInfo[] GetDrives()
         {
-            return System.IO.DriveInfo.GetDrives().Where(d => d.IsReady).Select(d => new DriveInfo(d.RootDirectory.FullName)).ToArray();
+            return Directory.GetDirectories("/").Select(d => new DriveInfo(d)).ToArray();
         }
     }
 }
