@@ -245,6 +245,7 @@ namespace SonicHWLib
                 case TemperatureMonitorLocation.ModuleBoard: Temperature = 35.0f; return true;
                 case TemperatureMonitorLocation.OMAP_SOM: Temperature = 45.0f; return true;
                 case TemperatureMonitorLocation.HW_DIODE_ADC: Temperature = 35.0f; return true;
+                case TemperatureMonitorLocation.PowerAmp: Temperature = 41.5f; return true;
                 default: return false;
             }
         }
@@ -491,7 +492,8 @@ namespace SonicHWLib
         /// What was written to the register; a register never written holds, for the sweep and
         /// factory frequency lists, their frequencies (8-byte little-endian Hz each), for the
         /// bandswitch points their frequencies as doubles, for the instrument configuration its
-        /// structure, and else nothing. NumberOfBytes asks for that many bytes; 0 asks for the
+        /// structure, for the frequency structure the synthesizer words of the frequency tuned,
+        /// and else nothing. NumberOfBytes asks for that many bytes; 0 asks for the
         /// whole register (as far as Data holds it) and answers its size.
         /// </summary>
         public bool ReadRegisterData(QueriableDataEnum regLocation, ref byte[] Data, ref int NumberOfBytes)
@@ -530,6 +532,14 @@ namespace SonicHWLib
                         bytes.AddRange(BitConverter.GetBytes(frequency));
                     }
                     break;
+                case QueriableDataEnum.FrequencyStruct:
+                    var tuned = TunedFrequencySettings();
+                    byte* t = (byte*)&tuned;
+                    for (int i = 0; i < sizeof(Sonic_RFVna.DebugFrequencyStruct); i++)
+                    {
+                        bytes.Add(t[i]);
+                    }
+                    break;
                 case QueriableDataEnum.InstrumentConfiguration:
                     var configuration = new InstrumentConfiguration();
                     GetInstrumentConfiguration(ref configuration);
@@ -541,6 +551,31 @@ namespace SonicHWLib
                     break;
             }
             return bytes.ToArray();
+        }
+
+        /// <summary>
+        /// The synthesizer words of the single frequency tuned (and the sweep's resolution and
+        /// dithering), as 029's frequency list computation gives them for it; the words it does
+        /// not give (FOSC1-3, FS, H) are 0. With no flatness table set up yet it takes the default.
+        /// </summary>
+        private unsafe Sonic_RFVna.DebugFrequencyStruct TunedFrequencySettings()
+        {
+            var computation = Sonic_uWaveVnaNios.FreqListComputation.Instance;
+            if (Sonic_uWaveVnaNios.FreqListComputation.AttenDelegate == null)
+            {
+                computation.EstablishAttenInterpolationDelegate(true);
+            }
+            var c = new Sonic_uWaveVnaNios.ComputedSettingsStruct();
+            SweepConfigStruct config = Model.Configuration;
+            computation.ComputeFromFrequency(Model.SingleFrequency / 1e6, config.baseConfig.HiResolutionEnable, config.baseConfig.DitherEnable, &c);
+            return new Sonic_RFVna.DebugFrequencyStruct
+            {
+                D1 = c.D1, D2 = c.D2, D3 = c.D3, D2PS1 = c.D2PS1,
+                R1 = c.R1, G1 = c.G1, N1W = c.N1W, N1F = c.N1F, D1F = c.D1F,
+                R2 = c.R2, G2 = c.G2, N2W = c.N2W, N2F = c.N2F, D2F = c.D2F,
+                R3 = c.R3, G3 = c.G3, N3W = c.N3W, N3F = c.N3F, D3F = c.D3F,
+                RR = c.RR, GR = c.GR, NRW = c.NRW, NRF = c.NRF, DRF = c.DRF
+            };
         }
 
         protected void StoreRegister(QueriableDataEnum regLocation, byte[] Data, int NumberOfBytes)
