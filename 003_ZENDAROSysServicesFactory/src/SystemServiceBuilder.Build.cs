@@ -85,7 +85,12 @@ namespace ZENDARO.SysServices.Factory
             services.ExtReference = new ExternalReference.ExternalReference(_sysHam, _messageQueue);
             services.ExtSensor = new ExternalSensor(_messageQueue, _sysHam);
             services.ExtStorage = new ExternalStorage(_messageQueue, _sysHam);
-            services.USBVna = new VnaDevice(_messageQueue, _sysHam) { SystemLog = systemLog };
+            // Only an instrument whose system ham holds a USB VNA device has one (the callers take
+            // none for the others: file data is then always valid).
+            if (_sysHam.GetUSBDevice(Core.Ham.USBDeviceType.VnaDevice) != null)
+            {
+                services.USBVna = new VnaDevice(_messageQueue, _sysHam) { SystemLog = systemLog };
+            }
             services.SCPIService = new SCPIServices(cScpiParserFactory.GetScpiParser());
             return services;
         }

@@ -1,11 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
 using Xunit;
 using ZENDARO.Common;
 using ZENDARO.CommonApp.SCPI.Parser;
 using ZENDARO.Core.View;
+using ZENDARO.Gui.Common.Components.TouchList;
 using ZENDARO.VnaGui.View;
 
 namespace ZENDARO.Tests
@@ -14,7 +18,8 @@ namespace ZENDARO.Tests
     /// An easyTest file run by the system control's easy test tool: the presenter (001) checks and
     /// loads the file, sends the SCPI steps through the system services' SCPI service to the
     /// parser, keeps the query replies in the file's memory slots and saves the results beside
-    /// the file; the test answers the tool's events as the GUI's EttManager does.
+    /// the file; the test answers the tool's events as the GUI's EttManager does. A super test job's
+    /// section, picked in its list, runs its easyTest files the same way.
     /// </summary>
     [Collection(ProgramApplicationsLast.Collection)]
     public class EasyTestToolTests
@@ -106,6 +111,77 @@ namespace ZENDARO.Tests
                 cScpiParserFactory.GetScpiParser().ParseInputMessage(":SENS:FREQ:STAR 2 MHZ;:SENS:FREQ:STOP 4 GHZ\n\0".ToCharArray());
                 Directory.Delete(folder, true);
             }
+        }
+
+        [Fact]
+        public void ASuperTestSectionPickedInItsListRunsItsEasyTestSteps()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "job" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(Path.Combine(folder, "stop.ett"), "<EasyTest>\n  <Checksum>" + Encoding.UTF8.GetBytes(Body.Substring(1)).Sum(b => (long)b) + "</Checksum>" + Body);
+            System.IO.File.WriteAllText(Path.Combine(folder, "job.ettx"),
+                "<RendalorSuperTest><FileVersion>1.00</FileVersion><JobSet Name=\"Job1\" ResultPath=\"\"><Section Name=\"Sweep\"><TestFile>stop.ett</TestFile></Section></JobSet></RendalorSuperTest>");
+            var system = (ISystemControl)ViewController.GetController().CurrentView.SystemControl;
+            // The easyTest button of the shortcut menu opens its files only while the file data
+            // is valid.
+            Assert.True(system.File.IsDataValid());
+            system.SuperTest.LoadJob(Path.Combine(folder, "job.ettx"));
+            var sections = system.SuperTest.JobSetLoaded.TestSets;
+
+            // The sections list as the super test manager shows it: a double tap on the row (right
+            // of its first 80 pixels) and Enter each pick the section.
+            var list = new SelectableTouchList { Dock = DockStyle.Fill };
+            list.ItemList = sections.Select((section, i) => new SelectableTouchItem((i + 1) + ". " + section.Name + " ( 0 of 1 test(s) completed )")).ToList();
+            var picks = new List<int>();
+            list.RowItemDoubleClickedEvent += (sender, e) => picks.Add(e.Arg1);
+            using (var form = new Form { ClientSize = new System.Drawing.Size(500, 300) })
+            {
+                form.Controls.Add(list);
+                form.Show();
+                list.SelectedIndex = 0;
+                list.Refresh();
+                var touch = (Control)list.GetType().GetField("touchList1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list);
+                foreach (var handler in new[] { "OnMouseDown", "OnMouseUp", "OnMouseDown", "OnMouseUp" })
+                    Raise(touch, handler, new MouseEventArgs(MouseButtons.Left, 1, 300, 15, 0));
+                Raise(touch, "OnKeyDown", new KeyEventArgs(Keys.Return));
+            }
+            Assert.Equal(new[] { 0, 0 }, picks);
+
+            // The section's tests run in the easy test tool, whose steps are answered as the
+            // GUI's EttManager does.
+            var ett = system.EasyTestTool;
+            var done = new System.Threading.ManualResetEvent(false);
+            EventHandler entered = (s, e) => ett.MoveToNextStep();
+            EventHandler<ZENDARO.Common.Events.OneParamEventArg<EttStep>> next = (s, e) =>
+            {
+                if (e.Arg1 == null) { ett.CompletedEttMode(); return; }
+                e.Arg1.Invoke();
+                if (e.Arg1.AutoAdvance && ett.InEttState) ett.MoveToNextStep();
+            };
+            EventHandler completed = (s, e) => done.Set();
+            ett.EnteredEttModeEvent += entered;
+            ett.NextStepEvent += next;
+            system.SuperTest.RunCompletedEvent += completed;
+            try
+            {
+                system.SuperTest.Run(sections[picks[0]].Tests);
+                Assert.True(done.WaitOne(10000));
+                Assert.Equal(1.5e9, _gui.App.LinearFrequencySweep.Stop);
+                Assert.True(sections[0].Tests[0].IsCompleted);
+            }
+            finally
+            {
+                ett.EnteredEttModeEvent -= entered;
+                ett.NextStepEvent -= next;
+                system.SuperTest.RunCompletedEvent -= completed;
+                cScpiParserFactory.GetScpiParser().ParseInputMessage(":SENS:FREQ:STAR 2 MHZ;:SENS:FREQ:STOP 4 GHZ\n\0".ToCharArray());
+                Directory.Delete(folder, true);
+            }
+        }
+
+        private static void Raise(Control control, string handler, EventArgs e)
+        {
+            typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });
         }
     }
 }

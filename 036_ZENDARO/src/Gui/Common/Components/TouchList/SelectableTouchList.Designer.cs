@@ -53,12 +53,14 @@ namespace ZENDARO.Gui.Common.Components.TouchList
             this.touchList1.Name = "touchList1";
             this.itemStyleText1.Alignment = EvreRex.Common.Layout.Alignment.MiddleLeft;
             this.itemStyleText1.Font = new System.Drawing.Font("Arial", 11F, System.Drawing.FontStyle.Bold);
+            this.itemStyleText1.MarginLeft = 0;
             this.itemStyleText1.Name = "ItemStyleText1";
             this.rowStyle1.ItemStyles.Add(this.itemStyleText1);
             this.rowStyle1.Name = "Normal";
             this.rowStyle1.RowHeight = 35;
             this.itemStyleText2.Alignment = EvreRex.Common.Layout.Alignment.MiddleLeft;
             this.itemStyleText2.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
+            this.itemStyleText2.MarginLeft = 0;
             this.itemStyleText2.Name = "ItemStyleText1";
             this.rowStyle2.ItemStyles.Add(this.itemStyleText2);
             this.rowStyle2.Name = "Title";
@@ -70,6 +72,7 @@ namespace ZENDARO.Gui.Common.Components.TouchList
             this.touchList1.GatheringItemEvent += new EvreRex.GatheringItemEventHandler(this.TouchList1GatheringItemEvent);
             this.touchList1.SelectedIndexChanged += new EvreRex.SelectedIndexChangedEventHandler(this.TouchList1SelectedIndexChanged);
             this.touchList1.RowItemClicked += new EvreRex.RowItemClickedEventHandler(this.TouchList1RowItemClicked);
+            this.touchList1.EnterKeyPressed += new System.EventHandler(this.TouchList1EnterKeyPressed);
             // 
             // SelectableTouchList
             // 
