@@ -83,8 +83,9 @@ namespace ZENDARO.VnaGui.View
         public IViewLimitLineCollection LimitLines
         {
             // This follows LimitLineMode, so every segment operation works on the current mode's
-            // collection.
-            get { return _repo[LimitLineMode]; }
+            // collection. None (no mode chosen, as the Classic view starts) is the single limit,
+            // as the presenter takes it.
+            get { return _repo[LimitLineMode == LimitLineMode.None ? LimitLineMode.Single : LimitLineMode]; }
             // Writes are ignored.
             private set { }
         }
