@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 using ZENDARO.Builder;
 using ZENDARO.Configurable;
@@ -15,8 +16,44 @@ namespace ZENDARO.Tests
     [Collection(ProgramApplicationsLast.Collection)]
     public class ApplicationSwitchTests
     {
+        private readonly ProgramGui _gui;
+
         public ApplicationSwitchTests(ProgramGui gui)
         {
+            _gui = gui;
+        }
+
+        /// <summary>
+        /// Each mode is entered and left by :INSTrument:NSELect, the channel started on it as the
+        /// form's application manager does: Classic, VIP, Classic, then Advanced, where the VNA
+        /// sweeps and answers again.
+        /// </summary>
+        [Fact]
+        public void EachModeIsEnteredAndLeftAndTheVnaThenSweepsAndAnswers()
+        {
+            var applications = SystemFactory.GetInstance().SystemView.ChannelCollection.ActiveChannel.ApplicationCollection;
+            var views = applications.Applications;
+            EventHandler startChannel = (sender, e) => SystemFactory.GetInstance().StartChannel(0);
+            applications.ActiveApplicationChangedEvent += startChannel;
+            try
+            {
+                Ask("OEL?");
+                foreach (var mode in new[] { ApplicationBitMask.CAClassic, ApplicationBitMask.VIP, ApplicationBitMask.CAClassic, ApplicationBitMask.VnaApp })
+                {
+                    Assert.Null(Ask(":INST:NSEL " + (int)mode));
+                    Assert.Equal(((int)mode).ToString(), Ask(":INST:SEL?"));
+                }
+                Assert.Equal("0", Ask("OELC?"));
+                Assert.Equal(ApplicationEnum.TransmissionReflection, applications.ActiveApplicationType);
+                VnaApplicationTests.NextSweep(_gui.AppTrace);
+                Assert.Equal("2000000", Ask(":SENS:FREQ:STAR?"));
+            }
+            finally
+            {
+                applications.ActiveApplicationChangedEvent -= startChannel;
+                // The channel holds the fixture's views again, without the modes' own.
+                ((ZENDARO.Core.View.ApplicationCollection)applications).Applications = views;
+            }
         }
 
         [Fact]

@@ -168,6 +168,28 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void TheTraceLessAndPlusMemoryAreShownAndReadBack()
+        {
+            try
+            {
+                float[] memory = VnaApplicationTests.NextSweep(_gui.AppTrace);
+                Assert.Null(Ask(":CALC:MATH:MEM;:CALC:MATH:FUNC SUBT"));
+                Assert.Equal("SUBT", Ask(":CALC:MATH:FUNC?"));
+                Assert.Equal("Return Loss (Trace - Mem)", _gui.DisplayTrace.TraceLabelManager.TraceLabels.Single(l => l.Placement == PlacementEnum.TopRight).Text);
+                Assert.All(VnaApplicationTests.NextSweep(_gui.AppTrace, 2), v => Assert.Equal(0, v, 3));
+
+                Assert.Null(Ask(":CALC:MATH:FUNC ADD"));
+                Assert.Equal("ADD", Ask(":CALC:MATH:FUNC?"));
+                float[] sum = VnaApplicationTests.NextSweep(_gui.AppTrace, 2);
+                Assert.Equal(2 * memory[100], sum[100], 3);
+            }
+            finally
+            {
+                Ask(":CALC:MATH:FUNC NONE");
+            }
+        }
+
+        [Fact]
         public void ARefusedValueLeavesTheSetting()
         {
             Ask("OEL?");
