@@ -23,6 +23,8 @@ namespace EvreRex.TransparentControls
       public TForm()
          : base()
       {
+         // A Windows CE form stands where its Location puts it (Mono would cascade it from 22,22).
+         StartPosition = FormStartPosition.Manual;
       }
 
       /// <summary>
@@ -89,6 +91,17 @@ namespace EvreRex.TransparentControls
          if (_backgroundImage != null)
             gfx.DrawImage(_backgroundImage, new Rectangle(0, 0, ClientSize.Width, ClientSize.Height),
                           new Rectangle(0, 0, _backgroundImage.Width, _backgroundImage.Height), GraphicsUnit.Pixel);
+      }
+
+      /// <summary>
+      /// A shown form takes the keyboard, as a Windows CE form has it once shown: Mono without a
+      /// window manager activates no form, so keys would reach none.
+      /// </summary>
+      protected override void OnVisibleChanged(EventArgs e)
+      {
+         base.OnVisibleChanged(e);
+         if (Visible && !ContainsFocus)
+            Focus();
       }
 
       protected override void OnResize(EventArgs e)

@@ -107,6 +107,10 @@ namespace EvreRex.MessageBox
             finally
             {
                 _autoCloseTimer.Stop();
+                // The owner gets the keyboard back, as Windows hands it to the form below a closed
+                // one (Mono without a window manager activates none).
+                if (ownerForm != null && ownerForm.Visible)
+                    ownerForm.Focus();
             }
         }
 
