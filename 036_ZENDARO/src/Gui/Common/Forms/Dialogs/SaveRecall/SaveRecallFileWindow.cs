@@ -2598,8 +2598,8 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
             lock (_lockObj)
             {
                 // Characters reach the control only while the on-screen keyboard is visible. Enter
-                // and Escape are handled in KeyDown.
-                if (e.KeyChar != (char)Keys.Escape && e.KeyChar != (char) Keys.Enter && KeyboardCtrl.Visible)
+                // and Escape are handled in KeyDown, BackSpace by the name box's own KeyDown.
+                if (!char.IsControl(e.KeyChar) && KeyboardCtrl.Visible)
                 {                    
                     _appCtrl.KeyboardKeyBoardEvent(this, new KeyboardEventArgs(KeyPressedActionTypeEnum.String, e.KeyChar.ToString(CultureInfo.InvariantCulture)));
                     result = true;
