@@ -132,7 +132,7 @@ namespace ZENDARO.Gui.Common.Menus
 
 			Controls.Add(menu);
 
-			menu.Anchor = AnchorStyles.Left | AnchorStyles.Right;
+			menu.Anchor = AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Top;
 			// New menus go in at index 0, so the highest index holds the first menu added, which
 			// UpdatePosition places at the top.
 			_menus.Insert(0, menu);
