@@ -414,10 +414,13 @@ namespace EvreRex {
         
         /// <summary>
         /// Called by the TouchList before it draws the item in a row of the given size: an item
-        /// with margins takes the row's rectangle less its margins. Raises no PropertyChanged,
-        /// since it runs while the list paints.
+        /// with margins, or given neither margins nor bounds, takes the row's rectangle less its
+        /// margins. Raises no PropertyChanged, since it runs while the list paints.
         /// </summary>
         internal void FitToRow(int rowWidth, int rowHeight) {
+            if ((this.margins == null) && (this.Bounds == this.defaultBounds)) {
+                this.margins = new Margins();
+            }
             if ((this.margins != null)) {
                 this.SetScaledBounds(new System.Drawing.RectangleF(this.margins.Left, this.margins.Top, (rowWidth - this.margins.Left - this.margins.Right), (rowHeight - this.margins.Top - this.margins.Bottom)));
             }

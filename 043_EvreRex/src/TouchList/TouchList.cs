@@ -3431,9 +3431,9 @@ namespace EvreRex
 		{
 			item = new RowItem();
 
-			// A data source takes precedence over the GatheringItemEvent, which in turn takes
-			// precedence over GatheringManager.
-			if (this.DataSource != null)
+			// A data source gives the items of the styles that name a member (of every style when
+			// no GatheringItemEvent handler is set); the event the others, then GatheringManager.
+			if (this.DataSource != null && (!string.IsNullOrEmpty(imIstyle.DisplayMember) || GatheringItemEventDelegate == null))
 			{
 				if (imIstyle.DisplayMember != null && imIstyle.DisplayMember.Length > 0)
 				{
