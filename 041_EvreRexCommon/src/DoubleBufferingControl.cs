@@ -380,14 +380,17 @@ namespace EvreRex.Common
         protected void GetBg(Graphics gfx)
         {
             // Parents that implement IControlBitmap hand over their rendered pixels under Bounds;
-            // any other parent only supplies its plain BackColor.
+            // any other parent only supplies its plain BackColor (a transparent one its parent's).
             if (Parent is IControlBitmap)
             {
                 (Parent as IControlBitmap).GetMyBackground(gfx, Bounds);
             }
             else if (Parent != null) // Mono: a control just removed from its parent may still get a queued paint message
             {
-                gfx.Clear(Parent.BackColor);
+                Control back = Parent;
+                while (back.BackColor.A < 255 && back.Parent != null)
+                    back = back.Parent;
+                gfx.Clear(back.BackColor);
             }
         }
 
