@@ -71,7 +71,7 @@ namespace ZENDARO.Gui.VnaGui.ApplicationDebug
             //
             // Add the menu to the form's controls
             Controls.Add(_menu);
-            _menu.Dock = DockStyle.Top;
+            _menu.Dock = DockStyle.Fill;
         }
 
 
