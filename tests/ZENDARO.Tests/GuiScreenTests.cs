@@ -3,13 +3,19 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Windows.Forms;
 using EvreRex;
 using EvreRex.RoundTextBox;
 using Xunit;
+using ZENDARO.Gui;
 using ZENDARO.Gui.Common.Components.KeyboardControl;
 using ZENDARO.Gui.Common.Components.TextViewer;
+using ZENDARO.Gui.Common.Forms.Dialogs;
 using ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall;
+using ZENDARO.Gui.Common.Forms.Dialogs.SelfTestWindow;
 using ZENDARO.Gui.Common.Menus;
 
 namespace ZENDARO.Tests
@@ -18,7 +24,9 @@ namespace ZENDARO.Tests
     /// What the GUI's screens show and take: the system menus (036 CollapsiblePanel) stack from the
     /// top of the right-hand column, the text viewer's rows (036 TouchTextViewer on 043's
     /// TouchList, as the battery, debug, GPS and option windows fill them) draw their texts across
-    /// the row, and the save dialog's name takes typed characters but no BackSpace character.
+    /// the row, the save dialog's name takes typed characters but no BackSpace character, and a
+    /// dialog designed for a wider screen lies with its menu on the 640x480 dialog form (036
+    /// DialogBaseForm).
     /// </summary>
     public class GuiScreenTests
     {
@@ -69,13 +77,47 @@ namespace ZENDARO.Tests
         [Fact]
         public void BackSpaceInTheSaveDialogsNameAddsNoCharacter()
         {
-            var keys = new KeyboardSettings();
-            keys.LoadKeyboardSettings(Path.Combine(Path.GetDirectoryName(new Uri(typeof(GuiScreenTests).Assembly.CodeBase).LocalPath), "KeyboardSettings.xml"));
-            using (var window = new SaveRecallFileWindow { KeyboardCtrl = new Keyboard(new Size(640, 264), keys) })
+            using (var window = new SaveRecallFileWindow { KeyboardCtrl = new Keyboard(new Size(640, 264), KeyboardLayout()) })
             {
                 foreach (var key in "ab\b")
                     window.HandleKeyPress(window, new KeyPressEventArgs(key));
                 Assert.Equal("ab", Descendants(window).OfType<RoundTextBox>().Single().Text);
+            }
+        }
+
+        [Fact]
+        public void ADialogDesignedForAWiderScreenLiesWithItsMenuOnTheDialogForm()
+        {
+            using (var form = new DialogBaseForm((IDialogsManager)new DialogArea().GetTransparentProxy(), KeyboardLayout()))
+            {
+                var selfTest = new SelfTestControl();
+                form.AppControl = selfTest;
+                form.Show();
+                var menu = selfTest.AppMenuPanel;
+                var onForm = form.RectangleToClient(menu.RectangleToScreen(menu.ClientRectangle));
+                Assert.True(form.ClientRectangle.Contains(onForm), onForm + " on " + form.ClientRectangle);
+                form.HandleEscKeyPress();
+            }
+        }
+
+        private static KeyboardSettings KeyboardLayout()
+        {
+            var keys = new KeyboardSettings();
+            keys.LoadKeyboardSettings(Path.Combine(Path.GetDirectoryName(new Uri(typeof(GuiScreenTests).Assembly.CodeBase).LocalPath), "KeyboardSettings.xml"));
+            return keys;
+        }
+
+        /// <summary>The dialog manager as the dialog form asks it here: the keyboard's height; nothing more.</summary>
+        private sealed class DialogArea : RealProxy
+        {
+            public DialogArea() : base(typeof(IDialogsManager)) { }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                var type = ((MethodInfo)call.MethodBase).ReturnType;
+                var result = call.MethodName == "get_KeyboardHeight" ? 264 : type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
             }
         }
 

@@ -134,6 +134,9 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs
 
         private void AddControlsToBackGroundImage()
         {
+            // A control designed for a wider screen is narrowed to the dialog's area, where its
+            // docked and anchored panels follow, so that it lies wholly on the screen.
+            _appCtrl.Size = new Size(Math.Min(_appCtrl.Width, ClientSize.Width), Math.Min(_appCtrl.Height, ClientSize.Height));
             TBackgroundImage.Controls.Add(_appCtrl);
         }
 
