@@ -12,6 +12,7 @@ using EvreRex.RoundTextBox;
 using Xunit;
 using ZENDARO.Gui;
 using ZENDARO.Gui.Common.Components.KeyboardControl;
+using ZENDARO.Gui.Common.Components.ParameterEntry;
 using ZENDARO.Gui.Common.Components.TextViewer;
 using ZENDARO.Gui.Common.Forms.Dialogs;
 using ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall;
@@ -24,9 +25,10 @@ namespace ZENDARO.Tests
     /// What the GUI's screens show and take: the system menus (036 CollapsiblePanel) stack from the
     /// top of the right-hand column, the text viewer's rows (036 TouchTextViewer on 043's
     /// TouchList, as the battery, debug, GPS and option windows fill them) draw their texts across
-    /// the row, the save dialog's name takes typed characters but no BackSpace character, and a
-    /// dialog designed for a wider screen lies with its menu on the 640x480 dialog form (036
-    /// DialogBaseForm).
+    /// the row, the save dialog's name takes typed characters but no BackSpace character, a dialog
+    /// designed for a wider screen lies with its menu on the 640x480 dialog form (036
+    /// DialogBaseForm), and a parameter entry box shown again starts a new entry (036
+    /// ParameterEntry).
     /// </summary>
     public class GuiScreenTests
     {
@@ -97,6 +99,25 @@ namespace ZENDARO.Tests
                 var onForm = form.RectangleToClient(menu.RectangleToScreen(menu.ClientRectangle));
                 Assert.True(form.ClientRectangle.Contains(onForm), onForm + " on " + form.ClientRectangle);
                 form.HandleEscKeyPress();
+            }
+        }
+
+        [Fact]
+        public void AParameterEntryShownAgainStartsANewEntry()
+        {
+            using (var box = new ParameterEntry { MenuCtrl = new BaseMenuController(), MenuKeyName = " ", UnitKeyName = "Units" })
+            {
+                box.Handler = new ParameterHandler(box, null);
+                var value = Descendants(box).OfType<TextBox>().Single(t => t.Name == "ParamValue");
+                // 300 typed and committed by a unit, which hides the box; then 4 typed in it again.
+                box.Show();
+                box.ParamValueKeyPress(value, new KeyPressEventArgs('3'));
+                value.Text = "300";
+                box.Hide();
+                box.Show();
+                box.ParamValueKeyPress(value, new KeyPressEventArgs('4'));
+                Assert.Equal("", value.Text);
+                box.Hide();
             }
         }
 

@@ -1094,6 +1094,7 @@ namespace ZENDARO.Gui.Common.Components.ParameterEntry
 			Name = "ParameterEntry";
 			Deactivate += ParameterEntryDeactivate;
 			Activated += ParameterEntryActivated;
+			VisibleChanged += ParameterEntryVisibleChanged;
 			Paint += ParameterEntryPaint;
 			GotFocus += ParameterEntryGotFocus;
 			Closing += ParameterEntryClosing;
