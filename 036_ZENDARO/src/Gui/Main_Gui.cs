@@ -1399,6 +1399,9 @@ namespace ZENDARO.Gui
             else
             {
                 ParameterEntryVisible(false);
+                // The keyboard comes back to the window, as Windows hands it to the form below a
+                // closed one (Mono without a window manager leaves it with the hidden entry box).
+                Focus();
             }
         }
 

@@ -511,6 +511,9 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs
             else if (_appCtrl != null)
             {
                 _appCtrl.AppControlPanel.Enabled = true;
+                // The keyboard comes back to the dialog, as Windows hands it to the form below a
+                // closed one (Mono without a window manager leaves it with the hidden entry box).
+                Focus();
             }
         }
 
