@@ -1092,6 +1092,7 @@ namespace ZENDARO.Gui.Common.Components.ParameterEntry
 			FormBorderStyle = FormBorderStyle.FixedDialog;
 			KeyPreview = true;
 			Name = "ParameterEntry";
+			StartPosition = FormStartPosition.Manual;
 			Deactivate += ParameterEntryDeactivate;
 			Activated += ParameterEntryActivated;
 			VisibleChanged += ParameterEntryVisibleChanged;
