@@ -44,7 +44,7 @@ namespace ZENDARO.VnaApp.SCPI
                                                                                                     ImportDelegate =
                                                                                                         d =>
                                                                                                             {
-                                                                                                                // Decimal and String forms go through the same
+                                                                                                                // Decimal and Character forms go through the same
                                                                                                                 // CheckForOnOff, so numeric 1/0 and ON/OFF both
                                                                                                                 // reach RelativeMode. Anything else leaves the mode
                                                                                                                 // unchanged and the status not Success.
@@ -57,7 +57,7 @@ namespace ZENDARO.VnaApp.SCPI
                                                                                                 }
                                                                 },
                                                             {
-                                                                cProgramData.eType.String, new TypeHandler
+                                                                cProgramData.eType.Character, new TypeHandler
                                                                                                 {
                                                                                                     ImportDelegate = d =>
                                                                                                         {

@@ -106,9 +106,18 @@ namespace ZENDARO.Tests
                 core.ActiveApplication.ExitIdleState();
                 Assert.True(SpinWait.SpinUntil(() => Ask(":PMON:DATA?") != "-80", 5000));
                 Assert.Equal(SonicHWLib.SonicFpga.Instance.GetPowerMonitorReading() - 3, double.Parse(Ask(":PMON:DATA?"), System.Globalization.CultureInfo.InvariantCulture), 2);
+
+                // Relative: the reading is the change from the reading it was switched on at, as
+                // the source drops from 0 to -25 dBm.
+                Assert.Null(Ask(":CALC:PMON:AVER:COUN 1;:CALC:PMON:REL ON"));
+                Assert.True(app.RelativeMode);
+                SonicHWLib.SonicFpga.Instance.WriteOutputLevel(1);
+                Assert.True(SpinWait.SpinUntil(() => Ask(":PMON:DATA?") == "-25", 5000), Ask(":PMON:DATA?"));
             }
             finally
             {
+                SonicHWLib.SonicFpga.Instance.WriteOutputLevel(2);
+                Ask(":CALC:PMON:REL OFF");
                 core.ActiveApplication.HoldSweep();
                 core.ActiveApplication.EnterIdleState();
                 core.ActiveApplication = _gui.App;

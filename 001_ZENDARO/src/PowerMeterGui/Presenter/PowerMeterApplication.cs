@@ -67,7 +67,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
         private IDictionary<MeasurementModeEnum, IValidator<float>> _lmtValidator;
         
-        private readonly FloatCalculator _calc;
+        private readonly FloatCalculator _calc = new FloatCalculator();
 
         private IDisplayPowerMeter _dcPowerMeter;
 
