@@ -1,7 +1,11 @@
 // Stand-in for OpenNETCF.WindowsCE.DeviceStatusMonitor, DeviceClass and DeviceNotificationArgs
 // (Smart Device Framework): Windows CE's device attach/detach notices. The desktop sends the
-// program no such notices, so a monitor never raises DeviceNotification.
+// program no such notices. The one device the stand-ins have is the fibre inspection probe (the
+// camera stand-in of stubs/VipNative), taken as plugged in at start: a monitor asked to report
+// the devices already attached reports it when monitoring starts, on a thread of its own, as
+// Windows CE's monitor does. Nothing is ever detached.
 using System;
+using System.Threading;
 
 namespace OpenNETCF.WindowsCE
 {
@@ -15,6 +19,14 @@ namespace OpenNETCF.WindowsCE
 
     public class DeviceNotificationArgs : EventArgs
     {
+        internal DeviceNotificationArgs(string deviceName, bool deviceAttached, DeviceClass deviceClass, Guid deviceInterfaceGuid)
+        {
+            DeviceName = deviceName;
+            DeviceAttached = deviceAttached;
+            DeviceClass = deviceClass;
+            DeviceInterfaceGUID = deviceInterfaceGuid;
+        }
+
         public string DeviceName { get; private set; }
         public bool DeviceAttached { get; private set; }
         public DeviceClass DeviceClass { get; private set; }
@@ -23,14 +35,35 @@ namespace OpenNETCF.WindowsCE
 
     public class DeviceStatusMonitor
     {
+        // The probe's capture driver: a camera device interface (DEVCLASS_CAMERA_GUID), a class
+        // that DeviceClass does not name.
+        private static readonly DeviceNotificationArgs[] AttachedDevices =
+        {
+            new DeviceNotificationArgs("CAM1:", true, (DeviceClass)(-1), new Guid("CB998A05-122C-4166-846A-933E4D7E3C86"))
+        };
+
+        private readonly bool _notifyAttached;
+
         public DeviceStatusMonitor(DeviceClass deviceClass, bool notifyAttached)
         {
+            _notifyAttached = notifyAttached;
         }
 
         public event DeviceNotificationEventHandler DeviceNotification;
 
         public void StartStatusMonitoring()
         {
+            if (!_notifyAttached)
+                return;
+            new Thread(() =>
+            {
+                foreach (var device in AttachedDevices)
+                {
+                    var handler = DeviceNotification;
+                    if (handler != null)
+                        handler(this, device);
+                }
+            }) { IsBackground = true, Name = "DeviceStatusMonitor" }.Start();
         }
 
         public void StopStatusMonitoring()
