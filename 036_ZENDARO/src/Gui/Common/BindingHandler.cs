@@ -18,6 +18,8 @@ namespace ZENDARO.Gui.Common
         private readonly WindowsFormsSynchronizationContext _syncContext;
 
         public event PropertyChangedEventHandler PropertyChanged;
+        // Mono's Binding takes a bound component's changes from its <property>Changed event only.
+        public event EventHandler SelectedValueChanged;
         public event EventHandler Disposed;
 
         public BindingHandler(WindowsFormsSynchronizationContext context)
@@ -94,6 +96,10 @@ namespace ZENDARO.Gui.Common
                 // The reported name is "SelectedValue", so a binding must target that property to
                 // see the change.
                 PropertyChanged(this, new PropertyChangedEventArgs("SelectedValue"));
+            }
+            if (SelectedValueChanged != null)
+            {
+                SelectedValueChanged(this, EventArgs.Empty);
             }
         }
 

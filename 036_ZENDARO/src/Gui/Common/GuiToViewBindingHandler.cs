@@ -24,6 +24,8 @@ namespace ZENDARO.Gui.Common
         private readonly WindowsFormsSynchronizationContext _syncContext;
 
         public event PropertyChangedEventHandler PropertyChanged;
+        // Mono's Binding takes a bound component's changes from its <property>Changed event only.
+        public event EventHandler SelectedValueChanged;
 
         public GuiToViewBindingHandler(WindowsFormsSynchronizationContext context, Dictionary<IButton, Dictionary<int, T>> buttonList, int defaultValue)
         {
@@ -111,6 +113,10 @@ namespace ZENDARO.Gui.Common
                 // The event always names SelectedValue, so a Binding has to target that property
                 // for button changes to reach the source.
                 PropertyChanged(this, new PropertyChangedEventArgs("SelectedValue"));
+            }
+            if (SelectedValueChanged != null)
+            {
+                SelectedValueChanged(this, EventArgs.Empty);
             }
         }
 
