@@ -120,10 +120,9 @@ namespace ZENDARO.Gui.Presenter.VIP
 
         public override void InitApp()
         {
-            // A disconnected probe is still initialized here; a connected probe is initialized by
-            // the connect handler.
-            if (_vipManager.ConnectionManager.ConnectionStatus == SSEnum.ConnectionStatus.Disconnected)
-                _vipManager.InitVIP();
+            // The probe is initialized here whether or not it is connected: one that connected
+            // before this presenter subscribed (plugged in at start) sends no connect notice to it.
+            _vipManager.InitVIP();
             base.InitApp();
             Measurement.InitApp();
             Setup.InitApp();
