@@ -371,8 +371,8 @@ namespace ZENDARO.Gui.VIP.VIPDisplay
 						rvalue = item.Diameter;
 						break;
 					case "Defects":
-						// Core shows the raw value. The other zones show PASS or FAIL.
-						if (item.RowType == VIPTableRowTypes.Core)
+						// The header shows its column title. The zones show PASS or FAIL.
+						if (item.RowType == VIPTableRowTypes.Header)
 						{
 							rvalue = item.Defects;
 						}
@@ -399,7 +399,7 @@ namespace ZENDARO.Gui.VIP.VIPDisplay
 						rvalue = item.DefectArea;
 						break;
 					case "Scratches":
-						if (item.RowType == VIPTableRowTypes.Core)
+						if (item.RowType == VIPTableRowTypes.Header)
 						{
 							rvalue = item.Scratches;
 						}
