@@ -90,8 +90,9 @@ namespace EvreRex.Common.TextRenderer
             if (reformattedStrings.Length > 0)
             {
                 // The first line's height stands for every line. A line measured taller than it is
-                // not allowed for.
-                float stringHeight = gr.MeasureString(reformattedStrings[0], aFont).Height;
+                // not allowed for. An empty line is a line high (libgdiplus measures it 0 high, which
+                // gave an infinite, then negative, line count).
+                float stringHeight = gr.MeasureString(reformattedStrings[0].Length > 0 ? reformattedStrings[0] : " ", aFont).Height;
                 // For a height of 100 and a line height of 15.6, floor(6.41) gives 6 lines. A
                 // height smaller than one line gives 0 lines and an empty array.
                 int i = Math.Min((int)Math.Floor(aMaxSize.Height / stringHeight), reformattedStrings.Length);
