@@ -8,7 +8,9 @@ using ZENDARO.Common.Utilities;
 using ZENDARO.Configurable;
 using ZENDARO.Core.View;
 using ZENDARO.SysServices.SaveRecall;
+using ZENDARO.VIP.App;
 using ZENDARO.VnaApp.Channels;
+using ZENDARO.VnaGui.Presenter.Factory;
 using ZENDARO.VnaGui.View;
 using static ZENDARO.Core.View.CoreGuiEnum;
 using static ZENDARO.SysServices.SSEnum;
@@ -160,6 +162,51 @@ namespace ZENDARO.Tests
             Assert.Equal(ApplicationEnum.TransmissionReflection, apps.ActiveApplicationType);
             var vna = (IVnaView)apps.Applications.Single();
             Assert.Equal("3500000000,Hz", vna.Frequency.StopFrequency);
+        }
+
+        [Fact]
+        public void TheVipShowsTheProbePluggedInAtStartAndItsMeasurementMenuCapturesAFrameToAnalyze()
+        {
+            // As the system factory switches channel 1 to the VIP.
+            var core = (Core.Channels.Channel)SystemFactory.GetInstance().CoreControl.ChannelCollection[Core.MTEnum.ChannelEnum.Ch1];
+            var viewApps = (IIApplicationViewCollection)ViewController.GetController().CurrentView.ChannelCollection.ActiveChannel.ApplicationCollection;
+            _gui.App.HoldSweep();
+            core.ActiveApplication = VIPFactory.GetInstance().GetApp(VnaAppFixture.InstrumentName, 0);
+            viewApps.ActiveApplicationType = ApplicationEnum.VIP;
+            var view = VIPFactory.GetInstance().GetView(ViewController.GetController().CurrentView.ChannelCollection.ActiveChannel);
+            viewApps.NotifyActiveApplicationChanged(ApplicationEnum.VIP);
+            // As the display control does with each captured frame: it becomes the still image.
+            EventHandler<Common.Events.OneParamEventArg<bool>> still = (o, e) => { if (!e.Arg1) view.Measurement.StillImage = view.Measurement.CapturedImage; };
+            view.Measurement.ImageReadyEvent += still;
+            try
+            {
+                Assert.True(PresenterFactory.Instance.BindVIPApplication(0));
+                Assert.True(view.DeviceConnected);
+                Assert.Equal(VIPEnum.VideoStatus.Live, view.VideoStatus);
+
+                // The measurement menu's button, bound as the VIP menu binds it (its value parsed
+                // as the measurement type), selects Captured.
+                var binding = new System.Windows.Forms.Binding("SelectedValue", view.Measurement, "MeasurementType");
+                binding.Parse += (o, e) => e.Value = (VIPEnum.MeasurementType)e.Value;
+                using (var button = new Gui.Common.BindingHandler { DataBinding = binding })
+                    button.CurrentValue = (int)VIPEnum.MeasurementType.Captured;
+                Assert.Equal(VIPEnum.VideoStatus.Captured, view.VideoStatus);
+
+                view.Measurement.Analyze();
+                Assert.Equal(VIPEnum.VideoStatus.Analyzed, view.VideoStatus);
+                Assert.Equal(VIPEnum.PassFail.Pass, view.Measurement.InspectionResult.OverallResult);
+                Assert.True(view.Measurement.DisplayTabularInspectionResult);
+            }
+            finally
+            {
+                view.Measurement.ImageReadyEvent -= still;
+                core.ActiveApplication.HoldSweep();
+                core.ActiveApplication = _gui.App;
+                viewApps.ActiveApplicationType = ApplicationEnum.TransmissionReflection;
+                viewApps.NotifyActiveApplicationChanged(ApplicationEnum.TransmissionReflection);
+                PresenterFactory.Instance.BindVnaApplication(0, true);
+                _gui.App.ResumeSweep();
+            }
         }
 
         [Fact]
