@@ -154,6 +154,24 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void AnErrorLoggedLandsInTheDebugLogWithoutAskingForASave()
+        {
+            // As SystemFactory.BuildMessageCenter builds the message center over the event logs.
+            MessageCenterFactory.Build(true, true, SysServicesFactory.GetEventLogs("Sonic"));
+            MessageCenterFactory.Instance().EnableLogging(EventLogNameEnum.Debug);
+            MessageCenter.Instance.LogDebugMessage(this, new InvalidOperationException("probe lost"), "capturing");
+
+            // The Debug log is written through: its entry reaches the log's buffer file at once.
+            var buffer = Common.Utilities.Constants.EventLogDirectory + @"Buffer\Debug.txt";
+            Func<string> read = () =>
+            {
+                using (var reader = new System.IO.StreamReader(new System.IO.FileStream(buffer, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite)))
+                    return reader.ReadToEnd();
+            };
+            WaitFor(() => read().Contains("probe lost"), "the entry in the Debug log");
+        }
+
+        [Fact]
         public void SetupFileRecallsTheSystemSettingsAndTheActiveApplication()
         {
             var services = Services.Value;

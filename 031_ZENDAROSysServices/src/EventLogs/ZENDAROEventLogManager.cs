@@ -44,6 +44,7 @@ namespace ZENDARO.SysServices.EventLogs {
             // logging thread data
             _triggerWrite = new Semaphore(0, _eventLogs.Count);
             AllowTriggers = true;
+            EnableLogging = true;
 
             _saveLogFileWorker = new OpenNETCF.Threading.Thread2(SaveOnTrigger) {
                                                                                     IsBackground = true,
