@@ -2,10 +2,8 @@
 // (Smart Device Framework): Windows CE's device attach/detach notices. The desktop sends the
 // program no such notices. The one device the stand-ins have is the fibre inspection probe (the
 // camera stand-in of stubs/VipNative), taken as plugged in at start: a monitor asked to report
-// the devices already attached reports it when monitoring starts, on a thread of its own, as
-// Windows CE's monitor does. Nothing is ever detached.
+// the devices already attached reports it as monitoring starts. Nothing is ever detached.
 using System;
-using System.Threading;
 
 namespace OpenNETCF.WindowsCE
 {
@@ -53,17 +51,10 @@ namespace OpenNETCF.WindowsCE
 
         public void StartStatusMonitoring()
         {
-            if (!_notifyAttached)
+            if (!_notifyAttached || DeviceNotification == null)
                 return;
-            new Thread(() =>
-            {
-                foreach (var device in AttachedDevices)
-                {
-                    var handler = DeviceNotification;
-                    if (handler != null)
-                        handler(this, device);
-                }
-            }) { IsBackground = true, Name = "DeviceStatusMonitor" }.Start();
+            foreach (var device in AttachedDevices)
+                DeviceNotification(this, device);
         }
 
         public void StopStatusMonitoring()
