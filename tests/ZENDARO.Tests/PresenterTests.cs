@@ -200,6 +200,7 @@ namespace ZENDARO.Tests
             finally
             {
                 view.Measurement.ImageReadyEvent -= still;
+                ((ApplicationCollection)viewApps).Applications = viewApps.Applications.Where(a => a.ApplicationType != ApplicationEnum.VIP).ToList();
                 core.ActiveApplication.HoldSweep();
                 core.ActiveApplication = _gui.App;
                 viewApps.ActiveApplicationType = ApplicationEnum.TransmissionReflection;

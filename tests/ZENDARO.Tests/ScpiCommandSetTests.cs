@@ -86,6 +86,7 @@ namespace ZENDARO.Tests
             var factory = PowerMeterFactory.GetInstance();
             var viewApps = (IIApplicationViewCollection)ViewController.GetController().CurrentView.ChannelCollection.ActiveChannel.ApplicationCollection;
             _gui.App.HoldSweep();
+            var level = SonicHWLib.SonicFpga.Instance.ReadOutputLevel();
             core.ActiveApplication = factory.GetApp(VnaAppFixture.InstrumentName, 0);
             viewApps.ActiveApplicationType = CoreGuiEnum.ApplicationEnum.PowerMeter;
             factory.GetView(ViewController.GetController().CurrentView.ChannelCollection.ActiveChannel);
@@ -109,14 +110,17 @@ namespace ZENDARO.Tests
 
                 // Relative: the reading is the change from the reading it was switched on at, as
                 // the source drops from 0 to -25 dBm.
-                Assert.Null(Ask(":CALC:PMON:AVER:COUN 1;:CALC:PMON:REL ON"));
+                Assert.Null(Ask(":CALC:PMON:AVER:COUN 1"));
+                SonicHWLib.SonicFpga.Instance.WriteOutputLevel(2);
+                Assert.True(SpinWait.SpinUntil(() => Ask(":PMON:DATA?") == "-3", 5000));
+                Assert.Null(Ask(":CALC:PMON:REL ON"));
                 Assert.True(app.RelativeMode);
                 SonicHWLib.SonicFpga.Instance.WriteOutputLevel(1);
-                Assert.True(SpinWait.SpinUntil(() => Ask(":PMON:DATA?") == "-25", 5000), Ask(":PMON:DATA?"));
+                Assert.True(SpinWait.SpinUntil(() => Ask(":PMON:DATA?") == "-25", 5000));
             }
             finally
             {
-                SonicHWLib.SonicFpga.Instance.WriteOutputLevel(2);
+                SonicHWLib.SonicFpga.Instance.WriteOutputLevel(level);
                 Ask(":CALC:PMON:REL OFF");
                 core.ActiveApplication.HoldSweep();
                 core.ActiveApplication.EnterIdleState();
