@@ -267,9 +267,9 @@ namespace ZENDARO.VnaApp.Factory
             ((Hold)VnaApp.Hold).CommitDelegate = this.VnaApp.Commit;
         
        
-            // Averaging is only registered for Sonic channels; on other channels
-            // VnaApp.Averaging and Hold.Averaging are left unset.
-            if (_chanName.Contains(InstrumentEnum.Sonic.ToString()))
+            // Averaging is registered for Sonic and KittyHawk channels (the KittyHawk's VVM mode
+            // sets it up); on other channels VnaApp.Averaging and Hold.Averaging are left unset.
+            if (_chanName.Contains(InstrumentEnum.Sonic.ToString()) || _chanName.Contains(InstrumentEnum.KittyHawk.ToString()))
             {
                 RegistrateAveragingDependencies();
             }
@@ -362,9 +362,10 @@ namespace ZENDARO.VnaApp.Factory
                 traceDisplayModeFactory.TimeDomainTraceSetup = traceProcessingCreatorFactory.CurrentObject as Vna.App.TimeDomains.ITimeDomainTraceSetup;
                 traceDisplayModeFactory.TimeDomainSetup = VnaApp.TimeDomainSetup;
 
-                // Group delay and smoothing are only built for Sonic channels, matched by the
-                // channel name containing the instrument name.
-                if (_chanName.Contains(InstrumentEnum.Sonic.ToString()))
+                // Group delay and smoothing are built for Sonic and KittyHawk channels (the
+                // KittyHawk's VVM mode sets them up), matched by the channel name containing the
+                // instrument name.
+                if (_chanName.Contains(InstrumentEnum.Sonic.ToString()) || _chanName.Contains(InstrumentEnum.KittyHawk.ToString()))
                 {
                     traceProcessingCreatorFactory.CurrentType = IntMTConstants.TraceProcessingEnum.GroupDelay;
                     traceProcessingCreatorFactory.CurrentObject.IsOn = false;

@@ -15,7 +15,8 @@ namespace ZENDARO.Tests
     /// the instrument stand-in for the rest of the process, as it does in the program. The tests
     /// that build it are in the collection named here and run after the others, which make their
     /// own applications on those controllers or sweep the stand-in themselves. Before them run the
-    /// tests that make a VNA application of their own on channel 1.
+    /// tests that make a VNA application of their own on channel 1; after them the tests that make
+    /// another instrument's VNA application there, which takes channel 1's controllers for good.
     /// </summary>
     public class ProgramApplicationsLast : ITestCollectionOrderer
     {
@@ -23,9 +24,11 @@ namespace ZENDARO.Tests
 
         public const string Applications = "The tests' own VNA applications on channel 1";
 
+        public const string Afterwards = "Another instrument's VNA application on channel 1";
+
         public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
         {
-            return testCollections.OrderBy(c => c.DisplayName.EndsWith(Collection) ? 2 : c.DisplayName.EndsWith(Applications) ? 1 : 0);
+            return testCollections.OrderBy(c => c.DisplayName.EndsWith(Afterwards) ? 3 : c.DisplayName.EndsWith(Collection) ? 2 : c.DisplayName.EndsWith(Applications) ? 1 : 0);
         }
     }
 }

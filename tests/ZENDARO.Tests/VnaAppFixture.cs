@@ -108,7 +108,7 @@ namespace ZENDARO.Tests
             return new Built { App = app, Ham = vnaHam, Factory = factory };
         }
 
-        private sealed class SystemServices : ISystemServices
+        internal sealed class SystemServices : ISystemServices
         {
             public IHidController HidController { get { return null; } }
             public ISystemLog SystemLog { get { return null; } }

@@ -1,0 +1,57 @@
+using System;
+using System.Linq;
+using Xunit;
+using ZENDARO.Builder;
+using ZENDARO.Configurable;
+using ZENDARO.Core;
+using ZENDARO.Ham.Factory;
+using ZENDARO.Ham.Vna;
+using ZENDARO.ObjectContainer;
+using ZENDARO.VnaApp.Traces;
+
+namespace ZENDARO.Tests
+{
+    /// <summary>
+    /// The vector voltmeter (J9), behind the check that keeps it from this instrument (see
+    /// ApplicationSwitchTests): the application VVMFactory makes where it is offered, the
+    /// KittyHawk's VNA application of channel 1 in VVM mode, on the hardware module and core the
+    /// system factory hands the factory, over the instrument stand-in.
+    /// </summary>
+    [Collection(ProgramApplicationsLast.Afterwards)]
+    public class VectorVoltmeterTests
+    {
+        [Fact]
+        public void TheVectorVoltmeterReadsTheCableAtTheCwFrequencySet()
+        {
+            var factory = VVMFactory.GetInstance();
+            factory.Ham = HamFactory.GetHardwareAbstrationModule(VnaAppFixture.InstrumentName);
+            factory.SystemControl = ObjectRepository.GetAppObjectStoreContainer().TryResolveNamed<ISystemControl>("CORE_APP") ?? CoreFactory.Instance().GetCoreControl(null);
+            factory.SysServices = new VnaAppFixture.SystemServices();
+            var app = factory.GetApp(InstrumentEnum.KittyHawk.ToString(), 0, null);
+            Assert.True(app.IsVVMMode);
+            try
+            {
+                // Started as the VVM presenter and the system factory start it.
+                app.InitApplication();
+                factory.StartApplication();
+                app.ExitIdleState();
+
+                // As the VVM's frequency presenter sets its CW frequency: a one-point sweep.
+                app.LinearFrequencySweep.AllowSinglePointSweep = true;
+                app.LinearFrequencySweep.ValidateAndUpdateSweepRange(1e9, 1e9, 1);
+                app.Commit();
+                float[] reading = VnaApplicationTests.NextSweep((IITrace)app.TraceCollection[0], 2);
+
+                // The stand-in's 75-ohm load (reflecting 0.2) seen through its 3 m cable, which
+                // loses 0.40 + 0.02 dB/m at 1 GHz each way.
+                Assert.Single(reading);
+                Assert.Equal(-20 * Math.Log10(0.2) + 2 * 3 * (0.40 + 0.02), reading[0], 2);
+            }
+            finally
+            {
+                app.EnterIdleState();
+                ((IVnaHamChannel)factory.Ham.ApplicationChannels[MTEnum.ApplicationEnum.VnaTR].HamChannels.First()).IHamExec.Stop(ZENDARO.VnaHam.ManagedDspTypes.DspConst.STOP_FUNCTION.DEFAULT_STOP);
+            }
+        }
+    }
+}
