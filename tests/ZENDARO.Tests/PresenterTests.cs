@@ -38,7 +38,6 @@ namespace ZENDARO.Tests
             Display = DisplayControlFactory.GetGraphWindow();
             factory.WithDisplayControl(Display).WithRenderControl(new ZENDARO.Gui.RenderControl { StopRender = () => { }, StartRender = () => { } }).Build();
             factory.StartApplication();
-            View = (IVnaView)factory.SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplication;
             App = (IVnaApplication)factory.CoreControl.ChannelCollection.ActiveChannel.ActiveApplication;
             // Where the VNA application tests made the application first (on a core of their own,
             // idle when they end), the program's core finds it made and does not list it among
@@ -47,7 +46,11 @@ namespace ZENDARO.Tests
         }
 
         internal MainWindow Display { get; private set; }
-        internal IVnaView View { get; private set; }
+        // The program's view: a recalled setup takes its place.
+        internal IVnaView View
+        {
+            get { return (IVnaView)SystemFactory.GetInstance().SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplication; }
+        }
         internal IVnaApplication App { get; private set; }
 
         internal ZENDARO.VnaApp.Traces.IITrace AppTrace
@@ -143,6 +146,30 @@ namespace ZENDARO.Tests
             Assert.Equal("VSWR", Label(PlacementEnum.TopRight));
             _gui.View.LiveTraces.Traces.First().GraphType = GraphTypeEnum.ReturnLoss;
             Assert.Equal("Return Loss", Label(PlacementEnum.TopRight));
+        }
+
+        [Fact]
+        public void TheDisplayFormatChosenInTheMenuReachesTheApplicationAndOneSetByScpiReachesTheMenu()
+        {
+            // The measurement menu's display format toggle, bound by the menu to the trace view and
+            // pressed as a shortcut presses it (by its key name).
+            var menu = new ZENDARO.Gui.VnaGui.Components.Menus.DisplayMenu(ZENDARO.Configurable.InstrumentEnum.Sonic) { TraceView = _gui.View.LiveTraces };
+            var button = menu.GetMenuButton("DisplayMenu#DisplayFormat#0");
+            try
+            {
+                menu.BindingButtons(new ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext());
+                Assert.Equal(0, button.IValue);
+                button.ActivateButtonClicked(1);
+                Assert.Equal("DUAL", Scpi.Ask(":CONF:MEAS:DISP?"));
+                Scpi.Ask(":CONF:MEAS:DISP SING");
+                Assert.Equal(0, button.IValue);
+            }
+            finally
+            {
+                _gui.View.LiveTraces.DisplayFormat = GuiEnum.DisplayFormat.Single;
+                menu.UnbindingButtons();
+                menu.Dispose();
+            }
         }
 
         [Fact]

@@ -18,9 +18,9 @@ namespace ZENDARO.Gui.Common
         private readonly WindowsFormsSynchronizationContext _syncContext;
 
         public event PropertyChangedEventHandler PropertyChanged;
-        // Mono's Binding takes a bound component's changes from its <property>Changed event only.
-        public event EventHandler SelectedValueChanged;
         public event EventHandler Disposed;
+        // Mono's Binding follows a "<property>Changed" event, not INotifyPropertyChanged.
+        public event EventHandler SelectedValueChanged;
 
         public BindingHandler(WindowsFormsSynchronizationContext context)
         {
@@ -103,6 +103,18 @@ namespace ZENDARO.Gui.Common
             }
         }
 
+        /// <summary>
+        /// Mono's Binding does not follow the data source's INotifyPropertyChanged either, so a
+        /// change of the bound property is read here.
+        /// </summary>
+        private void DataSourcePropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (_data != null && e.PropertyName == _data.BindingMemberInfo.BindingField)
+            {
+                _data.ReadValue();
+            }
+        }
+
         private void AddBinding()
         {
             if (_data != null)
@@ -113,6 +125,11 @@ namespace ZENDARO.Gui.Common
                 // on validation.
                 _data.DataSourceUpdateMode = DataSourceUpdateMode.OnPropertyChanged;
                 DataBindings.Add(_data);
+                var source = _data.DataSource as INotifyPropertyChanged;
+                if (source != null)
+                {
+                    source.PropertyChanged += DataSourcePropertyChanged;
+                }
                 // Buttons are wired only after the binding is in DataBindings.
                 BindingButtons();
             }
@@ -140,6 +157,11 @@ namespace ZENDARO.Gui.Common
             {
                 _data.Format -= DataFormat;
                 _data.Parse -= DataParse;
+                var source = _data.DataSource as INotifyPropertyChanged;
+                if (source != null)
+                {
+                    source.PropertyChanged -= DataSourcePropertyChanged;
+                }
                 DataBindings.Remove(_data);
                 // _data is cleared before UnbindingButtons runs, so overrides see a null
                 // DataBinding there.
