@@ -285,9 +285,11 @@ namespace ZENDARO.Gui.VIP.ReportGenerator
 
             if (!File.Exists(defaultPath))
             {
+                // Saved through a file stream: GDI+ would take the Windows path as a file name.
                 using (Bitmap bmp = new Bitmap(GetType().Assembly.GetManifestResourceStream("ZENDARO.Gui.Resources.rendalor_logo.png")))
+                using (FileStream file = File.Create(defaultPath))
                 {
-                    bmp.Save(defaultPath, ImageFormat.Png);
+                    bmp.Save(file, ImageFormat.Png);
                 }
             }
         }
