@@ -223,6 +223,16 @@ namespace ZENDARO.Tests
                 Assert.Equal(VIPEnum.VideoStatus.Analyzed, view.VideoStatus);
                 Assert.Equal(VIPEnum.PassFail.Pass, view.Measurement.InspectionResult.OverallResult);
                 Assert.True(view.Measurement.DisplayTabularInspectionResult);
+
+                // Saved by the VIP's handlers for measurements (the image) and setups (the .vipi),
+                // which the system factory hands the save/recall handler while VIP is active, and
+                // reported as the report window asks (with the header settings' logo off).
+                var path = Constants.InternalDirectory + "VipTest";
+                view.Report.IncludeLogo = false;
+                Assert.True(VIPFactory.GetInstance().GetSaveRecallMeasurementHandler().Save(path + ".png"));
+                Assert.True(VIPFactory.GetInstance().GetSaveRecallActiveSetupHandler().Save(path + ".vipi"));
+                Assert.Equal(VIP.MS_CODE.MSVIP_SUCCESS, view.Report.GeneratePdfReport(true, true, true, path + ".pdf", new System.Collections.Generic.List<string>()));
+                Assert.All(new[] { ".png", ".vipi", ".pdf" }, extension => Assert.True(System.IO.File.Exists(path + extension)));
             }
             finally
             {
