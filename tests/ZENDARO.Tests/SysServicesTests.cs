@@ -154,21 +154,21 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
-        public void AnErrorLoggedLandsInTheDebugLogWithoutAskingForASave()
+        public void AnErrorShownLandsInTheSystemLogByItself()
         {
             // As SystemFactory.BuildMessageCenter builds the message center over the event logs.
             MessageCenterFactory.Build(true, true, SysServicesFactory.GetEventLogs("Sonic"));
-            MessageCenterFactory.Instance().EnableLogging(EventLogNameEnum.Debug);
-            MessageCenter.Instance.LogDebugMessage(this, new InvalidOperationException("probe lost"), "capturing");
+            MessageCenterFactory.Instance().EnableLogging(EventLogNameEnum.System);
+            MessageCenter.Instance.ShowMessage("Capture Failed!", "probe lost", MessageTypeEnum.Error, DisplayLocationEnum.StatusBar);
 
-            // The Debug log is written through: its entry reaches the log's buffer file at once.
-            var buffer = Common.Utilities.Constants.EventLogDirectory + @"Buffer\Debug.txt";
+            // The System log is written back: the manager saves its entries at its interval.
+            var buffer = Common.Utilities.Constants.EventLogDirectory + @"Buffer\System.txt";
             Func<string> read = () =>
             {
                 using (var reader = new System.IO.StreamReader(new System.IO.FileStream(buffer, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite)))
                     return reader.ReadToEnd();
             };
-            WaitFor(() => read().Contains("probe lost"), "the entry in the Debug log");
+            Assert.True(SpinWait.SpinUntil(() => read().Contains("probe lost"), 15000), "the entry in the System log");
         }
 
         [Fact]

@@ -179,12 +179,12 @@ namespace ZENDARO.SysServices.EventLogs {
 
         /*
         * Runs continuously on a separate thread.
-        * Waits until a save is triggered and, while logging is enabled,
+        * Waits until a save is triggered, or TimeInterval at most, and, while logging is enabled,
         * saves all log files.
         */
         void SaveOnTrigger() {
             while (AllowTriggers) {
-                _triggerWrite.WaitOne();
+                _triggerWrite.WaitOne(TimeInterval, false);
                 if (EnableLogging) {
                     // Holds the same lock as the EnableLogging setter, so logging cannot be
                     // switched while a save is running.

@@ -28,6 +28,11 @@ namespace OpenNETCF.Threading
             return _semaphore.WaitOne();
         }
 
+        public bool WaitOne(int millisecondsTimeout, bool exitContext)
+        {
+            return _semaphore.WaitOne(millisecondsTimeout, exitContext);
+        }
+
         public bool TryRelease()
         {
             try
