@@ -154,6 +154,24 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void AnErrorShownLandsInTheSystemLogByItself()
+        {
+            // As SystemFactory.BuildMessageCenter builds the message center over the event logs.
+            MessageCenterFactory.Build(true, true, SysServicesFactory.GetEventLogs("Sonic"));
+            MessageCenterFactory.Instance().EnableLogging(EventLogNameEnum.System);
+            MessageCenter.Instance.ShowMessage("Capture Failed!", "probe lost", MessageTypeEnum.Error, DisplayLocationEnum.StatusBar);
+
+            // The System log is written back: the manager saves its entries at its interval.
+            var buffer = Common.Utilities.Constants.EventLogDirectory + @"Buffer\System.txt";
+            Func<string> read = () =>
+            {
+                using (var reader = new System.IO.StreamReader(new System.IO.FileStream(buffer, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite)))
+                    return reader.ReadToEnd();
+            };
+            Assert.True(SpinWait.SpinUntil(() => read().Contains("probe lost"), 15000), "the entry in the System log");
+        }
+
+        [Fact]
         public void SetupFileRecallsTheSystemSettingsAndTheActiveApplication()
         {
             var services = Services.Value;
