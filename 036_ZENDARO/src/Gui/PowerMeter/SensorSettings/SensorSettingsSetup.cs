@@ -90,8 +90,6 @@ namespace ZENDARO.Gui.PowerMeter.SensorSettings
             // TouchListCtrl comes from the base dialog and is borrowed for the time this dialog is
             // active. It is reparented here and removed again in OnDeactivation.
             TouchListCtrl.Parent = _leftPanel;
-            // Row 4, the continue row, is highlighted by default.
-            TouchListCtrl.SelectedIndex = 4;
             _leftPanel.Controls.Add(TouchListCtrl);
 
             TouchListCtrl.UpdateItemStyleFont(FontFactoryController.Instance.FontFamilyName);
@@ -99,6 +97,8 @@ namespace ZENDARO.Gui.PowerMeter.SensorSettings
             UpdateInformationList();
 
             SettingsMenuType = SensorSettingMenuType.Edit;
+            // Row 4, the continue row, is highlighted by default, once the rows are filled.
+            TouchListCtrl.SelectedIndex = 4;
 
             _menuCtrl.SyncContext = SyncContext;
             _menuCtrl.ParameterEntryBox = ParameterEntryBox;
