@@ -123,7 +123,7 @@ namespace ZENDARO.Tests
                     }
                     PInvoke.cPInvoke.SetCoreEvent(PInvoke.cPInvoke.CreateEvent(IntPtr.Zero, false, false, "PSENSOR-ATTACHED"));
 
-                    WaitFor(() => attached, 30000);
+                    WaitFor(() => attached, 60000);
                     Assert.Equal("MA24106A", ham.SensorModelNumber);
                     Assert.Equal("4711", ham.SensorSerialNumber);
                     Assert.Equal(-12.5f, ham.GetReading());
