@@ -348,13 +348,14 @@ namespace ZENDARO.Gui.VIP.ReportGenerator
                 if (File.Exists(path))
                 {
                     DisposeBitmap();
-                    _logoBitmap = new Bitmap(path);
+                    // Read through a stream: GDI+ would take the Windows path as a file name.
+                    _logoBitmap = new Bitmap(new MemoryStream(File.ReadAllBytes(path)));
                 }
                 else
                 {
                     DisposeBitmap();
                     _logoPath = _logoDefaultPath;
-                    _logoBitmap = new Bitmap(_logoPath);
+                    _logoBitmap = new Bitmap(new MemoryStream(File.ReadAllBytes(_logoPath)));
                 }
             }
             catch (Exception)
