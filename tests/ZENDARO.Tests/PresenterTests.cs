@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Xunit;
@@ -224,13 +225,18 @@ namespace ZENDARO.Tests
                 Assert.Equal(VIPEnum.PassFail.Pass, view.Measurement.InspectionResult.OverallResult);
                 Assert.True(view.Measurement.DisplayTabularInspectionResult);
 
-                // Saved by the VIP's handlers for measurements (the image) and setups (the .vipi),
-                // which the system factory hands the save/recall handler while VIP is active, and
-                // reported as the report window asks (with the header settings' logo off).
+                // Saved by the VIP's handlers for measurements (the image) and setups (the .vipi,
+                // under the file type the VIP's save dialog lists it with), which the system
+                // factory hands the save/recall handler while VIP is active, and reported as the
+                // report window asks, with the logo the header settings write when opened.
                 var path = Constants.InternalDirectory + "VipTest";
-                view.Report.IncludeLogo = false;
-                Assert.True(VIPFactory.GetInstance().GetSaveRecallMeasurementHandler().Save(path + ".png"));
-                Assert.True(VIPFactory.GetInstance().GetSaveRecallActiveSetupHandler().Save(path + ".vipi"));
+                var handler = new SaveRecallHandler(new Dictionary<FileType, ISaveRecall> { { FileType.Measurement, null }, { FileType.ActiveAppSetup, null } });
+                VIPFactory.GetInstance().UpdateVIPSaveRecallHandler(handler);
+                var vipi = new Gui.VIP.VIPApplicationMenu(new Gui.Common.Menus.MenuKeyControl()).SaveRecallInfoList.Single(i => i.FileExtension == ".vipi");
+                Assert.True(handler.Save(path + ".png", FileType.Measurement));
+                Assert.True(handler.Save(path + ".vipi", vipi.FileType));
+                using (var header = new Gui.VIP.ReportGenerator.HeaderSettingsWindow { ViewReportSettings = view.Report })
+                    header.OnActivation();
                 Assert.Equal(VIP.MS_CODE.MSVIP_SUCCESS, view.Report.GeneratePdfReport(true, true, true, path + ".pdf", new System.Collections.Generic.List<string>()));
                 Assert.All(new[] { ".png", ".vipi", ".pdf" }, extension => Assert.True(System.IO.File.Exists(path + extension)));
             }

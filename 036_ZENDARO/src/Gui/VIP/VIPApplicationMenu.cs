@@ -89,7 +89,7 @@ namespace ZENDARO.Gui.VIP
             _applicationAutoSaveSetup = new VIPApplicationAutoSave
                                             {
                                                 FilenamePrefix = "Vip",
-                                                FileType = FileType.Measurement,
+                                                FileType = FileType.ActiveAppSetup,
                                                 FilenameExtension =
                                                     SSConstants.FileExtensionStrings[
                                                         (int) FileExtensionEnum.VIPI],
@@ -130,7 +130,7 @@ namespace ZENDARO.Gui.VIP
             _measurementFileInfo = new SaveRecallInfo
                                        {
                                            FileExtension = extension,
-                                           FileType = FileType.Measurement,
+                                           FileType = FileType.ActiveAppSetup,
                                            RecallPermitted = true,
                                            SavePermitted = true,
                                            FileManagementPermitted = true,

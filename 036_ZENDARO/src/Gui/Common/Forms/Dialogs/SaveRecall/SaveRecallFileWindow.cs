@@ -741,15 +741,16 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
                 _fileView.FileType = fileType;
             }
 
-            // Setups are recalled at once and the dialog closes without waiting. The resume-sweep
-            // flag and menu shortcuts are turned off first; the recall's completed or failed
-            // handler turns the shortcuts back on. Other types are only previewed, and the
-            // measurement recall happens when the preview is left through its menu.
-            if (_fileView.FileType == FileType.Setup)
+            // Setups (also the active application's, the VIP's .vipi) are recalled at once and the
+            // dialog closes without waiting. The resume-sweep flag and menu shortcuts are turned
+            // off first; the recall's completed or failed handler turns the shortcuts back on.
+            // Other types are only previewed, and the measurement recall happens when the
+            // preview is left through its menu.
+            if (_fileView.FileType == FileType.Setup || _fileView.FileType == FileType.ActiveAppSetup)
             {
                 DialogMngr.ResumeSweepOnExitFlag = false;
                 GuiManagerFactory.Instance.GetMenuShortcut().Enabled = false;
-                RecallSetup(_fileView.FileName, _fileView.DirectoryPath);
+                RecallSetup(_fileView.FileName, _fileView.DirectoryPath, _fileView.FileType);
 				OnEscapeKeyPressed();
             }
             else
@@ -763,7 +764,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
         }
 
         [Async]
-        private void RecallSetup(string filename, string path)
+        private void RecallSetup(string filename, string path, FileType fileType)
         {
             // Handlers are attached per recall. Whichever of the completed or failed handlers runs
             // detaches all three, so one recall never reports twice.
@@ -772,7 +773,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
             _fileView.RecallFailedEvent += FileViewRecallFailedEvent;
             _fileView.FileName = filename;
             _fileView.DirectoryPath = path;
-            _fileView.FileType = FileType.Setup;
+            _fileView.FileType = fileType;
             _fileView.Recall();
         }
 
