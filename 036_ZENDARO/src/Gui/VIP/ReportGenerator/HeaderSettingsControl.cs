@@ -285,9 +285,11 @@ namespace ZENDARO.Gui.VIP.ReportGenerator
 
             if (!File.Exists(defaultPath))
             {
+                // Saved through a file stream: GDI+ would take the Windows path as a file name.
                 using (Bitmap bmp = new Bitmap(GetType().Assembly.GetManifestResourceStream("ZENDARO.Gui.Resources.rendalor_logo.png")))
+                using (FileStream file = File.Create(defaultPath))
                 {
-                    bmp.Save(defaultPath, ImageFormat.Png);
+                    bmp.Save(file, ImageFormat.Png);
                 }
             }
         }
@@ -346,13 +348,14 @@ namespace ZENDARO.Gui.VIP.ReportGenerator
                 if (File.Exists(path))
                 {
                     DisposeBitmap();
-                    _logoBitmap = new Bitmap(path);
+                    // Read through a stream: GDI+ would take the Windows path as a file name.
+                    _logoBitmap = new Bitmap(new MemoryStream(File.ReadAllBytes(path)));
                 }
                 else
                 {
                     DisposeBitmap();
                     _logoPath = _logoDefaultPath;
-                    _logoBitmap = new Bitmap(_logoPath);
+                    _logoBitmap = new Bitmap(new MemoryStream(File.ReadAllBytes(_logoPath)));
                 }
             }
             catch (Exception)

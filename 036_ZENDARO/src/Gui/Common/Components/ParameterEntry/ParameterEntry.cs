@@ -1092,8 +1092,10 @@ namespace ZENDARO.Gui.Common.Components.ParameterEntry
 			FormBorderStyle = FormBorderStyle.FixedDialog;
 			KeyPreview = true;
 			Name = "ParameterEntry";
+			StartPosition = FormStartPosition.Manual;
 			Deactivate += ParameterEntryDeactivate;
 			Activated += ParameterEntryActivated;
+			VisibleChanged += ParameterEntryVisibleChanged;
 			Paint += ParameterEntryPaint;
 			GotFocus += ParameterEntryGotFocus;
 			Closing += ParameterEntryClosing;

@@ -134,6 +134,9 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs
 
         private void AddControlsToBackGroundImage()
         {
+            // A control designed for a wider screen is narrowed to the dialog's area, where its
+            // docked and anchored panels follow, so that it lies wholly on the screen.
+            _appCtrl.Size = new Size(Math.Min(_appCtrl.Width, ClientSize.Width), Math.Min(_appCtrl.Height, ClientSize.Height));
             TBackgroundImage.Controls.Add(_appCtrl);
         }
 
@@ -508,6 +511,9 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs
             else if (_appCtrl != null)
             {
                 _appCtrl.AppControlPanel.Enabled = true;
+                // The keyboard comes back to the dialog, as Windows hands it to the form below a
+                // closed one (Mono without a window manager leaves it with the hidden entry box).
+                Focus();
             }
         }
 
