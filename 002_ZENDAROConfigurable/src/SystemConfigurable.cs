@@ -55,7 +55,6 @@ namespace ZENDARO.Configurable
                     apps.Add(ApplicationBitMask.PowerMeter, new Application("Power Meter", "Power Meter", ApplicationBitMask.PowerMeter));
                     apps.Add(ApplicationBitMask.HighAccuracyPM, new Application("High Accuracy Power Meter", "HI_PM", ApplicationBitMask.HighAccuracyPM));
                     apps.Add(ApplicationBitMask.VIP, new Application("Visual Inspection Probe", "VIP", ApplicationBitMask.VIP));
-                    apps.Add(ApplicationBitMask.InstaCal, new Application("InstaCal", "InstaCal", ApplicationBitMask.InstaCal));
                     AvailableApplications = new AvailableApplications(apps);
                     AvailableApplications[ApplicationBitMask.CAClassic].IsEnabled = true;
                     AvailableApplications[ApplicationBitMask.VnaApp].IsEnabled = true;

@@ -45,7 +45,6 @@ namespace ZENDARO.VnaApp.RFCalibration
             {
                 case CalType.ResponseOnePort:
                 case CalType.FullOnePort:
-                case CalType.OnePortScalar:
                     {
                         // Response types correct only the reflection term of the selected port;
                         // other ports add no term.
