@@ -131,7 +131,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType,TypeHandler> 
                         {
                             {
-                                cProgramData.eType.NonDecimalNumeric,
+                                cProgramData.eType.Character,
                                 new TypeHandler()
                                 {
                                     // This is a command like ':CALC:MARK:TRAC OFF' rather than ':CALC:MARK:TRAC LOBE'
@@ -383,7 +383,7 @@ namespace ZENDARO.VnaApp.SCPI
 					new ParameterHandler(){
                         // Example:  ":SENS:SWE:RES 0301"
                         TypeHandlers = new Dictionary<cProgramData.eType,TypeHandler> {
-                            {cProgramData.eType.NonDecimalNumeric, new TypeHandler(){
+                            {cProgramData.eType.Character, new TypeHandler(){
                                 ImportDelegate = dataPointsDelegate
                             }},
                             {cProgramData.eType.DecimalNumeric, new TypeHandler(){
@@ -424,7 +424,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType,TypeHandler> 
                         {
                             {
-                                cProgramData.eType.NonDecimalNumeric,
+                                cProgramData.eType.Character,
                                 new TypeHandler()
                                 {
                                     ImportDelegate = (d) => { var state = CommandHelper.ToRFImmunityState(d.DataString, ref status); if (status == cParser.eStatus.None) ViewSweep.RFImmunityState = state; }
@@ -478,7 +478,7 @@ namespace ZENDARO.VnaApp.SCPI
                         // Example:  ":SENS:SWE:FREQ:RES LOW
                         TypeHandlers = new Dictionary<cProgramData.eType,TypeHandler> {
                             {
-                                cProgramData.eType.NonDecimalNumeric,
+                                cProgramData.eType.Character,
                                 new TypeHandler() { 
                                     ImportDelegate = (d) => { var high = CheckForHighLowInput(d.DataString, ref status); if (status == cParser.eStatus.None) ((ISweepControl)ViewSweep).IsHighResolutionMode = high; }
                                 }

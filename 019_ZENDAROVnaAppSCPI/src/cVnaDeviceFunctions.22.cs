@@ -223,7 +223,7 @@ namespace ZENDARO.VnaApp.SCPI
                             {
                                 TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>
                                 {
-                                    {cProgramData.eType.NonDecimalNumeric, new TypeHandler
+                                    {cProgramData.eType.ArbitraryBlock, new TypeHandler
                                         {ImportDelegate = d =>
                                                     {
                                         var points = new List<double>();
@@ -312,7 +312,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         }}
                                 },
                             IsOptional = true,
-                            DefaultValue = new cProgramData(cProgramData.eType.NonDecimalNumeric, "")
+                            DefaultValue = new cProgramData(cProgramData.eType.ArbitraryBlock, "")
                         }
                     }
                     }).Run(messageUnit, ref status);

@@ -47,7 +47,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>() {
                             //':CALCulate:REFPlane:PORT4:LOSS –2dB'
                             {
-                                cProgramData.eType.NonDecimalNumeric, new TypeHandler()
+                                cProgramData.eType.DecimalNumeric, new TypeHandler()
                                         {
                                             ImportDelegate = (d) =>
                                             {
@@ -301,7 +301,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>() {
                             //':CALCulate:TRANsform:TIME:STARt 14S'
                             {
-                                cProgramData.eType.NonDecimalNumeric, new TypeHandler()
+                                cProgramData.eType.DecimalNumeric, new TypeHandler()
                                         {
                                             ImportDelegate = (d) =>
                                             {
@@ -352,7 +352,7 @@ namespace ZENDARO.VnaApp.SCPI
                         TypeHandlers = new Dictionary<cProgramData.eType, TypeHandler>() {
                             //':CALCulate:TRANsform:TIME:STOP 14S'
                             {
-                                cProgramData.eType.NonDecimalNumeric, new TypeHandler()
+                                cProgramData.eType.DecimalNumeric, new TypeHandler()
                                         {
                                             ImportDelegate = (d) =>
                                             {

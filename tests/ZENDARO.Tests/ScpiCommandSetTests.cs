@@ -188,5 +188,20 @@ namespace ZENDARO.Tests
             Assert.Equal("ExecutionError::SENS:SWE:RES 3;", Ask("OEL?"));
             Assert.Equal("517", Ask(":SENS:SWE:RES?"));
         }
+
+        [Fact]
+        public void MnemonicFormsAreTaken()
+        {
+            var before = Ask(":SENS:SWE:FREQ:RES?;:SENS:SWE:RFIM?;:CALC:MARK1:TRAC?").Split(';');
+            try
+            {
+                Assert.Null(Ask(":SENS:SWE:FREQ:RES HIGH;:SENS:SWE:RFIM LOW;:CALC:MARK1:TRAC VALL"));
+                Assert.Equal("HIGH;1;VALL", Ask(":SENS:SWE:FREQ:RES?;:SENS:SWE:RFIM?;:CALC:MARK1:TRAC?"));
+            }
+            finally
+            {
+                Ask(":SENS:SWE:FREQ:RES " + before[0] + ";:SENS:SWE:RFIM " + before[1] + ";:CALC:MARK1:TRAC " + before[2]);
+            }
+        }
     }
 }
