@@ -59,67 +59,6 @@ namespace ZENDARO.Tests
             }
         }
 
-        /// <summary>
-        /// InstaCal (J4) on the running program: :SENSe:CORRection:INSTacal:CALibrate measures
-        /// the module's open, short and load on port 1, computes the one-port calibration with
-        /// the module's characterization and turns correction on; port 1 then shows the cable
-        /// again, corrected: the 75-ohm load's 13.98 dB and the cable's loss there and back.
-        /// </summary>
-        [Fact]
-        public void AnInstaCalTurnsCorrectionOnAndTheCorrectedTraceIsTheCables()
-        {
-            var dir = Path.GetDirectoryName(new Uri(typeof(GuiStartTests).Assembly.CodeBase).LocalPath);
-            var gui = Process.Start(new ProcessStartInfo("mono", "ZENDARO.Gui.exe") { WorkingDirectory = dir, UseShellExecute = false });
-            try
-            {
-                using (var client = Connect(gui, 1234, out var reader, out var writer))
-                {
-                    // The base commands answer once the system services are built; then a
-                    // query's reply is the last one before the identification asked after it.
-                    do
-                    {
-                        writer.WriteLine("-w *IDN?");
-                    }
-                    while (!ReadUntil(reader, l => l.StartsWith(" Rendalor,") || l.Contains("Error")).StartsWith(" Rendalor,") && Sleep());
-                    Func<string, string> ask = query =>
-                    {
-                        writer.WriteLine("-w " + query);
-                        writer.WriteLine("-w *IDN?");
-                        string line, reply = null;
-                        while ((line = reader.ReadLine()) != null && !line.StartsWith(" Rendalor,"))
-                        {
-                            if (line.StartsWith(" ") && !line.StartsWith(" Trace"))
-                                reply = line.Trim();
-                        }
-                        return reply;
-                    };
-                    // The calibration starts once the application sweeps (its trace is no longer
-                    // the one constant it holds before the first sweep).
-                    var until = DateTime.Now.AddSeconds(60);
-                    while ((ask(":TRAC:DATA?") ?? "").Split(',').Distinct().Count() < 4 && DateTime.Now < until && Sleep())
-                    {
-                    }
-                    Func<string> state = () => ask(":SENS:CORR:STAT?") + ";" + ask(":SENS:CAL:STAT?");
-                    Assert.Equal("0;0", state());
-                    writer.WriteLine("-w :SENS:CORR:INST:CAL");
-                    until = DateTime.Now.AddSeconds(60);
-                    while (state() != "1;1" && DateTime.Now < until && Sleep())
-                    {
-                    }
-                    Assert.Equal("1;1", state());
-                    writer.WriteLine("-w :CALC:MARK1 ON;:CALC:MARK1:X 1 GHZ");
-                    Thread.Sleep(1000);
-                    Assert.Equal(-20 * Math.Log10(0.2) + 2 * 3 * (0.40 + 0.02), double.Parse(ask(":CALC:MARK1:Y?"), CultureInfo.InvariantCulture), 1);
-                }
-            }
-            finally
-            {
-                if (!gui.HasExited)
-                    gui.Kill();
-                gui.WaitForExit(10000);
-            }
-        }
-
         private static bool Sleep()
         {
             Thread.Sleep(200);

@@ -104,14 +104,15 @@ namespace ZENDARO.Tests
             var vnaHam = (IVnaHamChannel)ham.ApplicationChannels[MTEnum.ApplicationEnum.VnaTR].HamChannels.First();
             var channel = core.ChannelCollection[MTEnum.ChannelEnum.Ch1];
             var factory = new VnaAppFactory();
-            var app = (IVnaApplication)factory.GetVnaApp(ChannelName, channel, vnaHam, new SystemServices(), null);
+            var app = (IVnaApplication)factory.GetVnaApp(ChannelName, channel, vnaHam, new SystemServices { SystemLog = new SystemLog((ZENDARO.Ham.ISonicHamSystem)ham.SystemControl) }, null);
             return new Built { App = app, Ham = vnaHam, Factory = factory };
         }
 
         internal sealed class SystemServices : ISystemServices
         {
             public IHidController HidController { get { return null; } }
-            public ISystemLog SystemLog { get { return null; } }
+            // The calibration stamps its model and serial number from the instrument's system log.
+            public ISystemLog SystemLog { get; set; }
             public ISystemUnit SystemUnit { get; } = new Units();
             public IBatteryExtPowerMonitor BatteryExtPwrMonitor { get { return null; } }
             public ITemperatureMonitor MBTemperatureAccess { get; } = new Temperature();
