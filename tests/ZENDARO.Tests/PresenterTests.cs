@@ -169,12 +169,11 @@ namespace ZENDARO.Tests
             rfCal.CalCompletedEvent += complete;
             try
             {
-                foreach (var standard in new[] { "OPEN", "SHOR", "LOAD" })
+                foreach (var standard in new[] { Tuple.Create("OPEN", CalMeasurementType.Open), Tuple.Create("SHOR", CalMeasurementType.Short), Tuple.Create("LOAD", CalMeasurementType.Load) })
                 {
-                    Assert.Equal("1", Scpi.Ask(":DIAG:INST:" + standard + "?"));
-                    var measurement = (CalMeasurementType)Enum.Parse(typeof(CalMeasurementType), standard == "SHOR" ? "Short" : standard[0] + standard.Substring(1).ToLower());
-                    rfCal.Measure(Core.MTEnum.PortNumberEnum.Port1, measurement);
-                    Assert.True(done.WaitOne(30000), standard);
+                    Assert.Equal("1", Scpi.Ask(":DIAG:INST:" + standard.Item1 + "?"));
+                    rfCal.Measure(Core.MTEnum.PortNumberEnum.Port1, standard.Item2);
+                    Assert.True(done.WaitOne(30000), standard.Item1);
                 }
                 rfCal.SetCalComplete();
                 Assert.True(done.WaitOne(30000));
