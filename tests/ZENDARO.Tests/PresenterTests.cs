@@ -110,6 +110,23 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void EntriesInARowThroughTheSharedEntryHandlerEachSetOnlyTheirOwnSetting()
+        {
+            // As the menu controller binds its one entry handler anew for each item pressed:
+            // Start Freq 300 MHz, then Stop Freq 3000 MHz.
+            using (var box = new Gui.Common.Components.ParameterEntry.ParameterEntry { MenuCtrl = new Gui.Common.Menus.BaseMenuController(), MenuKeyName = " " })
+            {
+                var handler = new Gui.Common.Components.ParameterEntry.ParameterHandler(box, new CommonGui.SharedComponents.WindowsFormsSynchronizationContext());
+                handler.DataBinding = new System.Windows.Forms.Binding("DataValue", _gui.View.Frequency, "StartFrequency");
+                handler.CurrentValue = "300,MHz";
+                handler.DataBinding = new System.Windows.Forms.Binding("DataValue", _gui.View.Frequency, "StopFrequency");
+                handler.CurrentValue = "3000,MHz";
+            }
+            Assert.Equal(300e6, _gui.App.LinearFrequencySweep.Start);
+            Assert.Equal(3e9, _gui.App.LinearFrequencySweep.Stop);
+        }
+
+        [Fact]
         public void AMarkerMovedInTheViewReadsTheTraceAtItsNewFrequency()
         {
             var marker = _gui.View.LiveTraces.Traces.First().FreqMarkers.Markers.Single(m => m.MarkerNum == MarkerEnum.Mkr1);

@@ -263,6 +263,9 @@ namespace ZENDARO.Gui.Common
             {
                 source.PropertyChanged -= DataSourcePropertyChanged;
             }
+            // Mono's Binding stays on the <property>Changed event when removed; Never keeps it
+            // from writing this value to its old source.
+            _data.DataSourceUpdateMode = DataSourceUpdateMode.Never;
             DataBindings.Remove(_data);
             _data = null;
             UnbindingButtons();
