@@ -1,10 +1,17 @@
+using System;
+using OpenNETCF.Windows.Forms;
 using ZENDARO.Common.Threading;
 using ZENDARO.Core.Channels;
 using ZENDARO.Core.DataQueues;
+using ZENDARO.Gui.Common.Components.ParameterEntry;
+using ZENDARO.Gui.Common.Menus;
+using ZENDARO.Gui.PowerMeter;
+using ZENDARO.Gui.PowerMeter.Menus;
 using ZENDARO.Ham.HiPM;
 using ZENDARO.Ham.Pwr;
 using ZENDARO.PowerMeter;
 using ZENDARO.PowerMeter.App;
+using ZENDARO.PowerMeter.View;
 using Xunit;
 
 namespace ZENDARO.Tests
@@ -13,7 +20,8 @@ namespace ZENDARO.Tests
     /// The power meter applications as PowerMeterAppFactory builds them on their hams (the
     /// internal detector's PowerMeasContainer, the USB sensor's HiPMHam, made as the ham factory
     /// makes them): readings run through each application's processing controller, and the
-    /// settings are made on the application.
+    /// settings are made on the application. The GUI's amplitude menu (036) on the power meter
+    /// menu controller, and the GUI's message loop (OpenNETCF's Application2, as Program runs it).
     /// </summary>
     public class PowerMeterTests
     {
@@ -85,6 +93,50 @@ namespace ZENDARO.Tests
             pm.MaxHold = true;
             Assert.Equal(-5f, Read(app, -5f), 3);
             Assert.Equal(-5f, Read(app, -8f), 3);
+        }
+
+        [Fact]
+        public void AfterAnOffsetEntryRelativeOnSwitchesRelativeModeOn()
+        {
+            var view = PowerMeterDefaultView.GetNewInstance();
+            var menus = new PowerMeterMenuController { ParameterEntryBox = new ParameterEntry(), SyncContext = new ZENDARO.CommonGui.SharedComponents.WindowsFormsSynchronizationContext() };
+            // The entry box's power unit menu, as the application manager hands it on.
+            var units = new CollapsiblePanel(Enumerations.SharedMenusString[(int)Enumerations.SharedMenusEnum.UnitPower]);
+            units.AddCollapsibleMenu(new PowerUnitMenu());
+            menus[units.KeyName] = units;
+            var amplitude = new AmplitudeMenu();
+            menus.ComposeMenu(PowerMeterMenuEnum.MenuPanels.MENU_AMPLITUDE.ToString(), amplitude);
+            amplitude.PowerMeterView = view;
+            amplitude.BindingButtons(menus.SyncContext);
+            try
+            {
+                // Offset pressed opens its entry box, which then closes.
+                amplitude.OffsetButton.ActivateButtonClicked(0);
+                Assert.True(menus.ParameterEntryBox.Visible);
+                menus.DeActivateParameterEntryBox();
+                amplitude.RelativeButton.ActivateButtonClicked(0);
+                Assert.True(view.RelativeMode);
+            }
+            finally
+            {
+                amplitude.UnbindingButtons();
+                menus.ParameterEntryBox.Dispose();
+                menus.Dispose();
+            }
+        }
+
+        [Fact]
+        public void AFaultOnTheGuiThreadLeavesTheProgramsMessageLoop()
+        {
+            // As an entry's fault on the GUI thread (issue 26: Running Average 8): it reaches the
+            // program's unhandled-exception report, and the window stays for it; the power meter's
+            // threads found the window gone when the loop ended the application instead.
+            using (var form = new System.Windows.Forms.Form())
+            {
+                form.Paint += (sender, e) => { throw new IndexOutOfRangeException(); };
+                Assert.Throws<IndexOutOfRangeException>(() => Application2.Run(form));
+                Assert.False(form.IsDisposed);
+            }
         }
     }
 }

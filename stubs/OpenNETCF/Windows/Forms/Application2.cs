@@ -2,6 +2,7 @@
 // that applies message filters. Each member forwards to System.Windows.Forms.Application, whose
 // filters Mono applies in every loop; a filter added here skips the messages of a modal dialog's
 // loop, which Application2 does not pump.
+using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 
 namespace OpenNETCF.Windows.Forms
@@ -15,6 +16,10 @@ namespace OpenNETCF.Windows.Forms
 
         public static void Run(Form mainForm)
         {
+            // An exception thrown by a window's handler leaves Application2's loop and Run, and so
+            // reaches the program's unhandled-exception hook; Mono's loop would catch it and end
+            // the application quietly, leaving the program's other threads without a window.
+            Application.ThreadException += (sender, e) => ExceptionDispatchInfo.Capture(e.Exception).Throw();
             Application.Run(mainForm);
         }
 

@@ -207,7 +207,7 @@ namespace ZENDARO.Gui.PowerMeter.Menus
 
         private void MenuOffsetStateChangedEvent(TwoParamEventArgs<ButtonType, ButtonState> twoParamEventArgs)
         {
-            if (twoParamEventArgs.Arg2 == ButtonState.Deactivated)
+            if (twoParamEventArgs.Arg2 == ButtonState.Pressed)
             {
                 // Relative and Units are locked before the entry box opens.
                 ButtonActiveState(false);
@@ -225,7 +225,7 @@ namespace ZENDARO.Gui.PowerMeter.Menus
 
         private void MenuMinStateChangedEvent(TwoParamEventArgs<ButtonType, ButtonState> twoParamEventArgs)
         {
-            if (twoParamEventArgs.Arg2 == ButtonState.Deactivated)
+            if (twoParamEventArgs.Arg2 == ButtonState.Pressed)
             {
                 // Units stays locked while editing, so the terminator chosen from the unit still
                 // matches when the value is entered.
@@ -248,7 +248,7 @@ namespace ZENDARO.Gui.PowerMeter.Menus
 
         private void MenuMaxStateChangedEvent(TwoParamEventArgs<ButtonType, ButtonState> twoParamEventArgs)
         {
-            if (twoParamEventArgs.Arg2 == ButtonState.Deactivated)
+            if (twoParamEventArgs.Arg2 == ButtonState.Pressed)
             {
                 ButtonActiveState(false);
                 // Same rule as the minimum. Negative entries are allowed only while the unit is
