@@ -73,7 +73,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
 			set
 			{
 				_type = value;
-				if (_type == PreviewTypeEnum.Save)
+				if (_type == PreviewTypeEnum.Measurement)
 				{
 					Message = ResourceManager.Instance.GetString("DialogMsgRecallPreviewEnterESC");
 					MenuVisible = true;
@@ -137,9 +137,9 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
 				switch (e.KeyCode)
 				{
 					case Keys.Enter:
-						// In Save mode Enter counts as confirmation through IsMenuPressed;
+						// For a measurement Enter counts as confirmation through IsMenuPressed;
 						// otherwise it closes the same way Escape does.
-						if (_type == PreviewTypeEnum.Save)
+						if (_type == PreviewTypeEnum.Measurement)
 						{
 							_menuPressed = true;
 							handled = true;

@@ -7,9 +7,5 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
     {
         Measurement = 0,
         Screen,
-        /// <summary>
-        /// A preview before saving: Enter confirms the save.
-        /// </summary>
-        Save,
     }
 }

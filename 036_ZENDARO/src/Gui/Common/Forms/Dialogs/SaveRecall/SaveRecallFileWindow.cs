@@ -838,6 +838,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
             if (_previewDialog == null)
             {
                 _previewDialog = new ImagePreviewForm();
+                _previewDialog.VisibleChanged += PreviewDialogVisibleChanged;
             }
 
             // In VIP mode a measurement that cannot be recalled is previewed as an image instead.
