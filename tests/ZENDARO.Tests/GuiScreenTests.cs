@@ -6,18 +6,22 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using System.Threading;
 using System.Windows.Forms;
 using EvreRex;
 using EvreRex.RoundTextBox;
 using Xunit;
 using ZENDARO.Gui;
+using ZENDARO.Gui.Common.Components;
 using ZENDARO.Gui.Common.Components.KeyboardControl;
 using ZENDARO.Gui.Common.Components.ParameterEntry;
 using ZENDARO.Gui.Common.Components.TextViewer;
 using ZENDARO.Gui.Common.Forms.Dialogs;
+using ZENDARO.Gui.Common.Forms.Dialogs.EthernetConfiguration;
 using ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall;
 using ZENDARO.Gui.Common.Forms.Dialogs.SelfTestWindow;
 using ZENDARO.Gui.Common.Menus;
+using static ZENDARO.SysServices.SSEnum;
 
 namespace ZENDARO.Tests
 {
@@ -27,8 +31,11 @@ namespace ZENDARO.Tests
     /// TouchList, as the battery, debug, GPS and option windows fill them) draw their texts across
     /// the row, the save dialog's name takes typed characters but no BackSpace character, a dialog
     /// designed for a wider screen lies with its menu on the 640x480 dialog form (036
-    /// DialogBaseForm), and a parameter entry box shown again starts a new entry (036
-    /// ParameterEntry).
+    /// DialogBaseForm), a parameter entry box shown again starts a new entry (036
+    /// ParameterEntry), Enter in a measurement's recall preview (036 ImagePreviewForm) has the
+    /// recall window ask the file view (015 File) to recall it, and BackSpace empties an address
+    /// box of the Ethernet dialog (036 StaticSettingControl, NumericTextBox) for a digit typed
+    /// after it.
     /// </summary>
     public class GuiScreenTests
     {
@@ -88,6 +95,38 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void EnterInAMeasurementsPreviewRecallsTheMeasurement()
+        {
+            var file = new ZENDARO.VnaGui.View.File();
+            var recalled = new ManualResetEventSlim();
+            file.RecallEvent += (sender, e) => recalled.Set();
+            using (var window = new SaveRecallFileWindow { FileView = file })
+            {
+                typeof(SaveRecallFileWindow).GetMethod("PreviewFile", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(window, new object[] { @"\User\Internal\a.dat", "a.dat", @"\User\Internal\", FileType.Measurement });
+                var preview = window.ActiveForm;
+                Raise(preview, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+                Assert.True(recalled.Wait(10000));
+                Assert.Equal(new object[] { "a.dat", FileType.Measurement }, new object[] { file.FileName, file.FileType });
+                preview.Dispose();
+            }
+        }
+
+        [Fact]
+        public void BackSpaceEmptiesAnEthernetAddressBoxForTheDigitTypedAfterIt()
+        {
+            using (var control = new StaticSettingControl { IPAddress = "10.0.0.5" })
+            {
+                var quad = Descendants(control).OfType<QuadNumericControl>().Single(c => c.Name == "IPSettingControl");
+                var box = Descendants(quad).OfType<NumericTextBox>().Single(c => c.Name == "numericControl4");
+                var text = Descendants(box).OfType<RoundTextBox>().Single();
+                Raise(text, "OnKeyDown", new KeyEventArgs(Keys.Back));
+                Raise(text, "OnKeyPress", new KeyPressEventArgs('6'));
+                Assert.Equal("10.0.0.6", control.IPAddress);
+            }
+        }
+
+        [Fact]
         public void ADialogDesignedForAWiderScreenLiesWithItsMenuOnTheDialogForm()
         {
             using (var form = new DialogBaseForm((IDialogsManager)new DialogArea().GetTransparentProxy(), KeyboardLayout()))
@@ -140,6 +179,11 @@ namespace ZENDARO.Tests
                 var result = call.MethodName == "get_KeyboardHeight" ? 264 : type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
                 return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
             }
+        }
+
+        private static void Raise(Control control, string handler, EventArgs e)
+        {
+            typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });
         }
 
         private static IEnumerable<Control> Descendants(Control control)

@@ -140,9 +140,11 @@ namespace ZENDARO.Gui.Common.Components
         {
             try
             {
-                // Parse throws on empty text, a lone "-", non-digits or a number outside Int32.
-                // The catch below then restores the last accepted value. For example, deleting the
-                // only digit of "5" leaves "", which reverts to "5".
+                // Text emptied by BackSpace (over the only digit or the selected value) stays empty
+                // for the next digit typed; the last accepted value is kept meanwhile.
+                if (textBox.Text.Length == 0) return;
+                // Parse throws on a lone "-", non-digits or a number outside Int32. The catch
+                // below then restores the last accepted value.
                 int data = Int32.Parse(textBox.Text);
                 // Both bounds are inclusive. Maximum starts at 0, so until it is set only values
                 // from Minimum up to 0 are accepted.
