@@ -25,10 +25,11 @@ namespace ZENDARO.Tests
     /// What the GUI's screens show and take: the system menus (036 CollapsiblePanel) stack from the
     /// top of the right-hand column, the text viewer's rows (036 TouchTextViewer on 043's
     /// TouchList, as the battery, debug, GPS and option windows fill them) draw their texts across
-    /// the row, the save dialog's name takes typed characters but no BackSpace character, a dialog
-    /// designed for a wider screen lies with its menu on the 640x480 dialog form (036
-    /// DialogBaseForm), and a parameter entry box shown again starts a new entry (036
-    /// ParameterEntry).
+    /// the row, keep their styles when filled before the viewer first paints, and its Bottom key
+    /// scrolls the selected last row into view, the save dialog's name takes typed characters but
+    /// no BackSpace character, a dialog designed for a wider screen lies with its menu on the
+    /// 640x480 dialog form (036 DialogBaseForm), and a parameter entry box shown again starts a
+    /// new entry (036 ParameterEntry).
     /// </summary>
     public class GuiScreenTests
     {
@@ -73,6 +74,46 @@ namespace ZENDARO.Tests
                 Assert.Equal(new[] { "Charge Remaining:", "85%", "Query Completed" },
                     new[] { Drawn(0, twoColumns[0]), Drawn(0, twoColumns[1]), Drawn(1, oneText) });
                 Assert.Equal(list.ClientSize.Width, oneText.Bounds.Width);
+            }
+        }
+
+        [Fact]
+        public void TheTextViewersBottomKeyScrollsTheLastRowIntoView()
+        {
+            using (var form = new Form { ClientSize = new Size(400, 200) })
+            {
+                var viewer = new TouchTextViewer { Dock = DockStyle.Fill };
+                form.Controls.Add(viewer);
+                form.Show();
+                viewer.ItemList = Enumerable.Range(1, 20).Select(i => new TouchTextViewerItem("Line " + i)
+                    { RowType = TouchTextViewerRowTypes.NormalMedium, SelectedRowType = TouchTextViewerRowTypes.NormalMedium }).ToList();
+                var list = viewer.Controls.OfType<TouchList>().Single();
+
+                viewer.BottomOfList();
+
+                Assert.Equal(20 * 35 - list.ClientSize.Height, list.OffsetY);
+            }
+        }
+
+        [Fact]
+        public void TheGpsRowsFilledBeforeTheViewerFirstPaintsKeepTheirValueColumn()
+        {
+            using (var form = new Form { ClientSize = new Size(470, 310) })
+            {
+                var viewer = new TouchTextViewer { Dock = DockStyle.Fill };
+                form.Controls.Add(viewer);
+                viewer.ItemList = new List<TouchTextViewerItem>
+                {
+                    new TouchTextViewerItemWithImage("GPS Status: ") { Text2 = "No H/W Connected", ImageIndex = -1,
+                        RowType = TouchTextViewerRowTypes.ColumnNormalMediumRedImage, SelectedRowType = TouchTextViewerRowTypes.ColumnNormalMediumRedImage }
+                };
+                form.Show();
+                viewer.Refresh();
+                Application.DoEvents();
+                var row = viewer.Controls.OfType<TouchList>().Single().Rows[0];
+
+                Assert.Equal((int)TouchTextViewerRowTypes.ColumnNormalMediumRedImage, row.NormalRowStyle);
+                Assert.Equal("No H/W Connected", row.Items["TextItem2"].Data);
             }
         }
 

@@ -2485,6 +2485,7 @@ namespace EvreRex
 									{
 										InvalidateEntireArea();
 									}
+									EnsureVisible(_selectedIndex, false, SelectionType.ByDeveloper);
 								}
 							}
 
@@ -3523,7 +3524,7 @@ namespace EvreRex
 
 			// Binding is retried here because BindingContext may have been null when DataSource
 			// was first assigned, which makes UpdateListManager return early.
-			if (this.DataSource != null)
+			if (this.DataSource != null && this.DataManager == null)
 			{
 				this.UpdateListManager(true);
 			}
