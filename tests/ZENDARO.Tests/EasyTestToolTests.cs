@@ -179,6 +179,65 @@ namespace ZENDARO.Tests
             }
         }
 
+        [Fact]
+        public void ATestTappedInItsTestSetIsTickedAndReturnOnTheListRunsIt()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "job" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(Path.Combine(folder, "sweep.ett"), "<EasyTest>\n  <Checksum>" + Encoding.UTF8.GetBytes(Body.Substring(1)).Sum(b => (long)b) + "</Checksum>" + Body);
+            System.IO.File.WriteAllText(Path.Combine(folder, "job.ettx"),
+                "<RendalorSuperTest><FileVersion>1.00</FileVersion><JobSet Name=\"Job1\" ResultPath=\"\"><Section Name=\"Sweep\"><TestFile>sweep.ett</TestFile></Section></JobSet></RendalorSuperTest>");
+            var system = (ISystemControl)ViewController.GetController().CurrentView.SystemControl;
+            system.SuperTest.LoadJob(Path.Combine(folder, "job.ettx"));
+            var section = system.SuperTest.JobSetLoaded.TestSets[0];
+
+            // The easy test tool's steps are answered as the GUI's EttManager does.
+            var ett = system.EasyTestTool;
+            var done = new System.Threading.ManualResetEvent(false);
+            EventHandler entered = (s, e) => ett.MoveToNextStep();
+            EventHandler<ZENDARO.Common.Events.OneParamEventArg<EttStep>> next = (s, e) =>
+            {
+                if (e.Arg1 == null) { ett.CompletedEttMode(); return; }
+                e.Arg1.Invoke();
+                if (e.Arg1.AutoAdvance && ett.InEttState) ett.MoveToNextStep();
+            };
+            EventHandler completed = (s, e) => done.Set();
+            ett.EnteredEttModeEvent += entered;
+            ett.NextStepEvent += next;
+            system.SuperTest.RunCompletedEvent += completed;
+            try
+            {
+                // The section's test set window on the dialog form, as the super test manager
+                // shows it: a tap on the test's name (not on its check box), then Return on the
+                // tapped list.
+                var window = new ZENDARO.Gui.EasyTestToolManager.TestSetWindow.TestSetWindow { TestSet = section, SuperTestView = system.SuperTest };
+                using (var form = new ZENDARO.Gui.Common.Forms.Dialogs.DialogBaseForm((ZENDARO.Gui.IDialogsManager)new GuiScreenTests.DialogArea().GetTransparentProxy(), GuiScreenTests.KeyboardLayout()))
+                {
+                    form.AppControl = window;
+                    form.Show();
+                    form.Refresh();
+                    var touch = GuiScreenTests.Descendants(window).OfType<EvreRex.TouchList>().Single();
+                    foreach (var handler in new[] { "OnMouseDown", "OnMouseUp" })
+                        Raise(touch, handler, new MouseEventArgs(MouseButtons.Left, 1, 74, 15, 0));
+                    Assert.Single(GuiScreenTests.Descendants(window).OfType<ZENDARO.Gui.EasyTestToolManager.TestSetWindow.TestSetControl>().Single().CheckedItemList);
+                    var key = Message.Create(touch.Handle, 0x100, (IntPtr)Keys.Return, IntPtr.Zero);
+                    if (!touch.PreProcessMessage(ref key))
+                        typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(touch, new object[] { key });
+                    Assert.True(done.WaitOne(10000));
+                }
+                Assert.Equal(1.5e9, _gui.App.LinearFrequencySweep.Stop);
+                Assert.True(section.Tests[0].IsCompleted);
+            }
+            finally
+            {
+                ett.EnteredEttModeEvent -= entered;
+                ett.NextStepEvent -= next;
+                system.SuperTest.RunCompletedEvent -= completed;
+                cScpiParserFactory.GetScpiParser().ParseInputMessage(":SENS:FREQ:STAR 2 MHZ;:SENS:FREQ:STOP 4 GHZ\n\0".ToCharArray());
+                Directory.Delete(folder, true);
+            }
+        }
+
         private static void Raise(Control control, string handler, EventArgs e)
         {
             typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });

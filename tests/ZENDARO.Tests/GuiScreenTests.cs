@@ -121,7 +121,7 @@ namespace ZENDARO.Tests
             }
         }
 
-        private static KeyboardSettings KeyboardLayout()
+        internal static KeyboardSettings KeyboardLayout()
         {
             var keys = new KeyboardSettings();
             keys.LoadKeyboardSettings(Path.Combine(Path.GetDirectoryName(new Uri(typeof(GuiScreenTests).Assembly.CodeBase).LocalPath), "KeyboardSettings.xml"));
@@ -129,7 +129,7 @@ namespace ZENDARO.Tests
         }
 
         /// <summary>The dialog manager as the dialog form asks it here: the keyboard's height; nothing more.</summary>
-        private sealed class DialogArea : RealProxy
+        internal sealed class DialogArea : RealProxy
         {
             public DialogArea() : base(typeof(IDialogsManager)) { }
 
@@ -142,7 +142,7 @@ namespace ZENDARO.Tests
             }
         }
 
-        private static IEnumerable<Control> Descendants(Control control)
+        internal static IEnumerable<Control> Descendants(Control control)
         {
             return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
         }

@@ -3809,7 +3809,7 @@ namespace EvreRex
         }
 
         /// <summary>
-        /// Handles the Up, Down and Enter keys.
+        /// Handles the Up and Down keys. Enter goes on to the form's key preview and OnKeyDown.
         /// </summary>
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
@@ -3826,10 +3826,6 @@ namespace EvreRex
                     break;
                 case Keys.Up:
                     SelectPreviousRow(SelectionType.ByKeyboard);
-                    break;
-                case Keys.Return:
-                    OnEnterKeyPressed();
-                    OnItemEntered();
                     break;
                 default:
                     return base.ProcessCmdKey(ref msg, keyData);

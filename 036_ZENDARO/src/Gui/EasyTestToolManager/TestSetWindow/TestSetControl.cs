@@ -212,8 +212,8 @@ namespace ZENDARO.Gui.EasyTestToolManager.TestSetWindow
         }
 
         /// <summary>
-        /// Copies the checkbox state back into the item. This is the only place IsChecked changes,
-        /// and CheckedItemList reads it.
+        /// Copies the checkbox state back into the item, or toggles it on a tap elsewhere in the
+        /// row. This is the only place IsChecked changes, and CheckedItemList reads it.
         /// </summary>
         private void TouchList1RowItemClicked(object sender, RowItemClickedEventArgs args)
         {
@@ -225,6 +225,12 @@ namespace ZENDARO.Gui.EasyTestToolManager.TestSetWindow
             {
                 RowItemCheckBox rtb = (ri as RowItemCheckBox);
                 _itemList[args.RowIndex].IsChecked = rtb.Checked;
+            }
+            else
+            {
+                // Rebuilt so the check box is gathered again, keeping the tapped row selected.
+                _itemList[args.RowIndex].IsChecked = !_itemList[args.RowIndex].IsChecked;
+                ReCreateTouchListRows(IndexClicked);
             }
         }
 
