@@ -201,7 +201,7 @@ namespace ZENDARO.Tests
             }
         }
 
-        private static KeyboardSettings KeyboardLayout()
+        internal static KeyboardSettings KeyboardLayout()
         {
             var keys = new KeyboardSettings();
             keys.LoadKeyboardSettings(Path.Combine(Path.GetDirectoryName(new Uri(typeof(GuiScreenTests).Assembly.CodeBase).LocalPath), "KeyboardSettings.xml"));
@@ -209,7 +209,7 @@ namespace ZENDARO.Tests
         }
 
         /// <summary>The dialog manager as the dialog form asks it here: the keyboard's height; nothing more.</summary>
-        private sealed class DialogArea : RealProxy
+        internal sealed class DialogArea : RealProxy
         {
             public DialogArea() : base(typeof(IDialogsManager)) { }
 
@@ -227,7 +227,7 @@ namespace ZENDARO.Tests
             typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });
         }
 
-        private static IEnumerable<Control> Descendants(Control control)
+        internal static IEnumerable<Control> Descendants(Control control)
         {
             return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
         }
