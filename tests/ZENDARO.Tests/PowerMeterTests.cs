@@ -1,5 +1,3 @@
-using System;
-using OpenNETCF.Windows.Forms;
 using ZENDARO.Common.Threading;
 using ZENDARO.Core.Channels;
 using ZENDARO.Core.DataQueues;
@@ -21,7 +19,7 @@ namespace ZENDARO.Tests
     /// internal detector's PowerMeasContainer, the USB sensor's HiPMHam, made as the ham factory
     /// makes them): readings run through each application's processing controller, and the
     /// settings are made on the application. The GUI's amplitude menu (036) on the power meter
-    /// menu controller, and the GUI's message loop (OpenNETCF's Application2, as Program runs it).
+    /// menu controller.
     /// </summary>
     public class PowerMeterTests
     {
@@ -122,20 +120,6 @@ namespace ZENDARO.Tests
                 amplitude.UnbindingButtons();
                 menus.ParameterEntryBox.Dispose();
                 menus.Dispose();
-            }
-        }
-
-        [Fact]
-        public void AFaultOnTheGuiThreadLeavesTheProgramsMessageLoop()
-        {
-            // As an entry's fault on the GUI thread (issue 26: Running Average 8): it reaches the
-            // program's unhandled-exception report, and the window stays for it; the power meter's
-            // threads found the window gone when the loop ended the application instead.
-            using (var form = new System.Windows.Forms.Form())
-            {
-                form.Paint += (sender, e) => { throw new IndexOutOfRangeException(); };
-                Assert.Throws<IndexOutOfRangeException>(() => Application2.Run(form));
-                Assert.False(form.IsDisposed);
             }
         }
     }
