@@ -81,7 +81,8 @@ namespace ZENDARO.VnaApp.Factory
 
         /// <summary>
         /// The new frequency list reaches the hardware: the sweep configuration (start, stop,
-        /// points) is sent, the frequency list the hardware made of it is read back, the
+        /// points) is sent, the frequency list the hardware made of it is read back and the
+        /// sweep's point indexes are rebuilt for it (SweepContext.UpdateFreqIndexDelegate), the
         /// channel's data buffers are resized to the new point count, the time axis follows, and
         /// the calibration is interpolated onto the new frequencies.
         /// </summary>
@@ -91,6 +92,7 @@ namespace ZENDARO.VnaApp.Factory
             PendClearDataBuffer(ref actions);
             CreateSubAction(Exe.SendSweepConfig, ref actions);
             CreateSubAction(Exe.UpdateFreqList, ref actions);
+            CreateSubAction(Exe.UpdateFreqIndex, ref actions);
             PendReconfigDataBuffer(ref actions);
             CreateSubAction(Exe.UpdateTimeList, ref actions);
             CreateSubAction(Exe.SendTimeDomainConfig, ref actions);
@@ -256,6 +258,10 @@ namespace ZENDARO.VnaApp.Factory
                     break;
                 case Flag.ConfigureTracePostProcessingList:
                 case Flag.RefreshTracePostProcessingList:
+                // The responses collected anew, with the cal on or off (also as a cal starts,
+                // before any standard is measured): the traces' processing is refreshed, no cal
+                // is computed.
+                case Flag.RefreshDot1PortCal:
                 case Flag.Smoothing:
                 case Flag.PortExtChanged:
                 case Flag.GroupDelayWGChanged:
@@ -292,7 +298,6 @@ namespace ZENDARO.VnaApp.Factory
                 case Flag.CalCompleted:
                 case Flag.CalRecovered:
                 case Flag.InfoCalParamUpdated:
-                case Flag.RefreshDot1PortCal:
                     PendStopSweep(ref actions);
                     CreateSubAction(Exe.PerformCal, ref actions);
                     CreateSubAction(Exe.PerformInterpCal, ref actions);

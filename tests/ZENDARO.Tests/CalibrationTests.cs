@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Numerics;
+using System.Threading;
 using Xunit;
+using ZENDARO.Common.Events;
 using ZENDARO.Core;
 using ZENDARO.ObjectContainer;
 using ZENDARO.VnaApp;
@@ -13,6 +15,7 @@ using ZENDARO.VnaApp.Datas;
 using ZENDARO.VnaApp.PostProcessings;
 using ZENDARO.VnaApp.RFCalibration;
 using ZENDARO.VnaApp.Sweeps;
+using static ZENDARO.Core.View.CoreGuiEnum;
 using static ZENDARO.VnaApp.VnaEnum;
 using Port = ZENDARO.Core.MTEnum.PortNumberEnum;
 
@@ -262,6 +265,120 @@ namespace ZENDARO.Tests
                 Near(s[1], Corrected(ResponseEnum.S21, i));
                 Near(s[2], Corrected(ResponseEnum.S12, i));
                 Near(s[3], Corrected(ResponseEnum.S22, i));
+            }
+        }
+    }
+
+    /// <summary>
+    /// Calibration > Start Cal on the program (ProgramGui), through its RF cal view as the
+    /// calibration dialog runs it: each step measures the standard selected on the module on
+    /// port 1 (see PresenterTests.TheMenuCalibrationMeasuresEachStandardAndTurnsCorrectionOn).
+    /// The actions a step or an abort queues are run by whichever comes first: the application's
+    /// task thread, woken as the calibration leaves the idle state, or the calibration's own
+    /// commit. Holding the action controller's lock keeps the task thread out, as when the
+    /// calibration's thread is first.
+    /// </summary>
+    [Collection(ProgramApplicationsLast.Collection)]
+    public class MenuCalibrationTests
+    {
+        private readonly ProgramGui _gui;
+
+        public MenuCalibrationTests(ProgramGui gui)
+        {
+            _gui = gui;
+        }
+
+        private object ActionLock
+        {
+            get
+            {
+                return typeof(ZENDARO.Core.Actions.ActionController).GetField("_contextLock", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .GetValue(((ZENDARO.Core.Channels.AbstractApplication)_gui.App).ActionController);
+            }
+        }
+
+        private void Step(string standard, CalMeasurementType type, bool ownCommit = false)
+        {
+            var rfCal = _gui.View.RFCal;
+            var done = new ManualResetEvent(false);
+            EventHandler<TwoParamEventArgs<Port, CalMeasurementType>> step = (s, e) => done.Set();
+            rfCal.CalStepCompleted += step;
+            try
+            {
+                Assert.Equal("1", Scpi.Ask(":DIAG:INST:" + standard + "?"));
+                if (ownCommit)
+                    lock (ActionLock) rfCal.Measure(Port.Port1, type);
+                else
+                    rfCal.Measure(Port.Port1, type);
+                Assert.True(done.WaitOne(30000), standard);
+            }
+            finally
+            {
+                rfCal.CalStepCompleted -= step;
+            }
+        }
+
+        /// <summary>
+        /// The first step raises the sweep to the calibration's 1033 points and orders the
+        /// calibration engine on them.
+        /// </summary>
+        [Fact]
+        public void StartCalMeasuresItsFirstStepWhenItsOwnCommitRunsTheActions()
+        {
+            var rfCal = _gui.View.RFCal;
+            rfCal.ClearMeasurementCompletedTable();
+            rfCal.UserCalStatus = OnOffStatus.Off;
+            try
+            {
+                Step("OPEN", CalMeasurementType.Open, true);
+            }
+            finally
+            {
+                rfCal.AbortCal();
+                rfCal.ClearCal();
+            }
+        }
+
+        /// <summary>
+        /// After a completed calibration, Start Cal (the dialog turns the calibration off), the
+        /// open measured, then Escape: the abort sends the sweep back itself, and the dialog turns
+        /// the calibration on again.
+        /// </summary>
+        [Fact]
+        public void AnAbortedCalibrationLeavesTheSweepRunningWithTheCalibrationBefore()
+        {
+            var rfCal = _gui.View.RFCal;
+            var done = new ManualResetEvent(false);
+            EventHandler complete = (s, e) => done.Set();
+            rfCal.CalCompletedEvent += complete;
+            try
+            {
+                rfCal.UserCalStatus = OnOffStatus.Off;
+                Step("OPEN", CalMeasurementType.Open);
+                Step("SHOR", CalMeasurementType.Short);
+                Step("LOAD", CalMeasurementType.Load);
+                rfCal.SetCalComplete();
+                Assert.True(done.WaitOne(30000));
+                var before = VnaApplicationTests.NextSweep(_gui.AppTrace, 2);
+
+                rfCal.UserCalStatus = OnOffStatus.Off;
+                Step("OPEN", CalMeasurementType.Open);
+                lock (ActionLock)
+                {
+                    rfCal.AbortCal();
+                    // The abort's own commit has put the instrument back on the sweep's points.
+                    Assert.Equal(before.Length, _gui.App.LinearFrequencySweep.SweepList.Count);
+                }
+                rfCal.UserCalStatus = OnOffStatus.On;
+
+                Assert.Equal("1", Scpi.Ask(":SENS:CORR:STAT?"));
+                var after = VnaApplicationTests.NextSweep(_gui.AppTrace, 2);
+                Assert.All(Enumerable.Range(0, before.Length), i => Assert.Equal(before[i], after[i], 2));
+            }
+            finally
+            {
+                rfCal.CalCompletedEvent -= complete;
+                rfCal.ClearCal();
             }
         }
     }

@@ -184,6 +184,7 @@ namespace ZENDARO.VnaApp.RFCalibration.StateController
             // The controller goes back to the state it came from, not to a fixed state.
             stateController.SetNextState(stateController.PreviousStateName);
             CalRepositry.ExitIdleState();
+            CalRepositry.Commit();
 
             CalRepositry.SetToAsynchronousCommitState();
             CalCompletedEvent.Fire(this, false);
