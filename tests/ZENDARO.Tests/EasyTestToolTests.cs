@@ -116,16 +116,11 @@ namespace ZENDARO.Tests
         [Fact]
         public void ASuperTestSectionPickedInItsListRunsItsEasyTestSteps()
         {
-            var folder = Path.Combine(Path.GetTempPath(), "job" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            System.IO.File.WriteAllText(Path.Combine(folder, "stop.ett"), "<EasyTest>\n  <Checksum>" + Encoding.UTF8.GetBytes(Body.Substring(1)).Sum(b => (long)b) + "</Checksum>" + Body);
-            System.IO.File.WriteAllText(Path.Combine(folder, "job.ettx"),
-                "<RendalorSuperTest><FileVersion>1.00</FileVersion><JobSet Name=\"Job1\" ResultPath=\"\"><Section Name=\"Sweep\"><TestFile>stop.ett</TestFile></Section></JobSet></RendalorSuperTest>");
             var system = (ISystemControl)ViewController.GetController().CurrentView.SystemControl;
             // The easyTest button of the shortcut menu opens its files only while the file data
             // is valid.
             Assert.True(system.File.IsDataValid());
-            system.SuperTest.LoadJob(Path.Combine(folder, "job.ettx"));
+            var folder = LoadJob(system, "stop.ett");
             var sections = system.SuperTest.JobSetLoaded.TestSets;
 
             // The sections list as the super test manager shows it: a double tap on the row (right
@@ -147,65 +142,21 @@ namespace ZENDARO.Tests
             }
             Assert.Equal(new[] { 0, 0 }, picks);
 
-            // The section's tests run in the easy test tool, whose steps are answered as the
-            // GUI's EttManager does.
-            var ett = system.EasyTestTool;
-            var done = new System.Threading.ManualResetEvent(false);
-            EventHandler entered = (s, e) => ett.MoveToNextStep();
-            EventHandler<ZENDARO.Common.Events.OneParamEventArg<EttStep>> next = (s, e) =>
-            {
-                if (e.Arg1 == null) { ett.CompletedEttMode(); return; }
-                e.Arg1.Invoke();
-                if (e.Arg1.AutoAdvance && ett.InEttState) ett.MoveToNextStep();
-            };
-            EventHandler completed = (s, e) => done.Set();
-            ett.EnteredEttModeEvent += entered;
-            ett.NextStepEvent += next;
-            system.SuperTest.RunCompletedEvent += completed;
-            try
+            // The section's tests run in the easy test tool.
+            RunAnswered(system, folder, done =>
             {
                 system.SuperTest.Run(sections[picks[0]].Tests);
                 Assert.True(done.WaitOne(10000));
-                Assert.Equal(1.5e9, _gui.App.LinearFrequencySweep.Stop);
-                Assert.True(sections[0].Tests[0].IsCompleted);
-            }
-            finally
-            {
-                ett.EnteredEttModeEvent -= entered;
-                ett.NextStepEvent -= next;
-                system.SuperTest.RunCompletedEvent -= completed;
-                cScpiParserFactory.GetScpiParser().ParseInputMessage(":SENS:FREQ:STAR 2 MHZ;:SENS:FREQ:STOP 4 GHZ\n\0".ToCharArray());
-                Directory.Delete(folder, true);
-            }
+            });
         }
 
         [Fact]
         public void ATestTappedInItsTestSetIsTickedAndReturnOnTheListRunsIt()
         {
-            var folder = Path.Combine(Path.GetTempPath(), "job" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            System.IO.File.WriteAllText(Path.Combine(folder, "sweep.ett"), "<EasyTest>\n  <Checksum>" + Encoding.UTF8.GetBytes(Body.Substring(1)).Sum(b => (long)b) + "</Checksum>" + Body);
-            System.IO.File.WriteAllText(Path.Combine(folder, "job.ettx"),
-                "<RendalorSuperTest><FileVersion>1.00</FileVersion><JobSet Name=\"Job1\" ResultPath=\"\"><Section Name=\"Sweep\"><TestFile>sweep.ett</TestFile></Section></JobSet></RendalorSuperTest>");
             var system = (ISystemControl)ViewController.GetController().CurrentView.SystemControl;
-            system.SuperTest.LoadJob(Path.Combine(folder, "job.ettx"));
+            var folder = LoadJob(system, "sweep.ett");
             var section = system.SuperTest.JobSetLoaded.TestSets[0];
-
-            // The easy test tool's steps are answered as the GUI's EttManager does.
-            var ett = system.EasyTestTool;
-            var done = new System.Threading.ManualResetEvent(false);
-            EventHandler entered = (s, e) => ett.MoveToNextStep();
-            EventHandler<ZENDARO.Common.Events.OneParamEventArg<EttStep>> next = (s, e) =>
-            {
-                if (e.Arg1 == null) { ett.CompletedEttMode(); return; }
-                e.Arg1.Invoke();
-                if (e.Arg1.AutoAdvance && ett.InEttState) ett.MoveToNextStep();
-            };
-            EventHandler completed = (s, e) => done.Set();
-            ett.EnteredEttModeEvent += entered;
-            ett.NextStepEvent += next;
-            system.SuperTest.RunCompletedEvent += completed;
-            try
+            RunAnswered(system, folder, done =>
             {
                 // The section's test set window on the dialog form, as the super test manager
                 // shows it: a tap on the test's name (not on its check box), then Return on the
@@ -225,8 +176,49 @@ namespace ZENDARO.Tests
                         typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(touch, new object[] { key });
                     Assert.True(done.WaitOne(10000));
                 }
+            });
+        }
+
+        /// <summary>
+        /// Writes a super test job of one section, whose one test is the easyTest file named, and
+        /// loads it; returns the job's folder.
+        /// </summary>
+        private static string LoadJob(ISystemControl system, string testFile)
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "job" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(Path.Combine(folder, testFile), "<EasyTest>\n  <Checksum>" + Encoding.UTF8.GetBytes(Body.Substring(1)).Sum(b => (long)b) + "</Checksum>" + Body);
+            System.IO.File.WriteAllText(Path.Combine(folder, "job.ettx"),
+                "<RendalorSuperTest><FileVersion>1.00</FileVersion><JobSet Name=\"Job1\" ResultPath=\"\"><Section Name=\"Sweep\"><TestFile>" + testFile + "</TestFile></Section></JobSet></RendalorSuperTest>");
+            system.SuperTest.LoadJob(Path.Combine(folder, "job.ettx"));
+            return folder;
+        }
+
+        /// <summary>
+        /// Runs the job's test by what is given, the easy test tool's steps answered as the GUI's
+        /// EttManager does, to the super test's run completed (the handle given); the test's step
+        /// has set the sweep, and the test is completed.
+        /// </summary>
+        private void RunAnswered(ISystemControl system, string folder, Action<System.Threading.WaitHandle> run)
+        {
+            var ett = system.EasyTestTool;
+            var done = new System.Threading.ManualResetEvent(false);
+            EventHandler entered = (s, e) => ett.MoveToNextStep();
+            EventHandler<ZENDARO.Common.Events.OneParamEventArg<EttStep>> next = (s, e) =>
+            {
+                if (e.Arg1 == null) { ett.CompletedEttMode(); return; }
+                e.Arg1.Invoke();
+                if (e.Arg1.AutoAdvance && ett.InEttState) ett.MoveToNextStep();
+            };
+            EventHandler completed = (s, e) => done.Set();
+            ett.EnteredEttModeEvent += entered;
+            ett.NextStepEvent += next;
+            system.SuperTest.RunCompletedEvent += completed;
+            try
+            {
+                run(done);
                 Assert.Equal(1.5e9, _gui.App.LinearFrequencySweep.Stop);
-                Assert.True(section.Tests[0].IsCompleted);
+                Assert.True(system.SuperTest.JobSetLoaded.TestSets[0].Tests[0].IsCompleted);
             }
             finally
             {
