@@ -272,7 +272,7 @@ namespace ZENDARO.Tests
     /// <summary>
     /// Calibration > Start Cal on the program (ProgramGui), through its RF cal view as the
     /// calibration dialog runs it: each step measures the standard selected on the module on
-    /// port 1 (see PresenterTests.TheMenuCalibrationMeasuresEachStandardAndTurnsCorrectionOn).
+    /// port 1, and Apply turns correction on.
     /// The actions a step or an abort queues are run by whichever comes first: the application's
     /// task thread, woken as the calibration leaves the idle state, or the calibration's own
     /// commit. Holding the action controller's lock keeps the task thread out, as when the
@@ -319,6 +319,53 @@ namespace ZENDARO.Tests
         }
 
         /// <summary>
+        /// Each step's standard measured in turn (open, short, load), then Apply, to the
+        /// calibration completed.
+        /// </summary>
+        private void Calibrate()
+        {
+            var rfCal = _gui.View.RFCal;
+            var done = new ManualResetEvent(false);
+            EventHandler complete = (s, e) => done.Set();
+            rfCal.CalCompletedEvent += complete;
+            try
+            {
+                Step("OPEN", CalMeasurementType.Open);
+                Step("SHOR", CalMeasurementType.Short);
+                Step("LOAD", CalMeasurementType.Load);
+                rfCal.SetCalComplete();
+                Assert.True(done.WaitOne(30000));
+            }
+            finally
+            {
+                rfCal.CalCompletedEvent -= complete;
+            }
+        }
+
+        /// <summary>
+        /// Calibration > Start Cal, as each Enter of its dialog runs it on the view: each step
+        /// measures the standard selected on the module (:DIAG:INST:OPEN?, ...) on port 1, and
+        /// Apply turns correction on.
+        /// </summary>
+        [Fact]
+        public void TheMenuCalibrationMeasuresEachStandardAndTurnsCorrectionOn()
+        {
+            var rfCal = _gui.View.RFCal;
+            rfCal.ClearMeasurementCompletedTable();
+            rfCal.UserCalStatus = OnOffStatus.Off;
+            try
+            {
+                Calibrate();
+                Assert.Equal("1", Scpi.Ask(":SENS:CORR:STAT?"));
+                Assert.Equal("CALIBRATION ON", _gui.DisplayTrace.TraceLabelManager.TraceLabels.Single(l => l.Placement == ZENDARO.VnaGui.View.PlacementEnum.TopLeft).Text);
+            }
+            finally
+            {
+                rfCal.ClearCal();
+            }
+        }
+
+        /// <summary>
         /// The first step raises the sweep to the calibration's 1033 points and orders the
         /// calibration engine on them.
         /// </summary>
@@ -348,17 +395,10 @@ namespace ZENDARO.Tests
         public void AnAbortedCalibrationLeavesTheSweepRunningWithTheCalibrationBefore()
         {
             var rfCal = _gui.View.RFCal;
-            var done = new ManualResetEvent(false);
-            EventHandler complete = (s, e) => done.Set();
-            rfCal.CalCompletedEvent += complete;
             try
             {
                 rfCal.UserCalStatus = OnOffStatus.Off;
-                Step("OPEN", CalMeasurementType.Open);
-                Step("SHOR", CalMeasurementType.Short);
-                Step("LOAD", CalMeasurementType.Load);
-                rfCal.SetCalComplete();
-                Assert.True(done.WaitOne(30000));
+                Calibrate();
                 var before = VnaApplicationTests.NextSweep(_gui.AppTrace, 2);
 
                 rfCal.UserCalStatus = OnOffStatus.Off;
@@ -377,7 +417,6 @@ namespace ZENDARO.Tests
             }
             finally
             {
-                rfCal.CalCompletedEvent -= complete;
                 rfCal.ClearCal();
             }
         }

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Threading;
 using Xunit;
 using ZENDARO.Builder;
 using ZENDARO.CommonGui.DisplayControl;
-using ZENDARO.Common.Events;
 using ZENDARO.Common.Utilities;
 using ZENDARO.Configurable;
 using ZENDARO.Core.View;
@@ -166,43 +164,6 @@ namespace ZENDARO.Tests
             Assert.Equal("VSWR", Label(PlacementEnum.TopRight));
             _gui.View.LiveTraces.Traces.First().GraphType = GraphTypeEnum.ReturnLoss;
             Assert.Equal("Return Loss", Label(PlacementEnum.TopRight));
-        }
-
-        /// <summary>
-        /// Calibration > Start Cal, as each Enter of its dialog runs it on the view: each step
-        /// measures the standard selected on the module (:DIAG:INST:OPEN?, ...) on port 1, and
-        /// Apply turns correction on.
-        /// </summary>
-        [Fact]
-        public void TheMenuCalibrationMeasuresEachStandardAndTurnsCorrectionOn()
-        {
-            var rfCal = _gui.View.RFCal;
-            rfCal.ClearMeasurementCompletedTable();
-            rfCal.UserCalStatus = OnOffStatus.Off;
-            var done = new AutoResetEvent(false);
-            EventHandler<TwoParamEventArgs<Core.MTEnum.PortNumberEnum, CalMeasurementType>> step = (s, e) => done.Set();
-            EventHandler complete = (s, e) => done.Set();
-            rfCal.CalStepCompleted += step;
-            rfCal.CalCompletedEvent += complete;
-            try
-            {
-                foreach (var standard in new[] { Tuple.Create("OPEN", CalMeasurementType.Open), Tuple.Create("SHOR", CalMeasurementType.Short), Tuple.Create("LOAD", CalMeasurementType.Load) })
-                {
-                    Assert.Equal("1", Scpi.Ask(":DIAG:INST:" + standard.Item1 + "?"));
-                    rfCal.Measure(Core.MTEnum.PortNumberEnum.Port1, standard.Item2);
-                    Assert.True(done.WaitOne(30000), standard.Item1);
-                }
-                rfCal.SetCalComplete();
-                Assert.True(done.WaitOne(30000));
-                Assert.Equal("1", Scpi.Ask(":SENS:CORR:STAT?"));
-                Assert.Equal("CALIBRATION ON", Label(PlacementEnum.TopLeft));
-            }
-            finally
-            {
-                rfCal.CalStepCompleted -= step;
-                rfCal.CalCompletedEvent -= complete;
-                rfCal.ClearCal();
-            }
         }
 
         [Fact]
