@@ -182,7 +182,7 @@ namespace ZENDARO.Gui.Presenter
             {
                 if (saveStep.FileType == FileType.Screenshot)
                 {
-                    _file.QuickSnapShot(_file.DirectoryPath + _file.FileName);
+                    _file.QuickSnapShot(Path.Combine(_file.DirectoryPath, _file.FileName));
                 }
                 else
                 {
@@ -246,7 +246,7 @@ namespace ZENDARO.Gui.Presenter
                                 break;
                         }
                     }
-                    SendCommand(cmd.CommandStr + " " + val1 + eol);
+                    SendCommand(cmd.CommandStr + " " + val1.ToString(CultureInfo.InvariantCulture) + eol);
                 }
                 else
                 {
@@ -499,7 +499,10 @@ namespace ZENDARO.Gui.Presenter
             _view.EnteringEttModeEvent -= SystemControlEnteringEttModeEvent;
             _view.ExitingEttModeEvent -= SystemControlExitingEttModeEvent;
             _view.MoveToNextStepEvent -= SystemControlMoveToNextStepEvent;
-            _scpiService.QueryResultReadyEvent -= ScpiServiceQueryResultReadyEvent;
+            if (_scpiService != null)
+            {
+                _scpiService.QueryResultReadyEvent -= ScpiServiceQueryResultReadyEvent;
+            }
             ResetProcessState();
         }
 
@@ -515,7 +518,10 @@ namespace ZENDARO.Gui.Presenter
                 return;
             }
 
-            _scpiService.QueryResultReadyEvent += ScpiServiceQueryResultReadyEvent;
+            if (_scpiService != null)
+            {
+                _scpiService.QueryResultReadyEvent += ScpiServiceQueryResultReadyEvent;
+            }
         }
 
         private void ResetProcessState()
