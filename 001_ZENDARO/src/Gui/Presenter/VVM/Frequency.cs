@@ -169,10 +169,10 @@ namespace ZENDARO.Gui.Presenter.VVM
                 freqValue = 1000;
             }
 
-            // Example at 1 GHz: levels 2 to 10 step 100 kHz, 11 to 25 step 1 MHz, and above 100
-            // step 2 GHz. Levels of 1 or below fall through to the last branch and get twice the
-            // frequency.
-            Twiddler.AcceleratorProc = (level => (level > 1 && level <= 10) ? freqValue / 10000 :
+            // Example at 1 GHz: levels up to 10 step 100 kHz, 11 to 25 step 1 MHz, and above 100
+            // step 2 GHz. Levels of 1 or below get the finest step, the same as levels 2 to
+            // 10.
+            Twiddler.AcceleratorProc = (level => (level <= 10) ? freqValue / 10000 :
                                                  (level > 10 && level <= 25) ? freqValue / 1000 :  
                                                  (level > 25 && level <= 35) ? freqValue / 100 :
                                                  (level > 35 && level <= 45) ? freqValue / 20 :
