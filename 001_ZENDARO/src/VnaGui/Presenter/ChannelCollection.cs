@@ -66,7 +66,7 @@ namespace ZENDARO.VnaGui.Presenter
                 // result then goes back into the view, so an out-of-range choice is replaced by
                 // the value the validator returns.
                 var chNum = v.ActiveChannelNumber.ToInt<ChannelEnum>("Ch");
-                ChannelNumberValidator.Validate(chNum, out _activeChannelNum);
+                ActiveChannelNumberValidator.Validate(chNum, out _activeChannelNum);
                 var activeChannelNumberChanged = _activeChannelNum.ToEnum<ChannelEnum>("Ch");
                 v.ActiveChannelNumber = activeChannelNumberChanged;
 
