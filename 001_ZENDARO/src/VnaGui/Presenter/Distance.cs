@@ -585,6 +585,7 @@ namespace ZENDARO.VnaGui.Presenter
             // caller's setting is restored at the end.
             var tempOn = App.MessageIsOn;
             App.MessageIsOn = false;
+            _initialization = true;
             //Init DistanceUnit
             ResolveViewChange(View.GetPropertyName(i => i.DistanceUnit), View);            
 
