@@ -40,13 +40,19 @@ namespace ZENDARO.VnaGui.Presenter
 
         private void ViewLoadCharacterizationFileEvent(object sender, EventArgs e)
         {
-            // Holds the instrument while the file loads; if LoadCharacterization throws, resume is
-            // never called.
+            // Holds the instrument while the file loads; resume is called even if
+            // LoadCharacterization throws.
             _holdDelegate.Invoke();
-            // The event args must be a OneParamEventArg carrying the file path, or the cast
-            // throws.
-            App.LoadCharacterization(((OneParamEventArg<string>)e).Arg1);
-            _resumeDelegate.Invoke();
+            try
+            {
+                // The event args must be a OneParamEventArg carrying the file path, or the cast
+                // throws.
+                App.LoadCharacterization(((OneParamEventArg<string>)e).Arg1);
+            }
+            finally
+            {
+                _resumeDelegate.Invoke();
+            }
         }
 
         private void ViewSwitchLoadEvent(object sender, EventArgs e)
