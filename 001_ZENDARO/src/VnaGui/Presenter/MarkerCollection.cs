@@ -234,9 +234,11 @@ namespace ZENDARO.VnaGui.Presenter
 		private void ViewTurnAllMarkeToDefaultEvent(object sender, EventArgs e)
 		{
 			// Detached so that the active-marker changes raised while the app resets its markers
-			// are not pushed to the view or display. ResetGuiMarkerMenu attaches it again.
+			// are not pushed to the view or display. It is attached again, once, after the reset.
 			App.ActiveMarkerNumEvent -= AppActiveMarkerNumEvent;
 			App.SetAllMarkerToDefault();
+			App.ActiveMarkerNumEvent -= AppActiveMarkerNumEvent;
+			App.ActiveMarkerNumEvent += AppActiveMarkerNumEvent;
 		}
 
 		private void ResetGuiMarkerMenu()
