@@ -190,10 +190,9 @@ namespace ZENDARO.VnaGui.Presenter
             // written to App.Distance.
             if (e.PropertyName != "DistanceUnit") return;
             _distTerminator = GetDistanceTerminator(_distance.GetView().DistanceUnit);
-            UnRegister(View.GetPropertyName(i => i.Distance));
+            UnregisterDistanceProperty();
             AppDistanceChangedEvent(sender, e);
-            // RegisterDistanceProperty exits early if _distanceRegistered is still set.
-            // Unregistering here does not clear that flag, so this call does not register the
+            // UnregisterDistanceProperty clears _distanceRegistered, so this call registers the
             // handler again.
             RegisterDistanceProperty();
         }
