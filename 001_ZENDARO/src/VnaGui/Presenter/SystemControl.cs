@@ -448,10 +448,13 @@ namespace ZENDARO.VnaGui.Presenter
 
                 StatusBarMessage("Copying Image file...");
                 var result = FileManager.CopyNKBIN(usbDrive, @"\cpl\", null);
-                if (result)
+                if (!result)
                 {
-                    StatusBarMessage("Image file copied...");
+                    MessageCenter.Instance.LogDebugMessage("SystemControl", @"Copying image file failed.", MessageTypeEnum.Error);
+                    StatusBarMessage(@"Update firmware failed");
+                    return;
                 }
+                StatusBarMessage("Image file copied...");
 
                 StatusBarMessage("Copying bootloader files...");
                 FileManager.CopyFolderContent(usbDrive, @"\ipl", @"\lolo");
@@ -524,7 +527,7 @@ namespace ZENDARO.VnaGui.Presenter
                 binFileName = file.Substring(0, file.LastIndexOf('.'));
             }
 
-            return true;
+            return fileNames.GetLength(0) > 0;
         }
 
         private void StatusBarMessage(string message)
@@ -932,6 +935,11 @@ namespace ZENDARO.VnaGui.Presenter
 
         private void EventLogManagerFailureCounterChangedEvent(object sender, OneParamEventArg<int> e)
         {
+            if (View.EventLogOperator == null)
+            {
+                return;
+            }
+
             View.EventLogOperator.FailureCounter = e.Arg1;
         }
 
