@@ -823,16 +823,20 @@ namespace ZENDARO.VnaGui.Presenter
         }
 
         /// <summary>
-        /// Only valid data is pushed. A clear that leaves the buffer invalid changes neither the
-        /// view nor the display here.
+        /// Only valid data is pushed. A clear that leaves the buffer invalid marks the view's
+        /// buffer invalid, so the display hides the memory trace.
         /// </summary>
         private void MemoryBufferDataChanged(object sender, EventArgs eventArgs)
         {
             if (App.MemoryBuffer.IsDataValid)
             {
                 UpdateViewMemoryBuffer();
-                UpdateDCMemoryBuffer();
             }
+            else
+            {
+                View.MemoryBuffer.IsDataValid = false;
+            }
+            UpdateDCMemoryBuffer();
         }
 
         /// <summary>
