@@ -367,15 +367,23 @@ namespace ZENDARO.VnaGui.Presenter
                     convertedVal = val/1000*1E-45;
                     break;
                 case "L0":
+                case "LL0":
+                case "LLL0":
                     convertedVal = val/1000*1E-12;
                     break;
                 case "L1":
+                case "LL1":
+                case "LLL1":
                     convertedVal = val/1000*1E-24;
                     break;
                 case "L2":
+                case "LL2":
+                case "LLL2":
                     convertedVal = val/1000*1E-33;
                     break;
                 case "L3":
+                case "LL3":
+                case "LLL3":
                     convertedVal = val/1000*1E-42;
                     break;
                 default:
