@@ -216,7 +216,7 @@ namespace ZENDARO.Core.Actions {
                 var item = tQue.Dequeue();
                 // Render items restart rendering first because CompactAndExecuteActions stopped
                 // it.
-                if (item.ActionType == IntMTConstants.ActionType.Render) {
+                if (item.ActionType == IntMTConstants.ActionType.Render && this.RenderControl != null) {
                     this.RenderControl.StartRender();
                 }
                 item.Execute();
