@@ -277,7 +277,7 @@ namespace ZENDARO.Core.Channels
             }
             else
             {
-                ActiveChannelNumber = ChannelEnum.Ch2;
+                ActiveChannelNumber = (ChannelEnum)(NumOfDisplayChannels - 1);
             }
         }
     }
