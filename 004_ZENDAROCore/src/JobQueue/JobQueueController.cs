@@ -21,11 +21,18 @@ namespace ZENDARO.Core.JobQueue
                     _job.WaitOne();
                     // Several Enqueue calls can come before the thread wakes, so the whole queue
                     // is drained after each signal.
-                    while (_jobQueue.Count > 0)
+                    while (true)
                     {
-                        // An exception thrown by an action is not caught here, so it ends the
-                        // worker thread.
-                        _jobQueue.Dequeue().Invoke();
+                        System.Action next;
+                        lock (_jobQueue)
+                        {
+                            if (_jobQueue.Count == 0) break;
+                            next = _jobQueue.Dequeue();
+                        }
+                        // An exception thrown by an action is caught here, so the worker thread
+                        // keeps running later jobs.
+                        try { next.Invoke(); }
+                        catch (System.Exception) { }
                     }
                 }
             })
@@ -39,7 +46,10 @@ namespace ZENDARO.Core.JobQueue
 
         internal void Enqueue(System.Action action)
         {
-            _jobQueue.Enqueue(action);
+            lock (_jobQueue)
+            {
+                _jobQueue.Enqueue(action);
+            }
             _job.Set();
         }
     }
