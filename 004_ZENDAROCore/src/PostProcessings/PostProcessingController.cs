@@ -107,11 +107,14 @@ namespace ZENDARO.Core.PostProcessings
                     UpdateProcessingList = null;
                 }
 
-                foreach (var postProcessingControl in ProcessingList)
+                lock (_syncLock)
                 {
-                    if (_aborted)
-                        return;
-                    postProcessingControl.Execute(context);
+                    foreach (var postProcessingControl in ProcessingList)
+                    {
+                        if (_aborted)
+                            return;
+                        postProcessingControl.Execute(context);
+                    }
                 }
             }
             catch (InvalidOperationException ex)
