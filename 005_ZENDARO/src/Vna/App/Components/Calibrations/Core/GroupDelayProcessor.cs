@@ -254,6 +254,7 @@ namespace ZENDARO.Vna.App.Components.Calibrations.Core
                         }
 
                         nFlat = nFlat + 1;
+                        newPoints++;
                         if (nWindowFlat < nWindow)
                         {//if the points in the input buffer do not equal the filter length then increment buffer length
                             nWindowFlat = nWindowFlat + 1;
