@@ -35,6 +35,8 @@ namespace ZENDARO.Vna.App.Components.LimitLines
 
         private bool _state;
 
+        private Action _detachFinalData;
+
         public LimitLineMediator(ILimitLineInput limitLineInput)
         {
             _input = limitLineInput;
@@ -344,7 +346,7 @@ namespace ZENDARO.Vna.App.Components.LimitLines
         public bool AddSegment(LimitTestType limitType, double x1, float y1, double x2, float y2)
         {
             ILimitLineCollection limitLines;
-            if (!IsLimitLineInDictionary())
+            if (!IsLimitLineInDictionary() || _repo[_currentLineMode][_currScaleType] == null)
             {
                 ILimitLineParams limitParams = GetParameters(_currScaleType);
                 if (limitParams == null)
@@ -608,9 +610,13 @@ namespace ZENDARO.Vna.App.Components.LimitLines
 
         private void SubscribeInputEvents()
         {
-            if (_input.TraceDataBeingViewed != null)
+            SubscribeViewedTrace();
+
+            // The trace being viewed changes with the view mode (data or memory), and the data
+            // handler moves with it.
+            if (_input.TraceMath != null)
             {
-                _input.TraceDataBeingViewed.DataReady += FinalData_DataReady;
+                _input.TraceMath.ViewTraceModeEvent += TraceMath_ViewTraceModeEvent;
             }
 
             if (_input.SweepMode != null)
@@ -626,9 +632,11 @@ namespace ZENDARO.Vna.App.Components.LimitLines
 
         private void UnsubscribeInputEvents()
         {
-            if (_input.TraceDataBeingViewed != null)
+            UnsubscribeViewedTrace();
+
+            if (_input.TraceMath != null)
             {
-                _input.TraceDataBeingViewed.DataReady -= FinalData_DataReady;
+                _input.TraceMath.ViewTraceModeEvent -= TraceMath_ViewTraceModeEvent;
             }
 
             if (_input.SweepMode != null)
@@ -639,6 +647,25 @@ namespace ZENDARO.Vna.App.Components.LimitLines
             if (_input.SweepContext != null)
             {
                 _input.SweepContext.SweepListChangedEvent -= SweepContextSweepListChangedEvent;
+            }
+        }
+
+        private void SubscribeViewedTrace()
+        {
+            var viewedTrace = _input.TraceDataBeingViewed;
+            if (viewedTrace != null)
+            {
+                viewedTrace.DataReady += FinalData_DataReady;
+                _detachFinalData = () => { viewedTrace.DataReady -= FinalData_DataReady; };
+            }
+        }
+
+        private void UnsubscribeViewedTrace()
+        {
+            if (_detachFinalData != null)
+            {
+                _detachFinalData();
+                _detachFinalData = null;
             }
         }
 
@@ -656,6 +683,12 @@ namespace ZENDARO.Vna.App.Components.LimitLines
         private void FinalData_DataReady(object sender, TraceDataEventArgs e)
         {
             ValidateFinalData();
+        }
+
+        private void TraceMath_ViewTraceModeEvent(object sender, OneParamEventArg<ViewTraceEnum> e)
+        {
+            UnsubscribeViewedTrace();
+            SubscribeViewedTrace();
         }
 
         private void SweepMode_SweepStateEvent(object sender, EventArgs e)
