@@ -69,10 +69,10 @@ namespace ZENDARO.Vna.App.Components.LimitLines
 
             DisplayIndexHighRes = UpdateDisplayIndexDelegate(_xValue);
 
-            if (Double.IsNaN(DisplayIndexHighRes))
+            if (Double.IsNaN(DisplayIndexHighRes) && OverrideNaNValueDelegate != null)
             {
-                // Runs only when the conversion gives NaN, and needs OverrideNaNValueDelegate to
-                // be set.
+                // Runs only when the conversion gives NaN and OverrideNaNValueDelegate is set;
+                // otherwise the index stays NaN.
                 DisplayIndexHighRes = OverrideNaNValueDelegate();
             }
 
