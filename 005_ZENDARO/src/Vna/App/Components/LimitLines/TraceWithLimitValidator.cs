@@ -46,7 +46,7 @@ namespace ZENDARO.Vna.App.Components.LimitLines
         {
             // Data with a point count other than the sweep's is skipped, since the tables are
             // indexed by sweep point.
-            if (_sweepContext.NumPoints != data.NumPoints)
+            if (_sweepContext == null || _sweepContext.NumPoints != data.NumPoints)
             {
                 return null;
             }
