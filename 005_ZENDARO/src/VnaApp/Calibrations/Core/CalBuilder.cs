@@ -53,6 +53,11 @@ namespace ZENDARO.VnaApp.Calibrations.Core
             // Set this before the container is fetched; a different channel gets a different store
             // only if this is set first.
             channelAppName = appName + channelNum.ToString();
+            GetContainer();
+            if (container.TryResolve<CalSharedBuffers>() == null)
+            {
+                RegistrateDependencies();
+            }
 
             return this;
         }
