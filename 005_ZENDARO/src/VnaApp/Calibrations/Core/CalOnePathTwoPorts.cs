@@ -37,7 +37,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core {
         /// off.
         /// </summary>
         public override void ClearDataIn(CalMeasurementType myStandard, PortNumberEnum myPort) {
-            XCal.CalDataIn(myStandard, myPort);
+            XCal.ClearDataIn(myStandard, myPort);
             _thruBuffers.ClearDataIn(myStandard);
             if (myStandard == CalMeasurementType.Isol) {
                 IncludeIsolation = false;
