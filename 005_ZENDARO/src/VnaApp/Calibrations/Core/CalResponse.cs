@@ -51,10 +51,10 @@ namespace ZENDARO.VnaApp.Calibrations.Core
       switch (calMethod)
       {
         case VnaEnum.CalMethod.OpenShort:
-          _componentBuffers = new SOLTBuffers(CalPort, SParamData);
+          _componentBuffers = new SOLTBuffers(calPort, SParamData);
           break;
         case VnaEnum.CalMethod.SSLT:
-          _componentBuffers = new SSLTBuffers(CalPort, SParamData);
+          _componentBuffers = new SSLTBuffers(calPort, SParamData);
           break;
       }
       _portTerms = new PortTerms(calPort, SParamData);
