@@ -134,9 +134,9 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                 DoubleComplex Y = new DoubleComplex(alpha * L0 / 8.6859, X);  //propagation constant
 
                 double dZ0Zl = (Z0 * Z0 - RefImpedance * RefImpedance);  //(Z0^2-Zl^2)
-                // A numerator difference below 0.1, including any negative one, is replaced by
+                // A numerator difference whose magnitude is below 0.1 is replaced by
                 // 0.1. With Z0 equal to RefImpedance the result is therefore small but not zero.
-                if (dZ0Zl < 0.1)
+                if (System.Math.Abs(dZ0Zl) < 0.1)
                 {
                     dZ0Zl = 0.1;
                 }
