@@ -121,9 +121,9 @@ namespace ZENDARO.VnaApp.DataQueues {
         private void ReduceTracePoints(uint numPoints)
         {
             var amountToRemove = _tracePoints[PortNumberEnum.Port1].Count - (int)numPoints;
-            // Removal starts one before numPoints, so shrinking from 10 to 4 removes 6 items from
-            // index 3 and leaves 3; a numPoints of 0 gives index -1 and RemoveRange throws.
-            var index = (int)numPoints - 1;
+            // Removal starts at numPoints, so shrinking from 10 to 4 removes 6 items from
+            // index 4 and leaves 4.
+            var index = (int)numPoints;
 
             for (var i = PortNumberEnum.Port1; (int)i <= (int)_numPorts; i++)
             {
