@@ -200,9 +200,15 @@ namespace ZENDARO.VnaApp.Markers
                 indexOfTarget = ~indexOfTarget;
                 int indexBefore = indexOfTarget - 1;
 
+                // With a single point there is no step to extrapolate with, so the index is that
+                // point's.
+                if (valueList.Count == 1)
+                {
+                    indexValue = 0;
+                }
                 // Above the last value, the index is extrapolated using the first interval as the
                 // step, mirroring FindAppropriatePosition.
-                if (indexOfTarget >= valueList.Count)
+                else if (indexOfTarget >= valueList.Count)
                 {
                     int indexOfEndTrace = valueList.Count - 1;
                     indexValue = (float)(indexOfEndTrace + ((targetValue - valueList[indexOfEndTrace]) / (valueList[1] - valueList[0])));
