@@ -256,7 +256,7 @@ namespace ZENDARO.VnaApp.Markers
                 MessageCenter.Instance.LogDebugMessage(
                     this,
                     e,
-                    "MarkerIndex = " + this._markerDisplayIndex + "; FinalDataCount = " + this.FinalData.RealValues.Count + "; FinalDataNumPoint = " + this.FinalData.NumPoints);
+                    "MarkerIndex = " + this._markerDisplayIndex + (this.FinalData == null ? "; FinalData = null" : "; FinalDataCount = " + this.FinalData.RealValues.Count + "; FinalDataNumPoint = " + this.FinalData.NumPoints));
             }
         }
 
