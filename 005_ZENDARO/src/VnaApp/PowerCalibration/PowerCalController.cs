@@ -207,8 +207,8 @@ namespace ZENDARO.VnaApp.PowerCalibration
             if (calStamps.ContainsKey(1))
             {
                 calStamp = calStamps[1];
-                // A port without a valid stamp keeps whatever values its entry already held;
-                // nothing is cleared here.
+                // A port without a valid stamp, or with none (erased), has its entry reset to the
+                // default values.
                 if (calStamp.CalValidFlag)
                 {
                     powerCalValue.Port = PortNumberEnum.Port1;
@@ -219,6 +219,14 @@ namespace ZENDARO.VnaApp.PowerCalibration
                     powerCalValue.Timestamp = calStamp.Date;
                     PowerCalStepCompleted = 1;
                 }
+                else
+                {
+                    ClearCalInfo(powerCalValue);
+                }
+            }
+            else
+            {
+                ClearCalInfo(powerCalValue);
             }
 
             powerCalValue = (ExistingPowerCalInfo)CalInfo[PortNumberEnum.Port2];
@@ -235,7 +243,25 @@ namespace ZENDARO.VnaApp.PowerCalibration
                     powerCalValue.Timestamp = calStamp.Date;
                     PowerCalStepCompleted = (PowerCalStepCompleted == 0) ? 2 : 3;
                 }
+                else
+                {
+                    ClearCalInfo(powerCalValue);
+                }
             }
+            else
+            {
+                ClearCalInfo(powerCalValue);
+            }
+        }
+
+        private static void ClearCalInfo(ExistingPowerCalInfo info)
+        {
+            var empty = new ExistingPowerCalInfo();
+            info.CalStatus = empty.CalStatus;
+            info.StartFrequency = empty.StartFrequency;
+            info.StopFrequency = empty.StopFrequency;
+            info.Temperature = empty.Temperature;
+            info.Timestamp = empty.Timestamp;
         }
 
         private bool ValidatePowerCalBeforeApplication(ref Dictionary<int, PowerCalStamp> calStamps, int portNumber)
