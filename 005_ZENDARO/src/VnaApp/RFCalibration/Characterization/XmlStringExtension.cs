@@ -37,7 +37,7 @@ namespace ZENDARO.VnaApp.RFCalibration.Characterization
             var linesStr = str.Split('\n');
             var lines =
                 (from s in linesStr
-                where s != String.Empty && s != "\t"
+                where !String.IsNullOrWhiteSpace(s)
                 select s).ToArray();
             var length = lines.Length;
             for (int i = 0; i < length; i++)
