@@ -108,7 +108,8 @@ namespace ZENDARO.VnaApp.RFCalibration.Factory
             // reflection, uncorrected with live, vector, no thru update.
             if (_currentObject != null) return _currentObject;
 
-            _currentObject = _container.ResolveNamed<IRFCalBase, CalEnum.LineType>(ConfigCalIdString(DefaultCalMethod, DefaultLineType), DefaultLineType);
+            _currentType = ConfigCalIdString(DefaultCalMethod, DefaultLineType);
+            _currentObject = _container.ResolveNamed<IRFCalBase, CalEnum.LineType>(_currentType, DefaultLineType);
             _currentObject.SubCalType = CalConst.CalTypeSubEnum.Reflection;
             _currentObject.CalPort = PortNumberEnum.Port1;
             _currentObject.ResponseType = CalEnum.CalMeasurementType.UncorrectedWithLive;
