@@ -136,8 +136,9 @@ namespace ZENDARO.VnaApp.RFCalibration.Factory
             if (SystemConfigurable.AvailableApplications.ContainsKey(ApplicationBitMask.InstaCal))
             {
                 var characterization = new InstaCalCharacterization(ZENDARO.Common.Utilities.Constants.InstaCalDirectory, InstaCalHWControl);
+                var rfCalInput = RFCalInput;
                 instaCal = new RFInstaCal(InstaCalHWControl, characterization, calibrator, calAccess,
-                    () => RFCalInput.Commit(), RFCalInput.SweepContext);
+                    () => rfCalInput.Commit(), rfCalInput.SweepContext);
             }
 
             Func<List<IRFCalActionContext>> getActionContexts;
