@@ -53,8 +53,7 @@ namespace ZENDARO.VnaApp.RFCalibration
 
         /// <summary>
         /// The calibrator settings are forced to one-port scalar on port 1 before anything is
-        /// measured. The result of the hardware check is not used to stop the run, so the steps are
-        /// queued even if the check fails.
+        /// measured. If the hardware check fails, no steps are queued and the run does not start.
         /// </summary>
         public void BeginCal()
         {
@@ -65,9 +64,12 @@ namespace ZENDARO.VnaApp.RFCalibration
 
             var statusMsg = string.Empty;
             _calAborted = false;
-            // Only logs and refreshes the characterization here. A false return does not cancel
-            // the run.
-            CheckForHWMatch(ref statusMsg);
+            // Logs and refreshes the characterization here. A false return cancels the run.
+            if (!CheckForHWMatch(ref statusMsg))
+            {
+                _rfCalibrator.CalSetting.IsInstalCal = false;
+                return;
+            }
             SetupCalStep();
             SubscribeCalEvent();
             // The queue was just filled with three steps, so the abort branch is reached only if
