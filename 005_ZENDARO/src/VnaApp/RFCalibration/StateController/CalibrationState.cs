@@ -215,6 +215,7 @@ namespace ZENDARO.VnaApp.RFCalibration.StateController
             // The flag is cleared before the event fires, so a handler can call AbortCal and stop
             // the entry. The check below catches that case.
             _calAborted = false;
+            _waitForSetupComplete.Set();
             CalStateChangedEvent.Fire(this, true);
 
             if (_calAborted)
@@ -253,12 +254,12 @@ namespace ZENDARO.VnaApp.RFCalibration.StateController
 
         private void MessageQueueOnMessageEvent(object sender, EventArgs e)
         {
-            // The handler unsubscribes on the first message of any kind, even when it is not a
-            // zeroing result. After that it stops listening.
-            UnsubcribeZeroingCompletedEvent();
+            // The handler unsubscribes only on a zeroing result. Other messages are ignored and
+            // it keeps listening.
             ZeroingCompletedEventArgs eventArgs = e as ZeroingCompletedEventArgs;
             if (eventArgs == null) 
                 return;
+            UnsubcribeZeroingCompletedEvent();
             MessageCenter.Instance.LogMessage(SourceEnum.MT, eventArgs.ZeroingResult
                     ? MessageEnum.RFCalibration_eCalLogCompleted
                     : MessageEnum.RFCalibration_eCalLogFailed);
