@@ -147,6 +147,7 @@ namespace ZENDARO.VnaApp.RatioParamProcessing
                 this._averagingFactor = value;
                 // A factor of 1 or less turns averaging off.
                 this.IsAveragingOn = this._averagingFactor > 1 ? true : false;
+                this.AveragingFactorChangedEvent.Fire(this, this._averagingFactor);
             }
         }
 
