@@ -39,9 +39,9 @@ namespace ZENDARO.Builder
         {
 			lock (_viewCreationLock)
 			{
-				// SystemView is dereferenced here before the null check below, so that check only
+				// A missing SystemView falls back to a new default screen; the check below only
 				// guards the assignment.
-				var systemView = SystemFactory.GetInstance().SystemView.SystemControl as VnaGui.View.ISystemControl ?? SystemDefaultView.GetNewInstance() as VnaGui.View.ISystemControl;
+				var systemView = SystemFactory.GetInstance().SystemView?.SystemControl as VnaGui.View.ISystemControl ?? SystemDefaultView.GetNewInstance() as VnaGui.View.ISystemControl;
 				if (SystemFactory.GetInstance().SystemView != null)
 				{
 					// The new screen is stored back so later calls return the same system screen.
