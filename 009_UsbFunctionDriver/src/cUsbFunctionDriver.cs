@@ -43,7 +43,7 @@ namespace UsbFunctionDriver
                 if (!IsUfnTmcDriverLoaded())
                 {
                     rc = this.SwitchUfnDriver(DspConst.UFNDriverEnum.UFN_DRIVER_TYPE_UFN_TMC);
-                   while (!IsUfnTmcDriverLoaded()) Thread.Sleep(100);
+                   while (rc && !IsUfnTmcDriverLoaded()) Thread.Sleep(100);
                    Thread.Sleep(300);
                 }
 
@@ -51,11 +51,11 @@ namespace UsbFunctionDriver
                 // serial number from the registry; a merely loaded driver would keep reporting the
                 // old one.
                 rc = this.SwitchUfnDriver(DspConst.UFNDriverEnum.UFN_DRIVER_TYPE_NONE);
-                while (IsUfnTmcDriverLoaded()) Thread.Sleep(100);
+                while (rc && IsUfnTmcDriverLoaded()) Thread.Sleep(100);
                 Thread.Sleep(200);
 
                 rc = this.SwitchUfnDriver(DspConst.UFNDriverEnum.UFN_DRIVER_TYPE_UFN_TMC);
-                while (!IsUfnTmcDriverLoaded()) Thread.Sleep(100);
+                while (rc && !IsUfnTmcDriverLoaded()) Thread.Sleep(100);
                 Thread.Sleep(300);
 
             }
