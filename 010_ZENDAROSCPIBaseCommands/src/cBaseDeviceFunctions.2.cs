@@ -582,27 +582,26 @@ namespace ZENDARO.SCPI.BaseCommands
             if (directoryPath.StartsWith("INTERNAL/"))
             {
                 directoron = Constants.InternalDirectory;
-                // Replace swaps every occurrence of the drive prefix, not only the leading one.
-                // For example, "USB/A/USB/B" becomes "\USBA\USBB", so a later segment with the
-                // same name is rewritten as well.
-                abspath = directoryPath.Replace("INTERNAL/", directoron, StringComparison.OrdinalIgnoreCase);
+                // Only the leading drive name is mapped, so "INTERNAL/A/INTERNAL/B" keeps its
+                // later "INTERNAL" segment.
+                abspath = directoron + directoryPath.Substring("INTERNAL/".Length);
             }
             else if (directoryPath.StartsWith("INT/"))
             {
                 directoron = Constants.InternalDirectory;
-                abspath = directoryPath.Replace("INT/", directoron, StringComparison.OrdinalIgnoreCase);
+                abspath = directoron + directoryPath.Substring("INT/".Length);
             }
             else if (directoryPath.StartsWith("USB2/"))
             {
-                // The slash after the drive name is consumed by the replacement. For example,
-                // "USB2/DATA" becomes "\USB2DATA", not "\USB2\DATA".
+                // Only the leading drive name is mapped, and a separator follows it. For example,
+                // "USB2/DATA" becomes "\USB2\DATA".
                 directoron = "\\USB2";
-                abspath = directoryPath.Replace("USB2/", directoron, StringComparison.OrdinalIgnoreCase);
+                abspath = directoron + "\\" + directoryPath.Substring("USB2/".Length);
             }
             else if (directoryPath.StartsWith("USB/"))
             {
                 directoron = "\\USB";
-                abspath = directoryPath.Replace("USB/", directoron, StringComparison.OrdinalIgnoreCase);
+                abspath = directoron + "\\" + directoryPath.Substring("USB/".Length);
             }
             else
             {
