@@ -45,6 +45,8 @@ namespace ZENDARO.SCPI.BaseCommands
                                     // then converted to Int32 through its invariant-culture string
                                     // form. The lock is checked again before the store.
                                     var serialNum = CommandValidator.CheckForUInt64(d, ref status);
+                                    if (status == cParser.eStatus.None && serialNum > int.MaxValue)
+                                        status = cParser.eStatus.ExecutionError;
                                     // The serial number is stored only when the lock is off and
                                     // validation left the status at Normal.
                                     if (!ViewSystemControl.DebugModeLocked && status == cParser.eStatus.None)
@@ -95,6 +97,8 @@ namespace ZENDARO.SCPI.BaseCommands
                                     // The same conversion applies: the value is validated as
                                     // UInt64, then stored as Int32.
                                     var serialNum = CommandValidator.CheckForUInt64(d, ref status);
+                                    if (status == cParser.eStatus.None && serialNum > int.MaxValue)
+                                        status = cParser.eStatus.ExecutionError;
                                     if (!ViewSystemControl.DebugModeLocked && status == cParser.eStatus.None)
                                         ViewSystemConfig.OptionBoardSerialNum = Convert.ToInt32(serialNum.ToString(CultureInfo.InvariantCulture));
                                 }
