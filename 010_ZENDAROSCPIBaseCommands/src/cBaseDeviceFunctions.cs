@@ -92,6 +92,10 @@ namespace ZENDARO.SCPI.BaseCommands
                             {
                                 ImportDelegate = d =>
                                 {
+                                    if (status != cParser.eStatus.None)
+                                    {
+                                        return;
+                                    }
                                     if (Directory.Exists(directory))
                                     {
                                         if (d.DataString == "1")
@@ -445,7 +449,7 @@ namespace ZENDARO.SCPI.BaseCommands
 
             try
             {
-                using (FileStream fileStream = new FileStream(fullFilename, FileMode.OpenOrCreate))
+                using (FileStream fileStream = new FileStream(fullFilename, dataList.Count == 2 ? FileMode.Create : FileMode.OpenOrCreate))
                 {
                     specificByte = Math.Min(specificByte, data.Length);
                     var array = Encoding.GetEncoding(1252).GetBytes(data, 0, specificByte);
