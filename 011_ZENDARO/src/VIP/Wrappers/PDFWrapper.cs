@@ -66,6 +66,7 @@ namespace ZENDARO.VIP.Wrappers
            PDFWrapper.generateWholeReport(vipReportGenerator_,propIncludeAnalysisResults, propIncludeAnalysisDetails, propCustomer, propLocation,
                propOperator, propNotes, propIncludeLogo, propLogoPath, pdfFileSpec, fileSpecs,
                fileSpecs.Length, fileNames, fileNames.Length);
+           GC.KeepAlive(this);
        }
        /// <summary>
        /// Begin, ForOneImage and End all pass the same instance handle. A report built in steps
@@ -75,6 +76,7 @@ namespace ZENDARO.VIP.Wrappers
         string propNotes, bool propIncludeLogo, string propLogoPath, string pdffileSpec, string [] filesList) { 
          PDFWrapper.generateReportBegin(vipReportGenerator_,propCustomer, propLocation, propOperator, 
             propNotes, propIncludeLogo, propLogoPath, pdffileSpec, filesList, filesList.Length);
+         GC.KeepAlive(this);
        }
        /// <summary>
        /// The index is passed to native code unchanged. This wrapper does not check it against the
@@ -82,6 +84,7 @@ namespace ZENDARO.VIP.Wrappers
        /// </summary>
        public void GenerateReportForOneImage(bool propIncludeAnalysisResults,  bool propIncludeAnalysisDetails, string fileSpec, string fileName, int index) {
            PDFWrapper.generateReportForOneImage(vipReportGenerator_, propIncludeAnalysisResults, propIncludeAnalysisDetails, fileSpec, fileName, index);
+           GC.KeepAlive(this);
        }
        /// <summary>
        /// Only the handle is passed here. Any state from Begin and the per-image calls is kept on
@@ -89,6 +92,7 @@ namespace ZENDARO.VIP.Wrappers
        /// </summary>
        public void GenerateReportEnd() {
            PDFWrapper.generateReportEnd(vipReportGenerator_);
+           GC.KeepAlive(this);
        }
 
     }
