@@ -41,8 +41,8 @@ namespace ZENDARO.Vna.App.Events
             // from the new segment's stored coordinates.
             IsYValueSet = IsStartPointYChanged ||
                           IsStopPointYChanged ||
-                          !EssentiallyEqual((double)newStartY, newSegment.Start.X) ||
-                          !EssentiallyEqual((double)newStopY, newSegment.Stop.X);
+                          !EssentiallyEqual((double)newStartY, newSegment.Start.Y) ||
+                          !EssentiallyEqual((double)newStopY, newSegment.Stop.Y);
         }
 
         public int SegmentIndex { get; private set; }
