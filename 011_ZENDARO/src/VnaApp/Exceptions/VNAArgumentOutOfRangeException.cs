@@ -14,7 +14,7 @@ namespace ZENDARO.VnaApp.Exceptions
         /// and reorders.
         /// </summary>
         public VNAArgumentOutOfRangeException(ExceptionEnum ErrorCode, string message, string paramName)
-            : base(message, paramName)
+            : base(paramName, message)
         {
             errorCode = ErrorCode;
         }
