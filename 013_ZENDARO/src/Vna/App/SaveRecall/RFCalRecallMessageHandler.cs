@@ -153,11 +153,11 @@ namespace ZENDARO.Vna.App.SaveRecall
             var recalledFreqStop = TmUtilities.MSKParse(recalledFreq.StopFrequency, ZENDARO.Common.Terminator.TerminatorType.GHz);
             var recalledPoints = recalledSweep.DataPoints;
 
-            // The point count check is strict: the current calibration needs more frequency points
-            // than the recalled sweep, and equal counts fail.
+            // The point count check: the current calibration needs at least as many frequency points
+            // as the recalled sweep, and equal counts pass.
             return Comparison.EssentiallyEqual(currCalStart, recalledFreqStart) &&
                    Comparison.EssentiallyEqual(currCalStop, recalledFreqStop) &&
-                   currCal.CalCoefficients.Frequency.Count() > recalledPoints &&
+                   currCal.CalCoefficients.Frequency.Count() >= recalledPoints &&
                    currCal.SrcPower == recalledSweep.SourcePower &&
                    currCal.CalType == recalledCalibration.CalType &&
                    currCal.CalMethod == recalledCalibration.CalMethod &&
