@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using ZENDARO.Common;
@@ -175,7 +176,7 @@ namespace ZENDARO.Vna.App.SaveRecall.VVM
         {
             // Values are stored as "value,terminator", and ParseValueString splits them again at
             // the first comma.
-            return value + "," + terminatorString;
+            return value.ToString(CultureInfo.InvariantCulture) + "," + terminatorString;
         }
 
         public static XElement ToXElement(this IAmplitude source)
@@ -386,11 +387,11 @@ namespace ZENDARO.Vna.App.SaveRecall.VVM
                     var array = valString.Split(',');
 
                     terminatorType = valString.GetTerminatorType();
-                    return Convert.ToDouble(array[0]);
+                    return Convert.ToDouble(array[0], CultureInfo.InvariantCulture);
                 }
 
                 terminatorType = TerminatorType.IsValid;
-                return Convert.ToDouble(valString);
+                return Convert.ToDouble(valString, CultureInfo.InvariantCulture);
             }
             catch (Exception)
             {
@@ -489,7 +490,7 @@ namespace ZENDARO.Vna.App.SaveRecall.VVM
             // the calibration has coefficients, or if the source power differs from the power used
             // for calibration.
             if (!Comparison.EssentiallyEqual(startFreq, freqCoeff[0]) ||
-                !Comparison.EssentiallyEqual(stopFreq, freqCoeff[0]) ||
+                !Comparison.EssentiallyEqual(stopFreq, freqCoeff[freqCoeff.Count - 1]) ||
                 dataPoints > freqCoeff.Count ||
                 srcPower != calSrcPower)
             {
