@@ -42,6 +42,8 @@ namespace ZENDARO.Vna.App.SaveRecall
 
             // Data is written only when the header write succeeded, and the result reports both
             // steps.
+            if (VnaView == null)
+                return false;
             bool success = VnaSaveRecallTextHeader.WriteHeader(file, filename, SystemControl.SystemLog, VnaView.RFCal, VnaView.Sweep, VnaView.Frequency, info);
             if (success)
                 success = WriteData(file, VnaView, fileType);
