@@ -642,8 +642,8 @@ namespace ZENDARO.Vna.App.SaveRecall
                 {
                     var trace = traceCollection.Traces.Select(traceInfo.TraceNumber);
 
-                    // In GHz mode no x value is written, yet the header still names an x column
-                    // for this trace, so those rows have one column fewer than the header.
+                    // For units not listed below no x value is written, yet the header still names
+                    // an x column for this trace, so those rows have one column fewer than the header.
                     switch (trace.GraphObject.XAxisUnit)
                     {
                         case TerminatorType.FrequencyMHz:
@@ -665,6 +665,7 @@ namespace ZENDARO.Vna.App.SaveRecall
                             row.Append(trace.ActiveSweepList[pntNo] + delim);
                             break;
                         case TerminatorType.FrequencyGHz:
+                            row.Append((trace.ActiveSweepList[pntNo] / 1E+9).ToString("0.000000000") + delim);
                             break;
                         default:
                              break;
