@@ -270,6 +270,10 @@ namespace ZENDARO.Vna.App.SaveRecall
                                 currentCalSettingDict.Add(CalInfoEnum.CalType, "\"" + CalTypeNames[calTye] + "\"");
                             }
                         }
+                        else
+                        {
+                            currentCalSettingDict.Add(CalInfoEnum.CalType, "--");
+                        }
                         if (rfCalView.UserCalExist)
                         {
                             calTye = rfCalView.ExistingCal.CalType;
