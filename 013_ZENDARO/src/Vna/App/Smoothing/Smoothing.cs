@@ -87,7 +87,10 @@ namespace ZENDARO.Vna.App.Smoothing
                 // The sweep point count is followed only while on, so the window tracks the sweep
                 // without holding a handler while off.
                 if (value)
+                {
                     SweepContext.NumPointsChangeEvent += SweepContextNumPointsChangeEvent;
+                    SmoothingPoints = CalculateSmoothingPoints();
+                }
                 else
                     SweepContext.NumPointsChangeEvent -= SweepContextNumPointsChangeEvent;
 
