@@ -280,7 +280,7 @@ namespace ZENDARO.VnaApp.Actions
 
         /// <summary>
         /// Same sorted insert as InsertFreq but searching from index 0; a value above every
-        /// existing entry, or any value into an empty list, is not added.
+        /// existing entry, or any value into an empty list, is appended at the end.
         /// </summary>
         private void InsertBandswitch(double freq, List<double> bandswitchFreqList)
         {
@@ -296,6 +296,7 @@ namespace ZENDARO.VnaApp.Actions
                         return;
                     }
                 }
+                bandswitchFreqList.Add(freq);
             }
         }
         #endregion
