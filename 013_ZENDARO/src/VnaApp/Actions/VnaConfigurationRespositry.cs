@@ -469,7 +469,7 @@ namespace ZENDARO.VnaApp.Actions
                 StartFrequency = StartFreq,
                 StopFrequency = StopFreq,
                 NumberOfPoints = (uint)DataPoints,
-                SamplesPerPoint = (uint)(Convert.ToInt16(IFFrequency / IFBW)),
+                SamplesPerPoint = (uint)(IFFrequency / IFBW),
                 SweepType = GetSweepType(),
                 HiResolutionEnable = Convert.ToUInt16(IsHighResolutionMode),
                 DoIfCal = 0,
