@@ -67,11 +67,12 @@ namespace ZENDARO.VnaApp.Datas
                 // once the count is above 257.
                 finalData.NumPoints = NumPoints;
 
-                // ConjugateSquare is not copied, so the clone keeps its default values for it.
+                // ConjugateSquare is copied along with the real and imaginary values.
                 for (int i = 0; i < RealValues.Count; i++)
                 {
                     finalData.RealValues[i] = RealValues[i];
                     finalData.ImagValues[i] = ImagValues[i];
+                    finalData.ConjugateSquare[i] = ConjugateSquare[i];
                 }
             }
 
