@@ -34,7 +34,8 @@ namespace ZENDARO.VnaApp.Factory
         internal GraphTypeCreator(IObjectCollection<GraphTypeEnum, IGraphType> graphs)
             : base(graphs)
         {
-
+            _defaultType = ParameterFactory.GetParameters().GetEnum<GraphTypeEnum>("GraphType").DefaultVal;
+            _currentType = _defaultType;
         }
 
         #endregion
