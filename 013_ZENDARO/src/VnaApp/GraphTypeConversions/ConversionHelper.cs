@@ -128,7 +128,7 @@ namespace ZENDARO.VnaApp.GraphTypeConversions
 
 			// Inverts the impedance as 1/Z = conj(Z)/|Z|² on the real and imaginary parts.
 			denom = real2 * real2 + imag2 * imag2;
-			return new FloatComplex(real2 / denom, imag2 / denom);
+			return new FloatComplex(real2 / denom, -imag2 / denom);
 		}
 
 		#endregion
