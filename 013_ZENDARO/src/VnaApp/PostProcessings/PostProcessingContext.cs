@@ -108,11 +108,11 @@ namespace ZENDARO.VnaApp.PostProcessings
                 vnaParam.StopIndex = 0;
             }
 
-            // This shrinks the total without counting both ends, to stop - start: start 5, stop 9
-            // with 8 points gives 4.
+            // This shrinks the total to the clamped range, counting both ends: start 5, stop 9
+            // with 8 points gives 3.
             if ((vnaParam.TotalNumPoints + vnaParam.StartIndex) > numPoints)
             {
-                vnaParam.TotalNumPoints = vnaParam.StopIndex - vnaParam.StartIndex;
+                vnaParam.TotalNumPoints = vnaParam.StopIndex - vnaParam.StartIndex + 1;
             }
 
             vnaParam.MeasTranslationParam = VnaApp.VnaEnum.MTMeasParam.AUTO_PARAM;
