@@ -76,9 +76,8 @@ namespace ZENDARO.VnaApp.PostProcessings
             set
             {
                 _finalDataSweepCount = value;
-                // Only exact equality ends the sweep; a value that skips past ChSweepCountNeeded
-                // ends nothing.
-                if (_finalDataSweepCount != ChSweepCountNeeded) return;
+                // A value that reaches or passes ChSweepCountNeeded ends the sweep.
+                if (_finalDataSweepCount < ChSweepCountNeeded) return;
 
                 // If the timer is not running, SweepTimeInMilliSeconds keeps its previous value
                 // for the event below.
