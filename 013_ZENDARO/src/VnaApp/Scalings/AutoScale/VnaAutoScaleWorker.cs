@@ -84,7 +84,7 @@ namespace ZENDARO.VnaApp.Scalings.AutoScale
             // covers half the scaled span above the rounded reference.
             var newResCalc = (centerOfFinalDataDelta + delta / 2 - Scaling.ReferenceValue) / (Scaling.NumOfDivision / 2f);
             var digit = Math.Pow(10, refValueDecimals);
-            Scaling.Resolution = (float)Math.Ceiling(newResCalc * digit) / (float)digit;
+            Scaling.Resolution = Math.Max((float)Math.Ceiling(newResCalc * digit) / (float)digit, 1f / (float)digit);
         }
 
         private int GetNumberOfDecimals(float stepSize)
