@@ -130,8 +130,8 @@ namespace ZENDARO.VnaApp.Sweeps
                 if (value)
                 {
                     // When no list is set, enabling discrete mode changes only the flag and leaves
-                    // the points and range alone. An empty list would throw at index 0.
-                    if (DiscreteSweepList != null)
+                    // the points and range alone. An empty list is treated the same way.
+                    if (DiscreteSweepList != null && DiscreteSweepList.Count > 0)
                     {
                         // set numpoints and start/stop freq to match the discrete sweep list
                         _sweepContext.NumPoints = DiscreteSweepList.Count;
