@@ -208,11 +208,13 @@ namespace ZENDARO.VnaApp.Traces
                         MessageCenter.Instance.LogMessage(SourceEnum.MT,
                             ParamEnum.NumberOfTrace, message);
                     }
-                    // signal it anyway
-                    FireNumOfTraceChangedEvent();
-                    // Marks that the change event already went out, so it is not raised a second
-                    // time below.
-                    notReject = true;
+                    if (nearestDisplayTrace == _numberOfDisplayTrace)
+                    {// signal it anyway
+                        FireNumOfTraceChangedEvent();
+                        // Marks that the change event already went out, so it is not raised a second
+                        // time below.
+                        notReject = true;
+                    }
                 }
                 // The validator may clamp the request to the value already held; then nothing
                 // changes.
