@@ -160,13 +160,15 @@ namespace ZENDARO.VnaApp.CMath
 		public static bool operator==(DoubleComplex left, DoubleComplex right)
 		{
 			// This compares field values rather than references, so two separate instances with
-			// equal parts are ==. Both operands are dereferenced.
+			// equal parts are ==. A null operand is compared by reference.
+			if (ReferenceEquals(left, null) || ReferenceEquals(right, null))
+				return ReferenceEquals(left, right);
 			return (left.Real == right.Real) && (left.Imag == right.Imag);
 		}
 		
 		public static bool operator!=(DoubleComplex left, DoubleComplex right)
 		{
-			return (left.Real != right.Real) || (left.Imag != right.Imag);
+			return !(left == right);
 		}
 		#endregion
 		#endregion
