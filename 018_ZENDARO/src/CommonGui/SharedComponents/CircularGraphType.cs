@@ -83,7 +83,7 @@ namespace ZENDARO.CommonGui.SharedComponents
         /// </summary>
         public void OnUpdateCircularTrace()
         {
-            if (_isResized)
+            if (_isResized && ViewFinalData != null)
             {
                 RescaleCircularScreenPointsImp();
             }
