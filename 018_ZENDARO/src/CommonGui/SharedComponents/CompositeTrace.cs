@@ -365,7 +365,10 @@ namespace ZENDARO.CommonGui.SharedComponents
         {
             // Every worker trace is resized, including the ones not currently drawn, so a switch
             // of graph group finds them at the right size.
-            foreach (var workerTrace in _workerTraces) workerTrace.Value.Resize(size);
+            if (_workerTraces != null)
+                foreach (var workerTrace in _workerTraces) workerTrace.Value.Resize(size);
+            else
+                _workerTrace.Resize(size);
             _memoryTrace.Resize(size);
         }
 
