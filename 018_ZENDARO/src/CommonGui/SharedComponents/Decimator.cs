@@ -19,7 +19,7 @@ namespace ZENDARO.CommonGui.SharedComponents
         protected readonly int _roundedNumPoint;
 
         public int GraphCursorStartIndex { get { return _gaphicStart; } }
-        public int GraphCursorStopIndex { get { return _gaphicStart + _roundedPointsToCollect; } }
+        public int GraphCursorStopIndex { get { return _gaphicStart + (_roundedPointsToCollect / _reduction) * 2; } }
 
         public int DecimatedBuffersize { get { return CalculateDecimatedBufferSize(); } }
 
