@@ -118,21 +118,20 @@ namespace ZENDARO.CommonGui.SharedComponents
                     case -17:
                     case -18:
                         {
-                            // Scales by 1e15, the same factor as the femto case above, so the
-                            // number shown here does not match the "a", "z" or "y" suffix.
-                            var c = d * 1000000000000000d;
+                            // Scales by 1e18 so the number shown here matches the "a" suffix.
+                            var c = d * 1000000000000000000d;
                             return c.ToString() + "a";
                         }
                     case -19:
                     case -20:
                     case -21:
                         {
-                            var c = d * 1000000000000000d;
+                            var c = d * 1000000000000000000000d;
                             return c.ToString() + "z";
                         }
                     default:
                         {
-                            var c = d * 1000000000000000d;
+                            var c = d * 1000000000000000000000000d;
                             return c.ToString() + "y";
                         }
 
