@@ -117,6 +117,7 @@ namespace ZENDARO.CommonGui.SharedComponents
         {
             set
             {
+                base.BackColor = value;
                 foreach (Control i in this.Controls)
                 {
                     i.BackColor = value;
