@@ -42,7 +42,7 @@ namespace ZENDARO.CommonGui.SharedComponents
 
         /// <summary>
         /// Scaling is read through this delegate on every access; it is null for the coordinate
-        /// constructor, so Scaling throws there.
+        /// constructor, so Scaling is null there.
         /// </summary>
         private Func<IScaling> _func;
 
@@ -303,7 +303,7 @@ namespace ZENDARO.CommonGui.SharedComponents
         {
             get
             {
-                return _func.Invoke();
+                return _func == null ? null : _func.Invoke();
             }
         }
 
@@ -334,7 +334,7 @@ namespace ZENDARO.CommonGui.SharedComponents
 
         private void DrawLimitLineWithValue(Graphics graphics, string notation, Pen limitLinePen)
         {
-            if (!HasPointValue())
+            if (!HasPointValue() || Scaling == null)
             {
                 return;
             }
@@ -430,8 +430,8 @@ namespace ZENDARO.CommonGui.SharedComponents
         /// </returns>
         private bool HasPointValue()
         {
-            // Reading Scaling can throw when no scaling source is set; the points are then
-            // recomputed once and checked again, which can throw again.
+            // If reading the points throws, they are then recomputed once and checked again,
+            // which can throw again.
             try
             {
                 return !LogicalStart.Equals(null) && !LogicalStop.Equals(null);
