@@ -16,6 +16,7 @@ namespace ZENDARO.CommonGui.SharedComponents
         public MarkerNormalState(IScaling scaling)
         {
             Scaling = scaling;
+            _elapsedTicks = NormalTick;
         }
 
         /// <summary>
