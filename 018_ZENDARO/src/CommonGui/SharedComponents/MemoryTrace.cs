@@ -243,31 +243,31 @@ namespace ZENDARO.CommonGui.SharedComponents
                 _isDownSamplingOn = value;
                 if (_isDownSamplingOn)
                 {
-                    // These handlers only guard the assignment of the delegate. The delegate body
-                    // runs later, so any exception it throws while scaling is not caught here.
-                    try
+                    // These handlers run inside the delegate body, so exceptions thrown while
+                    // scaling are caught when the delegate is invoked.
+                    ScaleTracePointsDelegate = () =>
                     {
-                        ScaleTracePointsDelegate = () =>
+                        try
                         {
                             // With downsampling on, the window is thinned before scaling, so the
                             // scaled points are indexed from zero and the graph cursor's start
                             // index is passed as the offset.
                             var values = this.DownSampleData(_finalData.StartIndex, _finalData.StopIndex);
-                            this.ScaleTracePoints(values, 0, values.Count(), GraphCursor.StartIndex);
-                        };
-                    }
-                    catch (InvalidOperationException ex)
-                    {
-                        System.Diagnostics.Trace.WriteLine("Got InvalidOperationException in ScaleTracePoints - Due to the timing differences when multiple threads accessing the data buffer - so let go");
-                    }
-                    catch (ArgumentOutOfRangeException argumentOutOfRangeException)
-                    {
-                        System.Diagnostics.Trace.WriteLine("Got OutOfRange exception in ScaleTracePoints - Due to the timing differences when multiple threads accessing the data buffer - so let go");
-                    }
-                    catch (IndexOutOfRangeException indexOutOfRangeException)
-                    {
-                        System.Diagnostics.Trace.WriteLine("Got IndexOutOfRange exception in ScaleTracePoints - Due to the timing differences when multiple threads accessing the data buffer - so let go");
-                    }
+                            this.ScaleTracePoints(values, 0, values.Count() - 1, GraphCursor.StartIndex);
+                        }
+                        catch (InvalidOperationException ex)
+                        {
+                            System.Diagnostics.Trace.WriteLine("Got InvalidOperationException in ScaleTracePoints - Due to the timing differences when multiple threads accessing the data buffer - so let go");
+                        }
+                        catch (ArgumentOutOfRangeException argumentOutOfRangeException)
+                        {
+                            System.Diagnostics.Trace.WriteLine("Got OutOfRange exception in ScaleTracePoints - Due to the timing differences when multiple threads accessing the data buffer - so let go");
+                        }
+                        catch (IndexOutOfRangeException indexOutOfRangeException)
+                        {
+                            System.Diagnostics.Trace.WriteLine("Got IndexOutOfRange exception in ScaleTracePoints - Due to the timing differences when multiple threads accessing the data buffer - so let go");
+                        }
+                    };
                     ScaleAllTracePointsDelegate = () =>
                                                   {
                                                       // Decimation runs on the whole real-value buffer.
