@@ -335,15 +335,15 @@ namespace ZENDARO.CommonGui.SharedComponents
 
         public Scaler Clone()
         {
-            // Initializer order matters: the IsLostType assignment comes after TopValue and
-            // BottomValue, so those run through the delegates set up by the new instance's
-            // constructor, and the sign rule applied is always the loss type's.
+            // The stored top, bottom and scale fields are copied as they are, already signed,
+            // so no sign rule or range check is applied to them again.
             return new Scaler
             {
-                TopValue = TopValue,
-                BottomValue = BottomValue,
+                _topValue = _topValue,
+                _bottomValue = _bottomValue,
+                IntegerScaleFactor = IntegerScaleFactor,
                 ReferenceValue = ReferenceValue,
-                ScalePerDivision = ScalePerDivision,
+                _scalePerDivision = _scalePerDivision,
                 NumberOfDivison = NumberOfDivison,
                 ReferencePosition = ReferencePosition,
                 DrawSpec = this.DrawSpec.Clone(),
