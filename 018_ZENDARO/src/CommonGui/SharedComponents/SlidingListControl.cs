@@ -259,7 +259,7 @@ namespace ZENDARO.CommonGui.SharedComponents
 				}
 			}
 			// Check if a click has been done inside a item rectangles
-			else if (Math.Abs (e.X - mouseDown.X) < 10 && Math.Abs (e.Y - mouseDown.Y) < 10)
+			else if (this.internalDataList != null && Math.Abs (e.X - mouseDown.X) < 10 && Math.Abs (e.Y - mouseDown.Y) < 10)
 			{
 				var selected = this.internalDataList.Where (iItem => iItem.Rectangle.Contains (this.mouseDown)).FirstOrDefault ();
 
