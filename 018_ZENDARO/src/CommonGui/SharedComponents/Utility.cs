@@ -250,7 +250,7 @@ namespace ZENDARO.CommonGui.SharedComponents
             pointIndexsToKeep.Add(lastPoint);
 
             //The first and the last point cannot be the same
-            while (sourcePoints[firstPoint].Equals(sourcePoints[lastPoint]))
+            while (lastPoint > firstPoint && sourcePoints[firstPoint].Equals(sourcePoints[lastPoint]))
             {
                 lastPoint--;
             }
