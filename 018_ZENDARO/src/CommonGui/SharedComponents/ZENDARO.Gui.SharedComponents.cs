@@ -21,7 +21,7 @@ namespace ZENDARO.CommonGui.SharedComponents
 
         private readonly float _defaultValue = 50.0F;
 
-        private readonly int _numPoints = 501;
+        private int _numPoints = 501;
 
         private readonly object _synObject = new object();
 
@@ -85,6 +85,7 @@ namespace ZENDARO.CommonGui.SharedComponents
             {
                 if (this._numPoints != value)
                 {
+                    this._numPoints = value;
                     this.PopulateBuffers();
                 }
             }
@@ -857,7 +858,9 @@ namespace ZENDARO.CommonGui.SharedComponents.SupportLibrary
         /// </summary>
         public virtual PointFP Add(PointFP p)
         {
-            this.Reset(this.X + p.X, this.Y + p.Y);
+            this.X += p.X;
+            this.Y += p.Y;
+            PlotPoint = Utils.ToPointF(this);
             return this;
         }
 
