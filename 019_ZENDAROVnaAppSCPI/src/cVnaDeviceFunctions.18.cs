@@ -580,7 +580,7 @@ namespace ZENDARO.VnaApp.SCPI
                 // Active unit is feet and the input was metric; it is first scaled to plain metres
                 // using its prefix, then turned into feet, for example 100 cm becomes 1 m and then
                 // about 3.28 ft.
-                dataStr = UnitConversion.ConvertToMKSUnit(dataStr, distance, prefix);
+                dataStr = UnitConversion.ConvertToMKSUnit(dataStr, settingTerminator, prefix);
                 dataStr = UnitConversion.ConvertMeterToFt(dataStr);
                }
                 return CommandHelper.ToViewString(dataStr.ToString(), Terminator.TerminatorTypeString[(int)distance]);
