@@ -22,15 +22,15 @@ namespace ZENDARO.VnaApp.SCPI
         public ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus SENSeFREQuencySTOP(cProgramMessageUnit messageUnit)
         {
             var status = ZENDARO.CommonApp.SCPI.Parser.cParser.eStatus.None;
-            // The query reply is built with ToString() under the current culture, unlike the
-            // center and span queries that use the invariant culture.
+            // The query reply is built with ToString() under the invariant culture, like the
+            // center and span queries.
             var cmd = new CommandWithParam()
             {
               QueryHandler = new QueryCommand()
               {
                 // Function Name: SENSe:FREQuency:STOP?
                 // Function Description: This function queries device frequency Stop
-                QueryDelegate = () => TmUtilities.MSKParse(ViewFreq.StopFrequency, freqTerminator).ToString().ToCharArray()
+                QueryDelegate = () => TmUtilities.MSKParse(ViewFreq.StopFrequency, freqTerminator).ToString(CultureInfo.InvariantCulture).ToCharArray()
               },
               ParameterHandlers = new List<ParameterHandler>
               {
