@@ -41,7 +41,7 @@ namespace ZENDARO.VnaApp.SCPI
             foreach (var distance in TimeDomainView.TimeList)
             {
                 var nsValue = distance * 1e9;
-                var distanceStr = string.Format("{0:0.####}", nsValue);
+                var distanceStr = string.Format(CultureInfo.InvariantCulture, "{0:0.####}", nsValue);
                 distanceString.Append(distanceStr.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",");
             }
 
@@ -71,7 +71,7 @@ namespace ZENDARO.VnaApp.SCPI
         private char[] GetCwFrequencyQuery()
         {
             var tempDoubleVal = TmUtilities.MSKParse(VVMView.Frequency.CWFreq, freqTerminator);
-            var tempString = tempDoubleVal.ToString();
+            var tempString = tempDoubleVal.ToString(CultureInfo.InvariantCulture);
             return tempString.ToCharArray();
         }
 
