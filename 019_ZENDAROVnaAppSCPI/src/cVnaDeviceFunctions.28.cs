@@ -982,7 +982,7 @@ namespace ZENDARO.VnaApp.SCPI
                     return;
                 }
                 // Parameter is valid - set the other members
-                Device.SetCalKitParameter(paramName, termType, Double.Parse(d.DataString), userCalKit, modelType);
+                Device.SetCalKitParameter(paramName, termType, Double.Parse(d.DataString, CultureInfo.InvariantCulture), userCalKit, modelType);
                 Device.RFCal.SaveUserCalKits();
             }
         }
