@@ -1103,7 +1103,7 @@ namespace ZENDARO.VnaApp.SCPI
 
             if (status == eStatus.OK)
             {
-                ViewDiagnostics.FactoryFreqSweepEnabled = res;
+                ViewDiagnostics.DiscreteFreqSweepEnabled = res;
             }
 
             if (status != eStatus.OK)
