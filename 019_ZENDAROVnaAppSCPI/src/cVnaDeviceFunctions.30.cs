@@ -74,9 +74,13 @@ namespace ZENDARO.VnaApp.SCPI
                 return;
             }
 
-            // The status from CheckTraceNumber is overwritten by the next call, so an invalid
-            // trace number is caught only by whatever GetTrace does with it.
+            // The status from CheckTraceNumber is checked before the next call reuses it, so an
+            // invalid trace number stops the command before GetTrace.
             CheckTraceNumber(traceNum, out status);
+            if (status != cParser.eStatus.eOKAY)
+            {
+                return;
+            }
             VnaEnum.TDResponseType bpType = CommandHelper.ToBandPassResponseType(d.DataString, out status);
             if (status == cParser.eStatus.eOKAY)
             {
@@ -114,9 +118,13 @@ namespace ZENDARO.VnaApp.SCPI
                 return;
             }
 
-            // As in the band-pass setter, this status is replaced by the low-pass parse result
-            // before it is checked.
+            // As in the band-pass setter, this status is checked before the low-pass parse result
+            // replaces it.
             CheckTraceNumber(traceNum, out status);
+            if (status != cParser.eStatus.eOKAY)
+            {
+                return;
+            }
             VnaEnum.TDResponseType bpType = CommandHelper.ToLowPassResponseType(d.DataString, out status);
             if (status == cParser.eStatus.eOKAY)
             {
