@@ -484,7 +484,7 @@ namespace ZENDARO.Ham.Factory
 
     internal class FakeVnaHamFactory : AbstractFactory
     {
-        public static VnaHamFactory Instance = new VnaHamFactory();
+        public static FakeVnaHamFactory Instance = new FakeVnaHamFactory();
 
         private Container container;
 
@@ -548,9 +548,9 @@ namespace ZENDARO.Ham.Factory
                 new FakedHamQuery());
 
             // The channel's config, exec and query parts are resolved under the same channel name
-            // and passed in as t1 to t3.
-            container.Register<IHamChannel, IHamConfig, IHamExec, IHamQuery>(ChannelName, (c, t1, t2, t3) =>
-            new FakedHamChannel(t1, t2, t3)
+            // and passed to the channel.
+            container.Register<IHamChannel>(ChannelName, c =>
+            new FakedHamChannel(c.ResolveNamed<IHamConfig>(ChannelName), c.ResolveNamed<IHamExec>(ChannelName), c.ResolveNamed<IHamQuery>(ChannelName))
             {
                 VnaControl = c.ResolveNamed<IVnaControl>(ChannelName)
             });
