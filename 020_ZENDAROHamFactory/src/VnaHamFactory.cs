@@ -18,6 +18,8 @@ namespace ZENDARO.Ham.Factory
 
         private int _channelIndex;
 
+        private readonly Dictionary<string, IHamChannel> _channelsByName = new Dictionary<string, IHamChannel>();
+
         internal VnaHamFactory()
         {
             _container = ObjectRepository.GetAppObjectStoreContainer();
@@ -49,15 +51,17 @@ namespace ZENDARO.Ham.Factory
             // registration key from the app name plus the channel suffix.
             ChannelName = appName;
             ChannelIndex = channelIndex;
-            // The cache is looked up by list position, so channels must be requested in order 0,
-            // 1, 2…; asking for index 2 first would store it at position 0.
-            if (VnaHamChannels.Count > channelIndex)
+            // The cache is looked up by registration name, so channels may be requested in any
+            // order and each app gets its own channel.
+            IHamChannel cached;
+            if (_channelsByName.TryGetValue(ChannelName, out cached))
             {
-                return VnaHamChannels[channelIndex];
+                return cached;
             }
             RegistrateDependencies();
             var hw = _container.ResolveNamed<IHamChannel>(ChannelName);
             VnaHamChannels.Add(hw);
+            _channelsByName[ChannelName] = hw;
             return hw;
         }
 
