@@ -51,10 +51,9 @@ namespace ZENDARO.VnaApp {
                 if( count > totalPoints ) break;
                 int start = j * sweepIncrementValue;
                 int stop = (j + 1) * sweepIncrementValue;
-                // The last group stops before totalPoints - 1, so the final list entry is never
-                // written here.
+                // The last group is clipped at totalPoints, so it ends with the final list entry.
                 if( stop >= totalPoints ) {
-                    stop = totalPoints - 1;
+                    stop = totalPoints;
                 }
                 for( int i = start; i < stop; i++ ) {
                     dataList[count] = tempRange;
@@ -94,13 +93,10 @@ namespace ZENDARO.VnaApp {
                         // contents is kept.
                         data[i] = 0;
                     }
-                    // When init is false, the list is not grown at all; only the existing entries
-                    // are zeroed.
-                    if( init ) {
-                        // Initialize the new data
-                        for( int i = 0; i < totalCount; i++ ) {
-                            data.Add( 0 );
-                        }
+                    // The list is grown whether or not init is set.
+                    // Initialize the new data
+                    for( int i = 0; i < totalCount; i++ ) {
+                        data.Add( 0 );
                     }
 
                 }
@@ -328,6 +324,12 @@ namespace ZENDARO.VnaApp {
             // List.BinarySearch returns the bitwise complement of the insertion point when freq is
             // not found, so indexFound can be negative.
             var indexFound = calibratedFreq.BinarySearch( freq );
+            if( indexFound < 0 ) {
+                // Outside the span gives a null list; inside it, the closer neighbour is used.
+                var insertAt = ~indexFound;
+                if( insertAt == 0 || insertAt == calibratedFreq.Count ) return null;
+                indexFound = ( calibratedFreq[insertAt] - freq > freq - calibratedFreq[insertAt - 1] ) ? insertAt - 1 : insertAt;
+            }
             var calIndexes = new List< int >( numPoints );
             for( int i = 0; i < numPoints; i++ ) {
                 calIndexes.Add( indexFound );
@@ -358,7 +360,8 @@ namespace ZENDARO.VnaApp {
 
         public static int CalculateIndexSpacing( int validatedDataPoints, int calibratedPoints ) {
 
-            // Integer division by the number of gaps. A point count of 1 divides by zero.
+            // Integer division by the number of gaps. A point count of 1 spans the whole range.
+            if( validatedDataPoints == 1 ) return calibratedPoints - 1;
             return (calibratedPoints - 1) / (validatedDataPoints - 1);
         }
 
