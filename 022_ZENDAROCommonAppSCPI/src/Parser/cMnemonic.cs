@@ -73,12 +73,12 @@ namespace ZENDARO.CommonApp.SCPI.Parser
         }
 
         /// <summary>
-        /// Compares only this instance's length; a longer argument with the same prefix counts as
-        /// equal, and a shorter one throws.
+        /// Compares the upper-case bytes; mnemonics of different length are not equal.
         /// </summary>
         public override bool Equals(object obj)
         {
-            cMnemonic c = (cMnemonic)obj;
+            cMnemonic c = obj as cMnemonic;
+            if (c == null || c.ByteList.Count != ByteList.Count) return false;
             bool lequal = true;
 
             for (int i = 0; i < ByteList.Count; i++)
