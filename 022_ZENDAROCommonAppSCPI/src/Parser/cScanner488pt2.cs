@@ -389,6 +389,7 @@ namespace ZENDARO.CommonApp.SCPI.Parser
               // The digit is not consumed. The mnemonic is returned now and the digits follow as a
               // separate NumericSuffix token, e.g. "TRIG2" gives "TRIG" then "2".
               eTokenValue = eToken.ProgramMnemonic;
+              SuffixSb.Length = 0;
               State = eState.NumericSuffix;
             }
             else
@@ -417,10 +418,12 @@ namespace ZENDARO.CommonApp.SCPI.Parser
           if (IsDigit(InputByte))
           {
             InputIndex++;
-            mTokenSb.Append(InputByte);
+            SuffixSb.Append(InputByte);
           }
           else
           {
+            mTokenSb.Length = 0;
+            mTokenSb.Append(SuffixSb.ToString());
             eTokenValue = eToken.NumericSuffix;
             State = eState.TokenStart;
           }
