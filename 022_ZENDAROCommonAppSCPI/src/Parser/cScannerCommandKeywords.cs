@@ -67,6 +67,10 @@ namespace ZENDARO.CommonApp.SCPI.Parser
           if(c=='#')
           {
             HasNumericSuffix = true;
+            if (StartBracketFound && i + 1 < inputStr.Length && inputStr[i + 1] == ']')
+            {
+              Optional = true;
+            }
           }
           this.HandleKeyword(ref ShortKey, ref LongKey, ref HasNumericSuffix ,ref Optional, ref Count, ref KeywordsList);
 
