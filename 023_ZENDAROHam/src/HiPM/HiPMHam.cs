@@ -232,8 +232,8 @@ namespace ZENDARO.Ham.HiPM
                 // Parks until StartSweep or SingleSweep signals; the caller blocks on the
                 // acknowledgement, so the ack must be set before any blocking work in the loop.
                 _sweepStartEvent.WaitOne();
-                _ackSweepStartedEvent.Set();
                 _threadState = HIPMThreadStateEnum.Run;
+                _ackSweepStartedEvent.Set();
 
                 while (true)
                 {
@@ -254,8 +254,8 @@ namespace ZENDARO.Ham.HiPM
                         if (_singleSweep)
                         {
                             _singleSweep = false;
-                            _ackSingleSweepEvent.Set();
                             _threadState = HIPMThreadStateEnum.Stop;
+                            _ackSingleSweepEvent.Set();
                             break;
                         }
                     }
@@ -283,8 +283,8 @@ namespace ZENDARO.Ham.HiPM
                     if (_singleSweep)
                     {
                         _singleSweep = false;
-                        _ackSingleSweepEvent.Set();
                         _threadState = HIPMThreadStateEnum.Stop;
+                        _ackSingleSweepEvent.Set();
                         break;
                     }
 
@@ -297,10 +297,11 @@ namespace ZENDARO.Ham.HiPM
 
         private void GetPowerAndSendout()
         {
-            if (_currentSensor == null) return;
+            var sensor = _currentSensor;
+            if (sensor == null) return;
 
             object dataObject;
-            if (!_currentSensor.UpdatePowerReading(out dataObject)) return;
+            if (!sensor.UpdatePowerReading(out dataObject)) return;
 
             IRawMeasurementData rawData;
             switch (_sensorModel)
@@ -753,12 +754,12 @@ namespace ZENDARO.Ham.HiPM
                     _currentSensor.UpdatePowerReading(out dataObject);
                     
                     // Inline sensors give the forward average power; other models return a float,
-                    // and the cast throws if no reading was returned.
+                    // and the result stays NaN if no reading was returned.
                     if (dataObject is InlineSensorMeasurements)
                     {
                         result = ((InlineSensorMeasurements)dataObject).ForwardAveragePower;
                     }
-                    else
+                    else if (dataObject is float)
                     {
                         result = (float)dataObject;
                     }
@@ -782,9 +783,12 @@ namespace ZENDARO.Ham.HiPM
                 {
                     object dataObject;
                     _currentSensor.TriggerPowerReading(out dataObject);
-                    // The cast assumes the triggered reading is a float; inline records are not
-                    // handled here.
-                    result = (float)dataObject;
+                    // Inline records give the forward average power; otherwise a float is expected,
+                    // and the result stays NaN if no reading was returned.
+                    if (dataObject is InlineSensorMeasurements)
+                        result = ((InlineSensorMeasurements)dataObject).ForwardAveragePower;
+                    else if (dataObject is float)
+                        result = (float)dataObject;
                 }
             }
 
