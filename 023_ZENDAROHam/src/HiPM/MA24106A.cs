@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using System.Globalization;
 
 namespace ZENDARO.Ham.HiPM
 {
@@ -104,6 +105,7 @@ namespace ZENDARO.Ham.HiPM
                 intStatus = Int32.Parse(HamComm.Data);
                 status = (ErrorCodeMA24106A)intStatus;
                 hasErrors = (status != ErrorCodeMA24106A.None);
+                errorCode = status;
             }
             catch (FormatException)
             {
@@ -203,7 +205,7 @@ namespace ZENDARO.Ham.HiPM
             }
             try
             {
-                reading = float.Parse(HamComm.Data);
+                reading = float.Parse(HamComm.Data, CultureInfo.InvariantCulture);
             }
             catch (FormatException)
             {
@@ -216,7 +218,7 @@ namespace ZENDARO.Ham.HiPM
         {
             // The frequency is sent in GHz with at most four decimals, for example 1.23456 becomes
             // "1.2346", and no reply is read.
-            return HamComm.WriteCommand(HiPMCommand.Frequency.InstructionForm(frequencyInGHz.ToString("0.####"))) == HIPMCmdStatusEnum.CMD_OK;
+            return HamComm.WriteCommand(HiPMCommand.Frequency.InstructionForm(frequencyInGHz.ToString("0.####", CultureInfo.InvariantCulture))) == HIPMCmdStatusEnum.CMD_OK;
         }
 
     }
