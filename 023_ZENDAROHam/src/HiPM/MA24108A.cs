@@ -102,6 +102,7 @@ namespace ZENDARO.Ham.HiPM
                 intStatus = Int32.Parse(HamComm.Data);
                 status = (ErrorCodeMA24108A)intStatus;
                 hasErrors = (status != ErrorCodeMA24108A.None);
+                errorCode = status;
             }
             catch (FormatException)
             {
@@ -247,7 +248,7 @@ namespace ZENDARO.Ham.HiPM
                 frequencyInGHz = 0.01;
             }
             // The write result is not checked; this always reports success.
-            HamComm.WriteCommand(HiPMCommand.Frequency.InstructionForm(frequencyInGHz.ToString("0.####")));
+            HamComm.WriteCommand(HiPMCommand.Frequency.InstructionForm(frequencyInGHz.ToString("0.####", CultureInfo.InvariantCulture)));
             return true;
         }
 
