@@ -94,6 +94,7 @@ namespace ZENDARO.Ham.HiPM
                 intStatus = Int32.Parse(HamComm.Data);
                 status = (ErrorCodePSN50)intStatus;
                 hasErrors = (status != ErrorCodePSN50.None);
+                errorCode = status;
             }
             catch (FormatException)
             {
@@ -140,7 +141,7 @@ namespace ZENDARO.Ham.HiPM
             try
             {
                 var temp = HamComm.Data;
-                reading = float.Parse(temp);
+                reading = float.Parse(temp, CultureInfo.InvariantCulture);
             }
             catch (FormatException)
             {
@@ -158,7 +159,7 @@ namespace ZENDARO.Ham.HiPM
             }
             try
             {
-                frequencyInGHz = Double.Parse(HamComm.Data);
+                frequencyInGHz = Double.Parse(HamComm.Data, CultureInfo.InvariantCulture);
             }
             catch (FormatException)
             {
