@@ -152,9 +152,9 @@ namespace ZENDARO.Ham.HiPM
             {
                 string start = HamComm.Data;
 
-                // float.Parse uses the current culture; with a decimal-comma culture a reply such
-                // as "-12.5" would fail to parse or be read wrongly.
-                reading = float.Parse(start);
+                // Parsed with the invariant culture, so a dot-decimal reply such as "-12.5" is
+                // read the same under any system culture.
+                reading = float.Parse(start, CultureInfo.InvariantCulture);
             }
             catch (FormatException)
             {
@@ -178,7 +178,7 @@ namespace ZENDARO.Ham.HiPM
                 return false;
             try
             {
-                reading = float.Parse(HamComm.Data);
+                reading = float.Parse(HamComm.Data, CultureInfo.InvariantCulture);
             }
             catch (FormatException)
             {
