@@ -48,6 +48,7 @@ namespace ZENDARO.Ham.HiPM
         {
             lock (PortLock)
             {
+                if (_port != null) _port.Close();
                 //Make a new connection
                 _port = new SonicSerialPort(portName, DefaultBaudRate, Parity.None)
                             {
@@ -58,10 +59,15 @@ namespace ZENDARO.Ham.HiPM
                 {
                     _port.Open();
                     // Open swallows its own failures, so success is known here only through
-                    // IsOpen; a port that fails to open still makes this method return true.
+                    // IsOpen.
                     if (_port.IsOpen)
                     {
                         _port.DiscardInBuffer();
+                    }
+                    else
+                    {
+                        _port = null;
+                        return false;
                     }
                 }
                 catch
@@ -378,7 +384,7 @@ namespace ZENDARO.Ham.HiPM
                         outbuf, intNumberOfBytes2Written,
                         buf, intNumberOfBytesRead,
                         ref bytesReturned, (cPInvoke.OVERLAPPED)null);
-                    if (bytesReturned > 0)
+                    if (bResult && bytesReturned > 0)
                     {
                         returnStr = Encoding.ASCII.GetString(buf, 0, bytesReturned);
                     }
