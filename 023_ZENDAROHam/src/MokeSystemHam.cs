@@ -84,7 +84,7 @@ namespace ZENDARO.Ham
             });
 
             // The only state with IsValid true, a 3D fix and real coordinates. Latitude carries
-            // 'W' and longitude 'N'; these are the values the simulated position reports.
+            // 'N' and longitude 'W'; these are the values the simulated position reports.
             _mockGPSInfoStates.Add(GPSState.ConnectedValid, new GPSInfo
             {
                 //Connected and Valid
@@ -93,8 +93,8 @@ namespace ZENDARO.Ham
                 FixAvailable = GPSEnums.FixType.ThreeD,
                 TrackedSatellite = 11,
                 SatelliteIDs = new List<int> { 12, 29, 9 },
-                Latitude = new GeoCoordinate { RefDirection = 'W', Degrees = 121, Minutes = 39, Seconds = 23.0f },
-                Longitude = new GeoCoordinate { RefDirection = 'N', Degrees = 37, Minutes = 8, Seconds = 48.0f },
+                Latitude = new GeoCoordinate { RefDirection = 'N', Degrees = 37, Minutes = 8, Seconds = 48.0f },
+                Longitude = new GeoCoordinate { RefDirection = 'W', Degrees = 121, Minutes = 39, Seconds = 23.0f },
 
                 Altitude = 115.1f,
                 UTC = DateTime.Now
