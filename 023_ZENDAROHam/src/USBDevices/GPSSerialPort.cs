@@ -175,7 +175,7 @@ namespace ZENDARO.Ham.USBDevices
                 return false;
             }
 
-            dcb.BaudRate = DEFAULT_BAUDRATE;
+            dcb.BaudRate = (uint)_baudrate;
 
             if (!cPInvoke.SetCommState(_hFile, ref dcb))
             {
