@@ -42,7 +42,7 @@ namespace ZENDARO.Ham.Vna
         DspConst.ACTIVE_CHANNEL_CONFIG g_ActiveChannel = new DspConst.ACTIVE_CHANNEL_CONFIG();
 
 
-        private static bool first = true;
+        private bool first = true;
 
         long fileNumPoints = 0;
 
@@ -189,9 +189,10 @@ namespace ZENDARO.Ham.Vna
                         ++pDSP;
                         ++ptrStart;
 
-                        // Wraps to the start of the buffer after fileNumPoints records, so a
+                        // Wraps to the start of the buffer after fileNumPoints records (or at the
+                        // end of a shorter buffer), so a
                         // request longer than the loaded data repeats it cyclically.
-                        if (ptrStart >= pTrace + fileNumPoints) 
+                        if (ptrStart >= pTrace + fileNumPoints || ptrStart >= pTrace + PortBuffer.Length) 
                         {
                             ptrStart = pTrace;
                         }
@@ -219,8 +220,8 @@ namespace ZENDARO.Ham.Vna
         }
 
         /// <summary>
-        /// Sets channels 0 and 1 active on the first call only. The flag is static, so this happens
-        /// once per process, not once per instance.
+        /// Sets channels 0 and 1 active on the first call only. The flag is per instance, so this
+        /// happens once per instance.
         /// </summary>
         long GetNextActiveChannel(long currentIndex)
         {
@@ -238,7 +239,7 @@ namespace ZENDARO.Ham.Vna
             do
             {
                 ++tempIndex;
-                if (tempIndex >= 0) { tempIndex = 0; }
+                if (tempIndex >= g_ActiveChannel.ActiveChannel.Length) { tempIndex = 0; }
 
             }
             while (g_ActiveChannel.ActiveChannel[tempIndex] == 0);
@@ -288,12 +289,12 @@ namespace ZENDARO.Ham.Vna
 
         /// <summary>
         /// Samples arrive interleaved as real and imaginary pairs, so point i reads elements 2i and
-        /// 2i+1. The port-2 buffer is reallocated only when the count differs from the loaded file
-        /// length.
+        /// 2i+1. The port-2 buffer is reallocated when the count differs from the loaded file
+        /// length or from the buffer's own length.
         /// </summary>
         private void InputReverseData(float[] A2, float[] B1, float[] B2, int numPoints)
         {
-            if (fileNumPoints != numPoints)
+            if (fileNumPoints != numPoints || this.port2Data == null || this.port2Data.Length != numPoints)
                 CreatePortBuffer(DspConst.PORT_NUM_TYPE.PORT_2, numPoints);
             try
             {
@@ -552,7 +553,7 @@ namespace ZENDARO.Ham.Vna
         /// <param name="numPoints">Number of point</param>
         public void InputFowardData(float[] A1, float[] B1, float[] B2, int numPoints)
         {
-            if (fileNumPoints != numPoints)
+            if (fileNumPoints != numPoints || this.port1Data == null || this.port1Data.Length != numPoints)
                 CreatePortBuffer(DspConst.PORT_NUM_TYPE.PORT_1, numPoints);
             try
             {
@@ -583,7 +584,8 @@ namespace ZENDARO.Ham.Vna
         {
             try
             {
-
+                peningStopEvent.Reset();
+                ackPendingStopEvent.Reset();
                 timer.Enabled = true;
             }
             catch (Exception e)
@@ -594,11 +596,11 @@ namespace ZENDARO.Ham.Vna
         }
         /// <summary>
         /// Blocks the caller until the timer callback sees the request and acknowledges it. Returns
-        /// at once if the timer is off, because no callback would ever answer.
+        /// at once if the timer is off, leaving the request set for a callback that may still run.
         /// </summary>
         private void PendingStop()
         {
-            if (timer.Enabled == false) return;
+            if (timer.Enabled == false) { peningStopEvent.Set(); return; }
             peningStopEvent.Set();
             ackPendingStopEvent.WaitOne();
         }
