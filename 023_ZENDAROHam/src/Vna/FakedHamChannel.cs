@@ -46,11 +46,11 @@ namespace ZENDARO.Ham.Vna
                             NumProcessPoints = numPoints;
                         }
 
-                        // Any larger point count resets processing to 21 points, e.g. NumPoints
+                        // A larger point count raises processing to at most 21 points, e.g. NumPoints
                         // 257 gives StopIndex 20.
                         if (numPoints > NumProcessPoints)
                         {
-                            NumProcessPoints = NUM_TRACE_POINTS;
+                            NumProcessPoints = Math.Min(numPoints, NUM_TRACE_POINTS);
                         }
 
                         StartIndex = 0;
