@@ -187,13 +187,18 @@ namespace ZENDARO.Ham.Vna
                     // The user's output level is saved here and written back after both loops,
                     // because the loops drive the source at cal levels.
                     _powerLevel = _kh3Hw.ReadOutputLevel();
-                    //Calibrate output power level high 
-                    StartPowerCalLoop(_portNum, powerCalValues, powerCalRecords, frequencyList, OutputPowerHigh);
+                    try
+                    {
+                        //Calibrate output power level high 
+                        StartPowerCalLoop(_portNum, powerCalValues, powerCalRecords, frequencyList, OutputPowerHigh);
 
-                    //Calibrate output power level low 
-                    StartPowerCalLoop(_portNum, powerCalValues, powerCalRecords, frequencyList, OutputPowerLow);
-
-                    _kh3Hw.WriteOutputLevel(_powerLevel);
+                        //Calibrate output power level low 
+                        StartPowerCalLoop(_portNum, powerCalValues, powerCalRecords, frequencyList, OutputPowerLow);
+                    }
+                    finally
+                    {
+                        _kh3Hw.WriteOutputLevel(_powerLevel);
+                    }
 
                     // Any status other than Starting means a loop was interrupted, and that status
                     // is kept.
