@@ -533,10 +533,10 @@ namespace ZENDARO.Ham.Vna
             int numBytesOfPts = 2;
 
             // This check has to come first. A sensor reading takes time for every point, so sensor
-            // sweeps always use the 21-point chunk, whatever the point count.
+            // sweeps use the 21-point chunk unless the sweep has fewer points than that.
             if (this.IncludePowerSensorReading)
             {
-                return (int)CW_POINTS_PER_SEGMENT;
+                rtnPts = (int)CW_POINTS_PER_SEGMENT;
             }
 
             else if (numOfPts <= MAX_POINTS_FOR_SYNC_SWEEP_SEGMENTS) { rtnPts = (int)CW_POINTS_PER_SEGMENT * numBytesOfPts; }
@@ -556,15 +556,14 @@ namespace ZENDARO.Ham.Vna
         }
 
         /// <summary>
-        /// Sends the stored configuration to the hardware again as it is. Its SweepCount is the raw
-        /// configured count, not the count doubled for dual-direction sweeps, unlike in
-        /// SetConfiguration.
+        /// Sends the stored configuration to the hardware again as it is. Its SweepCount is doubled
+        /// for dual-direction sweeps, as in SetConfiguration.
         /// </summary>
         public void ResendSweepConfig()
         {
             clsSweepConfigStruct lclsSweepConfigStruct = new clsSweepConfigStruct(this._sweepConfig);
             SweepConfigStruct lSweepConfigStruct = lclsSweepConfigStruct.Config;
-            lSweepConfigStruct.SweepCount = (ushort)this._sweepConfig.SweepCount;
+            lSweepConfigStruct.SweepCount = (ushort)((this._sweepConfig.SweepDir == (uint)DspConst.SWEEP_DIR.DUAL_DIR_SWEEP) ? 2 * this._sweepConfig.SweepCount : this._sweepConfig.SweepCount);
 
             // A discrete frequency list has to be loaded before PrepareForStartSweep, so the sweep
             // uses the new list.
