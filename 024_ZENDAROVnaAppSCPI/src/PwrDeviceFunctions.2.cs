@@ -159,14 +159,14 @@ namespace ZENDARO.VnaApp.SCPI
                          if (PowerMeterView.CurrentSensorType == SensorType.InLineSensor)
                          {
                              double value = ZENDARO.Common.Utilities.TmUtilities.MSKParse(PowerMeterView.InLineSensor.ForwardDisplaySetup.MaxAmplitude, scaleTerminator);
-                             // ToString without a culture uses the current culture, so the decimal
-                             // separator in the reply follows the host locale.
-                             return value.ToString().ToCharArray();
+                             // InvariantCulture keeps the decimal separator in the reply
+                             // independent of the host locale.
+                             return value.ToString(CultureInfo.InvariantCulture).ToCharArray();
                          }
                          else
                          {
                              double value = ZENDARO.Common.Utilities.TmUtilities.MSKParse(PowerMeterView.MaxAmplitude, scaleTerminator);
-                             return value.ToString().ToCharArray();
+                             return value.ToString(CultureInfo.InvariantCulture).ToCharArray();
                          }
                      }
                  };
@@ -235,12 +235,12 @@ namespace ZENDARO.VnaApp.SCPI
                          if (PowerMeterView.CurrentSensorType == SensorType.InLineSensor)
                          {
                              double value = ZENDARO.Common.Utilities.TmUtilities.MSKParse(PowerMeterView.InLineSensor.ForwardDisplaySetup.MinAmplitude, scaleTerminator);
-                             return value.ToString().ToCharArray();
+                             return value.ToString(CultureInfo.InvariantCulture).ToCharArray();
                          }
                          else
                          {
                              double value = ZENDARO.Common.Utilities.TmUtilities.MSKParse(PowerMeterView.MinAmplitude, scaleTerminator);
-                             return value.ToString().ToCharArray();
+                             return value.ToString(CultureInfo.InvariantCulture).ToCharArray();
                          }
                      }
                  };
