@@ -327,9 +327,9 @@ namespace ZENDARO.VnaApp.SCPI
 				{
 					QueryDelegate = delegate()
 					{
-						// Unlike the frequency query, this ToString uses the current culture, so
-						// the decimal separator follows the system locale.
-						return TmUtilities.MSKParse(PowerMeterView.UpperLimit, scaleTerminator).ToString().ToCharArray();
+						// Like the frequency query, this ToString uses the invariant culture, so
+						// the decimal separator is always a point whatever the system locale.
+						return TmUtilities.MSKParse(PowerMeterView.UpperLimit, scaleTerminator).ToString(System.Globalization.CultureInfo.InvariantCulture).ToCharArray();
 					}
 				},
 
@@ -380,7 +380,7 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						if(status == cParser.eStatus.None)
 						{
-							return TmUtilities.MSKParse(PowerMeterView.InLineSensor.ForwardDisplaySetup.UpperLimit, scaleTerminator).ToString().ToCharArray();
+							return TmUtilities.MSKParse(PowerMeterView.InLineSensor.ForwardDisplaySetup.UpperLimit, scaleTerminator).ToString(System.Globalization.CultureInfo.InvariantCulture).ToCharArray();
 						}
 						else
 						{
@@ -447,7 +447,7 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						if(status == cParser.eStatus.None)
 						{
-							return TmUtilities.MSKParse(PowerMeterView.InLineSensor.ReverseDisplaySetup.UpperLimit, scaleTerminator).ToString().ToCharArray();
+							return TmUtilities.MSKParse(PowerMeterView.InLineSensor.ReverseDisplaySetup.UpperLimit, scaleTerminator).ToString(System.Globalization.CultureInfo.InvariantCulture).ToCharArray();
 						}
 						else
 						{
