@@ -34,7 +34,7 @@ namespace ZENDARO.VnaApp.SCPI
 				{
 					QueryDelegate = () =>
 					{
-						return TmUtilities.MSKParse( PowerMeterView.LowerLimit, scaleTerminator ).ToString().ToCharArray();
+						return TmUtilities.MSKParse( PowerMeterView.LowerLimit, scaleTerminator ).ToString( CultureInfo.InvariantCulture ).ToCharArray();
 					}
 				},
 				ParameterHandlers = new List<ParameterHandler>()
@@ -86,7 +86,7 @@ namespace ZENDARO.VnaApp.SCPI
 						// into the status name instead of a value.
 						if ( status == cParser.eStatus.None )
 						{
-							return TmUtilities.MSKParse( PowerMeterView.InLineSensor.ForwardDisplaySetup.LowerLimit, scaleTerminator ).ToString().ToCharArray();
+							return TmUtilities.MSKParse( PowerMeterView.InLineSensor.ForwardDisplaySetup.LowerLimit, scaleTerminator ).ToString( CultureInfo.InvariantCulture ).ToCharArray();
 						}
 						return status.ToString().ToCharArray();
 					}
@@ -148,7 +148,7 @@ namespace ZENDARO.VnaApp.SCPI
 					{
 						if ( status == cParser.eStatus.None )
 						{
-							return TmUtilities.MSKParse( PowerMeterView.InLineSensor.ReverseDisplaySetup.LowerLimit, scaleTerminator ).ToString().ToCharArray();
+							return TmUtilities.MSKParse( PowerMeterView.InLineSensor.ReverseDisplaySetup.LowerLimit, scaleTerminator ).ToString( CultureInfo.InvariantCulture ).ToCharArray();
 						}
 						return status.ToString().ToCharArray();
 					}
