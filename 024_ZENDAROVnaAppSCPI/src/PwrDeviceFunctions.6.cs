@@ -254,9 +254,9 @@ namespace ZENDARO.VnaApp.SCPI
         DebugStr.WriteString(string.Format("F = {0}", freq), 0);
         DebugStr.WriteString(string.Format("P = {0}", level), 1);
         DebugStr.WriteString(string.Format("Last Point = {0}", lastStep), 2);
-        // The reply uses default composite formatting in the current culture, not the F1 strings
-        // written to the debug output.
-        return string.Format("{0},{1},{2}", refFrequency, refLevel, isLastStep).ToCharArray();
+        // The reply uses the invariant culture and default number formatting, like the REFerence
+        // command, not the F1 strings written to the debug output.
+        return string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", refFrequency, refLevel, isLastStep).ToCharArray();
       }
     }
 
