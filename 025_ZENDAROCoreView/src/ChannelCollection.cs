@@ -19,6 +19,7 @@ namespace ZENDARO.Core.View
 
         public ChannelCollection()
         {
+            _channels = new List<IChannel>();
         }
 
         /// <summary>
