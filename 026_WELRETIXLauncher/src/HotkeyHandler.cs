@@ -11,8 +11,9 @@ namespace WELRETIX.Launcher
 
         public HotkeyHandler()
         {
-            // The hook is enabled at construction, but nothing here connects KhKeyDetected to it.
+            // The hook is enabled at construction and KhKeyDetected is connected to it.
             _kbHook = new KeyboardHook { Enabled = true };
+            _kbHook.KeyDetected += KhKeyDetected;
         }
 
         #region Event Handling
