@@ -109,6 +109,7 @@ namespace WELRETIX.Launcher
             RemoteApplicationProxy.ShutDown();
             Trace.WriteLine("MessageDispatchState - * restart application *");
             RemoteApplicationProxy.Start();
+            StateMachine.ResetTimer(WaitTimeAfterAppStartInSecond * 1000 + 10000);
         }
     }
 
