@@ -127,6 +127,24 @@ namespace EvreRex.TransparentControls.Primitives
       base.OnInsertComplete(index, value);
     }
 
+    protected override void OnSetComplete(int index, object oldValue, object newValue)
+    {
+      if (!object.ReferenceEquals(oldValue, newValue))
+      {
+        PrimitiveBase oldPrim = oldValue as PrimitiveBase;
+        if (oldPrim != null)
+        {
+          oldPrim.Changed -= new EventHandler(Prim_Changed);
+          if (oldPrim is IDisposable)
+            (oldPrim as IDisposable).Dispose();
+        }
+        PrimitiveBase newPrim = newValue as PrimitiveBase;
+        if (newPrim != null)
+          newPrim.Changed += new EventHandler(Prim_Changed);
+      }
+      base.OnSetComplete(index, oldValue, newValue);
+    }
+
     protected override void OnRemoveComplete(int index, object value)
     {
       // Cast each item to primitive and unhook the changed event.
