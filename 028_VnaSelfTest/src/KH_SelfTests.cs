@@ -273,8 +273,8 @@ namespace Vna_Self_Test
                     _sweepEngine.CancelSweep();
                 }
 
-                // A band whose sweep never completed only clears returnValue. It still adds an
-                // item, graded from the lock info that was gathered.
+                // A band whose sweep never completed clears returnValue. It still adds an
+                // item, which is recorded as failed.
                 if (ret == 0)
                 {
                     returnValue = false;
@@ -294,6 +294,12 @@ namespace Vna_Self_Test
                     selfTestItem.Result = SelfTestConst.TestResultEnum.Failed.ToString();
                     selfTestItem.MeasuredValue = errorText;
 
+                    SelfTestPassed = false;
+                }
+                else if (ret == 0)
+                {
+                    selfTestItem.Result = SelfTestConst.TestResultEnum.Failed.ToString();
+                    selfTestItem.MeasuredValue = xx.LockFailValue.ToString();
                     SelfTestPassed = false;
                 }
                 else
@@ -317,8 +323,8 @@ namespace Vna_Self_Test
         {
             Boolean returnValue = true;
 
-            // After the first failing band, any later band that also fails is recorded as Passed.
-            // Only the first lock failure is reported.
+            // After the first failing band, any later band with a lock failure is recorded as
+            // Passed unless its sweep never completed. Only the first lock failure is reported.
             Boolean resultsSoFarPassed = true;
             int ret = 5;
             for (int band = 0; band < _vnaConfig.NumFreqTableBands; band++)  
@@ -351,7 +357,7 @@ namespace Vna_Self_Test
 
 
                 {
-                    // This value is overwritten in both branches below.
+                    // This value is overwritten in every branch below.
                     UInt16 lockFailValue = xx.LockFailValue;
                     selfTestItem.MeasuredValue =  lockFailValue.ToString();
                     if ((xx.TotalFailPoints > 0) && (resultsSoFarPassed != false))
@@ -364,6 +370,12 @@ namespace Vna_Self_Test
 
                         SelfTestPassed = false;
                         resultsSoFarPassed = false;
+                    }
+                    else if (ret == 0)
+                    {
+                        selfTestItem.Result = SelfTestConst.TestResultEnum.Failed.ToString();
+                        selfTestItem.MeasuredValue = xx.LockFailValue.ToString();
+                        SelfTestPassed = false;
                     }
                     else
                     {
