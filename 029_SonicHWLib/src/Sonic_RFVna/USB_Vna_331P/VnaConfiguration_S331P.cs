@@ -432,7 +432,7 @@ namespace SonicHWLib.Sonic_RfVna.USB_Vna_331P
         /// </summary>
         private double[,] _factoryCalFrequencies = {
             // start,     stop,    step,startIdx,numPoints
-            {    0.16,  0.199999,  0.9,        0,       11 },
+            {    0.16,  10,        0.984,      0,       11 },
             {10.000001,100,    1.99999997777778, 11,  46 },
             {100.000001,137.5,   6.24999983333333, 57,   7 },
             {137.500001,255,   5.34090904545455, 64,  23 },
