@@ -1115,7 +1115,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             else
             {
                 DM = REFSCALE;
-                NRW = Math.Floor(10 / DM + 0.5);
+                NRW = Math.Floor(DM + 0.5);
                 NRF = 0;
                 DRF = 1;
             }
@@ -1700,11 +1700,14 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
                     ComputedSettingsStruct_Rev2* structure_ptr = p;
                     byte* converted_byte_ptr = (byte*)structure_ptr;
 
-                    // This path copies the bytes but does not touch _listChecksum, so ListChecksum
-                    // still holds the value from the previous list.
+                    _listChecksum = 0;
+
+                    // The bytes are copied and summed into _listChecksum in the same pass, as the
+                    // swept lists do.
                     for (int i = 0; i < _numDataBufferBytes; i++)
                     {
                         DataBuffer[i] = *converted_byte_ptr;
+                        _listChecksum += *converted_byte_ptr;
                         converted_byte_ptr++;
                     }
                 }
@@ -1758,10 +1761,10 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
         {   // this function computes the control settings for a single frequency
             UInt32 NumberOfPoints = 1;
 
-            // The stop frequency of 0 is not used for a one-point list, because the loop sets the
-            // only point to the stop frequency of 0 as the last point. The recent list is then
-            // rebuilt here with the requested frequency.
-            ComputeFrequencyList(Frequency, 0, 0, NumberOfPoints, HiRes, Dithering);
+            // The stop frequency is the requested frequency, because the loop sets the only point
+            // to the stop frequency as the last point. The recent list is then rebuilt here with
+            // the requested frequency.
+            ComputeFrequencyList(Frequency, Frequency, 0, NumberOfPoints, HiRes, Dithering);
             _recentFrequencyList = new List<double>(1);
             IsListInMhz = true;
             _recentFrequencyList.Add(Frequency);
