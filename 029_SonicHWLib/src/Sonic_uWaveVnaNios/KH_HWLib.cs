@@ -3665,6 +3665,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
 
 
             byte[] ReceivedData = new byte[NumberOfCalValues];
+            bool readOk = false;
             lock (ioLockObj)
             {
                 _buss.IoWrite(NiosIsr, 0, ref isr, ref ElemNum);
@@ -3674,13 +3675,13 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
                     Thread.Sleep(1);
                 }
 
-                _buss.IoBulkRead(ref ReceivedData, ref NumberOfCalValues);  //pull up the data
+                readOk = _buss.IoBulkRead(ref ReceivedData, ref NumberOfCalValues);  //pull up the data
             }//lock
 
             RealValue = 0;
             ImagValue = 0;
 
-            for (i = 0; i < NumberOfCalValues; i = i + 2)
+            for (i = 0; readOk && i < NumberOfCalValues; i = i + 2)
             {
                 // Despite the names, this is a little-endian 16-bit join. Example: bytes 34 12
                 // give 0x1234.
@@ -3689,8 +3690,8 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
                 CalValue = (ushort)(RealValue + ImagValue);
                 Values.Add(CalValue);
             }
-            // Status is always set true. Read failures are not reflected.
-            Status = true;
+            // Status reports whether the bulk read succeeded.
+            Status = readOk;
         }
 
         public unsafe bool ReadPowerCalStamp(Byte portNumber, ref PowerCalStamp_HW TimeStamp)
