@@ -104,9 +104,12 @@ namespace ZENDARO.SysServices.BatteryExtPowerMonitors
                 if (pollingRateInMs != value)
                 {
                     pollingRateInMs = value;
-                    // The first tick under the new rate comes after 1 s. This happens even while
-                    // polling is disabled, which restarts the timer.
-                    timer.Change(1000, pollingRateInMs);
+                    // The first tick under the new rate comes after 1 s. While polling is
+                    // disabled, the new rate is applied when polling is re-enabled.
+                    if (pollingEnabled)
+                    {
+                        timer.Change(1000, pollingRateInMs);
+                    }
                 }
             }
         }
