@@ -435,8 +435,11 @@ namespace ZENDARO.SysServices.BatteryExtPowerMonitors
                 switch (slope)
                 {
                     case SlopeEnum.Positive:
-                        //hit low limit line on low limit notice
-                        chargeLevelLimitEvent.Fire(this, BattWarningEnum.Normal);
+                        //left the low range: announce the range the new value falls in
+                        if (newVal > _lowChargeLevelLimit)
+                        {
+                            chargeLevelLimitEvent.Fire(this, newVal <= _lowChargeLevelWarningLimit ? BattWarningEnum.LowWarningLimit : BattWarningEnum.Normal);
+                        }
                         break;
                     case SlopeEnum.Negative:
                         //hit low limit line on low limit
