@@ -61,6 +61,7 @@ namespace ZENDARO.SysServices.EventLogs
 
         public void Dispose()
         {
+            SaveLogFile();
             // Builds the XML export before the writer is disposed.
             _writer.CreateXMLEventLogFromText(EntryCount);    
             _writer.Dispose();
