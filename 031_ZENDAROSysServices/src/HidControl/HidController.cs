@@ -62,6 +62,9 @@ namespace ZENDARO.SysServices.HidControl
             [DllImport("coredll.dll")]
             public static extern int GetDC(IntPtr hWnd);
 
+            [DllImport("coredll.dll")]
+            private static extern int ReleaseDC(IntPtr hWnd, int hDC);
+
             #endregion Native API Imports
 
             #region Structures
@@ -137,6 +140,7 @@ namespace ZENDARO.SysServices.HidControl
                         ExtEscape(hd, DrvescCursorEnableDisable, 0, 0, 0, 0);
                         CursorEnableRegistry = false;
                     }
+                    ReleaseDC(IntPtr.Zero, hd);
                 }
             }
 
@@ -161,6 +165,7 @@ namespace ZENDARO.SysServices.HidControl
                         ExtEscape(hd, DrvescTouchDisable, 0, 0, 0, 0);
                         TouchPanelEnableRegistry = false;
                     }
+                    ReleaseDC(IntPtr.Zero, hd);
                 }
             }
 
@@ -506,11 +511,12 @@ namespace ZENDARO.SysServices.HidControl
 
                     //Handle keyboard 'Up' Key as Mouse Cursor Up
                 case Keys.Up:
+                    if (IsKeyDown) break;
                     IsKeyDown = true;
                     Action action1 = () =>
                     {
-                        // The position is applied before stepping, so each pass shows the previous
-                        // step and the newest one appears on the next pass.
+                        // The position is applied before and after stepping, so the cursor always
+                        // shows the newest step.
                         SetCursorPos(_x, _y);
                         _y = _y - StepSize;
                         {
@@ -525,12 +531,14 @@ namespace ZENDARO.SysServices.HidControl
                                 }
                             }
                         }
+                        SetCursorPos(_x, _y);
                     };
                     Repeat(action1);
                     break;
 
                     //Handle keyboard 'Down' Key as Mouse Cursor Down
                 case Keys.Down:
+                    if (IsKeyDown) break;
                     IsKeyDown = true;
                     Action action2 = () =>
                     {
@@ -548,12 +556,14 @@ namespace ZENDARO.SysServices.HidControl
                                 }
                             }
                         }
+                        SetCursorPos(_x, _y);
                     };
                     Repeat(action2);
                     break;
 
                     //Handle keyboard 'Left' Key as Mouse Cursor Left
                 case Keys.Left:
+                    if (IsKeyDown) break;
                     IsKeyDown = true;
                     Action action3 = () =>
                     {
@@ -570,12 +580,14 @@ namespace ZENDARO.SysServices.HidControl
                                 }
                             }
                         }
+                        SetCursorPos(_x, _y);
                     };
                     Repeat(action3);
                     break;
 
                     //Handle keyboard 'Right' Key as Mouse Cursor Right
                 case Keys.Right:
+                    if (IsKeyDown) break;
                     IsKeyDown = true;
                     Action action4 = () =>
                     {
@@ -592,6 +604,7 @@ namespace ZENDARO.SysServices.HidControl
                                 }
                             }
                         }
+                        SetCursorPos(_x, _y);
                     };
                     Repeat(action4);
                     break;
