@@ -31,7 +31,8 @@ namespace ZENDARO.SysServices.LCDBrightness
                 throw new System.ArgumentException("brightness per step is zero");
             }
             // The starting step comes from the current hardware level, rounded down.
-            _lcdBrightness = GetBrightnessStep(systemHam.LCDBrightness);
+            _lcdBrightness = System.Math.Max(_minStep,
+                System.Math.Min(lcdBrightness.Max, GetBrightnessStep(systemHam.LCDBrightness)));
         }
 
         public int Brightness
