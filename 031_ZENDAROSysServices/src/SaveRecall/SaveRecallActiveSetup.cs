@@ -42,7 +42,7 @@ namespace ZENDARO.SysServices.SaveRecall
         {
             // Both the clone and this object write and read a header, so UseEncryption is carried
             // over to keep the clone's file handling the same.
-            return new SaveRecallSetup(ViewController) { UseEncryption = UseEncryption };
+            return new SaveRecallActiveSetup(ViewController) { UseEncryption = UseEncryption };
         }
 
         public override object Preview(string path)
