@@ -80,8 +80,8 @@ namespace ZENDARO.SysServices.TemperatureMonitor
             // Compare the current temperature with each check point            
             lock (_checkPointsSyncObject)
             {
-                // The lock keeps the dictionary from changing while it is being enumerated.
-                _temperatureCheckPoints.Values.ForEach((i, cp) =>
+                // A copy is enumerated, so handlers may change the dictionary while it runs.
+                new List<ITemperatureCheckPoint>(_temperatureCheckPoints.Values).ForEach((i, cp) =>
                 {
                     CheckPointResult res = cp.Check(e.Arg1);
                     if (res != CheckPointResult.None)
