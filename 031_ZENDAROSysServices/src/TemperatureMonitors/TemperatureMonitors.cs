@@ -206,18 +206,29 @@ namespace ZENDARO.SysServices.TemperatureMonitors
 		{
 			// The timer is stopped while reading and notifying, so a slow read or handler cannot
 			// overlap the next tick.
-			DisableTemperaturePolling();
-			float currentTemperature = GetTemperature();
-			// Temperature starts at 0, so a first reading of exactly 0 raises no event.
-			if (Temperature != currentTemperature)
+			Timer.Change(Timeout.Infinite, Timeout.Infinite);
+			try
 			{
-				Temperature = currentTemperature;
-				if (temperatureChangedEvent != null)
+				float currentTemperature = GetTemperature();
+				// Temperature starts at 0, so a first reading of exactly 0 raises no event.
+				if (Temperature != currentTemperature)
 				{
-					temperatureChangedEvent.Invoke(this, new OneParamEventArg<float>(Temperature));
+					Temperature = currentTemperature;
+					if (temperatureChangedEvent != null)
+					{
+						temperatureChangedEvent.Invoke(this, new OneParamEventArg<float>(Temperature));
+					}
 				}
 			}
-			EnableTemperaturePolling();
+			catch (Exception)
+			{
+				// A failed read or handler skips this tick; the next tick reads again.
+			}
+			finally
+			{
+				if (TimerInEnableState)
+					EnableTemperaturePolling();
+			}
 		}
 
 		public void DisableTemperaturePolling()
