@@ -80,7 +80,7 @@ namespace ZENDARO.SysServices.VolumeControl
 			// While muted, the requested volume is only saved and not applied.
 			if(mute_state == CoreGuiEnum.OnOffStatus.Off)
 			{
-				uint setVolume = GetVolumeLevel(volume);
+				uint setVolume = processing_mute ? 0 : GetVolumeLevel(volume);
 
 				// sync the left and right volume
 				uint newVolume = (setVolume & 0xFFFF) | (setVolume << 16);
@@ -88,8 +88,11 @@ namespace ZENDARO.SysServices.VolumeControl
 				WinCEWaveOutSetVolume(IntPtr.Zero, newVolume);
 
 				// play HAM sound
-				WinCEPlaySound(@"\Windows\startup.wav", IntPtr.Zero,
-					(int)(PlaySoundFlags.SND_ASYNC | PlaySoundFlags.SND_FILENAME));
+				if (!processing_mute)
+				{
+					WinCEPlaySound(@"\Windows\startup.wav", IntPtr.Zero,
+						(int)(PlaySoundFlags.SND_ASYNC | PlaySoundFlags.SND_FILENAME));
+				}
 			}
 		}
 
