@@ -326,16 +326,15 @@ namespace EvreRex.iMenu
 			int minValue = this.Y;
 			foreach (int i in this.VerticalScrollStops)
 			{
-				// Returns as soon as any stop equals Y, even when other stops come later in the
-				// list.
-				if (i == this.Y) return;
+				// Skips a stop that equals Y, so the scroll moves on to the next one.
+				if (i == this.Y) continue;
 				if (i >= this.Y && System.Math.Abs(i - this.Y) < min) { 
 					minValue = i;
 					min = System.Math.Abs(i - this.Y); 
 				}
 			}
-			// Only the Y target is set, so X animates toward whatever X target was stored by an
-			// earlier call.
+			// The X target is set to the current X, so only Y moves.
+			this._nextOffset.X = this.X;
 			this._nextOffset.Y = minValue;
 			this.StartAnimation();
 		}
@@ -349,7 +348,7 @@ namespace EvreRex.iMenu
 			int minValue = this.Y;
 			foreach (int i in this.VerticalScrollStops)
 			{
-				if (i == this.Y) return;
+				if (i == this.Y) continue;
 				// Mirrors the larger-stop search but only accepts stops at or below Y.
 				if (i <= this.Y && Math.Abs(i - this.Y) < min)
 				{
@@ -357,6 +356,7 @@ namespace EvreRex.iMenu
 					min = Math.Abs(i - this.Y);
 				}
 			}
+			this._nextOffset.X = this.X;
 			this._nextOffset.Y = minValue;
 			this.StartAnimation();
 		}
@@ -370,9 +370,8 @@ namespace EvreRex.iMenu
 			int minValue = this.X;
 			foreach (int i in this.HorizontalScrollStops)
 			{
-				// Returns as soon as any stop equals X, so the scroll does not leave a stop it
-				// already sits on.
-				if (i == this.X) return;
+				// Skips a stop that equals X, so the scroll moves on to the next one.
+				if (i == this.X) continue;
 				if (i >= this.X && Math.Abs(i - this.X) < min)
 				{
 					minValue = i;
@@ -394,7 +393,7 @@ namespace EvreRex.iMenu
 			int minValue = this.X;
 			foreach (int i in this.HorizontalScrollStops)
 			{
-				if (i == this.X) return;
+				if (i == this.X) continue;
 				if (i <= this.X && Math.Abs(i - this.X) < min)
 				{
 					minValue = i;
