@@ -524,11 +524,10 @@ namespace EvreRex.iMenu
 			}
 			else if (lScroll != null && this.Pages.Count > 1)
 			{
-				// The horizontal test compares the scroll offset with the press X and the vertical
-				// one with the last pointer Y, so the two axes are measured against different
-				// quantities here.
-				if(System.Math.Abs(lScroll.X - StartCatch.X) > Threshold
-					|| System.Math.Abs(lScroll.Y - Start.Y) > Threshold)
+				// Both axes measure the total pointer travel from the press point to the release
+				// point.
+				if(System.Math.Abs(e.X - StartCatch.X) > Threshold
+					|| System.Math.Abs(e.Y - StartCatch.Y) > Threshold)
 				{
                     //Offset is considered large enough so scrolling animation will be used.
 					int StopWatch = Environment.TickCount;
@@ -753,7 +752,7 @@ namespace EvreRex.iMenu
             {
                 // The previous image is disposed when replaced, so the control owns any image
                 // assigned here; a caller must not dispose it or reuse it after replacing it.
-                if (lBackgroundImage != null)
+                if (lBackgroundImage != null && lBackgroundImage != value)
                 {
                     lBackgroundImage.Dispose();
                     lBackgroundImage = null;
