@@ -134,7 +134,7 @@ namespace EvreRex.iMenu
         private Rectangle CalculateCell(int index)
         {
             // The row spacing uses the full height, but the cell height subtracts the space below
-            // the items, which is scaled twice since the helper already applies the DPI factor.
+            // the items, which the helper already scales by the DPI factor.
             // Example: 4 x 4 grid, 240 x 320 at 96 DPI, index 7 gives column 3, row 1, x 180, y
             // 80, width 60, height 76.
             return new Rectangle(
@@ -143,7 +143,7 @@ namespace EvreRex.iMenu
                 index / Dimension.Width // index of row
                 * this.Height / Dimension.Height,
                 (int)Math.Round(Math.Floor((double)(this.Width / (double)this.Dimension.Width)), 0),
-                (int)Math.Round(Math.Floor((double)((this.Height - (this.CalculateOffsetBelowMenuItemItem() * this.GetScaleFactor())) / this.Dimension.Height)), 0));
+                (int)Math.Round(Math.Floor((double)((this.Height - this.CalculateOffsetBelowMenuItemItem()) / this.Dimension.Height)), 0));
         }
 
         /// <summary>
@@ -165,7 +165,7 @@ namespace EvreRex.iMenu
                 * relativeBounds.Height / Dimension.Height
                 + relativeBounds.Y,
                 (int)Math.Round(Math.Floor((double)(relativeBounds.Width / (double)this.Dimension.Width)), 0),
-                (int)Math.Round(Math.Floor((double)((relativeBounds.Height - (this.CalculateOffsetBelowMenuItemItem() * this.GetScaleFactor())) / this.Dimension.Height)), 0));
+                (int)Math.Round(Math.Floor((double)((relativeBounds.Height - this.CalculateOffsetBelowMenuItemItem()) / this.Dimension.Height)), 0));
         }
 
         /// <summary>
