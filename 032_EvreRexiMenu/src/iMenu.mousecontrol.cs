@@ -81,7 +81,7 @@ namespace EvreRex.iMenu
                         // A miss on either axis leaves its index at -1, which makes iItem negative
                         // and returns no item. Example: column 2, row 2 in a 4-wide grid gives
                         // item 5.
-                        iItem = (yRelative - 1)
+                        iItem = (xRelative < 0 || yRelative < 0) ? -1 : (yRelative - 1)
                             * this.Dimension.Width
                             + xRelative - 1;
 
