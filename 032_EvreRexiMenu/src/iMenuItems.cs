@@ -87,7 +87,10 @@ namespace EvreRex.iMenu {
         // Unlike the getter, an out-of-range write is silently ignored instead of throwing.
         if(index >= 0 && index < List.Count)
           {
+            iMenuItem old = (iMenuItem)List[index];
             List[index] = value;
+            if (old != null) old.PropertyChanged -= itemPropertyChanged;
+            if (value != null) value.PropertyChanged += itemPropertyChanged;
           }
      }
     }
