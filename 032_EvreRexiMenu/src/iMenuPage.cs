@@ -174,9 +174,16 @@ namespace EvreRex.iMenu {
       /// When implemented in a derived class, executes user-defined code when the contents of the <see cref="T:System.Collections.CollectionBase"/> instance are cleared.
       /// </summary>
       protected override void OnClear() {
-        // OnClear runs before the items are removed, so listeners are told about the count while
-        // the old items are still present.
+        // OnClear runs before the items are removed, so the count is reported once clearing
+        // has completed.
         base.OnClear ();
+      }
+
+      /// <summary>
+      /// Raises the clear complete event.
+      /// </summary>
+      protected override void OnClearComplete() {
+        base.OnClearComplete ();
         OnPropertyChanged(new PropertyChangedEventArgs("Count"));
       }
     }
