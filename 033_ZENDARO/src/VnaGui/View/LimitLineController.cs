@@ -200,17 +200,24 @@ namespace ZENDARO.VnaGui.View
                                                 Stop = new LimitLinePoint { X = segment.StopXValue, Y = segment.StopYValue }
                                             };
 
+            var keyIndex = liveSegments.Count;
+            var keySuffix = (segment.LimitType == LimitTestType.Upper) ? "-U" : "-L";
+            while (liveSegments.Any(s => s.KeyId == keyIndex + keySuffix))
+            {
+                keyIndex++;
+            }
+
             if (segment.LimitType == LimitTestType.Upper)
             {
                 // KeyId is the segment's position when it is added, for example "2-U" for the
-                // third upper segment. Deleting by index does not renumber the remaining ids, so a
-                // later add can reuse an id that already exists.
-                viewSegment.KeyId = liveSegments.Count + "-U";
+                // third upper segment. If that id is still held by another segment, the next free
+                // number is used, so ids stay unique within a line.
+                viewSegment.KeyId = keyIndex + "-U";
                 LimitLines.Upper.Segments.Add(viewSegment);
             }
             else
             {
-                viewSegment.KeyId = liveSegments.Count + "-L";
+                viewSegment.KeyId = keyIndex + "-L";
                 LimitLines.Lower.Segments.Add(viewSegment);
             }
 
@@ -349,8 +356,8 @@ namespace ZENDARO.VnaGui.View
             var element = 0;
             var segmentExists = false;
             var removed = false;
-            // The first KeyId match wins. KeyIds can repeat after deletions, so a later segment
-            // with the same id is not reached.
+            // The first KeyId match wins. KeyIds are unique within a line, so at most one segment
+            // matches.
             foreach (IViewLimitLineSegment viewSegment in viewSegments)
             {
                 if (viewSegment.KeyId.Equals(keyId))
