@@ -106,6 +106,7 @@ namespace ZENDARO.VnaGui.View
             if (m != null && m != ActiveMarker)
             {
                 ActiveMarker = _markers[(int)markerNum];
+                _activeMarkerNumber = markerNum;
                 ActiveMarkerChangedEvent.Fire(this, markerNum);
             }
         }
