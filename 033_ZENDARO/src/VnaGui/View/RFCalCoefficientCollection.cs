@@ -32,7 +32,7 @@ namespace ZENDARO.VnaGui.View {
     }
 
     IEnumerator IEnumerable.GetEnumerator() {
-      return _calCoeffColl.GetEnumerator();
+      return GetEnumerator();
     }
 
     public int Count {
