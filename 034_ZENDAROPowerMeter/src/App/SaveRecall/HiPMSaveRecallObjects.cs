@@ -310,11 +310,10 @@ namespace ZENDARO.PowerMeter.App.SaveRecall {
 
         public static IInlineSensorDisplayView ToSensorDisplayView(this XElement source, IInlineSensorDisplayView obj) {
             var element = source.Element("Amplitude");
-            if (element == null) {
-                return obj;
+            if (element != null) {
+                obj.MaxAmplitude = element.ElementToValueStr("Top", obj.MaxAmplitude);
+                obj.MinAmplitude = element.ElementToValueStr("Bottom", obj.MinAmplitude);
             }
-            obj.MaxAmplitude = element.ElementToValueStr("Top", obj.MaxAmplitude);
-            obj.MinAmplitude = element.ElementToValueStr("Bottom", obj.MinAmplitude);
             element = source.Element("Limit");
             obj.UpperLimit = element.ElementToValueStr("Top", obj.UpperLimit);
             obj.LowerLimit = element.ElementToValueStr("Bottom", obj.LowerLimit);
