@@ -21,6 +21,7 @@ namespace ZENDARO.PowerMeter.App.SaveRecall
         {
             // Files written by this class are tagged as state files.
             FileType = FileType.State;
+            SetProperties();
         }
 
         #endregion Constructor
@@ -38,8 +39,8 @@ namespace ZENDARO.PowerMeter.App.SaveRecall
 
         void SetProperties()
         {
-            // IncludeData is set only here, so it stays false until Save has run once. A Recall
-            // made before any Save passes false.
+            // IncludeData is set only here, and the constructor calls this, so a Recall
+            // made before any Save passes true.
             IncludeData = true;
         }
         #endregion IAppSetupSaveRecall Members
