@@ -29,6 +29,7 @@ namespace ZENDARO.PowerMeter
 
         private float _lastPowerValue;
         private float _currentPowerValue;
+        private bool _hasCurrentPowerValue;
         private readonly Queue<float> _trailingReading1;
 
         private readonly Queue<float> _trailingReading2;
@@ -260,7 +261,7 @@ namespace ZENDARO.PowerMeter
             {
                 // _currentPowerValue holds the previous result, so max hold keeps the larger of
                 // the old and new readings.
-                if (inLinePowerValue < _currentPowerValue)
+                if (_hasCurrentPowerValue && inLinePowerValue < _currentPowerValue)
                 {
                     inLinePowerValue = _currentPowerValue;
                 }
@@ -290,6 +291,7 @@ namespace ZENDARO.PowerMeter
             // relative reference therefore work on the averaged or held reading, not on the
             // displayed one.
             _currentPowerValue = inLinePowerValue;
+            _hasCurrentPowerValue = true;
 
             if (Zero)
             {
