@@ -23,6 +23,7 @@ namespace ZENDARO.VnaApp.Factory
 		private ISweepValidator<double> _sweepValidator;
 		private IValidator<int> _numPointsValidatorBypass;
 		private ISweepValidator<double> _sweepValidatorBypass;
+		private bool _callerBypassValidators;
 
 		/// <summary>
 		/// Only this constructor subscribes to maximum-frequency changes. Instances made through
@@ -75,6 +76,7 @@ namespace ZENDARO.VnaApp.Factory
 			{
 				_sweepValidatorBypass = sweepValidatorBypass;
 				_numPointsValidatorBypass = numPointsValidatorBypass;
+				_callerBypassValidators = true;
 			}
 
 			return this;
@@ -120,10 +122,13 @@ namespace ZENDARO.VnaApp.Factory
 			IValidationSpec<double> rangeStopValidationSpec = new SweepValidationSpecWithActions<IntMTConstants.ActionFlag, double>(Configurable.SystemConfigurable.MinSystemFreq, Configurable.SystemConfigurable.MaxSystemFreq, _freqSpanParam.MinStep, rangeActionFlagList);
 			rangeStopValidationSpec.DefaultVal = Configurable.SystemConfigurable.MaxSystemFreq;
 
-			// The normal validator and the bypass validator share the same two specs, so a limit
-			// change made through either one applies to both.
+			// Unless the caller supplied bypass validators, the normal validator and the bypass
+			// validator share the same two specs, so a limit change made through either one applies to both.
 			_sweepValidator = new SweepAndPrecisionValidator<double>(rangeStartValidationSpec, rangeStopValidationSpec, _freqSpanParam.Min);
-			_sweepValidatorBypass = new SweepValidatorBypass<double>(rangeStartValidationSpec, rangeStopValidationSpec);
+			if (!_callerBypassValidators)
+			{
+				_sweepValidatorBypass = new SweepValidatorBypass<double>(rangeStartValidationSpec, rangeStopValidationSpec);
+			}
 
 			// Build the points validator.
 			var numPtsActionFlagList = new System.Collections.Generic.List<IntMTConstants.ActionFlag>
@@ -143,7 +148,10 @@ namespace ZENDARO.VnaApp.Factory
 			cwNumPtsValidationSpec.DefaultVal = _numPtsParam.DefaultVal;
 			_cwPointsValidator = new RangeValidator<int>(cwNumPtsValidationSpec);
 
-			_numPointsValidatorBypass = new ValidatorBypass<int>(numPtsValidationSpec);
+			if (!_callerBypassValidators)
+			{
+				_numPointsValidatorBypass = new ValidatorBypass<int>(numPtsValidationSpec);
+			}
 		}
 	}
 }
