@@ -104,15 +104,16 @@ namespace ZENDARO.VnaApp.Factory
 
             // Impedance and admittance readouts read the reference impedance when the conversion
             // runs, so later changes to it apply to markers.
+            var vnaApp = VnaApp;
             var complexConvertDelSpecial = new Dictionary<VnaEnum.MarkerReadoutStyle, Func<float, float, FloatComplex>>(2)
                 {
                    {
                        VnaEnum.MarkerReadoutStyle.SmithImpedance,
-                       (r,i)=>ConversionHelper.ConvertToImpedance(r, i, VnaApp.ReferenceImpedance) 
+                       (r,i)=>ConversionHelper.ConvertToImpedance(r, i, vnaApp.ReferenceImpedance) 
                    },
                    {
                        VnaEnum.MarkerReadoutStyle.SmithAdmitance,
-                       (r,i)=>ConversionHelper.ConvertToAdmitance(r, i, VnaApp.ReferenceImpedance)
+                       (r,i)=>ConversionHelper.ConvertToAdmitance(r, i, vnaApp.ReferenceImpedance)
                    }
                 };
 
