@@ -11,8 +11,8 @@ namespace ZENDARO
     {
         /// <summary>
         /// True when a process named ZENDARO.Gui.exe exists whose ID differs from this process, so
-        /// the running instance does not count as another copy. Only the first entry with that name
-        /// is compared.
+        /// the running instance does not count as another copy. Not only the first entry with that name
+        /// is compared; every entry with that name is checked.
         /// </summary>
         public static bool IsAppRunning
         {
@@ -22,7 +22,7 @@ namespace ZENDARO
                 try
                 {
                     ProcessEntry[] proc = ProcessEntry.GetProcesses();
-                    ProcessEntry process = proc.FirstOrDefault(c => c.ToString() == "ZENDARO.Gui.exe");
+                    ProcessEntry process = proc.FirstOrDefault(c => c.ToString() == "ZENDARO.Gui.exe" && c.ProcessID != unchecked((uint)OpenNETCF.Diagnostics.ProcessHelper.GetCurrentProcessID()));
 
                     if (process != null)
                     {
