@@ -185,6 +185,11 @@ namespace ZENDARO.Gui.Common
 
         private void UpdateBatteryState()
         {
+            if (_batteryView == null)
+            {
+                return;
+            }
+
             // The battery count is compared as text. "0" means no battery, so the level is not
             // read at all.
             if (_batteryView.NumOfBattery == "0")
