@@ -322,7 +322,7 @@ namespace ZENDARO.Gui.Common.Components
         #region Paint Methods
         private void Panel1Paint(object sender, PaintEventArgs e)
         {
-            using (Graphics gfx = e.Graphics)
+            Graphics gfx = e.Graphics;
             {
                 gfx.Clear(this.panel1.BackColor);
 
