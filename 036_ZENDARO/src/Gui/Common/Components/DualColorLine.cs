@@ -70,7 +70,7 @@ namespace ZENDARO.Gui.Common.Components
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            using (Graphics g = CreateGraphics())
+            Graphics g = e.Graphics;
             {
                 g.Clear(BackColor);
 
@@ -91,7 +91,6 @@ namespace ZENDARO.Gui.Common.Components
                     sb.Color = _bottomColor;
                     g.FillRectangle(sb, Width / 2, 0, this.Width / 2, this.Height);
                 }
-                g.Dispose();
             }
         }
         #endregion Overrides
