@@ -305,12 +305,12 @@ namespace ZENDARO.Gui.Common.Components.FileExplorer
             // Measures the whole trail, every node followed by " >> ", in one string. CheckTextFit
             // adds Spacer twice and keeps 35 pixels of padding, so the trail can be shortened even
             // when the raw text would just fit.
-            bool textFit = this.CheckTextFit(sb.ToString(),offScreenGraphics, _textBounds.Size.Width +this.Spacer);
+            bool textFit = this.CheckTextFit(sb.ToString(),offScreenGraphics, clientRect.Width +this.Spacer);
 
             // Shortened layout: root, ":", then "..." and the delimiter when there are more than 3
             // nodes, then the parent, the delimiter and the current node. With 5 nodes A..E this
             // draws "A : ... >> D >> E".
-            if (!textFit)
+            if (!textFit && pList.Count > 2)
             {
                 Pathnode firstPath = pList.Item(0);
                 int pListCount = pList.Count;
@@ -436,19 +436,24 @@ namespace ZENDARO.Gui.Common.Components.FileExplorer
         //Dispose object
         void IDisposable.Dispose()
         {
-            if (_buttonImage != null)
+            Dispose();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _buttonImage != null)
             {
                 _buttonImage.Dispose();
                 _buttonImage = null;
             }
 
-            if (_mBmpOffscreen != null)
+            if (disposing && _mBmpOffscreen != null)
             {
                 _mBmpOffscreen.Dispose();
                 _mBmpOffscreen = null;
             }
 
-            if (_clickAreaCollection != null)
+            if (disposing && _clickAreaCollection != null)
             {
                 foreach (ClickArea ca in _clickAreaCollection)
                 {
@@ -456,6 +461,7 @@ namespace ZENDARO.Gui.Common.Components.FileExplorer
                 }
                 _clickAreaCollection.Clear();
             }
+            base.Dispose(disposing);
         }
     }
 }
