@@ -224,6 +224,7 @@ namespace ZENDARO.Gui.Common.Components
                     gfx.DrawString(text, Font, new SolidBrush(ForeColor), x, y);
                 }
             }
+            gfx.Dispose();
             e.Graphics.DrawImage(_mBmpOffscreen, 0, 0);
             base.OnPaint(e);
         }
