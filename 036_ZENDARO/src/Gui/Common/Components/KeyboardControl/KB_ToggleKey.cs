@@ -42,6 +42,8 @@ namespace ZENDARO.Gui.Common.Components.KeyboardControl
         /// Static, so the three bitmaps are loaded once and shared by every instance.
         /// </summary>
         private static Dictionary<string, Bitmap> _imageDict;
+        private static int _instanceCount;
+        private bool _isReleased;
         #endregion
 
         #region Constructors
@@ -82,6 +84,7 @@ namespace ZENDARO.Gui.Common.Components.KeyboardControl
 
             }
 
+            _instanceCount++;
             _bmpOffscreen = _imageDict[ImageResxRight];
 
 
@@ -269,17 +272,26 @@ namespace ZENDARO.Gui.Common.Components.KeyboardControl
             Label_Right.MouseDown -= PictureBox1MouseDown;
 
 
-            // The cache is shared, so clearing it affects every instance. The next key constructed
-            // reloads the images.
-            if (_imageDict != null)
+            // The cache is shared, so it is cleared only when the last key is disposed. The next key
+            // constructed reloads the images.
+            if (!_isReleased)
             {
+                _isReleased = true;
+                _instanceCount--;
+            }
+
+            if (_instanceCount <= 0 && _imageDict != null)
+            {
+                foreach (Bitmap bmp in _imageDict.Values)
+                {
+                    bmp.Dispose();
+                }
                 _imageDict.Clear();
                 _imageDict = null;
             }
 
             if (_bmpOffscreen != null)
             {
-                _bmpOffscreen.Dispose();
                 _bmpOffscreen = null;
             }
         }
