@@ -170,6 +170,11 @@ namespace ZENDARO.Gui.Common.Components.KeyboardControl
             // The first attribute names the keyboard type.
             KeyBoardTypeEnum kb = ConvertToKeyboardTypeEnum(r.GetAttribute(0));
             var keys = new KeyboardKeys(kb);
+            if (r.IsEmptyElement)
+            {
+                _listKeyboard.Add(kb, keys);
+                return;
+            }
             r.Read();
             while (r.NodeType != XmlNodeType.EndElement)
             {
@@ -272,8 +277,8 @@ namespace ZENDARO.Gui.Common.Components.KeyboardControl
                 writer.WriteStartElement("Settings");
                 writer.WriteElementString("Type", ConvertKeyboardTypeEnumToString(_defaultKeyboard));
                 writer.WriteStartElement("Separator");
-                writer.WriteAttributeString("state", "off");
-                writer.WriteAttributeString("id", "0");
+                writer.WriteAttributeString("state", _separatorOff ? "off" : "on");
+                writer.WriteAttributeString("id", _separatorId.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 for (int i = 0; i < _separatorNames.Length; i++)
                 {
                     writer.WriteStartElement("Item");
