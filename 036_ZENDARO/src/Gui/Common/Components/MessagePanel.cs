@@ -137,9 +137,9 @@ namespace ZENDARO.Gui.Common.Components
         {
             using (var graphics = CreateGraphics())
             {
-                // Keeps the larger of the measured and current height, plus 2 pixels of spacing.
-                // Example: measured 14 with current 12 gives 16.
-                _itemHeight = Math.Max((int)graphics.MeasureString("A", _messageFont).Height, _itemHeight) + 2;
+                // Uses the measured height plus 2 pixels of spacing.
+                // Example: measured 14 gives 16.
+                _itemHeight = (int)graphics.MeasureString("A", _messageFont).Height + 2;
 
                 graphics.Dispose();
             }
