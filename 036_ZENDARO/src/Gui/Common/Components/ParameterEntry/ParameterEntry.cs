@@ -468,7 +468,8 @@ namespace ZENDARO.Gui.Common.Components.ParameterEntry
 				{
 					// The handler receives "value,units". With no terminator, the units field is a
 					// single space.
-					temp = TerminatorType == TerminatorType.NONE ? d + ", " : (d + "," + _defaultUnits);
+					var s = d.ToString(CultureInfo.InvariantCulture);
+					temp = TerminatorType == TerminatorType.NONE ? s + ", " : (s + "," + _defaultUnits);
 				}
 			}
 			catch (FormatException)
@@ -935,9 +936,18 @@ namespace ZENDARO.Gui.Common.Components.ParameterEntry
 
 				}
 				d = d + factor;
+				if (TerminatorType == TerminatorType.Farad)
+				{
+					d = ConvertFaradUnitToView(d);
+				}
+				else if (TerminatorType == TerminatorType.Henry)
+				{
+					d = ConvertHenryUnitToView(d);
+				}
+				temp = d.ToString(CultureInfo.InvariantCulture);
 				if ((_defaultUnits != null) && (_tmType != TerminatorType.NONE))
 				{
-					temp = d + "," + _defaultUnits;
+					temp = temp + "," + _defaultUnits;
 				}
 			}
 			catch (FormatException)
