@@ -232,6 +232,7 @@ namespace ZENDARO.Gui.Common.Components.ParameterEntry
             _data.DataSourceUpdateMode = DataSourceUpdateMode.Never;
             DataBindings.Remove(_data);
             _data = null;
+            _propertyChangedInStep = null;
             _isBounded = false;
 
             if (OnBounded != null)
