@@ -236,7 +236,7 @@ namespace ZENDARO.Gui.Common.Components
             Invalidate();
             if (!EnabledCaret)
             { 
-                HideCaret(Handle); 
+                HideCaret(textBox.Handle); 
             }
         }
 
@@ -247,7 +247,7 @@ namespace ZENDARO.Gui.Common.Components
             Invalidate();
             if (!EnabledCaret)
             {
-                ShowCaret(Handle);
+                ShowCaret(textBox.Handle);
             }
         }
 
