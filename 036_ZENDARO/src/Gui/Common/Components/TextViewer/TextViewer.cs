@@ -147,7 +147,7 @@ namespace ZENDARO.Gui.Common.Components.TextViewer
 
         public void ShowBottom()
         {
-            SelectedIndex = Items.Count;
+            SelectedIndex = Items.Count - 1;
             EnsureVisible(SelectedIndex);
         }
 
