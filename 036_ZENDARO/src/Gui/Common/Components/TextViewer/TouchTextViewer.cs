@@ -27,7 +27,7 @@ namespace ZENDARO.Gui.Common.Components.TextViewer
 
             set 
             {
-                if(_itemList != null)
+                if(_itemList != null && !ReferenceEquals(_itemList, value))
                 {
                     _itemList.Clear();
                     _itemList = null;
@@ -196,15 +196,15 @@ namespace ZENDARO.Gui.Common.Components.TextViewer
                 // larger steps, capped at 10.0.
                 this._twiddler.AcceleratorProc = (level) =>
                     {
-                        return level > 1 && level <= 5 ? 1.0 :
+                        return level <= 5 ? 1.0 :
                             level > 5 && level <= 10 ? 2.0 :
                             level > 10 && level <= 15 ? 3.0 :
                             level > 15 && level <= 20 ? 4.0 :
-                            level > 25 && level <= 30 ? 5.0 :
+                            level > 20 && level <= 30 ? 5.0 :
                             level > 30 && level <= 35 ? 6.0 :
                             level > 35 && level <= 40 ? 7.0 :
                             level > 40 && level <= 45 ? 8.0 :
-                            level > 50 && level <= 55 ? 9.0 : 10.0;
+                            level > 45 && level <= 55 ? 9.0 : 10.0;
                     };
 
                 this._twiddler.StartDecelerateThread();
