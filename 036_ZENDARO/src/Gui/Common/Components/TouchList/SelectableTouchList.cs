@@ -57,7 +57,7 @@ namespace ZENDARO.Gui.Common.Components.TouchList
             }
             set
             {
-                if (_itemList != null)
+                if (_itemList != null && !ReferenceEquals(_itemList, value))
                 {
                     _itemList.Clear();
                     _itemList = null;
