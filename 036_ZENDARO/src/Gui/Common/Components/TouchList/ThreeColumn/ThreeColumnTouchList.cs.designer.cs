@@ -83,7 +83,7 @@ namespace ZENDARO.Gui.Common.Components.TouchList.ThreeColumn
             }
             set
             {
-                if (_itemList != null)
+                if (_itemList != null && !ReferenceEquals(_itemList, value))
                 {
                     _itemList.Clear();
                     _itemList = null;
