@@ -243,10 +243,15 @@ namespace ZENDARO.Gui.Common.Forms.Diagnostics
         private void btnP1SettingApply_Click(object sender, EventArgs e)
         {
             // Each field must hold a whole number from 0 to uint.MaxValue. Empty text or a decimal
-            // point (for example "12.5") throws FormatException, and a value too large throws
-            // OverflowException. SetPort1GainThresholds takes no arguments, so the thresholds are
+            // point (for example "12.5") or a value too large is rejected and nothing is applied.
+            // SetPort1GainThresholds takes no arguments, so the thresholds are
             // assigned to the property first.
-            DiagnosticsView.Port1GainThresholds = new NormalSensitiveGainArgs(Convert.ToUInt32(txtP1NormalRF.Text), Convert.ToUInt32(txtP1SensitiveRF.Text));
+            uint p1Normal, p1Sensitive;
+            if (!uint.TryParse(txtP1NormalRF.Text, out p1Normal) || !uint.TryParse(txtP1SensitiveRF.Text, out p1Sensitive))
+            {
+                return;
+            }
+            DiagnosticsView.Port1GainThresholds = new NormalSensitiveGainArgs(p1Normal, p1Sensitive);
             DiagnosticsView.SetPort1GainThresholds();
         }
 
@@ -336,7 +341,12 @@ namespace ZENDARO.Gui.Common.Forms.Diagnostics
         private void bpnP2SettingsApply_Click(object sender, EventArgs e)
         {
             // Same parsing rules as port 1.
-            DiagnosticsView.Port2GainThresholds = new NormalSensitiveGainArgs(Convert.ToUInt32(txtP2NormalRf.Text), Convert.ToUInt32(txtP2SensitiveRF.Text));
+            uint p2Normal, p2Sensitive;
+            if (!uint.TryParse(txtP2NormalRf.Text, out p2Normal) || !uint.TryParse(txtP2SensitiveRF.Text, out p2Sensitive))
+            {
+                return;
+            }
+            DiagnosticsView.Port2GainThresholds = new NormalSensitiveGainArgs(p2Normal, p2Sensitive);
             DiagnosticsView.SetPort2GainThresholds();
         }
     }
