@@ -31,7 +31,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs
         private readonly ParameterEntry _parameterEntryBox;
         private bool _escInProcess;
         private readonly Keyboard _keyboard;
-        private readonly KeyboardSettings _kbSettings;
+        private KeyboardSettings _kbSettings;
 
         private bool _kbActivated;
         private Size _kbSize;
@@ -129,6 +129,12 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs
                 // ShowKeyboard is therefore a no-op until ActivateKeyboard re-adds the keyboard
                 // for the new control.
                 _kbActivated = false;
+                if (_isActived && _appCtrl != null)
+                {
+                    _appCtrl.Focus();
+                    _appCtrl.OnActivation();
+                    _appCtrl.EscapeKeyPressedEvent += AppCtrlEscapeKeyPressedEvent;
+                }
             }
         }
 
@@ -469,6 +475,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs
             if (_keyboard != null)
             {
                 _keyboard.KeyboardSettings = settings;
+                _kbSettings = settings;
             }
         }
 
@@ -559,7 +566,10 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs
         {
             // The app control stays visible only while the keyboard is no taller than its reserved
             // height.
-            _appCtrl.Visible = _kbSize.Height >= _keyboard.Size.Height;
+            if (_appCtrl != null)
+            {
+                _appCtrl.Visible = _kbSize.Height >= _keyboard.Size.Height;
+            }
         }
 
         /// <summary>
