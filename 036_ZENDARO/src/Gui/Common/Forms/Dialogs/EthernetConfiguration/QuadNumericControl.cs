@@ -17,7 +17,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.EthernetConfiguration
     {
         #region Private Vars
         private int _minRange;
-        private int _maxRange;
+        private int _maxRange = 255;
 
         /// <summary>
         /// Holds keys 1 to 4 only, so lookups with ActiveCtrlKey 0 find nothing and do nothing.
@@ -61,7 +61,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.EthernetConfiguration
         #region Properties
         /// <summary>
         /// The setter pushes the limit to all four boxes. IncrementFocus also clamps against this
-        /// value, which stays 0 until it is assigned.
+        /// value, which starts at 255 like the boxes until it is assigned.
         /// </summary>
         public int MaxRange
         {
