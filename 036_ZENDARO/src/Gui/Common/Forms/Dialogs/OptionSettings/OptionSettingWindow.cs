@@ -304,11 +304,14 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.OptionSettings
                 else
                 {
                     FileEncounterError("Problem with Key");
+                    DisplayOptionsAvailable(TouchTextViewerCtrl);
                 }
             }
             catch (Exception ex)
             {
                 MessageCenter.Instance.LogDebugMessage(SourceEnum.Gui, ex);
+                FileEncounterError("Problem with Key");
+                DisplayOptionsAvailable(TouchTextViewerCtrl);
             }
         }
 
