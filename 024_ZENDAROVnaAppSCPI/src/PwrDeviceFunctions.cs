@@ -236,7 +236,7 @@ namespace ZENDARO.VnaApp.SCPI
                                     QueryDelegate =
                                         ()
                                         =>
-                                        (TmUtilities.MSKParse(PowerMeterView.OffsetValue, offsetTerminator).ToString().ToCharArray())
+                                        (TmUtilities.MSKParse(PowerMeterView.OffsetValue, offsetTerminator).ToString(CultureInfo.InvariantCulture).ToCharArray())
                                 },
                         ParameterHandlers =
                             new List<ParameterHandler>
