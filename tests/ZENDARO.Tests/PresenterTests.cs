@@ -288,7 +288,9 @@ namespace ZENDARO.Tests
             for (int i = 0; i < rows.Length; i++)
             {
                 Assert.Equal((i + 1).ToString(), rows[i][0]);
-                Assert.Equal(values[i], double.Parse(rows[i][1], CultureInfo.InvariantCulture), 1e-4);
+                // The trace's x column (FREQ.GHZ) comes before its data column.
+                Assert.Equal(0.5 + 2.0 * i / (rows.Length - 1), double.Parse(rows[i][1], CultureInfo.InvariantCulture), 6);
+                Assert.Equal(values[i], double.Parse(rows[i][2], CultureInfo.InvariantCulture), 1e-4);
             }
         }
     }
