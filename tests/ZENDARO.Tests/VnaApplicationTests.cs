@@ -94,6 +94,16 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void TheAdmittanceGraphShowsTheInverseOfTheImpedance()
+        {
+            // A reflection of 0.5j on 50 ohms is 30 + 40j ohms, so 0.012 - 0.016j siemens.
+            var graph = new ZENDARO.VnaApp.GraphTypeConversions.GraphTypeObject(GraphTypeEnum.SmithChartAdmitance);
+            var y = graph.FinalDataConversionDelegate(0f, 0.5f, 50.0);
+            Assert.Equal(0.012, y.Real, 5);
+            Assert.Equal(-0.016, y.Imag, 5);
+        }
+
+        [Fact]
         public void MarkersFindThePeakAndTheValleyAndReadTheirDifference()
         {
             var trace = _vna.Trace;
