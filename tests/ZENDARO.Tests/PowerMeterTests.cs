@@ -94,6 +94,30 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void HighAccuracyMaxHoldOnFromTheStartHoldsTheFirstNegativeReading()
+        {
+            var processing = new HIPMPostProcessing { MaxHold = true };
+            processing.PerformProcessing(new ApplicationContext { Context = -10f });
+            Assert.Equal(-10f, processing.PowerValue, 3);
+            processing.PerformProcessing(new ApplicationContext { Context = -15f });
+            Assert.Equal(-10f, processing.PowerValue, 3);
+        }
+
+        [Fact]
+        public void AReverseDisplayModesLimitsAndRelativeValueAreRecalledFromItsFile()
+        {
+            var mode = ZENDARO.Core.Interfaces.Common.Constants.MeasurementModeEnum.ReturnLoss;
+            var saved = new InlineSensorDisplayView(mode) { UpperLimit = "20,dB", LowerLimit = "5,dB", RelativeValue = "3,dB" };
+            var recalled = new InlineSensorDisplayView(mode) { UpperLimit = "0,dB", LowerLimit = "0,dB", RelativeValue = "0,dB" };
+            // A reverse display mode is stored without an Amplitude element.
+            ZENDARO.PowerMeter.App.SaveRecall.HiPMSaveRecallExtension.ToSensorDisplayView(
+                ZENDARO.PowerMeter.App.SaveRecall.HiPMSaveRecallExtension.ToXElement(saved, false, true, false), recalled);
+            Assert.Equal(saved.UpperLimit, recalled.UpperLimit);
+            Assert.Equal(saved.LowerLimit, recalled.LowerLimit);
+            Assert.Equal(saved.RelativeValue, recalled.RelativeValue);
+        }
+
+        [Fact]
         public void AfterAnOffsetEntryRelativeOnSwitchesRelativeModeOn()
         {
             var view = PowerMeterDefaultView.GetNewInstance();
