@@ -684,27 +684,27 @@ namespace ZENDARO.Ham.HiPM
                 switch (_currFwdMode)
                 {
                     case MeasurementModeEnum.FwdAveragePower:
-                        measurements.ForwardAveragePower = Single.Parse(powers[0]);
+                        measurements.ForwardAveragePower = Single.Parse(powers[0], CultureInfo.InvariantCulture);
                         break;
 
                     case MeasurementModeEnum.CrestFactor:
-                        measurements.CrestFactor = Single.Parse(powers[0]);
+                        measurements.CrestFactor = Single.Parse(powers[0], CultureInfo.InvariantCulture);
                         break;
 
                     case MeasurementModeEnum.BurstAverageManual:
-                        measurements.BurstAverageManual = Single.Parse(powers[0]);
+                        measurements.BurstAverageManual = Single.Parse(powers[0], CultureInfo.InvariantCulture);
                         break;
 
                     case MeasurementModeEnum.PeakEnvelopePower:
-                        measurements.PeakEnvelopePower = Single.Parse(powers[0]);
+                        measurements.PeakEnvelopePower = Single.Parse(powers[0], CultureInfo.InvariantCulture);
                         break;
 
                     case MeasurementModeEnum.BurstAverageAuto:
-                        measurements.BurstAverageAuto = Single.Parse(powers[0]);
+                        measurements.BurstAverageAuto = Single.Parse(powers[0], CultureInfo.InvariantCulture);
                         break;
 
                     case MeasurementModeEnum.CCDF:
-                        measurements.CCDF = Single.Parse(powers[0]);
+                        measurements.CCDF = Single.Parse(powers[0], CultureInfo.InvariantCulture);
                         break;
 
                     default:
@@ -717,19 +717,19 @@ namespace ZENDARO.Ham.HiPM
                 switch (_currRevMode)
                 {
                     case MeasurementModeEnum.RevAveragePower:
-                        measurements.ReverseAveragePower = Single.Parse(powers[1]);
+                        measurements.ReverseAveragePower = Single.Parse(powers[1], CultureInfo.InvariantCulture);
                         break;
 
                     case MeasurementModeEnum.ReflectionCoeff:
-                        measurements.ReflectionCoefficient = Single.Parse(powers[1]);
+                        measurements.ReflectionCoefficient = Single.Parse(powers[1], CultureInfo.InvariantCulture);
                         break;
 
                     case MeasurementModeEnum.ReturnLoss:
-                        measurements.ReturnLoss = Single.Parse(powers[1]);
+                        measurements.ReturnLoss = Single.Parse(powers[1], CultureInfo.InvariantCulture);
                         break;
 
                     case MeasurementModeEnum.VSWR:
-                        measurements.StandingWaveRatio = Single.Parse(powers[1]);
+                        measurements.StandingWaveRatio = Single.Parse(powers[1], CultureInfo.InvariantCulture);
                         break;
 
                     default:
@@ -782,14 +782,14 @@ namespace ZENDARO.Ham.HiPM
                 // The order of the summary reply is fixed: forward average, crest factor, burst
                 // average manual, peak envelope, reverse average, reflection coefficient, return
                 // loss, then SWR.
-                measurements.ForwardAveragePower = Single.Parse(powers[0]);
-                measurements.CrestFactor = Single.Parse(powers[1]);
-                measurements.BurstAverageManual = Single.Parse(powers[2]);
-                measurements.PeakEnvelopePower = Single.Parse(powers[3]);
-                measurements.ReverseAveragePower = Single.Parse(powers[4]);
-                measurements.ReflectionCoefficient = Single.Parse(powers[5]);
-                measurements.ReturnLoss = Single.Parse(powers[6]);
-                measurements.StandingWaveRatio = Single.Parse(powers[7]);
+                measurements.ForwardAveragePower = Single.Parse(powers[0], CultureInfo.InvariantCulture);
+                measurements.CrestFactor = Single.Parse(powers[1], CultureInfo.InvariantCulture);
+                measurements.BurstAverageManual = Single.Parse(powers[2], CultureInfo.InvariantCulture);
+                measurements.PeakEnvelopePower = Single.Parse(powers[3], CultureInfo.InvariantCulture);
+                measurements.ReverseAveragePower = Single.Parse(powers[4], CultureInfo.InvariantCulture);
+                measurements.ReflectionCoefficient = Single.Parse(powers[5], CultureInfo.InvariantCulture);
+                measurements.ReturnLoss = Single.Parse(powers[6], CultureInfo.InvariantCulture);
+                measurements.StandingWaveRatio = Single.Parse(powers[7], CultureInfo.InvariantCulture);
             }
             catch (FormatException)
             {
