@@ -94,6 +94,25 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void ABatteryChargedFromTheLowLevelIntoTheWarningRangeIsAnnouncedAsAWarning()
+        {
+            var services = Services.Value;
+            var limits = new List<BattWarningEnum>();
+            services.BatteryExtPwrMonitor.Batteries[0].BatteryInfo.ChargeLevelLimitEvent += (s, e) => { lock (limits) limits.Add(e.Arg1); };
+            Func<BattWarningEnum[]> seen = () => { lock (limits) return limits.ToArray(); };
+
+            ReportPower(50, true);
+            ReportPower(1, true);
+            WaitFor(() => seen().Contains(BattWarningEnum.LowLimit), "low level");
+            ReportPower(8, true);
+            WaitFor(() => seen().Last() != BattWarningEnum.LowLimit, "a level after the low level");
+            Assert.Equal(BattWarningEnum.LowWarningLimit, seen().Last());
+
+            ReportPower(50, true);
+            WaitFor(() => seen().Last() == BattWarningEnum.Normal, "normal level");
+        }
+
+        [Fact]
         public void BoardTemperatureWarnsAtTheWarningLevelAndShutsDownAtTheShutDownLevel()
         {
             var services = Services.Value;
