@@ -712,7 +712,7 @@ namespace ZENDARO.CommonGui.SharedComponents
 						try
 						{
 							var downSampleData = this.DownSampleData(_finalData.StartIndex, _finalData.StopIndex);
-							this.ScaleTracePoints(downSampleData, 0, downSampleData.Count(), GraphCursor.StartIndex);
+							this.ScaleTracePoints(downSampleData, 0, downSampleData.Count() - 1, GraphCursor.StartIndex);
 						}
 						catch (InvalidOperationException)
 						{
