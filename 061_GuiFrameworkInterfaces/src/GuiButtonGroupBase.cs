@@ -65,8 +65,6 @@ namespace GuiFramework.Interfaces
 
         public GuiButtonGroupBase()
         {
-           // The BackColor override below only recolors children, so at construction time, with no
-           // buttons yet, this sets nothing.
            this.BackColor = Color.Wheat;
         }
         public Button GetButton(string buttonName)
@@ -147,8 +145,7 @@ namespace GuiFramework.Interfaces
         }
 
         /// <summary>
-        /// The setter never calls base, so the panel keeps its own color and only existing buttons
-        /// change; buttons added later keep their own color.
+        /// The panel and the existing buttons change; buttons added later keep their own color.
         /// </summary>
         public override Color BackColor
         {
@@ -158,6 +155,7 @@ namespace GuiFramework.Interfaces
             }
             set
             {
+                base.BackColor = value;
                 foreach (Control c in Controls)
                 {
                     c.BackColor = value;
@@ -166,7 +164,7 @@ namespace GuiFramework.Interfaces
         }
 
         /// <summary>
-        /// Like BackColor, this affects only the buttons already added.
+        /// This affects only the buttons already added.
         /// </summary>
         public override Color ForeColor
         {
