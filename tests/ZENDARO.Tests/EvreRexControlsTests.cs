@@ -37,6 +37,11 @@ namespace ZENDARO.Tests
                 OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
                 OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
             }
+
+            public void Wheel(int x, int y, int delta)
+            {
+                OnMouseWheel(new MouseEventArgs(MouseButtons.None, 0, x, y, delta));
+            }
         }
 
         [Fact]
@@ -69,6 +74,49 @@ namespace ZENDARO.Tests
 
                 Assert.Equal(1, menu.ActivePageIndex);
                 Assert.Equal("page1item1", clicked?.Name);
+            }
+        }
+
+        [Fact]
+        public void TapRightOfTheLastColumnOfTheSecondRowPicksNoItem()
+        {
+            // Three columns of 100 pixels in a menu 302 wide: the last two pixels of a row lie
+            // in no column.
+            using (var menu = new TappableMenu { Size = new Size(302, 100), Dimension = new Size(3, 2) })
+            {
+                var page = new iMenuPage();
+                for (int i = 0; i < 6; i++)
+                    page.Items.Add(new iMenuItem { Name = "item" + i });
+                menu.Pages.Add(page);
+                iMenuItem clicked = null;
+                menu.ItemClicked += item => clicked = item;
+
+                menu.Tap(301, 75);
+                Assert.Null(clicked);
+
+                menu.Tap(250, 75);
+                Assert.Equal("item5", clicked?.Name);
+            }
+        }
+
+        [Fact]
+        public void WheelOnTheFirstPageTurnsToTheNextPage()
+        {
+            using (var menu = new TappableMenu { Size = new Size(300, 100), Dimension = new Size(3, 1), ScrollingMode = ScrollModes.LeftAndRight, AnimationStepCount = 2 })
+            {
+                for (int p = 0; p < 2; p++)
+                {
+                    var page = new iMenuPage();
+                    for (int i = 0; i < 3; i++)
+                        page.Items.Add(new iMenuItem { Name = "page" + p + "item" + i });
+                    menu.Pages.Add(page);
+                }
+
+                menu.Wheel(150, 50, -120);
+                for (var until = DateTime.Now.AddSeconds(5); menu.ActivePageIndex != 1 && DateTime.Now < until; Thread.Sleep(10))
+                    Application.DoEvents();
+
+                Assert.Equal(1, menu.ActivePageIndex);
             }
         }
 
