@@ -192,9 +192,9 @@ public partial class cVnaDeviceFunctions
 										status = cParser.eStatus.ExecutionError;
 										return;
 									}
-									// double.Parse here uses the current culture, unlike the
+									// double.Parse here uses the invariant culture, like the
 									// invariant formatting used for the reply.
-									SetCalKitParameter(parameterName, terminatorType, double.Parse(d.DataString), userCalKit, modelType);
+									SetCalKitParameter(parameterName, terminatorType, double.Parse(d.DataString, CultureInfo.InvariantCulture), userCalKit, modelType);
 
 									RFCal.SaveUserCalKits();
 								}
