@@ -207,7 +207,7 @@ namespace ZENDARO.VnaApp.SCPI
 			{
 				QueryHandler = new CommonApp.SCPI.Commands.QueryCommand
 				{
-					QueryDelegate = () => TmUtilities.MSKParse(VVMView.Frequency.CWFreq, freqTerminator).ToString().ToCharArray()
+					QueryDelegate = () => TmUtilities.MSKParse(VVMView.Frequency.CWFreq, freqTerminator).ToString(CultureInfo.InvariantCulture).ToCharArray()
 				},
 				ParameterHandlers = new List<CommonApp.SCPI.Commands.ParameterHandler>
 				{
