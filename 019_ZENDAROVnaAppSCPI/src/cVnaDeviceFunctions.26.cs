@@ -974,7 +974,7 @@ namespace ZENDARO.VnaApp.SCPI
         /// </remarks>        
         private char[] QueryStopFrequency()
         {
-            return TmUtilities.MSKParse(ViewFreq.StopFrequency, freqTerminator).ToString().ToCharArray();
+            return TmUtilities.MSKParse(ViewFreq.StopFrequency, freqTerminator).ToString(CultureInfo.InvariantCulture).ToCharArray();
         }
 
         /// <summary>
