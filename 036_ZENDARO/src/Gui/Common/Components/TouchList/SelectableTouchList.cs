@@ -165,11 +165,11 @@ namespace ZENDARO.Gui.Common.Components.TouchList
                         (level > 5 && level <= 10) ? 2 :
                         (level > 10 && level <= 15) ? 3 :
                         (level > 15 && level <= 20) ? 4 :
-                        (level > 25 && level <= 30) ? 5 :
+                        (level > 20 && level <= 30) ? 5 :
                         (level > 30 && level <= 35) ? 6 :
                         (level > 35 && level <= 40) ? 7 :
                         (level > 40 && level <= 45) ? 8 :
-                        (level > 50 && level <= 55) ? 9 : 10;
+                        (level > 45 && level <= 55) ? 9 : 10;
                 };
                 _twiddler.StartDecelerateThread();
             }
