@@ -80,7 +80,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
 		{
 			using (Graphics graphics = this.CreateGraphics())
 			{
-				_itemHeight = System.Math.Max((int)graphics.MeasureString("A", _messageFont).Height, _itemHeight) + 2;
+				_itemHeight = (int)graphics.MeasureString("A", _messageFont).Height + 2;
 				graphics.Dispose();
 			}
 		}
