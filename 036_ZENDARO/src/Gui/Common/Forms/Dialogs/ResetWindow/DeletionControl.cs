@@ -241,7 +241,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.ResetWindow
 
         private void Panel1Paint(object sender, PaintEventArgs e)
         {
-            using (Graphics g = e.Graphics)
+            Graphics g = e.Graphics;
             {
                 g.Clear(panel1.BackColor);
                 using (SolidBrush brush = new SolidBrush(panel1.BackColor))
