@@ -210,7 +210,7 @@ namespace ZENDARO.Gui.Common.Components
         {
             using (var myPen = new Pen(Color.Black, 4))
             {
-                using (Graphics g = CreateGraphics())
+                Graphics g = e.Graphics;
                 {
                     g.Clear(BackColor);
                     myPen.Width = 1;
@@ -224,7 +224,6 @@ namespace ZENDARO.Gui.Common.Components
                     // panel's Font property is used.
                     Font f = _hasMessage ? FontFactoryController.Instance.GetFont(FontCulturedEnum.Bold10) : Font;
                     g.DrawString(_strMessage, f, new SolidBrush(_fontColor), xStringAdwance, yStringAdwance);                    
-                    g.Dispose();
                 }
                 myPen.Dispose();
             }
