@@ -29,12 +29,15 @@ namespace ZENDARO.Tests
     /// What the GUI's screens show and take: the system menus (036 CollapsiblePanel) stack from the
     /// top of the right-hand column, the text viewer's rows (036 TouchTextViewer on 043's
     /// TouchList, as the battery, debug, GPS and option windows fill them) draw their texts across
-    /// the row, keep their styles when filled before the viewer first paints, and its Bottom key
-    /// scrolls the selected last row into view, the save dialog's name takes typed characters but
-    /// no BackSpace character, a dialog designed for a wider screen lies with its menu on the
-    /// 640x480 dialog form (036 DialogBaseForm), a parameter entry box shown again starts a new
-    /// entry (036 ParameterEntry), Enter in a measurement's recall preview (036 ImagePreviewForm)
-    /// has the recall window ask the file view (015 File) to recall it, and BackSpace empties an
+    /// the row, keep their styles when filled before the viewer first paints and their rows when
+    /// the list is set again, and its Bottom key scrolls the selected last row into view, the
+    /// keyboard's separator choice outlasts a save of its settings (036 KeyboardSettings) and a
+    /// toggle key still toggles after another key is disposed (036 KB_ToggleKey), the
+    /// save dialog's name takes typed characters but no BackSpace character, a dialog designed for
+    /// a wider screen lies with its menu on the 640x480 dialog form (036 DialogBaseForm), a
+    /// parameter entry box shown again starts a new entry and steps its value by the Up key (036
+    /// ParameterEntry), Enter in a measurement's recall preview (036 ImagePreviewForm) has the
+    /// recall window ask the file view (015 File) to recall it, and BackSpace empties an
     /// address box of the Ethernet dialog (036 StaticSettingControl, NumericTextBox) for a digit
     /// typed after it.
     /// </summary>
@@ -198,6 +201,72 @@ namespace ZENDARO.Tests
                 box.ParamValueKeyPress(value, new KeyPressEventArgs('4'));
                 Assert.Equal("", value.Text);
                 box.Hide();
+            }
+        }
+
+        [Fact]
+        public void AParameterEntryStepsItsValueByTheUpKey()
+        {
+            using (var box = new ParameterEntry { MenuCtrl = new BaseMenuController(), MenuKeyName = " ", UnitKeyName = "Units" })
+            {
+                var handler = new ParameterHandler(box, null);
+                box.Handler = handler;
+                box.IsMouseCursorEnabled = () => false;
+                var value = Descendants(box).OfType<TextBox>().Single(t => t.Name == "ParamValue");
+                box.Show();
+                Application.DoEvents();
+                value.Text = "10";
+                box.ParamValueKeyDown(value, new KeyEventArgs(Keys.Up));
+                Assert.True(double.Parse(handler.CurrentValue, System.Globalization.CultureInfo.InvariantCulture) > 10, handler.CurrentValue);
+                box.Hide();
+            }
+        }
+
+        [Fact]
+        public void ATextViewersListSetAgainKeepsItsRows()
+        {
+            using (var viewer = new TouchTextViewer())
+            {
+                viewer.ItemList = new List<TouchTextViewerItem> { new TouchTextViewerItem("Line 1"), new TouchTextViewerItem("Line 2") };
+                viewer.ItemList = viewer.ItemList;
+                Assert.Equal(new[] { "Line 1", "Line 2" }, viewer.ItemList.Select(i => i.Text));
+            }
+        }
+
+        [Fact]
+        public void AToggleKeyStillTogglesAfterAnotherKeyIsDisposed()
+        {
+            using (var key = new KB_ToggleKey())
+            {
+                new KB_ToggleKey().Dispose();
+                key.IsRight = !key.IsRight;
+                key.IsRight = !key.IsRight;
+                Assert.True(key.OffscreenImage.Width > 0);
+            }
+        }
+
+        [Fact]
+        public void TheKeyboardsSeparatorChosenIsKeptWhenItsSettingsAreSaved()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                var source = Path.Combine(Path.GetDirectoryName(new Uri(typeof(GuiScreenTests).Assembly.CodeBase).LocalPath), "KeyboardSettings.xml");
+                var chosen = Path.Combine(folder, "chosen.xml");
+                File.WriteAllText(chosen, File.ReadAllText(source).Replace("<Separator state=\"off\" id=\"0\">", "<Separator state=\"on\" id=\"1\">"));
+                var keys = new KeyboardSettings();
+                keys.LoadKeyboardSettings(chosen);
+                var saved = Path.Combine(folder, "saved.xml");
+                keys.SaveKeyboardSettings(saved);
+
+                var again = new KeyboardSettings();
+                again.LoadKeyboardSettings(saved);
+                Assert.Equal(new object[] { false, 1 }, new object[] { again.IsSeparatorOff, again.SeparatorId });
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
             }
         }
 
