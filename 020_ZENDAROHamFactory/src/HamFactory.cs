@@ -237,6 +237,8 @@ namespace ZENDARO.Ham.Factory
             HiPowerMeterHamChannels = new List<IHamChannel>();
         }
 
+        private readonly Dictionary<string, IHamChannel> _channelsByName = new Dictionary<string, IHamChannel>();
+
         private int _channelIndex;
         internal int ChannelIndex
         {
@@ -270,16 +272,12 @@ namespace ZENDARO.Ham.Factory
             ChannelName = channelName;
             ChannelIndex = channelIndex;
 
-            // The list position is treated as the channel index. That only holds when indices are
-            // requested in ascending order from 0 for each application. "HI_PM_APP" does not
-            // contain "PMR_APP", so the two checks never match the same name.
-            if (channelName.Contains("PMR_APP") && PowerMeterHamChannels.Count > channelIndex)
+            // The cache is looked up by registration name, so channels may be requested in any
+            // order and each device and application gets its own channel.
+            IHamChannel cached;
+            if (_channelsByName.TryGetValue(ChannelName, out cached))
             {
-                return PowerMeterHamChannels[channelIndex];
-            }
-            else if (channelName.Contains("HI_PM_APP") && HiPowerMeterHamChannels.Count > channelIndex)
-            {
-                return HiPowerMeterHamChannels[channelIndex];
+                return cached;
             }
 
             RegistrateDependencies();
@@ -294,6 +292,7 @@ namespace ZENDARO.Ham.Factory
             {
                 HiPowerMeterHamChannels.Add(hamChannel);
             }
+            _channelsByName[ChannelName] = hamChannel;
 
 
             return hamChannel;
@@ -493,6 +492,7 @@ namespace ZENDARO.Ham.Factory
             container = ObjectRepository.GetAppObjectStoreContainer();
             VnaHamChannels = new List<IHamChannel>();
         }
+        private readonly Dictionary<string, IHamChannel> _channelsByName = new Dictionary<string, IHamChannel>();
         private int channelIndex;
         internal int ChannelIndex
         {
@@ -517,10 +517,11 @@ namespace ZENDARO.Ham.Factory
             ChannelName = appName;
             ChannelIndex = channelIndex;
 
-            if (VnaHamChannels.Count > channelIndex)
+            // Cached by registration name, as in VnaHamFactory.
+            IHamChannel cached;
+            if (_channelsByName.TryGetValue(ChannelName, out cached))
             {
-                return VnaHamChannels[channelIndex];
-
+                return cached;
             }
 
             RegistrateDependencies();
@@ -528,6 +529,7 @@ namespace ZENDARO.Ham.Factory
             var vnaChannel = container.ResolveNamed<IHamChannel>(ChannelName);
 
             VnaHamChannels.Add(vnaChannel);
+            _channelsByName[ChannelName] = vnaChannel;
 
             return vnaChannel;
         }
