@@ -267,6 +267,21 @@ namespace ZENDARO.Tests
                 Near(s[3], Corrected(ResponseEnum.S22, i));
             }
         }
+
+        [Fact]
+        public void AThruOfLowerImpedanceReflectsWithTheSignOfItsMismatch()
+        {
+            // A lossless 25-ohm thru, 0.1 m long, between the 50-ohm ports: its reflection is
+            // (Z0^2 - Zl^2) sinh(jX) / (2 Z0 Zl cosh(jX) + (Z0^2 + Zl^2) sinh(jX)).
+            var thru = new ThruModel();
+            thru.DataIn(StdParam.Z0, 25);
+            thru.DataIn(StdParam.L0, 0.1);
+            double x = 2 * Math.PI * 1e9 / 2.99792458e8 * 0.1;
+            Complex sinh = Complex.Sinh(new Complex(0, x));
+            Complex expected = (25.0 * 25 - 50.0 * 50) * sinh / (2 * 25.0 * 50 * Complex.Cosh(new Complex(0, x)) + (25.0 * 25 + 50.0 * 50) * sinh);
+            FloatComplex s11 = thru.ModelOut_S11(new List<double> { 1e9 })[0];
+            Near(expected, new Complex(s11.Real, s11.Imag), 1e-5);
+        }
     }
 
     /// <summary>
