@@ -139,6 +139,15 @@ namespace ZENDARO.Tests
             Assert.Equal((values.Max() - values.Min()).ToString("0.00") + " dB", valley.ValueReadout);
             valley.IsDeltaMarker = false;
         }
+
+        [Fact]
+        public void AMarkerOffTheOnlyPointOfAOnePointSweepTakesThatPoint()
+        {
+            // A one-point (CW) sweep, as the vector voltmeter's, has no step to extrapolate with.
+            var sweepList = new List<double> { 1e9 };
+            Assert.Equal(0f, MarkerHelper.FindAppropriateIndex(2e9, sweepList));
+            Assert.Equal(0f, MarkerHelper.FindAppropriateIndex(5e8, sweepList));
+        }
     
         [Fact]
         public void InDistanceTheReflectionOfTheCableEndShowsAtTheCablesLength()
@@ -175,18 +184,24 @@ namespace ZENDARO.Tests
             }
         }
 
-        [Fact]
-        public void TheLimitLineFailsTheSweepWhereTheReturnLossCrossesIt()
+        // As the limit line presenter does: the defaults of the trace's scale (return loss is drawn
+        // 0 dB at the top, 60 dB at the bottom), an upper line across the sweep.
+        private static ZENDARO.Vna.App.LimitLines.ILimitLineMediator UpperLimitLines(IITrace trace)
         {
-            var trace = _vna.Trace;
             var limits = trace.LimitLineMediator;
-            // As the limit line presenter does: the defaults of the trace's scale (return loss is
-            // drawn 0 dB at the top, 60 dB at the bottom).
             limits.SetDefaultInfoDelegate(scale => new ZENDARO.Vna.App.LimitLines.LimitLineParams
             {
                 Top = 0, Bottom = 60, IsTopGreaterThanBottom = false, Start = 2e6, Stop = 4e9,
                 TestType = LimitTestType.Upper, ActiveLimitType = LimitTestType.Upper,
             });
+            return limits;
+        }
+
+        [Fact]
+        public void TheLimitLineFailsTheSweepWhereTheReturnLossCrossesIt()
+        {
+            var trace = _vna.Trace;
+            var limits = UpperLimitLines(trace);
             var results = new List<Tuple<bool, bool>>();
             EventHandler<ZENDARO.Common.Events.TwoParamEventArgs<ZENDARO.Vna.App.LimitLines.ILimitLineCollection, bool>> onResult = (s, e) =>
             {
@@ -226,6 +241,46 @@ namespace ZENDARO.Tests
             {
                 limits.ResultReady -= onResult;
                 limits.State = false;
+            }
+        }
+
+        [Fact]
+        public void TheLimitLineTurnedOnWhileTheMemoryIsViewedTestsTheSweepWhenTheDataIsViewedAgain()
+        {
+            var trace = _vna.Trace;
+            var limits = UpperLimitLines(trace);
+            var results = new List<bool>();
+            EventHandler<ZENDARO.Common.Events.TwoParamEventArgs<ZENDARO.Vna.App.LimitLines.ILimitLineCollection, bool>> onResult = (s, e) =>
+            {
+                if (e.Arg2)
+                {
+                    lock (results) results.Add(e.Arg1.Current.Result.IsFullSweepFailed);
+                }
+            };
+            NextSweep(trace);
+            ((Trace)trace).StoreTraceToMemory(new List<float>(), new List<float>(), true);
+            trace.TraceMath.ViewTraceMode = ViewTraceEnum.Memory;
+            App.Commit();
+            limits.ResultReady += onResult;
+            try
+            {
+                // On while the memory is viewed, then back to the data, and a line at 16 dB.
+                limits.State = true;
+                trace.TraceMath.ViewTraceMode = ViewTraceEnum.Active;
+                App.Commit();
+                var line = limits.LimitLines.Current;
+                limits.EditSegment(0, line.LimitType, 2e6, 16f, 4e9, 16f);
+                lock (results) results.Clear();
+                NextSweep(trace, 3);
+                lock (results) Assert.Contains(true, results);
+            }
+            finally
+            {
+                limits.ResultReady -= onResult;
+                limits.State = false;
+                trace.TraceMath.ViewTraceMode = ViewTraceEnum.Active;
+                App.Commit();
+                NextSweep(trace);
             }
         }
 
