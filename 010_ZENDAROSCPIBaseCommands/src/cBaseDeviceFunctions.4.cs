@@ -449,14 +449,15 @@ namespace ZENDARO.SCPI.BaseCommands
                                         if (!ViewSystemControl.DebugModeLocked)
                                         {
                                             var val = CommandValidator.CheckForUInt64(d, ref status);
+                                            if (status == cParser.eStatus.None && val > int.MaxValue)
+                                                status = cParser.eStatus.ExecutionError;
 
                                             if (!ViewSystemControl.DebugModeLocked)
                                             {
                                                 if (status == cParser.eStatus.None)
                                                 {
-                                                    // The value is parsed as UInt64 but stored through
-                                                    // Convert.ToInt32, which throws OverflowException
-                                                    // for numbers above Int32.MaxValue.
+                                                    // The value is parsed as UInt64 and stored as Int32;
+                                                    // numbers above Int32.MaxValue were refused above.
                                                     ViewSystemConfig.InternalSerialNum = Convert.ToInt32((val).ToString(CultureInfo.InvariantCulture));
                                                 }
                                             }
