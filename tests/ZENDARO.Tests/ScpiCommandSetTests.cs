@@ -212,6 +212,22 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void AWholeFileSentByFilePutReplacesALongerOneOfTheSameName()
+        {
+            System.IO.Directory.CreateDirectory("/User/Internal");
+            try
+            {
+                Assert.Equal("1", Ask(":BAS:FIL:PUT \"internal/put.txt\",#211hello world"));
+                Assert.Equal("1", Ask(":BAS:FIL:PUT \"internal/put.txt\",#13abc"));
+                Assert.Equal("abc", System.IO.File.ReadAllText("/User/Internal/put.txt"));
+            }
+            finally
+            {
+                System.IO.File.Delete("/User/Internal/put.txt");
+            }
+        }
+
+        [Fact]
         public void MnemonicFormsAreTaken()
         {
             var before = Ask(":SENS:SWE:FREQ:RES?;:SENS:SWE:RFIM?;:CALC:MARK1:TRAC?").Split(';');
