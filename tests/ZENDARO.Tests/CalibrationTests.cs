@@ -190,6 +190,14 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void ACwFrequencyBetweenCalibratedPointsTakesTheIndexOfTheCloserOne()
+        {
+            var calibrated = new List<double> { 1e9, 2e9, 3e9 };
+            Assert.Equal(new List<int> { 1, 1 }, ZENDARO.VnaApp.Helper.GetCWCalibratedIndexes(2, 1.9e9, calibrated));
+            Assert.Null(ZENDARO.VnaApp.Helper.GetCWCalibratedIndexes(2, 4e9, calibrated));
+        }
+
+        [Fact]
         public void AOnePortCalibrationWithOpenShortAndLoadGivesBackTheReflection()
         {
             var cal = Order(CalType.FullOnePort, Port.Port1);
