@@ -204,25 +204,17 @@ namespace ZENDARO.VnaApp.PowerCalibration
             PowerCalStamp calStamp;
             var powerCalValue = (ExistingPowerCalInfo)CalInfo[PortNumberEnum.Port1];
 
-            if (calStamps.ContainsKey(1))
+            // A port without a valid stamp, or with none (erased), has its entry reset to the
+            // default values.
+            if (calStamps.TryGetValue(1, out calStamp) && calStamp.CalValidFlag)
             {
-                calStamp = calStamps[1];
-                // A port without a valid stamp, or with none (erased), has its entry reset to the
-                // default values.
-                if (calStamp.CalValidFlag)
-                {
-                    powerCalValue.Port = PortNumberEnum.Port1;
-                    powerCalValue.CalStatus = CalStatus.CalGood;
-                    powerCalValue.StartFrequency = calStamp.FreqRange.StartFrequency;
-                    powerCalValue.StopFrequency = calStamp.FreqRange.StopFrequency;
-                    powerCalValue.Temperature = calStamp.Temperature;
-                    powerCalValue.Timestamp = calStamp.Date;
-                    PowerCalStepCompleted = 1;
-                }
-                else
-                {
-                    ClearCalInfo(powerCalValue);
-                }
+                powerCalValue.Port = PortNumberEnum.Port1;
+                powerCalValue.CalStatus = CalStatus.CalGood;
+                powerCalValue.StartFrequency = calStamp.FreqRange.StartFrequency;
+                powerCalValue.StopFrequency = calStamp.FreqRange.StopFrequency;
+                powerCalValue.Temperature = calStamp.Temperature;
+                powerCalValue.Timestamp = calStamp.Date;
+                PowerCalStepCompleted = 1;
             }
             else
             {
@@ -230,23 +222,15 @@ namespace ZENDARO.VnaApp.PowerCalibration
             }
 
             powerCalValue = (ExistingPowerCalInfo)CalInfo[PortNumberEnum.Port2];
-            if (calStamps.ContainsKey(2))
+            if (calStamps.TryGetValue(2, out calStamp) && calStamp.CalValidFlag)
             {
-                calStamp = calStamps[2];
-                if (calStamp.CalValidFlag)
-                {
-                    powerCalValue.Port = PortNumberEnum.Port2;
-                    powerCalValue.CalStatus = CalStatus.CalGood;
-                    powerCalValue.StartFrequency = calStamp.FreqRange.StartFrequency;
-                    powerCalValue.StopFrequency = calStamp.FreqRange.StopFrequency;
-                    powerCalValue.Temperature = calStamp.Temperature;
-                    powerCalValue.Timestamp = calStamp.Date;
-                    PowerCalStepCompleted = (PowerCalStepCompleted == 0) ? 2 : 3;
-                }
-                else
-                {
-                    ClearCalInfo(powerCalValue);
-                }
+                powerCalValue.Port = PortNumberEnum.Port2;
+                powerCalValue.CalStatus = CalStatus.CalGood;
+                powerCalValue.StartFrequency = calStamp.FreqRange.StartFrequency;
+                powerCalValue.StopFrequency = calStamp.FreqRange.StopFrequency;
+                powerCalValue.Temperature = calStamp.Temperature;
+                powerCalValue.Timestamp = calStamp.Date;
+                PowerCalStepCompleted = (PowerCalStepCompleted == 0) ? 2 : 3;
             }
             else
             {

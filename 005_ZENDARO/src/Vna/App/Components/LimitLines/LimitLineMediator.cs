@@ -35,7 +35,8 @@ namespace ZENDARO.Vna.App.Components.LimitLines
 
         private bool _state;
 
-        private Action _detachFinalData;
+        // The trace whose DataReady the data handler is attached to.
+        private IFinalData _viewedTrace;
 
         public LimitLineMediator(ILimitLineInput limitLineInput)
         {
@@ -652,20 +653,19 @@ namespace ZENDARO.Vna.App.Components.LimitLines
 
         private void SubscribeViewedTrace()
         {
-            var viewedTrace = _input.TraceDataBeingViewed;
-            if (viewedTrace != null)
+            _viewedTrace = _input.TraceDataBeingViewed;
+            if (_viewedTrace != null)
             {
-                viewedTrace.DataReady += FinalData_DataReady;
-                _detachFinalData = () => { viewedTrace.DataReady -= FinalData_DataReady; };
+                _viewedTrace.DataReady += FinalData_DataReady;
             }
         }
 
         private void UnsubscribeViewedTrace()
         {
-            if (_detachFinalData != null)
+            if (_viewedTrace != null)
             {
-                _detachFinalData();
-                _detachFinalData = null;
+                _viewedTrace.DataReady -= FinalData_DataReady;
+                _viewedTrace = null;
             }
         }
 
