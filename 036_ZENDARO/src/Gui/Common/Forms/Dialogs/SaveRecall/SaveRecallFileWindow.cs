@@ -1439,7 +1439,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
                                 DialogMngr.WaitingBarMessageUpdate("Copying " + (copiedFoldersMoved + 1) + " of " + _folderCnt + " folder(s).");
                                 var status = CopyFolder(item.FullName, targetFile, ref type);
 
-                                if (status != StatusType.Success)
+                                if (type == PromptResponseType.Cancel || status != StatusType.Success)
                                 {
                                     isCancelled = true;        
                                     break;
@@ -1581,7 +1581,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
                 }
        
                 // Copy subdirectories and their contents.
-                if (status == StatusType.Success)
+                if (status == StatusType.Success && type != PromptResponseType.Cancel)
                 {
                     var folders = Directory.GetDirectories(sourceFolder);
                     foreach (string folder in folders)
@@ -1589,7 +1589,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
                         var name = Path.GetFileName(folder);
                         var dest = Path.Combine(destFolder, name);
                         status = CopyFolder(folder, dest, ref type);
-                        if (status != StatusType.Success)
+                        if (type == PromptResponseType.Cancel || status != StatusType.Success)
                         {
                             break;
                         }
