@@ -33,7 +33,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SelectionListWindow
             get { return _itemList; }
             set
             {
-                if (_itemList != null)
+                if (_itemList != null && !ReferenceEquals(_itemList, value))
                 {
                     // The previous list is emptied in place, so any other holder of that list sees
                     // it cleared.
