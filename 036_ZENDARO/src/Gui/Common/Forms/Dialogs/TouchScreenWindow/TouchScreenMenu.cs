@@ -74,7 +74,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.TouchScreenWindow
 
         /// <summary>
         /// Arg1 of 0 turns the touch panel off and any other value turns it on.
-        /// HandleMenuActivation writes 1 for enabled and 2 for disabled.
+        /// HandleMenuActivation writes 1 for enabled and 0 for disabled.
         /// </summary>
         private void LockModeValueChangedEvent(object sender, OneParamEventArg<int> e)
         {
@@ -241,7 +241,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.TouchScreenWindow
                 }
                 else
                 {
-                    _lockMode.IValue = 2;
+                    _lockMode.IValue = 0;
                 }
 
                 ListenValueChanged(true);
