@@ -442,7 +442,7 @@ namespace ZENDARO.Gui.Common.Forms.MenuShortcuts
         {
             // Runs on every Resize; until the list holds a full grid there is nothing to place.
             // Returning before SuspendLayout keeps suspend and resume paired.
-            if (_buttonList == null || _buttonList.Count < (_row * _column))
+            if (_buttonList == null || _row <= 0 || _column <= 0 || _buttonList.Count < (_row * _column))
             {
                 return;
             }
