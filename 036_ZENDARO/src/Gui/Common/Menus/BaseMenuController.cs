@@ -63,8 +63,8 @@ namespace ZENDARO.Gui.Common.Menus
         /// </summary>
         private bool _isBinding;
         /// <summary>
-        /// Index of the next panel to ask CollapsiblePanelFactory for. It follows the number of
-        /// panels created by ComposeMenu.
+        /// Index of the next panel to ask CollapsiblePanelFactory for. It advances for each panel
+        /// created by ComposeMenu.
         /// </summary>
         private int _menuIndex;
         private bool _isInializing;
@@ -779,9 +779,12 @@ namespace ZENDARO.Gui.Common.Menus
 
                 this.Controls.Remove(panel);
 
-                // Keeps _menuIndex equal to the number of composed panels, so the next new panel
-                // reuses the factory index just freed.
-                _menuIndex--;
+                // Steps _menuIndex back only when the removed panel came from the last factory
+                // index, so the next new panel never takes a panel that is still in use.
+                if (_menuIndex > 0 && CollapsiblePanelFactory.Instance.GetPanel(_menuIndex - 1) == panel)
+                {
+                    _menuIndex--;
+                }
             }
         }
 
