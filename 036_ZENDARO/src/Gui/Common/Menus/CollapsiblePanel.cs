@@ -114,7 +114,8 @@ namespace ZENDARO.Gui.Common.Menus
 		{
 			// These run while _initialized is still true, so activation calls are skipped and
 			// hidden menus still take space. The flag is cleared only afterwards.
-			HandleStateChanged(_menus.Count - 1);
+			if (_menus.Count > 0)
+				HandleStateChanged(_menus.Count - 1);
 			UpdatePosition(_menus.Count - 1);
 			CompleteInit();
 		}
