@@ -24,7 +24,7 @@ namespace ZENDARO.Gui.Common.Menus.MenuItems
         {
             ShortcutAllowed = true;
             _buttonState = Enumerations.ButtonState.Inactive;
-            _buttonType = Enumerations.ButtonType.ParameterEntry;
+            Type = Enumerations.ButtonType.ParameterEntry;
             InitializeComponent();
             Font = new Font("Arial",10,FontStyle.Bold);
             PictureLocation = @"ZENDARO.Gui.Resources.button-grey-113-53.png";  //setting image
