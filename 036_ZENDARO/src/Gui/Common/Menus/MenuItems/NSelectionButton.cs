@@ -408,8 +408,8 @@ namespace ZENDARO.Gui.Common.Menus.MenuItems
                     }
                     else
                     {
-                        size.Width = img.Width + space;
-                        size.Height = height + ButtonSpace;
+                        size.Width = img.Width * _buttonNames.Length + space;
+                        size.Height = img.Height + ButtonSpace;
                     }
                     Size = size;
                     _buttonSize = Orientation == Orientation.Horizontal ? new Size(Width / n, Height) : new Size(Width, Height / n);
