@@ -382,7 +382,7 @@ namespace ZENDARO.Gui.Common.Utilities
         {
             // Has this file ever been used?
             var dir = System.IO.Path.GetDirectoryName(pattern);
-            var tmp = pattern;
+            var tmp = System.IO.Path.GetFileName(pattern);
             var ext = "";
             var newPath = pattern;
 
