@@ -54,9 +54,21 @@ namespace ZENDARO.Gui.Common.Utilities
         [DllImport("CoreDll.DLL", EntryPoint = "PlaySound", SetLastError=true)]
         private static extern int WinCE_PlaySoundBytes(byte[] szSound, IntPtr hMod, int flags);
 
+        /// <summary>
+        /// Screenshot sound image, kept pinned so asynchronous playback can read it after the call returns.
+        /// </summary>
+        private static byte[] screenShotSound;
+        private static GCHandle screenShotSoundHandle;
+
         public static void ScreenShotBeep()
         {
-            WinCE_PlaySoundBytes(ZENDARO.Gui.Properties.Resources.camera1, IntPtr.Zero, (int)SoundFlags.SND_MEMORY|(int)SoundFlags.SND_ASYNC);
+            if (screenShotSound == null)
+            {
+                byte[] sound = ZENDARO.Gui.Properties.Resources.camera1;
+                screenShotSoundHandle = GCHandle.Alloc(sound, GCHandleType.Pinned);
+                screenShotSound = sound;
+            }
+            WinCE_PlaySoundBytes(screenShotSound, IntPtr.Zero, (int)SoundFlags.SND_MEMORY|(int)SoundFlags.SND_ASYNC);
         }
 
         public static void VoiceBeep()
