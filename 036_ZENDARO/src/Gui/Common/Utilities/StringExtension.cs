@@ -161,8 +161,8 @@ namespace ZENDARO.Gui.Common.Utilities
                 // The first cut is proportional. Example: 40 characters measuring 300 pixels with
                 // 199 available keeps 26 (40*199/300, truncated), less the delimiter length. The
                 // loop then drops one character at a time until the text fits.
-                newtext = newtext.Substring(0, length - delim.Length) + delim;
-                while (gObj.MeasureString(newtext, font).Width > availablewidth)
+                newtext = newtext.Substring(0, Math.Max(0, length - delim.Length)) + delim;
+                while (length > delim.Length && gObj.MeasureString(newtext, font).Width > availablewidth)
                 {
                     newtext = (newtext.Substring(0, length-- - delim.Length) + delim);
                 }
