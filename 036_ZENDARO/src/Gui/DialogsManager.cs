@@ -733,6 +733,8 @@ namespace ZENDARO.Gui
                 _helpForm.Deactivate -= HelpFormDeactivate;
                 _helpForm.Activated += HelpFormActivated;
                 _helpForm.Deactivate += HelpFormDeactivate;
+                _helpForm.Closed -= HelpFormClosed;
+                _helpForm.Closed += HelpFormClosed;
             }
             _helpForm.Show();
         }
