@@ -405,8 +405,8 @@ namespace ZENDARO.Gui.EasyTestToolManager
 			MessageBoxHandler popupMessage = _dialogsManager.MsgBox;
 			// Set first, so a Start call arriving during the prompt does not open a second one.
 			JobActivated = true;
-			// If ShowDialog returns false, buttonIndex stays 1. That is read the same as clicking
-			// the second button.
+			// If ShowDialog returns false, buttonIndex stays at the Cancel button's index. That is
+			// read the same as clicking Cancel.
 			int buttonIndex = 1;
 
 			// A non-empty LogName marks a saved run. Continue loads the log file. Start New
@@ -417,6 +417,7 @@ namespace ZENDARO.Gui.EasyTestToolManager
 				popupMessage.Title = "   Run Test Plan?";
 				popupMessage.Text = testPlan.Name + " detected in progress.";
 				popupMessage.Buttons = new[] { "Continue", "Start New", "Cancel" };
+				buttonIndex = 2;
 
 				if (popupMessage.ShowDialog(_dialogsManager.ControlParent))
 				{
