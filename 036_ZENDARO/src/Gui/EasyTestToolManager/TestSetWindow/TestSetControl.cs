@@ -80,7 +80,7 @@ namespace ZENDARO.Gui.EasyTestToolManager.TestSetWindow
             // the caller's list empties too.
             set
             {
-                if (_itemList != null)
+                if (_itemList != null && !ReferenceEquals(_itemList, value))
                 {
                     _itemList.Clear();
                     _itemList = null;
@@ -153,7 +153,7 @@ namespace ZENDARO.Gui.EasyTestToolManager.TestSetWindow
             using (Graphics gxoff = CreateGraphics())
             {
                 RowItem anItem;
-                if (args.RowIndex < _itemList.Count)
+                if (_itemList != null && args.RowIndex < _itemList.Count)
                     GatheringItem(out anItem, args.RowIndex, args.RowItemStyle, gxoff);
                 else
                     anItem = new RowItem();
