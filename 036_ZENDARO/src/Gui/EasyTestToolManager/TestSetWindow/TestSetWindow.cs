@@ -53,7 +53,7 @@ namespace ZENDARO.Gui.EasyTestToolManager.TestSetWindow
 			// Reset on every activation. Only a run of checked tests sets Action, so any other way
 			// out of the dialog reports Esc.
 			_deactivatedType = TestSetWindowDeactivatedType.Esc;
-			Title = "TestSet For " + TestSet.Name;
+			Title = "TestSet For " + (TestSet != null ? TestSet.Name : string.Empty);
 			DefaultMessage = "DialogMsgSelectFiles";
 
 			// A fresh list is needed each time, because OnDeactivation sets _itemList to null.
