@@ -14,7 +14,7 @@ namespace ZENDARO.Gui.PowerMeter.Menus
         {
             base.InitializeMenus();
             KeyName = "RevDisplaySelectionMenu";
-            _menuSelection = new NSelectionButton { ImageResx = Enumerations.NSelectionButtonImageResx, NItemsName = GetMenuItems(), MenuKeyName = "RevDisplay", MenuNames = PowerMeterMenuEnum.FwdDisplayString };
+            _menuSelection = new NSelectionButton { ImageResx = Enumerations.NSelectionButtonImageResx, NItemsName = GetMenuItems(), MenuKeyName = "RevDisplay", MenuNames = PowerMeterMenuEnum.ReverseDisplayString };
             AddControl(_menuSelection);
             _menuSelection.ButtonClickedEvent += MenuSelectionButtonClickedEvent;
         }
