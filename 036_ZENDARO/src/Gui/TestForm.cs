@@ -182,6 +182,8 @@ namespace ZENDARO.Gui
                     break;
             }
            PopulateCalSteps();
+           _allCalStepsCompleted = false;
+           done.Enabled = _allCalStepsCompleted;
         }
 
         internal Step CurrentStep
