@@ -68,12 +68,12 @@ namespace ZENDARO.Gui.Util
             Thread.Sleep(0);
             if (copySuccessful)
             {
-                CopyNKBIN(_tempDirectory, ImageDir);
+                copySuccessful = CopyNKBIN(_tempDirectory, ImageDir);
             }
 
             DialogHandler.WaitingBarMessageUpdate("Updating Bootloader files...");
             Thread.Sleep(0);
-            copySuccessful = CopyTempContentToTargetLocation(ref fileInstallation);
+            copySuccessful = CopyTempContentToTargetLocation(ref fileInstallation) && copySuccessful;
 
             DialogHandler.WaitingBarMessageUpdate("Removing temporary files...");
             Thread.Sleep(0);
@@ -264,6 +264,12 @@ namespace ZENDARO.Gui.Util
         {
             // Setup the paths.
             String srcPath = srcDrive + "\\App\\";
+
+            if (!Directory.Exists(srcPath))
+            {
+                _fpgaPathAndFileName = "";
+                return false;
+            }
 
 
             string[] FilenameAndPathList = Directory.GetFiles(srcPath, "*.dat");
