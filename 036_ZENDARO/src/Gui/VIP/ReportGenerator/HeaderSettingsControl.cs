@@ -391,7 +391,7 @@ namespace ZENDARO.Gui.VIP.ReportGenerator
                 {
                     LogoPanel.BackgroundImage = _logoBitmap;
                 }
-                else
+                else if (value != _logoDefaultPath)
                 {
                     RestoreDefaultLogo();
                 }
