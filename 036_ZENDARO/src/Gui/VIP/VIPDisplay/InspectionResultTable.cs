@@ -308,6 +308,10 @@ namespace ZENDARO.Gui.VIP.VIPDisplay
 				_itemList[index].DefectCount = item.DefectCount;
 				_itemList[index].Defects = item.Defects;
 				_itemList[index].DefectArea = item.DefectArea;
+				_itemList[index].Scratches = item.Scratches;
+				_itemList[index].ScratchCount = item.ScratchCount;
+				_itemList[index].DefectsValue = item.DefectsValue;
+				_itemList[index].ScratchesValue = item.ScratchesValue;
 				_itemList[index].RowIndex = item.RowIndex;
 				_itemList[index].IsSelectable = item.IsSelectable;
 				_itemList[index].RowType = item.RowType;
