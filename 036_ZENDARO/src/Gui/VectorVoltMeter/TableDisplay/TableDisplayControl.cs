@@ -37,7 +37,7 @@ namespace ZENDARO.Gui.VectorVoltMeter.TableDisplay
             {
                 // The previous list is emptied in place, so a caller must not keep using a list
                 // once it has been replaced.
-                if (_itemList != null)
+                if ((_itemList != null) && !ReferenceEquals(_itemList, value))
                 {
                     _itemList.Clear();
                     _itemList = null;
@@ -336,7 +336,7 @@ namespace ZENDARO.Gui.VectorVoltMeter.TableDisplay
 
         private void GatheringItem(out RowItem anItem, int aRowIndex, ItemStyle aRowItemStyle)
         {
-            if ((_itemList == null) || (aRowIndex < 0) || (aRowIndex > _itemList.Count))
+            if ((_itemList == null) || (aRowIndex < 0) || (aRowIndex >= _itemList.Count))
             {
                 anItem = new RowItem();
                 return;
