@@ -117,6 +117,9 @@ namespace ZENDARO.Gui.VnaGui.ApplicationDebug
                     msg.AutoCloseDelay = 0;
 
                     msg.ShowDialog(this);
+                    // Index 0 is Retry; the export is attempted again.
+                    if (msg.ClickedButtonIndex == 0)
+                        menuButton_StateChangedEvent(sender, e);
                 }
             }
         }
