@@ -205,7 +205,11 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
         {
             int measType;
 
-            // Any index other than 0 and 2, -1 included, selects LinPB.
+            // Any index other than 0 and 2 selects LinPB. An argument of -1 changes nothing.
+            if (e.Arg1 == -1)
+            {
+                return;
+            }
             switch (e.Arg1)
             {
                 case 0:
@@ -231,7 +235,11 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
         {
             int measType;
 
-            // Any index other than 1 and 2, -1 included, selects LinPARatio.
+            // Any index other than 1 and 2 selects LinPARatio. An argument of -1 changes nothing.
+            if (e.Arg1 == -1)
+            {
+                return;
+            }
             switch (e.Arg1)
             {
                 case 1:
