@@ -273,7 +273,7 @@ namespace ZENDARO.Gui.VnaGui.ClassicModeSelection
             // add a second handler and run HandleUpdates twice per double tap.
             TouchListCtrl.RowItemDoubleClickedEvent -= TouchListCtrlRowItemDoubleClickedEvent;
             RemoveControl(TouchListCtrl);
-            OnDeactivatedEvent(new OneParamEventArg<ClassicModeSelectorEnum>((ClassicModeSelectorEnum)_selectedIndex));
+            OnDeactivatedEvent(new OneParamEventArg<ClassicModeSelectorEnum>(_touchListGuiLinkDict[_selectedIndex]));
         }
 
         /// <summary>
