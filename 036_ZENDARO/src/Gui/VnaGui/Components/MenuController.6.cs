@@ -458,7 +458,7 @@ namespace ZENDARO.Gui.VnaGui.Components
 
             if (activeMenuName.Equals(VnaMenusPanel.CM_Limit.ToString()))
             {
-                var limitLineController = VnaView.LiveTraces.ActiveTrace.LimitLineController;
+                var limitLineController = _activeTrace.LimitLineController;
                 limitLineController.DisableLimitTouch();
             }
         }
@@ -482,7 +482,7 @@ namespace ZENDARO.Gui.VnaGui.Components
 
             if (activeMenuName.Equals(VnaMenusPanel.CM_Limit.ToString()))
             {
-                var limitLineController = VnaView.LiveTraces.ActiveTrace.LimitLineController;
+                var limitLineController = _activeTrace.LimitLineController;
                 limitLineController.DisableLimitTouch();
             }
         }
