@@ -49,12 +49,19 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             get { return _limitLineController; }
             set
             {
+                if (_menuIsActived && _limitLineController != null)
+                    ((INotifyPropertyChanged)_limitLineController).PropertyChanged -= AdvanceActiveLimitMenuPropertyChanged;
                 _limitLineController = value;
                 // While the menu is hidden, HandleMenuActivation refreshes it instead, so nothing
                 // is bound here.
                 if (_menuIsActived)
                 {
                     HandleActiveLimitChanged();
+                    if (_limitLineController != null)
+                    {
+                        ((INotifyPropertyChanged)_limitLineController).PropertyChanged -= AdvanceActiveLimitMenuPropertyChanged;
+                        ((INotifyPropertyChanged)_limitLineController).PropertyChanged += AdvanceActiveLimitMenuPropertyChanged;
+                    }
                 }
             }
         }
