@@ -295,8 +295,9 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
             }
             else
             {
-                // This branch does not null-check ActiveTraceView or TraceCollectionView, so it
-                // assumes both are set whenever the button leaves the pressed state.
+                // Nothing is copied when there is no active trace (ActiveTraceView is null
+                // whenever TraceCollectionView is null).
+                if (ActiveTraceView == null) return;
                 string smoothingPercentage = ActiveTraceView.SmoothingPercentage;
                 TraceEnum activeTraceNumber = ActiveTraceView.TraceNumber;
                 // Copies the active trace's smoothing to every other trace, so all traces end up
