@@ -319,13 +319,14 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
         [CrossThreadMethod]
         private void DTFSetupAdvanceMenuPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // Only line-type changes matter. They relayout only in the Frequency domain, since the
+            // Only line-type changes matter. They relayout in every domain except Time, since the
             // time-domain layout hides every line-type-dependent button.
             if (e.PropertyName == "DutLineType")
             {
                 SweepDomainEnum activeDomain = ((MenuController)MenuCtrl).GetActiveTraceSweepDomain();
-                if (activeDomain == SweepDomainEnum.Frequency)
+                if (activeDomain != SweepDomainEnum.Time)
                 {
+                    UpdateMenuDUTLineType();
                     UpdateMenuBasedOnDomain();
                 }
             }
