@@ -89,7 +89,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                 return;
             }
 
-            Header = ResourceManager.Instance.GetString(string.Empty);
+            Header = ResourceManager.Instance.GetString("Display");
 
             _displayFormat.Header = ResourceManager.Instance.GetString(_displayFormat.MenuKeyName);
             _displayFormat.Name1 = ResourceManager.Instance.GetString("DisplayFormatSingle");
