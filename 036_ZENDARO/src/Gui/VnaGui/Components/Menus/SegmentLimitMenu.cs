@@ -132,6 +132,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                                 msgBox.Title = "No Segment Selected";
                                 msgBox.Text = "No segment is currently selected to be edited.";
                                 msgBox.ShowDialog(this);
+                                return;
                             }
                             else
                             {
@@ -147,6 +148,10 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                                     MenuCtrl.ActiveMenuKeyName = VnaMenusPanel.EscEnter.ToString();
                                     _limitEditCtrl.Focus();
                                 }
+                                else
+                                {
+                                    return;
+                                }
                             }
                             break;
                         }
@@ -156,7 +161,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                         break;
                 }
 
-                // The new type is stored even when the Add or Edit branch did not open the edit
+                // The new type is stored even when the Add branch did not open the edit
                 // control.
                 _activeCtrlType = value;
             }
