@@ -55,7 +55,8 @@ namespace ZENDARO.Gui.VnaGui.SegmentLimit
 
 		/// <summary>
 		/// The setter reads from the value at once, so assigning null throws. The X1, X2, Y1 and Y2
-		/// snapshots taken here are the baselines that coupling measures from.
+		/// snapshots taken here are the first baselines that coupling measures from; each completed
+		/// edit takes them again.
 		/// </summary>
 		public ISampleLimitSegment LimitSegmentView
 		{
@@ -236,13 +237,15 @@ namespace ZENDARO.Gui.VnaGui.SegmentLimit
 				this.StartX = this._limitSegmentView.StartX.ToPresentationFormat();
 				if (this.CoupledX)
 			{
-                    // X1 is the start X captured when the segment was assigned, so the stop end
-                    // shifts by the total change from that value. For example, start 1 GHz edited
+                    // X1 is the start X as of the last completed edit, so the stop end shifts by
+                    // the change from that value. For example, start 1 GHz edited
                     // to 1.5 GHz gives a diff of 0.5 GHz, and stop 2 GHz becomes 2.5 GHz.
                     double diff = _limitSegmentView.StartXValue - this.X1;
                     this._limitSegmentView.StopX = TmUtilities.Format(_limitSegmentView.StopXValue + diff, _limitSegmentView.XTerminator);
 					this.StopX = this._limitSegmentView.StopX.ToPresentationFormat();
 				}
+				this.X1 = _limitSegmentView.StartXValue;
+				this.X2 = _limitSegmentView.StopXValue;
 				this.UpdateButtonColor(this.StartXButton, false);
 				break;
 
@@ -254,6 +257,8 @@ namespace ZENDARO.Gui.VnaGui.SegmentLimit
                     this._limitSegmentView.StopY = TmUtilities.Format((_limitSegmentView.StopYValue + dif), _limitSegmentView.YTerminator);
 					this.StopY = this._limitSegmentView.StopY.ToPresentationFormat();
 				}
+				this.Y1 = Convert.ToSingle(_limitSegmentView.StartYValue);
+				this.Y2 = Convert.ToSingle(_limitSegmentView.StopYValue);
 				this.UpdateButtonColor(this.StartYButton, false);
 				break;
 
@@ -261,12 +266,14 @@ namespace ZENDARO.Gui.VnaGui.SegmentLimit
 				this.StopX = this._limitSegmentView.StopX.ToPresentationFormat();
 				if (this.CoupledX)
 			{
-                    // Mirrors the Start X case: X2 is the stop X captured on assignment, and start
+                    // Mirrors the Start X case: X2 is the stop X as of the last completed edit, and start
                     // shifts by the same amount the stop moved.
                     double diff = _limitSegmentView.StopXValue - X2;
                     this._limitSegmentView.StartX = TmUtilities.Format(_limitSegmentView.StartXValue + diff, _limitSegmentView.XTerminator);
 					this.StartX = this._limitSegmentView.StartX.ToPresentationFormat();
 				}
+				this.X1 = _limitSegmentView.StartXValue;
+				this.X2 = _limitSegmentView.StopXValue;
 				this.UpdateButtonColor(this.StopXButton, false);
 				break;
 
@@ -278,6 +285,8 @@ namespace ZENDARO.Gui.VnaGui.SegmentLimit
                     this._limitSegmentView.StartY = TmUtilities.Format((_limitSegmentView.StartYValue + dif), _limitSegmentView.YTerminator);
 					this.StartY = this._limitSegmentView.StartY.ToPresentationFormat();
 				}
+				this.Y1 = Convert.ToSingle(_limitSegmentView.StartYValue);
+				this.Y2 = Convert.ToSingle(_limitSegmentView.StopYValue);
 				this.UpdateButtonColor(this.StopYButton, false);
 				break;
 			}
