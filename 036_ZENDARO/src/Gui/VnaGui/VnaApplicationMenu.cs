@@ -888,7 +888,7 @@ namespace ZENDARO.Gui.VnaGui
             get
             {
                 string traceString = GetAppExtension();
-                string suggestedFilename = SystemView.ModelNumberProperty + " " + traceString;
+                string suggestedFilename = SystemView.ModelNumberProperty.Replace("/", "") + " " + traceString;
                 // Returns the shared instance for the current mode and overwrites its
                 // SuggestedFilename. That name stays until SaveRecallInfoList or this property is
                 // read again.
