@@ -3254,7 +3254,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 			else if (e.PropertyName.Equals("CalType"))
 			{
 				this.PopulateCalibrationSteps();
-				this.UpdateWindowViews();
+				this.CurrentCalibrationStepId = Math.Min(this._curentCalStepId, this._calStepDictionary.Count - 1);
 			}
 			else if (e.PropertyName.Equals("ThruOffset"))
 			{
@@ -3263,7 +3263,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 			else if( e.PropertyName.Equals("CalMethod"))
 			{
 				this.PopulateCalibrationSteps();
-				this.UpdateWindowViews();
+				this.CurrentCalibrationStepId = Math.Min(this._curentCalStepId, this._calStepDictionary.Count - 1);
 			}
 		}
         
