@@ -73,7 +73,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
             {
                 // The previous list is emptied before it is replaced, so a caller still holding it
                 // sees it cleared.
-                if (_itemList != null)
+                if (_itemList != null && !ReferenceEquals(_itemList, value))
                 {
                     _itemList.Clear();
                     _itemList = null;
