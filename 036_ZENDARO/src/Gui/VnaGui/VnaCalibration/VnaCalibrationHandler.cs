@@ -101,7 +101,10 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
                 {
                     Sounds.Beep();
                 }
-                VnaAbortCal();
+                else
+                {
+                    VnaAbortCal();
+                }
                 e.Handled = true;
             }
         }
