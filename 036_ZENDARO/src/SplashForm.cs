@@ -134,7 +134,7 @@ namespace ZENDARO
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            ShowProgress(0);
+            ShowProgress();
         }
 
         protected override void OnPaintBackground(PaintEventArgs e)
