@@ -413,6 +413,9 @@ namespace ZENDARO.VnaGui.Components.Menus {
 
         private void EditMenuStateChanged(TwoParamEventArgs<Enumerations.ButtonType, Enumerations.ButtonState> e) {
             if (e.Arg2 == Enumerations.ButtonState.Activated) {
+                if (ActiveMarkerView == null) {
+                    return;
+                }
                 // Ensure the marker is turn ON; otherwise a wave-line will be displayed.
                 if (ActiveMarkerView.MarkerState == CoreGuiEnum.OnOffStatus.Off) {
                     ActiveMarkerView.MarkerState = CoreGuiEnum.OnOffStatus.On;
