@@ -181,14 +181,14 @@ namespace ZENDARO.VnaGui.Components.Menus
             }
             else if (sender == _menuPeakBetweenMkr)
             {
-                if (e.Arg2 == ButtonState.Active)
+                if (e.Arg2 == ButtonState.Active && ActiveMarkerView != null)
                 {
                     MarkerCollectionView.SetBoundedMarkerToPeak(ActiveMarkerView.MarkerNum);
                 }
             }
             else if (sender == _menuValleyBetweenMkr)
             {
-                if (e.Arg2 == ButtonState.Active)
+                if (e.Arg2 == ButtonState.Active && ActiveMarkerView != null)
                 {
                     MarkerCollectionView.SetBoundedMarkerToVally(ActiveMarkerView.MarkerNum);
                 }
