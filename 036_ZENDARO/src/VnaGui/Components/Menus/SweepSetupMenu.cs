@@ -563,7 +563,7 @@ namespace ZENDARO.VnaGui.Components.Menus
             else
             {
                 //Apply the smoothing change to all traces for Advance and Classic mode.
-                if (ApplicationMode != ApplicationMenus.MenuVna)
+                if (ApplicationMode != ApplicationMenus.MenuVna && ActiveTraceView != null)
                 {
                     string changedSmoothingData = ActiveTraceView.SmoothingPercentage;
                     TraceEnum activeTrace = ActiveTraceView.TraceNumber;
