@@ -129,7 +129,7 @@ namespace ZENDARO.VnaGui
                 _currentUnitString = _parameter.TerminatorPrefix;               // Should come back from core!
                 // The space is the separator that GetNumericalValue splits on, e.g. 10.5 and "MHz"
                 // give "10.5 MHz".
-                _currentValueString = _numericValue + " " + _currentUnitString;
+                _currentValueString = _numericValue.ToString(CultureInfo.InvariantCulture) + " " + _currentUnitString;
                 ValueTextBox.Text = _currentValueString;  
                 InputFocus(true);
             }
@@ -147,7 +147,7 @@ namespace ZENDARO.VnaGui
                 // The number is read back from the displayed text first, so typed digits survive
                 // and only the unit is replaced.
                 _numericValue = GetNumericalValue();
-                _currentValueString = _numericValue + " " + _currentUnitString;
+                _currentValueString = _numericValue.ToString(CultureInfo.InvariantCulture) + " " + _currentUnitString;
                 ValueTextBox.Text = _currentValueString;  
                 // Passing false leaves focus where it is.
                 InputFocus(false); 
@@ -204,7 +204,7 @@ namespace ZENDARO.VnaGui
         private decimal GetNumericalValue()
         {
             // Split always returns at least one element, so parts[0] exists even for empty text. A
-            // first token that isn't a number throws FormatException from Convert.ToDecimal.
+            // first token that isn't a number gives 0.
             var parts = ValueTextBox.Text.Split(' ');
             decimal value = 0;
 
@@ -212,7 +212,7 @@ namespace ZENDARO.VnaGui
             {
                 // The invariant culture accepts only '.' as the decimal point, which is also the
                 // only separator KeyPress lets through.
-                value = Convert.ToDecimal(parts[0], CultureInfo.InvariantCulture.NumberFormat);
+                decimal.TryParse(parts[0], NumberStyles.Number, CultureInfo.InvariantCulture, out value);
             }
 
             return value;
@@ -276,6 +276,8 @@ namespace ZENDARO.VnaGui
 
                     case Keys.Return: //is into the input - carriage return
                     {
+                        _numericValue = GetNumericalValue();
+                        NotifyResult();
                         break;
                     }
 
@@ -295,6 +297,8 @@ namespace ZENDARO.VnaGui
             }
             else
             {
+                _currentValueString = _numericValue.ToString(CultureInfo.InvariantCulture) + " " + _currentUnitString;
+                ValueTextBox.Text = _currentValueString;
                 e.Handled = true;
             }       
             }
