@@ -80,6 +80,11 @@ namespace ZENDARO.VnaGui.VnaGui.Components
             {
                 numOfMenus = value;
 
+                foreach (var page in _tabList)
+                {
+                    panel1.Controls.Remove(page);
+                    page.Dispose();
+                }
                 _tabList.Clear();
                 toolBar1.Tools.Clear();
                 InitializeControl(numOfMenus);
@@ -193,7 +198,10 @@ namespace ZENDARO.VnaGui.VnaGui.Components
             // hidden before the new one is shown, and activeKey then follows the new index.
             if (newTabIndex != -1)
             {
-                _tabList[activeKey].Visible = false;
+                if (activeKey >= 0 && activeKey < _tabList.Count)
+                {
+                    _tabList[activeKey].Visible = false;
+                }
                 _tabList[newTabIndex].Visible = true;
                 activeKey = newTabIndex;
                 _selectedIndex = newTabIndex;
