@@ -604,7 +604,7 @@ namespace ZENDARO.CommonGui.DisplayControl
 
             // While zoomed the single zoom window is refilled with the newly active trace; its
             // graticule bitmap is marked invalid so it is redrawn for the new trace.
-            if (_isInZoomState)
+            if (_isInZoomState && _zoomWindow != null)
             {
                 var trace = Factory.Cast<ZENDARO.CommonGui.SharedComponents.CompositeTrace>(DrawableRepository[(int) value]);
                 trace.Gradicule.BitmapInvalid = true;
