@@ -336,7 +336,7 @@ namespace ZENDARO.CommonGui.DisplayControl
                 
                 // The bottom strip sits BottomTextMargin above the bottom edge of the text area,
                 // with 1/120 of the area's height added to its height.
-                BottomTextRectangle = new Rectangle(TextRectangle.X, TextRectangle.Y + TextRectangle.Bottom- (int)BottomTextMargin,
+                BottomTextRectangle = new Rectangle(TextRectangle.X, TextRectangle.Bottom- (int)BottomTextMargin,
                         TextRectangle.Width, (int)(BottomTextMargin +  TextRectangle.Height/ 120f));
 
             }
