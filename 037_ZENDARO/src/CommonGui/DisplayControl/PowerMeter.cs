@@ -554,7 +554,7 @@ namespace ZENDARO.CommonGui.DisplayControl
 
             // The right edge is pulled in by 1/64 of the width so right-placed texts do not touch
             // the grey frame.
-            _domainTextList.Where(i => i.Show).ForEach(i => ((IRenderaAble)i).Render(grxClosure,new Rectangle(0,Top,Width - (Width / 64),Height)));
+            _domainTextList.Where(i => i.Show).ForEach(i => ((IRenderaAble)i).Render(grxClosure,new Rectangle(0,0,Width - (Width / 64),Height)));
             grx.DrawDebugString();
             DrawLed(grx);
             e.Graphics.DrawImage(_middleBitamp, 0, 0);
