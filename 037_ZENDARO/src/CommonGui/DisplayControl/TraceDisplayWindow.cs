@@ -982,9 +982,9 @@ namespace ZENDARO.CommonGui.DisplayControl
 
 		    var trace = item as ITrace;
             if (trace == null) return;
-		    // Only a trace that is active when added becomes the zoom target; if none is,
-		    // ShowSingleTraceForZoomWindow has no trace to show.
-		    if (trace.IsActive) _lastActiveTraceForZoomWindow = trace;
+		    // A trace that is active when added becomes the zoom target; until one is, the
+		    // first added trace stands in for ShowSingleTraceForZoomWindow.
+		    if (trace.IsActive || _lastActiveTraceForZoomWindow == null) _lastActiveTraceForZoomWindow = trace;
 		}
 
 		/// <summary>
