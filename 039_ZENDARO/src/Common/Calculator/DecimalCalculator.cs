@@ -83,9 +83,9 @@ namespace ZENDARO.Common.Calculator
 
         public decimal RoundUp(decimal newValue, decimal stepSize)
         {
-            // A step within the tolerance of zero leaves the value unrounded, which avoids
-            // dividing by zero.
-            if (NotEqualTo(stepSize, 0))
+            // A step within the tolerance of zero, or exactly zero, leaves the value unrounded,
+            // which avoids dividing by zero.
+            if (NotEqualTo(stepSize, 0) && stepSize != 0)
             {
                 // The quotient passes through double, so very large quotients lose precision
                 // before the ceiling. For example, 7 with step 2 gives ceil(3.5)=4, which is 8.
@@ -97,7 +97,7 @@ namespace ZENDARO.Common.Calculator
 
         public decimal RoundDown(decimal newValue, decimal stepSize)
         {
-            if (NotEqualTo(stepSize, 0))
+            if (NotEqualTo(stepSize, 0) && stepSize != 0)
             {
                 var num2 = (decimal)Math.Floor((double)(newValue / stepSize));
                 return num2 * stepSize;
