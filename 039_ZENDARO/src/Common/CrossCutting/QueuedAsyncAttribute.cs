@@ -27,35 +27,54 @@ namespace ZENDARO.Common.CrossCutting
         public override void OnInvoke(MethodInterceptionArgs args)
         {
             // A second call made during the sleep or while the first runs is discarded.
-            if (_argsQueue.Count >= 1 || _processing)
+            lock (_argsQueue)
             {
-                return;
-            }
+                if (_argsQueue.Count >= 1 || _processing)
+                {
+                    return;
+                }
 
-            _argsQueue.Enqueue(args);
+                _argsQueue.Enqueue(args);
+            }
 
             ThreadPool.QueueUserWorkItem(state =>
             {
                 try
                 {
-                    _threadCount++;
+                    Interlocked.Increment(ref _threadCount);
                     // Delays the call by SleepTimeout milliseconds (500 by default) on a pool
                     // thread, so the caller returns at once.
                     Thread.Sleep(SleepTimeout);
-                    if (_argsQueue.Count < 1)
+                    MethodInterceptionArgs a;
+                    lock (_argsQueue)
                     {
-                        _threadCount--;
-                        return;
+                        if (_argsQueue.Count < 1)
+                        {
+                            Interlocked.Decrement(ref _threadCount);
+                            return;
+                        }
+                        a = _argsQueue.Dequeue();
+                        _processing = true;
                     }
-                    var a = _argsQueue.Dequeue();
-                    _processing = true;
-                    // If Proceed throws anything but ObjectDisposedException, _processing stays
-                    // true and every later call is dropped.
-                    a.Proceed();
-                    _threadCount--;
-                    _processing = false;
+                    // A call that throws is dropped below; _processing is cleared all the same,
+                    // so later calls still run.
+                    try
+                    {
+                        a.Proceed();
+                    }
+                    finally
+                    {
+                        Interlocked.Decrement(ref _threadCount);
+                        lock (_argsQueue)
+                        {
+                            _processing = false;
+                        }
+                    }
                 }
                 catch (ObjectDisposedException)
+                {
+                }
+                catch (Exception)
                 {
                 }
             });
