@@ -146,7 +146,8 @@ namespace ZENDARO.Common
 
             var reader = new XmlTextReader(filepath);
             reader.XmlResolver = null;
-
+            try
+            {
             if(!reader.ReadToFollowing("Checksum"))
             {
                 errorTitle = "Checksum Missing";
@@ -164,6 +165,11 @@ namespace ZENDARO.Common
             errorTitle = string.Empty;
             errorMessage = string.Empty;
             return true;
+            }
+            finally
+            {
+                reader.Close();
+            }
         }
 
         private static bool VerifyChecksum(string filename, long checksumRead)
@@ -316,7 +322,9 @@ namespace ZENDARO.Common
             if (typeAttrElem == null)
                 return false;
 
-            var stepType = (EttStepType)Enum.Parse(typeof(EttStepType), typeAttrElem.Value, true);
+            EttStepType stepType;
+            if (!Enum.TryParse(typeAttrElem.Value, true, out stepType) || !_ettStepCreators.ContainsKey(stepType))
+                return false;
             bool created;
             EttStep newEttStep = _ettStepCreators[stepType]().Create(stepElem, numOfSteps, out created);
             newEttStep.AutoAdvance = stepElem.AttributeToBoolean("autoAdvance", false);
