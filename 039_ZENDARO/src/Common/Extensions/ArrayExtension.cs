@@ -21,8 +21,9 @@ namespace ZENDARO.Common.Extensions
 		
 		public static byte[] ToByte(this char[] array)
 		{
-			var bytes = new byte[array.Length*8];
-			array.ToList().ForEach(c => bytes[0] = System.Convert.ToByte(c));
+			var bytes = new byte[array.Length];
+			for (var i = 0; i < array.Length; i++)
+				bytes[i] = System.Convert.ToByte(array[i]);
 			
 			return bytes;
 		}
@@ -40,7 +41,7 @@ namespace ZENDARO.Common.Extensions
 			var list = array.ToList();
 			list = list.GetRange(start, count);
 			
-			return list.ToString();
+			return new string(list.Select(b => (char)b).ToArray());
 		}
 		
 		/// <summary>
