@@ -265,7 +265,7 @@ namespace ZENDARO.Common.Extensions
         private static System.Xml.Linq.XElement CreateRegistryElement(string key, string path, object value)
         {
             // The element name is the registry value name, and its text is the value as a string.
-            var rv = new System.Xml.Linq.XElement(key, value);
+            var rv = new System.Xml.Linq.XElement(key, value is string[] ? string.Join(",", (string[])value) : value);
             if (RegistryCollection.ContainsKey(key))
                 rv.Add(new System.Xml.Linq.XAttribute("SubKey", path));
 
@@ -277,13 +277,13 @@ namespace ZENDARO.Common.Extensions
         private static object ToValueObject(this string val, string key)
         {
             // Turns the stored text back into the type the registry expects; a MultiString comes
-            // back with one entry only.
+            // back split on commas.
             if (RegistryCollection.ContainsKey(key))
             {
                 switch (RegistryCollection[key].ValueKind)
                 {
                     case RegistryValueKind.MultiString:
-                        return new string[] { val };
+                        return val.Split(',');
 
                     case RegistryValueKind.DWord:
                         // Throws FormatException for text that is not a whole number, which stops
@@ -372,10 +372,11 @@ namespace ZENDARO.Common.Extensions
                 {
                     reg = Registry.LocalMachine.OpenSubKey(subKey, false);
 
-                    // Subkeys that are missing are left out; a missing value still gets an
-                    // element, with empty text.
+                    // Subkeys or values that are missing are left out.
                     if (reg == null) continue;
-                    root.Add(CreateRegistryElement(kvPair.Key, subKey, reg.GetValue(kvPair.Key)));
+                    var regValue = reg.GetValue(kvPair.Key);
+                    if (regValue == null) continue;
+                    root.Add(CreateRegistryElement(kvPair.Key, subKey, regValue));
                 }
                 finally
                 {
