@@ -480,7 +480,7 @@ namespace ZENDARO.Common.Extensions
             float val = defaultVal;
             var element = source.Element(nodeName);
             if (element != null && element.Value != "")
-                val = (float)Convert.ToDecimal(element.Value);
+                val = (float)Convert.ToDecimal(element.Value, CultureInfo.InvariantCulture);
             return val;
         }
 
@@ -497,7 +497,7 @@ namespace ZENDARO.Common.Extensions
             double val = defaultVal;
             var element = source.Element(nodeName);
             if (element != null && element.Value != "")
-                val = Convert.ToDouble(element.Value);
+                val = Convert.ToDouble(element.Value, CultureInfo.InvariantCulture);
             return val;
         }
 
@@ -586,7 +586,9 @@ namespace ZENDARO.Common.Extensions
             {
                 //special unit
                 unitStr = unitStr.Remove(0, 1);
-                val = (Terminator.TerminatorType)tpStr.IndexOf(unitStr);
+                var idx = tpStr.IndexOf(unitStr);
+                if (idx >= 0)
+                    val = (Terminator.TerminatorType)idx;
             }
 
             return val;
