@@ -79,8 +79,11 @@ namespace ZENDARO.Common.Generic
         /// <returns></returns>
         public S GetObject(T val)
         {
-            CurrentType = val;
-            return CurrentObject;
+            lock (_objectCollection.SyncObject)
+            {
+                CurrentType = val;
+                return CurrentObject;
+            }
         }
 
         /// <summary>
