@@ -144,7 +144,10 @@ namespace ZENDARO.Common.ImageHelper
             using (MemoryStream ms = new MemoryStream(byteArray))
             {
                 // The bitmap is created while the stream is still open.
-                bm = new Bitmap(ms);
+                using (var tmp = new Bitmap(ms))
+                {
+                    bm = new Bitmap(tmp);
+                }
                 ms.Close();
                 ms.Dispose();
             }
