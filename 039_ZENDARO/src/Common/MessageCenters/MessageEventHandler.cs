@@ -257,9 +257,9 @@ namespace ZENDARO.Common.MessageCenters
             // file throws.
             var xdoc = System.Xml.Linq.XElement.Load(xMessage);
 
-            // Single throws unless exactly one Message element has a matching ID, so the null
-            // check below never catches a missing entry. Duplicate IDs in the file also throw.
-            var message2 = xdoc.Elements("Message").Single(e => e.Element("ID") != null && e.Element("ID").Value == message.ToString());
+            // SingleOrDefault gives null when no Message element has a matching ID, so the null
+            // check below catches a missing entry. Duplicate IDs in the file still throw.
+            var message2 = xdoc.Elements("Message").SingleOrDefault(e => e.Element("ID") != null && e.Element("ID").Value == message.ToString());
 
 
             if (message2 != null)
