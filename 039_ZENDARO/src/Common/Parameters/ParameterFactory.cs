@@ -1,5 +1,6 @@
 using ZENDARO.Common.Utilities;
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -72,10 +73,10 @@ namespace ZENDARO.Common.Parameters
                                Name = data.Element("Name").Value,
                                ParamType = typeof (double),
                                Terminator = ParseUnit(data.Element("Unit").Value),
-                               DefaultVal = Convert.ToDouble(data.Element("Default").Value),
-                               Max = Convert.ToDouble(data.Element("Max").Value),
-                               Min = Convert.ToDouble(data.Element("Min").Value),
-                               MinStep = Convert.ToDouble(data.Element("MinStep").Value),
+                               DefaultVal = Convert.ToDouble(data.Element("Default").Value, CultureInfo.InvariantCulture),
+                               Max = Convert.ToDouble(data.Element("Max").Value, CultureInfo.InvariantCulture),
+                               Min = Convert.ToDouble(data.Element("Min").Value, CultureInfo.InvariantCulture),
+                               MinStep = Convert.ToDouble(data.Element("MinStep").Value, CultureInfo.InvariantCulture),
                                NeedSave = Convert.ToBoolean(data.Element("NeedSave").Value),
                                NotifyHW = Convert.ToBoolean(data.Element("NotifyHW").Value),
                                CheckMaxMin = Convert.ToBoolean(data.Element("CheckMaxMin").Value)
@@ -94,10 +95,10 @@ namespace ZENDARO.Common.Parameters
                                Name = data.Element("Name").Value,
                                ParamType = typeof(float),
                                Terminator = ParseUnit(data.Element("Unit").Value),
-                               DefaultVal = (float)Convert.ToDouble(data.Element("Default").Value),
-                               Max = (float)Convert.ToDouble(data.Element("Max").Value),
-                               Min = (float)Convert.ToDouble(data.Element("Min").Value),
-                               MinStep = (float)Convert.ToDouble(data.Element("MinStep").Value),
+                               DefaultVal = (float)Convert.ToDouble(data.Element("Default").Value, CultureInfo.InvariantCulture),
+                               Max = (float)Convert.ToDouble(data.Element("Max").Value, CultureInfo.InvariantCulture),
+                               Min = (float)Convert.ToDouble(data.Element("Min").Value, CultureInfo.InvariantCulture),
+                               MinStep = (float)Convert.ToDouble(data.Element("MinStep").Value, CultureInfo.InvariantCulture),
                                NeedSave = Convert.ToBoolean(data.Element("NeedSave").Value),
                                NotifyHW = Convert.ToBoolean(data.Element("NotifyHW").Value),
                                CheckMaxMin = Convert.ToBoolean(data.Element("CheckMaxMin").Value)
