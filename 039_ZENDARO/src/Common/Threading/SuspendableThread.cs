@@ -16,8 +16,8 @@ namespace ZENDARO.Common.Threading
         public SuspendableThread(ThreadStart start)
         {
             _threadControl = new ManualResetEvent(true);
-            // The worker action is stored and the underlying thread is only created on Start, so
-            // the thread properties below throw until Start has run.
+            // The worker action is stored and the underlying thread is only created on Start or on
+            // first use of the thread properties below.
             WorkerAction = () => start();
         }
 
@@ -32,14 +32,14 @@ namespace ZENDARO.Common.Threading
 
         public bool IsBackground
         {
-            get { return _coreThread.IsBackground; }
-            set { _coreThread.IsBackground = value; }
+            get { return EnsureCoreThread().IsBackground; }
+            set { EnsureCoreThread().IsBackground = value; }
         }
 
         public string Name
         {
-            get { return _coreThread.Name; }
-            set { _coreThread.Name = value; }
+            get { return EnsureCoreThread().Name; }
+            set { EnsureCoreThread().Name = value; }
         }
 
         public int ManagedThreadId
@@ -49,8 +49,8 @@ namespace ZENDARO.Common.Threading
 
         public ThreadPriority Priority
         {
-            get { return _coreThread.Priority; }
-            set { _coreThread.Priority = value; }
+            get { return EnsureCoreThread().Priority; }
+            set { EnsureCoreThread().Priority = value; }
         }
 
         public bool Suspend
@@ -140,13 +140,18 @@ namespace ZENDARO.Common.Threading
         {
             // The thread is created once; calling Start a second time restarts the same Thread,
             // which the platform rejects.
+            if (WorkerAction == null)
+                throw new System.NullReferenceException("WorkerAction can not be null");
+            EnsureCoreThread().Start();
+        }
+
+        private Thread EnsureCoreThread()
+        {
             if (_coreThread == null) {
-                if (WorkerAction == null)
-                    throw new System.NullReferenceException("WorkerAction can not be null");
                 // Created as a background thread so it does not keep the process alive at exit.
                 _coreThread = new Thread(() => WorkerAction()) {IsBackground = true};
             }
-            _coreThread.Start();
+            return _coreThread;
         }
     }
 }
