@@ -140,7 +140,7 @@ namespace ZENDARO.Common.Utilities
             }
 
             MessageCenter.Instance.LogMessage(SourceEnum.MT, 
-                (LoadCustomCableList(currentFile)) ? MessageEnum.CableListUpdated : MessageEnum.CableListReloaded);
+                (LoadCustomCableList(backupFile)) ? MessageEnum.CableListUpdated : MessageEnum.CableListReloaded);
 
             // This temporary copy exists only when a current file existed before the load. It is
             // removed once the load has finished.
@@ -183,10 +183,12 @@ namespace ZENDARO.Common.Utilities
             catch (Exception)
             {
                 MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.CableList, MessageEnum.CorruptedFile);
-                // The unparseable file is kept in the debug folder, then the backup replaces it.
+                // The unparseable file is kept in the debug folder unless the backup is held there,
+                // then the backup replaces it.
                 // The retry below is outside the try, so if the backup is missing or also corrupt,
                 // the exception reaches the caller.
-                File.Copy(cableListFile, Constants.DebugDirectory + CableListFilename, true);
+                if (backupFile != Constants.DebugDirectory + CableListFilename)
+                    File.Copy(cableListFile, Constants.DebugDirectory + CableListFilename, true);
                 File.Delete(cableListFile);
                 if (File.Exists(backupFile))
                     new FileInfo(backupFile).CopyToNormal(cableListFile, false);
