@@ -185,7 +185,9 @@ namespace ZENDARO.Common.Utilities
             using(var wt = new StreamWriter(fullFileName))
             {
                 doc.Save(wt);
-                wt.Write(version + 0);
+                wt.Flush();
+                wt.BaseStream.Write(Encoding.GetEncoding(1252).GetBytes(version), 0, version.Length);
+                wt.BaseStream.Write(BitConverter.GetBytes(0), 0, OffByteLen);
                 return true;
             }
         }
