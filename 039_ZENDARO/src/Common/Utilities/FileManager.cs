@@ -29,7 +29,7 @@ namespace ZENDARO.Common.Utilities
 
             srcDrive += Constants.UsbUpdateDir + "\\";
             List<string> binList = LocateFiles(srcDrive, "*.bin", false);
-            if (binList.Count == 0) throw new FileNotFoundException(string.Format("The .bin was not found."));
+            if (binList == null || binList.Count == 0) throw new FileNotFoundException(string.Format("The .bin was not found."));
             string srcBIN = binList[0];
 
             const string fileName = "NK.bin";
