@@ -38,9 +38,9 @@ namespace ZENDARO.Common.Utilities
             int len = Marshal.SizeOf(obj);
             Byte[] byteArray = new Byte[len];
             IntPtr ptr = Marshal.AllocHGlobal(len);
-            // With true, StructureToPtr frees the old contents at ptr, but this memory was just
+            // With false, StructureToPtr does not free the old contents at ptr, since this memory was just
             // allocated and holds nothing.
-            Marshal.StructureToPtr(obj, ptr, true);
+            Marshal.StructureToPtr(obj, ptr, false);
             Marshal.Copy(ptr, byteArray, 0, len);
             Marshal.FreeHGlobal(ptr);
             return byteArray;
