@@ -185,8 +185,8 @@ namespace ZENDARO.Common.Utilities
                 return tmType;
             var items = viewStr.Split(',');
             var tmList = Terminator.TerminatorTypeString.ToList();
-            // Text without a comma throws IndexOutOfRangeException here.
-            if (items[1].Trim() == string.Empty)
+            // Text without a comma has no unit and returns None.
+            if (items.Length < 2 || items[1].Trim() == string.Empty)
                 return tmType;
             if (tmList.Contains(items[1]))
                 tmType = (Terminator.TerminatorType)tmList.IndexOf(items[1]);
