@@ -408,7 +408,7 @@ namespace ZENDARO.Common.Utilities
             // caller's prefix; for example "1.5" at a factor of 1000 shown as Base becomes 1500.
             int deicimalPlaces = GetDecimalsPerTerminatorType(type, tmpPrefix);
             string valStr = convValue.ToString(deicimalPlaces);
-            valStr = (Convert.ToDouble(valStr) * (Terminator.TerminatorPrefixValue[(int)tmpPrefix] / Terminator.TerminatorPrefixValue[(int)prefix])).ToString();
+            valStr = (Convert.ToDouble(valStr, CultureInfo.InvariantCulture) * (Terminator.TerminatorPrefixValue[(int)tmpPrefix] / Terminator.TerminatorPrefixValue[(int)prefix])).ToString(CultureInfo.InvariantCulture);
             return valStr.ToStringWithUnitAndPrefix(prefix, type);
         }
         /// <summary>
