@@ -29,9 +29,9 @@ namespace ZENDARO.Common.Validations
             if (validResult == ValidationResult.Success)
             {
                 PrecisionValidator<T> precisionValidator = new PrecisionValidator<T>(ValidationSpec);
-                // The precision check is given ValidationSpec.Val rather than newValue, and its
+                // The precision check is given newValue, and its
                 // result overwrites the one set by the range check.
-                validResult = precisionValidator.Validate(ValidationSpec.Val, out result);
+                validResult = precisionValidator.Validate(newValue, out result);
             }
             return validResult;
         }
