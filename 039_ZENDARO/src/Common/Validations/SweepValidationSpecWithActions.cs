@@ -98,7 +98,7 @@ namespace ZENDARO.Common.Validations
             };
             // The action list is copied into a new list so the clone and the original do not share
             // one list; the items themselves are not copied.
-            ActionNeeded.ForEach(a => rtn.ActionNeeded.Add(a));
+            ActionNeeded?.ForEach(a => rtn.ActionNeeded.Add(a));
             return rtn;
         }
     }
