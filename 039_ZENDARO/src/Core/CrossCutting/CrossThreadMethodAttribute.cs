@@ -20,7 +20,8 @@ namespace ZENDARO.Core.CrossCutting
             this._isAsync = isAsynchronous;
         }
 
-        private readonly CrossThreadWorker _crossThreadworker = CrossThreadWorker.Instance();
+        [System.NonSerialized]
+        private CrossThreadWorker _crossThreadworker = CrossThreadWorker.Instance();
 
         public CrossThreadMethodAttribute()
         {
@@ -35,7 +36,8 @@ namespace ZENDARO.Core.CrossCutting
             var control = args.Instance as Control;
             if (control == null)
             {
-                
+                if (this._crossThreadworker == null)
+                    this._crossThreadworker = CrossThreadWorker.Instance();
                 this._crossThreadworker.Invoke(args, _isAsync);
             }
             else if (!control.IsDisposed && control.InvokeRequired)
