@@ -62,12 +62,17 @@ namespace PostSharp.Aspects
     }
 
     /// <summary>
-    /// OnException when the marked method throws; a public GetExceptionType(MethodBase) on the
-    /// subclass that returns a type narrows the exceptions handled to that type.
+    /// OnException when the marked method throws; a GetExceptionType(MethodBase) override that
+    /// returns a type narrows the exceptions handled to that type.
     /// </summary>
     [Injection(typeof(MethodAspectAdapter), Inherited = true, Priority = WeavePriority.Method)]
     public abstract class OnExceptionAspect : Aspect
     {
+        public virtual Type GetExceptionType(MethodBase targetMethod)
+        {
+            return null;
+        }
+
         public virtual void OnException(MethodExecutionArgs args)
         {
         }

@@ -112,9 +112,7 @@ namespace PostSharp.Weaving
         /// </summary>
         private static Type HandledException(OnExceptionAspect aspect, MethodBase method)
         {
-            var getter = aspect.GetType().GetMethod("GetExceptionType", new[] { typeof(MethodBase) });
-            var type = getter == null ? null : getter.Invoke(aspect, new object[] { method }) as Type;
-            return type ?? typeof(Exception);
+            return aspect.GetExceptionType(method) ?? typeof(Exception);
         }
     }
 }

@@ -22,7 +22,7 @@ namespace ZENDARO.Core.CrossCutting
         }
 
         #region override public void OnException(Method)
-        public Type GetExceptionType(MethodBase targetMethod)
+        public override Type GetExceptionType(MethodBase targetMethod)
         {
              return this._exceptionType;
         }
