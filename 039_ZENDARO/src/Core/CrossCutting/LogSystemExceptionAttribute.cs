@@ -31,9 +31,9 @@ namespace ZENDARO.Core.CrossCutting
             this.exceptionType = exceptionType;
         }
 
-        public System.Type GetExceptionType(System.Reflection.MethodBase targetMethod)
+        public override System.Type GetExceptionType(System.Reflection.MethodBase targetMethod)
         {
-            return this.exceptionType;
+            return this.exceptionType ?? base.GetExceptionType(targetMethod);
         }
 
         public override void OnException(MethodExecutionArgs args)
