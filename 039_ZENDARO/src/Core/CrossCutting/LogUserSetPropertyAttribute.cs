@@ -40,16 +40,16 @@ namespace ZENDARO.Core.CrossCutting
         /// <param name="args"></param>
         public override void OnSetValue(LocationInterceptionArgs args)
         {
-            // Only real changes are logged. A null incoming value throws here, before the store
-            // happens.
-            if (args.Value.Equals(args.GetCurrentValue()) == false)
+            // Only real changes are logged. A null incoming value is compared here as well, before
+            // the store happens.
+            if (object.Equals(args.Value, args.GetCurrentValue()) == false)
             { 
                 // Set hidePropertyValue to log just the property name without its value, for
                 // example for sensitive entries.
                 if (HidePropertyValue)
                     MessageCenter.Instance.LogKeyStroke(SourceEnum.Gui, args.LocationName);
                 else
-                    MessageCenter.Instance.LogKeyStroke(SourceEnum.Gui, args.LocationName, args.Value.ToString());
+                    MessageCenter.Instance.LogKeyStroke(SourceEnum.Gui, args.LocationName, args.Value == null ? string.Empty : args.Value.ToString());
             }
 
             // The value is stored whether or not anything was logged.
