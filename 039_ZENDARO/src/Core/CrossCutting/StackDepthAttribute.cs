@@ -4,13 +4,17 @@ using PostSharp.Aspects;
 namespace ZENDARO.Core.CrossCutting
 {
     /// <summary>
-    /// Pairs with StackCheckAttribute: the constructor sets the shared StackMax, so the last
-    /// instance constructed sets the limit for every checked method.
+    /// Pairs with StackCheckAttribute: each intercepted call sets the shared StackMax to this
+    /// instance's limit, so the limit of the current top-level call applies to every checked method.
     /// </summary>
+    [Serializable]
     public sealed class StackDepthAttribute : MethodInterceptionAspect
     {
+        private long stackMax;
+
         public StackDepthAttribute(int maxCount)
         {
+            stackMax = maxCount;
             StackCheckAttribute.StackMax = maxCount;
         }
 
@@ -18,6 +22,7 @@ namespace ZENDARO.Core.CrossCutting
         {
             // The counter is zeroed before and after the call so each top-level call starts with a
             // full budget, even if an earlier one was cut short.
+            StackCheckAttribute.StackMax = stackMax;
             StackCheckAttribute.StackCount = 0;
             args.Proceed();
             StackCheckAttribute.StackCount = 0;
