@@ -12,7 +12,7 @@ namespace ZENDARO.Remoting
     {
         public static bool CommandProcessor(string[] command)
         {
-            if (command[0].Equals("-w"))
+            if (command[0].Equals("-w") && command.Length > 1)
             {
                 var b = new StringBuilder(command[1]);
                 for (var i = 2; i < command.Length; i++)
