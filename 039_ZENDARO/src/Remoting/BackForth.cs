@@ -97,6 +97,7 @@ namespace ZENDARO.Remoting
 
         private void Run()
         {
+            TelnetServer.Caller = _tcpClient;
             _commandPreprocessor = OptionHelper.CommandProcessor;
             var optionParser = _optionFactory == null ? OptionHelper.GetDefaultOptionsFactory().Invoke(_taskQueue) :
                                _optionFactory.Invoke(_taskQueue);

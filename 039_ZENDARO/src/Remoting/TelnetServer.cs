@@ -15,6 +15,8 @@ namespace ZENDARO.Remoting
         public static readonly TelnetServer Instance = new TelnetServer();
 
         [ThreadStatic] private static TcpListener _server;
+        // The client of the session whose commands run on this thread.
+        [ThreadStatic] internal static TcpClient Caller;
         private Thread _listenThread;
 
         private Func<string, string> _callBack;
@@ -79,7 +81,7 @@ namespace ZENDARO.Remoting
             {
                 try
                 {
-                    if (ServicesNameByConnections.ContainsValue(name) == false) continue;
+                    if (!Equals(ServicesNameByConnections[tc], name)) continue;
                     if (msg.Trim() == "" || tc == null) continue;
 
                     var messageWriter = new StreamWriter(tc.GetStream());
@@ -101,14 +103,17 @@ namespace ZENDARO.Remoting
         {
             var keys = new TcpClient[ServicesNameByConnections.Count];
             ServicesNameByConnections.Keys.CopyTo(keys, 0);
+            // A session that asks (for help) gets its own writer.
+            if (Caller != null && Equals(ServicesNameByConnections[Caller], name)) keys = new[] { Caller };
             StreamWriter writer = null;
 
             foreach (var tc in keys)
             {
                 try
                 {
-                    if (ServicesNameByConnections.ContainsValue(name) == false) continue;
+                    if (!Equals(ServicesNameByConnections[tc], name)) continue;
                     writer = new StreamWriter(tc.GetStream());
+                    break;
                 }
                 catch (Exception mmException)
                 {
