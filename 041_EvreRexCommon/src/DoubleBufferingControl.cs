@@ -627,6 +627,7 @@ namespace EvreRex.Common
 
         protected override void OnParentChanged(EventArgs e)
         {
+            base.OnParentChanged(e);
             // The old parent is unsubscribed first; otherwise a reparented control would still get
             // that parent's change events.
             if (_parent != null && _parent is IControlBitmap)
