@@ -256,8 +256,6 @@ namespace EvreRex.Common.Drawing
             {
                 // A solid ink uses Color1 alone.
                 brs = new SolidBrush(inkColor.Color1);
-                GraphicsPath gpath = GetRoundedRectPath(aRect, upperLeftRadius, upperRightRadius, bottonRightRadius, bottomLeftRadius);
-                gr.FillPath(brs, gpath);
             }
             else
             {
