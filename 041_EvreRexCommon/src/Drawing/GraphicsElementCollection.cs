@@ -121,9 +121,9 @@ namespace EvreRex.Common.Drawing
         #region Overridden Methods of CollectionBase
 
         /// <summary>
-        /// Called upon completion of a clear operation
+        /// Called before a clear operation, while the elements are still in the list
         /// </summary>
-        protected override void OnClearComplete()
+        protected override void OnClear()
         {
             base.OnClear();
             IGraphicsElement element;
@@ -140,10 +140,18 @@ namespace EvreRex.Common.Drawing
                     element = null;
                 }
             }
+        }
+
+        /// <summary>
+        /// Called upon completion of a clear operation
+        /// </summary>
+        protected override void OnClearComplete()
+        {
             // Listeners receive the operation name ("Clear", "Insert", "Remove", "Changed") as
             // PropertyName, not the name of a property of this class.
             PropertyChangedEventArgs ev = new PropertyChangedEventArgs("Clear");
             OnPropertyChanged(ev);
+            base.OnClearComplete();
         }
 
         /// <summary>
