@@ -102,7 +102,7 @@ namespace EvreRex.Common.Drawing
                 if (_Color2 != value)
                 {
                     _Color2 = value;
-                    OnPropertyChanged(new PropertyChangedEventArgs("Color1"));
+                    OnPropertyChanged(new PropertyChangedEventArgs("Color2"));
                 }
             }
         }
@@ -135,7 +135,7 @@ namespace EvreRex.Common.Drawing
                 if (_Color3 != value)
                 {
                     _Color3 = value;
-                    OnPropertyChanged(new PropertyChangedEventArgs("Color1"));
+                    OnPropertyChanged(new PropertyChangedEventArgs("Color3"));
                 }
             }
         }
@@ -162,7 +162,7 @@ namespace EvreRex.Common.Drawing
                 if (_Color4 != value)
                 {
                     _Color4 = value;
-                    OnPropertyChanged(new PropertyChangedEventArgs("Color1"));
+                    OnPropertyChanged(new PropertyChangedEventArgs("Color4"));
                 }
             }
         }
