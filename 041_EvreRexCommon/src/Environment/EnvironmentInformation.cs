@@ -21,7 +21,7 @@ namespace EvreRex.Common.Environment
                 // This is the assembly containing this class, so the folder is this library's
                 // location, which is not necessarily the entry executable's.
                 Assembly aAssembly = Assembly.GetExecutingAssembly();
-                string path = aAssembly.GetName().CodeBase;
+                string path = new Uri(aAssembly.GetName().CodeBase).LocalPath;
                 myAppPath = Path.GetDirectoryName(path);
             }
             return myAppPath;
