@@ -40,6 +40,10 @@ namespace EvreRex.Common.Layout
       public Margins(Margins aMargins)
          : this(aMargins.originalLeft, aMargins.originalTop, aMargins.originalRight, aMargins.originalBottom)
       {
+         this.Left = aMargins.left;
+         this.Top = aMargins.top;
+         this.Right = aMargins.right;
+         this.Bottom = aMargins.bottom;
       }
 
       /// <summary>
