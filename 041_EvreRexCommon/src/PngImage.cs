@@ -414,10 +414,9 @@ namespace EvreRex.Common
          {
             try
             {
-               using (MemoryStream ms = new MemoryStream(sourceByteArray))
-               {
-                  image = Image.FromStream(ms);
-               }
+               // The stream stays open for the lifetime of the image, as GDI+ requires.
+               MemoryStream ms = new MemoryStream(sourceByteArray);
+               image = Image.FromStream(ms);
             }
             catch (Exception ex)
             {
