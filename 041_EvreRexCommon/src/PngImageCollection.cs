@@ -86,7 +86,20 @@ namespace EvreRex.Common
          {
             if ((index >= 0) && (index < this.List.Count))
             {
+               PngImage old = this.List[index] as PngImage;
                this.List[index] = value;
+               if (!ReferenceEquals(old, value))
+               {
+                  if (old != null)
+                  {
+                     old.PropertyChanged -= new PropertyChangedEventHandler(OnPngImageChanged);
+                     old.Dispose();
+                  }
+                  if (value != null)
+                  {
+                     value.PropertyChanged += OnPngImageChanged;
+                  }
+               }
             }
             else
             {
