@@ -640,7 +640,7 @@ namespace EvreRex.Common.TouchInput
             {
                 _returnVelocityX = (float)(-Parent.OffsetX) / ElasticBoundReturnTime;
             }
-            else if(Parent.OffsetX+Parent.ViewDimensions.Width > Parent.DocumentDimensions.Width)
+            else if(Parent.DocumentDimensions.Width > Parent.ViewDimensions.Width && Parent.OffsetX+Parent.ViewDimensions.Width > Parent.DocumentDimensions.Width)
             {
                 _returnVelocityX = (float)(Parent.DocumentDimensions.Width - Parent.OffsetX - Parent.ViewDimensions.Width) / ElasticBoundReturnTime;
             }
@@ -1025,8 +1025,10 @@ namespace EvreRex.Common.TouchInput
                 _elasticAnimationTimer.Change(Timeout.Infinite, Timeout.Infinite);
                 Parent.TouchAction(TouchEventType.KineticComplete, _timerLastX, _timerLastY, _timerLastX + _offsetX, _timerLastY + _offsetY);
             }
-
-            Parent.TouchAction(TouchEventType.KineticMove, _timerLastX, _timerLastY, _timerLastX + _offsetX, _timerLastY + _offsetY);
+            else
+            {
+                Parent.TouchAction(TouchEventType.KineticMove, _timerLastX, _timerLastY, _timerLastX + _offsetX, _timerLastY + _offsetY);
+            }
             _timerLastX += _offsetX;
             _timerLastY += _offsetY;
         }
