@@ -58,6 +58,7 @@ namespace EvreRex
 		/// </summary>
 		public AutoEditableItemStyleTextBox(AutoEditableItemStyleTextBox original) : base(original)
 		{
+			EditControl = new RoundTextBox.RoundTextBox();
 			Font = (Font) original.Font.Clone();
 			Alignment = Alignment.MiddleLeft;
 			ForeColor = original.ForeColor;
@@ -68,7 +69,6 @@ namespace EvreRex
 
 			// The text box colours live only on the edit control, so they can be copied only after
 			// it has been created and registered.
-			EditControl = new RoundTextBox.RoundTextBox();
 			ApplyTextBoxStyle();
 			RegisterTextBoxEvents(EditControl as RoundTextBox.RoundTextBox);
 
@@ -553,9 +553,9 @@ namespace EvreRex
 					}
 				}
 			
-			// FormatString is applied a second time, to the already converted text. A format such
-			// as "{0:N2}" used above on a number is then applied again to the resulting string.
-			if(!String.Empty.Equals(FormatString))
+			// FormatString is applied here only when the data above was not already formatted
+			// with it.
+			if(!String.Empty.Equals(FormatString) && (rowItem == null || rowItem.Data == null || Converter != null || rowItem.Data is string))
 			{
 				try
 				{
