@@ -43,6 +43,7 @@ namespace EvreRex
 			FormatString = original.FormatString;
 			TextWrapEnabled = original.TextWrapEnabled;
 			DisplayMember = original.DisplayMember;
+			Converter = original.Converter;
 		}
 
 
@@ -215,8 +216,11 @@ namespace EvreRex
 			// Priority is Converter, string value, FormatString with an IFormatProvider value,
 			// FormatString, then ToString.
 			string toDraw = Name; // Name is the default data!
+			bool bFormatted = false;
 			
 			//Try to use the RowItem's data!
+			try
+			{
 			if (rowItem != null)
 				if (rowItem.Data != null)
 				{
@@ -232,19 +236,27 @@ namespace EvreRex
 					{
 						IFormatProvider provider = rowItem.Data as IFormatProvider;
 						toDraw = string.Format(provider, FormatString, new object[] {rowItem.Data});
+						bFormatted = true;
 					}
 					else if (FormatString != null && FormatString != String.Empty)
 					{
 						toDraw = string.Format(FormatString, rowItem.Data);
+						bFormatted = true;
 					}
 					else
 					{
 						toDraw = rowItem.Data.ToString();
 					}
 				}
+			}
+			catch(System.FormatException)
+			{
+				//FormatString is not valid - nothing is drawn.
+				return;
+			}
 			
-			// FormatString is applied again to the already produced text.
-			if(!String.Empty.Equals(FormatString))
+			// FormatString is applied to text that was not formatted yet.
+			if(!bFormatted && FormatString != null && FormatString != String.Empty)
 			{
 				try
 				{
