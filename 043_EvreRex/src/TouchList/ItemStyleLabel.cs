@@ -136,11 +136,11 @@ namespace EvreRex
 			
 			set 
 			{
-				// The previous font is disposed as soon as a different one is assigned. A font
-				// passed here should not be used elsewhere after it has been replaced.
+				// When DisposeFont is true, the previous font is disposed as soon as a different one
+				// is assigned. A font passed here should then not be used elsewhere after it has been replaced.
 				if (ReferenceEquals(m_font, value) == false)
 				{
-					if (m_font != null)
+					if (m_font != null && DisposeFont)
 						m_font.Dispose();
 
 					m_font = value;
@@ -503,7 +503,8 @@ namespace EvreRex
 					{
 						// A word that alone is wider than width still gets its own line, unbroken.
 						// The clip in WriteWrappedText trims it.
-						strings.Add( currentLine );
+						if (currentLine.Length > 0)
+							strings.Add( currentLine );
 						currentLine = strTemp;
 					}
 				}
