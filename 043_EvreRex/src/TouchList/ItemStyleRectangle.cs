@@ -78,8 +78,9 @@ using HardwareParameters = EvreRex.Common.HardwareParameters;
 				original.GradientBackground.Color2, 
 				original.GradientBackground.Color3,
 				original.GradientBackground.Color4 );
-			this.Radius          = original.Radius;
+			this.Radius          = original.m_radius;
 			this.UseGradient     = original.UseGradient;
+			this.GradientDirection = original.GradientDirection;
 		}
 
 		#region ui properties - inherited
