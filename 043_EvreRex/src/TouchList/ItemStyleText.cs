@@ -34,6 +34,7 @@ namespace EvreRex
             TextWrapEnabled = original.TextWrapEnabled;
        
             DisplayMember = original.DisplayMember;
+            Converter = original.Converter;
         }
 
         #region Properties
@@ -267,9 +268,9 @@ namespace EvreRex
                 }
             }
 
-            // FormatString is applied again to the already chosen text, so a format given as
-            // "[{0}]" wraps both passes, e.g. data 5 gives "[[5]]".
-            if (!string.Empty.Equals(FormatString))
+            // FormatString is applied to the chosen text only when it was not already used
+            // above, so a format given as "[{0}]" with data 5 gives "[5]".
+            if (!string.IsNullOrEmpty(FormatString) && (rowItem == null || rowItem.Data == null || Converter != null || rowItem.Data is string))
             {
                 try
                 {
@@ -285,9 +286,8 @@ namespace EvreRex
 
             StoreAndSetClipping(gr, offset);
 
-            // rowItem is dereferenced here without a null check, although the earlier branch
-            // accepts a null rowItem.
-            Point realOffset = new Point(offset.X - rowItem.Offset.X, offset.Y - rowItem.Offset.Y);
+            // Without a row item the offset is used as given.
+            Point realOffset = rowItem != null ? new Point(offset.X - rowItem.Offset.X, offset.Y - rowItem.Offset.Y) : offset;
 
             // Evaluate text and then draw it
             DrawText(gr, text, realOffset);
