@@ -339,14 +339,14 @@ namespace EvreRex
         }
 
         /// <summary>
-        /// Each space-separated word is wrapped on its own, so a word that fits stays on a line by
-        /// itself and words are never joined back together.
+        /// The whole paragraph is passed to Wrap, which packs its space-separated words greedily
+        /// onto lines.
         /// </summary>
         internal string[] SubWrapText(Graphics gr, Font f, string Text, int w)
         {
             List<string> tokens = new List<string>();
 
-            foreach (string token1 in SplitText(Text, " "))
+            foreach (string token1 in new string[] { Text })
             {
                 string[] wrappedText = Wrap(gr, f, token1, w);
                 tokens.AddRange(wrappedText);
