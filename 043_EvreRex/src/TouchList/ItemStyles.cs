@@ -90,16 +90,15 @@ namespace EvreRex
 		}
 
 		/// <summary>
-		/// After the collection is cleared, this method is called
+		/// Before the collection is cleared, this method is called
 		/// </summary>
-		protected override void OnClearComplete() 
+		protected override void OnClear()
 		{
-			base.OnClearComplete();
+			base.OnClear();
 
-			ItemStyle item;
 			foreach( object aValue in this.List)
 			{
-				item = aValue as ItemStyle;
+				ItemStyle item = aValue as ItemStyle;
 
 				if (item != null)
 				{
@@ -107,6 +106,14 @@ namespace EvreRex
 					item.Dispose();
 				}
 			}
+		}
+
+		/// <summary>
+		/// After the collection is cleared, this method is called
+		/// </summary>
+		protected override void OnClearComplete() 
+		{
+			base.OnClearComplete();
 
 			// Listeners get one AllRowItemsRemoved for the whole clear, not one event per item.
 			this.DoChangeEvent( this, new ItemChangedEventArgs( ItemChangeType.AllRowItemsRemoved ) );
