@@ -186,11 +186,11 @@ namespace EvreRex
 		}
 
 		/// <summary>
-		/// It handles the OnClearComplete event.
+		/// It handles the OnClear event.
 		/// </summary>
-		protected override void OnClearComplete()
+		protected override void OnClear()
 		{
-			base.OnClearComplete ();
+			base.OnClear ();
 			
 			RowStyle rowStyle = null;
 			foreach( object item in List )
@@ -202,6 +202,15 @@ namespace EvreRex
 					rowStyle.Clear();
 				}	
 			}
+		}
+
+		/// <summary>
+		/// It handles the OnClearComplete event.
+		/// </summary>
+		protected override void OnClearComplete()
+		{
+			base.OnClearComplete ();
+			
 			// A whole clear produces one AllRowItemsRemoved event, with the collection as the
 			// sender.
 			OnRowItemChanged( this, new ItemChangedEventArgs( ItemChangeType.AllRowItemsRemoved ) );
