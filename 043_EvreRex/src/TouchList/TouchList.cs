@@ -592,7 +592,10 @@ namespace EvreRex
 			{
                 // The count is lowered first so it matches the list after the removal.
                 m_AllRowsCount--;
-				this.Rows.RemoveAt(sourceIndex);
+				if (sourceIndex < this.Rows.Count)
+				{
+					this.Rows.RemoveAt(sourceIndex);
+				}
 				this.ForceRefresh();                
 			}
 		}
@@ -1423,8 +1426,8 @@ namespace EvreRex
         /// <returns>True if use gradient backgorund should be serialized.</returns>
 		protected bool ShouldSerializeUseGradientBackground()
 		{
-			// Serialized while true, so designer code writes it only in the enabled state.
-			return this.UseGradientBackground;
+			// Serialized while false, so designer code writes it only in the disabled state.
+			return !this.UseGradientBackground;
 		}
 
 		/// <summary>
@@ -1584,7 +1587,7 @@ namespace EvreRex
 		/// </summary>
 		protected bool ShouldSerializeUseGradientCursor()
 		{
-			return this.useGradientCursor;
+			return !this.useGradientCursor;
 		}
 		#endregion
 
@@ -2828,9 +2831,9 @@ namespace EvreRex
                 if (this.RowStyles == null || this.RowStyles.Count < 1)
 				{
 					PropertyDescriptorCollection col = DataManager.GetItemProperties();
-					// Requires a current item. An empty bound list has no Current, and this line
-					// then fails.
-					Type dataItemType = DataManager.Current.GetType();
+					// Uses the current item's type. An empty bound list has no Current, so the
+					// list's item type is used instead.
+					Type dataItemType = DataManager.Position >= 0 ? DataManager.Current.GetType() : ListBindingHelper.GetListItemType(DataManager.List);
 					
 					// The new styles are added at indexes 0 and 1, which these defaults must point
 					// to.
@@ -5079,11 +5082,11 @@ namespace EvreRex
 
         private Size GetScaledSize()
         {
-            // Casts each scale factor to int before multiplying, so a factor of 1.5 acts as 1. For
-            // example, a base width of 240 gives 240, not 360.
+            // Multiplies by each scale factor and then truncates. For example, a base width of 240
+            // with a factor of 1.5 gives 360.
             return
-                new Size((int)HardwareParameters.ScaleFactor.ScaleDimensions.Width * this.baseSize.Width,
-                    (int)HardwareParameters.ScaleFactor.ScaleDimensions.Height * this.baseSize.Height);
+                new Size((int)(HardwareParameters.ScaleFactor.ScaleDimensions.Width * this.baseSize.Width),
+                    (int)(HardwareParameters.ScaleFactor.ScaleDimensions.Height * this.baseSize.Height));
         }
 
         private void ResizeEntireArea(Size size)
