@@ -2004,6 +2004,8 @@ namespace EvreRex
 			// The parent is remembered so the handler can still be detached after this.Parent has
 			// already changed.
 			m_parent = this.Parent;
+
+			base.OnParentChanged(e);
 		}
 
 		/// <summary>
