@@ -140,7 +140,7 @@ namespace EvreRex.ToolBar
 				return this.keyNavigationHighlightedToolIndex;
 			}
 			set {
-				if (this.keyNavigationHighlightedToolIndex != value && value >= 0 && value < this.parentToolBar.Tools.Count)
+				if (this.keyNavigationHighlightedToolIndex != value && value >= -1 && value < this.parentToolBar.Tools.Count)
 				{
 					PropertyChangingEventArgs args = new PropertyChangingEventArgs("HighlightedToolIndex");
 					args.OldValue = this.keyNavigationHighlightedToolIndex;
@@ -149,8 +149,8 @@ namespace EvreRex.ToolBar
 					if (!args.Cancel)
 					{
 						this.keyNavigationHighlightedToolIndex = value;
-						if (this.HighlightedToolIndex>(parentToolBar.ActivePage+1)*parentToolBar.ToolsPerPage-1
-							||this.HighlightedToolIndex<parentToolBar.ActivePage*parentToolBar.ToolsPerPage)
+						if (this.HighlightedToolIndex>=0 && (this.HighlightedToolIndex>(parentToolBar.ActivePage+1)*parentToolBar.ToolsPerPage-1
+							||this.HighlightedToolIndex<parentToolBar.ActivePage*parentToolBar.ToolsPerPage))
 						{
 							parentToolBar.ActivePage = this.HighlightedToolIndex/parentToolBar.ToolsPerPage;
 						}
