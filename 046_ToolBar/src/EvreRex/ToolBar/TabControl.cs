@@ -141,7 +141,7 @@ namespace EvreRex.ToolBar
             // previous bitmap and refreshes only this control's pages.
             set
             {
-                if (staticBackgroundBitmap != null)
+                if (staticBackgroundBitmap != null && staticBackgroundBitmap != value)
                 {
                     staticBackgroundBitmap.Dispose();
                 }
