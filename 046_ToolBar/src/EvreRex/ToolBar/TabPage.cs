@@ -427,7 +427,7 @@ namespace EvreRex.ToolBar
             // The page owns the bitmap it holds. The previous bitmap is disposed on replacement,
             // and the current one is disposed in Dispose, so callers must not keep using a bitmap
             // once it has been handed over.
-            if(m_Image != null)
+            if(m_Image != null && m_Image != value)
             {
                m_Image.Dispose();
             }
@@ -707,8 +707,10 @@ namespace EvreRex.ToolBar
             if(index < 0 || index >= List.Count)
                throw new ArgumentOutOfRangeException();
 
+            ((TabPage)List[index]).PropertyChanged -= Tab_PropertyChanged;
             ((TabPage)List[index]).Dispose();
             List[index] = value;
+            if (value != null) value.PropertyChanged += new PropertyChangedEventHandler(Tab_PropertyChanged);
          }
       }
 
