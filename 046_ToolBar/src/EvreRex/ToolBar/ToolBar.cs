@@ -2240,11 +2240,11 @@ namespace EvreRex.ToolBar
 		#endregion
 		#region Persistency
 		/// <summary>
-		/// Bottom is treated as the default dock, so only other values are written by the designer.
+		/// None is treated as the default dock, so only other values are written by the designer.
 		/// </summary>
 		protected virtual bool ShouldSerializeDock()
 		{
-			return this.Dock != DockStyle.Bottom;
+			return this.Dock != DockStyle.None;
 		}
 		#endregion		
 	}
