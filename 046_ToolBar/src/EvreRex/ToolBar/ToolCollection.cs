@@ -189,8 +189,10 @@ namespace EvreRex.ToolBar
             {
                 if (index >= 0 && index < List.Count)
                 {
+                    ((Tool)List[index]).PropertyChanged -= new PropertyChangedEventHandler(OnItemsChanged);
                     ((Tool)List[index]).Dispose();
                     List[index] = value;
+                    value.PropertyChanged += new PropertyChangedEventHandler(OnItemsChanged);
                 }
                 else
                     throw new ArgumentOutOfRangeException();
