@@ -310,7 +310,7 @@ namespace ZENDARO.PowerMeter.View
 		{
 			var readInString = source.Into(f1);
 			var readIn = readInString.MSKParse(TmTerminatorType.W);
-			var showValue = ToWattView((float)readIn);
+			var showValue = ToWattView(((float)readIn).ToDBm<float>());
 			a1(source, showValue);
 		}
 
