@@ -65,7 +65,7 @@ namespace ZENDARO.VIP.View
             {
                 // Empties the old list instance, so any reference a caller got earlier from the
                 // getter becomes empty.
-                _tipTypesList.Clear();
+                if (_tipTypesList != null) _tipTypesList.Clear();
                 _tipTypesList = value;
             }
         }
