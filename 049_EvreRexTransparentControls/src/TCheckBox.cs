@@ -1236,11 +1236,11 @@ namespace EvreRex.TransparentControls
         {
             if (Enabled == true)
             {
-                // The simulated press already flips Checked, and OnClick then calls Check, which
-                // flips it again. The net state after the full call depends on that sequence.
+                // The simulated press already goes through Check, so only the base click handling
+                // runs afterwards and Check is not called a second time.
                 OnMouseDownSimulate();
                 Thread.Sleep(pressedTimeout);
-                OnClick(EventArgs.Empty);
+                base.OnClick(EventArgs.Empty);
             }
         }
 
@@ -1263,12 +1263,12 @@ namespace EvreRex.TransparentControls
         }
 
         /// <summary>
-        /// This toggles Checked directly instead of going through OnMouseDown, because there are no
+        /// This toggles through Check instead of going through OnMouseDown, because there are no
         /// real mouse event arguments to pass on.
         /// </summary>
         protected virtual void OnMouseDownSimulate()
         { 
-            Checked = !Checked;
+            Check();
             // Setting Checked already syncs the hover flag on a change; this line repeats the
             // sync.
             m_Hover = m_Pressed;
