@@ -91,7 +91,15 @@ namespace EvreRex.Common
 			set
 			{
 				if ((index >= 0) && (index < List.Count))
+				{
+					PngImage old = (PngImage)List[index];
 					List[index] = value;
+					if (old != null)
+						old.PropertyChanged -= new PropertyChangedEventHandler(OnChildPropertyChanged);
+					if (value != null)
+						value.PropertyChanged += new PropertyChangedEventHandler(OnChildPropertyChanged);
+					OnChildPropertyChanged(this, new PropertyChangedEventArgs("Items"));
+				}
 				else
 					throw new ArgumentOutOfRangeException();
 			}
