@@ -17,11 +17,12 @@ internal struct ImageInfo
 	public uint RawDataFormatPart3;
 	public uint RawDataFormatPart4;
 	public PixelFormat DataFormat;
-	public uint Flags;
 	public uint ImageWidth;
 	public uint ImageHeight;
 	public uint TileWidth;
+	public uint TileHeight;
 	public double HorizontalResolution;
 	public double VerticalResolution;
+	public uint Flags;
 	public uint ColorDepth;
 }
