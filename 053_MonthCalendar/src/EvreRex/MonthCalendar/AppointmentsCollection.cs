@@ -117,12 +117,13 @@ namespace EvreRex.MonthCalendar
 					throw new ArgumentOutOfRangeException();
 				}
 			}
-			// The setter inserts before the element at index instead of replacing it, so Count
-			// grows by one on every assignment.
+			// The setter removes the element at index and inserts the new one there, so the day
+			// index and the change handlers follow the replacement.
 			set 
 			{
 				if (index>=0 && index < List.Count)
 				{
+					this.List.RemoveAt(index);
 					this.Insert(index, value); 	
 				}
 				else
