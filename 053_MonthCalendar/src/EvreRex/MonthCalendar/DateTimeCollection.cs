@@ -160,9 +160,10 @@ namespace EvreRex.MonthCalendar
 			}
 			set 
 			{
-				// Inserts before index rather than replacing, so Count grows by one.
+				// Replaces the date at index, so Count stays the same.
 				if (index>=0 && index < List.Count)
 				{
+					this.RemoveAt(index);
 					this.Insert(index, value); 	
 				}
 				else
