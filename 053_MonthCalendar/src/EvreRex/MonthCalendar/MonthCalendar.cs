@@ -330,7 +330,15 @@ namespace EvreRex.MonthCalendar
             {
                 if (_paint != value)
                 {
+                    if (_paint != null)
+                        _paint.PropertyChanged -= paint_PropertyChanged;
                     _paint = value;
+                    if (_paint != null)
+                    {
+                        _paint.PropertyChanged += paint_PropertyChanged;
+                        Rebuild();
+                        FillDays(_days, _currentMonth.Year, _currentMonth.Month);
+                    }
                     ReDrawBackground();
                 }
             }
