@@ -490,6 +490,7 @@ sealed class ImageDrawer2
             }
         }
         g.ReleaseHdc(hdc);
+        System.Runtime.InteropServices.Marshal.FreeBSTR(imgPath);
         // A nonzero native result shows an error on every call, unlike the missing-library
         // message.
         if (ret != 0)
@@ -519,7 +520,7 @@ sealed class Texture : Brush
         ImageFlags flags;
 
         img.GetBounds(out bounds, out flags);
-        lastStatus = GdiPlusNative.GdipCreateTextureIA(img.nativeImage, default(NativeHandleC), bounds.X, bounds.Y, bounds.Width, bounds.Height, out m);
+        lastStatus = GdiPlusNative.GdipCreateTexture2(img.nativeImage, mode, bounds.X, bounds.Y, bounds.Width, bounds.Height, out m);
         SetHandle((BrushHandle2) m);
     }
 
@@ -912,7 +913,7 @@ sealed class FlingTracker
 
     private bool flickFinished;
 
-    private bool flinging;
+    private volatile bool flinging;
 
     private int fingerSence = 330;
 
@@ -1137,6 +1138,11 @@ sealed class FlingTracker
 
     public void FlickFling(int x, int y)
     {            
+        flinging = false;
+        if (thread != null)
+        {
+            thread.Join();
+        }
         deltaX = x;
         deltaY = y;
         flinging = true;
