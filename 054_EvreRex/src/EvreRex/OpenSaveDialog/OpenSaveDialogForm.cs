@@ -1106,14 +1106,14 @@ namespace EvreRex.OpenSaveDialog
         {
             // The base sizes are for 96 dpi. At 192 dpi the ratio is 2, giving a 66-pixel path
             // panel and 90-pixel bottom panel.
-            PathPanel.Size = new Size(PathPanel.Size.Width, 33 * (int)GetViewRatio());
-            BottomPanel.Height = 45 * (int)GetViewRatio();
-            _txtTextCancel.SetButtonSize(new Size(49 * (int)GetViewRatio(), 38 * (int)GetViewRatio()));
-            _txtTextCancel.SetPosition(new Point(3, 3 * (int)GetViewRatio()));
-            SelectButton.SetButtonSize(new Size(63 * (int)GetViewRatio(), 38 * (int)GetViewRatio()));
+            PathPanel.Size = new Size(PathPanel.Size.Width, (int)(33 * GetViewRatio()));
+            BottomPanel.Height = (int)(45 * GetViewRatio());
+            _txtTextCancel.SetButtonSize(new Size((int)(49 * GetViewRatio()), (int)(38 * GetViewRatio())));
+            _txtTextCancel.SetPosition(new Point(3, (int)(3 * GetViewRatio())));
+            SelectButton.SetButtonSize(new Size((int)(63 * GetViewRatio()), (int)(38 * GetViewRatio())));
             // The select button is placed against the right edge with a 3-pixel margin, using its
             // new width.
-            SelectButton.SetPosition(new Point(BottomPanel.Size.Width - 3 - SelectButton.Width, 3 * (int)GetViewRatio()));
+            SelectButton.SetPosition(new Point(BottomPanel.Size.Width - 3 - SelectButton.Width, (int)(3 * GetViewRatio())));
             
             base.OnResize(e);
         }
