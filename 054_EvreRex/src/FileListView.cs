@@ -1011,7 +1011,8 @@ internal sealed class FileListView : UserControl
 		int count = this.RowList().Count;
 		for (int i = 0; i < count; i++)
 		{
-			if (object.ReferenceEquals(cell, this.RowList().GetItem(i).Cells[item.GetId()]))
+			ItemBase2 rowCell;
+			if (this.RowList().GetItem(i).Cells.TryGetValue(item.GetId(), out rowCell) && object.ReferenceEquals(cell, rowCell))
 			{
 				return i;
 			}
@@ -1255,12 +1256,15 @@ internal sealed class FileListView : UserControl
 		// which returns null for indexes at or past AllRowsCount.
 		if (newIndex >= 0 && newIndex <= this.AllRowsCount())
 		{
+			if (newIndex < this.gridControl.GetRowCollection().Count)
+			{
+				this.gridControl.GetRowCollection().Insert(newIndex, new ListLayout());
+			}
 			this.gridControl.groupCount = this.CurrencyManagerValue().Count;
 			ListLayout row = this.BuildRow(newIndex);
 			if (row != null)
 			{
 				row.Rendered = false;
-				this.gridControl.GetRowCollection().Insert(newIndex, row);
 				this.gridControl.groupCount = this.CurrencyManagerValue().Count;
 				this.RefreshGrid();
 			}
@@ -1283,9 +1287,12 @@ internal sealed class FileListView : UserControl
 	{
 		if (itemIndex >= 0 && itemIndex < this.AllRowsCount())
 		{
-			// The count and the list both shrink by one so they stay in step.
+			// The count shrinks by one, and the list too when that row was built.
 			this.gridControl.groupCount--;
-			this.gridControl.GetRowCollection().RemoveAt(itemIndex);
+			if (itemIndex < this.gridControl.GetRowCollection().Count)
+			{
+				this.gridControl.GetRowCollection().RemoveAt(itemIndex);
+			}
 			this.RefreshGrid();
 		}
 	}
@@ -1314,7 +1321,8 @@ internal sealed class FileListView : UserControl
 		propertyDescriptor = itemProperties.Find(propertyName, false);
 		if (propertyDescriptor != null)
 		{
-			cell.SetText(propertyDescriptor.GetValue(listItem).ToString());
+			object propertyValue = propertyDescriptor.GetValue(listItem);
+			cell.SetText(propertyValue != null ? propertyValue.ToString() : string.Empty);
 		}
 		else if (propertyName == null || propertyName.Length == 0)
 		{
@@ -1349,7 +1357,11 @@ internal sealed class FileListView : UserControl
 		propertyDescriptor = itemProperties.Find(propertyName, false);
 		if (propertyDescriptor != null)
 		{
-			cell.SetIsChecked(Convert.ToBoolean(propertyDescriptor.GetValue(listItem).ToString()));
+			object checkedValue = propertyDescriptor.GetValue(listItem);
+			if (checkedValue != null)
+			{
+				cell.SetIsChecked(Convert.ToBoolean(checkedValue.ToString()));
+			}
 		}
 		else if (propertyName == null || propertyName.Length == 0)
 		{
