@@ -25,7 +25,7 @@ internal sealed class GdiImage : IDisposable
     }
     public GdiImage(EvreRex.GDIplus.IStream stream, bool useIcm)
     {
-        GdiPlusNative.GdipLoadImageFromStream(stream, out nativeImage);
+        UpdateStatus(GdiPlusNative.GdipLoadImageFromStream(stream, out nativeImage));
     }
     /// <summary>
     /// This constructor loads nothing, so nativeImage stays unset.
