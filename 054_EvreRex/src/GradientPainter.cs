@@ -50,11 +50,11 @@ internal sealed partial class GradientPainter
         {
 
             // Uses less-than-or-equal, so height plus one lines are drawn and the last one reaches
-            // the bottom edge. A height of 0 divides by zero, gives a NaN ratio, and the colour
-            // cast fails.
+            // the bottom edge. A height of 0 uses a ratio of 0, so one line in the top colour
+            // is drawn.
             for (int index = 0; index <= height; index++)
             {
-                double ratio = index / dblHeight;
+                double ratio = dblHeight == 0 ? 0 : index / dblHeight;
                 // Linear interpolation per channel. With top red 0, bottom red 200 and ratio 0.25,
                 // red is 50. Alpha is not used, so the result is opaque.
                 int nRed = (int)(top.R + (bottom.R - top.R) * ratio);
@@ -76,7 +76,7 @@ internal sealed partial class GradientPainter
             // The same interpolation runs across the width, drawing vertical lines.
             for (int index = 0; index <= width; index++)
             {
-                double ratio = index / dblWidth;
+                double ratio = dblWidth == 0 ? 0 : index / dblWidth;
                 int nRed = (int)(top.R + (bottom.R - top.R) * ratio);
                 int nGreen = (int)(top.G + (bottom.G - top.G) * ratio);
                 int nBlue = (int)(top.B + (bottom.B - top.B) * ratio);
