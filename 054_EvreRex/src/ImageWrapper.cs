@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Collections.Generic;
 using System.Drawing;
 using EvreRex.TransparentControls;
 
@@ -11,6 +12,7 @@ internal sealed class ImageWrapper : IDisposable
 {
     private IImage _containee = null;
     private Size _size;
+    private static readonly Dictionary<IImage, GCHandle> _pins = new Dictionary<IImage, GCHandle>();
 
     public ImageWrapper()
     {
@@ -23,7 +25,7 @@ internal sealed class ImageWrapper : IDisposable
     {
         if (_containee != null)
         {
-            Marshal.ReleaseComObject(_containee);
+            ReleaseImage(_containee);
             _containee = null;
         }
     }
@@ -60,7 +62,7 @@ internal sealed class ImageWrapper : IDisposable
     {
         if (_containee != null)
         {
-            Marshal.ReleaseComObject(_containee);
+            ReleaseImage(_containee);
             _containee = null;
         }
 
@@ -103,7 +105,7 @@ internal sealed class ImageWrapper : IDisposable
         // bytes than the stream holds, so the length passed is stream.Length.
         System.IO.MemoryStream stream = (System.IO.MemoryStream)ass.GetManifestResourceStream(resName);
         byte[] buffer = stream.GetBuffer();
-        imgFactory.CreateImageFromBuffer(buffer, (uint)stream.Length, BufferFormat.BufferDisposalFlagNone, out img);
+        img = CreateFromPinnedBuffer(imgFactory, buffer, (uint)stream.Length);
         return img;
     }
 
@@ -116,8 +118,53 @@ internal sealed class ImageWrapper : IDisposable
         // The bitmap is encoded as BMP in memory so the factory can decode it like a file.
         bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Bmp);
         byte[] buffer = stream.GetBuffer();
-        imgFactory.CreateImageFromBuffer(buffer, (uint)stream.Length, BufferFormat.BufferDisposalFlagNone, out img);
+        img = CreateFromPinnedBuffer(imgFactory, buffer, (uint)stream.Length);
         return img;
+    }
+
+    private static IImage CreateFromPinnedBuffer(IImagingFactory imgFactory, byte[] buffer, uint length)
+    {
+        // The factory keeps reading the buffer after the call, so it stays pinned until the image is released.
+        GCHandle pin = GCHandle.Alloc(buffer, GCHandleType.Pinned);
+        IImage img;
+        try
+        {
+            imgFactory.CreateImageFromBuffer(buffer, length, BufferFormat.BufferDisposalFlagNone, out img);
+        }
+        catch
+        {
+            pin.Free();
+            throw;
+        }
+        if (img == null)
+        {
+            pin.Free();
+        }
+        else
+        {
+            lock (_pins)
+            {
+                _pins[img] = pin;
+            }
+        }
+        return img;
+    }
+
+    private static void ReleaseImage(IImage image)
+    {
+        GCHandle pin = new GCHandle();
+        lock (_pins)
+        {
+            if (_pins.TryGetValue(image, out pin))
+            {
+                _pins.Remove(image);
+            }
+        }
+        Marshal.ReleaseComObject(image);
+        if (pin.IsAllocated)
+        {
+            pin.Free();
+        }
     }
 
     private static IImage CreateFromBitmap(Bitmap bitmap)
