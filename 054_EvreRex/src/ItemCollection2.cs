@@ -131,7 +131,7 @@ internal sealed class ItemCollection2 : CollectionBase
 				base.List.Add(layout);
 			}
 		}
-		this.owner.gridControl.axt++;
+		this.owner.gridControl.axt = Math.Max(this.owner.gridControl.axt, base.Count) + 1;
 		item.bjb = false;
 		item.bje(index);
 		base.List.Insert(index, item);
