@@ -599,8 +599,11 @@ internal sealed partial class PagedListControl : System.Windows.Forms.UserContro
 			if( position - maxPoint < base.Height )
 				firstItemBias = position - maxPoint;
 		}
-		// The position is passed on unchanged as the delta.
-		ScrollByDelta( position );
+		// Only the change of the in-range part of the position since the last call scrolls the
+		// groups. The bounce amounts above carry the rest.
+		int delta = Math.Max( minPoint, Math.Min( maxPoint, position ) ) - scrollBase;
+		scrollBase += delta;
+		ScrollByDelta( delta );
 	}
 
 	public void ScrollByDelta( int delta )
@@ -1698,7 +1701,7 @@ internal sealed partial class PagedListControl : System.Windows.Forms.UserContro
 		{
 			int y_sel;
 			int rowIndex = GetMouseDownRowIndex( e, out y_sel );
-			if( !GetRowCollection().GetItem( rowIndex ).IsSelectable )
+			if( rowIndex < 0 || !GetRowCollection().GetItem( rowIndex ).IsSelectable )
 			{
 				base.OnMouseUp( e );
 				return;
