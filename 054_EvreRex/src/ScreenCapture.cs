@@ -13,11 +13,16 @@ sealed class ScreenCapture
     [DllImport("coredll.dll", EntryPoint = "GetDC")]
     internal static extern IntPtr GetDC(IntPtr hWnd);
 
+    [DllImport("coredll.dll", EntryPoint = "ReleaseDC")]
+    internal static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
+
     public static Bitmap CaptureScreen(IntPtr hWnd, Rectangle bounds)
     {
       IntPtr dc = ScreenCapture.GetDC(hWnd);
       // The bitmap is sized to the region and is owned by the caller.
       Bitmap bitmap = new Bitmap(bounds.Width, bounds.Height);
+      try
+      {
       using (Graphics graphics1 = Graphics.FromHdc(dc))
       {
         using (Graphics graphics2 = Graphics.FromImage((Image) bitmap))
@@ -33,6 +38,11 @@ sealed class ScreenCapture
             throw new Exception(Strings.gw(1870720731));
           }
         }
+      }
+      }
+      finally
+      {
+        ScreenCapture.ReleaseDC(hWnd, dc);
       }
       return bitmap;
     }
