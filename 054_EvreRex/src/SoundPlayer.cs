@@ -17,6 +17,7 @@ internal sealed class SoundPlayer
 {
     private byte[] m_wave;
     private string m_url;
+    private GCHandle m_waveHandle;
 
     [DllImport("CoreDll.DLL", SetLastError = true)]
     private static extern int PlaySound(
@@ -42,9 +43,23 @@ internal sealed class SoundPlayer
     {
         // INFO: use m_wave
         m_wave = new byte[stream.Length];
-        // A single Read is assumed to fill the whole buffer. The stream must be seekable for
+        // Reads are repeated until the whole buffer is filled. The stream must be seekable for
         // Length to work.
-        stream.Read(m_wave, 0, (int)stream.Length);            
+        stream.Position = 0;
+        int offset = 0;
+        while (offset < m_wave.Length)
+        {
+            int read = stream.Read(m_wave, offset, m_wave.Length - offset);
+            if (read <= 0)
+                break;
+            offset += read;
+        }
+    }
+
+    ~SoundPlayer()
+    {
+        if (m_waveHandle.IsAllocated)
+            m_waveHandle.Free();
     }
     
     public void Play()
@@ -66,6 +81,8 @@ internal sealed class SoundPlayer
             {
                 // Flags 0x05 play the wave from memory asynchronously. The whole header and data
                 // must be in m_wave, which stays referenced by the player.
+                if (!m_waveHandle.IsAllocated)
+                    m_waveHandle = GCHandle.Alloc(m_wave, GCHandleType.Pinned);
                 PlaySound(m_wave, System.IntPtr.Zero, 0x05);
             }
             catch (MissingMethodException)
