@@ -823,7 +823,7 @@ internal abstract class ThemedControl : System.Windows.Forms.UserControl, IDispo
 
             if (stretchImage)
             {
-                realBounds = this.Bounds;
+                realBounds = new Rectangle(p.X, p.Y, this.Width, this.Height);
             }
             else
             {
@@ -846,8 +846,8 @@ internal abstract class ThemedControl : System.Windows.Forms.UserControl, IDispo
         {
             int imgX = p.X + (int)(this.overlayOffset.X * this.scaleFactor.Width);
             int imgY = p.Y + (int)(this.overlayOffset.Y * this.scaleFactor.Height);
-            // The third and fourth values here are right and bottom edges, not sizes, so the drawn
-            // rectangle grows by imgX and imgY.
+            // The third and fourth values here are right and bottom edges, not sizes, as the
+            // native Draw takes a RECT.
             Rectangle dest = new Rectangle(imgX, imgY, (int)(this.overlayTheme.GetSize().Width * scaleFactor.Width) + imgX, (int)(this.overlayTheme.GetSize().Height * scaleFactor.Height) + imgY);
 
             this.overlayTheme.Draw(canvas, dest);
