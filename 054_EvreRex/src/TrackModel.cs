@@ -63,6 +63,7 @@ internal sealed class TrackModel {
 
     public void SetText(string value) {
       text = value;
+      RaiseChanged();
     }
 
     protected bool HasText() {
