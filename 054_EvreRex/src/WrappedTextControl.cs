@@ -112,12 +112,12 @@ internal sealed class WrappedTextControl : ItemBase
     }
 
     /// <summary>
-    /// Setting the text does not call SetChanged, so a new caption appears only after something
-    /// else triggers a repaint.
+    /// Setting the text calls SetChanged, so the owner repaints the new caption.
     /// </summary>
     public void SetText(string value)
     {
         this.text = value;
+        this.SetChanged();
     }
 
     protected bool ShouldSerializeText()
