@@ -25,6 +25,8 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
     private RowItemCollection rowItemStyleCollection;
     private ListHost innerControl;
     private Font noDataTextFont;
+    private TextCell defaultStyleCell;
+    private TextCell selectedStyleCell;
     public ItemRequestOwner itemRequestOwner;
     public static Bitmap BackgroundBitmap;
 
@@ -310,9 +312,10 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
                 noDataTextFont = value;
             }
         }
-        // The two default row styles are rebuilt and added again, so each call appends two more
-        // entries to the style collection.
-        InitializeDataFonts();
+        // The two default row styles take the new font in place.
+        defaultStyleCell.aaf(noDataTextFont);
+        selectedStyleCell.aaf(noDataTextFont);
+        Refresh();
     }
 
 
@@ -584,6 +587,8 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
 
         rowItemStyleCollection.Add(style);
         rowItemStyleCollection.Add(styleSelected);
+        defaultStyleCell = rip;
+        selectedStyleCell = rip2;
     }
 
 
