@@ -1747,6 +1747,11 @@ namespace EvreRex.ComboBox
             // cached until ClearBitmaps.
             if (System.Environment.OSVersion.Platform != System.PlatformID.WinCE && main_back_bitmap != null)
             {
+                if (main_bitmap_graphic != null)
+                {
+                    main_bitmap_graphic.Dispose();
+                    main_bitmap_graphic = null;
+                }
                 main_back_bitmap.Dispose();
                 main_back_bitmap = null;
             }
@@ -2407,6 +2412,7 @@ namespace EvreRex.ComboBox
         protected override void OnBindingContextChanged(EventArgs e)
         {
             base.OnBindingContextChanged(e);
+            ReBindComboBox(true);
         }
 
         /// <summary>
@@ -2630,7 +2636,8 @@ namespace EvreRex.ComboBox
             pd = propertyDescriptorCollection.Find(memberName, false);
             if (pd != null)
             {
-                dataItem.aen(pd.GetValue(target).ToString());
+                object value = pd.GetValue(target);
+                dataItem.aen(value == null ? string.Empty : value.ToString());
             }
             else
             {
