@@ -584,6 +584,7 @@ namespace EvreRex.RoundTextBox
             // Opacity is a percentage mapped to the 0–255 byte range. Example: 75 × 2.55 = 191.25,
             // which becomes 191.
             OpacityCompositor.ChangeOpacity(gxOff, bmp, (byte)((float)this.Opacity * 2.55F), 0, 0);
+            bmp.Dispose();
         }
 
         protected override void Draw(Graphics gxOff)
