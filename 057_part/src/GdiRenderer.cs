@@ -18,27 +18,36 @@ internal sealed class GdiRenderer : IDisposable
 {
 	internal static bool managedMode;
 	/// <summary>
-	/// The startup token is static, so every instance shares one native session; disposing any
-	/// instance shuts it down for all of them.
+	/// The startup token is static, so every instance shares one native session; disposing the
+	/// last live instance shuts it down for all of them.
 	/// </summary>
 	private static IntPtr token = IntPtr.Zero;
+	private static readonly object tokenLock = new object();
+	private static int liveCount;
 	private static StartupOutput startupOutput;
 	private SmoothingMode smoothingMode;
 	private bool disposed;
 	public GdiRenderer() {
 		// Starts the native layer only once, while the shared token is still zero; later instances
 		// reuse that token.
-		if (!managedMode && token == IntPtr.Zero)
+		lock (tokenLock)
 		{
-			NativeInterop.Startup(out token, new StartupInput(), out startupOutput);
+			if (!managedMode && token == IntPtr.Zero)
+			{
+				NativeInterop.Startup(out token, new StartupInput(), out startupOutput);
+			}
+			liveCount++;
 		}
 	}
 	public void ReleaseToken()
 	{
-		if (!managedMode && token != IntPtr.Zero)
+		lock (tokenLock)
 		{
-			NativeInterop.Shutdown(token);
-			token = IntPtr.Zero;
+			if (!managedMode && token != IntPtr.Zero)
+			{
+				NativeInterop.Shutdown(token);
+				token = IntPtr.Zero;
+			}
 		}
 	}
 	public void Dispose()
@@ -569,12 +578,20 @@ internal sealed class GdiRenderer : IDisposable
 		}
 	}
 	protected void DisposeCore(bool disposing) {
-		// Runs the shutdown only once per instance, and only while the shared token is still set.
-		if (!disposed && !managedMode && token != IntPtr.Zero)
+		// Counts each instance down once, and runs the shutdown when the last one goes, only
+		// while the shared token is still set.
+		lock (tokenLock)
 		{
-			NativeInterop.Shutdown(token);
-			token = IntPtr.Zero;
+			if (!disposed)
+			{
+				liveCount--;
+				if (liveCount <= 0 && !managedMode && token != IntPtr.Zero)
+				{
+					NativeInterop.Shutdown(token);
+					token = IntPtr.Zero;
+				}
+			}
+			disposed = true;
 		}
-		disposed = true;
 	}
 }
