@@ -225,7 +225,7 @@ namespace EvreRex.ToolBar
             {
                 // The old bitmap is disposed before value is kept. Passing the same instance that
                 // is already set would dispose it first.
-                if (fBitmapInDesigner != null)
+                if (fBitmapInDesigner != null && fBitmapInDesigner != fImageInDesigner)
                 {
                     fBitmapInDesigner.Dispose();
                     fBitmapInDesigner = null;
