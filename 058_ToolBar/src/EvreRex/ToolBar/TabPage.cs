@@ -62,8 +62,9 @@ namespace EvreRex.ToolBar
         /// </summary>
         public void Dispose()
         {
-            // Only suppresses finalization. No field is released here, so the offscreen bitmap and
-            // its Graphics stay alive until ReInit runs.
+            // Releases the offscreen bitmap and its Graphics, then lets the base control dispose.
+            ReInit();
+            base.Dispose();
             GC.SuppressFinalize(this);
         }
 
@@ -481,9 +482,11 @@ namespace EvreRex.ToolBar
                 }
                 else
                 {
-                    // With source and destination the same, the image is drawn once at its natural
-                    // size in the top-left corner.
-                    e.DrawImage(mBackgroundImage, mBackgroundImageLocation, mBackgroundImageLocation, GraphicsUnit.Pixel);
+                    // Tile mode repeats the image at its natural size to fill the page.
+                    using (TextureBrush brush = new TextureBrush(mBackgroundImage))
+                    {
+                        e.FillRectangle(brush, mTabPageLocation);
+                    }
                 }
             }
             else if (TabControl.sharedBackgroundImage != null)
@@ -497,7 +500,10 @@ namespace EvreRex.ToolBar
                 }
                 else
                 {
-                    e.DrawImage(TabControl.sharedBackgroundImage, mBackgroundImageLocation, mBackgroundImageLocation, GraphicsUnit.Pixel);
+                    using (TextureBrush brush = new TextureBrush(TabControl.sharedBackgroundImage))
+                    {
+                        e.FillRectangle(brush, mTabPageLocation);
+                    }
                 }
             }
         }
