@@ -191,10 +191,16 @@ namespace EvreRex.ToolBar
                 {
                     throw new ArgumentOutOfRangeException();
                 }
+                TabPage oldPage = (TabPage)List[index];
+                oldPage.PropertyChanged -= new PropertyChangedEventHandler(TabPage_PropertyChanged);
+                mTabControl.RemoveTab(oldPage);
                 ((TabPage)List[index]).Dispose();
                 // Replacing an item does not trigger the insert or remove hooks, so the new page
-                // is neither subscribed nor added to the control.
+                // is subscribed and added to the control here.
                 List[index] = value;
+                value.PropertyChanged += new PropertyChangedEventHandler(TabPage_PropertyChanged);
+                mTabControl.AddTab(value);
+                this.OnPropertyChanged(new PropertyChangedEventArgs("TabPage"));
             }
         }
 
