@@ -70,9 +70,9 @@ namespace EvreRex.ToolBar
             set
             {
                 mImageIndex = value;
-                // Raises "Enabled" rather than "ImageIndex", so listeners filtering by name will
-                // not see image index changes.
-                OnPropertyChanged(new PropertyChangedEventArgs("Enabled"));
+                // Raises "ImageIndex", so listeners filtering by name will
+                // see image index changes.
+                OnPropertyChanged(new PropertyChangedEventArgs("ImageIndex"));
             }
         }
 
