@@ -198,7 +198,7 @@ namespace EvreRex.TrackBar
 				if (imageIndex != value)
 				{
 					imageIndex = value;
-					base.Invalidate();
+					RequestRedraw();
 				}
 			}
 		}
