@@ -13,8 +13,11 @@ internal sealed class GdiRenderer : IDisposable
 
 	private static nint gdiplusToken;
 
+	private static int instanceCount;
+
 	public GdiRenderer()
 	{
+		instanceCount++;
 		if (!UseManagedDrawing && gdiplusToken == IntPtr.Zero)
 		{
 			w.lt(out gdiplusToken, new n(), out startupOutput);
@@ -328,7 +331,7 @@ internal sealed class GdiRenderer : IDisposable
 		using (PaintContext context = new PaintContext(hdc))
 		{
 			context.kp(smoothingMode);
-			ItemCollection gradient = CreateGradient(fill, GradientFillDirection.LeftToRight);
+			ItemCollection gradient = CreateGradient(fill, direction);
 			float num = radius;
 			if (radius > (float)(bounds.Width / 2))
 			{
@@ -544,7 +547,7 @@ internal sealed class GdiRenderer : IDisposable
 
 	protected void Dispose(bool disposing)
 	{
-		if (!disposed && !UseManagedDrawing && gdiplusToken != IntPtr.Zero)
+		if (!disposed && --instanceCount == 0 && !UseManagedDrawing && gdiplusToken != IntPtr.Zero)
 		{
 			w.lu(gdiplusToken);
 			gdiplusToken = IntPtr.Zero;
