@@ -246,6 +246,10 @@ namespace GuiFramework.Interfaces
         public void SetNumPoints(uint NumPoints)
         {
             SetSweepSettings(NumPoints);
+            List<float> newLogData = new List<float>(m_numMeasPoints);
+            for (int i = 0; i < m_numMeasPoints; i++)
+                newLogData.Add(-10.00f);
+            rawLogData = newLogData;
         }
 
         public void SetFrequencyRange(double StartFreq, double StopFreq)
