@@ -208,7 +208,10 @@ namespace Vna_Self_Test
                 }
 
                 if (retryCount == 0)
+                {
                     ret = false;
+                    this.SelfTestPassed = false;
+                }
 
                 SelfTestConst.SelfTestItem _selfTestItem = new SelfTestConst.SelfTestItem();
                 _selfTestItem.TestType = SelfTestConst.TestTypeEnum.FactoryFrequencySweep.ToString();
@@ -227,7 +230,7 @@ namespace Vna_Self_Test
                 }
                 else
                 {
-                    _selfTestItem.Result = SelfTestConst.TestResultEnum.Passed.ToString();
+                    _selfTestItem.Result = (retryCount == 0 ? SelfTestConst.TestResultEnum.Failed : SelfTestConst.TestResultEnum.Passed).ToString();
                     _selfTestItem.MeasuredValue = _lockInfo.LockFailValue.ToString();
                 }
                 _selfTestItem.NominalValue = "N/A";
@@ -270,7 +273,10 @@ namespace Vna_Self_Test
                 }
 
                 if (retryCount == 0)
+                {
                     ret = false;
+                    this.SelfTestPassed = false;
+                }
 
                 SelfTestConst.SelfTestItem _selfTestItem = new SelfTestConst.SelfTestItem();
                 _selfTestItem.TestType = SelfTestConst.TestTypeEnum.RandomFrequencySweep.ToString();
@@ -288,7 +294,7 @@ namespace Vna_Self_Test
                 }
                 else
                 {
-                    _selfTestItem.Result = SelfTestConst.TestResultEnum.Passed.ToString();
+                    _selfTestItem.Result = (retryCount == 0 ? SelfTestConst.TestResultEnum.Failed : SelfTestConst.TestResultEnum.Passed).ToString();
                     _selfTestItem.MeasuredValue = _lockInfo.LockFailValue.ToString();
                 }
                 _selfTestItem.NominalValue = "N/A";
