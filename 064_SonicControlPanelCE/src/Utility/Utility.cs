@@ -429,18 +429,24 @@ namespace SonicControlPanelCE.Utility
                     return;
                 }
                 string destinationFolder = null;
-                CopyNKBIN(driveName, @"\cpl\", destinationFolder);
-                CopyFolderContent(driveName, @"\ipl", @"\lolo\");
-                CopyFolderContent(driveName, @"\spl", @"\cpl\");
+                // The copy helpers return false only when a copy fails; a folder the stick does
+                // not hold is skipped.
+                bool bCopyResult = CopyNKBIN(driveName, @"\cpl\", destinationFolder);
+                bCopyResult &= CopyFolderContent(driveName, @"\ipl", @"\lolo\");
+                bCopyResult &= CopyFolderContent(driveName, @"\spl", @"\cpl\");
 
                 string srcFolder = "sys";
          
                 destinationFolder = @"\YAFFS_PART1\";
-                CopyFolderFileContent(driveName, srcFolder, destinationFolder);
+                bCopyResult &= CopyFolderFileContent(driveName, srcFolder, destinationFolder);
 
-                CopyHTMLContent(driveName, @"\sys\S331L\HTML", HelpFaqDirectory);
+                bCopyResult &= CopyHTMLContent(driveName, @"\sys\S331L\HTML", HelpFaqDirectory);
                 
-                _bImageUpdateResult = true;
+                if (!bCopyResult)
+                {
+                    LastError = "Firmware Update Failed";
+                }
+                _bImageUpdateResult = bCopyResult;
             }
             catch (Exception ex)
             {
@@ -576,7 +582,7 @@ namespace SonicControlPanelCE.Utility
             string folder = LocateFolder(srcDir, srcFolder);
             if (String.IsNullOrEmpty(folder))
             {
-                return false;
+                return true;
             }
             return CopyFiles(folder, destinationFolder);
         }
@@ -613,7 +619,7 @@ namespace SonicControlPanelCE.Utility
             {
                 if (fileNames == null)
                 {
-                    return false;
+                    return true;
                 }
 
                 if (fileNames.Count > 0)
@@ -655,7 +661,7 @@ namespace SonicControlPanelCE.Utility
             {
                 return false;
             }
-            return fileNames.Count > 0;
+            return true;
         }
         public static bool CopyHTMLContent(string srcDrive, string srcFolder, string destinationFolder)
         {
