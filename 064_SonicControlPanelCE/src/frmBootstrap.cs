@@ -169,10 +169,10 @@ namespace SonicControlPanelCE
             this.progressFPGA.Location = new Point(this.btnEraseUserFPGA.Location.X, (this.btnEraseUserFPGA.Location.Y + this.btnEraseUserFPGA.Height) + 5);
             Application.DoEvents();
             SonicControlPanelCE.Utility.Utility utility = new SonicControlPanelCE.Utility.Utility(SonicHWLib.SonicHWLibFactory.InstrumentName);
-            utility.EraseUserFpga();
-
             EventWaitHandle waitEvt = new EventWaitHandle(false, EventResetMode.AutoReset);
             utility.OperationCompleteEvent = waitEvt;
+            utility.EraseUserFpga();
+
             this.ProgressBarUpdate(waitEvt);
 
             this.ReconfigAndUpdateVersionBoardIDLabels(0);
