@@ -16,7 +16,14 @@ namespace SonicControlPanelCE
 		private void btn_DetectorFreqSet_Click(object sender, System.EventArgs e)
 		{
 			string textFreq = tb_Freq.Text;
-			Double value = Convert.ToDouble(textFreq);
+			Double value = 0;
+			try
+			{
+				value = Convert.ToDouble(textFreq);
+			}
+			catch (FormatException)
+			{
+			}
 			if (value < 50 || value > 4000)
 				MessageBox.Show("Please input correct frequency value (Range: 50 - 4000 Mhz)");
 			else
