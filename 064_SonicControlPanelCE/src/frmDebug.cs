@@ -232,12 +232,12 @@ namespace SonicControlPanelCE
                 if (rb16BitReadWrite.Checked)
                 {
                     SonicHWLib.SonicHWLibFactory.GetSonicHwDebugInterface().ReadMemoryLocation(Offset, 2, ref MemValue);
-                    txtMemoryValue.Text = "0x" + MemValue.ToString("X2");
+                    txtMemoryValue.Text = MemValue.ToString("X2");
                 }
                 else
                 {
                     SonicHWLib.SonicHWLibFactory.GetSonicHwDebugInterface().ReadMemoryLocation(Offset, 4, ref MemValue);
-                    txtMemoryValue.Text = "0x" + MemValue.ToString("X4");
+                    txtMemoryValue.Text = MemValue.ToString("X4");
                 }
             }
             catch (Exception v)
@@ -897,6 +897,8 @@ namespace SonicControlPanelCE
                     // Every line must hold at least 7 comma separated fields, or indexing throws.
                     // Fields are index, frequency and then five power values.
                     System.IO.TextReader tr = new System.IO.StreamReader("DetectorCalData.txt");
+                    try
+                    {
 
                     MyLine = tr.ReadLine();
                     strCalValues = MyLine.Split(',');
@@ -929,6 +931,15 @@ namespace SonicControlPanelCE
 
                         InputCalData.Add(NextCalData);
                         MyLine = tr.ReadLine();
+                    }
+
+                    }
+                    catch (Exception v)
+                    {
+                        tr.Close();
+                        Cursor.Current = Cursors.Default;
+                        MessageBox.Show(v.Message);
+                        return;
                     }
 
                     tr.Close();
