@@ -52,7 +52,10 @@ namespace SonicControlPanelCE
         private void AbortCursorThread()
         {
             monitorCursor = 0;
-            this.cursorPositionThread.Abort();
+            if (this.cursorPositionThread != null)
+            {
+                this.cursorPositionThread.Abort();
+            }
         }
 
         private void btnDebug_Click(object sender, EventArgs e)
@@ -196,7 +199,9 @@ namespace SonicControlPanelCE
             if (!this.SonicHW.ConnectToSonic())
             {
                 MessageBox.Show("Could not connect to Sonic.");
+                this.timer1.Enabled = false;
                 Application.Exit();
+                return;
             }
 
             // Initialize power cal data
