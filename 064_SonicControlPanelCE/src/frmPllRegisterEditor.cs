@@ -209,7 +209,7 @@ namespace SonicControlPanelCE
         }
 
         /// <summary>
-        /// Converts a non-negative value to text in the given base, at least padding digits wide.
+        /// Converts an unsigned value to text in the given base, at least padding digits wide.
         /// Digits fill a 32-slot array from the right, so base 2 has room for 32 bits. For 255 in
         /// base 16 the filled slots are 15,15, giving "FF", then "000000FF" with padding 8. Zero
         /// leaves every slot zero, which trims to empty and then pads to all zeros. A longer result
@@ -221,11 +221,12 @@ namespace SonicControlPanelCE
             int[] val = new int[32];
             int i = 32;
             int mod;
-            while (iDec > 0)
+            uint uDec = (uint)iDec;
+            while (uDec > 0)
             {
-                mod = iDec % numbase;
+                mod = (int)(uDec % (uint)numbase);
                 val[--i] = mod;
-                iDec /= numbase;
+                uDec /= (uint)numbase;
             }
             for (int j = 0; j < val.Length; j++)
             {
@@ -267,11 +268,12 @@ namespace SonicControlPanelCE
 
             for (int i = sBase.Length - 1; i >= 0; i--)
             {
-                // Only uppercase A to F are taken as letter digits. Any other character is read by
-                // its offset from '0'.
-                if (sBase[i].ToString().IndexOfAny(cHexa) >= 0)
+                // In bases above ten, A to F in either case are taken as letter digits. Any other
+                // character is read by its offset from '0'.
+                char cUpper = char.ToUpperInvariant(sBase[i]);
+                if (numbase > base10 && cUpper.ToString().IndexOfAny(cHexa) >= 0)
                 {
-                    conv = iHexaNumeric[(codes.IndexOf(sBase[i]))];
+                    conv = iHexaNumeric[(codes.IndexOf(cUpper))];
                 }
                 else
                     conv = sBase[i] - 48;
