@@ -516,11 +516,19 @@ namespace SonicControlPanelCE
 
             if (entryForm.ShowDialog() == DialogResult.OK)
             {
-                newFreq = Convert.ToDouble(entryForm.EntryValue);
+                try
+                {
+                    newFreq = Convert.ToDouble(entryForm.EntryValue);
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine(ex.ToString());
+                    newFreq = Double.NaN;
+                }
 
                 // Values outside 0.005 to 6100 MHz are dropped with no message, but the graph is
-                // still marked for rebuild and the sweep restarted. Convert throws on text that is
-                // not a number, and nothing here catches it.
+                // still marked for rebuild and the sweep restarted. Text that is not a number is
+                // dropped the same way.
                 if ((newFreq >= 0.005) && (newFreq <= 6100.0))
                 {
                     clsSweep.StartFrequency = newFreq;
@@ -541,7 +549,15 @@ namespace SonicControlPanelCE
 
             if (entryForm.ShowDialog() == DialogResult.OK)
             {
-                newFreq = Convert.ToDouble(entryForm.EntryValue);
+                try
+                {
+                    newFreq = Convert.ToDouble(entryForm.EntryValue);
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine(ex.ToString());
+                    newFreq = Double.NaN;
+                }
 
                 if ((newFreq >= 0.005) && (newFreq <= 6100.0))
                 {
