@@ -633,10 +633,11 @@ namespace SonicControlPanelCE
             if (this.bkgdDoVvmMeasurement != null)
             {
                 this.bkgdDoVvmMeasurement.CancelAsync();
-                // Blocks the calling thread until the VVM worker finishes. Unlike DoStopSweep,
-                // this loop does not pump messages.
+                // Blocks the calling thread until the VVM worker finishes. Like DoStopSweep,
+                // this loop pumps messages so the completion callback can run.
                 while (this.bkgdDoVvmMeasurement.IsBusy)
                 {
+                    Application.DoEvents();
                     Thread.Sleep(100);
                 }
             }
@@ -800,9 +801,17 @@ namespace SonicControlPanelCE
             frmSingleEditEntry entry = new frmSingleEditEntry("Reference Level (dB)", this.clsSweep.ReferenceLevel.ToString(), point);
             if (entry.ShowDialog() == DialogResult.OK)
             {
-                // Convert throws on non-numeric input. Values outside -50 to 100 dB are dropped
-                // silently, but the graphs are still rebuilt and the sweep restarted.
-                float num = Convert.ToSingle(entry.EntryValue);
+                // Non-numeric input and values outside -50 to 100 dB are dropped silently, but
+                // the graphs are still rebuilt and the sweep restarted.
+                float num;
+                try
+                {
+                    num = Convert.ToSingle(entry.EntryValue);
+                }
+                catch (FormatException)
+                {
+                    num = float.NaN;
+                }
                 if ((num >= -50f) && (num <= 100.0))
                 {
                     this.clsSweep.ReferenceLevel = num;
