@@ -321,9 +321,12 @@ namespace SonicControlPanelCE
                         string sourceFolder = LocateFolder(kittyHawkDir, targetName);
                         if (!string.IsNullOrEmpty(sourceFolder))
                         {
-                            // The return value is not checked. A copy that fails part way leaves
+                            // A copy that fails part way stops the update. It leaves
                             // the files already copied in place.
-                            CopyFiles(sourceFolder, spldestPath);
+                            if (!CopyFiles(sourceFolder, spldestPath))
+                            {
+                                throw new System.IO.IOException("The spl images could not be copied.");
+                            }
                         }
 
                         targetName = "ipl";
@@ -331,7 +334,10 @@ namespace SonicControlPanelCE
                         sourceFolder = LocateFolder(kittyHawkDir, targetName);
                         if (!string.IsNullOrEmpty(sourceFolder))
                         {
-                            CopyFiles(sourceFolder, ipldestPath);
+                            if (!CopyFiles(sourceFolder, ipldestPath))
+                            {
+                                throw new System.IO.IOException("The ipl images could not be copied.");
+                            }
                         }
                     }
 
@@ -736,6 +742,7 @@ namespace SonicControlPanelCE
         private void PowerSensorUpdate()
         {
             InitPowerSensor();
+            ZENDARO.Ham.HiPM.USBComm.TryConnectToUSB("COM1:");
 
             while (!_stopReadingSensor)
             {
@@ -994,8 +1001,16 @@ namespace SonicControlPanelCE
             if (btnShowHideVVM.Tag.ToString() == "Show")
             {
                 // Refresh the VVM Frequency.
-                clsSweep.VvmFrequency = System.Convert.ToDouble(txtVvmFrequency.Text);
-                clsSweep.NumVvmSamplesPerPoint = System.Convert.ToUInt32(txtVvmSamplesPerPoint.Text);
+                try
+                {
+                    clsSweep.VvmFrequency = System.Convert.ToDouble(txtVvmFrequency.Text);
+                    clsSweep.NumVvmSamplesPerPoint = System.Convert.ToUInt32(txtVvmSamplesPerPoint.Text);
+                }
+                catch (Exception)
+                {
+                    MessageBox.Show("Please re-enter value correctly", "Invalid Entry");
+                    return;
+                }
 
                 pnlVVM.Location = visibleLocation;
                 btnShowHideVVM.Tag = "Hide";
