@@ -166,7 +166,7 @@ namespace ZENDARO.Gui.EasyTestToolManager.TestSetWindow
         internal void GatheringItem(out RowItem anItem, int aRowIndex, ItemStyle aRowItemStyle, Graphics gxoff)
         {
 
-            if (_itemList == null || aRowIndex < 0 || aRowIndex > _itemList.Count)
+            if (_itemList == null || aRowIndex < 0 || aRowIndex >= _itemList.Count)
             {
                 anItem = new RowItem();
                 return;
