@@ -274,10 +274,9 @@ namespace ZENDARO.Gui.VIP.VIPDisplay
 			get { return _itemList;  }
 			set 
 			{ 
-				// This clears the previously assigned list object itself, not a copy. Assigning
-				// the same list again leaves it empty, and a caller must not keep using the old
-				// list.
-				if (_itemList != null)
+				// This clears the previously assigned list object itself, not a copy, so a caller
+				// must not keep using the old list.
+				if (_itemList != null && !ReferenceEquals(_itemList, value))
 				{
 					_itemList.Clear();
 					_itemList = null;
