@@ -131,15 +131,14 @@ namespace ZENDARO.Gui.VIP.ReportGenerator
         }
 
         /// <summary>
-        /// The previous list is cleared before the new one is taken. Passing the current list back
-        /// in would therefore empty it. The value must not be null.
+        /// The previous list is cleared before a new one is taken. The value must not be null.
         /// </summary>
         public List<ReportListRowItem> ItemList
         {
             get { return _itemList; }
             set
             {
-                if (_itemList != null)
+                if (_itemList != null && !ReferenceEquals(_itemList, value))
                 {
                     _itemList.Clear();
                     _itemList = null;
