@@ -37,7 +37,8 @@ namespace ZENDARO.Tests
     /// a wider screen lies with its menu on the 640x480 dialog form (036 DialogBaseForm), a
     /// parameter entry box shown again starts a new entry and steps its value by the Up key (036
     /// ParameterEntry), Enter in a measurement's recall preview (036 ImagePreviewForm) has the
-    /// recall window ask the file view (015 File) to recall it, and BackSpace empties an
+    /// recall window ask the file view (015 File) to recall it, a folder pasted over one that
+    /// exists copies nothing more after Cancel at an overwrite prompt, and BackSpace empties an
     /// address box of the Ethernet dialog (036 StaticSettingControl, NumericTextBox) for a digit
     /// typed after it.
     /// </summary>
@@ -153,6 +154,53 @@ namespace ZENDARO.Tests
                 Assert.True(recalled.Wait(10000));
                 Assert.Equal(new object[] { "a.dat", FileType.Measurement }, new object[] { file.FileName, file.FileType });
                 preview.Dispose();
+            }
+        }
+
+        [Fact]
+        public void CancelAtAnOverwritePromptOfAPastedFolderLeavesItsSubfoldersAlone()
+        {
+            // A folder with a file and a subfolder, pasted into a folder that holds both already.
+            var root = "/User/Internal/Paste" + Guid.NewGuid().ToString("N");
+            foreach (var side in new[] { "/from", "/to" })
+            {
+                Directory.CreateDirectory(root + side + "/Set/Sub");
+                File.WriteAllText(root + side + "/Set/a.txt", side);
+                File.WriteAllText(root + side + "/Set/Sub/b.txt", side);
+            }
+            var prompts = 0;
+            try
+            {
+                using (var owner = new Form())
+                using (var finger = new System.Windows.Forms.Timer { Interval = 200 })
+                using (var window = new SaveRecallFileWindow { DialogMngr = (IDialogsManager)new DialogArea().GetTransparentProxy() })
+                {
+                    owner.Controls.Add(window);
+                    owner.Show();
+                    typeof(SaveRecallFileWindow).GetMethod("CreateMessageBox", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, null);
+                    typeof(SaveRecallFileWindow).GetField("_copiedList", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .SetValue(window, new List<ZENDARO.Gui.Common.Components.FileExplorer.SelectedFileItem>
+                            { new ZENDARO.Gui.Common.Components.FileExplorer.SelectedFileItem(root + "/from/Set", ZENDARO.Gui.Common.Components.FileExplorer.ExplorerFileType.Folder) });
+                    var explorer = typeof(SaveRecallFileWindow).GetField("_appCtrl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
+                    explorer.GetType().GetProperty("ExplorerPath").SetValue(explorer, root + "/to");
+                    // Paste is chosen, and Cancel at the first overwrite prompt.
+                    finger.Tick += (sender, e) =>
+                    {
+                        var box = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Owner == owner);
+                        if (box == null) return;
+                        var confirm = ((EvreRex.MessageBox.MessageBox)typeof(SaveRecallFileWindow).GetField("_messageBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window)).Title == "Confirm File Overwrite";
+                        prompts += confirm ? 1 : 0;
+                        Descendants(box).OfType<IButtonControl>().ElementAt(confirm ? 3 : 0).PerformClick();
+                    };
+                    finger.Start();
+                    window.HandlePaste();
+                }
+                Assert.Equal(1, prompts);
+                Assert.Equal("/to", File.ReadAllText(root + "/to/Set/Sub/b.txt"));
+            }
+            finally
+            {
+                Directory.Delete(root, true);
             }
         }
 
