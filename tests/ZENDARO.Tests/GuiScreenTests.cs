@@ -32,7 +32,8 @@ namespace ZENDARO.Tests
     /// the row, keep their styles when filled before the viewer first paints and their rows when
     /// the list is set again, and its Bottom key scrolls the selected last row into view, the
     /// keyboard's separator choice outlasts a save of its settings (036 KeyboardSettings) and a
-    /// toggle key still toggles after another key is disposed (036 KB_ToggleKey), the
+    /// toggle key still toggles after another key is disposed (036 KB_ToggleKey), the splash
+    /// screen's bar (036 SplashForm) keeps the progress reported when it repaints, the
     /// save dialog's name takes typed characters but no BackSpace character, a dialog designed for
     /// a wider screen lies with its menu on the 640x480 dialog form (036 DialogBaseForm), a
     /// parameter entry box shown again starts a new entry and steps its value by the Up key (036
@@ -125,6 +126,20 @@ namespace ZENDARO.Tests
 
                 Assert.Equal((int)TouchTextViewerRowTypes.ColumnNormalMediumRedImage, row.NormalRowStyle);
                 Assert.Equal("No H/W Connected", row.Items["TextItem2"].Data);
+            }
+        }
+
+        [Fact]
+        public void TheSplashBarKeepsTheProgressReportedWhenTheSplashRepaints()
+        {
+            using (var splash = new SplashForm())
+            {
+                splash.Show();
+                splash.ShowProgress(40);
+                splash.Refresh();
+                var bar = (EvreRex.ProgressBar.ProgressBar)typeof(SplashForm).GetField("progressBar1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(splash);
+                Assert.Equal(40, bar.Value);
+                Assert.EndsWith("...40%", bar.Title);
             }
         }
 
