@@ -421,12 +421,12 @@ namespace ZENDARO.Gui.PowerMeter
         /// </summary>
         private string HiPMSuggestedFilename
         {
-            get { return SystemView.ModelNumberProperty + " HiPM"; }
+            get { return SystemView.ModelNumberProperty.Replace("/", "") + " HiPM"; }
         }
 
         private string PMSuggestedFilename
         {
-            get { return SystemView.ModelNumberProperty + " PM"; }
+            get { return SystemView.ModelNumberProperty.Replace("/", "") + " PM"; }
         }
 
         /// <summary>
