@@ -366,7 +366,7 @@ namespace ZENDARO.Gui.VIP
             get
             {
                 string appExtension = GetAppExtension();
-                string fileName = SystemView.ModelNumberProperty + " " + appExtension;
+                string fileName = SystemView.ModelNumberProperty.Replace("/", "") + " " + appExtension;
                 return fileName;
             }
         }
