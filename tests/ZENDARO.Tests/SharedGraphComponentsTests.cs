@@ -10,7 +10,8 @@ namespace ZENDARO.Tests
     /// <summary>
     /// The shared graph components (018) as the display builds a trace: the factory's composite
     /// trace, sized by its window and updated with a trace context, turns the final data into the
-    /// screen points it draws.
+    /// screen points it draws; a trace window (037 TraceDisplayWindow) zoomed on shows the trace
+    /// it holds.
     /// </summary>
     public class SharedGraphComponentsTests
     {
@@ -69,6 +70,25 @@ namespace ZENDARO.Tests
             Assert.All(points, p => Assert.InRange(p.X, frame.Left, frame.Right));
             var top = Assert.Single(points, p => p.Y == frame.Top);
             Assert.InRange(top.X, frame.Left + frame.Width * peak / n - 2, frame.Left + frame.Width * peak / n + 2);
+        }
+
+        [Fact]
+        public void AWindowZoomedOnShowsItsTraceThoughTheTraceWasNotActiveWhenAdded()
+        {
+            // As the trace manager deals the traces of the dual layout (037 DisplayControlFactory):
+            // the second window takes the second trace, which is not the active one.
+            var trace = (CompositeTrace)Factory.GetDefaultTrace(TraceEnum.Tr2);
+            trace.IsActive = false;
+            trace.Visible = false;
+            using (var window = new ZENDARO.CommonGui.DisplayControl.TraceDisplayWindow())
+            {
+                window.Add(trace);
+                // The window's trace list, as the trace manager's UpdateDisplayTraces makes it.
+                window.DisplayTraces = new System.Collections.Generic.List<ZENDARO.CommonGui.SharedComponents.ITrace> { trace };
+                window.ShowSingleTraceForZoomWindow();
+                Assert.Same(trace, Assert.Single(window.DisplayTraces));
+                Assert.True(trace.Visible);
+            }
         }
     }
 }
