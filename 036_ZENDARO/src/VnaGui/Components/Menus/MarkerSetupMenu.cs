@@ -362,6 +362,10 @@ namespace ZENDARO.VnaGui.Components.Menus
             // Depends on State
             if (e.Arg2 == ButtonState.Pressed)
             {
+                if (ActiveMarkerView == null)
+                {
+                    return;
+                }
                 // These aren't activated already
                 if (ActiveMarkerView.MarkerState == OnOffStatus.Off)
                     ActiveMarkerView.MarkerState = OnOffStatus.On;
