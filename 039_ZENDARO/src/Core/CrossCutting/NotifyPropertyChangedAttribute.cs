@@ -51,8 +51,8 @@ namespace ZENDARO.Core.CrossCutting
         public void OnPropertySet(LocationInterceptionArgs args)
         {
             // Setting an equal value neither stores it nor raises the event, unless the property
-            // is marked [SkipPropertyEqualityCheck]. Where the check runs, a null new value throws.
-            if(!args.Location.PropertyInfo.IsDefined(typeof(SkipPropertyEqualityCheckAttribute), true) && args.Value.Equals(args.GetCurrentValue()) == true)
+            // is marked [SkipPropertyEqualityCheck]. A null new value is compared as well.
+            if(!args.Location.PropertyInfo.IsDefined(typeof(SkipPropertyEqualityCheckAttribute), true) && object.Equals(args.Value, args.GetCurrentValue()) == true)
                 return;
 
             args.ProceedSetValue();
