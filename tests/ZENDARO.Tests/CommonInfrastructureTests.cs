@@ -133,6 +133,35 @@ namespace ZENDARO.Tests
             Assert.Equal("1.08", cables.CableListVersion);
             Assert.Equal(new[] { "Heliax" }, cables.CableNameList);
         }
+
+        [Fact]
+        public void AFileThatDoesNotParseLeavesTheListItWasToReplace()
+        {
+            var cables = CableList.Instance;
+            var good = Path.GetTempFileName();
+            var bad = Path.GetTempFileName();
+            File.WriteAllText(good, Header +
+                "RG-8/U\t660\t1000\t220\t2000\t330\t4000\t500\n" +
+                "LMR-400\t850\t1000\t130\t2000\t190\t4000\t270\n" +
+                "Belden 9913\t840\t1000\t140\t2000\t200\t4000\t290\n");
+            // The velocity of the one cable is no number.
+            File.WriteAllText(bad, Header.Replace("1.07", "1.09") + "Heliax\tfast\t1000\t70\t2000\t100\t4000\t150\n");
+            try
+            {
+                cables.LoadCableList(good);
+                cables.LoadCableList(bad);
+            }
+            finally
+            {
+                File.Delete(good);
+                File.Delete(bad);
+            }
+
+            // The list loaded before is back, in the custom folder too.
+            Assert.Equal("1.07", cables.CableListVersion);
+            Assert.Equal(new[] { "RG-8/U", "Belden 9913", "LMR-400" }, cables.CableNameList);
+            Assert.Contains("LMR-400", File.ReadAllText(Constants.CustomDirectory + "cablelist.txt"));
+        }
     }
 
     public class TwiddleTests
@@ -199,6 +228,62 @@ namespace ZENDARO.Tests
                 writer.WriteLine("-q");
                 ReadUntil(reader, "-q is unknown");
             }
+        }
+
+        [Fact]
+        public void WWithoutAProgramMessageIsUnknownAndTheSessionGoesOn()
+        {
+            var port = Listen();
+
+            using (var client = Connect(port))
+            {
+                var reader = Start(client, out var writer);
+
+                writer.WriteLine("-w");
+                ReadUntil(reader, "-w is unknown");
+                writer.WriteLine("-h");
+                ReadUntil(reader, "--Help");
+            }
+        }
+
+        [Fact]
+        public void EachSessionGetsTheHelpItAsksFor()
+        {
+            var port = Listen();
+
+            using (var first = Connect(port))
+            using (var second = Connect(port))
+            {
+                var firstReader = Start(first, out var firstWriter);
+                var secondReader = Start(second, out var secondWriter);
+
+                secondWriter.WriteLine("-h");
+                ReadUntil(secondReader, "--Help");
+                firstWriter.WriteLine("-h");
+                ReadUntil(firstReader, "--Help");
+            }
+        }
+
+        private static int Listen()
+        {
+            var probe = new TcpListener(IPAddress.Any, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            TelnetServer.Instance.BeginListen(port, s => s, OptionHelper.GetDefaultOptionsFactory());
+            return port;
+        }
+
+        /// <summary>Starts the session, which turns tracing on first (-t).</summary>
+        private static StreamReader Start(TcpClient client, out StreamWriter writer)
+        {
+            client.ReceiveTimeout = 10000;
+            var reader = new StreamReader(client.GetStream());
+            writer = new StreamWriter(client.GetStream()) { AutoFlush = true };
+            ReadUntil(reader, "Press Enter to start...");
+            writer.WriteLine();
+            ReadUntil(reader, "Trace On");
+            return reader;
         }
 
         private static TcpClient Connect(int port)
