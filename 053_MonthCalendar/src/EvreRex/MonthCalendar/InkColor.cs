@@ -67,9 +67,7 @@ namespace EvreRex.MonthCalendar
 			set 
 			{ 
 				color2 = value;
-				// Color2, Color3 and Color4 all report the property name "Color1", so listeners
-				// cannot tell them apart by name.
-				OnPropertyChanged(new PropertyChangedEventArgs("Color1"));
+				OnPropertyChanged(new PropertyChangedEventArgs("Color2"));
 			}
 		}
 
@@ -79,7 +77,7 @@ namespace EvreRex.MonthCalendar
 			set 
 			{ 
 				color3 = value;
-				OnPropertyChanged(new PropertyChangedEventArgs("Color1"));
+				OnPropertyChanged(new PropertyChangedEventArgs("Color3"));
 			}
 		}
 
@@ -89,7 +87,7 @@ namespace EvreRex.MonthCalendar
 			set 
 			{ 
 				color4 = value;
-				OnPropertyChanged(new PropertyChangedEventArgs("Color1"));
+				OnPropertyChanged(new PropertyChangedEventArgs("Color4"));
 			}
 		} 
 
