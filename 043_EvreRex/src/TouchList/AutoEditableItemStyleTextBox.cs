@@ -75,6 +75,7 @@ namespace EvreRex
 			TextBoxBackColor = original.TextBoxBackColor;
 			TextBoxBorderColor = original.TextBoxBorderColor;
 			TextBoxSelectionColor = original.TextBoxSelectionColor;
+			Converter = original.Converter;
 		}
 
 		#region TextBox Properties
@@ -527,6 +528,8 @@ namespace EvreRex
 			string toDraw = Name; // Name is the default data!
 			
 			//Try to use the RowItem's data!
+			try
+			{
 			if (rowItem != null)
 				if (rowItem.Data != null)
 				{
@@ -552,10 +555,16 @@ namespace EvreRex
 						toDraw = rowItem.Data.ToString();
 					}
 				}
+			}
+			catch(System.FormatException)
+			{
+				//FormatString is not valid - nothing is drawn.
+				return;
+			}
 			
 			// FormatString is applied here only when the data above was not already formatted
 			// with it.
-			if(!String.Empty.Equals(FormatString) && (rowItem == null || rowItem.Data == null || Converter != null || rowItem.Data is string))
+			if(!String.IsNullOrEmpty(FormatString) && (rowItem == null || rowItem.Data == null || Converter != null || rowItem.Data is string))
 			{
 				try
 				{
