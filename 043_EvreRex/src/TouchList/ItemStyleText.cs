@@ -244,6 +244,8 @@ namespace EvreRex
             FillItemBackground(gr, offset);
 
             string text = this.Name;
+            try
+            {
             if (rowItem != null && rowItem.Data != null)
             {
                 if (Converter != null)
@@ -266,6 +268,12 @@ namespace EvreRex
                 {
                     text = rowItem.Data.ToString();
                 }
+            }
+            }
+            catch (FormatException)
+            {
+                // ignore invalid format
+                return;
             }
 
             // FormatString is applied to the chosen text only when it was not already used
