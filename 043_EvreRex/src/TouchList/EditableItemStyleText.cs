@@ -67,11 +67,11 @@ namespace EvreRex
 			}
 			set
 			{
-				// Reference comparison. The previous font is disposed, so the caller must not
-				// reuse it.
+				// Reference comparison. While DisposeFont is true, the previous font is disposed, so
+				// the caller must not reuse it.
 				if ((object)m_InternalFont != (object)value)
 				{
-					if (m_InternalFont != null)
+					if (m_InternalFont != null && m_bDisposeFont)
 						m_InternalFont.Dispose();
 
 					m_InternalFont = value;
