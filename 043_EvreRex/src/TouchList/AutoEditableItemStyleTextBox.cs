@@ -290,8 +290,9 @@ namespace EvreRex
 				// nor raises the event.
 				if ((object)m_InternalFont != (object)value)
 				{
-					// The setter takes ownership of the new font and disposes the one it replaces.
-					if (m_InternalFont != null)
+					// While DisposeFont is true, the setter takes ownership of the new font and
+					// disposes the one it replaces.
+					if (m_InternalFont != null && m_bDisposeFont)
 						m_InternalFont.Dispose();
 
 					m_InternalFont = value;
