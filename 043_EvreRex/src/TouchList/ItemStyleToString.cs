@@ -43,13 +43,12 @@ namespace EvreRex
             {
                 return mFont;
             }
-            // Unlike ItemStyleText, this setter disposes the old font whatever the DisposeFont
-            // value is.
+            // As in ItemStyleText, the old font is disposed only while DisposeFont is true.
             set
             {
                 if (mFont != value)
                 {
-                    if (mFont != null)
+                    if (mFont != null && DisposeFont)
                     {
                         mFont.Dispose();
                     }
@@ -390,9 +389,10 @@ namespace EvreRex
                     }
                     else
                     {
-                        // A single word wider than width still becomes its own line, and when it
-                        // is the first word an empty row is added before it.
-                        tokens.Add(row);
+                        // A single word wider than width still becomes its own line, with no
+                        // empty row before it when it is the first word.
+                        if (row.Length > 0)
+                            tokens.Add(row);
                         row = substr;
                     }
                 }
