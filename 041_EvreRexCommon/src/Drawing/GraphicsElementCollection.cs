@@ -110,7 +110,21 @@ namespace EvreRex.Common.Drawing
             set 
             {
                 if (index >= 0 && index < List.Count)
+                {
+                    IGraphicsElement old = List[index] as IGraphicsElement;
                     List[index] = value;
+                    if (!ReferenceEquals(old, value))
+                    {
+                        if (old != null)
+                        {
+                            old.Changed -= new EventHandler(GraphicsElement_OnChanged);
+                            if (old is IDisposable)
+                                (old as IDisposable).Dispose();
+                        }
+                        if (value != null)
+                            value.Changed += new EventHandler(GraphicsElement_OnChanged);
+                    }
+                }
                 else
                     throw new ArgumentOutOfRangeException();
             }
