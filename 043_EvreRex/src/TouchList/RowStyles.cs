@@ -114,8 +114,10 @@ namespace EvreRex
 			set
 			{ 
 				// Replacing an item raises no Changed event, because only insert, remove and clear
-				// are handled below.
+				// are handled below. The replaced style's handler moves to the new one.
+				((RowStyle)List[index]).Changed -= new RowItemChangedEventHandler( OnRowItemChanged );
 				List[index] = value; 
+				value.Changed += new RowItemChangedEventHandler( OnRowItemChanged );
 			} 
 		} 
     
