@@ -47,7 +47,13 @@ namespace EvreRex
                 else
                     return null;
             }
-            set { this.List[index] = value; }
+            set
+            {
+                // The replaced item's handler moves to the new one.
+                ((ItemStyle)this.List[index]).PropertyChanged -= new PropertyChangedEventHandler( OnItemPropertyChanged );
+                this.List[index] = value;
+                value.PropertyChanged += new PropertyChangedEventHandler( OnItemPropertyChanged );
+            }
         }
 
 		/// <summary>
