@@ -409,9 +409,7 @@ internal sealed class ShapeRenderer : IDisposable
         using (GdiPlusGraphics gdi = new GdiPlusGraphics((GraphicsHandle)hdc))
         {
             gdi.SetSmoothingMode(smoothingMode);
-            // The fillDir argument is not used here; the gradient always runs LeftToRight on this
-            // path.
-            GradientDefinition gradient = BuildGradient(inkColor, GradientFillDirection.LeftToRight);
+            GradientDefinition gradient = BuildGradient(inkColor, fillDir);
             float rad = radius;
             if (radius > (float)(rect.Width / 2))
             {
