@@ -366,9 +366,7 @@ internal sealed class GdiRenderer : IDisposable
 		using (NativeGraphics gViewer = new NativeGraphics((NativeHdc)hdc))
 		{
 			gViewer.SetSmoothingMode(SmoothingMode.SmoothingModeDefault);
-			// The panel always gets a left-to-right gradient; the direction argument is not used
-			// on this native path.
-			GradientStopCollection gColor = CreateStops(ink, GradientFillDirection.LeftToRight);
+			GradientStopCollection gColor = CreateStops(ink, direction);
 			float num = radius;
 			if (radius > (float)(bounds.Width / 2))
 			{
