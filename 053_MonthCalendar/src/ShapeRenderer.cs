@@ -38,6 +38,8 @@ internal sealed class ShapeRenderer : IDisposable
     /// </summary>
     private static IntPtr nativeToken = IntPtr.Zero;
 
+    private static int instanceCount;
+
     private SmoothingMode smoothingMode;
 
     private bool disposed;
@@ -48,6 +50,7 @@ internal sealed class ShapeRenderer : IDisposable
     /// </summary>
     public ShapeRenderer()
     {
+        instanceCount++;
         if (ForceManaged)
         {
             return;
@@ -627,12 +630,12 @@ internal sealed class ShapeRenderer : IDisposable
     }
 
     /// <summary>
-    /// The native token is released at most once per instance, because disposed is set on every
-    /// call. A repeated Dispose does nothing.
+    /// The native token is released when the last live instance is disposed. disposed is set on
+    /// every call, so a repeated Dispose does nothing.
     /// </summary>
     protected void Dispose(bool disposing)
     {
-        if (!disposed && !ForceManaged && nativeToken != IntPtr.Zero)
+        if (!disposed && --instanceCount == 0 && !ForceManaged && nativeToken != IntPtr.Zero)
         {
             NativeInterop.Shutdown(nativeToken);
             nativeToken = IntPtr.Zero;
