@@ -57,6 +57,8 @@ namespace SonicControlPanelCE
 					SonicHWLib.Sonic_RFVna.OptionBoardOSLCalStruct Temp = new SonicHWLib.Sonic_RFVna.OptionBoardOSLCalStruct();
 					string[] TempString = new string[7];
 					TextReader reader = new StreamReader("OSLData.txt");
+					try
+					{
 					string strLine = reader.ReadLine();
 					while (strLine != null)
 					{
@@ -74,6 +76,15 @@ namespace SonicControlPanelCE
 						OSLCalData.Add(Temp);
 						strLine = reader.ReadLine();
 					}
+					}
+					catch (Exception v)
+					{
+						reader.Close();
+						Cursor.Current = Cursors.Default;
+						MessageBox.Show(v.Message);
+						return;
+					}
+					reader.Close();
 					SonicHWLibFactory.GetInstaCalModuleDebugInterface().SaveOSLCalToOptBoardEEPROM(OSLCalData);
 
 				}
