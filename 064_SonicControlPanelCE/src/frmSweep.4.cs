@@ -596,9 +596,24 @@ namespace SonicControlPanelCE
 
         private void DoStartVvmSweep()
         {
-            // Convert throws on non-numeric text in any of these boxes before the mode is
-            // switched.
-            this._vvmMeasDelay = Convert.ToInt32(this.txtVvmMeasDelay.Text);
+            // Text that is not a number in any of these boxes is refused before the mode is
+            // switched, and the VVM button goes back to Start.
+            double vvmFrequency;
+            uint vvmSamplesPerPoint;
+            try
+            {
+                this._vvmMeasDelay = Convert.ToInt32(this.txtVvmMeasDelay.Text);
+                vvmFrequency = Convert.ToDouble(this.txtVvmFrequency.Text);
+                vvmSamplesPerPoint = Convert.ToUInt32(this.txtVvmSamplesPerPoint.Text);
+            }
+            catch (Exception)
+            {
+                MessageBox.Show("Please re-enter value correctly", "Invalid Entry");
+                this.btnSweep.Enabled = true;
+                this.btnStartVvmSweep.Tag = notSweepingTag;
+                this.btnStartVvmSweep.Text = "Start";
+                return;
+            }
             if (this.rbPort1Reference.Checked)
             {
                 this._b1b2Ratio = TracePoint.TracePoint.RatioEnums.b2BYb1;
@@ -609,8 +624,8 @@ namespace SonicControlPanelCE
             }
             this.VNAMeasurement.MeasurementMode = VnaMeasurementMode.VVM;
             this.clsSweep.SetMeasurementModeTo_VVM();
-            this.clsSweep.VvmFrequency = Convert.ToDouble(this.txtVvmFrequency.Text);
-            this.clsSweep.NumVvmSamplesPerPoint = Convert.ToUInt32(this.txtVvmSamplesPerPoint.Text);
+            this.clsSweep.VvmFrequency = vvmFrequency;
+            this.clsSweep.NumVvmSamplesPerPoint = vvmSamplesPerPoint;
             // The response type follows the reference port: port 1 selects B1/B2 and port 2
             // selects B2/B1. If neither button is checked, it falls back to B2/B1, while
             // _b1b2Ratio keeps its previous value.
