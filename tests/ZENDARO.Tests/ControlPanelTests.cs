@@ -1,8 +1,10 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Numerics;
 using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using SonicControlPanelCE;
 using SonicHWLib;
 using Xunit;
@@ -67,6 +69,27 @@ namespace ZENDARO.Tests
                 form.Shutdown();
                 form.Dispose();
                 SynchronizationContext.SetSynchronizationContext(previous);
+            }
+        }
+
+        [Fact]
+        public void ThePllRegisterEditorKeepsTheRegistersThroughTheBinaryViewAndOk()
+        {
+            // The debug window's PLL list opens the editor with the registers as it shows them.
+            using (var editor = new frmPllRegisterEditor("PLL Registor Editor", "8000000F 00ABCDEF", 2, 32, new Point(0, 0)))
+            {
+                // The user types the second register in lowercase, switches to Base 2 and
+                // presses OK.
+                Private<TextBox>(editor, "txtReg1").Text = "00abcdef";
+                Private<RadioButton>(editor, "rbBase2").Checked = true;
+                Private<RadioButton>(editor, "rbHex").Checked = false;
+                Assert.Equal("10000000000000000000000000001111", Private<TextBox>(editor, "txtReg0").Text);
+                Assert.Equal("00000000101010111100110111101111", Private<TextBox>(editor, "txtReg1").Text);
+                editor.GetType().GetMethod("btnOK_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(editor, new object[] { editor, EventArgs.Empty });
+
+                Assert.Equal(0x8000000Fu, editor.PllRegs.R0);
+                Assert.Equal(0x00ABCDEFu, editor.PllRegs.R1);
+                Assert.Equal("8000000F 00ABCDEF", editor.EntryValue);
             }
         }
     }
