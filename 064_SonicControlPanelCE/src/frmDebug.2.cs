@@ -16,7 +16,14 @@ namespace SonicControlPanelCE
 		private void btn_DetectorFreqSet_Click(object sender, System.EventArgs e)
 		{
 			string textFreq = tb_Freq.Text;
-			Double value = Convert.ToDouble(textFreq);
+			Double value = 0;
+			try
+			{
+				value = Convert.ToDouble(textFreq);
+			}
+			catch (FormatException)
+			{
+			}
 			if (value < 50 || value > 4000)
 				MessageBox.Show("Please input correct frequency value (Range: 50 - 4000 Mhz)");
 			else
@@ -50,6 +57,8 @@ namespace SonicControlPanelCE
 					SonicHWLib.Sonic_RFVna.OptionBoardOSLCalStruct Temp = new SonicHWLib.Sonic_RFVna.OptionBoardOSLCalStruct();
 					string[] TempString = new string[7];
 					TextReader reader = new StreamReader("OSLData.txt");
+					try
+					{
 					string strLine = reader.ReadLine();
 					while (strLine != null)
 					{
@@ -67,6 +76,15 @@ namespace SonicControlPanelCE
 						OSLCalData.Add(Temp);
 						strLine = reader.ReadLine();
 					}
+					}
+					catch (Exception v)
+					{
+						reader.Close();
+						Cursor.Current = Cursors.Default;
+						MessageBox.Show(v.Message);
+						return;
+					}
+					reader.Close();
 					SonicHWLibFactory.GetInstaCalModuleDebugInterface().SaveOSLCalToOptBoardEEPROM(OSLCalData);
 
 				}

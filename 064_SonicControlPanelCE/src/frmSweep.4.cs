@@ -596,9 +596,24 @@ namespace SonicControlPanelCE
 
         private void DoStartVvmSweep()
         {
-            // Convert throws on non-numeric text in any of these boxes before the mode is
-            // switched.
-            this._vvmMeasDelay = Convert.ToInt32(this.txtVvmMeasDelay.Text);
+            // Text that is not a number in any of these boxes is refused before the mode is
+            // switched, and the VVM button goes back to Start.
+            double vvmFrequency;
+            uint vvmSamplesPerPoint;
+            try
+            {
+                this._vvmMeasDelay = Convert.ToInt32(this.txtVvmMeasDelay.Text);
+                vvmFrequency = Convert.ToDouble(this.txtVvmFrequency.Text);
+                vvmSamplesPerPoint = Convert.ToUInt32(this.txtVvmSamplesPerPoint.Text);
+            }
+            catch (Exception)
+            {
+                MessageBox.Show("Please re-enter value correctly", "Invalid Entry");
+                this.btnSweep.Enabled = true;
+                this.btnStartVvmSweep.Tag = notSweepingTag;
+                this.btnStartVvmSweep.Text = "Start";
+                return;
+            }
             if (this.rbPort1Reference.Checked)
             {
                 this._b1b2Ratio = TracePoint.TracePoint.RatioEnums.b2BYb1;
@@ -609,8 +624,8 @@ namespace SonicControlPanelCE
             }
             this.VNAMeasurement.MeasurementMode = VnaMeasurementMode.VVM;
             this.clsSweep.SetMeasurementModeTo_VVM();
-            this.clsSweep.VvmFrequency = Convert.ToDouble(this.txtVvmFrequency.Text);
-            this.clsSweep.NumVvmSamplesPerPoint = Convert.ToUInt32(this.txtVvmSamplesPerPoint.Text);
+            this.clsSweep.VvmFrequency = vvmFrequency;
+            this.clsSweep.NumVvmSamplesPerPoint = vvmSamplesPerPoint;
             // The response type follows the reference port: port 1 selects B1/B2 and port 2
             // selects B2/B1. If neither button is checked, it falls back to B2/B1, while
             // _b1b2Ratio keeps its previous value.
@@ -633,10 +648,11 @@ namespace SonicControlPanelCE
             if (this.bkgdDoVvmMeasurement != null)
             {
                 this.bkgdDoVvmMeasurement.CancelAsync();
-                // Blocks the calling thread until the VVM worker finishes. Unlike DoStopSweep,
-                // this loop does not pump messages.
+                // Blocks the calling thread until the VVM worker finishes. Like DoStopSweep,
+                // this loop pumps messages so the completion callback can run.
                 while (this.bkgdDoVvmMeasurement.IsBusy)
                 {
+                    Application.DoEvents();
                     Thread.Sleep(100);
                 }
             }
@@ -800,9 +816,17 @@ namespace SonicControlPanelCE
             frmSingleEditEntry entry = new frmSingleEditEntry("Reference Level (dB)", this.clsSweep.ReferenceLevel.ToString(), point);
             if (entry.ShowDialog() == DialogResult.OK)
             {
-                // Convert throws on non-numeric input. Values outside -50 to 100 dB are dropped
-                // silently, but the graphs are still rebuilt and the sweep restarted.
-                float num = Convert.ToSingle(entry.EntryValue);
+                // Non-numeric input and values outside -50 to 100 dB are dropped silently, but
+                // the graphs are still rebuilt and the sweep restarted.
+                float num;
+                try
+                {
+                    num = Convert.ToSingle(entry.EntryValue);
+                }
+                catch (FormatException)
+                {
+                    num = float.NaN;
+                }
                 if ((num >= -50f) && (num <= 100.0))
                 {
                     this.clsSweep.ReferenceLevel = num;

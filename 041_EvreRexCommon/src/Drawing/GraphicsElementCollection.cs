@@ -110,7 +110,21 @@ namespace EvreRex.Common.Drawing
             set 
             {
                 if (index >= 0 && index < List.Count)
+                {
+                    IGraphicsElement old = List[index] as IGraphicsElement;
                     List[index] = value;
+                    if (!ReferenceEquals(old, value))
+                    {
+                        if (old != null)
+                        {
+                            old.Changed -= new EventHandler(GraphicsElement_OnChanged);
+                            if (old is IDisposable)
+                                (old as IDisposable).Dispose();
+                        }
+                        if (value != null)
+                            value.Changed += new EventHandler(GraphicsElement_OnChanged);
+                    }
+                }
                 else
                     throw new ArgumentOutOfRangeException();
             }
@@ -121,9 +135,9 @@ namespace EvreRex.Common.Drawing
         #region Overridden Methods of CollectionBase
 
         /// <summary>
-        /// Called upon completion of a clear operation
+        /// Called before a clear operation, while the elements are still in the list
         /// </summary>
-        protected override void OnClearComplete()
+        protected override void OnClear()
         {
             base.OnClear();
             IGraphicsElement element;
@@ -140,10 +154,18 @@ namespace EvreRex.Common.Drawing
                     element = null;
                 }
             }
+        }
+
+        /// <summary>
+        /// Called upon completion of a clear operation
+        /// </summary>
+        protected override void OnClearComplete()
+        {
             // Listeners receive the operation name ("Clear", "Insert", "Remove", "Changed") as
             // PropertyName, not the name of a property of this class.
             PropertyChangedEventArgs ev = new PropertyChangedEventArgs("Clear");
             OnPropertyChanged(ev);
+            base.OnClearComplete();
         }
 
         /// <summary>

@@ -58,6 +58,7 @@ namespace EvreRex
 		/// </summary>
 		public AutoEditableItemStyleTextBox(AutoEditableItemStyleTextBox original) : base(original)
 		{
+			EditControl = new RoundTextBox.RoundTextBox();
 			Font = (Font) original.Font.Clone();
 			Alignment = Alignment.MiddleLeft;
 			ForeColor = original.ForeColor;
@@ -68,13 +69,13 @@ namespace EvreRex
 
 			// The text box colours live only on the edit control, so they can be copied only after
 			// it has been created and registered.
-			EditControl = new RoundTextBox.RoundTextBox();
 			ApplyTextBoxStyle();
 			RegisterTextBoxEvents(EditControl as RoundTextBox.RoundTextBox);
 
 			TextBoxBackColor = original.TextBoxBackColor;
 			TextBoxBorderColor = original.TextBoxBorderColor;
 			TextBoxSelectionColor = original.TextBoxSelectionColor;
+			Converter = original.Converter;
 		}
 
 		#region TextBox Properties
@@ -289,8 +290,9 @@ namespace EvreRex
 				// nor raises the event.
 				if ((object)m_InternalFont != (object)value)
 				{
-					// The setter takes ownership of the new font and disposes the one it replaces.
-					if (m_InternalFont != null)
+					// While DisposeFont is true, the setter takes ownership of the new font and
+					// disposes the one it replaces.
+					if (m_InternalFont != null && m_bDisposeFont)
 						m_InternalFont.Dispose();
 
 					m_InternalFont = value;
@@ -527,6 +529,8 @@ namespace EvreRex
 			string toDraw = Name; // Name is the default data!
 			
 			//Try to use the RowItem's data!
+			try
+			{
 			if (rowItem != null)
 				if (rowItem.Data != null)
 				{
@@ -552,10 +556,16 @@ namespace EvreRex
 						toDraw = rowItem.Data.ToString();
 					}
 				}
+			}
+			catch(System.FormatException)
+			{
+				//FormatString is not valid - nothing is drawn.
+				return;
+			}
 			
-			// FormatString is applied a second time, to the already converted text. A format such
-			// as "{0:N2}" used above on a number is then applied again to the resulting string.
-			if(!String.Empty.Equals(FormatString))
+			// FormatString is applied here only when the data above was not already formatted
+			// with it.
+			if(!String.IsNullOrEmpty(FormatString) && (rowItem == null || rowItem.Data == null || Converter != null || rowItem.Data is string))
 			{
 				try
 				{

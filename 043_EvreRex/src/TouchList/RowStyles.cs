@@ -114,8 +114,10 @@ namespace EvreRex
 			set
 			{ 
 				// Replacing an item raises no Changed event, because only insert, remove and clear
-				// are handled below.
+				// are handled below. The replaced style's handler moves to the new one.
+				((RowStyle)List[index]).Changed -= new RowItemChangedEventHandler( OnRowItemChanged );
 				List[index] = value; 
+				value.Changed += new RowItemChangedEventHandler( OnRowItemChanged );
 			} 
 		} 
     
@@ -186,11 +188,11 @@ namespace EvreRex
 		}
 
 		/// <summary>
-		/// It handles the OnClearComplete event.
+		/// It handles the OnClear event.
 		/// </summary>
-		protected override void OnClearComplete()
+		protected override void OnClear()
 		{
-			base.OnClearComplete ();
+			base.OnClear ();
 			
 			RowStyle rowStyle = null;
 			foreach( object item in List )
@@ -202,6 +204,15 @@ namespace EvreRex
 					rowStyle.Clear();
 				}	
 			}
+		}
+
+		/// <summary>
+		/// It handles the OnClearComplete event.
+		/// </summary>
+		protected override void OnClearComplete()
+		{
+			base.OnClearComplete ();
+			
 			// A whole clear produces one AllRowItemsRemoved event, with the collection as the
 			// sender.
 			OnRowItemChanged( this, new ItemChangedEventArgs( ItemChangeType.AllRowItemsRemoved ) );

@@ -274,10 +274,9 @@ namespace ZENDARO.Gui.VIP.VIPDisplay
 			get { return _itemList;  }
 			set 
 			{ 
-				// This clears the previously assigned list object itself, not a copy. Assigning
-				// the same list again leaves it empty, and a caller must not keep using the old
-				// list.
-				if (_itemList != null)
+				// This clears the previously assigned list object itself, not a copy, so a caller
+				// must not keep using the old list.
+				if (_itemList != null && !ReferenceEquals(_itemList, value))
 				{
 					_itemList.Clear();
 					_itemList = null;
@@ -308,6 +307,10 @@ namespace ZENDARO.Gui.VIP.VIPDisplay
 				_itemList[index].DefectCount = item.DefectCount;
 				_itemList[index].Defects = item.Defects;
 				_itemList[index].DefectArea = item.DefectArea;
+				_itemList[index].Scratches = item.Scratches;
+				_itemList[index].ScratchCount = item.ScratchCount;
+				_itemList[index].DefectsValue = item.DefectsValue;
+				_itemList[index].ScratchesValue = item.ScratchesValue;
 				_itemList[index].RowIndex = item.RowIndex;
 				_itemList[index].IsSelectable = item.IsSelectable;
 				_itemList[index].RowType = item.RowType;
