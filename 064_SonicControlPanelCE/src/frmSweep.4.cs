@@ -126,7 +126,7 @@ namespace SonicControlPanelCE
                         // Average time per point in milliseconds, truncated to an int and then
                         // multiplied by 1000. For example, 2000 ms over 401 points gives 4.98,
                         // which truncates to 4 and is stored as 4000.
-                        this.clsSweep.DataProcessingTime = ((int)(span.TotalMilliseconds / ((double)this.clsSweep.NumberOfPoints))) * 0x3e8;
+                        this.clsSweep.DataProcessingTime = ((int)(span.TotalMilliseconds / this.clsSweep.NumberOfPoints)) * 1000;
                         worker.ReportProgress(100);
                     }
                 }
@@ -193,7 +193,7 @@ namespace SonicControlPanelCE
                     }
                     SonicHWLib.SonicVnaCommon.VNAMeasurementData data;
                     Complex complex;
-                    Complex complex2;
+                    Complex reflectionRatio;
                     TimeSpan span;
                     object dataLock;
                     Monitor.Enter(dataLock = this.clsSweep.VNADataLock);
@@ -216,91 +216,91 @@ namespace SonicControlPanelCE
                     index++;
                     // Averages the accumulated sums over SamplesPerPoint. For example, an IncdReal
                     // sum of 8000 over 4 samples gives 2000. SamplesPerPoint must be non-zero.
-                    Complex complex3 = new Complex(data.MeasBase.IncdReal / ((double)argument.SamplesPerPoint), data.MeasBase.IncdImag / ((double)argument.SamplesPerPoint));
-                    Complex complex4 = new Complex(data.MeasBase.ReflReal / ((double)argument.SamplesPerPoint), data.MeasBase.ReflImag / ((double)argument.SamplesPerPoint));
+                    Complex incident = new Complex(data.MeasBase.IncdReal / ((double)argument.SamplesPerPoint), data.MeasBase.IncdImag / ((double)argument.SamplesPerPoint));
+                    Complex reflected = new Complex(data.MeasBase.ReflReal / ((double)argument.SamplesPerPoint), data.MeasBase.ReflImag / ((double)argument.SamplesPerPoint));
                     // A zero incident vector would make the ratio a division by zero, so both
                     // results are forced to zero instead.
-                    if (complex3.Equals(new Complex(0.0, 0.0)))
+                    if (incident.Equals(new Complex(0.0, 0.0)))
                     {
                         complex = new Complex(0.0, 0.0);
-                        complex2 = new Complex(0.0, 0.0);
+                        reflectionRatio = new Complex(0.0, 0.0);
                     }
                     else if (data.MeasBase.MeasurementDirection == 1)
                     {
                         // Reflection over incidence is computed only for direction 1. Every other
                         // direction leaves both ratios at zero.
-                        complex2 = complex4 / complex3;
+                        reflectionRatio = reflected / incident;
                         complex = new Complex(0.0, 0.0);
                     }
                     else
                     {
                         complex = new Complex(0.0, 0.0);
-                        complex2 = new Complex(0.0, 0.0);
+                        reflectionRatio = new Complex(0.0, 0.0);
                     }
                     uint currentCalibrationState = (uint)argument.CurrentCalibrationState;
                     if (currentCalibrationState != 0)
                     {
-                        this.HandleCalibrationData(argument.CurrentCalibrationState, data.MeasBase.PointNumber, ref complex, ref complex2);
+                        this.HandleCalibrationData(argument.CurrentCalibrationState, data.MeasBase.PointNumber, ref complex, ref reflectionRatio);
                     }
-                    double graph = 0.0;
-                    double num5 = 0.0;
-                    double num6 = 0.0;
-                    double num7 = 0.0;
+                    double graph1 = 0.0;
+                    double graph2 = 0.0;
+                    double graph3 = 0.0;
+                    double graph4 = 0.0;
                     if (logMagOn)
                     {
                         if (this.clsSweep.ResponseType != DisplayResponseType.Response_FwdRev)
                         {
                             if (this.clsSweep.ResponseType == DisplayResponseType.Response_S11)
                             {
-                                graph = 0.0;
-                                num6 = 0.0;
+                                graph1 = 0.0;
+                                graph3 = 0.0;
                                 // A zero magnitude gives Log10(0) = negative infinity, and that
                                 // value is stored as-is in LogData and MeasurementData.
-                                num5 = 20.0 * Math.Log10(complex2.Magnitude());
-                                num7 = 0.0;
-                                this.clsSweep.mySweepData.LogMagNPhase[(int)data.MeasBase.PointNumber].LogData = (float)num5;
-                                this.clsSweep.mySweepData.LogMagNPhase[(int)data.MeasBase.PointNumber].PhaseData = (float)complex2.Phase();
+                                graph2 = 20.0 * Math.Log10(reflectionRatio.Magnitude());
+                                graph4 = 0.0;
+                                this.clsSweep.mySweepData.LogMagNPhase[(int)data.MeasBase.PointNumber].LogData = (float)graph2;
+                                this.clsSweep.mySweepData.LogMagNPhase[(int)data.MeasBase.PointNumber].PhaseData = (float)reflectionRatio.Phase();
                             }
                             else if (this.clsSweep.ResponseType == DisplayResponseType.Response_RawFwd)
                             {
                                 // Raw traces are scaled to dBFS against ADC_MAX. For example, a
                                 // magnitude of ADC_MAX/10 gives -20 dB.
-                                graph = 20.0 * Math.Log10(((double)complex3.Magnitude()) / ((double)this.ADC_MAX));
-                                num5 = 20.0 * Math.Log10(((double)complex4.Magnitude()) / ((double)this.ADC_MAX));
-                                num6 = 0.0;
-                                num7 = 0.0;
+                                graph1 = 20.0 * Math.Log10(incident.Magnitude() / this.ADC_MAX);
+                                graph2 = 20.0 * Math.Log10(reflected.Magnitude() / this.ADC_MAX);
+                                graph3 = 0.0;
+                                graph4 = 0.0;
                             }
                             else if (this.clsSweep.ResponseType == DisplayResponseType.Response_A1_Raw)
                             {
-                                graph = 0.0;
-                                num5 = 20.0 * Math.Log10(((double)complex3.Magnitude()) / ((double)this.ADC_MAX));
-                                num6 = 0.0;
-                                num7 = 0.0;
+                                graph1 = 0.0;
+                                graph2 = 20.0 * Math.Log10(incident.Magnitude() / this.ADC_MAX);
+                                graph3 = 0.0;
+                                graph4 = 0.0;
                             }
                             else if (this.clsSweep.ResponseType == DisplayResponseType.Response_B1_Raw)
                             {
-                                graph = 0.0;
-                                num5 = 20.0 * Math.Log10(((double)complex4.Magnitude()) / ((double)this.ADC_MAX));
-                                num6 = 0.0;
-                                num7 = 0.0;
+                                graph1 = 0.0;
+                                graph2 = 20.0 * Math.Log10(reflected.Magnitude() / this.ADC_MAX);
+                                graph3 = 0.0;
+                                graph4 = 0.0;
                             }
                             else if (this.clsSweep.ResponseType == DisplayResponseType.Response_S11S21)
                             {
-                                graph = 20.0 * Math.Log10(complex.Magnitude());
-                                num6 = complex.Phase();
-                                num5 = 20.0 * Math.Log10(complex2.Magnitude());
-                                num7 = complex2.Phase();
+                                graph1 = 20.0 * Math.Log10(complex.Magnitude());
+                                graph3 = complex.Phase();
+                                graph2 = 20.0 * Math.Log10(reflectionRatio.Magnitude());
+                                graph4 = reflectionRatio.Phase();
                             }
                             else
                             {
-                                graph = 0.0;
-                                num5 = 0.0;
-                                num6 = 0.0;
-                                num7 = 0.0;
+                                graph1 = 0.0;
+                                graph2 = 0.0;
+                                graph3 = 0.0;
+                                graph4 = 0.0;
                             }
                         }
-                        this.UpdateGraphData(data.MeasBase.PointNumber, graph, num5, num6, num7, data.MeasBase.LockFail, data.MeasBase.MeasurementDirection);
-                        this.clsSweep.MeasurementData[(int)data.MeasBase.PointNumber] = num5;
+                        this.UpdateGraphData(data.MeasBase.PointNumber, graph1, graph2, graph3, graph4, data.MeasBase.LockFail, data.MeasBase.MeasurementDirection);
+                        this.clsSweep.MeasurementData[(int)data.MeasBase.PointNumber] = graph2;
                     }
                     this.displayControl1.FinalData = this.clsSweep.currentData;
                     this.displayControl1.FinalData.StopIndex = data.MeasBase.PointNumber;
@@ -315,7 +315,7 @@ namespace SonicControlPanelCE
                         span = DateTime.Now - now;
                         // Per-point time is computed the same way as DataProcessingTime: the
                         // average in milliseconds is truncated and then multiplied by 1000.
-                        this.clsSweep.DataCaptureTime = ((int)(span.TotalMilliseconds / ((double)(data.MeasBase.PointNumber + 1)))) * 0x3e8;
+                        this.clsSweep.DataCaptureTime = ((int)(span.TotalMilliseconds / (data.MeasBase.PointNumber + 1))) * 1000;
                         worker.ReportProgress(100);
                     }
                     if (worker.CancellationPending || (data.MeasBase.PointNumber >= (argument.TotalPoints - 1)))
@@ -400,28 +400,28 @@ namespace SonicControlPanelCE
                 }
                 if (this.clsSweep.ResponseType == DisplayResponseType.Response_RawFwd)
                 {
-                    object obj2;
-                    Monitor.Enter(obj2 = this.clsSweep.DisplayDataLock);
+                    object displayDataLock;
+                    Monitor.Enter(displayDataLock = this.clsSweep.DisplayDataLock);
                     try
                     {
                         this.clsSweep.currentData.dataBuffer[Point] = (float) Graph2;
                     }
                     finally
                     {
-                        Monitor.Exit(obj2);
+                        Monitor.Exit(displayDataLock);
                     }
                 }
                 else if (Direction == 1)
                 {
-                    object obj3;
-                    Monitor.Enter(obj3 = this.clsSweep.DisplayDataLock);
+                    object displayDataLock;
+                    Monitor.Enter(displayDataLock = this.clsSweep.DisplayDataLock);
                     try
                     {
                         this.clsSweep.currentData.dataBuffer[Point] = (float) Graph2;
                     }
                     finally
                     {
-                        Monitor.Exit(obj3);
+                        Monitor.Exit(displayDataLock);
                     }
                 }
             }
@@ -548,12 +548,12 @@ namespace SonicControlPanelCE
                 Application.Exit();
             }
             bool isBusy = this.bkgdGetData.IsBusy;
-            bool flag2 = this.bkgdProcessData.IsBusy;
+            bool isProcessDataBusy = this.bkgdProcessData.IsBusy;
             if (isBusy)
             {
                 MessageBox.Show("The bkgdGetData background worker is still running.", "Error cancelling the bkgdGetData Background worker");
             }
-            if (flag2)
+            if (isProcessDataBusy)
             {
                 MessageBox.Show("The bkgdProcessData background worker is still running.", "Error cancelling the bkgdProcessData Background worker");
             }
@@ -818,18 +818,18 @@ namespace SonicControlPanelCE
             {
                 // Non-numeric input and values outside -50 to 100 dB are dropped silently, but
                 // the graphs are still rebuilt and the sweep restarted.
-                float num;
+                float referenceLevel;
                 try
                 {
-                    num = Convert.ToSingle(entry.EntryValue);
+                    referenceLevel = Convert.ToSingle(entry.EntryValue);
                 }
                 catch (FormatException)
                 {
-                    num = float.NaN;
+                    referenceLevel = float.NaN;
                 }
-                if ((num >= -50f) && (num <= 100.0))
+                if ((referenceLevel >= -50f) && (referenceLevel <= 100.0))
                 {
-                    this.clsSweep.ReferenceLevel = num;
+                    this.clsSweep.ReferenceLevel = referenceLevel;
                 }
                 bRecreateGraphs = true;
             }
