@@ -175,7 +175,7 @@ namespace SonicControlPanelCE
 
             this.ProgressBarUpdate(waitEvt);
 
-            this.ReconfigAndUpdateVersionBoardIDLabels(0);
+            this.ReconfigAndUpdateVersionBoardIDLabels(_FactoryImage);
             Application.DoEvents();
             this.statusBar1.Text = "Erased user FPGA image.";
             MessageBox.Show("Erased user FPGA image.");
@@ -270,11 +270,11 @@ namespace SonicControlPanelCE
                 this.statusBar1.Text = "USB Drive Not Found";
                 return;
             }
-            string str4 = utility.GetFpgaUpdateFilename(drive + usbUpdateDir, false);
+            string fpgaFileName = utility.GetFpgaUpdateFilename(drive + usbUpdateDir, false);
             SonicHWLib.SonicVnaCommon.PowerMonitorStruct powerMonitorStruct = new SonicHWLib.SonicVnaCommon.PowerMonitorStruct();
             this.powerMon.GetPowerMonitorStatus(ref powerMonitorStruct);
             this.statusBar1.Text = "";
-            if (MessageBox.Show("Are you sure you want to reprogram the factory FPGA image?\n\nUpdate File: " + str4.Substring(str4.LastIndexOf(@"\") + 1).TrimStart(new char[] { '\\' }), "Program FPGA", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
+            if (MessageBox.Show("Are you sure you want to reprogram the factory FPGA image?\n\nUpdate File: " + fpgaFileName.Substring(fpgaFileName.LastIndexOf(@"\") + 1).TrimStart(new char[] { '\\' }), "Program FPGA", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
             {
                 if (this._bAllowFwUpdateWoSupply || (powerMonitorStruct.ExtSupplyPresent == 1))
                 {
@@ -283,21 +283,21 @@ namespace SonicControlPanelCE
                     {
                         this.progressFPGA.Location = new Point(this.btnProgramFpga.Location.X, (this.btnProgramFpga.Location.Y + this.btnProgramFpga.Height) + 5);
                         Application.DoEvents();
-                        if (str4 != "")
+                        if (fpgaFileName != "")
                         {
                             this.statusBar1.Text = "Programming factory FPGA image.  Please wait....";
                             Application.DoEvents();
                             EventWaitHandle waitEvt = new EventWaitHandle(false, EventResetMode.AutoReset);
                             utility.OperationCompleteEvent = waitEvt;
-                            bool flag2 = utility.UpdateFpga(str4);
+                            bool programmed = utility.UpdateFpga(fpgaFileName);
                             this.ProgressBarUpdate(waitEvt);
                             SonicHWLib.SonicHWLibFactory.GetHwPowerMonitorInterface().PauseResumePowerMonitor(PowerMonPauseResume.PauseMonitor);
-                            this.UpdateVersionBoardIDLabels(0);
-                            this.ReconfigAndUpdateVersionBoardIDLabels(1);
+                            this.UpdateVersionBoardIDLabels(_FactoryImage);
+                            this.ReconfigAndUpdateVersionBoardIDLabels(_UserImage);
                             SonicHWLib.SonicHWLibFactory.GetHwPowerMonitorInterface().PauseResumePowerMonitor(PowerMonPauseResume.ResumeMonitor);
                             this.SonicHW.SetDataTransferBus(IoConfiguration.DataTransferOff);
                             Application.DoEvents();
-                            if (flag2)
+                            if (programmed)
                             {
                                 this.statusBar1.Text = "";
                                 MessageBox.Show("Factory FPGA image successfully programmed.");
@@ -344,8 +344,8 @@ namespace SonicControlPanelCE
             }
             else
             {
-                string s = utility.GetFpgaUpdateFilename(drive + usbUpdateDir, true);
-                if (MessageBox.Show("Are you sure you want to reprogram the user FPGA image?\n\nUpdate File: " + s.Substring(s.LastIndexOf(@"\") + 1).TrimStart(new char[] { '\\' }), "Program FPGA", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
+                string fpgaFileName = utility.GetFpgaUpdateFilename(drive + usbUpdateDir, true);
+                if (MessageBox.Show("Are you sure you want to reprogram the user FPGA image?\n\nUpdate File: " + fpgaFileName.Substring(fpgaFileName.LastIndexOf(@"\") + 1).TrimStart(new char[] { '\\' }), "Program FPGA", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
                 {
                     if (this._bAllowFwUpdateWoSupply || (powerMonitorStruct.ExtSupplyPresent == 1))
                     {
@@ -354,21 +354,21 @@ namespace SonicControlPanelCE
                         {
                             this.progressFPGA.Location = new Point(this.btnProgramUserImage.Location.X, (this.btnProgramUserImage.Location.Y + this.btnProgramUserImage.Height) + 5);
                             Application.DoEvents();
-                            if (s != "")
+                            if (fpgaFileName != "")
                             {
                                 this.statusBar1.Text = "Programming User FPGA image.  Please wait....";
                                 Application.DoEvents();
                                 EventWaitHandle waitEvt = new EventWaitHandle(false, EventResetMode.AutoReset);
                                 utility.OperationCompleteEvent = waitEvt;
-                                bool flag2 = utility.UpdateUserFpga(s);
+                                bool programmed = utility.UpdateUserFpga(fpgaFileName);
                                 this.ProgressBarUpdate(waitEvt);
-                                if (this.SonicHW.CurrentFpgaImageRunning() == 0)
+                                if (this.SonicHW.CurrentFpgaImageRunning() == _FactoryImage)
                                 {
                                     this.SonicHW.TriggerFpgaUserReconfiguration();
                                 }
-                                this.UpdateVersionBoardIDLabels(1);
+                                this.UpdateVersionBoardIDLabels(_UserImage);
                                 Application.DoEvents();
-                                if (flag2)
+                                if (programmed)
                                 {
                                     this.statusBar1.Text = "";
                                     MessageBox.Show("User FPGA image successfully programmed.");
@@ -761,14 +761,14 @@ namespace SonicControlPanelCE
         private bool ProgressBarUpdate(EventWaitHandle waitEvt)
         {
             this.progressFPGA.Visible = true;
-            int num = 0;
+            int progress = 0;
             while (!waitEvt.WaitOne(500, false))
             {
-                this.progressFPGA.Value = num++;
+                this.progressFPGA.Value = progress++;
                 this.progressFPGA.Update();
-                if (num > 100)
+                if (progress > 100)
                 {
-                    num = 1;
+                    progress = 1;
                 }
                 Application.DoEvents();
             }
@@ -814,10 +814,10 @@ namespace SonicControlPanelCE
         {
             int minorVersionNumber = 0, majorVersionNumber = 0;
             this.SonicHW.GetVersionNumbers(ref minorVersionNumber, ref majorVersionNumber);
-            this.lblRunningFpga2.Text = (this.SonicHW.CurrentFpgaImageRunning() == 0) ? "Factory" : "User";
+            this.lblRunningFpga2.Text = (this.SonicHW.CurrentFpgaImageRunning() == _FactoryImage) ? "Factory" : "User";
             switch (fpgaImage)
             {
-                case 0:
+                case _FactoryImage:
                     this.lblFactoryFpga.Text = majorVersionNumber.ToString();
                     this.lblFactoryFpgaMinor.Text = minorVersionNumber.ToString();
                     if (lblRunningFpga2.Text == "User")
@@ -826,7 +826,7 @@ namespace SonicControlPanelCE
                         this.lblFactoryFpgaMinor.Text = "---";
                     }
                     break;
-                case 1:
+                case _UserImage:
                     this.labelFpgaMajor.Text = majorVersionNumber.ToString();
                     this.labelFpgaMinor.Text = minorVersionNumber.ToString();
                     if (this.lblRunningFpga2.Text == "Factory")
@@ -841,16 +841,16 @@ namespace SonicControlPanelCE
 
         private void UpdateKittyhawkLablingRev2(int fpgaImage)
         {
-            this.lblRunningFpga2.Text = (this.SonicHW.CurrentFpgaImageRunning() == 0) ? "Factory" : "User";
+            this.lblRunningFpga2.Text = (this.SonicHW.CurrentFpgaImageRunning() == _FactoryImage) ? "Factory" : "User";
             int minorVersionNumber = 0, majorVersionNumber = 0;
             this.SonicHW.GetVersionNumbers(ref majorVersionNumber, ref minorVersionNumber);
             switch (fpgaImage)
             {
-                case 0:
+                case _FactoryImage:
                     this.lblFactoryFpga.Text = minorVersionNumber.ToString();
                     this.lblFactoryFpgaMinor.Text = majorVersionNumber.ToString();
                     break;
-                case 1:
+                case _UserImage:
                     this.labelFpgaMajor.Text = minorVersionNumber.ToString();
                     this.labelFpgaMinor.Text = majorVersionNumber.ToString();
                     break;
@@ -863,14 +863,14 @@ namespace SonicControlPanelCE
             int currentImage = this.SonicHW.CurrentFpgaImageRunning();
             switch (fpgaImage)
             {
-                case 0:
-                    if ((currentImage != 0) || this.SonicHW.IsRev2HW)
+                case _FactoryImage:
+                    if ((currentImage != _FactoryImage) || this.SonicHW.IsRev2HW)
                     {
                         this.SonicHW.TriggerFpgaFactoryReconfiguration();
                     }
                     break;
-                case 1:
-                    if ((currentImage == 0) || this.SonicHW.IsRev2HW)
+                case _UserImage:
+                    if ((currentImage == _FactoryImage) || this.SonicHW.IsRev2HW)
                     {
                         this.SonicHW.TriggerFpgaUserReconfiguration();
                     }
@@ -968,9 +968,9 @@ namespace SonicControlPanelCE
 
         private void frmBootstrap_Load(object sender, EventArgs e)
         {
-            this.ReconfigAndUpdateVersionBoardIDLabels(0);
-            Thread.Sleep(0x3e8);
-            this.ReconfigAndUpdateVersionBoardIDLabels(1);
+            this.ReconfigAndUpdateVersionBoardIDLabels(_FactoryImage);
+            Thread.Sleep(1000);
+            this.ReconfigAndUpdateVersionBoardIDLabels(_UserImage);
             if (SonicControlPanelCE.Settings.Settings.AppStartupDriver == "KittyHawk")
             {
                 this.lblRev2Hw.Visible = true;

@@ -36,8 +36,8 @@ namespace SonicControlPanelCE
         private void frmStartup_Load(object sender, EventArgs e)
         {
             this.FirmwareLoaded = false;
-            // 0x3e8 is 1000 ms, so the tick fires about one second after load.
-            this.StartupTimer.Interval = 0x3e8;
+            // 1000 ms, so the tick fires about one second after load.
+            this.StartupTimer.Interval = 1000;
             this.StartupTimer.Enabled = true;
         }
 
@@ -77,7 +77,7 @@ namespace SonicControlPanelCE
             this.label4.Size = new Size(0x1d1, 0x2d);
             this.label4.Text = "Setting up USB interface...";
             this.label4.TextAlign = ContentAlignment.TopCenter;
-            this.StartupTimer.Interval = 0x3e8;
+            this.StartupTimer.Interval = 1000;
             base.AutoScaleDimensions = new SizeF(96f, 96f);
             base.AutoScaleMode = AutoScaleMode.Dpi;
             base.ClientSize = new Size(0x1d4, 0x5b);
