@@ -1812,7 +1812,7 @@ namespace SonicControlPanelCE
                     FileStream = File.Create(szFilename);
                     if (FileStream != null)
                     {
-                        FileStream.Write(IFGainCalData, (int)0, IFGainCalData.GetLength(0));
+                        FileStream.Write(IFGainCalData, 0, IFGainCalData.GetLength(0));
                         FileStream.Flush();
                     }
 
@@ -1899,7 +1899,7 @@ namespace SonicControlPanelCE
 
             if (FileStream != null)
             {
-                FileStream.Write(DataBytes, (int)0, DataBytes.GetLength(0));
+                FileStream.Write(DataBytes, 0, DataBytes.GetLength(0));
                 FileStream.Flush();
             }
 
@@ -2036,7 +2036,7 @@ namespace SonicControlPanelCE
         /// <param name="e"></param>
         private void SelfTestResultHandler(object sender, EventArgs e)
         {
-            SelfTestEventArgs SelfTestData = (SelfTestEventArgs)(object)e;
+            SelfTestEventArgs SelfTestData = (SelfTestEventArgs)e;
             // Test data available
         }
 
@@ -2047,7 +2047,7 @@ namespace SonicControlPanelCE
         /// <param name="e"></param>
         private void PowerMonStatusChangeHandler(object sender, EventArgs e)
         {
-            PowerMonitorStatusChangeEventArgs arg = (PowerMonitorStatusChangeEventArgs)(object)e;
+            PowerMonitorStatusChangeEventArgs arg = (PowerMonitorStatusChangeEventArgs)e;
         }
         #endregion //event Handlers
 

@@ -30,7 +30,7 @@ namespace SonicControlPanelCE
         /// <summary>
         /// 12-bit converter full scale: 2^12 - 1 = 4095, the largest raw ADC count.
         /// </summary>
-        uint ADC_MAX = (uint)Math.Pow(2.0, (double)12.0) - 1;
+        uint ADC_MAX = (uint)Math.Pow(2.0, 12.0) - 1;
 
         SonicHWLib.StopWatch psSw = new StopWatch();
 
