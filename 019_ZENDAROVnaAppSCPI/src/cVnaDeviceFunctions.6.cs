@@ -56,7 +56,7 @@ namespace ZENDARO.VnaApp.SCPI
                             // The cast implies IsDone may not be a plain bool here.
                             // Convert.ToInt32 then turns true/false into "1"/"0", the usual SCPI
                             // boolean reply form.
-                            bool done = (bool)RFCal.MeasurementsCompletedTable[calStep].Measurement[portNumber].IsDone;
+                            bool done = RFCal.MeasurementsCompletedTable[calStep].Measurement[portNumber].IsDone;
                             return Convert.ToInt32(done).ToString().ToCharArray();
                         }
                         // The measurement type is known but has no entry for this port, so the
@@ -85,7 +85,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         // The conversion reports an unknown keyword through
                                         // status. calStep is still assigned, but the query
                                         // delegate checks status before it uses calStep.
-                                        calStep = CommandHelper.ToCalStep((string)d.DataString, ref status);
+                                        calStep = CommandHelper.ToCalStep(d.DataString, ref status);
 
                                         return;
                                     }
@@ -107,7 +107,7 @@ namespace ZENDARO.VnaApp.SCPI
                                          // Int32.Parse throws on text that is not a plain integer,
                                          // for example "1.5" or a value with a suffix. Only
                                          // GetPortNumber's own range failures go through status.
-                                         int temp = Int32.Parse((string)d.DataString);
+                                         int temp = Int32.Parse(d.DataString);
                                          portNumber = GetPortNumber(temp, ref status);
 
                                          return;
@@ -219,7 +219,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         // returns early, leaving handleParameter false, so the
                                         // overall flag is reported.
                                         bool isValid;
-                                        VnaEnum.CalMeasurementType measurementType = GetCalMeasurementType((string)d.DataString, ref status, out isValid);
+                                        VnaEnum.CalMeasurementType measurementType = GetCalMeasurementType(d.DataString, ref status, out isValid);
 
                                         if (status != cParser.eStatus.None) return;
 
@@ -230,7 +230,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         // not measurements.
                                         if (measurementType == VnaEnum.CalMeasurementType.CalTypeNotSet)
                                         {
-                                            CalStepEnum detailedCalStep = GetCalStep((string)d.DataString, ref status);
+                                            CalStepEnum detailedCalStep = GetCalStep(d.DataString, ref status);
 
                                             switch (detailedCalStep)
                                             {
@@ -563,7 +563,7 @@ namespace ZENDARO.VnaApp.SCPI
                                 cProgramData.eType.Character,
                                 new TypeHandler()
                                 {
-                                    ImportDelegate = (d) => VnaView.RFCal.CalMethod = CommandHelper.ToCalMethod((string)d.DataString, ref status) 
+                                    ImportDelegate = (d) => VnaView.RFCal.CalMethod = CommandHelper.ToCalMethod(d.DataString, ref status) 
                                 }
                             }
                         }
