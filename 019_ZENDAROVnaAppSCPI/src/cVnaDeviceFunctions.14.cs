@@ -191,7 +191,6 @@ namespace ZENDARO.VnaApp.SCPI
         /// <returns>The current terminator type string.</returns>
         private string CheckForScaleTerminator(cProgramData data, ref cParser.eStatus status)
         {
-            string terminatornow;
             var terminator = data.DataSuffix.ToUpper();
             var terminatortype = VnaView.LiveTraces.ActiveTrace.GraphObject.YAxisUnit;
             // Only no suffix or DB is accepted; the rejected suffix text is returned instead of
@@ -204,9 +203,7 @@ namespace ZENDARO.VnaApp.SCPI
 
             // The unit string is looked up by the enum value of the active trace's Y-axis unit, so
             // the TerminatorTypeString order must match that enum.
-            terminatornow = Terminator.TerminatorTypeString[(int) terminatortype];
-
-            return terminatornow;
+            return Terminator.TerminatorTypeString[(int) terminatortype];
         }
 
         /// <summary>
@@ -624,9 +621,7 @@ namespace ZENDARO.VnaApp.SCPI
             // finished.
             _sweepComplete.WaitOne(600000, false);
 
-            string dataString = AddHeaderToFormattedData(GetDataString(trace, _dataType));
-
-            return dataString;
+            return AddHeaderToFormattedData(GetDataString(trace, _dataType));
         }
 
         void ViewSweepPropertyChangedTriggerDataOutput(object sender, PropertyChangedEventArgs e)

@@ -213,9 +213,7 @@ namespace ZENDARO.VnaApp.SCPI
         {
             // Markers 7 and 8 are refused only while the active channel runs the limit line
             // application. Every other application allows all marker numbers.
-            bool markerAllowed = (mkrNumber <= 6 || SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplicationType != CoreGuiEnum.ApplicationEnum.LimitLine);
-
-            return markerAllowed;
+            return (mkrNumber <= 6 || SystemView.ChannelCollection.ActiveChannel.ApplicationCollection.ActiveApplicationType != CoreGuiEnum.ApplicationEnum.LimitLine);
         }
 
         [cCommandStringAttribute(":CALCulate:MATH:MEMorize", "CAA|Vna")]

@@ -190,12 +190,12 @@ namespace ZENDARO.VnaApp.SCPI
                                       // Int32.Parse throws on text that is not an integer; nothing
                                       // here catches it. The accepted range of 1 to 4 is fixed and
                                       // independent of VnaConfigurable limits.
-                                      int num = Int32.Parse(d.DataString);
-                                     if((num < 1)||(num > 4))
+                                      int traceCount = Int32.Parse(d.DataString);
+                                     if((traceCount < 1)||(traceCount > 4))
                                       {  status = cParser.eStatus.ExecutionError;
                                          return;
                                       }
-                                       VnaView.LiveTraces.NumOfDisplayTraces = num;
+                                       VnaView.LiveTraces.NumOfDisplayTraces = traceCount;
                                     }
                               }
                             }
@@ -343,12 +343,12 @@ namespace ZENDARO.VnaApp.SCPI
                             {
                                 ImportDelegate = (d) => {
                                     
-                                          int num = CheckTraceNumber(d.DataString, ref status);
+                                          int traceNumber = CheckTraceNumber(d.DataString, ref status);
                                           if(status == cParser.eStatus.None)
                                           {
                                              // Converts the one-based SCPI number back to the
                                              // zero-based enum; e.g. 2 becomes 1.
-                                             VnaView.LiveTraces.ActiveTraceNumber = (VnaEnum.TraceEnum)(num - 1);
+                                             VnaView.LiveTraces.ActiveTraceNumber = (VnaEnum.TraceEnum)(traceNumber - 1);
                                           }
                                    }
                               }

@@ -139,12 +139,11 @@ namespace ZENDARO.VnaApp.SCPI
 					StringBuilder msg = new StringBuilder();
 					foreach (double timePt in TimeDomainView.TimeList)
 					{
-						double num = timePt;
 						// Each time point is reported in nanoseconds with at most four decimals
 						// and invariant culture, so a list entry of 2.5e-9 s is sent as "2.5" and
 						// 1.23456789e-9 s as "1.2346", with a dot separator whatever the
 						// instrument locale.
-						string str = (num * 1000000000.0).ToString("0.####", CultureInfo.InvariantCulture);
+						string str = (timePt * 1000000000.0).ToString("0.####", CultureInfo.InvariantCulture);
 						msg.Append(str.ToString(CultureInfo.InvariantCulture) + ",");
 					}
 					string text = msg.ToString();

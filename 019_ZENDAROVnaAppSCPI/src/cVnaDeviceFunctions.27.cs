@@ -247,13 +247,13 @@ namespace ZENDARO.VnaApp.SCPI
                     this.status = CommonApp.SCPI.Parser.cParser.eStatus.ExecutionError;
                 }
 
-                var num = CommandHelper.ToInt(d.DataString, ref this.status);
+                var limitIndex = CommandHelper.ToInt(d.DataString, ref this.status);
                 if (this.status != CommonApp.SCPI.Parser.cParser.eStatus.None)
                 {
                     return;
                 }
 
-                this.Device.ViewActiveTrace.LimitLineController.ActiveLimit = num == 0 ? VnaEnum.LimitTestType.Upper : VnaEnum.LimitTestType.Lower;
+                this.Device.ViewActiveTrace.LimitLineController.ActiveLimit = limitIndex == 0 ? VnaEnum.LimitTestType.Upper : VnaEnum.LimitTestType.Lower;
             }
         }
 

@@ -213,8 +213,7 @@ namespace ZENDARO.VnaApp.SCPI
             }
             // The prefix string and unit string are joined and trimmed. For "cm" this is the centi
             // prefix followed by the distance unit.
-            string terminator = (Terminator.TerminatorPrefixString[(int)prefix] + unit).Trim();
-            return terminator;
+            return (Terminator.TerminatorPrefixString[(int)prefix] + unit).Trim();
         }
 
         private string CheckForTimeTerminator(cProgramData data, ref cParser.eStatus status)
@@ -253,8 +252,7 @@ namespace ZENDARO.VnaApp.SCPI
                     status = cParser.eStatus.ExecutionError;
                     break;
             }
-            string terminator = (Terminator.TerminatorPrefixString[(int)prefix] + unit).Trim();
-            return terminator;
+            return (Terminator.TerminatorPrefixString[(int)prefix] + unit).Trim();
         }
         #endregion
 

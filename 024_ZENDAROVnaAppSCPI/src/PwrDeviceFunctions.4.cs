@@ -291,8 +291,7 @@ namespace ZENDARO.VnaApp.SCPI
 			// Prefix and type strings are joined and trimmed so that TerminatorPrefix.none yields
 			// the bare type string, e.g. "W" rather than a padded value, while MILLI with WATT
 			// yields the milliwatt form.
-			var scale = ( Terminator.TerminatorPrefixString[ (int)pfx ] + Terminator.TerminatorTypeString[ (int)type ] ).Trim();
-			return scale;
+			return ( Terminator.TerminatorPrefixString[ (int)pfx ] + Terminator.TerminatorTypeString[ (int)type ] ).Trim();
 		}
 
 		/// <summary>
@@ -340,9 +339,7 @@ namespace ZENDARO.VnaApp.SCPI
 				}
 			}
 
-			var rtnStr = returnValue.Format( scaleTerminator );
-
-			return rtnStr;
+			return returnValue.Format( scaleTerminator );
 		}
 
 		#endregion

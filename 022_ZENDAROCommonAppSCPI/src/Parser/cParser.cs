@@ -156,8 +156,7 @@ namespace ZENDARO.CommonApp.SCPI.Parser
 
             if (AB == "OELC?")
             {
-                int num = _errorQueue.Count;
-                cExecutionControl.QueryResponse(num.ToString().ToCharArray());
+                cExecutionControl.QueryResponse(_errorQueue.Count.ToString().ToCharArray());
                 return status;
             }
 

@@ -354,13 +354,11 @@ namespace ZENDARO.CommonApp.SCPI.Parser
 				// substring of ":TYPE" and would otherwise rewrite ":TYPE" into ":TYPEE".
 				if (key.Contains(synatx.Value))
 				{
-					string newkey = key.Replace(synatx.Value, synatx.Key);
-					return newkey;
+					return key.Replace(synatx.Value, synatx.Key);
 				}
 				if (key.Contains(synatx.Key))
 				{
-					string newkey = key.Replace(synatx.Key, synatx.Value);
-					return newkey;
+					return key.Replace(synatx.Key, synatx.Value);
 				}
 			}
 			return "";
