@@ -275,13 +275,12 @@ namespace ZENDARO.VnaApp.SCPI
             var i = 0;
             foreach (var f in realList)
             {
-                var val = (float)f;
                 // Values are interleaved as re0, im0, re1, im1, and so on. Point i lands at
                 // indexes 2i and 2i+1.
                 var index = i* 2;
                 // The cast truncates toward zero. With the 1M multiplier, 0.0000015 becomes 1.5
                 // and is sent as 1.
-                formatedArray[index] = (int)(val * dataMultipler);
+                formatedArray[index] = (int)(f * dataMultipler);
                 formatedArray[index + 1] = (int)(imagList[i] * dataMultipler);
                 i++;
             }
@@ -310,10 +309,9 @@ namespace ZENDARO.VnaApp.SCPI
             var i = 0;
             foreach (var f in realList)
             {
-                var val = (float)f;
                 // Same interleaving as the integer form: point i goes to indexes 2i and 2i+1.
                 var index = i * 2;
-                formatedArray[index] = (float)(val * dataMultipler);
+                formatedArray[index] = (float)(f * dataMultipler);
                 formatedArray[index + 1] = (float)(imagList[i] * dataMultipler);
                 i++;
             }

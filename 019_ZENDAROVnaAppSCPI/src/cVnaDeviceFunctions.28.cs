@@ -786,7 +786,7 @@ namespace ZENDARO.VnaApp.SCPI
 
                 // Real and imaginary parts are scaled by the live-trace SCPI multiplier and
                 // formatted as the current _dataFormat selects.
-                string formattedString = formatDataDelegate(Device.RFCal.ExistingCal.CalCoefficients[errorTerm].Real, Device.RFCal.ExistingCal.CalCoefficients[errorTerm].Imag, (double)Device.VnaView.LiveTraces.SCPIDataMultiplier);
+                string formattedString = formatDataDelegate(Device.RFCal.ExistingCal.CalCoefficients[errorTerm].Real, Device.RFCal.ExistingCal.CalCoefficients[errorTerm].Imag, Device.VnaView.LiveTraces.SCPIDataMultiplier);
 
                 return Device.AddHeaderToFormattedData(formattedString).ToCharArray();
             }

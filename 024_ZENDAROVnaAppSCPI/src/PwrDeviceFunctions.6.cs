@@ -826,8 +826,7 @@ namespace ZENDARO.VnaApp.SCPI
         // rtnStr. If nothing has been stored yet, the null formats as an empty string.
         if (owner.PowerMeterView.CurrentSensorType == SensorType.InLineSensor)
         {
-          string aa = @String.Format("{0}", rtnStr);
-          return aa.ToCharArray();
+          return String.Format("{0}", rtnStr).ToCharArray();
         }
 
         // Invariant culture keeps the decimal point as '.' whatever the system locale is.

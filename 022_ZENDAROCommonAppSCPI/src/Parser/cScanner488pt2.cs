@@ -147,7 +147,7 @@ namespace ZENDARO.CommonApp.SCPI.Parser
         // unterminated message still closes its pending token and ends with a terminator.
         if (InputIndex == LastInputIndex)
         {
-          char PreviousByte = ((char[])mInput)[previousIndex];
+          char PreviousByte = mInput[previousIndex];
 
           // If the character before the last one was already a newline, the message is done and
           // EndOfInput is reported.
