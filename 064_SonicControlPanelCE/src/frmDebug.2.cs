@@ -620,7 +620,7 @@ namespace SonicControlPanelCE
 			txtEepromDump.Location = listViewFrequencyInfo.Location;
 			txtEepromDump.Size = listViewFrequencyInfo.Size;
 			txtEepromDump.Visible = true;
-			string f="";
+			string readingLog="";
 
 			// The loop runs on the UI thread. It ends when chkLoopPMmeasurement is cleared, which
 			// DoEvents lets the user do between readings.
@@ -636,8 +636,8 @@ namespace SonicControlPanelCE
 			    // keeps growing for as long as the loop runs.
 			    if(Temp>16)
 			    {
-			        f = f + tb_PMReading.Text + "  " + DateTime.Now.ToLocalTime() + "\r\n"; 
-			        txtEepromDump.Text = f;
+			        readingLog = readingLog + tb_PMReading.Text + "  " + DateTime.Now.ToLocalTime() + "\r\n"; 
+			        txtEepromDump.Text = readingLog;
 			   }
 			    
 				Application.DoEvents();

@@ -92,11 +92,11 @@ namespace SonicControlPanelCE
                     {
                         break;
                     }
-                    object vNADataLock;
+                    object dataLock;
                     // Holds VNADataLock only for the two array writes; the processing worker reads
                     // VNAMeasurementArray and clears VNADataUpdated under the same lock, so a
                     // point is never seen as updated before its data is stored.
-                    Monitor.Enter(vNADataLock = this.clsSweep.VNADataLock);
+                    Monitor.Enter(dataLock = this.clsSweep.VNADataLock);
                     try
                     {
                         this.clsSweep.VNAMeasurementArray[(int)myData.MeasBase.PointNumber] = myData;
@@ -104,7 +104,7 @@ namespace SonicControlPanelCE
                     }
                     finally
                     {
-                        Monitor.Exit(vNADataLock);
+                        Monitor.Exit(dataLock);
                     }
                     // Wakes the processing worker once every 100 points and on the last point
                     // rather than on every point. Between pulses the worker falls back to its 50
