@@ -225,7 +225,7 @@ namespace SonicControlPanelCE
                         complex = new Complex(0.0, 0.0);
                         reflectionRatio = new Complex(0.0, 0.0);
                     }
-                    else if (data.MeasBase.MeasurementDirection == 1)
+                    else if (data.MeasBase.MeasurementDirection == FORWARD)
                     {
                         // Reflection over incidence is computed only for direction 1. Every other
                         // direction leaves both ratios at zero.
@@ -328,7 +328,7 @@ namespace SonicControlPanelCE
                 this.ewhDataReadyForDisplay.Pulse();
                 this.UpdateMemoryUsage();
             }
-            while (!worker.CancellationPending && (argument.ContinuousSweep || ((this.clsSweep.ResponseType == DisplayResponseType.Response_FwdRev) && (measurementDirection == 1))));
+            while (!worker.CancellationPending && (argument.ContinuousSweep || ((this.clsSweep.ResponseType == DisplayResponseType.Response_FwdRev) && (measurementDirection == FORWARD))));
         }
 
         /// <summary>
@@ -375,24 +375,24 @@ namespace SonicControlPanelCE
                 {
                     // For the other responses each direction keeps its own reference, captured
                     // only when a point arrives with that direction.
-                    if (!this.clsSweep.NormalizationDone[Point] && (Direction == 1))
+                    if (!this.clsSweep.NormalizationDone[Point] && (Direction == FORWARD))
                     {
                         this.clsSweep.NormalizationDataG1Mag[Point] = Graph1;
                         this.clsSweep.NormalizationDataG1Phase[Point] = Graph2;
                         this.clsSweep.NormalizationDone[Point] = true;
                     }
-                    if (Direction == 1)
+                    if (Direction == FORWARD)
                     {
                         Graph1 -= this.clsSweep.NormalizationDataG1Mag[Point];
                         Graph2 -= this.clsSweep.NormalizationDataG1Phase[Point];
                     }
-                    if (!this.clsSweep.NormalizationDoneDir2[Point] && (Direction == 2))
+                    if (!this.clsSweep.NormalizationDoneDir2[Point] && (Direction == REVERSE))
                     {
                         this.clsSweep.NormalizationDataG2Mag[Point] = Graph3;
                         this.clsSweep.NormalizationDataG2Phase[Point] = Graph4;
                         this.clsSweep.NormalizationDoneDir2[Point] = true;
                     }
-                    if (Direction == 2)
+                    if (Direction == REVERSE)
                     {
                         Graph3 -= this.clsSweep.NormalizationDataG2Mag[Point];
                         Graph4 -= this.clsSweep.NormalizationDataG2Phase[Point];
@@ -411,7 +411,7 @@ namespace SonicControlPanelCE
                         Monitor.Exit(displayDataLock);
                     }
                 }
-                else if (Direction == 1)
+                else if (Direction == FORWARD)
                 {
                     object displayDataLock;
                     Monitor.Enter(displayDataLock = this.clsSweep.DisplayDataLock);

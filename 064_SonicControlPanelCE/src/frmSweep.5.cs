@@ -300,12 +300,12 @@ namespace SonicControlPanelCE
             }
 
             // Only one port indicator is lit at a time in this overload.
-            if (MeasurementDirection == 1)
+            if (MeasurementDirection == FORWARD)
             {
                 pnlPort1.BackColor = Color.GreenYellow;
                 pnlPort2.BackColor = Color.White;
             }
-            else if (MeasurementDirection == 2)
+            else if (MeasurementDirection == REVERSE)
             {
                 pnlPort1.BackColor = Color.White;
                 pnlPort2.BackColor = Color.GreenYellow;

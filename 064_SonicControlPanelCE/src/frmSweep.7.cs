@@ -283,7 +283,7 @@ namespace SonicControlPanelCE
             // Port 1 driving puts incident and reflected into a1/b1 and transmitted into b2. Any
             // other value mirrors this into a2/b2 and b1, so only one of a1 or a2 is refreshed per
             // call and the other keeps its previous value.
-            if( 1 == drivingPort )
+            if( PORT_1 == drivingPort )
             {
                 pDest.a1.real = Convert.ToSingle( myData.MeasBase.IncdReal / normalizationFactor );
                 pDest.a1.imag = Convert.ToSingle( myData.MeasBase.IncdImag / normalizationFactor );
@@ -312,7 +312,7 @@ namespace SonicControlPanelCE
     {
       if (myData.GainSetting == 1)
       {
-        if (myData.MeasBase.MeasurementDirection == 1)
+        if (myData.MeasBase.MeasurementDirection == FORWARD)
         {
           ApplyGainCorrection(myData, myData.MeasBase.MeasurementDirection, ref pDest.b2);
         }
@@ -332,7 +332,7 @@ namespace SonicControlPanelCE
 
       if (myData.Frequency > 10000000)
       {
-        if (portNum == 1)
+        if (portNum == PORT_1)
         {
           //fwd
           new_param = (new SonicHWLib.Sonic_uWaveVnaNios.Complex(1, 0) * ((myData.InvertPhase == 0) ? _ifCalibration.If3p5M_ReceiverGainRatio_Fwd : _ifCalibration.If3p5M_ReceiverGainRatio_Fwd.Conjugate()));
@@ -347,7 +347,7 @@ namespace SonicControlPanelCE
       }
       else
       {
-        if (portNum == 1)
+        if (portNum == PORT_1)
         {
           //fwd
           new_param = (new SonicHWLib.Sonic_uWaveVnaNios.Complex(1, 0) * ((myData.InvertPhase == 0) ? _ifCalibration.If280K_ReceiverGainRatio_Fwd : _ifCalibration.If280K_ReceiverGainRatio_Fwd.Conjugate()));
