@@ -387,7 +387,7 @@ namespace SonicControlPanelCE
             // 
             // checkNormalize
             // 
-            this.checkNormalize.Location = new System.Drawing.Point(3, REF_LCK);
+            this.checkNormalize.Location = new System.Drawing.Point(3, 256);
             this.checkNormalize.Name = "checkNormalize";
             this.checkNormalize.Size = new System.Drawing.Size(92, 41);
             this.checkNormalize.TabIndex = 35;
@@ -575,7 +575,7 @@ namespace SonicControlPanelCE
             // 
             // rbS11S21
             // 
-            this.rbS11S21.Location = new System.Drawing.Point(5, REF_LCK);
+            this.rbS11S21.Location = new System.Drawing.Point(5, 256);
             this.rbS11S21.Name = "rbS11S21";
             this.rbS11S21.Size = new System.Drawing.Size(79, 41);
             this.rbS11S21.TabIndex = 34;
