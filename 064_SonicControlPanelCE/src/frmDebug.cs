@@ -751,7 +751,7 @@ namespace SonicControlPanelCE
 
             for (i = 0; i < NumberOfBytes; i++)
             {
-                tw.WriteLine((int)ReadData[i]);
+                tw.WriteLine(ReadData[i]);
             }
 
             tw.Close();
