@@ -59,25 +59,25 @@ namespace ZENDARO.CommonApp.SCPI.Parser
         public static bool HasAttribute<T>(Object param, ref T attributeObject) where T : Attribute
         {
             bool lHasAttribute = false;
-            Object[] atr;
+            Object[] attributes;
 
             if (param is MethodInfo)
             {
-                MethodInfo o = param as MethodInfo;
-                atr = Attribute.GetCustomAttributes(o, typeof(T), false);
+                MethodInfo method = param as MethodInfo;
+                attributes = Attribute.GetCustomAttributes(method, typeof(T), false);
             }
 
             else if (param is Type)
             {
-                Type o = param as Type;
-                atr = Attribute.GetCustomAttributes(o, typeof(T), false);
+                Type type = param as Type;
+                attributes = Attribute.GetCustomAttributes(type, typeof(T), false);
             }
 
             else return lHasAttribute;
 
-            if (atr.Length > 0)
+            if (attributes.Length > 0)
             {
-                attributeObject = (T)atr[0];
+                attributeObject = (T)attributes[0];
                 lHasAttribute = true;
             }
 

@@ -29,11 +29,11 @@ namespace ZENDARO.CommonApp.SCPI.Parser
         public cMnemonic(byte b)
         {
             ByteList = new List<byte>(MAX_MNEMONIC_LENGTH);
-            byte b1 = toupper(b);
-            ByteList.Add(b1);
+            byte upper = toupper(b);
+            ByteList.Add(upper);
 
             MnemonicSb = new StringBuilder(MAX_MNEMONIC_LENGTH);
-            MnemonicSb.Append((char)b1);
+            MnemonicSb.Append((char)upper);
         }
 
         public cMnemonic(String command_string)
@@ -56,7 +56,7 @@ namespace ZENDARO.CommonApp.SCPI.Parser
         {
             if ((b <= (byte)'z') && (b >= (byte)'a'))
             {
-                return (byte)((byte)b - (byte)('a' - 'A'));
+                return (byte)(b - (byte)('a' - 'A'));
             }
             else
             {
