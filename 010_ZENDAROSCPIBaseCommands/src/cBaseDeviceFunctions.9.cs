@@ -775,8 +775,8 @@ namespace ZENDARO.SCPI.BaseCommands
             {
                 if (this.status == cParser.eStatus.None)
                 {
-                    OvenMonitorKeyCode okc = (OvenMonitorKeyCode)Convert.ToInt32(d.DataString);
-                    this.device.ViewSystemControl.OvenMonitor.OvenMonitorRequest(this.userid, okc);
+                    OvenMonitorKeyCode keyCode = (OvenMonitorKeyCode)Convert.ToInt32(d.DataString);
+                    this.device.ViewSystemControl.OvenMonitor.OvenMonitorRequest(this.userid, keyCode);
                 }
             }
         }

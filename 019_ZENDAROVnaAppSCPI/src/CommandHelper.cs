@@ -1104,12 +1104,12 @@ namespace ZENDARO.VnaApp.SCPI
             this string markerNumString,
             ref cParser.eStatus status)
         {
-            int tmp = 0;
+            int markerNumber = 0;
 
             try
             {
-                tmp = Convert.ToInt16(markerNumString);
-                if ((tmp > VnaConfigurable.MaxNumMarkers) && tmp < 5)
+                markerNumber = Convert.ToInt16(markerNumString);
+                if ((markerNumber > VnaConfigurable.MaxNumMarkers) && markerNumber < 5)
                 {
                     status = cParser.eStatus.ExecutionError;
                 }
@@ -1120,7 +1120,7 @@ namespace ZENDARO.VnaApp.SCPI
                 status = cParser.eStatus.ExecutionError;
             }
 
-            switch (tmp - 1)
+            switch (markerNumber - 1)
             {
                 case 4:
                     return VnaEnum.MarkerEnum.Mkr4;
