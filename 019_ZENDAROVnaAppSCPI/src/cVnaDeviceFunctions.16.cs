@@ -145,7 +145,7 @@ namespace ZENDARO.VnaApp.SCPI
                                             activeMarker.TrackingState = OnOffStatus.Off;
                                             return;
                                         }
-                                        Enum temp = CommandHelper.ToTrackingMode(d.DataString, ref status);
+                                        var trackingMode = CommandHelper.ToTrackingMode(d.DataString, ref status);
                                         // An unknown tracking mode leaves the marker untouched.
                                         // TrackingState is turned on only after the mode parses.
                                         if (status != cParser.eStatus.None)
@@ -153,7 +153,7 @@ namespace ZENDARO.VnaApp.SCPI
                                         // turn this marker's tracking mode on
                                         activeMarker.TrackingState = OnOffStatus.On;
                                         // turn the appropriate boundary on if needed
-                                        switch((TrackingMode)temp)
+                                        switch(trackingMode)
                                         {
                                             case TrackingMode.Peak:
                                                 activeMarker.SetMarkerToPeak();
@@ -411,8 +411,7 @@ namespace ZENDARO.VnaApp.SCPI
                             // The state's integer value is read as a boolean, so 0 becomes false
                             // and any non-zero value becomes true. The reply then uses the
                             // standard boolean query form.
-                            bool temp = Convert.ToBoolean((int)ViewSweep.RFImmunityState);
-                            return ZENDARO.CommonApp.SCPI.Commands.CommandHelper.ToQueryForm(temp);
+                            return ZENDARO.CommonApp.SCPI.Commands.CommandHelper.ToQueryForm(Convert.ToBoolean((int)ViewSweep.RFImmunityState));
                         }
                 }, // queryHandler
                 ParameterHandlers = new List<ParameterHandler>

@@ -55,12 +55,12 @@ namespace ZENDARO.VnaApp.SCPI
                                             // The numeric text and the checked suffix are joined
                                             // into one view string before parsing, so the scale
                                             // given by the suffix is applied to the number.
-                                            double temp = TmUtilities.MSKParse(CommandHelper.ToViewString(d.DataString, dataString), freqTerminator);
+                                            double requestedIfbw = TmUtilities.MSKParse(CommandHelper.ToViewString(d.DataString, dataString), freqTerminator);
                                             // The requested bandwidth is snapped to the nearest
                                             // entry in allowableIFBWs rather than rejected, so an
                                             // in-between value still succeeds and the query then
                                             // reports the snapped value, not what was sent.
-                                            double allowable = GuiEnum.ToNearestIFBWValue(temp, allowableIFBWs);
+                                            double allowable = GuiEnum.ToNearestIFBWValue(requestedIfbw, allowableIFBWs);
                                             // The sweep stores IFBW as formatted text, so the
                                             // snapped number is turned back into a string with the
                                             // same terminator the query parses with.
@@ -166,13 +166,13 @@ namespace ZENDARO.VnaApp.SCPI
                                     {
                                         // A parameter that does not convert to an int sets status
                                         // and leaves DataPoints untouched.
-                                        int temp = CommandHelper.ToInt(d.DataString.ToString(), ref status);
+                                        int dataPoints = CommandHelper.ToInt(d.DataString, ref status);
                                         if (status == cParser.eStatus.None)
                                         {
                                             // No range check is made on the point count here; any
                                             // value that converts to an int is handed to the sweep
                                             // as is.
-                                            VnaView.Sweep.DataPoints = temp;
+                                            VnaView.Sweep.DataPoints = dataPoints;
                                         } 
                                     }
                                 }

@@ -1281,31 +1281,31 @@ namespace ZENDARO.VnaApp.SCPI
         {
             ViewSystemControl.Debug.QueryOSLCharacterization();
             ICharacterization currentCharacterization = ViewSystemControl.Debug.OSLCharacterization;
-            string temp;
-            temp = currentCharacterization.TimeStamp.ToString();
-            temp += "," + currentCharacterization.MainBoardTemperature;
-            temp += "," + currentCharacterization.OptionBoardTemperature;
-            temp += ";" + currentCharacterization.Frequencies[0];
+            string reply;
+            reply = currentCharacterization.TimeStamp.ToString();
+            reply += "," + currentCharacterization.MainBoardTemperature;
+            reply += "," + currentCharacterization.OptionBoardTemperature;
+            reply += ";" + currentCharacterization.Frequencies[0];
             for (var i = 1; i < currentCharacterization.Frequencies.Count; i++)
             {
-                temp += "," + currentCharacterization.Frequencies[i];
+                reply += "," + currentCharacterization.Frequencies[i];
             }
-            temp += ";" + currentCharacterization.Open[0].Real + "," + currentCharacterization.Open[0].Imag;
+            reply += ";" + currentCharacterization.Open[0].Real + "," + currentCharacterization.Open[0].Imag;
             for (var i = 1; i < currentCharacterization.Open.Count; i++)
             {
-                temp += "," + currentCharacterization.Open[i].Real + "," + currentCharacterization.Open[i].Imag;
+                reply += "," + currentCharacterization.Open[i].Real + "," + currentCharacterization.Open[i].Imag;
             }
-            temp += ";" + currentCharacterization.Short[0].Real + "," + currentCharacterization.Short[0].Imag;
+            reply += ";" + currentCharacterization.Short[0].Real + "," + currentCharacterization.Short[0].Imag;
             for (var i = 1; i < currentCharacterization.Short.Count; i++)
             {
-                temp += "," + currentCharacterization.Short[i].Real + "," + currentCharacterization.Short[i].Imag;
+                reply += "," + currentCharacterization.Short[i].Real + "," + currentCharacterization.Short[i].Imag;
             }
-            temp += ";" + currentCharacterization.Load[0].Real + "," + currentCharacterization.Load[0].Imag;
+            reply += ";" + currentCharacterization.Load[0].Real + "," + currentCharacterization.Load[0].Imag;
             for (var i = 1; i < currentCharacterization.Load.Count; i++)
             {
-                temp += "," + currentCharacterization.Load[i].Real + "," + currentCharacterization.Load[i].Imag;
+                reply += "," + currentCharacterization.Load[i].Real + "," + currentCharacterization.Load[i].Imag;
             }
-            return temp.ToCharArray();
+            return reply.ToCharArray();
         }
 
         /// <summary>
@@ -1321,16 +1321,16 @@ namespace ZENDARO.VnaApp.SCPI
         {
             ViewSystemControl.Debug.QueryDetectorCal();
             List<OptionBoardDetectorCalStruct> detCalData = ViewSystemControl.Debug.DectectorCalData;
-            string temp = detCalData[0].Index + "," + detCalData[0].Frequency + "," + detCalData[0].PowerLevel1 + "," +
+            string reply = detCalData[0].Index + "," + detCalData[0].Frequency + "," + detCalData[0].PowerLevel1 + "," +
                           detCalData[0].PowerLevel2 + "," + detCalData[0].PowerLevel3 + "," + detCalData[0].PowerLevel4 + "," +
                           detCalData[0].PowerLevel5;
             for (var i = 1; i < detCalData.Count; i++)
             {
-                temp += ";" + detCalData[i].Index + "," + detCalData[i].Frequency + "," + detCalData[i].PowerLevel1 + "," +
+                reply += ";" + detCalData[i].Index + "," + detCalData[i].Frequency + "," + detCalData[i].PowerLevel1 + "," +
                         detCalData[i].PowerLevel2 + "," + detCalData[i].PowerLevel3 + "," + detCalData[i].PowerLevel4 + "," +
                         detCalData[i].PowerLevel5;
             }
-            return temp.ToCharArray();
+            return reply.ToCharArray();
         }
 
 
@@ -1346,8 +1346,7 @@ namespace ZENDARO.VnaApp.SCPI
         private char[] QueryOslCharacterizationValid()
         {
             ViewSystemControl.Debug.QueryOSLCharacterization();
-            bool temp = ViewSystemControl.Debug.IsOSLCharacterizationValid;
-            if (temp == false)
+            if (ViewSystemControl.Debug.IsOSLCharacterizationValid == false)
                 return "0".ToCharArray();
             return "1".ToCharArray();
         }
@@ -1365,8 +1364,7 @@ namespace ZENDARO.VnaApp.SCPI
         private char[] QueryDetectorCalValid()
         {
             ViewSystemControl.Debug.QueryDetectorCal();
-            bool temp = ViewSystemControl.Debug.IsDetectorCalValid;
-            if (temp == false)
+            if (ViewSystemControl.Debug.IsDetectorCalValid == false)
                 return "0".ToCharArray();
             return "1".ToCharArray();
         }
