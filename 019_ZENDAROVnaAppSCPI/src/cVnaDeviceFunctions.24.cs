@@ -143,8 +143,7 @@ namespace ZENDARO.VnaApp.SCPI
 						// and invariant culture, so a list entry of 2.5e-9 s is sent as "2.5" and
 						// 1.23456789e-9 s as "1.2346", with a dot separator whatever the
 						// instrument locale.
-						string str = (timePt * 1000000000.0).ToString("0.####", CultureInfo.InvariantCulture);
-						msg.Append(str.ToString(CultureInfo.InvariantCulture) + ",");
+						msg.Append((timePt * 1000000000.0).ToString("0.####", CultureInfo.InvariantCulture) + ",");
 					}
 					string text = msg.ToString();
 					// An empty time list gives an empty string, so the trailing comma is stripped
