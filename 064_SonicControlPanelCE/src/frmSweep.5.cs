@@ -31,8 +31,7 @@ namespace SonicControlPanelCE
                 // Re-enters this same handler on the GUI thread with the original arguments, then
                 // returns so the body never runs off-thread.
                 DoS11Calibration refbtnCalDel = new DoS11Calibration(btnS11Cal_Click);
-                object[] objArray = new object[] { sender, e };
-                this.Invoke(refbtnCalDel, objArray);
+                this.Invoke(refbtnCalDel, new object[] { sender, e });
                 return;
             } 
 
@@ -294,8 +293,7 @@ namespace SonicControlPanelCE
             if (this.pnlPort1.InvokeRequired || this.pnlPort2.InvokeRequired)
             {
                 UpdateSweepDirectionLED cb = new UpdateSweepDirectionLED(SetSweepLEDState);
-                object[] objArray = new object[] { MeasurementDirection };
-                this.Invoke(cb, objArray);
+                this.Invoke(cb, new object[] { MeasurementDirection });
                 return;
             }
 
@@ -320,8 +318,7 @@ namespace SonicControlPanelCE
             if (this.pnlPort1.InvokeRequired || this.pnlPort2.InvokeRequired)
             {
                 UpdateSweepDirectionLED2 cb = new UpdateSweepDirectionLED2(SetSweepLEDState);
-                object[] objArray = new object[] { Port1, Port2 };
-                this.Invoke(cb, objArray);
+                this.Invoke(cb, new object[] { Port1, Port2 });
                 return;
             }
 
@@ -754,8 +751,7 @@ namespace SonicControlPanelCE
             if (this.txtServiceData.InvokeRequired)
             {
                 SetTextCallback d = new SetTextCallback(SetText);
-                Object[] objArray = new object[] { text };
-                this.Invoke(d, objArray);
+                this.Invoke(d, new object[] { text });
             }
             else
             {
