@@ -237,8 +237,7 @@ namespace SonicControlPanelCE
                         complex = new Complex(0.0, 0.0);
                         reflectionRatio = new Complex(0.0, 0.0);
                     }
-                    uint currentCalibrationState = (uint)argument.CurrentCalibrationState;
-                    if (currentCalibrationState != 0)
+                    if (argument.CurrentCalibrationState != CalibrationState.NoCalibration)
                     {
                         this.HandleCalibrationData(argument.CurrentCalibrationState, data.MeasBase.PointNumber, ref complex, ref reflectionRatio);
                     }
