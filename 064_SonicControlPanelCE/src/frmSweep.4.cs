@@ -637,7 +637,7 @@ namespace SonicControlPanelCE
                 SamplesPerPoint = this.clsSweep.MeasurementsPerPoint,
                 ContinuousSweep = !this.clsSweep.SingleSweep,
                 CurrentCalibrationState = this.clsSweep.CalibrationState,
-                MeasurementDirection = this.rbPort1Reference.Checked ? ((ushort) 1) : ((ushort) 2)
+                MeasurementDirection = this.rbPort1Reference.Checked ? FORWARD : REVERSE
             };
             this.bkgdDoVvmMeasurement.RunWorkerAsync(argument);
         }
