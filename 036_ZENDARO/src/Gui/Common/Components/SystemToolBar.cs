@@ -228,17 +228,17 @@ namespace ZENDARO.Gui.Common.Components
             }
         }
 
-        public void ToggleImages(int num) {
+        public void ToggleImages(int imageSet) {
             for (int x = 0; x < MenuToolBar.Tools.Count; x++) {
-                // Tool x gets image x + num * Tools.Count. With 7 tools and 17 images, num 0 gives
-                // 0..6, num 1 gives 7..13, and num 2 gives 14..16. It then returns at 17, so tools
+                // Tool x gets image x + imageSet * Tools.Count. With 7 tools and 17 images, set 0 gives
+                // 0..6, set 1 gives 7..13, and set 2 gives 14..16. It then returns at 17, so tools
                 // 3..6 keep whatever images they had before.
-                int tind = x + (num * MenuToolBar.Tools.Count);
-                if (tind >= MenuToolBar.Images.Count) {
+                int imageIndex = x + (imageSet * MenuToolBar.Tools.Count);
+                if (imageIndex >= MenuToolBar.Images.Count) {
                     return;
                 }
-                MenuToolBar.Tools[x].ImageIndex = tind;
-                MenuToolBar.Tools[x].ImageSelectedIndex = tind;
+                MenuToolBar.Tools[x].ImageIndex = imageIndex;
+                MenuToolBar.Tools[x].ImageSelectedIndex = imageIndex;
             }
         }
 

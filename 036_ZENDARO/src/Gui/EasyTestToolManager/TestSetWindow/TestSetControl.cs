@@ -336,16 +336,16 @@ namespace ZENDARO.Gui.EasyTestToolManager.TestSetWindow
         /// 0..Count-1. For example, selection 4 with step -3 gives 1. An empty list ends at -1,
         /// which means no selection.
         /// </summary>
-        internal void MoveSelection(int num)
+        internal void MoveSelection(int step)
         {
             int index = touchList1.SelectedIndex;
             int IncrementValue = -1;
 
             if (_itemList != null)
             {
-                index = index + num;
+                index = index + step;
                 // A step of 0 counts as backward when skipping rows.
-                if (num > 0) IncrementValue = 1;
+                if (step > 0) IncrementValue = 1;
 
                 index = GetSelectableRow(index, IncrementValue);
 

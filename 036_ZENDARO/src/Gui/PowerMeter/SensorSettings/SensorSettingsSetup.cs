@@ -380,7 +380,7 @@ namespace ZENDARO.Gui.PowerMeter.SensorSettings
             Binding updateBinding = null;
             string parameterToUpdate = " ";
             var terminatorType = TerminatorType.NONE;
-            var flag = true;
+            var isKnownRow = true;
 
             switch (TouchListCtrl.SelectedIndex)
             {
@@ -409,11 +409,11 @@ namespace ZENDARO.Gui.PowerMeter.SensorSettings
                     break;
 
                 default:
-                    flag = false;
+                    isKnownRow = false;
                     break;
             }
 
-            if (flag && updateBinding != null)
+            if (isKnownRow && updateBinding != null)
             {
                 _menuCtrl.DeactiveEditdMenuButton(true);
                 _menuCtrl.ActivateParameterEntryBox(parameterToUpdate, updateBinding, terminatorType);

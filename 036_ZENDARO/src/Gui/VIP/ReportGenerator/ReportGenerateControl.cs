@@ -530,18 +530,18 @@ namespace ZENDARO.Gui.VIP.ReportGenerator
 
         /// <summary>
         /// Moves the selection by num rows, skips rows that cannot be selected in the direction of
-        /// travel, then clamps to the list. For example, with row 2 selected and num = 3, the
+        /// travel, then clamps to the list. For example, with row 2 selected and step = 3, the
         /// target is row 5. If that row is unselectable, the search continues at row 6, 7 and so
-        /// on. When num is zero the search runs upward.
+        /// on. When step is zero the search runs upward.
         /// </summary>
-        internal void MoveSelection(int num)
+        internal void MoveSelection(int step)
         {
             int index = touchList1.SelectedIndex;
             int increment = -1;
             if (_itemList != null)
             {
-                index += num;
-                if (num > 0)
+                index += step;
+                if (step > 0)
                 {
                     increment = 1;
                 }

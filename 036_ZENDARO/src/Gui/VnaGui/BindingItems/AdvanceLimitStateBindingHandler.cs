@@ -103,7 +103,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
         {
             // Kept when the active line is on but the mode is neither Single nor Segmented; the
             // state then stays -1.
-            var str = "--";
+            var stateKey = "--";
             int state = -1;
 
             // Only the active line, upper or lower, decides what is shown.
@@ -112,7 +112,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
                                 : AdvanceLimitLine.LowerIsOn;
             if (on_off == OnOffStatus.Off)
             {
-                str = "Off";
+                stateKey = "Off";
                 state = 0;
             }
             else
@@ -122,18 +122,18 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
                 switch (LimitLineController.LimitLineMode)
                 {
                     case LimitLineMode.Single:
-                        str = "Single";
+                        stateKey = "Single";
                         state = 1;
                         break;
                     case LimitLineMode.Segmented:
-                        str = "Segmented";
+                        stateKey = "Segmented";
                         state = 2;
                         break;
                 }
             }
 
             // The chosen word is a resource key and is localized here.
-            MainButton.StringValue = ResourceManager.Instance.GetString(str);
+            MainButton.StringValue = ResourceManager.Instance.GetString(stateKey);
             SelectionButton.IValue = state;
         }
 

@@ -102,9 +102,9 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
                             CancelCalOn();
                             return;
                         }
-                        int num;
+                        int dataPoints;
 
-                        bool measureDifferent = CalFreqDiffThanCurrSetup(out num);
+                        bool measureDifferent = CalFreqDiffThanCurrSetup(out dataPoints);
                           
                         // && binds tighter than ||, so a source power mismatch alone raises the
                         // dialog, even for a flex cal.
@@ -119,7 +119,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
                             switch (MsgBox.ClickedButtonIndex)
                             {
                                 case 0:
-                                    RestoreCalibrationConfig(num);
+                                    RestoreCalibrationConfig(dataPoints);
                                     break;
                                 case 1:
                                     CancelCalOn();

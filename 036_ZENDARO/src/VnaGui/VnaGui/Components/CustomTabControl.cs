@@ -39,13 +39,13 @@ namespace ZENDARO.VnaGui.VnaGui.Components
         {
         }
 
-        public CustomTabControl(int num)
+        public CustomTabControl(int menuCount)
         {
             InitializeComponent();
             _tabList = new List<Panel>();
             toolbarPanel.Level = BorderLevel.BOTTOM;
             leftPanel.Level = BorderLevel.LEFT;
-            NumOfMenus = num;
+            NumOfMenus = menuCount;
         }
         #endregion
 

@@ -497,13 +497,13 @@ namespace ZENDARO.Gui.Common.Components.FileExplorer
 
         #region Keys and selection
 
-        public void MoveSelection(int num)
+        public void MoveSelection(int step)
         {
             if (_items.Count == 0)
             {
                 return;
             }
-            var index = touchList1.SelectedIndex + num;
+            var index = touchList1.SelectedIndex + step;
             if (index < 0)
             {
                 index = 0;

@@ -387,17 +387,17 @@ namespace ZENDARO.Gui.Common.Components.KeyboardControl
         /// <summary>
         /// Update keyboard text
         /// </summary>
-        /// <param name="str"></param>
-        public void UpdateButtonText(string[] str)
+        /// <param name="labels"></param>
+        public void UpdateButtonText(string[] labels)
         {
             int count = 0;
-            foreach (string i in str)
+            foreach (string label in labels)
             {
                 // Strings beyond the 18 buttons are ignored. With fewer strings the remaining
                 // buttons keep their old text. A null array throws.
                 if (count > _listImageButton.Count - 1)
                     return;
-                _listImageButton[count].Text = i;
+                _listImageButton[count].Text = label;
                 count++;
             }
         }

@@ -169,12 +169,12 @@ namespace ZENDARO.Gui.Common.Components.KeyboardControl
         /// <summary>
         /// Same rule as the list overload: row order, extra items ignored.
         /// </summary>
-        public void UpdateButtonText(string[] str)
+        public void UpdateButtonText(string[] labels)
         {
             Action action = (() =>
                                  {
                                      var i = 0;
-                                     foreach (var item in str)
+                                     foreach (var item in labels)
                                      {
                                          if (i >= _totalButton)
                                          {

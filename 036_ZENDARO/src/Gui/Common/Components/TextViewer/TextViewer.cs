@@ -26,10 +26,10 @@ namespace ZENDARO.Gui.Common.Components.TextViewer
             BackgroundColor = Color.FromArgb(201, 201, 201);
         }
 
-        public StringItem(String str)
+        public StringItem(String text)
             : this()
         {
-            Text = str;
+            Text = text;
         }
 
         /// <summary>
@@ -181,21 +181,21 @@ namespace ZENDARO.Gui.Common.Components.TextViewer
         /// word before it, so "a-b c" gives "a-", "b", " ", "c". The pieces join back to the input,
         /// so prefix lengths line up with positions in the text.
         /// </summary>
-        private String[] SplitString(String str, char[] splitChars)
+        private String[] SplitString(String text, char[] splitChars)
         {
             var strings = new List<string>();
             int numberOfChars = 0;
 
             while(true)
             {
-                int firstBreakIndex = str.IndexOfAny(splitChars, numberOfChars);
+                int firstBreakIndex = text.IndexOfAny(splitChars, numberOfChars);
                 if (firstBreakIndex == -1)
                 {
-                    strings.Add(str.Substring(numberOfChars));
+                    strings.Add(text.Substring(numberOfChars));
                     break;
                 }
-                String currentString = str.Substring(numberOfChars, firstBreakIndex-numberOfChars);
-                Char currentBreakChar = str.Substring(firstBreakIndex, 1)[0];
+                String currentString = text.Substring(numberOfChars, firstBreakIndex-numberOfChars);
+                Char currentBreakChar = text.Substring(firstBreakIndex, 1)[0];
                 if (Char.IsWhiteSpace(currentBreakChar))
                 {
                     strings.Add(currentString);

@@ -27,11 +27,11 @@ namespace ZENDARO.Gui.Common.Components.TextViewer
         /// <summary>
         /// Initializes a new instance of the TouchTextViewerItem class.
         /// </summary>
-        public TouchTextViewerItem(string str)
+        public TouchTextViewerItem(string text)
             : this()
         {
-            // str replaces the default space as given, including null.
-            Text = str;
+            // The text replaces the default space as given, including null.
+            Text = text;
         }
 
         #region Properties
@@ -84,11 +84,11 @@ namespace ZENDARO.Gui.Common.Components.TextViewer
         /// <summary>
         /// Initializes a new instance of the TouchTextViewerItemWithImage class.
         /// </summary>
-        public TouchTextViewerItemWithImage(string str)
-            : base(str)
+        public TouchTextViewerItemWithImage(string text)
+            : base(text)
         {
             // ImageIndex is not set on this path, so it stays 0 rather than -1.
-            Text = str;
+            Text = text;
         }
 
         /// <summary>

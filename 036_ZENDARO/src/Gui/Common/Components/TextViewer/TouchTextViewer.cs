@@ -241,18 +241,18 @@ namespace ZENDARO.Gui.Common.Components.TextViewer
         }
 
         /// <summary>
-        /// Example with 10 items: SelectedIndex 8 and num 5 give 13, which is clamped to 9.
-        /// SelectedIndex -1 and num 1 give 0. A num of zero or less searches upwards.
+        /// Example with 10 items: SelectedIndex 8 and step 5 give 13, which is clamped to 9.
+        /// SelectedIndex -1 and step 1 give 0. A step of zero or less searches upwards.
         /// </summary>
-        private void MoveSelection(int num)
+        private void MoveSelection(int step)
         {
             var idx = this.touchList1.SelectedIndex;
             var incrementValue = -1;
 
             if (this._itemList != null)
             {
-                idx += num;
-                if (num > 0)
+                idx += step;
+                if (step > 0)
                 {
                     incrementValue = 1;
                 }

@@ -244,7 +244,7 @@ namespace ZENDARO.Gui.Common.Components.TouchList
             return result;
         }
 
-        private void MoveSelection(int num)
+        private void MoveSelection(int step)
         {                        
             int idx = touchList1.SelectedIndex;
             // Zero or negative moves search toward lower indexes.
@@ -254,8 +254,8 @@ namespace ZENDARO.Gui.Common.Components.TouchList
                 return;
             }
 
-            idx = idx + num;
-            if (num > 0)
+            idx = idx + step;
+            if (step > 0)
             {
                 increment = 1;
             }

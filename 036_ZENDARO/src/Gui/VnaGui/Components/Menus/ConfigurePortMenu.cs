@@ -250,14 +250,14 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                     // With fewer than two candidate traces, no choice can be offered, so it
                     // returns without a dialog and without changing the extension.
                     if (items.Count() < 2) return;
-                    string str1 = items[0].ResponseType.ToString();
-                    string str2 = items[1].ResponseType.ToString();
+                    string firstResponseType = items[0].ResponseType.ToString();
+                    string secondResponseType = items[1].ResponseType.ToString();
                     messageBox.Title = "               Multiple Measurements on Port " + reportingPortNo + "               ";
-                    messageBox.Text = "Auto Reference Plane Extension is calculated using either " + str1 + " or " + str2 +
+                    messageBox.Text = "Auto Reference Plane Extension is calculated using either " + firstResponseType + " or " + secondResponseType +
                                       ". Choose the desired measurement depending on your setup or enter the value manually.";
                     // Indices 0 and 1 apply items[0] and items[1], and 2 opens manual entry.
                     // Cancel (3), or any other index, leaves the extension unchanged.
-                    messageBox.Buttons = new string[] { str1, str2, "Manual", "Cancel" };
+                    messageBox.Buttons = new string[] { firstResponseType, secondResponseType, "Manual", "Cancel" };
                     messageBox.AutoCloseDelay = 0;
                     messageBox.ShowDialog(this);
                     switch (messageBox.ClickedButtonIndex)

@@ -75,14 +75,14 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
         private void UpdateResponseTypeButton()
         {
             // With no trace setup the button shows its header with an empty value.
-            var str = "";
+            var responseType = "";
             if (TimeDomainTraceSetup != null)
             {
-                str = GuiEnum.TimeDomainResponseTypeToString[TimeDomainTraceSetup.ResponseType];
+                responseType = GuiEnum.TimeDomainResponseTypeToString[TimeDomainTraceSetup.ResponseType];
             }
             
             ResponseTypeMenuButton.Header = ResourceManager.Instance.GetString("ResponseType");
-            ResponseTypeMenuButton.StringValue = str;
+            ResponseTypeMenuButton.StringValue = responseType;
         }
 
         #endregion

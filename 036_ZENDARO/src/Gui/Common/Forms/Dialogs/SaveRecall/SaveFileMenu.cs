@@ -57,20 +57,20 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
             // Button key and menu header key both default to "Save". Location uses "SetLocation"
             // on the button and "FileLocation" as the header, and Recall uses "Recall" for both.
             // CreateFolder and Rename keep the Save labels even though their click actions differ.
-            var str = "Save";
-            var menuCaption = str;
+            var buttonKey = "Save";
+            var menuCaption = buttonKey;
             switch (_menuTheme)
             {
                 case SaveRecallMenuTheme.Location:
                     menuCaption = "FileLocation";
-                    str = "SetLocation";
+                    buttonKey = "SetLocation";
                     break;
                 case SaveRecallMenuTheme.Recall:
-                    str = "Recall";
-                    menuCaption = str;
+                    buttonKey = "Recall";
+                    menuCaption = buttonKey;
                     break;
             }
-            _menuSave.Header = ResourceManager.Instance.GetString(str);
+            _menuSave.Header = ResourceManager.Instance.GetString(buttonKey);
             Header = ResourceManager.Instance.GetString(menuCaption);
         }
 

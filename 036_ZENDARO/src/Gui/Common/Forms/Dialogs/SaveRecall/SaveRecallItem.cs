@@ -55,13 +55,13 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
         /// </summary>
         public string GetLastFilename(int index)
         {
-            string str = null;
+            string filename = null;
             if (_filenameList != null && _filenameList.Count > 0 &&
                 index < _filenameList.Count)
             {
-                str = _filenameList[index];
+                filename = _filenameList[index];
             }
-            return str;
+            return filename;
         }
 
         public void ClearLastFilenameList()
