@@ -103,11 +103,11 @@ namespace ZENDARO.Gui.Common.Components
                             g.AlphaBlend(background.BackgroundImage, _transparency, Location);
                         }
                     }
-                    catch (MissingMethodException e2)
+                    catch (MissingMethodException ex)
                     {
                         // A device without AlphaBlend fails with this exception, which keeps the
                         // original as the inner exception.
-                        throw new PlatformNotSupportedException("AlphaBlend is not a supported GDI feature on this device", e2);
+                        throw new PlatformNotSupportedException("AlphaBlend is not a supported GDI feature on this device", ex);
                     }
                 }
                 e.Graphics.DrawImage(surface, 0, 0);

@@ -110,22 +110,22 @@ namespace ZENDARO.Gui.Common.Utilities
         /// <summary>
         /// Update the local time
         /// </summary>
-        /// <param name="local">date time to be convert to
+        /// <param name="localTime">date time to be convert to
         /// system struct to be consumed by the Kernel API</param>
-        internal static void UpdateLocalTime(DateTime local)
+        internal static void UpdateLocalTime(DateTime localTime)
         {
             // The fields are copied as they are, whatever the DateTime Kind, so the caller must
             // pass a value that is already in local time. DayOfWeek is left at zero rather than
             // worked out from the date.
             var setTime = new SystemTimeStruct
                               {
-                                  Hour = (ushort) local.Hour,
-                                  Minute = (ushort) local.Minute,
-                                  Second = (ushort) local.Second,
-                                  Millisecond = (ushort) local.Millisecond,
-                                  Day = (ushort) local.Day,
-                                  Month = (ushort) local.Month,
-                                  Year = (ushort) local.Year
+                                  Hour = (ushort) localTime.Hour,
+                                  Minute = (ushort) localTime.Minute,
+                                  Second = (ushort) localTime.Second,
+                                  Millisecond = (ushort) localTime.Millisecond,
+                                  Day = (ushort) localTime.Day,
+                                  Month = (ushort) localTime.Month,
+                                  Year = (ushort) localTime.Year
                               };
 
             SetLocalTime(ref setTime);

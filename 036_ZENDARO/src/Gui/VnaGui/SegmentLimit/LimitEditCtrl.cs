@@ -448,9 +448,9 @@ namespace ZENDARO.Gui.VnaGui.SegmentLimit
         /// Parses the text in the field's units, adds or subtracts the step, and formats it back.
         /// No range limit is applied here.
         /// </summary>
-        private string SetValueToView(String str, TerminatorType type, double incrementValue, bool isIncrease)
+        private string SetValueToView(String text, TerminatorType type, double incrementValue, bool isIncrease)
         {
-            var value = TmUtilities.MSKParse(str, type);
+            var value = TmUtilities.MSKParse(text, type);
             if (isIncrease)
             {
                 value += incrementValue;
@@ -460,8 +460,7 @@ namespace ZENDARO.Gui.VnaGui.SegmentLimit
                 value -= incrementValue;
             }
 
-            var strResult = TmUtilities.Format(value, type);
-            return strResult;
+            return TmUtilities.Format(value, type);
         }
 
 		internal void OnDeactivation()

@@ -104,8 +104,7 @@ namespace ZENDARO.VnaGui.VnaGui.Components
 
                 if (lastVolume != WinAPI.GetVolume()) 
                 {
-                    string item1 = "Volume: " + WinAPI.GetVolume().ToString() + "%";
-                    _listItemRight[idx].MenuItem1 = item1;
+                    _listItemRight[idx].MenuItem1 = "Volume: " + WinAPI.GetVolume().ToString() + "%";
                 }
             }
 
@@ -138,10 +137,10 @@ namespace ZENDARO.VnaGui.VnaGui.Components
 
                     // Refreshed after every dialog close, whether or not anything was changed,
                     // because CurrDate reads the clock again.
-                    string item1 = "Date: " + CurrDate.ToShortDateString();
-                    string item2 = "Time: " + CurrDate.ToShortTimeString();
+                    string dateLine = "Date: " + CurrDate.ToShortDateString();
+                    string timeLine = "Time: " + CurrDate.ToShortTimeString();
 
-                    _listItemLeft[idx].UpdateItems(item1, item2);
+                    _listItemLeft[idx].UpdateItems(dateLine, timeLine);
                 }
             }
         }
@@ -160,19 +159,19 @@ namespace ZENDARO.VnaGui.VnaGui.Components
             item.IsSelectable = false;
             _listItemLeft.Add(item);
 
-            string item3;
-            var item2 = "Number of Battery: " + BatteryView.NumOfBattery;
+            string secondLine;
+            var firstLine = "Number of Battery: " + BatteryView.NumOfBattery;
             if (BatteryView.IsCharging)
             {
-                item3 = "Battery charging level: " + BatteryView.BatteryLevel;
+                secondLine = "Battery charging level: " + BatteryView.BatteryLevel;
             }
             else
             {
-                item3 = "Battery level: " + BatteryView.BatteryLevel;
+                secondLine = "Battery level: " + BatteryView.BatteryLevel;
             }
             
             item = new ListItem(InstrumentSettingItem_Left.POWER.ToString(),
-                "Power", item2, item3);
+                "Power", firstLine, secondLine);
             item.PropertyChanged += ItemPropertyChangedLeft;
             item.IsSelectable = false;
             _listItemLeft.Add(item);
@@ -187,10 +186,10 @@ namespace ZENDARO.VnaGui.VnaGui.Components
             item.PropertyChanged += ItemPropertyChangedLeft;
             _listItemLeft.Add(item);
 
-            var item5 = "Date: " + CurrDate.ToShortDateString();
-            var item6 = "Time: " + CurrDate.ToShortTimeString();
+            var dateLine = "Date: " + CurrDate.ToShortDateString();
+            var timeLine = "Time: " + CurrDate.ToShortTimeString();
             item = new ListItem(InstrumentSettingItem_Left.DATE_TIME.ToString(),
-                "Date", item5, item6);
+                "Date", dateLine, timeLine);
             item.PropertyChanged += ItemPropertyChangedLeft;
             _listItemLeft.Add(item);
 
@@ -206,9 +205,9 @@ namespace ZENDARO.VnaGui.VnaGui.Components
             item.PropertyChanged += ItemPropertyChangedRight;
             _listItemRight.Add(item);
 
-            item2 = "Volume: "+ WinAPI.GetVolume() + "%";
+            firstLine = "Volume: "+ WinAPI.GetVolume() + "%";
             item = new ListItem(InstrumentSettingItem_Right.AUDIO.ToString(),
-                "Audio", item2, "");
+                "Audio", firstLine, "");
             item.PropertyChanged += ItemPropertyChangedRight;
             _listItemRight.Add(item);
 

@@ -251,17 +251,17 @@ namespace ZENDARO.Gui.Common.Components.ParameterEntry
             {
                 try
                 {
-                    String str = e.Value.ToString();
+                    String valueText = e.Value.ToString();
                     int temp;
-                    if ((temp = str.IndexOf(",")) != -1)
+                    if ((temp = valueText.IndexOf(",")) != -1)
                     {
                         // This removes the ", " suffix that DataFormat appends to non-string
                         // values; it also means a comma cannot act as a decimal separator.
-                        str = str.Substring(0, temp);
+                        valueText = valueText.Substring(0, temp);
                     }
                     e.Value =
                         Convert.ToInt32(Math.Floor(
-                                            Convert.ToDouble(str, CultureInfo.InvariantCulture.NumberFormat)));
+                                            Convert.ToDouble(valueText, CultureInfo.InvariantCulture.NumberFormat)));
                 }
                 catch (OverflowException)
                 {

@@ -124,36 +124,36 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs
                 }
             }
 
-            TouchTextViewerItem item1 =
+            TouchTextViewerItem levelRow =
                 new TouchTextViewerItem(batteryLevel)
                     {
                         RowType = TouchTextViewerRowTypes.ColumnNormalMedium,
                         SelectedRowType = TouchTextViewerRowTypes.ColumnNormalMedium,
                         Text2 = BatteryView.BatteryLevel
                     };
-            _listBatteryInfo.Add(item1);
+            _listBatteryInfo.Add(levelRow);
 
-            TouchTextViewerItem item2 =
+            TouchTextViewerItem statusRow =
                 new TouchTextViewerItem(chargingStatus)
                     {
                         RowType = TouchTextViewerRowTypes.ColumnNormalMedium,
                         SelectedRowType = TouchTextViewerRowTypes.ColumnNormalMedium,
                         Text2 = batteryStatus
                     };
-            _listBatteryInfo.Add(item2);
+            _listBatteryInfo.Add(statusRow);
 
             // The detail row exists only for the two fault states, which are the only branches
             // that set batteryDetail.
             if (batteryDetail != String.Empty)
             {
-                TouchTextViewerItem item3 =
+                TouchTextViewerItem detailRow =
                     new TouchTextViewerItem(String.Empty)
                         {
                             RowType = TouchTextViewerRowTypes.ColumnNormalMedium,
                             SelectedRowType = TouchTextViewerRowTypes.ColumnNormalMedium,
                             Text2 = batteryDetail
                         };
-                _listBatteryInfo.Add(item3);
+                _listBatteryInfo.Add(detailRow);
             }
 
             // Diagnostic rows are appended after the level and status rows and before the trailing

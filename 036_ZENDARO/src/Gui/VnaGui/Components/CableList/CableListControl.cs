@@ -122,17 +122,17 @@ namespace ZENDARO.Gui.VnaGui.Components.CableList
         /// </summary>
         public void GatherCableNameList(int index)
         {
-            List<string> list;
+            List<string> names;
 
             if (DutLineType == DutLineType.Waveguide)
             {
                 tLabel1.Text = "Waveguide List (" + WaveguideList.Instance.WaveguideListVersion + ")";
-                list = WaveguideList.Instance.WaveguideNameList;
+                names = WaveguideList.Instance.WaveguideNameList;
             }
             else
             {
                 tLabel1.Text = "Cable List (" + ZENDARO.Common.Utilities.CableList.Instance.CableListVersion + ")";
-                list = ZENDARO.Common.Utilities.CableList.Instance.CableNameList;
+                names = ZENDARO.Common.Utilities.CableList.Instance.CableNameList;
             }
 
             // The same list instance is reused and cleared rather than replaced.
@@ -145,11 +145,11 @@ namespace ZENDARO.Gui.VnaGui.Components.CableList
                 _itemList.Clear();
             }
 
-            foreach (string str in list)
+            foreach (string name in names)
             {
-                if (str != null)
+                if (name != null)
                 {
-                    SelectableTouchItem item = new SelectableTouchItem(){Text = " " + str};
+                    SelectableTouchItem item = new SelectableTouchItem(){Text = " " + name};
                     _itemList.Add(item);
                 }
             }
@@ -201,53 +201,53 @@ namespace ZENDARO.Gui.VnaGui.Components.CableList
                 {
                     WaveguideList.WaveguideInformation waveguideInfo = GetWaveguideInformation(CableNameTouchList.SelectedIndex);
 
-                    string str1 = "Waveguide Name : " + waveguideInfo.WaveguideName;
+                    string nameLine = "Waveguide Name : " + waveguideInfo.WaveguideName;
                     // Dividing by 1000000000 shows the value in GHz to three decimals. A
                     // floating-point 2500000000 prints as "2.500 GHz".
-                    string str2 = "Cutoff Freq : " + string.Format("{0:0.000}", waveguideInfo.CutoffFrequency / 1000000000) + " GHz";
-                    string str3 = "MidBand Loss : " + waveguideInfo.MidBandLoss + " (dB/m)";
-                    string str4 = "Start Freq : " + string.Format("{0:0.000}", waveguideInfo.StartFrequency / 1000000000) + " GHz";
-                    string str5 = "Stop Freq : " + string.Format("{0:0.000}", waveguideInfo.StopFrequency / 1000000000) + " GHz"; ;
+                    string cutoffLine = "Cutoff Freq : " + string.Format("{0:0.000}", waveguideInfo.CutoffFrequency / 1000000000) + " GHz";
+                    string lossLine = "MidBand Loss : " + waveguideInfo.MidBandLoss + " (dB/m)";
+                    string startLine = "Start Freq : " + string.Format("{0:0.000}", waveguideInfo.StartFrequency / 1000000000) + " GHz";
+                    string stopLine = "Stop Freq : " + string.Format("{0:0.000}", waveguideInfo.StopFrequency / 1000000000) + " GHz";
 
-                    g.DrawString(str1, _messageFont, brush, y, x);
+                    g.DrawString(nameLine, _messageFont, brush, y, x);
                     x += _itemHeight;
-                    g.DrawString(str2, _messageFont, brush, y, x);
+                    g.DrawString(cutoffLine, _messageFont, brush, y, x);
                     x += _itemHeight;
-                    g.DrawString(str3, _messageFont, brush, y, x);
+                    g.DrawString(lossLine, _messageFont, brush, y, x);
                     x += _itemHeight;
-                    g.DrawString(str4, _messageFont, brush, y, x);
+                    g.DrawString(startLine, _messageFont, brush, y, x);
                     x += _itemHeight;
-                    g.DrawString(str5, _messageFont, brush, y, x);
+                    g.DrawString(stopLine, _messageFont, brush, y, x);
                 }
                 else
                 {
                     ZENDARO.Common.Utilities.CableList.CableInformation cableInfo = GetCableInformation(CableNameTouchList.SelectedIndex);
-                    string str = "Cable Name: " + cableInfo.CableName;
-                    g.DrawString(str, _messageFont, brush, y, x);
+                    string line = "Cable Name: " + cableInfo.CableName;
+                    g.DrawString(line, _messageFont, brush, y, x);
 
                     x += _itemHeight;
-                    str = "Prop Velocity: " + cableInfo.PropVelocity;
-                    g.DrawString(str, _messageFont, brush, y, x);
+                    line = "Prop Velocity: " + cableInfo.PropVelocity;
+                    g.DrawString(line, _messageFont, brush, y, x);
 
                     x += _itemHeight;
-                    str = "Freq (MHz)     Loss (dB/m)";
-                    g.DrawString(str, _messageFont, brush, y, x);
+                    line = "Freq (MHz)     Loss (dB/m)";
+                    g.DrawString(line, _messageFont, brush, y, x);
 
                     x += _itemHeight;
                     // Indents the three frequency/loss rows 10 pixels under their heading.
                     y += 10;
                     // Dividing by 1000000 gives MHz, e.g. 1000000000 shows as 1000. Arial is
                     // proportional, so the fixed spaces only roughly line up the loss column.
-                    str = (cableInfo.Frequency1 / 1000000) + "              " + cableInfo.CableLoss1;
-                    g.DrawString(str, _messageFont, brush, y, x);
+                    line = (cableInfo.Frequency1 / 1000000) + "              " + cableInfo.CableLoss1;
+                    g.DrawString(line, _messageFont, brush, y, x);
 
                     x += _itemHeight;
-                    str = (cableInfo.Frequency2 / 1000000) + "              " + cableInfo.CableLoss2;
-                    g.DrawString(str, _messageFont, brush, y, x);
+                    line = (cableInfo.Frequency2 / 1000000) + "              " + cableInfo.CableLoss2;
+                    g.DrawString(line, _messageFont, brush, y, x);
 
                     x += _itemHeight;
-                    str = (cableInfo.Frequency3 / 1000000) + "              " + cableInfo.CableLoss3;
-                    g.DrawString(str, _messageFont, brush, y, x);
+                    line = (cableInfo.Frequency3 / 1000000) + "              " + cableInfo.CableLoss3;
+                    g.DrawString(line, _messageFont, brush, y, x);
                 }
             }
         }
