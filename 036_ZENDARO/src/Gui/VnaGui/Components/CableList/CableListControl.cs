@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using ZENDARO.Common;
 using ZENDARO.Common.Events;
 using ZENDARO.Gui.Common;
 using ZENDARO.Gui.Common.Components.TouchList;
@@ -202,12 +203,12 @@ namespace ZENDARO.Gui.VnaGui.Components.CableList
                     WaveguideList.WaveguideInformation waveguideInfo = GetWaveguideInformation(CableNameTouchList.SelectedIndex);
 
                     string nameLine = "Waveguide Name : " + waveguideInfo.WaveguideName;
-                    // Dividing by 1000000000 shows the value in GHz to three decimals. A
+                    // Dividing by GigaMagnitude shows the value in GHz to three decimals. A
                     // floating-point 2500000000 prints as "2.500 GHz".
-                    string cutoffLine = "Cutoff Freq : " + string.Format("{0:0.000}", waveguideInfo.CutoffFrequency / 1000000000) + " GHz";
+                    string cutoffLine = "Cutoff Freq : " + string.Format("{0:0.000}", waveguideInfo.CutoffFrequency / Terminator.GigaMagnitude) + " GHz";
                     string lossLine = "MidBand Loss : " + waveguideInfo.MidBandLoss + " (dB/m)";
-                    string startLine = "Start Freq : " + string.Format("{0:0.000}", waveguideInfo.StartFrequency / 1000000000) + " GHz";
-                    string stopLine = "Stop Freq : " + string.Format("{0:0.000}", waveguideInfo.StopFrequency / 1000000000) + " GHz";
+                    string startLine = "Start Freq : " + string.Format("{0:0.000}", waveguideInfo.StartFrequency / Terminator.GigaMagnitude) + " GHz";
+                    string stopLine = "Stop Freq : " + string.Format("{0:0.000}", waveguideInfo.StopFrequency / Terminator.GigaMagnitude) + " GHz";
 
                     g.DrawString(nameLine, _messageFont, brush, y, x);
                     x += _itemHeight;
@@ -236,17 +237,17 @@ namespace ZENDARO.Gui.VnaGui.Components.CableList
                     x += _itemHeight;
                     // Indents the three frequency/loss rows 10 pixels under their heading.
                     y += 10;
-                    // Dividing by 1000000 gives MHz, e.g. 1000000000 shows as 1000. Arial is
+                    // Dividing by MegaMagnitude gives MHz, e.g. 1000000000 shows as 1000. Arial is
                     // proportional, so the fixed spaces only roughly line up the loss column.
-                    line = (cableInfo.Frequency1 / 1000000) + "              " + cableInfo.CableLoss1;
+                    line = (cableInfo.Frequency1 / Terminator.MegaMagnitude) + "              " + cableInfo.CableLoss1;
                     g.DrawString(line, _messageFont, brush, y, x);
 
                     x += _itemHeight;
-                    line = (cableInfo.Frequency2 / 1000000) + "              " + cableInfo.CableLoss2;
+                    line = (cableInfo.Frequency2 / Terminator.MegaMagnitude) + "              " + cableInfo.CableLoss2;
                     g.DrawString(line, _messageFont, brush, y, x);
 
                     x += _itemHeight;
-                    line = (cableInfo.Frequency3 / 1000000) + "              " + cableInfo.CableLoss3;
+                    line = (cableInfo.Frequency3 / Terminator.MegaMagnitude) + "              " + cableInfo.CableLoss3;
                     g.DrawString(line, _messageFont, brush, y, x);
                 }
             }
