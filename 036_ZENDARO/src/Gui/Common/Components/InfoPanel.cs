@@ -30,7 +30,7 @@ namespace ZENDARO.Gui.Common.Components
         public InfoPanel()
         {
             _messageColor = Color.Black;
-            _messageFont = new Font("Arial", (float)11, FontStyle.Regular);
+            _messageFont = new Font("Arial", 11F, FontStyle.Regular);
             // These measure against the panel's width at this point, before InitializeComponent
             // sets the 150x150 size.
             CalculateStringHeight();

@@ -827,7 +827,7 @@ namespace ZENDARO.Gui.Common.Menus
             CollapsiblePanel panel;
             if (this.menuCollection.ContainsKey(keyName))
             {
-                panel = this[keyName] as CollapsiblePanel;
+                panel = this[keyName];
             }
             else
             {
@@ -902,21 +902,21 @@ namespace ZENDARO.Gui.Common.Menus
         {
             get
             {
-                if (!((IDictionary<string, CollapsiblePanel>)this.menuCollection).ContainsKey((string)key))
+                if (!this.menuCollection.ContainsKey((string)key))
                 {
                     return null;
                 }
-                return ((IDictionary<string, CollapsiblePanel>)this.menuCollection)[(string)key];
+                return this.menuCollection[(string)key];
             }
             set
             {
-                ((IDictionary<string, CollapsiblePanel>)this.menuCollection)[(string)key] = value;
+                this.menuCollection[(string)key] = value;
             }
         }
 
         public IDictionary<string, CollapsiblePanel> MenuCollection
         {
-            get { return (IDictionary<string, CollapsiblePanel>)this.menuCollection; }
+            get { return this.menuCollection; }
         }
 
         #endregion

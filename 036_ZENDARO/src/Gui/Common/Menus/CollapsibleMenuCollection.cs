@@ -94,7 +94,7 @@ namespace ZENDARO.Gui.Common.Menus
 
         public void CopyTo(Array array, int index)
         {
-            ((ICollection)List).CopyTo(array, index);
+            List.CopyTo(array, index);
         }
 
         /// <summary>

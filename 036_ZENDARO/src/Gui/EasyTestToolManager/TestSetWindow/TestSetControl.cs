@@ -192,18 +192,18 @@ namespace ZENDARO.Gui.EasyTestToolManager.TestSetWindow
 
                 RowItemText item = new RowItemText();
                 item.Text = text;
-                anItem = item as RowItem;
+                anItem = item;
             }
             else if (aRowItemStyle is ItemStyleRectangle)
             {
                 RowItemRectangle item = new RowItemRectangle();
-                anItem = item as RowItem;
+                anItem = item;
             }
             else if (aRowItemStyle is ItemStyleCheckBox)
             {
                 RowItemCheckBox item = new RowItemCheckBox();
                 item.Checked = _itemList[aRowIndex].IsChecked;
-                anItem = item as RowItem;
+                anItem = item;
             }
             else
             {

@@ -302,7 +302,7 @@ namespace ZENDARO.Gui.VIP.AutoFilenameSettings
         void DialogMngrBrowserSetEvent(object sender, TwoParamEventArgs<int, BrowserResultItem> e)
         {
             if(e.Arg2 != null)
-                FileDirectory = ((BrowserResultItem)e.Arg2).DirectoryPath;
+                FileDirectory = e.Arg2.DirectoryPath;
         }
 
         void DialogMngrBrowserDeactivateEvent(object sender, EventArgs e)

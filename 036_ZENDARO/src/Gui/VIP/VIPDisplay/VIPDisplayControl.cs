@@ -378,7 +378,7 @@ namespace ZENDARO.Gui.VIP.VIPDisplay
 
                 // Resizing from the source each time avoids compounding quality loss across
                 // repeated resizes.
-                StillImage = ((Image) VIPView.Measurement.StillImage).Resize(new Size(StillImageBox.Width, StillImageBox.Height));
+                StillImage = VIPView.Measurement.StillImage.Resize(new Size(StillImageBox.Width, StillImageBox.Height));
                 StillImageBox.Image = StillImage;
                 StillImageBox.Invalidate();
             }

@@ -31,10 +31,10 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
         {
             // Only conversions to int are handled; other conversions pass through untouched.
             if (e.DesiredType != typeof(int)) return;
-            e.Value = (int)(Object)e.Value;
+            e.Value = (int)e.Value;
             // Tr2 shows as 1; Tr1 and any other trace show as 0.
             int state = 0;
-            if ((int)(Object)e.Value == (int)ZENDARO.VnaApp.VnaEnum.TraceEnum.Tr2)
+            if ((int)e.Value == (int)ZENDARO.VnaApp.VnaEnum.TraceEnum.Tr2)
             {
                 state = 1;
             }
@@ -50,7 +50,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
         protected override void DataParse(Object sender, ConvertEventArgs e)
         {
             if (e.DesiredType != typeof(ZENDARO.VnaApp.VnaEnum.TraceEnum)) return;
-            e.Value = (ZENDARO.VnaApp.VnaEnum.TraceEnum)(Object)e.Value;
+            e.Value = (ZENDARO.VnaApp.VnaEnum.TraceEnum)e.Value;
         }
 
 

@@ -32,11 +32,11 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
         protected override void DataFormat(Object sender, ConvertEventArgs e)
         {
             if (e.DesiredType != typeof(int)) return;
-            e.Value = (int)(Object)e.Value;
+            e.Value = (int)e.Value;
             // A model value of 1 shows as button 0, and every other value as button 1. The round
             // trip relies on OnOffStatus.On having the value 1.
             int state = 1;
-            if ((int)(Object)e.Value == 1)
+            if ((int)e.Value == 1)
             {
                 state = 0;
             }                
@@ -47,7 +47,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
         protected override void DataParse(Object sender, ConvertEventArgs e)
         {
             if (e.DesiredType != typeof(OnOffStatus)) return;
-            e.Value = (OnOffStatus)(Object)e.Value;
+            e.Value = (OnOffStatus)e.Value;
         }
 
 

@@ -2161,7 +2161,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 			var calKit = this.RFCalView.GetCalKitInfo(connectorId);
 			if (calKit.Thru != null)
 			{
-                calKitThruOffset = ((ICalModel)calKit.Thru).Length / 1E-3;
+                calKitThruOffset = calKit.Thru.Length / 1E-3;
 			}
 			return calKitThruOffset;
 		}

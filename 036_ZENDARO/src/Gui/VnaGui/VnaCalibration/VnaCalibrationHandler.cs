@@ -82,7 +82,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
                         // the panel unlocks.
                         if (VnaCalDialogActive)
                         {
-                            ((DialogBaseControl)(object)_appCtrl).Focus();
+                            ((DialogBaseControl)_appCtrl).Focus();
                         }
                     }
                 }
@@ -190,7 +190,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
                         _appCtrl.RFCalView = _rfCalView;
                         _appCtrl.DialogMode = DialogMode;
                         // This assumes every _appCtrl implementation is a DialogBaseControl.
-                        _menuCtrl.ActivateApplicationWindow((DialogBaseControl)(object)_appCtrl);
+                        _menuCtrl.ActivateApplicationWindow((DialogBaseControl)_appCtrl);
                         _appCtrl.CalibrationDialogDeactivateEvent += AppCtrlCalibrationDialogDeactivateEvent;
                     }
                     else

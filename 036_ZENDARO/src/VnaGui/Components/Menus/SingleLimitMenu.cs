@@ -105,7 +105,7 @@ namespace ZENDARO.VnaGui.Components.Menus
         {
             // For a circular limit the toggle is never greyed, so it is not re-enabled on the way
             // out either.
-            if ((int)e.Arg2 == (int)ZENDARO.Gui.Common.Menus.Enumerations.ButtonState.Pressed)
+            if (e.Arg2 == (int)ZENDARO.Gui.Common.Menus.Enumerations.ButtonState.Pressed)
             {
                 // The non-circular path casts LimitLineController to ILimitLineClassic, which
                 // throws InvalidCastException if it does not implement it. It also switches the

@@ -87,7 +87,7 @@ namespace ZENDARO.VnaGui.Components.Menus
         private void MenuNumeratorStateChangedEvent(object sender, ZENDARO.Common.Events.TwoParamEventArgs<Gui.Common.Menus.Enumerations.ButtonType, Gui.Common.Menus.Enumerations.ButtonState> e)
         {
             // Only Pressed switches the active panel to numerator selection.
-            if ((int)e.Arg2 == (int)Gui.Common.Menus.Enumerations.ButtonState.Pressed)
+            if (e.Arg2 == (int)Gui.Common.Menus.Enumerations.ButtonState.Pressed)
             {
                 MenuCtrl.ActiveMenuKeyName = ZENDARO.Gui.Common.Menus.Enumerations.VnaMenusPanel.VnaResponseNumeratorSelection.ToString();
             }
@@ -101,7 +101,7 @@ namespace ZENDARO.VnaGui.Components.Menus
         private void MenuDrivingPortStateChangedEvent(object sender, ZENDARO.Common.Events.TwoParamEventArgs<Gui.Common.Menus.Enumerations.ButtonType, Gui.Common.Menus.Enumerations.ButtonState> e)
         {
             // Only Pressed switches the active panel to driving port selection.
-            if ((int)e.Arg2 == (int)Gui.Common.Menus.Enumerations.ButtonState.Pressed)
+            if (e.Arg2 == (int)Gui.Common.Menus.Enumerations.ButtonState.Pressed)
             {
                 MenuCtrl.ActiveMenuKeyName = ZENDARO.Gui.Common.Menus.Enumerations.VnaMenusPanel.VnaResponseDrivingPortSelection.ToString();
             }

@@ -226,28 +226,28 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs
                 battVoltage = (batteryDiagnostics.Voltage/1000f).ToString(CultureInfo.InvariantCulture) + " V";
 
                 int temp = batteryDiagnostics.Current;
-                battCurrent = ((int) temp).ToString(CultureInfo.InvariantCulture) + " mA";
+                battCurrent = temp.ToString(CultureInfo.InvariantCulture) + " mA";
 
                 temp = batteryDiagnostics.RelativeCharge;
-                battRelCharge = ((int) temp).ToString(CultureInfo.InvariantCulture);
+                battRelCharge = temp.ToString(CultureInfo.InvariantCulture);
 
                 temp = batteryDiagnostics.AbsoluteCharge;
-                battAbsCharge = ((int) temp).ToString(CultureInfo.InvariantCulture);
+                battAbsCharge = temp.ToString(CultureInfo.InvariantCulture);
 
                 temp = batteryDiagnostics.TimeToEmpty;
-                battTimeToEmpty = ((int) temp).ToString(CultureInfo.InvariantCulture) + " Minutes";
+                battTimeToEmpty = temp.ToString(CultureInfo.InvariantCulture) + " Minutes";
 
                 temp = batteryDiagnostics.CycleCount;
-                battCycleCount = ((int) temp).ToString(CultureInfo.InvariantCulture);
+                battCycleCount = temp.ToString(CultureInfo.InvariantCulture);
 
                 temp = batteryDiagnostics.MaxErrors;
-                battMaxErrors = ((int) temp).ToString(CultureInfo.InvariantCulture);
+                battMaxErrors = temp.ToString(CultureInfo.InvariantCulture);
 
                 temp = batteryDiagnostics.DesignCapacity;
-                battDesignCapacity = ((int) temp).ToString(CultureInfo.InvariantCulture);
+                battDesignCapacity = temp.ToString(CultureInfo.InvariantCulture);
 
                 temp = batteryDiagnostics.FullChargeCapacity;
-                battFullChargeCapcity = ((int) temp).ToString(CultureInfo.InvariantCulture);
+                battFullChargeCapcity = temp.ToString(CultureInfo.InvariantCulture);
 
                 battRemainingCap = batteryDiagnostics.RemainingCapacity.ToUpper(CultureInfo.InvariantCulture);
                 // The status word is always shown as four hex digits, so 192 becomes "0x00C0".

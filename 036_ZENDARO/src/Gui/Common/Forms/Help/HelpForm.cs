@@ -71,15 +71,15 @@ namespace ZENDARO.Gui.Common.Forms.Help
         /// </summary>
         private void GatheringSystemInfo()
         {
-            ((ISystemLog)SystemView).QuerySystemLogEvent -= new EventHandler(this.SystemViewQuerySystemLogEvent);
-            ((ISystemLog)SystemView).QuerySystemLogEvent += new EventHandler(this.SystemViewQuerySystemLogEvent);
-            ((ISystemLog)SystemView).QuerySystemLog();
+            SystemView.QuerySystemLogEvent -= new EventHandler(this.SystemViewQuerySystemLogEvent);
+            SystemView.QuerySystemLogEvent += new EventHandler(this.SystemViewQuerySystemLogEvent);
+            SystemView.QuerySystemLog();
         }
 
         [CrossThreadMethod]
         private void SystemViewQuerySystemLogEvent(object sender, EventArgs e)
         {
-            ((ISystemLog)SystemView).QuerySystemLogEvent -= new EventHandler(this.SystemViewQuerySystemLogEvent);
+            SystemView.QuerySystemLogEvent -= new EventHandler(this.SystemViewQuerySystemLogEvent);
             GatherResult();
         }
 
@@ -467,7 +467,7 @@ namespace ZENDARO.Gui.Common.Forms.Help
             {
                 // With KeyPreview on, the form sees keys first. Every KeyDown is marked handled,
                 // so none reach child controls.
-                switch ((Keys)e.KeyCode)
+                switch (e.KeyCode)
                 {
                     case Keys.Escape:
                         // Escape on System Info only deselects the tab and returns to the hint

@@ -437,8 +437,8 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                     {
                         ButtonToViewLookup = new Dictionary<int, int>()
                                     {
-                                            {(int)0,0},
-                                            {(int)1,1}                                     
+                                            {0,0},
+                                            {1,1}                                     
                                     }
                     };
             }

@@ -80,7 +80,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
         private void MenuMoreStateChangedEvent(object sender, ZENDARO.Common.Events.TwoParamEventArgs<Gui.Common.Menus.Enumerations.ButtonType, Gui.Common.Menus.Enumerations.ButtonState> e)
         {
             // Only the Pressed state navigates. Other states from the More button are ignored.
-            if ((int)e.Arg2 == (int)Gui.Common.Menus.Enumerations.ButtonState.Pressed)
+            if (e.Arg2 == (int)Gui.Common.Menus.Enumerations.ButtonState.Pressed)
             {
                 MenuCtrl.ActiveMenuKeyName = Common.Menus.Enumerations.VnaMenusPanel.CM_Classic_DTFSetup.ToString();
             }
@@ -199,7 +199,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
 
         private void MenuDTFStateChangedEvent(ZENDARO.Common.Events.TwoParamEventArgs<Gui.Common.Menus.Enumerations.ButtonType, Gui.Common.Menus.Enumerations.ButtonState> e)
         {
-            if ((int)e.Arg2 == (int)Gui.Common.Menus.Enumerations.ButtonState.Pressed)
+            if (e.Arg2 == (int)Gui.Common.Menus.Enumerations.ButtonState.Pressed)
             {
                 ((MenuController)MenuCtrl).ActivateDTFAidDialog();
             }
@@ -209,7 +209,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
         {
             // A press binds StopDistance and opens the entry box. Any other state re-enables the
             // unit toggle.
-            if ((int)e.Arg2 == (int)Gui.Common.Menus.Enumerations.ButtonState.Pressed)
+            if (e.Arg2 == (int)Gui.Common.Menus.Enumerations.ButtonState.Pressed)
             {
                 ButtonActiveState(false);
                 // A new Binding is built on every press, so the entry box always targets the
@@ -242,7 +242,7 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
         /// </summary>
         private void MenuStartStateChangedEvent(ZENDARO.Common.Events.TwoParamEventArgs<Gui.Common.Menus.Enumerations.ButtonType, Gui.Common.Menus.Enumerations.ButtonState> e)
         {
-            if ((int)e.Arg2 == (int)Gui.Common.Menus.Enumerations.ButtonState.Pressed)
+            if (e.Arg2 == (int)Gui.Common.Menus.Enumerations.ButtonState.Pressed)
             {
                 ButtonActiveState(false);
                 _menuStart.BindingData = new System.Windows.Forms.Binding("DataValue", DistView, "StartDistance");

@@ -149,8 +149,8 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
                     {
                         ButtonToViewLookup = new System.Collections.Generic.Dictionary<int, int>()
                                     {
-                                            {(int)0,0},
-                                            {(int)1,1}                                     
+                                            {0,0},
+                                            {1,1}                                     
                                     },
 
                         ParseAction = (tf) =>
