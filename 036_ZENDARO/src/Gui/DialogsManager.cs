@@ -1533,8 +1533,7 @@ namespace ZENDARO.Gui
                     }
                 }
 
-                var customFile = Constants.CustomDirectory + Constants.CustomFileNames[fileEnum];
-                return customFile;
+                return Constants.CustomDirectory + Constants.CustomFileNames[fileEnum];
             }
         }
 

@@ -117,8 +117,7 @@ namespace ZENDARO.Gui.Util
 
         public static bool LoadFpgaFirmware()
         {
-            bool ret = true;
-            return ret;
+            return true;
         }
     }
 }

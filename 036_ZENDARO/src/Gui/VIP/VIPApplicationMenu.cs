@@ -366,8 +366,7 @@ namespace ZENDARO.Gui.VIP
             get
             {
                 string appExtension = GetAppExtension();
-                string fileName = SystemView.ModelNumberProperty.Replace("/", "") + " " + appExtension;
-                return fileName;
+                return SystemView.ModelNumberProperty.Replace("/", "") + " " + appExtension;
             }
         }
 

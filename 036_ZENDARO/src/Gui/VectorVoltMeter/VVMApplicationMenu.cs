@@ -366,8 +366,7 @@ namespace ZENDARO.Gui.VectorVoltMeter
             var stringBuilder = GetAppExtension();
             // The model number and a measurement tag are joined by one space. For example, model
             // "M1" with a Transmission measurement gives "M1 Tran".
-            var suggestName = SystemView.ModelNumberProperty.Replace("/", "") + " " + stringBuilder;
-            return suggestName;
+            return SystemView.ModelNumberProperty.Replace("/", "") + " " + stringBuilder;
          }
       }
 

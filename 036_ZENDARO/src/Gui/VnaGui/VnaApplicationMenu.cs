@@ -879,8 +879,7 @@ namespace ZENDARO.Gui.VnaGui
                 // since Windows file names cannot contain it. Example: model "AB/1" with "2x
                 // [RL]+[VSWR]" gives "AB1 2x [RL]+[VSWR]".
                 var saveRecallSuggestedFileName = SystemView.ModelNumberProperty.Replace("/", "");
-                string suggestedFilename = saveRecallSuggestedFileName + " " + traceString;
-                return suggestedFilename;
+                return saveRecallSuggestedFileName + " " + traceString;
             }
         }
         public SaveRecallInfo MeasurementFileInfo
@@ -911,8 +910,7 @@ namespace ZENDARO.Gui.VnaGui
 
         internal string[] GetAllExtensionList()
         {
-            var list = (Main_Gui.AppMode == ZENDARO.Gui.Common.Menus.Enumerations.ApplicationMenus.MenuVna) ? _vnaAllExtList : _siteMasterAllExtList;
-            return list;
+            return (Main_Gui.AppMode == ZENDARO.Gui.Common.Menus.Enumerations.ApplicationMenus.MenuVna) ? _vnaAllExtList : _siteMasterAllExtList;
         }
 
         public bool AppHandleQuickSnapshot(ZENDARO.VnaGui.View.IScreenCapture setup)

@@ -295,8 +295,7 @@ namespace ZENDARO.Gui.VnaGui
 		{
 			// True when any calibrated term matches the trace's current response. An empty term
 			// list gives false.
-			bool retVal = _rfCalView.ExistingCal.CalibratedTerms.Any(term => GetAssociatedResponseType(term) == TraceView.ResponseType);
-			return retVal;
+			return _rfCalView.ExistingCal.CalibratedTerms.Any(term => GetAssociatedResponseType(term) == TraceView.ResponseType);
 		}
 
 		private string GetCalStatus()

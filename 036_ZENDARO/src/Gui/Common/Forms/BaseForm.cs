@@ -129,8 +129,7 @@ namespace ZENDARO.Gui.Common.Forms
             get
             {
                 // Captures the whole primary screen on every read.
-                Bitmap bitmap = CaptureScreen.Snapshot(new Rectangle(0, 0, Screen.PrimaryScreen.Bounds.Width, Screen.PrimaryScreen.Bounds.Height));
-                return bitmap;
+                return CaptureScreen.Snapshot(new Rectangle(0, 0, Screen.PrimaryScreen.Bounds.Width, Screen.PrimaryScreen.Bounds.Height));
             }
         }
         
@@ -159,8 +158,7 @@ namespace ZENDARO.Gui.Common.Forms
                     width = gratInfoWindow.Width - EastPanel.Width;
                     heigth = West.Height;
                 }
-                Bitmap bitmap = CaptureScreen.Snapshot(new Rectangle(xLoc, yLoc, width, heigth));
-                return bitmap;
+                return CaptureScreen.Snapshot(new Rectangle(xLoc, yLoc, width, heigth));
             }
         }
 

@@ -137,8 +137,7 @@ namespace ZENDARO.Gui.Common.Menus
             {
                 // Exact, case-sensitive match: "F" gives 0, while "f", null or any other text
                 // gives -1.
-                var index = Array.IndexOf(Terminator, key);
-                return index;
+                return Array.IndexOf(Terminator, key);
             }
         }
 

@@ -137,8 +137,7 @@ namespace ZENDARO.Gui.Common.Menus
             get
             {
                 // Ordinal, case-sensitive match, so "h" or an unknown key gives -1.
-                var index = Array.IndexOf(Terminator, key);
-                return index;
+                return Array.IndexOf(Terminator, key);
             }
         }
 

@@ -130,8 +130,7 @@ namespace ZENDARO.Gui.Common.Menus
             {
                 // IndexOf returns the first match, so "dB" always gives 0 and never 1. Anything
                 // else, including null, gives -1.
-                var index = Array.IndexOf(Terminator, key);
-                return index;
+                return Array.IndexOf(Terminator, key);
             }
         }
 

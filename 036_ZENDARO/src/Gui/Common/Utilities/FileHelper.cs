@@ -80,8 +80,7 @@ namespace ZENDARO.Gui.Common.Utilities
 
         public static FileInfo GetFileInfo(string filename)
         {
-            var file = new FileInfo(filename);
-            return file;
+            return new FileInfo(filename);
         }
 
         public static bool IsStorageCard(string filename)

@@ -130,8 +130,7 @@ namespace ZENDARO.Gui.VIP.Menus
 
         public bool IsKittyHawk()
         {
-            bool retVal = SystemConfigurable.InstrumentName == InstrumentEnum.KittyHawk;
-            return retVal;
+            return SystemConfigurable.InstrumentName == InstrumentEnum.KittyHawk;
         }
 
         /// <summary>

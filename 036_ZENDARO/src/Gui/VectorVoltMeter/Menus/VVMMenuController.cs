@@ -238,18 +238,15 @@ namespace ZENDARO.Gui.VectorVoltMeter.Menus
         /// </summary>
         private bool HandleKeyUp()
         {
-            bool result = _displayControl.HandleTwiddle(true);
-            return result;
+            return _displayControl.HandleTwiddle(true);
         }
         private bool HandleKeyEnter()
         {
-            bool result = _displayControl.HandleEnter();
-            return result;
+            return _displayControl.HandleEnter();
         }
         private bool HandleKeyDown()
         {
-            bool result = _displayControl.HandleTwiddle(false);
-            return result;
+            return _displayControl.HandleTwiddle(false);
 
         }
         /// <summary>
@@ -257,24 +254,20 @@ namespace ZENDARO.Gui.VectorVoltMeter.Menus
         /// </summary>
         private bool HandleKeyLeft()
         {
-            bool result = true;
-            return result;
+            return true;
 
         }
         private bool HandleKeyRight()
         {
-            bool result = true;
-            return result;
+            return true;
         }
         private bool HandleKeyTwiddleUp()
         {
-            bool result = _displayControl.HandleTwiddle(true);
-            return result;
+            return _displayControl.HandleTwiddle(true);
         }
         private bool HandleKeyTwiddleDown()
         {
-            bool result = _displayControl.HandleTwiddle(false);
-            return result;
+            return _displayControl.HandleTwiddle(false);
         }
         #endregion
 

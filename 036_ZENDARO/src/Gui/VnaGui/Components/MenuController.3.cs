@@ -240,16 +240,14 @@ namespace ZENDARO.Gui.VnaGui.Components
         public bool IsKittyHawk()
         {
             // Unknown is not KittyHawk, so Unknown hardware always returns false here.
-            var bol = (SystemConfigurable.InstrumentName == InstrumentEnum.KittyHawk);
-            return bol;
+            return SystemConfigurable.InstrumentName == InstrumentEnum.KittyHawk;
         }
 
         private bool IsSonic()
         {
             // Unknown counts as Sonic here, which matches the map below, where Unknown gets
             // exactly the Sonic menus.
-            var bol = (SystemConfigurable.InstrumentName == InstrumentEnum.Sonic || SystemConfigurable.InstrumentName == InstrumentEnum.Unknown);
-            return bol;
+            return SystemConfigurable.InstrumentName == InstrumentEnum.Sonic || SystemConfigurable.InstrumentName == InstrumentEnum.Unknown;
         }
     }
 }

@@ -602,26 +602,22 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
         private string GetStartDist()
         {
             // Classic mode uses its own labels, without the D1/D2 suffix.
-            string ssd = (Main_Gui.AppMode == ApplicationMenus.MenuCAClassic) ? ResourceManager.Instance.GetString("ClassicDistStart") : ResourceManager.Instance.GetString("StartDist") + " (D1)";
-            return ssd;
+            return (Main_Gui.AppMode == ApplicationMenus.MenuCAClassic) ? ResourceManager.Instance.GetString("ClassicDistStart") : ResourceManager.Instance.GetString("StartDist") + " (D1)";
         }
 
         private string GetStopDist()
         {
-            string ssd = (Main_Gui.AppMode == ApplicationMenus.MenuCAClassic) ? ResourceManager.Instance.GetString("ClassicDistStop") : ResourceManager.Instance.GetString("StopDist") + " (D2)";
-            return ssd;
+            return (Main_Gui.AppMode == ApplicationMenus.MenuCAClassic) ? ResourceManager.Instance.GetString("ClassicDistStop") : ResourceManager.Instance.GetString("StopDist") + " (D2)";
         }
 
         private string GetStartFreq()
         {
-            string ssf = (Main_Gui.AppMode == ApplicationMenus.MenuCAClassic) ? ResourceManager.Instance.GetString("ClassicFreqStart") : ResourceManager.Instance.GetString("StartFreq") + " (F1)";
-            return ssf;
+            return (Main_Gui.AppMode == ApplicationMenus.MenuCAClassic) ? ResourceManager.Instance.GetString("ClassicFreqStart") : ResourceManager.Instance.GetString("StartFreq") + " (F1)";
         }
 
         private string GetStopFreq()
         {
-            string ssf = (Main_Gui.AppMode == ApplicationMenus.MenuCAClassic) ? ResourceManager.Instance.GetString("ClassicFreqStop") : ResourceManager.Instance.GetString("StopFreq") + " (F2)";
-            return ssf;
+            return (Main_Gui.AppMode == ApplicationMenus.MenuCAClassic) ? ResourceManager.Instance.GetString("ClassicFreqStop") : ResourceManager.Instance.GetString("StopFreq") + " (F2)";
         }
 
         private string GetStartTime()

@@ -862,8 +862,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 
 		private string GetCalKit(PortNumberEnum portNumber)
 		{
-			var calKitName = this.RFCalView.GetCalKitName(portNumber);
-			return calKitName;
+			return this.RFCalView.GetCalKitName(portNumber);
 		}
 
 		/// <summary>

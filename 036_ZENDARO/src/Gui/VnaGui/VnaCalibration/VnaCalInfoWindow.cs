@@ -296,8 +296,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 
             float minTemp = float.Parse(temps[0]) - float.Parse(tols[0]) + convertionFactor;
             float maxTemp = float.Parse(temps[0]) + float.Parse(tols[0]) - convertionFactor;
-            string validTempWindow = minTemp + " to " + maxTemp + " " + temps[1];
-            return validTempWindow;
+            return minTemp + " to " + maxTemp + " " + temps[1];
         }
 
         /// <summary>

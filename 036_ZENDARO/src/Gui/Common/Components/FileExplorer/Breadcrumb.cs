@@ -174,8 +174,7 @@ namespace ZENDARO.Gui.Common.Components.FileExplorer
                 Font underlineFont = new Font(Font.Name, Font.Size, FontStyle.Underline);
                 Brush b = new SolidBrush(Color.Blue);
                 Rectangle rect = this.DrawItem(p, underlineFont, b, ref startingPos, g);
-                Region region = new Region(rect);
-                return region;
+                return new Region(rect);
             }
             return null;
         }

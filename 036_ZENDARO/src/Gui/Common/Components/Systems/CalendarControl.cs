@@ -125,8 +125,7 @@ namespace ZENDARO.Gui.Common.Components.Systems
 		{
 			get
 			{
-				var iSystemService = SystemFactory.GetInstance().SystemServices;
-				return iSystemService;
+				return SystemFactory.GetInstance().SystemServices;
 			} 
 		}
 

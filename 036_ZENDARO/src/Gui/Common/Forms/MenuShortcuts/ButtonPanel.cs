@@ -494,8 +494,7 @@ namespace ZENDARO.Gui.Common.Forms.MenuShortcuts
         /// </returns>
         private SizeF CalculateTextSize(Graphics g)
         {
-            var testSize = g.MeasureString("S33LDTFVSWR", MenuFont);
-            return testSize;
+            return g.MeasureString("S33LDTFVSWR", MenuFont);
         }
 
         /// <summary>

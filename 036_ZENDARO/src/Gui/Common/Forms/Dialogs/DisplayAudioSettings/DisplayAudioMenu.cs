@@ -67,8 +67,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.DisplayAudioSettings
 
         public string[] GetMenuSelectionTypes()
         {
-            var options = _displaySelections.Select(displaySel => ResourceManager.Instance.GetString(DisplaySettingOptions[displaySel])).ToArray();
-            return options;
+            return _displaySelections.Select(displaySel => ResourceManager.Instance.GetString(DisplaySettingOptions[displaySel])).ToArray();
         }
 
         /// <summary>

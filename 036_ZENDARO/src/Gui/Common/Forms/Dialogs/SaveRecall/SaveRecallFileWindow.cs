@@ -438,8 +438,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
 	        IAutoSaveSettings autoSettings = AppMngr.AutoSaveSettings;
             // Only the name part of the auto-save filename survives, without its extension.
             string fullPath = directoryPath + "\\" + autoSettings.Filename;
-            string newName = Path.GetFileNameWithoutExtension(fullPath);
-            return newName;
+            return Path.GetFileNameWithoutExtension(fullPath);
         }
 
         private string UpdateSuggestedFileName(string name, string path, string extension)
@@ -447,8 +446,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
             string fileFullName = path + "\\" + name + extension;
             // NextAvailableFilename works on the full path, but only the bare name without
             // directory or extension is returned.
-            string newName = Path.GetFileNameWithoutExtension(FileHelper.NextAvailableFilename(fileFullName));
-            return newName;
+            return Path.GetFileNameWithoutExtension(FileHelper.NextAvailableFilename(fileFullName));
         }
 
         private void CreateFileInfoList()

@@ -129,8 +129,7 @@ namespace ZENDARO.Gui.Component.Menus.SharedMenus.Units
             {
                 // Exact, case-sensitive match: "dB/ft" gives 0, while "dB/FT", null or any other
                 // key gives -1.
-                var index = Array.IndexOf(Terminator, key);
-                return index;
+                return Array.IndexOf(Terminator, key);
             }
         }
 

@@ -126,8 +126,7 @@ namespace ZENDARO.Gui.Component.Menus.SharedMenus.Units
             {
                 // Whole-string, case-sensitive match: "dB/m" gives 0, while "db/m" or null gives
                 // -1.
-                var index = Array.IndexOf(Terminator, key);
-                return index;
+                return Array.IndexOf(Terminator, key);
             }
         }
 

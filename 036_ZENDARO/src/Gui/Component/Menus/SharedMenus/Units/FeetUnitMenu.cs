@@ -126,8 +126,7 @@ namespace ZENDARO.Gui.Component.Menus.SharedMenus.Units
             get
             {
                 // Case-sensitive match: "ft" gives 0, while "FT", null or any other key gives -1.
-                var index = Array.IndexOf(Terminator, key);
-                return index;
+                return Array.IndexOf(Terminator, key);
             }
         }
 

@@ -131,8 +131,7 @@ namespace ZENDARO.Gui.Component.Menus.SharedMenus.Units
             get
             {
                 // Ordinal, case-sensitive match; an unknown or null key gives -1.
-                var index = Array.IndexOf(Terminator, key);
-                return index;
+                return Array.IndexOf(Terminator, key);
             }
         }
 

@@ -129,8 +129,7 @@ namespace ZENDARO.Gui.Component.Menus.SharedMenus.Units
             {
                 // Ordinal, case-sensitive match: "%" gives 0, and any other key, including null,
                 // gives -1.
-                var index = Array.IndexOf(Terminator, key);
-                return index;
+                return Array.IndexOf(Terminator, key);
             }
         }
 
