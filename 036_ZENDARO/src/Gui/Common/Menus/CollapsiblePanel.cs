@@ -420,7 +420,7 @@ namespace ZENDARO.Gui.Common.Menus
 					// border 16 give y 56 and 57.
 					if (_menus[i].Visible && i > 0)
 					{
-						int temp;
+						int lineY;
 
 						// Example: Top 64 and border 16 give a dark line at y 53 and a light line
 						// at y 52.
@@ -429,22 +429,22 @@ namespace ZENDARO.Gui.Common.Menus
 							pen.Color = Color.FromArgb(90, 90, 90);
 							// The pen is created 4 wide but is set to 1 before every line drawn.
 							pen.Width = 1;
-							temp = _menus[i].Top - ((_border / 2) + 3);
-							graphics.DrawLine(pen, _menus[i].Left, temp, _menus[i].Right, temp);
+							lineY = _menus[i].Top - ((_border / 2) + 3);
+							graphics.DrawLine(pen, _menus[i].Left, lineY, _menus[i].Right, lineY);
 
-							temp = _menus[i].Top - ((_border / 2) + 4);
+							lineY = _menus[i].Top - ((_border / 2) + 4);
 							pen.Color = Color.FromArgb(247, 247, 247);
-							graphics.DrawLine(pen, _menus[i].Left, temp, _menus[i].Right, temp);
+							graphics.DrawLine(pen, _menus[i].Left, lineY, _menus[i].Right, lineY);
 						}
 
 						pen.Color = Color.FromArgb(90, 90, 90);
 						pen.Width = 1;
-						temp = _menus[i].Bottom + (_border / 2);
-						graphics.DrawLine(pen, _menus[i].Left, temp, _menus[i].Right, temp);
+						lineY = _menus[i].Bottom + (_border / 2);
+						graphics.DrawLine(pen, _menus[i].Left, lineY, _menus[i].Right, lineY);
 
-						temp = _menus[i].Bottom + (_border / 2) + 1;
+						lineY = _menus[i].Bottom + (_border / 2) + 1;
 						pen.Color = Color.FromArgb(247, 247, 247);
-						graphics.DrawLine(pen, _menus[i].Left, temp, _menus[i].Right, temp);
+						graphics.DrawLine(pen, _menus[i].Left, lineY, _menus[i].Right, lineY);
 					}
 				}
 

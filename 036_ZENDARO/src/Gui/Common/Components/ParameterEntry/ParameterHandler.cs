@@ -252,12 +252,12 @@ namespace ZENDARO.Gui.Common.Components.ParameterEntry
                 try
                 {
                     String valueText = e.Value.ToString();
-                    int temp;
-                    if ((temp = valueText.IndexOf(",")) != -1)
+                    int commaIndex;
+                    if ((commaIndex = valueText.IndexOf(",")) != -1)
                     {
                         // This removes the ", " suffix that DataFormat appends to non-string
                         // values; it also means a comma cannot act as a decimal separator.
-                        valueText = valueText.Substring(0, temp);
+                        valueText = valueText.Substring(0, commaIndex);
                     }
                     e.Value =
                         Convert.ToInt32(Math.Floor(
@@ -279,10 +279,10 @@ namespace ZENDARO.Gui.Common.Components.ParameterEntry
             _parameterEntry.InitialValue = newValue;
             if (_unitObj != null && _data != null)
             {
-                int temp = _unitObj[_parameterEntry.UnitString];
+                int unitIndex = _unitObj[_parameterEntry.UnitString];
                 // IValue is written only when it differs from the index for the entry's unit
                 // string.
-                if (temp != _unitObj.IValue)
+                if (unitIndex != _unitObj.IValue)
                 {
                     _unitObj.IValue = _unitObj[_parameterEntry.UnitString];
                 }

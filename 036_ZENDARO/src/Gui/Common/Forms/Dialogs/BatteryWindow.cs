@@ -225,29 +225,29 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs
                 // InvariantCulture keeps the decimal point independent of the device culture.
                 battVoltage = (batteryDiagnostics.Voltage/1000f).ToString(CultureInfo.InvariantCulture) + " V";
 
-                int temp = batteryDiagnostics.Current;
-                battCurrent = temp.ToString(CultureInfo.InvariantCulture) + " mA";
+                int reading = batteryDiagnostics.Current;
+                battCurrent = reading.ToString(CultureInfo.InvariantCulture) + " mA";
 
-                temp = batteryDiagnostics.RelativeCharge;
-                battRelCharge = temp.ToString(CultureInfo.InvariantCulture);
+                reading = batteryDiagnostics.RelativeCharge;
+                battRelCharge = reading.ToString(CultureInfo.InvariantCulture);
 
-                temp = batteryDiagnostics.AbsoluteCharge;
-                battAbsCharge = temp.ToString(CultureInfo.InvariantCulture);
+                reading = batteryDiagnostics.AbsoluteCharge;
+                battAbsCharge = reading.ToString(CultureInfo.InvariantCulture);
 
-                temp = batteryDiagnostics.TimeToEmpty;
-                battTimeToEmpty = temp.ToString(CultureInfo.InvariantCulture) + " Minutes";
+                reading = batteryDiagnostics.TimeToEmpty;
+                battTimeToEmpty = reading.ToString(CultureInfo.InvariantCulture) + " Minutes";
 
-                temp = batteryDiagnostics.CycleCount;
-                battCycleCount = temp.ToString(CultureInfo.InvariantCulture);
+                reading = batteryDiagnostics.CycleCount;
+                battCycleCount = reading.ToString(CultureInfo.InvariantCulture);
 
-                temp = batteryDiagnostics.MaxErrors;
-                battMaxErrors = temp.ToString(CultureInfo.InvariantCulture);
+                reading = batteryDiagnostics.MaxErrors;
+                battMaxErrors = reading.ToString(CultureInfo.InvariantCulture);
 
-                temp = batteryDiagnostics.DesignCapacity;
-                battDesignCapacity = temp.ToString(CultureInfo.InvariantCulture);
+                reading = batteryDiagnostics.DesignCapacity;
+                battDesignCapacity = reading.ToString(CultureInfo.InvariantCulture);
 
-                temp = batteryDiagnostics.FullChargeCapacity;
-                battFullChargeCapcity = temp.ToString(CultureInfo.InvariantCulture);
+                reading = batteryDiagnostics.FullChargeCapacity;
+                battFullChargeCapcity = reading.ToString(CultureInfo.InvariantCulture);
 
                 battRemainingCap = batteryDiagnostics.RemainingCapacity.ToUpper(CultureInfo.InvariantCulture);
                 // The status word is always shown as four hex digits, so 192 becomes "0x00C0".

@@ -52,13 +52,12 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.EthernetConfiguration
             }
             set
             {
-                var val = value;
                 // Input without a dot, or with fewer than four dot-separated parts, is ignored and
                 // leaves the octets unchanged. Parts after the fourth are ignored. A non-numeric
                 // part makes Convert.ToInt32 throw, which can leave earlier octets already
                 // assigned.
-                if (!val.Contains('.')) return;
-                var vals = val.Split('.');
+                if (!value.Contains('.')) return;
+                var vals = value.Split('.');
                 if (vals.Length < 4) return;
                 IPSettingControl.FirstOctet = Convert.ToInt32(vals[0]);
                 IPSettingControl.SecondOctet = Convert.ToInt32(vals[1]);
@@ -71,11 +70,10 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.EthernetConfiguration
         {
             set
             {
-                var val = value;
                 // Parsed the same way as IPAddress: needs at least four dot-separated numeric
                 // parts.
-                if (!val.Contains('.')) return;
-                var vals = val.Split('.');
+                if (!value.Contains('.')) return;
+                var vals = value.Split('.');
                 if (vals.Length < 4) return;
                 GatewaySettingControl.FirstOctet = Convert.ToInt32(vals[0]);
                 GatewaySettingControl.SecondOctet = Convert.ToInt32(vals[1]);
@@ -96,11 +94,10 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.EthernetConfiguration
             }
             set
             {
-                var val = value;
                 // Parsed the same way as IPAddress: needs at least four dot-separated numeric
                 // parts.
-                if (!val.Contains('.')) return;
-                var vals = val.Split('.');
+                if (!value.Contains('.')) return;
+                var vals = value.Split('.');
                 if (vals.Length < 4) return;
                 SubnetSettingControl.FirstOctet = Convert.ToInt32(vals[0]);
                 SubnetSettingControl.SecondOctet = Convert.ToInt32(vals[1]);
