@@ -259,8 +259,8 @@ namespace ZENDARO.Gui.VnaGui
             // them with feet.
             var terminatorType = TerminatorType.DistanceMeterUnit;
 
-            string d1;
-            string d2;
+            string port1Length;
+            string port2Length;
 
             // Any value other than true falls through to distance mode.
             if (_refPlaneView.IsRefExtensionInTime == true)
@@ -269,8 +269,8 @@ namespace ZENDARO.Gui.VnaGui
 
                 // Commas from the formatted value become spaces, so the only commas in the strip
                 // are the ones that separate each port's length from its loss.
-                d1 = _refPlaneView.ReferencePorts[0].Time.ToPresentationString(terminatorType).Replace(",", " ");
-                d2 = _refPlaneView.ReferencePorts[1].Time.ToPresentationString(terminatorType).Replace(",", " ");
+                port1Length = _refPlaneView.ReferencePorts[0].Time.ToPresentationString(terminatorType).Replace(",", " ");
+                port2Length = _refPlaneView.ReferencePorts[1].Time.ToPresentationString(terminatorType).Replace(",", " ");
             }
             else
             {
@@ -279,17 +279,17 @@ namespace ZENDARO.Gui.VnaGui
                     terminatorType = TerminatorType.DistanceFtUnit;
                 }
 
-                d1 = _refPlaneView.ReferencePorts[0].Distance.ToPresentationString(terminatorType).Replace(",", " ");
-                d2 = _refPlaneView.ReferencePorts[1].Distance.ToPresentationString(terminatorType).Replace(",", " ");
+                port1Length = _refPlaneView.ReferencePorts[0].Distance.ToPresentationString(terminatorType).Replace(",", " ");
+                port2Length = _refPlaneView.ReferencePorts[1].Distance.ToPresentationString(terminatorType).Replace(",", " ");
             }
 
-            // The loss formatting is the same for time and distance mode. Only the first part, d1
-            // or d2, depends on the mode.
-            string p1 = d1 + ", " + _refPlaneView.ReferencePorts[0].Loss.ToPresentationString(TerminatorType.PowerUnit).Replace(",", " ");
-            string p2 = d2 + ", " + _refPlaneView.ReferencePorts[1].Loss.ToPresentationString(TerminatorType.PowerUnit).Replace(",", " ");
+            // The loss formatting is the same for time and distance mode. Only the first part, the
+            // port length, depends on the mode.
+            string port1Text = port1Length + ", " + _refPlaneView.ReferencePorts[0].Loss.ToPresentationString(TerminatorType.PowerUnit).Replace(",", " ");
+            string port2Text = port2Length + ", " + _refPlaneView.ReferencePorts[1].Loss.ToPresentationString(TerminatorType.PowerUnit).Replace(",", " ");
 
             // The result has the form "Ref Plane P1: <len1>, <loss1> P2: <len2>, <loss2>".
-            string msg = "Ref Plane P1: " + p1 + " P2: " + p2;
+            string msg = "Ref Plane P1: " + port1Text + " P2: " + port2Text;
             item.UpdateContent(0, msg);
             item.UpdateColor(FontColor);
             item.BackColor = BackgroundColor;

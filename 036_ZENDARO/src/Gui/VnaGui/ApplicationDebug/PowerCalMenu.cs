@@ -80,9 +80,8 @@ namespace ZENDARO.Gui.VnaGui.ApplicationDebug
         protected override void menuButton_StateChangedEvent(object sender, TwoParamEventArgs<ButtonType, ButtonState> e)
         {
             base.menuButton_StateChangedEvent(sender, e);
-            ButtonState arg2 = e.Arg2;
             // Only a button's release triggers an action.
-            if (arg2 != ButtonState.Released) return;
+            if (e.Arg2 != ButtonState.Released) return;
 
             if (sender == _launchPowerCalButton)
             {

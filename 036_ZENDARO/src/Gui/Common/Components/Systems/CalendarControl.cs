@@ -42,13 +42,13 @@ namespace ZENDARO.Gui.Common.Components.Systems
 			{
 				_isProcessed = true;
 
-				DateTime dtTemp1 = dateTimePicker1.Value;
-				DateTime dtTemp2 = monthCalendar1.SelectedDate;
+				DateTime pickerValue = dateTimePicker1.Value;
+				DateTime calendarDate = monthCalendar1.SelectedDate;
 
-				if (dtTemp1.CompareTo(dtTemp2) != 0)
+				if (pickerValue.CompareTo(calendarDate) != 0)
 				{
-					monthCalendar1.CurrentMonth = dtTemp1;
-					monthCalendar1.SelectedDate = dtTemp1;
+					monthCalendar1.CurrentMonth = pickerValue;
+					monthCalendar1.SelectedDate = pickerValue;
 				}
 				_isProcessed = false;
 			}
@@ -60,17 +60,16 @@ namespace ZENDARO.Gui.Common.Components.Systems
 			{
 				_isProcessed = true;
 
-				DateTime dtTemp1 = monthCalendar1.SelectedDate;
-				DateTime dtTemp2 = dateTimePicker1.Value;
+				DateTime calendarDate = monthCalendar1.SelectedDate;
+				DateTime pickerValue = dateTimePicker1.Value;
 
-				if (dtTemp1.CompareTo(dtTemp2) != 0)
+				if (calendarDate.CompareTo(pickerValue) != 0)
 				{
 					// Only the date comes from the calendar. Hour, minute, second and Kind come
 					// from the picker, so calendar 5 May with picker 14:30:15 gives 5 May
 					// 14:30:15.
-					DateTime dtTemp3 = new DateTime(dtTemp1.Year, dtTemp1.Month, dtTemp1.Day,
-													dtTemp2.Hour, dtTemp2.Minute, dtTemp2.Second, dtTemp2.Kind);
-					dateTimePicker1.Value = dtTemp3;
+					dateTimePicker1.Value = new DateTime(calendarDate.Year, calendarDate.Month, calendarDate.Day,
+													pickerValue.Hour, pickerValue.Minute, pickerValue.Second, pickerValue.Kind);
 				}
 
 				_isProcessed = false;

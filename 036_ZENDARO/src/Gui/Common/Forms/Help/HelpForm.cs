@@ -252,27 +252,27 @@ namespace ZENDARO.Gui.Common.Forms.Help
 
                     case 0:
                         {
-                            var buffer2 = FormatExtension.ToPresentationFormat(systemView.TemperatureProperty);
-                            var buffer3 = FormatExtension.ToPresentationFormat(systemView.TemperatureInFarenheit);
-                            buffer = "  "+ "Main Board Temp"+@": " + buffer2 + @" / " + buffer3;
+                            var temperatureText = FormatExtension.ToPresentationFormat(systemView.TemperatureProperty);
+                            var fahrenheitText = FormatExtension.ToPresentationFormat(systemView.TemperatureInFarenheit);
+                            buffer = "  "+ "Main Board Temp"+@": " + temperatureText + @" / " + fahrenheitText;
                         }
                         break;
 
                     case 1:
                         if (SystemConfigurable.InstrumentName == InstrumentEnum.SINGLE_PORTS)
                         {
-                            var buffer2 = systemView.OptionBoardTemperature;
+                            var temperatureText = systemView.OptionBoardTemperature;
                             // An N/A reading is shown as is, without formatting and without a
                             // Fahrenheit value.
-                            if (buffer2 == "N/A")
+                            if (temperatureText == "N/A")
                             {
-                                buffer = "  " + "Module Board Temp" + @": " + buffer2;
+                                buffer = "  " + "Module Board Temp" + @": " + temperatureText;
                             }
                             else
                             {
-                                var buffer3 = FormatExtension.ToPresentationFormat(systemView.OptionBoardTemperatureInFarenheit);
-                                buffer2 = FormatExtension.ToPresentationFormat(buffer2);
-                                buffer = "  " + "Module Board Temp" + @": " + buffer2 + @" / " + buffer3;
+                                var fahrenheitText = FormatExtension.ToPresentationFormat(systemView.OptionBoardTemperatureInFarenheit);
+                                temperatureText = FormatExtension.ToPresentationFormat(temperatureText);
+                                buffer = "  " + "Module Board Temp" + @": " + temperatureText + @" / " + fahrenheitText;
                             }
 
                         }
