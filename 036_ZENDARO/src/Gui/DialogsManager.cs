@@ -1376,8 +1376,7 @@ namespace ZENDARO.Gui
                     y = (frmHeight - ctrlHeight) / 2;
                 }
 
-                var location = new Point(x, y);
-                ctrl.Location = location;
+                ctrl.Location = new Point(x, y);
             }
         }
 

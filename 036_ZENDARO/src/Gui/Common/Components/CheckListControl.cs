@@ -242,8 +242,7 @@ namespace ZENDARO.Gui.Common.Components
 
             if (aRowItemStyle is ItemStyleRectangle)
             {
-                RowItemRectangle rectangleRowItem = new RowItemRectangle();
-                anItem = rectangleRowItem;
+                anItem = new RowItemRectangle();
                 return;
             }
 

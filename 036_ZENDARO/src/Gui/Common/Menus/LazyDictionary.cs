@@ -111,8 +111,7 @@ namespace ZENDARO.Gui.Common.Menus
             {
                 // A missing key throws KeyNotFoundException from the inner dictionary before
                 // anything is built.
-                Lazy<TV> lazy = _dict[key];
-                return lazy.Value;
+                return _dict[key].Value;
             }
             // Unlike Add, the setter overwrites an existing key without throwing, and the old
             // wrapper is dropped.

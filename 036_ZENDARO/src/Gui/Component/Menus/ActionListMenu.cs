@@ -130,8 +130,7 @@ namespace ZENDARO.Gui.Component.Menus
              {
                  return;
              }
-             var menuBtn = ButtonList[name];
-             menuBtn.IsInactive = disabled;
+             ButtonList[name].IsInactive = disabled;
          }
          #endregion
 

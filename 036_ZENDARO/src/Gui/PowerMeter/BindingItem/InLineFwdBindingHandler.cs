@@ -123,8 +123,7 @@ namespace ZENDARO.Gui.PowerMeter.BindingItem
         protected void SelectionButtonValueChangedEvent(object sender, OneParamEventArg<int> e)
         {
 
-            var state = e.Arg1;
-            switch (state)
+            switch (e.Arg1)
             {
                 case 0:
                     CurrentValue = (int)MeasurementModeEnum.FwdAveragePower;

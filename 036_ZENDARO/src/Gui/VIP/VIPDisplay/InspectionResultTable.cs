@@ -439,8 +439,7 @@ namespace ZENDARO.Gui.VIP.VIPDisplay
 			
 			if (aRowItemStyle is ItemStyleRectangle)
 			{
-				RowItemRectangle rir = new RowItemRectangle();
-				anItem = rir;
+				anItem = new RowItemRectangle();
 				return;
 			}
 			anItem = new RowItem();

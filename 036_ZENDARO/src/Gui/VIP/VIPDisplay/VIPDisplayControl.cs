@@ -171,8 +171,7 @@ namespace ZENDARO.Gui.VIP.VIPDisplay
             if (panelHeight > graphicsHeight)
                 y = (panelHeight - graphicsHeight) / 2;
 
-            var desiredPoint = new Point(x, y);
-            control.Location = desiredPoint;
+            control.Location = new Point(x, y);
         }
 
         private void CheckForEvenNumber(ref int val)

@@ -26,8 +26,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
             // classic mode clear the button here, while an unknown value leaves it unchanged.
             var success = true;
             var selectionValue = -1;
-            var markerValue = bindValue;
-            switch (markerValue)
+            switch (bindValue)
             {
                 case (int)MarkerEnum.AllOff:
                     success = false; 

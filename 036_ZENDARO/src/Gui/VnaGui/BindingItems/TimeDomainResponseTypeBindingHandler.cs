@@ -41,8 +41,7 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
             SelectionButton.ValueChangedEvent -= SelectionButtonValueChangedEvent;
             if (TimeDomainTraceSetup != null)
             {
-                var iValue = ResponseTypeToValue(TimeDomainTraceSetup.ResponseType);
-                SelectionButton.Button.IValue = iValue;
+                SelectionButton.Button.IValue = ResponseTypeToValue(TimeDomainTraceSetup.ResponseType);
             }
 
             SelectionButton.ValueChangedEvent += SelectionButtonValueChangedEvent;

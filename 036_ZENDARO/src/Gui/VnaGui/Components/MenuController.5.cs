@@ -426,8 +426,7 @@ namespace ZENDARO.Gui.VnaGui.Components
 
         internal float GetCurrentIFBW()
         {
-            var ifBWText = TmUtilities.MSKParse(VnaView.Sweep.IFBW, TerminatorType.Second);
-            return (float)ifBWText;
+            return (float)TmUtilities.MSKParse(VnaView.Sweep.IFBW, TerminatorType.Second);
         }
 
         internal void ActivateTimeAidDialog()
@@ -497,8 +496,7 @@ namespace ZENDARO.Gui.VnaGui.Components
                 _cmWindowingSelection.Parent = this;
                 for (var i = 0; i < _cmWindowingSelection.CollapsibleMenuCollection.Count; i++)
                 {
-                    var temp = _cmWindowingSelection.CollapsibleMenuCollection.Item(i);
-                    temp.MenuCtrl = this;
+                    _cmWindowingSelection.CollapsibleMenuCollection.Item(i).MenuCtrl = this;
                 }
             }
         }

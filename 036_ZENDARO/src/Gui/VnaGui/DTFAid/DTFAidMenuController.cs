@@ -81,8 +81,7 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
 
 					for (int i = 0; i < panel.CollapsibleMenuCollection.Count; i++)
 					{
-						CollapsibleMenu menu = panel.CollapsibleMenuCollection.Item(i);
-						menu.MenuCtrl = this;
+						panel.CollapsibleMenuCollection.Item(i).MenuCtrl = this;
 					}
 				}
 			}

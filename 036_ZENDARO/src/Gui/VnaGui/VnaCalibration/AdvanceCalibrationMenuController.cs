@@ -188,8 +188,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
                 item.Parent = this;
                 for (int k = 0; k < item.CollapsibleMenuCollection.Count; k++)
                 {
-                    CollapsibleMenu t = item.CollapsibleMenuCollection.Item(k);
-                    t.MenuCtrl = this;
+                    item.CollapsibleMenuCollection.Item(k).MenuCtrl = this;
                 }
             }
         }

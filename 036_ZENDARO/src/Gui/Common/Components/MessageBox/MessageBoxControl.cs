@@ -219,8 +219,7 @@ namespace ZENDARO.Gui.Common.Components.MessageBox
                 yPosition = (parentHeight - controlHeigth) / 2;
             }
 
-            var newPoint = new Point(xPosition, yPosition);
-            Location = newPoint;
+            Location = new Point(xPosition, yPosition);
         }
 
 

@@ -292,8 +292,7 @@ namespace ZENDARO.Gui.Common.Components.TextViewer
                         if(stringItem.Trim() == "") continue;
                         // Wrapped rows copy the font and text colour but get the default
                         // background.
-                        var newItem = new StringItem() { ForeColor = item.ForeColor, Font = item.Font, Text = stringItem };
-                        Items.Add(newItem);
+                        Items.Add(new StringItem() { ForeColor = item.ForeColor, Font = item.Font, Text = stringItem });
                     }
                 }
                 else

@@ -179,8 +179,7 @@ namespace ZENDARO.Gui.Common.Components.TextViewer
 
         public void PageUp()
         {
-            var moveUnit = 0 - this._maxRow;
-            this.MoveSelection(moveUnit);
+            this.MoveSelection(-this._maxRow);
         }
 
         public void OnActivation()
@@ -376,8 +375,7 @@ namespace ZENDARO.Gui.Common.Components.TextViewer
             }
             else if (aRowItemStyle is ItemStyleRectangle)
             {
-                var rowItem = new RowItemRectangle();
-                anItem = rowItem;
+                anItem = new RowItemRectangle();
             }
             else
             {

@@ -136,8 +136,7 @@ namespace ZENDARO.Gui.Common.Components.TouchList
         public void PageUp()
         {
             UpdatePageRow();
-            int n = -(_maxRow);
-            MoveSelection(n);
+            MoveSelection(-_maxRow);
         }
 
         void UpdatePageRow()
@@ -359,8 +358,7 @@ namespace ZENDARO.Gui.Common.Components.TouchList
             }
             else if (aRowItemStyle is ItemStyleRectangle)
             {
-                RowItemRectangle item = new RowItemRectangle();
-                anItem = item;
+                anItem = new RowItemRectangle();
             }
             else
             {

@@ -137,8 +137,7 @@ namespace ZENDARO.Gui.Common.Components.TouchList
                 if (item != null)
                 {
                     // Each entry is shown with one leading space.
-                    var newItem = new SelectableTouchItem {Text = " " + item};
-                    _itemList.Add(newItem);
+                    _itemList.Add(new SelectableTouchItem {Text = " " + item});
                 }
             }
 

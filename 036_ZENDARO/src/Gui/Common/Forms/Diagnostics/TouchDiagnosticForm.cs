@@ -169,8 +169,7 @@ namespace ZENDARO.Gui.Common.Forms.Diagnostics
             bool isEsc = false;
                 lock (_lockObj)
                 {
-                    Keys key = e.KeyCode;
-                    switch (key)
+                    switch (e.KeyCode)
                     {
                         case Keys.Escape:
                             hasKey = true;

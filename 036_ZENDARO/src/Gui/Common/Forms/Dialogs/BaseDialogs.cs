@@ -27,8 +27,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs
             bool handled;
             lock (_lockObj)
             {
-                Keys KeyCode = e.KeyCode;
-                if (KeyCode == Keys.Escape)
+                if (e.KeyCode == Keys.Escape)
                 {
                     handled = true;
 

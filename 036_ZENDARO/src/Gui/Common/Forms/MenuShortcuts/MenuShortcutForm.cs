@@ -231,8 +231,7 @@ namespace ZENDARO.Gui.Common.Forms.MenuShortcuts
             {
                 offsetY = (modeSelectorPanelHeight - modeSelectorControlHeight)/2;
             }
-            Point nextControlPoint = new Point (offsetX, offsetY);
-            this._modeSelectorControl.Location = nextControlPoint;
+            this._modeSelectorControl.Location = new Point (offsetX, offsetY);
         }
 
         private void CreateSystemMenu ()

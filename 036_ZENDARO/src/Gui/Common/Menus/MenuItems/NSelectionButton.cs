@@ -332,8 +332,7 @@ namespace ZENDARO.Gui.Common.Menus.MenuItems
             TimerStop();
 
             //Raise Event here
-            var e = new ButtonEventArg(this) { IValue = _selValue };
-            OnPressAndHoldEvent(e);
+            OnPressAndHoldEvent(new ButtonEventArg(this) { IValue = _selValue });
         }
 
         private void TimerStart()

@@ -295,8 +295,7 @@ namespace ZENDARO.Gui.Common.Menus.MenuItems
         private void ToggleValue()
         {
             // Goes through IValue so that the inactive check and ValueChangedEvent apply.
-            var newValue = (_iValue == 0) ? 1 : 0;
-            IValue = newValue;
+            IValue = (_iValue == 0) ? 1 : 0;
         }
 
         private void NotifyPropertyChanged(string name)

@@ -150,8 +150,7 @@ namespace ZENDARO.Gui.VnaGui.Components.CableList
             {
                 if (name != null)
                 {
-                    SelectableTouchItem item = new SelectableTouchItem(){Text = " " + name};
-                    _itemList.Add(item);
+                    _itemList.Add(new SelectableTouchItem(){Text = " " + name});
                 }
             }
 

@@ -292,8 +292,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.GPS
 
         private void AddHeaderFooterRow(string val)
         {
-            var item = new TouchTextViewerItem(val) { RowType = TouchTextViewerRowTypes.ErrorSmall, SelectedRowType = TouchTextViewerRowTypes.ErrorMedium };
-            _listGPSInfo.Add(item);
+            _listGPSInfo.Add(new TouchTextViewerItem(val) { RowType = TouchTextViewerRowTypes.ErrorSmall, SelectedRowType = TouchTextViewerRowTypes.ErrorMedium });
         }
 
         private void UpdateHeaderFooterRow(Int32 rowIndex, String val)

@@ -69,8 +69,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.LanguageSelectorWindow
                         itemName = (i + 1) + ". Spanish (Español)";
                         break;
                 }
-                var item = new SelectableTouchItem(itemName);
-                _itemList.Add(item);
+                _itemList.Add(new SelectableTouchItem(itemName));
             }
         }
 
@@ -271,8 +270,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.LanguageSelectorWindow
             bool hasKey = true;
             lock (_lockObj)
             {
-                Keys key = e.KeyCode;
-                switch (key)
+                switch (e.KeyCode)
                 {
                     case Keys.Enter:
                         HandleUpdates();

@@ -170,13 +170,11 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.ResetWindow
             }
             else if (aRowItemStyle is EvreRex.ItemStyleRectangle)
             {
-                RowItemRectangle rir = new RowItemRectangle();
-                anItem = rir;
+                anItem = new RowItemRectangle();
             }
             else if (aRowItemStyle is EvreRex.ItemStyleCheckBox)
             {
-                RowItemCheckBox rcb = new RowItemCheckBox() { Checked = _itemList[aRowIndex].IsChecked };
-                anItem = rcb;
+                anItem = new RowItemCheckBox() { Checked = _itemList[aRowIndex].IsChecked };
             }
             else
             {
