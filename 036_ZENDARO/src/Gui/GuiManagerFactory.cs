@@ -703,7 +703,7 @@ namespace ZENDARO.Gui
         {
             // Supplies the per-slot shortcut type, image index and button text used to fill the
             // bar.
-            var d = ShortcutIconInfoFactory.GetShortcutIconInfo();
+            var iconInfo = ShortcutIconInfoFactory.GetShortcutIconInfo();
             // With Dock set to Fill, the parent's client area sets the final bounds. The Location
             // and Size below only apply until the control is docked.
             _menuShortcut.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -724,13 +724,13 @@ namespace ZENDARO.Gui
             for (int i = 0; i < 6; i++)
             {
                 // Slots of type None are skipped and keep the control's default image and text.
-                if (d.ShortcutIconSideList[0][i].ShortcutType != ShortcutEnums.ShortcutType.None)
+                if (iconInfo.ShortcutIconSideList[0][i].ShortcutType != ShortcutEnums.ShortcutType.None)
                 {
-                    _menuShortcut.UpdateMenuImage(0, i, _imageResourceCollection[d.ShortcutIconSideList[0][i].ImageIndex]);
+                    _menuShortcut.UpdateMenuImage(0, i, _imageResourceCollection[iconInfo.ShortcutIconSideList[0][i].ImageIndex]);
                     // For SoftKey slots, ButtonText is a resource key translated through the
                     // ResourceManager. For any other type, the text is shown as stored.
-                    var val = (d.ShortcutIconSideList[0][i].ShortcutType == ShortcutEnums.ShortcutType.SoftKey) ?  ZENDARO.Gui.Common.ResourceManager.Instance.GetString(d.ShortcutIconSideList[0][i].ButtonText) : d.ShortcutIconSideList[0][i].ButtonText;
-                    _menuShortcut.UpdateMenuText(0, i, val);
+                    var buttonText = (iconInfo.ShortcutIconSideList[0][i].ShortcutType == ShortcutEnums.ShortcutType.SoftKey) ?  ZENDARO.Gui.Common.ResourceManager.Instance.GetString(iconInfo.ShortcutIconSideList[0][i].ButtonText) : iconInfo.ShortcutIconSideList[0][i].ButtonText;
+                    _menuShortcut.UpdateMenuText(0, i, buttonText);
                 }
             }
         }

@@ -300,17 +300,15 @@ namespace ZENDARO.Gui.Common.Utilities
         }
 
         /// <summary>
-        /// Counts only files directly in p. Unlike GetFolderLength, it leaves out subfolders.
+        /// Counts only files directly in the folder. Unlike GetFolderLength, it leaves out subfolders.
         /// </summary>
-        public static long GetDirectorySize(string p)
+        public static long GetDirectorySize(string directoryPath)
         {
             // Get array of all file names.
-            var a = System.IO.Directory.GetFiles(p, "*.*");
+            var fileNames = System.IO.Directory.GetFiles(directoryPath, "*.*");
 
             //Calculate total bytes of all files in a loop.
-            var b = a.Select(name => new FileInfo(name)).Select(info => info.Length).Sum();
-
-            return b;
+            return fileNames.Select(name => new FileInfo(name)).Select(info => info.Length).Sum();
         }
 
         /// <summary>

@@ -220,11 +220,11 @@ namespace ZENDARO.Gui.EasyTestToolManager.TestSetWindow
             int IndexClicked = args.RowIndex;
             String NameClicked = args.Name;
 
-            RowItem ri = touchList1.Rows[IndexClicked].Items[NameClicked];
-            if (ri is RowItemCheckBox)
+            RowItem rowItem = touchList1.Rows[IndexClicked].Items[NameClicked];
+            if (rowItem is RowItemCheckBox)
             {
-                RowItemCheckBox rtb = (ri as RowItemCheckBox);
-                _itemList[args.RowIndex].IsChecked = rtb.Checked;
+                RowItemCheckBox checkBox = (rowItem as RowItemCheckBox);
+                _itemList[args.RowIndex].IsChecked = checkBox.Checked;
             }
             else
             {

@@ -112,38 +112,38 @@ namespace ZENDARO.Gui.Common.Components.FileExplorer
             Rectangle myRect = ClientRectangle;
         
             //Truncate the text, if too large.
-            string new_P = p;
+            string shownText = p;
             // Names longer than 25 characters become their first 20 characters plus "...", so a
             // 30-character name is shown as 23 characters.
             if (p.Length > 25)
             {
-                new_P = p.Substring(0, 20) + "...";
+                shownText = p.Substring(0, 20) + "...";
             }
 
-            SizeF textHeight_s = g.MeasureString(new_P, f);
+            SizeF textSize = g.MeasureString(shownText, f);
             // Default Spacer is 6, so each item takes 6 pixels more than its text in both
             // directions.
-            textHeight_s.Width += Spacer;
-            textHeight_s.Height += Spacer;
+            textSize.Width += Spacer;
+            textSize.Height += Spacer;
 
-            Rectangle drawRect = new Rectangle(startingPos.X, startingPos.Y, myRect.Width - startingPos.X, (int)textHeight_s.Height);
+            Rectangle drawRect = new Rectangle(startingPos.X, startingPos.Y, myRect.Width - startingPos.X, (int)textSize.Height);
 
             StringFormat strFmt = new StringFormat(StringFormatFlags.NoWrap | StringFormatFlags.NoClip);
-            g.DrawString(new_P, f, b, drawRect, strFmt);
+            g.DrawString(shownText, f, b, drawRect, strFmt);
 
             //adjust label text region
-            if (myRect.Width - startingPos.X < textHeight_s.Width)
+            if (myRect.Width - startingPos.X < textSize.Width)
             {
-                textHeight_s.Width = myRect.Width - startingPos.X;
+                textSize.Width = myRect.Width - startingPos.X;
             }
 
             // Hit zones span the full control height, so a tap anywhere above or below the text
             // still counts.
-            Rectangle HitZone = new Rectangle(startingPos.X, 0, (int)textHeight_s.Width, Height);
-            startingPos.X += Convert.ToInt32(textHeight_s.Width);
+            Rectangle hitZone = new Rectangle(startingPos.X, 0, (int)textSize.Width, Height);
+            startingPos.X += Convert.ToInt32(textSize.Width);
 
-            int boundWidth = Convert.ToInt32(startingPos.X + textHeight_s.Width);
-            int boundHeight = Convert.ToInt32(startingPos.Y + textHeight_s.Height);
+            int boundWidth = Convert.ToInt32(startingPos.X + textSize.Width);
+            int boundHeight = Convert.ToInt32(startingPos.Y + textSize.Height);
 
             if (_textBounds.Width < boundWidth)
             {
@@ -155,7 +155,7 @@ namespace ZENDARO.Gui.Common.Components.FileExplorer
                 _textBounds.Height = boundHeight;
             }
 
-            return HitZone;
+            return hitZone;
         }
 
         private void DrawDelim(string delimText, ref Point startingPos, Graphics g)

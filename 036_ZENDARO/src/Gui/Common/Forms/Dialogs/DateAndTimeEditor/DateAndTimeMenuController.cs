@@ -60,9 +60,9 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.DateAndTimeEditor
         {
             set
             {
-                var b = _menuSelections.SelectionButton;
-                if (b != null && b.IValue != value)
-                    b.IValue = value;
+                var button = _menuSelections.SelectionButton;
+                if (button != null && button.IValue != value)
+                    button.IValue = value;
             }
         }
 

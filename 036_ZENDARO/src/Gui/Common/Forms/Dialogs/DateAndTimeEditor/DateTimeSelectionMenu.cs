@@ -56,12 +56,11 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.DateAndTimeEditor
 
         public string[] GetMenuSelectionTypes()
         {
-            var s = new[]
+            return new[]
                         {
                             ResourceManager.Instance.GetString("TimeDateSettings"),
                             ResourceManager.Instance.GetString("TimeZoneSettings")
                         };
-            return s;
         }
 
         internal IButton SelectionButton

@@ -72,14 +72,12 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.DisplayAudioSettings
         {
             // Each entry's position must equal the numeric value of its ColorSchemesEnum member,
             // because ActiveColorScheme casts the index directly.
-            var ss = new[]
+            return new[]
                             {
                                 ResourceManager.Instance.GetString("SchemeStandard"),
 								ResourceManager.Instance.GetString("SchemeDaytime"),
 								ResourceManager.Instance.GetString("SchemeNighttime")
                             };
-
-            return ss;
         }
 
         public ISystemControl SystemCtrlView

@@ -48,10 +48,10 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.EthernetConfiguration
         /// </summary>
         void EthernetTypeButtonValueChangedEvent(object sender, OneParamEventArg<int> e)
         {
-            var t = IPAddressType.Static;
+            var addressType = IPAddressType.Static;
             if (e.Arg1 == 1)
-                t = IPAddressType.Dynamic;
-            OnEthernetTypeValueChangedEvent(new OneParamEventArg<IPAddressType>( t));
+                addressType = IPAddressType.Dynamic;
+            OnEthernetTypeValueChangedEvent(new OneParamEventArg<IPAddressType>( addressType));
         }
 
         protected override void UpdateLanguages()
