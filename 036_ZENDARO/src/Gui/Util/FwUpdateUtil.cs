@@ -289,9 +289,7 @@ namespace ZENDARO.Gui.Util
 
         public static bool LoadFpgaFirmware()
         {
-            bool success = true;
-
-            return success;
+            return true;
         }
     }
 }

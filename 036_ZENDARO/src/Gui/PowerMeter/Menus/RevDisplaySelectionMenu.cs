@@ -37,14 +37,13 @@ namespace ZENDARO.Gui.PowerMeter.Menus
         /// </summary>
         public string[] GetMenuItems()
         {
-            var items = new[]
+            return new[]
                                  {
                                      Common.ResourceManager.Instance.GetString(PowerMeterMenuEnum.ReverseDisplayString[0]),
                                      Common.ResourceManager.Instance.GetString(PowerMeterMenuEnum.ReverseDisplayString[1]),
                                      Common.ResourceManager.Instance.GetString(PowerMeterMenuEnum.ReverseDisplayString[2]),
                                      Common.ResourceManager.Instance.GetString(PowerMeterMenuEnum.ReverseDisplayString[3])
                                  };
-            return items;
         }
         private void MenuSelectionButtonClickedEvent(object sender, ButtonEventArg e)
         {

@@ -61,12 +61,11 @@ namespace ZENDARO.Gui.PowerMeter.SummaryTable
         {
             // The position in this array is the SummaryTableDisplayType value. Keep the order
             // matching that enum.
-            string[] result = new[]
+            return new[]
                                   {
                                       ResourceManager.Instance.GetString("MeasurmentSummary"),
                                       ResourceManager.Instance.GetString("SensorSettings")
                                   };
-            return result;
         }
 
     }

@@ -85,13 +85,12 @@ namespace ZENDARO.VnaGui.Components.Menus
         /// </summary>
         public String[] GetMenuItems()
         {
-            String[] items = new String[] {
+            return new String[] {
                                             ResourceManager.Instance.GetString(MenuEnum.InstaCalControlsString[0]),
                                             ResourceManager.Instance.GetString(MenuEnum.InstaCalControlsString[1]),
                                             ResourceManager.Instance.GetString(MenuEnum.InstaCalControlsString[2]),
                                             ResourceManager.Instance.GetString(MenuEnum.InstaCalControlsString[3])
                                         };
-            return items;
         }
 
         public IButton InstaCalControlButton

@@ -58,12 +58,11 @@ namespace ZENDARO.VnaGui.Components.Menus
         /// </summary>
         public string[] GetDisplayTypes()
         {
-            string[] items = new string[]{
+            return new string[]{
                                             ResourceManager.Instance.GetString(MenuEnum.MarkerDisplayTypeString[0]),
                                             ResourceManager.Instance.GetString(MenuEnum.MarkerDisplayTypeString[1]),
                                             ResourceManager.Instance.GetString(MenuEnum.MarkerDisplayTypeString[2])
                                          };
-            return items;
         }
 
         /// <summary>

@@ -50,15 +50,13 @@ namespace ZENDARO.VnaGui.Components.Menus {
         /// built on every call.
         /// </summary>
         public string[] GetGraphTypes() {
-            string[] graphTypes = new string[] {
+            return new string[] {
                 ResourceManager.Instance.GetString(VnaGui.MenuEnum.SingleGraphTypeString[0]),
                 ResourceManager.Instance.GetString(VnaGui.MenuEnum.SingleGraphTypeString[1]),
                 ResourceManager.Instance.GetString(VnaGui.MenuEnum.SingleGraphTypeString[2]),
                 ResourceManager.Instance.GetString(VnaGui.MenuEnum.SingleGraphTypeString[3]),
                 ResourceManager.Instance.GetString(VnaGui.MenuEnum.SingleGraphTypeString[4]),
             };
-
-            return graphTypes;
         }
 
         /// <summary>

@@ -75,12 +75,11 @@ namespace ZENDARO.VnaGui.Components.Menus
             // Items follow TraceDisplayMode order (TraceOnly, MemoryOnly, TraceAndMemory), so a picked position
             // maps straight back to its mode string. For example, position 1 gives the MemoryOnly
             // string.
-            var items = new String[] {
+            return new String[] {
                 ResourceManager.Instance.GetString(VnaGui.MenuEnum.TraceDisplayModeString[(Int32) VnaGui.MenuEnum.TraceDisplayMode.TraceOnly]),
                 ResourceManager.Instance.GetString(VnaGui.MenuEnum.TraceDisplayModeString[(Int32) VnaGui.MenuEnum.TraceDisplayMode.MemoryOnly]),
                 ResourceManager.Instance.GetString(VnaGui.MenuEnum.TraceDisplayModeString[(Int32) VnaGui.MenuEnum.TraceDisplayMode.TraceAndMemory])
                 };
-            return items;
         }
 
         /// <summary>

@@ -74,13 +74,12 @@ namespace ZENDARO.VnaGui.Components.Menus
         {
             // Order must follow TraceMathOperation (None, Subtraction, Addition, Average). For example,
             // position 3 must yield the Average string when the change handler maps it back.
-            var items = new String[] {
+            return new String[] {
                 ResourceManager.Instance.GetString(VnaGui.MenuEnum.TraceMathOperationString[(Int32) VnaGui.MenuEnum.TraceMathOperation.None]),
                 ResourceManager.Instance.GetString(VnaGui.MenuEnum.TraceMathOperationString[(Int32) VnaGui.MenuEnum.TraceMathOperation.Subtraction]),
                 ResourceManager.Instance.GetString(VnaGui.MenuEnum.TraceMathOperationString[(Int32) VnaGui.MenuEnum.TraceMathOperation.Addition]),
                 ResourceManager.Instance.GetString(VnaGui.MenuEnum.TraceMathOperationString[(Int32) VnaGui.MenuEnum.TraceMathOperation.Average])
                 };
-            return items;
         }
 
         /// <summary>

@@ -319,14 +319,12 @@ namespace ZENDARO.Gui.VnaGui.Components.Menus
         public string[] GetMenuSweepTypeSelection()
         {
             // The order here defines the selection indices 0, 1 and 2 used in BindingSweepType.
-            var sweepTypeString = new String[]
+            return new String[]
             {
                 ResourceManager.Instance.GetString("SweepTypeContinuous"),
                 ResourceManager.Instance.GetString("SweepTypeSingle"),
                 ResourceManager.Instance.GetString("SweepTypeExtTrigger")
             };
-
-            return sweepTypeString;
         }
 
         #endregion // Methods

@@ -99,9 +99,7 @@ namespace ZENDARO.Gui.Component.Menus.SharedMenus.Units
         {
             get
             {
-                var index = Array.IndexOf(Terminator, key);
-
-                return index;
+                return Array.IndexOf(Terminator, key);
             }
         }
 
