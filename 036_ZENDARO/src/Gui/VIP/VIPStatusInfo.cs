@@ -463,8 +463,8 @@ namespace ZENDARO.Gui.VIP
         private void UpdateAutoAnalyzeStatus()
         {
                 // Only On shows ON. Any other value shows OFF.
-                string mAutoAnalyze = _setupView.AutoAnalyze == CoreGuiEnum.OnOffStatus.On ? "Auto (ON)" : "Auto (OFF)";
-                _autoAnalyzeStatusItem.UpdateContent(1, mAutoAnalyze);
+                string statusText = _setupView.AutoAnalyze == CoreGuiEnum.OnOffStatus.On ? "Auto (ON)" : "Auto (OFF)";
+                _autoAnalyzeStatusItem.UpdateContent(1, statusText);
                 _autoAnalyzeStatusItem.Invalidate();
             
         }
@@ -476,8 +476,8 @@ namespace ZENDARO.Gui.VIP
         private void UpdateAutoFilenameStatus()
         {
                 // Only On shows ON. Any other value shows OFF.
-                string mAutoFilename = _setupView.AutoFileName == CoreGuiEnum.OnOffStatus.On ? "Auto (ON)" : "Auto (OFF)";
-                _autoFilenameStatusItem.UpdateContent(1, mAutoFilename);
+                string statusText = _setupView.AutoFileName == CoreGuiEnum.OnOffStatus.On ? "Auto (ON)" : "Auto (OFF)";
+                _autoFilenameStatusItem.UpdateContent(1, statusText);
                 _autoFilenameStatusItem.Invalidate();
 
         }

@@ -285,9 +285,9 @@ namespace ZENDARO.Gui.VnaGui.ClassicModeSelection
         internal void HandleUpdates()          
         {
             _selectedIndex = TouchListCtrl.SelectedIndex;
-            ClassicModeSelectorEnum tmp = _touchListGuiLinkDict[_selectedIndex];
-            int val = _guiViewLinkDict[tmp];
-            _vnaView.LiveTraces.ActiveTrace.TraceType = (TraceTypeEnum)val;   
+            ClassicModeSelectorEnum selectedMode = _touchListGuiLinkDict[_selectedIndex];
+            int traceTypeValue = _guiViewLinkDict[selectedMode];
+            _vnaView.LiveTraces.ActiveTrace.TraceType = (TraceTypeEnum)traceTypeValue;   
             OnEscapeKeyPressed();
 
         }

@@ -838,24 +838,24 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
                     // the info views.
                     _infoList.Add((_timeDomainView.ProcessingType == VnaApp.VnaEnum.TDResponseType.Lowpass) ? "Transformation processing = Low pass" : "Transformation processing = Band pass");
 
-                    TerminatorType ut = TerminatorType.DistanceMeterUnit;
+                    TerminatorType distanceUnit = TerminatorType.DistanceMeterUnit;
                     if(_timeDomainView.DistanceUnit == SysServices.SSEnum.DistanceUnit.Ft)
                     {
-                        ut = TerminatorType.DistanceFtUnit;
+                        distanceUnit = TerminatorType.DistanceFtUnit;
                     }
 
                     // Reflection readings cover the line out and back, so the transmission figure
                     // is twice the reflection one. For example, a reflection resolution of 0.15 m
                     // is shown as 0.30 m for transmission. Parsing and formatting both use the
                     // same unit terminator, so the doubled value keeps its unit.
-                    double r = (TmUtilities.MSKParse(_timeDomainView.Resolution, ut) * 2);
-                    string resT = TmUtilities.Format(r, ut);
+                    double transResolution = (TmUtilities.MSKParse(_timeDomainView.Resolution, distanceUnit) * 2);
+                    string transResolutionText = TmUtilities.Format(transResolution, distanceUnit);
                     _infoList.Add("Distance Resolution (Reflection) = " + _timeDomainView.Resolution.ToPresentationFormat());
-                    _infoList.Add("Distance Resolution (Transmission) = " + resT.ToPresentationFormat());
+                    _infoList.Add("Distance Resolution (Transmission) = " + transResolutionText.ToPresentationFormat());
                     _infoList.Add("Max Usable Distance (Reflection) = " + _timeDomainView.DMax.ToPresentationFormat());
-                    double d = (TmUtilities.MSKParse(_timeDomainView.DMax, ut) * 2);
-                    string dT = TmUtilities.Format(d, ut);
-                    _infoList.Add("Max Usable Distance (Transmission) = " + dT.ToPresentationFormat());
+                    double transMaxDistance = (TmUtilities.MSKParse(_timeDomainView.DMax, distanceUnit) * 2);
+                    string transMaxDistanceText = TmUtilities.Format(transMaxDistance, distanceUnit);
+                    _infoList.Add("Max Usable Distance (Transmission) = " + transMaxDistanceText.ToPresentationFormat());
                     _infoList.Add("Freq Span = " + _timeDomainView.FreqSpan.ToPresentationFormat());
                     _infoList.Add("Freq Step = " + _timeDomainView.FreqStep.ToPresentationFormat());
                     _hintList.Add("Hint:");
@@ -873,14 +873,14 @@ namespace ZENDARO.Gui.VnaGui.DTFAid
 
                     // This is the same doubling as for distance, done in nanoseconds. For example,
                     // a 2 ns reflection time resolution is shown as 4 ns for transmission.
-                    double rT = (TmUtilities.MSKParse(_timeDomainView.TResolution, TerminatorType.TimeUnit) * 2);
-                    string resTo = TmUtilities.Format(rT, TerminatorType.TimeUnit);
+                    double transTimeResolution = (TmUtilities.MSKParse(_timeDomainView.TResolution, TerminatorType.TimeUnit) * 2);
+                    string transTimeResolutionText = TmUtilities.Format(transTimeResolution, TerminatorType.TimeUnit);
                     _infoList.Add("Time Resolution (Reflection) = " + _timeDomainView.TResolution.ToPresentationFormat());
-                    _infoList.Add("Time Resolution (Transmission) = " + resTo.ToPresentationFormat());
+                    _infoList.Add("Time Resolution (Transmission) = " + transTimeResolutionText.ToPresentationFormat());
                     _infoList.Add("Max Usable Time (Reflection) = " + _timeDomainView.TMax.ToPresentationFormat());
-                    double t = (TmUtilities.MSKParse(_timeDomainView.TMax, TerminatorType.TimeUnit) * 2);
-                    string tT = TmUtilities.Format(t, TerminatorType.TimeUnit);
-                    _infoList.Add("Max Usable Time (Transmission) = " + tT.ToPresentationFormat());
+                    double transMaxTime = (TmUtilities.MSKParse(_timeDomainView.TMax, TerminatorType.TimeUnit) * 2);
+                    string transMaxTimeText = TmUtilities.Format(transMaxTime, TerminatorType.TimeUnit);
+                    _infoList.Add("Max Usable Time (Transmission) = " + transMaxTimeText.ToPresentationFormat());
                     _infoList.Add("Freq Span = " + _distView.FreqSpan.ToPresentationFormat());
                     _infoList.Add("Freq Step = " + _distView.FreqStep.ToPresentationFormat());
                     _hintList.Add("Hint:");

@@ -236,8 +236,7 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
                         // Inside internal memory, a "\User\" segment is removed from the shown
                         // text only, for example "\A\User\B" shows as "\A\B". The stored location
                         // keeps the full path.
-                        String xLocation = _currentLocation.Replace(@"\User\", @"\");
-                        LocationButton.Text = xLocation;
+                        LocationButton.Text = _currentLocation.Replace(@"\User\", @"\");
                     }
                     else
                     {
@@ -633,8 +632,8 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall
                     // and is accepted, while 119 plus one gives 120 and is refused.
                     if (FilenameTextbox.Text.Length < _maxInputLength)
                     {
-                        Int32 xTmpCurrentLength = FilenameTextbox.Text.Length + e.KeyboardKeyPressed.Length;
-                        if (xTmpCurrentLength < _maxInputLength)
+                        Int32 newLength = FilenameTextbox.Text.Length + e.KeyboardKeyPressed.Length;
+                        if (newLength < _maxInputLength)
                         {
                             _keyBoardKeyText = e.KeyboardKeyPressed;
                             FilenameTextbox.AppendText(_keyBoardKeyText);
