@@ -49,25 +49,25 @@ namespace ZENDARO.Gui.Common.Menus
         private void toolBar1_Paint(object sender, PaintEventArgs e)
         {
             int x1 = 0, y1 = 0, x2 = 0, y2 = 0;
-            Pen p1 = new Pen(Color.Black, 4);
+            Pen pen = new Pen(Color.Black, 4);
             Graphics g = CreateGraphics();
 
             g.Clear(BackColor);
-            p1.Color = Color.FromArgb(247, 247, 247);
-            p1.Width = 1;
+            pen.Color = Color.FromArgb(247, 247, 247);
+            pen.Width = 1;
             x1 = 0;
             y1 = 0;
             x2 = toolBar1.Width;
             y2 = y1;
-            e.Graphics.DrawLine(p1, x1, y1, x2, y2);
+            e.Graphics.DrawLine(pen, x1, y1, x2, y2);
             x1 = 0;
             y1 = toolBar1.Height - 1;
             x2 = toolBar1.Width;
             y2 = y1;
-            p1.Color = Color.FromArgb(90, 90, 90);
-            e.Graphics.DrawLine(p1, x1, y1, x2, y2);
+            pen.Color = Color.FromArgb(90, 90, 90);
+            e.Graphics.DrawLine(pen, x1, y1, x2, y2);
                   
-            p1.Dispose();
+            pen.Dispose();
             g.Dispose();
         }
 
