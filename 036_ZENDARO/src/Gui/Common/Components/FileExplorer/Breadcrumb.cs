@@ -198,7 +198,7 @@ namespace ZENDARO.Gui.Common.Components.FileExplorer
 
         private bool CheckTextFit(string oldText, Graphics gObj, int width)
         {
-            bool ret = true;
+            bool fits = true;
 
             SizeF textSize = gObj.MeasureString(oldText, Font);
             textSize.Width += Spacer;
@@ -213,10 +213,10 @@ namespace ZENDARO.Gui.Common.Components.FileExplorer
 
             if (totalWidth > breadCrumbWidth)
             {
-                ret = false;
+                fits = false;
             }
 
-            return ret;
+            return fits;
         }
 
         #region overrides

@@ -77,23 +77,23 @@ namespace ZENDARO.Gui.Common.Components.KeyboardControl
         private string ConvertKeyboardTypeEnumToString(KeyBoardTypeEnum type)
         {
             // Types not listed below are saved as "AlphaLower" and read back as AlphaLower.
-            string ret = "AlphaLower";
+            string typeName = "AlphaLower";
             switch (type)
             {
                 case KeyBoardTypeEnum.AlphaUpper:
-                    ret = "AlphaUpper";
+                    typeName = "AlphaUpper";
                     break;
                 case KeyBoardTypeEnum.Numeric:
-                    ret = "Numeric";
+                    typeName = "Numeric";
                     break;
                 case KeyBoardTypeEnum.QuickMatrix1:
-                    ret = "QuickMatrix1";
+                    typeName = "QuickMatrix1";
                     break;
                 case KeyBoardTypeEnum.QuickMatrix2:
-                    ret = "QuickMatrix2";
+                    typeName = "QuickMatrix2";
                     break;
             }
-            return ret;
+            return typeName;
         }
         private void ParseSettings(XmlReader r)
         {
