@@ -1,7 +1,7 @@
 using System;
 using EvreRex.TextViewer;
 
-namespace EvreRex.Native053;
+namespace EvreRex.MonthCalendarInternals;
 
 /// <summary>
 /// Handle of a native GDI+ brush.

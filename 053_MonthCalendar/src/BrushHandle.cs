@@ -1,6 +1,6 @@
 using System;
 
-namespace EvreRex.Native053;
+namespace EvreRex.MonthCalendarInternals;
 
 /// <summary>
 /// Same-size pointer wrapper. The conversions copy the raw IntPtr and nothing more.

@@ -1,4 +1,4 @@
-namespace EvreRex.Native053;
+namespace EvreRex.MonthCalendarInternals;
 
 /// <summary>
 /// Four bytes kept in the order given to the constructor.

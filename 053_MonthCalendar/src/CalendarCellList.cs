@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace EvreRex.Native053;
+namespace EvreRex.MonthCalendarInternals;
 
 /// <summary>
 /// The 42 day cells of one month grid, row by row, with the year and month the grid shows.

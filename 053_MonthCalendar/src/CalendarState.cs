@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using EvreRex.MonthCalendar;
 
-namespace EvreRex.Native053;
+namespace EvreRex.MonthCalendarInternals;
 
 /// <summary>
 /// Plain holder for calendar data. All reference fields start null, so callers must handle null

@@ -3,7 +3,7 @@ using EvreRex.TextViewer;
 using GdiplusStatus = EvreRex.TextViewer.NativeStatus;
 using HatchPattern = System.Drawing.Drawing2D.HatchStyle;
 
-namespace EvreRex.Native053;
+namespace EvreRex.MonthCalendarInternals;
 
 /// <summary>
 /// Hatch brush built on BrushBase. rv holds the creation status and rw holds the handle that sa

@@ -3,7 +3,7 @@ using EvreRex.TextViewer;
 using GdiplusStatus = EvreRex.TextViewer.NativeStatus;
 using ColorAdjustKind = System.Drawing.Imaging.ColorAdjustType;
 
-namespace EvreRex.Native053;
+namespace EvreRex.MonthCalendarInternals;
 
 /// <summary>
 /// Wrapper over native image attributes with the same read-and-reset status scheme as Region.

@@ -1,4 +1,4 @@
-namespace EvreRex.Native053;
+namespace EvreRex.MonthCalendarInternals;
 
 /// <summary>
 /// Mutable integer pair. Addition and subtraction work per component with unchecked int overflow.

@@ -1,6 +1,6 @@
 using System;
 
-namespace EvreRex.Native053;
+namespace EvreRex.MonthCalendarInternals;
 
 /// <summary>
 /// Wrapper for a native pointer. Implicit conversions in both directions let it stand in for IntPtr

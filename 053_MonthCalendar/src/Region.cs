@@ -11,7 +11,7 @@ using GdiPlusGraphics = EvreRex.TextViewer.NativeGraphics;
 using GraphicsHandle2 = EvreRex.TextViewer.NativeObjectPointer;
 using CombineMode = System.Drawing.Drawing2D.CombineMode;
 
-namespace EvreRex.Native053;
+namespace EvreRex.MonthCalendarInternals;
 
 /// <summary>
 /// Thin wrapper over a native GDI+ region handle. Each call records its status, which GetLastStatus

@@ -6,7 +6,7 @@ using EvreRex.TextViewer;
 using EvreRex.Common.Drawing;
 using InkColor = EvreRex.Common.Drawing.InkColor;
 using GradientFillDirection = EvreRex.Common.Drawing.GradientFillDirection;
-using GradientDefinition = EvreRex.Native057.GradientStopCollection;
+using GradientDefinition = EvreRex.TextViewerInternals.GradientStopCollection;
 using GdiPlusGraphics = EvreRex.TextViewer.NativeGraphics;
 using GraphicsHandle = EvreRex.TextViewer.NativeHdc;
 using PenHandle = EvreRex.TextViewer.NativePen;
@@ -15,7 +15,7 @@ using ShapeKind = EvreRex.TextViewer.RoundedCorners;
 using FloatPoint = System.Drawing.PointF;
 using IntPoint = System.Drawing.Point;
 
-namespace EvreRex.Native053;
+namespace EvreRex.MonthCalendarInternals;
 
 /// <summary>
 /// Switches between the standard drawing API and the native smoothing layer. Each public draw

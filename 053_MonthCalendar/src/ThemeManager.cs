@@ -2,7 +2,7 @@ using System;
 using EvreRex.MonthCalendar;
 using System.Drawing;
 
-namespace EvreRex.Native053;
+namespace EvreRex.MonthCalendarInternals;
 
 /// <summary>
 /// Keeps the selected theme and the palette built from it. The palette starts as Default even

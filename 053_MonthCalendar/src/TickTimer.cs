@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-namespace EvreRex.Native053;
+namespace EvreRex.MonthCalendarInternals;
 
 /// <summary>
 /// Measures elapsed milliseconds from Environment.TickCount.

@@ -1,7 +1,7 @@
 using System.Drawing.Imaging;
 using System.Windows.Forms;
 
-namespace EvreRex.Native055;
+namespace EvreRex.ComboBoxInternals;
 
 using EvreRex.ComboBox;
 using EvreRex.TransparentControls;

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Runtime.CompilerServices;
 
-namespace EvreRex.Native055;
+namespace EvreRex.ComboBoxInternals;
 
 using EvreRex.ComboBox;
 using EvreRex.Common.Drawing;

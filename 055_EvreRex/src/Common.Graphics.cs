@@ -1,7 +1,7 @@
 using System.Drawing;
 using System;
 
-namespace EvreRex.Native055;
+namespace EvreRex.ComboBoxInternals;
 
 internal struct RgbaBytes
 {

@@ -3,9 +3,9 @@ using System.Drawing;
 using System.Security;
 using ColorMode = System.Drawing.Drawing2D.HatchStyle;
 using NativeResult = EvreRex.TextViewer.NativeStatus;
-using NativeHandle = EvreRex.Native053.NativeHandle;
+using NativeHandle = EvreRex.MonthCalendarInternals.NativeHandle;
 
-namespace EvreRex.Native055;
+namespace EvreRex.ComboBoxInternals;
 
 /// <summary>
 /// Wraps a native gradient fill; its colours and mode are read back from the native object, so they

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Drawing;
 
-namespace EvreRex.Native055;
+namespace EvreRex.ComboBoxInternals;
 
 internal sealed class GradientFillNative
 {

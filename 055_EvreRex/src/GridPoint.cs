@@ -1,6 +1,6 @@
 using ei = System.Drawing.Point;
 
-namespace EvreRex.Native055;
+namespace EvreRex.ComboBoxInternals;
 
 /// <summary>
 /// A simple structure that represents a 2-dimensional

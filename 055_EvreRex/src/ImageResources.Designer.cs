@@ -1,4 +1,4 @@
-namespace EvreRex.Native055;
+namespace EvreRex.ComboBoxInternals;
 
 [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
 internal sealed class ImageResources {

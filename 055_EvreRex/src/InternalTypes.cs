@@ -1,6 +1,6 @@
 using System.Drawing;
 
-namespace EvreRex.Native055;
+namespace EvreRex.ComboBoxInternals;
 
 internal interface IRegionBitmapSource
 {

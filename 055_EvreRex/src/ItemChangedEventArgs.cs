@@ -1,6 +1,6 @@
 using System;
 
-namespace EvreRex.Native055;
+namespace EvreRex.ComboBoxInternals;
 
 using EvreRex.ComboBox;
 

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
-namespace EvreRex.Native055;
+namespace EvreRex.ComboBoxInternals;
 
 using EvreRex.ComboBox;
 using EvreRex.Common.Drawing;

@@ -2,9 +2,9 @@ using System;
 using System.Drawing.Drawing2D;
 using System.Runtime.InteropServices;
 using EvreRex.TextViewer;
-using NativeHandle = EvreRex.Native053.NativeHandle;
+using NativeHandle = EvreRex.MonthCalendarInternals.NativeHandle;
 
-namespace EvreRex.Native055;
+namespace EvreRex.ComboBoxInternals;
 
 /// <summary>
 /// Base of the native brush wrappers: Vessel is the native brush, released on Dispose;

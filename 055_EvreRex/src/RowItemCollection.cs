@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Runtime.CompilerServices;
 
-namespace EvreRex.Native055;
+namespace EvreRex.ComboBoxInternals;
 
 using EvreRex.ComboBox;
 

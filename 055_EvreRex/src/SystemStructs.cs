@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using System.Drawing;
 using PixelFormatID = System.Drawing.Imaging.PixelFormat;
 
-namespace EvreRex.Native055;
+namespace EvreRex.ComboBoxInternals;
 
 #region Structs
 

@@ -1,7 +1,7 @@
 using System.Drawing;
 using FillDirection = EvreRex.GradientFill.FillDirection;
 
-namespace EvreRex.Native055;
+namespace EvreRex.ComboBoxInternals;
 
 /// <summary>
 /// The combo box's default look, in 96-dpi units; hp is the display's scale against 96 dpi,

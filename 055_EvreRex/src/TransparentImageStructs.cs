@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace EvreRex.Native055;
+namespace EvreRex.ComboBoxInternals;
 
 #region Structs
 

@@ -1,6 +1,6 @@
 using System.Drawing.Imaging;
 
-namespace EvreRex.Native055;
+namespace EvreRex.ComboBoxInternals;
 
 using EvreRex.ComboBox;
 

@@ -5,10 +5,10 @@ using EvreRex.Common.Drawing;
 using SmoothingMode = EvreRex.MonthCalendar.SmoothingMode;
 using NativePoint = System.Drawing.PointF;
 using NativePointInt = System.Drawing.Point;
-using StartupInput = EvreRex.Native053.RenderOptions;
-using StartupOutput = EvreRex.Native053.NativePair;
+using StartupInput = EvreRex.MonthCalendarInternals.RenderOptions;
+using StartupOutput = EvreRex.MonthCalendarInternals.NativePair;
 
-namespace EvreRex.Native057;
+namespace EvreRex.TextViewerInternals;
 
 /// <summary>
 /// Draws shapes through the native graphics layer, or through System.Drawing when managedMode or

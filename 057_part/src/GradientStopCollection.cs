@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using EvreRex.TextViewer;
 using EvreRex.Common.Drawing;
 
-namespace EvreRex.Native057;
+namespace EvreRex.TextViewerInternals;
 
 /// <summary>
 /// Typed wrapper over CollectionBase holding GradientStop items in insertion order; Direction is

@@ -1,7 +1,7 @@
 using System;
-using NativeHandle = EvreRex.Native053.NativeHandle;
+using NativeHandle = EvreRex.MonthCalendarInternals.NativeHandle;
 
-namespace EvreRex.Native057;
+namespace EvreRex.TextViewerInternals;
 
 /// <summary>
 /// Typed wrapper around a raw graphics handle. It converts to NativeHandle implicitly and back only

@@ -1,6 +1,6 @@
 using System;
 
-namespace EvreRex.Native057;
+namespace EvreRex.TextViewerInternals;
 
 /// <summary>
 /// Opaque IntPtr wrapper that converts implicitly to IntPtr for native calls.

@@ -1,7 +1,7 @@
 using EvreRex.TextViewer;
 using NativeMode = System.Drawing.Drawing2D.LineCap;
 
-namespace EvreRex.Native057;
+namespace EvreRex.TextViewerInternals;
 
 /// <summary>
 /// Holds a native object handle together with the last non-Ok status. The finalizer deletes the

@@ -3,7 +3,7 @@ using System.Globalization;
 using System.Resources;
 using EvreRex.TextViewer;
 
-namespace EvreRex.Native057;
+namespace EvreRex.TextViewerInternals;
 
 [DebuggerNonUserCode]
 internal sealed class ResourceText

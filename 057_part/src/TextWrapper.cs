@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using EvreRex.TextViewer;
 
-namespace EvreRex.Native057;
+namespace EvreRex.TextViewerInternals;
 
 internal sealed class TextWrapper
 {

@@ -1,8 +1,8 @@
 // Stand-in: the encoded string table this lookup reads is not in the tree and is not decoded
 // here; the lookup answers the key's own text.
 // Its callers: 055 RoundComboBox (EvreRex.ComboBox), ComboBoxHost and ImageResources (global,
-// now EvreRex.Native055).
-namespace EvreRex.Native055
+// now EvreRex.ComboBoxInternals).
+namespace EvreRex.ComboBoxInternals
 {
     internal static class ResourceKeyResolver
     {

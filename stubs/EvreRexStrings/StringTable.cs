@@ -1,7 +1,7 @@
 // Stand-in: the encoded string table this lookup reads is not in the tree and is not decoded
 // here; the lookup answers the key's own text.
-// Its callers: 053 MonthCalendar (EvreRex.MonthCalendar) and TickTimer (global, now EvreRex.Native053).
-namespace EvreRex.Native053
+// Its callers: 053 MonthCalendar (EvreRex.MonthCalendar) and TickTimer (global, now EvreRex.MonthCalendarInternals).
+namespace EvreRex.MonthCalendarInternals
 {
     internal static class StringTable
     {

@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.ComponentModel;
-using ColorThemeManager = EvreRex.Native053.ThemeManager;
+using ColorThemeManager = EvreRex.MonthCalendarInternals.ThemeManager;
 
 namespace EvreRex.MonthCalendar
 {

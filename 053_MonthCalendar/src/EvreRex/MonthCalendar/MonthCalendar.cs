@@ -6,12 +6,12 @@ using System.Globalization;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Drawing.Imaging;
-using EvreRex.Native053;
+using EvreRex.MonthCalendarInternals;
 using Alignment = EvreRex.Common.Layout.Alignment;
-using DayCell = EvreRex.Native053.CalendarState;
-using AnimationFrameStepper = EvreRex.Native053.TickTimer;
-using ColorThemeManager = EvreRex.Native053.ThemeManager;
-using LineGradientPainter = EvreRex.Native053.ShapeRenderer;
+using DayCell = EvreRex.MonthCalendarInternals.CalendarState;
+using AnimationFrameStepper = EvreRex.MonthCalendarInternals.TickTimer;
+using ColorThemeManager = EvreRex.MonthCalendarInternals.ThemeManager;
+using LineGradientPainter = EvreRex.MonthCalendarInternals.ShapeRenderer;
 
 namespace EvreRex.MonthCalendar
 {

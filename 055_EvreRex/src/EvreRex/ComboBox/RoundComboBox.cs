@@ -13,10 +13,10 @@ using EvreRex.Common.Drawing;
 
 namespace EvreRex.ComboBox
 {
-    using EvreRex.Native055;
+    using EvreRex.ComboBoxInternals;
     using ItemChangedEventArgs = System.Windows.Forms.ItemChangedEventArgs;
     using ItemChangedEventHandler = System.Windows.Forms.ItemChangedEventHandler;
-    using RoundPainter = EvreRex.Native053.ShapeRenderer;
+    using RoundPainter = EvreRex.MonthCalendarInternals.ShapeRenderer;
     using SmoothingMode = EvreRex.MonthCalendar.SmoothingMode;
 
 	/// <summary>

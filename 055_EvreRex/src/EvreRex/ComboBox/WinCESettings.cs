@@ -1,5 +1,5 @@
-using RoundPainter = EvreRex.Native053.ShapeRenderer;
-using PerfModel = EvreRex.Native053.ShapeRenderer;
+using RoundPainter = EvreRex.MonthCalendarInternals.ShapeRenderer;
+using PerfModel = EvreRex.MonthCalendarInternals.ShapeRenderer;
 namespace EvreRex.ComboBox
 {
     /// <summary>

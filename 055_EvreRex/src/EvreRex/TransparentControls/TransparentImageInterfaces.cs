@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Drawing;
 using PixelFormatID = System.Drawing.Imaging.PixelFormat;
-using EvreRex.Native055;
+using EvreRex.ComboBoxInternals;
 
 namespace EvreRex.TransparentControls
 {

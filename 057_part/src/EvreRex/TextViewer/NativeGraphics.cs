@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using EvreRex.Native057;
+using EvreRex.TextViewerInternals;
 using SmoothingMode = EvreRex.MonthCalendar.SmoothingMode;
 
 namespace EvreRex.TextViewer

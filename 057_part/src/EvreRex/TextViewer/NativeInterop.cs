@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using EvreRex.Native053;
+using EvreRex.MonthCalendarInternals;
 
 namespace EvreRex.TextViewer
 {

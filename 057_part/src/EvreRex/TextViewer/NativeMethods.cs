@@ -3,8 +3,8 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
-using EvreRex.Native053;
-using EvreRex.Native057;
+using EvreRex.MonthCalendarInternals;
+using EvreRex.TextViewerInternals;
 using SmoothingMode = EvreRex.MonthCalendar.SmoothingMode;
 
 namespace EvreRex.TextViewer
