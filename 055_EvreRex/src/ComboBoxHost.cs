@@ -34,7 +34,7 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
         InitializeComponent();
         // The scale factor is set before any row item exists, because item margins multiply by it
         // when read.
-        ListHost.jo = GetCurrentDimensions();
+        ListHost.DisplayScale = GetCurrentDimensions();
         rowItemStyleCollection = new RowItemCollection(this);
         // On WinCE style changes do not repaint the list here; Refresh repaints it there instead.
         rowItemStyleCollection.AddItemChanged(new ItemChangedEventHandler((object sender, ItemChangedEventArgs e) => {
@@ -46,7 +46,7 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
         // is handed to it.
         InitializeControl();
         InitializeDataFonts();
-        innerControl.jn = rowItemStyleCollection;
+        innerControl.RowItemStyles = rowItemStyleCollection;
     }
 
     /// <summary>
@@ -151,20 +151,20 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
 
 
     public int GetBorderWidth() {
-        return innerControl.ma();
+        return innerControl.GetBorderWidth();
     }
 
     public void SetBorderWidth(int value) {
-        innerControl.mb(value);
+        innerControl.SetBorderWidth(value);
     }
 
 
     public int GetCursorWidth() {
-        return innerControl.mc();
+        return innerControl.GetCursorInset();
     }
 
     public void SetCursorWidth(int value) {
-        innerControl.md(value);
+        innerControl.SetCursorInset(value);
     }
 
 
@@ -172,18 +172,18 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
     /// Gets a Boolean value indicating if the background is drawn using a gradient color
     /// </summary>
     public bool GetUseGradientBackground() {
-        return innerControl.me();
+        return innerControl.GetUseGradientBackground();
     }
 
     public void SetUseGradientBackground(bool value) {
-        innerControl.mf(value);
+        innerControl.SetUseGradientBackground(value);
     }
 
     /// <summary>
     /// The designer serializes this only when gradients are off, which treats true as the default.
     /// </summary>
     protected bool ShouldSerializeUseGradientBackground() {
-        return innerControl.me() == false;
+        return innerControl.GetUseGradientBackground() == false;
     }
 
 
@@ -191,11 +191,11 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
     /// Gets the Background Gradient Fill direction
     /// </summary>
     public EvreRex.GradientFill.FillDirection GetBackgroundFillDirection() {
-        return innerControl.mg();
+        return innerControl.GetFillDirection();
     }
 
     public void SetBackgroundFillDirection(EvreRex.GradientFill.FillDirection value) {
-        innerControl.mh(value);
+        innerControl.SetFillDirection(value);
     }
 
     protected bool ShouldSerializeBackgroundFillDirection() {
@@ -208,11 +208,11 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
     /// Gets the Background Start Color
     /// </summary>
     public Color GetGradientStartColor() {
-        return innerControl.mi();
+        return innerControl.GetGradientStart();
     }
 
     public void SetGradientStartColor(Color value) {
-        innerControl.mj(value);
+        innerControl.SetGradientStart(value);
     }
 
 
@@ -220,11 +220,11 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
     /// Gets the Background End Color
     /// </summary>
     public Color GetGradientEndColor() {
-        return innerControl.mk();
+        return innerControl.GetGradientEnd();
     }
 
     public void SetGradientEndColor(Color value) {
-        innerControl.ml(value);
+        innerControl.SetGradientEnd(value);
     }
 
 
@@ -232,17 +232,17 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
     /// Gets the Background of the Cursor
     /// </summary>
     public InkColor GetCursorGradientBackground() {
-        return innerControl.mu();
+        return innerControl.GetCursorColors();
     }
 
     public void SetCursorGradientBackground(InkColor value) {
-        innerControl.mv(value);
+        innerControl.SetCursorColors(value);
         innerControl.Invalidate();
     }
 
     protected bool ShouldSerializeCursorGradientBackground() {
         // A null cursor background is the default and is not written out.
-        return innerControl.mu() != null;
+        return innerControl.GetCursorColors() != null;
     }
 
 
@@ -250,16 +250,16 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
     /// Gets a Boolean value indicating if the Cursor's background is drawn using a gradient color
     /// </summary>
     public bool GetUseGradientCursor() {
-        return innerControl.mm();
+        return innerControl.GetUseGradientCursor();
     }
 
     public void SetUseGradientCursor(bool value) {
-        innerControl.mn(value);
+        innerControl.SetUseGradientCursor(value);
         innerControl.Invalidate();
     }
 
     protected bool ShouldSerializeUseGradientCursor() {
-        return innerControl.mm() == false;
+        return innerControl.GetUseGradientCursor() == false;
     }
 
 
@@ -268,11 +268,11 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
     /// </summary>
     public int GetCursorRadius() {
         // The inner value is narrowed to int, so a fractional radius is truncated.
-        return (int)innerControl.ng();
+        return (int)innerControl.GetCursorRadius();
     }
 
     public void SetCursorRadius(int value) {
-        innerControl.nh(value);
+        innerControl.SetCursorRadius(value);
         innerControl.Invalidate();
     }
 
@@ -286,11 +286,11 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
     /// Gets the text that is shown when there are no rows to select
     /// </summary>
     public string GetNoDataText() {
-        return innerControl.ni();
+        return innerControl.GetNoDataText();
     }
 
     public void SetNoDataText(string value) {
-        innerControl.nj(value);
+        innerControl.SetNoDataText(value);
     }
 
 
@@ -329,11 +329,11 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
     /// Gets the IVScrollBar of the control
     /// </summary>
     public IVScrollBar GetVScrollBar() {
-        return innerControl.oe();
+        return innerControl.GetScrollBar();
     }
 
     public void SetVScrollBar(IVScrollBar value) {
-        innerControl.of(value);
+        innerControl.SetScrollBar(value);
     }
 
     protected bool ShouldSerializeVScrollBar() {
@@ -345,11 +345,11 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
     /// Gets a Boolean value indicating if a separator between the rows is drawn
     /// </summary>
     public bool GetSeparatorEnabled() {
-        return innerControl.my();
+        return innerControl.GetSeparators();
     }
 
     public void SetSeparatorEnabled(bool value) {
-        innerControl.mz(value);
+        innerControl.SetSeparators(value);
         innerControl.Invalidate();
     }
 
@@ -362,11 +362,11 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
     /// Gets the Color of the separator between each row
     /// </summary>
     public Color GetSeparatorColor() {
-        return innerControl.na();
+        return innerControl.GetSeparatorColor();
     }
 
     public void SetSeparatorColor(Color value) {
-        innerControl.nb(value);
+        innerControl.SetSeparatorColor(value);
     }
 
 
@@ -374,11 +374,11 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
     /// Gets the Bitmap of the background image
     /// </summary>
     public Bitmap GetBackgroundImage() {
-        return innerControl.mw();
+        return innerControl.GetBackgroundImage();
     }
 
     public void SetBackgroundImage(Bitmap value) {
-        innerControl.mx(value);
+        innerControl.SetBackgroundImage(value);
         innerControl.Invalidate();
     }
 
@@ -387,7 +387,7 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
     /// Gets the current list of rows
     /// </summary>
     public RowList GetRows() {
-        return innerControl.oa();
+        return innerControl.GetRows();
     }
 
 
@@ -395,16 +395,16 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
     /// Gets the total number of rows of the control
     /// </summary>
     public int GetAllRowsCount() {
-        return innerControl.ly();
+        return innerControl.GetRowCount();
     }
 
     public void SetAllRowsCount(int value) {
-        innerControl.lz(value);
+        innerControl.SetRowCount(value);
     }
 
     protected bool ShouldSerializeAllRowsCount() {
         // A count of zero or less is treated as the default and not serialized.
-        return (innerControl.ly() > 0);
+        return (innerControl.GetRowCount() > 0);
     }
 
 
@@ -412,11 +412,11 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
     /// Gets a Boolean value indicating if the control supports overscrolling (scroll over the limits of the Rows)
     /// </summary>
     public bool GetOverScrollingEnabled() {
-        return innerControl.lu();
+        return innerControl.GetOverScrolling();
     }
 
     public void SetOverScrollingEnabled(bool value) {
-        innerControl.lv(value);
+        innerControl.SetOverScrolling(value);
     }
 
     protected bool ShouldSerializeOverScrollingEnabled() {
@@ -440,11 +440,11 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
     /// Gets the color of the scrollbar
     /// </summary>
     public Color GetScrollBarColor() {
-        return innerControl.no();
+        return innerControl.GetScrollBarColor();
     }
 
     public void SetScrollBarColor(Color value) {
-        innerControl.np(value);
+        innerControl.SetScrollBarColor(value);
     }
 
     protected bool ShouldSerializeScrollBarColor() {
@@ -457,11 +457,11 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
 
 
     internal int GetScrollBarWidth() {
-        return innerControl.ls();
+        return innerControl.GetScrollBarWidth();
     }
 
     internal void SetScrollBarWidth(int value) {
-        innerControl.lt(value);
+        innerControl.SetScrollBarWidth(value);
     }
 
     protected bool ShouldSerializeScrollBarWidth() {
@@ -473,11 +473,11 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
     /// Gets an integer value representing the spacing between the items
     /// </summary>
     public int GetItemSpacing() {
-        return innerControl.nq();
+        return innerControl.GetItemSpacing();
     }
 
     public void SetItemSpacing(int value) {
-        innerControl.nr(value);
+        innerControl.SetItemSpacing(value);
     }
 
 
@@ -485,11 +485,11 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
     /// Gets an integer value representing the current selected index
     /// </summary>
     public int GetSelectedIndex() {
-        return innerControl.ot();
+        return innerControl.GetSelectedIndex();
     }
 
     public void SetSelectedIndex(int value) {
-        innerControl.ou(value);
+        innerControl.SetSelectedIndex(value);
     }
 
     #endregion
@@ -506,7 +506,7 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
         // repaints, so the repaint sees an empty list at the top.
         GetRows().Clear();
         ResetScrollPosition();
-        innerControl.ol();
+        innerControl.RefreshNow();
     }
 
 
@@ -517,12 +517,12 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
         // Does the same as ClearAllRows.
         GetRows().Clear();
         ResetScrollPosition();
-        innerControl.ol();
+        innerControl.RefreshNow();
     }
 
 
     public void ResetScrollPosition() {
-        innerControl.nn();
+        innerControl.ScrollToTop();
     }
 
 
@@ -530,7 +530,7 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
     /// This function performs the selection of the row specified.
     /// </summary>
     internal void SelectRow(int rowIndex, bool selected, SelectionType selType) {
-        innerControl.oh(rowIndex, selected, selType);
+        innerControl.SelectRow(rowIndex, selected, selType);
     }
 
 
@@ -552,12 +552,12 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
         innerControl.Size = new Size(base.Width - 2, base.Height - 2);
         innerControl.GotFocus += new EventHandler(OnInnerControl_GotFocus);
         innerControl.LostFocus += new EventHandler(OnInnerControl_LostFocus);
-        innerControl.lo(new SelectedIndexChangedEventHandler(OnRoundCbx_SelectedIndexChanged));
-        innerControl.lk(new EventHandler(OnInnerControl_ContentChanged));
-        innerControl.lm(new EventHandler(OnInnerControl_ScrollChanged));
-        innerControl.lq(new RowItemClickedEventHandler(OnInnerControl_RowItemClicked));
+        innerControl.AddSelectedIndexChanged(new SelectedIndexChangedEventHandler(OnRoundCbx_SelectedIndexChanged));
+        innerControl.AddEntered(new EventHandler(OnInnerControl_ContentChanged));
+        innerControl.AddPressed(new EventHandler(OnInnerControl_ScrollChanged));
+        innerControl.AddRowItemClicked(new RowItemClickedEventHandler(OnInnerControl_RowItemClicked));
         // Separators start enabled, which matches the serialization default for SeparatorEnabled.
-        innerControl.mz(true);
+        innerControl.SetSeparators(true);
         base.Controls.Add(innerControl);
     }
 
@@ -661,10 +661,10 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
     /// </summary>
     protected void DetachHostEvents() {
         if (innerControl != null) {
-            innerControl.lp(new SelectedIndexChangedEventHandler(OnRoundCbx_SelectedIndexChanged));
-            innerControl.ll(new EventHandler(OnInnerControl_ContentChanged));
-            innerControl.ln(new EventHandler(OnInnerControl_ScrollChanged));
-            innerControl.lr(new RowItemClickedEventHandler(OnInnerControl_RowItemClicked));
+            innerControl.RemoveSelectedIndexChanged(new SelectedIndexChangedEventHandler(OnRoundCbx_SelectedIndexChanged));
+            innerControl.RemoveEntered(new EventHandler(OnInnerControl_ContentChanged));
+            innerControl.RemovePressed(new EventHandler(OnInnerControl_ScrollChanged));
+            innerControl.RemoveRowItemClicked(new RowItemClickedEventHandler(OnInnerControl_RowItemClicked));
             innerControl.GotFocus -= new EventHandler(OnInnerControl_GotFocus);
             innerControl.LostFocus -= new EventHandler(OnInnerControl_LostFocus);
         }
@@ -751,7 +751,7 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
         // On WinCE the inner control repaints directly; elsewhere it only invalidates and paints
         // later.
         if (Environment.OSVersion.Platform == PlatformID.WinCE) {
-            innerControl.ol();
+            innerControl.RefreshNow();
         } else {
             innerControl.Invalidate();
         }
@@ -784,7 +784,7 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
         //
         // The selected row uses the selected style, every other row the unselected one.
         //
-        if (index == innerControl.ot()) {
+        if (index == innerControl.GetSelectedIndex()) {
             int st = style_array.th;
             if (st >= rowItemStyleCollection.Count) {
                 return null;

@@ -14,21 +14,13 @@ using FillDirection = EvreRex.GradientFill.FillDirection;
 /// ComboBoxHost) builds, one row style per row (the selected row in its own style over the
 /// cursor), scrolls by dragging, selects by tap or by the Up and Down keys.
 /// A tap on another row selects it and raises the selection event (by mouse), a tap on the
-/// selected row raises the pressed event (lm), Enter raises the entered event (lk).
-/// Members as the host calls them: jo display scale, jn row styles; ma/mb border width,
-/// mc/md cursor inset, me/mf gradient background, mg/mh its direction, mi/mj and mk/ml its start
-/// and end colours, mu/mv cursor colours, mm/mn gradient cursor, ng/nh cursor radius, ni/nj text
-/// shown without rows, oe/of scroll indicator, my/mz separators, na/nb their colour, mw/mx
-/// background image, oa rows built, ly/lz row count, lu/lv over-scrolling, no/np and ls/lt
-/// scroll indicator colour and width, nq/nr space between rows, ot/ou selected index, oh select
-/// a row, ol repaint now, nn scroll to the top; lo/lp, lk/ll, lm/ln, lq/lr add and remove the
-/// selection, entered, pressed and cell-clicked handlers.
+/// selected row raises the pressed event, Enter raises the entered event.
 /// </summary>
 internal sealed class ListHost : Control
 {
-	internal static SizeF jo = new SizeF(1f, 1f);
+	internal static SizeF DisplayScale = new SizeF(1f, 1f);
 
-	internal RowItemCollection jn;
+	internal RowItemCollection RowItemStyles;
 
 	private int borderWidth;
 	private int cursorInset;
@@ -67,72 +59,72 @@ internal sealed class ListHost : Control
 		SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.DoubleBuffer | ControlStyles.Selectable, true);
 	}
 
-	public int ma() { return borderWidth; }
-	public void mb(int value) { borderWidth = value; Invalidate(); }
+	public int GetBorderWidth() { return borderWidth; }
+	public void SetBorderWidth(int value) { borderWidth = value; Invalidate(); }
 
-	public int mc() { return cursorInset; }
-	public void md(int value) { cursorInset = value; Invalidate(); }
+	public int GetCursorInset() { return cursorInset; }
+	public void SetCursorInset(int value) { cursorInset = value; Invalidate(); }
 
-	public bool me() { return useGradientBackground; }
-	public void mf(bool value) { useGradientBackground = value; Invalidate(); }
+	public bool GetUseGradientBackground() { return useGradientBackground; }
+	public void SetUseGradientBackground(bool value) { useGradientBackground = value; Invalidate(); }
 
-	public FillDirection mg() { return fillDirection; }
-	public void mh(FillDirection value) { fillDirection = value; Invalidate(); }
+	public FillDirection GetFillDirection() { return fillDirection; }
+	public void SetFillDirection(FillDirection value) { fillDirection = value; Invalidate(); }
 
-	public Color mi() { return gradientStart; }
-	public void mj(Color value) { gradientStart = value; Invalidate(); }
+	public Color GetGradientStart() { return gradientStart; }
+	public void SetGradientStart(Color value) { gradientStart = value; Invalidate(); }
 
-	public Color mk() { return gradientEnd; }
-	public void ml(Color value) { gradientEnd = value; Invalidate(); }
+	public Color GetGradientEnd() { return gradientEnd; }
+	public void SetGradientEnd(Color value) { gradientEnd = value; Invalidate(); }
 
-	public InkColor mu() { return cursorColors; }
-	public void mv(InkColor value) { cursorColors = value; }
+	public InkColor GetCursorColors() { return cursorColors; }
+	public void SetCursorColors(InkColor value) { cursorColors = value; }
 
-	public bool mm() { return useGradientCursor; }
-	public void mn(bool value) { useGradientCursor = value; }
+	public bool GetUseGradientCursor() { return useGradientCursor; }
+	public void SetUseGradientCursor(bool value) { useGradientCursor = value; }
 
-	public float ng() { return cursorRadius; }
-	public void nh(int value) { cursorRadius = value; }
+	public float GetCursorRadius() { return cursorRadius; }
+	public void SetCursorRadius(int value) { cursorRadius = value; }
 
-	public string ni() { return noDataText; }
-	public void nj(string value) { noDataText = value; Invalidate(); }
+	public string GetNoDataText() { return noDataText; }
+	public void SetNoDataText(string value) { noDataText = value; Invalidate(); }
 
-	public IVScrollBar oe() { return scrollBar; }
-	public void of(IVScrollBar value) { scrollBar = value; Invalidate(); }
+	public IVScrollBar GetScrollBar() { return scrollBar; }
+	public void SetScrollBar(IVScrollBar value) { scrollBar = value; Invalidate(); }
 
-	public bool my() { return separators; }
-	public void mz(bool value) { separators = value; }
+	public bool GetSeparators() { return separators; }
+	public void SetSeparators(bool value) { separators = value; }
 
-	public Color na() { return separatorColor; }
-	public void nb(Color value) { separatorColor = value; Invalidate(); }
+	public Color GetSeparatorColor() { return separatorColor; }
+	public void SetSeparatorColor(Color value) { separatorColor = value; Invalidate(); }
 
-	public Bitmap mw() { return backgroundImage; }
-	public void mx(Bitmap value) { backgroundImage = value; }
+	public Bitmap GetBackgroundImage() { return backgroundImage; }
+	public void SetBackgroundImage(Bitmap value) { backgroundImage = value; }
 
-	public RowList oa() { return rows; }
+	public RowList GetRows() { return rows; }
 
-	public int ly() { return rowCount; }
-	public void lz(int value)
+	public int GetRowCount() { return rowCount; }
+	public void SetRowCount(int value)
 	{
 		rowCount = value;
 		offsetY = Math.Max(0, Math.Min(offsetY, MaxOffset()));
 		Invalidate();
 	}
 
-	public bool lu() { return overScrolling; }
-	public void lv(bool value) { overScrolling = value; }
+	public bool GetOverScrolling() { return overScrolling; }
+	public void SetOverScrolling(bool value) { overScrolling = value; }
 
-	public Color no() { return scrollBarColor; }
-	public void np(Color value) { scrollBarColor = value; Invalidate(); }
+	public Color GetScrollBarColor() { return scrollBarColor; }
+	public void SetScrollBarColor(Color value) { scrollBarColor = value; Invalidate(); }
 
-	public int ls() { return scrollBarWidth; }
-	public void lt(int value) { scrollBarWidth = value; Invalidate(); }
+	public int GetScrollBarWidth() { return scrollBarWidth; }
+	public void SetScrollBarWidth(int value) { scrollBarWidth = value; Invalidate(); }
 
-	public int nq() { return itemSpacing; }
-	public void nr(int value) { itemSpacing = value; Invalidate(); }
+	public int GetItemSpacing() { return itemSpacing; }
+	public void SetItemSpacing(int value) { itemSpacing = value; Invalidate(); }
 
-	public int ot() { return selectedIndex; }
-	public void ou(int value)
+	public int GetSelectedIndex() { return selectedIndex; }
+	public void SetSelectedIndex(int value)
 	{
 		selectedIndex = value;
 		Invalidate();
@@ -142,7 +134,7 @@ internal sealed class ListHost : Control
 	/// Moves the cursor to the row and scrolls it into view; the selection event is raised only
 	/// when selected is set.
 	/// </summary>
-	public void oh(int rowIndex, bool selected, SelectionType selectionType)
+	public void SelectRow(int rowIndex, bool selected, SelectionType selectionType)
 	{
 		selectedIndex = rowIndex;
 		EnsureVisible(rowIndex);
@@ -153,25 +145,25 @@ internal sealed class ListHost : Control
 		Invalidate();
 	}
 
-	public void ol()
+	public void RefreshNow()
 	{
 		Refresh();
 	}
 
-	public void nn()
+	public void ScrollToTop()
 	{
 		offsetY = 0;
 		Invalidate();
 	}
 
-	public void lo(SelectedIndexChangedEventHandler handler) { selectedIndexChanged += handler; }
-	public void lp(SelectedIndexChangedEventHandler handler) { selectedIndexChanged -= handler; }
-	public void lk(EventHandler handler) { entered += handler; }
-	public void ll(EventHandler handler) { entered -= handler; }
-	public void lm(EventHandler handler) { pressed += handler; }
-	public void ln(EventHandler handler) { pressed -= handler; }
-	public void lq(RowItemClickedEventHandler handler) { rowItemClicked += handler; }
-	public void lr(RowItemClickedEventHandler handler) { rowItemClicked -= handler; }
+	public void AddSelectedIndexChanged(SelectedIndexChangedEventHandler handler) { selectedIndexChanged += handler; }
+	public void RemoveSelectedIndexChanged(SelectedIndexChangedEventHandler handler) { selectedIndexChanged -= handler; }
+	public void AddEntered(EventHandler handler) { entered += handler; }
+	public void RemoveEntered(EventHandler handler) { entered -= handler; }
+	public void AddPressed(EventHandler handler) { pressed += handler; }
+	public void RemovePressed(EventHandler handler) { pressed -= handler; }
+	public void AddRowItemClicked(RowItemClickedEventHandler handler) { rowItemClicked += handler; }
+	public void RemoveRowItemClicked(RowItemClickedEventHandler handler) { rowItemClicked -= handler; }
 
 	private void RaiseSelectedIndexChanged(SelectionType selectionType)
 	{
@@ -191,13 +183,13 @@ internal sealed class ListHost : Control
 	/// </summary>
 	private Row StyleOf(int index)
 	{
-		if (jn == null)
+		if (RowItemStyles == null)
 		{
 			return null;
 		}
 		ModeFlags row = index < rows.Count ? rows.fg(index) : null;
 		int style = index == selectedIndex ? (row != null ? row.th : ModeFlags.tb) : (row != null ? row.tg : ModeFlags.ta);
-		return jn.GetItem(style);
+		return RowItemStyles.GetItem(style);
 	}
 
 	private int RowHeight(int index)
@@ -301,7 +293,7 @@ internal sealed class ListHost : Control
 			}
 		}
 		scrollBar.Visible = ContentHeight() > ClientSize.Height;
-		int width = ClientSize.Width - (scrollBar.Visible ? (int)(scrollBarWidth * jo.Width) : 0);
+		int width = ClientSize.Width - (scrollBar.Visible ? (int)(scrollBarWidth * DisplayScale.Width) : 0);
 		int top = -offsetY;
 		for (int i = 0; i < rowCount && top < ClientSize.Height; i++)
 		{
@@ -399,7 +391,7 @@ internal sealed class ListHost : Control
 
 	private void PaintScrollBar(Graphics g)
 	{
-		int width = (int)(scrollBarWidth * jo.Width);
+		int width = (int)(scrollBarWidth * DisplayScale.Width);
 		int content = ContentHeight();
 		int height = Math.Max(width, ClientSize.Height * ClientSize.Height / Math.Max(1, content));
 		int top = (ClientSize.Height - height) * offsetY / Math.Max(1, content - ClientSize.Height);
@@ -430,7 +422,7 @@ internal sealed class ListHost : Control
 		{
 			return;
 		}
-		if (!dragging && Math.Abs(e.Y - downY) > 5 * jo.Height)
+		if (!dragging && Math.Abs(e.Y - downY) > 5 * DisplayScale.Height)
 		{
 			dragging = true;
 		}
@@ -466,7 +458,7 @@ internal sealed class ListHost : Control
 			}
 			return;
 		}
-		oh(index, true, SelectionType.ByMouse);
+		SelectRow(index, true, SelectionType.ByMouse);
 	}
 
 	private void RaiseCellClicked(int index, int x, int y)
@@ -500,13 +492,13 @@ internal sealed class ListHost : Control
 			case Keys.Down:
 				if (selectedIndex + 1 < rowCount)
 				{
-					oh(selectedIndex + 1, true, SelectionType.ByKeyboard);
+					SelectRow(selectedIndex + 1, true, SelectionType.ByKeyboard);
 				}
 				break;
 			case Keys.Up:
 				if (selectedIndex > 0)
 				{
-					oh(selectedIndex - 1, true, SelectionType.ByKeyboard);
+					SelectRow(selectedIndex - 1, true, SelectionType.ByKeyboard);
 				}
 				break;
 			case Keys.Enter:

@@ -110,7 +110,7 @@ internal class RowItem : IDisposable {
     /// </summary>
     public int GetMarginLeft() {
         // The stored margin times the scale, truncated; a margin of 6 at scale 1.5 reads as 9.
-        return (int)(borderWidth * ListHost.jo.Width);
+        return (int)(borderWidth * ListHost.DisplayScale.Width);
     }
 
     public void SetMarginLeft(int value) {
@@ -125,7 +125,7 @@ internal class RowItem : IDisposable {
     /// Gets a number that indicates the Right margin's width.
     /// </summary>
     public int GetMarginRight() {
-        return (int)(borderRight * ListHost.jo.Width);
+        return (int)(borderRight * ListHost.DisplayScale.Width);
     }
 
     public void SetMarginRight(int value) {
@@ -140,7 +140,7 @@ internal class RowItem : IDisposable {
     /// Gets a number that indicates the Top margin's height.
     /// </summary>
     public int GetMarginTop() {
-        return (int)(borderHeight * ListHost.jo.Height);
+        return (int)(borderHeight * ListHost.DisplayScale.Height);
     }
 
     public void SetMarginTop(int value) {
@@ -155,7 +155,7 @@ internal class RowItem : IDisposable {
     /// Gets a number that indicates the Bottom margin's height.
     /// </summary>
     public int GetMarginBottom() {
-        return (int)(borderHeightBottom * ListHost.jo.Height);
+        return (int)(borderHeightBottom * ListHost.DisplayScale.Height);
     }
 
     public void SetMarginBottom(int value) {
