@@ -572,7 +572,7 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
         rip.SetText("RowNumber");
         style.xs().ik(rip);
         style.xn("Default");
-        style.xp(Theme.gv);
+        style.xp(Theme.DefaultRowHeight);
 
         Row styleSelected = new Row();
         TextCell rip2 = new TextCell();
@@ -583,7 +583,7 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
         rip2.SetText("TextToShow");
         styleSelected.xs().ik(rip2);
         styleSelected.xn("Selected");
-        styleSelected.xp(Theme.gv);
+        styleSelected.xp(Theme.DefaultRowHeight);
 
         rowItemStyleCollection.Add(style);
         rowItemStyleCollection.Add(styleSelected);

@@ -195,7 +195,7 @@ internal sealed class ListHost : Control
 	private int RowHeight(int index)
 	{
 		Row style = StyleOf(index);
-		return (style != null ? style.xo() : Theme.gv) + itemSpacing;
+		return (style != null ? style.xo() : Theme.DefaultRowHeight) + itemSpacing;
 	}
 
 	private int ContentHeight()

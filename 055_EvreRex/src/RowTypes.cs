@@ -17,7 +17,7 @@ internal sealed class Row
 {
 	private readonly HostLayout items;
 	private string name;
-	private int height = Theme.gv;
+	private int height = Theme.DefaultRowHeight;
 	private int width;
 	private ComboBoxHost host;
 	private ItemChangedEventHandler changed;

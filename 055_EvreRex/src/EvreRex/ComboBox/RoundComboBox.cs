@@ -66,19 +66,19 @@ namespace EvreRex.ComboBox
             // CreateListWindow must run before any property that forwards to m_ListWindow is used.
             InitializeComponent();
             // The DPI factor must be set before Radius, ArrowRegionWidth or GetListSize is read.
-            Theme.hp = GetScreenDimensions();
-            radius = Theme.hu();
-            arrow_region_width = Theme.hn;
+            Theme.DisplayScale = GetScreenDimensions();
+            radius = Theme.DefaultCornerRadius();
+            arrow_region_width = Theme.DefaultHeight;
             m_SelectedItemIndex = -1;
-            border_color = Theme.gx;
-            array_background_top_color = Theme.hc;
-            array_background_bottom_color = Theme.hd;
-            array_color = Theme.he;
-            top_color = Theme.gy;
-            bottom_color = Theme.gz;
-            focused_border_color = Theme.ho;
-            base.Height = Theme.hn;
-            MaxHeight = Theme.hs;
+            border_color = Theme.BorderColor;
+            array_background_top_color = Theme.ArrowRegionGradientTop;
+            array_background_bottom_color = Theme.ArrowRegionGradientBottom;
+            array_color = Theme.ArrowColor;
+            top_color = Theme.BoxGradientTop;
+            bottom_color = Theme.BoxGradientBottom;
+            focused_border_color = Theme.FocusedBorderColor;
+            base.Height = Theme.DefaultHeight;
+            MaxHeight = Theme.DefaultMaxListHeight;
             RoundCornerFrame = new RoundPainter();
             m_Items = new string[0];
             // Assigning through the property applies the font to the first text cell of both row
@@ -196,7 +196,7 @@ namespace EvreRex.ComboBox
         /// <returns></returns>
         protected bool ShouldSerializeBackgroundFillDirection()
         {
-            return !(BackgroundFillDirection == Theme.gt);
+            return !(BackgroundFillDirection == Theme.DefaultListFillDirection);
         }
 
         /// <summary>
@@ -204,7 +204,7 @@ namespace EvreRex.ComboBox
         /// </summary>
         protected virtual void ResetBackgroundFillDirection()
         {
-            BackgroundFillDirection = Theme.gt;
+            BackgroundFillDirection = Theme.DefaultListFillDirection;
         }
 
         /// <summary>
@@ -308,7 +308,7 @@ namespace EvreRex.ComboBox
         /// <returns></returns>
         protected bool ShouldSerializeCursorRadius()
         {
-            return CursorRadius != Theme.gu;
+            return CursorRadius != Theme.DefaultCursorRadius;
         }
 
         /// <summary>
@@ -316,7 +316,7 @@ namespace EvreRex.ComboBox
         /// </summary>
         protected virtual void ResetCursorRadius()
         {
-            this.CursorRadius = Theme.gu;
+            this.CursorRadius = Theme.DefaultCursorRadius;
         }
 
         /// <summary>
@@ -446,7 +446,7 @@ namespace EvreRex.ComboBox
         /// <returns></returns>
         protected bool ShouldSerializeRowHeight()
         {
-            return normal_row_structure_.xo() != Theme.gv;
+            return normal_row_structure_.xo() != Theme.DefaultRowHeight;
         }
 
 
@@ -495,7 +495,7 @@ namespace EvreRex.ComboBox
         /// <returns></returns>
         protected bool ShouldSerializeSeparatorColor()
         {
-            return (!m_ListWindow.GetSeparatorColor().Equals(Theme.gw));
+            return (!m_ListWindow.GetSeparatorColor().Equals(Theme.SeparatorColor));
         }
 
         /// <summary>
@@ -503,7 +503,7 @@ namespace EvreRex.ComboBox
         /// </summary>
         protected virtual void ResetSeparatorColor()
         {
-            this.m_ListWindow.SetSeparatorColor(Theme.gw);
+            this.m_ListWindow.SetSeparatorColor(Theme.SeparatorColor);
         }
 
         /// <summary>
@@ -690,14 +690,14 @@ namespace EvreRex.ComboBox
         /// <returns></returns>
         protected bool ShouldSerializeMaxHeight()
         {
-            return MaxHeight != Theme.hs;
+            return MaxHeight != Theme.DefaultMaxListHeight;
         }
         /// <summary>
         /// Called to reset MaxHeight to default value
         /// </summary>
         protected virtual void ResetMaxHeight()
         {
-            this.MaxHeight = Theme.hs;
+            this.MaxHeight = Theme.DefaultMaxListHeight;
         }
         /// <summary>
         /// Gets or sets PngImageList from wher images are loaded
@@ -776,7 +776,7 @@ namespace EvreRex.ComboBox
             {
                 // The stored radius is in 96-dpi units and is scaled on read. For example, 5 at
                 // 192 dpi (factor 2.0) reads as 10. The setter stores the value unscaled.
-                return (int)Math.Round(radius * Theme.hp.Width);
+                return (int)Math.Round(radius * Theme.DisplayScale.Width);
             }
             set
             {
@@ -797,7 +797,7 @@ namespace EvreRex.ComboBox
         {
             get
             {
-                return (int)Math.Round(arrow_region_width * Theme.hp.Width);
+                return (int)Math.Round(arrow_region_width * Theme.DisplayScale.Width);
             }
             set
             {
@@ -816,14 +816,14 @@ namespace EvreRex.ComboBox
         /// <returns></returns>
         protected virtual bool ShouldSerializeArrowRegionWidth()
         {
-            return arrow_region_width != Theme.hn;
+            return arrow_region_width != Theme.DefaultHeight;
         }
         /// <summary>
         /// Called to reset ArrowRegionWidth to default value
         /// </summary>
         protected virtual void ResetArrowRegionWidth()
         {
-            arrow_region_width = Theme.hn;
+            arrow_region_width = Theme.DefaultHeight;
         }
         Color top_color;
         /// <summary>
@@ -855,7 +855,7 @@ namespace EvreRex.ComboBox
         /// <returns></returns>
         protected virtual bool ShouldSerializeTopColor()
         {
-            return !top_color.Equals(Theme.gy);
+            return !top_color.Equals(Theme.BoxGradientTop);
         }
 
         Color bottom_color;
@@ -886,7 +886,7 @@ namespace EvreRex.ComboBox
         /// <returns></returns>
         protected virtual bool ShouldSerializeBottomColor()
         {
-            return !bottom_color.Equals(Theme.gz);
+            return !bottom_color.Equals(Theme.BoxGradientBottom);
         }
 
         Color border_color;
@@ -916,7 +916,7 @@ namespace EvreRex.ComboBox
         /// <returns></returns>
         protected virtual bool ShouldSerializeBorderColor()
         {
-            return (!border_color.Equals(Theme.gx));
+            return (!border_color.Equals(Theme.BorderColor));
         }
 
         /// <summary>
@@ -924,7 +924,7 @@ namespace EvreRex.ComboBox
         /// </summary>
         protected virtual void ResetBorderColor()
         {
-            this.border_color = Theme.gx;
+            this.border_color = Theme.BorderColor;
         }
 
         Color focused_border_color;
@@ -954,14 +954,14 @@ namespace EvreRex.ComboBox
         /// <returns></returns>
         protected virtual bool ShouldSerializeFocusedBorderColor()
         {
-            return (!focused_border_color.Equals(Theme.ho));
+            return (!focused_border_color.Equals(Theme.FocusedBorderColor));
         }
         /// <summary>
         /// Called to reset FocusedBorderColor to default value
         /// </summary>
         protected virtual void ResetFocusedBorderColor()
         {
-            this.focused_border_color = Theme.ho;
+            this.focused_border_color = Theme.FocusedBorderColor;
         }
 
         Color array_background_top_color;
@@ -992,14 +992,14 @@ namespace EvreRex.ComboBox
         /// <returns></returns>
         protected virtual bool ShouldSerializeArrowBackgroundTopColor()
         {
-            return !array_background_top_color.Equals(Theme.hc);
+            return !array_background_top_color.Equals(Theme.ArrowRegionGradientTop);
         }
         /// <summary>
         /// Called to reset ArrowBackgroundTopColor to default value
         /// </summary>
         protected virtual void ResetArrowBackgroundTopColor()
         {
-            this.array_background_top_color = Theme.hc;
+            this.array_background_top_color = Theme.ArrowRegionGradientTop;
         }
 
         Color array_background_bottom_color;
@@ -1030,7 +1030,7 @@ namespace EvreRex.ComboBox
         /// <returns></returns>
         protected virtual bool ShouldSerializeArrowBackgroundBottomColor()
         {
-            return !array_background_bottom_color.Equals(Theme.hd);
+            return !array_background_bottom_color.Equals(Theme.ArrowRegionGradientBottom);
         }
 
         /// <summary>
@@ -1038,7 +1038,7 @@ namespace EvreRex.ComboBox
         /// </summary>
         protected virtual void ResetArrowBackgroundBottomColor()
         {
-            this.array_background_bottom_color = Theme.hd;
+            this.array_background_bottom_color = Theme.ArrowRegionGradientBottom;
         }
         Color array_color;
         /// <summary>
@@ -1066,14 +1066,14 @@ namespace EvreRex.ComboBox
         /// <returns></returns>
         protected virtual bool ShouldSerializeArrowColor()
         {
-            return (!array_color.Equals(Theme.he));
+            return (!array_color.Equals(Theme.ArrowColor));
         }
         /// <summary>
         /// Called to reset ArrowColor to default value
         /// </summary>
         protected virtual void ResetArrowColor()
         {
-            this.array_color = Theme.he;
+            this.array_color = Theme.ArrowColor;
         }
 
 
@@ -1374,7 +1374,7 @@ namespace EvreRex.ComboBox
             ModeFlags.ta = 0;
             ModeFlags.tb = 1;
             m_ListWindow = new ComboBoxHost();
-            m_ListWindow.Size = new Size((int)(Theme.hp.Width * 150), (int)(Theme.hp.Height * 150));
+            m_ListWindow.Size = new Size((int)(Theme.DisplayScale.Width * 150), (int)(Theme.DisplayScale.Height * 150));
 
             font_list_item_data_.bew = m_Items;
             m_ListWindow.itemRequestOwner = font_list_item_data_;
@@ -1384,15 +1384,15 @@ namespace EvreRex.ComboBox
             m_ListWindow.SetUseGradientCursor(true);
             m_ListWindow.SetCursorGradientBackground(new InkColor());
             m_ListWindow.GetCursorGradientBackground().SetDefaultValues(Color.FromArgb(74, 77, 74), Color.Empty, Color.Empty, Color.FromArgb(33, 33, 33));
-            m_ListWindow.SetCursorRadius(Theme.gu);
-            m_ListWindow.SetSeparatorColor(Theme.gw);
+            m_ListWindow.SetCursorRadius(Theme.DefaultCursorRadius);
+            m_ListWindow.SetSeparatorColor(Theme.SeparatorColor);
             m_ListWindow.SetUseGradientBackground(true);
             // Overscrolling is turned off by default for the drop-down list.
             m_ListWindow.SetOverScrollingEnabled(false);
-            m_ListWindow.SetGradientStartColor(Theme.gq);
-            m_ListWindow.SetGradientEndColor(Theme.gs);
-            m_ListWindow.SetBackgroundFillDirection(Theme.gt);
-            m_ListWindow.BackColor = Theme.gx;
+            m_ListWindow.SetGradientStartColor(Theme.ListGradientStart);
+            m_ListWindow.SetGradientEndColor(Theme.ListGradientEnd);
+            m_ListWindow.SetBackgroundFillDirection(Theme.DefaultListFillDirection);
+            m_ListWindow.BackColor = Theme.BorderColor;
             m_ListWindow.LostFocus += new EventHandler(ListWindowLostFocus);
             m_ListWindow.AddSelectedIndexChanged(new SelectedIndexChangedEventHandler(ListWindowSelectedIndexChanged));
             m_ListWindow.AddContentChanged(new EventHandler(ListWindowItemPressed));
@@ -1829,7 +1829,7 @@ namespace EvreRex.ComboBox
             if (horizontal > 0)
             {
                 source.Width = destination.Width = horizontal;
-                source.Height = destination.Height = (int)Theme.hp.Height;
+                source.Height = destination.Height = (int)Theme.DisplayScale.Height;
                 source.X = this.Location.X + Radius;
                 source.Y = this.Location.Y;
                 destination.X = Radius;
@@ -1839,7 +1839,7 @@ namespace EvreRex.ComboBox
             if (vertical > 0)
             {
                 source.Height = destination.Height = vertical;
-                source.Width = destination.Width = (int)Theme.hp.Width;
+                source.Width = destination.Width = (int)Theme.DisplayScale.Width;
                 source.X = this.Location.X;
                 source.Y = this.Location.Y + Radius;
                 destination.X = 0;
@@ -1869,9 +1869,9 @@ namespace EvreRex.ComboBox
             InkColor inkColor;
             Rectangle r = this.ClientRectangle;
             width = r.Width - this.ArrowRegionWidth;
-            // Theme.ht() is taken as the border thickness; it is subtracted so the border's bottom
+            // Theme.BorderLineWidth() is taken as the border thickness; it is subtracted so the border's bottom
             // and right edges stay inside the bitmap.
-            height = this.Height - (int)Theme.ht();
+            height = this.Height - (int)Theme.BorderLineWidth();
             Rectangle rectangle1 = this.ClientRectangle;
             inside = new Rectangle(rectangle1.X, this.ClientRectangle.Y, width, height);
             inkColor = new InkColor();
@@ -1883,7 +1883,7 @@ namespace EvreRex.ComboBox
             RoundCornerFrame.SetSmoothingMode(SmoothingMode.SmoothingModeAntiAlias);
             RoundCornerFrame.FillGradientRound(e, inside, Radius, inkColor, Color.Transparent, 1, GradientFillDirection.TopToBottom);
             inside.Width = ArrowRegionWidth;
-            inside.X = this.ClientRectangle.Width - inside.Width - (int)Theme.ht();
+            inside.X = this.ClientRectangle.Width - inside.Width - (int)Theme.BorderLineWidth();
             InkColor ar = new InkColor();
             ar.Color1 = array_background_top_color;
             ar.Color2 = Color.Empty;
@@ -1892,20 +1892,20 @@ namespace EvreRex.ComboBox
 
             RoundCornerFrame.FillGradientBand(e, inside, Radius, ar, Color.Transparent, 1, GradientFillDirection.TopToBottom);
             inside = this.ClientRectangle;
-            inside.Width -= (int)Theme.ht();
-            inside.Height -= (int)Theme.ht();
+            inside.Width -= (int)Theme.BorderLineWidth();
+            inside.Height -= (int)Theme.BorderLineWidth();
             // Off Windows CE the border uses the RoundRect style; on Windows CE it is drawn as a
             // polygon.
             if (System.Environment.OSVersion.Platform != System.PlatformID.WinCE)
                 RoundCornerFrame.SetSmoothingMode(SmoothingMode.SmoothingModeAntiAlias);
             else
                 RoundCornerFrame.SetSmoothingMode(SmoothingMode.SmoothingModeNone);
-            RoundCornerFrame.DrawRoundedRectangle(e, inside, Radius, borderColor, Theme.ht());
+            RoundCornerFrame.DrawRoundedRectangle(e, inside, Radius, borderColor, Theme.BorderLineWidth());
         }
 
         #region PortedStuff
         /// <summary>
-        /// Text starts a fraction Theme.hl into the box and stops before a right margin (Theme.hm)
+        /// Text starts a fraction Theme.LeftTextMargin into the box and stops before a right margin (Theme.RightTextMargin)
         /// and the arrow region.
         /// </summary>
         private void DrawSelectedItemValueString(Graphics e)
@@ -1914,9 +1914,9 @@ namespace EvreRex.ComboBox
             {
                 int x, y, width, height;
                 Rectangle rect = this.ClientRectangle;
-                x = (int)Math.Round(rect.Width * Theme.hl);
+                x = (int)Math.Round(rect.Width * Theme.LeftTextMargin);
                 y = (int)0;
-                width = (int)Math.Round(base.ClientRectangle.Width * (1 - Theme.hl - Theme.hm) - this.ArrowRegionWidth);
+                width = (int)Math.Round(base.ClientRectangle.Width * (1 - Theme.LeftTextMargin - Theme.RightTextMargin) - this.ArrowRegionWidth);
                 height = (int)this.Height;
 
                 StringFormat sf = new StringFormat();
@@ -2122,30 +2122,30 @@ namespace EvreRex.ComboBox
         }
 
         /// <summary>
-        /// The triangle is Theme.hk of the arrow region's width and Theme.hj of the control's
-        /// height, with its top at Theme.hf of the height. The apex is at the center of the arrow
+        /// The triangle is Theme.ArrowWidth of the arrow region's width and Theme.ArrowHeight of the control's
+        /// height, with its top at Theme.ArrowTop of the height. The apex is at the center of the arrow
         /// region, below the base for Down and above it for Up.
         /// </summary>
         private Point[] DefineArrowPoint(ArrowDirection direction)
         {
             Point[] p = new Point[3];
             int arrowWidth = this.ArrowRegionWidth;
-            int arrowIconWidth = (int)Math.Round(arrowWidth * Theme.hk);
-            int arrowHeight = (int)Math.Round(this.Height * Theme.hj);
+            int arrowIconWidth = (int)Math.Round(arrowWidth * Theme.ArrowWidth);
+            int arrowHeight = (int)Math.Round(this.Height * Theme.ArrowHeight);
 
             if (direction == ArrowDirection.Down)
             {
                 // The base is centered in the arrow region. For example, a region of 30 and an
                 // icon of 12 give a left point 9 pixels in from the region's left edge.
-                p[0] = new Point(this.ClientRectangle.Width - arrowWidth + (int)Math.Round(((double)arrowWidth - (double)arrowIconWidth) / 2), (int)Math.Round(this.Height * Theme.hf));
+                p[0] = new Point(this.ClientRectangle.Width - arrowWidth + (int)Math.Round(((double)arrowWidth - (double)arrowIconWidth) / 2), (int)Math.Round(this.Height * Theme.ArrowTop));
                 p[1] = new Point(p[0].X + arrowIconWidth, p[0].Y);
                 p[2] = new Point(this.ClientRectangle.Width - (int)Math.Round((double)arrowWidth / 2), p[1].Y + arrowHeight);
             }
             else
             {
-                p[0] = new Point(this.ClientRectangle.Width - arrowWidth + (int)Math.Round(((double)arrowWidth - (double)arrowIconWidth) / 2), (int)Math.Round(this.Height * Theme.hf) + arrowHeight);
+                p[0] = new Point(this.ClientRectangle.Width - arrowWidth + (int)Math.Round(((double)arrowWidth - (double)arrowIconWidth) / 2), (int)Math.Round(this.Height * Theme.ArrowTop) + arrowHeight);
                 p[1] = new Point(p[0].X + arrowIconWidth, p[0].Y);
-                p[2] = new Point(this.ClientRectangle.Width - (int)Math.Round((double)arrowWidth / 2), (int)Math.Round(this.Height * Theme.hf));
+                p[2] = new Point(this.ClientRectangle.Width - (int)Math.Round((double)arrowWidth / 2), (int)Math.Round(this.Height * Theme.ArrowTop));
             }
             return p;
 
@@ -2206,7 +2206,7 @@ namespace EvreRex.ComboBox
 
             // The height cap is MaxHeight scaled by the DPI factor. For example, 150 at 192 dpi
             // gives 300.
-            Size s = new Size(width, (int)(Theme.hp.Height * maxHeight));
+            Size s = new Size(width, (int)(Theme.DisplayScale.Height * maxHeight));
             // The first row is counted at the selected-row height and the remaining rows at the
             // normal height. Growth stops at the cap.
             int height = GetSelectedRow().xo();
