@@ -313,8 +313,8 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
             }
         }
         // The two default row styles take the new font in place.
-        defaultStyleCell.aaf(noDataTextFont);
-        selectedStyleCell.aaf(noDataTextFont);
+        defaultStyleCell.SetFont(noDataTextFont);
+        selectedStyleCell.SetFont(noDataTextFont);
         Refresh();
     }
 
@@ -567,23 +567,23 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
         TextCell rip = new TextCell();
         rip.SetKind(ItemKind.Text);
         rip.SetRowItemType(RowItemType.RowItemText);
-        rip.aaf(GetDefaultFont() == null ? new Font(ResourceKeyResolver.GetString(-912932697), 8f, FontStyle.Regular) : GetDefaultFont());
-        rip.aah(Color.DimGray);
+        rip.SetFont(GetDefaultFont() == null ? new Font(ResourceKeyResolver.GetString(-912932697), 8f, FontStyle.Regular) : GetDefaultFont());
+        rip.SetForeColor(Color.DimGray);
         rip.SetText("RowNumber");
-        style.xs().ik(rip);
-        style.xn("Default");
-        style.xp(Theme.DefaultRowHeight);
+        style.GetCells().AddCell(rip);
+        style.SetName("Default");
+        style.SetHeight(Theme.DefaultRowHeight);
 
         Row styleSelected = new Row();
         TextCell rip2 = new TextCell();
         rip2.SetKind(ItemKind.Text);
         rip2.SetRowItemType(RowItemType.RowItemText);
-        rip2.aaf(GetDefaultFont() == null ? new Font(ResourceKeyResolver.GetString(-912932697), 8f, FontStyle.Regular) : GetDefaultFont());
-        rip2.aah(Color.White);
+        rip2.SetFont(GetDefaultFont() == null ? new Font(ResourceKeyResolver.GetString(-912932697), 8f, FontStyle.Regular) : GetDefaultFont());
+        rip2.SetForeColor(Color.White);
         rip2.SetText("TextToShow");
-        styleSelected.xs().ik(rip2);
-        styleSelected.xn("Selected");
-        styleSelected.xp(Theme.DefaultRowHeight);
+        styleSelected.GetCells().AddCell(rip2);
+        styleSelected.SetName("Selected");
+        styleSelected.SetHeight(Theme.DefaultRowHeight);
 
         rowItemStyleCollection.Add(style);
         rowItemStyleCollection.Add(styleSelected);
@@ -621,15 +621,15 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
         LabelRowItem default_off = new LabelRowItem();
         default_off.SetText(ResourceKeyResolver.GetString(-912932161));
         default_off.SetMarginLeft(6);
-        default_style.xs().ik(default_off);
+        default_style.GetCells().AddCell(default_off);
 
         TextCell default_on = new TextCell();
         default_on.SetText(ResourceKeyResolver.GetString(-912932208));
         default_on.SetMarginBottom(16);
         default_on.SetMarginLeft(20);
-        default_on.aaf(new Font(FontFamily.GenericSansSerif, 9f, FontStyle.Bold));
-        default_on.aah(Color.FromArgb(210, 210, 210));
-        default_style.xs().ik(default_on);
+        default_on.SetFont(new Font(FontFamily.GenericSansSerif, 9f, FontStyle.Bold));
+        default_on.SetForeColor(Color.FromArgb(210, 210, 210));
+        default_style.GetCells().AddCell(default_on);
 
         TextCell default_highlight = new TextCell();
         default_highlight.SetMarginTop(16);
@@ -638,17 +638,17 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
         default_highlight.SetText(ResourceKeyResolver.GetString(-912932196));
         // This sets the colour of default_on a second time, replacing the value set above;
         // default_highlight keeps its own colour.
-        default_on.aah(Color.FromArgb(150, 150, 150));
+        default_on.SetForeColor(Color.FromArgb(150, 150, 150));
 
 
-        default_style.xs().ik(default_highlight);
+        default_style.GetCells().AddCell(default_highlight);
 
         Row default_selected_style = new Row();
         TextCell default_selected = new TextCell();
         default_highlight.SetMarginTop(16);
-        default_selected.aah(Color.White);
+        default_selected.SetForeColor(Color.White);
         default_selected.SetText(ResourceKeyResolver.GetString(-912932196));
-        default_selected_style.xs().ik(default_selected);
+        default_selected_style.GetCells().AddCell(default_selected);
 
         rowItemStyleCollection.Add(default_style);
         rowItemStyleCollection.Add(default_selected_style);
@@ -774,25 +774,25 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
         if (index >= this.GetRows().Count) {
             for (int n = this.GetRows().Count; n <= index; n++) {
                 style_array = new ModeFlags();
-                style_array.td = n;
-                this.GetRows().fj(style_array);
+                style_array.Index = n;
+                this.GetRows().AddRow(style_array);
             }
         } else {
-            style_array = this.GetRows().fg(index);
+            style_array = this.GetRows().GetRow(index);
         }
 
         //
         // The selected row uses the selected style, every other row the unselected one.
         //
         if (index == innerControl.GetSelectedIndex()) {
-            int st = style_array.th;
+            int st = style_array.SelectedStyle;
             if (st >= rowItemStyleCollection.Count) {
                 return null;
             }
-            int style_index_count = rowItemStyleCollection.GetItem(st).xs().Count;
+            int style_index_count = rowItemStyleCollection.GetItem(st).GetCells().Count;
             for (int n = 0; n < style_index_count; n++) {
                 EmptyRowItem bmp;
-                RowItem rip = rowItemStyleCollection.GetItem(st).xs().ig(n);
+                RowItem rip = rowItemStyleCollection.GetItem(st).GetCells().GetCell(n);
                 this.RaiseItemRequest(out bmp, index, rip, true);
 
                 // A cell with no supplied item is an error, so every cell of the style must be
@@ -803,36 +803,36 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
 
                 // Cells are keyed by their text, so two cells with the same text in one style
                 // throw; a slot already filled by an earlier call also throws here.
-                if (style_array.tc.ContainsKey(rip.GetText())) {
+                if (style_array.CellItems.ContainsKey(rip.GetText())) {
                     throw new ArgumentException("Cannot add more than one Bitmap whose name is: " + rip.GetText() + " for the same style.");
                 } else {
-                    style_array.tc.Add(rip.GetText(), bmp);
+                    style_array.CellItems.Add(rip.GetText(), bmp);
                 }
             }
         } else {
-            int st = style_array.tg;
+            int st = style_array.NormalStyle;
             if (st >= rowItemStyleCollection.Count) {
                 return null;
             }
 
-            int style_index_count = rowItemStyleCollection.GetItem(st).xs().Count;
+            int style_index_count = rowItemStyleCollection.GetItem(st).GetCells().Count;
             for (int n = 0; n < style_index_count; n++) {
                 EmptyRowItem bmp;
-                RowItem rip = rowItemStyleCollection.GetItem(st).xs().ig(n);
+                RowItem rip = rowItemStyleCollection.GetItem(st).GetCells().GetCell(n);
                 this.RaiseItemRequest(out bmp, index, rip, false);
 
                 if (bmp == null) {
                     throw new ArgumentNullException();
                 }
 
-                if (style_array.tc.ContainsKey(rip.GetText())) {
+                if (style_array.CellItems.ContainsKey(rip.GetText())) {
                     throw new ArgumentException("Cannot add more than one Bitmap whose name is: " + rip.GetText() + " for the same style.");
                 } else {
-                    style_array.tc.Add(rip.GetText(), bmp);
+                    style_array.CellItems.Add(rip.GetText(), bmp);
                 }
             }
         }
-        style_array.td = index;
+        style_array.Index = index;
         return style_array;
     }
 
@@ -845,7 +845,7 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
         if (_ItemRequest != null) {
             ItemRequestEventArgs e = new ItemRequestEventArgs(index, rip, selected);
             OnItemRequest(e);
-            bmp = e.bcx();
+            bmp = e.GetItem();
         } else {
             if (itemRequestOwner != null) {
                 itemRequestOwner.Dispatch(out bmp, index, rip, selected);

@@ -187,15 +187,15 @@ internal sealed class ListHost : Control
 		{
 			return null;
 		}
-		ModeFlags row = index < rows.Count ? rows.fg(index) : null;
-		int style = index == selectedIndex ? (row != null ? row.th : ModeFlags.tb) : (row != null ? row.tg : ModeFlags.ta);
+		ModeFlags row = index < rows.Count ? rows.GetRow(index) : null;
+		int style = index == selectedIndex ? (row != null ? row.SelectedStyle : ModeFlags.DefaultSelectedStyle) : (row != null ? row.NormalStyle : ModeFlags.DefaultNormalStyle);
 		return RowItemStyles.GetItem(style);
 	}
 
 	private int RowHeight(int index)
 	{
 		Row style = StyleOf(index);
-		return (style != null ? style.xo() : Theme.DefaultRowHeight) + itemSpacing;
+		return (style != null ? style.GetHeight() : Theme.DefaultRowHeight) + itemSpacing;
 	}
 
 	private int ContentHeight()
@@ -261,19 +261,19 @@ internal sealed class ListHost : Control
 	/// </summary>
 	private ModeFlags GetRow(int index, Row style)
 	{
-		ModeFlags row = index < rows.Count ? rows.fg(index) : null;
+		ModeFlags row = index < rows.Count ? rows.GetRow(index) : null;
 		if (row != null)
 		{
 			bool complete = true;
-			for (int i = 0; i < style.xs().Count; i++)
+			for (int i = 0; i < style.GetCells().Count; i++)
 			{
-				complete &= row.tc.ContainsKey(style.xs().ig(i).GetText() ?? string.Empty);
+				complete &= row.CellItems.ContainsKey(style.GetCells().GetCell(i).GetText() ?? string.Empty);
 			}
 			if (complete)
 			{
 				return row;
 			}
-			row.tc.Clear();
+			row.CellItems.Clear();
 		}
 		return Host != null ? Host.BuildRowSlot(index) : null;
 	}
@@ -304,7 +304,7 @@ internal sealed class ListHost : Control
 				ModeFlags row = GetRow(i, style);
 				if (row != null)
 				{
-					PaintRow(g, i, style, row, new Rectangle(0, top, width, style.xo()));
+					PaintRow(g, i, style, row, new Rectangle(0, top, width, style.GetHeight()));
 				}
 			}
 			top += height;
@@ -345,7 +345,7 @@ internal sealed class ListHost : Control
 
 	private void PaintRow(Graphics g, int index, Row style, ModeFlags row, Rectangle bounds)
 	{
-		style.xr(bounds.Width);
+		style.SetWidth(bounds.Width);
 		if (index == selectedIndex && cursorColors != null)
 		{
 			Rectangle cursor = Rectangle.Inflate(bounds, -cursorInset, 0);
@@ -363,16 +363,16 @@ internal sealed class ListHost : Control
 		}
 		GraphicsState state = g.Save();
 		g.TranslateTransform(bounds.X, bounds.Y);
-		for (int i = 0; i < style.xs().Count; i++)
+		for (int i = 0; i < style.GetCells().Count; i++)
 		{
-			RowItem cell = style.xs().ig(i);
+			RowItem cell = style.GetCells().GetCell(i);
 			EmptyRowItem item;
-			row.tc.TryGetValue(cell.GetText() ?? string.Empty, out item);
+			row.CellItems.TryGetValue(cell.GetText() ?? string.Empty, out item);
 			TextCell textCell = cell as TextCell;
 			TextRowItem text = item as TextRowItem;
 			if (textCell != null && text != null)
 			{
-				textCell.DrawText(g, text.aem());
+				textCell.DrawText(g, text.GetText());
 			}
 			else
 			{
@@ -468,9 +468,9 @@ internal sealed class ListHost : Control
 		{
 			return;
 		}
-		for (int i = 0; i < style.xs().Count; i++)
+		for (int i = 0; i < style.GetCells().Count; i++)
 		{
-			RowItem cell = style.xs().ig(i);
+			RowItem cell = style.GetCells().GetCell(i);
 			if (cell.GetBounds().Contains(x, y))
 			{
 				rowItemClicked(this, new RowItemClickedEventArgs(cell.GetText(), index));

@@ -112,7 +112,7 @@ internal sealed class RowItemCollection : System.Collections.CollectionBase {
             } else {
                 w = container.Width;
             }
-            item.xr(w);
+            item.SetWidth(w);
         }
         return base.List.Add(item);
     }
@@ -164,8 +164,8 @@ internal sealed class RowItemCollection : System.Collections.CollectionBase {
     protected override void OnClear() {
         foreach (Row o in base.List) {
             if (o != null) {
-                o.xg(new ItemChangedEventHandler(RowItemChanged));
-                o.xk();
+                o.RemoveChanged(new ItemChangedEventHandler(RowItemChanged));
+                o.ClearHost();
             }
         }
         base.OnClear();
@@ -182,8 +182,8 @@ internal sealed class RowItemCollection : System.Collections.CollectionBase {
     protected override void OnInsertComplete(int index, object value) {
         Row item = (value as Row);
         if (item != null) {
-            item.xf(new ItemChangedEventHandler(RowItemChanged));
-            item.xj(container);
+            item.AddChanged(new ItemChangedEventHandler(RowItemChanged));
+            item.SetHost(container);
             
             ItemChangedEventArgs e = new ItemChangedEventArgs(ItemChangeType.RowItemInserted);
             RowItemChanged(this, e);
@@ -199,8 +199,8 @@ internal sealed class RowItemCollection : System.Collections.CollectionBase {
     protected override void OnRemoveComplete(int index, object value) {
         Row item = (value as Row);
         if (item != null) {
-            item.xg(new ItemChangedEventHandler(RowItemChanged));
-            item.xk();
+            item.RemoveChanged(new ItemChangedEventHandler(RowItemChanged));
+            item.ClearHost();
 
             ItemChangedEventArgs e = new ItemChangedEventArgs(ItemChangeType.OneRowItemRemoved);
             RowItemChanged(this, e);

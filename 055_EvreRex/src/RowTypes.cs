@@ -8,10 +8,8 @@ namespace EvreRex.ComboBoxInternals;
 using EvreRex.ComboBox;
 
 /// <summary>
-/// A row style of the list: the cells drawn in a row of this style, its height and width.
-/// xs() gives the cells, xo()/xp() read and set the height, xq()/xr() the width, xn() sets the
-/// name; xf()/xg() add and remove a change listener, xj()/xk() attach it to a list host and
-/// detach it again.
+/// A row style of the list: the cells drawn in a row of this style, its height and width, its
+/// change listeners and the list host it is attached to.
 /// </summary>
 internal sealed class Row
 {
@@ -27,7 +25,7 @@ internal sealed class Row
 		items = new HostLayout(this);
 	}
 
-	public HostLayout xs()
+	public HostLayout GetCells()
 	{
 		return items;
 	}
@@ -37,17 +35,17 @@ internal sealed class Row
 		return name;
 	}
 
-	public void xn(string value)
+	public void SetName(string value)
 	{
 		name = value;
 	}
 
-	public int xo()
+	public int GetHeight()
 	{
 		return height;
 	}
 
-	public void xp(int value)
+	public void SetHeight(int value)
 	{
 		if (height != value)
 		{
@@ -56,32 +54,32 @@ internal sealed class Row
 		}
 	}
 
-	public int xq()
+	public int GetWidth()
 	{
 		return width;
 	}
 
-	public void xr(int value)
+	public void SetWidth(int value)
 	{
 		width = value;
 	}
 
-	internal void xf(ItemChangedEventHandler handler)
+	internal void AddChanged(ItemChangedEventHandler handler)
 	{
 		changed += handler;
 	}
 
-	internal void xg(ItemChangedEventHandler handler)
+	internal void RemoveChanged(ItemChangedEventHandler handler)
 	{
 		changed -= handler;
 	}
 
-	internal void xj(ComboBoxHost value)
+	internal void SetHost(ComboBoxHost value)
 	{
 		host = value;
 	}
 
-	internal void xk()
+	internal void ClearHost()
 	{
 		host = null;
 	}
@@ -96,17 +94,16 @@ internal sealed class Row
 }
 
 /// <summary>
-/// The cells of one row style, in drawing order. ic is the row style they belong to; ik() adds a
-/// cell, ig() reads one.
+/// The cells of one row style, in drawing order. Owner is the row style they belong to.
 /// </summary>
 internal sealed class HostLayout
 {
-	internal Row ic;
+	internal Row Owner;
 	private readonly List<RowItem> cells = new List<RowItem>();
 
 	public HostLayout(Row owner)
 	{
-		ic = owner;
+		Owner = owner;
 	}
 
 	public int Count
@@ -114,32 +111,31 @@ internal sealed class HostLayout
 		get { return cells.Count; }
 	}
 
-	public int ik(RowItem item)
+	public int AddCell(RowItem item)
 	{
 		cells.Add(item);
 		item.SetHost(this);
 		item.AddItemChanged(new ItemChangedEventHandler(CellChanged));
-		ic.RaiseChanged(ItemChangeType.RowItemInserted);
+		Owner.RaiseChanged(ItemChangeType.RowItemInserted);
 		return cells.Count - 1;
 	}
 
 	/// <summary>
 	/// An index out of range gives null.
 	/// </summary>
-	public RowItem ig(int index)
+	public RowItem GetCell(int index)
 	{
 		return index >= 0 && index < cells.Count ? cells[index] : null;
 	}
 
 	private void CellChanged(object sender, ItemChangedEventArgs e)
 	{
-		ic.RaiseChanged(e.ChangeType);
+		Owner.RaiseChanged(e.ChangeType);
 	}
 }
 
 /// <summary>
-/// A cell that shows the text of the row's item in its font and colour: aaf() sets the font,
-/// aah()/aag() set and read the colour.
+/// A cell that shows the text of the row's item in its font and colour.
 /// </summary>
 internal sealed class TextCell : RowItem
 {
@@ -151,18 +147,18 @@ internal sealed class TextCell : RowItem
 		SetRowItemType(RowItemType.RowItemText);
 	}
 
-	public void aaf(Font value)
+	public void SetFont(Font value)
 	{
 		font = value;
 		NotifyContentChanged();
 	}
 
-	public Color aag()
+	public Color GetForeColor()
 	{
 		return foreColor;
 	}
 
-	public void aah(Color value)
+	public void SetForeColor(Color value)
 	{
 		foreColor = value;
 		NotifyContentChanged();
@@ -212,68 +208,68 @@ internal class EmptyRowItem
 }
 
 /// <summary>
-/// The text a row gives to a text cell: aen() sets it, aem() reads it.
+/// The text a row gives to a text cell.
 /// </summary>
 internal sealed class TextRowItem : EmptyRowItem
 {
 	private string text = string.Empty;
 
-	public void aen(string value)
+	public void SetText(string value)
 	{
 		text = value;
 	}
 
-	public string aem()
+	public string GetText()
 	{
 		return text;
 	}
 }
 
 /// <summary>
-/// One row of the list: td is its index, tg and th the row styles used when it is not selected
-/// and when it is (ta and tb are the defaults for new rows), tc the cell contents by cell name.
+/// One row of the list: its index, the row styles used when it is not selected and when it is
+/// (the two defaults are for new rows), and the cell contents by cell name.
 /// </summary>
 internal sealed class ModeFlags
 {
-	internal static int ta;
-	internal static int tb = 1;
+	internal static int DefaultNormalStyle;
+	internal static int DefaultSelectedStyle = 1;
 
-	internal Dictionary<string, EmptyRowItem> tc = new Dictionary<string, EmptyRowItem>();
-	internal int td;
-	internal int tg = ta;
-	internal int th = tb;
+	internal Dictionary<string, EmptyRowItem> CellItems = new Dictionary<string, EmptyRowItem>();
+	internal int Index;
+	internal int NormalStyle = DefaultNormalStyle;
+	internal int SelectedStyle = DefaultSelectedStyle;
 }
 
 /// <summary>
-/// The rows built so far, by index: fj() appends one, fg() reads one.
+/// The rows built so far, by index.
 /// </summary>
 internal sealed class RowList : CollectionBase
 {
-	public int fj(ModeFlags row)
+	public int AddRow(ModeFlags row)
 	{
 		return List.Add(row);
 	}
 
-	public ModeFlags fg(int index)
+	public ModeFlags GetRow(int index)
 	{
 		return (ModeFlags)List[index];
 	}
 }
 
 /// <summary>
-/// Gives the list the contents of a row from the combo box's items (bew): a text cell shows the
+/// Gives the list the contents of a row from the combo box's items: a text cell shows the
 /// item at the row's index, other cells nothing.
 /// </summary>
 internal sealed class ItemBinding : ItemRequestOwner
 {
-	internal string[] bew = new string[0];
+	internal string[] Items = new string[0];
 
 	public void Dispatch(out EmptyRowItem emptyItem, int index, RowItem item, bool force)
 	{
-		if (index < bew.Length && item.GetRowItemType() == RowItemType.RowItemText)
+		if (index < Items.Length && item.GetRowItemType() == RowItemType.RowItemText)
 		{
 			TextRowItem text = new TextRowItem();
-			text.aen(bew[index]);
+			text.SetText(Items[index]);
 			emptyItem = text;
 			return;
 		}
@@ -283,7 +279,7 @@ internal sealed class ItemBinding : ItemRequestOwner
 
 /// <summary>
 /// Asks the owner of the list for the content of one cell of a row; the handler sets Item,
-/// which bcx() hands back.
+/// which GetItem() hands back.
 /// </summary>
 internal sealed class ItemRequestEventArgs : EventArgs
 {
@@ -299,7 +295,7 @@ internal sealed class ItemRequestEventArgs : EventArgs
 		Selected = selected;
 	}
 
-	public EmptyRowItem bcx()
+	public EmptyRowItem GetItem()
 	{
 		return Item;
 	}

@@ -361,12 +361,12 @@ namespace EvreRex.ComboBox
                 }
 
                 // Only the first cell of each row style receives the font.
-                TextCell white = normal_row_structure_.xs().ig(0) as TextCell;
+                TextCell white = normal_row_structure_.GetCells().GetCell(0) as TextCell;
                 if (white != null)
-                    white.aaf(font_in_list_);
-                TextCell selected = selected_row_structure_.xs().ig(0) as TextCell;
+                    white.SetFont(font_in_list_);
+                TextCell selected = selected_row_structure_.GetCells().GetCell(0) as TextCell;
                 if (selected != null)
-                    selected.aaf(font_in_list_);
+                    selected.SetFont(font_in_list_);
                 Invalidate();
             }
         }
@@ -426,7 +426,7 @@ namespace EvreRex.ComboBox
         {
             get
             {
-                return normal_row_structure_.xo();
+                return normal_row_structure_.GetHeight();
             }
             set
             {
@@ -434,8 +434,8 @@ namespace EvreRex.ComboBox
                 // height.
                 if (value > 0)
                 {
-                    normal_row_structure_.xp(value);
-                    selected_row_structure_.xp(value);
+                    normal_row_structure_.SetHeight(value);
+                    selected_row_structure_.SetHeight(value);
                 }
             }
         }
@@ -446,7 +446,7 @@ namespace EvreRex.ComboBox
         /// <returns></returns>
         protected bool ShouldSerializeRowHeight()
         {
-            return normal_row_structure_.xo() != Theme.DefaultRowHeight;
+            return normal_row_structure_.GetHeight() != Theme.DefaultRowHeight;
         }
 
 
@@ -572,7 +572,7 @@ namespace EvreRex.ComboBox
 
             // Only the height and the cell count are compared. Changed cell contents alone do not
             // mark the structure for serialization.
-            if ((normal_row_structure_.xo() != DefaultNormalRow.xo()) || (normal_row_structure_.xs().Count != DefaultNormalRow.xs().Count))
+            if ((normal_row_structure_.GetHeight() != DefaultNormalRow.GetHeight()) || (normal_row_structure_.GetCells().Count != DefaultNormalRow.GetCells().Count))
                 return true;
 
             return flag;
@@ -645,7 +645,7 @@ namespace EvreRex.ComboBox
 
                 // The item provider must see the new array before the row count changes, because
                 // rows are requested by index.
-                font_list_item_data_.bew = m_Items;
+                font_list_item_data_.Items = m_Items;
 
                 m_ListWindow.SetAllRowsCount(m_Items.Length);
                 m_ListWindow.SetSelectedIndex(m_SelectedItemIndex);
@@ -1371,12 +1371,12 @@ namespace EvreRex.ComboBox
 
         void CreateListWindow()
         {
-            ModeFlags.ta = 0;
-            ModeFlags.tb = 1;
+            ModeFlags.DefaultNormalStyle = 0;
+            ModeFlags.DefaultSelectedStyle = 1;
             m_ListWindow = new ComboBoxHost();
             m_ListWindow.Size = new Size((int)(Theme.DisplayScale.Width * 150), (int)(Theme.DisplayScale.Height * 150));
 
-            font_list_item_data_.bew = m_Items;
+            font_list_item_data_.Items = m_Items;
             m_ListWindow.itemRequestOwner = font_list_item_data_;
 
             // Defaults are set here; the ShouldSerialize methods compare against these same
@@ -1487,7 +1487,7 @@ namespace EvreRex.ComboBox
             if (rowItem.GetRowItemType() == RowItemType.RowItemText)
             {
                 TextRowItem textItem = new TextRowItem();
-                textItem.aen(m_Items[index]);
+                textItem.SetText(m_Items[index]);
                 item = textItem;
                 return;
             }
@@ -1659,44 +1659,44 @@ namespace EvreRex.ComboBox
         {
             // A missing style or cell gives DimGray, the value that ShouldSerializeListForeColor
             // treats as the default.
-            if (m_ListWindow == null || m_ListWindow.GetRowStyles().Count == 0 || m_ListWindow.GetRowStyles().GetItem(0).xs().Count == 0)
+            if (m_ListWindow == null || m_ListWindow.GetRowStyles().Count == 0 || m_ListWindow.GetRowStyles().GetItem(0).GetCells().Count == 0)
                 return Color.DimGray;
-            TextCell white = (m_ListWindow.GetRowStyles().GetItem(0).xs().ig(0) as TextCell);
+            TextCell white = (m_ListWindow.GetRowStyles().GetItem(0).GetCells().GetCell(0) as TextCell);
             if (white != null)
-                return white.aag();
+                return white.GetForeColor();
             return Color.DimGray;
         }
 
         internal void SetListForeColor(Color value)
         {
-            if (m_ListWindow == null || m_ListWindow.GetRowStyles().Count == 0 || m_ListWindow.GetRowStyles().GetItem(0).xs().Count == 0)
+            if (m_ListWindow == null || m_ListWindow.GetRowStyles().Count == 0 || m_ListWindow.GetRowStyles().GetItem(0).GetCells().Count == 0)
                 return;
-            TextCell item = (m_ListWindow.GetRowStyles().GetItem(0).xs().ig(0) as TextCell);
+            TextCell item = (m_ListWindow.GetRowStyles().GetItem(0).GetCells().GetCell(0) as TextCell);
             if (item != null)
             {
-                item.aah(value);
+                item.SetForeColor(value);
                 m_ListWindow.Invalidate();
             }
         }
 
         internal Color GetListForeColorSelected()
         {
-            if (m_ListWindow == null || m_ListWindow.GetRowStyles().Count == 0 || m_ListWindow.GetRowStyles().GetItem(1).xs().Count == 0)
+            if (m_ListWindow == null || m_ListWindow.GetRowStyles().Count == 0 || m_ListWindow.GetRowStyles().GetItem(1).GetCells().Count == 0)
                 return Color.White;
-            TextCell selected = (m_ListWindow.GetRowStyles().GetItem(1).xs().ig(0) as TextCell);
+            TextCell selected = (m_ListWindow.GetRowStyles().GetItem(1).GetCells().GetCell(0) as TextCell);
             if (selected != null)
-                return selected.aag();
+                return selected.GetForeColor();
             return Color.White;
         }
 
         internal void SetListForeColorSelected(Color value)
         {
-            if (m_ListWindow == null || m_ListWindow.GetRowStyles().Count == 0 || m_ListWindow.GetRowStyles().GetItem(1).xs().Count == 0)
+            if (m_ListWindow == null || m_ListWindow.GetRowStyles().Count == 0 || m_ListWindow.GetRowStyles().GetItem(1).GetCells().Count == 0)
                 return;
-            TextCell selected = (m_ListWindow.GetRowStyles().GetItem(1).xs().ig(0) as TextCell);
+            TextCell selected = (m_ListWindow.GetRowStyles().GetItem(1).GetCells().GetCell(0) as TextCell);
             if (selected != null)
             {
-                selected.aah(value);
+                selected.SetForeColor(value);
                 m_ListWindow.Invalidate();
             }
         }
@@ -2209,10 +2209,10 @@ namespace EvreRex.ComboBox
             Size s = new Size(width, (int)(Theme.DisplayScale.Height * maxHeight));
             // The first row is counted at the selected-row height and the remaining rows at the
             // normal height. Growth stops at the cap.
-            int height = GetSelectedRow().xo();
+            int height = GetSelectedRow().GetHeight();
             for (int i = 1; i < m_Items.Length; i++)
             {
-                height += GetNormalRow().xo();
+                height += GetNormalRow().GetHeight();
                 if (height > s.Height)
                 {
                     height = s.Height;
@@ -2637,15 +2637,15 @@ namespace EvreRex.ComboBox
             if (pd != null)
             {
                 object value = pd.GetValue(target);
-                dataItem.aen(value == null ? string.Empty : value.ToString());
+                dataItem.SetText(value == null ? string.Empty : value.ToString());
             }
             else
             {
                 if (memberName == null || memberName.Length == 0)
                     return target.ToString();
-                dataItem.aen(string.Empty);
+                dataItem.SetText(string.Empty);
             }
-            return dataItem.aem();
+            return dataItem.GetText();
 
         }
 
