@@ -8,18 +8,18 @@ namespace EvreRex.MonthCalendarInternals;
 /// </summary>
 internal struct NativeBrush
 {
-	internal IntPtr zq;
+	internal IntPtr handle;
 
 	public static explicit operator NativeBrush(HatchBrushHandle brush)
 	{
 		NativeBrush result = default(NativeBrush);
-		result.zq = (IntPtr)brush;
+		result.handle = (IntPtr)brush;
 		return result;
 	}
 
 	public static explicit operator HatchBrushHandle(NativeBrush brush)
 	{
-		return (HatchBrushHandle)brush.zq;
+		return (HatchBrushHandle)brush.handle;
 	}
 }
 
@@ -44,25 +44,24 @@ internal struct HatchBrushHandle
 }
 
 /// <summary>
-/// Base of the native brush wrappers: rw holds the native brush, rv the last failed status. sa
-/// sets the brush; sb records a failed status and hands the status back.
+/// Base of the native brush wrappers: the native brush and the last failed status.
 /// </summary>
 internal abstract class BrushBase
 {
-	protected NativeStatus rv;
+	protected NativeStatus lastStatus;
 
-	internal NativeBrush rw;
+	internal NativeBrush nativeBrush;
 
-	protected void sa(NativeBrush brush)
+	protected void SetNativeBrush(NativeBrush brush)
 	{
-		rw = brush;
+		nativeBrush = brush;
 	}
 
-	protected NativeStatus sb(NativeStatus status)
+	protected NativeStatus RecordStatus(NativeStatus status)
 	{
 		if (status != NativeStatus.Ok)
 		{
-			rv = status;
+			lastStatus = status;
 		}
 		return status;
 	}

@@ -12,14 +12,14 @@ internal struct BrushHandle
 	public static implicit operator NativeBrush(BrushHandle value)
 	{
 		NativeBrush result = default(NativeBrush);
-		result.zq = value.handle;
+		result.handle = value.handle;
 		return result;
 	}
 
 	public static explicit operator BrushHandle(NativeBrush value)
 	{
 		BrushHandle result = default(BrushHandle);
-		result.handle = value.zq;
+		result.handle = value.handle;
 		return result;
 	}
 }

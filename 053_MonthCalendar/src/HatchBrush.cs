@@ -6,8 +6,7 @@ using HatchPattern = System.Drawing.Drawing2D.HatchStyle;
 namespace EvreRex.MonthCalendarInternals;
 
 /// <summary>
-/// Hatch brush built on BrushBase. rv holds the creation status and rw holds the handle that sa
-/// stores.
+/// Hatch brush built on BrushBase; lastStatus holds the creation status.
 /// </summary>
 internal sealed class HatchBrush : BrushBase
 {
@@ -16,14 +15,14 @@ internal sealed class HatchBrush : BrushBase
 		HatchBrushHandle handle = default(HatchBrushHandle);
 		// Colours cross to native code as packed ARGB ints and are rebuilt with Color.FromArgb on
 		// the way back.
-		rv = NativeMethods.GdipCreateHatchBrush(style, foreColor.ToArgb(), backColor.ToArgb(), out handle);
-		sa((NativeBrush)handle);
+		lastStatus = NativeMethods.GdipCreateHatchBrush(style, foreColor.ToArgb(), backColor.ToArgb(), out handle);
+		SetNativeBrush((NativeBrush)handle);
 	}
 
 	private GdiplusStatus GetBackgroundColor(out System.Drawing.Color color)
 	{
 		int argb;
-		GdiplusStatus result = sb(NativeMethods.GdipGetHatchBackgroundColor((HatchBrushHandle)rw, out argb));
+		GdiplusStatus result = RecordStatus(NativeMethods.GdipGetHatchBackgroundColor((HatchBrushHandle)nativeBrush, out argb));
 		// The colour is built even when the native call fails, and in that case argb holds
 		// whatever the call left in it.
 		color = System.Drawing.Color.FromArgb(argb);
@@ -33,7 +32,7 @@ internal sealed class HatchBrush : BrushBase
 	private GdiplusStatus GetForegroundColor(out System.Drawing.Color color)
 	{
 		int argb;
-		GdiplusStatus result = sb(NativeMethods.GdipGetHatchForegroundColor((HatchBrushHandle)rw, out argb));
+		GdiplusStatus result = RecordStatus(NativeMethods.GdipGetHatchForegroundColor((HatchBrushHandle)nativeBrush, out argb));
 		color = System.Drawing.Color.FromArgb(argb);
 		return result;
 	}
@@ -41,7 +40,7 @@ internal sealed class HatchBrush : BrushBase
 	private HatchPattern GetHatchStyle()
 	{
 		HatchPattern result;
-		sb(NativeMethods.GdipGetHatchStyle((HatchBrushHandle)rw, out result));
+		RecordStatus(NativeMethods.GdipGetHatchStyle((HatchBrushHandle)nativeBrush, out result));
 		return result;
 	}
 }

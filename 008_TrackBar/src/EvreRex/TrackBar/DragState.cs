@@ -3,22 +3,21 @@ using System.Drawing;
 namespace EvreRex.TrackBar
 {
 	/// <summary>
-	/// State of a thumb drag between mouse down and mouse up (the field names are the ones the
-	/// TrackBar code uses).
+	/// State of a thumb drag between mouse down and mouse up.
 	/// </summary>
 	internal class DragState
 	{
 		/// <summary>
 		/// True while the thumb is being dragged.
 		/// </summary>
-		internal bool ci;
+		internal bool IsDragging;
 		/// <summary>
 		/// The last mouse point of the drag.
 		/// </summary>
-		internal Point cj;
+		internal Point LastPoint;
 		/// <summary>
 		/// Pixels moved along the track that are not yet turned into whole value steps.
 		/// </summary>
-		internal int ck;
+		internal int PendingPixels;
 	}
 }

@@ -50,8 +50,8 @@ namespace EvreRex.TrackBar
 			}
 			if (dragState != null)
 			{
-				dragState.ci = false;
-				dragState.cj = default(Point);
+				dragState.IsDragging = false;
+				dragState.LastPoint = default(Point);
 			}
 		}
 
@@ -350,8 +350,8 @@ namespace EvreRex.TrackBar
 			// The thumb is tested again after the jump so the same press can start a drag.
 			if (onThumb || IsOverThumb(location))
 			{
-				dragState.ci = true;
-				dragState.cj = GetThumbCenter();
+				dragState.IsDragging = true;
+				dragState.LastPoint = GetThumbCenter();
 			}
 			base.OnMouseDown(e);
 		}
@@ -360,47 +360,47 @@ namespace EvreRex.TrackBar
 		{
 			if (redrawPending)
 				return;
-			if (dragState.ci)
+			if (dragState.IsDragging)
 			{
 				if (Orientation == Orientation.Horizontal)
 				{
 					Rectangle track = LayoutCalculator.ComputeTrackRectangle(Width, Height, Orientation);
 					// Pixels per unit; for a 150 wide track and range 0 to 100 this is 1.5.
 					float step = track.Width / (float)(Maximum - Minimum);
-					dragState.ck += e.X - dragState.cj.X;
+					dragState.PendingPixels += e.X - dragState.LastPoint.X;
 					// Movement builds up in ck until it passes half a step, then whole steps are
 					// applied and their pixels taken off, keeping any remainder.
-					if (Math.Abs(dragState.ck) > step / 2f)
+					if (Math.Abs(dragState.PendingPixels) > step / 2f)
 					{
-						int steps = (int)Math.Round(dragState.ck / step);
+						int steps = (int)Math.Round(dragState.PendingPixels / step);
 						Value += steps;
-						dragState.ck -= (int)Math.Round(steps * step);
+						dragState.PendingPixels -= (int)Math.Round(steps * step);
 					}
 				}
 				else
 				{
 					Rectangle track = LayoutCalculator.ComputeTrackRectangle(Width, Height, Orientation);
 					float step = track.Height / (float)(Maximum - Minimum);
-					dragState.ck += e.Y - dragState.cj.Y;
-					if (Math.Abs(dragState.ck) > step / 2f)
+					dragState.PendingPixels += e.Y - dragState.LastPoint.Y;
+					if (Math.Abs(dragState.PendingPixels) > step / 2f)
 					{
-						int steps = (int)Math.Round(dragState.ck / step);
+						int steps = (int)Math.Round(dragState.PendingPixels / step);
 						// Moving down increases Y but must decrease the value, hence the
 						// subtraction.
 						Value -= steps;
-						dragState.ck -= (int)Math.Round(steps * step);
+						dragState.PendingPixels -= (int)Math.Round(steps * step);
 					}
 				}
-				dragState.cj = new Point(e.X, e.Y);
+				dragState.LastPoint = new Point(e.X, e.Y);
 			}
 			base.OnMouseMove(e);
 		}
 
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
-			dragState.ci = false;
+			dragState.IsDragging = false;
 			// The leftover drag offset is cleared so the next drag starts from zero.
-			dragState.ck = 0;
+			dragState.PendingPixels = 0;
 			base.OnMouseUp(e);
 		}
 
