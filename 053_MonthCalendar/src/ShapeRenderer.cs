@@ -199,16 +199,16 @@ internal sealed class ShapeRenderer : IDisposable
         IntPtr hdc = graph.GetHdc();
         using (GdiPlusGraphics gdi = GdiPlusGraphics.FromHdc((GraphicsHandle)hdc))
         {
-            FloatPoint[] array = new FloatPoint[points.Length];
+            FloatPoint[] floatPoints = new FloatPoint[points.Length];
             for (int i = 0; i < points.Length; i++)
             {
-                ref FloatPoint reference = ref array[i];
+                ref FloatPoint reference = ref floatPoints[i];
                 reference = new FloatPoint(points[i].X, points[i].Y);
             }
             gdi.SetSmoothingMode(smoothingMode);
             using (SolidBrushHandle brush = new SolidBrushHandle(color))
             {
-                gdi.FillPolygon(brush, array);
+                gdi.FillPolygon(brush, floatPoints);
             }
         }
         graph.ReleaseHdc(hdc);
@@ -333,31 +333,31 @@ internal sealed class ShapeRenderer : IDisposable
         graph.ReleaseHdc(hdc);
     }
 
-    private void SmoothLines_rtf(Graphics graph, Point[] array, Color color, float thickness)
+    private void SmoothLines_rtf(Graphics graph, Point[] points, Color color, float thickness)
     {
-        FloatPoint[] array2 = new FloatPoint[array.Length];
-        for (int i = 0; i < array.Length; i++)
+        FloatPoint[] floatPoints = new FloatPoint[points.Length];
+        for (int i = 0; i < points.Length; i++)
         {
-            ref FloatPoint reference = ref array2[i];
-            reference.X = array[i].X;
-            reference.Y = array[i].Y;
+            ref FloatPoint reference = ref floatPoints[i];
+            reference.X = points[i].X;
+            reference.Y = points[i].Y;
         }
         IntPtr hdc = graph.GetHdc();
         using (GdiPlusGraphics gdi = GdiPlusGraphics.FromHdc((GraphicsHandle)hdc))
         {
             using (PenHandle pen = new PenHandle(color, thickness))
             {
-                gdi.DrawLines(pen, array2);
+                gdi.DrawLines(pen, floatPoints);
             }
         }
         graph.ReleaseHdc(hdc);
     }
 
-    private void SmoothLines(Graphics graph, Point[] array, Color color, float thickness)
+    private void SmoothLines(Graphics graph, Point[] points, Color color, float thickness)
     {
         using (Pen pen = new Pen(color, thickness))
         {
-            graph.DrawLines(pen, array);
+            graph.DrawLines(pen, points);
         }
     }
 
@@ -373,21 +373,21 @@ internal sealed class ShapeRenderer : IDisposable
         {
             gdi.SetSmoothingMode(smoothingMode);
             GradientDefinition gradient = BuildGradient(inkColor, fillDir);
-            float rad2 = radius;
+            float cappedRadius = radius;
             // The radius is capped at half the width, using integer division. For a width of 15
             // and a radius of 10, the radius becomes 7.
             if (radius > (float)(rect.Width / 2))
             {
-                rad2 = rect.Width / 2;
+                cappedRadius = rect.Width / 2;
             }
-            gdi.FillGradientShape(gradient, rect.X, rect.Y, rect.Width, rect.Height, ShapeKind.Left, rad2);
+            gdi.FillGradientShape(gradient, rect.X, rect.Y, rect.Width, rect.Height, ShapeKind.Left, cappedRadius);
             // Only Color.Transparent itself skips the border. Any other colour, including one with
             // zero alpha, is still stroked.
             if (!Color.Transparent.Equals(borderColor))
             {
                 using (PenHandle pen = new PenHandle(borderColor, borderWidth))
                 {
-                    gdi.DrawShape(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, ShapeKind.Left, rad2);
+                    gdi.DrawShape(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, ShapeKind.Left, cappedRadius);
                 }
             }
         }
@@ -475,17 +475,17 @@ internal sealed class ShapeRenderer : IDisposable
         {
             gdi.SetSmoothingMode(smoothingMode);
             GradientDefinition gradient = BuildGradient(inkColor, fillDir);
-            float rad2 = radius;
+            float cappedRadius = radius;
             if (radius > (float)(rect.Height / 2))
             {
-                rad2 = rect.Height / 2;
+                cappedRadius = rect.Height / 2;
             }
-            gdi.FillGradientShape(gradient, rect.X, rect.Y, rect.Width, rect.Height, ShapeKind.Top, rad2);
+            gdi.FillGradientShape(gradient, rect.X, rect.Y, rect.Width, rect.Height, ShapeKind.Top, cappedRadius);
             if (!Color.Transparent.Equals(borderColor))
             {
                 using (PenHandle pen = new PenHandle(borderColor, borderWidth))
                 {
-                    gdi.DrawShape(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, ShapeKind.Top, rad2);
+                    gdi.DrawShape(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, ShapeKind.Top, cappedRadius);
                 }
             }
         }

@@ -24,8 +24,8 @@ internal sealed class TickTimer
 		// The int subtraction wraps, so the difference stays correct across a TickCount rollover
 		// for spans under about 24.8 days. Before Start is called, startTick is 0 and the result
 		// is the raw tick count.
-		int num = Environment.TickCount - startTick;
-		MessageBox.Show(msg + num.ToString() + StringTable.vx(933696146));
+		int elapsed = Environment.TickCount - startTick;
+		MessageBox.Show(msg + elapsed.ToString() + StringTable.vx(933696146));
 	}
 
 	public int GetElapsed()

@@ -84,12 +84,12 @@ namespace EvreRex.MonthCalendar
 
         public bool Remove(Appointment item)
         {
-            bool flag;
+            bool removed;
 
-            flag = _appointments.Remove(item);
+            removed = _appointments.Remove(item);
             // Raised even when the item was not found and nothing was removed.
             OnPropertyChanged(EventArgs.Empty);
-            return flag;
+            return removed;
         }
 
         /// <summary>

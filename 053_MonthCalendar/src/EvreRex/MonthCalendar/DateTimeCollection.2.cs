@@ -81,12 +81,12 @@ namespace EvreRex.MonthCalendar
 
         public bool Remove(DateTime item)
         {
-            bool flag;
+            bool removed;
 
-            flag = _holidays.Remove(item);
+            removed = _holidays.Remove(item);
             // Raised even when the date was not present.
             OnPropertyChanged(EventArgs.Empty);
-            return flag;
+            return removed;
         }
 
         public IEnumerator<DateTime> GetEnumerator()

@@ -566,7 +566,6 @@ namespace EvreRex.ComboBox
         /// <returns></returns>
         protected virtual bool ShouldSerializeNormalRowStructure()
         {
-            bool flag = false;
             if (normal_row_structure_ == null)
                 return false;
 
@@ -575,7 +574,7 @@ namespace EvreRex.ComboBox
             if ((normal_row_structure_.GetHeight() != DefaultNormalRow.GetHeight()) || (normal_row_structure_.GetCells().Count != DefaultNormalRow.GetCells().Count))
                 return true;
 
-            return flag;
+            return false;
         }
 
         /// <summary>
@@ -1872,8 +1871,7 @@ namespace EvreRex.ComboBox
             // Theme.BorderLineWidth() is taken as the border thickness; it is subtracted so the border's bottom
             // and right edges stay inside the bitmap.
             height = this.Height - (int)Theme.BorderLineWidth();
-            Rectangle rectangle1 = this.ClientRectangle;
-            inside = new Rectangle(rectangle1.X, this.ClientRectangle.Y, width, height);
+            inside = new Rectangle(this.ClientRectangle.X, this.ClientRectangle.Y, width, height);
             inkColor = new InkColor();
             inkColor.Color1 = top_color;
             inkColor.Color2 = Color.Empty;
@@ -2468,7 +2466,7 @@ namespace EvreRex.ComboBox
         /// Does nothing until both DataSource and BindingContext exist, so setting DataSource
         /// before the control has a binding context does not bind yet.
         /// </summary>
-        private void ReBindComboBox(bool flag)
+        private void ReBindComboBox(bool refreshItemList)
         {
             if (DataSource == null)
                 return;
@@ -2523,7 +2521,7 @@ namespace EvreRex.ComboBox
             }
             // Items are always rebuilt, even when the manager is unchanged, because the display
             // member may have changed.
-            UpdateArrayList(flag);
+            UpdateArrayList(refreshItemList);
         }
 
         private void DataManager_CurrentItemChanged(object sender, EventArgs e)
