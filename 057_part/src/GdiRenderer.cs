@@ -174,15 +174,14 @@ internal sealed class GdiRenderer : IDisposable
 		IntPtr hdc = graphics.GetHdc();
 		using (NativeGraphics gViewer = NativeGraphics.FromHdc((NativeHdc)hdc))
 		{
-			NativePoint[] array = new NativePoint[points.Length];
-			int num;
-			for (num = 0; num < points.Length; num++)
+			NativePoint[] nativePoints = new NativePoint[points.Length];
+			for (int i = 0; i < points.Length; i++)
 			{
-				array[num] = new NativePoint(points[num].X, points[num].Y);
+				nativePoints[i] = new NativePoint(points[i].X, points[i].Y);
 			}
 			gViewer.SetSmoothingMode(smoothingMode);
-			using NativeBrush brush2 = new NativeBrush(color);
-			gViewer.FillPolygon(brush2, array);
+			using NativeBrush brush = new NativeBrush(color);
+			gViewer.FillPolygon(brush, nativePoints);
 		}
 		graphics.ReleaseHdc(hdc);
 	}
@@ -294,18 +293,17 @@ internal sealed class GdiRenderer : IDisposable
 	}
 	private void DrawLinesNative(Graphics graphics, Point[] points, Color color, float width)
 	{
-		NativePoint[] array = new NativePoint[points.Length];
-		int num;
-		for (num = 0; num < points.Length; num++)
+		NativePoint[] nativePoints = new NativePoint[points.Length];
+		for (int i = 0; i < points.Length; i++)
 		{
-			array[num].X = points[num].X;
-			array[num].Y = points[num].Y;
+			nativePoints[i].X = points[i].X;
+			nativePoints[i].Y = points[i].Y;
 		}
 		IntPtr hdc = graphics.GetHdc();
 		using (NativeGraphics gViewer = NativeGraphics.FromHdc((NativeHdc)hdc))
 		{
 			using NativePen pen = new NativePen(color, width);
-			gViewer.DrawLines(pen, array);
+			gViewer.DrawLines(pen, nativePoints);
 		}
 		graphics.ReleaseHdc(hdc);
 	}
@@ -322,22 +320,22 @@ internal sealed class GdiRenderer : IDisposable
 		{
 			gViewer.SetSmoothingMode(SmoothingMode.SmoothingModeDefault);
 			GradientStopCollection gColor = CreateStops(ink, direction);
-			float num = radius;
+			float cappedRadius = radius;
 			// Caps the corner radius at half the width, so opposite corners cannot overlap; width
 			// 20 with radius 15 gives radius 10.
 			if (radius > (float)(bounds.Width / 2))
 			{
-				num = bounds.Width / 2;
+				cappedRadius = bounds.Width / 2;
 			}
 			// When a visible border will be drawn, the fill is made one pixel shorter so the
 			// stroke covers the bottom edge.
 			if (borderWidth > 0f && borderColor != Color.Transparent && borderColor != Color.Empty)
 			{
-				gViewer.FillGradientShape(gColor, bounds.X, bounds.Y, bounds.Width, bounds.Height - 1, RoundedCorners.Left, num);
+				gViewer.FillGradientShape(gColor, bounds.X, bounds.Y, bounds.Width, bounds.Height - 1, RoundedCorners.Left, cappedRadius);
 			}
 			else
 			{
-				gViewer.FillGradientShape(gColor, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundedCorners.Left, num);
+				gViewer.FillGradientShape(gColor, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundedCorners.Left, cappedRadius);
 			}
 			// The fill always uses the default smoothing; the caller's smoothing mode is restored
 			// only for the border stroke.
@@ -349,7 +347,7 @@ internal sealed class GdiRenderer : IDisposable
 					// Shifts the border inward by floor((w - 1) / 2) and shrinks it by that plus w
 					// / 2. With w = 3 it moves in 1 and shrinks by 2.5, so the stroke stays inside
 					// the bounds.
-					gViewer.DrawShape(pen, rect.X + (int)Math.Floor((borderWidth - 1f) / 2f), rect.Y + (int)Math.Floor((borderWidth - 1f) / 2f), (float)rect.Width - (float)(int)Math.Floor((borderWidth - 1f) / 2f) - borderWidth / 2f, (float)rect.Height - (float)(int)Math.Floor((borderWidth - 1f) / 2f) - borderWidth / 2f, RoundedCorners.Left, num);
+					gViewer.DrawShape(pen, rect.X + (int)Math.Floor((borderWidth - 1f) / 2f), rect.Y + (int)Math.Floor((borderWidth - 1f) / 2f), (float)rect.Width - (float)(int)Math.Floor((borderWidth - 1f) / 2f) - borderWidth / 2f, (float)rect.Height - (float)(int)Math.Floor((borderWidth - 1f) / 2f) - borderWidth / 2f, RoundedCorners.Left, cappedRadius);
 				}
 			}
 		}
@@ -367,25 +365,25 @@ internal sealed class GdiRenderer : IDisposable
 		{
 			gViewer.SetSmoothingMode(SmoothingMode.SmoothingModeDefault);
 			GradientStopCollection gColor = CreateStops(ink, direction);
-			float num = radius;
+			float cappedRadius = radius;
 			if (radius > (float)(bounds.Width / 2))
 			{
-				num = bounds.Width / 2;
+				cappedRadius = bounds.Width / 2;
 			}
 			if (borderWidth > 0f && borderColor != Color.Transparent && borderColor != Color.Empty)
 			{
-				gViewer.FillGradientShape(gColor, bounds.X, bounds.Y, bounds.Width - 1, bounds.Height, RoundedCorners.Right, num);
+				gViewer.FillGradientShape(gColor, bounds.X, bounds.Y, bounds.Width - 1, bounds.Height, RoundedCorners.Right, cappedRadius);
 			}
 			else
 			{
-				gViewer.FillGradientShape(gColor, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundedCorners.Right, num);
+				gViewer.FillGradientShape(gColor, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundedCorners.Right, cappedRadius);
 			}
 			gViewer.SetSmoothingMode(smoothingMode);
 			if (!Color.Transparent.Equals(borderColor))
 			{
 				using (NativePen pen = new NativePen(borderColor, borderWidth))
 				{
-					gViewer.DrawShape(pen, rect.X + (int)Math.Floor((borderWidth - 1f) / 2f), rect.Y + (int)Math.Floor((borderWidth - 1f) / 2f), (float)rect.Width - (float)(int)Math.Floor((borderWidth - 1f) / 2f) - borderWidth / 2f, (float)rect.Height - (float)(int)Math.Floor((borderWidth - 1f) / 2f) - borderWidth / 2f, RoundedCorners.Right, num);
+					gViewer.DrawShape(pen, rect.X + (int)Math.Floor((borderWidth - 1f) / 2f), rect.Y + (int)Math.Floor((borderWidth - 1f) / 2f), (float)rect.Width - (float)(int)Math.Floor((borderWidth - 1f) / 2f) - borderWidth / 2f, (float)rect.Height - (float)(int)Math.Floor((borderWidth - 1f) / 2f) - borderWidth / 2f, RoundedCorners.Right, cappedRadius);
 				}
 			}
 		}
@@ -434,19 +432,19 @@ internal sealed class GdiRenderer : IDisposable
 		{
 			GradientStopCollection gColor = CreateStops(ink, direction);
 			gViewer.SetSmoothingMode(SmoothingMode.SmoothingModeDefault);
-			float num = radius;
+			float cappedRadius = radius;
 			// This shape caps the radius at half the height rather than the width.
 			if (radius > (float)(bounds.Height / 2))
 			{
-				num = bounds.Height / 2;
+				cappedRadius = bounds.Height / 2;
 			}
-			gViewer.FillGradientShape(gColor, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundedCorners.Top, num);
+			gViewer.FillGradientShape(gColor, bounds.X, bounds.Y, bounds.Width, bounds.Height, RoundedCorners.Top, cappedRadius);
 			gViewer.SetSmoothingMode(smoothingMode);
 			if (!Color.Transparent.Equals(borderColor))
 			{
 				using (NativePen pen = new NativePen(borderColor, borderWidth))
 				{
-					gViewer.DrawShape(pen, rect.X, rect.Y, (float)rect.Width - borderWidth / 2f, (float)rect.Height - borderWidth / 2f, RoundedCorners.Top, num);
+					gViewer.DrawShape(pen, rect.X, rect.Y, (float)rect.Width - borderWidth / 2f, (float)rect.Height - borderWidth / 2f, RoundedCorners.Top, cappedRadius);
 				}
 			}
 		}

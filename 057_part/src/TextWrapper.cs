@@ -13,36 +13,34 @@ internal sealed class TextWrapper
 	internal static string[] SplitByDelimiter(string text, string delimiter)
 	{
 		List<string> list = new List<string>();
-		string str = text;
-		int num = str.IndexOf(delimiter);
-		while (num > -1)
+		string rest = text;
+		int index = rest.IndexOf(delimiter);
+		while (index > -1)
 		{
-			list.Add(str.Substring(0, num));
-			str = str.Remove(0, num + delimiter.Length);
-			num = str.IndexOf(delimiter);
+			list.Add(rest.Substring(0, index));
+			rest = rest.Remove(0, index + delimiter.Length);
+			index = rest.IndexOf(delimiter);
 		}
-		list.Add(str);
+		list.Add(rest);
 		return list.ToArray();
 	}
 	internal static string[] WrapMultiline(Graphics graphics, Font font, string text, int maxWidth)
 	{
 		List<string> list = new List<string>();
-		string[] array = SplitByDelimiter(text, EncodedStrings.Get(-236460486));
-		foreach (string part in array)
+		string[] paragraphs = SplitByDelimiter(text, EncodedStrings.Get(-236460486));
+		foreach (string part in paragraphs)
 		{
-			string[] array2 = WrapParagraph(graphics, font, part, maxWidth);
-			list.AddRange(array2);
+			list.AddRange(WrapParagraph(graphics, font, part, maxWidth));
 		}
 		return list.ToArray();
 	}
 	internal static string[] WrapParagraph(Graphics graphics, Font font, string text, int maxWidth)
 	{
 		List<string> list = new List<string>();
-		string[] array = SplitByDelimiter(text, EncodedStrings.Get(-236460541));
-		foreach (string part in array)
+		string[] lines = SplitByDelimiter(text, EncodedStrings.Get(-236460541));
+		foreach (string part in lines)
 		{
-			string[] array2 = WrapLine(graphics, font, part, maxWidth);
-			list.AddRange(array2);
+			list.AddRange(WrapLine(graphics, font, part, maxWidth));
 		}
 		return list.ToArray();
 	}
@@ -58,29 +56,27 @@ internal sealed class TextWrapper
 		line = line.Replace('\t', ' ');
 		line = line.Replace(EncodedStrings.Get(-236460533), EncodedStrings.Get(-236460525));
 		line = line.Replace(EncodedStrings.Get(-236461671), EncodedStrings.Get(-236460516));
-		string source = line;
 		char[] separators = new char[1] { ' ' };
-		string[] array = source.Split(separators);
+		string[] words = line.Split(separators);
 		List<string> list = new List<string>();
 		string text = string.Empty;
-		string[] array2 = array;
-		foreach (string text2 in array2)
+		foreach (string word in words)
 		{
 			// Skips the empty pieces left by runs of spaces.
-			if (text2.Length <= 0)
+			if (word.Length <= 0)
 			{
 				continue;
 			}
-			SizeF size = graphics.MeasureString(text + EncodedStrings.Get(-236460315) + text2, font);
+			SizeF size = graphics.MeasureString(text + EncodedStrings.Get(-236460315) + word, font);
 			if (size.Width < (float)maxWidth)
 			{
 				if (list.Count == 0 && text.Length == 0)
 				{
-					text = text2;
+					text = word;
 				}
 				else
 				{
-					text = text + EncodedStrings.Get(-236460315) + text2;
+					text = text + EncodedStrings.Get(-236460315) + word;
 				}
 				continue;
 			}
@@ -88,73 +84,73 @@ internal sealed class TextWrapper
 			// that each fit; the last chunk becomes the current line.
 			if (text == string.Empty)
 			{
-				string text3 = text2;
+				string rest = word;
 				while (true)
 				{
-					string text4 = string.Empty;
-					for (int j = 0; j < text3.Length; j++)
+					string chunk = string.Empty;
+					for (int j = 0; j < rest.Length; j++)
 					{
-						size = graphics.MeasureString(text4 + text3[j], font);
+						size = graphics.MeasureString(chunk + rest[j], font);
 						if (size.Width > (float)maxWidth)
 						{
 							break;
 						}
-						text4 += text3[j];
+						chunk += rest[j];
 					}
 					// If not even one character fits, wrapping stops and the whole normalized line
 					// is returned as one entry, which also prevents an endless loop.
-					if (text4.Length == 0)
+					if (chunk.Length == 0)
 					{
 						return new string[1] { line };
 					}
-					list.Add(text4);
-					text3 = text3.Remove(0, text4.Length);
-					size = graphics.MeasureString(text3, font);
+					list.Add(chunk);
+					rest = rest.Remove(0, chunk.Length);
+					size = graphics.MeasureString(rest, font);
 					if (size.Width <= (float)maxWidth)
 					{
 						break;
 					}
 				}
-				text = text3;
+				text = rest;
 			}
 			else
 			{
 				// The current line is full, so it is flushed and the word that did not fit starts
 				// the next line, broken up the same way if it is still too wide.
 				list.Add(text);
-				size = graphics.MeasureString(text2, font);
+				size = graphics.MeasureString(word, font);
 				if (size.Width > (float)maxWidth)
 				{
-					string text5 = text2;
+					string rest = word;
 					while (true)
 					{
-						string text6 = string.Empty;
-						for (int num = 0; num < text5.Length; num++)
+						string chunk = string.Empty;
+						for (int i = 0; i < rest.Length; i++)
 						{
-							size = graphics.MeasureString(text6 + text5[num], font);
+							size = graphics.MeasureString(chunk + rest[i], font);
 							if (size.Width > (float)maxWidth)
 							{
 								break;
 							}
-							text6 += text5[num];
+							chunk += rest[i];
 						}
-						if (text6.Length == 0)
+						if (chunk.Length == 0)
 						{
 							return new string[1] { line };
 						}
-						list.Add(text6);
-						text5 = text5.Remove(0, text6.Length);
-						size = graphics.MeasureString(text5, font);
+						list.Add(chunk);
+						rest = rest.Remove(0, chunk.Length);
+						size = graphics.MeasureString(rest, font);
 						if (size.Width <= (float)maxWidth)
 						{
 							break;
 						}
 					}
-					text = text5;
+					text = rest;
 				}
 				else
 				{
-					text = text2;
+					text = word;
 				}
 			}
 		}
