@@ -367,7 +367,7 @@ internal sealed class ShapeRenderer : IDisposable
     /// </summary>
     private void FillSmoothRoundRect_Left(Graphics graph, Rectangle rect, float radius, InkColor inkColor, Color borderColor, float borderWidth, GradientFillDirection fillDir)
     {
-        RectangleF rect2 = rect;
+        RectangleF rectF = rect;
         IntPtr hdc = graph.GetHdc();
         using (GdiPlusGraphics gdi = new GdiPlusGraphics((GraphicsHandle)hdc))
         {
@@ -387,7 +387,7 @@ internal sealed class ShapeRenderer : IDisposable
             {
                 using (PenHandle pen = new PenHandle(borderColor, borderWidth))
                 {
-                    gdi.DrawShape(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, ShapeKind.Left, cappedRadius);
+                    gdi.DrawShape(pen, rectF.X, rectF.Y, rectF.Width, rectF.Height, ShapeKind.Left, cappedRadius);
                 }
             }
         }
@@ -407,7 +407,7 @@ internal sealed class ShapeRenderer : IDisposable
     /// </summary>
     private void FillSmoothRoundRect_Right(Graphics graph, Rectangle rect, float radius, InkColor inkColor, Color borderColor, float borderWidth, GradientFillDirection fillDir)
     {
-        RectangleF rect2 = rect;
+        RectangleF rectF = rect;
         IntPtr hdc = graph.GetHdc();
         using (GdiPlusGraphics gdi = new GdiPlusGraphics((GraphicsHandle)hdc))
         {
@@ -423,7 +423,7 @@ internal sealed class ShapeRenderer : IDisposable
             {
                 using (PenHandle pen = new PenHandle(borderColor, borderWidth))
                 {
-                    gdi.DrawShape(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, ShapeKind.Right, rad);
+                    gdi.DrawShape(pen, rectF.X, rectF.Y, rectF.Width, rectF.Height, ShapeKind.Right, rad);
                 }
             }
         }
@@ -440,7 +440,7 @@ internal sealed class ShapeRenderer : IDisposable
     /// </summary>
     private void FillSmoothRoundRect_Bottom(Graphics graph, Rectangle rect, float radius, InkColor inkColor, Color borderColor, float borderWidth, GradientFillDirection fillDir)
     {
-        RectangleF rect2 = rect;
+        RectangleF rectF = rect;
         IntPtr hdc = graph.GetHdc();
         using (GdiPlusGraphics gdi = new GdiPlusGraphics((GraphicsHandle)hdc))
         {
@@ -451,7 +451,7 @@ internal sealed class ShapeRenderer : IDisposable
             {
                 using (PenHandle pen = new PenHandle(borderColor, borderWidth))
                 {
-                    gdi.DrawShape(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, ShapeKind.Bottom, radius);
+                    gdi.DrawShape(pen, rectF.X, rectF.Y, rectF.Width, rectF.Height, ShapeKind.Bottom, radius);
                 }
             }
         }
@@ -469,7 +469,7 @@ internal sealed class ShapeRenderer : IDisposable
     /// </summary>
     private void FillSmoothRoundRect_Top(Graphics graph, Rectangle rect, float radius, InkColor inkColor, Color borderColor, float borderWidth, GradientFillDirection fillDir)
     {
-        RectangleF rect2 = rect;
+        RectangleF rectF = rect;
         IntPtr hdc = graph.GetHdc();
         using (GdiPlusGraphics gdi = new GdiPlusGraphics((GraphicsHandle)hdc))
         {
@@ -485,7 +485,7 @@ internal sealed class ShapeRenderer : IDisposable
             {
                 using (PenHandle pen = new PenHandle(borderColor, borderWidth))
                 {
-                    gdi.DrawShape(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, ShapeKind.Top, cappedRadius);
+                    gdi.DrawShape(pen, rectF.X, rectF.Y, rectF.Width, rectF.Height, ShapeKind.Top, cappedRadius);
                 }
             }
         }
@@ -528,14 +528,14 @@ internal sealed class ShapeRenderer : IDisposable
 
     private void SmoothRectangle_rtf(Graphics graph, Rectangle rect, float rx, Color color, float thickness)
     {
-        RectangleF rect2 = rect;
+        RectangleF rectF = rect;
         IntPtr hdc = graph.GetHdc();
         using (GdiPlusGraphics gdi = new GdiPlusGraphics((GraphicsHandle)hdc))
         {
             gdi.SetSmoothingMode(smoothingMode);
             using (PenHandle pen = new PenHandle(color, thickness))
             {
-                gdi.DrawRoundRect(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, rx);
+                gdi.DrawRoundRect(pen, rectF.X, rectF.Y, rectF.Width, rectF.Height, rx);
             }
         }
         graph.ReleaseHdc(hdc);
@@ -557,13 +557,13 @@ internal sealed class ShapeRenderer : IDisposable
         graph.ReleaseHdc(hdc);
     }
 
-    private void SmoothFilledEllipse_rtf(Graphics graph, Color color, Rectangle rect2)
+    private void SmoothFilledEllipse_rtf(Graphics graph, Color color, Rectangle rect)
     {
         IntPtr hdc = graph.GetHdc();
         GdiPlusGraphics gdi = GdiPlusGraphics.FromHdc((GraphicsHandle)hdc);
         using (SolidBrushHandle brush = new SolidBrushHandle(color))
         {
-            gdi.FillEllipse(brush, rect2.X, rect2.Y, rect2.Width, rect2.Height);
+            gdi.FillEllipse(brush, rect.X, rect.Y, rect.Width, rect.Height);
         }
         graph.ReleaseHdc(hdc);
     }

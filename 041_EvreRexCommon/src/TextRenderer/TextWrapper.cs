@@ -385,16 +385,16 @@ namespace EvreRex.Common.TextRenderer
         private static string[] SplitString(string source, string toSplit)
         {
             List<string> strs = new List<string>();
-            string str = source;
-            int num = str.IndexOf(toSplit, StringComparison.Ordinal);
-            while (num > -1)
+            string rest = source;
+            int index = rest.IndexOf(toSplit, StringComparison.Ordinal);
+            while (index > -1)
             {
-                strs.Add(str.Substring(0, num));
-                str = str.Remove(0, num + toSplit.Length);
-                num = str.IndexOf(toSplit, StringComparison.Ordinal);
+                strs.Add(rest.Substring(0, index));
+                rest = rest.Remove(0, index + toSplit.Length);
+                index = rest.IndexOf(toSplit, StringComparison.Ordinal);
             }
 
-            strs.Add(str);
+            strs.Add(rest);
             return strs.ToArray();
         }
 
