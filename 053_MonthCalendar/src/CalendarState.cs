@@ -55,7 +55,7 @@ internal sealed class CalendarState : Object
     /// </summary>
     public void SetDayColors(ColorSettingsDay value)
     {
-        if ((object)dayColors != (object)value)
+        if (dayColors != value)
         {
             dayColors = value;
         }

@@ -376,7 +376,7 @@ internal sealed class ShapeRenderer : IDisposable
             float cappedRadius = radius;
             // The radius is capped at half the width, using integer division. For a width of 15
             // and a radius of 10, the radius becomes 7.
-            if (radius > (float)(rect.Width / 2))
+            if (radius > rect.Width / 2)
             {
                 cappedRadius = rect.Width / 2;
             }
@@ -414,7 +414,7 @@ internal sealed class ShapeRenderer : IDisposable
             gdi.SetSmoothingMode(smoothingMode);
             GradientDefinition gradient = BuildGradient(inkColor, fillDir);
             float rad = radius;
-            if (radius > (float)(rect.Width / 2))
+            if (radius > rect.Width / 2)
             {
                 rad = rect.Width / 2;
             }
@@ -476,7 +476,7 @@ internal sealed class ShapeRenderer : IDisposable
             gdi.SetSmoothingMode(smoothingMode);
             GradientDefinition gradient = BuildGradient(inkColor, fillDir);
             float cappedRadius = radius;
-            if (radius > (float)(rect.Height / 2))
+            if (radius > rect.Height / 2)
             {
                 cappedRadius = rect.Height / 2;
             }

@@ -246,9 +246,9 @@ internal class RowItem : IDisposable {
     /// <returns></returns>
     protected virtual Rectangle CalculateContentBounds() {
         // Requires SetHost to have been called; with no host this throws.
-        Row gap = parent.Owner;
-        int rw = gap.GetWidth() - GetMarginLeft() - GetMarginRight();
-        int rh = gap.GetHeight() - GetMarginTop() - GetMarginBottom();
+        Row row = parent.Owner;
+        int rw = row.GetWidth() - GetMarginLeft() - GetMarginRight();
+        int rh = row.GetHeight() - GetMarginTop() - GetMarginBottom();
 
         // Margins wider or taller than the row clamp the size to zero instead of going negative.
         if (rw < 0) {

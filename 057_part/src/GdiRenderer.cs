@@ -323,7 +323,7 @@ internal sealed class GdiRenderer : IDisposable
 			float cappedRadius = radius;
 			// Caps the corner radius at half the width, so opposite corners cannot overlap; width
 			// 20 with radius 15 gives radius 10.
-			if (radius > (float)(bounds.Width / 2))
+			if (radius > bounds.Width / 2)
 			{
 				cappedRadius = bounds.Width / 2;
 			}
@@ -347,7 +347,7 @@ internal sealed class GdiRenderer : IDisposable
 					// Shifts the border inward by floor((w - 1) / 2) and shrinks it by that plus w
 					// / 2. With w = 3 it moves in 1 and shrinks by 2.5, so the stroke stays inside
 					// the bounds.
-					gViewer.DrawShape(pen, rect.X + (int)Math.Floor((borderWidth - 1f) / 2f), rect.Y + (int)Math.Floor((borderWidth - 1f) / 2f), (float)rect.Width - (float)(int)Math.Floor((borderWidth - 1f) / 2f) - borderWidth / 2f, (float)rect.Height - (float)(int)Math.Floor((borderWidth - 1f) / 2f) - borderWidth / 2f, RoundedCorners.Left, cappedRadius);
+					gViewer.DrawShape(pen, rect.X + (int)Math.Floor((borderWidth - 1f) / 2f), rect.Y + (int)Math.Floor((borderWidth - 1f) / 2f), rect.Width - (int)Math.Floor((borderWidth - 1f) / 2f) - borderWidth / 2f, rect.Height - (int)Math.Floor((borderWidth - 1f) / 2f) - borderWidth / 2f, RoundedCorners.Left, cappedRadius);
 				}
 			}
 		}
@@ -366,7 +366,7 @@ internal sealed class GdiRenderer : IDisposable
 			gViewer.SetSmoothingMode(SmoothingMode.SmoothingModeDefault);
 			GradientStopCollection gColor = CreateStops(ink, direction);
 			float cappedRadius = radius;
-			if (radius > (float)(bounds.Width / 2))
+			if (radius > bounds.Width / 2)
 			{
 				cappedRadius = bounds.Width / 2;
 			}
@@ -383,7 +383,7 @@ internal sealed class GdiRenderer : IDisposable
 			{
 				using (NativePen pen = new NativePen(borderColor, borderWidth))
 				{
-					gViewer.DrawShape(pen, rect.X + (int)Math.Floor((borderWidth - 1f) / 2f), rect.Y + (int)Math.Floor((borderWidth - 1f) / 2f), (float)rect.Width - (float)(int)Math.Floor((borderWidth - 1f) / 2f) - borderWidth / 2f, (float)rect.Height - (float)(int)Math.Floor((borderWidth - 1f) / 2f) - borderWidth / 2f, RoundedCorners.Right, cappedRadius);
+					gViewer.DrawShape(pen, rect.X + (int)Math.Floor((borderWidth - 1f) / 2f), rect.Y + (int)Math.Floor((borderWidth - 1f) / 2f), rect.Width - (int)Math.Floor((borderWidth - 1f) / 2f) - borderWidth / 2f, rect.Height - (int)Math.Floor((borderWidth - 1f) / 2f) - borderWidth / 2f, RoundedCorners.Right, cappedRadius);
 				}
 			}
 		}
@@ -414,7 +414,7 @@ internal sealed class GdiRenderer : IDisposable
 			{
 				using (NativePen pen = new NativePen(borderColor, borderWidth))
 				{
-					gViewer.DrawShape(pen, rect.X + (int)Math.Floor((borderWidth - 1f) / 2f), rect.Y + (int)Math.Floor((borderWidth - 1f) / 2f), (float)rect.Width - (float)(int)Math.Floor((borderWidth - 1f) / 2f) - borderWidth / 2f, (float)rect.Height - (float)(int)Math.Floor((borderWidth - 1f) / 2f) - borderWidth / 2f, RoundedCorners.Bottom, radius);
+					gViewer.DrawShape(pen, rect.X + (int)Math.Floor((borderWidth - 1f) / 2f), rect.Y + (int)Math.Floor((borderWidth - 1f) / 2f), rect.Width - (int)Math.Floor((borderWidth - 1f) / 2f) - borderWidth / 2f, rect.Height - (int)Math.Floor((borderWidth - 1f) / 2f) - borderWidth / 2f, RoundedCorners.Bottom, radius);
 				}
 			}
 		}
@@ -434,7 +434,7 @@ internal sealed class GdiRenderer : IDisposable
 			gViewer.SetSmoothingMode(SmoothingMode.SmoothingModeDefault);
 			float cappedRadius = radius;
 			// This shape caps the radius at half the height rather than the width.
-			if (radius > (float)(bounds.Height / 2))
+			if (radius > bounds.Height / 2)
 			{
 				cappedRadius = bounds.Height / 2;
 			}
@@ -444,7 +444,7 @@ internal sealed class GdiRenderer : IDisposable
 			{
 				using (NativePen pen = new NativePen(borderColor, borderWidth))
 				{
-					gViewer.DrawShape(pen, rect.X, rect.Y, (float)rect.Width - borderWidth / 2f, (float)rect.Height - borderWidth / 2f, RoundedCorners.Top, cappedRadius);
+					gViewer.DrawShape(pen, rect.X, rect.Y, rect.Width - borderWidth / 2f, rect.Height - borderWidth / 2f, RoundedCorners.Top, cappedRadius);
 				}
 			}
 		}
@@ -465,7 +465,7 @@ internal sealed class GdiRenderer : IDisposable
 			{
 				// When a border will be drawn, the fill shrinks by half the border width so the
 				// stroke covers its outer edge.
-				gViewer.FillGradientRoundRect(gColor, new RectangleF(bounds.X, bounds.Y, (float)bounds.Width - borderWidth / 2f, (float)bounds.Height - borderWidth / 2f), radius);
+				gViewer.FillGradientRoundRect(gColor, new RectangleF(bounds.X, bounds.Y, bounds.Width - borderWidth / 2f, bounds.Height - borderWidth / 2f), radius);
 			}
 			else
 			{
@@ -476,7 +476,7 @@ internal sealed class GdiRenderer : IDisposable
 			{
 				using (NativePen pen = new NativePen(borderColor, borderWidth))
 				{
-					gViewer.DrawRoundRect(pen, rect.X, rect.Y, (float)rect.Width - borderWidth / 2f, (float)rect.Height - borderWidth / 2f, radius);
+					gViewer.DrawRoundRect(pen, rect.X, rect.Y, rect.Width - borderWidth / 2f, rect.Height - borderWidth / 2f, radius);
 				}
 			}
 		}

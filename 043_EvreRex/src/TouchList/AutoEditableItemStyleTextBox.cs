@@ -288,7 +288,7 @@ namespace EvreRex
 			{
 				// Reference comparison: assigning the current instance again neither disposes it
 				// nor raises the event.
-				if ((object)m_InternalFont != (object)value)
+				if (m_InternalFont != value)
 				{
 					// While DisposeFont is true, the setter takes ownership of the new font and
 					// disposes the one it replaces.

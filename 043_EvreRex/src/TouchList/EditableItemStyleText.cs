@@ -69,7 +69,7 @@ namespace EvreRex
 			{
 				// Reference comparison. While DisposeFont is true, the previous font is disposed, so
 				// the caller must not reuse it.
-				if ((object)m_InternalFont != (object)value)
+				if (m_InternalFont != value)
 				{
 					if (m_InternalFont != null && m_bDisposeFont)
 						m_InternalFont.Dispose();
