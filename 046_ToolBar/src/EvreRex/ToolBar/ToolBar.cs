@@ -144,11 +144,11 @@ namespace EvreRex.ToolBar
             this.KeyNavigation.HighlightingCursor.ResetCursorSettings();                
 
 			m_gradFillBackground = new InkColor();
-            this.GradientBackground.SetDefaultValues(C1, C2, C3, C4);
+            this.GradientBackground.SetDefaultValues(DefaultGradientColor1, DefaultGradientColor2, DefaultGradientColor3, DefaultGradientColor4);
 			this.GradientBackground.PropertyChanged += new PropertyChangedEventHandler(this.OnGradientBackgroundPropertyChanged);
 
 			m_gradFillBackgroundFocused = new InkColor();
-            this.GradientBackgroundFocused.SetDefaultValues(C1, C2, C3, C4);
+            this.GradientBackgroundFocused.SetDefaultValues(DefaultGradientColor1, DefaultGradientColor2, DefaultGradientColor3, DefaultGradientColor4);
 			this.GradientBackgroundFocused.PropertyChanged += new PropertyChangedEventHandler(this.OnGradientBackgroundPropertyChanged);
 
 			m_radiusEdges			= 0;				// no radius at the beginning
@@ -179,10 +179,10 @@ namespace EvreRex.ToolBar
 		#endregion
 
 		#region Fonts and Colors
-		private static Color C1 = Color.FromArgb(149, 149, 149);
-		private static Color C2 = Color.FromArgb(90, 90, 90);
-		private static Color C3 = Color.FromArgb(72, 72, 72);
-		private static Color C4 = Color.FromArgb(36, 36, 36);
+		private static Color DefaultGradientColor1 = Color.FromArgb(149, 149, 149);
+		private static Color DefaultGradientColor2 = Color.FromArgb(90, 90, 90);
+		private static Color DefaultGradientColor3 = Color.FromArgb(72, 72, 72);
+		private static Color DefaultGradientColor4 = Color.FromArgb(36, 36, 36);
 		private static Color Black = Color.Black;
 		#endregion
 		
@@ -523,10 +523,10 @@ namespace EvreRex.ToolBar
 		}
         protected virtual void ResetGradientBackground()
         {
-            this.GradientBackground.Color1 = C1;
-            this.GradientBackground.Color2 = C2;
-            this.GradientBackground.Color3 = C3;
-            this.GradientBackground.Color4 = C4;
+            this.GradientBackground.Color1 = DefaultGradientColor1;
+            this.GradientBackground.Color2 = DefaultGradientColor2;
+            this.GradientBackground.Color3 = DefaultGradientColor3;
+            this.GradientBackground.Color4 = DefaultGradientColor4;
         }
 
 		/// <summary>
@@ -703,10 +703,10 @@ namespace EvreRex.ToolBar
 		}
         protected virtual void ResetGradientBackgroundFocused()
         {
-            this.GradientBackgroundFocused.Color1 = C1;
-            this.GradientBackgroundFocused.Color2 = C2;
-            this.GradientBackgroundFocused.Color3 = C3;
-            this.GradientBackgroundFocused.Color4 = C4;
+            this.GradientBackgroundFocused.Color1 = DefaultGradientColor1;
+            this.GradientBackgroundFocused.Color2 = DefaultGradientColor2;
+            this.GradientBackgroundFocused.Color3 = DefaultGradientColor3;
+            this.GradientBackgroundFocused.Color4 = DefaultGradientColor4;
         }
 
 		/// <summary>
