@@ -277,8 +277,7 @@ internal sealed class ComboBoxHost : System.Windows.Forms.UserControl {
     }
 
     protected bool ShouldSerializeCursorRadius() {
-        // A radius of 6 is treated as the default.
-        return GetCursorRadius() != 6;
+        return GetCursorRadius() != Theme.DefaultCursorRadius;
     }
 
 
