@@ -30,8 +30,7 @@ internal sealed class TickTimer
 
 	public int GetElapsed()
 	{
-		int result = Environment.TickCount - startTick;
-		return result;
+		return Environment.TickCount - startTick;
 	}
 
 	/// <summary>

@@ -100,8 +100,7 @@ namespace EvreRex
 
         internal int AddEmptyRow(Row aRow)
         {
-            int index = List.Add(aRow);
-            return index;           
+            return List.Add(aRow);
         }
 
         public virtual bool Contains(Row anItem)

@@ -40,8 +40,7 @@ namespace Utils
         /// </summary>
 		public static int StopTimer()
         {
-			int time = System.Environment.TickCount - startTimerValue;
-			return time;            
+			return System.Environment.TickCount - startTimerValue;
         }
 		
 		/// <summary>
