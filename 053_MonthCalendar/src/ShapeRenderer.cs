@@ -413,17 +413,17 @@ internal sealed class ShapeRenderer : IDisposable
         {
             gdi.SetSmoothingMode(smoothingMode);
             GradientDefinition gradient = BuildGradient(inkColor, fillDir);
-            float rad = radius;
+            float cappedRadius = radius;
             if (radius > rect.Width / 2)
             {
-                rad = rect.Width / 2;
+                cappedRadius = rect.Width / 2;
             }
-            gdi.FillGradientShape(gradient, rect.X, rect.Y, rect.Width, rect.Height, ShapeKind.Right, rad);
+            gdi.FillGradientShape(gradient, rect.X, rect.Y, rect.Width, rect.Height, ShapeKind.Right, cappedRadius);
             if (!Color.Transparent.Equals(borderColor))
             {
                 using (PenHandle pen = new PenHandle(borderColor, borderWidth))
                 {
-                    gdi.DrawShape(pen, rectF.X, rectF.Y, rectF.Width, rectF.Height, ShapeKind.Right, rad);
+                    gdi.DrawShape(pen, rectF.X, rectF.Y, rectF.Width, rectF.Height, ShapeKind.Right, cappedRadius);
                 }
             }
         }

@@ -149,22 +149,22 @@ namespace EvreRex.MonthCalendar
 
 			// Walks day by day from midnight of StartTime while the day is before EndTime, so 10
 			// Mar 22:00 to 12 Mar 01:00 is filed under 10, 11 and 12 Mar.
-			DateTime now = a.StartTime;
-			now = now.Subtract(now.TimeOfDay);
+			DateTime day = a.StartTime;
+			day = day.Subtract(day.TimeOfDay);
 			// An appointment whose EndTime is at or before midnight of its start day is filed
 			// under no day at all.
-			while (now < a.EndTime)
+			while (day < a.EndTime)
 			{
 				List<Appointment> aps;
 
-				if (!_appointments.ContainsKey(now))
+				if (!_appointments.ContainsKey(day))
 				{
 					aps = new List<Appointment>();
-					_appointments.Add(now,aps);
+					_appointments.Add(day,aps);
 				}
 				else
 				{
-					aps = (List<Appointment>)_appointments[now];
+					aps = (List<Appointment>)_appointments[day];
 				}
 
 				// Keeps an appointment at most once per day even if it is inserted twice.
@@ -173,7 +173,7 @@ namespace EvreRex.MonthCalendar
 					aps.Add(a);
 				}
 
-				now = now.AddDays(1);
+				day = day.AddDays(1);
 			}
 
 			base.OnInsertComplete(index,value);
@@ -206,21 +206,21 @@ namespace EvreRex.MonthCalendar
 			Appointment a = (Appointment)value;
 			a.PropertyChanged -= new PropertyChangedEventHandler(Appointment_PropertyChanged);
 
-			DateTime now = a.StartTime;
-			now = now.Subtract(now.TimeOfDay);
+			DateTime day = a.StartTime;
+			day = day.Subtract(day.TimeOfDay);
 			// Uses the same day walk as insertion, so StartTime and EndTime must not change while
 			// the appointment is in the collection or some days keep a stale entry.
-			while (now < a.EndTime)
+			while (day < a.EndTime)
 			{
-				if (_appointments.ContainsKey(now))
+				if (_appointments.ContainsKey(day))
 				{
-					List<Appointment> aps = (List<Appointment>)_appointments[now];
+					List<Appointment> aps = (List<Appointment>)_appointments[day];
 					// Emptied day lists stay in the table, so GetAppointments can return an empty
 					// list rather than null for such a day.
 					aps.Remove(a);
 				}
 
-				now = now.AddDays(1);
+				day = day.AddDays(1);
 			}
 
 			base.OnRemoveComplete(index,value);
