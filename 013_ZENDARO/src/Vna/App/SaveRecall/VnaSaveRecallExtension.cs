@@ -769,91 +769,91 @@ namespace ZENDARO.Vna.App.SaveRecall
         }
 
         #region Recall
-        public static IFrequency ToIFrequency(this XElement source, IFrequency obj)
+        public static IFrequency ToIFrequency(this XElement source, IFrequency target)
         {
-            // A missing element leaves obj unchanged; this holds for every recall helper that
+            // A missing element leaves target unchanged; this holds for every recall helper that
             // checks for null.
-            if (source == null) return obj;
+            if (source == null) return target;
 
-            obj.StartFrequency = source.ElementToValueStr("Start", obj.StartFrequency);
-            obj.StopFrequency = source.ElementToValueStr("Stop", obj.StopFrequency);
-            obj.CenterFrequency = source.ElementToValueStr("Center", obj.CenterFrequency);
-            obj.SpanFrequency = source.ElementToValueStr("Span", obj.SpanFrequency);
+            target.StartFrequency = source.ElementToValueStr("Start", target.StartFrequency);
+            target.StopFrequency = source.ElementToValueStr("Stop", target.StopFrequency);
+            target.CenterFrequency = source.ElementToValueStr("Center", target.CenterFrequency);
+            target.SpanFrequency = source.ElementToValueStr("Span", target.SpanFrequency);
 
-            return obj;
+            return target;
         }
 
-        public static IDistance ToIDistance(this XElement source, IDistance obj)
+        public static IDistance ToIDistance(this XElement source, IDistance target)
         {
-            if (source == null) return obj;
+            if (source == null) return target;
 
-            obj.StartDistance = source.ElementToValueStr("Start", obj.StartDistance);
-            obj.StopDistance = source.ElementToValueStr("Stop", obj.StopDistance);
+            target.StartDistance = source.ElementToValueStr("Start", target.StartDistance);
+            target.StopDistance = source.ElementToValueStr("Stop", target.StopDistance);
             // Older files have no Unit element. The unit is then inferred from StartDistance's
             // terminator, and anything but feet means meters.
             if (source.Element("Unit") != null)
             {
-                obj.DistanceUnit = source.ElementToEnum<DistanceUnit>("Unit", obj.DistanceUnit);
+                target.DistanceUnit = source.ElementToEnum<DistanceUnit>("Unit", target.DistanceUnit);
             }
             else
             {
-                obj.DistanceUnit = TmUtilities.GetTerminatorType(obj.StartDistance) == TerminatorType.Feet
+                target.DistanceUnit = TmUtilities.GetTerminatorType(target.StartDistance) == TerminatorType.Feet
                                        ? DistanceUnit.Ft
                                        : DistanceUnit.Meter;
             }
-            return obj;
+            return target;
         }
 
-        public static ITimeDomain ToTimeDomain(this XElement source, ITimeDomain obj, out bool foundTimeDomainElement)
+        public static ITimeDomain ToTimeDomain(this XElement source, ITimeDomain target, out bool foundTimeDomainElement)
         {
             // Without the time-domain option, or without the element, AutoOn is forced off. The
             // caller is then told to derive times from distance.
             bool isTdOptInstalled = SystemConfigurable.IsOptionInstalled(SystemOptionBit.TimeDomain_2);
             if ((source == null) || (!isTdOptInstalled))
             {
-                obj.AutoOn = false;
+                target.AutoOn = false;
                 foundTimeDomainElement = false;
-                return obj;
+                return target;
             }
 
             XElement eltTime = source.Element("Time");
-            obj.StartTime = eltTime.ElementToValueStr("Start", obj.StartTime);
-            obj.StopTime = eltTime.ElementToValueStr("Stop", obj.StopTime);
-            obj.AutoOn = source.ElementToBoolean("AutoOn", obj.AutoOn);
-            obj.TMax = source.ElementToValueStr("TMax", obj.TMax);
+            target.StartTime = eltTime.ElementToValueStr("Start", target.StartTime);
+            target.StopTime = eltTime.ElementToValueStr("Stop", target.StopTime);
+            target.AutoOn = source.ElementToBoolean("AutoOn", target.AutoOn);
+            target.TMax = source.ElementToValueStr("TMax", target.TMax);
 
-            obj.TResolution = source.ElementToValueStr("TimeResolution", obj.TResolution);
+            target.TResolution = source.ElementToValueStr("TimeResolution", target.TResolution);
 
             foundTimeDomainElement = true;
 
-            return obj;
+            return target;
         }
-        public static ISweep ToISweep(this XElement source, ISweep obj)
+        public static ISweep ToISweep(this XElement source, ISweep target)
         {
-            if (source == null) return obj;
+            if (source == null) return target;
 
-            obj.SweepState = source.AttributeToEnum<SweepState>("State", obj.SweepState);
-            obj.SweepType = source.AttributeToEnum<SweepType>("Type", obj.SweepType);
-            obj.RFImmunityState = source.AttributeToEnum<RFImmunityState>("RFImmunityState", obj.RFImmunityState);
-            obj.DataPoints = source.ElementToInt("DataPoints", obj.DataPoints);
-            obj.RFInHold = source.ElementToEnum("RFInHold", obj.RFInHold);
-            ((ISweepControl)obj).IFBW = source.ElementToValueStr("IFBW", ((ISweepControl)obj).IFBW);
-            obj.SourcePower = source.ElementToEnum<PowerLevel>("SrcPower", obj.SourcePower);
+            target.SweepState = source.AttributeToEnum<SweepState>("State", target.SweepState);
+            target.SweepType = source.AttributeToEnum<SweepType>("Type", target.SweepType);
+            target.RFImmunityState = source.AttributeToEnum<RFImmunityState>("RFImmunityState", target.RFImmunityState);
+            target.DataPoints = source.ElementToInt("DataPoints", target.DataPoints);
+            target.RFInHold = source.ElementToEnum("RFInHold", target.RFInHold);
+            ((ISweepControl)target).IFBW = source.ElementToValueStr("IFBW", ((ISweepControl)target).IFBW);
+            target.SourcePower = source.ElementToEnum<PowerLevel>("SrcPower", target.SourcePower);
             // Of the averaging settings, only Factor is read back.
             var averaging = source.Element("Averaging");
             if (averaging != null)
             {
-                obj.SweepAveraging = averaging.ElementToInt("Factor", obj.SweepAveraging);
+                target.SweepAveraging = averaging.ElementToInt("Factor", target.SweepAveraging);
             }
 
-            return obj;
+            return target;
         }
 
-        public static IAmplitudeCollection ToAmplitudeCollection(this XElement source, IAmplitudeCollection obj)
+        public static IAmplitudeCollection ToAmplitudeCollection(this XElement source, IAmplitudeCollection target)
         {
-            if (source == null) return obj;
+            if (source == null) return target;
 
-            obj.ActiveAmplitudeType = source.ElementToEnum<ScaleTypeEnum>("ActiveAmplitude", obj.ActiveAmplitudeType);
+            target.ActiveAmplitudeType = source.ElementToEnum<ScaleTypeEnum>("ActiveAmplitude", target.ActiveAmplitudeType);
             var elements = source.Elements("Amplitude");
             foreach (var element in elements)
             {
@@ -861,24 +861,24 @@ namespace ZENDARO.Vna.App.SaveRecall
                 if (attr != null)
                 {
                     var scaleType = attr.Value.ToEnum<ScaleTypeEnum>();
-                    // An amplitude type not present in obj is ignored.
-                    if (obj.Amplitudes.Any(amp => amp.AmplitudeType == scaleType))
+                    // An amplitude type not present in target is ignored.
+                    if (target.Amplitudes.Any(amp => amp.AmplitudeType == scaleType))
                     {
-                        element.ToIAmplitude(obj.Amplitudes.Single(amp => amp.AmplitudeType == scaleType));
+                        element.ToIAmplitude(target.Amplitudes.Single(amp => amp.AmplitudeType == scaleType));
                     }
                 }
             }
 
             // When the active type has no match, ActiveAmplitude becomes null. Single throws on
             // duplicates.
-            obj.ActiveAmplitude = obj.Amplitudes.SingleOrDefault(amp => amp.AmplitudeType == obj.ActiveAmplitudeType);
+            target.ActiveAmplitude = target.Amplitudes.SingleOrDefault(amp => amp.AmplitudeType == target.ActiveAmplitudeType);
             
-            return obj;
+            return target;
         }
 
-        public static IAmplitude ToIAmplitude(this XElement source, IAmplitude obj)
+        public static IAmplitude ToIAmplitude(this XElement source, IAmplitude target)
         {
-            if (source == null) return obj;
+            if (source == null) return target;
 
             var resolution = source.Element("Resolution");
             var refValue = source.Element("RefValue");
@@ -887,24 +887,24 @@ namespace ZENDARO.Vna.App.SaveRecall
             // go through the presenter setters.
             if ((resolution != null) && (refValue != null) && (refLine != null))
             {
-                obj.VnaScale.Resolution = source.ElementToValueStr("Resolution", obj.VnaScale.Resolution);
-                obj.VnaScale.RefValue = source.ElementToValueStr("RefValue", obj.VnaScale.RefValue);
-                obj.VnaScale.RefLine = source.ElementToInt("RefLine", obj.VnaScale.RefLine);
+                target.VnaScale.Resolution = source.ElementToValueStr("Resolution", target.VnaScale.Resolution);
+                target.VnaScale.RefValue = source.ElementToValueStr("RefValue", target.VnaScale.RefValue);
+                target.VnaScale.RefLine = source.ElementToInt("RefLine", target.VnaScale.RefLine);
                 
-                ((IPresenterVnaScale)obj.VnaScale).SetTop(source.ElementToValueStr("Top", obj.VnaScale.Top));
-                ((IPresenterVnaScale)obj.VnaScale).SetBottom(source.ElementToValueStr("Bottom", obj.VnaScale.Bottom));
+                ((IPresenterVnaScale)target.VnaScale).SetTop(source.ElementToValueStr("Top", target.VnaScale.Top));
+                ((IPresenterVnaScale)target.VnaScale).SetBottom(source.ElementToValueStr("Bottom", target.VnaScale.Bottom));
 
                 float floatTarget = (float)Convert.ToDouble(resolution.Value, CultureInfo.InvariantCulture.NumberFormat);
                 float appliedValue;
-                obj.ScaleValidator.ResolutionValidator.Validate(floatTarget, out appliedValue);
+                target.ScaleValidator.ResolutionValidator.Validate(floatTarget, out appliedValue);
                 floatTarget = (float) Convert.ToDouble(refValue.Value, CultureInfo.InvariantCulture.NumberFormat);
-                obj.ScaleValidator.RefValValidator.Validate(floatTarget, out appliedValue);
+                target.ScaleValidator.RefValValidator.Validate(floatTarget, out appliedValue);
 
 
 
                 int intTarget = (int)Convert.ToDouble(refLine.Value, CultureInfo.InvariantCulture.NumberFormat);
                 int intApplied;
-                obj.ScaleValidator.RefLineValidator.Validate(intTarget, out intApplied);
+                target.ScaleValidator.RefLineValidator.Validate(intTarget, out intApplied);
             }
             else
             {
@@ -914,22 +914,22 @@ namespace ZENDARO.Vna.App.SaveRecall
                 // The Sonic path needs both Top and Bottom, otherwise nothing is changed.
                 if ((top != null) && (bottom != null))
                 {
-                    obj.SiteMasterScale.Top = source.ElementToValueStr("Top", obj.SiteMasterScale.Top);
-                    obj.SiteMasterScale.Bottom = source.ElementToValueStr("Bottom", obj.SiteMasterScale.Bottom);
+                    target.SiteMasterScale.Top = source.ElementToValueStr("Top", target.SiteMasterScale.Top);
+                    target.SiteMasterScale.Bottom = source.ElementToValueStr("Bottom", target.SiteMasterScale.Bottom);
                     float topTarget = (float)Convert.ToDouble(top.Value);
                     float bottomTarget = (float)Convert.ToDouble(bottom.Value);
                     float adjustedValue = 0;
-                    obj.ScaleValidator.ValidateTop(topTarget, ref bottomTarget, out adjustedValue);
-                    obj.ScaleValidator.ValidateBottom(bottomTarget, ref topTarget, out adjustedValue);
-                    return obj;
+                    target.ScaleValidator.ValidateTop(topTarget, ref bottomTarget, out adjustedValue);
+                    target.ScaleValidator.ValidateBottom(bottomTarget, ref topTarget, out adjustedValue);
+                    return target;
                 }
             }
-            return obj;
+            return target;
         }
 
-        public static IRFCal ToIRFCal(this XElement source, IRFCal obj, bool includeRFCalSetup, bool includeRFCalCoeff, bool includeUserCalKit)
+        public static IRFCal ToIRFCal(this XElement source, IRFCal target, bool includeRFCalSetup, bool includeRFCalCoeff, bool includeUserCalKit)
         {
-            if (source == null) return obj;
+            if (source == null) return target;
 
             // A cal kit in the file replaces the existing user cal kit file on disk.
             if (includeUserCalKit)
@@ -949,100 +949,100 @@ namespace ZENDARO.Vna.App.SaveRecall
 
             if (includeRFCalSetup)
             {
-                obj.CalMode = source.ElementToEnum<CalMode>("CalMode", obj.CalMode);
-                obj.FlexCal = source.ElementToEnum<OnOffStatus>("FlexCal", obj.FlexCal);
-                obj.UserCalExist = source.ElementToBoolean("CalExist", obj.UserCalExist);
+                target.CalMode = source.ElementToEnum<CalMode>("CalMode", target.CalMode);
+                target.FlexCal = source.ElementToEnum<OnOffStatus>("FlexCal", target.FlexCal);
+                target.UserCalExist = source.ElementToBoolean("CalExist", target.UserCalExist);
 
-                obj.CalMethod = source.ElementToEnum<CalMethod>("CalMethod", obj.CalMethod);
+                target.CalMethod = source.ElementToEnum<CalMethod>("CalMethod", target.CalMethod);
 
-                obj.LineType = source.ElementToEnum<LineType>("LineType", obj.LineType);
+                target.LineType = source.ElementToEnum<LineType>("LineType", target.LineType);
 
-                obj.CalType = source.ElementToEnum<CalType>("CalType", obj.CalType);
+                target.CalType = source.ElementToEnum<CalType>("CalType", target.CalType);
 
                 var calOptions = source.Element("CalStandard");
                 if (calOptions != null)
                 {
-                    obj.OSLResponseType = calOptions.ElementToEnum<CalMeasurementType>("OSL", obj.OSLResponseType);
-                    obj.SSLResponseType = calOptions.ElementToEnum<CalMeasurementType>("SSL", obj.SSLResponseType);
+                    target.OSLResponseType = calOptions.ElementToEnum<CalMeasurementType>("OSL", target.OSLResponseType);
+                    target.SSLResponseType = calOptions.ElementToEnum<CalMeasurementType>("SSL", target.SSLResponseType);
                 }
 
                 // Ports are rebuilt from scratch. A missing PortNum defaults to Port1 and a
                 // missing Connector to Model7, and the first entry for a port wins.
-                obj.PortConnectors = new Dictionary<PortNumberEnum, CalKitConst.ConnectorId>();
+                target.PortConnectors = new Dictionary<PortNumberEnum, CalKitConst.ConnectorId>();
                 var ports = source.Elements("CalPort");
                 foreach (var port in ports)
                 {
                     var key = port.AttributeToEnum("PortNum", PortNumberEnum.Port1);
                     var value = port.AttributeToEnum<CalKitConst.ConnectorId>("Connector", CalKitConst.ConnectorId.None);
-                    if (!obj.PortConnectors.ContainsKey(key))
-                        obj.PortConnectors.Add(key, value);
+                    if (!target.PortConnectors.ContainsKey(key))
+                        target.PortConnectors.Add(key, value);
                 }
 
                 // Status and calibration details are read only when CalExist is true.
-                if (obj.UserCalExist)
+                if (target.UserCalExist)
                 {
 
-                    obj.UserCalStatus = source.ElementToEnum<OnOffStatus>("Status", obj.UserCalStatus);
-                    obj.CalValidStatus = source.ElementToEnum<CalValidStatus>("CalValidStatus", obj.CalValidStatus);
+                    target.UserCalStatus = source.ElementToEnum<OnOffStatus>("Status", target.UserCalStatus);
+                    target.CalValidStatus = source.ElementToEnum<CalValidStatus>("CalValidStatus", target.CalValidStatus);
                     var existingCalInfo = source.Element("ExistingCalInfo");
                     if (existingCalInfo != null)
                     {
-                        obj.ExistingCal.Temperature = existingCalInfo.ElementToValueStr("Temperature", obj.ExistingCal.Temperature);
+                        target.ExistingCal.Temperature = existingCalInfo.ElementToValueStr("Temperature", target.ExistingCal.Temperature);
 
                         var frequency = existingCalInfo.Element("Frequency");
                         if (frequency != null)
                         {
-                            obj.ExistingCal.StartFreq = frequency.ElementToValueStr("Start", obj.ExistingCal.StartFreq);
-                            obj.ExistingCal.StopFreq = frequency.ElementToValueStr("Stop", obj.ExistingCal.StopFreq);
+                            target.ExistingCal.StartFreq = frequency.ElementToValueStr("Start", target.ExistingCal.StartFreq);
+                            target.ExistingCal.StopFreq = frequency.ElementToValueStr("Stop", target.ExistingCal.StopFreq);
                         }
 
-                        obj.ExistingCal.NumOfPoints = existingCalInfo.ElementToValueStr("NumberOfPoints", obj.ExistingCal.NumOfPoints);
-                        obj.ExistingCal.IFBW = existingCalInfo.ElementToValueStr("IFBW", obj.ExistingCal.IFBW);
-                        obj.ExistingCal.SrcPower = existingCalInfo.ElementToEnum<PowerLevel>("SrcPower", obj.ExistingCal.SrcPower);
-                        obj.ExistingCal.CalMode = existingCalInfo.ElementToEnum<CalMode>("CalMode", obj.ExistingCal.CalMode);
-                        obj.ExistingCal.FlexCal = existingCalInfo.ElementToEnum<OnOffStatus>("FlexCal", obj.ExistingCal.FlexCal);
-                        obj.ExistingCal.CalMethod = existingCalInfo.ElementToEnum<CalMethod>("CalMethod", obj.ExistingCal.CalMethod);
-                        obj.ExistingCal.LineType = existingCalInfo.ElementToEnum<LineType>("LineType", obj.ExistingCal.LineType);
-                        obj.ExistingCal.CalType = existingCalInfo.ElementToEnum<CalType>("CalType", obj.ExistingCal.CalType);
-                        obj.ExistingCal.ResponseType = existingCalInfo.ElementToEnum<CalMeasurementType>("CalStandard", obj.ExistingCal.ResponseType);
-                        obj.ExistingCal.CalibratedTerms = existingCalInfo.ElementToList("CalibratedTerms", obj.ExistingCal.CalibratedTerms);
-                        obj.ExistingCal.IsScalar = existingCalInfo.ElementToBoolean("IsScalar", obj.ExistingCal.IsScalar);
-                        obj.ExistingCal.IncludeIsolation = existingCalInfo.ElementToBoolean("IncludeIsolation", obj.ExistingCal.IncludeIsolation);
-                        obj.ExistingCal.Model = existingCalInfo.ElementToString("Model", obj.ExistingCal.Model);
-                        obj.ExistingCal.SerialNumber = existingCalInfo.ElementToString("SerialNum", obj.ExistingCal.SerialNumber);
+                        target.ExistingCal.NumOfPoints = existingCalInfo.ElementToValueStr("NumberOfPoints", target.ExistingCal.NumOfPoints);
+                        target.ExistingCal.IFBW = existingCalInfo.ElementToValueStr("IFBW", target.ExistingCal.IFBW);
+                        target.ExistingCal.SrcPower = existingCalInfo.ElementToEnum<PowerLevel>("SrcPower", target.ExistingCal.SrcPower);
+                        target.ExistingCal.CalMode = existingCalInfo.ElementToEnum<CalMode>("CalMode", target.ExistingCal.CalMode);
+                        target.ExistingCal.FlexCal = existingCalInfo.ElementToEnum<OnOffStatus>("FlexCal", target.ExistingCal.FlexCal);
+                        target.ExistingCal.CalMethod = existingCalInfo.ElementToEnum<CalMethod>("CalMethod", target.ExistingCal.CalMethod);
+                        target.ExistingCal.LineType = existingCalInfo.ElementToEnum<LineType>("LineType", target.ExistingCal.LineType);
+                        target.ExistingCal.CalType = existingCalInfo.ElementToEnum<CalType>("CalType", target.ExistingCal.CalType);
+                        target.ExistingCal.ResponseType = existingCalInfo.ElementToEnum<CalMeasurementType>("CalStandard", target.ExistingCal.ResponseType);
+                        target.ExistingCal.CalibratedTerms = existingCalInfo.ElementToList("CalibratedTerms", target.ExistingCal.CalibratedTerms);
+                        target.ExistingCal.IsScalar = existingCalInfo.ElementToBoolean("IsScalar", target.ExistingCal.IsScalar);
+                        target.ExistingCal.IncludeIsolation = existingCalInfo.ElementToBoolean("IncludeIsolation", target.ExistingCal.IncludeIsolation);
+                        target.ExistingCal.Model = existingCalInfo.ElementToString("Model", target.ExistingCal.Model);
+                        target.ExistingCal.SerialNumber = existingCalInfo.ElementToString("SerialNum", target.ExistingCal.SerialNumber);
                         // Setups are cleared before reading, so ports left out of the file end up
                         // absent.
-                        obj.ExistingCal.CalKitSetups.Clear();
+                        target.ExistingCal.CalKitSetups.Clear();
                         var xports = existingCalInfo.Elements("CalPort");
                         foreach (var port in xports)
                         {
                             var key = port.AttributeToEnum<PortNumberEnum>("PortNum", PortNumberEnum.Port1);
                             var value = port.AttributeToEnum<CalKitConst.ConnectorId>("Connector", CalKitConst.ConnectorId.None);
-                            if (!obj.ExistingCal.CalKitSetups.ContainsKey(key))
-                                obj.ExistingCal.CalKitSetups.Add(key, value);
+                            if (!target.ExistingCal.CalKitSetups.ContainsKey(key))
+                                target.ExistingCal.CalKitSetups.Add(key, value);
                         }
                     }
                     // should not inclode Cal Coeff when recall, as those data are 
                     // already in cal data file and read out while command 'CALSetup'
                     if (includeRFCalCoeff)
-                        obj.ExistingCal.CalCoefficients = source.Element("Coefficients").ToIRFCalCoefficientCollection(obj);
+                        target.ExistingCal.CalCoefficients = source.Element("Coefficients").ToIRFCalCoefficientCollection(target);
                 }
-                obj.Interpolation = source.ElementToEnum("Interpolation", obj.Interpolation);
+                target.Interpolation = source.ElementToEnum("Interpolation", target.Interpolation);
             }
 
             if (source.Element("ThruLineLength") != null)
             {
-                obj.ThruOffset = source.ElementToValueStr("ThruLineLength", obj.ThruOffset);
+                target.ThruOffset = source.ElementToValueStr("ThruLineLength", target.ThruOffset);
             }
 
             if (source.Element("ThruLineDelay") != null)
             {
-                obj.LineDelay = source.ElementToValueStr("ThruLineDelay", obj.LineDelay);
+                target.LineDelay = source.ElementToValueStr("ThruLineDelay", target.LineDelay);
             }
-            return obj;
+            return target;
         }
 
-        public static IRFCalCoefficientCollection ToIRFCalCoefficientCollection(this XElement source, IRFCal obj)
+        public static IRFCalCoefficientCollection ToIRFCalCoefficientCollection(this XElement source, IRFCal target)
         {
             var xFrequency = source.Element("Frequency");
             var xCoefficients = source.Elements("Coefficient");
@@ -1060,87 +1060,87 @@ namespace ZENDARO.Vna.App.SaveRecall
                 if ((xErrorTerm != null) && (xReal != null) && (xImag != null))
                 {
                     ErrorTerms errorTerm = xErrorTerm.Value.ToEnum<ErrorTerms>();
-                    IRFCalCoefficient coeff = obj.CreateRFCoeffErrorTerm(errorTerm, xReal.Value.ToFloatList(), xImag.Value.ToFloatList());
+                    IRFCalCoefficient coeff = target.CreateRFCoeffErrorTerm(errorTerm, xReal.Value.ToFloatList(), xImag.Value.ToFloatList());
                     // A repeated ErrorTerm throws, because Dictionary.Add rejects duplicate keys.
                     errorTerms.Add(errorTerm, coeff);
                 }
             }
 
-            IRFCalCoefficientCollection result = obj.CreateRFCoeffColl(xFrequency.Value.ToDoubleList(), errorTerms, xTimeStamp.Value.ToDateTime());
+            IRFCalCoefficientCollection result = target.CreateRFCoeffColl(xFrequency.Value.ToDoubleList(), errorTerms, xTimeStamp.Value.ToDateTime());
             return result;
         }
 
-        public static IMarkerCollection ToIMarkerCollection(this XElement source, IMarkerCollection obj)
+        public static IMarkerCollection ToIMarkerCollection(this XElement source, IMarkerCollection target)
         {
-            if (source == null) return obj;
-            obj.ActiveMarkerNumber = source.ElementToEnum("ActiveMarker", "Mkr", obj.ActiveMarkerNumber);
-            obj.MarkerDisplayMode = source.ElementToEnum("DisplayMode", obj.MarkerDisplayMode);
+            if (source == null) return target;
+            target.ActiveMarkerNumber = source.ElementToEnum("ActiveMarker", "Mkr", target.ActiveMarkerNumber);
+            target.MarkerDisplayMode = source.ElementToEnum("DisplayMode", target.MarkerDisplayMode);
             var markerList = new List<IMarker>();
 
             // Every marker is reset to its defaults first, so markers missing from the file end up
             // in their default state.
-            foreach (var marker in obj.Markers)
+            foreach (var marker in target.Markers)
             {
                 marker.ToDefaultIMarker();
             }
 
             var xmarkers = source.Elements("Marker");
-            var terminatorType = obj.XTerminator;
+            var terminatorType = target.XTerminator;
             foreach (var xmarker in xmarkers)
             {
                 var xMarkerNumber = xmarker.Element("MarkerNumber");
                 if (xMarkerNumber == null) continue;
                 // MarkerNumber is parsed as an integer, so a value that is not a number throws.
                 var markerNumber = (Convert.ToInt32(xMarkerNumber.Value)).ToEnum<MarkerEnum>("Mkr");
-                var viewmarker = obj.Markers.Select(markerNumber);
+                var viewmarker = target.Markers.Select(markerNumber);
                 if (viewmarker == null) continue;
                 // The X terminator of the last marker read is applied to the whole collection.
-                terminatorType = xmarker.ToIMarker(viewmarker, obj.XTerminator);
+                terminatorType = xmarker.ToIMarker(viewmarker, target.XTerminator);
                 markerList.Add(viewmarker);
             }
 
             //assign the markers to the collection directly - which will NOT invoke the list changed event since
             //the markers are already part of the collection
-            obj.LazyMarkers = markerList;
+            target.LazyMarkers = markerList;
 
             //assign the terminator type to the collection.
-            obj.XTerminator = terminatorType;
+            target.XTerminator = terminatorType;
 
-            return obj;
+            return target;
 
         }
 
-        public static IMarker ToDefaultIMarker(this IMarker obj)
+        public static IMarker ToDefaultIMarker(this IMarker target)
         {
             var parMain = ParameterFactory.GetParameters();
 
-            obj.MarkerState = parMain.GetEnum<OnOffStatus>("MarkerState").DefaultVal;
-            obj.MarkerType = parMain.GetEnum<MarkerType>("MarkerType").DefaultVal;
-            obj.TrackingState = parMain.GetEnum<OnOffStatus>("TrackingState").DefaultVal;
-            obj.TrackingMode = parMain.GetEnum<TrackingMode>("TrackingMode").DefaultVal;
-            return obj;
+            target.MarkerState = parMain.GetEnum<OnOffStatus>("MarkerState").DefaultVal;
+            target.MarkerType = parMain.GetEnum<MarkerType>("MarkerType").DefaultVal;
+            target.TrackingState = parMain.GetEnum<OnOffStatus>("TrackingState").DefaultVal;
+            target.TrackingMode = parMain.GetEnum<TrackingMode>("TrackingMode").DefaultVal;
+            return target;
         }
 
-        public static TerminatorType ToIMarker(this XElement source, IMarker obj, TerminatorType defaultXTerminator)
+        public static TerminatorType ToIMarker(this XElement source, IMarker target, TerminatorType defaultXTerminator)
         {
             if (source == null) return defaultXTerminator;
 
-            obj.MarkerState = source.ElementToEnum("State", obj.MarkerState);
-            obj.MarkerType = source.ElementToEnum("Type", obj.MarkerType);
-            obj.MarkerPosition = source.ElementToValueStr("X", obj.MarkerPosition);
-            obj.MarkerPointIndex = source.ElementToFloat("Point", obj.MarkerPointIndex);
-            obj.TrackingState = source.ElementToEnum("MarkerTrackingState", obj.TrackingState);
-            obj.TrackingMode = source.ElementToEnum("MarkerTrackingMode", obj.TrackingMode);
+            target.MarkerState = source.ElementToEnum("State", target.MarkerState);
+            target.MarkerType = source.ElementToEnum("Type", target.MarkerType);
+            target.MarkerPosition = source.ElementToValueStr("X", target.MarkerPosition);
+            target.MarkerPointIndex = source.ElementToFloat("Point", target.MarkerPointIndex);
+            target.TrackingState = source.ElementToEnum("MarkerTrackingState", target.TrackingState);
+            target.TrackingMode = source.ElementToEnum("MarkerTrackingMode", target.TrackingMode);
 
             // will not track the X Terminator when bringing in old files,
             // since the units are obsolete anyway.
             return source.ElementToTerminator("X", defaultXTerminator);
         }
 
-        public static ITraceCollection ToITraceCollection(this XElement source, ITraceCollection obj, DistanceUnit distanceUnit,
+        public static ITraceCollection ToITraceCollection(this XElement source, ITraceCollection target, DistanceUnit distanceUnit,
                                                           bool includeData, bool includeMemoryBuffer, bool debugEnabled)
         {
-            if (source == null) return obj;
+            if (source == null) return target;
 
             var traces = source.Elements("Trace");
             foreach (var trace in traces)
@@ -1150,36 +1150,36 @@ namespace ZENDARO.Vna.App.SaveRecall
                 var element = trace.Element("TraceNumber");
                 if (element == null) continue;
                 var traceNumber = element.Value.ToEnum<TraceEnum>();
-                var viewTraceChannel = obj.Traces.Select(traceNumber);
+                var viewTraceChannel = target.Traces.Select(traceNumber);
                 trace.ToITrace(viewTraceChannel, distanceUnit, includeData, includeMemoryBuffer, debugEnabled);
             }
 
-            obj.ActiveTraceNumber = source.ElementToEnum("ActiveTrace", obj.ActiveTraceNumber);
-            obj.TraceLayout = source.ElementToEnum("TraceLayout", obj.TraceLayout);
-            obj.NumOfDisplayTraces = source.ElementToInt("NumberOfDisplayTraces", obj.NumOfDisplayTraces);
-            obj.DisplayFormat = source.ElementToEnum("DisplayFormat", obj.DisplayFormat);
+            target.ActiveTraceNumber = source.ElementToEnum("ActiveTrace", target.ActiveTraceNumber);
+            target.TraceLayout = source.ElementToEnum("TraceLayout", target.TraceLayout);
+            target.NumOfDisplayTraces = source.ElementToInt("NumberOfDisplayTraces", target.NumOfDisplayTraces);
+            target.DisplayFormat = source.ElementToEnum("DisplayFormat", target.DisplayFormat);
 
-            return obj;
+            return target;
         }
 
-        public static ITrace ToITrace(this XElement source, ITrace obj, DistanceUnit distanceUnit,
+        public static ITrace ToITrace(this XElement source, ITrace target, DistanceUnit distanceUnit,
                                       bool includeData, bool includeMemoryBuffer, bool debugEnabled)
         {
-            if (source == null) return obj;
+            if (source == null) return target;
 
-            obj.TraceColor = source.AttributeToString("Color", obj.TraceColor);
-            obj.TraceLineWidth = source.AttributeToString("LineWidth", obj.TraceLineWidth);
-            obj.TraceMathOperation = source.AttributeToEnum<TraceMathOperation>("TraceMathOperation", obj.TraceMathOperation);
+            target.TraceColor = source.AttributeToString("Color", target.TraceColor);
+            target.TraceLineWidth = source.AttributeToString("LineWidth", target.TraceLineWidth);
+            target.TraceMathOperation = source.AttributeToEnum<TraceMathOperation>("TraceMathOperation", target.TraceMathOperation);
 
             #region trace math
 
-            obj.DataMathOperation = source.AttributeToEnum<DataMathOperation>("DataMathOperation", obj.DataMathOperation);
+            target.DataMathOperation = source.AttributeToEnum<DataMathOperation>("DataMathOperation", target.DataMathOperation);
             #endregion
 
 
             // this is backward-compatible, if 'TraceType' attribute exists, and it's lowercased, ignore the case,
             // this also allows alpha-chars to be case-insensitive.
-            obj.TraceType = source.ElementToEnumIgnoreCase("TraceType", obj.TraceType);
+            target.TraceType = source.ElementToEnumIgnoreCase("TraceType", target.TraceType);
 
             // from legacy logic in SA & SONIC, i.e. 3.16-
             // there is not 'SweepDomain' element in xml when save
@@ -1188,40 +1188,40 @@ namespace ZENDARO.Vna.App.SaveRecall
             
             var sweepDomainElement = source.Element("SweepDomain");
             // Older files lack SweepDomain and GraphType, so both are derived from the trace type.
-            obj.SweepDomain = sweepDomainElement != null
-                                  ? source.ElementToEnum("SweepDomain", obj.SweepDomain)
-                                  : obj.TraceType.ToSweepDomain();
+            target.SweepDomain = sweepDomainElement != null
+                                  ? source.ElementToEnum("SweepDomain", target.SweepDomain)
+                                  : target.TraceType.ToSweepDomain();
 
             var graphTypeElement = source.Element("GraphType");
-            obj.GraphType = graphTypeElement != null
-                                ? source.ElementToEnumIgnoreCase("GraphType", obj.GraphType)
-                                : obj.TraceType.ToGraphType();
+            target.GraphType = graphTypeElement != null
+                                ? source.ElementToEnumIgnoreCase("GraphType", target.GraphType)
+                                : target.TraceType.ToGraphType();
             // The graph is updated to the recalled type and axis unit, which uses the unit passed
             // in from Distance.
-            if (obj.GraphObject != null)
+            if (target.GraphObject != null)
             {
-                obj.GraphObject.GraphType = obj.GraphType;
-                obj.GraphObject.XAxisUnit = obj.SweepDomain.ToXTerminator(distanceUnit);
+                target.GraphObject.GraphType = target.GraphType;
+                target.GraphObject.XAxisUnit = target.SweepDomain.ToXTerminator(distanceUnit);
             }
             
             var responseTypeElement = source.Element("ResponseType");
             if (responseTypeElement != null)
             {
-                obj.ResponseType = source.ElementToEnum("ResponseType", obj.ResponseType);
+                target.ResponseType = source.ElementToEnum("ResponseType", target.ResponseType);
                 // only when debug mode, response type (including user defined response types) are adjustable
                 // otherwise, all PerUnit type is normalized to Log
-                if (obj.ResponseType.IsUserDefined())
+                if (target.ResponseType.IsUserDefined())
                 {
                     if (debugEnabled)
                     {
-                        obj.Denominator = responseTypeElement.AttributeToEnum("Denominator", obj.Denominator);
-                        obj.Numerator = responseTypeElement.AttributeToEnum("Numerator", obj.Numerator);
-                        obj.DrivingPort = responseTypeElement.AttributeToEnum("DrivingPort", obj.DrivingPort);
+                        target.Denominator = responseTypeElement.AttributeToEnum("Denominator", target.Denominator);
+                        target.Numerator = responseTypeElement.AttributeToEnum("Numerator", target.Numerator);
+                        target.DrivingPort = responseTypeElement.AttributeToEnum("DrivingPort", target.DrivingPort);
                     }
                     else
                     {
                         // nornalize here
-                        obj.ResponseType = ResponseEnum.S11;
+                        target.ResponseType = ResponseEnum.S11;
                     }
                 }
             }
@@ -1230,34 +1230,34 @@ namespace ZENDARO.Vna.App.SaveRecall
                 // This is the legacy path with no ResponseType element: response and ports come
                 // from the trace type. A user-defined result still becomes Loss outside debug
                 // mode.
-                var drivingPort = obj.DrivingPort;
-                var numerator = obj.Numerator;
-                var denominator = obj.Denominator;
+                var drivingPort = target.DrivingPort;
+                var numerator = target.Numerator;
+                var denominator = target.Denominator;
                 bool dirty = false;
-                obj.ResponseType = obj.TraceType.ToResponseType(out dirty, ref drivingPort, ref numerator, ref denominator);
+                target.ResponseType = target.TraceType.ToResponseType(out dirty, ref drivingPort, ref numerator, ref denominator);
                 if (dirty)
                 {
                     if (debugEnabled)
                     {
-                        obj.DrivingPort = drivingPort;
-                        obj.Numerator = numerator;
-                        obj.Denominator = denominator;
+                        target.DrivingPort = drivingPort;
+                        target.Numerator = numerator;
+                        target.Denominator = denominator;
                     }
                     else
                     {
                         // normalize here
-                        obj.ResponseType = ResponseEnum.S11;
+                        target.ResponseType = ResponseEnum.S11;
                     }
                 }
             }
 
-            obj.SmoothingPercentage = source.ElementToValueStr("Smoothing", obj.SmoothingPercentage);
-            if (obj.AmplitudeCollection.GroupDelayAperture != null)
+            target.SmoothingPercentage = source.ElementToValueStr("Smoothing", target.SmoothingPercentage);
+            if (target.AmplitudeCollection.GroupDelayAperture != null)
             {
-                var aperture = source.ElementToValueStr("Aperture", obj.AmplitudeCollection.GroupDelayAperture);
+                var aperture = source.ElementToValueStr("Aperture", target.AmplitudeCollection.GroupDelayAperture);
                 // The recalled aperture is kept only when there is a value.
                 if(aperture!=null)
-                    obj.AmplitudeCollection.GroupDelayAperture = aperture;
+                    target.AmplitudeCollection.GroupDelayAperture = aperture;
             }
 
             #region trace data
@@ -1267,31 +1267,31 @@ namespace ZENDARO.Vna.App.SaveRecall
                 // With data saved, there is a single Amplitude element, and its type becomes the
                 // active amplitude. Single throws if no amplitude of that type exists.
                 var ampElement = source.Element("Amplitude");
-                obj.AmplitudeCollection.ActiveAmplitudeType = ampElement.AttributeToEnum("AmplitudeType", obj.AmplitudeCollection.ActiveAmplitudeType);
-                obj.AmplitudeCollection.ActiveAmplitude =
+                target.AmplitudeCollection.ActiveAmplitudeType = ampElement.AttributeToEnum("AmplitudeType", target.AmplitudeCollection.ActiveAmplitudeType);
+                target.AmplitudeCollection.ActiveAmplitude =
                     ampElement.ToIAmplitude(
-                        obj.AmplitudeCollection.Amplitudes.Single(amp => amp.AmplitudeType == obj.AmplitudeCollection.ActiveAmplitudeType));
+                        target.AmplitudeCollection.Amplitudes.Single(amp => amp.AmplitudeType == target.AmplitudeCollection.ActiveAmplitudeType));
             }
             else
             {
-                obj.AmplitudeCollection = source.Element("Amplitudes").ToAmplitudeCollection(obj.AmplitudeCollection);
+                target.AmplitudeCollection = source.Element("Amplitudes").ToAmplitudeCollection(target.AmplitudeCollection);
             }
 
             // Sonic may loses the marker domain information, so try domain-specific marker first
-            if (RecallMarkers("FreqMarkers", obj.FreqMarkers, source))
+            if (RecallMarkers("FreqMarkers", target.FreqMarkers, source))
             {
-                RecallMarkers("DTFMarkers", obj.DTFMarkers, source);
+                RecallMarkers("DTFMarkers", target.DTFMarkers, source);
             }
             else
             {
-                RecallMarkers("Markers", obj.SweepDomain == SweepDomainEnum.Frequency ? obj.FreqMarkers : obj.DTFMarkers,
+                RecallMarkers("Markers", target.SweepDomain == SweepDomainEnum.Frequency ? target.FreqMarkers : target.DTFMarkers,
                               source);
             }
 
             var limit = source.Element("Limits");
             if (limit != null)
             {
-                obj.LimitLineController = limit.ToILimitLineController(obj.LimitLineController);
+                target.LimitLineController = limit.ToILimitLineController(target.LimitLineController);
             }
 
             #endregion
@@ -1301,7 +1301,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             if (includeMemoryBuffer)
             {
                 XElement memoryBuffer = source.Element("MemoryBuffer");
-                obj.MemoryBuffer = memoryBuffer.ToIMemoryBuffer(obj.MemoryBuffer);
+                target.MemoryBuffer = memoryBuffer.ToIMemoryBuffer(target.MemoryBuffer);
             }
 
             #endregion
@@ -1312,17 +1312,17 @@ namespace ZENDARO.Vna.App.SaveRecall
             if (includeData)
             {
                 MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.Recalling);
-                obj.MemoryBuffer = source.Element("FinalData").ToIRawData(obj.MemoryBuffer);
+                target.MemoryBuffer = source.Element("FinalData").ToIRawData(target.MemoryBuffer);
             }
             #endregion
 
-            obj.ViewTraceMode = source.AttributeToEnum<TracesShown>("TracesShown", obj.ViewTraceMode);
-            obj.AverageCableLoss = source.ElementToValueStr("CableLossAvg", obj.AverageCableLoss);
+            target.ViewTraceMode = source.AttributeToEnum<TracesShown>("TracesShown", target.ViewTraceMode);
+            target.AverageCableLoss = source.ElementToValueStr("CableLossAvg", target.AverageCableLoss);
 
             // A missing setup resets both the response type and the bandpass type to Bandpass.
-            if (obj.TimeDomainTraceSetup != null)
-                source.Element("TimeDomainTraceSetup").ToITimeDomainTrace(obj.TimeDomainTraceSetup);
-            return obj;
+            if (target.TimeDomainTraceSetup != null)
+                source.Element("TimeDomainTraceSetup").ToITimeDomainTrace(target.TimeDomainTraceSetup);
+            return target;
         }
 
         public static ITimeDomainTraceSetup ToITimeDomainTrace(this XElement source, ITimeDomainTraceSetup tdTrace)
@@ -1356,65 +1356,65 @@ namespace ZENDARO.Vna.App.SaveRecall
             }
             return false;
         }
-        public static IMemoryBuffer ToIRawData(this XElement source, IMemoryBuffer obj)
+        public static IMemoryBuffer ToIRawData(this XElement source, IMemoryBuffer target)
         {
             #region restore data
 
             var imaginaryValues = source.Element("ImaginaryValues");
             var realValues = source.Element("RealValues");
-            if (realValues == null || imaginaryValues == null) return obj;
+            if (realValues == null || imaginaryValues == null) return target;
 
-            obj.RawImag = imaginaryValues.Value.ToFloatList();
-            obj.RawReal = realValues.Value.ToFloatList();
+            target.RawImag = imaginaryValues.Value.ToFloatList();
+            target.RawReal = realValues.Value.ToFloatList();
 
             // The real and imaginary lists must be the same length, otherwise an
             // InvalidDataException is thrown.
-            int reals = obj.RawReal.ToList().Count;
-            int imags = obj.RawImag.ToList().Count;
+            int reals = target.RawReal.ToList().Count;
+            int imags = target.RawImag.ToList().Count;
             if (reals != imags)
                 throw new InvalidDataException(@"the number of real numbers and imaginary numbers don't match.");
 
             #endregion
 
-            obj.IsDataValid = true;
-            return obj;
+            target.IsDataValid = true;
+            return target;
         }
 
-        public static IMemoryBuffer ToIMemoryBuffer(this XElement source, IMemoryBuffer obj)
+        public static IMemoryBuffer ToIMemoryBuffer(this XElement source, IMemoryBuffer target)
         {
-            if (source == null) return obj;
+            if (source == null) return target;
 
             #region restore data
 
             var realValues = source.Element("RealValues");
             var imaginaryValues = source.Element("ImaginaryValues");
-            if ((realValues == null) || (imaginaryValues == null)) return obj;
+            if ((realValues == null) || (imaginaryValues == null)) return target;
 
-            obj.RawReal = realValues.Value.ToFloatList();
-            obj.RawImag = imaginaryValues.Value.ToFloatList();
+            target.RawReal = realValues.Value.ToFloatList();
+            target.RawImag = imaginaryValues.Value.ToFloatList();
 
-            if (obj.RawReal.Count != obj.RawImag.Count)
+            if (target.RawReal.Count != target.RawImag.Count)
                 throw new InvalidDataException(@"the number of real numbers and imaginary numbers don't match.");
 
             #endregion
 
-            obj.Start = source.ElementToValueStr("Start", obj.Start);
-            obj.Stop = source.ElementToValueStr("Stop", obj.Stop);
-            obj.ResponseType = source.ElementToEnum<ResponseEnum>("ResponseType", obj.ResponseType);
-            obj.DataPoints = source.ElementToInt("DataPoints", obj.DataPoints);
+            target.Start = source.ElementToValueStr("Start", target.Start);
+            target.Stop = source.ElementToValueStr("Stop", target.Stop);
+            target.ResponseType = source.ElementToEnum<ResponseEnum>("ResponseType", target.ResponseType);
+            target.DataPoints = source.ElementToInt("DataPoints", target.DataPoints);
             // The buffer is valid only after both value lists have been read.
-            obj.IsDataValid = true;
+            target.IsDataValid = true;
 
-            return obj;
+            return target;
         }
 
         /// <summary>
         /// Reads Upper and Lower limits, each with its points and optional inactive points. It then
         /// derives the classic on state and single value from the two states.
         /// </summary>
-        public static ILimitLineController ToILimitLineController(this XElement source, ILimitLineController obj)
+        public static ILimitLineController ToILimitLineController(this XElement source, ILimitLineController target)
         {
-            if (source == null) return obj;
+            if (source == null) return target;
 
             OnOffStatus upperisOn = OnOffStatus.Off;
             OnOffStatus lowerisOn = OnOffStatus.Off;
@@ -1426,7 +1426,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             {
                 // A Limit without LimitPoints returns at once. In that case the classic IsOn and
                 // SingleLimitValue summary below is not updated.
-                if (limit == null) return obj;
+                if (limit == null) return target;
                 var permission = limit.ElementToEnum("Type", LimitTestType.Upper);
                 //the only visible values for the checkbox are true and false...however the
                 //LimitLineCommand sets up a tristate to also make it the lesser of the two if the pass/fail are on different
@@ -1435,20 +1435,20 @@ namespace ZENDARO.Vna.App.SaveRecall
                 if (permission == LimitTestType.Lower)
                 {
                     lowerisOn = limit.ElementToEnum("State", OnOffStatus.Off);
-                    ((ILimitLineAdvanced)obj).LowerIsOn = lowerisOn;
+                    ((ILimitLineAdvanced)target).LowerIsOn = lowerisOn;
                 }
                 else
                 {
                     upperisOn = limit.ElementToEnum("State", OnOffStatus.Off);
-                    ((ILimitLineAdvanced)obj).UpperIsOn = upperisOn;
+                    ((ILimitLineAdvanced)target).UpperIsOn = upperisOn;
                 }
 
-                obj.HasAlarm = limit.ElementToEnum("Alarm", obj.HasAlarm);
-                obj.ShowMessage = limit.ElementToEnum("Message", obj.ShowMessage);
+                target.HasAlarm = limit.ElementToEnum("Alarm", target.HasAlarm);
+                target.ShowMessage = limit.ElementToEnum("Message", target.ShowMessage);
                 var mode = limit.ElementToEnum("ActiveLineMode", LimitLineMode.Single);
 
                 var xpoints = limit.Element("LimitPoints");
-                if (xpoints == null) return obj;
+                if (xpoints == null) return target;
 
                 // The offset is taken from the first point that has a Y value, formatted in the
                 // controller's Y units.
@@ -1456,55 +1456,55 @@ namespace ZENDARO.Vna.App.SaveRecall
                 {
                     var xY = pt.Element("Y");
                     if (xY == null) continue;
-                    offset = TmUtilities.Format(double.Parse(xY.Value, CultureInfo.InvariantCulture.NumberFormat), obj.YTerminatorType);
+                    offset = TmUtilities.Format(double.Parse(xY.Value, CultureInfo.InvariantCulture.NumberFormat), target.YTerminatorType);
                     break;
                 }
 
                 if (permission == LimitTestType.Lower)
                 {
-                    ((ILimitLineAdvanced)obj).LowerLimitOffset = offset;
+                    ((ILimitLineAdvanced)target).LowerLimitOffset = offset;
                 }
                 else
                 {
-                    ((ILimitLineAdvanced)obj).UpperLimitOffset = offset;
+                    ((ILimitLineAdvanced)target).UpperLimitOffset = offset;
                 }
-                xpoints.GatherLimitPoint(ref obj, permission);
+                xpoints.GatherLimitPoint(ref target, permission);
 
                 // parse for the inactive limit line, might not always be there
                 XElement inactive = limit.Element("LimitPointsInactive");
                 if (inactive != null)
                 {
-                    inactive.GatherLimitPoint(ref obj, permission);
+                    inactive.GatherLimitPoint(ref target, permission);
                 }
 
                 // Each Limit sets the line mode last, so the final element read wins.
-                obj.LimitLineMode = mode;
+                target.LimitLineMode = mode;
             }
 
             //event if BOTH are specified, the two commands combined can only form one of the
             //two combinations, no true and false together
-            (obj as ILimitLineClassic).IsOn = (upperisOn == OnOffStatus.On || lowerisOn == OnOffStatus.On)
+            (target as ILimitLineClassic).IsOn = (upperisOn == OnOffStatus.On || lowerisOn == OnOffStatus.On)
                                                                                   ? OnOffStatus.On
                                                                                   : OnOffStatus.Off;
 
-            (obj as ILimitLineClassic).SingleLimitValue = (lowerisOn == OnOffStatus.On)
-                                                                     ? ((ILimitLineAdvanced)obj).LowerLimitOffset
-                                                                     : ((ILimitLineAdvanced)obj).UpperLimitOffset;
-            return obj;
+            (target as ILimitLineClassic).SingleLimitValue = (lowerisOn == OnOffStatus.On)
+                                                                     ? ((ILimitLineAdvanced)target).LowerLimitOffset
+                                                                     : ((ILimitLineAdvanced)target).UpperLimitOffset;
+            return target;
         }
 
         /// <summary>
         /// Pairs consecutive points into segments: points 0 and 1 form one segment, points 2 and 3
         /// the next. A trailing odd point is dropped.
         /// </summary>
-        public static void GatherLimitPoint(this XElement source, ref ILimitLineController obj, LimitTestType limitType)
+        public static void GatherLimitPoint(this XElement source, ref ILimitLineController target, LimitTestType limitType)
         {
             int count = 0;
             var pts = new List<IViewLimitLinePoint>(2);
             bool firstTime = true;
             TerminatorType xTerm = TerminatorType.Meter;
             var mode = source.AttributeToEnum("LineMode", LimitLineMode.Single);
-            obj.LimitLineMode = mode;
+            target.LimitLineMode = mode;
             
             foreach (var ele in source.Elements("LimitPoint"))
             {
@@ -1526,7 +1526,7 @@ namespace ZENDARO.Vna.App.SaveRecall
                     var xmlYAttribute = xY.Attribute("Unit");
                     if (xmlYAttribute == null) continue;
                     var yTerm = xmlYAttribute.Value.ToTerminatorType();
-                    ((ILimitLineControllerPresenter)obj).UpdateTerminatorType(xTerm, yTerm);
+                    ((ILimitLineControllerPresenter)target).UpdateTerminatorType(xTerm, yTerm);
                     firstTime = false;
                 }
                 // Feet X values are stored in meters: 100 ft becomes 30.48 m.
@@ -1535,148 +1535,148 @@ namespace ZENDARO.Vna.App.SaveRecall
                     nX = UnitConversion.ConvertFtToMeter(nX);
                 }
 
-                pts.Add(obj.CreateLimitPoint(nX, nY));
+                pts.Add(target.CreateLimitPoint(nX, nY));
 
                 count++;
                 if (count != 2) continue;
                 // The one SampleLimitSegment object is reinitialised for every segment before it
                 // is added.
-                obj.SampleLimitSegment.Initialize(pts[0], pts[1], limitType, false, false, obj);
-                obj.AddLimitSegment(obj.SampleLimitSegment);
+                target.SampleLimitSegment.Initialize(pts[0], pts[1], limitType, false, false, target);
+                target.AddLimitSegment(target.SampleLimitSegment);
                 pts.Clear();
                 count = 0;
             }
         }
 
-        public static IReferencePort ToIReferencePort(this XElement source, IReferencePort obj)
+        public static IReferencePort ToIReferencePort(this XElement source, IReferencePort target)
         {
-            if (source == null) return obj;
+            if (source == null) return target;
 
-            obj.Distance = source.ElementToValueStr("Distance", obj.Distance);
-            obj.Loss = source.ElementToValueStr("PortLoss", obj.Loss);
-            obj.PhaseOffset = source.ElementToValueStr("PhaseOffset", obj.PhaseOffset);
-            obj.Time = source.ElementToValueStr("Time", obj.Time);
+            target.Distance = source.ElementToValueStr("Distance", target.Distance);
+            target.Loss = source.ElementToValueStr("PortLoss", target.Loss);
+            target.PhaseOffset = source.ElementToValueStr("PhaseOffset", target.PhaseOffset);
+            target.Time = source.ElementToValueStr("Time", target.Time);
 
-            return obj;
+            return target;
         }
 
-        public static IReferencePlane ToIReferencePlane(this XElement source, IReferencePlane obj)
+        public static IReferencePlane ToIReferencePlane(this XElement source, IReferencePlane target)
         {
-            if (source == null || obj == null) return obj;
+            if (source == null || target == null) return target;
 
-            obj.IsRefExtensionInTime = source.AttributeToBoolean("LengthInTime", false);
+            target.IsRefExtensionInTime = source.AttributeToBoolean("LengthInTime", false);
             var srcPorts = source.Elements("SrcPort");
             foreach (var srcPort in srcPorts)
             {
                 // A missing PortIndex means port 0. An index outside ReferencePorts throws.
                 int portIndex = SaveRecallExtension.AttributeToInt(srcPort, "PortIndex", 0);
-                srcPort.ToIReferencePort(obj.ReferencePorts[portIndex]);
+                srcPort.ToIReferencePort(target.ReferencePorts[portIndex]);
             }
-            return obj;
+            return target;
         }
 
         /// <summary>
         /// Order matters here. Distance is read before traces because traces use its unit.
         /// TimeDomain is read before DTF because DTF uses the found flag.
         /// </summary>
-        public static IVnaView ToIApplication(this XElement source, IVnaView obj, bool includeRFCalCoeff, bool includeData,
+        public static IVnaView ToIApplication(this XElement source, IVnaView target, bool includeRFCalCoeff, bool includeData,
                                               bool includeMemoryBuffer, bool includeUserCalKit, bool debugEnabled)
         {
-            if (source == null) return obj;
+            if (source == null) return target;
 
             if (source.Element("MeasurementType") != null)
             {
-                obj.MeasurementType = source.ElementToEnum<MeasurementType>("MeasurementType", obj.MeasurementType);
+                target.MeasurementType = source.ElementToEnum<MeasurementType>("MeasurementType", target.MeasurementType);
             }
 
-            obj.Frequency = source.Element("Frequency").ToIFrequency(obj.Frequency);
-            obj.Distance = source.Element("Distance").ToIDistance(obj.Distance);
+            target.Frequency = source.Element("Frequency").ToIFrequency(target.Frequency);
+            target.Distance = source.Element("Distance").ToIDistance(target.Distance);
             bool foundTimeDomainElement;
-            obj.TimeDomain = source.Element("TimeDomain").ToTimeDomain(obj.TimeDomain, out foundTimeDomainElement);
-            obj.Sweep = source.Element("Sweep").ToISweep(obj.Sweep);
-            obj.Diagnostics.FactoryFreqSweepEnabled = source.ElementToBoolean("FactorySweepOn", obj.Diagnostics.FactoryFreqSweepEnabled);
-            obj.Diagnostics.DiscreteFreqSweepEnabled = source.ElementToBoolean("DiscreteSweepOn", obj.Diagnostics.DiscreteFreqSweepEnabled);
-            obj.LiveTraces = source.Element("LiveTraces").ToITraceCollection(obj.LiveTraces, obj.Distance.DistanceUnit,
+            target.TimeDomain = source.Element("TimeDomain").ToTimeDomain(target.TimeDomain, out foundTimeDomainElement);
+            target.Sweep = source.Element("Sweep").ToISweep(target.Sweep);
+            target.Diagnostics.FactoryFreqSweepEnabled = source.ElementToBoolean("FactorySweepOn", target.Diagnostics.FactoryFreqSweepEnabled);
+            target.Diagnostics.DiscreteFreqSweepEnabled = source.ElementToBoolean("DiscreteSweepOn", target.Diagnostics.DiscreteFreqSweepEnabled);
+            target.LiveTraces = source.Element("LiveTraces").ToITraceCollection(target.LiveTraces, target.Distance.DistanceUnit,
                                                                               includeData, includeMemoryBuffer, debugEnabled);
 
             var dtf = source.Element("DTF");
             if (dtf != null)
             {
-                obj.Distance.WindowType = dtf.ElementToEnum<TDWindowType>("Window", obj.Distance.WindowType);
-                obj.Distance.DutLineType = dtf.ElementToEnum<LineType>("DUTLineType", obj.Distance.DutLineType);
+                target.Distance.WindowType = dtf.ElementToEnum<TDWindowType>("Window", target.Distance.WindowType);
+                target.Distance.DutLineType = dtf.ElementToEnum<LineType>("DUTLineType", target.Distance.DutLineType);
                 // A Cable element without Name uses the old numeric form, and the sentinel text
                 // marks that case.
-                obj.Distance.CableName = dtf.Element("Cable").AttributeToString("Name", "UsingLegacyIndexing");
-                if (obj.Distance.CableName == "UsingLegacyIndexing")
+                target.Distance.CableName = dtf.Element("Cable").AttributeToString("Name", "UsingLegacyIndexing");
+                if (target.Distance.CableName == "UsingLegacyIndexing")
                 {
-                    obj.Distance.SetCableIndex(dtf.ElementToInt("Cable", 0));
+                    target.Distance.SetCableIndex(dtf.ElementToInt("Cable", 0));
                     // Index 0 is Valid and any other old index is Legacy. Afterwards the index is
                     // reset to 0 and the name is taken from entry 0.
-                    obj.Distance.CableNameState = obj.Distance.CableNameIndex == 0
+                    target.Distance.CableNameState = target.Distance.CableNameIndex == 0
                                                       ? CableInfoEnum.CableNameGood
                                                       : CableInfoEnum.CableNameNotVerified;
-                    obj.Distance.SetCableIndex(0);
-                    obj.Distance.CableName = CableList.Instance.GetNameFromIndex(obj.Distance.CableNameIndex);
+                    target.Distance.SetCableIndex(0);
+                    target.Distance.CableName = CableList.Instance.GetNameFromIndex(target.Distance.CableNameIndex);
                 }
-                else if (CableList.Instance.IsCableNameExists(obj.Distance.CableName))
+                else if (CableList.Instance.IsCableNameExists(target.Distance.CableName))
                 {
-                    obj.Distance.CableNameState = CableInfoEnum.CableNameGood;
-                    obj.Distance.SetCableIndex(CableList.Instance.GetIndexFromName(obj.Distance.CableName));
+                    target.Distance.CableNameState = CableInfoEnum.CableNameGood;
+                    target.Distance.SetCableIndex(CableList.Instance.GetIndexFromName(target.Distance.CableName));
                 }
                 else
                 {
-                    obj.Distance.CableNameState = CableInfoEnum.CableNameNotFound;
+                    target.Distance.CableNameState = CableInfoEnum.CableNameNotFound;
                 }
 
-                obj.Distance.CableLoss = dtf.ElementToValueStr("CableLoss", obj.Distance.CableLoss);
-                obj.Distance.PropVelocity = dtf.ElementToValueStr("PropVelocity", obj.Distance.PropVelocity);
-                obj.Distance.DMax = dtf.ElementToValueStr("DMax", obj.Distance.DMax);
-                obj.Distance.Resolution = dtf.ElementToValueStr("FaultResolution", obj.Distance.Resolution);
-                obj.Distance.WaveguideName = dtf.ElementToString("WaveguideName", obj.Distance.WaveguideName);
-                obj.Distance.WaveguideIndex = WaveguideList.Instance.GetIndexFromName(obj.Distance.WaveguideName);
-                obj.Distance.WaveguideLoss = dtf.ElementToValueStr("WaveguideLoss", obj.Distance.WaveguideLoss);
-                obj.Distance.CutoffFrequency = dtf.ElementToValueStr("CutoffFrequency", obj.Distance.CutoffFrequency);
+                target.Distance.CableLoss = dtf.ElementToValueStr("CableLoss", target.Distance.CableLoss);
+                target.Distance.PropVelocity = dtf.ElementToValueStr("PropVelocity", target.Distance.PropVelocity);
+                target.Distance.DMax = dtf.ElementToValueStr("DMax", target.Distance.DMax);
+                target.Distance.Resolution = dtf.ElementToValueStr("FaultResolution", target.Distance.Resolution);
+                target.Distance.WaveguideName = dtf.ElementToString("WaveguideName", target.Distance.WaveguideName);
+                target.Distance.WaveguideIndex = WaveguideList.Instance.GetIndexFromName(target.Distance.WaveguideName);
+                target.Distance.WaveguideLoss = dtf.ElementToValueStr("WaveguideLoss", target.Distance.WaveguideLoss);
+                target.Distance.CutoffFrequency = dtf.ElementToValueStr("CutoffFrequency", target.Distance.CutoffFrequency);
 
                 // A file without a TimeDomain element has its start and stop times computed from
                 // the DTF distances.
                 if (!foundTimeDomainElement)
                 {
-                    source.HandleLegacySetupWithoutTimeDomainElement(obj);
+                    source.HandleLegacySetupWithoutTimeDomainElement(target);
                 }
             }
 
-            obj.RFCal = source.Element("RFCalibration").ToIRFCal(obj.RFCal, includeRFCalCoeff, includeRFCalCoeff, includeUserCalKit);
-            obj.RefImpedance = source.ElementToInt("RefImpedance", obj.RefImpedance);
+            target.RFCal = source.Element("RFCalibration").ToIRFCal(target.RFCal, includeRFCalCoeff, includeRFCalCoeff, includeUserCalKit);
+            target.RefImpedance = source.ElementToInt("RefImpedance", target.RefImpedance);
 
-            if (obj.ReferencePlane != null)
+            if (target.ReferencePlane != null)
             {
-                obj.ReferencePlane = source.Element("RefPlane").ToIReferencePlane(obj.ReferencePlane);
+                target.ReferencePlane = source.Element("RefPlane").ToIReferencePlane(target.ReferencePlane);
             }
 
             // Memory buffers filled from final data take their range, point count and response
             // type from the current sweep domain's settings.
             if (includeData && !includeMemoryBuffer)
             {
-                foreach (var trace in obj.LiveTraces.Traces.TakeWhile(trace => trace.MemoryBuffer.IsDataValid))
+                foreach (var trace in target.LiveTraces.Traces.TakeWhile(trace => trace.MemoryBuffer.IsDataValid))
                 {
                     switch (trace.SweepDomain)
                     {
                         case SweepDomainEnum.Distance:
-                            trace.MemoryBuffer.Start = obj.Distance.StartDistance;
-                            trace.MemoryBuffer.Stop = obj.Distance.StopDistance;
-                            trace.MemoryBuffer.DataPoints = obj.Sweep.DataPoints;
+                            trace.MemoryBuffer.Start = target.Distance.StartDistance;
+                            trace.MemoryBuffer.Stop = target.Distance.StopDistance;
+                            trace.MemoryBuffer.DataPoints = target.Sweep.DataPoints;
                             trace.MemoryBuffer.ResponseType = trace.ResponseType;
                             break;
                         case SweepDomainEnum.Time:
-                            trace.MemoryBuffer.Start = obj.Distance.StartTime;
-                            trace.MemoryBuffer.Stop = obj.Distance.StopTime;
-                            trace.MemoryBuffer.DataPoints = obj.Sweep.DataPoints;
+                            trace.MemoryBuffer.Start = target.Distance.StartTime;
+                            trace.MemoryBuffer.Stop = target.Distance.StopTime;
+                            trace.MemoryBuffer.DataPoints = target.Sweep.DataPoints;
                             trace.MemoryBuffer.ResponseType = trace.ResponseType;
                             break;
                         default:
-                            trace.MemoryBuffer.Start = obj.Frequency.StartFrequency;
-                            trace.MemoryBuffer.Stop = obj.Frequency.StopFrequency;
-                            trace.MemoryBuffer.DataPoints = obj.Sweep.DataPoints;
+                            trace.MemoryBuffer.Start = target.Frequency.StartFrequency;
+                            trace.MemoryBuffer.Stop = target.Frequency.StopFrequency;
+                            trace.MemoryBuffer.DataPoints = target.Sweep.DataPoints;
                             trace.MemoryBuffer.ResponseType = trace.ResponseType;
                             break;
                     }
@@ -1684,37 +1684,37 @@ namespace ZENDARO.Vna.App.SaveRecall
             }
 
             // Each trace's active marker set follows its recalled sweep domain.
-            foreach (var trace in obj.LiveTraces.Traces)
+            foreach (var trace in target.LiveTraces.Traces)
             {
                 trace.Markers = trace.SweepDomain == SweepDomainEnum.Frequency ? trace.FreqMarkers : trace.DTFMarkers;
             }
 
-            return obj;
+            return target;
         }
 
-        private static void HandleLegacySetupWithoutTimeDomainElement(this XElement source, IVnaView obj)
+        private static void HandleLegacySetupWithoutTimeDomainElement(this XElement source, IVnaView target)
         {
-            TerminatorType distanceTerminator = obj.Distance.DistanceUnit == DistanceUnit.Meter
+            TerminatorType distanceTerminator = target.Distance.DistanceUnit == DistanceUnit.Meter
                                                     ? TerminatorType.Meter
                                                     : TerminatorType.Feet;
-            double startDistance = obj.Distance.StartDistance.MSKParse(distanceTerminator);
-            double stopDistance = obj.Distance.StopDistance.MSKParse(distanceTerminator);
+            double startDistance = target.Distance.StartDistance.MSKParse(distanceTerminator);
+            double stopDistance = target.Distance.StopDistance.MSKParse(distanceTerminator);
             double propVelocity;
             // Waveguide uses a velocity factor of 1 for the distance-to-time conversion.
-            if (obj.Distance.DutLineType == LineType.Waveguide)
+            if (target.Distance.DutLineType == LineType.Waveguide)
             {
                 propVelocity = 1d;
             }
             else
             {
                 TerminatorType propVelocityTerminator = ParameterFactory.GetParameters().GetDouble("PropVelocity").Terminator;
-                propVelocity = obj.Distance.PropVelocity.MSKParse(propVelocityTerminator);
+                propVelocity = target.Distance.PropVelocity.MSKParse(propVelocityTerminator);
             }
 
             double startTime = UnitConversion.ConvertDistanceToTimeWPropVel(startDistance, propVelocity);
             double stopTime = UnitConversion.ConvertDistanceToTimeWPropVel(stopDistance, propVelocity);
-            obj.Distance.StartTime = TmUtilities.Format(startTime, TerminatorType.Second);
-            obj.Distance.StopTime = TmUtilities.Format(stopTime, TerminatorType.Second);
+            target.Distance.StartTime = TmUtilities.Format(startTime, TerminatorType.Second);
+            target.Distance.StopTime = TmUtilities.Format(stopTime, TerminatorType.Second);
         }
 
         #endregion
