@@ -188,11 +188,11 @@ namespace ZENDARO.Vna.App.SaveRecall.VVM
             return xElement;
         }
 
-        public static IVVMView ToIApplication(this XElement source, IVVMView obj, bool includeData, bool includeRFCalCoeff, bool includeUserCalKit)
+        public static IVVMView ToIApplication(this XElement source, IVVMView target, bool includeData, bool includeRFCalCoeff, bool includeUserCalKit)
         {
-            source.Element("Frequency").ToIFrequency(obj.Frequency);
-            source.Element("Sweep").ToISweep(obj.Sweep);
-            source.Element("RFCalibration").ToIRFCal(obj.RFCal, includeRFCalCoeff, includeRFCalCoeff, includeUserCalKit);
+            source.Element("Frequency").ToIFrequency(target.Frequency);
+            source.Element("Sweep").ToISweep(target.Sweep);
+            source.Element("RFCalibration").ToIRFCal(target.RFCal, includeRFCalCoeff, includeRFCalCoeff, includeUserCalKit);
             
             var element = source.Element("LiveTraces");
             if (element != null)
@@ -200,47 +200,47 @@ namespace ZENDARO.Vna.App.SaveRecall.VVM
                 var elemTrace = element.Element("Trace");
                 if (elemTrace != null)
                 {
-                    elemTrace.ToIMeasurement(obj.Measurement);
-                    elemTrace.Element("Amplitude").ToIAmplitude(obj.Amplitude);
+                    elemTrace.ToIMeasurement(target.Measurement);
+                    elemTrace.Element("Amplitude").ToIAmplitude(target.Amplitude);
                 }
             }
 
             //Required by other apps (Pulsed S21), such that they do not use the final sweep data as if it contained complete data
             if (includeData)
             {
-                obj.Sweep.SweepState = SweepState.Compromised;
+                target.Sweep.SweepState = SweepState.Compromised;
             }
 
-            return obj;
+            return target;
         }
 
-        public static IFrequency ToIFrequency(this XElement source, IFrequency obj)
+        public static IFrequency ToIFrequency(this XElement source, IFrequency target)
         {
             // A missing Frequency element leaves the current frequency settings in place.
             if (source == null)
             {
-                return obj;
+                return target;
             }
 
             // The current CW frequency is the default, so it survives if the CW element is absent.
-            obj.CWFreq = source.ElementToValueStr("CW", obj.CWFreq);
-            return obj;
+            target.CWFreq = source.ElementToValueStr("CW", target.CWFreq);
+            return target;
         }
 
-        public static IMeasurement ToIMeasurement(this XElement source, IMeasurement obj)
+        public static IMeasurement ToIMeasurement(this XElement source, IMeasurement target)
         {
             if (source == null)
             {
-                return obj;
+                return target;
             }
 
-            obj.MeasurementType = source.ElementToEnum("MeasurementType", obj.MeasurementType);
-            obj.MeasurementFormat = source.ElementToEnum("MeasurementFormat", obj.MeasurementFormat);
+            target.MeasurementType = source.ElementToEnum("MeasurementType", target.MeasurementType);
+            target.MeasurementFormat = source.ElementToEnum("MeasurementFormat", target.MeasurementFormat);
 
             var refDataElements = source.Elements("RefData");
 
             //clear all references
-            foreach (var item in obj.MeasurementCollection)
+            foreach (var item in target.MeasurementCollection)
             {
                 item.Value.ClearReference();
             }
@@ -251,31 +251,31 @@ namespace ZENDARO.Vna.App.SaveRecall.VVM
                 // Without the attribute, the type defaults to S21. The type must be a key of
                 // MeasurementCollection, or the dictionary indexer throws.
                 var measType = refElement.AttributeToEnum("MeasurementType", VVMMeasurementType.Transmission);
-                var refData = obj.MeasurementCollection[measType].ReferenceData;
+                var refData = target.MeasurementCollection[measType].ReferenceData;
 
                 refElement.ToIMeasurementData(refData, true, false, false);
-                obj.MeasurementCollection[measType].SaveReference(refData.Raw.Real.Value, refData.Raw.Imag.Value, refData.SignalDetected);
+                target.MeasurementCollection[measType].SaveReference(refData.Raw.Real.Value, refData.Raw.Imag.Value, refData.SignalDetected);
             }
 
-            obj.IsTableViewOn = source.ElementToBoolean("IsTableView", obj.IsTableViewOn);
+            target.IsTableViewOn = source.ElementToBoolean("IsTableView", target.IsTableViewOn);
 
             int activeMeasurementNumber;
-            source.Element("Table").ToStoredMeasurements(obj.MeasurementCollection, out activeMeasurementNumber);
+            source.Element("Table").ToStoredMeasurements(target.MeasurementCollection, out activeMeasurementNumber);
 
-            obj.ActiveMeasurementNumber = activeMeasurementNumber;
+            target.ActiveMeasurementNumber = activeMeasurementNumber;
 
-            source.Element("FinalData").ToIMeasurementData(obj.FinalData, false, true, false);
+            source.Element("FinalData").ToIMeasurementData(target.FinalData, false, true, false);
 
-            return obj;
+            return target;
         }
 
-        public static Dictionary<VVMMeasurementType, IMeasurementObject> ToStoredMeasurements(this XElement source, Dictionary<VVMMeasurementType, IMeasurementObject> obj, out int activeMeasurementNumber)
+        public static Dictionary<VVMMeasurementType, IMeasurementObject> ToStoredMeasurements(this XElement source, Dictionary<VVMMeasurementType, IMeasurementObject> target, out int activeMeasurementNumber)
         {
             if (source == null)
             {
                 // With no Table element, the first measurement becomes active.
                 activeMeasurementNumber = 1;
-                return obj;
+                return target;
             }
 
             activeMeasurementNumber = source.AttributeToInt("ActiveMeasurement", 1);
@@ -286,7 +286,7 @@ namespace ZENDARO.Vna.App.SaveRecall.VVM
                 var measurementType = item.AttributeToEnum("MeasurementType", VVMMeasurementType.Transmission);
                 var memBuffers = item.Elements("MemoryBuffer");
 
-                var storedMeasurementsCount = obj[measurementType].StoredMeasurements.Count;
+                var storedMeasurementsCount = target[measurementType].StoredMeasurements.Count;
                 foreach (var memBuffer in memBuffers)
                 {
                     // Buffer names are 1-based, matching the i + 1 written on save. A name outside
@@ -295,14 +295,14 @@ namespace ZENDARO.Vna.App.SaveRecall.VVM
                     var name = memBuffer.AttributeToInt("Name", 1);
                     if (name >= 1 && name <= storedMeasurementsCount)
                     {
-                        var measurement = obj[measurementType].StoredMeasurements[name - 1];
+                        var measurement = target[measurementType].StoredMeasurements[name - 1];
                         memBuffer.ToIMeasurementData(measurement, true, false, false);
                     }
                 }
 
             }
 
-            return obj;
+            return target;
         }
 
         public static IMeasurementData ToIMeasurementData(this XElement source, IMeasurementData data, bool recallRaw, bool recallAbsolute, bool recallRelative)
@@ -400,17 +400,17 @@ namespace ZENDARO.Vna.App.SaveRecall.VVM
             }
         }
 
-        public static IAmplitude ToIAmplitude(this XElement source, IAmplitude obj)
+        public static IAmplitude ToIAmplitude(this XElement source, IAmplitude target)
         {
             if (source == null)
             {
-                return obj;
+                return target;
             }
 
-            obj.ReadoutResolution = source.ElementToInt("ReadoutResolution", obj.ReadoutResolution);
-            obj.RefImpedance = source.ElementToInt("RefImpedance", obj.RefImpedance);
+            target.ReadoutResolution = source.ElementToInt("ReadoutResolution", target.ReadoutResolution);
+            target.RefImpedance = source.ElementToInt("RefImpedance", target.RefImpedance);
 
-            return obj;
+            return target;
         }
 
     }
@@ -465,25 +465,25 @@ namespace ZENDARO.Vna.App.SaveRecall.VVM
         public void Recall(XElement appElem, object recalledObject, bool debugEnabled, ref SaveRecallMessage message)
         {
             SetProperties();
-            var obj = recalledObject as IVVMView;
-            appElem.ToIApplication(obj, IncludeData, IncludeRFCal, IncludeUserCalKit);
+            var vvmView = recalledObject as IVVMView;
+            appElem.ToIApplication(vvmView, IncludeData, IncludeRFCal, IncludeUserCalKit);
 
             // No uncal check is needed when there is no calibration, when user calibration is
             // already off, or when flex calibration is on.
-            if (obj.RFCal.ExistingCal == null ||
-                obj.RFCal.UserCalStatus == OnOffStatus.Off ||
-                obj.RFCal.ExistingCal.FlexCal == OnOffStatus.On)
+            if (vvmView.RFCal.ExistingCal == null ||
+                vvmView.RFCal.UserCalStatus == OnOffStatus.Off ||
+                vvmView.RFCal.ExistingCal.FlexCal == OnOffStatus.On)
             {
                 return;
             }
 
             //Check for Uncal condition
-            var startFreq = obj.Frequency.StartFrequency.MSKParse(TerminatorType.FreqUnit);
-            var stopFreq = obj.Frequency.StopFrequency.MSKParse(TerminatorType.FreqUnit);
-            var dataPoints = obj.Sweep.DataPoints;
-            var freqCoeff = obj.RFCal.ExistingCal.CalCoefficients.Frequency.ToList();
-            var srcPower = obj.Sweep.SourcePower;
-            var calSrcPower = obj.RFCal.ExistingCal.SrcPower;
+            var startFreq = vvmView.Frequency.StartFrequency.MSKParse(TerminatorType.FreqUnit);
+            var stopFreq = vvmView.Frequency.StopFrequency.MSKParse(TerminatorType.FreqUnit);
+            var dataPoints = vvmView.Sweep.DataPoints;
+            var freqCoeff = vvmView.RFCal.ExistingCal.CalCoefficients.Frequency.ToList();
+            var srcPower = vvmView.Sweep.SourcePower;
+            var calSrcPower = vvmView.RFCal.ExistingCal.SrcPower;
 
             // The user calibration is switched off if the recalled frequency no longer essentially
             // equals the calibration's frequency coefficients, if the sweep has more points than
@@ -494,7 +494,7 @@ namespace ZENDARO.Vna.App.SaveRecall.VVM
                 dataPoints > freqCoeff.Count ||
                 srcPower != calSrcPower)
             {
-                obj.RFCal.UserCalStatus = OnOffStatus.Off;
+                vvmView.RFCal.UserCalStatus = OnOffStatus.Off;
             } 
         }
 
@@ -560,25 +560,25 @@ namespace ZENDARO.Vna.App.SaveRecall.VVM
         public void Recall(XElement appElem, object recalledObject, bool debugEnabled, ref SaveRecallMessage message)
         {
             SetProperties();
-            var obj = (IVVMView)recalledObject;
+            var vvmView = (IVVMView)recalledObject;
             // The handler needs the current calibration and whether the file's serial number
             // matches the instrument before it compares settings.
-            _calMessageHandler.Init(obj.RFCal);
+            _calMessageHandler.Init(vvmView.RFCal);
             _calMessageHandler.DoesRecalledFileSerialNumberMatch = IsExtSerialNumberMatch;
 
             // The calibration, frequency and sweep are recalled into clones first, so the handler
             // can compare the current calibration with the file's settings before the live view is
             // changed.
-            var rfCalExistingCalClone = (IRFCal)obj.RFCal.Clone();
+            var rfCalExistingCalClone = (IRFCal)vvmView.RFCal.Clone();
             appElem.Element("RFCalibration").ToIRFCal(rfCalExistingCalClone, true, false, false);
 
-            var frequencyClone = (IFrequency)obj.Frequency.Clone();
+            var frequencyClone = (IFrequency)vvmView.Frequency.Clone();
             appElem.Element("Frequency").ToIFrequency(frequencyClone);
 
-            var sweepClone = (ISweep)obj.Sweep.Clone();
+            var sweepClone = (ISweep)vvmView.Sweep.Clone();
             appElem.Element("Sweep").ToISweep(sweepClone);
 
-            _calMessageHandler.PrepareMessageToBeShownAfterRecall(obj.RFCal, rfCalExistingCalClone, frequencyClone, sweepClone);
+            _calMessageHandler.PrepareMessageToBeShownAfterRecall(vvmView.RFCal, rfCalExistingCalClone, frequencyClone, sweepClone);
 
             // RF calibration coefficients are recalled from the file only when the handler reports
             // that the user calibration was deleted. Otherwise the instrument keeps its current
