@@ -491,17 +491,17 @@ namespace ZENDARO.VnaApp.Markers
             {
                 // Remembers whether the old source was subscribed. The handler is moved to the new
                 // source only in that case, so a marker that is off stays unsubscribed.
-                bool flag = false;
+                bool wasSubscribed = false;
                 if (_finalData != null)
                 {
-                    flag = _eventSubscribed;
+                    wasSubscribed = _eventSubscribed;
                     // Detaches from the old source before replacing it, so the old source never
                     // raises into this marker again.
                     SubscribeEvent(false);
                 }
 
                 _finalData = value;
-                if (flag)
+                if (wasSubscribed)
                 {
                     SubscribeEvent(true);
                 }

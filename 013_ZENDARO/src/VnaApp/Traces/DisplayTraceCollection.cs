@@ -64,12 +64,12 @@ namespace ZENDARO.VnaApp.Traces
         {
             get
             {
-                bool flag;
+                bool anyScalar;
                 lock (this.SyncLock)
                 {
-                    flag = this._traces.Any(t => t.ResponseType == ResponseEnum.ScalarS21);
+                    anyScalar = this._traces.Any(t => t.ResponseType == ResponseEnum.ScalarS21);
                 }
-                return flag;
+                return anyScalar;
             }
         }
 
@@ -77,13 +77,13 @@ namespace ZENDARO.VnaApp.Traces
         {
             get
             {
-                bool flag;
+                bool anyTimeDomain;
                 lock (this.SyncLock)
                 {
-                    flag = this._traces.Any(t => t.SweepDomain == SweepDomainEnum.Distance ||
+                    anyTimeDomain = this._traces.Any(t => t.SweepDomain == SweepDomainEnum.Distance ||
                                                  t.SweepDomain == SweepDomainEnum.Time);
                 }
-                return flag;
+                return anyTimeDomain;
             }
         }
 

@@ -128,8 +128,8 @@ namespace ZENDARO.VnaApp.Calibrations.Core
       {
         return Model.ToArray();
       }
-      int num = freqAdjusted.Count;
-      var mod = new FloatComplex[num];
+      int pointCount = freqAdjusted.Count;
+      var mod = new FloatComplex[pointCount];
       double part;
       double dRe = 1;
       double delay = _params[VnaEnum.StdParam.Delay];
@@ -137,7 +137,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
         ,_params[VnaEnum.StdParam.Loss4]};
       const double pi2 = 2.0 * System.Math.PI;
       double ag_n, denom;
-      for (int r = 0; r < num; r++)
+      for (int r = 0; r < pointCount; r++)
       {
         ag_n = pi2 * freqAdjusted[r];
         double beta = ag_n / 2.99792458E8;
@@ -167,11 +167,11 @@ namespace ZENDARO.VnaApp.Calibrations.Core
     /// </summary>
     public override FloatComplex[] PhaseOut(List<double> freqAdjusted)
     {
-      int num = freqAdjusted.Count;
-      var phase = new FloatComplex[num];
+      int pointCount = freqAdjusted.Count;
+      var phase = new FloatComplex[pointCount];
       double pi2, beta, real;
       double delay = _params[VnaEnum.StdParam.Delay];
-      for (int r = 0; r < num; r++)
+      for (int r = 0; r < pointCount; r++)
       {
         pi2 = 2 * System.Math.PI * freqAdjusted[r];
         beta = pi2 / 2.99792458E8;
