@@ -508,7 +508,7 @@ namespace ZENDARO.Common.Utilities
             double sqrtDi = Math.Sqrt(dielectric);
             // Velocity is c divided by sqrt(dielectric); a dielectric of zero gives an infinite
             // result and a negative one gives NaN.
-            double distanceInMKS = 2.99792458e8 / sqrtDi * timeVal;
+            double distanceInMKS = Constants.LightSpeed / sqrtDi * timeVal;
 
             return distanceInMKS;
         }
@@ -522,7 +522,7 @@ namespace ZENDARO.Common.Utilities
         {
             double sqrtDi = Math.Sqrt(dielectric);
             //the factor is velocity of light*sprt(dielectric)
-            double timeInMKS = sqrtDi * distanceVal / 2.99792458e8;
+            double timeInMKS = sqrtDi * distanceVal / Constants.LightSpeed;
 
             return timeInMKS;
         }
@@ -538,10 +538,10 @@ namespace ZENDARO.Common.Utilities
             //Timeval * velocity of light/(sprt(1.000649))
 
             //sprt(1.000649)=1.0003245.
-            double sqrtDi = Math.Sqrt(1.000649);
+            double sqrtDi = Math.Sqrt(Constants.DielConstAir);
 
             //the factor is velocity of light/sprt(dielectric)
-            double distanceInMKS = 2.99792458e8 / sqrtDi * timeVal;
+            double distanceInMKS = Constants.LightSpeed / sqrtDi * timeVal;
 
             // Fixed air dielectric 1.000649: 1 ns gives about 0.29969 m.
             return distanceInMKS;
@@ -557,9 +557,9 @@ namespace ZENDARO.Common.Utilities
             //(distance*sprt(1.000649))/Velocity of light
 
             //sprt(1.000649)=1.0003245.
-            double sqrtDi = Math.Sqrt(1.000649);
+            double sqrtDi = Math.Sqrt(Constants.DielConstAir);
             //the factor is velocity of light*sprt(dielectric)
-            double timeInMKS = sqrtDi * distanceVal / 2.99792458e8;
+            double timeInMKS = sqrtDi * distanceVal / Constants.LightSpeed;
 
             return timeInMKS;
         }
@@ -593,7 +593,7 @@ namespace ZENDARO.Common.Utilities
         public static double ConvertTimeToDistanceWPropVel(double time, double propVel)
         {
             // The result is a one-way distance; propVel 0.66 and 1 ns give about 0.19786 m.
-            return time * 2.99792458e8 * propVel;
+            return time * Constants.LightSpeed * propVel;
         }
         /// <summary>
         /// convert distance to time in mks unit with propVel
@@ -604,7 +604,7 @@ namespace ZENDARO.Common.Utilities
         public static double ConvertDistanceToTimeWPropVel(this double distance, double propVel)
         {
             // A propVel of zero makes this divide by zero and gives infinity.
-            return distance / 2.99792458e8 / propVel;
+            return distance / Constants.LightSpeed / propVel;
         }
         #endregion
 

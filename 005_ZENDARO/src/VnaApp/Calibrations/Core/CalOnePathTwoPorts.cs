@@ -180,7 +180,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core {
             List<FloatComplex> etyx = _thruTerms.ETyx;
             for(int i=0; i < NPoints; ++i) {
                 // Phase = 2*pi*f*length/c; e.g. 0.1 m at 1.5 GHz gives about pi radians.
-                double scale = 2 * Math.PI / 299792458.0 * length * CalBuffers.m_FreqAdjusted[i];
+                double scale = 2 * Math.PI / CalConstants.Light_Speed * length * CalBuffers.m_FreqAdjusted[i];
                 DoubleComplex Thru = new DoubleComplex(0.0, scale);
                 Thru = NMathFunctions.Exp(Thru);
                 // Doubled phase for the round trip that reflects off the port-y load.

@@ -140,7 +140,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
       for (int r = 0; r < pointCount; r++)
       {
         ag_n = pi2 * freqAdjusted[r];
-        double beta = ag_n / 2.99792458E8;
+        double beta = ag_n / CalConstants.Light_Speed;
         // With every loss coefficient zero the offset term is pi/2, the limit of Atan2(Z0/(w*L),
         // 1) as the denominator goes to zero, which avoids dividing by zero.
         if (System.Math.Abs(l[0]) + System.Math.Abs(l[1]) + System.Math.Abs(l[2]) + System.Math.Abs(l[3]) < double.Epsilon) // if all loss terms are zero
@@ -174,7 +174,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
       for (int r = 0; r < pointCount; r++)
       {
         pi2 = 2 * System.Math.PI * freqAdjusted[r];
-        beta = pi2 / 2.99792458E8;
+        beta = pi2 / CalConstants.Light_Speed;
         real = 2 * beta * delay;
         phase[r] = new FloatComplex(0, real);
         phase[r] = NMathFunctions.Exp(phase[r]);

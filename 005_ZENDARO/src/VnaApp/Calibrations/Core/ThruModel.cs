@@ -55,7 +55,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
             for (int i = 0; i < nPoints; ++i)
             {
                 w = 6.283185307179586 * freqAdjusted[i];
-                k0 = w /*2*pi*f */ / 2.99792458e8; //k0=w/c -> free space propagation constant
+                k0 = w /*2*pi*f */ / CalConstants.Light_Speed; //k0=w/c -> free space propagation constant
                 double X = k0 * L0;
                 // An F0 under 10 kHz counts as unspecified, giving frequency-independent loss.
                 // Otherwise the loss scales with sqrt(f/F0) as for skin effect. For example,
@@ -121,7 +121,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
             for (int i = 0; i < nPoints; ++i)
             {
                 w = 6.283185307179586 * freqAdjusted[i];
-                k0 = w /*2*pi*f */ / 2.99792458e8; //k0=w/c -> free space propagation constant
+                k0 = w /*2*pi*f */ / CalConstants.Light_Speed; //k0=w/c -> free space propagation constant
                 double X = k0 * L0;
                 if (F0 < 10000)
                 {
