@@ -29,12 +29,12 @@ namespace ZENDARO.VnaApp.CalKits
         }
 
         /// <summary>
-        /// The standard type is set only when num is 0. Otherwise the value inherited from CalModel
+        /// The standard type is set only when shortIndex is 0. Otherwise the value inherited from CalModel
         /// is kept.
         /// </summary>
-        public ShortModel(int num)
+        public ShortModel(int shortIndex)
         {
-            if (num == 0)
+            if (shortIndex == 0)
             {
                 type = StdType.Short1;
             }

@@ -135,9 +135,9 @@ namespace ZENDARO.VnaApp.Markers
         /// <summary>
         /// Moves the marker to the given data point, for example from a touch on the graph.
         /// </summary>
-        public void UpdateMarkerInfo(MarkerEnum num, int position)
+        public void UpdateMarkerInfo(MarkerEnum markerNumber, int position)
         {
-            this[num].MarkerDataPointValue = position;
+            this[markerNumber].MarkerDataPointValue = position;
         }
 
         public void SetActiveMarker(MarkerEnum markerNum)

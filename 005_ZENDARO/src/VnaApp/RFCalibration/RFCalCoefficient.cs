@@ -38,9 +38,8 @@ namespace ZENDARO.VnaApp.RFCalibration {
                 }
                 // Shrinking drops the tail; e.g. 201 to 101 removes indices 101 to 200.
                 if (value < DataValue.Count) {
-                    int num = DataValue.Count - value;
-                    int index = value;
-                    DataValue.RemoveRange(index, num);
+                    int removeCount = DataValue.Count - value;
+                    DataValue.RemoveRange(value, removeCount);
                     if (DataValue.CallTrimExcess()) {
                         DataValue.TrimExcess();
                         // Capacity is pinned to Count after the trim.

@@ -236,15 +236,15 @@ namespace ZENDARO.VnaApp.RFCalibration
         #region MemberFunctions
 
         /// <summary>
-        /// Copies up to num frequencies. If the source is shorter, the gap is padded with the
+        /// Copies up to pointCount frequencies. If the source is shorter, the gap is padded with the
         /// second-to-last source value and the last slot is set to -1, so at least two source
         /// values are needed in that case.
         /// </summary>
-        internal void CreateFreqList(int num, List<double> freq)
+        internal void CreateFreqList(int pointCount, List<double> freq)
         {
-            FrequencyList = new List<double>(num);
-            var sizeofCopy = num;
-            if (num > freq.Count)
+            FrequencyList = new List<double>(pointCount);
+            var sizeofCopy = pointCount;
+            if (pointCount > freq.Count)
             {
                 sizeofCopy = freq.Count;
             }
@@ -254,31 +254,31 @@ namespace ZENDARO.VnaApp.RFCalibration
                 _freqList.Add(freq[i]);
             }
 
-            if (sizeofCopy >= num)
+            if (sizeofCopy >= pointCount)
             {
                 return;
             }
 
-            for (var i = sizeofCopy; i < num; i++)
+            for (var i = sizeofCopy; i < pointCount; i++)
             {
                 _freqList.Add(freq[sizeofCopy - 2]);
             }
-            _freqList[num - 1] = -1.0f;
+            _freqList[pointCount - 1] = -1.0f;
         }
 
-        internal void CreateFreqList(int num)
+        internal void CreateFreqList(int pointCount)
         {
-            FrequencyList = new List<double>(num);
-            for (var i = 0; i < num; i++)
+            FrequencyList = new List<double>(pointCount);
+            for (var i = 0; i < pointCount; i++)
             {
                 _freqList.Add(0.0);
             }
         }
 
-        internal void CreateFreqListWithIncreasingValue(int num)
+        internal void CreateFreqListWithIncreasingValue(int pointCount)
         {
-            FrequencyList = new List<double>(num);
-            for (var i = 0; i < num; i++)
+            FrequencyList = new List<double>(pointCount);
+            for (var i = 0; i < pointCount; i++)
             {
                 _freqList.Add(i);
             }
@@ -397,10 +397,10 @@ namespace ZENDARO.VnaApp.RFCalibration
         /// </summary>
         public static void CopyRFCalCollection(IRFCalCoefficientCollection toirf, IRFCalCoefficientCollection fromirf)
         {
-            var num = fromirf.NumPoints;
+            var pointCount = fromirf.NumPoints;
 
             var tfrfevt = (RFCalCoefficientCollection)toirf;
-            tfrfevt.CreateFreqList(num, fromirf.FrequencyList);
+            tfrfevt.CreateFreqList(pointCount, fromirf.FrequencyList);
 
             var termids = new List<ZENDARO.VnaApp.VnaEnum.ErrorTerms>(fromirf.Count);
             foreach (var kvp in fromirf.Coefficients)
@@ -408,13 +408,13 @@ namespace ZENDARO.VnaApp.RFCalibration
                 termids.Add(kvp.Value.TermId);
             }
 
-            tfrfevt.CreateCoefficientTable(termids, num);
+            tfrfevt.CreateCoefficientTable(termids, pointCount);
 
             foreach (var term in termids)
             {
                 var fromval = fromirf[term];
                 var toval = toirf[term];
-                for (int j = 0; j < num; ++j)
+                for (int j = 0; j < pointCount; ++j)
                 {
                     toval.DataValue[j] = fromval.DataValue[j];
                 }

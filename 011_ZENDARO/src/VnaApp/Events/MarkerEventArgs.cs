@@ -12,10 +12,10 @@ namespace ZENDARO.VnaApp.Events
         private IMarker marker;
         private VnaEnum.MarkerEnum markerNum;
 
-        public MarkerEventArgs(T arg1, VnaEnum.MarkerEnum num, bool isActive, ChannelEnum arg2, ApplicationEnum arg3, IMarker mkr)
-            : base(arg1, arg2, arg3)
+        public MarkerEventArgs(T arg1, VnaEnum.MarkerEnum markerNumber, bool isActive, ChannelEnum channel, ApplicationEnum application, IMarker mkr)
+            : base(arg1, channel, application)
         {
-            MarkerNum = num;
+            MarkerNum = markerNumber;
             IsActive = isActive;
             Marker = mkr;
         }
@@ -23,10 +23,10 @@ namespace ZENDARO.VnaApp.Events
         /// <summary>
         /// The marker is reported as inactive with this overload.
         /// </summary>
-        public MarkerEventArgs(T arg1, VnaEnum.MarkerEnum num, ChannelEnum arg2, ApplicationEnum arg3, IMarker mkr)
-            : base(arg1, arg2, arg3)
+        public MarkerEventArgs(T arg1, VnaEnum.MarkerEnum markerNumber, ChannelEnum channel, ApplicationEnum application, IMarker mkr)
+            : base(arg1, channel, application)
         {
-            MarkerNum = num;
+            MarkerNum = markerNumber;
             IsActive = false;
             Marker = mkr;
         }
@@ -35,10 +35,10 @@ namespace ZENDARO.VnaApp.Events
         /// <summary>
         /// No channel or application context; those stay at their enum defaults.
         /// </summary>
-        public MarkerEventArgs(T arg1, VnaEnum.MarkerEnum num, bool isActive, IMarker mkr)
+        public MarkerEventArgs(T arg1, VnaEnum.MarkerEnum markerNumber, bool isActive, IMarker mkr)
             : base(arg1)
         {
-            MarkerNum = num;
+            MarkerNum = markerNumber;
             IsActive = isActive;
             Marker = mkr;
         }
@@ -46,10 +46,10 @@ namespace ZENDARO.VnaApp.Events
         /// <summary>
         /// Marker and IsActive stay at null and false.
         /// </summary>
-        public MarkerEventArgs(T arg1, VnaEnum.MarkerEnum num)
+        public MarkerEventArgs(T arg1, VnaEnum.MarkerEnum markerNumber)
             : base(arg1)
         {
-            MarkerNum = num;
+            MarkerNum = markerNumber;
         }
 
         /// <summary>

@@ -54,9 +54,9 @@ namespace ZENDARO.VnaApp.Markers
         void SetAllMarkerOnOrOff(bool on);
 
         /// <summary>
-        /// Moves marker num to the point index position.
+        /// Moves marker markerNumber to the point index position.
         /// </summary>
-        void UpdateMarkerInfo(VnaEnum.MarkerEnum num, int position);
+        void UpdateMarkerInfo(VnaEnum.MarkerEnum markerNumber, int position);
 
         event System.EventHandler<MarkerEventArgs<VnaEnum.MarkerEnum>> ActiveMarkerNumEvent;
         event System.EventHandler<OneParamEventArg<bool>> IsAnyMarkerOnChangeEvent;

@@ -20,7 +20,7 @@ namespace ZENDARO.VnaGui.View
         /// <summary>
         /// position is a trace point index. The delegate below lets the owner supply the update.
         /// </summary>
-        void UpdateMarkerInfo(MarkerEnum num, int position);
+        void UpdateMarkerInfo(MarkerEnum markerNumber, int position);
         Action<MarkerEnum, int> UpdateMarkerInfoDelegate { get; set; }
 
 

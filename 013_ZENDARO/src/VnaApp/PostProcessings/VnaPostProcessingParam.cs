@@ -35,7 +35,7 @@ namespace ZENDARO.VnaApp.PostProcessings
         private bool _synchronizeDisplay;
         readonly Stopwatch _sweepTimer = new Stopwatch();
 
-        internal VnaPostProcessingParam(ChannelEnum num)
+        internal VnaPostProcessingParam(ChannelEnum channelNumber)
         {
             // Replaces the Stopwatch made above with the shared firmware sweep timer, so starting
             // and stopping it is seen by all users of that timer.

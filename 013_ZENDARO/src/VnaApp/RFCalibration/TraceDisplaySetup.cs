@@ -14,9 +14,9 @@ namespace ZENDARO.VnaApp.RFCalibration
         /// Only TraceNum is set here; every other property keeps its type's default until a caller
         /// assigns it.
         /// </summary>
-        public TraceDisplaySetup(TraceEnum num)
+        public TraceDisplaySetup(TraceEnum traceNumber)
         {
-            this.TraceNum = num;
+            this.TraceNum = traceNumber;
         }
 
         #region ITraceDisplaySetup members

@@ -43,17 +43,17 @@ namespace ZENDARO.VnaApp.Traces
         /// <summary>
         /// Constructor
         /// </summary>
-        /// <param name="num">Trace enumeration</param>
+        /// <param name="traceNumber">Trace enumeration</param>
         /// <param name="traceDataBuffs">Holding buffers</param>
         /// <param name="systemUnit">System Unit for Terminator</param>
-        public Trace(TraceEnum num, ITraceDataBufferCollection traceDataBuffs, ISystemUnit systemUnit)
+        public Trace(TraceEnum traceNumber, ITraceDataBufferCollection traceDataBuffs, ISystemUnit systemUnit)
         {
             // The trace buffer must be added before the memory buffer. FinalData reads index 0 and
             // ConfigureDataBuffSize walks indexes 0 and 1, so this order is what maps each index
             // to its buffer.
             IsDisplay = true;
-            TraceNum = num;
-            TraceName = num.ToString();
+            TraceNum = traceNumber;
+            TraceName = traceNumber.ToString();
 
             FinalDataBuffers = new List<IFinalData>();
             IFinalData finalDataTraceBuff = new FinalData(TraceBuffEnum.Trace);

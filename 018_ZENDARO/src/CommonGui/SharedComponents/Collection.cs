@@ -174,9 +174,9 @@ namespace ZENDARO.CommonGui.SharedComponents {
 			MarkerDisplayModeChanged.Fire(mode, System.EventArgs.Empty);
 		}
 
-		public void UpdateMarkerInfo(MarkerEnum num, int position) {
+		public void UpdateMarkerInfo(MarkerEnum markerNumber, int position) {
 			if(UpdateMarkerInfoDelegate != null) {
-				UpdateMarkerInfoDelegate(num, position);
+				UpdateMarkerInfoDelegate(markerNumber, position);
 			}
 		}
 		#endregion

@@ -58,9 +58,7 @@ namespace ZENDARO.VnaApp.RFCalibration.Factory
             // The key must match the one used at registration, e.g. SOLT with Coaxial gives
             // "SOLTCoaxial". Only SOLT and SSLT with Coax or Waveguide are
             // registered.
-            var obj = _container.ResolveNamed<IICalPortCollection, CalEnum.LineType>(calMethod + lineType.ToString(), lineType);
-
-            return obj;
+            return _container.ResolveNamed<IICalPortCollection, CalEnum.LineType>(calMethod + lineType.ToString(), lineType);
         }
 
         public void SetCurrentCal(CalEnum.CalMethod calMethod, CalEnum.LineType lineType, PortNumberEnum calPort,
