@@ -83,13 +83,13 @@ namespace ZENDARO.CommonGui.SharedComponents
             // minus 1, so 3.
             var i = Convert.ToInt64(theDecNumber);    // 取的整數部分 ...與多少數字無關
             var fraction = Math.Abs(theDecNumber - i); //數值取絕對值 -整數值 = 小數部分
-            var str1 = i.ToString();
-            int int1 = str1.Length;    // 整數有幾位數
-            var str2 = fraction.ToString();
-            int int2 = str2.Length;   //小數部分有幾位
-            int2 -= 1; //因為長度會多算'.'
-            integerLength = int1;
-            fractionLength = int2;
+            var integerText = i.ToString();
+            int integerDigits = integerText.Length;    // 整數有幾位數
+            var fractionText = fraction.ToString();
+            int fractionDigits = fractionText.Length;   //小數部分有幾位
+            fractionDigits -= 1; //因為長度會多算'.'
+            integerLength = integerDigits;
+            fractionLength = fractionDigits;
         }
 
 
@@ -126,8 +126,7 @@ namespace ZENDARO.CommonGui.SharedComponents
                 ++i;
             }
             //casting回去PrefixEnum
-            PrefixEnum result = (PrefixEnum)i;
-            return result;
+            return (PrefixEnum)i;
         }
 
         //TestValue 被校正過的業數值 
@@ -135,20 +134,20 @@ namespace ZENDARO.CommonGui.SharedComponents
         {
             int i = Convert.ToInt32(theDecNumber);    // 取的整數部分
             double fraction = Math.Abs(theDecNumber - i); //數值取絕對值  //數值- 整數值 = 小數部分
-            string str1 = i.ToString();
-            int int1 = str1.Length;    // 有幾位數
-            string str2 = fraction.ToString();
-            int int2 = str2.Length;   //小數部分有幾位
-            int2 -= 1; //因為會多算'.'
-            int figures = int1 + int2;   //至少有幾位數  (ex: 33.234 至少五位數)
-            int temp = 0;
+            string integerText = i.ToString();
+            int integerDigits = integerText.Length;    // 有幾位數
+            string fractionText = fraction.ToString();
+            int fractionDigits = fractionText.Length;   //小數部分有幾位
+            fractionDigits -= 1; //因為會多算'.'
+            int figures = integerDigits + fractionDigits;   //至少有幾位數  (ex: 33.234 至少五位數)
+            int decimalPlaces = 0;
             if (figures > NumberOfCharacter)    // 超過設定字數
             {
                 // Example: budget 9 and 2 integer digits leave 6 decimal places once the dot is
                 // counted.
-                temp = NumberOfCharacter - int1 - 1;    // ( 9 - 2 - 1) = 6
+                decimalPlaces = NumberOfCharacter - integerDigits - 1;    // ( 9 - 2 - 1) = 6
             }
-            return temp;
+            return decimalPlaces;
         }
 
         protected int GetTrueStringLength()

@@ -144,10 +144,10 @@ namespace ZENDARO.CommonGui.SharedComponents
         /// Counts decimal places by scaling until the value is whole. Example: 1.25 gives 2 and 3
         /// gives 0.
         /// </summary>
-        public static int GetNumberOfFractionDigits(decimal num)
+        public static int GetNumberOfFractionDigits(decimal value)
         {
             int dec = 0;
-            while (num * (decimal)Math.Pow(10, dec) != Math.Round(num * (decimal)Math.Pow(10, dec)))
+            while (value * (decimal)Math.Pow(10, dec) != Math.Round(value * (decimal)Math.Pow(10, dec)))
                 dec++;
             return dec;
         }

@@ -174,13 +174,13 @@ namespace ZENDARO.CommonGui.SharedComponents
 		}
 
 		/// <summary>
-		/// Counts the decimal places needed to make num integral. For example, 2.375 gives 3 and 40
+		/// Counts the decimal places needed to make value integral. For example, 2.375 gives 3 and 40
 		/// gives 0.
 		/// </summary>
-		public static int GetNumberOfFractionDigits(decimal num)
+		public static int GetNumberOfFractionDigits(decimal value)
 		{
 			int digits = 0;
-			while (num * (decimal)Math.Pow(10d, digits) != Math.Round(num * (decimal)Math.Pow(10d, digits)))
+			while (value * (decimal)Math.Pow(10d, digits) != Math.Round(value * (decimal)Math.Pow(10d, digits)))
 			{
 				digits++;
 			}

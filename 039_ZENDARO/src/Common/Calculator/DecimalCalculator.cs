@@ -89,8 +89,8 @@ namespace ZENDARO.Common.Calculator
             {
                 // The quotient passes through double, so very large quotients lose precision
                 // before the ceiling. For example, 7 with step 2 gives ceil(3.5)=4, which is 8.
-                var num2 = (decimal)Math.Ceiling((double)(newValue / stepSize));
-                return num2 * stepSize;
+                var stepCount = (decimal)Math.Ceiling((double)(newValue / stepSize));
+                return stepCount * stepSize;
             }
             return newValue;
         }
@@ -99,8 +99,8 @@ namespace ZENDARO.Common.Calculator
         {
             if (NotEqualTo(stepSize, 0) && stepSize != 0)
             {
-                var num2 = (decimal)Math.Floor((double)(newValue / stepSize));
-                return num2 * stepSize;
+                var stepCount = (decimal)Math.Floor((double)(newValue / stepSize));
+                return stepCount * stepSize;
             }
             return newValue;
         }

@@ -12,35 +12,35 @@ namespace ZENDARO.Common.Utilities
         /// <summary>
         /// Marshall a Byte Array into a Structure.
         /// </summary>
-        /// <param obj="object">Struture</param>
-        /// <param byteArray="object">Byte Array</param>
+        /// <param name="structure">Struture</param>
+        /// <param name="byteArray">Byte Array</param>
         /// <remarks>
         /// If this is for a Win Driver Object the Strucure is likely to have been provided by MS.
         /// </remarks>
-        public static void ByteArrayToStructure(Byte[] byteArray, ref object obj)
+        public static void ByteArrayToStructure(Byte[] byteArray, ref object structure)
         {
-            // The size comes from the layout of obj's type, so obj must be a boxed instance of
+            // The size comes from the layout of structure's type, so it must be a boxed instance of
             // that struct, and byteArray must hold at least len bytes.
-            int len = Marshal.SizeOf(obj);
+            int len = Marshal.SizeOf(structure);
             IntPtr ptr = Marshal.AllocHGlobal(len);
             Marshal.Copy(byteArray, 0, ptr, len);
-            obj = Marshal.PtrToStructure(ptr, obj.GetType());
+            structure = Marshal.PtrToStructure(ptr, structure.GetType());
             Marshal.FreeHGlobal(ptr);
         }
 
         /// <summary>
         /// Marshall a Structure into a Byte Array.
         /// </summary>
-        /// <param obj="object">Struture</param>
+        /// <param name="structure">Struture</param>
         /// <param byteArray="object">Byte Array</param>
-        public static Byte[] StructureToByteArray(object obj)
+        public static Byte[] StructureToByteArray(object structure)
         {
-            int len = Marshal.SizeOf(obj);
+            int len = Marshal.SizeOf(structure);
             Byte[] byteArray = new Byte[len];
             IntPtr ptr = Marshal.AllocHGlobal(len);
             // With false, StructureToPtr does not free the old contents at ptr, since this memory was just
             // allocated and holds nothing.
-            Marshal.StructureToPtr(obj, ptr, false);
+            Marshal.StructureToPtr(structure, ptr, false);
             Marshal.Copy(ptr, byteArray, 0, len);
             Marshal.FreeHGlobal(ptr);
             return byteArray;

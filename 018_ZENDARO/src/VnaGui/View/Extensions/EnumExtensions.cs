@@ -28,12 +28,12 @@ namespace ZENDARO.VnaGui.View.Extensions
         {
             // Convert.ToInt32 throws OverflowException for members outside the int range, for
             // example in a long-based enum.
-            int num1 = Convert.ToInt32(value, CultureInfo.InvariantCulture);
-            int num2 = Convert.ToInt32(request, CultureInfo.InvariantCulture);
+            int valueBits = Convert.ToInt32(value, CultureInfo.InvariantCulture);
+            int requestBits = Convert.ToInt32(request, CultureInfo.InvariantCulture);
 
             // A zero request always matches, because 0 & n is 0. A multi-bit request matches only
             // when all of its bits are set.
-            if ((num2 == (num1 & num2)))
+            if ((requestBits == (valueBits & requestBits)))
             {
                 return true;
             }
