@@ -65,12 +65,12 @@ namespace ZENDARO.VnaApp.GraphTypeConversions
 
 		internal static float ConvertToSWR(float real, float imag)
 		{
-			float temp = NMathFunctions.Sqrt(real * real + imag * imag);
-			float temp2 = 1 - temp;
+			float magnitude = NMathFunctions.Sqrt(real * real + imag * imag);
+			float denominator = 1 - magnitude;
 			// Stops division by zero at |Γ| = 1; the tiny substitute divisor makes SWR very large
 			// instead.
-			temp2 = Math.Abs(temp2 - 0) < Single.Epsilon ? 0.00000000000000000001f : temp2;
-			return NMathFunctions.Abs((1 + temp) / temp2);
+			denominator = Math.Abs(denominator - 0) < Single.Epsilon ? 0.00000000000000000001f : denominator;
+			return NMathFunctions.Abs((1 + magnitude) / denominator);
 		}
 
 		internal static float ConvertToPhase(float real, float imag)

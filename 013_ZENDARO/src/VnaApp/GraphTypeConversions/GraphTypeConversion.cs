@@ -102,7 +102,7 @@ namespace ZENDARO.VnaApp.GraphTypeConversions
                 {
                     for (var i = start; i <= stop; i++)
                     {
-                        var temp = ConversionDelegate.Invoke(RawData[i].Real, RawData[i].Imag);
+                        var converted = ConversionDelegate.Invoke(RawData[i].Real, RawData[i].Imag);
                         if (GraphObject.UnwrapPhaseDelegate != null)
                         {
                             // Unwrapping builds on the already-final previous point, so point 0
@@ -110,25 +110,25 @@ namespace ZENDARO.VnaApp.GraphTypeConversions
                             // at 0 relies on earlier results.
                             if (i == 0)
                             {
-                                _previousVal = temp.Real;
+                                _previousVal = converted.Real;
                             }
                             else
                             {
-                                var curPhase = temp.Real;
-                                temp = (FloatComplex)GraphObject.UnwrapPhaseDelegate(curPhase, _previousVal, realData[i - 1]);
+                                var curPhase = converted.Real;
+                                converted = (FloatComplex)GraphObject.UnwrapPhaseDelegate(curPhase, _previousVal, realData[i - 1]);
                                 _previousVal = curPhase;
                             }
                         }
 
-                        realData[i] = temp.Real;
-                        imagData[i] = temp.Imag;
+                        realData[i] = converted.Real;
+                        imagData[i] = converted.Imag;
 
                         // This repeated write stores the same values again, so only the second
                         // check leads to replacement.
                         if (CheckIfNaNOrInfinity(realData[i]))
                         {
-                            realData[i] = temp.Real;
-                            imagData[i] = temp.Imag;
+                            realData[i] = converted.Real;
+                            imagData[i] = converted.Imag;
 
                             if (CheckIfNaNOrInfinity(realData[i]))
                             {

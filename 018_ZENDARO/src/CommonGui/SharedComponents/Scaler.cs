@@ -563,13 +563,13 @@ namespace ZENDARO.CommonGui.SharedComponents
         {
             // Both ends are multiplied by the same power of ten so the range has no fractional
             // digits before dividing into pixels.
-            var tmp = Math.Abs((_bottomValue * (decimal)IntegerScaleFactor) -
+            var valueRange = Math.Abs((_bottomValue * (decimal)IntegerScaleFactor) -
                                         (_topValue * (decimal)IntegerScaleFactor));
 
             // The pixel height is divided as an int by a decimal, so a zero range throws
             // DivideByZeroException, which nothing in this method catches.
             var verticalFactor = Convert.ToDecimal((DrawSpec.ClientRect.Bottom -
-                    DrawSpec.ClientRect.Top) / tmp);
+                    DrawSpec.ClientRect.Top) / valueRange);
 
             var horizontalFactor = Convert.ToDouble(DrawSpec.ClientRect.Right -
                                         DrawSpec.ClientRect.Left) / Convert.ToDouble(_numberOfGraphPoints - 1);

@@ -355,7 +355,7 @@ namespace ZENDARO.VnaApp.RFCalibration.Characterization
                             OptionBoardTemperature = this.OptionBoardTemperature
                         };
 
-            var tmp = new List<DspConst.OSLCharacterizationPointStruct>(this.NumPoints);
+            var points = new List<DspConst.OSLCharacterizationPointStruct>(this.NumPoints);
             for (int i = 0; i < NumPoints; ++i)
             {
                 var p = new DspConst.OSLCharacterizationPointStruct()
@@ -368,12 +368,12 @@ namespace ZENDARO.VnaApp.RFCalibration.Characterization
                                 LoadReal = this.Load[i].Real,
                                 LoadImag = this.Load[i].Imag,
                             };
-                tmp.Add(p);
+                points.Add(p);
             }
 
             // The header goes to the module first and the points after it.
             this._vnaHwCtrl.SaveCharacterizationHeader(charac);
-            this._vnaHwCtrl.SaveCharacterizationToEEPROM(tmp);
+            this._vnaHwCtrl.SaveCharacterizationToEEPROM(points);
             MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.LoadCharCompleted);
         }
 

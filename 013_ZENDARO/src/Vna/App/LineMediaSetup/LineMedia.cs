@@ -67,8 +67,8 @@ namespace ZENDARO.Vna.App.LineMediaSetup
                 var newValue = _lineLoss;
                 var showMsg = false;
 
-                var tmp = _lineLossValidator.Validate(value, out newValue);
-                if (tmp != ValidationResult.Valid)
+                var validationResult = _lineLossValidator.Validate(value, out newValue);
+                if (validationResult != ValidationResult.Valid)
                 {
                     // Out-of-range input is logged here but still applied below, using the clamped
                     // value.
@@ -112,10 +112,10 @@ namespace ZENDARO.Vna.App.LineMediaSetup
                 var newValue = _propVelOrCutOffFreq;
                 var showMsg = false;
 
-                var tmp = _propVelocityValidator.Validate(value, out newValue);
-                if (tmp != ValidationResult.Valid)
+                var validationResult = _propVelocityValidator.Validate(value, out newValue);
+                if (validationResult != ValidationResult.Valid)
                 {
-                    var msg = tmp.ToMessage();
+                    var msg = validationResult.ToMessage();
                     // A validation result with no message text skips logging, but still forces the
                     // events below.
                     if (msg != MessageEnum.None)

@@ -130,7 +130,7 @@ namespace ZENDARO.Vna.App.SaveRecall
         {
             // Provisioning saves every trace as Trace1, so a recall writes it to the first
             // channel.
-            TraceEnum tmp = defaultTraceNumber ? TraceEnum.Tr1 : source.TraceNumber;
+            TraceEnum traceNumber = defaultTraceNumber ? TraceEnum.Tr1 : source.TraceNumber;
 
             var result = new XElement("Trace",
                            new XAttribute("Color", source.TraceColor),
@@ -148,7 +148,7 @@ namespace ZENDARO.Vna.App.SaveRecall
                 result.Add(new XAttribute("DataMathEquation", source.DataMathOperation.ToEquation()));
 
             result.Add(new XAttribute("Title", source.GetTraceTitle()));
-            result.Add(new XElement("TraceNumber", tmp.ToString()));
+            result.Add(new XElement("TraceNumber", traceNumber.ToString()));
             result.Add(new XElement("TraceType", source.TraceType.ToString()));
 
             var responseType = new XElement("ResponseType", source.ResponseType.ToString());
@@ -2244,7 +2244,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             selectTrace.GetRawData(); //It doesn't happen automatically in smode
 
             factor = numChannels;
-            double temp = 0;
+            double stepRatio = 0;
             // The two standard large point counts reduce to exactly 517 slots. With 1033 points
             // and step 2, channels 0..1032 give 517 samples. With 2065 points and step 4, channels
             // 0..2064 also give 517.
@@ -2260,9 +2260,8 @@ namespace ZENDARO.Vna.App.SaveRecall
             }
             else if (factor > 517)
             {
-                double temp1 = (double)numChannels;
-                temp = temp1 / 517d;
-                scale = (int)Math.Ceiling(temp);
+                stepRatio = numChannels / 517d;
+                scale = (int)Math.Ceiling(stepRatio);
                 factor = 517;
             }
             var tempchannel = 0;

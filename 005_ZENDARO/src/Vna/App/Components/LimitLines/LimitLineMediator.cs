@@ -1032,16 +1032,16 @@ namespace ZENDARO.Vna.App.Components.LimitLines
                     {
                         // List.BinarySearch needs the axis in ascending order. A negative result
                         // is the bitwise complement of the index of the first larger element.
-                        int tmp = xAxis.BinarySearch(xValue);
+                        int searchResult = xAxis.BinarySearch(xValue);
                         // if exact value is found
-                        if (tmp >= 0)
+                        if (searchResult >= 0)
                         {
                             // directly use it
-                            displayIndex = tmp;
+                            displayIndex = searchResult;
                         }
                         else
                         {
-                            int displayIndexUpper = ~tmp;
+                            int displayIndexUpper = ~searchResult;
                             int displayIndexLower = displayIndexUpper - 1;
 
                             if (displayIndexUpper >= xAxis.Count)
