@@ -126,16 +126,14 @@ namespace ZENDARO.VnaApp.CalKits
                     }
                     else
                     {
-                        var userConnectors = CalKitConst.WaveguideSolxUserDefineConnectorIds.ToList();
-                        return userConnectors;
+                        return CalKitConst.WaveguideSolxUserDefineConnectorIds.ToList();
                     }
                     
                 case VnaEnum.CalMethod.SSLT:
                     // Every non-waveguide line type gets only the coax user kits under Ssf.
                     if (lineType != VnaEnum.LineType.Waveguide)
                     {
-                        var userConnectors = CalKitConst.CoaxSsltUserDefineConnectorIds.ToList();
-                        return userConnectors;
+                        return CalKitConst.CoaxSsltUserDefineConnectorIds.ToList();
                     }
                     else
                     {
@@ -154,8 +152,7 @@ namespace ZENDARO.VnaApp.CalKits
         {
             var key = connectorType.ToString();
             var allItems = EnumExtension.GetAllItems<CalKitConst.ConnectorId>();
-            var availableKits = allItems.Where(id => id.ToString().Contains(key)).ToList();
-            return availableKits;
+            return allItems.Where(id => id.ToString().Contains(key)).ToList();
         }
     }
 }

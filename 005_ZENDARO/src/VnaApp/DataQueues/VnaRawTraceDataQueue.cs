@@ -25,8 +25,7 @@ namespace ZENDARO.VnaApp.DataQueues
         {
             OnPreEnqueueData = c =>
             {
-                var data = (object)c;
-                return (IRawMeasurementData)data;
+                return (IRawMeasurementData)c;
             };
             OnPostDequeueData = (u, c) =>
             {
@@ -151,8 +150,7 @@ namespace ZENDARO.VnaApp.DataQueues
             // Returns a single context that wraps the current application data.
             var context = (IApplicationData)ApplicationContext.Context;
             var appCtx = new ApplicationContext {Context = context};
-            List<IApplicationContext> contexts = new List<IApplicationContext>(1) {appCtx};
-            return contexts;
+            return new List<IApplicationContext>(1) {appCtx};
         }
     }
 }

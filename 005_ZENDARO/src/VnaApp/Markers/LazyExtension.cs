@@ -11,9 +11,7 @@ namespace ZENDARO.VnaApp.Markers
         {
             // Value is read only for created entries; a duplicate MarkerNum makes ToDictionary
             // throw ArgumentException.
-            var lookup = source.Where(m => m.IsCreated).Select(m => m.Value).ToDictionary(m=>m.MarkerNum);
-            
-            return lookup;
+            return source.Where(m => m.IsCreated).Select(m => m.Value).ToDictionary(m=>m.MarkerNum);
         }
     }
 }

@@ -66,8 +66,7 @@ namespace ZENDARO.VnaApp.Markers
                 if (this.MarkerPoint.ValidState == MarkerValidState.MarkState)
                 {
                     var cc = this.MarkerFormatDelegate(this.MarkerPoint.MarkerRealValue, this.MarkerPoint.MarkerImagValue);
-                    var a = this.ValueReadoutDelegate(cc.Real, cc.Imag, this.GraphObject.YAxisUnit);
-                    return a;
+                    return this.ValueReadoutDelegate(cc.Real, cc.Imag, this.GraphObject.YAxisUnit);
                 }
                 else
                     return "--";

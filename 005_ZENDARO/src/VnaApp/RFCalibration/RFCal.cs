@@ -90,8 +90,7 @@ namespace ZENDARO.VnaApp.RFCalibration
         /// </summary>
         public bool Measure(PortNumberEnum calPort, CalMeasurementType measurement)
         {
-            bool readyForMeasure = MeasurementsCompleted.ContainsKey(measurement) && MeasurementsCompleted[measurement].Measurement.ContainsKey(calPort);
-            return readyForMeasure;
+            return MeasurementsCompleted.ContainsKey(measurement) && MeasurementsCompleted[measurement].Measurement.ContainsKey(calPort);
         }
         /// <summary>
         /// Thru update replaces the normal thru entries completely. In scalar mode a zero-sensor

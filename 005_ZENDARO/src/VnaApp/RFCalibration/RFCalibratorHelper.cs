@@ -39,8 +39,7 @@ namespace ZENDARO.VnaApp.RFCalibration
         {
             // Port1_and_2 gives both zero-based ports 0 and 1. Any other value is cast straight to
             // an int, so it relies on the enum's own number for that port.
-            var portList = PortNumberEnum.Port12 == calPort ? new List<int> { 0, 1 } : new List<int> { (int)calPort };
-            return portList;
+            return PortNumberEnum.Port12 == calPort ? new List<int> { 0, 1 } : new List<int> { (int)calPort };
         }
 
         public static ResponseEnum FindProperReflectionSparam(PortNumberEnum port)

@@ -707,8 +707,7 @@ namespace ZENDARO.VIP.Wrappers
             // write.
             StringBuilder sb = new StringBuilder(headerStringBufferCapacity);
             GetVipModuleName(vipImagePtr_, nModule, sb, sb.Capacity);
-            string result = sb.ToString();
-            return result;
+            return sb.ToString();
         }
 
         public void SetVipModuleTipID(UInt32 nTip)
@@ -727,8 +726,7 @@ namespace ZENDARO.VIP.Wrappers
             // Only the buffer is read here; the pointer returned by the native function is
             // ignored.
             GetVipModuleTipName(vipImagePtr_, nTip, sb, sb.Capacity);
-            string result = sb.ToString();
-            return result;
+            return sb.ToString();
         }
 
         public void SetVipModuleUnitID(UInt32 nUnit)

@@ -415,14 +415,12 @@ namespace ZENDARO.VnaApp.Actions
 
         public DspConst.SWEEP_CONFIG GetSweepConfig()
         {  
-            DspConst.SWEEP_CONFIG doDspSweep = GetSweepConfig(0);
-            return doDspSweep;
+            return GetSweepConfig(0);
         }
 
         public DspConst.SWEEP_CONFIG GetIFCalSweepConfig()
         {
-            DspConst.SWEEP_CONFIG doDspIFCalSweep = GetSweepConfig(1);
-            return doDspIFCalSweep;
+            return GetSweepConfig(1);
         }
         
         private DspConst.SWEEP_CONFIG GetSweepConfig(uint doIfCal)

@@ -107,15 +107,13 @@ namespace ZENDARO.VnaApp.GraphTypeConversions
 		{
 			float denom = (1 - real) * (1 - real) + imag * imag;
 			float deNumer = 1 - real * real - imag * imag;
-			var real2 = deNumer * (float)refImpedance / denom;
-			return real2;
+			return deNumer * (float)refImpedance / denom;
 		}
 
 		internal static float ConvertToImagImpedance(float real, float imag, double refImpedance)
 		{
 			float denom = (1 - real) * (1 - real) + imag * imag;
-			var imag2 = 2 * imag * (float)refImpedance / denom;
-			return imag2;
+			return 2 * imag * (float)refImpedance / denom;
 		}
 
 		internal static FloatComplex ConvertToAdmitance(float real, float imag, double refImpedance)

@@ -35,8 +35,7 @@ namespace ZENDARO.CommonGui.SharedComponents
         {
             int d1 = p2.X - centerPoint.X;
             int d2 = p2.Y - centerPoint.Y;
-            int d = (d1 * d1) + (d2 * d2);
-            return d;
+            return (d1 * d1) + (d2 * d2);
         }
 
         /// <summary>

@@ -53,8 +53,7 @@ namespace ZENDARO.CommonGui.SharedComponents
             int intergerPart = _numPoint / _reduction;
             int fractionalPart = _numPoint % _reduction; // fractional part
 
-            int finalBufferSize = intergerPart * 2 + fractionalPart;
-            return finalBufferSize;
+            return intergerPart * 2 + fractionalPart;
         }
 
         /// <summary>
@@ -63,14 +62,12 @@ namespace ZENDARO.CommonGui.SharedComponents
         /// </summary>
         public static int CalculateApproximateReduction(int numPoint, int numberOfHorizontalScreenPoints)
         {
-            int reduction = numPoint / numberOfHorizontalScreenPoints;
-            return reduction;
+            return numPoint / numberOfHorizontalScreenPoints;
         }
 
         public static int CalculateApproximateReductionForCircularChart(int numPoint, int numberOfHorizontalScreenPoints)
         {
-             int reduction = numPoint / (numberOfHorizontalScreenPoints * 3);
-            return reduction;
+            return numPoint / (numberOfHorizontalScreenPoints * 3);
         }
 
         /// <summary>

@@ -65,8 +65,7 @@ namespace ZENDARO.CommonGui.SharedComponents {
 
 		public static ITrace GetDefaultTrace(TraceEnum traceEnum){
 			// Top 0 and bottom 60 give a span of 60, so GetDefaultValue offsets the curve by 30.
-			var cit = GetCompositeTrace(traceEnum, new Scaler{ IsLostType = true, NumberOfDivison = 10, ScalePerDivision = 10, DataPoint = 501, TopValue = 0, BottomValue = 60});
-			return cit;
+			return GetCompositeTrace(traceEnum, new Scaler{ IsLostType = true, NumberOfDivison = 10, ScalePerDivision = 10, DataPoint = 501, TopValue = 0, BottomValue = 60});
 		}
 
 		/// <summary>
@@ -93,8 +92,7 @@ namespace ZENDARO.CommonGui.SharedComponents {
 		}
 
 		public static IDisplayMarker CreateDisplayMarker(MarkerEnum markerEnumValue) {
-			var marker = new Marker(markerEnumValue){ IsActive = false, IsDeltaMarker = false, IsOn = false };
-			return marker;
+			return new Marker(markerEnumValue){ IsActive = false, IsDeltaMarker = false, IsOn = false };
 		}
 
 		/// <summary>
@@ -109,8 +107,7 @@ namespace ZENDARO.CommonGui.SharedComponents {
 					throw new IndexOutOfRangeException("input value out of range of marker enum value");
 				}
 				var markers = MarkerEnum.Mkr1.GetAllItems<MarkerEnum>().Where((m) => m <= maxMarkerEnum).Select(m => CreateDisplayMarker(m));
-				var collection = new Collection(markers);
-				return collection;
+				return new Collection(markers);
 			}else {
 				throw new IndexOutOfRangeException("input value out of range of marker enum value");
 			}

@@ -232,8 +232,7 @@ namespace ZENDARO.CommonGui.SharedComponents
             var pos = source.Scaling.TopValue - (source.Scaling.ScalePerDivision * (10 - source.Scaling.ReferencePosition));
             var p1 = new PointF(0, pos);
             var p2 = new PointF(source.Scaling.NumberOfGraphPoints - 1, pos);
-            var line = new Line(p1, p2);
-            return line;
+            return new Line(p1, p2);
         }
 
         /// <summary>

@@ -244,8 +244,7 @@ namespace ZENDARO.CommonGui.SharedComponents
             var yLoc = yPixelPerValue * eV;
             var barY = scaling.DrawSpec.ClientRect.Bottom - yLoc;
             // Adding 0.5 before the int cast rounds non-negative values to the nearest pixel.
-            var screenLocation = new Point((int)(eX + 0.5), (int)(barY + 0.5));
-            return screenLocation;
+            return new Point((int)(eX + 0.5), (int)(barY + 0.5));
         }
 
         public Point ScreenStart

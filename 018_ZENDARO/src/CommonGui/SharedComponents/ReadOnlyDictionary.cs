@@ -61,15 +61,13 @@ namespace ZENDARO.CommonGui.SharedComponents
 			get {
 				// Returns a fresh snapshot on every call: keys added to the source later do not
 				// appear in a collection already returned.
-				ReadOnlyCollection <TKey> keys = new ReadOnlyCollection <TKey> (new List <TKey> (this._dictionary.Keys));
-				return keys;
+				return new ReadOnlyCollection <TKey> (new List <TKey> (this._dictionary.Keys));
 			}
 		}
 
 		public ICollection <TValue> Values {
 			get {
-				ReadOnlyCollection <TValue> values = new ReadOnlyCollection <TValue> (new List <TValue> (this._dictionary.Values));
-				return values;
+				return new ReadOnlyCollection <TValue> (new List <TValue> (this._dictionary.Values));
 			}
 		}
 

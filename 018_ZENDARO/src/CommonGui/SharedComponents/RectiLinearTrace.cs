@@ -1428,8 +1428,7 @@ namespace ZENDARO.CommonGui.SharedComponents
 
 		private SupportLibrary.PointF ToLogicalPosition(Point screenPosition)
 		{
-			var position = Scaling.ToLogicalPosition(screenPosition);
-			return position;
+			return Scaling.ToLogicalPosition(screenPosition);
 		}
 
 		public void AddLimitLine(float x1, float x2, float y1, float y2, LimitTestType limitType)

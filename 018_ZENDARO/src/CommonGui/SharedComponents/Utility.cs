@@ -327,9 +327,7 @@ namespace ZENDARO.CommonGui.SharedComponents
 
             double area = Math.Abs(.5 * (Point1.X * Point2.Y + Point2.X * pointDouble.Y + pointDouble.X * Point1.Y - Point2.X * Point1.Y - pointDouble.X * Point2.Y - Point1.X * pointDouble.Y));
             double bottom = Math.Sqrt(Math.Pow(Point1.X - Point2.X, 2) + Math.Pow(Point1.Y - Point2.Y, 2));
-            double height = area / bottom * 2;
-
-            return height;
+            return area / bottom * 2;
         }
         #endregion
     }

@@ -43,8 +43,7 @@ namespace ZENDARO.Common.Extensions
         public static string ToBase64String(this IEnumerable<float> input)
         {
             var byteData = input.ToByteArray();
-            var ret = byteData.ToBase64String();
-            return ret;
+            return byteData.ToBase64String();
         }
 
         /// <summary>
@@ -54,8 +53,7 @@ namespace ZENDARO.Common.Extensions
         public static string ToBase64String(this IEnumerable<double> input)
         {
             var byteData = input.ToByteArray();
-            var ret = byteData.ToBase64String();
-            return ret;
+            return byteData.ToBase64String();
         }
 
         /// <summary>
@@ -123,8 +121,7 @@ namespace ZENDARO.Common.Extensions
         {
             // Throws FormatException when the text is not valid Base64.
             var databyte = Convert.FromBase64String(input);
-            var ret = databyte.ToFloatList();
-            return ret;
+            return databyte.ToFloatList();
         }
 
         /// <summary>
@@ -156,8 +153,7 @@ namespace ZENDARO.Common.Extensions
         public static List<double> ToDoubleList(this string input)
         {
             var databyte = Convert.FromBase64String(input);
-            var ret = databyte.ToDoubleList();
-            return ret;
+            return databyte.ToDoubleList();
         }
 
         /// <summary>

@@ -11,8 +11,7 @@ namespace ZENDARO.Common.Twiddler
     {
         public static double ToRadian(this int angle)
         {
-            double radian = Math.PI * angle / 180;
-            return radian;
+            return Math.PI * angle / 180;
         }
 
     }
@@ -149,18 +148,14 @@ namespace ZENDARO.Common.Twiddler
             double radian = _workingAngle.ToRadian();
             double sinValue = Math.Sin(radian)*100;
             double rate_of_change = AcceleratorProc(sinValue);
-            double stepvalue = ToCeiling(rate_of_change);
-
-            return stepvalue;
+            return ToCeiling(rate_of_change);
         }
         private double GetNextStepValue(Func<double, double> acceleratorProc)
         {
             double radian = _workingAngle.ToRadian();
             double sinValue = Math.Sin(radian) * 100;
             double rate_of_change = acceleratorProc(sinValue);
-            double stepvalue = ToCeiling(rate_of_change);
-
-            return stepvalue;
+            return ToCeiling(rate_of_change);
         }
         public Func<double, double> ToCeiling { get; set; }
 

@@ -426,8 +426,7 @@ namespace ZENDARO.Common.Utilities
             // Returns DefaultCableIndex both for an unknown name and for the first cable.
             if (!IsCableNameExists(cableName)) return DefaultCableIndex;
 
-            var index = CableNameList.FindIndex(0, n=> n.Equals(cableName));
-            return index;
+            return CableNameList.FindIndex(0, n=> n.Equals(cableName));
         }
 
         /// <summary>

@@ -49,9 +49,7 @@ namespace ZENDARO.Common.Utilities
             var tmPrefix = Terminator.TerminatorPrefix.None;
             var val = Parse(str, tmType, ref tmPrefix);
 
-            var mksVal = UnitConversion.ConvertToMKSUnit(val, tmType, tmPrefix);
-
-            return mksVal;
+            return UnitConversion.ConvertToMKSUnit(val, tmType, tmPrefix);
         }
 
         /// <summary>
@@ -62,8 +60,7 @@ namespace ZENDARO.Common.Utilities
             var tmPrefix = Terminator.TerminatorPrefix.None;
             var val = ParseWOConversion(str, tmType, ref tmPrefix);
 
-            var mksVal = UnitConversion.ConvertToMKSUnit(val, tmType, tmPrefix);
-            return mksVal;
+            return UnitConversion.ConvertToMKSUnit(val, tmType, tmPrefix);
 
         }
 

@@ -508,9 +508,7 @@ namespace ZENDARO.Common.Utilities
             double sqrtDi = Math.Sqrt(dielectric);
             // Velocity is c divided by sqrt(dielectric); a dielectric of zero gives an infinite
             // result and a negative one gives NaN.
-            double distanceInMKS = Constants.LightSpeed / sqrtDi * timeVal;
-
-            return distanceInMKS;
+            return Constants.LightSpeed / sqrtDi * timeVal;
         }
         /// <summary>                   
         /// convert distance to the time in mks unit
@@ -522,9 +520,7 @@ namespace ZENDARO.Common.Utilities
         {
             double sqrtDi = Math.Sqrt(dielectric);
             //the factor is velocity of light*sprt(dielectric)
-            double timeInMKS = sqrtDi * distanceVal / Constants.LightSpeed;
-
-            return timeInMKS;
+            return sqrtDi * distanceVal / Constants.LightSpeed;
         }
 
         /// <summary>
@@ -559,9 +555,7 @@ namespace ZENDARO.Common.Utilities
             //sprt(1.000649)=1.0003245.
             double sqrtDi = Math.Sqrt(Constants.DielConstAir);
             //the factor is velocity of light*sprt(dielectric)
-            double timeInMKS = sqrtDi * distanceVal / Constants.LightSpeed;
-
-            return timeInMKS;
+            return sqrtDi * distanceVal / Constants.LightSpeed;
         }
         /// <summary>
         /// convert time to the distance in mks unit on a coaxial line or a waveguide.

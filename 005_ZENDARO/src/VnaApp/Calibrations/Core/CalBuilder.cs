@@ -95,8 +95,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
             {
                 objectRepresitory.Register<IAppObjectStore>(channelAppName, c =>
                     {
-                        var storeContainer = new AppObjectStore();
-                        return storeContainer;
+                        return new AppObjectStore();
                     });
             }
             // Resolving after the conditional register means both the new and the existing store

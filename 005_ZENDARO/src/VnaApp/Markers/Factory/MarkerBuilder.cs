@@ -263,9 +263,7 @@ namespace ZENDARO.VnaApp.Markers.Factory
                 displayControls.Add(displayControl);
             }
 
-            var markerControls = new VnaMarkerControl(mrkColls, displayControls);
-
-            return markerControls;
+            return new VnaMarkerControl(mrkColls, displayControls);
         }
     }
 }

@@ -13,9 +13,7 @@ namespace ZENDARO.VnaApp.Markers.Factory
 		public static IVnaMarkerControl GetMarkers(string appName, int maxNumMarkers, IMarkerInput markerInput)
 		{		
 			var builder = MarkerBuilder.Instance();
-			IVnaMarkerControl Result = builder.WithNameInfo(appName).WithModuleInput(markerInput, maxNumMarkers).Build();
-
-			return Result;
+			return builder.WithNameInfo(appName).WithModuleInput(markerInput, maxNumMarkers).Build();
 		}
 	}
 }

@@ -325,8 +325,7 @@ namespace ZENDARO.Vna.App.SaveRecall
                   );
             }
 
-            var result = new XElement("Limits", xList.ToArray());
-            return result;
+            return new XElement("Limits", xList.ToArray());
         }
 
         /// <summary>
@@ -1066,8 +1065,7 @@ namespace ZENDARO.Vna.App.SaveRecall
                 }
             }
 
-            IRFCalCoefficientCollection result = target.CreateRFCoeffColl(xFrequency.Value.ToDoubleList(), errorTerms, xTimeStamp.Value.ToDateTime());
-            return result;
+            return target.CreateRFCoeffColl(xFrequency.Value.ToDoubleList(), errorTerms, xTimeStamp.Value.ToDateTime());
         }
 
         public static IMarkerCollection ToIMarkerCollection(this XElement source, IMarkerCollection target)
@@ -1734,8 +1732,7 @@ namespace ZENDARO.Vna.App.SaveRecall
 
             try
             {
-                byte[] buffer = CreateLegacyDataByteArray(source, sFilename, viewController);
-                return buffer;
+                return CreateLegacyDataByteArray(source, sFilename, viewController);
             }
             catch (Exception)
             {

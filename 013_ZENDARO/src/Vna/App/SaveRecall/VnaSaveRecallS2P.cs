@@ -59,8 +59,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             {
                 // This is null when the active application is not a VNA view; WriteData then
                 // returns false.
-                var vnaView = ApplicationView as IVnaView;
-                return vnaView;
+                return ApplicationView as IVnaView;
             }
         }
 
@@ -79,9 +78,7 @@ namespace ZENDARO.Vna.App.SaveRecall
                 var systemView = (ISystemView)ViewObject;
                 var chanCollection = systemView.ChannelCollection;
                 var activeChannel = chanCollection.ActiveChannel;
-                var appView = activeChannel.ApplicationCollection.ActiveApplication;
-
-                return appView;
+                return activeChannel.ApplicationCollection.ActiveApplication;
             }
         }
 
@@ -90,9 +87,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             get
             {
                 var systemView = (ISystemView)ViewObject;
-                var sysControl = systemView.SystemControl as VnaGui.View.ISystemControl;
-
-                return sysControl;
+                return systemView.SystemControl as VnaGui.View.ISystemControl;
             }
         }
 

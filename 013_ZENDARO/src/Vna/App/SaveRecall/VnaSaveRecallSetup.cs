@@ -43,8 +43,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             // The user cal kit is written only when both the include flag and the save permission
             // are set.
             var saveUserCalKit = IncludeUserCalKit && EnableUserCalKitSave;
-            var retVal = vnaMeasOp.ToXElement(IncludeRFCal, IncludeData, IncludeMemoryBuffer, saveUserCalKit);
-            return retVal;
+            return vnaMeasOp.ToXElement(IncludeRFCal, IncludeData, IncludeMemoryBuffer, saveUserCalKit);
         }
 
         public List<XElement> SaveMultiples(object appView)

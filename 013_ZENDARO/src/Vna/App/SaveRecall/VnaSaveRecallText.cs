@@ -76,8 +76,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             {
                 var channelCollection = ((ISystemView)ViewObject).ChannelCollection;
                 var channel = channelCollection.ActiveChannel;
-                var   app = channel.ApplicationCollection.ActiveApplication;
-                return app;
+                return channel.ApplicationCollection.ActiveApplication;
             }
         }
 

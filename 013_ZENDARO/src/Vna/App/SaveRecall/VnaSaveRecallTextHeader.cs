@@ -175,8 +175,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             var tolerances = tolerance.Split(',');
             var low = Single.Parse(temps[0]) - Single.Parse(tolerances[0]) + convertionFactor;
             var high = Single.Parse(temps[0]) + Single.Parse(tolerances[0]) - convertionFactor;
-            var validTemp = low + " to " + high + " " + temps[1];
-            return validTemp;
+            return low + " to " + high + " " + temps[1];
         }
 
         /// <summary>

@@ -976,8 +976,7 @@ namespace ZENDARO.Vna.App.Components.LimitLines
             // Interpolates inside the bracketing pair, the inverse of ComputeDisplayIndex.
             // Example: axis 1, 2, 4 and index 1.5 give 2 + 0.5 * 2 = 3.
             double step = xAxis[lowerIndex + 1] - xAxis[lowerIndex];
-            double displayValue = xAxis[lowerIndex] + (displayIndex - lowerIndex) * step;
-            return displayValue;
+            return xAxis[lowerIndex] + (displayIndex - lowerIndex) * step;
         }
 
         internal class MediatorDelegates : IMediatorDelegates

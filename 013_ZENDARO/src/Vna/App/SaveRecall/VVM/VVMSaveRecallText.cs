@@ -40,8 +40,7 @@ namespace ZENDARO.Vna.App.SaveRecall.VVM
             {
                 var channels = ((ZENDARO.Core.View.ISystemView)ViewObject).ChannelCollection;
                 var channel = channels.ActiveChannel;
-                var app = channel.ApplicationCollection.ActiveApplication;
-                return app;
+                return channel.ApplicationCollection.ActiveApplication;
             }
         }
 

@@ -94,8 +94,7 @@ namespace ZENDARO.Gui.SharedComponents.Components.CicularTrace
             // The distance is truncated to int before comparing, so points up to just under
             // radius+1 away still count as inside.
             var d = (int)Math.Sqrt((center.X - point.X) * (center.X - point.X) + (center.Y - point.Y) * (center.Y - point.Y));
-            var r = d <= radius;
-            return r;
+            return d <= radius;
         }
 
         /// <summary>

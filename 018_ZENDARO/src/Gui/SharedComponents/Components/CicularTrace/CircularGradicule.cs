@@ -124,8 +124,7 @@ namespace ZENDARO.Gui.SharedComponents.Components.CicularTrace
             // gives 0.5.
             float a = 1/(1 + R/Z);
 
-            var x = boundaryCircleDiameter*a;
-            return x;
+            return boundaryCircleDiameter*a;
         }
 
         private static float GetInductiveCircleRadius(float boundaryCircleDiameter, float R, float Z)
@@ -135,8 +134,7 @@ namespace ZENDARO.Gui.SharedComponents.Components.CicularTrace
             // reactances give large circles.
             float a = Z/R;
 
-            var x = boundaryCircleDiameter*a;
-            return x;
+            return boundaryCircleDiameter*a;
         }
 
         private static ImpedanceCircle GetReactiveCircle(ImpedanceCircle outBoundCircle, float R, float Z)
@@ -154,8 +152,7 @@ namespace ZENDARO.Gui.SharedComponents.Components.CicularTrace
                 pc = new PointF(outBoundCircle.Radius, 0 - diameter);
             }
 
-            var circle = new ImpedanceCircle(diameter, pc);
-            return circle;
+            return new ImpedanceCircle(diameter, pc);
         }
 
         private ImpedanceCircle GetReistiveCircle(ImpedanceCircle outBoundCircle, float R, float Z)
@@ -165,8 +162,7 @@ namespace ZENDARO.Gui.SharedComponents.Components.CicularTrace
             // Puts the center so that the circle touches the right edge of the boundary circle:
             // center X is the outer radius minus this radius.
             PointF pc = new PointF(outBoundCircle.Radius - radius, 0);
-            var circle = new ImpedanceCircle(radius, pc);
-            return circle;
+            return new ImpedanceCircle(radius, pc);
         }
 
         protected virtual void DrawGradiculeCircles(Graphics graphics)

@@ -60,8 +60,7 @@ namespace ZENDARO.Gui.SharedComponents.Components.CompositeTrace {
 			if(!labels.Any()) {
 				throw new System.NullReferenceException("no DomainText available");
 			}
-			IDomainTextLabel label = labels.First(l => l.Placement == placement);
-			return label;
+			return labels.First(l => l.Placement == placement);
 		}
 
 		/// <summary>

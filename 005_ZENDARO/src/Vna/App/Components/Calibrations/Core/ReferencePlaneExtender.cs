@@ -258,9 +258,7 @@ namespace ZENDARO.Vna.App.Components.Calibrations.Core
 
 				// Inverts the phase constant used in CalculateRotation, so a length found here
 				// reproduces the measured slope.
-				var retVal = (-slopeRadPerHz) * propVel / 2.095845021951682e-08 * GetDistanceFactor(response.ResponseType, response.Numerator, response.Denominator);
-
-				return retVal;
+				return (-slopeRadPerHz) * propVel / 2.095845021951682e-08 * GetDistanceFactor(response.ResponseType, response.Numerator, response.Denominator);
 			}
 			catch (Exception ex)
 			{
@@ -293,9 +291,7 @@ namespace ZENDARO.Vna.App.Components.Calibrations.Core
 		{
 			var phaseInRadian = Helper.SumOfPhase(dataIn);
 			var phaseAvg = phaseInRadian / dataIn.Count;
-			var retVal = -phaseAvg / (2.095845021951682e-08 * _rotFreq[0]) * GetDistanceFactor(response.ResponseType, response.Numerator, response.Denominator);
-
-			return retVal;
+			return -phaseAvg / (2.095845021951682e-08 * _rotFreq[0]) * GetDistanceFactor(response.ResponseType, response.Numerator, response.Denominator);
 		}
 
 		/// <summary>

@@ -35,8 +35,7 @@ namespace ZENDARO.Vna.App.Components.LimitLines.Factory
         /// </summary>
         public IVnaLimitLineControl Build()
         {
-            var limitLineControl = CreateSonicChanLimitLines();
-            return limitLineControl;
+            return CreateSonicChanLimitLines();
         }
 
         private IVnaLimitLineControl CreateSonicChanLimitLines()
