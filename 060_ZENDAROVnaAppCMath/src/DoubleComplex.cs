@@ -106,34 +106,34 @@ namespace ZENDARO.VnaApp.CMath
 
 		public static DoubleComplex operator /(double left, DoubleComplex right)
 		{
-			// Divides by multiplying with the conjugate, so num is |right|^2. Example: 2 / (1+1i)
-			// gives num 2 and result (1,-1).
-			var num = right.Real * right.Real + right.Imag * right.Imag;
-			// Helper.CheckForDivide0 may replace num before use, so the denominator is whatever it
-			// leaves in num.
-			Helper.CheckForDivide0(ref num);
-			var num2 = left * right.Real / num;
-			var num3 = -left * right.Imag / num;
-			return new DoubleComplex(num2, num3);
+			// Divides by multiplying with the conjugate, so denom is |right|^2. Example: 2 / (1+1i)
+			// gives denom 2 and result (1,-1).
+			var denom = right.Real * right.Real + right.Imag * right.Imag;
+			// Helper.CheckForDivide0 may replace denom before use, so the denominator is whatever it
+			// leaves in denom.
+			Helper.CheckForDivide0(ref denom);
+			var real = left * right.Real / denom;
+			var imag = -left * right.Imag / denom;
+			return new DoubleComplex(real, imag);
 		}
 
 		public static DoubleComplex operator /(DoubleComplex left, double right)
 		{
-			var num = right;
+			var denom = right;
 			// The check runs on a copy so the caller's argument is never changed by ref.
-			Helper.CheckForDivide0(ref num);
-			return new DoubleComplex(left.Real / num, left.Imag / num);
+			Helper.CheckForDivide0(ref denom);
+			return new DoubleComplex(left.Real / denom, left.Imag / denom);
 		}
 
 		public static DoubleComplex operator /(DoubleComplex left, DoubleComplex right)
 		{
-			var num = right.Real * right.Real + right.Imag * right.Imag;
-			Helper.CheckForDivide0(ref num);
-			// (a+bi)/(c+di) = ((ac+bd) + (bc-ad)i)/(c^2+d^2). Example: (1+2i)/(3+4i) gives num 25
+			var denom = right.Real * right.Real + right.Imag * right.Imag;
+			Helper.CheckForDivide0(ref denom);
+			// (a+bi)/(c+di) = ((ac+bd) + (bc-ad)i)/(c^2+d^2). Example: (1+2i)/(3+4i) gives denom 25
 			// and result (0.44,0.08).
-			var num2 = (left.Real * right.Real + left.Imag * right.Imag) / num;
-			var num3 = (left.Imag * right.Real - left.Real * right.Imag) / num;
-			return new DoubleComplex(num2, num3);
+			var real = (left.Real * right.Real + left.Imag * right.Imag) / denom;
+			var imag = (left.Imag * right.Real - left.Real * right.Imag) / denom;
+			return new DoubleComplex(real, imag);
 		}
 
 		/// <summary>

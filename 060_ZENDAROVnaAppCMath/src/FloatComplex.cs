@@ -104,33 +104,33 @@ namespace ZENDARO.VnaApp.CMath
 
 		public static FloatComplex operator /(float left, FloatComplex right)
 		{
-			// The float products are computed in float before widening, so num is |right|^2 with
+			// The float products are computed in float before widening, so denom is |right|^2 with
 			// float rounding and can overflow for parts above about 1.8e19.
-			double num = right.Real * right.Real + right.Imag * right.Imag;
-			// Helper.CheckForDivide0 may replace num; the quotient uses the value it leaves.
-			Helper.CheckForDivide0(ref num);
-			var num2 = left * right.Real / num;
-			var num3 = -left * right.Imag / num;
-			return new FloatComplex(num2, num3);
+			double denom = right.Real * right.Real + right.Imag * right.Imag;
+			// Helper.CheckForDivide0 may replace denom; the quotient uses the value it leaves.
+			Helper.CheckForDivide0(ref denom);
+			var real = left * right.Real / denom;
+			var imag = -left * right.Imag / denom;
+			return new FloatComplex(real, imag);
 		}
 
 		public static FloatComplex operator /(FloatComplex left, float right)
 		{
 			// Widened to double for the check and division; the caller's float is not changed.
-			double num = right;
-			Helper.CheckForDivide0(ref num);
-			return new FloatComplex(left.Real / num, left.Imag / num);
+			double denom = right;
+			Helper.CheckForDivide0(ref denom);
+			return new FloatComplex(left.Real / denom, left.Imag / denom);
 		}
 
 		public static FloatComplex operator /(FloatComplex left, FloatComplex right)
 		{
-			double num = right.Real * right.Real + right.Imag * right.Imag;
-			Helper.CheckForDivide0(ref num);
+			double denom = right.Real * right.Real + right.Imag * right.Imag;
+			Helper.CheckForDivide0(ref denom);
 			// Same formula as the double type: ((ac+bd) + (bc-ad)i)/(c^2+d^2); float operands are
-			// widened only when divided by num.
-			var num2 = (left.Real * right.Real + left.Imag * right.Imag) / num;
-			var num3 = (left.Imag * right.Real - left.Real * right.Imag) / num;
-			return new FloatComplex(num2, num3);
+			// widened only when divided by denom.
+			var real = (left.Real * right.Real + left.Imag * right.Imag) / denom;
+			var imag = (left.Imag * right.Real - left.Real * right.Imag) / denom;
+			return new FloatComplex(real, imag);
 		}
 
 		/// <summary>

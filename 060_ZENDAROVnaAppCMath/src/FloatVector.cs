@@ -99,11 +99,11 @@ namespace ZENDARO.VnaApp.CMath
 			var floatVector = new FloatVector(right.Length);
 			for (var i = 0; i < right.Length; i++)
 			{
-				var num = right[i];
+				var divisor = right[i];
 				// Each divisor goes through Helper.CheckForDivide0 as a copy, so right keeps its
 				// values.
-				Helper.CheckForDivide0(ref num);
-				floatVector[i] = ((float)((double)left / (double)num));
+				Helper.CheckForDivide0(ref divisor);
+				floatVector[i] = ((float)((double)left / (double)divisor));
 			}
 			return floatVector;
 		}
@@ -113,12 +113,12 @@ namespace ZENDARO.VnaApp.CMath
 			var floatVector = new FloatVector(left.Length);
 			for (var i = 0; i < left.Length; i++)
 			{
-				var num = right;
+				var divisor = right;
 				// The check repeats for every element on the same copy of right; an empty vector
 				// never runs it.
-				Helper.CheckForDivide0(ref num);
+				Helper.CheckForDivide0(ref divisor);
 				// The cast applies to left[i] only; the division itself is float by float.
-				floatVector[i] = ((float)left[i] / num);
+				floatVector[i] = ((float)left[i] / divisor);
 			}
 			return floatVector;
 		}
@@ -132,9 +132,9 @@ namespace ZENDARO.VnaApp.CMath
 			var floatVector = new FloatVector(left.Length);
 			for (var i = 0; i < left.Length; i++)
 			{
-				var num = right[i];
-				Helper.CheckForDivide0(ref num);
-				floatVector[i] = ((float)((double)left[i] / (double)num));
+				var divisor = right[i];
+				Helper.CheckForDivide0(ref divisor);
+				floatVector[i] = ((float)((double)left[i] / (double)divisor));
 			}
 			return floatVector;
 		}
@@ -273,15 +273,15 @@ namespace ZENDARO.VnaApp.CMath
 			{
 				data[i] = dataBlock[i];
 			}
-			var num = dataBlock.Length + 1;
+			var newLength = dataBlock.Length + 1;
 			// The old array is released from this vector; arrays returned earlier by ToArray no
 			// longer track it.
-			dataBlock = new float[num];
-			for (int i = 0; i < num - 1; i++)
+			dataBlock = new float[newLength];
+			for (int i = 0; i < newLength - 1; i++)
 			{
 				dataBlock[i] = (float)data.GetValue(i);
 			}
-			dataBlock[num - 1] = f;
+			dataBlock[newLength - 1] = f;
 			return this;
 		}
 	}

@@ -8,7 +8,7 @@ namespace ZENDARO.VnaApp.CMath
     {
         private int start;
         private int stop;
-        private int num;
+        private int numElements;
         private int interval;
 
 
@@ -36,8 +36,8 @@ namespace ZENDARO.VnaApp.CMath
 
         public int NumElements
         {
-            get { return num; }
-            set { num = value; }
+            get { return numElements; }
+            set { numElements = value; }
         }
 
         public int Interval
