@@ -75,7 +75,7 @@ namespace ZENDARO.VnaApp.CMath
 		#region Multiplcation
 		public static DoubleComplex operator*(double left, DoubleComplex right)
 		{
-			return new DoubleComplex(left * (double)right.Real, left * (double)right.Imag);
+			return new DoubleComplex(left * right.Real, left * right.Imag);
 		}
 
 		public static DoubleComplex operator*(DoubleComplex left, double right)
@@ -86,7 +86,7 @@ namespace ZENDARO.VnaApp.CMath
 		public static DoubleComplex operator*(DoubleComplex left, DoubleComplex right)
 		{
 			// Uses (a+bi)(c+di) = (ac-bd) + (ad+bc)i. For example, (1+2i)(3+4i) gives -5+10i.
-			return new DoubleComplex(left.Real * (double)right.Real - left.Imag * (double)right.Imag, left.Real * (double)right.Imag + left.Imag * (double)right.Real);
+			return new DoubleComplex(left.Real * right.Real - left.Imag * right.Imag, left.Real * right.Imag + left.Imag * right.Real);
 		}
 		#endregion
 		
@@ -256,7 +256,7 @@ namespace ZENDARO.VnaApp.CMath
 		public static double Norm(DoubleComplex c)
 		{
 			// For example, 3+4i gives 5. Very large parts may overflow to infinity when squared.
-			return (double)Math.Sqrt((double)c.Real * (double)c.Real + (double)c.Imag * (double)c.Imag);
+			return (double)Math.Sqrt(c.Real * c.Real + c.Imag * c.Imag);
 		}
 
 		public static DoubleComplex Subtract(double f, DoubleComplex c)

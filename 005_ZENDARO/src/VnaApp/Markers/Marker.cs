@@ -378,7 +378,7 @@ namespace ZENDARO.VnaApp.Markers
             {
                 // Rebuilds the list from the parent on every read, so it always reflects the
                 // markers that are on now. The setter does nothing.
-                _currentMarker.AvailRefMarkers = ((IMarkerCollection)Parent).AvailRefMarkers.Select(m => m.Value).ToList();
+                _currentMarker.AvailRefMarkers = Parent.AvailRefMarkers.Select(m => m.Value).ToList();
                 return _currentMarker.AvailRefMarkers;
             }
             set { return; }

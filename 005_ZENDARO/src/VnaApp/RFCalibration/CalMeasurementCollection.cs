@@ -95,7 +95,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             {
                 // Each measurement is cloned so the copy shares no measurement objects with the
                 // source; every value must implement ICloneable.
-                clonable.Measurement.Add(cp.Key, ((ICloneable)cp.Value).Clone() as ICalMeasurement);
+                clonable.Measurement.Add(cp.Key, cp.Value.Clone() as ICalMeasurement);
             }
 
             return clonable;

@@ -26,7 +26,7 @@ namespace ZENDARO.VnaApp.RFCalibration
 
             // The order of the standard parameters sent to the engine is fixed here: length first,
             // then the four inductance terms mapped to Offset3, Offset2, Offset and Loss4.
-            cal.CalKitDataIn(VnaEnum.CalMeasurementType.Short1, VnaEnum.StdParam.Length, CalPortNum, ((ICalModel)kit.Short1).Length);
+            cal.CalKitDataIn(VnaEnum.CalMeasurementType.Short1, VnaEnum.StdParam.Length, CalPortNum, kit.Short1.Length);
             // Inductance0 goes to Offset3 and Inductance3 to Loss4; Short2 and
             // Load below repeat it, so a change must be made to all three.
             cal.CalKitDataIn(VnaEnum.CalMeasurementType.Short1, VnaEnum.StdParam.Offset3, CalPortNum, kit.Short1.Inductance0);
@@ -36,13 +36,13 @@ namespace ZENDARO.VnaApp.RFCalibration
 
             // Second short uses the same parameter mapping as the first so the engine can treat
             // both alike.
-            cal.CalKitDataIn(VnaEnum.CalMeasurementType.Short2, VnaEnum.StdParam.Length, CalPortNum, ((ICalModel)kit.Short2).Length);
+            cal.CalKitDataIn(VnaEnum.CalMeasurementType.Short2, VnaEnum.StdParam.Length, CalPortNum, kit.Short2.Length);
             cal.CalKitDataIn(VnaEnum.CalMeasurementType.Short2, VnaEnum.StdParam.Offset3, CalPortNum, kit.Short2.Inductance0);
             cal.CalKitDataIn(VnaEnum.CalMeasurementType.Short2, VnaEnum.StdParam.Offset2, CalPortNum, kit.Short2.Inductance1);
             cal.CalKitDataIn(VnaEnum.CalMeasurementType.Short2, VnaEnum.StdParam.Offset, CalPortNum, kit.Short2.Inductance2);
             cal.CalKitDataIn(VnaEnum.CalMeasurementType.Short2, VnaEnum.StdParam.Loss4, CalPortNum, kit.Short2.Inductance3);
 
-            cal.CalKitDataIn(VnaEnum.CalMeasurementType.Load, VnaEnum.StdParam.Length, CalPortNum, ((ICalModel)kit.Load).Length);
+            cal.CalKitDataIn(VnaEnum.CalMeasurementType.Load, VnaEnum.StdParam.Length, CalPortNum, kit.Load.Length);
             cal.CalKitDataIn(VnaEnum.CalMeasurementType.Load, VnaEnum.StdParam.LoadLength1, CalPortNum, kit.Load.Length1);
             cal.CalKitDataIn(VnaEnum.CalMeasurementType.Load, VnaEnum.StdParam.LoadLength2, CalPortNum, kit.Load.Length2);
             cal.CalKitDataIn(VnaEnum.CalMeasurementType.Load, VnaEnum.StdParam.LoadLength3, CalPortNum, kit.Load.Length3);
@@ -74,7 +74,7 @@ namespace ZENDARO.VnaApp.RFCalibration
             if (info == null) return;
             // Thru data is keyed by the port passed in, not this port's CalPortNum, so one kit can
             // describe the thru toward another port.
-            cal.CalKitDataIn(VnaEnum.CalMeasurementType.Thru, VnaEnum.StdParam.L0, calPort, ((ICalModel)info).Length);
+            cal.CalKitDataIn(VnaEnum.CalMeasurementType.Thru, VnaEnum.StdParam.L0, calPort, info.Length);
             cal.CalKitDataIn(VnaEnum.CalMeasurementType.Thru, VnaEnum.StdParam.RefFreq, calPort, info.RefFreq);
             cal.CalKitDataIn(VnaEnum.CalMeasurementType.Thru, VnaEnum.StdParam.LoadImped, calPort, info.Impedance);
             cal.CalKitDataIn(VnaEnum.CalMeasurementType.Thru, VnaEnum.StdParam.LineLoss, calPort, info.LineLoss);

@@ -518,7 +518,7 @@ namespace ZENDARO.VnaHam.ManagedDspTypes
 		[StructLayout(LayoutKind.Sequential, Pack = 1)]
 		public struct DSP_VERSION
 		{
-			[MarshalAs(UnmanagedType.ByValArray, SizeConst = (int)DSP_ASCII_STR_LEN)]
+			[MarshalAs(UnmanagedType.ByValArray, SizeConst = DSP_ASCII_STR_LEN)]
 			public UInt32[] VerName;
 		}
 

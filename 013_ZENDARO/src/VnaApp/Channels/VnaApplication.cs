@@ -217,7 +217,7 @@ namespace ZENDARO.VnaApp.Channels
 					traceDisplaySetups[i].IsActive = TraceCollection[i].IsActive;
 					traceDisplaySetups[i].IsDisplay = TraceCollection[i].IsDisplay;
 					traceDisplaySetups[i].ResponseType =
-						((IResponseSetting) TraceCollection[i].Response).ParamName;
+						TraceCollection[i].Response.ParamName;
 					traceDisplaySetups[i].ScaleType = TraceCollection[i].ScaleType;
 					traceDisplaySetups[i].ViewTraceMode = TraceCollection[i].TraceMath.ViewTraceMode;
 					traceDisplaySetups[i].TraceMath = TraceCollection[i].TraceMath.DataMemOperationType;

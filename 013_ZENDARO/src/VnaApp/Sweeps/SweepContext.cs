@@ -248,7 +248,7 @@ namespace ZENDARO.VnaApp.Sweeps
 
         public void ValidateAndUpdateSweepRange(double start, double stop, int datapoints)
         {
-            ((IFrequencySweep)this.FreqSweep).ValidateAndUpdateSweepRange(start, stop, datapoints);
+            this.FreqSweep.ValidateAndUpdateSweepRange(start, stop, datapoints);
         }
 
         public void ValidateAndUpdateStart(double value)

@@ -442,9 +442,9 @@ namespace ZENDARO.VnaApp.Traces
 
             Response = ResponseCollection[ResponseType];
 
-            ((IResponseSetting)Response).DrivingPort = drivingPort;
-            ((IResponseSetting)Response).Numerator = numerator;
-            ((IResponseSetting)Response).Denominator = denominator;
+            Response.DrivingPort = drivingPort;
+            Response.Numerator = numerator;
+            Response.Denominator = denominator;
 
             SetResponseType(responseType);
 
@@ -499,7 +499,7 @@ namespace ZENDARO.VnaApp.Traces
         /// </summary>
         private void SetResponseType(ResponseEnum responseType)
         {
-            var drivingPortBeforeChange = ((IResponseSetting)Response).DrivingPort;
+            var drivingPortBeforeChange = Response.DrivingPort;
 
             try
             {
@@ -533,7 +533,7 @@ namespace ZENDARO.VnaApp.Traces
                     AddBufferProcessingToActionQueue(CaptureRawTracePoints());
                 }
 
-                if (drivingPortBeforeChange != ((IResponseSetting)Response).DrivingPort)
+                if (drivingPortBeforeChange != Response.DrivingPort)
                 {
                     ActionNeededEvent.Fire(this, ActionFlag.ConfigureTracePostProcessingList);
                 }

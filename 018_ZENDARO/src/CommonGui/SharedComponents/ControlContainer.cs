@@ -107,7 +107,7 @@ namespace ZENDARO.CommonGui.SharedComponents
                 var guiControl = control as GuiButtonGroup;
                 if (guiControl != null && guiControl.ComponentName == name)
                 {
-                    ret = guiControl as GuiButtonGroup; break;
+                    ret = guiControl; break;
                 }
             }
 

@@ -197,7 +197,7 @@ namespace ZENDARO.CommonGui.SharedComponents
 
         private void RescaleRectiLinearTrace()
         {
-            ((IRectiLinearTrace) this).ReScaleTrace();
+            this.ReScaleTrace();
         }
 
         public GraphTypeGroup GraphGroup
@@ -221,9 +221,9 @@ namespace ZENDARO.CommonGui.SharedComponents
                 return;
             }
             if (showLimitLine)
-                _drawTraceDelegate = g => ((IRectiLinearTrace)this).Draw(LimitLineController, g, ForegroundPen);
+                _drawTraceDelegate = g => this.Draw(LimitLineController, g, ForegroundPen);
             else
-                _drawTraceDelegate = g => ((IRectiLinearTrace) this).Draw(g, ForegroundPen);
+                _drawTraceDelegate = g => this.Draw(g, ForegroundPen);
         }
 
        

@@ -189,7 +189,7 @@ namespace ZENDARO.CommonGui.SharedComponents
 
 		public IEnumerable<string> ToAnnotationList(IAnnotation source)
 		{
-			if (!((ITransformable)source).Scaling.IsLostType)
+			if (!source.Scaling.IsLostType)
 			{
 				return ToNonLostMeasurementAnnotations(_horizontalLines);
 			}
@@ -245,8 +245,8 @@ namespace ZENDARO.CommonGui.SharedComponents
 				{
 					if (!skipFirst)
 					{
-						Point position = ((ITransformable)source).Scaling.ToScreenPosition(0m, lines[index].p1.Y);
-						graphics.DrawStringOpaque(((ITransformable)source).Scaling, text, source.Font, source.Brush, position, source.StringFormat, xOffset, -(int)yOffset, fillBrush);
+						Point position = source.Scaling.ToScreenPosition(0m, lines[index].p1.Y);
+						graphics.DrawStringOpaque(source.Scaling, text, source.Font, source.Brush, position, source.StringFormat, xOffset, -(int)yOffset, fillBrush);
 					}
 					else
 					{

@@ -58,7 +58,7 @@ namespace ZENDARO.Common.Threading
 			msg = new Message();
 
             msg.HWnd = wnd.Handle;
-			msg.Msg = (int)WM_USER;
+			msg.Msg = WM_USER;
 			msg.WParam = (System.IntPtr)WP_USER_WARM_RESTART;
 			
 			MessageWindow.SendMessage(ref msg);
@@ -78,7 +78,7 @@ namespace ZENDARO.Common.Threading
 			msg = new Message();
 
             msg.HWnd  = wnd.Handle;
-			msg.Msg = (int)WM_USER;
+			msg.Msg = WM_USER;
 			msg.WParam = (System.IntPtr)WP_USER_RESET_FAIL_COUNT_TO_ZERO;
 			
 			MessageWindow.SendMessage(ref msg);
@@ -96,7 +96,7 @@ namespace ZENDARO.Common.Threading
 			msg = new Message();
 
             msg.HWnd = LauncherWindow.Handle;
-			msg.Msg = (int)WM_USER;
+			msg.Msg = WM_USER;
 			msg.WParam = (System.IntPtr)WP_USER_INCREMENT_FAIL_COUNT;
 			
 			MessageWindow.SendMessage(ref msg);
@@ -113,7 +113,7 @@ namespace ZENDARO.Common.Threading
 			msg = new Message();
 
             msg.HWnd = LauncherWindow.Handle;
-			msg.Msg = (int)WM_USER;
+			msg.Msg = WM_USER;
 			msg.WParam = (System.IntPtr)WP_USER_APP_ALIVE;
 			
 			MessageWindow.SendMessage(ref msg);
@@ -131,7 +131,7 @@ namespace ZENDARO.Common.Threading
 			msg = new Message();
 
             msg.HWnd = LauncherWindow.Handle;
-			msg.Msg = (int)WM_USER;
+			msg.Msg = WM_USER;
 			msg.WParam = (System.IntPtr)WP_USER_APP_STARTED;
 			
 			MessageWindow.SendMessage(ref msg);
@@ -160,7 +160,7 @@ namespace ZENDARO.Common.Threading
 
             msg.HWnd = LauncherWindow.Handle;
 
-			msg.Msg = (int)WM_USER;
+			msg.Msg = WM_USER;
 			msg.WParam = (System.IntPtr)WP_USER_PAUSE_HEARTBEAT_MONITOR;
 			
 			MessageWindow.SendMessage(ref msg);
@@ -179,7 +179,7 @@ namespace ZENDARO.Common.Threading
 
             msg.HWnd = LauncherWindow.Handle;
 
-			msg.Msg = (int)WM_USER;
+			msg.Msg = WM_USER;
 			msg.WParam = (System.IntPtr)WP_USER_RESUME_HEARTBEAT_MONITOR;
 			
 			MessageWindow.SendMessage(ref msg);

@@ -58,7 +58,7 @@ namespace ZENDARO.Core.CrossCutting
                     // 600 calls gives 5.
                     if ((context.TotalNumberOfCall % 600) == 0)
                     {
-                        var avg = ((long)(context.TotalExecutionTime) / context.TotalNumberOfCall);
+                        var avg = (context.TotalExecutionTime / context.TotalNumberOfCall);
                         context.AverageTime = avg;
                     }
             }

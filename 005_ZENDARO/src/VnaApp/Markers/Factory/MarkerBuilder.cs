@@ -22,7 +22,7 @@ namespace ZENDARO.VnaApp.Markers.Factory
         public IMarkerBuilder WithModuleInput(IMarkerInput markerInput, int maxNumMarkers)
         {
             _maxNumMarkers = maxNumMarkers;
-            _maxNumTraces = (int) markerInput.Traces.Count;
+            _maxNumTraces = markerInput.Traces.Count;
             _mrkInput = markerInput;
             return this;
         }

@@ -25,7 +25,7 @@ namespace ZENDARO.Vna.App.PostProcessings
         /// <param name="traceBuffers">The trace buffers.</param>
         /// <param name="destinationBufferName">The buffer that will be used to capure the trace.</param>
         public CaptureLiveTraceControl(IVnaPostProcessingParam postProcessingParam, ITraceDataBufferCollection traceBuffers, TraceDataBuffEnum destinationBufferName)
-            : base((IVnaPostProcessingParam)postProcessingParam, false)
+            : base(postProcessingParam, false)
         {
             _traceBuffers = traceBuffers;
             _destinationBuffer = destinationBufferName;

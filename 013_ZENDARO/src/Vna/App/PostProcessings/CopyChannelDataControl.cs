@@ -29,7 +29,7 @@ namespace ZENDARO.Vna.App.PostProcessings
             Dictionary<PortNumberEnum, List<ITracePoint>> desBuffer,
             bool autoReset)
 
-            : base((IVnaPostProcessingParam)postProcessingParam, false)
+            : base(postProcessingParam, false)
         {
             _srcBuffer = srcBuffer;
             _destinationBuffer = desBuffer;

@@ -21,7 +21,7 @@ namespace ZENDARO.Vna.App.PostProcessings
         #region Constructors
 
         public ProcessCapturedTraceControl(IVnaPostProcessingParam postProcessingParam, ITraceDataBufferCollection traceBuffers, TraceDataBuffEnum sourceBufferName)
-            :base((IVnaPostProcessingParam)postProcessingParam, false)
+            :base(postProcessingParam, false)
         {
             _traceBuffers = traceBuffers;
             _sourceBuffer = sourceBufferName;

@@ -118,7 +118,7 @@ namespace ZENDARO.Vna.App.SaveRecall
                                  {
                                      Format = format,
 			                         TabChar = delim,
-                                     ApplicationType = ((IApplicationView)VnaView).ApplicationType
+                                     ApplicationType = VnaView.ApplicationType
                                  };
 			var result = VnaSaveRecallTextHeader.WriteHeader(file, filename, SystemControl.SystemLog, VnaView.RFCal, VnaView.Sweep, VnaView.Frequency, headerInfo);
 
@@ -315,7 +315,7 @@ namespace ZENDARO.Vna.App.SaveRecall
         private string GetGraphTypeName(ITrace trace)
         {
             // For SMC/Windows, use the new trace type names instead
-            if (((IApplicationView)VnaView).ApplicationType == CoreGuiEnum.ApplicationEnum.Windows)
+            if (VnaView.ApplicationType == CoreGuiEnum.ApplicationEnum.Windows)
                 return GuiEnum.GraphTypeShortNames[trace.GraphType];
 
             return GuiEnum.TraceTypeShortNames[trace.TraceType]; 

@@ -206,8 +206,8 @@ namespace ZENDARO.Vna.App.Components.TimeDomains
         {
         // This is not guarded by an equality check, so it always pushes the flag to both ranges.
         _messageIsOn = value;
-        ((IValidationMessage)RangeSetups[TDDisplayUnitEnum.Distance]).MessageIsOn = _messageIsOn;
-        ((IValidationMessage)RangeSetups[TDDisplayUnitEnum.Time]).MessageIsOn = _messageIsOn;
+        RangeSetups[TDDisplayUnitEnum.Distance].MessageIsOn = _messageIsOn;
+        RangeSetups[TDDisplayUnitEnum.Time].MessageIsOn = _messageIsOn;
         }
       }
 
