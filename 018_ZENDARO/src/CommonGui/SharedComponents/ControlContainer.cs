@@ -93,9 +93,8 @@ namespace ZENDARO.CommonGui.SharedComponents
         /// </summary>
         public void AddItem(Panel item)
         {
-            var temp = item as Control;
-            Controls.Add(temp);
-            temp.Dock = DockStyle.Fill;
+            Controls.Add(item);
+            item.Dock = DockStyle.Fill;
             (item as IGuiComponent).HostContainer = this;
         }
 

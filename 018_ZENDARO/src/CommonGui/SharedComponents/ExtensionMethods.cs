@@ -97,9 +97,8 @@ namespace ZENDARO.CommonGui.SharedComponents
         public static T Pipe<T>(this T o, Action<T> action)
         {
             if (action == null) throw new ArgumentNullException("action", "'action' can not be null.");
-            var temp = o;
-            action(temp);
-            return temp;
+            action(o);
+            return o;
         }
     }
 }

@@ -43,14 +43,14 @@ namespace ZENDARO.CommonGui.SharedComponents
         {
             get
             {
-                bool temp;
+                bool isSynced;
                 // The sync flag is locked because resize, scaling events and rendering may set it
                 // from different threads.
                 lock (_syncLock)
                 {
-                    temp = _isTraceSyncWithScaling;
+                    isSynced = _isTraceSyncWithScaling;
                 }
-                return temp;
+                return isSynced;
             }
             set
             {

@@ -191,12 +191,10 @@ namespace ZENDARO.VnaApp.Calibrations.Core
             List<FloatComplex> syxr = _thruTerms.Syxr;
             List<FloatComplex> etyx = _thruTerms.ETyx;
             int index;
-            FloatComplex temp;
             for (int i = start; i <= stop; i++)
             {
                 index = cal_vs_app[i];
-                temp = syxr[i] / etyx[index];
-                syxc[i] = temp;
+                syxc[i] = syxr[i] / etyx[index];
             }
         }
 

@@ -97,8 +97,8 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                     z1 = Convert.ToSingle(RView - RefImpedance);
                     z2 = Convert.ToSingle(RView + RefImpedance);
                     fz[i] = new FloatComplex(z1, z0 * L0);
-                    var temp = new FloatComplex(z2, z0 * L0);
-                                            fz[i] = fz[i] / temp;
+                    var denominator = new FloatComplex(z2, z0 * L0);
+                                            fz[i] = fz[i] / denominator;
                 }
 
                 return fz;
@@ -163,7 +163,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
         private double[] polyLineL(List<double> freqAdjusted)
         {
             int i;
-            double temp;
+            double freqPower;
             int n = freqAdjusted.Count;
             var Ldut = new double[n];
 
@@ -184,12 +184,12 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                 else
                 {
                     Ldut[i] = TEMP[0];
-                    temp = freqAdjusted[i];
-                    Ldut[i] = Ldut[i] + TEMP[1] * temp;
-                    temp = temp * freqAdjusted[i];
-                    Ldut[i] = Ldut[i] + TEMP[2] * temp;
-                    temp = temp * freqAdjusted[i];
-                    Ldut[i] = Ldut[i] + TEMP[3] * temp;
+                    freqPower = freqAdjusted[i];
+                    Ldut[i] = Ldut[i] + TEMP[1] * freqPower;
+                    freqPower = freqPower * freqAdjusted[i];
+                    Ldut[i] = Ldut[i] + TEMP[2] * freqPower;
+                    freqPower = freqPower * freqAdjusted[i];
+                    Ldut[i] = Ldut[i] + TEMP[3] * freqPower;
                 }
             }
             return Ldut;
@@ -202,7 +202,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
         private double[] polyCap(List<double> freqAdjusted)
         {
             int i;
-            double temp;
+            double freqPower;
             int n = freqAdjusted.Count;
             var Cdut = new double[n];
 
@@ -222,12 +222,12 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                 else
                 {
                     Cdut[i] = TEMP[0];
-                    temp = freqAdjusted[i];
-                    Cdut[i] = Cdut[i] + TEMP[1] * temp;
-                    temp = temp * freqAdjusted[i];
-                    Cdut[i] = Cdut[i] + TEMP[2] * temp;
-                    temp = temp * freqAdjusted[i];
-                    Cdut[i] = Cdut[i] + TEMP[3] * temp;
+                    freqPower = freqAdjusted[i];
+                    Cdut[i] = Cdut[i] + TEMP[1] * freqPower;
+                    freqPower = freqPower * freqAdjusted[i];
+                    Cdut[i] = Cdut[i] + TEMP[2] * freqPower;
+                    freqPower = freqPower * freqAdjusted[i];
+                    Cdut[i] = Cdut[i] + TEMP[3] * freqPower;
                 }
             }
             return Cdut;
@@ -240,7 +240,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
         private double[] polyLoadInd(List<double> freqAdjusted)
         {
             int i;
-            double temp;
+            double freqPower;
             int n = freqAdjusted.Count;
             var Ldut = new double[n];
 
@@ -260,12 +260,12 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                 else
                 {
                     Ldut[i] = TEMP[0];
-                    temp = freqAdjusted[i];
-                    Ldut[i] = Ldut[i] + TEMP[1] * temp;
-                    temp = temp * freqAdjusted[i];
-                    Ldut[i] = Ldut[i] + TEMP[2] * temp;
-                    temp = temp * freqAdjusted[i];
-                    Ldut[i] = Ldut[i] + TEMP[3] * temp;
+                    freqPower = freqAdjusted[i];
+                    Ldut[i] = Ldut[i] + TEMP[1] * freqPower;
+                    freqPower = freqPower * freqAdjusted[i];
+                    Ldut[i] = Ldut[i] + TEMP[2] * freqPower;
+                    freqPower = freqPower * freqAdjusted[i];
+                    Ldut[i] = Ldut[i] + TEMP[3] * freqPower;
                 }
             }
             return Ldut;
@@ -285,8 +285,8 @@ namespace ZENDARO.VnaApp.Calibrations.Core
 
             for (i = 0; i < n; i++)
             {
-                double temp = 2.0 * System.Math.PI * freqAdjusted[i];
-                double w0WF = temp / SpeedOfLight;
+                double omega = 2.0 * System.Math.PI * freqAdjusted[i];
+                double w0WF = omega / SpeedOfLight;
                 double phi = w0WF * delFL * 2.0;
                 TEMP[i] = new FloatComplex(0.0, phi);
                 TEMP[i] = CMath.NMathFunctions.Exp(TEMP[i]);

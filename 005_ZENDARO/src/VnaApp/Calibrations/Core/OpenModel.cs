@@ -80,14 +80,14 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                 // Capacitance is the cubic C0 + C1·f + C2·f² + C3·f³, built from running powers of
                 // f.
                 capacitance = capParams[0];
-                var temp = freqAdjusted[i];
-                capacitance += capParams[1] * temp;
+                var freqPower = freqAdjusted[i];
+                capacitance += capParams[1] * freqPower;
 
-                temp *= freqAdjusted[i];
-                capacitance += capParams[2] * temp;
+                freqPower *= freqAdjusted[i];
+                capacitance += capParams[2] * freqPower;
 
-                temp *= freqAdjusted[i];
-                capacitance += capParams[3] * temp;
+                freqPower *= freqAdjusted[i];
+                capacitance += capParams[3] * freqPower;
 
                 // The reflection has unit magnitude with phase −2·(ωL/c + atan(ωCZ)). For example,
                 // with C = 0 and L = 0.01 m at 1 GHz the phase is about −0.419 rad.

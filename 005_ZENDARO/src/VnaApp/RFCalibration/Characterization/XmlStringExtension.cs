@@ -76,8 +76,7 @@ namespace ZENDARO.VnaApp.RFCalibration.Characterization
             var strBld = new StringBuilder();
             foreach (var item in val)
             {
-                 var temp = (Double)item;
-                 strBld.Append(temp.ToString(CultureInfo.InvariantCulture)).Append('\n');
+                 strBld.Append(item.ToString(CultureInfo.InvariantCulture)).Append('\n');
             }
             return strBld.ToString();
         }
