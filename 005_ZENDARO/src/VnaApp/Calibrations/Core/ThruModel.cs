@@ -54,7 +54,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
 
             for (int i = 0; i < nPoints; ++i)
             {
-                w = 6.283185307179586 * freqAdjusted[i];
+                w = CalConstants.TwoPi * freqAdjusted[i];
                 k0 = w /*2*pi*f */ / CalConstants.Light_Speed; //k0=w/c -> free space propagation constant
                 double X = k0 * L0;
                 // An F0 under 10 kHz counts as unspecified, giving frequency-independent loss.
@@ -70,7 +70,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                 }
                 // Dividing by 8.6859 (20*log10(e)) turns the dB loss into nepers for the real part
                 // of the propagation term.
-                DoubleComplex Y = new DoubleComplex(alpha * L0 / 8.6859, X);  //propagation constant
+                DoubleComplex Y = new DoubleComplex(alpha * L0 / CalConstants.log10_e_x20, X);  //propagation constant
 
                 double dZ0Zl = (Z0 * Z0 + RefImpedance * RefImpedance);  //(Z0^2+Zl^2)
                 double ZlZ0 = (2.0 * Z0 * RefImpedance);                //2*Zl*Z0
@@ -120,7 +120,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
 
             for (int i = 0; i < nPoints; ++i)
             {
-                w = 6.283185307179586 * freqAdjusted[i];
+                w = CalConstants.TwoPi * freqAdjusted[i];
                 k0 = w /*2*pi*f */ / CalConstants.Light_Speed; //k0=w/c -> free space propagation constant
                 double X = k0 * L0;
                 if (F0 < 10000)
@@ -131,7 +131,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                 {
                     alpha = L0spec * NMathFunctions.Sqrt(freqAdjusted[i] / F0);
                 }
-                DoubleComplex Y = new DoubleComplex(alpha * L0 / 8.6859, X);  //propagation constant
+                DoubleComplex Y = new DoubleComplex(alpha * L0 / CalConstants.log10_e_x20, X);  //propagation constant
 
                 double dZ0Zl = (Z0 * Z0 - RefImpedance * RefImpedance);  //(Z0^2-Zl^2)
                 // A numerator difference whose magnitude is below 0.1 is replaced by

@@ -113,7 +113,7 @@ namespace ZENDARO.Vna.App.Components.Calibrations.Core
 			IList<FloatComplex> rotation, IList<double> rotFreq, int distanceFactor)
 		{
 			// Dividing by 8.68589 turns dB into nepers, since one neper is about 8.686 dB.
-			var attenDb = loss / 8.68589;
+			var attenNepers = loss / ZENDARO.VnaApp.Calibrations.Core.CalConstants.Nepers;
 			var theta0 = new FloatComplex(0, phaseOffset);
 
 			// A zero velocity would divide by zero below, so a tiny value stands in.
@@ -126,7 +126,7 @@ namespace ZENDARO.Vna.App.Components.Calibrations.Core
 			{
 				// Loss is given for the whole length, so it becomes a per-unit-length figure that
 				// the later multiply by distance restores.
-				attenDb = attenDb / distance;
+				attenNepers = attenNepers / distance;
 
 				var max = rotFreq.Count;
 				for (var i = 0; i < max; i++)
@@ -134,13 +134,13 @@ namespace ZENDARO.Vna.App.Components.Calibrations.Core
 					var freqInRot = rotFreq[i];
 					var th = 2.095845021951682e-08 * freqInRot / propVel;
 
-					var gamma = new FloatComplex(attenDb, th);
+					var gamma = new FloatComplex(attenNepers, th);
 					rotation[i] = NMathFunctions.Exp(gamma * (float)distance * (float)distanceFactor + theta0);
 				}
 			}
 			else
 			{
-				var gamma = new FloatComplex(attenDb, 0.0);
+				var gamma = new FloatComplex(attenNepers, 0.0);
 
 				var max = rotFreq.Count;
 				for (var i = 0; i < max; i++)
