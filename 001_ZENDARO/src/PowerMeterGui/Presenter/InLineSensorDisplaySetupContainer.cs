@@ -87,8 +87,8 @@ namespace ZENDARO.PowerMeterGui.Presenter
         /// </summary>
         void ViewFullScaleEvent(object sender, EventArgs e)
         {
-            ((IInlineSensorDisplayView)View).MaxAmplitude = ConvertResultToViewString(AmplitudeValidator.MaxValidationSpec.Max);
-            ((IInlineSensorDisplayView)View).MinAmplitude = ConvertResultToViewString(AmplitudeValidator.MinValidationSpec.Min);
+            View.MaxAmplitude = ConvertResultToViewString(AmplitudeValidator.MaxValidationSpec.Max);
+            View.MinAmplitude = ConvertResultToViewString(AmplitudeValidator.MinValidationSpec.Min);
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
         {
             Register(view.GetPropertyName(i => i.MaxAmplitude), (v, a) =>
             {
-                SetMaxAmplitude(PowerMeterHelper.ToFloat(UnitType, ((IInlineSensorDisplayView)v).MaxAmplitude));
+                SetMaxAmplitude(PowerMeterHelper.ToFloat(UnitType, v.MaxAmplitude));
             });
         }
 
@@ -116,7 +116,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
         {
             Register(view.GetPropertyName(i => i.MinAmplitude), (v, a) =>
             {
-                SetMinAmplitude(PowerMeterHelper.ToFloat(UnitType, ((IInlineSensorDisplayView)v).MinAmplitude));
+                SetMinAmplitude(PowerMeterHelper.ToFloat(UnitType, v.MinAmplitude));
             });
         }
 
@@ -124,7 +124,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
         {
             Register(view.GetPropertyName(i => i.UpperLimit), (v, a) =>
             {
-                SetUpperLimit(PowerMeterHelper.ToFloat(UnitType, ((IInlineSensorDisplayView)v).UpperLimit));
+                SetUpperLimit(PowerMeterHelper.ToFloat(UnitType, v.UpperLimit));
             });
         }
 
@@ -132,7 +132,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
         {
             Register(view.GetPropertyName(i => i.LowerLimit), (v, a) =>
             {
-                SetLowerLimit(PowerMeterHelper.ToFloat(UnitType, ((IInlineSensorDisplayView)v).LowerLimit));
+                SetLowerLimit(PowerMeterHelper.ToFloat(UnitType, v.LowerLimit));
             });
         }
 
@@ -164,26 +164,26 @@ namespace ZENDARO.PowerMeterGui.Presenter
               // steps it down by one twiddler step, and re-validates it through the matching Set
               // method. Example: an upper limit of 10 with a step of 0.5 becomes 9.5.
               case "UpperLimit":
-                    var upperLimit = PowerMeterHelper.ToFloat(UnitType, ((IInlineSensorDisplayView)View).UpperLimit);
+                    var upperLimit = PowerMeterHelper.ToFloat(UnitType, View.UpperLimit);
                     float newValueupper = upperLimit - (float)media;
                     SetUpperLimit(newValueupper);
 
                     break;
 
                 case "LowerLimit":
-                    var lowerLimit = PowerMeterHelper.ToFloat(UnitType, ((IInlineSensorDisplayView)View).LowerLimit);
+                    var lowerLimit = PowerMeterHelper.ToFloat(UnitType, View.LowerLimit);
                    float newValuelower = lowerLimit - (float)media;
                    SetLowerLimit(newValuelower);
                     break;
 
                 case "MaxAmplitude":
-                    var maxAmp = PowerMeterHelper.ToFloat(UnitType, ((IInlineSensorDisplayView)View).MaxAmplitude);
+                    var maxAmp = PowerMeterHelper.ToFloat(UnitType, View.MaxAmplitude);
                     float newValuemaxAmp = maxAmp - (float)media;
                     SetMaxAmplitude(newValuemaxAmp);
                     break;
 
                 case "MinAmplitude":
-                    var minAmp = PowerMeterHelper.ToFloat(UnitType, ((IInlineSensorDisplayView)View).MinAmplitude);
+                    var minAmp = PowerMeterHelper.ToFloat(UnitType, View.MinAmplitude);
                     float newValueminAmp = minAmp - (float)media;
                     SetMinAmplitude(newValueminAmp);
                     break;
@@ -202,25 +202,25 @@ namespace ZENDARO.PowerMeterGui.Presenter
             switch (propertyName)
             {
               case "UpperLimit":
-                var upperLimit = PowerMeterHelper.ToFloat(UnitType, ((IInlineSensorDisplayView)View).UpperLimit);
+                var upperLimit = PowerMeterHelper.ToFloat(UnitType, View.UpperLimit);
                 float newValueupper = upperLimit + (float)media;
                 SetUpperLimit(newValueupper);
                 break;
 
                 case "LowerLimit":
-                    var lowerLimit = PowerMeterHelper.ToFloat(UnitType, ((IInlineSensorDisplayView)View).LowerLimit);
+                    var lowerLimit = PowerMeterHelper.ToFloat(UnitType, View.LowerLimit);
                     float newValuelower = lowerLimit + (float) media;
                     SetLowerLimit(newValuelower);
                     break;
 
                 case "MaxAmplitude":
-                    var maxAmp = PowerMeterHelper.ToFloat(UnitType, ((IInlineSensorDisplayView)View).MaxAmplitude);
+                    var maxAmp = PowerMeterHelper.ToFloat(UnitType, View.MaxAmplitude);
                     float newValuemaxAmp = maxAmp + (float) media;
                     SetMaxAmplitude(newValuemaxAmp);
                     break;
 
                 case "MinAmplitude":
-                    var minAmp = PowerMeterHelper.ToFloat(UnitType, ((IInlineSensorDisplayView)View).MinAmplitude);
+                    var minAmp = PowerMeterHelper.ToFloat(UnitType, View.MinAmplitude);
                     float newValueminAmp = minAmp + (float) media;
                     SetMinAmplitude(newValueminAmp);
                     break;
@@ -233,8 +233,8 @@ namespace ZENDARO.PowerMeterGui.Presenter
          /// </summary>
          internal void SetLimits()
         {
-            SetUpperLimit(PowerMeterHelper.ToFloat(UnitType, ((IInlineSensorDisplayView)View).UpperLimit));
-            SetLowerLimit(PowerMeterHelper.ToFloat(UnitType, ((IInlineSensorDisplayView)View).LowerLimit));
+            SetUpperLimit(PowerMeterHelper.ToFloat(UnitType, View.UpperLimit));
+            SetLowerLimit(PowerMeterHelper.ToFloat(UnitType, View.LowerLimit));
         }
         private void SetUpperLimit(float newValueIndBm)
         {
@@ -259,7 +259,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
             // The flag is set only around the view write, so the power meter update and the limit
             // check still run.
             IsUpdatingView = true;
-            ((IInlineSensorDisplayView)View).UpperLimit = ConvertResultToViewString(resulValue);
+            View.UpperLimit = ConvertResultToViewString(resulValue);
             IsUpdatingView = false;
 
             // Only the forward instance drives the power meter display limits. The reverse
@@ -289,7 +289,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
             }
 
             IsUpdatingView = true;
-            ((IInlineSensorDisplayView)View).LowerLimit = ConvertResultToViewString(resulValue);
+            View.LowerLimit = ConvertResultToViewString(resulValue);
             IsUpdatingView = false;
 
             if (_isForwardMeasurement)
@@ -305,7 +305,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
             // The opposite bound (here the min) goes in as the reference value, so the validator
             // can keep the two bounds at least MinSeperation apart.
-            float max = PowerMeterHelper.ToFloat(UnitType, ((IInlineSensorDisplayView)View).MinAmplitude);
+            float max = PowerMeterHelper.ToFloat(UnitType, View.MinAmplitude);
             float min = max;
 
             ValidationResult eResult = AmplitudeValidator.ValidateMax(newValueIndBm, ref min, out var resulMax);
@@ -325,7 +325,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
             var newMaxstr = ConvertResultToViewString(resulMax);
 
             IsUpdatingView = true;
-            ((IInlineSensorDisplayView)View).MaxAmplitude = newMaxstr;
+            View.MaxAmplitude = newMaxstr;
             IsUpdatingView = false;
 
             if (_isForwardMeasurement)
@@ -338,7 +338,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                 return;
 
             // Same pattern as SetMaxAmplitude, with the max as the reference bound.
-            float max = PowerMeterHelper.ToFloat(UnitType, ((IInlineSensorDisplayView)View).MaxAmplitude);
+            float max = PowerMeterHelper.ToFloat(UnitType, View.MaxAmplitude);
             float min = max;
 
             ValidationResult eResult = AmplitudeValidator.ValidateMin(newValueIndBm, ref min, out var resulMin);
@@ -356,7 +356,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
             }
 
             IsUpdatingView = true;
-            ((IInlineSensorDisplayView)View).MinAmplitude = ConvertResultToViewString(resulMin);
+            View.MinAmplitude = ConvertResultToViewString(resulMin);
             IsUpdatingView = false;
 
             if (_isForwardMeasurement)

@@ -49,20 +49,20 @@ namespace ZENDARO.PowerMeterGui.Presenter
             MaxDutyCycle = parameters.GetFloat("PM_DutyCycle").Max;
             MinDutyCycle = parameters.GetFloat("PM_DutyCycle").Min;
 
-            Register(view.GetPropertyName(i => i.ModulationType), (v, a) => a.Modulation = ((IInLineSensorView) v).ModulationType);
+            Register(view.GetPropertyName(i => i.ModulationType), (v, a) => a.Modulation = v.ModulationType);
 
             // Duty cycle and CCDF threshold are registered through helpers rather than inline. The
             // twiddle handlers unregister these fields and must register them again with an
             // identical clamping handler.
             RegistrateDutyCycle(view);
 
-            Register(view.GetPropertyName(i => i.VBW), (v, a) => a.VBW = ((IInLineSensorView)v).VBW);
+            Register(view.GetPropertyName(i => i.VBW), (v, a) => a.VBW = v.VBW);
 
             RegistrateCCDFThreshold(view);
 
-            Register(view.GetPropertyName(i => i.ForwardDisplayMode), (v, a) => ((IPowerSensorInlineConfig)a).ForwardMode = ((IInLineSensorView)v).ForwardDisplayMode);
+            Register(view.GetPropertyName(i => i.ForwardDisplayMode), (v, a) => a.ForwardMode = v.ForwardDisplayMode);
 
-            Register(view.GetPropertyName(i => i.ReverseDisplayMode), (v, a) => ((IPowerSensorInlineConfig)a).ReverseMode = ((IInLineSensorView)v).ReverseDisplayMode);
+            Register(view.GetPropertyName(i => i.ReverseDisplayMode), (v, a) => a.ReverseMode = v.ReverseDisplayMode);
             
             // Toggling relative mode does not copy a view value. It recomputes the stored
             // reference from the current reading.
@@ -73,8 +73,8 @@ namespace ZENDARO.PowerMeterGui.Presenter
             view.UpdateReadingsEvent += View_UpdateReadingsEvent;
             view.SetDataCollectionModeEvent += View_SetDataCollectionModeEvent;
 
-            ((IInLineSensorView)view).ForwardDisplayModeChangedEvent += View_ForwardDisplayModeChangedEvent;
-            ((IInLineSensorView)view).ReverseDisplayModeChangedEvent += View_ReverseDisplayModeChangedEvent;
+            view.ForwardDisplayModeChangedEvent += View_ForwardDisplayModeChangedEvent;
+            view.ReverseDisplayModeChangedEvent += View_ReverseDisplayModeChangedEvent;
             
             // Sets up the step used by the up/down twiddle for the non-frequency fields handled
             // below.
@@ -96,8 +96,8 @@ namespace ZENDARO.PowerMeterGui.Presenter
             base.Dispose();
             _inlineView.UpdateReadingsEvent -= View_UpdateReadingsEvent;
             _inlineView.SetDataCollectionModeEvent -= View_SetDataCollectionModeEvent;
-            ((IInLineSensorView)_inlineView).ForwardDisplayModeChangedEvent -= View_ForwardDisplayModeChangedEvent;
-            ((IInLineSensorView)_inlineView).ReverseDisplayModeChangedEvent -= View_ReverseDisplayModeChangedEvent;
+            _inlineView.ForwardDisplayModeChangedEvent -= View_ForwardDisplayModeChangedEvent;
+            _inlineView.ReverseDisplayModeChangedEvent -= View_ReverseDisplayModeChangedEvent;
         }
 
 #pragma warning disable 1591
@@ -109,8 +109,8 @@ namespace ZENDARO.PowerMeterGui.Presenter
 #pragma warning restore 1591
         {
             base.SubscribeAppEvents();
-            ((IPowerSensorInlineConfig)App).ForwardRelativeValueChanged += App_ForwardRelativeValueChanged;
-            ((IPowerSensorInlineConfig)App).ReverseRelativeValueChanged += App_ReverseRelativeValueChanged;
+            App.ForwardRelativeValueChanged += App_ForwardRelativeValueChanged;
+            App.ReverseRelativeValueChanged += App_ReverseRelativeValueChanged;
         }
 
 #pragma warning disable 1591
@@ -118,8 +118,8 @@ namespace ZENDARO.PowerMeterGui.Presenter
 #pragma warning restore 1591
         {
             base.UnSubscribeAppEvents();
-            ((IPowerSensorInlineConfig)App).ForwardRelativeValueChanged -= App_ForwardRelativeValueChanged;
-            ((IPowerSensorInlineConfig)App).ReverseRelativeValueChanged -= App_ReverseRelativeValueChanged;
+            App.ForwardRelativeValueChanged -= App_ForwardRelativeValueChanged;
+            App.ReverseRelativeValueChanged -= App_ReverseRelativeValueChanged;
         }
 
 #pragma warning disable 1591
@@ -147,14 +147,14 @@ namespace ZENDARO.PowerMeterGui.Presenter
                         // The view text is parsed with a watt terminator and passed through ToWatt
                         // before the step is applied. The step is therefore in the same unit as
                         // that converted value.
-                        var thresholdFieldVal = ((IInLineSensorView) View).CCDFThreshold.ToFloat(TerminatorType.Watts).ToWatt();
+                        var thresholdFieldVal = View.CCDFThreshold.ToFloat(TerminatorType.Watts).ToWatt();
                         thresholdFieldVal -= (float) twiddleValue;
                         
                         // The field's registration is removed while the view is written and added
                         // back afterwards. This keeps the write from going through the handler
                         // registered for this field.
                         UnRegister("CCDFThreshold");
-                        ((IInLineSensorView)View).CCDFThreshold = TmUtilities.Format(ValidateCCDFThreshold(thresholdFieldVal), MskTerminatorType.Watt);
+                        View.CCDFThreshold = TmUtilities.Format(ValidateCCDFThreshold(thresholdFieldVal), MskTerminatorType.Watt);
                         RegistrateCCDFThreshold(View);
                     }
                     break;
@@ -162,11 +162,11 @@ namespace ZENDARO.PowerMeterGui.Presenter
                     {
                         // Duty cycle is parsed as a percentage, so the step is subtracted in
                         // percentage points.
-                        var dutyCycleField = ((IInLineSensorView)View).DutyCycle.ToFloat(TerminatorType.Percent);
+                        var dutyCycleField = View.DutyCycle.ToFloat(TerminatorType.Percent);
                         dutyCycleField -= (float)twiddleValue;
 
                         UnRegister("DutyCycle");
-                        ((IInLineSensorView)View).DutyCycle = ValidateDutyCycle(dutyCycleField).ToViewFormat(TerminatorType.Percent);
+                        View.DutyCycle = ValidateDutyCycle(dutyCycleField).ToViewFormat(TerminatorType.Percent);
                         RegistrateDutyCycle(View);
                     }
                     break;
@@ -192,25 +192,25 @@ namespace ZENDARO.PowerMeterGui.Presenter
             {
                 case "CCDFThreshold":
                     {
-                        var thresholdFieldVal = ((IInLineSensorView)View).CCDFThreshold.ToFloat(TerminatorType.Watts).ToWatt();
+                        var thresholdFieldVal = View.CCDFThreshold.ToFloat(TerminatorType.Watts).ToWatt();
                         thresholdFieldVal += (float)twiddleValue;
 
                         // Unregistering around the write keeps the view update from running the
                         // registered CCDF handler. RegistrateCCDFThreshold restores it.
                         UnRegister("CCDFThreshold");
-                        ((IInLineSensorView)View).CCDFThreshold = TmUtilities.Format(ValidateCCDFThreshold(thresholdFieldVal), MskTerminatorType.Watt);
+                        View.CCDFThreshold = TmUtilities.Format(ValidateCCDFThreshold(thresholdFieldVal), MskTerminatorType.Watt);
                         RegistrateCCDFThreshold(View);
                     }
                     break;
                 case "DutyCycle":
                     {
-                        var dutyCycleField = ((IInLineSensorView)View).DutyCycle.ToFloat(TerminatorType.Percent);
+                        var dutyCycleField = View.DutyCycle.ToFloat(TerminatorType.Percent);
                         dutyCycleField += (float)twiddleValue;
 
                         // Unregistering around the write keeps the view update from running the
                         // registered duty-cycle handler. RegistrateDutyCycle restores it.
                         UnRegister("DutyCycle");
-                        ((IInLineSensorView)View).DutyCycle = ValidateDutyCycle(dutyCycleField).ToViewFormat(TerminatorType.Percent);
+                        View.DutyCycle = ValidateDutyCycle(dutyCycleField).ToViewFormat(TerminatorType.Percent);
                         RegistrateDutyCycle(View);
                     }
                     break;
@@ -219,12 +219,12 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
         private void App_ForwardRelativeValueChanged(object sender, EventArgs e)
         {
-            ((IInLineSensorView) View).ForwardRelativeValue = ((IPowerSensorInlineConfig) App).ForwardRelativeValue.ToViewFormat(TerminatorType.AbsolutePower);
+            View.ForwardRelativeValue = App.ForwardRelativeValue.ToViewFormat(TerminatorType.AbsolutePower);
         }
 
         private void App_ReverseRelativeValueChanged(object sender, EventArgs e)
         {
-            ((IInLineSensorView)View).ReverseRelativeValue = ((IPowerSensorInlineConfig)App).ReverseRelativeValue.ToViewFormat(TerminatorType.AbsolutePower);
+            View.ReverseRelativeValue = App.ReverseRelativeValue.ToViewFormat(TerminatorType.AbsolutePower);
         }
 
         /// <summary>
@@ -340,7 +340,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
             // or 100 mW. Divided by 10 mW and multiplied by 100, this shows 1000 %.
             if (View.FowardRelativeMode)
             {
-                float refOffset = ((IPowerSensorInlineConfig)App).ForwardRelativeValue;
+                float refOffset = App.ForwardRelativeValue;
 
                 if (View.FwdUnitType == TerminatorType.Watts)
                 {
@@ -381,7 +381,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
             float result2;
             if (View.ReverseRelativeMode)
             {
-                float refOffset = ((IPowerSensorInlineConfig)App).ReverseRelativeValue;
+                float refOffset = App.ReverseRelativeValue;
 
                 if (View.RevUnitType == TerminatorType.Watts)
                 {
@@ -513,11 +513,11 @@ namespace ZENDARO.PowerMeterGui.Presenter
             // checked against the value before the relative offset.
             if (View.FowardRelativeMode)
             {
-                fwdPowerPreDisplay = fwdVal + ((IPowerSensorInlineConfig)App).ForwardRelativeValue;
+                fwdPowerPreDisplay = fwdVal + App.ForwardRelativeValue;
             }
             if (View.ReverseRelativeMode)
             {
-                revPowerPreDisplay = revVal + ((IPowerSensorInlineConfig)App).ReverseRelativeValue;
+                revPowerPreDisplay = revVal + App.ReverseRelativeValue;
             }
 
             if (fwdPowerPreDisplay < fwdLowerLimit || fwdPowerPreDisplay > fwdUpperLimit)
@@ -589,7 +589,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                 case MeasurementModeEnum.VSWR:
                     throw new ArgumentOutOfRangeException();
             }
-            ((IPowerSensorInlineConfig)App).ForwardRelativeValue = View.FowardRelativeMode ? reading.ToFloat(_parentView.InLineSensor.FwdUnitType) - ((IPowerMeterConfig)App).OffsetValue : 0;
+            App.ForwardRelativeValue = View.FowardRelativeMode ? reading.ToFloat(_parentView.InLineSensor.FwdUnitType) - App.OffsetValue : 0;
         }
 
         private void UpdateReverseRelativeValue()
@@ -619,7 +619,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                 case MeasurementModeEnum.CCDF:
                     throw new ArgumentOutOfRangeException();
             }
-            ((IPowerSensorInlineConfig)App).ReverseRelativeValue = View.ReverseRelativeMode ? reading.ToFloat(_parentView.InLineSensor.RevUnitType) - ((IPowerMeterConfig)App).OffsetValue : 0;
+            App.ReverseRelativeValue = View.ReverseRelativeMode ? reading.ToFloat(_parentView.InLineSensor.RevUnitType) - App.OffsetValue : 0;
         }
 
         /// <summary>
@@ -813,7 +813,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                     {
                         // Every duty-cycle edit is clamped before it reaches the app, including
                         // edits typed directly in the view.
-                        var dutyCycle = ValidateDutyCycle(((IInLineSensorView) v).DutyCycle.ToFloat(TerminatorType.Percent));
+                        var dutyCycle = ValidateDutyCycle(v.DutyCycle.ToFloat(TerminatorType.Percent));
                         a.DutyCycle = dutyCycle;
                     });
 
@@ -825,7 +825,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                     {
                         // The threshold is parsed with the watt terminator and clamped before it
                         // reaches the app. Unlike the twiddle path, ToWatt is not applied here.
-                        var threshold = ValidateCCDFThreshold(((IInLineSensorView)v).CCDFThreshold.ToFloat(TerminatorType.Watts));
+                        var threshold = ValidateCCDFThreshold(v.CCDFThreshold.ToFloat(TerminatorType.Watts));
                         a.Threshold = threshold;
                     });
 

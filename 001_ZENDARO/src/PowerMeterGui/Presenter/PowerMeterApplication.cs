@@ -675,7 +675,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                     // The averaging count is parsed as a linear factor and truncated to int.
                     // SetRunningAverage clamps the result, so stepping below the lower bound stays
                     // at the bound.
-                    var currentAverage = (int)((IPowerMeterView)this.View).RunningAverage
+                    var currentAverage = (int)View.RunningAverage
                         .MSKParse(TerminatorType.UnitLessUnit);
 
                     currentAverage = currentAverage - (int)step;
@@ -752,7 +752,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
                     break;
 
                 case "RunningAverage":
-                    var currentAverage = (int)((IPowerMeterView)this.View).RunningAverage
+                    var currentAverage = (int)View.RunningAverage
                         .MSKParse(TerminatorType.UnitLessUnit);
 
                     currentAverage = currentAverage + (int)step;

@@ -79,7 +79,7 @@ namespace ZENDARO.VnaGui.Presenter
             // Index 0 is the "none" entry, so nothing is taken from the waveguide list.
             if (e.Arg1 == 0) return;
             var info = ZENDARO.Common.Utilities.WaveguideList.Instance.GetWaveguideInfo(e.Arg1);
-            LineMediaSetup.LineMedia.LineLoss = (Double)info.MidBandLoss;
+            LineMediaSetup.LineMedia.LineLoss = info.MidBandLoss;
             LineMediaSetup.LineMedia.PropVelOrCutOffFreq = info.CutoffFrequency;
             CommitDelegate();
 

@@ -416,12 +416,12 @@ namespace ZENDARO.VnaGui.Presenter
 
 		internal void AppMarkerPositionChangeEvent(object sender, MarkerEventArgs<double> e)
 		{
-			MarkerEnum mkrEnum = (MarkerEnum)e.MarkerNum;
+			MarkerEnum mkrEnum = e.MarkerNum;
 			string positionReadout = App[mkrEnum].PositionReadout;
 			string valueReadout = App[mkrEnum].ValueReadout;
 			string mkroutputString = App[mkrEnum].FormatReadoutString(positionReadout, valueReadout);
 
-			View.Markers.Select(mkrEnum).MarkerPointIndex = (float)App[mkrEnum].MarkerDataPointValue;
+			View.Markers.Select(mkrEnum).MarkerPointIndex = App[mkrEnum].MarkerDataPointValue;
 			View.Markers.Select(mkrEnum).MarkerPosition = App[mkrEnum].MarkerPosition.Format(PositionTerminator);
 			// A delta position is written only for a marker that has a reference marker. It is the
 			// difference between the two positions.

@@ -383,7 +383,7 @@ namespace ZENDARO.VnaGui.Presenter {
             if (UserCalKit != null) {
                 UserCalKit.Dispose();
             }
-            View.UserCalKit.CalKit = App.CalKitAccess.ResolveKit<ICalKit>(((IRFCal) View).CalMethod, ((IRFCal) View).LineType, e.Arg1);
+            View.UserCalKit.CalKit = App.CalKitAccess.ResolveKit<ICalKit>(View.CalMethod, View.LineType, e.Arg1);
             UserCalKit = new UserCalKit(View.UserCalKit, View.UserCalKit.CalKit);
         }
 

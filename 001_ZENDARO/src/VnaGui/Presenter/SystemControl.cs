@@ -749,7 +749,7 @@ namespace ZENDARO.VnaGui.Presenter
             PresenterFactory.Instance.Dispose();
             DebugOutput.WriteLine("--MasterReset--");
             HandleEventLogErase();
-            ((IDisposable)App.EventLogManager).Dispose();
+            App.EventLogManager.Dispose();
             DebugOutput.CloseWriter();
             _coreSystemControl.MasterReset();
             App.EnableAllServices();
@@ -1084,21 +1084,21 @@ namespace ZENDARO.VnaGui.Presenter
             switch (View.SystemOperatingMode)
             {
                 case GuiEnum.OperationMode.Debug:
-                    DisplayControlHelper.SetSignalStandardText((IDisplayWindow)_dcWindow, "Debug Mode");
-                    DisplayControlHelper.SetSignalStandardTextOnOff((IDisplayWindow)_dcWindow, true);
+                    DisplayControlHelper.SetSignalStandardText(_dcWindow, "Debug Mode");
+                    DisplayControlHelper.SetSignalStandardTextOnOff(_dcWindow, true);
                     SubscribeSweepTimeEvent();
-                    DisplayControlHelper.SetStopFrequencyText((IDisplayWindow)_dcWindow, string.Empty);
-                    DisplayControlHelper.SetStopFrequencyTextOnOff((IDisplayWindow)_dcWindow, true);
+                    DisplayControlHelper.SetStopFrequencyText(_dcWindow, string.Empty);
+                    DisplayControlHelper.SetStopFrequencyTextOnOff(_dcWindow, true);
                     break;
                 case GuiEnum.OperationMode.Service:
-                    DisplayControlHelper.SetSignalStandardText((IDisplayWindow)_dcWindow, "Service Mode");
-                    DisplayControlHelper.SetSignalStandardTextOnOff((IDisplayWindow)_dcWindow, true);
-                    DisplayControlHelper.SetStopFrequencyTextOnOff((IDisplayWindow)_dcWindow, false);
+                    DisplayControlHelper.SetSignalStandardText(_dcWindow, "Service Mode");
+                    DisplayControlHelper.SetSignalStandardTextOnOff(_dcWindow, true);
+                    DisplayControlHelper.SetStopFrequencyTextOnOff(_dcWindow, false);
                     UnSubscribeSweepTimeEvent();
                     break;
                 case GuiEnum.OperationMode.Standard:
-                    DisplayControlHelper.SetSignalStandardTextOnOff((IDisplayWindow)_dcWindow, false);
-                    DisplayControlHelper.SetStopFrequencyTextOnOff((IDisplayWindow)_dcWindow, false);
+                    DisplayControlHelper.SetSignalStandardTextOnOff(_dcWindow, false);
+                    DisplayControlHelper.SetStopFrequencyTextOnOff(_dcWindow, false);
                     UnSubscribeSweepTimeEvent();
                     break;
             }
@@ -1107,7 +1107,7 @@ namespace ZENDARO.VnaGui.Presenter
         private void VnaViewSweepTimeInMilliSecondsUpdatedEvent(object sender, OneParamEventArg<long> e)
         {
             _sweepSpeedLabel = (e.Arg1 / 1000.0).ToString() + " sec";
-            DisplayControlHelper.SetStopFrequencyText((IDisplayWindow)_dcWindow, _sweepSpeedLabel);
+            DisplayControlHelper.SetStopFrequencyText(_dcWindow, _sweepSpeedLabel);
         }
 
         public SystemLog SystemLog { get; set; }

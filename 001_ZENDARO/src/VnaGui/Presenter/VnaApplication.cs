@@ -89,7 +89,7 @@ namespace ZENDARO.VnaGui.Presenter
             Register(LinqExressionExtension.GetPropertyName(view, (IIVnaView i) => i.RefImpedance),
                                                 (v, a) =>
                                                 {
-                                                    app.ReferenceImpedance = (double)v.RefImpedance;
+                                                    app.ReferenceImpedance = v.RefImpedance;
                                                     // A reference impedance change can arrive before the
                                                     // trace collection is built. In that case only the
                                                     // app is updated, and the trace labels are refreshed
