@@ -36,7 +36,7 @@ namespace UsbFunctionDriver
             bool rc = false;
 
             //Write Serial Number to registry
-            cPInvoke.SetRegistry(LOCAL_MACHINE, @"Drivers\USB\FunctionDrivers\UFN_TMC", "SerialNumber", (object)SerialNumberID);
+            cPInvoke.SetRegistry(LOCAL_MACHINE, @"Drivers\USB\FunctionDrivers\UFN_TMC", "SerialNumber", SerialNumberID);
             try
             {
                 //If driver UFN_TMC is not loaded, switch to driver
@@ -117,10 +117,10 @@ namespace UsbFunctionDriver
                     btTargetDriver.CopyTo(btUserBufferToDriver, 0);
                     int btBytesReturned = 0;
                     int lInBufferSize;
-                    lInBufferSize = (int)btUserBufferToDriver.GetLength(0);
+                    lInBufferSize = btUserBufferToDriver.GetLength(0);
                     // The handle is closed only after the IOCTL returns. An exception thrown
                     // before that point skips the close.
-                    if (!cPInvoke.DeviceIoControl(hufn, IOCTL_UFN_CHANGE_CURRENT_CLIENT, btUserBufferToDriver, lInBufferSize, (byte[])null, 0, ref btBytesReturned, (cPInvoke.OVERLAPPED)null))
+                    if (!cPInvoke.DeviceIoControl(hufn, IOCTL_UFN_CHANGE_CURRENT_CLIENT, btUserBufferToDriver, lInBufferSize, null, 0, ref btBytesReturned, null))
                     {
                         Thread.Sleep(0);
                     }
@@ -150,7 +150,7 @@ namespace UsbFunctionDriver
             {
                 byte[] clientInfo = new byte[System.Runtime.InteropServices.Marshal.SizeOf(typeof(UFN_CLIENT_INFO))];
                 int btBytesReturned = 0;
-                if (cPInvoke.DeviceIoControl(hufn, IOCTL_UFN_GET_CURRENT_CLIENT, (byte[])null, 0, clientInfo, clientInfo.Length, ref btBytesReturned, (cPInvoke.OVERLAPPED)null))
+                if (cPInvoke.DeviceIoControl(hufn, IOCTL_UFN_GET_CURRENT_CLIENT, (byte[])null, 0, clientInfo, clientInfo.Length, ref btBytesReturned, null))
                 {
                     string clientName = System.Text.Encoding.Unicode.GetString(clientInfo, 0, 256);
                     loaded = clientName.Substring(0, Math.Max(0, clientName.IndexOf('\0'))) == "Ufn_Tmc";

@@ -217,7 +217,7 @@ namespace SonicMsgQueues
             // message. msgBuffer may hold at most sizeOfMsg + 1 bytes.
             tmcMessage tmcMsg = new tmcMessage(sizeOfMsg + 1, msgBuffer);
             Message msg = new Message(tmcMsg.msgBytes);
-            msg.MessageBytes = (byte[])tmcMsg.msgBytes;
+            msg.MessageBytes = tmcMsg.msgBytes;
             return msgInQue_Input.Send(msg);
         }
 

@@ -124,7 +124,7 @@ namespace ZENDARO.Ham
 
             // The starting state is a clone, while later ticks assign the shared dictionary
             // instance directly, so only this first value is detached from the template.
-            this.LocalGPSInfo = ((ICloneable)_mockGPSInfoStates[GPSState.NotConnected]).Clone() as IGPSInfo;
+            this.LocalGPSInfo = _mockGPSInfoStates[GPSState.NotConnected].Clone() as IGPSInfo;
         }
 
         /// <summary>
@@ -201,7 +201,7 @@ namespace ZENDARO.Ham
         public override UInt32 PowerupResetRequested()
         {
             // Zero means no powerup reset request is reported.
-            return (uint)0;
+            return 0;
         }
 
         public IBatteryHam GetBatteryInfo()

@@ -467,50 +467,50 @@ namespace Vna_Self_Test
                 selfTestHw[idx]._hwType = ((uint)myArray[byteOffset + 3] << 24 |
                                            (uint)myArray[byteOffset + 2] << 16 |
                                            (uint)myArray[byteOffset + 1] << 8 |
-                                           (uint)myArray[byteOffset]);
+                                           myArray[byteOffset]);
                 byteOffset += sizeof(UInt32);
 
                 selfTestHw[idx]._testName = ((uint)myArray[byteOffset + 3] << 24 |
                                              (uint)myArray[byteOffset + 2] << 16 |
                                              (uint)myArray[byteOffset + 1] << 8 |
-                                             (uint)myArray[byteOffset]);
+                                             myArray[byteOffset]);
                 byteOffset += sizeof(UInt32);
 
-                selfTestHw[idx]._maxLow = ((Int32)myArray[byteOffset + 3] << 24 |
-                                           (Int32)myArray[byteOffset + 2] << 16 |
-                                           (Int32)myArray[byteOffset + 1] << 8 |
-                                           (Int32)myArray[byteOffset]);
+                selfTestHw[idx]._maxLow = (myArray[byteOffset + 3] << 24 |
+                                           myArray[byteOffset + 2] << 16 |
+                                           myArray[byteOffset + 1] << 8 |
+                                           myArray[byteOffset]);
                 byteOffset += sizeof(Int32);                                                       
                                                                                                   
-                selfTestHw[idx]._maxHigh = ((Int32)myArray[byteOffset + 3] << 24 |
-                                            (Int32)myArray[byteOffset + 2] << 16 |
-                                            (Int32)myArray[byteOffset + 1] << 8 |
-                                            (Int32)myArray[byteOffset]);
+                selfTestHw[idx]._maxHigh = (myArray[byteOffset + 3] << 24 |
+                                            myArray[byteOffset + 2] << 16 |
+                                            myArray[byteOffset + 1] << 8 |
+                                            myArray[byteOffset]);
                 byteOffset += sizeof(Int32);
 
                 selfTestHw[idx]._selftestVal = ((uint)myArray[byteOffset + 3] << 24 |
                                                 (uint)myArray[byteOffset + 2] << 16 |
                                                 (uint)myArray[byteOffset + 1] << 8 |
-                                                (uint)myArray[byteOffset]);
+                                                myArray[byteOffset]);
                 byteOffset += sizeof(UInt32);
 
 
-                selfTestHw[idx]._selftestVal2 = ((Int32)myArray[byteOffset + 3] << 24 |
-                                                 (Int32)myArray[byteOffset + 2] << 16 |
-                                                 (Int32)myArray[byteOffset + 1] << 8 |
-                                                 (Int32)myArray[byteOffset]);
+                selfTestHw[idx]._selftestVal2 = (myArray[byteOffset + 3] << 24 |
+                                                 myArray[byteOffset + 2] << 16 |
+                                                 myArray[byteOffset + 1] << 8 |
+                                                 myArray[byteOffset]);
                 byteOffset += sizeof(Int32);                                                          
 
                 selfTestHw[idx]._selftestVal3 = ((uint)myArray[byteOffset + 3] << 24 |
                                                  (uint)myArray[byteOffset + 2] << 16 |
                                                  (uint)myArray[byteOffset + 1] << 8 |
-                                                 (uint)myArray[byteOffset]);
+                                                 myArray[byteOffset]);
                 byteOffset += sizeof(UInt32);
 
                 selfTestHw[idx]._selftestVal4 = ((uint)myArray[byteOffset + 3] << 24 |
                                                  (uint)myArray[byteOffset + 2] << 16 |
                                                  (uint)myArray[byteOffset + 1] << 8 |
-                                                 (uint)myArray[byteOffset]);
+                                                 myArray[byteOffset]);
                 byteOffset += sizeof(UInt32);
 
                 // _selftestVal equal to 1 means pass for this record, and any other value fails

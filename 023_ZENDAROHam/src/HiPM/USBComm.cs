@@ -383,7 +383,7 @@ namespace ZENDARO.Ham.HiPM
                         _hFile, writReadCtrlCode,
                         outbuf, intNumberOfBytes2Written,
                         buf, intNumberOfBytesRead,
-                        ref bytesReturned, (cPInvoke.OVERLAPPED)null);
+                        ref bytesReturned, null);
                     if (bResult && bytesReturned > 0)
                     {
                         returnStr = Encoding.ASCII.GetString(buf, 0, bytesReturned);

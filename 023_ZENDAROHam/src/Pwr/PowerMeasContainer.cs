@@ -178,7 +178,7 @@ namespace ZENDARO.Ham.Pwr
             {
                 // This one object serves as both the measurement and calibration interfaces, so
                 // these properties cannot be replaced.
-                return (IPowerMeasurement)this;
+                return this;
             }
             set
             {
@@ -190,7 +190,7 @@ namespace ZENDARO.Ham.Pwr
         {
             get
             {
-                return (IPowerSensorCal)this;
+                return this;
             }
             set
             {

@@ -133,7 +133,7 @@ namespace ZENDARO.Ham.Vna
 
             // Header
             pcMsg.pcmsg_header.m_channel_Num = (uint)channelIndex;
-            pcMsg.pcmsg_header.m_Id = (uint)0;
+            pcMsg.pcmsg_header.m_Id = 0;
             pcMsg.pcmsg_header.m_Type = 4;
             pcMsg.pcmsg_header.m_Start_Segment = 0;
             pcMsg.pcmsg_header.m_Status = 3;

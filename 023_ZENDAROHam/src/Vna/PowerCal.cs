@@ -600,7 +600,7 @@ namespace ZENDARO.Ham.Vna
                                             ? calProgressIndex
                                             : (totalNumberofCalFrequencies / 2) + calProgressIndex;
 
-            float percentageComplete = ((float)realFrequencyProgress / (float)totalNumberofCalFrequencies);
+            float percentageComplete = (realFrequencyProgress / (float)totalNumberofCalFrequencies);
             CalProgressIndex = (int)(percentageComplete * 100.0);
 
             string msg = CalProgressIndex + "%   Output: " + output + freqGhz.ToString("0.000") + " GHz   " + reading.ToString("0.00") + " dBm";

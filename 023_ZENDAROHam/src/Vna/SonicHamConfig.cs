@@ -73,7 +73,7 @@ namespace ZENDARO.Ham.Vna
             // matches the applied one.
             if (SonicHW.SetFRefCalValue(dacVal))
             {
-                SonicHW.SaveReferenceDACValue((UInt32)dacVal);
+                SonicHW.SaveReferenceDACValue(dacVal);
             }
         }
 

@@ -324,7 +324,7 @@ namespace ZENDARO.Ham.Vna
                         //If over the max file number points, start back at zero index
                         if (dataPtr >= ((DspConst.TRACE_PER_POINT*)((long)FixedPortBuffer + (int)(fileNumPoints * sizeof(DspConst.TRACE_PER_POINT)))))
                         {
-                            dataPtr = (DspConst.TRACE_PER_POINT*)FixedPortBuffer;
+                            dataPtr = FixedPortBuffer;
                         }
                     }
                 }
@@ -617,7 +617,7 @@ namespace ZENDARO.Ham.Vna
             // The normalization factor follows the new samples-per-point value. _sweepConfig is
             // only replaced after that, so the code above still compares against the previous
             // configuration.
-            this.SamplesPerPoint = (float)config.SamplesPerPoint;
+            this.SamplesPerPoint = config.SamplesPerPoint;
             this._sweepConfig = config;
         }
 
@@ -868,8 +868,8 @@ namespace ZENDARO.Ham.Vna
                 this.SegmentStartIndex = 0;
                 // For example, with 201 points in chunks of 42, the windows are 0-41, 42-83,
                 // 84-125, 126-167, and finally 168-200. The last one is cut to 33 points.
-                this.SegmentStopIndex = (int)temp.NumProcessPoints - 1;
-                pointsToProcess = (int)temp.NumProcessPoints;
+                this.SegmentStopIndex = temp.NumProcessPoints - 1;
+                pointsToProcess = temp.NumProcessPoints;
                 // 1 tells the display that this is the first segment of a new trace. It is cleared
                 // after the first message.
                 this._syncDisplay = 1; // New graph sweep so need to sync display
@@ -882,7 +882,7 @@ namespace ZENDARO.Ham.Vna
 
                     IHamChannel channel = this.channelCollection[this.channelIndex];
                     temp = (SonicVnaHamChannel)channel;
-                    int np = (int)temp.NumPoints;
+                    int np = temp.NumPoints;
 
                     //Does the further processing needing to occur
                     this.GetDataDelegate(np, this.port1Data, pointsToProcess, channel);
@@ -922,17 +922,17 @@ namespace ZENDARO.Ham.Vna
                     this.Tick();
                     this._syncDisplay = 0;
 
-                    this.SegmentStartIndex += (int)temp.NumProcessPoints;
-                    this.SegmentStopIndex += (int)temp.NumProcessPoints;
+                    this.SegmentStartIndex += temp.NumProcessPoints;
+                    this.SegmentStopIndex += temp.NumProcessPoints;
                     // Passing the last point ends one pass. The window goes back to the start and
                     // the sweep count increases. The first-point flag is set again, so a sensor
                     // sweep waits for the sensor to settle once more.
-                    if (this.SegmentStartIndex > ((int)np) - 1)
+                    if (this.SegmentStartIndex > np - 1)
                     {
                         this.SegmentStartIndex = 0;
-                        this.SegmentStopIndex = (int)temp.NumProcessPoints - 1;
+                        this.SegmentStopIndex = temp.NumProcessPoints - 1;
                         this.IsFirstFrequencyPoint = true;
-                        pointsToProcess = (int)temp.NumProcessPoints;
+                        pointsToProcess = temp.NumProcessPoints;
                         ++(temp.SweepCount);
 
                         // Single-sweep mode stops after the configured number of passes.
@@ -948,14 +948,14 @@ namespace ZENDARO.Ham.Vna
                         if (temp.SweepCount == this._sweepCountNeeded) { temp.SweepCount = 0; WaitOnExternalTrigger = this.ExternalTriggerEnabled; } // Do not want to wait for last sweep
                         this._freqPointIndex = 0;
                     }
-                    else if (this.SegmentStartIndex == ((int)np) - 1) // Do not want to go beyond last sweep
+                    else if (this.SegmentStartIndex == np - 1) // Do not want to go beyond last sweep
                     {
                         this.SegmentStopIndex = this.SegmentStartIndex;
                         pointsToProcess = 1;
                     }
-                    else if (this.SegmentStopIndex > ((int)np) - 1)
+                    else if (this.SegmentStopIndex > np - 1)
                     {
-                        this.SegmentStopIndex = ((int)np) - 1;
+                        this.SegmentStopIndex = np - 1;
                         pointsToProcess = this.SegmentStopIndex - this.SegmentStartIndex + 1;
                     }
                     temp.StartIndex = this.SegmentStartIndex;
@@ -1074,8 +1074,8 @@ namespace ZENDARO.Ham.Vna
         {
             // The lockFail argument is not used. The bits are cleared in myData, which is the
             // value checked afterwards.
-            this.myData.MeasBase.LockFail = (ushort)(this.myData.MeasBase.LockFail & ~((ushort)128)); // 128 = 0x80
-            this.myData.MeasBase.LockFail = (ushort)(this.myData.MeasBase.LockFail & ~((ushort)8)); // 8 = 0x08
+            this.myData.MeasBase.LockFail = (ushort)(this.myData.MeasBase.LockFail & ~128); // 128 = 0x80
+            this.myData.MeasBase.LockFail = (ushort)(this.myData.MeasBase.LockFail & ~8); // 8 = 0x08
         }
 
         private static void CopyRawVnaData(ref VNAMeasurementData source, ref VNAMeasurementData target)

@@ -183,7 +183,7 @@ namespace SonicHWLib.ModelConfiguration
                 tmp_freq = FactoryCalFrequencies[i, _StartFreqIndex];
 
                 temp_num_points = (int)FactoryCalFrequencies[i, _NumPointsIndex];
-                temp_step_size = (double)FactoryCalFrequencies[i, _StepSizeIndex];
+                temp_step_size = FactoryCalFrequencies[i, _StepSizeIndex];
                 idx = 0;
                 for ( ; idx < temp_num_points; idx++)
                 {
@@ -192,9 +192,9 @@ namespace SonicHWLib.ModelConfiguration
                     // which is replaced by 2.929999.
                     if (idx == (temp_num_points - 1))
                     {
-                        if (tmp_freq != (double)FactoryCalFrequencies[i, StopFreqIndex])
+                        if (tmp_freq != FactoryCalFrequencies[i, StopFreqIndex])
                         {
-                            tmp_freq = (double)FactoryCalFrequencies[i, StopFreqIndex];
+                            tmp_freq = FactoryCalFrequencies[i, StopFreqIndex];
                         }
                     }
 

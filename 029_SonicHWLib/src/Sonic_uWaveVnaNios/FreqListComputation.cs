@@ -40,8 +40,8 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
 
         static double N3W = 100;
         static double G3 = (Int32)(N3W / 10.385 - 0.5);
-        static double FOSC3 = (double)(26 * (N3W + N3F) / R3);
-        static double FOSC3D = (double)(FOSC3 / D3);
+        static double FOSC3 = 26 * (N3W + N3F) / R3;
+        static double FOSC3D = FOSC3 / D3;
         private static uint _numFreqListPoints;
         private static int _numDataBufferBytes;
 
@@ -657,22 +657,22 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
 
             // load comb generator selection data, attenuator, and control lines, limited to one port for now
             (*thisSettingsInfo).D1 = (UInt16)D2PS1;
-            (*thisSettingsInfo).D1F = (UInt16)0xFFF;
+            (*thisSettingsInfo).D1F = 0xFFF;
             (*thisSettingsInfo).D2 = 2;
-            (*thisSettingsInfo).D2F = (UInt16)0xFFF;
+            (*thisSettingsInfo).D2F = 0xFFF;
             (*thisSettingsInfo).D3 = (UInt16)D3;
-            (*thisSettingsInfo).D3F = (UInt16)0x104;
+            (*thisSettingsInfo).D3F = 0x104;
             (*thisSettingsInfo).D2PS1 = (UInt16)D2;
             (*thisSettingsInfo).Frequency = (UInt64)(Frequency_MHz * MHZ);
-            (*thisSettingsInfo).G1 = (byte)7;
-            (*thisSettingsInfo).G2 = (byte)7;
-            (*thisSettingsInfo).G3 = (byte)7;
+            (*thisSettingsInfo).G1 = 7;
+            (*thisSettingsInfo).G2 = 7;
+            (*thisSettingsInfo).G3 = 7;
             (*thisSettingsInfo).N1F = (UInt16)N1F;
             (*thisSettingsInfo).N1W = (UInt16)N1W;
             (*thisSettingsInfo).N2F = (UInt16)N2F;
             (*thisSettingsInfo).N2W = (UInt16)N2;
             (*thisSettingsInfo).N3F = (UInt16)FTC;
-            (*thisSettingsInfo).N3W = (UInt16)100;
+            (*thisSettingsInfo).N3W = 100;
             (*thisSettingsInfo).R1 = (byte)R1;
             (*thisSettingsInfo).R2 = (byte)R2;
             (*thisSettingsInfo).R3 = (byte)R3;
@@ -682,7 +682,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             (*thisSettingsInfo).NRW = (UInt16)N3F;
             (*thisSettingsInfo).RR = (byte)RR;
             (*thisSettingsInfo).VT1DAC_FOS = 0;
-            (*thisSettingsInfo).VT2DAC_FREF = (UInt16)_refDacValue;
+            (*thisSettingsInfo).VT2DAC_FREF = _refDacValue;
             (*thisSettingsInfo).FOS_DitherLow = 0;
             (*thisSettingsInfo).FOS_DitherHigh = 0;
             (*thisSettingsInfo).myCtrlLines.VNA_ON = 1;
@@ -1259,12 +1259,12 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             thisSettingsInfo->R1 = 1;
             thisSettingsInfo->R2 = 1;
             thisSettingsInfo->DRF = (UInt32)DRF;
-            thisSettingsInfo->GR = (byte)(2 | 4 | 1);
+            thisSettingsInfo->GR = 2 | 4 | 1;
             thisSettingsInfo->NRF = (UInt32)NRF;
             thisSettingsInfo->NRW = (UInt16)NRW;
             thisSettingsInfo->RR = 0xA;
             thisSettingsInfo->VT1DAC_FOS = 0;
-            thisSettingsInfo->VT2DAC_FREF = (UInt16)_refDacValue;
+            thisSettingsInfo->VT2DAC_FREF = _refDacValue;
             //IFside DDS phase accumulator
             double IFPhaseAccumulator = (NC - FREF_DES) * 8 / 160.0 * Math.Pow(2, 32);
             thisSettingsInfo->IFPhaseAccumulator = (UInt32)IFPhaseAccumulator;

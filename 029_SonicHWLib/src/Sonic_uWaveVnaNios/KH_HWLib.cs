@@ -633,7 +633,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
                     CountofDataDwords = 1;
                     // NumberOfBytes is reused as the single-byte ISR buffer once the count has
                     // been sent.
-                    NumberOfBytes[0] = (byte)ISR_FPGA_REPROGRAM;
+                    NumberOfBytes[0] = ISR_FPGA_REPROGRAM;
                     _buss.IoWrite(NiosIsr, 0, ref NumberOfBytes, ref CountofDataDwords);
                     // Short pause so the firmware can act on the ISR before bulk data arrives.
                     Thread.Sleep(1);
@@ -816,7 +816,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             if (retVal)
             {
                 numBytes = 1;
-                dataArray[0] = (byte)ISR_SET_REF_TUNE_SEL;
+                dataArray[0] = ISR_SET_REF_TUNE_SEL;
                 retVal = _buss.IoWrite(NiosIsr, 0, ref dataArray, ref numBytes);
             }
             return retVal;
@@ -905,7 +905,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             _buss.IoRead(FPGA_SYS_STATUS_0, ref dataArray, numBytes);
 
             // Example: bytes 04 01 give 0x0104. Masked with 0x104 that is both lock and detect.
-            refLck = (int)(dataArray[0] | (dataArray[1] << 8));
+            refLck = dataArray[0] | (dataArray[1] << 8);
             return refLck & lockMask;
         }
         #endregion gets schmoo for register ref_det and pll_lckd
@@ -1195,7 +1195,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             retVal = _buss.IoWrite(NiosRegisterRam, OUTPUT_POWER_LEVEL_0, ref Data, ref CountofDataDwords);
             if (retVal)
             {
-                Data[0] = (byte)ISR_SET_OUTPUT_POWER_LEVEL;
+                Data[0] = ISR_SET_OUTPUT_POWER_LEVEL;
                 retVal = _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
             }
             return retVal;
@@ -1279,7 +1279,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             }
             retVal = _buss.IoWrite(NiosRegisterRam, SENS_FACTOR_280K_FWD_REAL_0, ref gainRatioValues, ref CountofDataDwords);
             CountofDataDwords = 1;
-            NumberOfBytes[0] = (byte)ISR_SAVE_APPROX_IF_GAIN_TO_EEPROM;
+            NumberOfBytes[0] = ISR_SAVE_APPROX_IF_GAIN_TO_EEPROM;
             // Wait for completeness before return OR ELSE!
             retVal = _buss.IoWrite(NiosIsr, 0, ref NumberOfBytes, ref CountofDataDwords);
             // Spins with no sleep or timeout until BUSY clears. A failed read counts as not busy
@@ -1582,7 +1582,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
                 {
                     // Pads with byte 36, which is ASCII '$'. ReadConfigInfo trims it back off.
                     // Input longer than 12 bytes is truncated.
-                    model[i] = (byte)IFGAIN_CAL_POWER_LEVEL;
+                    model[i] = IFGAIN_CAL_POWER_LEVEL;
                 }
             }
             i = 0;
@@ -1594,7 +1594,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
                 }
                 else
                 {
-                    board[i] = (byte)IFGAIN_CAL_POWER_LEVEL;
+                    board[i] = IFGAIN_CAL_POWER_LEVEL;
                 }
             }
             submitData[0] = (byte)ConfigurationData.SerialNumber;
@@ -1949,9 +1949,9 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
         /// </summary>
         private bool IsSameBoardID(int potentialBoardId, int measuredBoardId)
         {
-            if ((measuredBoardId <= ((float)potentialBoardId * BoardIdUpperToleranceFactor)))
+            if ((measuredBoardId <= (potentialBoardId * BoardIdUpperToleranceFactor)))
             {
-                if (measuredBoardId >= ((float)potentialBoardId * BoardIdLoweToleranceFactor))
+                if (measuredBoardId >= (potentialBoardId * BoardIdLoweToleranceFactor))
                 {
                     return true;
                 }
@@ -2089,7 +2089,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             fixed (short* pShort = readings)
             {
                 byte* pByte = (byte*)pShort;
-                int numberOfBytes = (int)count * 2;
+                int numberOfBytes = count * 2;
                 byte[] data = new byte[numberOfBytes];
                 bRetVal = ReadUSBData(VMON_p3V3VD_0, ref data, numberOfBytes);
                 for (i = 0; i < numberOfBytes; i++)
@@ -3102,7 +3102,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
 
             if (_buss.IoRead(BUSY, ref ReadBackData, 1))
             {
-                return (int)ReadBackData[0];
+                return ReadBackData[0];
             }
             else
             {
@@ -3139,7 +3139,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
 
             if (_buss.IoRead(STATUS, ref ReadBackData, 1))
             {
-                return (Int32)ReadBackData[0];
+                return ReadBackData[0];
             }
             else
             {
@@ -3235,7 +3235,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
                 result = _buss.IoWrite(NiosIsr, 0, ref isr, ref numOfBytes);
                 
                 numOfBytes = 1;
-                isr[0] = (byte)0;
+                isr[0] = 0;
                 result = _buss.IoWriteDriver(TERMINIATE_BULK_WRITE, ref isr, ref numOfBytes);
 
                 DriverLog.WriteLine( "Cleared HOST-to-NIOS FIFO. (H2N)", CategoryEnum.uWaveVna );
@@ -3245,7 +3245,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
                 isr[0] = ISR_CLEAR_N2H_FIFO;
                 result = _buss.IoWrite(NiosIsr, 0, ref isr, ref numOfBytes);
                 numOfBytes = 1;
-                isr[0] = (byte)0;
+                isr[0] = 0;
                 result = _buss.IoWriteDriver(TERMINIATE_BULK_READ, ref isr, ref numOfBytes);
                 DriverLog.WriteLine( "Cleared NIOS-to-HOST FIFO.  (N2H)", CategoryEnum.uWaveVna );
             }
@@ -3733,10 +3733,10 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
                 // Fixed offsets: date 0-7, start 8-15, stop 16-23, temperature 24-27, port 28-31,
                 // valid flag 38, sensor ID 39. An invalid OADate throws and returns false.
                 TimeStamp.Date = DateTime.FromOADate(BytesToDoubleConverter(ReceivedData, 0)); // date is 8 bytes
-                TimeStamp.FreqRange.StartFrequency = (double)BytesToDoubleConverter(ReceivedData, 8);
-                TimeStamp.FreqRange.StopFrequency = (double)BytesToDoubleConverter(ReceivedData, 16);
-                TimeStamp.Temperature = (Int32)((ReceivedData[27] << 24) + (ReceivedData[26] << 16) + (ReceivedData[25] << 8) + ReceivedData[24]);// temperature is 4
-                TimeStamp.Port = (Int32)((ReceivedData[31] << 24) + (ReceivedData[30] << 16) + (ReceivedData[29] << 8) + ReceivedData[28]);	// port is 4
+                TimeStamp.FreqRange.StartFrequency = BytesToDoubleConverter(ReceivedData, 8);
+                TimeStamp.FreqRange.StopFrequency = BytesToDoubleConverter(ReceivedData, 16);
+                TimeStamp.Temperature = (ReceivedData[27] << 24) + (ReceivedData[26] << 16) + (ReceivedData[25] << 8) + ReceivedData[24];// temperature is 4
+                TimeStamp.Port = (ReceivedData[31] << 24) + (ReceivedData[30] << 16) + (ReceivedData[29] << 8) + ReceivedData[28];	// port is 4
                 TimeStamp.SensorID = ReceivedData[39];
             }
             catch (Exception)

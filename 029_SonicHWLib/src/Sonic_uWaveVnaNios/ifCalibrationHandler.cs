@@ -435,10 +435,10 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
                 ifGainRatioData data = new ifGainRatioData();
                 if (_IOControl.ReadApproxIFGain(ref data))
                 {
-                    _3p5M_ReceiverGainRatio_Fwd = new Complex((double)data.if3p5M_Fwd, (double)data.if3p5M_Fwd_i);
-                    _3p5M_ReceiverGainRatio_Rev = new Complex((double)data.if3p5M_Rev, (double)data.if3p5M_Rev_i); 
-                    _280K_ReceiverGainRatio_Fwd = new Complex((double)data.if280K_Fwd, (double)data.if280K_Fwd_i);
-                    _280K_ReceiverGainRatio_Rev = new Complex((double)data.if280K_Rev, (double)data.if280K_Rev_i);
+                    _3p5M_ReceiverGainRatio_Fwd = new Complex(data.if3p5M_Fwd, data.if3p5M_Fwd_i);
+                    _3p5M_ReceiverGainRatio_Rev = new Complex(data.if3p5M_Rev, data.if3p5M_Rev_i); 
+                    _280K_ReceiverGainRatio_Fwd = new Complex(data.if280K_Fwd, data.if280K_Fwd_i);
+                    _280K_ReceiverGainRatio_Rev = new Complex(data.if280K_Rev, data.if280K_Rev_i);
                     result = true;
                 }
             }
