@@ -157,7 +157,7 @@ namespace ZENDARO.VnaGui.View
 		public Object Clone()
 		{
 			// Cloning is done by SystemControlViewClone through the IScreenCapture interface.
-			return SystemControlViewClone.Clone((IScreenCapture)this);
+			return SystemControlViewClone.Clone(this);
 		}
 	}
 }

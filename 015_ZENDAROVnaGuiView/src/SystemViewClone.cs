@@ -126,8 +126,8 @@ namespace ZENDARO.VnaGui.View
 
                 GPSView = new GPSView()
                 {
-                    LastInfo = ((ICloneable)sysControl.GPSView.LastInfo).Clone() as IGPSInfo,
-                    CurrentInfo = ((ICloneable)sysControl.GPSView.CurrentInfo).Clone() as IGPSInfo
+                    LastInfo = sysControl.GPSView.LastInfo.Clone() as IGPSInfo,
+                    CurrentInfo = sysControl.GPSView.CurrentInfo.Clone() as IGPSInfo
                 },
 
                 NetworkConnectivity = new NetworkConnectivity

@@ -54,7 +54,7 @@ namespace ZENDARO.Core.View
             // Each application must implement ICloneable; copies are made so edits to the clone
             // leave the source untouched.
             List<IApplicationView> applications = new List<IApplicationView>(srcAppColl.Applications.Count());            
-            applications.AddRange(srcAppColl.Applications.Select(app => (IApplicationView)((ICloneable)app).Clone()));
+            applications.AddRange(srcAppColl.Applications.Select(app => (IApplicationView)app.Clone()));
 
             var newChAppColl = new ApplicationCollection(applications)
             {

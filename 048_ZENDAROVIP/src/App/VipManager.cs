@@ -937,7 +937,7 @@ namespace ZENDARO.VIP.App
             this.InspectionResult = new InspectionResult
                 {
                     OverallResult = this._activeVipImage.GetGlobalPassFail() == 0u ? VIPEnum.PassFail.Pass : VIPEnum.PassFail.Fail,
-                    ZoneResults = new System.Collections.Generic.List<IZoneResult>((int)zoneCount)
+                    ZoneResults = new System.Collections.Generic.List<IZoneResult>(zoneCount)
                 };
             
             for (uint i = 0u; i < zoneCount; i++)

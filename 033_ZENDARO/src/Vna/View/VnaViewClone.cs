@@ -189,8 +189,8 @@ namespace ZENDARO.Vna.View
       {
         UserCalStatus = rfCal.UserCalStatus,
         UserCalExist = rfCal.UserCalExist,
-        ExistingCal = (IExistingRFCal) ((System.ICloneable) rfCal.ExistingCal).Clone(),
-        ReadyCal = (IExistingRFCal) ((System.ICloneable) rfCal.ReadyCal).Clone(),
+        ExistingCal = (IExistingRFCal)rfCal.ExistingCal.Clone(),
+        ReadyCal = (IExistingRFCal)rfCal.ReadyCal.Clone(),
         ReadyCalExist = rfCal.ReadyCalExist,
         ReadyCalStatus = rfCal.ReadyCalStatus,
         FlexCal = rfCal.FlexCal,

@@ -79,7 +79,7 @@ namespace ZENDARO.VnaGui.View
             // class.
             if (cloned == null) return null;
 
-            cloned.CalCoefficients = (IRFCalCoefficientCollection) ((ICloneable) CalCoefficients).Clone();
+            cloned.CalCoefficients = (IRFCalCoefficientCollection)CalCoefficients.Clone();
             return cloned;
         }
 

@@ -50,7 +50,7 @@ namespace ZENDARO.VnaGui.View
         public void GetPowerCalInfo()
         {
             // Returns nothing. It only asks subscribers to refresh PowerCalInfo.
-            UpdatePowerCalInfoEvent.Fire(this, (EventArgs)null);
+            UpdatePowerCalInfoEvent.Fire(this, null);
         }
 
         #region Power Calibration Events

@@ -106,7 +106,7 @@ namespace ZENDARO.VnaGui.View
 			set
 			{
 				_startYValue = value;
-				_startY = TmUtilities.Format((double) _startYValue, YTerminator);
+				_startY = TmUtilities.Format(_startYValue, YTerminator);
 			}
 		}
 
@@ -117,7 +117,7 @@ namespace ZENDARO.VnaGui.View
 			set
 			{
 				_stopYValue = value;
-				_stopY = TmUtilities.Format((double) _stopYValue, YTerminator);
+				_stopY = TmUtilities.Format(_stopYValue, YTerminator);
 			}
 		}
 

@@ -77,8 +77,8 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<ICalKit> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<ICalKit>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.CalKitLocation;
+        args = new LocationInterceptionArgsImpl<ICalKit>(target, arguments);
+        args.Location = UserCalKit.AspectData.CalKitLocation;
         // The binding's SetValue is what actually stores the value. Each property needs its own
         // binding so the right field gets written.
         args.TypedBinding = UserCalKit.CalKitBinding.singleton;
@@ -86,7 +86,7 @@ namespace ZENDARO.VnaGui.View
         // For CalKit this call also runs the cascade in CalKitBinding.SetValue. One kit assignment
         // can therefore raise up to twenty-three notifications: one per text field, plus one for
         // CalKit if the aspect reports it.
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -103,11 +103,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.C0Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.C0Location;
         args.TypedBinding = UserCalKit.C0Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -124,11 +124,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.C1Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.C1Location;
         args.TypedBinding = UserCalKit.C1Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -145,11 +145,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.C2Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.C2Location;
         args.TypedBinding = UserCalKit.C2Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -166,11 +166,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.C3Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.C3Location;
         args.TypedBinding = UserCalKit.C3Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -187,11 +187,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.OpenLengthLocation;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.OpenLengthLocation;
         args.TypedBinding = UserCalKit.OpenLengthBinding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -208,11 +208,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.L0Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.L0Location;
         args.TypedBinding = UserCalKit.L0Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -229,11 +229,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.L1Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.L1Location;
         args.TypedBinding = UserCalKit.L1Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -250,11 +250,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.L2Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.L2Location;
         args.TypedBinding = UserCalKit.L2Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -271,11 +271,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.L3Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.L3Location;
         args.TypedBinding = UserCalKit.L3Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -292,11 +292,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.ShortLengthLocation;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.ShortLengthLocation;
         args.TypedBinding = UserCalKit.ShortLengthBinding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -313,11 +313,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.LL0Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.LL0Location;
         args.TypedBinding = UserCalKit.LL0Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -334,11 +334,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.LL1Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.LL1Location;
         args.TypedBinding = UserCalKit.LL1Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -355,11 +355,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.LL2Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.LL2Location;
         args.TypedBinding = UserCalKit.LL2Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -376,11 +376,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.LL3Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.LL3Location;
         args.TypedBinding = UserCalKit.LL3Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -397,11 +397,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.Short1LengthLocation;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.Short1LengthLocation;
         args.TypedBinding = UserCalKit.Short1LengthBinding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -418,11 +418,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.LLL0Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.LLL0Location;
         args.TypedBinding = UserCalKit.LLL0Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -439,11 +439,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.LLL1Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.LLL1Location;
         args.TypedBinding = UserCalKit.LLL1Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -460,11 +460,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.LLL2Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.LLL2Location;
         args.TypedBinding = UserCalKit.LLL2Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -481,11 +481,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.LLL3Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.LLL3Location;
         args.TypedBinding = UserCalKit.LLL3Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -502,11 +502,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.Short2LengthLocation;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.Short2LengthLocation;
         args.TypedBinding = UserCalKit.Short2LengthBinding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -523,11 +523,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.CutoffFreqLocation;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.CutoffFreqLocation;
         args.TypedBinding = UserCalKit.CutoffFreqBinding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -544,11 +544,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.ThruLengthLocation;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.ThruLengthLocation;
         args.TypedBinding = UserCalKit.ThruLengthBinding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 

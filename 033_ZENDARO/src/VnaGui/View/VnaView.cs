@@ -142,7 +142,7 @@ namespace ZENDARO.VnaGui.View
             return VnaViewClone.Clone(this);
         }
 
-        public ITimeDomain TimeDomain { get => _timeDomainGeneric; set { _timeDomainGeneric = value as ITimeDomain; } }
+        public ITimeDomain TimeDomain { get => _timeDomainGeneric; set { _timeDomainGeneric = value; } }
 
         #endregion Public Interface
     }

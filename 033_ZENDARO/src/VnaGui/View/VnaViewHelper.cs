@@ -477,7 +477,7 @@ namespace ZENDARO.VnaGui.View
                     // with direction from IsTopGreaterBottom. They are written into the same
                     // amplitude object before it joins the list, using the reference value's unit
                     // terminator.
-                    UnitConversion.CalculateTopBottom((int)topBottom.RefLine, refVal.DefaultVal, resolution.DefaultVal, numDivision, scale.IsTopGreaterBottom(), ref top1, ref bottom1);
+                    UnitConversion.CalculateTopBottom(topBottom.RefLine, refVal.DefaultVal, resolution.DefaultVal, numDivision, scale.IsTopGreaterBottom(), ref top1, ref bottom1);
                     topBottom.SetTop(top1, refVal.Terminator);
                     topBottom.SetBottom(bottom1, refVal.Terminator);
                     amplitudes.Add(amplitude);

@@ -281,7 +281,7 @@ namespace ZENDARO.CommonGui.DisplayControl
                                       NotifyShowAllTraces(ActiveWindow);
                                       SetWindowLayoutPrivate(_lastLayout);
                                       IDisplayTraceCollection self =
-                                          this as IDisplayTraceCollection;
+                                          this;
                                       // Setting the count to 1 first guarantees the next
                                       // assignment differs from the stored count, so the layout is
                                       // rebuilt even when the saved count equals the current one.

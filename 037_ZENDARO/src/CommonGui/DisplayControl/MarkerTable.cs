@@ -347,7 +347,7 @@ namespace ZENDARO.CommonGui.DisplayControl
         [CrossThreadMethod]
         private void CalculateActiveMarkerRowIndex()
         {
-            var activeMarker = _viewableMarkers as IEnumerable<IDisplayMarker> ?? _viewableMarkers.ToArray();
+            var activeMarker = _viewableMarkers ?? _viewableMarkers.ToArray();
             var activeMarkerArray = activeMarker.Select((m, i) => new {m, i});
             var item = activeMarkerArray.FirstOrDefault(n => n.m.IsActive);
             if (item != null)

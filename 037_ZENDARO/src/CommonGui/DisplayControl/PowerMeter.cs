@@ -473,7 +473,7 @@ namespace ZENDARO.CommonGui.DisplayControl
         {
             float initW, initH, drawW, drawH;
 
-            float ratio = ((float) Size.Width/(float) Size.Height);
+            float ratio = (Size.Width / (float) Size.Height);
             float division = 1;
             // Near-square or tall controls reserve a sixth of the height (divide by 1.2) so the
             // text under the arc still fits.

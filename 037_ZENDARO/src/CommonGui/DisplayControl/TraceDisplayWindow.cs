@@ -296,7 +296,7 @@ namespace ZENDARO.CommonGui.DisplayControl
 
 	            _windowActiveTrace = value;
                 // The trace's element name has to parse as a TraceEnum value.
-                WindowActiveTraceNum = ((IUIElement)_windowActiveTrace).Name.ToEnum<VnaApp.VnaEnum.TraceEnum>();
+                WindowActiveTraceNum = _windowActiveTrace.Name.ToEnum<VnaApp.VnaEnum.TraceEnum>();
 
                 // Carry the text and visibility of the active trace's labels over to the window's domain text labels
                 var traceLabels = ((IDisplayTrace)_windowActiveTrace).TraceLabelManager.TraceLabels;
