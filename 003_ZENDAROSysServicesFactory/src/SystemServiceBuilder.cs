@@ -66,7 +66,7 @@ namespace ZENDARO.SysServices.Factory
             if (SysServicesConfigurable.EventLog)
             {
                 // Event logging is a process-wide instance shared by every caller.
-                SystemServices.EventLogManager = (IEventLogManager)ZENDAROEventLogManager.Instance();
+                SystemServices.EventLogManager = ZENDAROEventLogManager.Instance();
                 return SystemServices.EventLogManager;
             }
             return null;

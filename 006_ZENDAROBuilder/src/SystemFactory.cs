@@ -877,7 +877,7 @@ namespace ZENDARO.Builder
         public void StartChannel(int channelIndex)
         {
             EnterIdleState();
-            ApplicationEnum newApplication = ViewController.CurrentView.ChannelCollection.Channels.Select((object)channelIndex).ApplicationCollection.ActiveApplicationType;
+            ApplicationEnum newApplication = ViewController.CurrentView.ChannelCollection.Channels.Select(channelIndex).ApplicationCollection.ActiveApplicationType;
             ZENDARO.Core.Channels.IApplication prevApplication = CoreControl.ChannelCollection.ActiveChannel.ActiveApplication;
             bool bindingSucceeded = false;
             switch (newApplication)

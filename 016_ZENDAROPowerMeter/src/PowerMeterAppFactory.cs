@@ -183,7 +183,7 @@ namespace ZENDARO.PowerMeter
         {
             // Each resolve creates a fresh queue with its own ApplicationContext, bound to the
             // given channel.
-            IRawTraceDataQueue queue = (IRawTraceDataQueue)new PowerMeterRawTraceDataQueue();
+            IRawTraceDataQueue queue = new PowerMeterRawTraceDataQueue();
             queue.ApplicationContext = new Core.DataQueues.ApplicationContext();
             (queue as PowerMeterRawTraceDataQueue).HamChannel = ham;
 

@@ -103,7 +103,7 @@ namespace ZENDARO.PowerMeter
         public string SensorFWVersion { get { return HiPMSensor.SensorFWVersion; } }
 
         
-        public IPowerFinalData FinalData { get { return PostProcessingModule as IPowerFinalData; } }
+        public IPowerFinalData FinalData { get { return PostProcessingModule; } }
 
         #region IPowerMeasurementConfig
 
@@ -277,7 +277,7 @@ namespace ZENDARO.PowerMeter
         /// </summary>
         private void FireDeviceAttachedEvent(object sender, EventArgs e)
         {
-            ((HIPMPostProcessing)PostProcessingModule).ClearAveragingBuffers();
+            PostProcessingModule.ClearAveragingBuffers();
             IPowerMeasurement pm = (IPowerMeasurement)sender;
             DeviceAttachedEvent.Fire(pm);
         }

@@ -99,39 +99,39 @@ namespace ZENDARO.PowerMeter
         /// </summary>
         public bool MaxHold
         {
-            get { return (CurrentStateContext.State as IPowerMeterConfig).MaxHold; }
-            set { (CurrentStateContext.State as IPowerMeterConfig).MaxHold = value; }
+            get { return CurrentStateContext.State.MaxHold; }
+            set { CurrentStateContext.State.MaxHold = value; }
         }
 
         public float OffsetValue
         {
-            get { return (CurrentStateContext.State as IPowerMeterConfig).OffsetValue; }
-            set { (CurrentStateContext.State as IPowerMeterConfig).OffsetValue = value; }
+            get { return CurrentStateContext.State.OffsetValue; }
+            set { CurrentStateContext.State.OffsetValue = value; }
         }
 
         public bool RelativeMode
         {
-            get { return (CurrentStateContext.State as IPowerMeterConfig).RelativeMode; }
-            set { (CurrentStateContext.State as IPowerMeterConfig).RelativeMode = value; }
+            get { return CurrentStateContext.State.RelativeMode; }
+            set { CurrentStateContext.State.RelativeMode = value; }
         }
 
         public float RelativeValue
         {
-            get { return (CurrentStateContext.State as IPowerMeterConfig).RelativeValue; }
-            set { (CurrentStateContext.State as IPowerMeterConfig).RelativeValue = value; }
+            get { return CurrentStateContext.State.RelativeValue; }
+            set { CurrentStateContext.State.RelativeValue = value; }
         }
 
         public bool RunMode
         {
-            get { return (CurrentStateContext.State as IPowerMeterConfig).RunMode; }
+            get { return CurrentStateContext.State.RunMode; }
 
             // RunModeChanged is raised only when the value actually changes, so setting the same
             // value twice raises it once.
             set
             {
-                if ((CurrentStateContext.State as IPowerMeterConfig).RunMode != value)
+                if (CurrentStateContext.State.RunMode != value)
                 {
-                    (CurrentStateContext.State as IPowerMeterConfig).RunMode = value;
+                    CurrentStateContext.State.RunMode = value;
 
                     if (RunModeChanged != null)
                         RunModeChanged(this, new OneParamEventArg<bool>(value));
@@ -141,14 +141,14 @@ namespace ZENDARO.PowerMeter
 
         public bool SingleMode
         {
-            get { return (CurrentStateContext.State as IPowerMeterConfig).SingleMode; }
-            set { (CurrentStateContext.State as IPowerMeterConfig).SingleMode = value; }
+            get { return CurrentStateContext.State.SingleMode; }
+            set { CurrentStateContext.State.SingleMode = value; }
         }
 
         public int RunningAverage
         {
-            get { return (CurrentStateContext.State as IPowerMeterConfig).RunningAverage; }
-            set { (CurrentStateContext.State as IPowerMeterConfig).RunningAverage = value; }
+            get { return CurrentStateContext.State.RunningAverage; }
+            set { CurrentStateContext.State.RunningAverage = value; }
         }
 
         public double TargetFrequency
@@ -178,8 +178,8 @@ namespace ZENDARO.PowerMeter
 
         public bool Zero
         {
-            get { return (CurrentStateContext.State as IPowerMeterConfig).Zero; }
-            set { (CurrentStateContext.State as IPowerMeterConfig).Zero = value; }
+            get { return CurrentStateContext.State.Zero; }
+            set { CurrentStateContext.State.Zero = value; }
         }
 
         StateContext CurrentStateContext { get; set; }
@@ -198,7 +198,7 @@ namespace ZENDARO.PowerMeter
         {
             get
             {
-                IPowerMeasurement curElem = _stateObjects[PowerStateEnum.MeasurementState].State as IPowerMeasurement;
+                IPowerMeasurement curElem = _stateObjects[PowerStateEnum.MeasurementState].State;
                 return curElem;
             }
         }
@@ -218,7 +218,7 @@ namespace ZENDARO.PowerMeter
 
             //add events
             if (stateEnum == PowerStateEnum.ZeroingState)
-                (stateObject.State as IPowerMeterConfig).ZeroCompleteEvent += FireZeroCompleteEvent;
+                stateObject.State.ZeroCompleteEvent += FireZeroCompleteEvent;
         }
 
         public void CalComplete()
@@ -297,7 +297,7 @@ namespace ZENDARO.PowerMeter
         /// </summary>
         public override void ResumeSweep()
         {
-            if ((CurrentStateContext.State as IPowerMeterConfig).RunMode)
+            if (CurrentStateContext.State.RunMode)
                 StartMeasurement();
 
             else

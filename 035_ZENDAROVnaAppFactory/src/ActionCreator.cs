@@ -209,7 +209,7 @@ namespace ZENDARO.VnaApp.Factory
             // A missing entry is not an error: the item is still built and runs doNothing.
             bool exist = _executionDelegates.TryGetValue(value, out action);
             if (!exist)
-                action = (Action)doNothing;
+                action = doNothing;
             
             IActionItem actionItem = new ActionItem<IntMTConstants.ActionExeEnum>(value, GetActionType(value), action, GetAbortDelegate(value));
             return actionItem;

@@ -131,7 +131,7 @@ namespace ZENDARO.VnaApp.Factory
                     List<IRFCalTraceInput> rFCalTraces = new List<IRFCalTraceInput>();
                     foreach (ITrace trace in TraceCollection)
                     {
-                        rFCalTraces.Add((IRFCalTraceInput)new RFCalTraceInput(trace));
+                        rFCalTraces.Add(new RFCalTraceInput(trace));
                     }
 
                     IRFCalInput rfCalInput = new RFCalInput(_vnaAppContext, rFCalTraces, _maxPortsAvailable, _sysServices.MBTemperatureAccess, _sysServices.ExtSensor, MessageQueue, _sysServices.SystemLog, _hamQuery);

@@ -132,17 +132,17 @@ namespace ZENDARO.VnaApp.Factory
 				// conversion. It comes from one conversion factory, which yields both the live processing
 				// and the memory processing.
 				default:
-					IGraphTypeConversionInput graphTypeConversionInput = new GraphTypeConversionInput(Trace as ITrace);
+					IGraphTypeConversionInput graphTypeConversionInput = new GraphTypeConversionInput(Trace);
 					var graphTypeConversionFactory = new GraphTypeConversionFactory(graphTypeConversionInput, PostProcessingParam);
 					IGraphTypeConversionOutput graphTypeConversionOutput = graphTypeConversionFactory.GetGraphTypeConversionOutput();
 					(Trace as Trace).GraphTypeController = graphTypeConversionOutput.GraphTypeController;
 					postProcessingControl = graphTypeConversionOutput.GraphTypeProcessing;
 					(Trace as Trace).GraphTypeProcessing = postProcessingControl;
 
-					(postProcessingControl as IGraphTypeConversion).AverageCableLossUpdateEvent += (EventHandler<OneParamEventArg<float>>)((object s, OneParamEventArg<float> e) =>
+					(postProcessingControl as IGraphTypeConversion).AverageCableLossUpdateEvent += (object s, OneParamEventArg<float> e) =>
 					{
 						(Trace as Trace).FireAverageCableLossUpdateEvent(e.Arg1);
-					});
+					};
 
 					// Converting memory data runs the memory format stage over every raw point,
 					// from index 0 to Count - 1. For 201 points that is indices 0 through 200.

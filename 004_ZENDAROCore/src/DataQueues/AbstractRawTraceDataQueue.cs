@@ -43,7 +43,7 @@ namespace ZENDARO.Core.DataQueues
             // This is a ceiling division: one queue slot per PointToCollect points. For example,
             // 1001 points with 100 per slot gives 11 slots. The long cast keeps the sum from
             // overflowing Int32.
-            this._queueSize = (Int32)(((long)SweepConfig.NumberOfDataPoint + SweepConfig.PointToCollect - 1) / SweepConfig.PointToCollect);
+            this._queueSize = (Int32)((SweepConfig.NumberOfDataPoint + SweepConfig.PointToCollect - 1) / SweepConfig.PointToCollect);
 
             RawDataQueue = new RingQueue<U>(QueueSize);
             
@@ -208,7 +208,7 @@ namespace ZENDARO.Core.DataQueues
             {
                 this._queueEnabled = false;
                 this.RawDataQueue.Clear();
-                this.QueueSize = (Int32)(((long)SweepConfig.NumberOfDataPoint + SweepConfig.PointToCollect - 1) /
+                this.QueueSize = (Int32)((SweepConfig.NumberOfDataPoint + SweepConfig.PointToCollect - 1) /
                     SweepConfig.PointToCollect);
             }
         }
@@ -221,7 +221,7 @@ namespace ZENDARO.Core.DataQueues
             lock (_syncRoot)
             {
                 this.RawDataQueue.Clear();
-                this.QueueSize = (Int32)(((long)SweepConfig.NumberOfDataPoint + SweepConfig.PointToCollect - 1) /
+                this.QueueSize = (Int32)((SweepConfig.NumberOfDataPoint + SweepConfig.PointToCollect - 1) /
                     SweepConfig.PointToCollect);
             }
         }

@@ -8,7 +8,7 @@ namespace ZENDARO.SysServices.SaveRecall
         public static ISaveRecall WithoutEncryption(this ISaveRecall source)
         {
             var s = (source as AbstractSaveRecall).Clone();
-            ((s as ISaveRecall) as AbstractSaveRecall).UseEncryption = false;
+            (s as AbstractSaveRecall).UseEncryption = false;
             return s as AbstractSaveRecall;
         }
 
@@ -18,7 +18,7 @@ namespace ZENDARO.SysServices.SaveRecall
         public static ISaveRecall SingleTraceMode(this ISaveRecall source)
         {
             var s = (source as AbstractSaveRecall).Clone();
-            ((s as ISaveRecall) as AbstractSaveRecall).SetSingleTraceMode(true);
+            (s as AbstractSaveRecall).SetSingleTraceMode(true);
             return s;
         }
     }
