@@ -30,16 +30,14 @@ namespace ZENDARO.VIP.View {
 
         internal IVipManager VipManager {
             get {
-                IVipManager vipManager = this._vipManager;
-                return vipManager;
+                return this._vipManager;
             }
             private set { this._vipManager = value; }
         }
 
         public MeasurementType MeasurementType {
             get {
-                MeasurementType measurementType = this._measurementType;
-                return measurementType;
+                return this._measurementType;
             }
             set { this._measurementType = value; }
         }
@@ -49,8 +47,7 @@ namespace ZENDARO.VIP.View {
         /// </summary>
         public MeasurementType LastMeasurementType {
             get {
-                MeasurementType lastMeasurementType = this._lastMeasurementType;
-                return lastMeasurementType;
+                return this._lastMeasurementType;
             }
             set { this._lastMeasurementType = value; }
         }
@@ -61,15 +58,13 @@ namespace ZENDARO.VIP.View {
         /// </summary>
         public Bitmap CapturedImage {
             get {
-                Bitmap capturedImage = VipManager.CapturedImage;
-                return capturedImage;
+                return VipManager.CapturedImage;
             }
         }
 
         public Bitmap StillImage {
             get {
-                Bitmap stillImage = VipManager.StillImage;
-                return stillImage;
+                return VipManager.StillImage;
             }
             // Writes through to the manager; this class keeps no copy of the still image.
             set { VipManager.StillImage = value; }
@@ -77,23 +72,20 @@ namespace ZENDARO.VIP.View {
 
         public bool ImageCaptured {
             get {
-                bool imageCaptured = VipManager.ImageCaptured;
-                return imageCaptured;
+                return VipManager.ImageCaptured;
             }
         }
 
         public CoreGuiEnum.OnOffStatus OverlayStatus {
             get {
-                CoreGuiEnum.OnOffStatus overlayStatus = this._overlayStatus;
-                return overlayStatus;
+                return this._overlayStatus;
             }
             set { this._overlayStatus = value; }
         }
 
         public CoreGuiEnum.OnOffStatus AutoResultTable {
             get {
-                CoreGuiEnum.OnOffStatus autoResultTable = this._autoResultTable;
-                return autoResultTable;
+                return this._autoResultTable;
             }
             // Stored locally only; changing it does not raise AutoResultTableChangedEvent, which
             // only FireAutoResultTableChangedEvent raises.
@@ -102,22 +94,19 @@ namespace ZENDARO.VIP.View {
 
         public string ActiveFileName {
             get {
-                string activeFileName = VipManager.ActiveFileName;
-                return activeFileName;
+                return VipManager.ActiveFileName;
             }
         }
 
         public FileState FileState {
             get {
-                FileState fileState = VipManager.FileState;
-                return fileState;
+                return VipManager.FileState;
             }
         }
 
         public int ZoomLevel {
             get {
-                int zoomLevel = VipManager.ZoomLevel;
-                return zoomLevel;
+                return VipManager.ZoomLevel;
             }
             // Writes through to the manager and does not raise ZoomLevelChangedEvent; that event
             // is raised only by FireZoomLevelChangedEvent.
@@ -133,8 +122,7 @@ namespace ZENDARO.VIP.View {
 
         public bool DisplayOverallInspectionResult {
             get {
-                bool displayOverallInspectionResult = this._displayOverallInspectionResult;
-                return displayOverallInspectionResult;
+                return this._displayOverallInspectionResult;
             }
             set {
                 bool displayOverallInspectionResult = value;
@@ -155,8 +143,7 @@ namespace ZENDARO.VIP.View {
         private bool _displayTabularInspectionResult;
         public bool DisplayTabularInspectionResult {
             get {
-                bool displayTabularInspectionResult = _displayTabularInspectionResult;
-                return displayTabularInspectionResult;
+                return _displayTabularInspectionResult;
             }
             set {
                 bool displayTabularInspectionResult = value;
@@ -173,8 +160,7 @@ namespace ZENDARO.VIP.View {
 
         public IInspectionResult InspectionResult {
             get {
-                IInspectionResult inspectionResult = VipManager.InspectionResult;
-                return inspectionResult;
+                return VipManager.InspectionResult;
             }
         }
 

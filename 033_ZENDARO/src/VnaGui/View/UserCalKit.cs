@@ -64,8 +64,7 @@ namespace ZENDARO.VnaGui.View
       {
         // The getter reads the field directly and raises nothing. Only setters go through the
         // aspect.
-        ICalKit result = GetCalKit();
-        return result;
+        return GetCalKit();
       }
       set
       {
@@ -94,8 +93,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetC0();
-        return result;
+        return GetC0();
       }
       set
       {
@@ -115,8 +113,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetC1();
-        return result;
+        return GetC1();
       }
       set
       {
@@ -136,8 +133,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetC2();
-        return result;
+        return GetC2();
       }
       set
       {
@@ -157,8 +153,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetC3();
-        return result;
+        return GetC3();
       }
       set
       {
@@ -178,8 +173,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetOpenLength();
-        return result;
+        return GetOpenLength();
       }
       set
       {
@@ -199,8 +193,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetL0();
-        return result;
+        return GetL0();
       }
       set
       {
@@ -220,8 +213,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetL1();
-        return result;
+        return GetL1();
       }
       set
       {
@@ -241,8 +233,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetL2();
-        return result;
+        return GetL2();
       }
       set
       {
@@ -262,8 +253,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetL3();
-        return result;
+        return GetL3();
       }
       set
       {
@@ -283,8 +273,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetShortLength();
-        return result;
+        return GetShortLength();
       }
       set
       {
@@ -304,8 +293,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetLL0();
-        return result;
+        return GetLL0();
       }
       set
       {
@@ -325,8 +313,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetLL1();
-        return result;
+        return GetLL1();
       }
       set
       {
@@ -346,8 +333,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetLL2();
-        return result;
+        return GetLL2();
       }
       set
       {
@@ -367,8 +353,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetLL3();
-        return result;
+        return GetLL3();
       }
       set
       {
@@ -388,8 +373,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetShort1Length();
-        return result;
+        return GetShort1Length();
       }
       set
       {
@@ -409,8 +393,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetLLL0();
-        return result;
+        return GetLLL0();
       }
       set
       {
@@ -430,8 +413,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetLLL1();
-        return result;
+        return GetLLL1();
       }
       set
       {
@@ -451,8 +433,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetLLL2();
-        return result;
+        return GetLLL2();
       }
       set
       {
@@ -472,8 +453,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetLLL3();
-        return result;
+        return GetLLL3();
       }
       set
       {
@@ -493,8 +473,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetShort2Length();
-        return result;
+        return GetShort2Length();
       }
       set
       {
@@ -514,8 +493,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetCutoffFreq();
-        return result;
+        return GetCutoffFreq();
       }
       set
       {
@@ -535,8 +513,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetThruLength();
-        return result;
+        return GetThruLength();
       }
       set
       {
@@ -823,8 +800,7 @@ namespace ZENDARO.VnaGui.View
 
       public override ICalKit GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        ICalKit result = ((UserCalKit)instance).GetCalKit();
-        return result;
+        return ((UserCalKit)instance).GetCalKit();
       }
 
       /// <summary>
@@ -913,8 +889,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetC0();
-        return result;
+        return ((UserCalKit)instance).GetC0();
       }
     }
 
@@ -939,8 +914,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetC1();
-        return result;
+        return ((UserCalKit)instance).GetC1();
       }
     }
 
@@ -965,8 +939,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetC2();
-        return result;
+        return ((UserCalKit)instance).GetC2();
       }
     }
 
@@ -991,8 +964,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetC3();
-        return result;
+        return ((UserCalKit)instance).GetC3();
       }
     }
 
@@ -1010,8 +982,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetOpenLength();
-        return result;
+        return ((UserCalKit)instance).GetOpenLength();
       }
 
       public override void SetValue(ref object instance, Arguments index, string value, object aspectArgs)
@@ -1043,8 +1014,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetL0();
-        return result;
+        return ((UserCalKit)instance).GetL0();
       }
     }
 
@@ -1069,8 +1039,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetL1();
-        return result;
+        return ((UserCalKit)instance).GetL1();
       }
     }
 
@@ -1095,8 +1064,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetL2();
-        return result;
+        return ((UserCalKit)instance).GetL2();
       }
     }
 
@@ -1114,8 +1082,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetL3();
-        return result;
+        return ((UserCalKit)instance).GetL3();
       }
 
       public override void SetValue(ref object instance, Arguments index, string value, object aspectArgs)
@@ -1140,8 +1107,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetShortLength();
-        return result;
+        return ((UserCalKit)instance).GetShortLength();
       }
 
       public override void SetValue(ref object instance, Arguments index, string value, object aspectArgs)
@@ -1173,8 +1139,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetLL0();
-        return result;
+        return ((UserCalKit)instance).GetLL0();
       }
     }
 
@@ -1199,8 +1164,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetLL1();
-        return result;
+        return ((UserCalKit)instance).GetLL1();
       }
     }
 
@@ -1225,8 +1189,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetLL2();
-        return result;
+        return ((UserCalKit)instance).GetLL2();
       }
     }
 
@@ -1251,8 +1214,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetLL3();
-        return result;
+        return ((UserCalKit)instance).GetLL3();
       }
     }
 
@@ -1277,8 +1239,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetShort1Length();
-        return result;
+        return ((UserCalKit)instance).GetShort1Length();
       }
     }
 
@@ -1303,8 +1264,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetLLL0();
-        return result;
+        return ((UserCalKit)instance).GetLLL0();
       }
     }
 
@@ -1329,8 +1289,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetLLL1();
-        return result;
+        return ((UserCalKit)instance).GetLLL1();
       }
     }
 
@@ -1348,8 +1307,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetLLL2();
-        return result;
+        return ((UserCalKit)instance).GetLLL2();
       }
 
       public override void SetValue(ref object instance, Arguments index, string value, object aspectArgs)
@@ -1381,8 +1339,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetLLL3();
-        return result;
+        return ((UserCalKit)instance).GetLLL3();
       }
     }
 
@@ -1407,8 +1364,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetShort2Length();
-        return result;
+        return ((UserCalKit)instance).GetShort2Length();
       }
     }
 
@@ -1433,8 +1389,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetCutoffFreq();
-        return result;
+        return ((UserCalKit)instance).GetCutoffFreq();
       }
     }
 
@@ -1459,8 +1414,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetThruLength();
-        return result;
+        return ((UserCalKit)instance).GetThruLength();
       }
     }
   }
