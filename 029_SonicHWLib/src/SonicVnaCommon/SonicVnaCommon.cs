@@ -190,8 +190,7 @@ namespace SonicHWLib.SonicVnaCommon
                 }
                 // set force erase flag
                 byteVolume[527] = 1;
-                bool bRet = WinCE_IO.WinCEWrite(m_hYAFFS, IOCTL_YAF_ERASE_VOLUME, ref byteVolume, ref size);
-                return bRet;
+                return WinCE_IO.WinCEWrite(m_hYAFFS, IOCTL_YAF_ERASE_VOLUME, ref byteVolume, ref size);
             }
         }
         private unsafe bool ForceErase(string partitionName)

@@ -702,8 +702,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] GainTypeArray = new byte[CountofDataDwords];
 
             GainTypeArray[0] = GainType;
-            bool retVal = _buss.IoWrite(NiosRegisterRam, GAIN_RANGING, ref GainTypeArray, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosRegisterRam, GAIN_RANGING, ref GainTypeArray, ref CountofDataDwords);
         }
 
         public bool WriteSelfTestSweep(byte SelfTestSweep)
@@ -712,8 +711,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] SelfTestSweepArray = new byte[CountofDataBytes];
 
             SelfTestSweepArray[0] = SelfTestSweep;
-            bool retVal = _buss.IoWrite(NiosRegisterRam, SELF_TEST_SWEEP, ref SelfTestSweepArray, ref CountofDataBytes);
-            return retVal;
+            return _buss.IoWrite(NiosRegisterRam, SELF_TEST_SWEEP, ref SelfTestSweepArray, ref CountofDataBytes);
         }
 
         public bool WriteCalModeType(byte CalMode)
@@ -723,8 +721,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
 
             CalModeTypeArray[0] = CalMode;
 
-            bool retVal = _buss.IoWrite(NiosRegisterRam, CAL_MODE, ref CalModeTypeArray, ref CountofCalModeType);
-            return retVal;
+            return _buss.IoWrite(NiosRegisterRam, CAL_MODE, ref CalModeTypeArray, ref CountofCalModeType);
         }
 
 
@@ -2115,8 +2112,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
         // WriteUSBData - writes bytes to NIOS RAM	
         public bool WriteUSBData(UInt16 Address, ref byte[] Data, ref int NumberOfBytes)
         {
-            bool bRet = _buss.IoWrite(NiosRegisterRam, Address, ref Data, ref NumberOfBytes);
-            return bRet;
+            return _buss.IoWrite(NiosRegisterRam, Address, ref Data, ref NumberOfBytes);
         }
         #endregion Write NIOS Ram
         #endregion NIOS RAM Read and WRite
@@ -2132,8 +2128,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] Data = new byte[CountofDataDwords];
 
             Data[0] = ISR_TRIGGER_TESTBIT_1;	//Start sweep - call AF vs AC
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
         }
         #endregion Start sweep
         #region nios list sweep
@@ -2159,8 +2154,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] ToSend = new byte[CountofDataDwords];
 
             ToSend[0] = ISR_START_SYNCHRONOUS_SWEEP;
-            bool retVal= _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
         }
 
         public bool StopSweep()
@@ -2169,8 +2163,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] Data = new byte[CountofDataDwords];
 
             Data[0] = ISR_STOP_SWEEP;	//Stop sweep - call AF vs AC
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
         }
 
         public bool HoldSweep()
@@ -2206,8 +2199,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] Data = new byte[CountofDataDwords];
 
             Data[0] = ISR_SYNCHRONOUS_MEASURE_AND_HOLD;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
         }
         public bool SetSingleFrequency()
         {
@@ -2215,8 +2207,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] Data = new byte[CountofDataDwords];
 
             Data[0] = ISR_SET_SINGLE_FREQUENCY;	//set single frequency - call AF vs AC
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
         }
         public bool RefreshDebugData()
         {
@@ -2224,8 +2215,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] ToSend = new byte[CountofDataDwords];
 
             ToSend[0] = ISR_REFRESH_DEBUG_VALUES;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
         }
 
         public bool GetSingleReading()
@@ -2234,8 +2224,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] ToSend = new byte[CountofDataDwords];
 
             ToSend[0] = ISR_READ_SINGLE_FREQUENCY;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
         }
         #endregion NIOS ISRs
 
@@ -2245,8 +2234,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] ToSend = new byte[CountofDataDwords];
 
             ToSend[0] = ISR_START_DEADBEEF_TEST;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
         }
         public bool StopDeadBeefTest()
         {
@@ -2254,8 +2242,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] ToSend = new byte[CountofDataDwords];
 
             ToSend[0] = ISR_STOP_DEADBEEF_TEST;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
         }
 
         #region Get sweep data whether it be results of a sweep or a list of frequencies
@@ -2279,8 +2266,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] ToSend = new byte[CountofDataDwords];
 
             ToSend[0] = ISR_PROGRAM_FR_PLL_DEBUG;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
         }
 
         public bool ProgramDebugValues()
@@ -2289,8 +2275,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] ToSend = new byte[CountofDataDwords];
 
             ToSend[0] = ISR_PROGRAM_DEBUG_VALUES;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
         }
 
         public bool ProgramOutputValues()
@@ -2299,8 +2284,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] ToSend = new byte[CountofDataDwords];
 
             ToSend[0] = ISR_DEBUG_PROGRAM_OUTPUT_VALUES;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
         }
 
         public bool UpdateVoltageMonitorValues()
@@ -2309,8 +2293,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] ToSend = new byte[CountofDataDwords];
 
             ToSend[0] = ISR_DEBUG_READ_VOLTAGE_MONITOR;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
         }
 
         public bool SaveFrefDACValToEeprom()
@@ -2319,8 +2302,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] ToSend = new byte[CountofDataDwords];
 
             ToSend[0] = ISR_SAVE_FREF_VAL_TO_EEPROM;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
         }
 
         public bool SetFrefDAC(ushort dacValue)
@@ -2351,8 +2333,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] ToSend = new byte[CountofDataDwords];
 
             ToSend[0] = ISR_SAVE_FACTORY_IF_CAL_TO_EEPROM;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
         }
         #endregion debug isrs
 
@@ -2453,8 +2434,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] Data = new byte[CountofDataDwords];
 
             Data[0] = ISR_RUN_SELF_TEST;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
         }
         public bool GetSelfTestData(ref byte[] Data, ref Int32 NumberOfBytes)
         {
@@ -2563,8 +2543,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] Data = new byte[CountofDataDwords];
 
             Data[0] = isrCommand;
-            bool RetVal = _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
-            return RetVal;
+            return _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
         }
         #endregion system information
 
@@ -2728,8 +2707,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
 
             CalModeTypeArray[0] = CalMode;
 
-            bool retVal = _buss.IoWrite(NiosRegisterRam, CAL_MODE, ref CalModeTypeArray, ref CountofCalModeType);
-            return retVal;
+            return _buss.IoWrite(NiosRegisterRam, CAL_MODE, ref CalModeTypeArray, ref CountofCalModeType);
         }
         #endregion
 
@@ -2741,8 +2719,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
 
             RfOptionArray[0] = rfState;	// Send rfState True/False for Hold
 
-            bool retVal = _buss.IoWrite(NiosRegisterRam, RF_STATE_IN_SWEEP_HOLD, ref RfOptionArray, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosRegisterRam, RF_STATE_IN_SWEEP_HOLD, ref RfOptionArray, ref CountofDataDwords);
         }
 
         //this function sets the measurement mode of the firmware (VNA or VVM configuration)
@@ -3856,8 +3833,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             else
                 Data[0] = ISR_SET_SPUR_AVOID_OFF;
 
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
         }
 
         public Int32 FpgaImageType()

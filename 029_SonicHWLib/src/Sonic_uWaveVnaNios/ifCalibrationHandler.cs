@@ -368,8 +368,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             // The ratio of the two gains is what gets stored. Both readings use the same frequency
             // and direction, so anything common to both setups cancels. For example, 0.0006 / 0.01
             // gives 0.06, which sits inside the Rev1 3.5M window.
-            Complex IFGainRatio = g30_3dbm / g30Ideal;
-            return IFGainRatio;
+            return g30_3dbm / g30Ideal;
         }
 
         private bool ValidateGainRatioData(ifGainRatioData gainRatioData)
