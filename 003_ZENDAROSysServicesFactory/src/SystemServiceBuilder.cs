@@ -95,8 +95,7 @@ namespace ZENDARO.SysServices.Factory
         public ITemperatureMonitor CreateMBTemperatureMonitor()
         {
             // Requires WithHAM first; a null HAM throws here.
-            var mbTempMonitor = new MBTemperatureMonitor(_sysHam.Temperature, 60000);
-            return mbTempMonitor;
+            return new MBTemperatureMonitor(_sysHam.Temperature, 60000);
         }
 
         #endregion

@@ -176,8 +176,7 @@ namespace ZENDARO.Ham.Factory
 
         internal IHamChannel GetMockHamChannel()
         {
-            MockHamChannel mockHamChannel = new MockHamChannel();
-            return mockHamChannel;
+            return new MockHamChannel();
         }
     }
 
@@ -476,8 +475,7 @@ namespace ZENDARO.Ham.Factory
 
         internal IHamChannel GetMockHamChannel()
         {
-            MockHamChannel mockHamChannel = new MockHamChannel();
-            return mockHamChannel;
+            return new MockHamChannel();
         }
     }
 

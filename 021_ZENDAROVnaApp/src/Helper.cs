@@ -443,8 +443,7 @@ namespace ZENDARO.VnaApp {
             var closestIS = Helper.GetClosestIndexSpacing( calibratedPoints, indexSpacing );
             // Example: 11 calibrated points with a spacing of 3 become a spacing of 2, which gives
             // 6 points.
-            var truePoints = (( calibratedPoints - 1 ) / closestIS) + 1;
-            return truePoints;
+            return (( calibratedPoints - 1 ) / closestIS) + 1;
         }
 
         public static List<int> GetIndexesList( int numPoints ) {

@@ -142,8 +142,7 @@ namespace ZENDARO.PowerMeter
             var freqPower = CurrentFrequencyPowerPair;
             // The double frequency is narrowed to float, so Hz values near 1e9 lose precision
             // below the hundreds-of-Hz range.
-            var ret = _calHam.PerformMeasurement((float) freqPower.Key, freqPower.Value, _lastIndex);
-            return ret;
+            return _calHam.PerformMeasurement((float) freqPower.Key, freqPower.Value, _lastIndex);
         }
 
         /// <summary>

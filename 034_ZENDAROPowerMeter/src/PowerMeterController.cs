@@ -198,8 +198,7 @@ namespace ZENDARO.PowerMeter
         {
             get
             {
-                IPowerMeasurement curElem = _stateObjects[PowerStateEnum.MeasurementState].State;
-                return curElem;
+                return _stateObjects[PowerStateEnum.MeasurementState].State;
             }
         }
 

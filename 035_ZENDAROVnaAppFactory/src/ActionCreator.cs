@@ -211,8 +211,7 @@ namespace ZENDARO.VnaApp.Factory
             if (!exist)
                 action = doNothing;
             
-            IActionItem actionItem = new ActionItem<IntMTConstants.ActionExeEnum>(value, GetActionType(value), action, GetAbortDelegate(value));
-            return actionItem;
+            return new ActionItem<IntMTConstants.ActionExeEnum>(value, GetActionType(value), action, GetAbortDelegate(value));
         }
 
         /// <summary>

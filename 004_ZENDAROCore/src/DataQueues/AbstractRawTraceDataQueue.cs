@@ -59,8 +59,7 @@ namespace ZENDARO.Core.DataQueues
                 };
             OnPreEnqueueData = c =>
                 {
-                    var dataItem = (U)c;
-                    return dataItem;
+                    return (U)c;
                 };
         }
 

@@ -38,8 +38,7 @@ namespace ZENDARO.Core.DataQueues
             };
             OnPreEnqueueData = c =>
             {
-                var dataItem = (U)c;
-                return dataItem;
+                return (U)c;
             };
         }
 

@@ -148,8 +148,7 @@ namespace ZENDARO.Ham.HiPM
 
             if (!(dataObject is InlineSensorMeasurements)) return null;
 
-            var data = (InlineSensorMeasurements)dataObject;
-            return data;
+            return (InlineSensorMeasurements)dataObject;
         }
 
         #endregion

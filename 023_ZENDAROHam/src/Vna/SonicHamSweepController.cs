@@ -239,8 +239,7 @@ namespace ZENDARO.Ham.Vna
                 mut.WaitOne();
                 try
                 {
-                    long rtn = this._sweepTimeInMilliSeconds;
-                    return rtn;
+                    return this._sweepTimeInMilliSeconds;
                 }
                 finally { mut.ReleaseMutex(); }
             }

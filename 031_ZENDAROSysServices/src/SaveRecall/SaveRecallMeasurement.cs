@@ -347,8 +347,7 @@ namespace ZENDARO.SysServices.SaveRecall
             {
                 return null;
             }
-            byte[] recalled = Convert.FromBase64String(dataStringElement.Value);
-            return recalled;
+            return Convert.FromBase64String(dataStringElement.Value);
         }
 
         /// <summary>
@@ -478,8 +477,7 @@ namespace ZENDARO.SysServices.SaveRecall
             {
                 throw new ArgumentNullException("viewController");
             }
-            var clone = viewController.CurrentView.Clone();
-            return clone;
+            return viewController.CurrentView.Clone();
         }
 
     }

@@ -46,8 +46,7 @@ namespace ZENDARO.SysServices.SaveRecall
             {
                 IChannelCollection channelCollection = ViewObject.ChannelCollection;
                 IChannel ch = channelCollection.ActiveChannel;
-                IApplicationView app = ch.ApplicationCollection.ActiveApplication;
-                return app;
+                return ch.ApplicationCollection.ActiveApplication;
             }
         }
 

@@ -115,8 +115,7 @@ namespace ZENDARO.VnaGui.Presenter
             double propVel = _distance.GetApp().LineMediaSetup.LineType == LineType.Coaxial
                                  ? _distance.GetApp().LineMediaSetup.LineMedia.PropVelOrCutOffFreq
                                  : 1;
-            double distance = UnitConversion.ConvertTimeToDistanceWPropVel(time, propVel);
-            return distance;
+            return UnitConversion.ConvertTimeToDistanceWPropVel(time, propVel);
         }
 
         private double ConvertDistanceToTime(double distance)
@@ -124,8 +123,7 @@ namespace ZENDARO.VnaGui.Presenter
             double propVel = _distance.GetApp().LineMediaSetup.LineType == LineType.Coaxial
                                  ? _distance.GetApp().LineMediaSetup.LineMedia.PropVelOrCutOffFreq
                                  : 1;
-            double time = UnitConversion.ConvertDistanceToTimeWPropVel(distance, propVel);
-            return time;
+            return UnitConversion.ConvertDistanceToTimeWPropVel(distance, propVel);
         }
         
         internal void RegisterDistanceProperty()

@@ -1184,8 +1184,7 @@ namespace ZENDARO.VnaGui.Presenter
             {
                 get
                 {
-                    var p = View as IReverseControl;
-                    return p;
+                    return View as IReverseControl;
                 }
             }
         }

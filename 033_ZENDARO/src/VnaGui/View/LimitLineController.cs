@@ -113,8 +113,7 @@ namespace ZENDARO.VnaGui.View
         }
         public IViewLimitLinePoint CreateLimitPoint(double x, float y)
         {
-            IViewLimitLinePoint point = new LimitLinePoint {X = x, Y = y};
-            return point;
+            return new LimitLinePoint {X = x, Y = y};
         }
         #endregion
 
@@ -269,8 +268,7 @@ namespace ZENDARO.VnaGui.View
         {
             IViewLimitLine viewLine = (testType == LimitTestType.Upper) ? LimitLines.Upper : LimitLines.Lower;
             // An index out of range throws. No bounds check is made here.
-            IViewLimitLineSegment viewSegment = viewLine.Segments[index];
-            return viewSegment;
+            return viewLine.Segments[index];
         }
 
         public bool EditLimitSegment(int index, ISampleLimitSegment segment)

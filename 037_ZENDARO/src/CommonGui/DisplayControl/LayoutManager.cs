@@ -100,8 +100,7 @@ namespace ZENDARO.CommonGui.DisplayControl
         private Color CreateRandomColor()
         {
             var random = new Random();
-            var rc = Color.FromArgb(random.Next(255), random.Next(255), random.Next(255));
-            return rc;
+            return Color.FromArgb(random.Next(255), random.Next(255), random.Next(255));
         }
 
         /// <summary>
