@@ -30,9 +30,9 @@ namespace ZENDARO.VnaApp.Factory
         /// Setting CurrentType makes the item creator build or reuse the item for this value, so
         /// the same action value yields the same cached item across lists.
         /// </summary>
-        private IActionItem CreateSubAction(IntMTConstants.ActionExeEnum flag, ref List<IActionItem> actions)
+        private IActionItem CreateSubAction(IntMTConstants.ActionExeEnum actionValue, ref List<IActionItem> actions)
         {
-            ActionObjectCreator.CurrentType = flag;
+            ActionObjectCreator.CurrentType = actionValue;
             actions.Add(ActionObjectCreator.CurrentObject);
 
             return ActionObjectCreator.CurrentObject;
@@ -42,13 +42,13 @@ namespace ZENDARO.VnaApp.Factory
         /// Builds the list for the flag only once, then copies its items into the caller's list; a
         /// flag that is never built here would make the indexer lookup fail.
         /// </summary>
-        private void CreateAction(IntMTConstants.ActionFlag flag, ref List<IActionItem> actions)
+        private void CreateAction(IntMTConstants.ActionFlag actionFlag, ref List<IActionItem> actions)
         {
             //check if the action computation has been made
-            if (!PeekObject(flag))
-                BuildObjects(flag);
+            if (!PeekObject(actionFlag))
+                BuildObjects(actionFlag);
 
-            actions.AddRange(ObjectCollection[flag].Actions);
+            actions.AddRange(ObjectCollection[actionFlag].Actions);
         }
 
         private void PendClearDataBuffer(ref List<IActionItem> actions)

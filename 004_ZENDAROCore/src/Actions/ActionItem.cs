@@ -11,8 +11,8 @@ namespace ZENDARO.Core.Actions {
         /// <summary>
         /// Initializes a new instance of the <see cref="ActionItem&lt;T&gt;"/> class.
         /// </summary>
-        public ActionItem(T flag, IntMTConstants.ActionType type, Action executionDelegate) {
-            this.ActionFlag = flag;
+        public ActionItem(T actionFlag, IntMTConstants.ActionType type, Action executionDelegate) {
+            this.ActionFlag = actionFlag;
             this.ActionType = type;
             this.ExecutionDelegate = executionDelegate;
         }
@@ -22,8 +22,8 @@ namespace ZENDARO.Core.Actions {
         /// <summary>
         /// A null abortDelegate leaves AbortDelegate unassigned, so it stays null.
         /// </summary>
-        public ActionItem(T flag, IntMTConstants.ActionType type, Action executionDelegate, Action abortDelegate) {
-            this.ActionFlag = flag;
+        public ActionItem(T actionFlag, IntMTConstants.ActionType type, Action executionDelegate, Action abortDelegate) {
+            this.ActionFlag = actionFlag;
             this.ActionType = type;
             this.ExecutionDelegate = executionDelegate;
             if (abortDelegate != null) {

@@ -18,14 +18,14 @@ namespace ZENDARO.Core.Actions {
         /// <summary>
         /// Initializes a new instance of the <see cref="ActionList&lt;T&gt;" /> class.
         /// </summary>
-        public ActionList(T flag, List<IActionItem> actions, bool abortPostProcessing) {
-            this.ActionFlag = flag;
+        public ActionList(T actionFlag, List<IActionItem> actions, bool abortPostProcessing) {
+            this.ActionFlag = actionFlag;
             this.Actions = actions;
             this._abortPostProcessing = abortPostProcessing;
         }
 
-        public ActionList(T flag, List<IActionItem> actions, Action abortDelegate) {
-            this.ActionFlag = flag;
+        public ActionList(T actionFlag, List<IActionItem> actions, Action abortDelegate) {
+            this.ActionFlag = actionFlag;
             this.Actions = actions;
             this._abortDelegate = abortDelegate;
             this._abortPostProcessing = true;

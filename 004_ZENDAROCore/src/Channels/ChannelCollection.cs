@@ -78,16 +78,17 @@ namespace ZENDARO.Core.Channels
         }
 
         /// <summary>
-        /// The validator may correct the requested number and return the corrected value in num. A
-        /// failed validation forces the change event to fire even when num equals the current
-        /// value, so listeners are notified of the rejected request.
+        /// The validator may correct the requested number and return the corrected value in
+        /// validChannelNumber. A failed validation forces the change event to fire even when
+        /// validChannelNumber equals the current value, so listeners are notified of the rejected
+        /// request.
         /// </summary>
         internal void SetActiveChannelNumber(ChannelEnum chanNum)
         {
-            // Starts from the current value so that num has a value before the out call.
-            var num = activeChannelNumber;
+            // Starts from the current value so that validChannelNumber has a value before the out call.
+            var validChannelNumber = activeChannelNumber;
             var isValueDifferent = false;
-            var validationResult = ActiveChannelNumberValidator.Validate(chanNum, out num);
+            var validationResult = ActiveChannelNumberValidator.Validate(chanNum, out validChannelNumber);
 
             if (validationResult != ValidationResult.Success)
             {
@@ -102,9 +103,9 @@ namespace ZENDARO.Core.Channels
                 isValueDifferent = true;
             }
 
-            if (num != activeChannelNumber || isValueDifferent)
+            if (validChannelNumber != activeChannelNumber || isValueDifferent)
             {
-                activeChannelNumber = num;
+                activeChannelNumber = validChannelNumber;
                 EventHandlerExtension.Fire<ChannelEnum>(ActiveChannelChangeEvent, this, activeChannelNumber);
             }
         }
@@ -181,9 +182,9 @@ namespace ZENDARO.Core.Channels
             {
                 if (value != numberOfDisplayChannels)
                 {
-                    var num = numberOfDisplayChannels;
+                    var validDisplayCount = numberOfDisplayChannels;
                     //avoid case that user re-enter same number
-                    var validationResult = ChannelLayoutValidator.ValidateNumOfDisplay(value, ref channelLayout, out num);
+                    var validationResult = ChannelLayoutValidator.ValidateNumOfDisplay(value, ref channelLayout, out validDisplayCount);
 
                     if (validationResult != ValidationResult.Success)
                     {
@@ -199,7 +200,7 @@ namespace ZENDARO.Core.Channels
                         }
                     }
 
-                    numberOfDisplayChannels = num;
+                    numberOfDisplayChannels = validDisplayCount;
 
                     // now update all the Channel IsDisplay property
                     this.SetIsDisplay(numberOfDisplayChannels);
