@@ -399,12 +399,12 @@ namespace ZENDARO.SysServices.HidControl
             set
             {
                 _commitSettingsChange = value;
-                var b1 = IsHidDeviceInstalled();
+                var isHidInstalled = IsHidDeviceInstalled();
                 // Reading this property also re-sends the stored state to the driver.
-                var b2 = EnableArrowKeyCursor;
-                EnableMouseCursor = b1;
-                EnableArrowKeyCursor = b2;
-                if (_hidDeviceChangedEvent != null) _hidDeviceChangedEvent(b1 || b2, EventArgs.Empty);
+                var isArrowKeyCursorEnabled = EnableArrowKeyCursor;
+                EnableMouseCursor = isHidInstalled;
+                EnableArrowKeyCursor = isArrowKeyCursorEnabled;
+                if (_hidDeviceChangedEvent != null) _hidDeviceChangedEvent(isHidInstalled || isArrowKeyCursorEnabled, EventArgs.Empty);
             }
         }
 

@@ -311,9 +311,9 @@ namespace ZENDARO.SysServices.SaveRecall
             return null;
         }
 
-        internal virtual void SetSingleTraceMode(bool flag)
+        internal virtual void SetSingleTraceMode(bool isSingleTraceMode)
         {
-            _singleTraceMode = flag;
+            _singleTraceMode = isSingleTraceMode;
         }
 
         internal bool GetSingleTraceMode()

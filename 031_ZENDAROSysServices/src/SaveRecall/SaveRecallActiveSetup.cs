@@ -296,9 +296,9 @@ namespace ZENDARO.SysServices.SaveRecall
             return result;
         }
 
-        internal override void SetSingleTraceMode(bool flag)
+        internal override void SetSingleTraceMode(bool isSingleTraceMode)
         {
-            if(flag)
+            if(isSingleTraceMode)
             {
                 // This handler only saves full setups; the constructor calls this with false.
                 throw new Exception("Saving a single trace mode is not supported.");

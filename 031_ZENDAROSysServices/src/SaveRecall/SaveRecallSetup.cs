@@ -279,10 +279,10 @@ namespace ZENDARO.SysServices.SaveRecall
         /// <summary>
         /// sets the singleTraceMode flag
         /// </summary>
-        /// <param name="flag"></param>
-        internal override void SetSingleTraceMode(bool flag)
+        /// <param name="isSingleTraceMode"></param>
+        internal override void SetSingleTraceMode(bool isSingleTraceMode)
         {
-            if (flag)
+            if (isSingleTraceMode)
             {
                 // Asking for single trace mode always throws; a setup never saves a single trace.
                 throw new Exception("Saving a single trace mode is not supported.");
