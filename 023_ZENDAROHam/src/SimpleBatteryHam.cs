@@ -112,13 +112,13 @@ namespace ZENDARO.Ham
         {
             get
             {
-                int num = 0;
+                int installedCount = 0;
                 foreach(ISingleBatteryHam b in batteries)
                 {
-                    if (b.IsInstalled) num++;
+                    if (b.IsInstalled) installedCount++;
                 }
 
-                return num;
+                return installedCount;
             }
         }
 

@@ -227,12 +227,12 @@ namespace Vna_Self_Test
             {
                 try
                 {
-                    bool r1 = _sweepEngine.CreateAndSendFrequencyList(StartFrequency, StopFrequency, NumberOfPoints, 
+                    bool listSent = _sweepEngine.CreateAndSendFrequencyList(StartFrequency, StopFrequency, NumberOfPoints, 
                         100, true, 3, 0, m_outputPowerLevel);
 
                     _IOControl.SetFastMode();
 
-                    return r1;
+                    return listSent;
                 }
                 catch (Exception ex)
                 {
@@ -253,29 +253,29 @@ namespace Vna_Self_Test
         private Boolean RunFactoryFrequencySweep(ref List<SelfTestConst.SelfTestItem> selfTestItemList)
         {
             Boolean returnValue = true;
-            // The retry counter gives 5 tries for each band. ret reaches 0 only when all 5 sweeps
-            // fail.
-            int ret = 5;
+            // The retry counter gives 5 tries for each band. triesLeft reaches 0 only when all 5
+            // sweeps fail.
+            int triesLeft = 5;
 
             // if sweep failed, go to next band
              for (int band = 0; band < _vnaConfig.NumFreqTableBands; band++)  
              {
                 ConfigureHardwareForFactorySelfTestSweep(band);
 
-                LockInfo xx = new LockInfo();
-                ret = 5;
+                LockInfo lockInfo = new LockInfo();
+                triesLeft = 5;
                 // The sweep length is NumberOfPoints * 2, presumably covering both the forward and
                 // reverse passes of the reversing sweep. A failed sweep is cancelled before the
                 // next attempt.
-                while ((ret > 0) && (!_sweepEngine.SingleFullReversingSweep(NumberOfPoints * 2, ref xx)))
+                while ((triesLeft > 0) && (!_sweepEngine.SingleFullReversingSweep(NumberOfPoints * 2, ref lockInfo)))
                 {
-                    ret -= 1;
+                    triesLeft -= 1;
                     _sweepEngine.CancelSweep();
                 }
 
                 // A band whose sweep never completed clears returnValue. It still adds an
                 // item, which is recorded as failed.
-                if (ret == 0)
+                if (triesLeft == 0)
                 {
                     returnValue = false;
                 }
@@ -286,26 +286,26 @@ namespace Vna_Self_Test
 
                 // On a failure, the reported frequency is the list entry at PointNumber, divided
                 // by 1E6 to give MHz. For example, 2.5E9 becomes 2500.000000 MHz.
-                if (xx.TotalFailPoints > 0)
+                if (lockInfo.TotalFailPoints > 0)
                 {
-                    string errorText = GetLockFailInfo(xx.LockFailValue);
-                    errorText += (_sweepEngine.CurrentFrequencyList[xx.PointNumber] / 1E6).ToString("F6") + " MHz";
+                    string errorText = GetLockFailInfo(lockInfo.LockFailValue);
+                    errorText += (_sweepEngine.CurrentFrequencyList[lockInfo.PointNumber] / 1E6).ToString("F6") + " MHz";
 
                     selfTestItem.Result = SelfTestConst.TestResultEnum.Failed.ToString();
                     selfTestItem.MeasuredValue = errorText;
 
                     SelfTestPassed = false;
                 }
-                else if (ret == 0)
+                else if (triesLeft == 0)
                 {
                     selfTestItem.Result = SelfTestConst.TestResultEnum.Failed.ToString();
-                    selfTestItem.MeasuredValue = xx.LockFailValue.ToString();
+                    selfTestItem.MeasuredValue = lockInfo.LockFailValue.ToString();
                     SelfTestPassed = false;
                 }
                 else
                 {
                     selfTestItem.Result = SelfTestConst.TestResultEnum.Passed.ToString();
-                    selfTestItem.MeasuredValue = xx.LockFailValue.ToString();
+                    selfTestItem.MeasuredValue = lockInfo.LockFailValue.ToString();
                 }
 
                 selfTestItem.NominalValue = "N/A";
@@ -326,7 +326,7 @@ namespace Vna_Self_Test
             // After the first failing band, any later band with a lock failure is recorded as
             // Passed unless its sweep never completed. Only the first lock failure is reported.
             Boolean resultsSoFarPassed = true;
-            int ret = 5;
+            int triesLeft = 5;
             for (int band = 0; band < _vnaConfig.NumFreqTableBands; band++)  
             {
                 // When the hardware cannot be configured, that band adds no item. The list can
@@ -336,15 +336,15 @@ namespace Vna_Self_Test
                     continue;
                 }
 
-                LockInfo xx = new LockInfo();
-                ret = 5;
-                while ((ret > 0) && (!_sweepEngine.SingleFullReversingSweep(NumberOfPoints * 2, ref xx)))
+                LockInfo lockInfo = new LockInfo();
+                triesLeft = 5;
+                while ((triesLeft > 0) && (!_sweepEngine.SingleFullReversingSweep(NumberOfPoints * 2, ref lockInfo)))
                 {
-                    ret -= 1;
+                    triesLeft -= 1;
                     _sweepEngine.CancelSweep();
                 }
 
-                if (ret == 0)
+                if (triesLeft == 0)
                 {
                     returnValue = false;
                 }
@@ -358,12 +358,12 @@ namespace Vna_Self_Test
 
                 {
                     // This value is overwritten in every branch below.
-                    UInt16 lockFailValue = xx.LockFailValue;
+                    UInt16 lockFailValue = lockInfo.LockFailValue;
                     selfTestItem.MeasuredValue =  lockFailValue.ToString();
-                    if ((xx.TotalFailPoints > 0) && (resultsSoFarPassed != false))
+                    if ((lockInfo.TotalFailPoints > 0) && (resultsSoFarPassed != false))
                     {
-                        string errorText = GetLockFailInfo(xx.LockFailValue);
-                        errorText += (_sweepEngine.CurrentFrequencyList[xx.PointNumber] / 1E6).ToString("F6") + " MHz";
+                        string errorText = GetLockFailInfo(lockInfo.LockFailValue);
+                        errorText += (_sweepEngine.CurrentFrequencyList[lockInfo.PointNumber] / 1E6).ToString("F6") + " MHz";
 
                         selfTestItem.Result = SelfTestConst.TestResultEnum.Failed.ToString();
                         selfTestItem.MeasuredValue = errorText;
@@ -371,16 +371,16 @@ namespace Vna_Self_Test
                         SelfTestPassed = false;
                         resultsSoFarPassed = false;
                     }
-                    else if (ret == 0)
+                    else if (triesLeft == 0)
                     {
                         selfTestItem.Result = SelfTestConst.TestResultEnum.Failed.ToString();
-                        selfTestItem.MeasuredValue = xx.LockFailValue.ToString();
+                        selfTestItem.MeasuredValue = lockInfo.LockFailValue.ToString();
                         SelfTestPassed = false;
                     }
                     else
                     {
                         selfTestItem.Result = SelfTestConst.TestResultEnum.Passed.ToString();
-                        selfTestItem.MeasuredValue = xx.LockFailValue.ToString();
+                        selfTestItem.MeasuredValue = lockInfo.LockFailValue.ToString();
                     }
                     selfTestItem.NominalValue = "N/A";
                     selfTestItem.Tolerance = "N/A";

@@ -677,19 +677,17 @@ namespace ZENDARO.Ham.Vna
             timer.Stop();
 
             // synchronize with measurement
-            IHamChannel ic = channelCollection[channelIndex];
-
-            FakedHamChannel ic1 = (FakedHamChannel)ic;
-            lock (ic1.ChannelLock)
+            FakedHamChannel channel = (FakedHamChannel)channelCollection[channelIndex];
+            lock (channel.ChannelLock)
             {
                 //Create ZENDARO message
                 try
                 {
-                    lock (ic1.ChannelLock)
+                    lock (channel.ChannelLock)
                     {
-                        pcMsg = CreateMessage(ic1.StartIndex,
-                            ic1.StopIndex, (uint)ic1.SweepCount,
-                            ic1.TracePointOffset,
+                        pcMsg = CreateMessage(channel.StartIndex,
+                            channel.StopIndex, (uint)channel.SweepCount,
+                            channel.TracePointOffset,
                             channelIndex,
                             (uint)drivingPort,
                             GetPortBuffer(this.drivingPort),
@@ -704,25 +702,25 @@ namespace ZENDARO.Ham.Vna
                 }
                 // This check runs after the message is built, so a mismatched stop index is
                 // reported before the message is delivered.
-                if (ic1.StopIndex >= ic1.NumPoints)
+                if (channel.StopIndex >= channel.NumPoints)
                 {
                     throw new InvalidOperationException("numpoint and stop index doesn't  not match");
                 }
                 OnTraceData(pcMsg);
 
                 // The read offset wraps at fileNumPoints, matching the wrap inside CreateMessage.
-                ic1.TracePointOffset += ic1.NumProcessPoints;
+                channel.TracePointOffset += channel.NumProcessPoints;
 
-                if (ic1.TracePointOffset >= fileNumPoints ) { ic1.TracePointOffset = 0; }
+                if (channel.TracePointOffset >= fileNumPoints ) { channel.TracePointOffset = 0; }
 
                 // Moves the window forward by NumProcessPoints. Example with NumPoints 10 and step
                 // 4: 0..3, then 4..7, then 8..11 clamped to 8..9, then 12..13 falls fully past the
                 // end and resets to 0..3.
                 try
                 {
-                    int numPoints = ic1.NumPoints;
-                    long startPoint = ic1.StartIndex + ic1.NumProcessPoints;
-                    long stopPoint = ic1.StopIndex + ic1.NumProcessPoints;
+                    int numPoints = channel.NumPoints;
+                    long startPoint = channel.StartIndex + channel.NumProcessPoints;
+                    long stopPoint = channel.StopIndex + channel.NumProcessPoints;
                     if (stopPoint >= numPoints && startPoint < numPoints)
                     {
                         stopPoint = numPoints - 1;
@@ -730,7 +728,7 @@ namespace ZENDARO.Ham.Vna
                     else if (stopPoint >= numPoints && startPoint >= numPoints)
                     {
                         startPoint = 0;
-                        stopPoint = ic1.NumProcessPoints - 1;
+                        stopPoint = channel.NumProcessPoints - 1;
                         // After a full sweep the driving port advances. At value 3 or higher, the
                         // port returns to PORT_1 and the channel advances; the extra GetNexPort
                         // call keeps the rotation in step.
@@ -743,8 +741,8 @@ namespace ZENDARO.Ham.Vna
 
                         }
                     }
-                    ic1.StartIndex = (int)startPoint;
-                    ic1.StopIndex = (int)stopPoint;
+                    channel.StartIndex = (int)startPoint;
+                    channel.StopIndex = (int)stopPoint;
 
                 }
                 catch (Exception ex)
@@ -754,9 +752,9 @@ namespace ZENDARO.Ham.Vna
                 }
                 // A window starting at 0 marks a new sweep: the count is bumped and the next
                 // message is flagged with Synchronize_Display 1.
-                if (ic1.StartIndex == 0)
+                if (channel.StartIndex == 0)
                 {
-                    ic1.SweepCount++;
+                    channel.SweepCount++;
                     syncDisplay = 1;
 
                 }

@@ -1859,7 +1859,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             double[] tempList = _vnaConfig.FactoryCalFrequencyList;
             int i = 0;
             int pwrIndex = 0;
-            int index2 = 0;
+            int tenMHzIndex = 0;
             UInt16 retVal = 0;
 
             List<UInt16> attenList = _AttenValues;
@@ -1889,18 +1889,18 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             if (i > (tempList.Length - 1))
                 i = (tempList.Length - 1);
 
-            index2 = 0;
-            for (index2 = 0; index2 < tempList.Length; index2++)
+            tenMHzIndex = 0;
+            for (tenMHzIndex = 0; tenMHzIndex < tempList.Length; tenMHzIndex++)
             {
-                // The test needs an exact match to 10.000001 MHz; if there is none, index2 ends at
-                // the list length.
-                if (Math.Abs(tempList[index2] / 1e6 - 10.000001) <= 0.0)
+                // The test needs an exact match to 10.000001 MHz; if there is none, tenMHzIndex ends
+                // at the list length.
+                if (Math.Abs(tempList[tenMHzIndex] / 1e6 - 10.000001) <= 0.0)
                     break;
             }
 
             if (freqInMHz <= 10)
             {   // < 10 MHz
-                retVal = attenList[pwrIndex + index2];
+                retVal = attenList[pwrIndex + tenMHzIndex];
             }
             else if ((PowerCalSensorID != SensorID_SC8268 && freqInMHz > 26400))
             {   // > 26.4 GHz, with 33XXXN
