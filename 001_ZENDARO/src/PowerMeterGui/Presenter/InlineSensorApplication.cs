@@ -378,7 +378,7 @@ namespace ZENDARO.PowerMeterGui.Presenter
 
             // Mirrors the forward calculation for the reverse channel. Its result is only used for
             // the percentage reading.
-            float result2;
+            float reverseResult;
             if (View.ReverseRelativeMode)
             {
                 float refOffset = App.ReverseRelativeValue;
@@ -386,8 +386,8 @@ namespace ZENDARO.PowerMeterGui.Presenter
                 if (View.RevUnitType == TerminatorType.Watts)
                 {
                     float dBmVal = revAbsReading.ToDBm();
-                    result2 = dBmVal + refOffset;
-                    float reading = (_calc.Multiple(_calc.Divide(result2.ToWatt(), refOffset.ToWatt()), 100));
+                    reverseResult = dBmVal + refOffset;
+                    float reading = (_calc.Multiple(_calc.Divide(reverseResult.ToWatt(), refOffset.ToWatt()), 100));
                     updatedViewFormRevUnitType = TerminatorType.Percent;
                     View.SetFinalReverseReading(reading.ToViewFormat(updatedViewFormRevUnitType));
                 }

@@ -512,10 +512,10 @@ namespace ZENDARO.CommonGui.DisplayControl
             if (!found) throw new FileNotFoundException("Could not found icon resource");
 
             StreamOnFile stream = new StreamOnFile(GetType().Assembly.GetManifestResourceStream(resouceStreamName[position]));
-            IImage image2;
-            _imageFactory.Value.CreateImageFromStream(stream, out image2);
+            IImage iconImage;
+            _imageFactory.Value.CreateImageFromStream(stream, out iconImage);
             ImageInfo imageInfo;
-            image2.GetImageInfo(out imageInfo);
+            iconImage.GetImageInfo(out imageInfo);
             var image = new Bitmap((int)imageInfo.Width, (int)imageInfo.Height, PixelFormat.Format32bppArgb);
             // The bitmap is cleared to transparent before the image is drawn, so areas the PNG
             // leaves uncovered stay transparent when the icon is placed on the grid.
@@ -523,7 +523,7 @@ namespace ZENDARO.CommonGui.DisplayControl
             using (var graphics = Graphics.FromImage(image))
             {
                 IntPtr hdc = graphics.GetHdc();
-                image2.Draw(hdc, new RECT(0, 0, image.Width, image.Height), null);
+                iconImage.Draw(hdc, new RECT(0, 0, image.Width, image.Height), null);
                 graphics.ReleaseHdc(hdc);
             }
 
