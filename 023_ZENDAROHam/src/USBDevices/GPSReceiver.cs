@@ -159,14 +159,14 @@ namespace ZENDARO.Ham.USBDevices
                                     }
                                     // Status "A" means the fix is valid; any other value stops
                                     // this sentence before UTC or position are set.
-                                    bool b = values[2] == "A" ? true : false;
-                                    if (!b)
+                                    bool isFixValid = values[2] == "A" ? true : false;
+                                    if (!isFixValid)
                                         break;
 
-                                    res.IsValid = b;
+                                    res.IsValid = isFixValid;
 
                                     DateTime utc;
-                                    int i;
+                                    int degrees;
                                     IGeoCoordinate latitude = null;
                                     IGeoCoordinate longitude = null;
 
@@ -185,14 +185,14 @@ namespace ZENDARO.Ham.USBDevices
                                     try
                                     {
                                         /* Latitude N/S parse */
-                                        i = Convert.ToInt32(Convert.ToSingle(values[3])) / 100;
-                                        var s = values[3].Split('.');
+                                        degrees = Convert.ToInt32(Convert.ToSingle(values[3])) / 100;
+                                        var parts = values[3].Split('.');
                                         latitude = new GeoCoordinate()
                                                    {
                                                        RefDirection = Convert.ToChar(values[4]),
-                                                       Degrees = i,
-                                                       Minutes = Convert.ToInt32(s[0].Substring(2, 2)),
-                                                       Seconds = Convert.ToSingle("0." + s[1]) * 60
+                                                       Degrees = degrees,
+                                                       Minutes = Convert.ToInt32(parts[0].Substring(2, 2)),
+                                                       Seconds = Convert.ToSingle("0." + parts[1]) * 60
                                                    };
                                         res.Latitude = latitude;
                                     }
@@ -203,14 +203,14 @@ namespace ZENDARO.Ham.USBDevices
                                     try
                                     {
                                         /* Longitude E/W parse */
-                                        i = Convert.ToInt32(Convert.ToSingle(values[5])) / 100;
-                                        var s = values[5].Split('.');
+                                        degrees = Convert.ToInt32(Convert.ToSingle(values[5])) / 100;
+                                        var parts = values[5].Split('.');
                                         longitude = new GeoCoordinate()
                                                     {
                                                         RefDirection = Convert.ToChar(values[6]),
-                                                        Degrees = i,
-                                                        Minutes = Convert.ToInt32(s[0].Substring(3, 2)),
-                                                        Seconds = Convert.ToSingle("0." + s[1]) * 60
+                                                        Degrees = degrees,
+                                                        Minutes = Convert.ToInt32(parts[0].Substring(3, 2)),
+                                                        Seconds = Convert.ToSingle("0." + parts[1]) * 60
                                                     };
                                         res.Longitude = longitude;
                                     }
@@ -238,8 +238,8 @@ namespace ZENDARO.Ham.USBDevices
                                     {
                                         // The adjusted sum is held in a local variable only and
                                         // never stored back into res.Altitude.
-                                        float foo = res.Altitude;
-                                        foo += Convert.ToSingle(values[11]);
+                                        float adjustedAltitude = res.Altitude;
+                                        adjustedAltitude += Convert.ToSingle(values[11]);
                                     }
                                 }
                                 catch (Exception){}
@@ -256,8 +256,8 @@ namespace ZENDARO.Ham.USBDevices
                                         break;
                                     }
 
-                                    int a = Convert.ToInt32(values[2]);
-                                    switch (a)
+                                    int fixMode = Convert.ToInt32(values[2]);
+                                    switch (fixMode)
                                     {
                                         case 1:
                                             res.FixAvailable = GPSEnums.FixType.None;
