@@ -40,10 +40,10 @@ namespace SonicHWLib
         {
             char[] mychars = message.ToCharArray();
             int charsLength = mychars.GetLength(0);
-            int temp = 0;
+            int bytesReturned = 0;
 
             if (charsLength > 0)
-                cPInvoke.DeviceIoControl(hDevice, SET_RETAILMSG, mychars, charsLength, default(byte[]), 0, ref temp, default(cPInvoke.OVERLAPPED));
+                cPInvoke.DeviceIoControl(hDevice, SET_RETAILMSG, mychars, charsLength, default(byte[]), 0, ref bytesReturned, default(cPInvoke.OVERLAPPED));
         }
 
         #endregion  Debug Builds

@@ -140,8 +140,7 @@ namespace ZENDARO.Ham.HiPM
             }
             try
             {
-                var temp = HamComm.Data;
-                reading = float.Parse(temp, CultureInfo.InvariantCulture);
+                reading = float.Parse(HamComm.Data, CultureInfo.InvariantCulture);
             }
             catch (FormatException)
             {

@@ -369,16 +369,16 @@ namespace ZENDARO.Ham.Vna
                 string sLine = objReader.ReadToEnd();
                 // The separator string becomes an array of space characters, so tokens are split
                 // on single spaces; the empty tokens from runs of spaces are dropped below.
-                string s = "    ";
-                char[] ch = s.ToCharArray();
+                string separator = "    ";
+                char[] ch = separator.ToCharArray();
                 lines = sLine.Split(ch);
                 List<string> dataList = new List<string>(lines.Length);
                 int validCount = 0;
                 for (int i = 0; i < lines.Length; i++)
                 {
-                    string temp = lines[i];
-                    if (temp.Length == 0) continue;
-                    dataList.Add(temp);
+                    string token = lines[i];
+                    if (token.Length == 0) continue;
+                    dataList.Add(token);
                     validCount++;
 
                 }

@@ -36,14 +36,14 @@ namespace ZENDARO.SysServices.FanMonitor
 
         public void InitFanSpeed()
         {
-            float t = _getTemperatureDelegate();
+            float temperature = _getTemperatureDelegate();
             // Below 40 the fan is off, above 60 it runs at full speed, and from 40 to 60 inclusive
             // it runs at medium; e.g. 40.0 gives 50 and 60.5 gives 100.
-            if (t < LowTemperatureThreshold)
+            if (temperature < LowTemperatureThreshold)
             {
                 SetFanSpeed(ShutoffSpeed);
             }
-            else if (t > HigherTemperatureThreshold)
+            else if (temperature > HigherTemperatureThreshold)
             {
                 SetFanSpeed(MaxSpeed);
             }

@@ -135,10 +135,10 @@ namespace ZENDARO.CommonGui.SharedComponents
 
             using (SolidBrush textBrush = new SolidBrush(SystemColors.ControlText))
             {
-                var o = this.BaseItems[e.Index];
-                if (o == null) return;
+                var item = this.BaseItems[e.Index];
+                if (item == null) return;
 
-                var str = o.ToString();
+                var str = item.ToString();
                 
                 if (str == null) return;
                  
