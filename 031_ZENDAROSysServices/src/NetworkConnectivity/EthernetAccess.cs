@@ -315,14 +315,14 @@ namespace ZENDARO.SysServices.NetworkConnectivity
 
         private string GetRegistryEnableDhcpKeyValue()
         {
-            string tmp;
-            if (!Registry.LocalMachine.GetNetworkRegistry("EnableDHCP", _nic.Name, out tmp))
+            string enableDhcpValue;
+            if (!Registry.LocalMachine.GetNetworkRegistry("EnableDHCP", _nic.Name, out enableDhcpValue))
             {
                 // A missing EnableDHCP value is reported as "0", which makes DHCPEnabled read
                 // false.
                 return "0";
             };
-            return tmp;
+            return enableDhcpValue;
         }
 
         public void ApplyStaticIPaddress()

@@ -357,7 +357,7 @@ namespace ZENDARO.VnaGui.Presenter
             AppTrace.Autoscale();
         }
 
-        void ViewPresetScaleEvent(object o, EventArgs e)
+        void ViewPresetScaleEvent(object sender, EventArgs e)
         {
             App.Resetscale();
         }

@@ -15,7 +15,7 @@ namespace ZENDARO.VnaGui.Presenter
    
         #region Member Variables
 
-        private readonly Timer _timer1;
+        private readonly Timer _decayTimer;
         private Direction _lastDir;
         private double _lastTimeSpan;
         private DateTime _lastTimeStamp;
@@ -35,7 +35,7 @@ namespace ZENDARO.VnaGui.Presenter
             _lastTimeStamp = DateTime.Now;
             // The timer callback receives the state object, which is passed on as the sender; the
             // tick ignores it.
-            _timer1 = new Timer(c => Timer1Tick(c, EventArgs.Empty), this, Timeout.Infinite, Timeout.Infinite);
+            _decayTimer = new Timer(c => DecayTimerTick(c, EventArgs.Empty), this, Timeout.Infinite, Timeout.Infinite);
             StartTimer();
         }
 
@@ -93,9 +93,9 @@ namespace ZENDARO.VnaGui.Presenter
             if (curTimeSpan < _lastTimeSpan)
             {
                 //accelerate
-                var tmp = Delta + MinValue;
-                tmp = tmp > _maxValue ? _maxValue : tmp;
-                Delta = tmp;
+                var newDelta = Delta + MinValue;
+                newDelta = newDelta > _maxValue ? _maxValue : newDelta;
+                Delta = newDelta;
             }
 
             _lastTimeStamp = DateTime.Now;
@@ -116,27 +116,27 @@ namespace ZENDARO.VnaGui.Presenter
         private void StartTimer()
         {
             // The first decay comes after one second, then every 10 ms.
-            _timer1.Change(1000, 10);
+            _decayTimer.Change(1000, 10);
         }
 
         private void StopTimer()
         {            
-            _timer1.Change(-1, -1);
+            _decayTimer.Change(-1, -1);
         }
 
         /// <summary>
         /// Runs on a thread-pool thread, not the UI thread, so it can change Delta while GetDelta
         /// is running.
         /// </summary>
-        private void Timer1Tick(object sender, EventArgs e)
+        private void DecayTimerTick(object sender, EventArgs e)
         {
             // Delta settled at MinValue means nothing is left to decay.
             if (Math.Abs(_delta - MinValue) < Single.Epsilon) return;
-            var tmp = _delta - MinValue;
+            var newDelta = _delta - MinValue;
             // Each tick takes MinValue off Delta and never lets it fall below MinValue, so from 5
             // with MinValue 1 it gets back to 1 in four ticks, or about 40 ms.
-            if (tmp < MinValue) tmp = MinValue;
-            Delta = tmp; 
+            if (newDelta < MinValue) newDelta = MinValue;
+            Delta = newDelta; 
         }        
 
         #endregion           

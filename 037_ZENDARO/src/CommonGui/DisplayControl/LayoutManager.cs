@@ -391,14 +391,12 @@ namespace ZENDARO.CommonGui.DisplayControl
                             var x = (cx * i);
                             var y = (cy * j);
                             
-                            var userControl1 = userControl;
+                            userControl.Location = new Point(x + xOffset, y + yOffset);
+                            userControl.Size = new Size(cx, cy);
 
-                            userControl1.Location = new Point(x + xOffset, y + yOffset);
-                            userControl1.Size = new Size(cx, cy);
-
-                            if (!userControl1.Visible)
+                            if (!userControl.Visible)
                             {
-                                userControl1.Show();
+                                userControl.Show();
                             }
 
                             index = index + 1;

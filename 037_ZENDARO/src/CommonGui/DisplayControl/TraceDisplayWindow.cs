@@ -302,8 +302,7 @@ namespace ZENDARO.CommonGui.DisplayControl
                 var traceLabels = ((IDisplayTrace)_windowActiveTrace).TraceLabelManager.TraceLabels;
                 foreach (var label in traceLabels.ToList())
                 {
-                    var label1 = label;
-                    var domainTextLabel = DomainTextLabels.FirstOrDefault(l => l.Placement == label1.Placement);
+                    var domainTextLabel = DomainTextLabels.FirstOrDefault(l => l.Placement == label.Placement);
                     if (domainTextLabel != null)
                     {
                         domainTextLabel.Text = label.Text;
