@@ -25,7 +25,7 @@ namespace ZENDARO.Core.Channels
         /// Each semaphore caps how many releases can be pending: 5 for high priority and 60 for
         /// normal. Releases beyond the cap fail and are counted nowhere.
         /// </summary>
-        private readonly Semaphore _highPriorityEvent = new Semaphore(0, 5);
+        private readonly Semaphore _highPriorityEvent = new Semaphore(0, HighPriorityOutstandingTaskCount);
         private readonly Semaphore _normalPriorityEvent = new Semaphore(0, 60);
         private const int HighPriorityOutstandingTaskCount = 5;        
 

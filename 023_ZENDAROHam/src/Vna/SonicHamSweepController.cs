@@ -1073,8 +1073,8 @@ namespace ZENDARO.Ham.Vna
         {
             // The lockFail argument is not used. The bits are cleared in myData, which is the
             // value checked afterwards.
-            this.myData.MeasBase.LockFail = (ushort)(this.myData.MeasBase.LockFail & ~128); // 128 = 0x80
-            this.myData.MeasBase.LockFail = (ushort)(this.myData.MeasBase.LockFail & ~8); // 8 = 0x08
+            this.myData.MeasBase.LockFail = (ushort)(this.myData.MeasBase.LockFail & ~integratorError);
+            this.myData.MeasBase.LockFail = (ushort)(this.myData.MeasBase.LockFail & ~IFLockError);
         }
 
         private static void CopyRawVnaData(ref VNAMeasurementData source, ref VNAMeasurementData target)
