@@ -1883,7 +1883,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             // the last one.
             for (i = 0; i < tempList.Length; i++)
             {
-                if (freqInMHz * 1e6 <= tempList[i])
+                if (freqInMHz * MHZ <= tempList[i])
                     break;
             }
             if (i > (tempList.Length - 1))
@@ -1894,7 +1894,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             {
                 // The test needs an exact match to 10.000001 MHz; if there is none, tenMHzIndex ends
                 // at the list length.
-                if (Math.Abs(tempList[tenMHzIndex] / 1e6 - 10.000001) <= 0.0)
+                if (Math.Abs(tempList[tenMHzIndex] / MHZ - 10.000001) <= 0.0)
                     break;
             }
 
@@ -1909,7 +1909,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             }
             else
             {   // 10 MHz < x < 26.4 GHz, 33XXX
-                double freq = freqInMHz * 1e6;
+                double freq = freqInMHz * MHZ;
                 double freq2 = tempList[i];
                 double freq1 = tempList[i - 1];
                 int atten2 = attenList[pwrIndex + i];
