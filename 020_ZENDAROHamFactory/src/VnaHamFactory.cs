@@ -134,8 +134,8 @@ namespace ZENDARO.Ham.Factory
         {
             // Skipping an existing registration avoids replacing a sweep controller that other
             // components under this name already resolved.
-            var obj = _container.TryResolveNamed<ISweepController>(ChannelName);
-            if (obj != null)
+            var existingController = _container.TryResolveNamed<ISweepController>(ChannelName);
+            if (existingController != null)
                 return;
             _container.Register<ISweepController>(
                         ChannelName,

@@ -290,10 +290,9 @@ namespace ZENDARO.SysServices.SaveRecall
             {
                 throw new ArgumentNullException("viewController");
             }
-            var obj = viewController.CurrentView as ICloneable;
+            var cloneableView = viewController.CurrentView as ICloneable;
             // Cloned so the caller receives a copy independent of the live CurrentView.
-            var result = obj.Clone(); // gets the view object of current app, which has just gone thru Recall successfully
-            return result;
+            return cloneableView.Clone(); // gets the view object of current app, which has just gone thru Recall successfully
         }
 
         internal override void SetSingleTraceMode(bool isSingleTraceMode)

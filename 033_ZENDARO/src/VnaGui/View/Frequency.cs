@@ -114,7 +114,7 @@ namespace ZENDARO.VnaGui.View
         /// </summary>
         public object Clone()
         {
-            var obj = new Frequency
+            var clone = new Frequency
             {
                 StartFrequency = StartFrequency,
                 StopFrequency = StopFrequency,
@@ -125,9 +125,9 @@ namespace ZENDARO.VnaGui.View
             };
             // Assignable here only because the event is declared in this class; delegates are
             // immutable, so later subscriptions on either object stay separate.
-            obj.SetFullSpan = SetFullSpan;
+            clone.SetFullSpan = SetFullSpan;
 
-            return obj;
+            return clone;
         }
     }
 }

@@ -103,13 +103,13 @@ namespace ZENDARO.Vna.View.VVM
 
         private static IMeasurementObject CreateMeasurementObject(VVMMeasurementType measType)
         {
-            MeasurementObject obj = new MeasurementObject(measType);
-            obj.FinalDataType = DataType.Raw;
-            obj.ReferenceData = CreateMeasurementData();
+            MeasurementObject measurementObject = new MeasurementObject(measType);
+            measurementObject.FinalDataType = DataType.Raw;
+            measurementObject.ReferenceData = CreateMeasurementData();
             // Each measurement kind gets 12 empty stored-reading slots.
-            obj.StoredMeasurements = CreateMeasurements(12);
+            measurementObject.StoredMeasurements = CreateMeasurements(12);
 
-            return obj;
+            return measurementObject;
         }
     }
 }
