@@ -159,8 +159,7 @@ namespace ZENDARO.Ham.HiPM
                     throw new ArgumentOutOfRangeException("detectorRange");
             }
 
-            var res = HamComm.WriteCommandReadStatus(HiPMCommandLookup.InstructionForm(HiPMCommand.DetectorRange, rangeValue.ToString(CultureInfo.InvariantCulture)));
-            return (res == HIPMCmdStatusEnum.CMD_OK);
+            return (HamComm.WriteCommandReadStatus(HiPMCommandLookup.InstructionForm(HiPMCommand.DetectorRange, rangeValue.ToString(CultureInfo.InvariantCulture))) == HIPMCmdStatusEnum.CMD_OK);
         }
 
         public bool SetAutoAverage(bool isOn)

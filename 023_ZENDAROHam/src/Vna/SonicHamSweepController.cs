@@ -375,8 +375,7 @@ namespace ZENDARO.Ham.Vna
 
         private void OnTraceData(Core.Ham.DspConst.PCMSG rawData)
         {
-            var temp = new RawDataImp(rawData);
-            var gea = new GenericEventArgs { RawData = temp };
+            var gea = new GenericEventArgs { RawData = new RawDataImp(rawData) };
 
             if (this.onRawTraceData != null)
             {

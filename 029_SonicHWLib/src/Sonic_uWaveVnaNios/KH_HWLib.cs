@@ -2033,8 +2033,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             Int32 CountofDataDwords = 4;
             byte[] ReadBackData = new byte[CountofDataDwords];
 
-            bool bRetVal = ReadUSBData(NUMBER_POINTS_0, ref ReadBackData, CountofDataDwords);
-            if (bRetVal)
+            if (ReadUSBData(NUMBER_POINTS_0, ref ReadBackData, CountofDataDwords))
             {
                 retVal =
                     ((UInt32)ReadBackData[3] << 24) +

@@ -124,8 +124,7 @@ namespace ZENDARO.SysServices.EventLogs
             {
                 // Writing happens under the lock, but flushing happens after it is released;
                 // FlushWriter takes the lock again on its own.
-                var result = _writer.WriteEntry(entry);
-                if (result == false)
+                if (_writer.WriteEntry(entry) == false)
                 {
                     return false;
                 }

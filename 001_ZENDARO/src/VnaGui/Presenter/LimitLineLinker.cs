@@ -353,8 +353,7 @@ namespace ZENDARO.VnaGui.Presenter
             SetDefaultStepForTwiddle();
 
             float step = (float)Twiddler.TwiddleBackward()();
-            float temp = currValue - step;
-            float final = KeepTwiddledValueWithinScaleBounds(temp);
+            float final = KeepTwiddledValueWithinScaleBounds(currValue - step);
             // The segments are shifted by the clamped change, not the raw step. The line keeps its
             // shape, and its first start point lands exactly on the clamped value. For example, a
             // start of -10 with a step of 0.5 and a top bound of -9.8 gives a shift of 0.2.
@@ -381,8 +380,7 @@ namespace ZENDARO.VnaGui.Presenter
             SetDefaultStepForTwiddle();
 
             float step = (float)Twiddler.TwiddleForWard()();
-            float temp = currValue + step;
-            float final = KeepTwiddledValueWithinScaleBounds(temp);
+            float final = KeepTwiddledValueWithinScaleBounds(currValue + step);
             float difference = final - currValue;
 
             for (int i = 0; i < App.LazyLimitLines.Current.Segments.Count; i++)
@@ -976,8 +974,7 @@ namespace ZENDARO.VnaGui.Presenter
             float validatedValue;
             // The validator returns a value that may differ from the input. An out-of-range value
             // is logged as outside the scale, and the returned value is used instead.
-            var result = llc.RangeValidator.Validate(newValue, out validatedValue);
-            if (result == ValidationResult.OutOfAbsoluteRange)
+            if (llc.RangeValidator.Validate(newValue, out validatedValue) == ValidationResult.OutOfAbsoluteRange)
             {
                 MessageCenter.Instance.LogMessage(SourceEnum.MT, ParamEnum.TraceNumber,
                                                       MessageEnum.OutOfAbsoluteRange);

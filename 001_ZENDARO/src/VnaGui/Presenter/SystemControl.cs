@@ -447,8 +447,7 @@ namespace ZENDARO.VnaGui.Presenter
                 View.HoldAllChannels();
 
                 StatusBarMessage("Copying Image file...");
-                var result = FileManager.CopyNKBIN(usbDrive, @"\cpl\", null);
-                if (!result)
+                if (!FileManager.CopyNKBIN(usbDrive, @"\cpl\", null))
                 {
                     MessageCenter.Instance.LogDebugMessage("SystemControl", @"Copying image file failed.", MessageTypeEnum.Error);
                     StatusBarMessage(@"Update firmware failed");

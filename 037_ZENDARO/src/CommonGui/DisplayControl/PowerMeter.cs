@@ -593,8 +593,7 @@ namespace ZENDARO.CommonGui.DisplayControl
             _middleBitamp = new Bitmap(Width,Height);
             _backgroundBitmap = new Bitmap(Width, Height);
             Graphics grx = Graphics.FromImage(_backgroundBitmap);
-            RectangleF rc = new RectangleF(0, 0, Width, Height);
-            DrawBackground(grx, rc);
+            DrawBackground(grx, new RectangleF(0, 0, Width, Height));
             // The order matters: the black fill first, then the scale, then the blue sensor range
             // ticks, then the max label on top.
             DrawDivisions(grx, _drawRect);
