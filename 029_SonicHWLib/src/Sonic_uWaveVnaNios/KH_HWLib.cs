@@ -1267,18 +1267,18 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             bool retVal = false;
             Int32 CountofDataDwords = sizeof(ifGainRatioData);
             byte[] gainRatioValues = new byte[CountofDataDwords];
-            byte[] NumberOfBytes = new byte[1];
-            byte* b = (byte*)(&gainData);
+            byte[] isrCommand = new byte[1];
+            byte* gainBytes = (byte*)(&gainData);
 
             for (int i = 0; i < CountofDataDwords; i++)
             {
-                gainRatioValues[i] = b[i];
+                gainRatioValues[i] = gainBytes[i];
             }
             retVal = _buss.IoWrite(NiosRegisterRam, SENS_FACTOR_280K_FWD_REAL_0, ref gainRatioValues, ref CountofDataDwords);
             CountofDataDwords = 1;
-            NumberOfBytes[0] = ISR_SAVE_APPROX_IF_GAIN_TO_EEPROM;
+            isrCommand[0] = ISR_SAVE_APPROX_IF_GAIN_TO_EEPROM;
             // Wait for completeness before return OR ELSE!
-            retVal = _buss.IoWrite(NiosIsr, 0, ref NumberOfBytes, ref CountofDataDwords);
+            retVal = _buss.IoWrite(NiosIsr, 0, ref isrCommand, ref CountofDataDwords);
             // Spins with no sleep or timeout until BUSY clears. A failed read counts as not busy
             // and ends the wait.
             do { } while (Busy()); // wait for nios isr to clear
@@ -1327,7 +1327,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
         {
             bool retVal = false;
             byte[] bytesOut = new byte[numBytes];
-            byte[] NumberOfBytes = new byte[1];
+            byte[] isrCommand = new byte[1];
 
             for ( int i = 0; i < numBytes; i++ )
             {
@@ -1337,8 +1337,8 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             retVal = _buss.IoWrite( NiosRegisterRam, registerID, ref bytesOut, ref numBytes );
 
             numBytes = 1;
-            NumberOfBytes[0] = isrID;
-            retVal = _buss.IoWrite( NiosIsr, 0, ref NumberOfBytes, ref numBytes );
+            isrCommand[0] = isrID;
+            retVal = _buss.IoWrite( NiosIsr, 0, ref isrCommand, ref numBytes );
 
             // Wait for completeness before return OR ELSE!
             do { } while ( Busy() ); // wait for nios isr to clear
