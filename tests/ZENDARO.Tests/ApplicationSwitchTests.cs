@@ -10,7 +10,7 @@ namespace ZENDARO.Tests
     /// <summary>
     /// The applications :INSTrument (010) offers on the running program, from the instrument's
     /// table of enabled applications, as the mode selector does: the Sonic's command forms run
-    /// the shared implementation. The vector voltmeter (J9) is not this instrument's (KittyHawk
+    /// the shared implementation. The vector voltmeter is not this instrument's (KittyHawk
     /// only, with its option) and is refused.
     /// </summary>
     [Collection(ProgramApplicationsLast.Collection)]

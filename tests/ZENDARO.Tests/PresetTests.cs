@@ -9,7 +9,7 @@ using ZENDARO.VnaGui.View;
 namespace ZENDARO.Tests
 {
     /// <summary>
-    /// The preset (J12) as :SYSTem:PRESet and the Preset menu make it on the running program: the
+    /// The preset as :SYSTem:PRESet and the Preset menu make it on the running program: the
     /// view's preset reaches the VNA application through its presenter (001), the factory (006)
     /// puts a default view in place of the changed one when the application has preset, and the
     /// channel is started on it as the form's application manager does when the active

@@ -6,8 +6,8 @@ using ZENDARO.Common.Utilities;
 namespace ZENDARO.Tests
 {
     /// <summary>
-    /// The help files install from the firmware update stick (J12), as the GUI's start and the
-    /// firmware update copy them, and the master reset (J12) of the core as the program runs it.
+    /// The help files install from the firmware update stick, as the GUI's start and the
+    /// firmware update copy them, and the master reset of the core as the program runs it.
     /// </summary>
     [Collection(ProgramApplicationsLast.Collection)]
     public class ResetAndUpdateTests

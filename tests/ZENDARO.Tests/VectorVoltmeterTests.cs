@@ -12,7 +12,7 @@ using ZENDARO.VnaApp.Traces;
 namespace ZENDARO.Tests
 {
     /// <summary>
-    /// The vector voltmeter (J9), behind the check that keeps it from this instrument (see
+    /// The vector voltmeter, behind the check that keeps it from this instrument (see
     /// ApplicationSwitchTests): the application VVMFactory makes where it is offered, the
     /// KittyHawk's VNA application of channel 1 in VVM mode, on the hardware module and core the
     /// system factory hands the factory, over the instrument stand-in.
