@@ -66,7 +66,7 @@ namespace ZENDARO.SysServices.Factory
             if (SysServicesConfigurable.EventLog)
             {
                 // Event logging is a process-wide instance shared by every caller.
-                SystemServices.EventLogManager = (IEventLogManager)ZENDAROEventLogManager.Instance();
+                SystemServices.EventLogManager = ZENDAROEventLogManager.Instance();
                 return SystemServices.EventLogManager;
             }
             return null;
@@ -95,8 +95,7 @@ namespace ZENDARO.SysServices.Factory
         public ITemperatureMonitor CreateMBTemperatureMonitor()
         {
             // Requires WithHAM first; a null HAM throws here.
-            var mbTempMonitor = new MBTemperatureMonitor(_sysHam.Temperature, 60000);
-            return mbTempMonitor;
+            return new MBTemperatureMonitor(_sysHam.Temperature, 60000);
         }
 
         #endregion

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using EvreRex.MonthCalendar;
 
-namespace EvreRex.Native053;
+namespace EvreRex.MonthCalendarInternals;
 
 /// <summary>
 /// Plain holder for calendar data. All reference fields start null, so callers must handle null
@@ -55,7 +55,7 @@ internal sealed class CalendarState : Object
     /// </summary>
     public void SetDayColors(ColorSettingsDay value)
     {
-        if ((object)dayColors != (object)value)
+        if (dayColors != value)
         {
             dayColors = value;
         }

@@ -6,7 +6,7 @@ using EvreRex.TextViewer;
 using EvreRex.Common.Drawing;
 using InkColor = EvreRex.Common.Drawing.InkColor;
 using GradientFillDirection = EvreRex.Common.Drawing.GradientFillDirection;
-using GradientDefinition = EvreRex.Native057.GradientStopCollection;
+using GradientDefinition = EvreRex.TextViewerInternals.GradientStopCollection;
 using GdiPlusGraphics = EvreRex.TextViewer.NativeGraphics;
 using GraphicsHandle = EvreRex.TextViewer.NativeHdc;
 using PenHandle = EvreRex.TextViewer.NativePen;
@@ -15,7 +15,7 @@ using ShapeKind = EvreRex.TextViewer.RoundedCorners;
 using FloatPoint = System.Drawing.PointF;
 using IntPoint = System.Drawing.Point;
 
-namespace EvreRex.Native053;
+namespace EvreRex.MonthCalendarInternals;
 
 /// <summary>
 /// Switches between the standard drawing API and the native smoothing layer. Each public draw
@@ -199,16 +199,16 @@ internal sealed class ShapeRenderer : IDisposable
         IntPtr hdc = graph.GetHdc();
         using (GdiPlusGraphics gdi = GdiPlusGraphics.FromHdc((GraphicsHandle)hdc))
         {
-            FloatPoint[] array = new FloatPoint[points.Length];
+            FloatPoint[] floatPoints = new FloatPoint[points.Length];
             for (int i = 0; i < points.Length; i++)
             {
-                ref FloatPoint reference = ref array[i];
+                ref FloatPoint reference = ref floatPoints[i];
                 reference = new FloatPoint(points[i].X, points[i].Y);
             }
             gdi.SetSmoothingMode(smoothingMode);
             using (SolidBrushHandle brush = new SolidBrushHandle(color))
             {
-                gdi.FillPolygon(brush, array);
+                gdi.FillPolygon(brush, floatPoints);
             }
         }
         graph.ReleaseHdc(hdc);
@@ -333,31 +333,31 @@ internal sealed class ShapeRenderer : IDisposable
         graph.ReleaseHdc(hdc);
     }
 
-    private void SmoothLines_rtf(Graphics graph, Point[] array, Color color, float thickness)
+    private void SmoothLines_rtf(Graphics graph, Point[] points, Color color, float thickness)
     {
-        FloatPoint[] array2 = new FloatPoint[array.Length];
-        for (int i = 0; i < array.Length; i++)
+        FloatPoint[] floatPoints = new FloatPoint[points.Length];
+        for (int i = 0; i < points.Length; i++)
         {
-            ref FloatPoint reference = ref array2[i];
-            reference.X = array[i].X;
-            reference.Y = array[i].Y;
+            ref FloatPoint reference = ref floatPoints[i];
+            reference.X = points[i].X;
+            reference.Y = points[i].Y;
         }
         IntPtr hdc = graph.GetHdc();
         using (GdiPlusGraphics gdi = GdiPlusGraphics.FromHdc((GraphicsHandle)hdc))
         {
             using (PenHandle pen = new PenHandle(color, thickness))
             {
-                gdi.DrawLines(pen, array2);
+                gdi.DrawLines(pen, floatPoints);
             }
         }
         graph.ReleaseHdc(hdc);
     }
 
-    private void SmoothLines(Graphics graph, Point[] array, Color color, float thickness)
+    private void SmoothLines(Graphics graph, Point[] points, Color color, float thickness)
     {
         using (Pen pen = new Pen(color, thickness))
         {
-            graph.DrawLines(pen, array);
+            graph.DrawLines(pen, points);
         }
     }
 
@@ -367,27 +367,27 @@ internal sealed class ShapeRenderer : IDisposable
     /// </summary>
     private void FillSmoothRoundRect_Left(Graphics graph, Rectangle rect, float radius, InkColor inkColor, Color borderColor, float borderWidth, GradientFillDirection fillDir)
     {
-        RectangleF rect2 = rect;
+        RectangleF rectF = rect;
         IntPtr hdc = graph.GetHdc();
         using (GdiPlusGraphics gdi = new GdiPlusGraphics((GraphicsHandle)hdc))
         {
             gdi.SetSmoothingMode(smoothingMode);
             GradientDefinition gradient = BuildGradient(inkColor, fillDir);
-            float rad2 = radius;
+            float cappedRadius = radius;
             // The radius is capped at half the width, using integer division. For a width of 15
             // and a radius of 10, the radius becomes 7.
-            if (radius > (float)(rect.Width / 2))
+            if (radius > rect.Width / 2)
             {
-                rad2 = rect.Width / 2;
+                cappedRadius = rect.Width / 2;
             }
-            gdi.FillGradientShape(gradient, rect.X, rect.Y, rect.Width, rect.Height, ShapeKind.Left, rad2);
+            gdi.FillGradientShape(gradient, rect.X, rect.Y, rect.Width, rect.Height, ShapeKind.Left, cappedRadius);
             // Only Color.Transparent itself skips the border. Any other colour, including one with
             // zero alpha, is still stroked.
             if (!Color.Transparent.Equals(borderColor))
             {
                 using (PenHandle pen = new PenHandle(borderColor, borderWidth))
                 {
-                    gdi.DrawShape(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, ShapeKind.Left, rad2);
+                    gdi.DrawShape(pen, rectF.X, rectF.Y, rectF.Width, rectF.Height, ShapeKind.Left, cappedRadius);
                 }
             }
         }
@@ -407,23 +407,23 @@ internal sealed class ShapeRenderer : IDisposable
     /// </summary>
     private void FillSmoothRoundRect_Right(Graphics graph, Rectangle rect, float radius, InkColor inkColor, Color borderColor, float borderWidth, GradientFillDirection fillDir)
     {
-        RectangleF rect2 = rect;
+        RectangleF rectF = rect;
         IntPtr hdc = graph.GetHdc();
         using (GdiPlusGraphics gdi = new GdiPlusGraphics((GraphicsHandle)hdc))
         {
             gdi.SetSmoothingMode(smoothingMode);
             GradientDefinition gradient = BuildGradient(inkColor, fillDir);
-            float rad = radius;
-            if (radius > (float)(rect.Width / 2))
+            float cappedRadius = radius;
+            if (radius > rect.Width / 2)
             {
-                rad = rect.Width / 2;
+                cappedRadius = rect.Width / 2;
             }
-            gdi.FillGradientShape(gradient, rect.X, rect.Y, rect.Width, rect.Height, ShapeKind.Right, rad);
+            gdi.FillGradientShape(gradient, rect.X, rect.Y, rect.Width, rect.Height, ShapeKind.Right, cappedRadius);
             if (!Color.Transparent.Equals(borderColor))
             {
                 using (PenHandle pen = new PenHandle(borderColor, borderWidth))
                 {
-                    gdi.DrawShape(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, ShapeKind.Right, rad);
+                    gdi.DrawShape(pen, rectF.X, rectF.Y, rectF.Width, rectF.Height, ShapeKind.Right, cappedRadius);
                 }
             }
         }
@@ -440,7 +440,7 @@ internal sealed class ShapeRenderer : IDisposable
     /// </summary>
     private void FillSmoothRoundRect_Bottom(Graphics graph, Rectangle rect, float radius, InkColor inkColor, Color borderColor, float borderWidth, GradientFillDirection fillDir)
     {
-        RectangleF rect2 = rect;
+        RectangleF rectF = rect;
         IntPtr hdc = graph.GetHdc();
         using (GdiPlusGraphics gdi = new GdiPlusGraphics((GraphicsHandle)hdc))
         {
@@ -451,7 +451,7 @@ internal sealed class ShapeRenderer : IDisposable
             {
                 using (PenHandle pen = new PenHandle(borderColor, borderWidth))
                 {
-                    gdi.DrawShape(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, ShapeKind.Bottom, radius);
+                    gdi.DrawShape(pen, rectF.X, rectF.Y, rectF.Width, rectF.Height, ShapeKind.Bottom, radius);
                 }
             }
         }
@@ -469,23 +469,23 @@ internal sealed class ShapeRenderer : IDisposable
     /// </summary>
     private void FillSmoothRoundRect_Top(Graphics graph, Rectangle rect, float radius, InkColor inkColor, Color borderColor, float borderWidth, GradientFillDirection fillDir)
     {
-        RectangleF rect2 = rect;
+        RectangleF rectF = rect;
         IntPtr hdc = graph.GetHdc();
         using (GdiPlusGraphics gdi = new GdiPlusGraphics((GraphicsHandle)hdc))
         {
             gdi.SetSmoothingMode(smoothingMode);
             GradientDefinition gradient = BuildGradient(inkColor, fillDir);
-            float rad2 = radius;
-            if (radius > (float)(rect.Height / 2))
+            float cappedRadius = radius;
+            if (radius > rect.Height / 2)
             {
-                rad2 = rect.Height / 2;
+                cappedRadius = rect.Height / 2;
             }
-            gdi.FillGradientShape(gradient, rect.X, rect.Y, rect.Width, rect.Height, ShapeKind.Top, rad2);
+            gdi.FillGradientShape(gradient, rect.X, rect.Y, rect.Width, rect.Height, ShapeKind.Top, cappedRadius);
             if (!Color.Transparent.Equals(borderColor))
             {
                 using (PenHandle pen = new PenHandle(borderColor, borderWidth))
                 {
-                    gdi.DrawShape(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, ShapeKind.Top, rad2);
+                    gdi.DrawShape(pen, rectF.X, rectF.Y, rectF.Width, rectF.Height, ShapeKind.Top, cappedRadius);
                 }
             }
         }
@@ -528,14 +528,14 @@ internal sealed class ShapeRenderer : IDisposable
 
     private void SmoothRectangle_rtf(Graphics graph, Rectangle rect, float rx, Color color, float thickness)
     {
-        RectangleF rect2 = rect;
+        RectangleF rectF = rect;
         IntPtr hdc = graph.GetHdc();
         using (GdiPlusGraphics gdi = new GdiPlusGraphics((GraphicsHandle)hdc))
         {
             gdi.SetSmoothingMode(smoothingMode);
             using (PenHandle pen = new PenHandle(color, thickness))
             {
-                gdi.DrawRoundRect(pen, rect2.X, rect2.Y, rect2.Width, rect2.Height, rx);
+                gdi.DrawRoundRect(pen, rectF.X, rectF.Y, rectF.Width, rectF.Height, rx);
             }
         }
         graph.ReleaseHdc(hdc);
@@ -557,13 +557,13 @@ internal sealed class ShapeRenderer : IDisposable
         graph.ReleaseHdc(hdc);
     }
 
-    private void SmoothFilledEllipse_rtf(Graphics graph, Color color, Rectangle rect2)
+    private void SmoothFilledEllipse_rtf(Graphics graph, Color color, Rectangle rect)
     {
         IntPtr hdc = graph.GetHdc();
         GdiPlusGraphics gdi = GdiPlusGraphics.FromHdc((GraphicsHandle)hdc);
         using (SolidBrushHandle brush = new SolidBrushHandle(color))
         {
-            gdi.FillEllipse(brush, rect2.X, rect2.Y, rect2.Width, rect2.Height);
+            gdi.FillEllipse(brush, rect.X, rect.Y, rect.Width, rect.Height);
         }
         graph.ReleaseHdc(hdc);
     }

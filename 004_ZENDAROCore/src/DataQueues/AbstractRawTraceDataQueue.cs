@@ -43,7 +43,7 @@ namespace ZENDARO.Core.DataQueues
             // This is a ceiling division: one queue slot per PointToCollect points. For example,
             // 1001 points with 100 per slot gives 11 slots. The long cast keeps the sum from
             // overflowing Int32.
-            this._queueSize = (Int32)(((long)SweepConfig.NumberOfDataPoint + SweepConfig.PointToCollect - 1) / SweepConfig.PointToCollect);
+            this._queueSize = (Int32)((SweepConfig.NumberOfDataPoint + SweepConfig.PointToCollect - 1) / SweepConfig.PointToCollect);
 
             RawDataQueue = new RingQueue<U>(QueueSize);
             
@@ -59,8 +59,7 @@ namespace ZENDARO.Core.DataQueues
                 };
             OnPreEnqueueData = c =>
                 {
-                    var dataItem = (U)c;
-                    return dataItem;
+                    return (U)c;
                 };
         }
 
@@ -208,7 +207,7 @@ namespace ZENDARO.Core.DataQueues
             {
                 this._queueEnabled = false;
                 this.RawDataQueue.Clear();
-                this.QueueSize = (Int32)(((long)SweepConfig.NumberOfDataPoint + SweepConfig.PointToCollect - 1) /
+                this.QueueSize = (Int32)((SweepConfig.NumberOfDataPoint + SweepConfig.PointToCollect - 1) /
                     SweepConfig.PointToCollect);
             }
         }
@@ -221,7 +220,7 @@ namespace ZENDARO.Core.DataQueues
             lock (_syncRoot)
             {
                 this.RawDataQueue.Clear();
-                this.QueueSize = (Int32)(((long)SweepConfig.NumberOfDataPoint + SweepConfig.PointToCollect - 1) /
+                this.QueueSize = (Int32)((SweepConfig.NumberOfDataPoint + SweepConfig.PointToCollect - 1) /
                     SweepConfig.PointToCollect);
             }
         }

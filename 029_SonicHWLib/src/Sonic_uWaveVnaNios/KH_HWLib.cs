@@ -633,7 +633,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
                     CountofDataDwords = 1;
                     // NumberOfBytes is reused as the single-byte ISR buffer once the count has
                     // been sent.
-                    NumberOfBytes[0] = (byte)ISR_FPGA_REPROGRAM;
+                    NumberOfBytes[0] = ISR_FPGA_REPROGRAM;
                     _buss.IoWrite(NiosIsr, 0, ref NumberOfBytes, ref CountofDataDwords);
                     // Short pause so the firmware can act on the ISR before bulk data arrives.
                     Thread.Sleep(1);
@@ -702,8 +702,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] GainTypeArray = new byte[CountofDataDwords];
 
             GainTypeArray[0] = GainType;
-            bool retVal = _buss.IoWrite(NiosRegisterRam, GAIN_RANGING, ref GainTypeArray, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosRegisterRam, GAIN_RANGING, ref GainTypeArray, ref CountofDataDwords);
         }
 
         public bool WriteSelfTestSweep(byte SelfTestSweep)
@@ -712,8 +711,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] SelfTestSweepArray = new byte[CountofDataBytes];
 
             SelfTestSweepArray[0] = SelfTestSweep;
-            bool retVal = _buss.IoWrite(NiosRegisterRam, SELF_TEST_SWEEP, ref SelfTestSweepArray, ref CountofDataBytes);
-            return retVal;
+            return _buss.IoWrite(NiosRegisterRam, SELF_TEST_SWEEP, ref SelfTestSweepArray, ref CountofDataBytes);
         }
 
         public bool WriteCalModeType(byte CalMode)
@@ -723,8 +721,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
 
             CalModeTypeArray[0] = CalMode;
 
-            bool retVal = _buss.IoWrite(NiosRegisterRam, CAL_MODE, ref CalModeTypeArray, ref CountofCalModeType);
-            return retVal;
+            return _buss.IoWrite(NiosRegisterRam, CAL_MODE, ref CalModeTypeArray, ref CountofCalModeType);
         }
 
 
@@ -816,7 +813,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             if (retVal)
             {
                 numBytes = 1;
-                dataArray[0] = (byte)ISR_SET_REF_TUNE_SEL;
+                dataArray[0] = ISR_SET_REF_TUNE_SEL;
                 retVal = _buss.IoWrite(NiosIsr, 0, ref dataArray, ref numBytes);
             }
             return retVal;
@@ -905,7 +902,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             _buss.IoRead(FPGA_SYS_STATUS_0, ref dataArray, numBytes);
 
             // Example: bytes 04 01 give 0x0104. Masked with 0x104 that is both lock and detect.
-            refLck = (int)(dataArray[0] | (dataArray[1] << 8));
+            refLck = dataArray[0] | (dataArray[1] << 8);
             return refLck & lockMask;
         }
         #endregion gets schmoo for register ref_det and pll_lckd
@@ -1195,7 +1192,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             retVal = _buss.IoWrite(NiosRegisterRam, OUTPUT_POWER_LEVEL_0, ref Data, ref CountofDataDwords);
             if (retVal)
             {
-                Data[0] = (byte)ISR_SET_OUTPUT_POWER_LEVEL;
+                Data[0] = ISR_SET_OUTPUT_POWER_LEVEL;
                 retVal = _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
             }
             return retVal;
@@ -1270,18 +1267,18 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             bool retVal = false;
             Int32 CountofDataDwords = sizeof(ifGainRatioData);
             byte[] gainRatioValues = new byte[CountofDataDwords];
-            byte[] NumberOfBytes = new byte[1];
-            byte* b = (byte*)(&gainData);
+            byte[] isrCommand = new byte[1];
+            byte* gainBytes = (byte*)(&gainData);
 
             for (int i = 0; i < CountofDataDwords; i++)
             {
-                gainRatioValues[i] = b[i];
+                gainRatioValues[i] = gainBytes[i];
             }
             retVal = _buss.IoWrite(NiosRegisterRam, SENS_FACTOR_280K_FWD_REAL_0, ref gainRatioValues, ref CountofDataDwords);
             CountofDataDwords = 1;
-            NumberOfBytes[0] = (byte)ISR_SAVE_APPROX_IF_GAIN_TO_EEPROM;
+            isrCommand[0] = ISR_SAVE_APPROX_IF_GAIN_TO_EEPROM;
             // Wait for completeness before return OR ELSE!
-            retVal = _buss.IoWrite(NiosIsr, 0, ref NumberOfBytes, ref CountofDataDwords);
+            retVal = _buss.IoWrite(NiosIsr, 0, ref isrCommand, ref CountofDataDwords);
             // Spins with no sleep or timeout until BUSY clears. A failed read counts as not busy
             // and ends the wait.
             do { } while (Busy()); // wait for nios isr to clear
@@ -1330,7 +1327,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
         {
             bool retVal = false;
             byte[] bytesOut = new byte[numBytes];
-            byte[] NumberOfBytes = new byte[1];
+            byte[] isrCommand = new byte[1];
 
             for ( int i = 0; i < numBytes; i++ )
             {
@@ -1340,8 +1337,8 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             retVal = _buss.IoWrite( NiosRegisterRam, registerID, ref bytesOut, ref numBytes );
 
             numBytes = 1;
-            NumberOfBytes[0] = isrID;
-            retVal = _buss.IoWrite( NiosIsr, 0, ref NumberOfBytes, ref numBytes );
+            isrCommand[0] = isrID;
+            retVal = _buss.IoWrite( NiosIsr, 0, ref isrCommand, ref numBytes );
 
             // Wait for completeness before return OR ELSE!
             do { } while ( Busy() ); // wait for nios isr to clear
@@ -1582,7 +1579,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
                 {
                     // Pads with byte 36, which is ASCII '$'. ReadConfigInfo trims it back off.
                     // Input longer than 12 bytes is truncated.
-                    model[i] = (byte)IFGAIN_CAL_POWER_LEVEL;
+                    model[i] = IFGAIN_CAL_POWER_LEVEL;
                 }
             }
             i = 0;
@@ -1594,7 +1591,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
                 }
                 else
                 {
-                    board[i] = (byte)IFGAIN_CAL_POWER_LEVEL;
+                    board[i] = IFGAIN_CAL_POWER_LEVEL;
                 }
             }
             submitData[0] = (byte)ConfigurationData.SerialNumber;
@@ -1949,9 +1946,9 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
         /// </summary>
         private bool IsSameBoardID(int potentialBoardId, int measuredBoardId)
         {
-            if ((measuredBoardId <= ((float)potentialBoardId * BoardIdUpperToleranceFactor)))
+            if ((measuredBoardId <= (potentialBoardId * BoardIdUpperToleranceFactor)))
             {
-                if (measuredBoardId >= ((float)potentialBoardId * BoardIdLoweToleranceFactor))
+                if (measuredBoardId >= (potentialBoardId * BoardIdLoweToleranceFactor))
                 {
                     return true;
                 }
@@ -2036,8 +2033,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             Int32 CountofDataDwords = 4;
             byte[] ReadBackData = new byte[CountofDataDwords];
 
-            bool bRetVal = ReadUSBData(NUMBER_POINTS_0, ref ReadBackData, CountofDataDwords);
-            if (bRetVal)
+            if (ReadUSBData(NUMBER_POINTS_0, ref ReadBackData, CountofDataDwords))
             {
                 retVal =
                     ((UInt32)ReadBackData[3] << 24) +
@@ -2089,7 +2085,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             fixed (short* pShort = readings)
             {
                 byte* pByte = (byte*)pShort;
-                int numberOfBytes = (int)count * 2;
+                int numberOfBytes = count * 2;
                 byte[] data = new byte[numberOfBytes];
                 bRetVal = ReadUSBData(VMON_p3V3VD_0, ref data, numberOfBytes);
                 for (i = 0; i < numberOfBytes; i++)
@@ -2115,8 +2111,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
         // WriteUSBData - writes bytes to NIOS RAM	
         public bool WriteUSBData(UInt16 Address, ref byte[] Data, ref int NumberOfBytes)
         {
-            bool bRet = _buss.IoWrite(NiosRegisterRam, Address, ref Data, ref NumberOfBytes);
-            return bRet;
+            return _buss.IoWrite(NiosRegisterRam, Address, ref Data, ref NumberOfBytes);
         }
         #endregion Write NIOS Ram
         #endregion NIOS RAM Read and WRite
@@ -2132,8 +2127,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] Data = new byte[CountofDataDwords];
 
             Data[0] = ISR_TRIGGER_TESTBIT_1;	//Start sweep - call AF vs AC
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
         }
         #endregion Start sweep
         #region nios list sweep
@@ -2159,8 +2153,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] ToSend = new byte[CountofDataDwords];
 
             ToSend[0] = ISR_START_SYNCHRONOUS_SWEEP;
-            bool retVal= _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
         }
 
         public bool StopSweep()
@@ -2169,8 +2162,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] Data = new byte[CountofDataDwords];
 
             Data[0] = ISR_STOP_SWEEP;	//Stop sweep - call AF vs AC
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
         }
 
         public bool HoldSweep()
@@ -2206,8 +2198,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] Data = new byte[CountofDataDwords];
 
             Data[0] = ISR_SYNCHRONOUS_MEASURE_AND_HOLD;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
         }
         public bool SetSingleFrequency()
         {
@@ -2215,8 +2206,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] Data = new byte[CountofDataDwords];
 
             Data[0] = ISR_SET_SINGLE_FREQUENCY;	//set single frequency - call AF vs AC
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
         }
         public bool RefreshDebugData()
         {
@@ -2224,8 +2214,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] ToSend = new byte[CountofDataDwords];
 
             ToSend[0] = ISR_REFRESH_DEBUG_VALUES;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
         }
 
         public bool GetSingleReading()
@@ -2234,8 +2223,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] ToSend = new byte[CountofDataDwords];
 
             ToSend[0] = ISR_READ_SINGLE_FREQUENCY;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
         }
         #endregion NIOS ISRs
 
@@ -2245,8 +2233,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] ToSend = new byte[CountofDataDwords];
 
             ToSend[0] = ISR_START_DEADBEEF_TEST;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
         }
         public bool StopDeadBeefTest()
         {
@@ -2254,8 +2241,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] ToSend = new byte[CountofDataDwords];
 
             ToSend[0] = ISR_STOP_DEADBEEF_TEST;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
         }
 
         #region Get sweep data whether it be results of a sweep or a list of frequencies
@@ -2279,8 +2265,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] ToSend = new byte[CountofDataDwords];
 
             ToSend[0] = ISR_PROGRAM_FR_PLL_DEBUG;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
         }
 
         public bool ProgramDebugValues()
@@ -2289,8 +2274,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] ToSend = new byte[CountofDataDwords];
 
             ToSend[0] = ISR_PROGRAM_DEBUG_VALUES;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
         }
 
         public bool ProgramOutputValues()
@@ -2299,8 +2283,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] ToSend = new byte[CountofDataDwords];
 
             ToSend[0] = ISR_DEBUG_PROGRAM_OUTPUT_VALUES;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
         }
 
         public bool UpdateVoltageMonitorValues()
@@ -2309,8 +2292,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] ToSend = new byte[CountofDataDwords];
 
             ToSend[0] = ISR_DEBUG_READ_VOLTAGE_MONITOR;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
         }
 
         public bool SaveFrefDACValToEeprom()
@@ -2319,8 +2301,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] ToSend = new byte[CountofDataDwords];
 
             ToSend[0] = ISR_SAVE_FREF_VAL_TO_EEPROM;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
         }
 
         public bool SetFrefDAC(ushort dacValue)
@@ -2351,8 +2332,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] ToSend = new byte[CountofDataDwords];
 
             ToSend[0] = ISR_SAVE_FACTORY_IF_CAL_TO_EEPROM;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref ToSend, ref CountofDataDwords);
         }
         #endregion debug isrs
 
@@ -2453,8 +2433,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] Data = new byte[CountofDataDwords];
 
             Data[0] = ISR_RUN_SELF_TEST;
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
         }
         public bool GetSelfTestData(ref byte[] Data, ref Int32 NumberOfBytes)
         {
@@ -2563,8 +2542,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             byte[] Data = new byte[CountofDataDwords];
 
             Data[0] = isrCommand;
-            bool RetVal = _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
-            return RetVal;
+            return _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
         }
         #endregion system information
 
@@ -2728,8 +2706,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
 
             CalModeTypeArray[0] = CalMode;
 
-            bool retVal = _buss.IoWrite(NiosRegisterRam, CAL_MODE, ref CalModeTypeArray, ref CountofCalModeType);
-            return retVal;
+            return _buss.IoWrite(NiosRegisterRam, CAL_MODE, ref CalModeTypeArray, ref CountofCalModeType);
         }
         #endregion
 
@@ -2741,8 +2718,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
 
             RfOptionArray[0] = rfState;	// Send rfState True/False for Hold
 
-            bool retVal = _buss.IoWrite(NiosRegisterRam, RF_STATE_IN_SWEEP_HOLD, ref RfOptionArray, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosRegisterRam, RF_STATE_IN_SWEEP_HOLD, ref RfOptionArray, ref CountofDataDwords);
         }
 
         //this function sets the measurement mode of the firmware (VNA or VVM configuration)
@@ -3102,7 +3078,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
 
             if (_buss.IoRead(BUSY, ref ReadBackData, 1))
             {
-                return (int)ReadBackData[0];
+                return ReadBackData[0];
             }
             else
             {
@@ -3139,7 +3115,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
 
             if (_buss.IoRead(STATUS, ref ReadBackData, 1))
             {
-                return (Int32)ReadBackData[0];
+                return ReadBackData[0];
             }
             else
             {
@@ -3235,7 +3211,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
                 result = _buss.IoWrite(NiosIsr, 0, ref isr, ref numOfBytes);
                 
                 numOfBytes = 1;
-                isr[0] = (byte)0;
+                isr[0] = 0;
                 result = _buss.IoWriteDriver(TERMINIATE_BULK_WRITE, ref isr, ref numOfBytes);
 
                 DriverLog.WriteLine( "Cleared HOST-to-NIOS FIFO. (H2N)", CategoryEnum.uWaveVna );
@@ -3245,7 +3221,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
                 isr[0] = ISR_CLEAR_N2H_FIFO;
                 result = _buss.IoWrite(NiosIsr, 0, ref isr, ref numOfBytes);
                 numOfBytes = 1;
-                isr[0] = (byte)0;
+                isr[0] = 0;
                 result = _buss.IoWriteDriver(TERMINIATE_BULK_READ, ref isr, ref numOfBytes);
                 DriverLog.WriteLine( "Cleared NIOS-to-HOST FIFO.  (N2H)", CategoryEnum.uWaveVna );
             }
@@ -3733,10 +3709,10 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
                 // Fixed offsets: date 0-7, start 8-15, stop 16-23, temperature 24-27, port 28-31,
                 // valid flag 38, sensor ID 39. An invalid OADate throws and returns false.
                 TimeStamp.Date = DateTime.FromOADate(BytesToDoubleConverter(ReceivedData, 0)); // date is 8 bytes
-                TimeStamp.FreqRange.StartFrequency = (double)BytesToDoubleConverter(ReceivedData, 8);
-                TimeStamp.FreqRange.StopFrequency = (double)BytesToDoubleConverter(ReceivedData, 16);
-                TimeStamp.Temperature = (Int32)((ReceivedData[27] << 24) + (ReceivedData[26] << 16) + (ReceivedData[25] << 8) + ReceivedData[24]);// temperature is 4
-                TimeStamp.Port = (Int32)((ReceivedData[31] << 24) + (ReceivedData[30] << 16) + (ReceivedData[29] << 8) + ReceivedData[28]);	// port is 4
+                TimeStamp.FreqRange.StartFrequency = BytesToDoubleConverter(ReceivedData, 8);
+                TimeStamp.FreqRange.StopFrequency = BytesToDoubleConverter(ReceivedData, 16);
+                TimeStamp.Temperature = (ReceivedData[27] << 24) + (ReceivedData[26] << 16) + (ReceivedData[25] << 8) + ReceivedData[24];// temperature is 4
+                TimeStamp.Port = (ReceivedData[31] << 24) + (ReceivedData[30] << 16) + (ReceivedData[29] << 8) + ReceivedData[28];	// port is 4
                 TimeStamp.SensorID = ReceivedData[39];
             }
             catch (Exception)
@@ -3856,8 +3832,7 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             else
                 Data[0] = ISR_SET_SPUR_AVOID_OFF;
 
-            bool retVal = _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
-            return retVal;
+            return _buss.IoWrite(NiosIsr, 0, ref Data, ref CountofDataDwords);
         }
 
         public Int32 FpgaImageType()

@@ -65,12 +65,12 @@ namespace ZENDARO.VnaApp.GraphTypeConversions
 
 		internal static float ConvertToSWR(float real, float imag)
 		{
-			float temp = NMathFunctions.Sqrt(real * real + imag * imag);
-			float temp2 = 1 - temp;
+			float magnitude = NMathFunctions.Sqrt(real * real + imag * imag);
+			float denominator = 1 - magnitude;
 			// Stops division by zero at |Γ| = 1; the tiny substitute divisor makes SWR very large
 			// instead.
-			temp2 = Math.Abs(temp2 - 0) < Single.Epsilon ? 0.00000000000000000001f : temp2;
-			return NMathFunctions.Abs((1 + temp) / temp2);
+			denominator = Math.Abs(denominator - 0) < Single.Epsilon ? 0.00000000000000000001f : denominator;
+			return NMathFunctions.Abs((1 + magnitude) / denominator);
 		}
 
 		internal static float ConvertToPhase(float real, float imag)
@@ -107,15 +107,13 @@ namespace ZENDARO.VnaApp.GraphTypeConversions
 		{
 			float denom = (1 - real) * (1 - real) + imag * imag;
 			float deNumer = 1 - real * real - imag * imag;
-			var real2 = deNumer * (float)refImpedance / denom;
-			return real2;
+			return deNumer * (float)refImpedance / denom;
 		}
 
 		internal static float ConvertToImagImpedance(float real, float imag, double refImpedance)
 		{
 			float denom = (1 - real) * (1 - real) + imag * imag;
-			var imag2 = 2 * imag * (float)refImpedance / denom;
-			return imag2;
+			return 2 * imag * (float)refImpedance / denom;
 		}
 
 		internal static FloatComplex ConvertToAdmitance(float real, float imag, double refImpedance)

@@ -93,9 +93,8 @@ namespace ZENDARO.CommonGui.SharedComponents
         /// </summary>
         public void AddItem(Panel item)
         {
-            var temp = item as Control;
-            Controls.Add(temp);
-            temp.Dock = DockStyle.Fill;
+            Controls.Add(item);
+            item.Dock = DockStyle.Fill;
             (item as IGuiComponent).HostContainer = this;
         }
 
@@ -107,7 +106,7 @@ namespace ZENDARO.CommonGui.SharedComponents
                 var guiControl = control as GuiButtonGroup;
                 if (guiControl != null && guiControl.ComponentName == name)
                 {
-                    ret = guiControl as GuiButtonGroup; break;
+                    ret = guiControl; break;
                 }
             }
 

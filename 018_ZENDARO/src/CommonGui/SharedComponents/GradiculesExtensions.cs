@@ -144,10 +144,10 @@ namespace ZENDARO.CommonGui.SharedComponents
         /// Counts decimal places by scaling until the value is whole. Example: 1.25 gives 2 and 3
         /// gives 0.
         /// </summary>
-        public static int GetNumberOfFractionDigits(decimal num)
+        public static int GetNumberOfFractionDigits(decimal value)
         {
             int dec = 0;
-            while (num * (decimal)Math.Pow(10, dec) != Math.Round(num * (decimal)Math.Pow(10, dec)))
+            while (value * (decimal)Math.Pow(10, dec) != Math.Round(value * (decimal)Math.Pow(10, dec)))
                 dec++;
             return dec;
         }
@@ -232,8 +232,7 @@ namespace ZENDARO.CommonGui.SharedComponents
             var pos = source.Scaling.TopValue - (source.Scaling.ScalePerDivision * (10 - source.Scaling.ReferencePosition));
             var p1 = new PointF(0, pos);
             var p2 = new PointF(source.Scaling.NumberOfGraphPoints - 1, pos);
-            var line = new Line(p1, p2);
-            return line;
+            return new Line(p1, p2);
         }
 
         /// <summary>

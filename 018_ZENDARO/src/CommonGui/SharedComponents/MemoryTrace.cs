@@ -43,14 +43,14 @@ namespace ZENDARO.CommonGui.SharedComponents
         {
             get
             {
-                bool temp;
+                bool isSynced;
                 // The sync flag is locked because resize, scaling events and rendering may set it
                 // from different threads.
                 lock (_syncLock)
                 {
-                    temp = _isTraceSyncWithScaling;
+                    isSynced = _isTraceSyncWithScaling;
                 }
-                return temp;
+                return isSynced;
             }
             set
             {
@@ -197,7 +197,7 @@ namespace ZENDARO.CommonGui.SharedComponents
 
         private void RescaleRectiLinearTrace()
         {
-            ((IRectiLinearTrace) this).ReScaleTrace();
+            this.ReScaleTrace();
         }
 
         public GraphTypeGroup GraphGroup
@@ -221,9 +221,9 @@ namespace ZENDARO.CommonGui.SharedComponents
                 return;
             }
             if (showLimitLine)
-                _drawTraceDelegate = g => ((IRectiLinearTrace)this).Draw(LimitLineController, g, ForegroundPen);
+                _drawTraceDelegate = g => this.Draw(LimitLineController, g, ForegroundPen);
             else
-                _drawTraceDelegate = g => ((IRectiLinearTrace) this).Draw(g, ForegroundPen);
+                _drawTraceDelegate = g => this.Draw(g, ForegroundPen);
         }
 
        

@@ -174,13 +174,13 @@ namespace ZENDARO.CommonGui.SharedComponents
 		}
 
 		/// <summary>
-		/// Counts the decimal places needed to make num integral. For example, 2.375 gives 3 and 40
+		/// Counts the decimal places needed to make value integral. For example, 2.375 gives 3 and 40
 		/// gives 0.
 		/// </summary>
-		public static int GetNumberOfFractionDigits(decimal num)
+		public static int GetNumberOfFractionDigits(decimal value)
 		{
 			int digits = 0;
-			while (num * (decimal)Math.Pow(10d, digits) != Math.Round(num * (decimal)Math.Pow(10d, digits)))
+			while (value * (decimal)Math.Pow(10d, digits) != Math.Round(value * (decimal)Math.Pow(10d, digits)))
 			{
 				digits++;
 			}
@@ -189,7 +189,7 @@ namespace ZENDARO.CommonGui.SharedComponents
 
 		public IEnumerable<string> ToAnnotationList(IAnnotation source)
 		{
-			if (!((ITransformable)source).Scaling.IsLostType)
+			if (!source.Scaling.IsLostType)
 			{
 				return ToNonLostMeasurementAnnotations(_horizontalLines);
 			}
@@ -245,8 +245,8 @@ namespace ZENDARO.CommonGui.SharedComponents
 				{
 					if (!skipFirst)
 					{
-						Point position = ((ITransformable)source).Scaling.ToScreenPosition(0m, lines[index].p1.Y);
-						graphics.DrawStringOpaque(((ITransformable)source).Scaling, text, source.Font, source.Brush, position, source.StringFormat, xOffset, -(int)yOffset, fillBrush);
+						Point position = source.Scaling.ToScreenPosition(0m, lines[index].p1.Y);
+						graphics.DrawStringOpaque(source.Scaling, text, source.Font, source.Brush, position, source.StringFormat, xOffset, -(int)yOffset, fillBrush);
 					}
 					else
 					{
@@ -1428,8 +1428,7 @@ namespace ZENDARO.CommonGui.SharedComponents
 
 		private SupportLibrary.PointF ToLogicalPosition(Point screenPosition)
 		{
-			var position = Scaling.ToLogicalPosition(screenPosition);
-			return position;
+			return Scaling.ToLogicalPosition(screenPosition);
 		}
 
 		public void AddLimitLine(float x1, float x2, float y1, float y2, LimitTestType limitType)

@@ -64,8 +64,7 @@ namespace ZENDARO.VnaGui.View
       {
         // The getter reads the field directly and raises nothing. Only setters go through the
         // aspect.
-        ICalKit result = GetCalKit();
-        return result;
+        return GetCalKit();
       }
       set
       {
@@ -77,8 +76,8 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<ICalKit> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<ICalKit>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.CalKitLocation;
+        args = new LocationInterceptionArgsImpl<ICalKit>(target, arguments);
+        args.Location = UserCalKit.AspectData.CalKitLocation;
         // The binding's SetValue is what actually stores the value. Each property needs its own
         // binding so the right field gets written.
         args.TypedBinding = UserCalKit.CalKitBinding.singleton;
@@ -86,7 +85,7 @@ namespace ZENDARO.VnaGui.View
         // For CalKit this call also runs the cascade in CalKitBinding.SetValue. One kit assignment
         // can therefore raise up to twenty-three notifications: one per text field, plus one for
         // CalKit if the aspect reports it.
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -94,8 +93,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetC0();
-        return result;
+        return GetC0();
       }
       set
       {
@@ -103,11 +101,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.C0Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.C0Location;
         args.TypedBinding = UserCalKit.C0Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -115,8 +113,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetC1();
-        return result;
+        return GetC1();
       }
       set
       {
@@ -124,11 +121,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.C1Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.C1Location;
         args.TypedBinding = UserCalKit.C1Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -136,8 +133,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetC2();
-        return result;
+        return GetC2();
       }
       set
       {
@@ -145,11 +141,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.C2Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.C2Location;
         args.TypedBinding = UserCalKit.C2Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -157,8 +153,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetC3();
-        return result;
+        return GetC3();
       }
       set
       {
@@ -166,11 +161,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.C3Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.C3Location;
         args.TypedBinding = UserCalKit.C3Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -178,8 +173,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetOpenLength();
-        return result;
+        return GetOpenLength();
       }
       set
       {
@@ -187,11 +181,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.OpenLengthLocation;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.OpenLengthLocation;
         args.TypedBinding = UserCalKit.OpenLengthBinding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -199,8 +193,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetL0();
-        return result;
+        return GetL0();
       }
       set
       {
@@ -208,11 +201,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.L0Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.L0Location;
         args.TypedBinding = UserCalKit.L0Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -220,8 +213,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetL1();
-        return result;
+        return GetL1();
       }
       set
       {
@@ -229,11 +221,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.L1Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.L1Location;
         args.TypedBinding = UserCalKit.L1Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -241,8 +233,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetL2();
-        return result;
+        return GetL2();
       }
       set
       {
@@ -250,11 +241,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.L2Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.L2Location;
         args.TypedBinding = UserCalKit.L2Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -262,8 +253,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetL3();
-        return result;
+        return GetL3();
       }
       set
       {
@@ -271,11 +261,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.L3Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.L3Location;
         args.TypedBinding = UserCalKit.L3Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -283,8 +273,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetShortLength();
-        return result;
+        return GetShortLength();
       }
       set
       {
@@ -292,11 +281,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.ShortLengthLocation;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.ShortLengthLocation;
         args.TypedBinding = UserCalKit.ShortLengthBinding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -304,8 +293,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetLL0();
-        return result;
+        return GetLL0();
       }
       set
       {
@@ -313,11 +301,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.LL0Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.LL0Location;
         args.TypedBinding = UserCalKit.LL0Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -325,8 +313,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetLL1();
-        return result;
+        return GetLL1();
       }
       set
       {
@@ -334,11 +321,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.LL1Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.LL1Location;
         args.TypedBinding = UserCalKit.LL1Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -346,8 +333,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetLL2();
-        return result;
+        return GetLL2();
       }
       set
       {
@@ -355,11 +341,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.LL2Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.LL2Location;
         args.TypedBinding = UserCalKit.LL2Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -367,8 +353,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetLL3();
-        return result;
+        return GetLL3();
       }
       set
       {
@@ -376,11 +361,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.LL3Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.LL3Location;
         args.TypedBinding = UserCalKit.LL3Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -388,8 +373,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetShort1Length();
-        return result;
+        return GetShort1Length();
       }
       set
       {
@@ -397,11 +381,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.Short1LengthLocation;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.Short1LengthLocation;
         args.TypedBinding = UserCalKit.Short1LengthBinding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -409,8 +393,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetLLL0();
-        return result;
+        return GetLLL0();
       }
       set
       {
@@ -418,11 +401,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.LLL0Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.LLL0Location;
         args.TypedBinding = UserCalKit.LLL0Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -430,8 +413,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetLLL1();
-        return result;
+        return GetLLL1();
       }
       set
       {
@@ -439,11 +421,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.LLL1Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.LLL1Location;
         args.TypedBinding = UserCalKit.LLL1Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -451,8 +433,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetLLL2();
-        return result;
+        return GetLLL2();
       }
       set
       {
@@ -460,11 +441,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.LLL2Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.LLL2Location;
         args.TypedBinding = UserCalKit.LLL2Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -472,8 +453,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetLLL3();
-        return result;
+        return GetLLL3();
       }
       set
       {
@@ -481,11 +461,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.LLL3Location;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.LLL3Location;
         args.TypedBinding = UserCalKit.LLL3Binding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -493,8 +473,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetShort2Length();
-        return result;
+        return GetShort2Length();
       }
       set
       {
@@ -502,11 +481,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.Short2LengthLocation;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.Short2LengthLocation;
         args.TypedBinding = UserCalKit.Short2LengthBinding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -514,8 +493,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetCutoffFreq();
-        return result;
+        return GetCutoffFreq();
       }
       set
       {
@@ -523,11 +501,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.CutoffFreqLocation;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.CutoffFreqLocation;
         args.TypedBinding = UserCalKit.CutoffFreqBinding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -535,8 +513,7 @@ namespace ZENDARO.VnaGui.View
     {
       get
       {
-        string result = GetThruLength();
-        return result;
+        return GetThruLength();
       }
       set
       {
@@ -544,11 +521,11 @@ namespace ZENDARO.VnaGui.View
         LocationInterceptionArgsImpl<string> args;
         Arguments arguments = Arguments.Empty;
 
-        args = new LocationInterceptionArgsImpl<string>((object)target, arguments);
-        ((LocationInterceptionArgs)args).Location = UserCalKit.AspectData.ThruLengthLocation;
+        args = new LocationInterceptionArgsImpl<string>(target, arguments);
+        args.Location = UserCalKit.AspectData.ThruLengthLocation;
         args.TypedBinding = UserCalKit.ThruLengthBinding.singleton;
         args.TypedValue = value;
-        _notifyAspect.OnPropertySet((LocationInterceptionArgs)args);
+        _notifyAspect.OnPropertySet(args);
       }
     }
 
@@ -823,8 +800,7 @@ namespace ZENDARO.VnaGui.View
 
       public override ICalKit GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        ICalKit result = ((UserCalKit)instance).GetCalKit();
-        return result;
+        return ((UserCalKit)instance).GetCalKit();
       }
 
       /// <summary>
@@ -913,8 +889,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetC0();
-        return result;
+        return ((UserCalKit)instance).GetC0();
       }
     }
 
@@ -939,8 +914,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetC1();
-        return result;
+        return ((UserCalKit)instance).GetC1();
       }
     }
 
@@ -965,8 +939,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetC2();
-        return result;
+        return ((UserCalKit)instance).GetC2();
       }
     }
 
@@ -991,8 +964,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetC3();
-        return result;
+        return ((UserCalKit)instance).GetC3();
       }
     }
 
@@ -1010,8 +982,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetOpenLength();
-        return result;
+        return ((UserCalKit)instance).GetOpenLength();
       }
 
       public override void SetValue(ref object instance, Arguments index, string value, object aspectArgs)
@@ -1043,8 +1014,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetL0();
-        return result;
+        return ((UserCalKit)instance).GetL0();
       }
     }
 
@@ -1069,8 +1039,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetL1();
-        return result;
+        return ((UserCalKit)instance).GetL1();
       }
     }
 
@@ -1095,8 +1064,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetL2();
-        return result;
+        return ((UserCalKit)instance).GetL2();
       }
     }
 
@@ -1114,8 +1082,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetL3();
-        return result;
+        return ((UserCalKit)instance).GetL3();
       }
 
       public override void SetValue(ref object instance, Arguments index, string value, object aspectArgs)
@@ -1140,8 +1107,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetShortLength();
-        return result;
+        return ((UserCalKit)instance).GetShortLength();
       }
 
       public override void SetValue(ref object instance, Arguments index, string value, object aspectArgs)
@@ -1173,8 +1139,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetLL0();
-        return result;
+        return ((UserCalKit)instance).GetLL0();
       }
     }
 
@@ -1199,8 +1164,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetLL1();
-        return result;
+        return ((UserCalKit)instance).GetLL1();
       }
     }
 
@@ -1225,8 +1189,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetLL2();
-        return result;
+        return ((UserCalKit)instance).GetLL2();
       }
     }
 
@@ -1251,8 +1214,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetLL3();
-        return result;
+        return ((UserCalKit)instance).GetLL3();
       }
     }
 
@@ -1277,8 +1239,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetShort1Length();
-        return result;
+        return ((UserCalKit)instance).GetShort1Length();
       }
     }
 
@@ -1303,8 +1264,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetLLL0();
-        return result;
+        return ((UserCalKit)instance).GetLLL0();
       }
     }
 
@@ -1329,8 +1289,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetLLL1();
-        return result;
+        return ((UserCalKit)instance).GetLLL1();
       }
     }
 
@@ -1348,8 +1307,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetLLL2();
-        return result;
+        return ((UserCalKit)instance).GetLLL2();
       }
 
       public override void SetValue(ref object instance, Arguments index, string value, object aspectArgs)
@@ -1381,8 +1339,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetLLL3();
-        return result;
+        return ((UserCalKit)instance).GetLLL3();
       }
     }
 
@@ -1407,8 +1364,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetShort2Length();
-        return result;
+        return ((UserCalKit)instance).GetShort2Length();
       }
     }
 
@@ -1433,8 +1389,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetCutoffFreq();
-        return result;
+        return ((UserCalKit)instance).GetCutoffFreq();
       }
     }
 
@@ -1459,8 +1414,7 @@ namespace ZENDARO.VnaGui.View
 
       public override string GetValue(ref object instance, Arguments index, object aspectArgs)
       {
-        string result = ((UserCalKit)instance).GetThruLength();
-        return result;
+        return ((UserCalKit)instance).GetThruLength();
       }
     }
   }

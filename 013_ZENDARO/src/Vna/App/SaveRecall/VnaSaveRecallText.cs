@@ -76,8 +76,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             {
                 var channelCollection = ((ISystemView)ViewObject).ChannelCollection;
                 var channel = channelCollection.ActiveChannel;
-                var   app = channel.ApplicationCollection.ActiveApplication;
-                return app;
+                return channel.ApplicationCollection.ActiveApplication;
             }
         }
 
@@ -119,7 +118,7 @@ namespace ZENDARO.Vna.App.SaveRecall
                                  {
                                      Format = format,
 			                         TabChar = delim,
-                                     ApplicationType = ((IApplicationView)VnaView).ApplicationType
+                                     ApplicationType = VnaView.ApplicationType
                                  };
 			var result = VnaSaveRecallTextHeader.WriteHeader(file, filename, SystemControl.SystemLog, VnaView.RFCal, VnaView.Sweep, VnaView.Frequency, headerInfo);
 
@@ -316,7 +315,7 @@ namespace ZENDARO.Vna.App.SaveRecall
         private string GetGraphTypeName(ITrace trace)
         {
             // For SMC/Windows, use the new trace type names instead
-            if (((IApplicationView)VnaView).ApplicationType == CoreGuiEnum.ApplicationEnum.Windows)
+            if (VnaView.ApplicationType == CoreGuiEnum.ApplicationEnum.Windows)
                 return GuiEnum.GraphTypeShortNames[trace.GraphType];
 
             return GuiEnum.TraceTypeShortNames[trace.TraceType]; 

@@ -192,18 +192,18 @@ namespace ZENDARO.Gui.EasyTestToolManager.TestSetWindow
 
                 RowItemText item = new RowItemText();
                 item.Text = text;
-                anItem = item as RowItem;
+                anItem = item;
             }
             else if (aRowItemStyle is ItemStyleRectangle)
             {
                 RowItemRectangle item = new RowItemRectangle();
-                anItem = item as RowItem;
+                anItem = item;
             }
             else if (aRowItemStyle is ItemStyleCheckBox)
             {
                 RowItemCheckBox item = new RowItemCheckBox();
                 item.Checked = _itemList[aRowIndex].IsChecked;
-                anItem = item as RowItem;
+                anItem = item;
             }
             else
             {
@@ -220,11 +220,11 @@ namespace ZENDARO.Gui.EasyTestToolManager.TestSetWindow
             int IndexClicked = args.RowIndex;
             String NameClicked = args.Name;
 
-            RowItem ri = touchList1.Rows[IndexClicked].Items[NameClicked];
-            if (ri is RowItemCheckBox)
+            RowItem rowItem = touchList1.Rows[IndexClicked].Items[NameClicked];
+            if (rowItem is RowItemCheckBox)
             {
-                RowItemCheckBox rtb = (ri as RowItemCheckBox);
-                _itemList[args.RowIndex].IsChecked = rtb.Checked;
+                RowItemCheckBox checkBox = (rowItem as RowItemCheckBox);
+                _itemList[args.RowIndex].IsChecked = checkBox.Checked;
             }
             else
             {
@@ -336,16 +336,16 @@ namespace ZENDARO.Gui.EasyTestToolManager.TestSetWindow
         /// 0..Count-1. For example, selection 4 with step -3 gives 1. An empty list ends at -1,
         /// which means no selection.
         /// </summary>
-        internal void MoveSelection(int num)
+        internal void MoveSelection(int step)
         {
             int index = touchList1.SelectedIndex;
             int IncrementValue = -1;
 
             if (_itemList != null)
             {
-                index = index + num;
+                index = index + step;
                 // A step of 0 counts as backward when skipping rows.
-                if (num > 0) IncrementValue = 1;
+                if (step > 0) IncrementValue = 1;
 
                 index = GetSelectableRow(index, IncrementValue);
 

@@ -171,8 +171,7 @@ namespace ZENDARO.Gui.VIP.VIPDisplay
             if (panelHeight > graphicsHeight)
                 y = (panelHeight - graphicsHeight) / 2;
 
-            var desiredPoint = new Point(x, y);
-            control.Location = desiredPoint;
+            control.Location = new Point(x, y);
         }
 
         private void CheckForEvenNumber(ref int val)
@@ -378,7 +377,7 @@ namespace ZENDARO.Gui.VIP.VIPDisplay
 
                 // Resizing from the source each time avoids compounding quality loss across
                 // repeated resizes.
-                StillImage = ((Image) VIPView.Measurement.StillImage).Resize(new Size(StillImageBox.Width, StillImageBox.Height));
+                StillImage = VIPView.Measurement.StillImage.Resize(new Size(StillImageBox.Width, StillImageBox.Height));
                 StillImageBox.Image = StillImage;
                 StillImageBox.Invalidate();
             }

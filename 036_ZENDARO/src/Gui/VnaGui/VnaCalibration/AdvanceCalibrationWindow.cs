@@ -862,8 +862,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 
 		private string GetCalKit(PortNumberEnum portNumber)
 		{
-			var calKitName = this.RFCalView.GetCalKitName(portNumber);
-			return calKitName;
+			return this.RFCalView.GetCalKitName(portNumber);
 		}
 
 		/// <summary>
@@ -2161,7 +2160,7 @@ namespace ZENDARO.Gui.VnaGui.VnaCalibration
 			var calKit = this.RFCalView.GetCalKitInfo(connectorId);
 			if (calKit.Thru != null)
 			{
-                calKitThruOffset = ((ICalModel)calKit.Thru).Length / 1E-3;
+                calKitThruOffset = calKit.Thru.Length / 1E-3;
 			}
 			return calKitThruOffset;
 		}

@@ -976,8 +976,7 @@ namespace ZENDARO.Vna.App.Components.LimitLines
             // Interpolates inside the bracketing pair, the inverse of ComputeDisplayIndex.
             // Example: axis 1, 2, 4 and index 1.5 give 2 + 0.5 * 2 = 3.
             double step = xAxis[lowerIndex + 1] - xAxis[lowerIndex];
-            double displayValue = xAxis[lowerIndex] + (displayIndex - lowerIndex) * step;
-            return displayValue;
+            return xAxis[lowerIndex] + (displayIndex - lowerIndex) * step;
         }
 
         internal class MediatorDelegates : IMediatorDelegates
@@ -1032,16 +1031,16 @@ namespace ZENDARO.Vna.App.Components.LimitLines
                     {
                         // List.BinarySearch needs the axis in ascending order. A negative result
                         // is the bitwise complement of the index of the first larger element.
-                        int tmp = xAxis.BinarySearch(xValue);
+                        int searchResult = xAxis.BinarySearch(xValue);
                         // if exact value is found
-                        if (tmp >= 0)
+                        if (searchResult >= 0)
                         {
                             // directly use it
-                            displayIndex = tmp;
+                            displayIndex = searchResult;
                         }
                         else
                         {
-                            int displayIndexUpper = ~tmp;
+                            int displayIndexUpper = ~searchResult;
                             int displayIndexLower = displayIndexUpper - 1;
 
                             if (displayIndexUpper >= xAxis.Count)

@@ -251,17 +251,17 @@ namespace ZENDARO.Gui.Common.Components.ParameterEntry
             {
                 try
                 {
-                    String str = e.Value.ToString();
-                    int temp;
-                    if ((temp = str.IndexOf(",")) != -1)
+                    String valueText = e.Value.ToString();
+                    int commaIndex;
+                    if ((commaIndex = valueText.IndexOf(",")) != -1)
                     {
                         // This removes the ", " suffix that DataFormat appends to non-string
                         // values; it also means a comma cannot act as a decimal separator.
-                        str = str.Substring(0, temp);
+                        valueText = valueText.Substring(0, commaIndex);
                     }
                     e.Value =
                         Convert.ToInt32(Math.Floor(
-                                            Convert.ToDouble(str, CultureInfo.InvariantCulture.NumberFormat)));
+                                            Convert.ToDouble(valueText, CultureInfo.InvariantCulture.NumberFormat)));
                 }
                 catch (OverflowException)
                 {
@@ -279,10 +279,10 @@ namespace ZENDARO.Gui.Common.Components.ParameterEntry
             _parameterEntry.InitialValue = newValue;
             if (_unitObj != null && _data != null)
             {
-                int temp = _unitObj[_parameterEntry.UnitString];
+                int unitIndex = _unitObj[_parameterEntry.UnitString];
                 // IValue is written only when it differs from the index for the entry's unit
                 // string.
-                if (temp != _unitObj.IValue)
+                if (unitIndex != _unitObj.IValue)
                 {
                     _unitObj.IValue = _unitObj[_parameterEntry.UnitString];
                 }

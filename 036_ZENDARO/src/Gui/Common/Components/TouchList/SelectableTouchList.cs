@@ -136,8 +136,7 @@ namespace ZENDARO.Gui.Common.Components.TouchList
         public void PageUp()
         {
             UpdatePageRow();
-            int n = -(_maxRow);
-            MoveSelection(n);
+            MoveSelection(-_maxRow);
         }
 
         void UpdatePageRow()
@@ -244,7 +243,7 @@ namespace ZENDARO.Gui.Common.Components.TouchList
             return result;
         }
 
-        private void MoveSelection(int num)
+        private void MoveSelection(int step)
         {                        
             int idx = touchList1.SelectedIndex;
             // Zero or negative moves search toward lower indexes.
@@ -254,8 +253,8 @@ namespace ZENDARO.Gui.Common.Components.TouchList
                 return;
             }
 
-            idx = idx + num;
-            if (num > 0)
+            idx = idx + step;
+            if (step > 0)
             {
                 increment = 1;
             }
@@ -359,8 +358,7 @@ namespace ZENDARO.Gui.Common.Components.TouchList
             }
             else if (aRowItemStyle is ItemStyleRectangle)
             {
-                RowItemRectangle item = new RowItemRectangle();
-                anItem = item;
+                anItem = new RowItemRectangle();
             }
             else
             {

@@ -124,36 +124,36 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs
                 }
             }
 
-            TouchTextViewerItem item1 =
+            TouchTextViewerItem levelRow =
                 new TouchTextViewerItem(batteryLevel)
                     {
                         RowType = TouchTextViewerRowTypes.ColumnNormalMedium,
                         SelectedRowType = TouchTextViewerRowTypes.ColumnNormalMedium,
                         Text2 = BatteryView.BatteryLevel
                     };
-            _listBatteryInfo.Add(item1);
+            _listBatteryInfo.Add(levelRow);
 
-            TouchTextViewerItem item2 =
+            TouchTextViewerItem statusRow =
                 new TouchTextViewerItem(chargingStatus)
                     {
                         RowType = TouchTextViewerRowTypes.ColumnNormalMedium,
                         SelectedRowType = TouchTextViewerRowTypes.ColumnNormalMedium,
                         Text2 = batteryStatus
                     };
-            _listBatteryInfo.Add(item2);
+            _listBatteryInfo.Add(statusRow);
 
             // The detail row exists only for the two fault states, which are the only branches
             // that set batteryDetail.
             if (batteryDetail != String.Empty)
             {
-                TouchTextViewerItem item3 =
+                TouchTextViewerItem detailRow =
                     new TouchTextViewerItem(String.Empty)
                         {
                             RowType = TouchTextViewerRowTypes.ColumnNormalMedium,
                             SelectedRowType = TouchTextViewerRowTypes.ColumnNormalMedium,
                             Text2 = batteryDetail
                         };
-                _listBatteryInfo.Add(item3);
+                _listBatteryInfo.Add(detailRow);
             }
 
             // Diagnostic rows are appended after the level and status rows and before the trailing
@@ -225,29 +225,29 @@ namespace ZENDARO.Gui.Common.Forms.Dialogs
                 // InvariantCulture keeps the decimal point independent of the device culture.
                 battVoltage = (batteryDiagnostics.Voltage/1000f).ToString(CultureInfo.InvariantCulture) + " V";
 
-                int temp = batteryDiagnostics.Current;
-                battCurrent = ((int) temp).ToString(CultureInfo.InvariantCulture) + " mA";
+                int reading = batteryDiagnostics.Current;
+                battCurrent = reading.ToString(CultureInfo.InvariantCulture) + " mA";
 
-                temp = batteryDiagnostics.RelativeCharge;
-                battRelCharge = ((int) temp).ToString(CultureInfo.InvariantCulture);
+                reading = batteryDiagnostics.RelativeCharge;
+                battRelCharge = reading.ToString(CultureInfo.InvariantCulture);
 
-                temp = batteryDiagnostics.AbsoluteCharge;
-                battAbsCharge = ((int) temp).ToString(CultureInfo.InvariantCulture);
+                reading = batteryDiagnostics.AbsoluteCharge;
+                battAbsCharge = reading.ToString(CultureInfo.InvariantCulture);
 
-                temp = batteryDiagnostics.TimeToEmpty;
-                battTimeToEmpty = ((int) temp).ToString(CultureInfo.InvariantCulture) + " Minutes";
+                reading = batteryDiagnostics.TimeToEmpty;
+                battTimeToEmpty = reading.ToString(CultureInfo.InvariantCulture) + " Minutes";
 
-                temp = batteryDiagnostics.CycleCount;
-                battCycleCount = ((int) temp).ToString(CultureInfo.InvariantCulture);
+                reading = batteryDiagnostics.CycleCount;
+                battCycleCount = reading.ToString(CultureInfo.InvariantCulture);
 
-                temp = batteryDiagnostics.MaxErrors;
-                battMaxErrors = ((int) temp).ToString(CultureInfo.InvariantCulture);
+                reading = batteryDiagnostics.MaxErrors;
+                battMaxErrors = reading.ToString(CultureInfo.InvariantCulture);
 
-                temp = batteryDiagnostics.DesignCapacity;
-                battDesignCapacity = ((int) temp).ToString(CultureInfo.InvariantCulture);
+                reading = batteryDiagnostics.DesignCapacity;
+                battDesignCapacity = reading.ToString(CultureInfo.InvariantCulture);
 
-                temp = batteryDiagnostics.FullChargeCapacity;
-                battFullChargeCapcity = ((int) temp).ToString(CultureInfo.InvariantCulture);
+                reading = batteryDiagnostics.FullChargeCapacity;
+                battFullChargeCapcity = reading.ToString(CultureInfo.InvariantCulture);
 
                 battRemainingCap = batteryDiagnostics.RemainingCapacity.ToUpper(CultureInfo.InvariantCulture);
                 // The status word is always shown as four hex digits, so 192 becomes "0x00C0".
