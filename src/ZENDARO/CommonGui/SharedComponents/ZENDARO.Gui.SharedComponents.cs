@@ -347,13 +347,13 @@ namespace ZENDARO.CommonGui.SharedComponents
             [MethodImpl(MethodImplOptions.Synchronized)]
             add
             {
-                this.hh += value;
+                this.propertyChanged += value;
             }
 
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
-                this.hh -= value;
+                this.propertyChanged -= value;
             }
         }
 
@@ -458,7 +458,7 @@ namespace ZENDARO.CommonGui.SharedComponents
         /// </summary>
         private void enterButton_Click(object sender, EventArgs e)
         {
-            this.hh.Fire(this, "EnterClicked");
+            this.propertyChanged.Fire(this, "EnterClicked");
         }
 
         private string Format(double val)
@@ -577,7 +577,7 @@ namespace ZENDARO.CommonGui.SharedComponents
         // Fields
         private Binding numericEntryBinding;
 
-        private PropertyChangedEventHandler hh;
+        private PropertyChangedEventHandler propertyChanged;
 
         private System.ComponentModel.IContainer components;
 
