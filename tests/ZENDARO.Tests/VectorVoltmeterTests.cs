@@ -8,6 +8,7 @@ using ZENDARO.Ham.Factory;
 using ZENDARO.Ham.Vna;
 using ZENDARO.ObjectContainer;
 using ZENDARO.VnaApp.Traces;
+using ZENDARO.Vna.View.VVM;
 
 namespace ZENDARO.Tests
 {
@@ -52,6 +53,28 @@ namespace ZENDARO.Tests
                 app.EnterIdleState();
                 ((IVnaHamChannel)factory.Ham.ApplicationChannels[MTEnum.ApplicationEnum.VnaTR].HamChannels.First()).IHamExec.Stop(ZENDARO.VnaHam.ManagedDspTypes.DspConst.STOP_FUNCTION.DEFAULT_STOP);
             }
+        }
+
+        [Fact]
+        public void AReadingStoredWithASignalIsShownInASlotFirstStoredWithout()
+        {
+            var factory = VVMFactory.GetInstance();
+            factory.Ham = HamFactory.GetHardwareAbstrationModule(VnaAppFixture.InstrumentName);
+            factory.SystemControl = ObjectRepository.GetAppObjectStoreContainer().TryResolveNamed<ISystemControl>("CORE_APP") ?? CoreFactory.Instance().GetCoreControl(null);
+            factory.SysServices = new VnaAppFixture.SystemServices();
+            var app = factory.GetApp(InstrumentEnum.KittyHawk.ToString(), 0, null);
+            // The VVM view's measurement and its presenter, as the presenter factory binds them.
+            var view = (IMeasurementPresenter)VVMDefaultView.GetNewInstance().Measurement;
+            new ZENDARO.Gui.Presenter.VVM.Measurement(view, app.LinearFrequencySweep, app.TraceCollection, () => { }, null);
+
+            // Slot 1 stored with no signal, then again with one (StoreMeasurement).
+            view.FinalData.SignalDetected = false;
+            view.StoreMeasurement(1);
+            view.FinalData.SignalDetected = true;
+            view.StoreMeasurement(1);
+
+            Assert.True(view.StoredMeasurements[0].SignalDetected);
+            Assert.True(view.StoredMeasurements[0].Absolute.Real.HasValue);
         }
     }
 }

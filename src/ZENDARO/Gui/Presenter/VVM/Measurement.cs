@@ -102,6 +102,7 @@ namespace ZENDARO.Gui.Presenter.VVM
                 // The raw value is captured from trace 1 and converted later, so a format change
                 // can reconvert it without another sweep.
                 _trace1.CaptureRawDataAsReference(out raw);
+                View.CurrentMeasurement.StoredMeasurements[index].SignalDetected = true;
                 View.CurrentMeasurement.StoredMeasurements[index].Raw.Real.Value = raw.Real;
                 View.CurrentMeasurement.StoredMeasurements[index].Raw.Imag.Value = raw.Imag;
             }
