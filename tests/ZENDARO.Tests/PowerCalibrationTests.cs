@@ -1,7 +1,13 @@
 using System;
+using System.Linq;
 using System.Threading;
 using Xunit;
 using ZENDARO.Common.Events;
+using ZENDARO.Core;
+using ZENDARO.Ham.Factory;
+using ZENDARO.Ham.Vna;
+using ZENDARO.VnaApp.PowerCalibration;
+using ZENDARO.VnaGui.Presenter;
 using static ZENDARO.VnaApp.VnaEnum;
 
 namespace ZENDARO.Tests
@@ -44,6 +50,29 @@ namespace ZENDARO.Tests
             finally
             {
                 view.FactoryIFCalCompletedEvent -= handler;
+            }
+        }
+
+        [Fact]
+        public void ThePowerCalibrationInfoShowsAStoredPortAsPassedAndAPortWithoutOneAsNone()
+        {
+            // The program's model has no power calibration controller, so one is made here over
+            // the instrument's module, with a valid stamp read for port 1 only.
+            var powerCal = ((IVnaHamChannel)HamFactory.GetHardwareAbstrationModule(VnaAppFixture.InstrumentName).ApplicationChannels[MTEnum.ApplicationEnum.VnaTR].HamChannels.Single()).VnaControl.PowerCal;
+            powerCal.CalStamps[1] = new PowerCalStamp { CalValidFlag = true, Date = new DateTime(2020, 1, 2) };
+            try
+            {
+                var view = new ZENDARO.VnaGui.View.PowerCal();
+                new PowerCalPresenter(view, new PowerCalController(powerCal), null, () => { });
+                // As the power calibration menu refreshes its table (PowerCalMenu).
+                view.GetPowerCalInfo();
+                Assert.Equal("Passed", view.PowerCalInfo.Port1Status);
+                Assert.Equal("None", view.PowerCalInfo.Port2Status);
+                Assert.Equal("N/A", view.PowerCalInfo.Port2TimeStamp);
+            }
+            finally
+            {
+                powerCal.CalStamps.Remove(1);
             }
         }
 

@@ -110,9 +110,9 @@ namespace ZENDARO.VnaGui.Presenter
             switch (calStatus)
             {
                 case VnaEnum.CalStatus.CalPass:
-                // NOT_GENERATED is reported as "Passed" along with PASS_PWR_CAL; every other
-                // status falls to "None".
-                case VnaEnum.CalStatus.CalNotExist:
+                // A valid calibration loaded from the instrument is reported as "Passed" along
+                // with a fresh pass; every other status, CalNotExist among them, falls to "None".
+                case VnaEnum.CalStatus.CalGood:
                     return "Passed";
                 case VnaEnum.CalStatus.CalFail:
                     return "Failed";
