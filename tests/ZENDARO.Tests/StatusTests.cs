@@ -1,7 +1,10 @@
+using System;
 using System.Globalization;
 using SonicHWLib;
 using SonicHWLib.SonicVnaCommon;
 using Xunit;
+using ZENDARO.Builder;
+using ZENDARO.Core.Interfaces.SysServices.USBDevices;
 using ZENDARO.Core.View;
 using ZENDARO.VnaGui.View;
 using static ZENDARO.Tests.Scpi;
@@ -55,6 +58,36 @@ namespace ZENDARO.Tests
 
             // The board temperature query names only the field service model: refused here.
             Assert.Equal("CommandError", Ask(":SYST:MBT?"));
+        }
+
+        [Fact]
+        public void TheSystemInfoShowsAUsbVnaDeviceThatConnects()
+        {
+            var device = new UsbVna();
+            var view = new ZENDARO.VnaGui.View.SystemLog();
+            var presenter = new ZENDARO.VnaGui.Presenter.SystemLog(view, SystemFactory.GetInstance().SystemServices.SystemLog, device);
+            try
+            {
+                device.Connected = true;
+                device.DeviceConnectedEvent(device, EventArgs.Empty);
+                Assert.True(view.IsUSBVnaDeviceConnected);
+            }
+            finally
+            {
+                presenter.Dispose();
+            }
+        }
+
+        private class UsbVna : IVnaDevice
+        {
+            public bool Connected;
+            public EventHandler DeviceConnectedEvent;
+            event EventHandler IVnaDevice.DeviceConnectedEvent { add { DeviceConnectedEvent += value; } remove { DeviceConnectedEvent -= value; } }
+            event EventHandler IVnaDevice.DeviceDisconnectedEvent { add { } remove { } }
+            public bool IsConnected() { return Connected; }
+            public string DeviceModel { get { return string.Empty; } }
+            public string DeviceOption { get { return string.Empty; } }
+            public uint SerialNumber { get { return 0; } }
         }
     }
 }

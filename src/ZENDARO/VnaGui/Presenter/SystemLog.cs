@@ -125,8 +125,8 @@ namespace ZENDARO.VnaGui.Presenter
             View.InternalSerialNumberProperty = (int)App.InternalSerialNumberProperty;
             View.ModelNumberProperty = App.ModelNumberProperty;
 
-            // This is always set to false here, whatever the connection state.
-            View.IsUSBVnaDeviceConnected = false;
+            // Without a device it reads as not connected.
+            View.IsUSBVnaDeviceConnected = _vnaDevice != null && _vnaDevice.IsConnected();
             View.OptionsInstalledProperty = App.OptionsInstalledProperty;
             View.PackageInfoProperty = App.PackageInfoProperty;
             View.SystemVoltageProperty = SystemVoltageProperty;
