@@ -882,20 +882,20 @@ public enum BlendFlags : byte {
 }
 
 /// <summary>
-/// The four fields are bytes in the order AlphaFormat, BlendFlags, BlendOp, SourceConstantAlpha.
-/// Reordering them changes the struct's sequential layout and so what any native blend call
-/// receives.
+/// The four fields are bytes in the order BlendOp, BlendFlags, SourceConstantAlpha, AlphaFormat,
+/// as the native BLENDFUNCTION has them. Reordering them changes the struct's sequential layout
+/// and so what any native blend call receives.
 /// </summary>
 public struct BlendFunction {
-    public byte AlphaFormat;
-    public byte BlendFlags;
     public byte BlendOp;
+    public byte BlendFlags;
     /// <summary>
     /// SourceConstantAlpha runs from 0, fully transparent, to 255, opaque, as named in the
     /// SourceConstantAlpha enum. It is applied on top of the per-pixel alpha when AC_SRC_ALPHA is
     /// set.
     /// </summary>
     public byte SourceConstantAlpha;
+    public byte AlphaFormat;
 }
 
 /// <summary>
