@@ -307,6 +307,30 @@ namespace ZENDARO.Tests
             }
         }
 
+        [Theory]
+        [InlineData(TraceMathEnum.Average)]
+        [InlineData(TraceMathEnum.MulDivByTwo)]
+        public void DataAveragedWithTheMemoryOfTheSameDeviceIsTheData(TraceMathEnum average)
+        {
+            var trace = _vna.Trace;
+            float[] before = NextSweep(trace);
+            ((Trace)trace).StoreTraceToMemory(new List<float>(), new List<float>(), true);
+            trace.TraceMath.DataMemOperationType = average;
+            App.Commit();
+            try
+            {
+                float[] averaged = NextSweep(trace, 2);
+                for (int i = 0; i < before.Length; i++)
+                    Assert.InRange(averaged[i], before[i] - 0.01f, before[i] + 0.01f);
+            }
+            finally
+            {
+                trace.TraceMath.DataMemOperationType = TraceMathEnum.None;
+                App.Commit();
+                NextSweep(trace);
+            }
+        }
+
         [Fact]
         public void SmoothingAveragesTheReturnLossOverItsWindow()
         {

@@ -305,6 +305,12 @@ namespace ZENDARO.Vna.App.Components.TraceMath
                 case TraceMathEnum.Subtraction:
                     mo = MathOperationEnum.Subtract;
                     break;
+                case TraceMathEnum.Average:
+                    mo = MathOperationEnum.AddDivByTwo;
+                    break;
+                case TraceMathEnum.MulDivByTwo:
+                    mo = MathOperationEnum.MulDivByTwo;
+                    break;
                 case TraceMathEnum.Inverted:
                     mo = MathOperationEnum.Inverted;
                     break;
