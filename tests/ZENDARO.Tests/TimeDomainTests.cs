@@ -5,6 +5,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using Xunit;
 using ZENDARO.Vna.App.Components.TimeDomains;
+using ZENDARO.Vna.App.TimeDomains.Factory;
 using DspConst = ZENDARO.VnaHam.ManagedDspTypes.DspConst;
 
 namespace ZENDARO.Tests
@@ -164,6 +165,15 @@ namespace ZENDARO.Tests
             var step = Transform(wrapper, setup, data, new DspConst.TDLowpassParams { LowpassMode = 1, LowpassRespType = 0 });
             Assert.InRange(step[100].Real, -0.05, 0.05);
             Assert.InRange(step[300].Real, -1.05, -0.95);
+        }
+
+        [Fact]
+        public void EachChannelKeepsItsOwnTimeDomainSetup()
+        {
+            TimeDomainFactory.GetTimeDomainChanBuilder("TimeDomainTests A", null, null, null, null, null);
+            TimeDomainFactory.GetTimeDomainChanBuilder("TimeDomainTests B", null, null, null, null, null);
+            Assert.NotSame(TimeDomainFactory.GetTimeDomainChanControl("TimeDomainTests A"),
+                TimeDomainFactory.GetTimeDomainChanControl("TimeDomainTests B"));
         }
 
         [Fact]

@@ -14,8 +14,9 @@ using InstrumentEnum = ZENDARO.Configurable.InstrumentEnum;
 namespace ZENDARO.Vna.App.TimeDomains.Factory
 {
     /// <summary>
-    /// A single shared instance for the process. Each call to WithChanInputs replaces the channel
-    /// setup, while per-trace controls already cached keep the old inputs.
+    /// Instance returns a single shared instance for the process; TimeDomainFactory builds one per
+    /// channel. Each call to WithChanInputs replaces the channel setup, while per-trace controls
+    /// already cached keep the old inputs.
     /// </summary>
     class TimeDomainBuilder : ITimeDomainBuilder
     {

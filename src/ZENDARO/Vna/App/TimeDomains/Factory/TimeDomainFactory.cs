@@ -19,8 +19,8 @@ namespace ZENDARO.Vna.App.TimeDomains.Factory
         public static ITimeDomainBuilder GetTimeDomainChanBuilder(string chanName, IVnaPostProcessingParam postProcessingParam
           , ISweepContext sweepContext, ILineMediaSetup lineMediaSetup, IList<IList<FloatComplex>> traceInOutBuffers, List<Action<bool>> setTraceProcessingBlockDelegates)
         {
-            var existingTimeDomainBuilder = TimeDomainBuilder.Instance();
-            var timeDomainBuilder = existingTimeDomainBuilder.WithChanName(chanName).WithChanInputs(postProcessingParam
+            var newTimeDomainBuilder = new TimeDomainBuilder();
+            var timeDomainBuilder = newTimeDomainBuilder.WithChanName(chanName).WithChanInputs(postProcessingParam
                                     , sweepContext, lineMediaSetup, traceInOutBuffers, setTraceProcessingBlockDelegates).Build();
             // Add throws ArgumentException if this channel name already has a builder, so each
             // channel can be created only once; Build has already run by then.
