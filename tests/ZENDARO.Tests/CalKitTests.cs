@@ -57,6 +57,16 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void TheKitsOfANamedApplicationLieInItsOwnStore()
+        {
+            var kits = CalKitFactory.GetCalKits("VNA_APP");
+            var store = ZENDARO.ObjectContainer.ObjectRepository.Instance().TryResolveNamed<ZENDARO.ObjectContainer.IAppObjectStore>("VNA_APP");
+            Assert.NotNull(store);
+            Assert.Same(kits.ResolveKit<ICalKit>(CalMethod.SOLT, LineType.Coaxial, ConnectorId.NConn_M),
+                store.NamedStore.ResolveNamed<ICalKit, ConnectorId>("SOLTCoaxialNConn_M", ConnectorId.NConn_M));
+        }
+
+        [Fact]
         public void AWaveguideKitHasItsCutOffAndTwoOffsetShorts()
         {
             var kit = Kits.ResolveKit<ICalKit>(CalMethod.SSLT, LineType.Waveguide, ConnectorId.WG16);

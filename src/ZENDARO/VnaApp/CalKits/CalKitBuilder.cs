@@ -175,7 +175,7 @@ namespace ZENDARO.VnaApp.CalKits
         /// </summary>
         public ICalKitAccess GetAccess()
         {
-            // This always returns the same access object, created once in the constructor.
+            // This returns the access object over the container of the last app name set.
             return CalKitAccess;
         }
         private ICalKitAccess CalKitAccess { get; set; }
@@ -185,8 +185,15 @@ namespace ZENDARO.VnaApp.CalKits
         /// </summary>
         public ICalKitBuilder WithAppName(string appName)
         {
-            // Returns this so the call can be chained after Instance().
-            AppName = appName;
+            // Returns this so the call can be chained after Instance(). Instance() registered the
+            // kits before any name was set, so a new name registers them again in that
+            // application's container and gives a new access object over it.
+            if (AppName != appName)
+            {
+                AppName = appName;
+                RegistrateDependencies();
+                CalKitAccess = new CalKitAccess {CalKitContainer = _container};
+            }
             return this;
         }
         private string AppName { get; set; }
