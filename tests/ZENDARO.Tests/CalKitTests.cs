@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -64,6 +65,19 @@ namespace ZENDARO.Tests
             Assert.NotNull(store);
             Assert.Same(kits.ResolveKit<ICalKit>(CalMethod.SOLT, LineType.Coaxial, ConnectorId.NConn_M),
                 store.NamedStore.ResolveNamed<ICalKit, ConnectorId>("SOLTCoaxialNConn_M", ConnectorId.NConn_M));
+        }
+
+        [Fact]
+        public void AKitsThirdShortIsSavedAndRecalled()
+        {
+            var saved = new CalKit(ConnectorId.NConn_M, ConnectorSex.None, "SSS",
+                new Dictionary<CalKitConst.ModelType, ICalModel> { { CalKitConst.ModelType.Short3, new ShortModel(1e-12, 2e-24, 3e-33, 4e-42, 0.005) } });
+            var recalled = new CalKit(ConnectorId.NConn_M, ConnectorSex.None, "",
+                new Dictionary<CalKitConst.ModelType, ICalModel> { { CalKitConst.ModelType.Short3, new ShortModel() } });
+            saved.ToXElement().Recall(recalled);
+            Assert.Equal(1e-12, recalled.Short3.Inductance0);
+            Assert.Equal(4e-42, recalled.Short3.Inductance3);
+            Assert.Equal(0.005, recalled.Short3.Length);
         }
 
         [Fact]

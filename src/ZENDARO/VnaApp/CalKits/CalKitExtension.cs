@@ -34,7 +34,7 @@ namespace ZENDARO.VnaApp.CalKits
             }
 
             if (calKit.Short != null) {
-                // The three shorts share one element layout and differ only by element name, which
+                // The four shorts share one element layout and differ only by element name, which
                 // Recall uses to route each one back.
                 e.Add(ToXElement(calKit.Short, "short"));
             }
@@ -45,6 +45,10 @@ namespace ZENDARO.VnaApp.CalKits
 
             if (calKit.Short2 != null) {
                 e.Add(ToXElement(calKit.Short2, "short2"));
+            }
+
+            if (calKit.Short3 != null) {
+                e.Add(ToXElement(calKit.Short3, "short3"));
             }
 
             if (calKit.Thru != null) {
@@ -107,6 +111,11 @@ namespace ZENDARO.VnaApp.CalKits
             e = calKitElement.Element("short2");
             if (e != null) {
                 e.Recall(calKit.Short2);
+            }
+
+            e = calKitElement.Element("short3");
+            if (e != null) {
+                e.Recall(calKit.Short3);
             }
 
             e = calKitElement.Element("thru");
