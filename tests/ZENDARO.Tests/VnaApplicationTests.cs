@@ -332,6 +332,19 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void GroupDelayPastTheApplicationsPointsFallsBackToTheProcessingRange()
+        {
+            var sweep = ((ZENDARO.VnaApp.GroupDelay.GroupDelay)_vna.Trace.GroupDelay).SweepContext;
+            int n = sweep.SweepList.Count;
+            var param = new ZENDARO.VnaApp.PostProcessings.VnaPostProcessingParam(ZENDARO.Core.MTEnum.ChannelEnum.Ch1) { ApplicationNumPoints = n / 2 };
+            var phases = Enumerable.Range(0, n).Select(i => new ZENDARO.VnaApp.CMath.FloatComplex(Math.Cos(0.1 * i), -Math.Sin(0.1 * i))).ToList();
+            var groupDelay = new ZENDARO.VnaApp.GroupDelay.GroupDelay(param, phases) { SweepContext = sweep, GroupDelayPoints = 3 };
+            groupDelay.Execute(0, n - 1);
+            Assert.Equal(0, param.StartIndex);
+            Assert.Equal(n - 1, param.StopIndex);
+        }
+
+        [Fact]
         public void SmoothingAveragesTheReturnLossOverItsWindow()
         {
             var trace = _vna.Trace;

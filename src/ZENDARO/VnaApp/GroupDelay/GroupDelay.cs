@@ -271,9 +271,9 @@ namespace ZENDARO.VnaApp.GroupDelay
                 this._displayStop >=
                  ((IVnaPostProcessingParam)this.ProcessingParams).ApplicationNumPoints )
             {
+                this.ResetBuffers();
                 this.DisplayStop = this.StopProcessIndex;
                 this.DisplayStart = this.StartProcessIndex;
-                this.ResetBuffers();
             }
 
             this.ProcessingParams.StartIndex = this.DisplayStart;
