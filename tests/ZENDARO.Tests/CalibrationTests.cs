@@ -290,6 +290,18 @@ namespace ZENDARO.Tests
             FloatComplex s11 = thru.ModelOut_S11(new List<double> { 1e9 })[0];
             Near(expected, new Complex(s11.Real, s11.Imag), 1e-5);
         }
+
+        [Fact]
+        public void PointsBetweenTheSameSamplesFollowOneCircle()
+        {
+            // Samples on the unit circle at 0, 140 and 200 degrees: both points half-way between
+            // the first two lie at 70 degrees, the second on the circle the first one fitted.
+            var samples = new List<FloatComplex> { FloatComplex.FromPolar(1, 0), FloatComplex.FromPolar(1, (float)(140 * Math.PI / 180)), FloatComplex.FromPolar(1, (float)(200 * Math.PI / 180)) };
+            var values = new CalInterpolation().InterpolateValues(new List<double> { 0.5, 0.5 }, samples, 0, 2, CalEnum.InterpType.Circular);
+            var expected = Complex.FromPolarCoordinates(1, 70 * Math.PI / 180);
+            Near(expected, new Complex(values[0].Real, values[0].Imag), 1e-5);
+            Near(expected, new Complex(values[1].Real, values[1].Imag), 1e-5);
+        }
     }
 
     /// <summary>

@@ -477,7 +477,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
             //If we can find a circle use it, else linear interpolate
             if (lastCircularIndex1 == circularIndex1 && lastCircularIndex2 == circularIndex2 &&
                 lastCircularIndex3 == circularIndex3)
-                return CircularInterpolation(ratio, fromValues[circularIndex1], fromValues[circularIndex2], _origin, _radius, PolarPhaseTolerance);
+                return CircularInterpolation(ratio, fromValues[circularIndex1], fromValues[circularIndex2], _origin, _radius, CircularPhaseTolerance);
             // When no circle fits, because points coincide or lie in a line, the value falls back
             // to polar linear interpolation.
             if (FindCircle(fromValues[circularIndex1], fromValues[circularIndex2], fromValues[circularIndex3], ref _origin, ref _radius))
