@@ -291,6 +291,53 @@ namespace ZENDARO.Tests
             Near(expected, new Complex(s11.Real, s11.Imag), 1e-5);
         }
 
+        /// <summary>A calibration module whose memory holds two points that are not numbers.</summary>
+        private sealed class NaNInstaCalModule : ZENDARO.Ham.Vna.IInstaCalModule
+        {
+            public bool ConnectOpen(int portNum) { return true; }
+            public bool ConnectShort(int portNum) { return true; }
+            public bool ConnectLoad(int portNum) { return true; }
+            public bool EnableOptionBoard(bool bEnable) { return true; }
+            public bool QuerySerialNumer(ref string serialNumber) { return false; }
+            public bool QueryModelString(ref string modelString) { return false; }
+            public void SaveCharacterizationToEEPROM(List<ZENDARO.VnaHam.ManagedDspTypes.DspConst.OSLCharacterizationPointStruct> charac) { }
+            public void SaveCharacterizationHeader(ZENDARO.VnaHam.ManagedDspTypes.DspConst.OSLCharacterizationHeaderStruct characHeader) { }
+            public bool QueryOSLCharacterizationStatus() { return true; }
+            public bool QueryHWPresent() { return true; }
+
+            public ZENDARO.VnaHam.ManagedDspTypes.DspConst.OSLCharacterizationHeaderStruct QueryCharacterizationHeader()
+            {
+                return new ZENDARO.VnaHam.ManagedDspTypes.DspConst.OSLCharacterizationHeaderStruct { TimeStamp = "2020-01-02,10:00" };
+            }
+
+            public List<ZENDARO.VnaHam.ManagedDspTypes.DspConst.OSLCharacterizationPointStruct> QueryCharacterizationFromEEPROM()
+            {
+                return new[] { 1e6, 2e6 }.Select(f => new ZENDARO.VnaHam.ManagedDspTypes.DspConst.OSLCharacterizationPointStruct
+                {
+                    Frequency = f, OpenReal = double.NaN, ShortReal = double.NaN, LoadReal = double.NaN,
+                }).ToList();
+            }
+        }
+
+        [Fact]
+        public void ModuleDataThatIsNotANumberGivesWayToTheDefaultCharacterization()
+        {
+            var folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N")) + "/";
+            System.IO.Directory.CreateDirectory(folder);
+            try
+            {
+                System.IO.File.WriteAllText(folder + "Default.acd", "<InstaCal.Characterization><NumberPts>2</NumberPts><FreqList>1e6\n2e6\n</FreqList>"
+                    + "<Load>0,0\n0,0\n</Load><Open>1,0\n1,0\n</Open><Short>-1,0\n-1,0\n</Short></InstaCal.Characterization>");
+                var charac = new ZENDARO.VnaApp.RFCalibration.Characterization.InstaCalCharacterization(folder, new NaNInstaCalModule());
+                Assert.Equal(new[] { 1.0, 1.0 }, charac.Open.Select(c => c.Real));
+                Assert.Equal(new[] { -1.0, -1.0 }, charac.Short.Select(c => c.Real));
+            }
+            finally
+            {
+                System.IO.Directory.Delete(folder, true);
+            }
+        }
+
         [Fact]
         public void PointsBetweenTheSameSamplesFollowOneCircle()
         {

@@ -89,6 +89,7 @@ namespace ZENDARO.VnaApp.RFCalibration.Characterization
                 if (!this.VerifyCharacData(this))
                 {
                     MessageCenter.Instance.LogMessage(SourceEnum.MT, MessageEnum.DataInitialFromDefaultAcd);
+                    this.ReadDefaultCharacterization();
                     return;
                 }
             }
