@@ -255,6 +255,39 @@ namespace ZENDARO.Tests
             }
         }
 
+        /// <summary>A cal kit whose user thru is the given line.</summary>
+        private sealed class UserThruKit : ZENDARO.VnaApp.CalKits.ICalKitAccess
+        {
+            private readonly ZENDARO.VnaApp.CalKits.IThruRecipModel _thru;
+            public UserThruKit(double length) { _thru = new ZENDARO.VnaApp.CalKits.ThruRecipModel(length); }
+            public T ResolveLine<T>() { return (T)_thru; }
+            public T ResolveUserKit<T>(ZENDARO.VnaApp.CalKits.CalKitConst.ConnectorId connectorId) { throw new NotSupportedException(); }
+            public T ResolveKit<T>(CalMethod calMethod, LineType lineType, ZENDARO.VnaApp.CalKits.CalKitConst.ConnectorId connectorId) { throw new NotSupportedException(); }
+            public List<ZENDARO.VnaApp.CalKits.CalKitConst.ConnectorId> GetAvailableConnectors(CalMethod calMethod, LineType lineType, CalType calType, bool useExternalSensor) { throw new NotSupportedException(); }
+            public List<ZENDARO.VnaApp.CalKits.CalKitConst.ConnectorId> GetAvailableIds(ZENDARO.VnaApp.CalKits.CalKitConst.ConnectorId connectorType, ConnectorSex sex) { throw new NotSupportedException(); }
+        }
+
+        [Fact]
+        public void AUserThruOfSomeLengthIsTakenOutOfTheTransmission()
+        {
+            var cal = Order(CalType.OnePathTwoPortForward, Port.Port12);
+            MeasureReflectStandards(cal, Box, Port.Port1);
+            // The user thru, a 5 cm line, defined as the application's thru port gives it.
+            new ThruRecipCalPort(new UserThruKit(0.05), Port.Port3).CalKitDataIn(cal);
+            Func<int, Complex> line = i => Complex.Exp(new Complex(0, -2 * Math.PI * _freqs[i] * 0.05 / 2.99792458e8));
+            Connect(i => new[] { Complex.Zero, line(i), line(i), Complex.Zero }, Box);
+            cal.CalDataIn(CalMeasurementType.Thru, Port.Port12);
+            cal.PerformCal();
+
+            Func<int, Complex[]> oneWay = i => { var s = Dut(i); return new[] { s[0], s[1], Complex.Zero, Complex.Zero }; };
+            Connect(oneWay, Box);
+            cal.PerformCorrection(0, N - 1);
+            for (int i = 0; i < N; i += 16)
+            {
+                Near(oneWay(i)[1], Corrected(ResponseEnum.S21, i));
+            }
+        }
+
         [Fact]
         public void AFullTwoPortCalibrationGivesBackAllFourSParameters()
         {

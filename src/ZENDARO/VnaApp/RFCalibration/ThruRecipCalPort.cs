@@ -22,11 +22,11 @@ namespace ZENDARO.VnaApp.RFCalibration
         {
             var connectorInfo = ConnectorInfo;
             // Sends the line's length, reference frequency, impedance and loss for this port under
-            // the NoiseTemperature measurement type.
-            cal.CalKitDataIn(CalMeasurementType.Recip, StdParam.CoaxialOffsetLength, CalPortNum, connectorInfo.Length);
-            cal.CalKitDataIn(CalMeasurementType.Recip, StdParam.Freq, CalPortNum, connectorInfo.RefFreq);
-            cal.CalKitDataIn(CalMeasurementType.Recip, StdParam.Impedance, CalPortNum, connectorInfo.Impedance);
-            cal.CalKitDataIn(CalMeasurementType.Recip, StdParam.LineLoss, CalPortNum, connectorInfo.LineLoss);
+            // the thru measurement type, as the thru model reads them.
+            cal.CalKitDataIn(CalMeasurementType.Thru, StdParam.L0, CalPortNum, connectorInfo.Length);
+            cal.CalKitDataIn(CalMeasurementType.Thru, StdParam.Freq, CalPortNum, connectorInfo.RefFreq);
+            cal.CalKitDataIn(CalMeasurementType.Thru, StdParam.Impedance, CalPortNum, connectorInfo.Impedance);
+            cal.CalKitDataIn(CalMeasurementType.Thru, StdParam.LineLoss, CalPortNum, connectorInfo.LineLoss);
         }
 
         /// <summary>
