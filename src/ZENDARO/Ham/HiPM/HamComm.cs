@@ -72,22 +72,27 @@ namespace ZENDARO.Ham.HiPM
         public static HIPMCmdStatusEnum WriteCommandReadStatus(string commandString, int readDelayInMilliseconds)
         {
             HIPMCmdStatusEnum status;
-            WriteAndRead(commandString, readDelayInMilliseconds, out status);
-            // A reply without the trailing OK may still be in the buffer, so up to five more reads
-            // are tried before failing.
-            if (!Data.EndsWith("OK"))//Missing the the OK, so attempt to clear the buffer
+            // Held until the reply is judged, so another thread's reply cannot replace it in Data
+            // between the write and the checks below.
+            lock (WriteReadLock)
             {
-                status = HIPMCmdStatusEnum.CMD_FAILED;
-                if (FlushForExpectedResponse())
+                WriteAndRead(commandString, readDelayInMilliseconds, out status);
+                // A reply without the trailing OK may still be in the buffer, so up to five more
+                // reads are tried before failing.
+                if (!Data.EndsWith("OK"))//Missing the the OK, so attempt to clear the buffer
                 {
-                    status = HIPMCmdStatusEnum.CMD_OK;
+                    status = HIPMCmdStatusEnum.CMD_FAILED;
+                    if (FlushForExpectedResponse())
+                    {
+                        status = HIPMCmdStatusEnum.CMD_OK;
+                    }
                 }
-            }
-            // An OK status is returned only if the data really ends with OK; otherwise the status
-            // falls through to logging.
-            if (status == HIPMCmdStatusEnum.CMD_OK && Data.EndsWith("OK"))
-            {
-                return status;
+                // An OK status is returned only if the data really ends with OK; otherwise the
+                // status falls through to logging.
+                if (status == HIPMCmdStatusEnum.CMD_OK && Data.EndsWith("OK"))
+                {
+                    return status;
+                }
             }
             // SENSOR_UNPLUG is not logged here, so a removed sensor does not raise a send-failure
             // message.
@@ -135,6 +140,7 @@ namespace ZENDARO.Ham.HiPM
             if(string.IsNullOrEmpty(commandString)) throw new ArgumentNullException("commandString", "Missing command");
 
             var success = false;
+            var response = string.Empty;
             // Any exception from the port counts as a failed write and is reported as
             // SENSOR_UNPLUG.
             try
@@ -146,7 +152,7 @@ namespace ZENDARO.Ham.HiPM
                     {
                         // Updated only on a successful write, so after a failed write Data still
                         // holds the previous reply.
-                        _responseData = USBComm.Response.Trim();
+                        _responseData = response = USBComm.Response.Trim();
                     }
                 }
             }
@@ -160,19 +166,19 @@ namespace ZENDARO.Ham.HiPM
             {
                 status = HIPMCmdStatusEnum.SENSOR_UNPLUG;
             }
-            else if (_responseData.EndsWith("OK"))
+            else if (response.EndsWith("OK"))
             {
                 status = HIPMCmdStatusEnum.CMD_OK;
             }
-            else if(string.IsNullOrEmpty(_responseData))
+            else if(string.IsNullOrEmpty(response))
             {
                 status = HIPMCmdStatusEnum.CMD_INVALID_DATA;
             }
-            else if (_responseData.EndsWith("ERR"))
+            else if (response.EndsWith("ERR"))
             {
                 status = HIPMCmdStatusEnum.CMD_RETURNED_ERR;
             }
-            else if (_responseData.EndsWith("BAD CMD"))
+            else if (response.EndsWith("BAD CMD"))
             {
                 status = HIPMCmdStatusEnum.CMD_FAILED;
             }
