@@ -38,16 +38,15 @@ namespace ZENDARO.VnaApp.SCPI
             {
                 case DataTypeEnum.FinalData:
                     {
-                        realValues = trace.FinalData.RealValues;
-                        imagValues = trace.FinalData.ImagValues;
+                        realValues = new List<float>(trace.FinalData.RealValues);
+                        imagValues = new List<float>(trace.FinalData.ImagValues);
                         if (trace.GraphObject.FinalDataConversionDelegate != null)
                         {
                             for (int i = 0; i < realValues.Count; i++)
                             {
-                                // The conversion writes back into the same lists the trace holds,
-                                // so FinalData itself now carries converted values after this
-                                // call; the loop assumes ImagValues has at least as many entries
-                                // as RealValues.
+                                // The conversion writes into copies, so FinalData itself keeps
+                                // its values; the loop assumes ImagValues has at least as many
+                                // entries as RealValues.
                                 var fc = trace.GraphObject.FinalDataConversionDelegate.Invoke(realValues[i], imagValues[i], VnaView.RefImpedance);
                                 realValues[i] = fc.Real;
                                 imagValues[i] = fc.Imag;
@@ -73,14 +72,14 @@ namespace ZENDARO.VnaApp.SCPI
                             return returnString;
                         }
 
-                        realValues = memoryData.RealValues;
-                        imagValues = memoryData.ImagValues;
+                        realValues = new List<float>(memoryData.RealValues);
+                        imagValues = new List<float>(memoryData.ImagValues);
                         if (trace.MemoryBuffer.FinalDataConversionDelegate != null)
                         {
                             for (int i = 0; i < realValues.Count; i++)
                             {
-                                // Converted values overwrite the memory buffer's own lists in
-                                // place, so the stored memory data is changed by a read.
+                                // Converted values go into copies, so a read leaves the stored
+                                // memory data as it was.
                                 var fc = trace.MemoryBuffer.FinalDataConversionDelegate.Invoke(realValues[i], imagValues[i], VnaView.RefImpedance);
                                 realValues[i] = fc.Real;
                                 imagValues[i] = fc.Imag;

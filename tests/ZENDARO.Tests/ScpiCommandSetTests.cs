@@ -203,6 +203,27 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void TheStoredMemoryReadsTheSameEachTime()
+        {
+            // A Smith chart converts the memory to ohms as it is read.
+            var trace = _gui.View.LiveTraces.Traces.First();
+            trace.GraphType = ZENDARO.VnaApp.VnaEnum.GraphTypeEnum.SmithChartImpedance;
+            try
+            {
+                VnaApplicationTests.NextSweep(_gui.AppTrace);
+                Assert.Null(Ask(":CALC:MATH:MEM"));
+                var first = Ask(":CALC1:DATA? FMEM");
+                Assert.True(first.Length > 10);
+                Assert.Equal(first, Ask(":CALC1:DATA? FMEM"));
+            }
+            finally
+            {
+                Ask(":CALC1:DATA? FDAT");
+                trace.GraphType = ZENDARO.VnaApp.VnaEnum.GraphTypeEnum.ReturnLoss;
+            }
+        }
+
+        [Fact]
         public void ARefusedValueLeavesTheSetting()
         {
             Ask("OEL?");
