@@ -688,8 +688,10 @@ namespace ZENDARO.VnaApp.SCPI
             if (status == eStatus.OK)
             {
                 // A response-type parse error is set only after the trace number passed. The
-                // property is assigned even when the parse fails.
-                this.GetTrace(traceNum).ResponseType = CommandHelper.ToResponseType(d.DataString, ref status);
+                // property is assigned only when the parse succeeds.
+                var response = CommandHelper.ToResponseType(d.DataString, ref status);
+                if (status == eStatus.OK)
+                    this.GetTrace(traceNum).ResponseType = response;
             }
 
             if (status != eStatus.OK)
