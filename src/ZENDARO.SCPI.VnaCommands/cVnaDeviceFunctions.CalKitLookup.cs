@@ -27,10 +27,12 @@ namespace ZENDARO.VnaApp.SCPI
       switch (connID)
       {
       case CalKitConst.ConnectorId.KConn_M:
+      case CalKitConst.ConnectorId.KConn_M_T20:
       case CalKitConst.ConnectorId.KConn_M_T40:
         return "KMAL";
 
       case CalKitConst.ConnectorId.KConn_F:
+      case CalKitConst.ConnectorId.KConn_F_T20:
       case CalKitConst.ConnectorId.KConn_F_T40:
         return "KFEM";
 

@@ -224,6 +224,21 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void AKMalePortWithThe20GHzKitAnswersKMAL()
+        {
+            var kit = Ask(":SENS:CORR:CKIT:SEL1?");
+            try
+            {
+                Assert.Null(Ask(":SENS:CORR:CKIT:SEL1 \"TOSLK50A-20\""));
+                Assert.Equal("KMAL", Ask(":SENS:CORR:COLL:CONN1?"));
+            }
+            finally
+            {
+                Ask(":SENS:CORR:CKIT:SEL1 " + kit);
+            }
+        }
+
+        [Fact]
         public void ARefusedValueLeavesTheSetting()
         {
             Ask("OEL?");
