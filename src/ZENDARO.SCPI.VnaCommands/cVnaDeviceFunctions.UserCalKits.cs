@@ -243,7 +243,13 @@ public partial class cVnaDeviceFunctions
 		cParser.eStatus status = cParser.eStatus.None;
 		// The second numeric suffix selects the standard, for example SHORt2 in USER1:...:SHORt2.
 		// Index 1 maps to the two port short and 2 to the air line; any other index is rejected
-		// before the kit is touched.
+		// before the kit is touched. A USER or SHORt with no suffix stands for 1, as USER does in
+		// the other user kit commands, so the missing suffix is put in its place first.
+		List<cMnemonic> headers = messageUnit.ProgramHeaderList;
+		if (!headers[headers.Count - 1].HasNumericSuffix)
+			messageUnit.NumericSuffixList.Add(1);
+		if (messageUnit.NumericSuffixList.Count < 2)
+			messageUnit.NumericSuffixList.Insert(0, 1);
 		int shortIndex = messageUnit.NumericSuffixList[1];
 
         CalKitConst.ModelType modelType = CalKitConst.ModelType.Short1;
@@ -273,6 +279,12 @@ public partial class cVnaDeviceFunctions
 	public cParser.eStatus SENSeCORRectionCKITUSERCOAXSSLTSHOR(cProgramMessageUnit messageUnit)
 	{
 		cParser.eStatus status = cParser.eStatus.None;
+		// A missing USER or SHORt suffix stands for 1, as in the waveguide command above.
+		List<cMnemonic> headers = messageUnit.ProgramHeaderList;
+		if (!headers[headers.Count - 1].HasNumericSuffix)
+			messageUnit.NumericSuffixList.Add(1);
+		if (messageUnit.NumericSuffixList.Count < 2)
+			messageUnit.NumericSuffixList.Insert(0, 1);
 		int shortIndex = messageUnit.NumericSuffixList[1];
 
         CalKitConst.ModelType modelType = CalKitConst.ModelType.Short1;

@@ -264,6 +264,22 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void AUserKitShortWithoutASuffixIsTheFirst()
+        {
+            var before = Ask(":SENS:CORR:CKIT:USER1:WGU:SSLT:SHOR2? OFFS");
+            try
+            {
+                Assert.Null(Ask(":SENS:CORR:CKIT:USER1:WGU:SSLT:SHOR2 OFFS,5"));
+                // USER stands for USER1 and SHORt for SHORt1.
+                Assert.Equal("5;" + Ask(":SENS:CORR:CKIT:USER1:WGU:SSLT:SHOR1? OFFS"), Ask(":SENS:CORR:CKIT:USER:WGU:SSLT:SHOR2? OFFS;:SENS:CORR:CKIT:USER1:WGU:SSLT:SHOR? OFFS"));
+            }
+            finally
+            {
+                Ask(":SENS:CORR:CKIT:USER1:WGU:SSLT:SHOR2 OFFS," + before);
+            }
+        }
+
+        [Fact]
         public void MnemonicFormsAreTaken()
         {
             var before = Ask(":SENS:SWE:FREQ:RES?;:SENS:SWE:RFIM?;:CALC:MARK1:TRAC?").Split(';');
