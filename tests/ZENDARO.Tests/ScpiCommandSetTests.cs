@@ -220,6 +220,8 @@ namespace ZENDARO.Tests
             {
                 Ask(":CALC1:DATA? FDAT");
                 trace.GraphType = ZENDARO.VnaApp.VnaEnum.GraphTypeEnum.ReturnLoss;
+                // The next test's sweeps must come in return loss again.
+                VnaApplicationTests.NextSweep(_gui.AppTrace, 2);
             }
         }
 
