@@ -255,6 +255,39 @@ namespace ZENDARO.Tests
             }
         }
 
+        /// <summary>A cal kit whose user thru is the given line.</summary>
+        private sealed class UserThruKit : ZENDARO.VnaApp.CalKits.ICalKitAccess
+        {
+            private readonly ZENDARO.VnaApp.CalKits.IThruRecipModel _thru;
+            public UserThruKit(double length) { _thru = new ZENDARO.VnaApp.CalKits.ThruRecipModel(length); }
+            public T ResolveLine<T>() { return (T)_thru; }
+            public T ResolveUserKit<T>(ZENDARO.VnaApp.CalKits.CalKitConst.ConnectorId connectorId) { throw new NotSupportedException(); }
+            public T ResolveKit<T>(CalMethod calMethod, LineType lineType, ZENDARO.VnaApp.CalKits.CalKitConst.ConnectorId connectorId) { throw new NotSupportedException(); }
+            public List<ZENDARO.VnaApp.CalKits.CalKitConst.ConnectorId> GetAvailableConnectors(CalMethod calMethod, LineType lineType, CalType calType, bool useExternalSensor) { throw new NotSupportedException(); }
+            public List<ZENDARO.VnaApp.CalKits.CalKitConst.ConnectorId> GetAvailableIds(ZENDARO.VnaApp.CalKits.CalKitConst.ConnectorId connectorType, ConnectorSex sex) { throw new NotSupportedException(); }
+        }
+
+        [Fact]
+        public void AUserThruOfSomeLengthIsTakenOutOfTheTransmission()
+        {
+            var cal = Order(CalType.OnePathTwoPortForward, Port.Port12);
+            MeasureReflectStandards(cal, Box, Port.Port1);
+            // The user thru, a 5 cm line, defined as the application's thru port gives it.
+            new ThruRecipCalPort(new UserThruKit(0.05), Port.Port3).CalKitDataIn(cal);
+            Func<int, Complex> line = i => Complex.Exp(new Complex(0, -2 * Math.PI * _freqs[i] * 0.05 / 2.99792458e8));
+            Connect(i => new[] { Complex.Zero, line(i), line(i), Complex.Zero }, Box);
+            cal.CalDataIn(CalMeasurementType.Thru, Port.Port12);
+            cal.PerformCal();
+
+            Func<int, Complex[]> oneWay = i => { var s = Dut(i); return new[] { s[0], s[1], Complex.Zero, Complex.Zero }; };
+            Connect(oneWay, Box);
+            cal.PerformCorrection(0, N - 1);
+            for (int i = 0; i < N; i += 16)
+            {
+                Near(oneWay(i)[1], Corrected(ResponseEnum.S21, i));
+            }
+        }
+
         [Fact]
         public void AFullTwoPortCalibrationGivesBackAllFourSParameters()
         {
@@ -289,6 +322,65 @@ namespace ZENDARO.Tests
             Complex expected = (25.0 * 25 - 50.0 * 50) * sinh / (2 * 25.0 * 50 * Complex.Cosh(new Complex(0, x)) + (25.0 * 25 + 50.0 * 50) * sinh);
             FloatComplex s11 = thru.ModelOut_S11(new List<double> { 1e9 })[0];
             Near(expected, new Complex(s11.Real, s11.Imag), 1e-5);
+        }
+
+        /// <summary>A calibration module whose memory holds two points that are not numbers.</summary>
+        private sealed class NaNInstaCalModule : ZENDARO.Ham.Vna.IInstaCalModule
+        {
+            public bool ConnectOpen(int portNum) { return true; }
+            public bool ConnectShort(int portNum) { return true; }
+            public bool ConnectLoad(int portNum) { return true; }
+            public bool EnableOptionBoard(bool bEnable) { return true; }
+            public bool QuerySerialNumer(ref string serialNumber) { return false; }
+            public bool QueryModelString(ref string modelString) { return false; }
+            public void SaveCharacterizationToEEPROM(List<ZENDARO.VnaHam.ManagedDspTypes.DspConst.OSLCharacterizationPointStruct> charac) { }
+            public void SaveCharacterizationHeader(ZENDARO.VnaHam.ManagedDspTypes.DspConst.OSLCharacterizationHeaderStruct characHeader) { }
+            public bool QueryOSLCharacterizationStatus() { return true; }
+            public bool QueryHWPresent() { return true; }
+
+            public ZENDARO.VnaHam.ManagedDspTypes.DspConst.OSLCharacterizationHeaderStruct QueryCharacterizationHeader()
+            {
+                return new ZENDARO.VnaHam.ManagedDspTypes.DspConst.OSLCharacterizationHeaderStruct { TimeStamp = "2020-01-02,10:00" };
+            }
+
+            public List<ZENDARO.VnaHam.ManagedDspTypes.DspConst.OSLCharacterizationPointStruct> QueryCharacterizationFromEEPROM()
+            {
+                return new[] { 1e6, 2e6 }.Select(f => new ZENDARO.VnaHam.ManagedDspTypes.DspConst.OSLCharacterizationPointStruct
+                {
+                    Frequency = f, OpenReal = double.NaN, ShortReal = double.NaN, LoadReal = double.NaN,
+                }).ToList();
+            }
+        }
+
+        [Fact]
+        public void ModuleDataThatIsNotANumberGivesWayToTheDefaultCharacterization()
+        {
+            var folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N")) + "/";
+            System.IO.Directory.CreateDirectory(folder);
+            try
+            {
+                System.IO.File.WriteAllText(folder + "Default.acd", "<InstaCal.Characterization><NumberPts>2</NumberPts><FreqList>1e6\n2e6\n</FreqList>"
+                    + "<Load>0,0\n0,0\n</Load><Open>1,0\n1,0\n</Open><Short>-1,0\n-1,0\n</Short></InstaCal.Characterization>");
+                var charac = new ZENDARO.VnaApp.RFCalibration.Characterization.InstaCalCharacterization(folder, new NaNInstaCalModule());
+                Assert.Equal(new[] { 1.0, 1.0 }, charac.Open.Select(c => c.Real));
+                Assert.Equal(new[] { -1.0, -1.0 }, charac.Short.Select(c => c.Real));
+            }
+            finally
+            {
+                System.IO.Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void PointsBetweenTheSameSamplesFollowOneCircle()
+        {
+            // Samples on the unit circle at 0, 140 and 200 degrees: both points half-way between
+            // the first two lie at 70 degrees, the second on the circle the first one fitted.
+            var samples = new List<FloatComplex> { FloatComplex.FromPolar(1, 0), FloatComplex.FromPolar(1, (float)(140 * Math.PI / 180)), FloatComplex.FromPolar(1, (float)(200 * Math.PI / 180)) };
+            var values = new CalInterpolation().InterpolateValues(new List<double> { 0.5, 0.5 }, samples, 0, 2, CalEnum.InterpType.Circular);
+            var expected = Complex.FromPolarCoordinates(1, 70 * Math.PI / 180);
+            Near(expected, new Complex(values[0].Real, values[0].Imag), 1e-5);
+            Near(expected, new Complex(values[1].Real, values[1].Imag), 1e-5);
         }
     }
 

@@ -203,6 +203,44 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void TheStoredMemoryReadsTheSameEachTime()
+        {
+            // A Smith chart converts the memory to ohms as it is read.
+            var trace = _gui.View.LiveTraces.Traces.First();
+            trace.GraphType = ZENDARO.VnaApp.VnaEnum.GraphTypeEnum.SmithChartImpedance;
+            try
+            {
+                VnaApplicationTests.NextSweep(_gui.AppTrace);
+                Assert.Null(Ask(":CALC:MATH:MEM"));
+                var first = Ask(":CALC1:DATA? FMEM");
+                Assert.True(first.Length > 10);
+                Assert.Equal(first, Ask(":CALC1:DATA? FMEM"));
+            }
+            finally
+            {
+                Ask(":CALC1:DATA? FDAT");
+                trace.GraphType = ZENDARO.VnaApp.VnaEnum.GraphTypeEnum.ReturnLoss;
+                // The next test's sweeps must come in return loss again.
+                VnaApplicationTests.NextSweep(_gui.AppTrace, 2);
+            }
+        }
+
+        [Fact]
+        public void AKMalePortWithThe20GHzKitAnswersKMAL()
+        {
+            var kit = Ask(":SENS:CORR:CKIT:SEL1?");
+            try
+            {
+                Assert.Null(Ask(":SENS:CORR:CKIT:SEL1 \"TOSLK50A-20\""));
+                Assert.Equal("KMAL", Ask(":SENS:CORR:COLL:CONN1?"));
+            }
+            finally
+            {
+                Ask(":SENS:CORR:CKIT:SEL1 " + kit);
+            }
+        }
+
+        [Fact]
         public void ARefusedValueLeavesTheSetting()
         {
             Ask("OEL?");
@@ -224,6 +262,22 @@ namespace ZENDARO.Tests
             finally
             {
                 System.IO.File.Delete("/User/Internal/put.txt");
+            }
+        }
+
+        [Fact]
+        public void AUserKitShortWithoutASuffixIsTheFirst()
+        {
+            var before = Ask(":SENS:CORR:CKIT:USER1:WGU:SSLT:SHOR2? OFFS");
+            try
+            {
+                Assert.Null(Ask(":SENS:CORR:CKIT:USER1:WGU:SSLT:SHOR2 OFFS,5"));
+                // USER stands for USER1 and SHORt for SHORt1.
+                Assert.Equal("5;" + Ask(":SENS:CORR:CKIT:USER1:WGU:SSLT:SHOR1? OFFS"), Ask(":SENS:CORR:CKIT:USER:WGU:SSLT:SHOR2? OFFS;:SENS:CORR:CKIT:USER1:WGU:SSLT:SHOR? OFFS"));
+            }
+            finally
+            {
+                Ask(":SENS:CORR:CKIT:USER1:WGU:SSLT:SHOR2 OFFS," + before);
             }
         }
 

@@ -307,6 +307,43 @@ namespace ZENDARO.Tests
             }
         }
 
+        [Theory]
+        [InlineData(TraceMathEnum.Average)]
+        [InlineData(TraceMathEnum.MulDivByTwo)]
+        public void DataAveragedWithTheMemoryOfTheSameDeviceIsTheData(TraceMathEnum average)
+        {
+            var trace = _vna.Trace;
+            float[] before = NextSweep(trace);
+            ((Trace)trace).StoreTraceToMemory(new List<float>(), new List<float>(), true);
+            trace.TraceMath.DataMemOperationType = average;
+            App.Commit();
+            try
+            {
+                float[] averaged = NextSweep(trace, 2);
+                for (int i = 0; i < before.Length; i++)
+                    Assert.InRange(averaged[i], before[i] - 0.01f, before[i] + 0.01f);
+            }
+            finally
+            {
+                trace.TraceMath.DataMemOperationType = TraceMathEnum.None;
+                App.Commit();
+                NextSweep(trace);
+            }
+        }
+
+        [Fact]
+        public void GroupDelayPastTheApplicationsPointsFallsBackToTheProcessingRange()
+        {
+            var sweep = ((ZENDARO.VnaApp.GroupDelay.GroupDelay)_vna.Trace.GroupDelay).SweepContext;
+            int n = sweep.SweepList.Count;
+            var param = new ZENDARO.VnaApp.PostProcessings.VnaPostProcessingParam(ZENDARO.Core.MTEnum.ChannelEnum.Ch1) { ApplicationNumPoints = n / 2 };
+            var phases = Enumerable.Range(0, n).Select(i => new ZENDARO.VnaApp.CMath.FloatComplex(Math.Cos(0.1 * i), -Math.Sin(0.1 * i))).ToList();
+            var groupDelay = new ZENDARO.VnaApp.GroupDelay.GroupDelay(param, phases) { SweepContext = sweep, GroupDelayPoints = 3 };
+            groupDelay.Execute(0, n - 1);
+            Assert.Equal(0, param.StartIndex);
+            Assert.Equal(n - 1, param.StopIndex);
+        }
+
         [Fact]
         public void SmoothingAveragesTheReturnLossOverItsWindow()
         {
