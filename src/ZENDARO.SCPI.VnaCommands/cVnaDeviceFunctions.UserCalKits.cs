@@ -237,19 +237,27 @@ public partial class cVnaDeviceFunctions
 		return HandleCalKitModelParams(messageUnit, VnaEnum.CalMethod.SOLT, VnaEnum.LineType.Coaxial, CalKitConst.ModelType.Short);
 	}
 
+	/// <summary>
+	/// A USER or SHORt with no suffix stands for 1, as USER does in the other user kit commands,
+	/// so the missing suffix is put in its place and the list holds the user kit, then the short.
+	/// </summary>
+	private static void FillMissingUserAndShortSuffixes(cProgramMessageUnit messageUnit)
+	{
+		List<cMnemonic> headers = messageUnit.ProgramHeaderList;
+		if (!headers[headers.Count - 1].HasNumericSuffix)
+			messageUnit.NumericSuffixList.Add(1);
+		if (messageUnit.NumericSuffixList.Count < 2)
+			messageUnit.NumericSuffixList.Insert(0, 1);
+	}
+
 	[cCommandString("[:SENSe]:CORRection:CKIT:USER#:WGUid:SSLT:SHORt#", "CAA|Vna|VVM")]
 	public cParser.eStatus SENSeCORRectionCKITUSERWGUSSLTSHOR(cProgramMessageUnit messageUnit)
 	{
 		cParser.eStatus status = cParser.eStatus.None;
 		// The second numeric suffix selects the standard, for example SHORt2 in USER1:...:SHORt2.
 		// Index 1 maps to the two port short and 2 to the air line; any other index is rejected
-		// before the kit is touched. A USER or SHORt with no suffix stands for 1, as USER does in
-		// the other user kit commands, so the missing suffix is put in its place first.
-		List<cMnemonic> headers = messageUnit.ProgramHeaderList;
-		if (!headers[headers.Count - 1].HasNumericSuffix)
-			messageUnit.NumericSuffixList.Add(1);
-		if (messageUnit.NumericSuffixList.Count < 2)
-			messageUnit.NumericSuffixList.Insert(0, 1);
+		// before the kit is touched.
+		FillMissingUserAndShortSuffixes(messageUnit);
 		int shortIndex = messageUnit.NumericSuffixList[1];
 
         CalKitConst.ModelType modelType = CalKitConst.ModelType.Short1;
@@ -279,12 +287,7 @@ public partial class cVnaDeviceFunctions
 	public cParser.eStatus SENSeCORRectionCKITUSERCOAXSSLTSHOR(cProgramMessageUnit messageUnit)
 	{
 		cParser.eStatus status = cParser.eStatus.None;
-		// A missing USER or SHORt suffix stands for 1, as in the waveguide command above.
-		List<cMnemonic> headers = messageUnit.ProgramHeaderList;
-		if (!headers[headers.Count - 1].HasNumericSuffix)
-			messageUnit.NumericSuffixList.Add(1);
-		if (messageUnit.NumericSuffixList.Count < 2)
-			messageUnit.NumericSuffixList.Insert(0, 1);
+		FillMissingUserAndShortSuffixes(messageUnit);
 		int shortIndex = messageUnit.NumericSuffixList[1];
 
         CalKitConst.ModelType modelType = CalKitConst.ModelType.Short1;

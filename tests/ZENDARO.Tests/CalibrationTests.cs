@@ -172,6 +172,16 @@ namespace ZENDARO.Tests
             };
         }
 
+        /// <summary>
+        /// The device's forward half alone: what one path corrects exactly, a device that sends
+        /// nothing back and is matched at port 2 (an isolator, an amplifier).
+        /// </summary>
+        private Complex[] OneWay(int i)
+        {
+            var s = Dut(i);
+            return new[] { s[0], s[1], Complex.Zero, Complex.Zero };
+        }
+
         private void MeasureReflectStandards(IRfCalCore cal, Func<int, ErrorBox> box, params Port[] ports)
         {
             foreach (var standard in new[] { Tuple.Create(CalMeasurementType.Open, 1.0), Tuple.Create(CalMeasurementType.Short, -1.0), Tuple.Create(CalMeasurementType.Load, 0.0) })
@@ -243,15 +253,12 @@ namespace ZENDARO.Tests
             cal.CalDataIn(CalMeasurementType.Thru, Port.Port12);
             cal.PerformCal();
 
-            // One path: exact for a device that sends nothing back and is matched at port 2 (an
-            // isolator, an amplifier).
-            Func<int, Complex[]> oneWay = i => { var s = Dut(i); return new[] { s[0], s[1], Complex.Zero, Complex.Zero }; };
-            Connect(oneWay, Box);
+            Connect(OneWay, Box);
             cal.PerformCorrection(0, N - 1);
             for (int i = 0; i < N; i += 16)
             {
-                Near(oneWay(i)[0], Corrected(ResponseEnum.S11, i));
-                Near(oneWay(i)[1], Corrected(ResponseEnum.S21, i));
+                Near(OneWay(i)[0], Corrected(ResponseEnum.S11, i));
+                Near(OneWay(i)[1], Corrected(ResponseEnum.S21, i));
             }
         }
 
@@ -279,12 +286,11 @@ namespace ZENDARO.Tests
             cal.CalDataIn(CalMeasurementType.Thru, Port.Port12);
             cal.PerformCal();
 
-            Func<int, Complex[]> oneWay = i => { var s = Dut(i); return new[] { s[0], s[1], Complex.Zero, Complex.Zero }; };
-            Connect(oneWay, Box);
+            Connect(OneWay, Box);
             cal.PerformCorrection(0, N - 1);
             for (int i = 0; i < N; i += 16)
             {
-                Near(oneWay(i)[1], Corrected(ResponseEnum.S21, i));
+                Near(OneWay(i)[1], Corrected(ResponseEnum.S21, i));
             }
         }
 

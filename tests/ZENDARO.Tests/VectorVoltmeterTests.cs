@@ -21,14 +21,21 @@ namespace ZENDARO.Tests
     [Collection(ProgramApplicationsLast.Afterwards)]
     public class VectorVoltmeterTests
     {
-        [Fact]
-        public void TheVectorVoltmeterReadsTheCableAtTheCwFrequencySet()
+        /// <summary>The VVM application, as VVMFactory makes it on the system's module and core.</summary>
+        private static ZENDARO.VnaApp.Channels.IVnaApplication VvmApp()
         {
             var factory = VVMFactory.GetInstance();
             factory.Ham = HamFactory.GetHardwareAbstrationModule(VnaAppFixture.InstrumentName);
             factory.SystemControl = ObjectRepository.GetAppObjectStoreContainer().TryResolveNamed<ISystemControl>("CORE_APP") ?? CoreFactory.Instance().GetCoreControl(null);
             factory.SysServices = new VnaAppFixture.SystemServices();
-            var app = factory.GetApp(InstrumentEnum.KittyHawk.ToString(), 0, null);
+            return factory.GetApp(InstrumentEnum.KittyHawk.ToString(), 0, null);
+        }
+
+        [Fact]
+        public void TheVectorVoltmeterReadsTheCableAtTheCwFrequencySet()
+        {
+            var factory = VVMFactory.GetInstance();
+            var app = VvmApp();
             Assert.True(app.IsVVMMode);
             try
             {
@@ -58,11 +65,7 @@ namespace ZENDARO.Tests
         [Fact]
         public void AReadingStoredWithASignalIsShownInASlotFirstStoredWithout()
         {
-            var factory = VVMFactory.GetInstance();
-            factory.Ham = HamFactory.GetHardwareAbstrationModule(VnaAppFixture.InstrumentName);
-            factory.SystemControl = ObjectRepository.GetAppObjectStoreContainer().TryResolveNamed<ISystemControl>("CORE_APP") ?? CoreFactory.Instance().GetCoreControl(null);
-            factory.SysServices = new VnaAppFixture.SystemServices();
-            var app = factory.GetApp(InstrumentEnum.KittyHawk.ToString(), 0, null);
+            var app = VvmApp();
             // The VVM view's measurement and its presenter, as the presenter factory binds them.
             var view = (IMeasurementPresenter)VVMDefaultView.GetNewInstance().Measurement;
             new ZENDARO.Gui.Presenter.VVM.Measurement(view, app.LinearFrequencySweep, app.TraceCollection, () => { }, null);
