@@ -144,6 +144,22 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void TheModulesCharacterizationKeepsFrequenciesOfTheUpperBand()
+        {
+            IInstaCalModule instaCal = Vna.VnaControl.InstaCal;
+            var stored = instaCal.QueryCharacterizationFromEEPROM();
+            try
+            {
+                instaCal.SaveCharacterizationToEEPROM(new List<DspConst.OSLCharacterizationPointStruct> { new DspConst.OSLCharacterizationPointStruct { Frequency = 6e9 } });
+                Assert.Equal(6e9, Assert.Single(instaCal.QueryCharacterizationFromEEPROM()).Frequency);
+            }
+            finally
+            {
+                instaCal.SaveCharacterizationToEEPROM(stored);
+            }
+        }
+
+        [Fact]
         public void VnaChannelDeliversBothDirectionsOfASweepInSegmentsAtTheSetLevel()
         {
             var config = new DspConst.SWEEP_CONFIG

@@ -79,10 +79,10 @@ namespace ZENDARO.Ham.Vna
             List<Sonic_RFVna.OptionBoardOSLCalStruct> eepromStruct =
                 new List<Sonic_RFVna.OptionBoardOSLCalStruct>(charac.Count());
 
-            // Frequency is cast to uint for the EEPROM layout, so a fractional part is dropped.
+            // The EEPROM layout holds the frequency in Hz as a double, as it is read back.
             charac.ForEach(p => eepromStruct.Add(new Sonic_RFVna.OptionBoardOSLCalStruct
             {
-                Frequency = (uint)p.Frequency,
+                Frequency = p.Frequency,
                 LoadReal = p.LoadReal,
                 LoadImag = p.LoadImag,
                 OpenReal = p.OpenReal,
