@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Numerics;
+using System.Runtime.InteropServices;
 using SonicHWLib;
 using SonicHWLib.SonicVnaCommon;
 using Xunit;
@@ -76,6 +77,13 @@ namespace ZENDARO.Tests
             double drop = 20 * Math.Log10(new Complex(lower.MeasBase.IncdReal, lower.MeasBase.IncdImag).Magnitude
                                         / new Complex(sweep[0].MeasBase.IncdReal, sweep[0].MeasBase.IncdImag).Magnitude);
             Assert.Equal(-25.0, drop, 2);
+        }
+
+        [Fact]
+        public void AmplitudeOverridesHaveTheirNativeSizeAsInlineArraysPerChannel()
+        {
+            // Three 16-bit values for each of the three control registers, two for each attenuator.
+            Assert.Equal(3 * 3 * 2 + 3 * 2 * 2, Marshal.SizeOf(typeof(SonicHWLib.Sonic_uWaveVnaNios.AmplitudeOverrideStruct)));
         }
 
         [Fact]

@@ -7,29 +7,28 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
     public struct AmplitudeOverrideStruct
     {
         /// <summary>
-        /// With ByValArray on a scalar field, the marshaller will not accept this layout when the
-        /// structure is marshalled.
+        /// Each field is an inline array of the SizeConst given, marshalled by value.
         /// </summary>
         [MarshalAsAttribute(UnmanagedType.ByValArray, SizeConst = 3)]			
-		public UInt16               VnaCr1Overrides; // 0 = A overrides, 1 = B overrides)
+		public UInt16[]             VnaCr1Overrides; // 0 = A overrides, 1 = B overrides)
 
 		[MarshalAsAttribute(UnmanagedType.ByValArray, SizeConst = 3)]			
-		public UInt16               VnaCr3Overrides; //0 = A overrides, (1 = B overrides);
+		public UInt16[]             VnaCr3Overrides; //0 = A overrides, (1 = B overrides);
 		
         [MarshalAsAttribute(UnmanagedType.ByValArray, SizeConst = 3)]			
-		public UInt16               VnaCr4Overrides; //0 = A overrides, (1 = B overrides);
+		public UInt16[]             VnaCr4Overrides; //0 = A overrides, (1 = B overrides);
 
 		/// <summary>
 		/// A value of -1 means no override; any other value replaces the computed setting.
 		/// </summary>
 		[MarshalAsAttribute(UnmanagedType.ByValArray, SizeConst = 2)]			
-		public Int16                Dsa1Override;   // Overrides Value if ! -1
+		public Int16[]              Dsa1Override;   // Overrides Value if ! -1
 
 		[MarshalAsAttribute(UnmanagedType.ByValArray, SizeConst = 2)]							
-		public Int16                Dsa2Override;   // Overrides Value if ! -1			
+		public Int16[]              Dsa2Override;   // Overrides Value if ! -1			
 
 		[MarshalAsAttribute(UnmanagedType.ByValArray, SizeConst = 2)]							
-		public Int16                VvaOverride;    // Overrides Value if ! -1
+		public Int16[]              VvaOverride;    // Overrides Value if ! -1
     };
 
     /// <summary>
