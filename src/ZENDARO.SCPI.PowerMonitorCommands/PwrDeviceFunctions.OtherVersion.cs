@@ -122,25 +122,24 @@ namespace ZENDARO.VnaApp.SCPI
             eStatus status = eStatus.Success;
 
             // Every program data item is checked in turn. Once status becomes Failure, either from
-            // CheckForModulation or because there is no inline sensor, no later item is applied,
+            // CheckForOnOff or because there is no inline sensor, no later item is applied,
             // since status is never reset inside the loop.
             foreach (cProgramData d in data.ProgramData)
             {
-                ModulationEnum type = CheckForModulation(d, ref status);
-				// Without a sensor the modulation is not set. The reply stays '0' whatever the
-				// outcome, so the remote side cannot see the failure.
+                bool ifOn = CheckForOnOff(d, ref status);
+				// Without a sensor max hold is not changed, and the reply shows the state kept.
 				if (PowerMeterView.InLineSensor == null)
 				{
 					status = eStatus.Failure;
 				}
 				if (status == eStatus.Success)
 				{
-					PowerMeterView.InLineSensor.ModulationType = type;
+					PowerMeterView.MaxHold = ifOn;
 				}
             }
 
-            // The reply is '0' regardless of the state requested or applied.
-            return new[] { '0' };
+            // The reply is the max hold state now in effect.
+            return new[] { PowerMeterView.MaxHold ? '1' : '0' };
         }
 
         /// <summary>
