@@ -24,7 +24,7 @@ namespace ZENDARO.SCPI.VIPCommands
         /// <summary>
         /// Auto-reset event shared by the analysis completion handler and the host-side timeout
         /// handler. Each Set releases one waiting call and then resets itself. A Set with no waiter
-        /// stays pending and ends the next wait at once.
+        /// stays pending until the next analyze clears it before it starts.
         /// </summary>
         private readonly AutoResetEvent _waitForResult = new AutoResetEvent(false);
 
@@ -314,6 +314,9 @@ namespace ZENDARO.SCPI.VIPCommands
                                                    }
 
                                                    MessageCenter.Instance.LogMessage(SourceEnum.SCPI, MessageEnum.Processing);
+                                                   // A signal left pending by a host-side timeout or a late
+                                                   // completion is cleared, so only this analysis ends the wait.
+                                                   this._waitForResult.Reset();
                                                    // Subscribe before starting the analysis so a quick
                                                    // completion cannot fire before the handler is
                                                    // attached. The handler removes itself, so each call
