@@ -14,9 +14,10 @@ namespace ZENDARO.Ham.HiPM
         /// </summary>
         private static readonly object WriteReadLock = new object();
         /// <summary>
-        /// Shared by every sensor and caller; it holds the reply to the most recent command only.
+        /// Kept per thread, so each caller reads the reply to its own most recent command even
+        /// after the lock is released; another thread's command cannot replace it.
         /// </summary>
-        private static string _responseData = string.Empty;
+        [ThreadStatic] private static string _responseData;
         /// <summary>
         /// Default wait in milliseconds between writing a command and reading its reply.
         /// </summary>
@@ -29,7 +30,7 @@ namespace ZENDARO.Ham.HiPM
         {
             get
             {
-                return _responseData.Length > 0 ? _responseData : string.Empty;
+                return !string.IsNullOrEmpty(_responseData) ? _responseData : string.Empty;
             }
             set
             {
