@@ -173,6 +173,25 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void LogsCopiedAfterAClearHoldTheEntriesLoggedSince()
+        {
+            var manager = SysServicesFactory.GetEventLogs("Sonic");
+            MessageCenterFactory.Build(true, true, manager);
+            manager.ClearLogs();
+            MessageCenterFactory.Instance().EnableLogging(EventLogNameEnum.KeyStrokes);
+            manager.EnableLogging = true;
+            MessageCenter.Instance.LogKeyStroke(SourceEnum.Gui, "Preset", "Reset");
+            manager.SaveLogFiles();
+
+            // As the system control presenter copies the logs to a USB stick.
+            var folder = Common.Utilities.Constants.EventLogDirectory + @"Copy\";
+            if (System.IO.Directory.Exists(folder)) System.IO.Directory.Delete(folder, true);
+            manager.CopyLogFiles(folder);
+            var log = XDocument.Load(folder + "KeyStrokes.xml").Root;
+            Assert.Equal("Preset", log.Element("Entry").Element("Message").Value);
+        }
+
+        [Fact]
         public void AnErrorShownLandsInTheSystemLogByItself()
         {
             // As SystemFactory.BuildMessageCenter builds the message center over the event logs.

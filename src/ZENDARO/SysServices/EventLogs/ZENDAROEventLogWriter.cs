@@ -80,7 +80,7 @@ namespace ZENDARO.SysServices.EventLogs
         public void CopyLogFile(string destinationFolder, int logCount)
         {
             var sourceLogPath = LogPath + LogFilename;
-            if (!File.Exists(sourceLogPath)) return;
+            if (!File.Exists(LogPath + TempBufferFolder + LinkedLogFilename)) return;
 
             if (!Directory.Exists(destinationFolder))
             {
@@ -170,8 +170,7 @@ namespace ZENDARO.SysServices.EventLogs
                 File.Delete(tempPath);
             }
 
-            // With no buffer, the old XML file has already been deleted and no new one is made, so
-            // CopyLogFile then finds no source.
+            // With no buffer, the old XML file has already been deleted and no new one is made.
             if (!File.Exists(bufferPath)) return;
 
             try
