@@ -260,6 +260,23 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void AHeaderNoteIsDrawnAboveTheSavedScreenshot()
+        {
+            var screen = new System.Drawing.Bitmap(40, 20);
+            using (var graphics = System.Drawing.Graphics.FromImage(screen)) graphics.Clear(System.Drawing.Color.Red);
+            // As the file presenter sets the image up for a label chosen as header.
+            var image = new SaveRecallImage { Image = screen, ImageNoteType = Core.Interfaces.SysServices.SaveRecall.ImageNoteTypeEnum.Header,
+                ImageNote = new VnaGui.View.ImageNotes { Text = "Note", Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 8f) } };
+            var path = Common.Utilities.Constants.InternalDirectory + "Noted.png";
+            Assert.True(image.Save(path));
+            using (var saved = new System.Drawing.Bitmap(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(path))))
+            {
+                Assert.NotEqual(System.Drawing.Color.Red.ToArgb(), saved.GetPixel(0, 0).ToArgb());
+                Assert.Equal(System.Drawing.Color.Red.ToArgb(), saved.GetPixel(0, saved.Height - 1).ToArgb());
+            }
+        }
+
+        [Fact]
         public void HidControllerVolumeAndClockRunOnTheCoredllStandIn()
         {
             // Program.Main adds the keyboard hook as a message filter; the main form's load commits

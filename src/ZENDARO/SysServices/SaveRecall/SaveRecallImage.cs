@@ -85,15 +85,14 @@ namespace ZENDARO.SysServices.SaveRecall
                            
                             switch (ImageNoteType)
                             {
-                                case ImageNoteTypeEnum.Header:
+                                case ImageNoteTypeEnum.Footer:
                                     graphicsTemp.DrawImage(img, 0, 0);
-                                    // Header draws the screenshot first and the caption below it.
-                                    // Footer does the reverse. The enum names do not describe
-                                    // where the text ends up.
+                                    // Footer draws the screenshot first and the caption below it.
+                                    // Header does the reverse.
                                     graphicsTemp.FillRectangle(brush, 0, img.Height + 1, newBitmapImage.Width, 1);
                                     graphicsTemp.DrawString(ImageNote.Text, ImageNote.Font, brush, 0f, img.Height + 4f); 
                                     break;
-                                case ImageNoteTypeEnum.Footer:
+                                case ImageNoteTypeEnum.Header:
                                     graphicsTemp.DrawString(ImageNote.Text, ImageNote.Font, brush, 0f, 0f); 
                                     graphicsTemp.FillRectangle(brush, 0, (int)stringSize.Height + 1, newBitmapImage.Width, 1); 
                                     graphicsTemp.DrawImage(img, 0, stringHeight); 
