@@ -51,7 +51,7 @@ namespace ZENDARO.Vna.View
           get { return _lpResponseType; }
           set { _lpResponseType = value; }
         }
-        VnaApp.VnaEnum.TDResponseType _lpResponseType = VnaApp.VnaEnum.TDResponseType.Bandpass;
+        VnaApp.VnaEnum.TDResponseType _lpResponseType = VnaApp.VnaEnum.TDResponseType.Lowpass;
 
         /// <summary>
         /// Setting this directly does not change ResponseType or check the installed option.
