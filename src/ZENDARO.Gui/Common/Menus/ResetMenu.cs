@@ -526,21 +526,21 @@ namespace ZENDARO.Gui.Common.Menus
 
                     DebugOutput.WriteLine("About to copy folder content", CategoryEnum.System);
                     CursorMessage("Copying bootloader files...");
-                    retFlag = FileManager.CopyFolderContent(usbDrive, "\\ipl", "\\lolo\\");
+                    retFlag &= FileManager.CopyFolderContent(usbDrive, "\\ipl", "\\lolo\\");
                     if (retFlag)
                         CursorMessage("IPL files copied...");
 
                     DebugOutput.WriteLine("About to copy boot files", CategoryEnum.System);
                     CursorMessage("Copying boot files...");
-                    retFlag = FileManager.CopyFolderContent(usbDrive, "\\spl", "\\cpl\\");
+                    retFlag &= FileManager.CopyFolderContent(usbDrive, "\\spl", "\\cpl\\");
 
                     DebugOutput.WriteLine("About to copy system files files", CategoryEnum.System);
                     CursorMessage("Copying system files...");
-                    retFlag = FileManager.CopyFolderFileContent(usbDrive, Constants.FWUpdateSysDir, "\\YAFFS_PART1\\");
+                    retFlag &= FileManager.CopyFolderFileContent(usbDrive, Constants.FWUpdateSysDir, "\\YAFFS_PART1\\");
 
                     DebugOutput.WriteLine("About to copy user guide and FAQ files", CategoryEnum.System);
                     CursorMessage("Copying User Guide and FAQ files...");
-                    retFlag = FileManager.CopyHTMLContent(usbDrive, Constants.FWUpdateHtmlDir, Constants.HelpFaqDirectory);
+                    retFlag &= FileManager.CopyHTMLContent(usbDrive, Constants.FWUpdateHtmlDir, Constants.HelpFaqDirectory);
                     if (retFlag)
                         CursorMessage("User Guide and FAQ files copied...");
 
