@@ -548,10 +548,7 @@ namespace ZENDARO.Gui
 
                 if (messageBoxEvent is MessageEventArg)
                 {
-                    if (((MessageEventArg)messageBoxEvent).DisplayMode == DisplayModeEnum.Transient)
-                    {
-                        InstanceSystemMessageEvent(this, (MessageEventArg)messageBoxEvent);
-                    }
+                    InstanceSystemMessageEvent(this, (MessageEventArg)messageBoxEvent);
                 }
                 else if (messageBoxEvent is MessageBoxEventArg)
                 {

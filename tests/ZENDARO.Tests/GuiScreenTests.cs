@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using System.Runtime.Serialization;
 using System.Threading;
 using System.Windows.Forms;
 using EvreRex;
@@ -22,6 +23,7 @@ using ZENDARO.Gui.Common.Forms.Dialogs.SaveRecall;
 using ZENDARO.Gui.Common.Forms.Dialogs.SelfTestWindow;
 using ZENDARO.Gui.Common.Menus;
 using static ZENDARO.SysServices.SSEnum;
+using Messages = ZENDARO.Common.MessageCenters;
 
 namespace ZENDARO.Tests
 {
@@ -41,7 +43,8 @@ namespace ZENDARO.Tests
     /// recall window ask the file view (015 File) to recall it, a folder pasted over one that
     /// exists copies nothing more after Cancel at an overwrite prompt, and BackSpace empties an
     /// address box of the Ethernet dialog (036 StaticSettingControl, NumericTextBox) for a digit
-    /// typed after it.
+    /// typed after it, and a warning box that arrives while the GUI powers up (036 Main_Gui) is
+    /// shown once it is up.
     /// </summary>
     public class GuiScreenTests
     {
@@ -333,6 +336,31 @@ namespace ZENDARO.Tests
             }
         }
 
+        [Fact]
+        public void AWarningBoxArrivingAtPowerUpIsShownOnceTheGuiIsUp()
+        {
+            // The form as its constructor has it at power-up: the warning is queued, then handled
+            // from the queue once power-up is over.
+            var gui = (Main_Gui)FormatterServices.GetUninitializedObject(typeof(Main_Gui));
+            GC.SuppressFinalize(gui);
+            using (var owner = new Form())
+            {
+                var dialogs = new DialogArea { MsgBox = new MessageBoxHandler(), Owner = owner };
+                void Set(string field, object value) => typeof(Main_Gui).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(gui, value);
+                void Call(string method, params object[] args) => typeof(Main_Gui).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(gui, args);
+                Set("_dialogMngr", dialogs.GetTransparentProxy());
+                Set("_messageBoxQueue", new Queue<EventArgs>());
+                Set("_inPowerup", true);
+                Call("InstanceSystemMessageEvent", gui, new Messages.MessageEventArg(Messages.MessageEnum.BatteryLowWarning, string.Empty, Messages.MessageTypeEnum.Warning,
+                    Messages.DisplayModeEnum.FiveSecMessageBox, new List<Messages.DisplayLocationEnum> { Messages.DisplayLocationEnum.MessageBox }, EventLogNameEnum.System, Messages.MessageEnum.None));
+                Set("_inPowerup", false);
+                Call("HandleMessagesQueues");
+
+                // Shown as the five-second box it is (it closes by itself).
+                Assert.Equal(5, dialogs.MsgBox.AutoCloseDelay);
+            }
+        }
+
         internal static KeyboardSettings KeyboardLayout()
         {
             var keys = new KeyboardSettings();
@@ -340,16 +368,23 @@ namespace ZENDARO.Tests
             return keys;
         }
 
-        /// <summary>The dialog manager as the dialog form asks it here: the keyboard's height; nothing more.</summary>
+        /// <summary>
+        /// The dialog manager as the dialog form asks it here: the keyboard's height, and the
+        /// message box and the form it shows over where a test gives them; nothing more.
+        /// </summary>
         internal sealed class DialogArea : RealProxy
         {
             public DialogArea() : base(typeof(IDialogsManager)) { }
+
+            public MessageBoxHandler MsgBox { get; set; }
+            public Form Owner { get; set; }
 
             public override IMessage Invoke(IMessage msg)
             {
                 var call = (IMethodCallMessage)msg;
                 var type = ((MethodInfo)call.MethodBase).ReturnType;
-                var result = call.MethodName == "get_KeyboardHeight" ? 264 : type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
+                var result = call.MethodName == "get_KeyboardHeight" ? 264 : call.MethodName == "get_MsgBox" ? MsgBox : call.MethodName == "get_ControlParent" ? Owner
+                    : type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
                 return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
             }
         }
