@@ -162,7 +162,6 @@ namespace ZENDARO.Gui.VnaGui.BindingItems
                 case 1:
                     if (LimitLineController.ActiveLimit == LimitTestType.Upper)
                     {
-                        mlli.UpperIsOn = OnOffStatus.On;
                         // A mismatch is raised only when the change followed a press, the other
                         // line is on and the mode differs. Otherwise the mode is switched without
                         // asking.
