@@ -238,9 +238,9 @@ namespace ZENDARO.Gui.VnaGui.Components
                         // The active trace's marker mode is saved before it is forced Off, so the
                         // else branch can restore it when editing ends. The two branches must stay
                         // paired.
-                        _currentMarkerDisplayMode = VnaView.LiveTraces.ActiveTrace.Markers.MarkerDisplayMode;
                         if (VnaView != null)
                         {
+                            _currentMarkerDisplayMode = VnaView.LiveTraces.ActiveTrace.Markers.MarkerDisplayMode;
                             VnaView.LiveTraces.ActiveTrace.Markers.MarkerDisplayMode = GuiEnum.MarkerDisplayMode.MarkerAndTableOff;
                         }
                     }
