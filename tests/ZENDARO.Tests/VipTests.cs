@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using ZENDARO.VIP;
 using ZENDARO.VIP.App;
+using ZENDARO.Gui.VIP.AutoFilenameSettings;
 using Xunit;
 
 namespace ZENDARO.Tests
@@ -10,7 +12,8 @@ namespace ZENDARO.Tests
     /// <summary>
     /// The fibre inspection application's manager as the system factory gets it: live view, a
     /// still image captured from the probe (the camera stand-in's plain frame), its analysis
-    /// against the default test profile and the PDF report of the result.
+    /// against the default test profile and the PDF report of the result; and its auto file name
+    /// dialog, which keeps the start number it opened with when the number's field is cleared.
     /// </summary>
     public class VipTests
     {
@@ -50,6 +53,22 @@ namespace ZENDARO.Tests
             Assert.EndsWith("%%EOF\n", report);
             foreach (var line in new[] { "(Customer: ACME)", "(Operator: J. Doe)", "(File: ActiveImage.vipi)", "(  Result: PASS)", "(  Profile: SM PC > 45" })
                 Assert.Contains(line, report);
+        }
+
+        [Fact]
+        public void AClearedStartNumberKeepsTheNumberTheAutoFilenameDialogOpenedWith()
+        {
+            var setup = new ZENDARO.VIP.View.Setup { AutoFileNameSetup = new ZENDARO.VIP.View.AutoFileNameSetup { DirectoryPath = @"\User\Internal\", FileNamePrefix = "Vip", StartNumber = 7 } };
+            using (var window = new AutoSaveSettingsWindow { ViewSetup = setup })
+            {
+                window.OnActivation();
+                var fields = GuiScreenTests.Descendants(window).OfType<AutoSaveSettingsControl>().Single();
+                // As the start number editor does when its last digit is deleted.
+                fields.FileStartNumber = "";
+                fields.OnSettingChangedEvent(null);
+                window.HandleUpdates();
+                Assert.Equal(7, setup.AutoFileNameSetup.StartNumber);
+            }
         }
     }
 }

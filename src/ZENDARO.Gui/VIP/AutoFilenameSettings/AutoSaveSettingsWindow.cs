@@ -195,9 +195,10 @@ namespace ZENDARO.Gui.VIP.AutoFilenameSettings
             var setup = ViewSetup.AutoFileNameSetup;
             setup.DirectoryPath = _autoSaveCtrl.FileDirectory;
             setup.FileNamePrefix = _autoSaveCtrl.FilePrefix;
-            // Convert.ToInt32 returns 0 for null and throws FormatException for empty or
-            // non-numeric text.
-            setup.StartNumber = Convert.ToInt32(_autoSaveCtrl.FileStartNumber);
+            // The editor takes digits only, but a cleared field is empty text; that keeps the
+            // number the dialog opened with.
+            int startNumber;
+            setup.StartNumber = int.TryParse(_autoSaveCtrl.FileStartNumber, out startNumber) ? startNumber : _autoFileNameSetup.StartNumber;
             setup.IncludeDate = _autoSaveCtrl.IncludeDate;
         }
 
