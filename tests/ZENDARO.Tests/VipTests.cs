@@ -1,10 +1,12 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using ZENDARO.VIP;
 using ZENDARO.VIP.App;
 using ZENDARO.Gui.VIP.AutoFilenameSettings;
+using ZENDARO.Gui.VIP.ReportGenerator;
 using Xunit;
 
 namespace ZENDARO.Tests
@@ -13,7 +15,8 @@ namespace ZENDARO.Tests
     /// The fibre inspection application's manager as the system factory gets it: live view, a
     /// still image captured from the probe (the camera stand-in's plain frame), its analysis
     /// against the default test profile and the PDF report of the result; and its auto file name
-    /// dialog, which keeps the start number it opened with when the number's field is cleared.
+    /// dialog, which keeps the start number it opened with when the number's field is cleared, and
+    /// its report dialog, whose added files stay checked after its header box was ticked.
     /// </summary>
     public class VipTests
     {
@@ -68,6 +71,20 @@ namespace ZENDARO.Tests
                 fields.OnSettingChangedEvent(null);
                 window.HandleUpdates();
                 Assert.Equal(7, setup.AutoFileNameSetup.StartNumber);
+            }
+        }
+
+        [Fact]
+        public void FilesAddedToTheReportAfterItsHeaderBoxWasTickedStayChecked()
+        {
+            using (var control = new ReportGenerateControl(null))
+            {
+                control.ClearList();
+                GuiScreenTests.Descendants(control).OfType<EvreRex.TransparentControls.TCheckBox>().Single(c => c.Name == "HeaderCheckBox").Checked = true;
+                // As the file browser's Enter does with the files chosen.
+                typeof(ReportGenerateControl).GetMethod("CreateItemList", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(control, new object[] { new List<string> { @"\User\Internal\a.vipi", @"\User\Internal\b.vipi" } });
+                Assert.Equal(2, control.CheckedItemList.Count);
             }
         }
     }

@@ -148,9 +148,12 @@ namespace ZENDARO.Gui.VIP.ReportGenerator
                 if (_itemList.Count > 0)
                 {
                     // Rebuilding the rows leaves the selection at -1, so a non-empty list selects
-                    // its first row here.
+                    // its first row here. The header is cleared without its handler, which would
+                    // uncheck the files just listed and drop the selection.
                     touchList1.SelectedIndex = 0;
+                    HeaderCheckBox.CheckStateChanged -= HeaderCheckBoxCheckStateChanged;
                     HeaderCheckBox.Checked = false;
+                    HeaderCheckBox.CheckStateChanged += HeaderCheckBoxCheckStateChanged;
                     HeaderCheckBox.Enabled = true;
                     return;
                 }
