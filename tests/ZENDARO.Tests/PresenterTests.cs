@@ -229,6 +229,14 @@ namespace ZENDARO.Tests
                 Assert.True(view.DeviceConnected);
                 Assert.Equal(VIPEnum.VideoStatus.Live, view.VideoStatus);
 
+                // The save dialog opened on live video freezes a frame to save, and goes back to
+                // live when it closes.
+                var menu = new Gui.VIP.VIPApplicationMenu(new Gui.Common.Menus.MenuKeyControl());
+                Assert.True(menu.AppHandleOnDialogActivate(Gui.Common.Menus.Enumerations.DialogType.SaveFile));
+                Assert.Equal(VIPEnum.VideoStatus.Captured, view.VideoStatus);
+                menu.AppHandleOnDialogDeactivate(Gui.Common.Menus.Enumerations.DialogType.SaveFile);
+                Assert.Equal(VIPEnum.VideoStatus.Live, view.VideoStatus);
+
                 // The measurement menu's button, bound as the VIP menu binds it (its value parsed
                 // as the measurement type), selects Captured.
                 var binding = new System.Windows.Forms.Binding("SelectedValue", view.Measurement, "MeasurementType");
@@ -249,7 +257,7 @@ namespace ZENDARO.Tests
                 var path = Constants.InternalDirectory + "VipTest";
                 var handler = new SaveRecallHandler(new Dictionary<FileType, ISaveRecall> { { FileType.Measurement, null }, { FileType.ActiveAppSetup, null } });
                 VIPFactory.GetInstance().UpdateVIPSaveRecallHandler(handler);
-                var vipi = new Gui.VIP.VIPApplicationMenu(new Gui.Common.Menus.MenuKeyControl()).SaveRecallInfoList.Single(i => i.FileExtension == ".vipi");
+                var vipi = menu.SaveRecallInfoList.Single(i => i.FileExtension == ".vipi");
                 Assert.True(handler.Save(path + ".png", FileType.Measurement));
                 Assert.True(handler.Save(path + ".vipi", vipi.FileType));
                 using (var header = new Gui.VIP.ReportGenerator.HeaderSettingsWindow { ViewReportSettings = view.Report })

@@ -392,8 +392,9 @@ namespace ZENDARO.Gui.VIP
             {
                 // A capture is only considered when no image has been captured yet. Captured,
                 // Analyzed and Loaded already show a still frame, so they need nothing. Live
-                // requests a capture-only measurement. Any other status reports that no capture is
-                // available and makes this method return false.
+                // requests a capture-only measurement and goes back to live when the dialog closes.
+                // Any other status reports that no capture is available and makes this method
+                // return false.
                 if (!VIPView.Measurement.ImageCaptured)
                 {
                     switch (VIPView.VideoStatus)
@@ -405,6 +406,7 @@ namespace ZENDARO.Gui.VIP
                         case VideoStatus.Live:
                             MessageCenter.Instance.LogMessage(SourceEnum.Gui, MessageEnum.Processing);
                             VIPView.Measurement.MeasurementType = VIPMeasurementType.Captured;
+                            _restoredToLiveAfterSave = true;
                             break;
                         default:
                             MessageCenter.Instance.LogMessage(SourceEnum.Gui,
