@@ -32,8 +32,7 @@ namespace ZENDARO.VnaGui.VnaGui.Components
             // set after it.
             touchList1.DataSource = itemList;
             ReCreateTouchListRows();
-            // Overrides the designer's SelectedIndex = 0, so the list starts with nothing
-            // selected.
+            // The list starts with nothing selected.
             touchList1.SelectedIndex = -1;
         }
 
@@ -184,7 +183,7 @@ namespace ZENDARO.VnaGui.VnaGui.Components
             selectedRowStyle.RowHeight = 60;
             this.touchList1.RowStyles.Add(normalRowStyle);
             this.touchList1.RowStyles.Add(selectedRowStyle);
-            this.touchList1.SelectedIndex = 0;
+            this.touchList1.SelectedIndex = -1;
             this.touchList1.Size = new Size(228, 333);
             this.touchList1.TabIndex = 0;
             // 
