@@ -43,8 +43,9 @@ namespace ZENDARO.Tests
     /// recall window ask the file view (015 File) to recall it, a folder pasted over one that
     /// exists copies nothing more after Cancel at an overwrite prompt, and BackSpace empties an
     /// address box of the Ethernet dialog (036 StaticSettingControl, NumericTextBox) for a digit
-    /// typed after it, and a warning box that arrives while the GUI powers up (036 Main_Gui) is
-    /// shown once it is up.
+    /// typed after it, a warning box that arrives while the GUI powers up (036 Main_Gui) is
+    /// shown once it is up, and an instrument settings list (CustomTouchList) reloaded draws a
+    /// row added to it.
     /// </summary>
     public class GuiScreenTests
     {
@@ -296,6 +297,26 @@ namespace ZENDARO.Tests
                 viewer.ItemList = new List<TouchTextViewerItem> { new TouchTextViewerItem("Line 1"), new TouchTextViewerItem("Line 2") };
                 viewer.ItemList = viewer.ItemList;
                 Assert.Equal(new[] { "Line 1", "Line 2" }, viewer.ItemList.Select(i => i.Text));
+            }
+        }
+
+        [Fact]
+        public void AnInstrumentSettingsListReloadedDrawsTheRowAddedToIt()
+        {
+            var items = new List<ZENDARO.VnaGui.VnaGui.ListItem> { new ZENDARO.VnaGui.VnaGui.ListItem("GPS", "GPS", "", "") };
+            using (var form = new Form { ClientSize = new Size(228, 333) })
+            {
+                var list = new ZENDARO.VnaGui.VnaGui.Components.CustomTouchList(items);
+                form.Controls.Add(list);
+                form.Show();
+                Application.DoEvents();
+                items.Add(new ZENDARO.VnaGui.VnaGui.ListItem("ETHERNET", "Ethernet", "", ""));
+                list.ReloadData(AnimationDirection.NoAnimate);
+                Application.DoEvents();
+                // The list as drawn: the second row (60 px high rows) holds the added item's dark title.
+                var drawn = (Bitmap)typeof(EvreRex.Common.DoubleBufferingControl).GetField("m_BmpControlBitmap", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .GetValue(Descendants(list).OfType<TouchList>().Single());
+                Assert.Contains(Enumerable.Range(0, 60 * 228), i => drawn.GetPixel(i % 228, 60 + i / 228).GetBrightness() < 0.3f);
             }
         }
 

@@ -66,10 +66,10 @@ namespace ZENDARO.VnaGui.VnaGui.Components
 
         public void ReloadData(AnimationDirection dir)
         {
-            touchList1.ReloadData(dir, touchList1.Rows);
-            // Rows are rebuilt after the reload so they match the current itemList, including any
+            // Rows are rebuilt before the reload so it shows the current itemList, including any
             // change in count or IsSelectable.
             ReCreateTouchListRows();
+            touchList1.ReloadData(dir, touchList1.Rows);
         }
 
         /// <summary>
