@@ -212,6 +212,31 @@ namespace ZENDARO.Tests
             }
         }
 
+        [Fact]
+        public void ColourChangeOfAnAssignedGradientRepaintsThePanelAndANullGradientPaintsAndDisposes()
+        {
+            using (var form = new Form { ClientSize = new Size(100, 100) })
+            {
+                var panel = new EvreRex.TransparentControls.TPanelVista { Size = new Size(40, 40) };
+                form.Controls.Add(panel);
+                form.Show();
+                var ink = new EvreRex.Common.Drawing.InkColor { Color1 = Color.Red, Color4 = Color.Red };
+                panel.GradientBackground = ink;
+                panel.Refresh();
+
+                ink.Color1 = ink.Color4 = Color.Blue;
+                panel.Refresh();
+                Assert.Equal(Color.Blue.ToArgb(), panel.BackgroundImage.GetPixel(20, 20).ToArgb());
+
+                panel.GradientBackground = null;
+                // A child asks for the panel's pixels, which paints it without a gradient.
+                using (var shot = new Bitmap(40, 40))
+                using (var g = Graphics.FromImage(shot))
+                    panel.GetMyBackground(g, new Rectangle(0, 0, 40, 40));
+                panel.Dispose();
+            }
+        }
+
         private static void TapControl(Control control, int x, int y)
         {
             MethodInfo down = typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic);

@@ -104,7 +104,11 @@ using EvreRex.Common.Drawing;
          }
          set
          {
+            if( m_GradientBackground != null )
+               m_GradientBackground.PropertyChanged -= new PropertyChangedEventHandler( m_GradientBackground_PropertyChanged );
             m_GradientBackground = value;
+            if( m_GradientBackground != null )
+               m_GradientBackground.PropertyChanged += new PropertyChangedEventHandler( m_GradientBackground_PropertyChanged );
             DestroyBackgroundImage();
             this.Invalidate();
             OnPropertyChanged(new PropertyChangedEventArgs("GradientBackground"));
@@ -297,7 +301,8 @@ using EvreRex.Common.Drawing;
             if( bCall )
             {
                // Unhooks from the gradient so that it no longer keeps calling into this panel.
-               m_GradientBackground.PropertyChanged -= new PropertyChangedEventHandler( m_GradientBackground_PropertyChanged );
+               if( m_GradientBackground != null )
+                  m_GradientBackground.PropertyChanged -= new PropertyChangedEventHandler( m_GradientBackground_PropertyChanged );
                DestroyBackgroundImage();
             }
             m_Disposed = true;
@@ -496,8 +501,10 @@ using EvreRex.Common.Drawing;
 
       private void DrawBackground(System.Drawing.Graphics gxBitmap, Rectangle rect, InkColor gradientTemplate, Color borderColor, float borderWidth )
       {
-         // Always a vertical gradient, and the corners use m_Radius.
-         DrawingHelper.FillRoundedRect( gxBitmap, rect, m_Radius, gradientTemplate, borderColor, borderWidth, GradientFillDirection.Vertical);
+         // Always a vertical gradient, and the corners use m_Radius. Without a gradient only the
+         // parent's background shows.
+         if( gradientTemplate != null )
+            DrawingHelper.FillRoundedRect( gxBitmap, rect, m_Radius, gradientTemplate, borderColor, borderWidth, GradientFillDirection.Vertical);
       }
       /// <summary>
       /// Gradient stops at 0 and 100. Non-empty Color2 and Color3 both add a stop at 50.
