@@ -78,6 +78,15 @@ namespace ZENDARO.Tests
             Assert.Equal(2.001e9, stop);
             Assert.Equal(2.001e9, sweep.StopValidationSpec.Min);
         }
+
+        [Fact]
+        public void DecimalComparatorMatchesValuesWithinItsTolerance()
+        {
+            var comparator = new ZENDARO.Common.Calculator.Comparator<decimal>(0.1m);
+
+            Assert.True(comparator.EqualTo(1.05m, 1.0m));
+            Assert.True(comparator.NotEqualTo(1.2m, 1.0m));
+        }
     }
 
     public class MessageCenterTests

@@ -4,8 +4,8 @@ using System.Diagnostics;
 namespace ZENDARO.Common.Calculator
 {
     /// <summary>
-    /// Compares values within a set tolerance; types other than int and double go through
-    /// FloatCalculator.
+    /// Compares values within a set tolerance; types other than int, double and decimal go
+    /// through FloatCalculator.
     /// </summary>
     public class Comparator<T> where T : IComparable
     {
@@ -23,6 +23,10 @@ namespace ZENDARO.Common.Calculator
             else if (typeof(T) == typeof(double))
             {
                 _calculator = (ICalculator<T>)(object)new DoubleCalculator();
+            }
+            else if (typeof(T) == typeof(decimal))
+            {
+                _calculator = (ICalculator<T>)(object)new DecimalCalculator();
             }
             else
                 _calculator = (ICalculator<T>)(object)new FloatCalculator();
