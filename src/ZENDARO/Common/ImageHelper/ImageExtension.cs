@@ -178,8 +178,9 @@ namespace ZENDARO.Common.ImageHelper
             Bitmap bm;
             using (MemoryStream ms = new MemoryStream())
             {
-                // The stream is not rewound after the write before the Bitmap is built.
+                // The stream is rewound after the write, so the Bitmap is read from the start.
                 ms.Write(imageBytes, 0, imageBytes.Length);
+                ms.Position = 0;
                 bm = new Bitmap(ms);
                 ms.Close();
                 ms.Dispose();
