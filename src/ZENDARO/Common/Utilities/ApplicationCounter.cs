@@ -18,7 +18,7 @@ namespace ZENDARO.Common.Utilities
     public class ApplicationCounters
     {
         /// <summary>
-        /// Sets up all five counters at once, each stamped with the time it was created.
+        /// Sets up all six counters at once, each stamped with the time it was created.
         /// </summary>
         private static Func<IApplictionCounters> _createInstance = () =>
         {
@@ -30,6 +30,7 @@ namespace ZENDARO.Common.Utilities
                     {AppCounterEnums.PowerMeterDataRawDataQueue, new ApplicationCounter {TimeStamp = DateTime.Now.ToLongTimeString()}},
                     {AppCounterEnums.ActionControl, new ApplicationCounter {TimeStamp = DateTime.Now.ToLongTimeString()}},
                     {AppCounterEnums.DataFilter, new ApplicationCounter {TimeStamp = DateTime.Now.ToLongTimeString()}},
+                    {AppCounterEnums.DisplayControl, new ApplicationCounter {TimeStamp = DateTime.Now.ToLongTimeString()}},
                     {AppCounterEnums.MessageAction, new ApplicationCounter {TimeStamp = DateTime.Now.ToLongTimeString()}}
                 }
             };
