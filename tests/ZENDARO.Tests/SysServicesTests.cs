@@ -173,6 +173,25 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void LogsCopiedAfterAClearHoldTheEntriesLoggedSince()
+        {
+            var manager = SysServicesFactory.GetEventLogs("Sonic");
+            MessageCenterFactory.Build(true, true, manager);
+            manager.ClearLogs();
+            MessageCenterFactory.Instance().EnableLogging(EventLogNameEnum.KeyStrokes);
+            manager.EnableLogging = true;
+            MessageCenter.Instance.LogKeyStroke(SourceEnum.Gui, "Preset", "Reset");
+            manager.SaveLogFiles();
+
+            // As the system control presenter copies the logs to a USB stick.
+            var folder = Common.Utilities.Constants.EventLogDirectory + @"Copy\";
+            if (System.IO.Directory.Exists(folder)) System.IO.Directory.Delete(folder, true);
+            manager.CopyLogFiles(folder);
+            var log = XDocument.Load(folder + "KeyStrokes.xml").Root;
+            Assert.Equal("Preset", log.Element("Entry").Element("Message").Value);
+        }
+
+        [Fact]
         public void AnErrorShownLandsInTheSystemLogByItself()
         {
             // As SystemFactory.BuildMessageCenter builds the message center over the event logs.
@@ -237,6 +256,23 @@ namespace ZENDARO.Tests
             {
                 if (previousView != null)
                     viewController.CurrentView = previousView;
+            }
+        }
+
+        [Fact]
+        public void AHeaderNoteIsDrawnAboveTheSavedScreenshot()
+        {
+            var screen = new System.Drawing.Bitmap(40, 20);
+            using (var graphics = System.Drawing.Graphics.FromImage(screen)) graphics.Clear(System.Drawing.Color.Red);
+            // As the file presenter sets the image up for a label chosen as header.
+            var image = new SaveRecallImage { Image = screen, ImageNoteType = Core.Interfaces.SysServices.SaveRecall.ImageNoteTypeEnum.Header,
+                ImageNote = new VnaGui.View.ImageNotes { Text = "Note", Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 8f) } };
+            var path = Common.Utilities.Constants.InternalDirectory + "Noted.png";
+            Assert.True(image.Save(path));
+            using (var saved = new System.Drawing.Bitmap(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(path))))
+            {
+                Assert.NotEqual(System.Drawing.Color.Red.ToArgb(), saved.GetPixel(0, 0).ToArgb());
+                Assert.Equal(System.Drawing.Color.Red.ToArgb(), saved.GetPixel(0, saved.Height - 1).ToArgb());
             }
         }
 

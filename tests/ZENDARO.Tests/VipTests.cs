@@ -1,8 +1,12 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Text;
 using ZENDARO.VIP;
 using ZENDARO.VIP.App;
+using ZENDARO.Gui.VIP.AutoFilenameSettings;
+using ZENDARO.Gui.VIP.ReportGenerator;
 using Xunit;
 
 namespace ZENDARO.Tests
@@ -10,7 +14,9 @@ namespace ZENDARO.Tests
     /// <summary>
     /// The fibre inspection application's manager as the system factory gets it: live view, a
     /// still image captured from the probe (the camera stand-in's plain frame), its analysis
-    /// against the default test profile and the PDF report of the result.
+    /// against the default test profile and the PDF report of the result; and its auto file name
+    /// dialog, which keeps the start number it opened with when the number's field is cleared, and
+    /// its report dialog, whose added files stay checked after its header box was ticked.
     /// </summary>
     public class VipTests
     {
@@ -50,6 +56,36 @@ namespace ZENDARO.Tests
             Assert.EndsWith("%%EOF\n", report);
             foreach (var line in new[] { "(Customer: ACME)", "(Operator: J. Doe)", "(File: ActiveImage.vipi)", "(  Result: PASS)", "(  Profile: SM PC > 45" })
                 Assert.Contains(line, report);
+        }
+
+        [Fact]
+        public void AClearedStartNumberKeepsTheNumberTheAutoFilenameDialogOpenedWith()
+        {
+            var setup = new ZENDARO.VIP.View.Setup { AutoFileNameSetup = new ZENDARO.VIP.View.AutoFileNameSetup { DirectoryPath = @"\User\Internal\", FileNamePrefix = "Vip", StartNumber = 7 } };
+            using (var window = new AutoSaveSettingsWindow { ViewSetup = setup })
+            {
+                window.OnActivation();
+                var fields = GuiScreenTests.Descendants(window).OfType<AutoSaveSettingsControl>().Single();
+                // As the start number editor does when its last digit is deleted.
+                fields.FileStartNumber = "";
+                fields.OnSettingChangedEvent(null);
+                window.HandleUpdates();
+                Assert.Equal(7, setup.AutoFileNameSetup.StartNumber);
+            }
+        }
+
+        [Fact]
+        public void FilesAddedToTheReportAfterItsHeaderBoxWasTickedStayChecked()
+        {
+            using (var control = new ReportGenerateControl(null))
+            {
+                control.ClearList();
+                GuiScreenTests.Descendants(control).OfType<EvreRex.TransparentControls.TCheckBox>().Single(c => c.Name == "HeaderCheckBox").Checked = true;
+                // As the file browser's Enter does with the files chosen.
+                typeof(ReportGenerateControl).GetMethod("CreateItemList", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(control, new object[] { new List<string> { @"\User\Internal\a.vipi", @"\User\Internal\b.vipi" } });
+                Assert.Equal(2, control.CheckedItemList.Count);
+            }
         }
     }
 }

@@ -32,8 +32,7 @@ namespace ZENDARO.VnaGui.VnaGui.Components
             // set after it.
             touchList1.DataSource = itemList;
             ReCreateTouchListRows();
-            // Overrides the designer's SelectedIndex = 0, so the list starts with nothing
-            // selected.
+            // The list starts with nothing selected.
             touchList1.SelectedIndex = -1;
         }
 
@@ -67,10 +66,10 @@ namespace ZENDARO.VnaGui.VnaGui.Components
 
         public void ReloadData(AnimationDirection dir)
         {
-            touchList1.ReloadData(dir, touchList1.Rows);
-            // Rows are rebuilt after the reload so they match the current itemList, including any
+            // Rows are rebuilt before the reload so it shows the current itemList, including any
             // change in count or IsSelectable.
             ReCreateTouchListRows();
+            touchList1.ReloadData(dir, touchList1.Rows);
         }
 
         /// <summary>
@@ -184,7 +183,7 @@ namespace ZENDARO.VnaGui.VnaGui.Components
             selectedRowStyle.RowHeight = 60;
             this.touchList1.RowStyles.Add(normalRowStyle);
             this.touchList1.RowStyles.Add(selectedRowStyle);
-            this.touchList1.SelectedIndex = 0;
+            this.touchList1.SelectedIndex = -1;
             this.touchList1.Size = new Size(228, 333);
             this.touchList1.TabIndex = 0;
             // 
