@@ -440,25 +440,31 @@ namespace ZENDARO.Tests
         }
 
         /// <summary>
-        /// Each step's standard measured in turn (open, short, load), then Apply, to the
+        /// Each step's standard measured in turn (open, short, load), then Apply once the
+        /// calibration has its needed measurements (the step's event may come first), to the
         /// calibration completed.
         /// </summary>
         private void Calibrate()
         {
             var rfCal = _gui.View.RFCal;
+            var needed = new ManualResetEvent(false);
             var done = new ManualResetEvent(false);
+            EventHandler measured = (s, e) => needed.Set();
             EventHandler complete = (s, e) => done.Set();
+            rfCal.CompleteNeededMeasurementEvent += measured;
             rfCal.CalCompletedEvent += complete;
             try
             {
                 Step("OPEN", CalMeasurementType.Open);
                 Step("SHOR", CalMeasurementType.Short);
                 Step("LOAD", CalMeasurementType.Load);
+                Assert.True(needed.WaitOne(30000));
                 rfCal.SetCalComplete();
                 Assert.True(done.WaitOne(30000));
             }
             finally
             {
+                rfCal.CompleteNeededMeasurementEvent -= measured;
                 rfCal.CalCompletedEvent -= complete;
             }
         }

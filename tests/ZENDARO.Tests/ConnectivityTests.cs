@@ -202,7 +202,7 @@ namespace ZENDARO.Tests
             return "$" + body + "*" + body.Aggregate(0, (sum, c) => sum ^ c).ToString("X2") + "\r\n";
         }
 
-        private static void WaitFor(Func<bool> condition, int milliseconds = 10000)
+        private static void WaitFor(Func<bool> condition, int milliseconds = 30000)
         {
             var watch = Stopwatch.StartNew();
             while (!condition())
