@@ -50,6 +50,9 @@ namespace ZENDARO.Tests
 
             var tKit = Kits.ResolveKit<ICalKit>(CalMethod.SOLT, LineType.Coaxial, ConnectorId.KConn_F_T40);
             Assert.Equal("TOSLKF50A-40", tKit.Label);
+            // A kit with a thru is of its connector's sex, as the plain kits are.
+            Assert.Equal(ConnectorSex.Female, tKit.Sex);
+            Assert.Equal(ConnectorSex.Male, Kits.ResolveKit<ICalKit>(CalMethod.SOLT, LineType.Coaxial, ConnectorId.NConn_M_T8).Sex);
             Assert.NotNull(tKit.Thru);
             Assert.Equal(0.0, tKit.Thru.Length);
 

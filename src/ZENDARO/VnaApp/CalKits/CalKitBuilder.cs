@@ -249,7 +249,7 @@ namespace ZENDARO.VnaApp.CalKits
                 // under the SOLX key prefix. All other ids get only open, short and load.
                 if (SoltCoaxMaleConnectorIds.Contains(id))
                 {
-                    ResigtrateSoltCoaxKit(tempString, VnaEnum.ConnectorSex.Female, OpenMaleModels, ShortMaleModels,
+                    ResigtrateSoltCoaxKit(tempString, VnaEnum.ConnectorSex.Male, OpenMaleModels, ShortMaleModels,
                                ThruModels);
                 }
                 else
@@ -264,7 +264,7 @@ namespace ZENDARO.VnaApp.CalKits
                 tempString = commentString + id;
                 if (SoltCoaxFemaleConnectorIds.Contains(id))
                 {
-                    ResigtrateSoltCoaxKit(tempString, VnaEnum.ConnectorSex.Male, OpenFemaleModels, ShortFemaleModels,
+                    ResigtrateSoltCoaxKit(tempString, VnaEnum.ConnectorSex.Female, OpenFemaleModels, ShortFemaleModels,
                                    ThruModels);
                 }
                 else
