@@ -388,6 +388,35 @@ namespace ZENDARO.Tests
             Near(expected, new Complex(values[0].Real, values[0].Imag), 1e-5);
             Near(expected, new Complex(values[1].Real, values[1].Imag), 1e-5);
         }
+
+        /// <summary>A directivity term calibrated at the given frequencies, its value the frequency in GHz.</summary>
+        private static RFCalCoefficientCollection Directivity(params double[] freqs)
+        {
+            var coefficients = new RFCalCoefficientCollection();
+            coefficients.CreateCoefficientTable(new List<ErrorTerms> { ErrorTerms.ED1 }, freqs.Length);
+            coefficients.CreateFreqList(freqs.Length, freqs.ToList());
+            coefficients[ErrorTerms.ED1].DataValue = freqs.Select(f => new FloatComplex((float)(f / 1e9), 0f)).ToList();
+            return coefficients;
+        }
+
+        [Fact]
+        public void ASecondCalibrationInTheFirstBandOnlyLeavesTheLaterBandsWithoutCalibratedPoints()
+        {
+            // Bands switch at 1 and 2 GHz. The first calibration covers all three bands; the
+            // second, on the same bands, only the first: the sweep's points above it take the
+            // term's default value.
+            var interpolation = new CalInterpolation { BandswitchFreqList = new List<double> { 1e9, 2e9 } };
+            var sweep = Directivity(0.3e9, 1.5e9, 2.5e9);
+            interpolation.PerformInterpCal(Directivity(0.2e9, 0.4e9, 0.6e9, 1.2e9, 1.4e9, 1.6e9, 2.2e9, 2.4e9, 2.6e9), sweep);
+
+            sweep = Directivity(0.3e9, 1.5e9, 2.5e9);
+            interpolation.PerformInterpCal(Directivity(0.2e9, 0.4e9, 0.6e9), sweep);
+            var values = sweep[ErrorTerms.ED1].DataValue;
+            Assert.Equal(3, values.Count);
+            Near(new Complex(0.3, 0), new Complex(values[0].Real, values[0].Imag), 1e-5);
+            Assert.Equal(0f, values[1].Real);
+            Assert.Equal(0f, values[2].Real);
+        }
     }
 
     /// <summary>

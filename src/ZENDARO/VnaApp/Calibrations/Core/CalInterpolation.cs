@@ -160,10 +160,10 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                         break;
                     }
 
-                    // A frequency below the band start ends the whole update and skips the totals
-                    // below, leaving the later bands empty.
+                    // A frequency below the band start lies in an earlier band, so this band ends
+                    // empty and the later bands are still cleared and counted.
                     if(freq < fBand.Start)
-                        return;
+                        break;
                     else
                     {
                         
@@ -213,7 +213,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                         break;
                     }
 
-                    // This only breaks out of the current band, unlike the calibrated scan, so the
+                    // This only breaks out of the current band, as in the calibrated scan, so the
                     // later bands still get their target frequencies.
                     if (freq < fBand.Start)
                         break;
