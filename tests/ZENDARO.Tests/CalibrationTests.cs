@@ -417,6 +417,41 @@ namespace ZENDARO.Tests
             Assert.Equal(0f, values[1].Real);
             Assert.Equal(0f, values[2].Real);
         }
+
+        /// <summary>A sweep of the given frequencies; its point count is their number.</summary>
+        private sealed class Frequencies : System.Runtime.Remoting.Proxies.RealProxy
+        {
+            internal List<double> List = new List<double>();
+
+            public Frequencies() : base(typeof(ISweepContext)) { }
+
+            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
+            {
+                var call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)msg;
+                object value = call.MethodName == "get_NumPoints" ? (object)List.Count : call.MethodName == "get_FreqList" ? List : null;
+                return new System.Runtime.Remoting.Messaging.ReturnMessage(value, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        [Fact]
+        public void TheReferencePlaneRotationFollowsASweepThatGainsPoints()
+        {
+            // The rotation is set on a 3-point sweep; the sweep then takes 5 points, its
+            // frequencies are updated, and the rotation is set again over all 5, each point
+            // turned by its own frequency.
+            var sweep = new Frequencies { List = new List<double> { 1e9, 2e9, 3e9 } };
+            var extender = new ZENDARO.Vna.App.Components.Calibrations.Core.ReferencePlaneExtender((ISweepContext)sweep.GetTransparentProxy());
+            // Two ports at 1 m, on the application's coaxial line.
+            var refPlane = new ZENDARO.Vna.App.ReferencePlaneExtension.ReferencePlane(null, null, null, null, 2) { LineMediaSetup = VnaAppFixture.Get().App.LineMediaSetup };
+            refPlane.ReferencePorts.ForEach(p => p.Distance = 1);
+            extender.RotationSet(refPlane);
+
+            sweep.List.AddRange(new[] { 4e9, 5e9 });
+            extender.UpdateRotateFreq();
+            extender.RotationSet(refPlane);
+            Assert.Equal(5, extender.GetRotationArraySize());
+            Assert.NotEqual(extender.Rot1[3].Imag, extender.Rot1[4].Imag);
+        }
     }
 
     /// <summary>

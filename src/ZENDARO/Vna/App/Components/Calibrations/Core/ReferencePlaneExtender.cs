@@ -85,7 +85,7 @@ namespace ZENDARO.Vna.App.Components.Calibrations.Core
 
 		public void RotationSet(IReferencePlane refPlane)
 		{
-			if (_rotFreq == null)
+			if (_rotFreq == null || _rot1.Count != SweepContext.NumPoints)
 			{
 				InitRotationArrays();
 			}
