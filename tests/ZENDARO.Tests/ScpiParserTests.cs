@@ -107,6 +107,17 @@ namespace ZENDARO.Tests
             Assert.Equal("CommandError", Ask(":TEST:KITT?"));
         }
 
+        [Fact]
+        public void ABaseCommandSetBuiltWithoutAModelKeyLeavesOutTheCommandsOfEachModelInsteadOfFailingOnTheirSharedHeaders()
+        {
+            // The base set defines :INSTrument:CATalog:FULL once for the S331L and once for the
+            // S820E; without a model neither is in the table, and the unkeyed commands are.
+            var commands = new cScpiCommands();
+            commands.BuildCommandTree<cCommandStringAttribute>("ZENDARO.SCPI.BaseCommands.dll", "");
+            Assert.Null(commands.Lookup(new[] { "INST", "CAT", "FULL" }.Select(m => new cMnemonic(m)).ToList()));
+            Assert.NotNull(commands.Lookup(new[] { "BAS", "SCRN", "SCH" }.Select(m => new cMnemonic(m)).ToList()));
+        }
+
         /// <summary>
         /// Parses one message framed as the console and the TMC queue hand it over (newline, then
         /// NUL); the reply on the TMC out-queue, if any.

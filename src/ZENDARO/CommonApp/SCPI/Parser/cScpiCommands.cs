@@ -102,9 +102,9 @@ namespace ZENDARO.CommonApp.SCPI.Parser
 
 	                // A keyed attribute is dropped entirely when no key was passed, and also when
 	                // its Keys do not include this key. It never goes into the unkeyed table.
-	                if (attributeInstance.HasKey && keyedTable != null) {
+	                if (attributeInstance.HasKey) {
 		                // The attribute instance has both command and key
-		                if (attributeInstance.Keys.Contains(key)) {
+		                if (keyedTable != null && attributeInstance.Keys.Contains(key)) {
 			                var keywords = _commandKeywordsScanner.GetCommandKeywords(attributeInstance.CommandString);
 			                AddCommand(keywords, obj, commandFunction, keyedTable);
 		                }
