@@ -394,7 +394,9 @@ internal sealed class GradientButton : ThemedControl {
 
     public void LoadImageFromResource(Assembly assembly, string resourcePath) {
       string kind = Strings.gw(1870717005);
-      ThemedControl.LoadThemeImage(GetOverlayTheme(), assembly, resourcePath, kind);
+      ImageWrapper overlay = GetOverlayTheme();
+      ThemedControl.LoadThemeImage(ref overlay, assembly, resourcePath, kind);
+      SetOverlayTheme(overlay);
     }
 
     public Size GetIconSize() {

@@ -1222,15 +1222,15 @@ internal abstract class ThemedControl : System.Windows.Forms.UserControl, IDispo
         return image.GetPixel(0, 0);
     }
 
-    internal static void LoadThemeImage(ImageWrapper image, Assembly assembly, string referencedFullName, string moduleName)
+    internal static void LoadThemeImage(ref ImageWrapper image, Assembly assembly, string referencedFullName, string moduleName)
     {
         if ((assembly == null) || (referencedFullName == null) || (referencedFullName.Length == 0))
         {
             return;
         }
 
-        // image is a value parameter, so disposing and replacing it here does not change the
-        // caller's variable. The image loaded below is lost when the method returns.
+        // image is passed by reference, so the caller's variable is disposed and then takes the
+        // image loaded below (it stays null where nothing is loaded).
         if (image != null) { image.Dispose(); image = null; }
 
         if (System.Environment.OSVersion.Platform == PlatformID.WinCE)
