@@ -73,6 +73,14 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void TheMouseMovingOverATraceGivenItsDataBeforeItsMarkersPassesWithoutAnError()
+        {
+            // The trace's final data is set, its marker collection not yet.
+            var trace = Trace(new[] { 10f, 20f, 30f }, false);
+            Assert.Null(Record.Exception(() => trace.OnMouseMove(new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.None, 0, 320, 200, 0))));
+        }
+
+        [Fact]
         public void AWindowZoomedOnShowsItsTraceThoughTheTraceWasNotActiveWhenAdded()
         {
             // As the trace manager deals the traces of the dual layout (037 DisplayControlFactory):

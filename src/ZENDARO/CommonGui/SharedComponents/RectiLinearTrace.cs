@@ -528,8 +528,8 @@ namespace ZENDARO.CommonGui.SharedComponents
 		public override void OnMouseMove(MouseEventArgs e)
 		{
 			((IMouseEventsHandler)this).OnMouseMove(e);
-			// Mouse moves are ignored until a marker state exists.
-			if (_markerNormalState == null)
+			// Mouse moves are ignored until the marker collection has made the marker controller.
+			if (_markerController == null)
 			{
 				return;
 			}
