@@ -279,6 +279,33 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void ASetupRecalledInExternalTriggerHoldsTheChannelAsItsRunHoldFieldShows()
+        {
+            var hold = (ZENDARO.VnaApp.Sweeps.Hold)_gui.App.Hold;
+            try
+            {
+                // Saved in external trigger (which holds the channel), then recalled while the
+                // channel runs continuously again.
+                Assert.Null(Scpi.Ask(":SENS:SWE:TYPE EXT;:MMEM:STOR:STAT 0,\"internal/extSetup\";:SENS:SWE:TYPE CONT"));
+                Assert.Equal(HoldStateEnum.Run, hold.SweepMode);
+                Assert.Null(Scpi.Ask(":MMEM:LOAD:STAT 1,\"internal/extSetup.stp\""));
+                // The recalled setup is the program's view now, whose change starts the
+                // application on it (Main_Gui).
+                SystemFactory.GetInstance().StartApplication();
+                _gui.App.ExitIdleState();
+
+                Assert.Equal(GuiEnum.SweepType.ExternalTrigger, _gui.View.Sweep.SweepType);
+                Assert.Equal(GuiEnum.SweepState.Hold, _gui.View.Sweep.SweepState);
+                Assert.Equal(HoldFunctionEnum.ExternalTrigger, hold.Function);
+                Assert.Equal(HoldStateEnum.Hold, hold.SweepMode);
+            }
+            finally
+            {
+                Scpi.Ask(":SENS:SWE:TYPE CONT");
+            }
+        }
+
+        [Fact]
         public void TheTextExportHoldsTheSweepsPointsForTheSetFrequencies()
         {
             // The sweep the trace label test leaves (the SCPI tests run afterwards on it).

@@ -184,10 +184,12 @@ namespace ZENDARO.VnaGui.Presenter
             ResolveViewChange(View.GetPropertyName(i => i.DataPoints), View);
             ResolveViewChange(View.GetPropertyName(i => i.SweepType), View);
             // In ExtArm the view is forced to show Holding before its value is replayed. The
-            // handler is then dropped again so later SweepState edits have no effect.
+            // SweepType replay has dropped the SweepState handler, so it is registered for this
+            // replay and then dropped again so later SweepState edits have no effect.
             if (View.SweepType == SweepType.ExternalTrigger)
             {
                 View.SweepState = SweepState.Hold;
+                RegisterSweepState();
                 ResolveViewChange(View.GetPropertyName(i => i.SweepState), View);
                 UnregisterSweepState();
             }
