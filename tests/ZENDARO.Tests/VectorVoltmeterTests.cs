@@ -79,5 +79,22 @@ namespace ZENDARO.Tests
             Assert.True(view.StoredMeasurements[0].SignalDetected);
             Assert.True(view.StoredMeasurements[0].Absolute.Real.HasValue);
         }
+
+        [Fact]
+        public void AReadingStoredInTheSmithFormatTheViewHadWhenItsPresenterWasMadeKeepsOnlyItsRealPart()
+        {
+            var app = VvmApp();
+            // The view shows the Smith format and the table when its presenter is made.
+            var view = (IMeasurementPresenter)VVMDefaultView.GetNewInstance().Measurement;
+            view.MeasurementFormat = ZENDARO.VnaGui.View.GuiEnum.MeasurementFormat.Impedance;
+            view.IsTableViewOn = true;
+            new ZENDARO.Gui.Presenter.VVM.Measurement(view, app.LinearFrequencySweep, app.TraceCollection, () => { }, null);
+
+            view.FinalData.SignalDetected = true;
+            view.StoreMeasurement(1);
+
+            Assert.True(view.StoredMeasurements[0].Absolute.Real.HasValue);
+            Assert.False(view.StoredMeasurements[0].Absolute.Imag.HasValue);
+        }
     }
 }

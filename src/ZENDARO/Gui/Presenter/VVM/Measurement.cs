@@ -67,12 +67,10 @@ namespace ZENDARO.Gui.Presenter.VVM
             View.ClearReferenceEvent += ViewClearReferenceEvent;
             View.StoreMeasurementEvent += ViewStoreMeasurementEvent;
             View.ClearMeasurementEvent += ViewClearMeasurementEvent;
+            // The property setters call SetFinalDataOperationDelegate again, so the update
+            // operation the constructor leaves in place follows the view's format and data type.
             RealDataRefMathDelegate = (f, r) => f - r;
             ImagDataRefMathDelegate = (f, r) => f - r;
-            // This runs after the property setters above, which call
-            // SetFinalDataOperationDelegate. The absolute real-and-imaginary update is therefore
-            // what the constructor leaves in place.
-            _updateFinalDataDelegate = UpdateRealAndImag;
         }
 
         void ViewClearMeasurementEvent(object sender, OneParamEventArg<int> e)
