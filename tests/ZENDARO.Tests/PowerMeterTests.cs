@@ -1,5 +1,6 @@
 using ZENDARO.Common.Threading;
 using ZENDARO.Core.Channels;
+using ZENDARO.Core.Interfaces.Common.Constants;
 using ZENDARO.Core.DataQueues;
 using ZENDARO.Gui.Common.Components.ParameterEntry;
 using ZENDARO.Gui.Common.Menus;
@@ -10,6 +11,8 @@ using ZENDARO.Ham.Pwr;
 using ZENDARO.PowerMeter;
 using ZENDARO.PowerMeter.App;
 using ZENDARO.PowerMeter.View;
+using ZENDARO.PowerMeterGui.Presenter;
+using ZENDARO.PwrGui.View;
 using Xunit;
 
 namespace ZENDARO.Tests
@@ -115,6 +118,31 @@ namespace ZENDARO.Tests
             Assert.Equal(saved.UpperLimit, recalled.UpperLimit);
             Assert.Equal(saved.LowerLimit, recalled.LowerLimit);
             Assert.Equal(saved.RelativeValue, recalled.RelativeValue);
+        }
+
+        [Fact]
+        public void AnInLineSensorsReverseVswrReadingIsShownAsAPlainRatioWithoutAPercentSign()
+        {
+            var app = PowerMeterAppFactory.GetInstance().GetPowerMeterApp("SonicHI_PM_APP1", null, new HiPMHam());
+            var view = HiAccuracyPowerMeterDefaultView.GetNewInstance();
+            using (var display = new ZENDARO.CommonGui.DisplayControl.PowerMeter { Display = TextDisplayEnum.InlineSensor })
+            {
+                var inline = new InlineSensorApplication(view, (IPresenterInLineSensor)view.InLineSensor,
+                    (IPowerMeasurementInline)app, display, ZENDARO.Common.Parameters.ParameterFactory.GetParameters());
+                try
+                {
+                    view.InLineSensor.ReverseDisplayMode = MeasurementModeEnum.VSWR;
+                    var data = (IInLineSensorFinalData)((IPowerMeasurement)app).FinalData;
+                    data.PostInLineData = new InlineSensorMeasurements { ForwardAveragePower = 10f, StandingWaveRatio = 1.5f };
+                    inline.UpdateDisplayControlReadings(data);
+                    // The reverse reading is the layout's fourth label.
+                    Assert.Equal("1.50", ((ZENDARO.CommonGui.DisplayControl.TextLayout)display.SelectedLayout).Labels[3].Text.Trim());
+                }
+                finally
+                {
+                    inline.Dispose();
+                }
+            }
         }
 
         [Fact]

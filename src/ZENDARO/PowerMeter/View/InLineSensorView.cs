@@ -366,7 +366,7 @@ namespace ZENDARO.PowerMeter.View
                     RevUnitType = TerminatorType.Power;
                     break;
                 case MeasurementModeEnum.VSWR:
-                    RevUnitType = TerminatorType.Percent;
+                    RevUnitType = TerminatorType.Unitless;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException("mode");
