@@ -120,8 +120,11 @@ namespace ZENDARO.Tests
             Assert.Equal(saved.RelativeValue, recalled.RelativeValue);
         }
 
-        [Fact]
-        public void AnInLineSensorsReverseVswrReadingIsShownAsAPlainRatioWithoutAPercentSign()
+        /// <summary>
+        /// Shows one in-line sensor reading in the chosen display modes, as the high accuracy
+        /// power meter's in-line presenter does, and gives the forward and reverse reading labels.
+        /// </summary>
+        private static string[] ShowInLineReadings(MeasurementModeEnum forward, MeasurementModeEnum reverse, InlineSensorMeasurements reading)
         {
             var app = PowerMeterAppFactory.GetInstance().GetPowerMeterApp("SonicHI_PM_APP1", null, new HiPMHam());
             var view = HiAccuracyPowerMeterDefaultView.GetNewInstance();
@@ -131,18 +134,36 @@ namespace ZENDARO.Tests
                     (IPowerMeasurementInline)app, display, ZENDARO.Common.Parameters.ParameterFactory.GetParameters());
                 try
                 {
-                    view.InLineSensor.ReverseDisplayMode = MeasurementModeEnum.VSWR;
+                    view.InLineSensor.ForwardDisplayMode = forward;
+                    view.InLineSensor.ReverseDisplayMode = reverse;
                     var data = (IInLineSensorFinalData)((IPowerMeasurement)app).FinalData;
-                    data.PostInLineData = new InlineSensorMeasurements { ForwardAveragePower = 10f, StandingWaveRatio = 1.5f };
+                    data.PostInLineData = reading;
                     inline.UpdateDisplayControlReadings(data);
-                    // The reverse reading is the layout's fourth label.
-                    Assert.Equal("1.50", ((ZENDARO.CommonGui.DisplayControl.TextLayout)display.SelectedLayout).Labels[3].Text.Trim());
+                    // The forward and reverse readings are the layout's second and fourth labels.
+                    var labels = ((ZENDARO.CommonGui.DisplayControl.TextLayout)display.SelectedLayout).Labels;
+                    return new[] { labels[1].Text.Trim(), labels[3].Text.Trim() };
                 }
                 finally
                 {
                     inline.Dispose();
                 }
             }
+        }
+
+        [Fact]
+        public void AnInLineSensorsReverseVswrReadingIsShownAsAPlainRatioWithoutAPercentSign()
+        {
+            var labels = ShowInLineReadings(MeasurementModeEnum.FwdAveragePower, MeasurementModeEnum.VSWR,
+                new InlineSensorMeasurements { ForwardAveragePower = 10f, StandingWaveRatio = 1.5f });
+            Assert.Equal("1.50", labels[1]);
+        }
+
+        [Fact]
+        public void TheBurstAverageReflectionCoefficientAndReturnLossDisplayModesOfTheSensorMenusShowTheirReadings()
+        {
+            var reading = new InlineSensorMeasurements { BurstAverageManual = 10f, BurstAverageAuto = 12f, ReflectionCoefficient = 0.2f, ReturnLoss = 14f };
+            Assert.Equal(new[] { "10.00 dBm", "0.20" }, ShowInLineReadings(MeasurementModeEnum.BurstAverageManual, MeasurementModeEnum.ReflectionCoeff, reading));
+            Assert.Equal(new[] { "12.00 dBm", "14.00 dB" }, ShowInLineReadings(MeasurementModeEnum.BurstAverageAuto, MeasurementModeEnum.ReturnLoss, reading));
         }
 
         [Fact]

@@ -343,6 +343,8 @@ namespace ZENDARO.PowerMeter.View
             {
                 //check forward mode
                 case MeasurementModeEnum.FwdAveragePower:
+                case MeasurementModeEnum.BurstAverageManual:
+                case MeasurementModeEnum.BurstAverageAuto:
                 case MeasurementModeEnum.PeakEnvelopePower:
                 case MeasurementModeEnum.PeakDelta:
                 case MeasurementModeEnum.CrestFactor:
@@ -362,9 +364,11 @@ namespace ZENDARO.PowerMeter.View
                     RevUnitType = TerminatorType.None;
                     break;
                 case MeasurementModeEnum.RevPeakPower:
+                case MeasurementModeEnum.ReturnLoss:
                 case MeasurementModeEnum.ReversePeakRatio:                
                     RevUnitType = TerminatorType.Power;
                     break;
+                case MeasurementModeEnum.ReflectionCoeff:
                 case MeasurementModeEnum.VSWR:
                     RevUnitType = TerminatorType.Unitless;
                     break;
