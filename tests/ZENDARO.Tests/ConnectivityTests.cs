@@ -82,6 +82,25 @@ namespace ZENDARO.Tests
                     Assert.Equal(new DateTime(2024, 6, 15, 12, 35, 19).ToString("ddd MMM dd HH:mm:ss yyyy"), fix[1]);
                     Assert.Equal((48 + 7 / 60.0 + 0.038 * 60 / 3600) * Math.PI / 180, double.Parse(fix[2]), 6);
                     Assert.Equal((11 + 31 / 60.0) * Math.PI / 180, double.Parse(fix[3]), 6);
+
+                    // The receiver's dot-decimal fields read the same under a locale whose
+                    // decimal separator is a comma.
+                    var culture = Thread.CurrentThread.CurrentCulture;
+                    Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                    try
+                    {
+                        ZENDARO.Core.Interfaces.Common.Events.IGPSInfo info = null;
+                        WaitFor(() => (info = ((ZENDARO.Core.Ham.IGPSDataRetriever)ZENDARO.Ham.USBDevices.GPSReceiver.Instance).GetGPSInfo()).IsValid
+                                      && info.Altitude != 0);
+                        Assert.Equal(545.4f, info.Altitude);
+                        Assert.Equal(48, info.Latitude.Degrees);
+                        Assert.Equal(7, info.Latitude.Minutes);
+                        Assert.Equal(0.038 * 60, info.Latitude.Seconds, 3);
+                    }
+                    finally
+                    {
+                        Thread.CurrentThread.CurrentCulture = culture;
+                    }
                 }
                 finally
                 {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.CompilerServices;
 using PInvoke;
 using ZENDARO.Common;
@@ -185,14 +186,14 @@ namespace ZENDARO.Ham.USBDevices
                                     try
                                     {
                                         /* Latitude N/S parse */
-                                        degrees = Convert.ToInt32(Convert.ToSingle(values[3])) / 100;
+                                        degrees = Convert.ToInt32(Convert.ToSingle(values[3], CultureInfo.InvariantCulture)) / 100;
                                         var parts = values[3].Split('.');
                                         latitude = new GeoCoordinate()
                                                    {
                                                        RefDirection = Convert.ToChar(values[4]),
                                                        Degrees = degrees,
                                                        Minutes = Convert.ToInt32(parts[0].Substring(2, 2)),
-                                                       Seconds = Convert.ToSingle("0." + parts[1]) * 60
+                                                       Seconds = Convert.ToSingle("0." + parts[1], CultureInfo.InvariantCulture) * 60
                                                    };
                                         res.Latitude = latitude;
                                     }
@@ -203,14 +204,14 @@ namespace ZENDARO.Ham.USBDevices
                                     try
                                     {
                                         /* Longitude E/W parse */
-                                        degrees = Convert.ToInt32(Convert.ToSingle(values[5])) / 100;
+                                        degrees = Convert.ToInt32(Convert.ToSingle(values[5], CultureInfo.InvariantCulture)) / 100;
                                         var parts = values[5].Split('.');
                                         longitude = new GeoCoordinate()
                                                     {
                                                         RefDirection = Convert.ToChar(values[6]),
                                                         Degrees = degrees,
                                                         Minutes = Convert.ToInt32(parts[0].Substring(3, 2)),
-                                                        Seconds = Convert.ToSingle("0." + parts[1]) * 60
+                                                        Seconds = Convert.ToSingle("0." + parts[1], CultureInfo.InvariantCulture) * 60
                                                     };
                                         res.Longitude = longitude;
                                     }
@@ -233,13 +234,13 @@ namespace ZENDARO.Ham.USBDevices
                                     Convert.ToInt32(values[6]);
 
                                     res.TrackedSatellite = Convert.ToInt32(values[7]);
-                                    res.Altitude = Convert.ToSingle(values[9]);
+                                    res.Altitude = Convert.ToSingle(values[9], CultureInfo.InvariantCulture);
                                     if (values[11] != "")
                                     {
                                         // The adjusted sum is held in a local variable only and
                                         // never stored back into res.Altitude.
                                         float adjustedAltitude = res.Altitude;
-                                        adjustedAltitude += Convert.ToSingle(values[11]);
+                                        adjustedAltitude += Convert.ToSingle(values[11], CultureInfo.InvariantCulture);
                                     }
                                 }
                                 catch (Exception){}
