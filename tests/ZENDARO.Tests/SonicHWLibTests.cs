@@ -106,5 +106,33 @@ namespace ZENDARO.Tests
                 Assert.Equal(Math.Round(bandStart) - 1, list[i - 1]);
             }
         }
+
+        /// <summary>A bus whose bulk transfer fails, as when the link stalls during an image.</summary>
+        private sealed class BulkWriteFailingBus : SonicHWLib.Sonic_uWaveVnaNios.DriverAccess.NiosBusStandIn,
+                                                  SonicHWLib.Sonic_uWaveVnaNios.DriverAccess.INiosIO
+        {
+            public new bool IoBulkWrite(ref byte[] data, ref int numBytesToWrite)
+            {
+                throw new System.IO.IOException("The bulk transfer stalled.");
+            }
+        }
+
+        [Fact]
+        public void AnFpgaImageUpdateWhoseBulkTransferFailsIsReportedToTheCallerNotTakenAsWritten()
+        {
+            var bus = typeof(SonicHWLib.Sonic_uWaveVnaNios.KH_HWLib).GetField("_buss",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            object connected = bus.GetValue(null);
+            bus.SetValue(null, new BulkWriteFailingBus());
+            try
+            {
+                var image = new byte[4096];
+                Assert.Throws<System.IO.IOException>(() => SonicHWLib.Sonic_uWaveVnaNios.KH_HWLib.Instance.UpdateUserFpgaImage(image, image.Length));
+            }
+            finally
+            {
+                bus.SetValue(null, connected);
+            }
+        }
     }
 }

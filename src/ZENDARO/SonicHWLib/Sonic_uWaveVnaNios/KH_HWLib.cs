@@ -652,6 +652,9 @@ namespace SonicHWLib.Sonic_uWaveVnaNios
             }
             catch (Exception)
             {
+                // Passed on, so the caller learns that the image was not fully written and does
+                // not go on to load it.
+                throw;
             }
             finally
             {
