@@ -1,10 +1,13 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using ZENDARO.VIP;
 using ZENDARO.VIP.App;
+using ZENDARO.VIP.Wrappers;
 using ZENDARO.Gui.VIP.AutoFilenameSettings;
 using ZENDARO.Gui.VIP.ReportGenerator;
 using Xunit;
@@ -56,6 +59,28 @@ namespace ZENDARO.Tests
             Assert.EndsWith("%%EOF\n", report);
             foreach (var line in new[] { "(Customer: ACME)", "(Operator: J. Doe)", "(File: ActiveImage.vipi)", "(  Result: PASS)", "(  Profile: SM PC > 45" })
                 Assert.Contains(line, report);
+        }
+
+        [Fact]
+        public void TheProbesFramesStillReachTheManagerAfterAGarbageCollectionWhileLiveAndAfterACapture()
+        {
+            var vip = (VipManager)VipManager.GetInstance();
+            var captured = (AutoResetEvent)typeof(VipManager).GetField("_imageCaptured", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(vip);
+
+            // As starting the live view does.
+            vip.RegisterCallback();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            // As the probe does with each frame while live.
+            CameraCaptureNative.TriggerStillImage();
+            Assert.True(captured.WaitOne(0));
+
+            vip.Live();
+            Assert.Equal(MS_CODE.MSVIP_SUCCESS, vip.Capture());
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            CameraCaptureNative.TriggerStillImage();
+            Assert.True(captured.WaitOne(0));
         }
 
         [Fact]

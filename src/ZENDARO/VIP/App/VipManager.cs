@@ -395,10 +395,10 @@ namespace ZENDARO.VIP.App
             // delegate passed only to native code can be collected by the garbage collector while
             // native still holds it.
             this._frameGrabbercallback = new CameraCaptureNative.FrameProcessedDelegate(this.OnFrameProcessed);
-            CameraCaptureNative.RegisterCallback(new CameraCaptureNative.FrameProcessedDelegate(this.OnFrameProcessed));
+            CameraCaptureNative.RegisterCallback(this._frameGrabbercallback);
 
             this._mediaTypecallback = new CameraCaptureNative.MediaTypeSetDelegate(this.OnMediaTypeSet);
-            CameraCaptureNative.RegisterMediaTypeCallback(new CameraCaptureNative.MediaTypeSetDelegate(this.OnMediaTypeSet));
+            CameraCaptureNative.RegisterMediaTypeCallback(this._mediaTypecallback);
         }
         /// <summary>
         /// Take a still image
@@ -415,7 +415,8 @@ namespace ZENDARO.VIP.App
             this.FileState = VIPEnum.FileState.NewImage;
             // The frame callback is registered again right before the still trigger, so a frame is
             // certain to reach OnFrameProcessed and set _imageCaptured.
-            CameraCaptureNative.RegisterCallback(new CameraCaptureNative.FrameProcessedDelegate(this.OnFrameProcessed));
+            this._frameGrabbercallback = new CameraCaptureNative.FrameProcessedDelegate(this.OnFrameProcessed);
+            CameraCaptureNative.RegisterCallback(this._frameGrabbercallback);
             CameraCaptureNative.TriggerStillImage();
             // This waits at most WaitTime ms, which is 8 seconds, for OnFrameProcessed to signal.
             // If it times out, the code goes on with whatever StillImage holds, which may be an
