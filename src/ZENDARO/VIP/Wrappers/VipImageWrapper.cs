@@ -229,12 +229,12 @@ namespace ZENDARO.VIP.Wrappers
         #region Initialization
 
         /// <summary>
-        /// pImage has no CharSet override and is marked LPStr, so the managed string is converted
-        /// to a null-terminated ANSI buffer before the call. The native side receives a copy, and
-        /// nothing it writes comes back.
+        /// pImage is a byte array, blittable and pinned for the call, so the native side reads the
+        /// pixel bytes as they are, zero bytes included. No length is passed, so the caller must
+        /// size it for the given width, height and depth.
         /// </summary>
         [DllImport("libVIPImage.dll")]
-        static extern void SetImage(IntPtr image, ushort nWidth, ushort nHeight, ushort nDepth, [MarshalAs(UnmanagedType.LPStr), In] string pImage);
+        static extern void SetImage(IntPtr image, ushort nWidth, ushort nHeight, ushort nDepth, [In] byte[] pImage);
 
         [DllImport("libVIPImage.dll")]
         static extern UInt32 GetImageWidth(IntPtr image);
@@ -649,7 +649,7 @@ namespace ZENDARO.VIP.Wrappers
             return IsScratchOverlay(vipImagePtr_);
         }
 
-        public void SetImage(ushort nWidth, ushort nHeight, ushort nDepth, string pImage)
+        public void SetImage(ushort nWidth, ushort nHeight, ushort nDepth, byte[] pImage)
         {
             SetImage(vipImagePtr_, nWidth, nHeight, nDepth, pImage);
         }
