@@ -388,6 +388,70 @@ namespace ZENDARO.Tests
             Near(expected, new Complex(values[0].Real, values[0].Imag), 1e-5);
             Near(expected, new Complex(values[1].Real, values[1].Imag), 1e-5);
         }
+
+        /// <summary>A directivity term calibrated at the given frequencies, its value the frequency in GHz.</summary>
+        private static RFCalCoefficientCollection Directivity(params double[] freqs)
+        {
+            var coefficients = new RFCalCoefficientCollection();
+            coefficients.CreateCoefficientTable(new List<ErrorTerms> { ErrorTerms.ED1 }, freqs.Length);
+            coefficients.CreateFreqList(freqs.Length, freqs.ToList());
+            coefficients[ErrorTerms.ED1].DataValue = freqs.Select(f => new FloatComplex((float)(f / 1e9), 0f)).ToList();
+            return coefficients;
+        }
+
+        [Fact]
+        public void ASecondCalibrationInTheFirstBandOnlyLeavesTheLaterBandsWithoutCalibratedPoints()
+        {
+            // Bands switch at 1 and 2 GHz. The first calibration covers all three bands; the
+            // second, on the same bands, only the first: the sweep's points above it take the
+            // term's default value.
+            var interpolation = new CalInterpolation { BandswitchFreqList = new List<double> { 1e9, 2e9 } };
+            var sweep = Directivity(0.3e9, 1.5e9, 2.5e9);
+            interpolation.PerformInterpCal(Directivity(0.2e9, 0.4e9, 0.6e9, 1.2e9, 1.4e9, 1.6e9, 2.2e9, 2.4e9, 2.6e9), sweep);
+
+            sweep = Directivity(0.3e9, 1.5e9, 2.5e9);
+            interpolation.PerformInterpCal(Directivity(0.2e9, 0.4e9, 0.6e9), sweep);
+            var values = sweep[ErrorTerms.ED1].DataValue;
+            Assert.Equal(3, values.Count);
+            Near(new Complex(0.3, 0), new Complex(values[0].Real, values[0].Imag), 1e-5);
+            Assert.Equal(0f, values[1].Real);
+            Assert.Equal(0f, values[2].Real);
+        }
+
+        /// <summary>A sweep of the given frequencies; its point count is their number.</summary>
+        private sealed class Frequencies : System.Runtime.Remoting.Proxies.RealProxy
+        {
+            internal List<double> List = new List<double>();
+
+            public Frequencies() : base(typeof(ISweepContext)) { }
+
+            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
+            {
+                var call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)msg;
+                object value = call.MethodName == "get_NumPoints" ? (object)List.Count : call.MethodName == "get_FreqList" ? List : null;
+                return new System.Runtime.Remoting.Messaging.ReturnMessage(value, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        [Fact]
+        public void TheReferencePlaneRotationFollowsASweepThatGainsPoints()
+        {
+            // The rotation is set on a 3-point sweep; the sweep then takes 5 points, its
+            // frequencies are updated, and the rotation is set again over all 5, each point
+            // turned by its own frequency.
+            var sweep = new Frequencies { List = new List<double> { 1e9, 2e9, 3e9 } };
+            var extender = new ZENDARO.Vna.App.Components.Calibrations.Core.ReferencePlaneExtender((ISweepContext)sweep.GetTransparentProxy());
+            // Two ports at 1 m, on the application's coaxial line.
+            var refPlane = new ZENDARO.Vna.App.ReferencePlaneExtension.ReferencePlane(null, null, null, null, 2) { LineMediaSetup = VnaAppFixture.Get().App.LineMediaSetup };
+            refPlane.ReferencePorts.ForEach(p => p.Distance = 1);
+            extender.RotationSet(refPlane);
+
+            sweep.List.AddRange(new[] { 4e9, 5e9 });
+            extender.UpdateRotateFreq();
+            extender.RotationSet(refPlane);
+            Assert.Equal(5, extender.GetRotationArraySize());
+            Assert.NotEqual(extender.Rot1[3].Imag, extender.Rot1[4].Imag);
+        }
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 using ZENDARO.Common.Threading;
 using ZENDARO.Core.Channels;
+using ZENDARO.Core.Interfaces.Common.Constants;
 using ZENDARO.Core.DataQueues;
 using ZENDARO.Gui.Common.Components.ParameterEntry;
 using ZENDARO.Gui.Common.Menus;
@@ -10,6 +11,8 @@ using ZENDARO.Ham.Pwr;
 using ZENDARO.PowerMeter;
 using ZENDARO.PowerMeter.App;
 using ZENDARO.PowerMeter.View;
+using ZENDARO.PowerMeterGui.Presenter;
+using ZENDARO.PwrGui.View;
 using Xunit;
 
 namespace ZENDARO.Tests
@@ -115,6 +118,52 @@ namespace ZENDARO.Tests
             Assert.Equal(saved.UpperLimit, recalled.UpperLimit);
             Assert.Equal(saved.LowerLimit, recalled.LowerLimit);
             Assert.Equal(saved.RelativeValue, recalled.RelativeValue);
+        }
+
+        /// <summary>
+        /// Shows one in-line sensor reading in the chosen display modes, as the high accuracy
+        /// power meter's in-line presenter does, and gives the forward and reverse reading labels.
+        /// </summary>
+        private static string[] ShowInLineReadings(MeasurementModeEnum forward, MeasurementModeEnum reverse, InlineSensorMeasurements reading)
+        {
+            var app = PowerMeterAppFactory.GetInstance().GetPowerMeterApp("SonicHI_PM_APP1", null, new HiPMHam());
+            var view = HiAccuracyPowerMeterDefaultView.GetNewInstance();
+            using (var display = new ZENDARO.CommonGui.DisplayControl.PowerMeter { Display = TextDisplayEnum.InlineSensor })
+            {
+                var inline = new InlineSensorApplication(view, (IPresenterInLineSensor)view.InLineSensor,
+                    (IPowerMeasurementInline)app, display, ZENDARO.Common.Parameters.ParameterFactory.GetParameters());
+                try
+                {
+                    view.InLineSensor.ForwardDisplayMode = forward;
+                    view.InLineSensor.ReverseDisplayMode = reverse;
+                    var data = (IInLineSensorFinalData)((IPowerMeasurement)app).FinalData;
+                    data.PostInLineData = reading;
+                    inline.UpdateDisplayControlReadings(data);
+                    // The forward and reverse readings are the layout's second and fourth labels.
+                    var labels = ((ZENDARO.CommonGui.DisplayControl.TextLayout)display.SelectedLayout).Labels;
+                    return new[] { labels[1].Text.Trim(), labels[3].Text.Trim() };
+                }
+                finally
+                {
+                    inline.Dispose();
+                }
+            }
+        }
+
+        [Fact]
+        public void AnInLineSensorsReverseVswrReadingIsShownAsAPlainRatioWithoutAPercentSign()
+        {
+            var labels = ShowInLineReadings(MeasurementModeEnum.FwdAveragePower, MeasurementModeEnum.VSWR,
+                new InlineSensorMeasurements { ForwardAveragePower = 10f, StandingWaveRatio = 1.5f });
+            Assert.Equal("1.50", labels[1]);
+        }
+
+        [Fact]
+        public void TheBurstAverageReflectionCoefficientAndReturnLossDisplayModesOfTheSensorMenusShowTheirReadings()
+        {
+            var reading = new InlineSensorMeasurements { BurstAverageManual = 10f, BurstAverageAuto = 12f, ReflectionCoefficient = 0.2f, ReturnLoss = 14f };
+            Assert.Equal(new[] { "10.00 dBm", "0.20" }, ShowInLineReadings(MeasurementModeEnum.BurstAverageManual, MeasurementModeEnum.ReflectionCoeff, reading));
+            Assert.Equal(new[] { "12.00 dBm", "14.00 dB" }, ShowInLineReadings(MeasurementModeEnum.BurstAverageAuto, MeasurementModeEnum.ReturnLoss, reading));
         }
 
         [Fact]
