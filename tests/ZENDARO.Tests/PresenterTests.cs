@@ -302,6 +302,12 @@ namespace ZENDARO.Tests
             finally
             {
                 Scpi.Ask(":SENS:SWE:TYPE CONT");
+                // The instrument waits for an external trigger until a sweep configuration is sent
+                // again, as a frequency change does; the later tests start on a running sweep.
+                var stop = _gui.View.Frequency.StopFrequency;
+                _gui.View.Frequency.StopFrequency = "3,GHz";
+                _gui.View.Frequency.StopFrequency = stop;
+                VnaApplicationTests.NextSweep(_gui.AppTrace);
             }
         }
 
