@@ -317,6 +317,9 @@ namespace ZENDARO.SCPI.VIPCommands
                                                    // A signal left pending by a host-side timeout or a late
                                                    // completion is cleared, so only this analysis ends the wait.
                                                    this._waitForResult.Reset();
+                                                   // Until this analysis completes it counts as failed, so a
+                                                   // wait that ends first does not reply with an earlier result.
+                                                   this._analyzeFailed = true;
                                                    // Subscribe before starting the analysis so a quick
                                                    // completion cannot fire before the handler is
                                                    // attached. The handler removes itself, so each call
@@ -334,11 +337,9 @@ namespace ZENDARO.SCPI.VIPCommands
                                                    MessageCenter.Instance.LogMessage(SourceEnum.SCPI, MessageEnum.ProcessingCompleted);
 
                                                    // Reply codes are "2" when analysis reported
-                                                   // failure, "1" when the overall result is anything
-                                                   // other than Fail, and "0" for Fail. The flag is
-                                                   // only rewritten by the completion handler. If the
-                                                   // wait ended without completion, the flag and the
-                                                   // inspection result still hold their earlier values.
+                                                   // failure or the wait ended without completion,
+                                                   // "1" when the overall result is anything other
+                                                   // than Fail, and "0" for Fail.
                                                    if (this._analyzeFailed)
                                                    {
                                                        return "2".ToCharArray();

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Xunit;
 using ZENDARO.Common.Utilities;
@@ -178,6 +179,57 @@ namespace ZENDARO.Tests
                 PresenterFactory.Instance.BindVnaApplication(0, true);
                 _gui.App.ResumeSweep();
             }
+        }
+
+        /// <summary>Runs the check while VIP is the active application, with no presenter bound to it.</summary>
+        private void WithVip(Action<IVIPView> check)
+        {
+            var viewApps = (IIApplicationViewCollection)ViewController.GetController().CurrentView.ChannelCollection.ActiveChannel.ApplicationCollection;
+            var manager = (VipManager)VipManager.GetInstance();
+            var result = manager.InspectionResult;
+            _gui.App.HoldSweep();
+            viewApps.ActiveApplicationType = CoreGuiEnum.ApplicationEnum.VIP;
+            try
+            {
+                cScpiParserFactory.SetVIPCommandTableActive();
+                manager.ImageCaptured = true;
+                check((IVIPView)viewApps.ActiveApplication);
+            }
+            finally
+            {
+                manager.ImageCaptured = false;
+                manager.InspectionResult = result;
+                viewApps.ActiveApplicationType = CoreGuiEnum.ApplicationEnum.TransmissionReflection;
+                viewApps.NotifyActiveApplicationChanged(CoreGuiEnum.ApplicationEnum.TransmissionReflection);
+                PresenterFactory.Instance.BindVnaApplication(0, true);
+                _gui.App.ResumeSweep();
+            }
+        }
+
+        [Fact]
+        public void AVipAnalyzeWhoseWaitEndsBeforeTheAnalysisCompletesRepliesThatItFailed()
+        {
+            WithVip(vip =>
+            {
+                ((VipManager)VipManager.GetInstance()).InspectionResult = new InspectionResult { OverallResult = VIPEnum.PassFail.Pass };
+                // Nothing completes the analysis here; the wait is ended as a host-side timeout ends it.
+                var measurement = (Measurement)vip.Measurement;
+                EventHandler timeout = (o, e) =>
+                {
+                    var pending = (Delegate)typeof(Measurement).GetField("AnalyzeCompletedEvent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(measurement);
+                    var commands = pending.GetInvocationList().Single().Target;
+                    commands.GetType().GetMethod("VIPDeviceFunctionsHostSideTimeOutEvent", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(commands, new object[] { null, EventArgs.Empty });
+                };
+                measurement.AnalyzeEvent += timeout;
+                try
+                {
+                    Assert.Equal("2", Ask(":CONF:VIP:ANAL?"));
+                }
+                finally
+                {
+                    measurement.AnalyzeEvent -= timeout;
+                }
+            });
         }
 
         [Fact]
