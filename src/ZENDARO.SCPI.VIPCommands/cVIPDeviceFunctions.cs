@@ -2,6 +2,7 @@ namespace ZENDARO.SCPI.VIPCommands
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Linq;
     using System.Threading;
     using ZENDARO.Common.MessageCenters;
@@ -486,10 +487,9 @@ namespace ZENDARO.SCPI.VIPCommands
 
             foreach (var inspec in inspecResult.ZoneResults)
             {
-                // The area uses "N2", which follows the current culture's separators. For example,
-                // 1234.5 gives "1,234.50" under an English culture, so a comma can appear inside
-                // this field as well as between fields.
-                buffer += inspec.ZoneName + "," + inspec.DiameterInUM + "," + inspec.DefectAreaInSQUM.ToString("N2") + "," + inspec.Defects + "," + inspec.DefectCount + "," + inspec.Scraches + "," + inspec.ScrachesCount + ";";
+                // Numbers are written without group separators and with a point for decimals,
+                // whatever the culture, so a comma only ever separates fields.
+                buffer += inspec.ZoneName + "," + inspec.DiameterInUM.ToString(CultureInfo.InvariantCulture) + "," + inspec.DefectAreaInSQUM.ToString("F2", CultureInfo.InvariantCulture) + "," + inspec.Defects + "," + inspec.DefectCount + "," + inspec.Scraches + "," + inspec.ScrachesCount + ";";
             }
 
             return buffer;

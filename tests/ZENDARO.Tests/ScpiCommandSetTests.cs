@@ -233,6 +233,18 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void AVipZonesDefectAreaOf1000OrMoreIsFetchedAsOneField()
+        {
+            WithVip(vip =>
+            {
+                var zone = new ZoneResult { ZoneName = "Core", DiameterInUM = 25, DefectAreaInSQUM = 1234.5 };
+                ((VipManager)VipManager.GetInstance()).InspectionResult = new InspectionResult { ZoneResults = new System.Collections.Generic.List<IZoneResult> { zone } };
+                vip.Measurement.DisplayOverallInspectionResult = true;
+                Assert.Equal("Pass;Core,25,1234.50,Pass,0,Pass,0;", Ask(":FETC:VIP:ANAL:DATA?"));
+            });
+        }
+
+        [Fact]
         public void TheTraceLessAndPlusMemoryAreShownAndReadBack()
         {
             try
