@@ -2,6 +2,7 @@ namespace ZENDARO.SCPI.VIPCommands
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Linq;
     using System.Threading;
     using ZENDARO.Common.MessageCenters;
@@ -317,6 +318,9 @@ namespace ZENDARO.SCPI.VIPCommands
                                                    // A signal left pending by a host-side timeout or a late
                                                    // completion is cleared, so only this analysis ends the wait.
                                                    this._waitForResult.Reset();
+                                                   // Until this analysis completes it counts as failed, so a
+                                                   // wait that ends first does not reply with an earlier result.
+                                                   this._analyzeFailed = true;
                                                    // Subscribe before starting the analysis so a quick
                                                    // completion cannot fire before the handler is
                                                    // attached. The handler removes itself, so each call
@@ -334,11 +338,9 @@ namespace ZENDARO.SCPI.VIPCommands
                                                    MessageCenter.Instance.LogMessage(SourceEnum.SCPI, MessageEnum.ProcessingCompleted);
 
                                                    // Reply codes are "2" when analysis reported
-                                                   // failure, "1" when the overall result is anything
-                                                   // other than Fail, and "0" for Fail. The flag is
-                                                   // only rewritten by the completion handler. If the
-                                                   // wait ended without completion, the flag and the
-                                                   // inspection result still hold their earlier values.
+                                                   // failure or the wait ended without completion,
+                                                   // "1" when the overall result is anything other
+                                                   // than Fail, and "0" for Fail.
                                                    if (this._analyzeFailed)
                                                    {
                                                        return "2".ToCharArray();
@@ -485,10 +487,9 @@ namespace ZENDARO.SCPI.VIPCommands
 
             foreach (var inspec in inspecResult.ZoneResults)
             {
-                // The area uses "N2", which follows the current culture's separators. For example,
-                // 1234.5 gives "1,234.50" under an English culture, so a comma can appear inside
-                // this field as well as between fields.
-                buffer += inspec.ZoneName + "," + inspec.DiameterInUM + "," + inspec.DefectAreaInSQUM.ToString("N2") + "," + inspec.Defects + "," + inspec.DefectCount + "," + inspec.Scraches + "," + inspec.ScrachesCount + ";";
+                // Numbers are written without group separators and with a point for decimals,
+                // whatever the culture, so a comma only ever separates fields.
+                buffer += inspec.ZoneName + "," + inspec.DiameterInUM.ToString(CultureInfo.InvariantCulture) + "," + inspec.DefectAreaInSQUM.ToString("F2", CultureInfo.InvariantCulture) + "," + inspec.Defects + "," + inspec.DefectCount + "," + inspec.Scraches + "," + inspec.ScrachesCount + ";";
             }
 
             return buffer;
