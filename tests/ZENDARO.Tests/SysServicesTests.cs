@@ -235,11 +235,13 @@ namespace ZENDARO.Tests
                 var powerMeter = (IPowerMeterView)channel.ApplicationCollection.ActiveApplication;
                 control.LCDBrightness = 3;
                 control.Volume = 9;
+                control.SystemOperatingMode = VnaGui.View.GuiEnum.OperationMode.Service;
                 powerMeter.RunningAverage = "16";
 
                 var path = Common.Utilities.Constants.SaveSettingDirectory + "RoundTrip";
                 Assert.True(services.SaveRecallHandler.Save(path + ".txt", FileType.AllSetup));
                 control.LCDBrightness = 8;
+                control.SystemOperatingMode = VnaGui.View.GuiEnum.OperationMode.Standard;
                 powerMeter.RunningAverage = "1";
                 SaveRecallMessage message;
                 var recalled = (ISystemView)services.SaveRecallHandler.Recall(path + ".stp", FileType.AllSetup, out message);
@@ -248,6 +250,7 @@ namespace ZENDARO.Tests
                 var recalledControl = (VnaGui.View.ISystemControl)recalled.SystemControl;
                 Assert.Equal(3, recalledControl.LCDBrightness);
                 Assert.Equal(9, recalledControl.Volume);
+                Assert.Equal(VnaGui.View.GuiEnum.OperationMode.Service, recalledControl.SystemOperatingMode);
                 var recalledApps = recalled.ChannelCollection.ActiveChannel.ApplicationCollection;
                 Assert.Equal(CoreGuiEnum.ApplicationEnum.PowerMeter, recalledApps.ActiveApplicationType);
                 Assert.Equal("16", ((IPowerMeterView)recalledApps.Applications.Single()).RunningAverage);

@@ -395,9 +395,8 @@ namespace ZENDARO.SysServices.SaveRecall
             obj.ShutDownTemperature = source.ElementToValueStr("ShutDownTemperature", obj.ShutDownTemperature);
             obj.HidController.EnableCursor = source.ElementToBoolean("EnableCursor", obj.HidController.EnableCursor);
             obj.HidController.EnableTouchPanel = source.ElementToBoolean("EnableTouchPanel", obj.HidController.EnableTouchPanel);
-            // OperatingMode is written on save but never read back here, so recall does not change
-            // the operating mode.
             obj.HidController.IsCursorWrapAround = source.ElementToBoolean("CursorWrapAround", obj.HidController.IsCursorWrapAround);
+            obj.SystemOperatingMode = source.ElementToEnum<GuiEnum.OperationMode>("OperatingMode", obj.SystemOperatingMode);
 
             return obj;
         }
