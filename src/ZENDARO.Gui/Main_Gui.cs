@@ -1067,7 +1067,7 @@ namespace ZENDARO.Gui
                         _msgBox.End();
                     }
                 }
-                else if (e.Arg1 == SysServices.SSEnum.ShutDownSrc.PowerButton)
+                else if (e.Arg1 == SysServices.SSEnum.ShutDownSrc.PowerButton || e.Arg1 == SysServices.SSEnum.ShutDownSrc.ShutDownBatteryLevelReached)
                 {
                     ShutDown();
                 }
