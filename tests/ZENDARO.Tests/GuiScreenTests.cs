@@ -32,7 +32,8 @@ namespace ZENDARO.Tests
     /// top of the right-hand column, the text viewer's rows (036 TouchTextViewer on 043's
     /// TouchList, as the battery, debug, GPS and option windows fill them) draw their texts across
     /// the row, keep their styles when filled before the viewer first paints and their rows when
-    /// the list is set again, and its Bottom key scrolls the selected last row into view, the
+    /// the list is set again, and its Bottom key scrolls the selected last row into view, a tap on a
+    /// scrolled text list (036 TextViewerList) selects the row under it, the
     /// keyboard's separator choice outlasts a save of its settings (036 KeyboardSettings) and a
     /// toggle key still toggles after another key is disposed (036 KB_ToggleKey), the splash
     /// screen's bar (036 SplashForm) keeps the progress reported when it repaints, the
@@ -108,6 +109,25 @@ namespace ZENDARO.Tests
                 viewer.BottomOfList();
 
                 Assert.Equal(20 * 35 - list.ClientSize.Height, list.OffsetY);
+            }
+        }
+
+        [Fact]
+        public void ATapOnTheLastRowShownOfAScrolledTextListSelectsThatRow()
+        {
+            using (var form = new Form { ClientSize = new Size(400, 200) })
+            {
+                var list = new TextViewerList { Dock = DockStyle.Fill };
+                form.Controls.Add(list);
+                form.Show();
+                list.AddItem(Enumerable.Range(1, 20).Select(i => new StringItem("Line " + i)).ToList(), true);
+                list.ShowBottom();
+                int shown = list.ClientSize.Height / list.ItemHeight;
+
+                typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(list, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 10, (shown - 1) * list.ItemHeight + 1, 0) });
+
+                Assert.Equal(19, list.SelectedIndex);
             }
         }
 

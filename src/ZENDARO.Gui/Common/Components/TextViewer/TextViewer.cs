@@ -321,9 +321,9 @@ namespace ZENDARO.Gui.Common.Components.TextViewer
 
         protected override void OnMouseDown(MouseEventArgs e)
         {
-            // The row comes from the tap's Y and the row height. With ItemHeight 20, Y = 45
-            // selects row 2.
-            SelectedIndex = e.Y / ItemHeight;
+            // The base selects the row under the tap: the first row shown plus the tap's Y over
+            // the row height. With ItemHeight 20, Y = 45 selects the third row shown.
+            base.OnMouseDown(e);
             Invalidate();
         }
 
