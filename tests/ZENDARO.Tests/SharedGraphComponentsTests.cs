@@ -11,7 +11,8 @@ namespace ZENDARO.Tests
     /// The shared graph components (018) as the display builds a trace: the factory's composite
     /// trace, sized by its window and updated with a trace context, turns the final data into the
     /// screen points it draws; a trace window (037 TraceDisplayWindow) zoomed on shows the trace
-    /// it holds.
+    /// it holds; a menu list (037 CtMenu) whose first row has no text yet draws and keeps its other
+    /// rows.
     /// </summary>
     public class SharedGraphComponentsTests
     {
@@ -96,6 +97,22 @@ namespace ZENDARO.Tests
                 window.ShowSingleTraceForZoomWindow();
                 Assert.Same(trace, Assert.Single(window.DisplayTraces));
                 Assert.True(trace.Visible);
+            }
+        }
+
+        [Fact]
+        public void AMenuWhoseFirstRowHasNoTextYetDrawsAndKeepsItsOtherRows()
+        {
+            // As the marker table fills its rows with readouts, the first not yet set.
+            using (var menu = new CtMenu { Size = new Size(300, 100) })
+            using (var bitmap = new Bitmap(300, 100))
+            using (var graphics = Graphics.FromImage(bitmap))
+            {
+                menu.Items.Add(null);
+                menu.Items.Add("M2;1 GHz");
+                typeof(System.Windows.Forms.Control).GetMethod("OnPaint", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(menu, new object[] { new System.Windows.Forms.PaintEventArgs(graphics, menu.ClientRectangle) });
+                Assert.Equal("M2;1 GHz", menu.Items[1]);
             }
         }
     }

@@ -223,9 +223,9 @@ namespace ZENDARO.CommonGui.SharedComponents
 
           if (BaseItems[e.Index] == null)
           {
-            // If the sample entry is null, items 0 to 6 are replaced with empty strings so the
-            // split below has something to work on; this needs at least seven items.
-            Enumerable.Range(0, 7).ForEach(i => { BaseItems[i] = ""; });
+            // If the sample entry is null, it is replaced with an empty string so the split below
+            // has something to work on.
+            BaseItems[e.Index] = "";
           }
 
           var str = BaseItems[e.Index].ToString();
