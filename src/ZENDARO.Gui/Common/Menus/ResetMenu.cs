@@ -553,7 +553,7 @@ namespace ZENDARO.Gui.Common.Menus
                         retFlag = View.Debug.ProgramFpgaFactoryConfiguration(false);
 
                         CursorMessage("Programming User FPGA...");
-                        retFlag = View.Debug.ProgramFpgaUserConfiguration(true);
+                        retFlag &= View.Debug.ProgramFpgaUserConfiguration(true);
 
                         CursorMessage(retFlag ? "Programming FPGA completed." : "Programming FPGA failed.");
 
@@ -569,6 +569,7 @@ namespace ZENDARO.Gui.Common.Menus
                         else
                         {
                             ShowHardShutdownMessage();
+                            retFlag = isPreFpgaSuccess;
                         }
                     }
 
