@@ -342,8 +342,8 @@ internal sealed class GradientButton : ThemedControl {
         if (GetOverlayTheme() != null) {
           GetOverlayTheme().Dispose();
           SetOverlayTheme(null);
-          return;
         }
+        return;
       }
       if (prefix != null) {
         if (IsDesktopPlatform() != true) {
@@ -370,8 +370,8 @@ internal sealed class GradientButton : ThemedControl {
         if (GetOverlayTheme() != null) {
           GetOverlayTheme().Dispose();
           SetOverlayTheme(null);
-          return;
         }
+        return;
       }
       // A resource that fails to load shows a message box rather than throwing.
       if (IsDesktopPlatform() != true) {
