@@ -136,6 +136,27 @@ namespace ZENDARO.Tests
             }
         }
 
+        [Fact]
+        public void ImageStyleDrawsNoImageForARowWithoutDataAfterARowWithAnImageIndex()
+        {
+            using (var list = new PngImageList())
+            using (var target = new Bitmap(7, 5))
+            {
+                var png = new PngImage();
+                png.SetImageFromResx(typeof(EvreRexControlsTests).Assembly, "dot.png");
+                list.Images.Add(png);
+                var style = new EvreRex.ItemStyleImage { ImageList = list, Bounds = new Rectangle(0, 0, 7, 5) };
+                using (var g = Graphics.FromImage(target))
+                {
+                    style.Draw(g, new EvreRex.RowItem { Data = 0 }, Point.Empty, false);
+                    g.Clear(Color.Transparent);
+                    style.Draw(g, new EvreRex.RowItem(), Point.Empty, false);
+                }
+
+                Assert.NotEqual(Color.Red.ToArgb(), target.GetPixel(3, 2).ToArgb());
+            }
+        }
+
         private class TappableCalendar : EvreRex.MonthCalendar.MonthCalendar
         {
             public void Tap(int x, int y)

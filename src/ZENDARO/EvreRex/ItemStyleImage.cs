@@ -69,8 +69,7 @@ namespace EvreRex {
             get {
                 return this.imageIndex;
             }
-            // Raises no PropertyChanged, unlike the other setters. Draw assigns it for every
-            // numeric row, so an event here would fire on each paint.
+            // Raises no PropertyChanged, unlike the other setters.
             set {
                 if ((this.imageIndex != value)) {
                     this.imageIndex = value;
@@ -192,17 +191,18 @@ namespace EvreRex {
         }
         
         public override void Draw(System.Drawing.Graphics gr, RowItem rowItem, System.Drawing.Point anOffset, bool pressed) {
-            // Numeric data is written into ImageIndex, so the style keeps the last row's value. A
-            // later row with null or non-numeric data draws with that earlier index.
+            // Numeric data chooses the image for this row only. A row with null or non-numeric
+            // data draws with the style's own ImageIndex.
             // Convert.ToInt32 rounds to even, so 2.5 gives 2 and 3.5 gives 4, and a value outside
             // the int range throws OverflowException. A null rowItem throws
             // NullReferenceException.
+            int imageIndex = this.ImageIndex;
             if (((rowItem.Data != null) 
                         && this.IsNumeric(rowItem.Data))) {
-                this.ImageIndex = System.Convert.ToInt32(rowItem.Data);
+                imageIndex = System.Convert.ToInt32(rowItem.Data);
             }
             // -1 means no image: nothing is drawn, not even the background or the border.
-            if ((this.ImageIndex == -1)) {
+            if ((imageIndex == -1)) {
                 return;
             }
             // A RowItemImage with its own image list is drawn from that list.
@@ -211,12 +211,12 @@ namespace EvreRex {
             // A missing list, an index past the end or an empty slot leaves only the background,
             // with no border.
             if (((imageList == null) 
-                        || ((this.ImageIndex >= imageList.Images.Count) 
-                        || (imageList.Images[this.ImageIndex] == null)))) {
+                        || ((imageIndex >= imageList.Images.Count) 
+                        || (imageList.Images[imageIndex] == null)))) {
                 return;
             }
-            System.Drawing.Rectangle destRect = this.GetImageDestRect(new System.Drawing.Rectangle((this.Bounds.X + anOffset.X), (this.Bounds.Y + anOffset.Y), this.Bounds.Width, this.Bounds.Height), imageList.Images[this.ImageIndex].Size.Width, imageList.Images[this.ImageIndex].Size.Height);
-            imageList.Images[this.ImageIndex].Draw(gr, destRect);
+            System.Drawing.Rectangle destRect = this.GetImageDestRect(new System.Drawing.Rectangle((this.Bounds.X + anOffset.X), (this.Bounds.Y + anOffset.Y), this.Bounds.Width, this.Bounds.Height), imageList.Images[imageIndex].Size.Width, imageList.Images[imageIndex].Size.Height);
+            imageList.Images[imageIndex].Draw(gr, destRect);
             // Drawn last so the border lies over the image.
             base.Draw(gr, rowItem, anOffset, pressed);
         }
