@@ -258,6 +258,25 @@ namespace ZENDARO.Tests
             }
         }
 
+        [Fact]
+        public void APanelDisposedDirectlyOrByItsFormIsDisposedAndDropsItsCachedBackground()
+        {
+            var form = new Form { ClientSize = new Size(100, 100) };
+            var panel = new EvreRex.TransparentControls.TPanelVista { Size = new Size(40, 40) };
+            var other = new EvreRex.TransparentControls.TPanelVista();
+            form.Controls.Add(panel);
+            form.Controls.Add(other);
+            form.Show();
+            panel.Refresh();
+            Assert.NotNull(panel.BackgroundImage);
+            other.Dispose();
+            Assert.True(other.IsDisposed);
+
+            form.Dispose();
+            Assert.True(panel.IsDisposed);
+            Assert.Null(panel.BackgroundImage);
+        }
+
         private static void TapControl(Control control, int x, int y)
         {
             MethodInfo down = typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic);

@@ -294,7 +294,7 @@ using EvreRex.Common.Drawing;
          Dispose(true);
          System.GC.SuppressFinalize( this );
       }
-      private void Dispose(bool bCall)
+      protected override void Dispose(bool bCall)
       {
          if( !m_Disposed )
          {
@@ -307,6 +307,7 @@ using EvreRex.Common.Drawing;
             }
             m_Disposed = true;
          }
+         base.Dispose( bCall );
       }
       /// <summary>
       /// Parameterless delegate used with BeginInvoke to run work on the thread that owns the
