@@ -136,6 +136,27 @@ namespace ZENDARO.Tests
             }
         }
 
+        [Fact]
+        public void ImageStyleDrawsNoImageForARowWithoutDataAfterARowWithAnImageIndex()
+        {
+            using (var list = new PngImageList())
+            using (var target = new Bitmap(7, 5))
+            {
+                var png = new PngImage();
+                png.SetImageFromResx(typeof(EvreRexControlsTests).Assembly, "dot.png");
+                list.Images.Add(png);
+                var style = new EvreRex.ItemStyleImage { ImageList = list, Bounds = new Rectangle(0, 0, 7, 5) };
+                using (var g = Graphics.FromImage(target))
+                {
+                    style.Draw(g, new EvreRex.RowItem { Data = 0 }, Point.Empty, false);
+                    g.Clear(Color.Transparent);
+                    style.Draw(g, new EvreRex.RowItem(), Point.Empty, false);
+                }
+
+                Assert.NotEqual(Color.Red.ToArgb(), target.GetPixel(3, 2).ToArgb());
+            }
+        }
+
         private class TappableCalendar : EvreRex.MonthCalendar.MonthCalendar
         {
             public void Tap(int x, int y)
@@ -235,6 +256,25 @@ namespace ZENDARO.Tests
                     panel.GetMyBackground(g, new Rectangle(0, 0, 40, 40));
                 panel.Dispose();
             }
+        }
+
+        [Fact]
+        public void APanelDisposedDirectlyOrByItsFormIsDisposedAndDropsItsCachedBackground()
+        {
+            var form = new Form { ClientSize = new Size(100, 100) };
+            var panel = new EvreRex.TransparentControls.TPanelVista { Size = new Size(40, 40) };
+            var other = new EvreRex.TransparentControls.TPanelVista();
+            form.Controls.Add(panel);
+            form.Controls.Add(other);
+            form.Show();
+            panel.Refresh();
+            Assert.NotNull(panel.BackgroundImage);
+            other.Dispose();
+            Assert.True(other.IsDisposed);
+
+            form.Dispose();
+            Assert.True(panel.IsDisposed);
+            Assert.Null(panel.BackgroundImage);
         }
 
         private static void TapControl(Control control, int x, int y)
