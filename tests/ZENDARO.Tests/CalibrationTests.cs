@@ -378,6 +378,26 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void ASelectedFileWithTheModulesTimeStampButNoDataIsBuiltAgainFromTheModule()
+        {
+            var folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N")) + "/";
+            System.IO.Directory.CreateDirectory(folder);
+            try
+            {
+                System.IO.File.WriteAllText(folder + "Selected.acd", "<InstaCal.Characterization Date=\"2020-01-02\" Time=\"10:00\"><MainBoardTemperature>0</MainBoardTemperature>"
+                    + "<OptionBoardTemperature>0</OptionBoardTemperature><Version>1.0</Version><Serial /><ModuleType>InstaCal</ModuleType><StartFreq>1e6</StartFreq>"
+                    + "<StopFreq>2e6</StopFreq><DeltaFreq>1e6</DeltaFreq><NumberPts>2</NumberPts></InstaCal.Characterization>");
+                System.IO.File.WriteAllText(folder + "Default.acd", "<InstaCal.Characterization />");
+                var charac = new ZENDARO.VnaApp.RFCalibration.Characterization.InstaCalCharacterization(folder, new NaNInstaCalModule());
+                Assert.Equal(new[] { 1e6, 2e6 }, charac.Frequencies);
+            }
+            finally
+            {
+                System.IO.Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void PointsBetweenTheSameSamplesFollowOneCircle()
         {
             // Samples on the unit circle at 0, 140 and 200 degrees: both points half-way between

@@ -79,9 +79,9 @@ namespace ZENDARO.VnaApp.RFCalibration.Characterization
                     {
                         this.InitializeFromEEPROM();
                     }
-                    else
+                    else if (!this.ReadCharacterizationData())
                     {
-                        this.ReadCharacterizationData();
+                        this.InitializeFromEEPROM();
                     }
                 }
 
