@@ -420,6 +420,18 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void APointAWholeStepAboveABandsCalibratedPointsIsExtrapolatedFromThatBand()
+        {
+            // The band below 1 GHz is calibrated at 0.2, 0.4 and 0.6 GHz, the next at 1.2 and
+            // 1.4 GHz: 0.8 GHz follows the first band's line, not the next band's first point.
+            var interpolation = new CalInterpolation { BandswitchFreqList = new List<double> { 1e9 } };
+            var sweep = Directivity(0.8e9);
+            interpolation.PerformInterpCal(Directivity(0.2e9, 0.4e9, 0.6e9, 1.2e9, 1.4e9), sweep);
+            var value = sweep[ErrorTerms.ED1].DataValue[0];
+            Near(new Complex(0.8, 0), new Complex(value.Real, value.Imag), 1e-5);
+        }
+
+        [Fact]
         public void ASecondCalibrationInTheFirstBandOnlyLeavesTheLaterBandsWithoutCalibratedPoints()
         {
             // Bands switch at 1 and 2 GHz. The first calibration covers all three bands; the

@@ -367,18 +367,18 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                     {
                         double index = indexes[i];
                         var intIndex = (int)Math.Floor(index);
-                        // A whole-number index means an exact calibrated sample, which is copied
-                        // unchanged.
-                        if (intIndex == index)
+                        // A whole-number index within the band means an exact calibrated sample,
+                        // which is copied unchanged.
+                        if (intIndex == index && index >= minIndex && index <= maxIndex)
                         {
                             //Equal to a calibrated point
                             interpolatedValue = fromValues[intIndex];
                         }
                         else if (index < minIndex)
                         {
-                            // Below the band the ceiling is the first sample, so the ratio is
+                            // Below the band the base is the first sample, so the ratio is
                             // negative and the first two samples are extrapolated.
-                            var index1 = (int)Math.Ceiling(index);
+                            var index1 = minIndex;
                             var index2 = index1 + 1;
                             var ratio = CalculateRatio(index, index1, index2);
                             interpolatedValue = PolarLinearInterpolation(ratio, fromValues[index1], fromValues[index2],
@@ -389,7 +389,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                             // Above the band the ratio is taken from the last sample back toward
                             // the one before it, so it is negative. Example: index 5.5 with max 5
                             // gives (5.5-5)/(4-5) = -0.5.
-                            var index1 = intIndex;
+                            var index1 = maxIndex;
                             var index2 = index1 - 1;
                             var ratio = CalculateRatio(index, index1, index2);
                             interpolatedValue = PolarLinearInterpolation(ratio, fromValues[index1], fromValues[index2],
@@ -417,14 +417,14 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                     {
                         double index = indexes[i];
                         var intIndex = (int)Math.Floor(index);
-                        if (intIndex == index)
+                        if (intIndex == index && index >= minIndex && index <= maxIndex)
                         {
                             //Equal to a calibrated point
                             interpolatedValue = fromValues[intIndex];
                         }
                         else if (index < minIndex)
                         {
-                            var index1 = (int)Math.Ceiling(index);
+                            var index1 = minIndex;
                             var index2 = index1 + 1;
                             var index3 = index2 + 1;
                             interpolatedValue = ProcessCircularData(index, index1, index2, index3, ref lastIndex1,
@@ -432,7 +432,7 @@ namespace ZENDARO.VnaApp.Calibrations.Core
                         }
                         else if (index > maxIndex)
                         {
-                            var index1 = intIndex;
+                            var index1 = maxIndex;
                             var index2 = index1 - 1;
                             var index3 = index2 - 1;
                             interpolatedValue = ProcessCircularData(index, index1, index2, index3, ref lastIndex1,
