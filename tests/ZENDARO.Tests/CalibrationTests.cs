@@ -484,6 +484,29 @@ namespace ZENDARO.Tests
             Assert.Equal(5, extender.GetRotationArraySize());
             Assert.NotEqual(extender.Rot1[3].Imag, extender.Rot1[4].Imag);
         }
+
+        [Fact]
+        public void TheReferencePlaneRotationOnACoaxialLineIgnoresAWaveguideUsedBefore()
+        {
+            // One extender is set on a waveguide with a 1.5 GHz cutoff, then the line type is
+            // switched to coaxial and the rotation set again: it equals that of an extender that
+            // only saw the coaxial line.
+            var sweep = new Frequencies { List = new List<double> { 2e9, 3e9 } };
+            var media = new Dictionary<LineType, ZENDARO.Vna.App.LineMediaSetup.ILineMedia>(VnaAppFixture.Get().App.LineMediaSetup.LineMediaCollection);
+            media[LineType.Waveguide] = new ZENDARO.Vna.App.LineMediaSetup.LineMedia(LineType.Waveguide, null,
+                new ZENDARO.Common.Validations.RangeValidator<double>(new ZENDARO.Common.Validations.ValidationSpec<double>(0, 1e10))) { PropVelOrCutOffFreq = 1.5e9 };
+            var setup = new ZENDARO.Vna.App.LineMediaSetup.LineMediaSetup { LineMediaCollection = media, LineType = LineType.Waveguide };
+            var refPlane = new ZENDARO.Vna.App.ReferencePlaneExtension.ReferencePlane(null, null, null, null, 2) { LineMediaSetup = setup };
+            refPlane.ReferencePorts.ForEach(p => p.Distance = 1);
+            var extender = new ZENDARO.Vna.App.Components.Calibrations.Core.ReferencePlaneExtender((ISweepContext)sweep.GetTransparentProxy());
+            extender.RotationSet(refPlane);
+
+            setup.LineType = LineType.Coaxial;
+            extender.RotationSet(refPlane);
+            var coaxial = new ZENDARO.Vna.App.Components.Calibrations.Core.ReferencePlaneExtender((ISweepContext)sweep.GetTransparentProxy());
+            coaxial.RotationSet(refPlane);
+            Assert.Equal(coaxial.Rot1[0].Imag, extender.Rot1[0].Imag);
+        }
     }
 
     /// <summary>

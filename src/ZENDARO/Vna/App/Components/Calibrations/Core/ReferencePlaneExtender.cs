@@ -279,6 +279,7 @@ namespace ZENDARO.Vna.App.Components.Calibrations.Core
 			}
 			else
 			{
+				UpdateRotateFreq();
 				propVel = lineMediaSetup.LineMediaCollection[LineType.Coaxial].PropVelOrCutOffFreq;
 			}
 		}
