@@ -378,6 +378,26 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void ASelectedFileWithTheModulesTimeStampButNoDataIsBuiltAgainFromTheModule()
+        {
+            var folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N")) + "/";
+            System.IO.Directory.CreateDirectory(folder);
+            try
+            {
+                System.IO.File.WriteAllText(folder + "Selected.acd", "<InstaCal.Characterization Date=\"2020-01-02\" Time=\"10:00\"><MainBoardTemperature>0</MainBoardTemperature>"
+                    + "<OptionBoardTemperature>0</OptionBoardTemperature><Version>1.0</Version><Serial /><ModuleType>InstaCal</ModuleType><StartFreq>1e6</StartFreq>"
+                    + "<StopFreq>2e6</StopFreq><DeltaFreq>1e6</DeltaFreq><NumberPts>2</NumberPts></InstaCal.Characterization>");
+                System.IO.File.WriteAllText(folder + "Default.acd", "<InstaCal.Characterization />");
+                var charac = new ZENDARO.VnaApp.RFCalibration.Characterization.InstaCalCharacterization(folder, new NaNInstaCalModule());
+                Assert.Equal(new[] { 1e6, 2e6 }, charac.Frequencies);
+            }
+            finally
+            {
+                System.IO.Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void PointsBetweenTheSameSamplesFollowOneCircle()
         {
             // Samples on the unit circle at 0, 140 and 200 degrees: both points half-way between
@@ -397,6 +417,18 @@ namespace ZENDARO.Tests
             coefficients.CreateFreqList(freqs.Length, freqs.ToList());
             coefficients[ErrorTerms.ED1].DataValue = freqs.Select(f => new FloatComplex((float)(f / 1e9), 0f)).ToList();
             return coefficients;
+        }
+
+        [Fact]
+        public void APointAWholeStepAboveABandsCalibratedPointsIsExtrapolatedFromThatBand()
+        {
+            // The band below 1 GHz is calibrated at 0.2, 0.4 and 0.6 GHz, the next at 1.2 and
+            // 1.4 GHz: 0.8 GHz follows the first band's line, not the next band's first point.
+            var interpolation = new CalInterpolation { BandswitchFreqList = new List<double> { 1e9 } };
+            var sweep = Directivity(0.8e9);
+            interpolation.PerformInterpCal(Directivity(0.2e9, 0.4e9, 0.6e9, 1.2e9, 1.4e9), sweep);
+            var value = sweep[ErrorTerms.ED1].DataValue[0];
+            Near(new Complex(0.8, 0), new Complex(value.Real, value.Imag), 1e-5);
         }
 
         [Fact]
@@ -451,6 +483,29 @@ namespace ZENDARO.Tests
             extender.RotationSet(refPlane);
             Assert.Equal(5, extender.GetRotationArraySize());
             Assert.NotEqual(extender.Rot1[3].Imag, extender.Rot1[4].Imag);
+        }
+
+        [Fact]
+        public void TheReferencePlaneRotationOnACoaxialLineIgnoresAWaveguideUsedBefore()
+        {
+            // One extender is set on a waveguide with a 1.5 GHz cutoff, then the line type is
+            // switched to coaxial and the rotation set again: it equals that of an extender that
+            // only saw the coaxial line.
+            var sweep = new Frequencies { List = new List<double> { 2e9, 3e9 } };
+            var media = new Dictionary<LineType, ZENDARO.Vna.App.LineMediaSetup.ILineMedia>(VnaAppFixture.Get().App.LineMediaSetup.LineMediaCollection);
+            media[LineType.Waveguide] = new ZENDARO.Vna.App.LineMediaSetup.LineMedia(LineType.Waveguide, null,
+                new ZENDARO.Common.Validations.RangeValidator<double>(new ZENDARO.Common.Validations.ValidationSpec<double>(0, 1e10))) { PropVelOrCutOffFreq = 1.5e9 };
+            var setup = new ZENDARO.Vna.App.LineMediaSetup.LineMediaSetup { LineMediaCollection = media, LineType = LineType.Waveguide };
+            var refPlane = new ZENDARO.Vna.App.ReferencePlaneExtension.ReferencePlane(null, null, null, null, 2) { LineMediaSetup = setup };
+            refPlane.ReferencePorts.ForEach(p => p.Distance = 1);
+            var extender = new ZENDARO.Vna.App.Components.Calibrations.Core.ReferencePlaneExtender((ISweepContext)sweep.GetTransparentProxy());
+            extender.RotationSet(refPlane);
+
+            setup.LineType = LineType.Coaxial;
+            extender.RotationSet(refPlane);
+            var coaxial = new ZENDARO.Vna.App.Components.Calibrations.Core.ReferencePlaneExtender((ISweepContext)sweep.GetTransparentProxy());
+            coaxial.RotationSet(refPlane);
+            Assert.Equal(coaxial.Rot1[0].Imag, extender.Rot1[0].Imag);
         }
     }
 
