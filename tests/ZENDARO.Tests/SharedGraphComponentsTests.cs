@@ -81,6 +81,17 @@ namespace ZENDARO.Tests
         }
 
         [Fact]
+        public void ClearingTheUpperLimitKeepsTheLinkBetweenTheLowerLimitsSegments()
+        {
+            // Two lower segments meeting at X = 5 are joined by one link.
+            var trace = Trace(new[] { 10f, 20f, 30f }, false);
+            trace.AddLimitLine(0, 5, 10, 10, LimitTestType.Lower);
+            trace.AddLimitLine(5, 10, 20, 20, LimitTestType.Lower);
+            trace.ClearLimitSegments(LimitTestType.Upper);
+            Assert.Single(trace.LowerLinkSegments);
+        }
+
+        [Fact]
         public void AWindowZoomedOnShowsItsTraceThoughTheTraceWasNotActiveWhenAdded()
         {
             // As the trace manager deals the traces of the dual layout (037 DisplayControlFactory):

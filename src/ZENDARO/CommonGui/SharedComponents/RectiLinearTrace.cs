@@ -1548,14 +1548,14 @@ namespace ZENDARO.CommonGui.SharedComponents
 
 		public void ClearLimitSegments(LimitTestType limitType)
 		{
-			_upperLinkSegments = new Dictionary<IDisplayLimitLine, IDisplayLimitLine>();
-			_lowerLinkSegments = new Dictionary<IDisplayLimitLine, IDisplayLimitLine>();
 			if (limitType == LimitTestType.Upper)
 			{
+				_upperLinkSegments = new Dictionary<IDisplayLimitLine, IDisplayLimitLine>();
 				UpperLimits.Limits.Clear();
 			}
 			else
 			{
+				_lowerLinkSegments = new Dictionary<IDisplayLimitLine, IDisplayLimitLine>();
 				LowerLimits.Limits.Clear();
 			}
 		}
