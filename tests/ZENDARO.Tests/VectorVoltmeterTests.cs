@@ -96,5 +96,15 @@ namespace ZENDARO.Tests
             Assert.True(view.StoredMeasurements[0].Absolute.Real.HasValue);
             Assert.False(view.StoredMeasurements[0].Absolute.Imag.HasValue);
         }
+
+        [Fact]
+        public void AClearRequestForASlotBeyondTheStoredListIsIgnored()
+        {
+            var app = VvmApp();
+            var view = (IMeasurementPresenter)VVMDefaultView.GetNewInstance().Measurement;
+            new ZENDARO.Gui.Presenter.VVM.Measurement(view, app.LinearFrequencySweep, app.TraceCollection, () => { }, null);
+
+            Assert.Null(Record.Exception(() => view.ClearMeasurement(view.StoredMeasurements.Count + 1)));
+        }
     }
 }

@@ -77,6 +77,8 @@ namespace ZENDARO.Gui.Presenter.VVM
         {
             //clear the stored measurement
             var index = e.Arg1 - 1;
+            // Requests beyond the stored list are ignored, as in the store handler.
+            if (index >= View.CurrentMeasurement.StoredMeasurements.Count) return;
             View.CurrentMeasurement.StoredMeasurements[index].Clear();
             View.FireStoredMeasurementDataReadyEvent(e.Arg1);
         }
