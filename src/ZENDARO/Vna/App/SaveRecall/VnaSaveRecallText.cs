@@ -697,9 +697,8 @@ namespace ZENDARO.Vna.App.SaveRecall
 
                     if (isValid)
                     {
-                        // The delimiter is passed on because S-parameter data takes two columns
-                        // (real and imaginary), while the other groups take one.
-                        var graphFormat = BuildData(trace, real, imag, vnaView.RefImpedance, delim);
+                        // Every graph type group takes one column, as the header declares.
+                        var graphFormat = BuildData(trace, real, imag, vnaView.RefImpedance);
                         row.Append(graphFormat + delim);
                     }
                     else
@@ -713,7 +712,7 @@ namespace ZENDARO.Vna.App.SaveRecall
             }
         }
 
-        private string BuildData(ITrace trace, float real, float imag, double refImpedance, string delim)
+        private string BuildData(ITrace trace, float real, float imag, double refImpedance)
         {
             // If the graph has no conversion delegate, the raw real and imaginary values are
             // written unchanged.
@@ -739,9 +738,9 @@ namespace ZENDARO.Vna.App.SaveRecall
                     }
                     break;
                 case GraphTypeGroup.SParam:
-                    // S-parameter real and imaginary parts are split by the file delimiter, so
-                    // this trace adds two value columns. The header declares only one.
-                    graphTypeData = FormatFloat(finalData.Real, 1, "E") + delim + FormatFloat(finalData.Imag, 1, "E");
+                    // S-parameter real and imaginary parts share the trace's one value column,
+                    // written as the polar and Smith groups write them.
+                    graphTypeData = FormatFloat(finalData.Real, 1, "E") + (finalData.Imag > 0 ? "+" : "-") + FormatFloat(Math.Abs(finalData.Imag), 1, "E") + "i";
                     break;
                 case GraphTypeGroup.RectilinearTopGreaterThanBottom:
                 case GraphTypeGroup.RectilinearBottomGreaterThanTop:
