@@ -361,15 +361,24 @@ namespace ZENDARO.Tests
         [Fact]
         public void ModuleDataThatIsNotANumberGivesWayToTheDefaultCharacterization()
         {
-            var folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N")) + "/";
-            System.IO.Directory.CreateDirectory(folder);
-            try
+            InFolder(folder =>
             {
                 System.IO.File.WriteAllText(folder + "Default.acd", "<InstaCal.Characterization><NumberPts>2</NumberPts><FreqList>1e6\n2e6\n</FreqList>"
                     + "<Load>0,0\n0,0\n</Load><Open>1,0\n1,0\n</Open><Short>-1,0\n-1,0\n</Short></InstaCal.Characterization>");
                 var charac = new ZENDARO.VnaApp.RFCalibration.Characterization.InstaCalCharacterization(folder, new NaNInstaCalModule());
                 Assert.Equal(new[] { 1.0, 1.0 }, charac.Open.Select(c => c.Real));
                 Assert.Equal(new[] { -1.0, -1.0 }, charac.Short.Select(c => c.Real));
+            });
+        }
+
+        /// <summary>Runs the check on a new empty folder, deleted afterwards.</summary>
+        private static void InFolder(Action<string> check)
+        {
+            var folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N")) + "/";
+            System.IO.Directory.CreateDirectory(folder);
+            try
+            {
+                check(folder);
             }
             finally
             {
@@ -380,9 +389,7 @@ namespace ZENDARO.Tests
         [Fact]
         public void ASelectedFileWithTheModulesTimeStampButNoDataIsBuiltAgainFromTheModule()
         {
-            var folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N")) + "/";
-            System.IO.Directory.CreateDirectory(folder);
-            try
+            InFolder(folder =>
             {
                 System.IO.File.WriteAllText(folder + "Selected.acd", "<InstaCal.Characterization Date=\"2020-01-02\" Time=\"10:00\"><MainBoardTemperature>0</MainBoardTemperature>"
                     + "<OptionBoardTemperature>0</OptionBoardTemperature><Version>1.0</Version><Serial /><ModuleType>InstaCal</ModuleType><StartFreq>1e6</StartFreq>"
@@ -390,11 +397,7 @@ namespace ZENDARO.Tests
                 System.IO.File.WriteAllText(folder + "Default.acd", "<InstaCal.Characterization />");
                 var charac = new ZENDARO.VnaApp.RFCalibration.Characterization.InstaCalCharacterization(folder, new NaNInstaCalModule());
                 Assert.Equal(new[] { 1e6, 2e6 }, charac.Frequencies);
-            }
-            finally
-            {
-                System.IO.Directory.Delete(folder, true);
-            }
+            });
         }
 
         [Fact]

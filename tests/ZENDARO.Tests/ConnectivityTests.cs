@@ -74,7 +74,7 @@ namespace ZENDARO.Tests
                     }
                     PInvoke.cPInvoke.SetCoreEvent(PInvoke.cPInvoke.CreateEvent(IntPtr.Zero, false, false, "GPS-ATTACHED"));
 
-                    WaitFor(() => gps.GPSState == GuiEnum.GPSState.Connected && gps.DataState == GuiEnum.DataState.CurrentData);
+                    WaitFor(() => gps.GPSState == GuiEnum.GPSState.Connected && gps.DataState == GuiEnum.DataState.CurrentData && gps.CurrentInfo.Altitude != 0);
                     Assert.Equal(545.4f, gps.CurrentInfo.Altitude);
 
                     var fix = Ask(":FETC:GPS?").Split(',');

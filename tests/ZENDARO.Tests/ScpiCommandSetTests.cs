@@ -163,22 +163,7 @@ namespace ZENDARO.Tests
         [Fact]
         public void AVipCommandAnswersWhileVipIsTheActiveApplication()
         {
-            var viewApps = (IIApplicationViewCollection)ViewController.GetController().CurrentView.ChannelCollection.ActiveChannel.ApplicationCollection;
-            _gui.App.HoldSweep();
-            viewApps.ActiveApplicationType = CoreGuiEnum.ApplicationEnum.VIP;
-            try
-            {
-                cScpiParserFactory.SetVIPCommandTableActive();
-                var vip = (IVIPView)viewApps.ActiveApplication;
-                Assert.Equal(VIPConstants.TipTypeName[vip.Setup.TipType], Ask(":CONF:VIP:TIP?"));
-            }
-            finally
-            {
-                viewApps.ActiveApplicationType = CoreGuiEnum.ApplicationEnum.TransmissionReflection;
-                viewApps.NotifyActiveApplicationChanged(CoreGuiEnum.ApplicationEnum.TransmissionReflection);
-                PresenterFactory.Instance.BindVnaApplication(0, true);
-                _gui.App.ResumeSweep();
-            }
+            WithVip(vip => Assert.Equal(VIPConstants.TipTypeName[vip.Setup.TipType], Ask(":CONF:VIP:TIP?")));
         }
 
         /// <summary>Runs the check while VIP is the active application, with no presenter bound to it.</summary>
