@@ -150,6 +150,21 @@ namespace ZENDARO.Tests
         }
     
         [Fact]
+        public void TheDistanceListBuiltByTheTaskThreadAndAPresenterAtOnceHoldsOnePointPerSweepPoint()
+        {
+            // As the task thread's time list action and a presenter bound on a mode switch do.
+            var setup = App.TimeDomainSetup;
+            int n = App.NumOfPoints;
+            Exception failure = null;
+            var task = new Thread(() => { try { for (int i = 0; i < 2000; i++) setup.UpdateTimeList(n); } catch (Exception e) { failure = e; } });
+            task.Start();
+            for (int i = 0; i < 2000; i++) setup.UpdateTimeList(n);
+            task.Join();
+            Assert.Null(failure);
+            Assert.Equal(n, setup.DistanceList.Count);
+        }
+
+        [Fact]
         public void InDistanceTheReflectionOfTheCableEndShowsAtTheCablesLength()
         {
             var trace = _vna.Trace;

@@ -107,18 +107,22 @@ namespace ZENDARO.Vna.App.TimeDomains
         {
             // Example: start 0, stop 10 and 5 points give a step of 2.5, so the list is 0, 2.5, 5,
             // 7.5, 10.
-            SweepList = new List<double>(numOfPts);
+            // The list is built whole before it replaces the shown one: the application's task
+            // thread and the presenters both update it, and filling the shared list from both at
+            // once doubled it or failed out of range.
+            var sweepList = new List<double>(numOfPts);
 
             // With one point this divides by zero, but the last-point assignment below leaves the
             // list as just [stop]. With zero points that assignment throws.
             double stepSize = (stop - start) / (numOfPts - 1);
             for (int index = 0; index < numOfPts; index++)
             {
-                SweepList.Add(start + stepSize*index);
+                sweepList.Add(start + stepSize*index);
             }
 
             // Always set the last number to stop. No need to check for off by 1 error.
-            SweepList[numOfPts - 1] = stop;
+            sweepList[numOfPts - 1] = stop;
+            SweepList = sweepList;
 
             SweepListChangedEvent.Fire(this);
         }
