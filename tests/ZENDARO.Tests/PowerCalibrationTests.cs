@@ -87,8 +87,11 @@ namespace ZENDARO.Tests
                 // As the DAC settings menu's entry box does (bound to FreqRefDACValue).
                 view.FreqRefDACValue = old + 100;
                 Assert.Equal(old + 100, app.FreqRefDACValue);
-                // The recall reads the value the instrument saved (the write is an action of the
-                // application's queue).
+                // The recall reads the value the instrument saved. The write is an action of the
+                // application's queue, run by its task thread before it sweeps again; a recall
+                // before then reads the instrument's old value back into the application, and the
+                // write then sends that old value.
+                VnaApplicationTests.NextSweep(_gui.AppTrace);
                 var deadline = DateTime.Now.AddSeconds(10);
                 do
                 {
